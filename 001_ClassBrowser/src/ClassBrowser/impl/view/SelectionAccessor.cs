@@ -1,0 +1,5 @@
+using Elrevia.SCI;
+
+namespace ClassBrowser.impl.view
+{
+}

@@ -1,0 +1,29 @@
+namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
+
+    public class PersistenceFactory {
+
+        internal static UnifiedDiagramDataLoader createDiagramLoader(Elrevia.Together.DesignModel.DSModel.Impl.IDSStorage storage, string file, bool load) {
+            UnifiedDiagramDataLoader loader = new UnifiedDiagramDataLoader(storage, file, load);
+            return loader;
+        }
+
+        internal static UnifiedDiagramDataLoader createDiagramLoader(string file) {
+            UnifiedDiagramDataLoader loader = null;
+            loader = new UnifiedDiagramDataLoader(file);
+            return loader;
+        }
+
+        /// <summary>
+        /// "Interaction Diagram" gets the interaction-specific saver. Every other metaclass gets
+        /// the unified saver.
+        /// </summary>
+        internal static UnifiedDiagramDataSaver createDiagramSaver(string metaclass, Elrevia.Together.DesignModel.DSModel.Impl.IDSStorage storage, string file) {
+            if ("Interaction Diagram".Equals(metaclass)) {
+                InteractionDiagramSaver saver = new InteractionDiagramSaver(storage, file);
+                return saver;
+            }else {
+                return new UnifiedDiagramDataSaver(storage, file);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Elrevia.Together.DesignPatterns.InternalAPI.Registry
+{
+    public enum PatternGoal
+    {
+        SourceCode,
+        Design
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elrevia.Together.DesignPatterns.InternalAPI.Registry
+{
+    public enum PatternType
+    {
+        CodeTemplate,
+        DesignTemplate,
+        CodePattern
+    }
+}

@@ -1,0 +1,10 @@
+namespace Elrevia.Together.DesignPatterns.InternalAPI.Templet
+{
+    internal enum TempletErrorType
+    {
+        Loader,
+        Compiler,
+        Validator,
+        Executor
+    }
+}

@@ -1,0 +1,11 @@
+namespace Elrevia.Together.DesignPatterns.InternalAPI.Templet
+{
+    /// <summary>
+    /// Says whether a statement property is an input or an output.
+    /// </summary>
+    internal enum TempletStatementPropertyKind
+    {
+        In,
+        Out
+    }
+}

@@ -1,0 +1,10 @@
+namespace Elrevia.Together.Diagram.Basics.Diagram
+{
+    public interface IElementSorter
+    {
+        /// <summary>
+        /// Returns a bool for an element checked against a metaclass name.
+        /// </summary>
+        bool sort(IDiagramElement element, string metaclass);
+    }
+}

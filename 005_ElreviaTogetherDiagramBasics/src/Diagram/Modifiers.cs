@@ -1,0 +1,13 @@
+namespace Elrevia.Together.Diagram.Basics.Diagram
+{
+    /// <summary>
+    /// Compartment modifiers applied to a node through modify; None is zero so it works as the
+    /// empty value.
+    /// </summary>
+    public enum Modifiers
+    {
+        None = 0,
+        ExpandCompartments = 1,
+        CollapseCompartments = 2,
+    }
+}

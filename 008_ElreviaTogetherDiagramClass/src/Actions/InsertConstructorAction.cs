@@ -1,0 +1,46 @@
+using Elrevia.SCI;
+using Elrevia.Together.Diagram.Basics.Actions;
+using Elrevia.Together.InternalAPI.ModelServices;
+using Elrevia.Together.InternalAPI.Util;
+using Elrevia.Together.OpenAPI3.Actions;
+using Elrevia.Together.OpenAPI3.Actions.Utils;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Utils;
+using Elrevia.Together.OpenAPI3.Resources;
+using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using Elrevia.Together.OpenAPI3.ModelView;
+
+namespace Elrevia.Together.DiagramClass.Actions
+{
+  internal class InsertConstructorAction : CreateMemberAction
+  {
+    public InsertConstructorAction(AbstractAction.ActionInitializer initializer)
+      : base(initializer, "rc:Operation")
+    {
+    }
+
+    public InsertConstructorAction(AbstractAction.ActionInitializer initializer, string regClass)
+      : base(initializer, regClass)
+    {
+    }
+
+    /// <summary>
+    /// Constructors are not offered inside modules.
+    /// </summary>
+    public override bool IsApplicable(IActionContext context)
+    {
+      bool result = false;
+      if (base.IsApplicable(context))
+      {
+        // The module test is made on the parent of GetRealParent's result, and needs that parent
+        // to exist.
+        Entity target = this.GetRealParent(context).getParent();
+        if (target != null)
+        {
+          result = MetaInfoUtils.GetMetaType(target) != "mt:Module";
+        }
+      }
+      return result;
+    }
+  }
+}

@@ -1,0 +1,16 @@
+namespace Elrevia.Together.DiagramClass.Properties
+{
+    /// <summary>
+    /// Editor identifiers for class properties. Two names may map to the same string, and then they
+    /// resolve to the same editor.
+    /// </summary>
+    internal struct ClassPropertyEditors
+    {
+        public const string EXTENDS_EDITOR = "$editor.class.extends";
+        public const string IMPLEMENTS_EDITOR = "$editor.class.implements";
+        public const string TYPE_EDITOR = "$editor.class.type";
+        public const string CS_TYPE_EDITOR = "$editor.class.cs.type";
+        public const string VB_TYPE_EDITOR = "$editor.class.cs.type";
+        public const string EVENT_TYPE_EDITOR = "$editor.event_type";
+    }
+}

@@ -1,0 +1,44 @@
+using Elrevia.Together.OpenAPI3.Inspector;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Inspector.Basics;
+using Elrevia.Together.OpenAPI3.Resources;
+
+namespace Elrevia.Together.DiagramClass.Properties
+{
+    /// <summary>
+    /// Stores the same values as VisibilityEditor but shows "friend" labels for internal
+    /// visibility.
+    /// </summary>
+    class Visibility2Editor : ComboBoxEditor
+    {
+        public Visibility2Editor() : base( /* NOI18N */"$editor.visibility2", true)
+        {
+        }
+
+        override protected string[,] GetData()
+        {
+            string[,] result;
+            string[,] data = new string[5, 2];
+            data[0, 0] = /* NOI18N */"public";
+            data[0, 1] = /* NOI18N */"visibility.public";
+            data[1, 0] = /* NOI18N */"protected internal";
+            // The stored value stays "protected internal"; only the display key differs.
+            data[1, 1] = /* NOI18N */"visibility.protected_friend";
+            data[2, 0] = /* NOI18N */"protected";
+            data[2, 1] = /* NOI18N */"visibility.protected";
+            data[3, 0] = /* NOI18N */"internal";
+            data[3, 1] = /* NOI18N */"visibility.friend";
+            data[4, 0] = /* NOI18N */"private";
+            data[4, 1] = /* NOI18N */"visibility.private";
+            result = data;
+            return result;
+        }
+
+        override protected IResProvider GetResourceProvider()
+        {
+            IResProvider ress;
+            ress = ResourcesAccess.ResManager.CallerResourceProvider();
+            return ress;
+        }
+    }
+}

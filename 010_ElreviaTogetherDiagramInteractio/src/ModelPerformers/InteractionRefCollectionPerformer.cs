@@ -1,0 +1,738 @@
+namespace Elrevia.Together.DiagramInteraction.ModelPerformers;
+
+public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.BasicPerformers.BasicRefCollectionPerformer {
+    protected override bool Initialized(Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl) {
+        if (checkForOldFormat(refColl)) {
+            convertToNewFormat(refColl);
+        }
+
+        // Auto-hiding of activations is kept only for views whose @ViewType is not
+        // "Collaboration". Collaboration views never get their $autohidden flags recomputed here.
+        if (!"Collaboration".Equals(((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)(object)refColl).getPropertyValue("@ViewType"))) {
+            validateAutoVisibility(refColl, refColl);
+        }
+
+        // Validation runs on every load, whether or not the diagram needed converting.
+        Elrevia.Together.DiagramInteraction.Util.InteractionValidator.validateEntities(refColl);
+        Elrevia.Together.DiagramInteraction.Util.InteractionValidator.validateReferences(refColl);
+        return true;
+    }
+
+    protected override bool Modified(Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl, Elrevia.Together.OpenAPI3.Model.Elements.ElementDelta delta) {
+        // Uses the same view check as Initialized, so every change to a sequence view recomputes
+        // which activations are hidden.
+        if (!"Collaboration".Equals(((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)(object)refColl).getPropertyValue("@ViewType"))) {
+            validateAutoVisibility(refColl, refColl);
+        }
+
+        Elrevia.Together.DiagramInteraction.Util.InteractionValidator.validateEntities(refColl);
+        Elrevia.Together.DiagramInteraction.Util.InteractionValidator.validateReferences(refColl);
+        return true;
+    }
+
+    /// <summary>
+    /// Walks the reference tree below parent. It descends into objects and into activations that
+    /// take part in at least one link. An activation with no link is flagged $autohidden = true,
+    /// and its nested references are not visited. An activation with a link has the flag removed,
+    /// so it shows again after a link is added.
+    /// </summary>
+    private void validateAutoVisibility(Elrevia.Together.OpenAPI3.Model.Elements.Reference parent, Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl) {
+        Elrevia.Together.OpenAPI3.Model.Enums.ReferenceEnumeration nested = parent.references();
+
+        while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)nested).hasMoreElements()) {
+            Elrevia.Together.OpenAPI3.Model.Elements.Reference refer = nested.next();
+            string entityType = refer.getEntity().getUniqueName().getMetaclass();
+            // Only "Activation" and "Object" references are handled. Every other metaclass is
+            // skipped, along with everything beneath it.
+            if ("Activation".Equals(entityType)) {
+                System.Collections.IEnumerator participatingEnum = (System.Collections.IEnumerator)refColl.getLinkReferencesByParticipant(((Elrevia.Together.OpenAPI3.Model.Elements.Element)refer).getUniqueName().getID());
+                // Only whether the enumeration has at least one element matters here, not how many
+                // links there are.
+                if (participatingEnum.MoveNext()) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.Element)refer).setObjectPropertyValue("$autohidden", (object)null);
+                    validateAutoVisibility(refer, refColl);
+                } else {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.Element)refer).setObjectPropertyValue("$autohidden", (object)true);
+                }
+
+                ((object)refer as Elrevia.Together.OpenAPI3.Model.Extension.Cache.PropertyCache).ClearPropertyCache((string)null, true);
+            } else if ("Object".Equals(entityType)) {
+                validateAutoVisibility(refer, refColl);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The diagram counts as old format if any direct child entity still has a bounds or Left key
+    /// under either prefix set ("seq_"/"col_" or "Seq_"/"Collab_"). It also counts as old if any
+    /// top-level reference has a Left key. Bounds on a reference alone do not trigger conversion.
+    /// </summary>
+    private bool checkForOldFormat(Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl) {
+        Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration entities = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)refColl).childEntities();
+
+        Elrevia.Together.OpenAPI3.Model.Elements.Entity entity;
+        while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)entities).hasMoreElements()) {
+            entity = entities.next();
+            if (((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("seq_bounds") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("col_bounds") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("seq_Left") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("col_Left") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Seq_bounds") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Collab_bounds") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Seq_Left") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Collab_Left") != null) {
+                return true;
+            }
+        }
+
+        // Only top-level references are checked here. Nested references are converted later by
+        // convertReferences, but they do not make the diagram count as old.
+        Elrevia.Together.OpenAPI3.Model.Enums.ReferenceEnumeration references = ((Elrevia.Together.OpenAPI3.Model.Elements.Reference)refColl).references();
+
+        while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)references).hasMoreElements()) {
+            Elrevia.Together.OpenAPI3.Model.Elements.Reference refer = references.next();
+            if (((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)refer).getPropertyValue("seq_Left") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)refer).getPropertyValue("col_Left") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)refer).getPropertyValue("Seq_Left") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)refer).getPropertyValue("Collab_Left") != null) {
+                return true;
+            }
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// Conversion order matters. First, objects, nodes and their links are moved onto references,
+    /// and old chain-head messages are collected. Second, every reference in the tree is converted.
+    /// Third, the chains are walked in ChainSorter order so that messages and activations are
+    /// renumbered in sequence. Fourth, order numbers are reassigned per parent.
+    /// </summary>
+    private void convertToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl) {
+        System.Collections.ArrayList messages = new System.Collections.ArrayList();
+        Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration childEntities = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)refColl).childEntities();
+
+        Elrevia.Together.OpenAPI3.Model.Elements.Entity objectEntity;
+        while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)childEntities).hasMoreElements()) {
+            objectEntity = childEntities.next();
+            Elrevia.Together.OpenAPI3.Model.Elements.Reference objectReference = refColl.FindReferenceForOrigin(objectEntity);
+            string objEntityType = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)objectEntity).getUniqueName().getMetaclass();
+            // Only objects are searched for links and activations. Every other top-level entity is
+            // treated as a plain node.
+            if ("Object".Equals(objEntityType)) {
+                convertObjectToNewFormat(objectEntity, objectReference);
+                Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration insideEntities = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)objectEntity).childEntities();
+
+                while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)insideEntities).hasMoreElements()) {
+                    Elrevia.Together.OpenAPI3.Model.Elements.Entity entity = insideEntities.next();
+                    string entityType = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)entity).getUniqueName().getMetaclass();
+                    if ("Collaboration Link".Equals(entityType)) {
+                        Elrevia.Together.OpenAPI3.Model.Elements.Reference reference = refColl.FindReferenceForOrigin(entity);
+                        convertLinkToNewFormat(entity, reference);
+                    } else if ("Dependency Link".Equals(entityType)) {
+                        Elrevia.Together.OpenAPI3.Model.Elements.Reference reference = refColl.FindReferenceForOrigin(entity);
+                        convertObjectDependencyLinkToNewFormat(entity, reference);
+                    } else if ("Activation".Equals(entityType)) {
+                        Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration messageEntities = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)entity).childEntities();
+
+                        while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)messageEntities).hasMoreElements()) {
+                            Elrevia.Together.OpenAPI3.Model.Elements.Entity messageEnity = messageEntities.next();
+                            string messageType = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)messageEnity).getUniqueName().getMetaclass();
+                            // Only chain-head messages seed the later walk. Other messages are
+                            // reached recursively from the activations those heads lead to.
+                            if ("Message Link".Equals(messageType) && checkIsOldMessageChain(messageEnity)) {
+                                messages.Add(messageEnity);
+                            }
+                        }
+                    }
+                }
+            } else {
+                // objectReference may be null. In that case the old layout keys are still cleared
+                // from the entity, but they are not copied anywhere.
+                convertNodeToNewFormat(objectEntity, objectReference);
+            }
+        }
+
+        // Entities that were already converted have had their old keys cleared, so converting them
+        // again here changes nothing. This pass catches nested nodes that the child-entity walk
+        // did not reach, and it also converts values stored on the references themselves.
+        convertReferences(((Elrevia.Together.OpenAPI3.Model.Elements.Reference)refColl).references());
+        // Chains are processed in ChainSorter order. The activations list below is filled in the
+        // same order.
+        messages.Sort(new Elrevia.Together.DiagramInteraction.Util.ChainSorter());
+        System.Collections.ArrayList activations = new System.Collections.ArrayList();
+
+        Elrevia.Together.OpenAPI3.Model.Elements.Entity message;
+        for (int i = 0; i < messages.Count; ++i) {
+            message = (Elrevia.Together.OpenAPI3.Model.Elements.Entity)messages[i];
+            convertMessagesAndActivationsToNewFormat(message, refColl, activations);
+        }
+
+        // The numbers assigned during the walk by GetAvailableActivationOrder are overwritten here
+        // with a plain 1, 2, 3... sequence per parent.
+        recoverActivationOrderNumbers(activations);
+    }
+
+    /// <summary>
+    /// The list holds messages, not activations. For each message, the destination activation gets
+    /// the next number on its parent. For a chain head, the source activation also gets a number,
+    /// and it is assigned before the destination's. The list is sorted with SequenceSorter first,
+    /// so the numbering follows that order.
+    /// </summary>
+    private void recoverActivationOrderNumbers(System.Collections.ArrayList messages) {
+        System.Collections.Hashtable parentNumber = new System.Collections.Hashtable();
+        messages.Sort(new Elrevia.Together.DiagramInteraction.Util.SequenceSorter());
+
+        Elrevia.Together.OpenAPI3.Model.Elements.Entity parent;
+        int sorted;
+        for (int i = 0; i < messages.Count; ++i) {
+            Elrevia.Together.OpenAPI3.Model.Elements.Entity message = (Elrevia.Together.OpenAPI3.Model.Elements.Entity)messages[i];
+            // This still holds for chain heads after conversion, because their @OrderNumber was
+            // cleared and a missing value reads as 0.
+            if (checkIsOldMessageChain(message)) {
+                Elrevia.Together.OpenAPI3.Model.Elements.Entity source = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+                parent = (Elrevia.Together.OpenAPI3.Model.Elements.Entity)((Elrevia.Together.OpenAPI3.Model.Elements.Element)source).getParent();
+                // Source and destination share one counter per parent. For example, if a chain
+                // head's source and destination both sit on the same object, they get 1 and 2.
+                sorted = this.getNumberOnParent(parentNumber, parent);
+
+                try {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)source).setPropertyValue("@OrderNumber", sorted.ToString());
+                } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
+                }
+            }
+
+            Elrevia.Together.OpenAPI3.Model.Elements.Entity dest = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+            parent = (Elrevia.Together.OpenAPI3.Model.Elements.Entity)((Elrevia.Together.OpenAPI3.Model.Elements.Element)dest).getParent();
+            sorted = this.getNumberOnParent(parentNumber, parent);
+
+            try {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)dest).setPropertyValue("@OrderNumber", sorted.ToString());
+            } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
+            }
+        }
+    }
+
+    /// <summary>
+    /// Hands out consecutive numbers per parent, starting at 1. The first call for a parent stores
+    /// 2 and returns 1, and the next call returns 2 and stores 3. Parents are compared with the
+    /// entity's own Equals and GetHashCode.
+    /// </summary>
+    private int getNumberOnParent(System.Collections.Hashtable parentNumber, Elrevia.Together.OpenAPI3.Model.Elements.Entity parent) {
+        if (!parentNumber.Contains(parent)) {
+            parentNumber[parent] = 2;
+            return 1;
+        } else {
+            int num = (int)parentNumber[parent];
+            parentNumber[parent] = num + 1;
+            return num;
+        }
+    }
+
+    /// <summary>
+    /// Depth-first over the whole reference tree. Each reference first receives values still held
+    /// on its entity, then has its own old-style keys rewritten.
+    /// </summary>
+    private void convertReferences(Elrevia.Together.OpenAPI3.Model.Enums.ReferenceEnumeration rn) {
+        while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)rn).hasMoreElements()) {
+            Elrevia.Together.OpenAPI3.Model.Elements.Reference message = rn.next();
+            Elrevia.Together.OpenAPI3.Model.Elements.Entity entity = message.getEntity();
+            convertNodeToNewFormat(entity, message);
+            convertRefNodeToNewFormat(message);
+            convertReferences(message.references());
+        }
+    }
+
+    /// <summary>
+    /// Recursive and depth-first. Each message is added to the list before the messages under its
+    /// destination activation, so the list records the visiting order. A VetoException stops the
+    /// rest of this message and its subtree, but changes already made stay in place.
+    /// </summary>
+    private void convertMessagesAndActivationsToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.Entity message, Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl, System.Collections.ArrayList messages) {
+        messages.Add(message);
+        this.convertBooleanProperty(message, "@Creation");
+        this.convertBooleanProperty(message, "@Destruction");
+        this.convertSynchronizationProperty(message);
+        Elrevia.Together.OpenAPI3.Model.Elements.Reference messageRef = refColl.FindReferenceForOrigin((Elrevia.Together.OpenAPI3.Model.Elements.Element)message);
+        // Link points move only when the message has a reference. The enum and boolean conversions
+        // above apply either way.
+        if (messageRef != null) {
+            this.convertLinkToNewFormat(message, messageRef);
+        }
+
+        try {
+            if (this.checkIsOldMessageChain(message)) {
+                if (messageRef != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).setPropertyValue("@OrderNumber", (string)null);
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)messageRef).setPropertyValue("@ChainNumber", ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).getPropertyValue("@ChainNumber"));
+                }
+
+                Elrevia.Together.OpenAPI3.Model.Elements.Entity activation = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+                // This is a provisional number. recoverActivationOrderNumbers replaces it after
+                // all chains are walked.
+                int activationNumber = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetAvailableActivationOrder((Elrevia.Together.OpenAPI3.Model.Elements.Element)((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).getParent());
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)activation).setPropertyValue("@OrderNumber", activationNumber.ToString());
+                Elrevia.Together.OpenAPI3.Model.Elements.Reference activationRef = refColl.FindReferenceForOrigin((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation);
+                this.convertNodeToNewFormat(activation, activationRef);
+            } else {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).setPropertyValue("@ChainNumber", (string)null);
+            }
+
+            Elrevia.Together.OpenAPI3.Model.Elements.Entity ent = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+            int number = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetAvailableActivationOrder((Elrevia.Together.OpenAPI3.Model.Elements.Element)((Elrevia.Together.OpenAPI3.Model.Elements.Element)ent).getParent());
+            ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)ent).setPropertyValue("@OrderNumber", number.ToString());
+            Elrevia.Together.OpenAPI3.Model.Elements.Reference entRef = refColl.FindReferenceForOrigin((Elrevia.Together.OpenAPI3.Model.Elements.Element)ent);
+            this.convertNodeToNewFormat(ent, entRef);
+            ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)ent).setPropertyValue("@PredecessorUin", ((Elrevia.Together.OpenAPI3.Model.Elements.Element)message).getUniqueName().getUin());
+            // Messages starting from this activation are walked in sorted order, so nested calls
+            // get numbers in the same sequence.
+            System.Collections.IList sortedMessage = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.CollectSortedMessagesFromActivation(ent, false);
+
+            foreach (Elrevia.Together.OpenAPI3.Model.Elements.Entity childMessage in sortedMessage) {
+                this.convertMessagesAndActivationsToNewFormat(childMessage, refColl, messages);
+            }
+
+            Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration entityEnum = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)ent).childEntities();
+
+            while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)entityEnum).hasMoreElements()) {
+                Elrevia.Together.OpenAPI3.Model.Elements.Entity child = entityEnum.next();
+                string type = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)child).getUniqueName().getMetaclass();
+                // Return links are only converted when they are children of a destination
+                // activation that was visited in this walk.
+                if ("Return Link".Equals(type)) {
+                    Elrevia.Together.OpenAPI3.Model.Elements.Reference returnRef = refColl.FindReferenceForOrigin(child);
+                    this.convertLinkToNewFormat(child, returnRef);
+                }
+            }
+
+            // Dependency links hang off the message itself. Their target decides the message's
+            // @Operation.
+            entityEnum = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)message).childEntities();
+
+            while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)entityEnum).hasMoreElements()) {
+                Elrevia.Together.OpenAPI3.Model.Elements.Entity depObj = entityEnum.next();
+                if ("Dependency Link".Equals(((Elrevia.Together.OpenAPI3.Model.Elements.Element)depObj).getUniqueName().getMetaclass())) {
+                    this.convertMessageDependencyLinkToNewFormat(message, depObj);
+                }
+            }
+        } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
+        }
+    }
+
+    private void convertObjectDependencyLinkToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.Entity entity, Elrevia.Together.OpenAPI3.Model.Elements.Reference reference) {
+        Elrevia.Together.OpenAPI3.Model.Elements.Entity target = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)entity).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+    }
+
+    private void convertMessageDependencyLinkToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.Entity message, Elrevia.Together.OpenAPI3.Model.Elements.Entity dependency) {
+        Elrevia.Together.OpenAPI3.Model.Elements.Entity target = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)dependency).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+        if (target != null) {
+            string sig = Elrevia.Together.DiagramInteraction.Signature.SignatureProcessor.Instance.GetOperationSignature((Elrevia.Together.OpenAPI3.Model.Elements.Element)target, true, true);
+
+            try {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).setPropertyValue("@Operation", sig);
+            } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
+            }
+        }
+    }
+
+    private void convertObjectToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.Entity entity, Elrevia.Together.OpenAPI3.Model.Elements.Reference reference) {
+        this.convertBooleanProperty(entity, "@Constructed");
+        this.convertBooleanProperty(entity, "@Destructed");
+        this.convertNodeToNewFormat(entity, reference);
+    }
+
+    /// <summary>
+    /// Only "0" and "1" are rewritten. "0" removes the property, and "1" becomes bool.TrueString
+    /// ("True"). "True", "False" and any other value are left unchanged.
+    /// </summary>
+    private void convertBooleanProperty(Elrevia.Together.OpenAPI3.Model.Elements.Entity entity, string propName) {
+        string value = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(propName);
+        if (value != null) {
+            if (!bool.TrueString.Equals(value) && !bool.FalseString.Equals(value)) {
+                try {
+                    if ("0".Equals(value)) {
+                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(propName, (string)null);
+                    }
+
+                    if ("1".Equals(value)) {
+                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(propName, bool.TrueString);
+                    }
+                } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Maps the numeric codes 0–4 to names. For example, "2" becomes "asynchronous". Any other
+    /// value, including one that is already a name, is written back unchanged.
+    /// </summary>
+    private void convertSynchronizationProperty(Elrevia.Together.OpenAPI3.Model.Elements.Entity entity) {
+        string value = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("@Synchronization");
+        if (value != null) {
+            switch (value) {
+            case "0":
+                value = "call";
+                break;
+            case "1":
+                value = "synchronous";
+                break;
+            case "2":
+                value = "asynchronous";
+                break;
+            case "3":
+                value = "wait";
+                break;
+            case "4":
+                value = "nowait";
+                break;
+            }
+
+            try {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue("@Synchronization", value);
+            } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
+            }
+        }
+    }
+
+    /// <summary>
+    /// The key prefix is chosen per entity. "Seq_"/"Collab_" is used if either capitalised Left key
+    /// is present, otherwise "seq_"/"col_". When Left is present, separate Left, Top, Width and
+    /// Height values are combined into one bounds string. For example, 10, 20, 100 and 40 give
+    /// "10,20,100,40". A missing part adds nothing, so a missing Top gives "10,,100,40".
+    /// </summary>
+    private void convertNodeToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.Entity entity, Elrevia.Together.OpenAPI3.Model.Elements.Reference reference) {
+        string seq_left = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Seq_Left");
+        string col_left = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Collab_Left");
+        string sequenceKeyStart = "seq_";
+        string collaborationKeyStart = "col_";
+        // A single capitalised Left key switches both prefixes, so the sequence and collaboration
+        // keys are always read with the same naming.
+        if (seq_left != null || col_left != null) {
+            sequenceKeyStart = "Seq_";
+            collaborationKeyStart = "Collab_";
+        }
+
+        string seq_bounds = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "bounds");
+        string col_bounds = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "bounds");
+        if (seq_left != null) {
+            string seq_top = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "Top");
+            string seq_width = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "Width");
+            string seq_height = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "Height");
+            System.Text.StringBuilder bounds = new System.Text.StringBuilder(seq_left);
+            bounds.Append(",");
+            bounds.Append(seq_top);
+            bounds.Append(",");
+            bounds.Append(seq_width);
+            bounds.Append(",");
+            bounds.Append(seq_height);
+            seq_bounds = bounds.ToString();
+        }
+
+        if (col_left != null) {
+            string col_top = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "Top");
+            string col_width = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "Width");
+            string col_height = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "Height");
+            System.Text.StringBuilder bounds = new System.Text.StringBuilder(col_left);
+            bounds.Append(",");
+            bounds.Append(col_top);
+            bounds.Append(",");
+            bounds.Append(col_width);
+            bounds.Append(",");
+            bounds.Append(col_height);
+            col_bounds = bounds.ToString();
+        }
+
+        string seq_isUIUserSize = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "UserSize");
+        string col_isUIUserSize = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "UserSize");
+        string seq_backgroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "background_color");
+        string col_backgroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "background_color");
+        string seq_foregroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "foreground_color");
+        string col_foregroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "foreground_color");
+        // Named colours are converted to the comma form before they are stored on the reference.
+        seq_backgroundColor = this.verifyColor(seq_backgroundColor);
+        col_backgroundColor = this.verifyColor(col_backgroundColor);
+        seq_foregroundColor = this.verifyColor(seq_foregroundColor);
+        col_foregroundColor = this.verifyColor(col_foregroundColor);
+
+        // Values are removed from the entity before they are written to the reference. If
+        // reference is null, they are still removed and nothing keeps them. A veto stops every
+        // later step in this block.
+        try {
+            if (seq_bounds != null) {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "bounds", (string)null);
+            }
+
+            if (col_bounds != null) {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "bounds", (string)null);
+            }
+
+            if (seq_isUIUserSize != null) {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "UserSize", (string)null);
+            }
+
+            if (col_isUIUserSize != null) {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "UserSize", (string)null);
+            }
+
+            if (seq_backgroundColor != null) {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "background_color", (string)null);
+            }
+
+            if (col_backgroundColor != null) {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "background_color", (string)null);
+            }
+
+            if (seq_foregroundColor != null) {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "foreground_color", (string)null);
+            }
+
+            if (col_foregroundColor != null) {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "foreground_color", (string)null);
+            }
+
+            if (seq_left != null) {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "Left", (string)null);
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "Top", (string)null);
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "Width", (string)null);
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "Height", (string)null);
+            }
+
+            if (col_left != null) {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "Left", (string)null);
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "Top", (string)null);
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "Width", (string)null);
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "Height", (string)null);
+            }
+
+            // The reference always receives lowercase "seq_"/"col_" keys, whichever prefix the
+            // entity used.
+            if (reference != null) {
+                if (seq_bounds != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_bounds", seq_bounds);
+                }
+
+                if (col_bounds != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_bounds", col_bounds);
+                }
+
+                if (seq_isUIUserSize != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_UserSize", seq_isUIUserSize);
+                }
+
+                if (col_isUIUserSize != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_UserSize", col_isUIUserSize);
+                }
+
+                if (seq_backgroundColor != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_background_color", seq_backgroundColor);
+                }
+
+                if (col_backgroundColor != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_background_color", col_backgroundColor);
+                }
+
+                if (seq_foregroundColor != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_foreground_color", seq_foregroundColor);
+                }
+
+                if (col_foregroundColor != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_foreground_color", col_foregroundColor);
+                }
+            }
+        } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
+        }
+    }
+
+    /// <summary>
+    /// Runs only when the reference has no "seq_bounds" yet. This keeps it from overwriting bounds
+    /// that convertNodeToNewFormat has just copied from the entity.
+    /// </summary>
+    private void convertRefNodeToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.Reference reference) {
+        if (((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue("seq_bounds") == null) {
+            string seq_left = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue("Seq_Left");
+            string col_left = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue("Collab_Left");
+            string sequenceKeyStart = "seq_";
+            string collaborationKeyStart = "col_";
+            // Same prefix rule as convertNodeToNewFormat. A capitalised Left key on either side
+            // switches both prefixes.
+            if (seq_left != null || col_left != null) {
+                sequenceKeyStart = "Seq_";
+                collaborationKeyStart = "Collab_";
+            }
+
+            string seq_bounds = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "bounds");
+            string col_bounds = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "bounds");
+            if (seq_left != null) {
+                string seq_top = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "Top");
+                string seq_width = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "Width");
+                string seq_height = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "Height");
+                System.Text.StringBuilder bounds = new System.Text.StringBuilder(seq_left);
+                bounds.Append(",");
+                bounds.Append(seq_top);
+                bounds.Append(",");
+                bounds.Append(seq_width);
+                bounds.Append(",");
+                bounds.Append(seq_height);
+                seq_bounds = bounds.ToString();
+            }
+
+            if (col_left != null) {
+                string col_top = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "Top");
+                string col_width = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "Width");
+                string col_height = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "Height");
+                System.Text.StringBuilder bounds = new System.Text.StringBuilder(col_left);
+                bounds.Append(",");
+                bounds.Append(col_top);
+                bounds.Append(",");
+                bounds.Append(col_width);
+                bounds.Append(",");
+                bounds.Append(col_height);
+                col_bounds = bounds.ToString();
+            }
+
+            string seq_isUIUserSize = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "UserSize");
+            string col_isUIUserSize = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "UserSize");
+            string seq_backgroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "background_color");
+            string col_backgroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "background_color");
+            string seq_foregroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "foreground_color");
+            string col_foregroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "foreground_color");
+            seq_backgroundColor = this.verifyColor(seq_backgroundColor);
+            col_backgroundColor = this.verifyColor(col_backgroundColor);
+            seq_foregroundColor = this.verifyColor(seq_foregroundColor);
+            col_foregroundColor = this.verifyColor(col_foregroundColor);
+
+            try {
+                // With the lowercase prefix, the old keys and the new keys are the same. Removing
+                // them here would only be followed by writing the same values back, so the removal
+                // is skipped.
+                if (!"seq_".Equals(sequenceKeyStart)) {
+                    if (seq_bounds != null) {
+                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "bounds", (string)null);
+                    }
+
+                    if (col_bounds != null) {
+                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "bounds", (string)null);
+                    }
+
+                    if (seq_isUIUserSize != null) {
+                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "UserSize", (string)null);
+                    }
+
+                    if (col_isUIUserSize != null) {
+                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "UserSize", (string)null);
+                    }
+
+                    if (seq_backgroundColor != null) {
+                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "background_color", (string)null);
+                    }
+
+                    if (col_backgroundColor != null) {
+                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "background_color", (string)null);
+                    }
+
+                    if (seq_foregroundColor != null) {
+                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "foreground_color", (string)null);
+                    }
+
+                    if (col_foregroundColor != null) {
+                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "foreground_color", (string)null);
+                    }
+                }
+
+                if (seq_left != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "Left", (string)null);
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "Top", (string)null);
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "Width", (string)null);
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "Height", (string)null);
+                }
+
+                if (col_left != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "Left", (string)null);
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "Top", (string)null);
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "Width", (string)null);
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "Height", (string)null);
+                }
+
+                // From here on the reference holds only lowercase keys. Capitalised values have
+                // been removed above and are rewritten below under the new names.
+                if (seq_bounds != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_bounds", seq_bounds);
+                }
+
+                if (col_bounds != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_bounds", col_bounds);
+                }
+
+                if (seq_isUIUserSize != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_UserSize", seq_isUIUserSize);
+                }
+
+                if (col_isUIUserSize != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_UserSize", col_isUIUserSize);
+                }
+
+                if (seq_backgroundColor != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_background_color", seq_backgroundColor);
+                }
+
+                if (col_backgroundColor != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_background_color", col_backgroundColor);
+                }
+
+                if (seq_foregroundColor != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_foreground_color", seq_foregroundColor);
+                }
+
+                if (col_foregroundColor != null) {
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_foreground_color", col_foregroundColor);
+                }
+            } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
+            }
+        }
+    }
+
+    /// <summary>
+    /// A value that contains a comma is taken to be in component form already and is returned
+    /// unchanged. Anything else goes through Color.FromName and ColorUtils.getColorString. Null
+    /// stays null, so the callers leave those keys alone.
+    /// </summary>
+    private string verifyColor(string colorString) {
+        if (colorString == null) {
+            return null;
+        } else {
+            if (colorString.IndexOf(',') < 0) {
+                System.Drawing.Color color = System.Drawing.Color.FromName(colorString);
+                colorString = Elrevia.Together.OpenAPI3.Utils.ColorUtils.getColorString(color);
+            }
+
+            return colorString;
+        }
+    }
+
+    /// <summary>
+    /// The lowercase key wins over the capitalised one when both are present. The reference always
+    /// gets both point keys, even when a value is null. Afterwards, all four variants are removed
+    /// from the entity, whether or not a reference exists.
+    /// </summary>
+    private void convertLinkToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.Entity entity, Elrevia.Together.OpenAPI3.Model.Elements.Reference reference) {
+        string seq_points = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("seq_LinkPoints");
+        string col_points = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("col_LinkPoints");
+        if (seq_points == null) {
+            seq_points = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Seq_LinkPoints");
+        }
+
+        if (col_points == null) {
+            col_points = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Collab_LinkPoints");
+        }
+
+        try {
+            if (reference != null) {
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_LinkPoints", seq_points);
+                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_LinkPoints", col_points);
+            }
+
+            ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue("seq_LinkPoints", (string)null);
+            ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue("col_LinkPoints", (string)null);
+            ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue("Seq_LinkPoints", (string)null);
+            ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue("Collab_LinkPoints", (string)null);
+        } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
+        }
+    }
+
+    private bool checkIsOldMessageChain(Elrevia.Together.OpenAPI3.Model.Elements.Entity message) {
+        string chainNumber = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).getPropertyValue("@ChainNumber");
+        string orderNumber = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).getPropertyValue("@OrderNumber");
+        return System.Convert.ToInt32(chainNumber) > 0 && System.Convert.ToInt32(orderNumber) == 0;
+    }
+}

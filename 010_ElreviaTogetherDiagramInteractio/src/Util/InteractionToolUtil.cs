@@ -1,0 +1,808 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using Elrevia.Together.Diagram.Basics.Diagram;
+using Elrevia.Together.DiagramExtensions.Util.Spatial;
+using Elrevia.Together.DiagramInteraction.Shapes;
+using Elrevia.Together.DrawingSurface.Shapes.Link;
+using Elrevia.Together.DrawingSurface.Shapes;
+using Elrevia.Together.DrawingSurface;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.Model.Utils;
+using Elrevia.Together.OpenAPI3.Model;
+
+namespace Elrevia.Together.DiagramInteraction.Util
+{
+	public class InteractionToolUtil
+	{
+		/// <summary>
+		/// Returns the order number a message starting at sourcePointY should take: one past the
+		/// highest number among the messages drawn above that point, or 1 if there are none. On an
+		/// object this counts chain messages. Otherwise it counts the messages of the enclosing
+		/// activation.
+		/// </summary>
+		public static int defineMessageOrderEnt(Entity parent, IDiagramDrawing diagram, int sourcePointY)
+		{
+			int result = 1;
+			string text = parent.getUniqueName().getMetaclass();
+			switch (text)
+			{
+				case "Object":
+				{
+					int num = 1;
+					IList chainMessages = InteractionModelUtil.GetChainMessages(InteractionModelUtil.GetInteractionContainer(parent));
+					{
+						foreach (Entity current in chainMessages)
+						{
+							IDiagramLink diagramLink = InteractionDiagramUtil.FindShapeForEntity(diagram, current) as IDiagramLink;
+							if (diagramLink != null)
+							{
+								if (sourcePointY > diagramLink.LinkShape.SourcePoint.Y)
+								{
+									int chainNumber = InteractionModelUtil.GetChainNumber(current);
+									ArrayList arrayList = InteractionModelUtil.GetBranchedMessages(current) as ArrayList;
+									if (arrayList != null)
+									{
+										// If the message above has branches, the sorted last
+										// branch's number is used. That way the new number follows
+										// the whole branch group, not just its first message.
+										arrayList.Sort(new ChainSorter());
+										chainNumber = InteractionModelUtil.GetChainNumber(arrayList[arrayList.Count - 1] as Entity);
+									}
+									if (num <= chainNumber)
+									{
+										num = chainNumber + 1;
+									}
+								}
+							}
+						}
+					}
+					result = num;
+					break;
+				}
+				case "Conditional Block":
+				case "Activation":
+					// A conditional block is numbered by the activation that contains it. This
+					// loop relies on such an Activation ancestor existing.
+					while (!"Activation".Equals(parent.getUniqueName().getMetaclass()))
+					{
+						parent = parent.getParent();
+					}
+					foreach (Entity entity in InteractionModelUtil.CollectMessagesFromActivation(parent))
+					{
+						IDiagramLink diagramLink2 = InteractionDiagramUtil.FindShapeForEntity(diagram, entity) as IDiagramLink;
+						if (diagramLink2 != null)
+						{
+							if (sourcePointY > diagramLink2.LinkShape.SourcePoint.Y)
+							{
+								int orderNumber = InteractionModelUtil.GetOrderNumber(entity);
+								ArrayList arrayList2 = InteractionModelUtil.GetBranchedMessages(entity) as ArrayList;
+								if (arrayList2 != null)
+								{
+									arrayList2.Sort(new OrderSorter());
+									orderNumber = InteractionModelUtil.GetOrderNumber(arrayList2[arrayList2.Count - 1] as Entity);
+								}
+								if (result <= orderNumber)
+								{
+									result = orderNumber + 1;
+								}
+							}
+						}
+					}
+					break;
+			}
+			return result;
+		}
+		public static int defineMessageChainRef(IDiagramDrawing diagram, int sourcePointY)
+		{
+			int result = 1;
+			IList list = ((Element)diagram.DiagramReference).getObjectPropertyValue("Chain_Sequence") as IList;
+			foreach (Reference reference in list)
+			{
+				IDiagramLink diagramLink = InteractionDiagramUtil.FindShapeForReference(diagram, reference) as IDiagramLink;
+				if (diagramLink != null)
+				{
+					if (sourcePointY > diagramLink.LinkShape.SourcePoint.Y)
+					{
+						int num = InteractionModelUtil.GetChainNumber(reference);
+						ArrayList arrayList = InteractionModelUtil.GetBranchedMessages(reference.getEntity()) as ArrayList;
+						if (arrayList != null)
+						{
+							arrayList.Sort(new ChainSorter());
+							// The last branch that has a reference on this diagram is the one that
+							// counts. Branches not shown here are skipped.
+							for (int i = arrayList.Count - 1; i >= 0; i--)
+							{
+								Entity entity = arrayList[i] as Entity;
+								Reference reference2 = diagram.DiagramReference.FindReferenceForOrigin(entity);
+								if (reference2 != null)
+								{
+									num = InteractionModelUtil.GetChainNumber(reference2);
+									break;
+								}
+							}
+						}
+						if (result <= num)
+						{
+							result = num + 1;
+						}
+					}
+				}
+			}
+			return result;
+		}
+		/// <summary>
+		/// The source order is computed only when the source is an object. A self-message on an
+		/// object starts a new activation at order 1.
+		/// </summary>
+		public static void defineActivationsOrderEnt(ref int sourceOrder, ref int destinationOrder, Entity source, Entity destination, IDiagramDrawing diagram, int sourcePointY)
+		{
+			string text = source.getUniqueName().getMetaclass();
+			string text2 = text;
+			if (text2 != null && text2 == "Object")
+			{
+				InteractionToolUtil.defineActivationOrderEnt(ref sourceOrder, source, sourcePointY, diagram);
+			}
+			text = destination.getUniqueName().getMetaclass();
+			string text3;
+			if ((text3 = text) != null)
+			{
+				if (!(text3 == "Object"))
+				{
+					if (!(text3 == "Activation") && !(text3 == "Conditional Block"))
+					{
+						return;
+					}
+				}
+				else
+				{
+					if (source == destination)
+					{
+						destinationOrder = 1;
+						return;
+					}
+					InteractionToolUtil.defineActivationOrderEnt(ref destinationOrder, destination, sourcePointY, diagram);
+					return;
+				}
+				InteractionToolUtil.defineActivationOrderEnt(ref destinationOrder, destination, sourcePointY, diagram);
+			}
+		}
+		/// <summary>
+		/// Sets orderNumber to one past the highest order among the subject's child activations
+		/// drawn above sourcePointY, or 1 if there are none.
+		/// </summary>
+		public static void defineActivationOrderEnt(ref int orderNumber, Entity subject, int sourcePointY, IDiagramDrawing diagram)
+		{
+			orderNumber = 1;
+			EntityEnumeration entityEnumeration = subject.childEntities();
+			while (entityEnumeration.hasMoreElements())
+			{
+				Entity entity = entityEnumeration.next();
+				if ("Activation".Equals(entity.getUniqueName().getMetaclass()))
+				{
+					IDiagramElement diagramElement = InteractionDiagramUtil.FindShapeForEntity(diagram, entity);
+					if (diagramElement != null)
+					{
+						if (sourcePointY > diagramElement.Y)
+						{
+							int num = Convert.ToInt32(entity.getPropertyValue("@OrderNumber"));
+							if (num >= orderNumber)
+							{
+								orderNumber = num + 1;
+							}
+						}
+					}
+				}
+			}
+		}
+		/// <summary>
+		/// Among the statement blocks of the given message order, this picks the nearest one
+		/// strictly above topPosition and returns its statement order plus one. It returns 1 when
+		/// no block qualifies. A block at exactly topPosition does not count.
+		/// </summary>
+		public static int defineStatementOrderEnt(Entity parent, int topPosition, int msgOrderNum, IDiagramDrawing diagram)
+		{
+			IList activationStatementBlocks = InteractionModelUtil.GetActivationStatementBlocks(parent, false);
+			int num = 2147483647;
+			int result = 1;
+			foreach (Entity entity in activationStatementBlocks)
+			{
+				string propertyValue = entity.getPropertyValue("@OrderNumber");
+				string propertyValue2 = entity.getPropertyValue("@StmtOrderNumber");
+				int num2 = Convert.ToInt32(propertyValue);
+				int num3 = Convert.ToInt32(propertyValue2);
+				if (num2 == msgOrderNum)
+				{
+					IDiagramElement diagramElement = InteractionDiagramUtil.FindShapeForEntity(diagram, entity);
+					int num4 = topPosition - diagramElement.Y;
+					if (num4 > 0 && num4 < num)
+					{
+						result = num3 + 1;
+						num = num4;
+					}
+				}
+			}
+			return result;
+		}
+		public static void changeMessageOrder(IDiagramDrawing diagram, Reference myMessage, int oldY, int newY)
+		{
+			// The diagram-level chain references are renumbered only when the model-level reorder
+			// actually changed something, and only for chain messages.
+			if (InteractionToolUtil.changeMessageOrderEnt(diagram, myMessage.getEntity(), oldY, newY) && InteractionModelUtil.IsChainMessage(myMessage))
+			{
+				InteractionToolUtil.changeMessageChainRef(diagram, myMessage, oldY, newY);
+			}
+		}
+		/// <summary>
+		/// Moves one message to the order slot that matches newY and shifts every message it passes
+		/// over by one. For chain messages the numbering comes from the interaction's chain list,
+		/// otherwise from the sending activation's messages. Returns true only if at least one
+		/// other message was renumbered. When that happens the moved message gets the new number
+		/// and the source and destination activations are reordered too.
+		/// </summary>
+		private static bool changeMessageOrderEnt(IDiagramDrawing diagram, Entity myMessage, int oldY, int newY)
+		{
+			bool result = false;
+			bool flag = newY > oldY;
+			Entity entity = ((Link)myMessage).Source as Entity;
+			bool flag2 = InteractionModelUtil.IsChainMessage(myMessage);
+			int num = 0;
+			if (flag2)
+			{
+				// A chain message is numbered against the object that owns its source. That makes
+				// defineMessageOrderEnt take its "Object" branch.
+				entity = entity.getParent();
+				num = InteractionModelUtil.GetChainNumber(myMessage);
+			}
+			else
+			{
+				num = InteractionModelUtil.GetOrderNumber(myMessage);
+			}
+			int num2 = InteractionToolUtil.defineMessageOrderEnt(entity, diagram, newY);
+			if (flag)
+			{
+				// Moving down, the message itself still sits above newY and was counted, so the
+				// slot is one less. Example: messages 1 to 4, with #2 dragged below #4. The count
+				// gives 5, minus 1 gives 4. Then #3 and #4 become #2 and #3, and the dragged
+				// message becomes #4.
+				num2--;
+			}
+			IList list;
+			if (flag2)
+			{
+				Entity interactionContainer = InteractionModelUtil.GetInteractionContainer(entity);
+				list = InteractionModelUtil.GetChainMessages(interactionContainer);
+			}
+			else
+			{
+				list = InteractionModelUtil.CollectMessagesFromActivation(entity);
+			}
+			// With one message or none there is nothing to reorder. The result stays false, so
+			// neither the chain references nor the activations are touched.
+			if (list.Count <= 1)
+			{
+				return result;
+			}
+			foreach (Entity entity2 in list)
+			{
+				if (myMessage != entity2)
+				{
+					Reference link = diagram.DiagramReference.FindReferenceForOrigin(entity2);
+					if (link != null)
+					{
+						if (flag2)
+						{
+							int num3 = InteractionModelUtil.GetChainNumber(entity2);
+							// The range is inclusive at both ends and runs between the old and the
+							// new number in either direction. The moved message is left out of
+							// this loop and is assigned num2 only after it.
+							if (InteractionToolUtil.isNumberBetweenTwoOtherNumbers(num3, num, num2, true, true))
+							{
+								num3 = (flag ? (num3 - 1) : (num3 + 1));
+								try
+								{
+									((PropertyMap)entity2).setPropertyValue("@ChainNumber", num3.ToString());
+								}
+								catch (VetoException)
+								{
+								}
+								// After a chain number changes, the order numbers under the
+								// destination are rebuilt so they stay consistent with the chain.
+								InteractionModelUtil.UpdateMessageOrderNumbers(((Link)entity2).Destination as Entity);
+								try
+								{
+									((PropertyMap)entity2).setPropertyValue("@Creation", bool.FalseString);
+								}
+								catch (VetoException)
+								{
+								}
+								try
+								{
+									((PropertyMap)entity2).setPropertyValue("@Destruction", bool.FalseString);
+								}
+								catch (VetoException)
+								{
+								}
+								result = true;
+							}
+						}
+						else
+						{
+							int num4 = InteractionModelUtil.GetOrderNumber(entity2);
+							if (InteractionToolUtil.isNumberBetweenTwoOtherNumbers(num4, num, num2, true, true))
+							{
+								num4 = (flag ? (num4 - 1) : (num4 + 1));
+								try
+								{
+									((PropertyMap)entity2).setPropertyValue("@OrderNumber", num4.ToString());
+								}
+								catch (VetoException)
+								{
+								}
+								try
+								{
+									((PropertyMap)entity2).setPropertyValue("@Creation", bool.FalseString);
+								}
+								catch (VetoException)
+								{
+								}
+								try
+								{
+									((PropertyMap)entity2).setPropertyValue("@Destruction", bool.FalseString);
+								}
+								catch (VetoException)
+								{
+								}
+								result = true;
+							}
+						}
+					}
+				}
+			}
+			if (result)
+			{
+				if (flag2)
+				{
+					try
+					{
+						((PropertyMap)myMessage).setPropertyValue("@ChainNumber", num2.ToString());
+					}
+					catch (VetoException)
+					{
+					}
+					InteractionModelUtil.UpdateMessageOrderNumbers(((Link)myMessage).Destination as Entity);
+				}
+				else
+				{
+					try
+					{
+						((PropertyMap)myMessage).setPropertyValue("@OrderNumber", num2.ToString());
+					}
+					catch (VetoException)
+					{
+					}
+				}
+				try
+				{
+					((PropertyMap)myMessage).setPropertyValue("@Creation", bool.FalseString);
+				}
+				catch (VetoException)
+				{
+				}
+				try
+				{
+					((PropertyMap)myMessage).setPropertyValue("@Destruction", bool.FalseString);
+				}
+				catch (VetoException)
+				{
+				}
+				if (flag2)
+				{
+					InteractionToolUtil.changeActivationsOrder(((Link)myMessage).Source as Entity, oldY, newY, flag, diagram);
+				}
+				InteractionToolUtil.changeActivationsOrder(((Link)myMessage).Destination as Entity, oldY, newY, flag, diagram);
+			}
+			return result;
+		}
+		private static void changeMessageChainRef(IDiagramDrawing diagram, Reference myMessage, int oldY, int newY)
+		{
+			bool flag = newY > oldY;
+			int num = InteractionModelUtil.GetChainNumber(myMessage);
+			int num2 = InteractionToolUtil.defineMessageChainRef(diagram, newY);
+			if (flag)
+			{
+				// This gives the same one-less adjustment as the model-level reorder when dragging
+				// downward.
+				num2--;
+			}
+			ReferenceCollection referenceCollection = ModelSearchHelper.FindParentDiagram(myMessage);
+			IList list = ((Element)referenceCollection).getObjectPropertyValue("Chain_Sequence") as IList;
+			foreach (Reference reference in list)
+			{
+				if (myMessage != reference)
+				{
+					int num3 = InteractionModelUtil.GetChainNumber(reference);
+					if (InteractionToolUtil.isNumberBetweenTwoOtherNumbers(num3, num, num2, true, true))
+					{
+						num3 = (flag ? (num3 - 1) : (num3 + 1));
+						try
+						{
+							((PropertyMap)reference).setPropertyValue("@ChainNumber", num3.ToString());
+						}
+						catch (VetoException)
+						{
+						}
+					}
+				}
+			}
+			try
+			{
+				((PropertyMap)myMessage).setPropertyValue("@ChainNumber", num2.ToString());
+			}
+			catch (VetoException)
+			{
+			}
+		}
+		/// <summary>
+		/// Each activation under the same parent whose top lies strictly between oldY and newY
+		/// shifts one place against the drag. The dragged activation shifts once for each one it
+		/// passes. Example: dragging down past two activations with orders 3 and 4 moves 2 to 4,
+		/// and they become 2 and 3.
+		/// </summary>
+		private static void changeActivationsOrder(Entity activation, int oldY, int newY, bool downward, IDiagramDrawing diagram)
+		{
+			int num = Convert.ToInt32(activation.getPropertyValue("@OrderNumber"));
+			Entity parent = activation.getParent();
+			EntityEnumeration entityEnumeration = parent.childEntities();
+			while (entityEnumeration.hasMoreElements())
+			{
+				Entity entity = entityEnumeration.next();
+				if ("Activation".Equals(entity.getUniqueName().getMetaclass()))
+				{
+					IDiagramElement diagramElement = InteractionDiagramUtil.FindShapeForEntity(diagram, entity);
+					if (activation != entity)
+					{
+						if (InteractionToolUtil.isNumberBetweenTwoOtherNumbers(diagramElement.Y, oldY, newY, false, false))
+						{
+							int num2 = Convert.ToInt32(entity.getPropertyValue("@OrderNumber"));
+							if (downward)
+							{
+								num++;
+								num2--;
+							}
+							else
+							{
+								num--;
+								num2++;
+							}
+							try
+							{
+								((PropertyMap)entity).setPropertyValue("@OrderNumber", num2.ToString());
+							}
+							catch (VetoException)
+							{
+							}
+						}
+					}
+				}
+			}
+			try
+			{
+				((PropertyMap)activation).setPropertyValue("@OrderNumber", num.ToString());
+			}
+			catch (VetoException)
+			{
+			}
+		}
+		/// <summary>
+		/// The ge and le flags decide whether the lower and upper bounds are included. The two
+		/// bounds may be given in either order.
+		/// </summary>
+		private static bool isNumberBetweenTwoOtherNumbers(int myPoint, int otherPoint1, int otherPoint2, bool ge, bool le)
+		{
+			if (ge && !le)
+			{
+				return myPoint >= System.Math.Min(otherPoint1, otherPoint2) && myPoint < System.Math.Max(otherPoint1, otherPoint2);
+			}
+			if (!ge && le)
+			{
+				return myPoint > System.Math.Min(otherPoint1, otherPoint2) && myPoint <= System.Math.Max(otherPoint1, otherPoint2);
+			}
+			if (ge && le)
+			{
+				return myPoint >= System.Math.Min(otherPoint1, otherPoint2) && myPoint <= System.Math.Max(otherPoint1, otherPoint2);
+			}
+			return myPoint > System.Math.Min(otherPoint1, otherPoint2) && myPoint < System.Math.Max(otherPoint1, otherPoint2);
+		}
+		/// <summary>
+		/// Checks a drag of one message end to another participant. With changeDest false the
+		/// client side is being rerouted, and with changeDest true the supplier side. Only objects,
+		/// activations and conditional blocks are valid targets. The supplier must stay inside the
+		/// same interaction container.
+		/// </summary>
+		public static bool CanRouteMessage(Entity link, Entity newParticipant, bool changeDest)
+		{
+			Entity entity = ((Link)link).Source as Entity;
+			Entity entity2 = ((Link)link).Destination as Entity;
+			bool flag = !InteractionModelUtil.HasPredecessor(entity);
+			if (!changeDest)
+			{
+				if (newParticipant == entity)
+				{
+					return false;
+				}
+				string text = newParticipant.getUniqueName().getMetaclass();
+				if ("Object".Equals(text))
+				{
+					Entity entity3 = InteractionModelUtil.FindParentByMetaclass(entity, "Object", true);
+					// The first message of an activation cannot be moved back onto the object that
+					// already owns its source.
+					if (flag && newParticipant == entity3)
+					{
+						return false;
+					}
+				}
+				else if ("Activation".Equals(text))
+				{
+					if (!InteractionModelUtil.HasPredecessor(newParticipant) || !InteractionToolUtil.IsNewMessageClientValid(link, newParticipant))
+					{
+						return false;
+					}
+				}
+				else
+				{
+					if (!"Conditional Block".Equals(text))
+					{
+						return false;
+					}
+					if (!InteractionToolUtil.IsNewMessageClientValid(link, newParticipant))
+					{
+						return false;
+					}
+				}
+				return true;
+			}
+			Entity interactionContainer = InteractionModelUtil.GetInteractionContainer(InteractionModelUtil.GetEntity(entity));
+			Entity interactionContainer2 = InteractionModelUtil.GetInteractionContainer(InteractionModelUtil.GetEntity(newParticipant));
+			if (interactionContainer != interactionContainer2)
+			{
+				return false;
+			}
+			string text2 = newParticipant.getUniqueName().getMetaclass();
+			if ("Object".Equals(text2))
+			{
+				if (!InteractionToolUtil.IsNewMessageSupplierObjectValid(entity, newParticipant))
+				{
+					return false;
+				}
+			}
+			else if ("Activation".Equals(text2))
+			{
+				if (newParticipant == entity2 || newParticipant == entity2.getParent() || !InteractionToolUtil.IsNewMessageSupplierActivationValid(entity, newParticipant))
+				{
+					return false;
+				}
+			}
+			else
+			{
+				if (!"Conditional Block".Equals(text2))
+				{
+					return false;
+				}
+				if (!InteractionToolUtil.IsNewMessageSupplierActivationValid(entity, newParticipant))
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+		/// <summary>
+		/// The new client must not be the message's destination, and it must not be in the
+		/// destination's nested calls or statements, checked recursively. Otherwise the message
+		/// would call into its own call tree.
+		/// </summary>
+		public static bool IsNewMessageClientValid(Entity message, Entity newClient)
+		{
+			Entity entity = ((Link)message).Destination as Entity;
+			if (newClient == entity)
+			{
+				return false;
+			}
+			IList list = InteractionModelUtil.CollectMessagesFromActivation(entity);
+			bool result;
+			foreach (Entity message2 in list)
+			{
+				if (!InteractionToolUtil.IsNewMessageClientValid(message2, newClient))
+				{
+					result = false;
+					return result;
+				}
+			}
+			IList list2 = InteractionModelUtil.CollectStatementsOnParent(entity, true);
+			foreach (Entity entity2 in list2)
+			{
+				if (entity2 == newClient)
+				{
+					result = false;
+					return result;
+				}
+			}
+			return true;
+		}
+		/// <summary>
+		/// Walks the predecessor chain back from the client and collects the owning objects on the
+		/// way. The new supplier is accepted when it is reached through an object not seen earlier
+		/// in the chain, or when the walk hits an activation with no predecessor and no outgoing
+		/// chain messages.
+		/// </summary>
+		public static bool IsNewMessageSupplierActivationValid(Entity client, Entity newSupplier)
+		{
+			if ("Activation".Equals(newSupplier.getUniqueName().getMetaclass()) && InteractionModelUtil.GetPredecessor(newSupplier) == null && !InteractionModelUtil.HasOutgoingChainMessages(newSupplier))
+			{
+				return true;
+			}
+			Entity entity = null;
+			ArrayList arrayList = new ArrayList();
+			while (true)
+			{
+				Entity entity2 = (entity != null) ? (((Link)entity).Source as Entity) : client;
+				Entity entity3 = ModelSearchHelper.FindParentByMetaclass(entity2, new string[]
+				{
+					"Object"
+				});
+				if (entity2 == newSupplier)
+				{
+					if (!arrayList.Contains(entity3))
+					{
+						return true;
+					}
+				}
+				else if (InteractionModelUtil.GetPredecessor(entity2) == null && !InteractionModelUtil.HasOutgoingChainMessages(entity2))
+				{
+					return true;
+				}
+				arrayList.Add(entity3);
+				if (InteractionModelUtil.GetPredecessor(entity2) == null)
+				{
+					break;
+				}
+				entity = InteractionModelUtil.GetPredecessorMessage(entity2);
+			}
+			return false;
+		}
+		/// <summary>
+		/// A supplier object is refused if any activation on the client's call chain already
+		/// belongs to it. Exceptions are a client with no predecessor and no outgoing messages, and
+		/// the client's own object.
+		/// </summary>
+		public static bool IsNewMessageSupplierObjectValid(Entity client, Entity newSupplier)
+		{
+			if (InteractionModelUtil.GetPredecessor(client) == null && !InteractionModelUtil.HasOutgoingMessages(client))
+			{
+				return true;
+			}
+			if (newSupplier == ModelSearchHelper.FindParentByMetaclass(client, new string[]
+			{
+				"Object"
+			}))
+			{
+				return true;
+			}
+			Entity entity = null;
+			ArrayList arrayList = new ArrayList();
+			while (true)
+			{
+				Entity entity2 = (entity != null) ? (((Link)entity).Source as Entity) : client;
+				Entity entity3 = ModelSearchHelper.FindParentByMetaclass(entity2, new string[]
+				{
+					"Object"
+				});
+				if (!arrayList.Contains(entity3))
+				{
+					arrayList.Add(entity3);
+				}
+				if (InteractionModelUtil.GetPredecessor(entity2) == null)
+				{
+					break;
+				}
+				entity = InteractionModelUtil.GetPredecessorMessage(entity2);
+			}
+			return !arrayList.Contains(newSupplier);
+		}
+		public static void MoveMessage(IDiagramDrawing diagram, Reference message, SMessageLinkShape shape, Point sourcePoint, Point destPoint)
+		{
+			// Branched messages and messages with branches keep their numbers and are only
+			// redrawn.
+			if (!InteractionModelUtil.IsBranchedMessage(message) && !InteractionModelUtil.HasBranchedMessages(message))
+			{
+				InteractionToolUtil.changeMessageOrder(diagram, message, ((LinkShape)shape).SourcePoint.Y, sourcePoint.Y);
+			}
+			((Shape)shape).willChange();
+			((Shape)shape).EventsLocked = true;
+			((LinkShape)shape).setPoints(new Point[]
+			{
+				sourcePoint,
+				destPoint
+			});
+			((Shape)shape).EventsLocked = false;
+			((Shape)shape).changed();
+		}
+		/// <summary>
+		/// The collaboration link is deleted only if every message between its two objects was
+		/// moved. With no messages it is deleted right away.
+		/// </summary>
+		public static void RerouteCollaboration(Entity collab, Entity newObj, bool chDest)
+		{
+			Entity entity = ((Link)collab).Source as Entity;
+			Entity entity2 = ((Link)collab).Destination as Entity;
+			Entity oldObj = chDest ? entity2 : entity;
+			bool flag = InteractionToolUtil.RerouteMessageByMessage(entity, entity2, oldObj, newObj, collab);
+			if (flag)
+			{
+				((Element)collab).setObjectPropertyValue("DeleteCategory", 8);
+				try
+				{
+					((Element)collab).delete();
+				}
+				catch (VetoException)
+				{
+				}
+			}
+		}
+		private static bool RerouteMessageByMessage(Entity obj1, Entity obj2, Entity oldObj, Entity newObj, Entity collab)
+		{
+			bool flag = true;
+			while (flag)
+			{
+				// Each pass takes the current top message, and a moved message is deleted, so the
+				// next pass finds the next one. The loop stops as soon as a copy fails.
+				Entity topMessageBetweenObjects = InteractionToolUtil.GetTopMessageBetweenObjects(obj1, obj2, collab);
+				if (topMessageBetweenObjects == null)
+				{
+					break;
+				}
+				// Messages arriving at the old object get the new object as supplier. All others
+				// are copied with the new object on the client side.
+				if (oldObj.Equals(InteractionModelUtil.FindParentByMetaclass(((Link)topMessageBetweenObjects).Destination as Entity, "Object", true)))
+				{
+					flag = (null != InteractionModelUtil.CopyMessageWithNewSupplier(topMessageBetweenObjects, newObj, true));
+				}
+				else
+				{
+					flag = (null != InteractionModelUtil.CopyMessage(topMessageBetweenObjects, newObj, false, true, true));
+				}
+				try
+				{
+					if (flag)
+					{
+						((Element)topMessageBetweenObjects).delete();
+					}
+				}
+				catch (VetoException)
+				{
+				}
+			}
+			return flag;
+		}
+		private static Entity GetTopMessageBetweenObjects(Entity obj1, Entity obj2, Entity collab)
+		{
+			IList list = InteractionToolUtil.CollectSortedMessagesBetweenObjects(obj1, obj2, collab);
+			if (list.Count <= 0)
+			{
+				return null;
+			}
+			return list[0] as Entity;
+		}
+		private static IList CollectSortedMessagesBetweenObjects(Entity obj1, Entity obj2, Entity collabLink)
+		{
+			ArrayList arrayList = InteractionModelUtil.CollectMessagesBetweenObjects(obj1, obj2, ref collabLink) as ArrayList;
+			// Sorting by sequence means the topmost message is always handled first.
+			if (arrayList.Count > 1)
+			{
+				arrayList.Sort(new SequenceSorter());
+			}
+			return arrayList;
+		}
+	}
+}

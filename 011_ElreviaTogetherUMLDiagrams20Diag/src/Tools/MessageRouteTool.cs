@@ -1,0 +1,71 @@
+using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;
+using Elrevia.Together.Diagram.Basics;
+using Elrevia.Together.Diagram.Basics.Diagram;
+using Elrevia.Together.Diagram.Basics.Diagram.Tools;
+using Elrevia.Together.DrawingSurface;
+using Elrevia.Together.OpenAPI3.Commands;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
+using Elrevia.Together.OpenAPI3.Model.Utils;
+using Elrevia.Together.OpenAPI3.Resources;
+
+namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
+{
+
+  /// <summary>
+  /// Moves one end of a message to another node through an undoable command.
+  /// </summary>
+  public class MessageRouteTool : BaseRouteLinkTool
+  {
+    public MessageRouteTool() : base()
+    {
+    }
+
+    protected override void routeLink()
+    {
+      Reference tmpLinkRef = ((IDiagramElement)(myDiagramLink)).ElementReference;
+      ICopyHelper copyHelp = ((Element)tmpLinkRef).getModel().getCopyHelper();
+
+      // myChangeDest picks which end is moved: the destination end or the source end.
+      Reference tmpMoved = (myChangeDest) ? (Reference)((Link)tmpLinkRef).Destination : (Reference)((Link)tmpLinkRef).Source;
+      Reference tmpDestination = this.NewNode.ElementReference;
+
+      Entity template = ((Element)tmpLinkRef).getModel().createEntityTemplate();
+      // The new node's reference becomes the parent reference of the moved end on the diagram.
+      template.setObjectPropertyValue("ParentReference", tmpDestination);
+
+      // Runs through the command processor so the reroute can be undone.
+      CommandProcessorAccess.CommandProcessor.ExecuteUndoableCommand(
+          new MessageRouteCommand(tmpMoved, this.NewNode.ElementEntity, template));
+    }
+
+    /// <summary>
+    /// Asks the copy helper whether the moved end may go into the hovered node; a veto ends the
+    /// test.
+    /// </summary>
+    protected override bool canRouteLink(IDiagramElement node)
+    {
+      Reference tmpLinkRef = ((IDiagramElement)(this.myDiagramLink)).ElementReference;
+      Entity tmpDestination = node.ElementEntity;
+      ICopyHelper copyHelp = ((Element)tmpLinkRef).getModel().getCopyHelper();
+
+      Reference tmpMoved = (myChangeDest) ? (Reference)((Link)tmpLinkRef).Destination : (Reference)((Link)tmpLinkRef).Source;
+      Reference tmpDestRef = node.ElementReference;
+
+
+      Entity template = ((Element)tmpLinkRef).getModel().createEntityTemplate();
+      template.setObjectPropertyValue("ParentReference", tmpDestRef);
+
+
+      bool tmpCanMove = false;
+      try
+      {
+        copyHelp.CanMoveTo(new Element[] { tmpMoved }, tmpDestination, template);
+      }
+      catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) { }
+
+      return tmpCanMove;
+    }
+  }
+
+}

@@ -1,0 +1,10 @@
+namespace Elrevia.Together.DrawingSurface.InplaceEditor {
+  /// <summary>
+  /// Each call returns a fresh single-line editor; none is reused.
+  /// </summary>
+  public class TextFieldInplaceEditorFactory : IInplaceEditorFactory {
+    public IInplaceEditor CreateInplaceEditor() {
+      return new TextFieldInplaceEditor();
+    }
+  }
+}

@@ -1,0 +1,24 @@
+using System;
+
+
+namespace Elrevia.Together.DrawingSurface
+{
+    /// <summary>
+    /// Bit flags on a uint base that may be combined; None (0) means no flag is set.
+    /// </summary>
+    [Flags]
+    public enum LCFlags:uint
+    {
+        None        = 0x00,
+        LayoutOutsideOwner  = 0x01,
+        ExternalLayout      = 0x02,
+        EnforceLayout = 0x04,
+        Virtual = 0x08,
+        /// <summary>
+        /// This value is 0x10, not 0x05, so each flag keeps its own bit and combinations stay
+        /// unambiguous.
+        /// </summary>
+        ObjectsOutsideOwner = 0x10 
+        
+    }
+}

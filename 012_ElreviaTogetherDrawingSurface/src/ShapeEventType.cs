@@ -1,0 +1,12 @@
+namespace Elrevia.Together.DrawingSurface
+{
+    /// <summary>
+    /// Values start at 1, so a default(ShapeEventType) of 0 matches none of these members.
+    /// </summary>
+    public enum ShapeEventType
+    {
+        WILL_CHANGE = 1,
+        CHANGED = 2,
+        SUB_CHANGED = 3,
+    }
+}

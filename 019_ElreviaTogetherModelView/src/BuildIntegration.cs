@@ -1,0 +1,2 @@
+namespace Elrevia.Together.ModelView {
+}

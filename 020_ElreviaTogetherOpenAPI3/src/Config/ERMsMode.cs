@@ -1,0 +1,12 @@
+namespace Elrevia.Together.OpenAPI3.Config
+{
+///<exclude/>
+	public enum ERMsMode
+	{
+		/// <summary>
+		/// Starts at 1; 0 is not a defined mode.
+		/// </summary>
+		ToAnObject = 1,
+		ToObjectsOfAClass = 2,
+	}
+}

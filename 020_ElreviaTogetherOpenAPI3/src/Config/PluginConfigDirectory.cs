@@ -1,0 +1,19 @@
+namespace Elrevia.Together.OpenAPI3.Config
+{
+///<exclude/>
+	public enum PluginConfigDirectory
+	{
+		/// <summary>
+		/// Values are explicit and are passed to IPluginConfig.getDirectory, so keep them stable.
+		/// </summary>
+		Install = 0,
+		Solution=1,
+		Model=2,
+		Config=3,
+		Patterns=4,
+		GenDoc=5,
+		Modules=6,
+		QA=7,			
+		ApplicationUser = 8,  
+	};
+}

@@ -1,0 +1,13 @@
+namespace Elrevia.Together.OpenAPI3.Config
+{
+///<exclude/>
+	public enum SPACE_AFTER
+	{
+		/// <summary>
+		/// Starts at 0; AsIs keeps existing spacing.
+		/// </summary>
+		No = 0,
+		Yes = 1,
+		AsIs = 2,
+	}
+}

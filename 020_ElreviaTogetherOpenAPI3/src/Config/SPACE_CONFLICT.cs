@@ -1,0 +1,13 @@
+namespace Elrevia.Together.OpenAPI3.Config
+{
+///<exclude/>
+	public enum SPACE_CONFLICT
+	{
+		/// <summary>
+		/// Starts at 0; AsIs keeps existing spacing.
+		/// </summary>
+		NoSpace = 0,
+		Space = 1,
+		AsIs = 2,
+	}
+}

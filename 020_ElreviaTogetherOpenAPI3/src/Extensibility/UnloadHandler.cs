@@ -1,0 +1,5 @@
+namespace Elrevia.Together.OpenAPI3.Extensibility
+{
+///<exclude/>
+	public delegate void UnloadHandler ();
+}

@@ -1,0 +1,183 @@
+namespace Elrevia.Together.OpenAPI3.Model.Extension.Performers
+
+{
+    /// <summary>
+    /// The class contains a set of constants, identifying associated actions (operations).
+    /// It is part of the Performer's interface and is supposed to be used separately.
+    /// You can use either the SPI (Model, Extension, Performers) or the internal Extension/, Performers/.
+    /// </summary>
+    public enum PerformerAction
+	{
+
+        //27243 - make the order the same as in java version !!
+
+        /*! general */
+        HasProperty = 1,
+
+        /*! behavior */
+        GetValue = 2,
+
+        /*! description */
+        Properties = 3,
+        /// <summary>
+        /// Numeric values must stay as they are. New actions go after GetRegClassForMetaclass (46),
+        /// never between existing ones, so the numbers already assigned do not shift.
+        /// </summary>
+        PropertyNames = 4,
+        /// <summary>
+        /// InternalPropertyNames is 5.
+        /// </summary>
+        InternalPropertyNames = 5,
+
+        /*! behavior */
+        CanSetValue = 6,
+        /// <summary>
+        /// SetValue is 7.
+        /// </summary>
+        SetValue = 7,
+        /// <summary>
+        /// SetValueAux is 8.
+        /// </summary>
+        SetValueAux = 8,
+
+        /*! behavior */
+        CanAddProperty = 9,
+        /// <summary>
+        /// IsReadOnly is 10.
+        /// </summary>
+        IsReadOnly = 10,
+        /// <summary>
+        /// AddProperty is 11.
+        /// </summary>
+        AddProperty = 11,
+
+        /*! structure */
+        GetChildNodes = 12,
+        /// <summary>
+        /// GetChildLinks is 13.
+        /// </summary>
+        GetChildLinks = 13,
+
+        /*! behavior */
+        CanCreate = 14,
+        /// <summary>
+        /// Create is 15.
+        /// </summary>
+        Create = 15,
+
+        /// <summary>
+        /// GetChildRefCollections is 16.
+        /// </summary>
+        GetChildRefCollections = 16,
+        /// <summary>
+        /// GetChildReferences is 17.
+        /// </summary>
+        GetChildReferences = 17,
+        /// <summary>
+        /// GetChildPropertyReferences is 18.
+        /// </summary>
+        GetChildPropertyReferences = 18,
+
+        /*! behavior */
+        BeforeCommit = 19,
+
+        /*! behavior */
+        CanDelete = 20,
+        /// <summary>
+        /// Delete is 21.
+        /// </summary>
+        Delete = 21,
+
+        /*! behavior */
+        CanSetParticipants = 22,
+        /// <summary>
+        /// SetParticipants is 23.
+        /// </summary>
+        SetParticipants = 23,
+        /*! structure */
+        GetSource = 24,
+        /// <summary>
+        /// GetDestination is 25.
+        /// </summary>
+        GetDestination = 25,
+
+        /*! Model */
+        FindElementByUin = 26,
+        /// <summary>
+        /// FindElementByFQN is 27.
+        /// </summary>
+        FindElementByFQN = 27,
+
+        /*! ReferenceCollection */
+        RefCollectionInitialized = 28,
+        /// <summary>
+        /// RefCollectionReloaded is 29.
+        /// </summary>
+        RefCollectionReloaded = 29,
+        /// <summary>
+        /// RefCollectionUnloaded is 30.
+        /// </summary>
+        RefCollectionUnloaded = 30,
+        /// <summary>
+        /// RefCollectionModified is 31.
+        /// </summary>
+        RefCollectionModified = 31,
+
+        /*! behavior */
+        CanMove = 32,
+        /// <summary>
+        /// The Can* actions pair with the action that follows them, so each check number is one
+        /// less than its action number, for example CanCopy 34 and Copy 35.
+        /// </summary>
+        Move = 33,
+        /// <summary>
+        /// CanCopy is 34.
+        /// </summary>
+        CanCopy = 34,
+        /// <summary>
+        /// Copy is 35.
+        /// </summary>
+        Copy = 35,
+        /// <summary>
+        /// CanCopyToClipboard is 36.
+        /// </summary>
+        CanCopyToClipboard = 36,
+        /// <summary>
+        /// CopyToClipboard is 37.
+        /// </summary>
+        CopyToClipboard = 37,
+        /// <summary>
+        /// CanCutToClipboard is 38.
+        /// </summary>
+        CanCutToClipboard = 38,
+        /// <summary>
+        /// CutToClipboard is 39.
+        /// </summary>
+        CutToClipboard = 39,
+        /// <summary>
+        /// CanPasteShortcut is 40.
+        /// </summary>
+        CanPasteShortcut = 40,
+        /// <summary>
+        /// PasteShortcut is 41.
+        /// </summary>
+        PasteShortcut = 41,
+
+
+        /*! element change */
+        UniqueNameChange = 42,
+
+        /*! link origin change */
+        OriginUniqueNameChange = 43,
+
+        /*! Model2 */
+        ReloadElement = 44,
+
+        /*! RegClass */
+        GetRegClassForElement = 45,
+        /// <summary>
+        /// GetRegClassForMetaclass is 46, the highest value.
+        /// </summary>
+        GetRegClassForMetaclass = 46
+    }
+}

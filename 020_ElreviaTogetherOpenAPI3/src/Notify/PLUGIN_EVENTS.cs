@@ -1,0 +1,10 @@
+namespace Elrevia.Together.OpenAPI3.Notify{
+ public enum PLUGIN_EVENTS{
+  /// <summary>
+  /// Values 0 to 2 mark the plugin loading stages.
+  /// </summary>
+  PLUGIN_PluginsPreloadFinished = 0, 
+  PLUGIN_PluginsLoaded = 1,
+  PLUGIN_PluginsPostloadFinished = 2
+ }
+}

@@ -1,0 +1,10 @@
+namespace Elrevia.Together.OpenAPI3.Notify{
+ /// <summary>
+ /// Project item notification codes.
+ /// </summary>
+ public enum PROJECT_EVENTS{
+  ItemAdded = 1,
+  ItemRemoved = 2,
+  ItemRenamed = 3
+ }
+}

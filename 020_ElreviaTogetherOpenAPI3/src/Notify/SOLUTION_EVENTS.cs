@@ -1,0 +1,14 @@
+namespace Elrevia.Together.OpenAPI3.Notify{
+ /// <summary>
+ /// Solution lifecycle notification codes.
+ /// </summary>
+ public enum SOLUTION_EVENTS{
+  Opened = 1,
+  BeforeClosing = 2,
+  AfterClosing = 3,
+  Renamed = 4,
+  ProjectAdded = 5,
+  ProjectRemoved = 6,
+  ProjectRenamed = 7
+ }
+}

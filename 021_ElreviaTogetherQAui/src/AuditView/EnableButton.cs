@@ -1,0 +1,7 @@
+namespace Elrevia.Together.QAui.AuditView
+{
+    /// <summary>
+    /// Callback that tells a host to enable or disable the button with the given name.
+    /// </summary>
+    public delegate void EnableButton(string name, bool enabled);
+}

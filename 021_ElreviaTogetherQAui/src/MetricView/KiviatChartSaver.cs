@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using com.elrevia.sapient.core.metric;
+using Elrevia.Together.InternalAPI.Util;
+using Elrevia.Together.InternalAPI.Util.XmlUtil;
+using Elrevia.Together.QAui.Core.TreeModel;
+
+namespace Elrevia.Together.QAui.MetricView
+{
+    /// <summary>
+    /// Writes one Kiviat chart XML file: one axis for each metric of the context item.
+    /// </summary>
+    class KiviatChartSaver
+    {
+        MetricTreeItem contextItem;
+        System.Exception lastError;
+
+        internal KiviatChartSaver(MetricTreeItem contextItem)
+        {
+            this.contextItem = contextItem;
+        }
+
+        public bool CreateDocument(String fileName, bool isTemporary)
+        {
+            lastError = null;
+            try
+            {
+				if (File.Exists(fileName))
+				{
+				    File.Delete(fileName);
+				}
+				else
+				{
+				    // Assumes a backslash-separated path; with none, Substring throws and the call
+				    // returns false.
+				    String dir = fileName.Substring(0, fileName.LastIndexOf("\\"));
+				    if(!Directory.Exists(dir))
+				    {
+				        Directory.CreateDirectory(dir);
+				    }
+				}
+				
+				XDocument doc = new XDocument(fileName, "root", "UTF-8");
+				doc.Clear();
+
+                XDocNode node = doc.Root.AddNode("Chart");
+				node.SetAttribute("type", "kiviat");
+					node.SetAttribute("name", contextItem.Text);
+				node.SetAttribute("fullName", contextItem.SubjectFQN);
+				
+				for( int i = 0; i < contextItem.MetricCount; i++)
+				{
+					IMetricResult result = contextItem.getMetricResult(i);
+					if(result != null)
+					{
+						int l = result.LowerLimit;
+						int u = result.UpperLimit;
+						int v = result.getValue();
+						// Metrics without a value (negative) or with an upper limit of 1 or less
+						// get no axis.
+						if( v >= 0 && u > 1 )
+						{
+                            String id = result.Metric.getDescriptor().Id;
+							node = doc.Root.AddNode("node");
+	                        node.SetAttribute("name", id);
+							node.SetAttribute("fullName", result.Metric.getDescriptor().Name);
+							node.SetAttribute("value", v.ToString());
+							node.SetAttribute("lower", l.ToString());
+							node.SetAttribute("upper", u.ToString());
+							// chup lists, separated by spaces, the qualified names of child
+							// subjects whose value for this metric exceeds their upper limit; for
+							// example a child at 12 with limit 10 is listed.
+							StringBuilder b = new StringBuilder();
+							foreach( IMetricSurvey survey in result.Survey.Children)
+							{
+								IMetricResult r = survey.getResult(id);
+								if(r != null)
+								{
+									int vv = r.getValue();
+									int uu = r.UpperLimit;
+									if(vv > uu)
+									{
+										b.Append(survey.Subject.QualifiedName).Append(" ");
+									}
+								}
+							}
+							node.SetAttribute("chup", b.ToString());
+						}
+                    }
+				}
+				
+				if(doc.Save())
+				{
+				    if (isTemporary)
+				    {
+				        FileInfo info = new FileInfo(fileName);
+				        info.Attributes = info.Attributes | FileAttributes.Temporary;
+                        // This overwrites all attributes with only Temporary, so the OR on the
+                        // line before has no lasting effect.
+                        File.SetAttributes(fileName, FileAttributes.Temporary);
+				    }
+				    return true;
+				}
+			} catch(Exception e)
+			{
+                if (Tracer.Debug && Tracer.MIN_LEVEL >= Tracer.ERROR)
+                {
+                    Tracer.Trace(Tracer.ERROR, e);
+                }
+                lastError = e;
+			}
+			return false;
+		}
+    }
+}

@@ -1,0 +1,13 @@
+namespace Elrevia.Together.Refactoring.Plugins.UI {	
+	public class PullUpDialog : UpDownDialog {
+		/// <summary>
+		/// Key passed to the IDE help service when F1 or the help button is used.
+		/// </summary>
+		protected override string HelpTopicKey {
+			get {
+				return "Help.Topic.PullMembersUpDialog";
+			}
+		}
+	}
+
+}

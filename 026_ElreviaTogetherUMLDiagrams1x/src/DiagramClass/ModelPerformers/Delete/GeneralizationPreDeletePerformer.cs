@@ -1,0 +1,60 @@
+using Elrevia.Together.DesignModel.DSModel;
+using Elrevia.Together.ModelBasics.BasicPerformers;
+using Elrevia.Together.ModelBasics.DesignPerformers;
+using Elrevia.Together.OpenAPI3.Model;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.UMLDiagrams1x.Common.Utils;
+
+namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Delete
+{
+    using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
+
+	public class GeneralizationPreDeletePerformer : BasicPreDeletePerformer
+	{
+        private IGeneralizationLinkHelper myHelper;
+
+        public GeneralizationPreDeletePerformer(IGeneralizationLinkHelper helper)
+        {
+            myHelper = helper;
+        }
+
+        public GeneralizationPreDeletePerformer() : this(new GeneralizationLinkHelper())
+        {
+        }
+
+        /// <summary>
+        /// Clears the diagram-level property that records this link's destination before the link
+        /// itself goes away.
+        /// </summary>
+        protected override void PreDelete(Entity link)
+        {
+            IDSElement diagram = DMPerformerUtil.FindDSElement(((Element)((Element)link).getParent()));
+            if (diagram == null)
+            {
+                // A link with no design element for its parent leaves nothing to clean up.
+                return;
+            }
+            string linkMetaType = ((Element)link).getUniqueName().getMetaclass();
+            string destinationQName = ((PropertyMap)((Link)link).Destination).getPropertyValue("$qualified_name");
+            // The property name depends on the link metaclass, so generalization and
+            // implementation links are recorded under different names.
+            string propertyName = LinkHelper.GetDSPropertyName(linkMetaType);
+
+            foreach (IDSProperty dsProp in diagram.GetProperties(propertyName))
+            {
+                // Matches on the destination's qualified name, clearing only the first matching
+                // entry.
+                if (dsProp.Value == destinationQName)
+                {
+                    dsProp.Value = null;
+                    break;
+                }
+            }
+        }
+
+        protected IGeneralizationLinkHelper LinkHelper
+        {
+            get { return myHelper; }
+        }
+    }
+}

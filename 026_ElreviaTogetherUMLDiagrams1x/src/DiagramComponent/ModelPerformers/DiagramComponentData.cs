@@ -1,0 +1,18 @@
+using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
+using Elrevia.Together.OpenAPI3.Model.Metamodel;
+using Elrevia.Together.OpenAPI3.Inspector;
+
+using Elrevia.Together.ModelBasics.Constants;
+
+namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.ModelPerformers
+{
+    /// <summary>
+    /// Registers the component diagram type with no extra rules of its own.
+    /// </summary>
+    public class DiagramComponentData : DiagramMetaData
+    {
+        public DiagramComponentData() : base("Component Diagram", "Component Diagram")
+        {
+        }
+    }
+}

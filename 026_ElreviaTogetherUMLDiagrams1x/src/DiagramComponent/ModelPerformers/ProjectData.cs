@@ -1,0 +1,21 @@
+using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
+using Elrevia.Together.OpenAPI3.Model.Metamodel;
+using Elrevia.Together.OpenAPI3.Inspector;
+
+using Elrevia.Together.ModelBasics.Constants;
+
+namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.ModelPerformers
+{
+    /// <summary>
+    /// Allows components, subsystems and notes directly under a project.
+    /// </summary>
+    class ProjectData : MetaData
+    {
+        public ProjectData() : base("Category_Project", "mf:Project", "mt:Project", "Project", "Project")
+        {
+            addChild("Component");
+            addChild("Subsystem");
+            addChild("Note");
+        }
+    }
+}

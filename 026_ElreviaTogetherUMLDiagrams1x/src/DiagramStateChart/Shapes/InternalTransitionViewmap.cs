@@ -1,0 +1,19 @@
+namespace Elrevia.Together.UMLDiagrams1x.DiagramStateChart.Shapes
+{
+    using Elrevia.Together.Diagram.Basics.Diagram;
+    using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
+    using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
+    using Elrevia.Together.OpenAPI3.Model.Elements;
+    using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
+
+    public class InternalTransitionViewmap : InnerNodeViewmap
+    {
+        /// <summary>
+        /// Internal transitions are drawn as inner members of a state, not as top-level shapes.
+        /// </summary>
+        protected override IDiagramElement createInnerDiagramElement( Reference reference, IDiagramElement parent )
+        {
+            return new InternalTransitionShape( reference, parent );
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Elrevia.Together.XMIExchange.handlers {
+  /// <summary>
+  /// Holds no state and does nothing.
+  /// </summary>
+  public class XMLParserNET
+  {
+    public XMLParserNET()
+    {
+    }
+  }
+}

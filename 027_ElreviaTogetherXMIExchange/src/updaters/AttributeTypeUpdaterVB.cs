@@ -1,0 +1,29 @@
+namespace Elrevia.Together.XMIExchange.updaters
+{
+	/// <summary> The importer inserts the '[]' instead of '()'. This update replaces '[]' with '()'.
+	/// Sets the type attribute of Attribute artifact.</summary>
+	/// <since>Together 6.0</since>
+	public class AttributeTypeUpdaterVB : XMIElementUpdaterBase
+	{
+		public override System.String getPriority()
+		{
+			return "1.4.1";
+		}
+
+		/// <summary>
+		/// Unlike AttributeTypeUpdater, there is no model-element check here, and the result is
+		/// stored even when it is "&lt;undefined&gt;".
+		/// </summary>
+		public override void  update(Elrevia.Together.XMIExchange.elements.XMIElement element, Elrevia.Together.XMIExchange.elements.XMIElement parent)
+		{
+			Elrevia.Together.XMIExchange.elements.XMIAttribute attr = (Elrevia.Together.XMIExchange.elements.XMIAttribute) element;
+			System.String attTypeRaw = attr.getType();
+			System.String result = Elrevia.Together.XMIExchange.util.XMIImportUtils.getDataType(attTypeRaw, attr.getRwiElement());
+			// The test is > 0, so "[]" at position 0 is kept. Otherwise every occurrence is
+			// replaced, for example "Integer[][]" becomes "Integer()()".
+			if (result.IndexOf("[]") > 0)
+				result = result.Replace("[]", "()");
+			attr.setPropertyThrow(Elrevia.Together.XMIExchange.util.XMIPropertySet.TYPE, result);
+		}
+	}
+}

@@ -1,0 +1,56 @@
+using System;
+using Elrevia.Together.XMIExchange.elements;
+using XMIImportUtils=Elrevia.Together.XMIExchange.util.XMIImportUtils;
+using XMIPropertySet=Elrevia.Together.XMIExchange.util.XMIPropertySet;
+using Entity=Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+namespace Elrevia.Together.XMIExchange.updaters
+{
+	public class BindingCreatorCS:BindingCreator
+	{
+		
+		protected internal override System.String getGenericParamsString(XMIBinding element)
+		{
+			// Argument ids are separated by spaces; an empty argument yields an empty string.
+			SupportClass.Tokenizer tokenizer = new SupportClass.Tokenizer(element.getArgument(), " ", false);
+			System.String result = "";
+			// Example: ids "a b" naming types Int and String give "Int,String", with a comma only
+			// between items.
+			while (tokenizer.HasMoreTokens())
+			{
+				System.String argumentId = tokenizer.NextToken();
+				bool hasMoreTokens = tokenizer.HasMoreTokens();
+				
+				try
+				{
+					XMIElement xmiArgument = XMIImportUtils.getXMIElement(argumentId);
+					if ("xmi:parameter".Equals(xmiArgument.getRegClass()))
+					{
+						System.String type = ((XMIParameter) xmiArgument).getExactDataType();
+						// A parameter whose type is "<undefined>" contributes its name instead.
+						result += "<undefined>".Equals(type) ? ((XMIAbstractElement) xmiArgument).getAttributeValue("name") : type;
+					}
+					else if (xmiArgument.getRwiElement() != null)
+					{
+						result += ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap) xmiArgument.getRwiElement()).getPropertyValue(XMIPropertySet.FULL_NAME);
+					}
+					else
+					{
+						result += ((XMIAbstractElement) xmiArgument).getAttributeValue("name");
+					}
+				}
+				catch (System.Exception e)
+				{
+					// Any failure while resolving an id, including an unknown id, falls back to
+					// the raw id text.
+					result += argumentId;
+				}
+				if (hasMoreTokens)
+				{
+					result += ",";
+				}
+			}
+			
+			return result;
+		}
+	}
+}

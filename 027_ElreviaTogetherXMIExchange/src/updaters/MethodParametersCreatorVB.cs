@@ -1,0 +1,24 @@
+using System;
+using XMIElement=Elrevia.Together.XMIExchange.elements.XMIElement;
+using XMIParameter=Elrevia.Together.XMIExchange.elements.XMIParameter;
+using XMIPropertySet=Elrevia.Together.XMIExchange.util.XMIPropertySet;
+namespace Elrevia.Together.XMIExchange.updaters
+{
+	public class MethodParametersCreatorVB:XMIElementUpdaterBase
+	{
+		
+		public override System.String getPriority()
+		{
+			return "1";
+		}
+		
+		public MethodParametersCreatorVB():base()
+		{
+		}
+		
+		public override void  update(XMIElement element, XMIElement parent)
+		{
+			((XMIParameter) element).addParameterVB();
+		}
+	}
+}

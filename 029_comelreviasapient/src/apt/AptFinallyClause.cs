@@ -1,0 +1,12 @@
+using Branetec.Modeling.InternalAPI;
+
+namespace com.elrevia.sapient.apt
+{
+/// <summary>
+/// The finally block of a try statement.
+/// </summary>
+public interface AptFinallyClause : AptObject
+{
+  AptCompoundStatement Body { get; }
+}
+}

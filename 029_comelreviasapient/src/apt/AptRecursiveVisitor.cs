@@ -1,0 +1,33 @@
+namespace com.elrevia.sapient.apt
+{
+	/// <summary>
+	/// Applies the wrapped visitor to a node before its children, depth-first. With no wrapped
+	/// visitor it only walks the tree.
+	/// </summary>
+	public class AptRecursiveVisitor:AptVisitor
+	{
+		private AptVisitor visitor;
+		
+		public AptRecursiveVisitor(AptVisitor visitor)
+		{
+			this.visitor = visitor;
+		}
+
+		public AptRecursiveVisitor()
+		{
+			visitor = null;
+		}
+
+		public override void  visit(AptObject objectus)
+		{
+			if (objectus != null)
+			{
+				if (visitor != null)
+				{
+					objectus.visit(visitor);
+				}
+				objectus.visitChildren(this);
+			}
+		}
+	}
+}

@@ -1,0 +1,460 @@
+namespace com.elrevia.sapient.audit.plugin
+{
+	using com.elrevia.sapient.apt;
+	using com.elrevia.sapient.audit.impl;
+	using com.elrevia.sapient.core;
+	using com.elrevia.sapient.core.plugin.audit;
+	
+	/// <auditrule>
+	///   <name>Index out of bounds</name>
+	///   <abbreviation>IOB</abbreviation>
+	///   <group>Implementation</group>
+	///   <appliesto>Expressions</appliesto>
+	///   <category>Array Index</category>
+	/// 
+	///   <description>
+	/// 	Array index variable may be out of bounds when access array.
+	///   </description>
+	/// 
+	///   <parameter name="level" type="Integer" default="1">
+	/// 	Level of strictness. From level 1 on, an array access is reported when the array length
+	/// 	and the index are checked in different enclosing loops.
+	/// 	From level 2 on, an array access is also reported when its index is bounded by
+	/// 	the length of another array.
+	///   </parameter>
+	///  <tutorial id="AuditIOB.tut"/>
+	///   <tutorial id="InternalModelConstrArrayAccess.tut"/>
+	/// </auditrule>
+	public class IOB : AuditRuleImpl
+	{
+		public IOB():base(2)
+		{
+		}
+		
+		/// <summary>
+		/// 	Command to continue
+		/// </summary>
+		private const int CONTINUE = 0;
+		
+		/// <summary>
+		/// 	The 'stop' command
+		/// </summary>
+		private const int STOP = 1;
+		
+		/// <summary>
+		/// 	The 'found array length' command
+		/// </summary>
+		private const int ARRAY_LENGTH_CHECKED = 2;
+		
+		/// <summary>
+		/// 	The 'index checked' command
+		/// </summary>
+		private const int INDEX_CHECKED = 3;
+		
+		/// <summary>
+		/// 	The level of correctness
+		/// </summary>
+		private int level;
+		
+		/// <summary>
+		/// 	This method gets all audit rule parameters from their parameter registry and sets 
+		/// 	them to appropriate fields in object.
+		/// </summary>
+		/// <param name="registry">Parameter registry containing all audit rule parameters.</param>
+		public override void  setParameters(IParameterRegistry registry)
+		{
+			level = (int) registry.getIntegerValue("level", 1);
+		}
+		
+		/// <summary>
+		/// 	Checks an indirect expression in the code.
+		/// </summary>
+		/// <param name="expr">Expression which is being checked by this audit rule.</param>
+		public override void  visitIndirectExpression(AptIndirectExpression expr)
+		{
+			// A pointer access written as a cast of an address-of is unwrapped so the base
+			// compares equal to the array named in loop conditions.
+			AptExpression basus = getArrayExpression(expr.Pointer);
+			AptExpression index = expr.Shift;
+			if (index != null)
+			{
+				processArrayAccessExpression(expr, basus, new AptExpression[]{index});
+			}
+		}
+		
+		/// <summary>
+		/// 	Checks an array access expression in the code.
+		/// </summary>
+		/// <param name="aref">Expression which is being checked by this audit rule.</param>
+		public override void  visitArrayAccessExpression(AptArrayAccessExpression aref)
+		{
+			AptExpression basus = aref.Base;
+			processArrayAccessExpression(aref, basus, aref.Index);
+		}
+		
+		/// <summary>
+		/// 	Returns array expression referenced by given expression
+		/// </summary>
+		/// <param name="basus">An expression referencing an array</param>
+		private static AptExpression getArrayExpression(AptExpression basus)
+		{
+			if (basus.Kind == AptExpression.CAST)
+			{
+				AptExpression operand = ((AptCastExpression) basus).Operand;
+				if (operand.Kind == AptExpression.ADDRESS_OF)
+				{
+					return ((AptAddressOfExpression) operand).Reference;
+				}
+			}
+			return basus;
+		}
+		
+		/// <summary>
+		/// 	Processes any expression causing array access
+		/// </summary>
+		/// <param name="aref">An expression causing array access</param>
+		/// <param name="basus">The accessed array</param>
+		/// <param name="indexes">Array of indexes</param>
+		private void  processArrayAccessExpression(AptExpression aref, AptExpression basus, AptExpression[] indexes)
+		{
+			// An address-of base is reduced to the referenced array; with no referenced array
+			// there is nothing to compare against, so the access is skipped.
+			if (basus.Kind == AptExpression.ADDRESS_OF)
+			{
+				basus = ((AptAddressOfExpression) basus).Reference;
+				if (basus == null)
+				{
+					return ;
+				}
+			}
+
+			// Each index of a multi-dimensional access is checked separately, and its position i
+			// selects which length expression may bound it.
+			for (int i = 0; i < indexes.Length; i++)
+			{
+				AptExpression index = indexes[i];
+				AptObject obj = aref;
+				AptObject prev = null;
+				AptExpression cond = null;
+				bool indexChecked = false;
+				// Walks outward through enclosing nodes; a loop counts only when the previous node
+				// was its body, so conditions and initializers of a loop do not count as enclosing
+				// the access.
+				while ((obj = obj.getParent()) != null)
+				{
+					if (obj is AptLoopStatement && ((AptLoopStatement) obj).getBody() == prev)
+					{
+						AptExpression checkedCond = ((AptLoopStatement) obj).Condition;
+						if (checkedCond != null)
+						{
+							switch (checkArrayAccess(basus, index, checkedCond, i))
+							{
+								
+								case CONTINUE: 
+									break;
+								
+								case STOP: 
+									// STOP ends the whole access, not just this index: either the
+									// index is proven bounded by this array or a message was
+									// already given.
+									return ;
+								
+								case ARRAY_LENGTH_CHECKED: 
+									cond = checkedCond;
+									break;
+								
+								case INDEX_CHECKED:
+									indexChecked = true;
+									break;
+								
+							}
+						}
+					}
+					prev = obj;
+				}
+
+
+				// Reported only when the index is tested in one enclosing loop and this array's
+				// length in a different one, so neither condition alone bounds the access.
+				if (cond != null && indexChecked)
+				{
+					if (level >= 1)
+					{
+						IAuditMessage subMessage = message(index, "AuditIOB.1", null);
+						if (subMessage != null)
+						{
+							message(subMessage, cond, "AuditIOB.4", null);
+						}
+					}
+				}
+			}
+		}
+		
+		/// <summary>
+		/// 	Returns node corresponding to the array length field access in given expression
+		/// 
+		/// </summary>
+		/// <param name="expr">An expression evaluating value of array length</param>
+		/// <param name="i">The number of multiple index this length corresponds to</param>
+		private AptExpression lengthOfArray(AptExpression expr, int i)
+		{
+			// Returns the array whose length the expression reads, or null when the expression is
+			// not recognised as a length of index position i.
+			AptType type;
+			if (expr.Kind == AptExpression.FIELD_ACCESS)
+			{
+				if (expr is AptArrayAccessExpression)
+				{
+					// For an access like a[x].length, the number of indexes must equal i, so
+					// a[x].length only bounds the second index.
+					if (((AptArrayAccessExpression) expr).Index.Length != i)
+					{
+						return null;
+					}
+				}
+				else if (i != 0)
+				{
+					return null;
+				}
+				if (expr.Language == AptExpression.LANGUAGE_C_CPP)
+				{
+					type = expr.Type.ElementType;
+					if (type != null && type.Kind != AptType.POINTER && type.Kind != AptType.ARRAY)
+					{
+						// ignore cases where array length is accessed through some structure field like 'str.length'
+						message(expr, "AuditIOB.5", null);
+						// A length reached through a non-array field in C or C++ is reported as
+						// unusual and never treated as an array length.
+						return null;
+					}
+				}
+				return ((AptAccessExpression) expr).Reference;
+			}
+			else
+			{
+				if (expr is AptBinaryExpression)
+				{
+					AptBinaryExpression binexp = (AptBinaryExpression) expr;
+					AptExpression lo = binexp.LeftOperand;
+					AptExpression ro = binexp.RightOperand;
+					if (expr.Language == AptExpression.LANGUAGE_C_CPP)
+					{
+						type = expr.Type.ElementType;
+						// A MIN of two lengths is attributed to its left operand only.
+						if (binexp.Kind == AptExpression.MIN && lo.Kind == AptExpression.FIELD_ACCESS && ro.Kind == AptExpression.FIELD_ACCESS)
+						{
+							return ((AptAccessExpression) lo).Reference;
+						}
+						else if (type != null && type.Kind != AptType.POINTER && type.Kind != AptType.ARRAY)
+						{
+							message(expr, "AuditIOB.5", null);
+						}
+					}
+					// A binary expression counts only when exactly one side is a length, as in
+					// "a.length - 1"; two lengths are ambiguous and give null.
+					if (lo.Kind == AptExpression.FIELD_ACCESS && ro.Kind != AptExpression.FIELD_ACCESS)
+					{
+						return ((AptAccessExpression) lo).Reference;
+					}
+					else if (ro.Kind == AptExpression.FIELD_ACCESS && lo.Kind != AptExpression.FIELD_ACCESS)
+					{
+						return ((AptAccessExpression) ro).Reference;
+					}
+				}
+			}
+			return null;
+		}
+		
+		/// <summary>
+		/// 	Skips increment of the index variable
+		/// </summary>
+		private AptExpression skipIndexIncrement(AptExpression index)
+		{
+			// "i++ < n" and "i < n" both test the same variable, so the increment is removed
+			// before comparing with the index.
+			switch (index.Kind)
+			{
+				
+				case AptExpression.POSTFIX_DECREMENT: 
+				case AptExpression.POSTFIX_INCREMENT: 
+				case AptExpression.PREFIX_DECREMENT: 
+				case AptExpression.PREFIX_INCREMENT: 
+					index = ((AptUnaryExpression) index).Operand;
+					break;
+				
+			}
+			return index;
+		}
+		
+		/// <summary>
+		/// 	The basic method, on which entire algorithm of IOB audit rule is based
+		/// 
+		/// </summary>
+		/// <returns> STOP if further processing is not desired,
+		///         CONTINUE if we need to process next enclosing statement,
+		///         ARRAY_LENGTH_CHECKED if we found array length field,
+		///         INDEX_CHECKED if we found index increment</returns>
+		/// <param name="basus">Array which is accessed by aref, null if we are checking statements preceding aref</param>
+		/// <param name="index">Index expression in aref, null if we are checking statement preceding aref</param>
+		/// <param name="cond">Condition of the enclosing loop statement</param>
+		/// <param name="i">The number of index currently being processed by this method.</param>
+		private int checkArrayAccess(AptExpression basus, AptExpression index, AptExpression cond, int i)
+		{
+			// Only conditions of the form "index op bound" or "index++ op bound" are understood;
+			// anything else lets the walk go on outward.
+			if (cond is AptBinaryExpression)
+			{
+				AptBinaryExpression binexp = (AptBinaryExpression) cond;
+				AptExpression left = binexp.LeftOperand.ExpressionBeforeCast;
+				AptExpression right = binexp.RightOperand.ExpressionBeforeCast;
+				if (left.Equals(skipIndexIncrement(index)))
+				{
+					AptExpression len = lengthOfArray(right, i);
+					if (len != null)
+					{
+						switch (binexp.Kind)
+						{
+							
+							case AptExpression.LT: 
+							case AptExpression.NE: 
+                                // The index is bounded by this very array's length, so the access
+                                // is fine and the walk stops.
+                                if (len.Equals(basus))
+                                    return STOP;
+                                
+								// At level 2 an index bounded by another array's length is
+								// reported, since that array may be longer.
+								if (level >= 2)
+								{
+									IAuditMessage subMessage = message(index, "AuditIOB.1", null);
+									if (subMessage != null)
+									{
+										message(subMessage, cond, "AuditIOB.2", null);
+									}
+									return STOP;
+								}
+								break;
+							
+							case AptExpression.LE: 
+								// In C# and Java "i <= length" is left to the runtime bound check;
+								// in other languages it is flagged as reaching one past the end.
+								if (cond.Language == AptExpression.LANGUAGE_CSHARP || cond.Language == AptExpression.LANGUAGE_JAVA)
+									break;
+								message(cond, "AuditIOB.3", null);
+								return STOP;
+							
+							case AptExpression.GE: 
+							case AptExpression.GT: 
+							case AptExpression.EQ: 
+								message(cond, "AuditIOB.3", null);
+								return STOP;
+							
+						}
+					}
+					// The index appears in the condition even if no usable length was found, which
+					// marks it as checked for the different-loop test.
+					return INDEX_CHECKED;
+				}
+				else if (left is AptUnaryExpression)
+				{
+					AptUnaryExpression unexp = (AptUnaryExpression) left;
+					if (unexp.Operand.Equals(index))
+					{
+						int unexpKind = unexp.Kind;
+						if (unexpKind == AptExpression.POSTFIX_INCREMENT || unexpKind == AptExpression.PREFIX_INCREMENT)
+						{
+							AptExpression len = lengthOfArray(right, i);
+							if (len != null)
+							{
+								switch (binexp.Kind)
+								{
+									
+									case AptExpression.LT: 
+									case AptExpression.NE: 
+										// "++i < n" compares the value already used as index; "i++
+										// < n" lets the body see i equal to n, so only the prefix
+										// form is accepted.
+										if (unexpKind == AptExpression.PREFIX_INCREMENT)
+										{
+											if (len.Equals(basus))
+												return STOP;
+											if (level >= 2)
+											{
+												IAuditMessage subMessage = message(index, "AuditIOB.1", null);
+												if (subMessage != null)
+												{
+													message(subMessage, cond, "AuditIOB.2", null);
+												}
+												return STOP;
+											}
+											break;
+										}
+										message(cond, "AuditIOB.3", null);
+										return STOP;
+									
+									case AptExpression.GE: 
+									case AptExpression.GT: 
+									case AptExpression.LE: 
+									case AptExpression.EQ: 
+										message(cond, "AuditIOB.3", null);
+										return STOP;
+								}
+							}
+						}
+						else if (unexpKind == AptExpression.PREFIX_DECREMENT || unexpKind == AptExpression.POSTFIX_DECREMENT)
+						{
+							// A count-down loop is judged only when compared to literal 0: "i-- >
+							// 0" and "--i >= 0" leave the index in range, other forms are
+							// reported.
+							if (right.Kind == AptExpression.INTEGER_LITERAL)
+							{
+								if (((AptLiteralExpression) right).IntValue == 0)
+								{
+									switch (binexp.Kind)
+									{
+										
+										case AptExpression.GE: 
+											if (unexpKind != AptExpression.PREFIX_DECREMENT)
+											{
+												message(cond, "AuditIOB.3", null);
+												return STOP;
+											}
+											
+											break;
+										
+										case AptExpression.GT: 
+										case AptExpression.NE: 
+											if (unexpKind == AptExpression.POSTFIX_DECREMENT)
+											{
+												break;
+											}
+											message(cond, "AuditIOB.3", null);
+											return STOP;
+										
+										case AptExpression.LT: 
+										case AptExpression.LE: 
+										case AptExpression.EQ: 
+											message(cond, "AuditIOB.3", null);
+											return STOP;
+										}
+									}
+								}
+							}
+						return INDEX_CHECKED;
+					}
+				}
+				else
+				{
+					// A condition that does not mention the index may still bound this array's
+					// length, which is recorded for the different-loop test.
+					AptExpression len = lengthOfArray(right, i);
+					if (len != null && len.Equals(basus))
+					{
+						return ARRAY_LENGTH_CHECKED;
+					}
+				}
+			}
+			return CONTINUE;
+		}
+	}
+}

@@ -1,0 +1,40 @@
+using com.elrevia.sapient.audit.impl;
+using com.elrevia.sapient.core.plugin.audit;
+using com.elrevia.sapient.apt;
+
+
+
+namespace com.elrevia.sapient.audit.plugin {
+
+	public class NPC : AuditRuleImpl {
+
+		public NPC() : base(2) {
+		}
+		
+		/// <summary>
+		/// Calls whose method cannot be resolved are skipped.
+		/// </summary>
+		public override void visitMethodCallExpression(AptMethodCallExpression expr) {
+			AptMethod method = expr.Method;
+			if (method != null) {
+				if (isSystemGetenv(method)) {
+					message(expr, "AuditNPC.1");
+				}
+				if (isIntValue(method)) {
+				    message(expr, "AuditNPC.2");
+                }
+			}
+		}
+
+		private static bool isSystemGetenv(AptMethod method) {
+			return "java.lang.System.getenv".Equals(method.QualifiedName);
+		}
+
+		/// <summary>
+		/// Despite its name this matches Runtime.exec, a process launch.
+		/// </summary>
+		private static bool isIntValue(AptMethod method) {
+		    return "java.lang.Runtime.exec".Equals(method.QualifiedName);			
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using com.elrevia.sapient.apt;
+using com.elrevia.sapient.audit.impl;
+using com.elrevia.sapient.core.misc.audit;
+using com.elrevia.sapient.core.plugin.audit;
+namespace com.elrevia.sapient.audit.plugin
+{
+	public class OIM : AuditRuleImpl
+	{
+		public OIM() : base(4)
+		{
+		}
+
+		public override void visitClass(AptClass type)
+		{
+			// Bit 1024 marks an explicitly written abstract modifier; any interface carrying it is
+			// reported.
+			if (!type.Interface || (type.DeclaredModifiers & 1024) == 0)
+			{
+				return;
+			}
+			object[] array = new object[]
+			{
+				"abstract"
+			};
+			IAuditMessage auditMessage = this.message(type, "AuditOIM.1", array);
+			if (auditMessage != null)
+			{
+				// The autofix clears bit 1024 and sets no modifiers.
+				RefactoringAutofixFactory.changeModifiers(auditMessage, this.getAutoFixName(auditMessage), type, 1024, 0);
+			}
+		}
+	}
+}

@@ -1,0 +1,132 @@
+using System;
+
+using com.elrevia.sapient.apt;
+using com.elrevia.sapient.audit.impl;
+using com.elrevia.sapient.core;
+using com.elrevia.sapient.core.misc.audit;
+using com.elrevia.sapient.core.plugin.audit;
+using Elrevia.Together.InternalAPI.ModelAdapter;
+
+namespace com.elrevia.sapient.audit.plugin
+{
+	
+	public class UAAO:AuditRuleImpl
+	{
+		public UAAO():base(2)
+		{
+		}
+		
+		/// <summary>
+		/// Reports plain assignments such as x = x + y that could use a compound operator.
+		/// </summary>
+		public override void  visitAssignmentExpression(AptAssignmentExpression expr)
+		{
+			switch (expr.Kind)
+			{
+				
+				case AptExpression_Fields.ASSIGN: 
+					break;
+				
+				default: 
+					return ;
+				
+			}
+			if (!(expr.RightOperand is AptBinaryExpression))
+			{
+				return ;
+			}
+			AptBinaryExpression operand = (AptBinaryExpression) expr.RightOperand;
+			// Variable on the left of the operator: any of these kinds can be rewritten.
+			if (accessSameInstance(operand.LeftOperand, expr.LeftOperand))
+			{
+				switch (operand.Kind)
+				{
+					
+					case 115: 
+					case 116: 
+					case 117: 
+					case 118: 
+					case 119: 
+					case 120: 
+					case 121: 
+					case 122: 
+					case 127: 
+					case 128: 
+					case 129: 
+					case 166: 
+						break;
+					
+					default: 
+						return ;
+					
+				}
+			}
+			else if (accessSameInstance(operand.RightOperand, expr.LeftOperand))
+			{
+				switch (operand.Kind)
+				{
+					
+					case 118: 
+						// String concatenation is not commutative, so x = y + x must stay.
+						if (expr.Type.IsString)
+						{
+							// do not except a string adding which can be commuted.
+							return ;
+						}
+						break;
+
+					case 115: 
+					case 127: 
+					case 128: 
+					case 129: 
+						break;
+					
+					default: 
+						return ;
+					
+				}
+			}
+			else
+			{
+				return ;
+			}
+			message(expr, "AuditUAAO.1");
+		}
+		
+		// Checks if the expressions access the same instance member (field, method)
+		private static bool accessSameInstance(AptExpression expr1, AptExpression expr2)
+		{
+			if (expr1 == null || expr2 == null)
+			{
+				return false;
+			}
+			if (expr1.Kind == 170 && expr2.Kind == 170)
+			{
+				expr1 = ((AptAccessExpression) expr1).Reference;
+				expr2 = ((AptAccessExpression) expr2).Reference;
+				if (expr1 == null || expr2 == null)
+				{
+					return false;
+				}
+			}
+			AptDeclaration decl1 = expr1.ReferencedDeclaration;
+			AptDeclaration decl2 = expr2.ReferencedDeclaration;
+			if (decl1 != null && decl1 == decl2)
+			{
+				if (expr1.Equals(expr2))
+				{
+					return true;
+				}
+				int kind1 = expr1.Kind;
+				int kind2 = expr2.Kind;
+				if (kind1 == AptExpression_Fields.VARIABLE_ACCESS_EXPRESSION && kind1 == kind2)
+				{
+					AptExpression parent1 = ((AptVariableAccessExpression) expr1).Reference;
+					AptExpression parent2 = ((AptVariableAccessExpression) expr2).Reference;
+					return (parent1 == null || parent1 is AptSelfExpression) && (parent2 == null || parent2 is AptSelfExpression);
+				}
+			}
+			return false;
+		}
+	}
+}

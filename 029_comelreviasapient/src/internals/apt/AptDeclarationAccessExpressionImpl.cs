@@ -1,0 +1,84 @@
+using com.elrevia.codegen.parsetree;
+using com.elrevia.sapient.apt;
+using com.elrevia.sapient.internals.apt;
+namespace com.elrevia.sapient.internals.apt
+{
+    /*
+    * Implementation of the AptParseTreeDeclarationAccessExpression interface.
+    */
+    public class AptDeclarationAccessExpressionImpl : AptExpressionImpl, AptDeclarationAccessExpression
+    {
+        private AptDeclarationReference refus;
+        private AptExpression baseka;
+
+        // answers null as an expression is non-assignable
+        public AptExpression Reference
+        {
+            get
+            {
+                return null;
+            }
+
+        }
+
+        public override AptDeclaration ReferencedDeclaration
+        {
+            get
+            {
+                // Reading this before the reference is set fails on refus.
+                return refus.Declaration;
+            }
+
+        }
+
+        public AptExpression Target
+        {
+            get
+            {
+                return baseka;
+            }
+
+        }
+
+        public AptDeclarationAccessExpressionImpl(int kind, object ast, AptType type, AptExpression baseka, AptDeclarationReference refus)
+            : base(kind, ast, type)
+        {
+            this.baseka = baseka;
+            this.refus = refus;
+        }
+
+        public override void visit(AptVisitor visitor)
+        {
+            visitor.visitAccessExpression(this);
+        }
+
+        public override void visitChildren(AptVisitor visitor)
+        {
+            if (baseka != null)
+            {
+                visitor.visitExpression(baseka);
+            }
+        }
+
+        /// <summary>
+        /// Equality uses only the kind and the reference; the base expression is ignored, and
+        /// GetHashCode matches this.
+        /// </summary>
+        public override bool Equals(object o)
+        {
+            if (o is AptDeclarationAccessExpressionImpl)
+            {
+                AptDeclarationAccessExpressionImpl ad = (AptDeclarationAccessExpressionImpl)o;
+                return kind == ad.Kind && refus.Equals(ad.refus);
+            }
+            else
+                return false;
+        }
+
+        public override int GetHashCode()
+        {
+            return kind ^ refus.GetHashCode();
+        }
+    }
+
+}

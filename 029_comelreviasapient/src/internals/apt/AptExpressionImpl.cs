@@ -1,0 +1,359 @@
+namespace com.elrevia.sapient.internals.apt
+{
+	using AptAssignmentExpression = com.elrevia.sapient.apt.AptAssignmentExpression;
+	using AptComment = com.elrevia.sapient.apt.AptComment;
+	using AptDeclaration = com.elrevia.sapient.apt.AptDeclaration;
+	using AptExpression = com.elrevia.sapient.apt.AptExpression;
+	using AptIntegralDomain = com.elrevia.sapient.dataflow.values.AptIntegralDomain;
+	using AptMethod = com.elrevia.sapient.apt.AptMethod;
+	using AptMethodCallExpression = com.elrevia.sapient.apt.AptMethodCallExpression;
+	using AptObject = com.elrevia.sapient.apt.AptObject;
+	using AptObjectDomain = com.elrevia.sapient.dataflow.values.AptObjectDomain;
+	using AptRecordInitializerExpression = com.elrevia.sapient.apt.AptRecordInitializerExpression;
+	using AptType = com.elrevia.sapient.apt.AptType;
+	using AptValueDomain = com.elrevia.sapient.dataflow.values.AptValueDomain;
+	using AptVariable = com.elrevia.sapient.apt.AptVariable;
+	using AptVisitor = com.elrevia.sapient.apt.AptVisitor;
+	using BadDomain = com.elrevia.sapient.internals.dataflow.values.BadDomain;
+	using SafeArrayList = com.elrevia.sapient.util.SafeArrayList;
+
+	public class AptExpressionImpl : AptObjectWithCachedComment, AptExpression
+	{
+		protected internal AptType type;
+		protected internal SafeArrayList asdList;
+		protected internal AptValueDomain domain;
+		protected internal int parenthesesLevel;
+
+		public AptType Type
+		{
+			get
+			{
+				return type;
+			}
+		}
+
+		public virtual AptType DeclaredType
+		{
+			get
+			{
+				return Type;
+			}
+		}
+
+		public virtual AptType RuntimeType
+		{
+			get
+			{
+				// Prefers the type inferred by dataflow when the domain knows one, and otherwise
+				// falls back to the static type.
+				if (domain is AptObjectDomain)
+				{
+					AptType t = ((AptObjectDomain)domain).frontEndType();
+					if (t != null)
+					{
+						return t;
+					}
+				}
+				return type;
+			}
+		}
+
+		public virtual AptExpression ExpressionBeforeCast
+		{
+			get
+			{
+				return this;
+			}
+		}
+
+		public virtual AptDeclaration ReferencedDeclaration
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		public virtual AptVariable ReferencedVariable
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		public virtual AptValueDomain Domain
+		{
+			get
+			{
+				// Never returns null. A missing domain is reported as BadDomain.
+				return domain == null ? BadDomain.getInstance() : domain;
+			}
+		}
+
+		public bool LValue
+		{
+			get
+			{
+				if (parent != null)
+				{
+					switch (parent.Kind)
+					{
+						case 103:
+						case 104:
+						case 105:
+						case 106:
+						case 107:
+						case 108:
+						case 109:
+						case 110:
+						case 111:
+						case 112:
+						case 113:
+						case 114:
+							// Inside an assignment, only the left operand is written.
+							return (((AptAssignmentExpression)parent).LeftOperand == this);
+						case 150:
+						case 151:
+						case 152:
+						case 153:
+							return true;
+						case 100:
+						case 137:
+							{
+								AptMethodCallExpression parentMethodCall = (AptMethodCallExpression)parent;
+								AptMethod method = parentMethodCall.Method;
+								// By-reference argument passing is considered only for these
+								// language codes. Other languages fall through to false.
+								if (method != null && (method.Language == 2 || method.Language == 4 || method.Language == 8 || method.Language == 16 || method.Language == 32))
+								{
+									AptVariable[] parameters = method.getParameters();
+									AptExpression[] arguments = parentMethodCall.getArguments();
+									for (int i = 0; i < parameters.Length; i++)
+									{
+										// Arguments are matched to parameters by index. This
+										// assumes there are at least as many arguments as
+										// parameters.
+										if (arguments[i] == this)
+										{
+											return parameters[i].OutParameter || parameters[i].RefParameter;
+										}
+									}
+								}
+								break;
+							}
+						case 101:
+							break;
+						case 102:
+							break;
+					}
+				}
+				return false;
+			}
+		}
+
+		public int AutoDereference
+		{
+			get
+			{
+				// An expression is dereferenced only when it is read. Written expressions get 0.
+				return LValue ? 0 : 1;
+			}
+		}
+
+		public virtual AptExpression[] Operands
+		{
+			get
+			{
+				SafeArrayList list = new SafeArrayList();
+				visitChildren(new ClassAptVisitor(list));
+				return (AptExpression[])list.toArray(new AptExpression[list.size()]);
+			}
+		}
+
+		public virtual bool Constant
+		{
+			get
+			{
+				// For language 16, record initialisers and calls named High or Low (in any case)
+				// count as constants.
+				if (Language == 16 && this is AptRecordInitializerExpression)
+				{
+					return true;
+				}
+				if (Language == 16 && this is AptMethodCallExpression)
+				{
+					AptMethodCallExpression expr = (AptMethodCallExpression)this;
+					AptMethod method = expr.Method;
+					if (method == null)
+						return false;
+					string methodName = method.Name;
+					if (methodName.ToUpper().Equals("High".ToUpper()) || methodName.ToUpper().Equals("Low".ToUpper()))
+						return true;
+				}
+				return false;
+			}
+		}
+
+		public bool Used
+		{
+			get
+			{
+				return ((mask & USED) != 0);
+			}
+		}
+
+		public bool Checked
+		{
+			get
+			{
+				return ((mask & CHECKED) != 0);
+			}
+		}
+
+		public virtual AptValueDomain ValueDomain
+		{
+			set
+			{
+			  this.domain = value;
+			}
+		}
+
+		public virtual bool hasSideEffect()
+		{
+		  return false;
+		}
+
+		public bool PassedByRef
+		{
+			get
+			{
+				return ((mask & (BY_REF | OUTPUT)) != 0);
+			}
+		}
+
+		public AptComment CommentAfter
+		{
+			get
+			{
+				if (SourceAccessor.needCache())
+				{
+					return myCommentAfter;
+				}
+				else
+				{
+					return getComment(false);
+				}
+			}
+		}
+
+		public override void visit(AptVisitor visitor)
+		{
+			visitor.visitExpression(this);
+		}
+
+		public bool overflow()
+		{
+			AptValueDomain d = Domain;
+			if (d != null)
+			{
+				AptIntegralDomain id = d.asIntegral();
+				if (id != null)
+				{
+					int oob = id.getOutOfBounds();
+					// Bit 0 of the out-of-bounds flags marks overflow. A domain with no integral
+					// view reports no overflow.
+					if ((oob & 1) != 0)
+					{
+						return true;
+					}
+					else if (oob == 0)
+					{
+						return false;
+					}
+				}
+			}
+			return false;
+		}
+
+		public object getAuditSpecificDomain(System.Type cls)
+		{
+			if (asdList != null)
+			{
+				int i = asdList.size();
+				// Searches from the newest entry, so the last domain added for an exact runtime
+				// type wins. Subclasses do not match.
+				while (--i >= 0)
+				{
+					object o = asdList.getItem(i);
+					if (o.GetType() == cls)
+					{
+						return o;
+					}
+				}
+			}
+			return null;
+		}
+
+		public void addAuditSpecificDomain(object o)
+		{
+			if (asdList == null)
+			{
+				asdList = new SafeArrayList();
+			}
+			asdList.add(o);
+		}
+
+		public void setNumberOfParentheses(int parentheseLevel)
+		{
+			this.parenthesesLevel = parentheseLevel;
+		}
+
+		public void setTranslatedKind(int originalKind)
+		{
+			this.originalKind = originalKind;
+		}
+
+		public int getNumberOfParentheses()
+		{
+			return this.parenthesesLevel;
+		}
+
+		private class ClassAptVisitor : AptVisitor
+		{
+			private SafeArrayList list;
+
+			public ClassAptVisitor(SafeArrayList list)
+			{
+				this.list = list;
+			}
+
+			public override void visit(AptObject expr)
+			{
+				if (expr != null && expr is AptExpression)
+				{
+					list.add(expr);
+				}
+			}
+		}
+
+		public AptExpressionImpl(int kind, object ast, AptType type) : base(kind, ast)
+		{
+			this.type = type;
+		}
+
+		/// <summary>
+		/// Expressions cache only the comment that follows them.
+		/// </summary>
+		protected internal override bool needBefore()
+		{
+			return false;
+		}
+
+		protected internal override bool needAfter()
+		{
+			return true;
+		}
+	}
+
+}

@@ -1,0 +1,142 @@
+using com.elrevia.sapient.dataflow.flowgraph;
+using com.elrevia.sapient.dataflow.values;
+using com.elrevia.sapient.internals.dataflow.flowgraph;
+using com.elrevia.sapient.internals.dataflow.values;
+
+namespace com.elrevia.sapient.internals.dataflow.tuples
+{
+	public class BitXorTuple : ExprTuple
+	{
+		public override int Code => 14;
+
+		public override string mnemo()
+		{
+			return "BXOR";
+		}
+
+		public override void propagateValues()
+		{
+			AptValueDomain aptValueDomain = updateOperandValue(0);
+			AptValueDomain aptValueDomain2 = updateOperandValue(1);
+			if (voidValues())
+			{
+				return;
+			}
+			AptValueDomain newResult;
+			// When both variables hold each other's value, x ^ x is zero, kept wrapped in a
+			// nullable domain when the operands are nullable.
+			if (operand(0) is IVar && operand(1) is IVar && (hasSymbolicValue(operand(0), 1) || hasSymbolicValue(operand(1), 0)))
+			{
+				if (aptValueDomain is AptNullableDomain && aptValueDomain2 is AptNullableDomain)
+				{
+					newResult = ObjectDomain.build(((AptNullableDomain)aptValueDomain).getMask(), ((AptNullableDomain)aptValueDomain).CompileTimeType, (AptValueDomain)IntegralDomain.build(((AptNullableDomain)aptValueDomain).ValDomain.ValueType, 0L, 0L, 0L, 0L, 0));
+				}
+				else
+				{
+					newResult = IntegralDomain.build(aptValueDomain.ValueType, 0L, 0L, 0L, 0L, 0);
+				}
+			}
+			else if (aptValueDomain is AptIntegralDomain && aptValueDomain2 is AptIntegralDomain)
+			{
+				newResult = ((AptIntegralDomain)aptValueDomain).doBXOR((AptIntegralDomain)aptValueDomain2);
+			}
+			else if (aptValueDomain is AptBooleanDomain && aptValueDomain2 is AptBooleanDomain)
+			{
+				newResult = ((AptBooleanDomain)aptValueDomain).doXOR((AptBooleanDomain)aptValueDomain2);
+			}
+			else if (aptValueDomain is AptNullableDomain && aptValueDomain2 is AptNullableDomain)
+			{
+				AptValueDomain valDomain = ((AptNullableDomain)aptValueDomain).ValDomain;
+				AptValueDomain valDomain2 = ((AptNullableDomain)aptValueDomain2).ValDomain;
+				if (valDomain is AptIntegralDomain && valDomain2 is AptIntegralDomain)
+				{
+					newResult = ((AptNullableDomain)aptValueDomain).doBXOR((AptNullableDomain)aptValueDomain2);
+				}
+				else
+				{
+					newResult = ((AptNullableDomain)aptValueDomain).doXOR((AptNullableDomain)aptValueDomain2);
+				}
+			}
+			else
+			{
+				// Mixed or unsupported domains fall back to the first operand's value unchanged.
+				newResult = aptValueDomain;
+			}
+			setResultValue(newResult);
+		}
+
+		public override void constrain(AptValueDomain val, ConstraintCollection coll)
+		{
+			if (goodResult())
+			{
+				IVal iVal = operand(0);
+				AptValueDomain aptValueDomain = operandValue(0);
+				IVal iVal2 = operand(1);
+				AptValueDomain aptValueDomain2 = operandValue(1);
+				if (iVal is IVar)
+				{
+					constrain(val, (IVar)iVal, aptValueDomain, aptValueDomain2, coll);
+				}
+				if (iVal2 is IVar)
+				{
+					constrain(val, (IVar)iVal2, aptValueDomain2, aptValueDomain, coll);
+				}
+			}
+		}
+
+		private static void constrain(AptValueDomain val, IVar op0, AptValueDomain op0v, AptValueDomain op1v, ConstraintCollection coll)
+		{
+			// Any missing value gives nothing to narrow from.
+			if (op0v == null || op1v == null || val == null)
+			{
+				return;
+			}
+			switch (op0.ValueType)
+			{
+			case 1:
+			case 2:
+			case 3:
+			case 4:
+			case 5:
+			case 6:
+			case 7:
+			case 8:
+			{
+				AptIntegralDomain aptIntegralDomain = (AptIntegralDomain)val;
+				AptIntegralDomain aptIntegralDomain2 = (AptIntegralDomain)op0v;
+				AptIntegralDomain aptIntegralDomain3 = (AptIntegralDomain)op1v;
+				// Needs both the other operand and the result to be single values, since XOR is
+				// then invertible.
+				if (aptIntegralDomain3.LowValue == aptIntegralDomain3.HighValue && aptIntegralDomain.LowValue == aptIntegralDomain.HighValue)
+				{
+					// op0 = result ^ other. Example: result 6, other 3 gives op0 5.
+					long lowValue = aptIntegralDomain3.LowValue ^ aptIntegralDomain.LowValue;
+					// Zero mask is the complement and ones mask the value itself, so every bit is
+					// fixed.
+					AptIntegralDomain val2 = IntegralDomain.build(op0.ValueType, lowValue, lowValue, ~lowValue, lowValue, 2);
+					constrainOperand(op0, val2.intersect(aptIntegralDomain2), coll);
+				}
+				break;
+			}
+			case 13:
+				if (val.Constant)
+				{
+					bool value = ((AptBooleanConstant)val).Value;
+					if (op1v.Constant)
+					{
+						// Boolean XOR is invertible too: true ^ true gives op0 false.
+						bool val3 = value ^ ((AptBooleanConstant)op1v).Value;
+						constrainOperand(op0, BooleanConstant.forValue(val3), coll);
+					}
+				}
+				break;
+			}
+		}
+
+		public BitXorTuple(IVal leftOperand, IVal rightOperand, ITuple prevTuple, com.elrevia.sapient.apt.AptExpression associatedObject)
+			: base(prevTuple, associatedObject)
+		{
+			setupOperands(leftOperand, rightOperand);
+		}
+	}
+}

@@ -1,0 +1,58 @@
+namespace com.elrevia.sapient.internals.dataflow.tuples
+{
+    using FloatingPointConstant = com.elrevia.sapient.internals.dataflow.values.FloatingPointConstant;
+    using IntegralDomain = com.elrevia.sapient.internals.dataflow.values.IntegralDomain;
+    using MathBase = com.elrevia.sapient.internals.dataflow.values.MathBase;
+    using LongUtils = com.elrevia.sapient.runtime.LongUtils;
+
+    public class PowTuple : ExprTuple
+    {
+        public override int Code
+        {
+            get
+            {
+                return 64;
+            }
+        }
+        public override string mnemo()
+        {
+            return "Pow";
+        }
+
+        public override void propagateValues()
+        {
+            com.elrevia.sapient.dataflow.values.AptValueDomain op0v = updateOperandValue(0);
+            com.elrevia.sapient.dataflow.values.AptValueDomain op1v = updateOperandValue(1);
+            if (voidValues())
+            {
+                return;
+            }
+            com.elrevia.sapient.dataflow.values.AptValueDomain resv;
+            // Only floating-point operand pairs are computed; for any other pair the base
+            // operand's domain is passed through as the result.
+            if (op0v is com.elrevia.sapient.dataflow.values.AptFloatingPointDomain && op1v is com.elrevia.sapient.dataflow.values.AptFloatingPointDomain)
+            {
+                resv = ((com.elrevia.sapient.dataflow.values.AptFloatingPointDomain)op0v).doPOW((com.elrevia.sapient.dataflow.values.AptFloatingPointDomain)op1v);
+            }
+            else
+            {
+                resv = op0v;
+            }
+
+            setResultValue(resv);
+        }
+
+        /// <summary>
+        /// Nothing is derived backwards from a power result, so the operands are never narrowed
+        /// here.
+        /// </summary>
+        public override void constrain(com.elrevia.sapient.dataflow.values.AptValueDomain val, com.elrevia.sapient.internals.dataflow.flowgraph.ConstraintCollection coll)
+        {
+        }
+
+        public PowTuple(com.elrevia.sapient.dataflow.flowgraph.IVal leftOperand, com.elrevia.sapient.dataflow.flowgraph.IVal rightOperand, com.elrevia.sapient.dataflow.flowgraph.ITuple prevTuple, com.elrevia.sapient.apt.AptExpression associatedObject) : base(prevTuple, associatedObject)
+        {
+            setupOperands(leftOperand, rightOperand);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Elrevia.Together.OpenAPI3.Extensibility;
+
+using Elrevia.SCI.Utils;
+
+namespace Elrevia.SCI.Impl.Delphi {
+    public class DelphiSCIModule : TogetherPlugin {
+        public override void OnLoad() {
+            // Loading twice must not initialise the Delphi support again.
+            if (!Loaded) {
+                Elrevia.SCI.Impl.Delphi.Delphi.Init();
+                Loaded = true;
+            }
+        }
+    }
+}

@@ -1,0 +1,1015 @@
+namespace Elrevia.Vcl
+{
+	using System.ComponentModel;
+	using System.Reflection;
+	using System.Runtime.CompilerServices;
+	using System.Runtime.InteropServices;
+	using Elrevia.Delphi;
+	using Elrevia.Vcl.Units;
+	
+	/// <summary>
+	/// This field reports ftAutoInc as its data type while inheriting TLongWordField, so values are
+	/// unsigned 32-bit (0 to 4294967295).
+	/// </summary>
+	[TUnitName("Elrevia.Vcl.Db")]
+	public class TUnsignedAutoIncField : TLongWordField
+	{
+		[System.CLSCompliant(false)]
+		[System.Runtime.InteropServices.ComVisible(false)]
+		public partial class MetaClass : TLongWordField.MetaClass
+		{
+			/// <summary>
+			/// The class parent is TLongWordField's metaclass, so class-type checks treat this
+			/// field as a long-word field.
+			/// </summary>
+			public MetaClass() : base()
+			{
+				FInstanceTypeHandle = typeof(Elrevia.Vcl.TUnsignedAutoIncField).TypeHandle;
+				FClassParent = TLongWordField.MetaClass.Instance;
+			}
+			
+			/// <summary>
+			/// The single metaclass instance is created first, and then the class constructor of
+			/// the field type is forced to run, so the Db unit is set up before any field is
+			/// created through the metaclass.
+			/// </summary>
+			static MetaClass()
+			{
+				Instance = new TUnsignedAutoIncField.MetaClass();
+				RuntimeHelpers.RunClassConstructor(typeof(TUnsignedAutoIncField).TypeHandle);
+			}
+			
+			public override object CreateInstance(System.ComponentModel.Component AOwner)
+			{
+				return new TUnsignedAutoIncField(AOwner);
+			}
+		}
+		
+		public TUnsignedAutoIncField(System.ComponentModel.Component AOwner) : base(AOwner)
+		{
+			this.SetDataType(TFieldType.ftAutoInc);
+		}
+		
+		/// <summary>
+		/// Running the Db unit's static constructor makes sure unit-level state exists before the
+		/// first instance is made.
+		/// </summary>
+		static TUnsignedAutoIncField()
+		{
+			RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Vcl.Units.Db).TypeHandle);
+		}
+	}
+	
+	[Elrevia.Delphi.TUnitNameAttribute("Elrevia.Vcl.Db")]
+	[System.ComponentModel.Design.Serialization.RootDesignerSerializer("", "", false)]
+	public partial class TCustomConnection : System.ComponentModel.Component, System.IDisposable, Elrevia.Vcl.IComponentProtected, Elrevia.Vcl.IPersistentProtected
+	{
+		[System.Runtime.InteropServices.ComVisible(false)]
+		[System.CLSCompliant(false)]
+		public partial class MetaClass : Elrevia.Delphi.TClass
+		{
+			public MetaClass() : base()
+			{
+				FInstanceTypeHandle = typeof(Elrevia.Vcl.TCustomConnection).TypeHandle;
+			}
+			
+			/// <summary>
+			/// As for the field type, the metaclass instance is created before the component's
+			/// class constructor is forced to run.
+			/// </summary>
+			static MetaClass()
+			{
+				Instance = new TCustomConnection.MetaClass();
+				RuntimeHelpers.RunClassConstructor(typeof(TCustomConnection).TypeHandle);
+			}
+			
+			public virtual object CreateInstance(System.ComponentModel.Component AOwner)
+			{
+				return new TCustomConnection(AOwner);
+			}
+			
+			protected internal virtual void UpdateRegistry(bool Register, [In] System.String ClassID, [In] System.String ProgID)
+			{
+				TComponentHelper.UpdateRegistry((Elrevia.Delphi.TClass)this, Register, ClassID, ProgID);
+			}
+		}
+		
+		/// <summary>
+		/// TComponentHelper.Create must run before the lists are built, because it attaches this
+		/// component to its owner.
+		/// </summary>
+		public TCustomConnection(System.ComponentModel.Component AOwner) : base()
+		{
+			TComponentHelper.Create((System.ComponentModel.Component)this, AOwner);
+			// The dataset list does not own its items, while the client list does. Each dataset is
+			// held in both lists, and only the TClientEntry wrappers are freed with the
+			// connection.
+			FDataSets = new TObjectList(false);
+			FClients = new TObjectList(true);
+		}
+		
+		[Elrevia.Delphi.TIdentifierAttribute("Destroy")]
+		public virtual void Dispose()
+		{
+			// Disposed_ guards against a second disposal; the fields are freed and nulled only
+			// once.
+			if (!this.Disposed_)
+			{
+				base.Dispose();
+				// Disconnecting here fires the Before/AfterDisconnect handlers and notifies
+				// clients, so it must come before the client and dataset lists are freed.
+				this.SetConnected(false);
+				object __o1 = FClients;
+				SysUtils.FreeAndNil(ref __o1);
+				FClients = __o1 as TObjectList;
+				object __o2 = FDataSets;
+				SysUtils.FreeAndNil(ref __o2);
+				FDataSets = __o2 as TObjectList;
+				this.Disposed_ = true;
+			}
+		}
+		
+		protected internal virtual void DoConnect()
+		{}
+
+		protected internal virtual void DoDisconnect()
+		{}
+
+		protected internal virtual bool GetConnected()
+		{
+			bool result = false;
+			return result;
+		}
+
+		/// <summary>
+		/// Index runs from 0 to DataSetCount - 1 and follows the order in which datasets were
+		/// registered.
+		/// </summary>
+		protected internal virtual TDataSet GetDataSet(int Index)
+		{
+			TDataSet result = (TDataSet)this.FDataSets.get_Items(Index);
+			return result;
+		}
+
+		protected internal virtual int GetDataSetCount()
+		{
+			int result = this.FDataSets.Count;
+			return result;
+		}
+
+		/// <summary>
+		/// Every client gets an entry. A TDataSet client is also added to FDataSets, which is what
+		/// DataSetCount and the DataSets indexer read. Registering the same client twice adds it
+		/// twice.
+		/// </summary>
+		protected internal virtual void RegisterClient(object Client, [DefaultParameterValue(null)] TConnectChangeEvent Event)
+		{
+			this.FClients.Add(new TClientEntry(Client, Event));
+			if (Client is TDataSet)
+			{
+				this.FDataSets.Add(Client);
+			}
+		}
+
+		protected internal virtual void SetConnected(bool Value)
+		{
+			// While the component state has bit 2 set (the loading flag), a request to connect is
+			// only recorded in FStreamedConnected; Loaded() replays it once loading finishes. A
+			// request to disconnect during loading is not deferred and falls through to the normal
+			// path.
+			if (((int)TComponentHelper.get_ComponentState((System.ComponentModel.Component)this) & 2) != 0 && Value)
+			{
+				this.FStreamedConnected = true;
+			}
+			else if (Value != this.GetConnected())
+			{
+				if (Value)
+				{
+					if (this.get_BeforeConnect() != null)
+					{
+						this.get_BeforeConnect()(this);
+					}
+					// Order on connect: BeforeConnect, then the real connect, then clients are
+					// told, then AfterConnect. Clients therefore learn of the change only after
+					// DoConnect has returned without throwing.
+					this.DoConnect();
+					this.SendConnectEvent(true);
+					if (this.get_AfterConnect() != null)
+					{
+						this.get_AfterConnect()(this);
+					}
+				}
+				else
+				{
+					if (this.get_BeforeDisconnect() != null)
+					{
+						this.get_BeforeDisconnect()(this);
+					}
+					// Order on disconnect is the reverse of connect: clients are told before
+					// DoDisconnect runs, so attached datasets can react while the link is still
+					// up.
+					this.SendConnectEvent(false);
+					this.DoDisconnect();
+					if (this.get_AfterDisconnect() != null)
+					{
+						this.get_AfterDisconnect()(this);
+					}
+				}
+			}
+		}
+
+		protected internal void SendConnectEvent(bool Connecting)
+		{
+			// The count is read once before the loop, so a handler that registers or unregisters a
+			// client during the notice can shift or skip entries or run past the end of the list.
+			int count = this.FClients.Count;
+			for (int i = 0; i < count; i++)
+			{
+				TClientEntry entry = (TClientEntry)this.FClients.get_Items(i);
+				if (entry.get_ConnectChangeEvent() != null)
+				{
+					entry.get_ConnectChangeEvent()(this, Connecting);
+				}
+				// A dataset client receives both its own change handler, if one was given, and a
+				// deConnectChange data event carrying the new state as a boxed bool.
+				if (entry.Client is TDataSet)
+				{
+					((TDataSet)entry.Client).DataEvent(TDataEvent.deConnectChange, (object)Connecting);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Subclasses can read or clear the deferred connect flag, for example to prevent the
+		/// connect that Loaded() would otherwise attempt.
+		/// </summary>
+		protected internal bool StreamedConnected
+		{
+			get
+			{
+				return this.FStreamedConnected;
+			}
+			set
+			{
+				this.FStreamedConnected = value;
+			}
+		}
+
+		/// <summary>
+		/// Only the last matching client entry is removed, because the loop walks backwards and
+		/// stops at the first hit. FDataSets.Remove likewise takes out a single occurrence.
+		/// Unregistering a client that was never registered does nothing.
+		/// </summary>
+		protected internal virtual void UnRegisterClient(object Client)
+		{
+			if (Client is TDataSet)
+			{
+				this.FDataSets.Remove(Client);
+			}
+			for (int i = this.FClients.Count - 1; i >= 0; i--)
+			{
+				TClientEntry entry = (TClientEntry)this.FClients.get_Items(i);
+				if (object.ReferenceEquals(Client, entry.Client))
+				{
+					this.FClients.Delete(i);
+					// Deleting from the client list and then freeing the entry by hand mirrors
+					// FreeAndNil; the local reset to null has no effect after the break.
+					object __o = entry;
+					SysUtils.FreeAndNil(ref __o);
+					entry = __o as TClientEntry;
+					break;
+				}
+			}
+		}
+		
+		[Browsable(false)]
+		public bool Connected
+		{
+			get
+			{
+				return this.GetConnected();
+			}
+			
+			set
+			{
+				this.SetConnected(value);
+			}
+		}
+		
+		[Browsable(false)]
+		public int DataSetCount
+		{
+			get
+			{
+				return this.GetDataSetCount();
+			}
+		}
+
+		/// <summary>
+		/// Open and Close are shorthands for setting Connected, and follow the same deferral and
+		/// no-op rules.
+		/// </summary>
+		public void Open()
+		{
+			this.SetConnected(true);
+		}
+
+		public void Close()
+		{
+			this.SetConnected(false);
+		}
+
+		[Browsable(false)]
+		[IndexerName("DataSets")]
+		public TDataSet this[int Index]
+		{
+			get
+			{
+				return this.GetDataSet(Index);
+			}
+		}
+		
+		#region Event AfterConnect
+		[Browsable(false)]
+		public event TNotifyEvent AfterConnect
+		{
+			// Each of these events holds only one handler. Adding a handler replaces the current
+			// one instead of combining them.
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this.set_AfterConnect(value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				// Removing a handler clears the event only when it is the handler currently
+				// stored; any other delegate leaves it unchanged.
+				if (this.get_AfterConnect() == value)
+				{
+					this.set_AfterConnect(null);
+				}
+			}
+		}
+		
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public TNotifyEvent get_AfterConnect()
+		{
+			return FAfterConnect;
+		}
+		
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public void set_AfterConnect(TNotifyEvent Value)
+		{
+			FAfterConnect = (TNotifyEvent)Value;
+		}
+		#endregion
+		
+		#region Event BeforeConnect
+		[Browsable(false)]
+		public event TNotifyEvent BeforeConnect
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this.set_BeforeConnect(value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				if (this.get_BeforeConnect() == value)
+				{
+					this.set_BeforeConnect(null);
+				}
+			}
+		}
+		
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public TNotifyEvent get_BeforeConnect()
+		{
+			return FBeforeConnect;
+		}
+		
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public void set_BeforeConnect(TNotifyEvent Value)
+		{
+			FBeforeConnect = (TNotifyEvent)Value;
+		}
+		#endregion
+		
+		[Browsable(false)]
+		public bool LoginPrompt
+		{
+			get
+			{
+				return FLoginPrompt;
+			}
+			set
+			{
+				FLoginPrompt = value;
+			}
+		}
+		
+		#region Event AfterDisconnect
+		[Browsable(false)]
+		public event TNotifyEvent AfterDisconnect
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this.set_AfterDisconnect(value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				if (this.get_AfterDisconnect() == value)
+				{
+					this.set_AfterDisconnect(null);
+				}
+			}
+		}
+		
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public TNotifyEvent get_AfterDisconnect()
+		{
+			return FAfterDisconnect;
+		}
+		
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public void set_AfterDisconnect(TNotifyEvent Value)
+		{
+			FAfterDisconnect = (TNotifyEvent)Value;
+		}
+		#endregion
+		
+		#region Event BeforeDisconnect
+		[Browsable(false)]
+		public event TNotifyEvent BeforeDisconnect
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this.set_BeforeDisconnect(value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				if (this.get_BeforeDisconnect() == value)
+				{
+					this.set_BeforeDisconnect(null);
+				}
+			}
+		}
+		
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public TNotifyEvent get_BeforeDisconnect()
+		{
+			return FBeforeDisconnect;
+		}
+		
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public void set_BeforeDisconnect(TNotifyEvent Value)
+		{
+			FBeforeDisconnect = (TNotifyEvent)Value;
+		}
+		#endregion
+		
+		#region Event OnLogin
+		[Browsable(false)]
+		public event TLoginEvent OnLogin
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this.set_OnLogin(value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				if (this.get_OnLogin() == value)
+				{
+					this.set_OnLogin(null);
+				}
+			}
+		}
+		
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public TLoginEvent get_OnLogin()
+		{
+			return FOnLogin;
+		}
+		
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public void set_OnLogin(TLoginEvent Value)
+		{
+			FOnLogin = (TLoginEvent)Value;
+		}
+		#endregion
+
+		protected internal virtual void Loaded()
+		{
+			TComponentHelper.Loaded((System.ComponentModel.Component)this);
+			try
+			{
+				// Connects only if SetConnected recorded a connect request while the component was
+				// loading.
+				if (this.FStreamedConnected)
+				{
+					this.SetConnected(true);
+				}
+			}
+			catch (System.Exception __unhandledException1)
+			{
+				// Non-Exception objects thrown from other languages reach this handler wrapped in
+				// RuntimeWrappedException; they are unwrapped so the handler sees the object that
+				// was really thrown.
+				object E = __unhandledException1 is RuntimeWrappedException ? ((RuntimeWrappedException)__unhandledException1).WrappedException : __unhandledException1;
+				Elrevia.Delphi.Units.System.CurrentExceptObject = E;
+				// If the component state has bit 16 set, a failure to connect after loading is
+				// shown through the application's exception handler, or through ShowException if
+				// none is set, and loading carries on. Otherwise the exception is rethrown to the
+				// caller.
+				if (((int)TComponentHelper.get_ComponentState((System.ComponentModel.Component)this) & 16) != 0)
+				{
+					if (Elrevia.Vcl.Units.Classes.ApplicationHandleException != null)
+					{
+						Elrevia.Vcl.Units.Classes.ApplicationHandleException((object)Elrevia.Delphi.Units.System.ExceptObject());
+					}
+					else
+					{
+						SysUtils.ShowException((object)Elrevia.Delphi.Units.System.ExceptObject(), System.IntPtr.Zero);
+					}
+				}
+				else
+				{
+					throw;
+				}
+				// This line is reached only on the handled path, because the rethrow branch leaves
+				// the method first.
+				Elrevia.Delphi.Units.System.CurrentExceptObject = null;
+			}
+		}
+
+		void Elrevia.Vcl.IComponentProtected.Loaded()
+		{
+			this.Loaded();
+		}
+
+		[return: TComponentName]
+		protected internal System.String GetName()
+		{
+			System.String result = TComponentHelper.GetName((System.ComponentModel.Component)this);
+			return result;
+		}
+
+		[SpecialName]
+		[return: TComponentName]
+		public System.String get_Name()
+		{
+			System.String result = this.GetName();
+			return result;
+		}
+
+		protected internal virtual void SetName([In] [TComponentName] System.String NewName)
+		{
+			TComponentHelper.SetName((System.ComponentModel.Component)this, NewName);
+		}
+
+		void Elrevia.Vcl.IComponentProtected.SetName(System.String NewName)
+		{
+			this.SetName(NewName);
+		}
+
+		[SpecialName]
+		public void set_Name([In] [TComponentName] System.String NewName)
+		{
+			this.SetName(NewName);
+		}
+
+		public System.Boolean stored_Name()
+		{
+			System.Boolean result = TComponentHelper.stored_Name((System.ComponentModel.Component)this);
+			return result;
+		}
+
+		[return: Variant]
+		protected internal System.Object GetTag()
+		{
+			System.Object result = TComponentHelper.GetTag((System.ComponentModel.Component)this);
+			return result;
+		}
+
+		[Variant]
+		[Browsable(true)]
+		public System.Object Tag
+		{
+			[return: Variant]
+			get
+			{
+				return this.GetTag();
+			}
+			[param: Variant]
+			set
+			{
+				this.SetTag(value);
+			}
+		}
+
+		protected internal void SetTag([Variant] System.Object Value)
+		{
+			TComponentHelper.SetTag((System.ComponentModel.Component)this, Value);
+		}
+
+		protected internal void ChangeName([In] [TComponentName] System.String NewName)
+		{
+			TComponentHelper.ChangeName((System.ComponentModel.Component)this, NewName);
+		}
+
+		protected internal virtual void DefineProperties(Elrevia.Vcl.TFiler Filer)
+		{
+			TComponentHelper.DefineProperties((System.ComponentModel.Component)this, Filer);
+		}
+
+		void Elrevia.Vcl.IPersistentProtected.DefineProperties(Elrevia.Vcl.TFiler Filer)
+		{
+			this.DefineProperties(Filer);
+		}
+
+		protected internal virtual void GetChildren(Elrevia.Vcl.TGetChildProc Proc, System.ComponentModel.Component Root)
+		{
+			TComponentHelper.GetChildren((System.ComponentModel.Component)this, Proc, Root);
+		}
+
+		void Elrevia.Vcl.IComponentProtected.GetChildren(Elrevia.Vcl.TGetChildProc Proc, System.ComponentModel.Component Root)
+		{
+			this.GetChildren(Proc, Root);
+		}
+
+		protected internal virtual System.ComponentModel.Component GetChildOwner()
+		{
+			System.ComponentModel.Component result = TComponentHelper.GetChildOwner((System.ComponentModel.Component)this);
+			return result;
+		}
+
+		System.ComponentModel.Component Elrevia.Vcl.IComponentProtected.GetChildOwner()
+		{
+			return this.GetChildOwner();
+		}
+
+		protected internal virtual System.ComponentModel.Component GetChildParent()
+		{
+			System.ComponentModel.Component result = TComponentHelper.GetChildParent((System.ComponentModel.Component)this);
+			return result;
+		}
+
+		System.ComponentModel.Component Elrevia.Vcl.IComponentProtected.GetChildParent()
+		{
+			return this.GetChildParent();
+		}
+
+		protected internal virtual System.MarshalByRefObject GetOwner()
+		{
+			System.MarshalByRefObject result = TComponentHelper.GetOwner((System.ComponentModel.Component)this);
+			return result;
+		}
+
+		System.MarshalByRefObject Elrevia.Vcl.IPersistentProtected.GetOwner()
+		{
+			return this.GetOwner();
+		}
+
+		protected internal TComponentSite GetSiteObject()
+		{
+			TComponentSite result = TComponentHelper.GetSiteObject((System.ComponentModel.Component)this);
+			return result;
+		}
+
+		protected internal void HandleDisposed(System.Object Sender, System.EventArgs Args)
+		{
+			TComponentHelper.HandleDisposed((System.ComponentModel.Component)this, Sender, Args);
+		}
+
+		protected internal virtual void Notification(System.ComponentModel.Component AComponent, Elrevia.Vcl.TOperation Operation)
+		{
+			TComponentHelper.Notification((System.ComponentModel.Component)this, AComponent, Operation);
+		}
+
+		void Elrevia.Vcl.IComponentProtected.Notification(System.ComponentModel.Component AComponent, Elrevia.Vcl.TOperation Operation)
+		{
+			this.Notification(AComponent, Operation);
+		}
+
+		protected internal virtual void PaletteCreated()
+		{
+			TComponentHelper.PaletteCreated((System.ComponentModel.Component)this);
+		}
+
+		void Elrevia.Vcl.IComponentProtected.PaletteCreated()
+		{
+			this.PaletteCreated();
+		}
+
+		protected internal virtual void ReadState(Elrevia.Vcl.TReader Reader)
+		{
+			TComponentHelper.ReadState((System.ComponentModel.Component)this, Reader);
+		}
+
+		void Elrevia.Vcl.IComponentProtected.ReadState(Elrevia.Vcl.TReader Reader)
+		{
+			this.ReadState(Reader);
+		}
+
+		protected internal void SetAncestor(System.Boolean Value)
+		{
+			TComponentHelper.SetAncestor((System.ComponentModel.Component)this, Value);
+		}
+
+		protected internal void SetDesigning(System.Boolean Value, [DefaultParameterValue(true)] System.Boolean SetChildren)
+		{
+			TComponentHelper.SetDesigning((System.ComponentModel.Component)this, Value, SetChildren);
+		}
+
+		protected internal void SetInline(System.Boolean Value)
+		{
+			TComponentHelper.SetInline((System.ComponentModel.Component)this, Value);
+		}
+
+		protected internal void SetDesignInstance(System.Boolean Value)
+		{
+			TComponentHelper.SetDesignInstance((System.ComponentModel.Component)this, Value);
+		}
+
+		protected internal virtual void SetChildOrder(System.ComponentModel.Component Child, System.Int32 Order)
+		{
+			TComponentHelper.SetChildOrder((System.ComponentModel.Component)this, Child, Order);
+		}
+
+		void Elrevia.Vcl.IComponentProtected.SetChildOrder(System.ComponentModel.Component Child, System.Int32 Order)
+		{
+			this.SetChildOrder(Child, Order);
+		}
+
+		protected internal virtual void Updating()
+		{
+			TComponentHelper.Updating((System.ComponentModel.Component)this);
+		}
+
+		void Elrevia.Vcl.IComponentProtected.Updating()
+		{
+			this.Updating();
+		}
+
+		protected internal virtual void Updated()
+		{
+			TComponentHelper.Updated((System.ComponentModel.Component)this);
+		}
+
+		void Elrevia.Vcl.IComponentProtected.Updated()
+		{
+			this.Updated();
+		}
+
+		protected internal virtual void ValidateRename(System.ComponentModel.Component AComponent, [In] System.String CurName, [In] System.String NewName)
+		{
+			TComponentHelper.ValidateRename((System.ComponentModel.Component)this, AComponent, CurName, NewName);
+		}
+
+		void Elrevia.Vcl.IComponentProtected.ValidateRename(System.ComponentModel.Component AComponent, System.String CurName, System.String NewName)
+		{
+			this.ValidateRename(AComponent, CurName, NewName);
+		}
+
+		protected internal virtual void ValidateContainer(System.ComponentModel.Component AComponent)
+		{
+			TComponentHelper.ValidateContainer((System.ComponentModel.Component)this, AComponent);
+		}
+
+		void Elrevia.Vcl.IComponentProtected.ValidateContainer(System.ComponentModel.Component AComponent)
+		{
+			this.ValidateContainer(AComponent);
+		}
+
+		protected internal virtual void ValidateInsert(System.ComponentModel.Component AComponent)
+		{
+			TComponentHelper.ValidateInsert((System.ComponentModel.Component)this, AComponent);
+		}
+
+		void Elrevia.Vcl.IComponentProtected.ValidateInsert(System.ComponentModel.Component AComponent)
+		{
+			this.ValidateInsert(AComponent);
+		}
+
+		protected internal virtual void WriteState(Elrevia.Vcl.TWriter Writer)
+		{
+			TComponentHelper.WriteState((System.ComponentModel.Component)this, Writer);
+		}
+
+		void Elrevia.Vcl.IComponentProtected.WriteState(Elrevia.Vcl.TWriter Writer)
+		{
+			this.WriteState(Writer);
+		}
+
+		public void DestroyComponents()
+		{
+			TComponentHelper.DestroyComponents((System.ComponentModel.Component)this);
+		}
+
+		public void Destroying()
+		{
+			TComponentHelper.Destroying((System.ComponentModel.Component)this);
+		}
+
+		public virtual System.Boolean ExecuteAction(Elrevia.Vcl.TBasicAction Action)
+		{
+			System.Boolean result = TComponentHelper.ExecuteAction((System.ComponentModel.Component)this, Action);
+			return result;
+		}
+
+		public System.ComponentModel.Component FindComponent([In] System.String AName)
+		{
+			System.ComponentModel.Component result = TComponentHelper.FindComponent((System.ComponentModel.Component)this, AName);
+			return result;
+		}
+
+		public void FreeNotification(System.ComponentModel.Component AComponent)
+		{
+			TComponentHelper.FreeNotification((System.ComponentModel.Component)this, AComponent);
+		}
+
+		public void RemoveFreeNotification(System.ComponentModel.Component AComponent)
+		{
+			TComponentHelper.RemoveFreeNotification((System.ComponentModel.Component)this, AComponent);
+		}
+
+		public Elrevia.Vcl.TComponentEnumerator GetEnumerator()
+		{
+			Elrevia.Vcl.TComponentEnumerator result = TComponentHelper.GetEnumerator((System.ComponentModel.Component)this);
+			return result;
+		}
+
+		public virtual System.ComponentModel.Component GetParentComponent()
+		{
+			System.ComponentModel.Component result = TComponentHelper.GetParentComponent((System.ComponentModel.Component)this);
+			return result;
+		}
+
+		public virtual System.String GetNamePath()
+		{
+			System.String result = TComponentHelper.GetNamePath((System.ComponentModel.Component)this);
+			return result;
+		}
+
+		public virtual System.Boolean HasParent()
+		{
+			System.Boolean result = TComponentHelper.HasParent((System.ComponentModel.Component)this);
+			return result;
+		}
+
+		public void InsertComponent(System.ComponentModel.Component AComponent)
+		{
+			TComponentHelper.InsertComponent((System.ComponentModel.Component)this, AComponent);
+		}
+
+		public void RemoveComponent(System.ComponentModel.Component AComponent)
+		{
+			TComponentHelper.RemoveComponent((System.ComponentModel.Component)this, AComponent);
+		}
+
+		public virtual void SetParentComponent(System.ComponentModel.Component Value)
+		{
+			TComponentHelper.SetParentComponent((System.ComponentModel.Component)this, Value);
+		}
+
+		public void SetSubComponent(System.Boolean IsSubComponent)
+		{
+			TComponentHelper.SetSubComponent((System.ComponentModel.Component)this, IsSubComponent);
+		}
+
+		public virtual System.Boolean UpdateAction(Elrevia.Vcl.TBasicAction Action)
+		{
+			System.Boolean result = TComponentHelper.UpdateAction((System.ComponentModel.Component)this, Action);
+			return result;
+		}
+
+		public System.Boolean IsImplementorOf([In] [Elrevia.Delphi.IInterface] System.Object I)
+		{
+			System.Boolean result = TComponentHelper.IsImplementorOf((System.ComponentModel.Component)this, I);
+			return result;
+		}
+
+		public System.Boolean ReferenceInterface([In] [Elrevia.Delphi.IInterface] System.Object I, Elrevia.Vcl.TOperation Operation)
+		{
+			System.Boolean result = TComponentHelper.ReferenceInterface((System.ComponentModel.Component)this, I, Operation);
+			return result;
+		}
+
+		public static void ChangeComponentName(System.ComponentModel.Component Instance, [In] System.String NewName)
+		{
+			TComponentHelper.ChangeComponentName(Instance, NewName);
+		}
+
+		public static void SetComponentParent(System.ComponentModel.Component Instance, System.ComponentModel.Component Parent)
+		{
+			TComponentHelper.SetComponentParent(Instance, Parent);
+		}
+
+		protected internal virtual void AssignTo(System.MarshalByRefObject Dest)
+		{
+			TPersistentHelper.AssignTo((System.MarshalByRefObject)this, Dest);
+		}
+
+		void Elrevia.Vcl.IPersistentProtected.AssignTo(System.MarshalByRefObject Dest)
+		{
+			this.AssignTo(Dest);
+		}
+
+		public virtual void Assign(System.MarshalByRefObject Source)
+		{
+			TPersistentHelper.Assign((System.MarshalByRefObject)this, Source);
+		}
+
+		public virtual Elrevia.Vcl.IDesignerNotify GetRootDesigner()
+		{
+			Elrevia.Vcl.IDesignerNotify result = TPersistentHelper.GetRootDesigner((System.MarshalByRefObject)this);
+			return result;
+		}
+
+		public void Free()
+		{
+			TObjectHelper.Free((System.Object)this);
+		}
+
+		[return: TAliasTypeAttribute(typeof(Elrevia.Delphi.TClass))]
+		public Elrevia.Delphi.TClass ClassType()
+		{
+			Elrevia.Delphi.TClass result = TObjectHelper.ClassType((System.Object)this);
+			return result;
+		}
+
+		[Elrevia.Delphi.TMethodAttribute(4u)]
+		public static System.String ClassName(TCustomConnection.MetaClass Self)
+		{
+			System.String result = TObjectHelper.ClassName((Elrevia.Delphi.TClass)Self);
+			return result;
+		}
+
+		[Elrevia.Delphi.TMethodAttribute(4u)]
+		public static System.Boolean ClassNameIs(TCustomConnection.MetaClass Self, [In] System.String Name)
+		{
+			System.Boolean result = TObjectHelper.ClassNameIs((Elrevia.Delphi.TClass)Self, Name);
+			return result;
+		}
+
+		[Elrevia.Delphi.TMethodAttribute(4u)]
+		[return: TAliasTypeAttribute(typeof(Elrevia.Delphi.TClass))]
+		public static Elrevia.Delphi.TClass ClassParent(TCustomConnection.MetaClass Self)
+		{
+			Elrevia.Delphi.TClass result = TObjectHelper.ClassParent((Elrevia.Delphi.TClass)Self);
+			return result;
+		}
+
+		[Elrevia.Delphi.TMethodAttribute(4u)]
+		public static System.Type ClassInfo(TCustomConnection.MetaClass Self)
+		{
+			System.Type result = TObjectHelper.ClassInfo((Elrevia.Delphi.TClass)Self);
+			return result;
+		}
+
+		[Elrevia.Delphi.TMethodAttribute(4u)]
+		public static System.Boolean InheritsFrom(TCustomConnection.MetaClass Self, Elrevia.Delphi.TClass AClass)
+		{
+			System.Boolean result = TObjectHelper.InheritsFrom((Elrevia.Delphi.TClass)Self, AClass);
+			return result;
+		}
+
+		[Elrevia.Delphi.TMethodAttribute(4u)]
+		public static MemberInfo MethodAddress(TCustomConnection.MetaClass Self, [In] System.String AName)
+		{
+			MemberInfo result = TObjectHelper.MethodAddress((Elrevia.Delphi.TClass)Self, AName);
+			return result;
+		}
+
+		[Elrevia.Delphi.TMethodAttribute(4u)]
+		public static System.String MethodName(TCustomConnection.MetaClass Self, MemberInfo ACode)
+		{
+			System.String result = TObjectHelper.MethodName((Elrevia.Delphi.TClass)Self, ACode);
+			return result;
+		}
+
+		public System.Object FieldAddress([In] System.String AName)
+		{
+			System.Object result = TObjectHelper.FieldAddress((System.Object)this, AName);
+			return result;
+		}
+
+		public void Dispatch(ref System.Object Message)
+		{
+			TObjectHelper.Dispatch((System.Object)this, ref Message);
+		}
+		
+		static TCustomConnection()
+		{
+			RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Vcl.Units.Db).TypeHandle);
+		}
+	}
+}

@@ -1,0 +1,449 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Data;
+using System.Data.Common;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Elrevia.Delphi;
+using Elrevia.Vcl;
+namespace Elrevia.Vcl
+{
+	using Elrevia.Delphi.Units;
+	using Elrevia.Vcl.Units;
+
+
+	[TUnitName("Elrevia.Vcl.Db")]
+	public partial class TSingleField : TNumericField
+	{
+        [CLSCompliant(false), ComVisible(false)]
+		public partial class co : TNumericField.bl
+		{
+			public co()
+			{
+				base.FInstanceTypeHandle = typeof(TSingleField).TypeHandle;
+				base.FClassParent = TNumericField.bl.go;
+			}
+
+			static co()
+			{
+				TSingleField.co.hq = new TSingleField.co();
+				RuntimeHelpers.RunClassConstructor(typeof(TSingleField).TypeHandle);
+			}
+
+			public override object __n44d8890f883820620ec58307(Component AOwner)
+			{
+				object result = new TSingleField(AOwner);
+				return result;
+			}
+		}
+
+		[Browsable(false)]
+		public float Value
+		{
+			get
+			{
+				float result = this.GetAsSingle();
+				return result;
+			}
+			set
+			{
+				this.SetAsSingle(value);
+			}
+		}
+
+		[Browsable(true), DefaultValue((short)0)]
+		public bool currency
+		{
+			get
+			{
+				bool result = this.FCurrency;
+				return result;
+			}
+			set
+			{
+				this.SetCurrency(value);
+			}
+		}
+
+		[Browsable(true)]
+		public float MaxValue
+		{
+			get
+			{
+				float result = this.FMaxValue;
+				return result;
+			}
+			set
+			{
+				this.SetMaxValue(value);
+			}
+		}
+
+		[Browsable(true)]
+		public float MinValue
+		{
+			get
+			{
+				float result = this.FMinValue;
+				return result;
+			}
+			set
+			{
+				this.SetMinValue(value);
+			}
+		}
+
+		[Browsable(true), DefaultValue(7)]
+		public int Precision
+		{
+			get
+			{
+				int result = this.FPrecision;
+				return result;
+			}
+			set
+			{
+				this.SetPrecision(value);
+			}
+		}
+
+		internal void SetCurrency(bool Value)
+		{
+			if (this.FCurrency != Value)
+			{
+				this.FCurrency = Value;
+				this.PropertyChanged(false);
+			}
+		}
+
+		internal void SetMaxValue(float Value)
+		{
+			this.FMaxValue = Value;
+			this.UpdateCheckRange();
+		}
+
+		internal void SetMinValue(float Value)
+		{
+			this.FMinValue = Value;
+			this.UpdateCheckRange();
+		}
+
+		/// <summary>
+		/// Precision is clamped into 2..7; 7 matches the default and the significant digits float
+		/// can carry. A value of 10 becomes 7.
+		/// </summary>
+		internal void SetPrecision(int Value)
+		{
+			if (Value < 2)
+			{
+				Value = 2;
+			}
+			if (Value > 7)
+			{
+				Value = 7;
+			}
+			if (this.FPrecision != Value)
+			{
+				this.FPrecision = Value;
+				this.PropertyChanged(false);
+			}
+		}
+
+		/// <summary>
+		/// A range check is active only when MinValue or MaxValue is non-zero. A range of exactly
+		/// 0..0 therefore disables checking.
+		/// </summary>
+		internal void UpdateCheckRange()
+		{
+			this.FCheckRange = (this.FMinValue != 0f || this.FMaxValue != 0f);
+		}
+
+		/// <summary>
+		/// Null reads as 0 on the unmanaged path. On the managed path, the result of GetData is
+		/// ignored and the object is converted as returned.
+		/// </summary>
+		protected internal override float GetAsSingle()
+		{
+			float result;
+			if (this.IsManaged)
+			{
+				object obj;
+				this.GetData(out obj, true);
+				result = VariantHelper.op_Implicit(obj);
+			}
+			else
+			{
+				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				try
+				{
+					if (this.GetData(intPtr, true))
+					{
+						byte[] src = new byte[4];
+						Marshal.Copy(intPtr, src, 0, 4);
+						result = BitConverter.ToSingle(src, 0);
+					}
+					else
+					{
+						result = 0f;
+					}
+				}
+				finally
+				{
+					Marshal.FreeHGlobal(intPtr);
+				}
+			}
+			return result;
+		}
+
+		protected internal override double GetAsFloat()
+		{
+			double result = (double)this.GetAsSingle();
+			return result;
+		}
+
+		/// <summary>
+		/// Rounding uses Math.Round's default banker's rounding, so 2.5 gives 2. Values beyond long
+		/// range throw OverflowException, and the int cast keeps only the low 32 bits of the long.
+		/// </summary>
+		protected internal override int GetAsInteger()
+		{
+			int result = (int)checked((long)Math.Round((double)this.GetAsSingle()));
+			return result;
+		}
+
+		protected internal override long GetAsLargeInt()
+		{
+			long result = checked((long)Math.Round((double)this.GetAsSingle()));
+			return result;
+		}
+
+		protected internal override string GetAsString()
+		{
+			string result;
+			if (this.IsManaged)
+			{
+				object obj;
+				this.GetData(out obj, true);
+				result = VariantHelper.op_Implicit(obj);
+			}
+			else
+			{
+				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				try
+				{
+					if (this.GetData(intPtr, true))
+					{
+						byte[] array = new byte[4];
+						Marshal.Copy(intPtr, array, 0, 4);
+						result = SysUtils.FloatToStr((double)BitConverter.ToSingle(array, 0));
+					}
+					else
+					{
+						result = "";
+					}
+				}
+				finally
+				{
+					Marshal.FreeHGlobal(intPtr);
+				}
+			}
+			return result;
+		}
+
+		[return: Variant]
+		protected internal override object GetAsVariant()
+		{
+			object result;
+			if (this.IsManaged)
+			{
+				this.GetData(out result, true);
+			}
+			else
+			{
+				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				try
+				{
+					if (this.GetData(intPtr, true))
+					{
+						byte[] array = new byte[4];
+						Marshal.Copy(intPtr, array, 0, 4);
+						result = VariantHelper.op_Implicit(BitConverter.ToSingle(array, 0));
+					}
+					else
+					{
+						result = Variants.Null();
+					}
+				}
+				finally
+				{
+					Marshal.FreeHGlobal(intPtr);
+				}
+			}
+			return result;
+		}
+
+		protected internal override int GetDataSize()
+		{
+			int result = 4;
+			return result;
+		}
+
+		protected internal override void GetText(ref string Text, bool DisplayText)
+		{
+			string format;
+			if (DisplayText || System.__n5c13c701d68c16d38d30a747(this.EditFormat, "") == 0)
+			{
+				format = this.FDisplayFormat;
+			}
+			else
+			{
+				format = this.FEditFormat;
+			}
+			if (this.IsManaged)
+			{
+				object obj;
+				this.GetData(out obj, true);
+				float asFloat = VariantHelper.op_Implicit(obj);
+				Text = Db.FormatFloatText(asFloat, format, (int)this.FPrecision, this.FCurrency, DisplayText);
+			}
+			else
+			{
+				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				try
+				{
+					if (this.GetData(intPtr, true))
+					{
+						byte[] array = new byte[4];
+						Marshal.Copy(intPtr, array, 0, 4);
+						float asFloat2 = BitConverter.ToSingle(array, 0);
+						Text = Db.FormatFloatText(asFloat2, format, (int)this.FPrecision, this.FCurrency, DisplayText);
+					}
+					else
+					{
+						Text = "";
+					}
+				}
+				finally
+				{
+					Marshal.FreeHGlobal(intPtr);
+				}
+			}
+		}
+
+		protected internal override void SetAsSingle(float Value)
+		{
+			// The comparison is done in double. With checking active, both limits apply, including
+			// the default 0 for whichever limit was not set.
+			if (this.FCheckRange && ((double)Value < (double)this.FMinValue || (double)Value > (double)this.FMaxValue))
+			{
+				this.RangeError((double)Value, (double)this.FMinValue, (double)this.FMaxValue);
+			}
+			if (base.DataSet.IsManaged)
+			{
+				this.SetData(VariantHelper.op_Implicit(Value), true);
+			}
+			else
+			{
+				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				try
+				{
+					// The float's bit pattern is written as an int so the buffer holds the raw
+					// IEEE single bytes that GetAsSingle decodes.
+					Marshal.WriteInt32(intPtr, BitConverter.ToInt32(BitConverter.GetBytes(Value), 0));
+					this.SetData(intPtr, true);
+				}
+				finally
+				{
+					Marshal.FreeHGlobal(intPtr);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Doubles beyond float range become infinity after the cast and are rejected. For example,
+		/// 1e39 throws OverflowException instead of storing infinity.
+		/// </summary>
+		protected internal override void SetAsFloat(double Value)
+		{
+			float value = (float)Value;
+			if (float.IsInfinity(value) || float.IsNaN(value))
+			{
+				throw new OverflowException();
+			}
+			this.SetAsSingle(value);
+		}
+
+		protected internal override void SetAsInteger(int Value)
+		{
+			float value = (float)Value;
+			if (float.IsInfinity(value) || float.IsNaN(value))
+			{
+				throw new OverflowException();
+			}
+			this.SetAsSingle(value);
+		}
+
+		/// <summary>
+		/// Large longs lose precision in float; for example, 16777217 is stored as 16777216.
+		/// Infinity cannot arise from a long, so the check cannot trigger.
+		/// </summary>
+		protected internal override void SetAsLargeInt(long Value)
+		{
+			float value = (float)Value;
+			if (float.IsInfinity(value) || float.IsNaN(value))
+			{
+				throw new OverflowException();
+			}
+			this.SetAsSingle(value);
+		}
+
+		protected internal override void SetAsString([In] string Value)
+		{
+			if (System.__n5c13c701d68c16d38d30a747(Value, "") == 0)
+			{
+				base.Clear();
+			}
+			else
+			{
+				float Value2;
+				// On a parse failure DatabaseErrorFmt raises, so Value2 is stored only after a
+				// successful parse.
+				if (!SysUtils.TryStrToFloat(Value, out Value2))
+				{
+					string sInvalidFloatValue = System.__n1ed976cf218efd4876055e6d(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidFloatValue");
+					object[] array = new object[2];
+					array[0] = Value;
+					int index = 1;
+					object obj = this.DisplayName;
+					array[index] = obj;
+					Db.DatabaseErrorFmt(sInvalidFloatValue, array, null);
+				}
+				this.SetAsSingle(Value2);
+			}
+		}
+
+		protected internal override void SetVarValue([In, Variant] object Value)
+		{
+			this.SetAsSingle(VariantHelper.op_Implicit(Value));
+		}
+
+		/// <summary>
+		/// Adds the current locale's DecimalSeparator to the characters the base class accepts.
+		/// </summary>
+		public override bool IsValidChar(char InputChar)
+		{
+			bool result = base.IsValidChar(InputChar);
+			if (!result)
+			{
+				result = (System.__n5c13c701d68c16d38d30a747(System.__n52585a4b315c98648166f32b(InputChar), SysUtils.DecimalSeparator) == 0);
+			}
+			return result;
+		}
+
+		static TSingleField()
+		{
+			RuntimeHelpers.RunClassConstructor(typeof(Db).TypeHandle);
+		}
+	}
+}

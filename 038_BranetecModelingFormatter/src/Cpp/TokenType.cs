@@ -1,0 +1,54 @@
+namespace Branetec.Modeling.Formatter.Cpp
+{
+	public enum TokenType
+	{
+		NONE=-2,
+		EOF=-1,
+		EOL=0,
+		OPENING_BRACE=1,
+		CLOSING_BRACE=2,
+		OPENING_BRACKET=3,
+		CLOSING_BRACKET=4,
+		OPENING_SQBRACKET=5,
+		CLOSING_SQBRACKET=6,
+		SEMICOLON=7,
+		COMMA=8,
+		COLON=9,
+		PRE_OPERATOR=10,
+		POST_OPERATOR=11,
+		UNARYPP_OPERATOR=12,
+		OPERATOR=13,
+		POINTER=20,
+		SCOPE_ACCESS=21,
+		DOC_COMMENT_START=30,
+		COMMENT_START=31,
+		INLINE_DOCCOMMENT_START=32,
+		INLINE_COMMENT_START=33,
+		COMMENT_FINISH=34,
+		COMMENT_LINE=35,
+		PREPROC_START=40,
+		PREPROC_MERGE=41,
+		PREPROC_LINE=42,
+		/// <summary>
+		/// Number kinds share one value, so hexadecimal and decimal cannot be told apart after
+		/// tokenising.
+		/// </summary>
+		LINE_CONTIN=50, // Line continuation character
+		QUOTED=80,
+		STRING=81,
+		SPACE=82,
+		ESC_SEQUENCE=83,
+		WORD=84,
+		NUMBER=85,
+		HEXNUMBER=NUMBER,
+		DECNUMBER=NUMBER,
+		ELLIPSE=86,
+		TEMPLATE_LT=90,
+		TEMPLATE_GT=91,
+		LABEL_COLON=92,
+		CASE_COLON=93,
+		POINTER1=94,
+		POINTER2=95,
+		UNKNOWN=99
+	}
+}

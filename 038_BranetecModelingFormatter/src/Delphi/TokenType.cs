@@ -1,0 +1,47 @@
+namespace Branetec.Modeling.Formatter.Delphi
+{
+	public enum TokenType
+	{
+		EOF=-1,
+		EOL=0,
+		OPENING_BRACKET=3,
+		CLOSING_BRACKET=4,
+		OPENING_SQBRACKET=5,
+		CLOSING_SQBRACKET=6,
+		SEMICOLON=7,
+		COMMA=8,
+		PRE_OPERATOR=10,
+		OPERATOR=11,
+		ASSIGN=14,
+		EQUALS=15,
+		COLON=16,
+		LABEL_COLON=17,
+		POINTER=20,
+		REF_TYPE=21,
+		ADDRESS=23,
+		COMMENT_START=31,
+		INLINE_COMMENT_START=33,
+		COMMENT_FINISH=34,
+		COMMENT_LINE=35,
+		DIRECTIVE_START=40,
+		DIRECTIVE=41,
+		DIRECTIVE_FINISH=42,
+		ASM_START=43,
+		ASM_FINISH=44,
+		STRING_TYPE=81,
+		SPACE=82,
+		WORD=83,
+		ELLIPSE=84,
+		NUMBER=85,
+		/// <summary>
+		/// Number kinds share one value, so hexadecimal and decimal cannot be told apart after
+		/// tokenising.
+		/// </summary>
+		HEXNUMBER=NUMBER,
+		DECNUMBER=NUMBER,
+		TEMPLATE_LT=90,
+		TEMPLATE_GT=91,
+		FUNC_SUFFIX=299,
+		UNKNOWN=999
+	}
+}

@@ -1,0 +1,87 @@
+using System.Drawing;
+
+using Elrevia.Together.DrawingSurface.Shapes.Node;
+using Elrevia.Together.OpenAPI3.Resources;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes;
+using Elrevia.Together.Diagram.Basics.Diagram;
+using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
+using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
+using Elrevia.Together.DrawingSurface;
+
+namespace Elrevia.Together.UMLDiagrams20.DiagramClass.Shapes
+{
+	/// <summary>
+	/// Interface drawn as a circle by default, or as a rectangle with compartments when the element
+	/// has the view_as_class property.
+	/// </summary>
+	public class InterfaceShape20 : InterfaceShape
+	{
+		public InterfaceShape20(Reference reference, IDiagramElement parent) : base(reference, parent, false)
+		{
+		}
+
+		protected override bool IsCircle
+		{
+			get
+			{
+				// Only the presence of view_as_class is checked; its value is not read.
+				return !ElementReference.hasProperty("view_as_class");
+			}
+		}
+
+		/// <summary>
+		/// Builds the rectangular form. The compartments are grouped inside CompartmentsShape,
+		/// which is then added to DefaultContainer as one block.
+		/// </summary>
+		protected override void createRectangularShape()
+		{
+
+			NameLabelShape.Style = new IfaceNameLabelStyle();
+			IResProvider provider = ResourcesAccess.ResManager.CallerResourceProvider();
+			interfaceMark = new TextShape();
+			interfaceMark.Alignment = StringAlignment.Center;
+			interfaceMark.Style = new SpecificMarkStyle();
+
+			interfaceMark.Text = "<<" + provider.GetString("ClassShape20.InterfaceMark") + ">>";
+			// operations and constructors
+			CompartmentShape s = new CompartmentShape(this, "Operation");
+			((TextShape)s.Header).Text = provider.GetString("ClassShape20.Operations");
+			// The classifiers compartment below gets no add button, unlike the attributes and
+			// operations compartments.
+			s.setActionHandle("$create_operation_20", CompartmentContainerTopShape.GetAddToCompImage());
+			// attributes
+			CompartmentShape s2 = new CompartmentShape(this, "Attribute");
+			((TextShape)s2.Header).Text = provider.GetString("ClassShape20.Attributes");
+			s2.setActionHandle("$create_attribute_20", CompartmentContainerTopShape.GetAddToCompImage());
+			// enumeration and data type
+			CompartmentShape s3 = new CompartmentShape(this, "Class");
+			((TextShape)s3.Header).Text = provider.GetString("ClassShape20.Classifiers");
+
+			// Attributes are added before operations, so they are shown first even though the
+			// operations compartment was built first.
+			CompartmentsShape.DefaultContainer.add(s2);
+			CompartmentsShape.DefaultContainer.add(s);
+			CompartmentsShape.DefaultContainer.add(s3);
+
+			// The extends box is set up before the mark, stereotype and name are added.
+			initExtendsBox();
+
+			// interface name
+			DefaultContainer.add(interfaceMark);
+			DefaultContainer.add(StereotypeShape);
+			DefaultContainer.add(NameLabelShape);
+			DefaultContainer.add(CompartmentsShape);
+
+			// Interfaces accept enumerations, data types and interactions as nested classifiers,
+			// but not classes.
+			registerCompartment(s, "rc:design:Operation20");
+			registerCompartment(s, "rc:design:Constructor20");
+			registerCompartment(s2, "rc:design:Attribute20");
+			registerCompartment(s3, "Enumeration");
+			registerCompartment(s3, "SD20_Interaction");
+			registerCompartment(s3, "DataType");
+
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using Elrevia.Together.Diagram.Basics.Diagram.Handles;
+using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
+using Elrevia.Together.DrawingSurface.Handles;
+using Elrevia.Together.DrawingSurface.Shapes.Figure;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+
+using System.Drawing;
+
+namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
+{
+    public class EntryShape20 : TopShape
+    {
+        public EntryShape20(Reference reference, IDiagramElement parent):base(reference,parent)
+        {
+            // Fixed 15 by 15 size; equal minimum and maximum plus Resizable false keep the circle
+            // from being resized.
+            MaximumSize = new Size(15, 15);
+            MinimumSize = new Size(15, 15);
+            Size = new Size(15, 15);
+            Resizable = false;
+        }
+
+        protected override AbstractFigure createFigure()
+        {
+            return new EllipseFigure();
+        }
+    }
+}

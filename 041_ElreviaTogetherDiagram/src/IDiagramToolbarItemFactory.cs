@@ -1,0 +1,10 @@
+namespace Elrevia.Together.Diagram
+{
+    public interface IDiagramToolbarItemFactory
+    {
+        /// <summary>
+        /// Builds a toolbar item for one diagram.
+        /// </summary>
+        IDiagramToolbarItem creteToolbarItem(IDDrawing diagram);
+    }
+}

@@ -1,0 +1,12 @@
+using Elrevia.Together.DrawingSurface;
+
+namespace Elrevia.Together.Diagram
+{
+    public interface IToolFactory
+    {
+        /// <summary>
+        /// Creates a new tool instance.
+        /// </summary>
+        ITool createTool();
+    }
+}

@@ -1,0 +1,131 @@
+namespace Elrevia.SCI
+{
+    /// <summary>
+    /// enum of supported properties on SCI objects. not all properties are all settables.
+    /// </summary>
+    public enum SciProperty
+    {
+        /// <summary>
+        /// Accessibility. Default - all
+        /// </summary>
+        Public = 0,
+        /// <summary>
+        /// These accessibility values share numbers with the Clr_ aliases below, so renumbering
+        /// them changes those aliases as well.
+        /// </summary>
+        Private = 1,
+        Protected = 2,
+        Internal = 3,
+        Protected_Internal = 4,
+        Default = 5,
+        Published = 6,
+
+        /// <summary>
+        /// Invariant
+        /// </summary>
+        Static = 7,
+
+        /// <summary>
+        /// member does not have to define Sealed property. It is Forbidden, unless there is Virtual property.
+        /// Use to restrict further inheritance
+        /// </summary>
+        Sealed = 8,
+
+        /// <summary>
+        /// variant
+        /// </summary>
+        Abstract = 9,
+
+        /// <summary>
+        /// Sealed on a member is forbidden unless Virtual is also present, as the comment on Sealed
+        /// states.
+        /// </summary>
+        Virtual = 10,
+
+        /// <summary>
+        /// composite properties for getter/setter
+        /// </summary>
+        Const = 11,
+        Override = 12,
+
+        /// <summary>
+        /// Hides implementation.
+        /// </summary>
+        New = 13,
+        /// <summary>
+        /// ReadOnly also backs Clr_InitOnly and DelphiMessage, so all three read and write the same
+        /// flag.
+        /// </summary>
+        ReadOnly = 14, Partial = 15,
+
+        /// <summary>
+        /// implies fixed buffer good excelent for unsafe code.
+        /// </summary>
+        Fixed = 16,
+        /// <summary>
+        /// New is shared with Clr_NewSlot and Shadows, so a check for any of them matches the
+        /// others.
+        /// </summary>
+        Volatile = 17, Unsafe = 18, Explicit = 19, Implicit = 20, Operator = 21, Extern = 22,
+
+        /// <summary>
+        /// Overloads is also exposed as MethOverload, and both names give the same value.
+        /// </summary>
+        Overloads = 23,
+
+        WriteOnly = 24,
+
+        /// <summary>
+        /// Property of each class/metaclass
+        /// </summary>
+        Property_Default = 25,
+        WithEvents = 26, Procedure = 27,  EventInMethodForm = 28, Inline = 29, Mutable = 30, Dynamic = 31,
+        DelphiStatic = 32,
+        ClassHelper = 33, ClassOf = 34, ThreadVar = 35, ResString = 36, Register = 37,
+
+        Pascal = 38, CDecl = 39, StdCall = 40, SafeCall = 41, Pure = 42, Anonymous = 43,
+        /// <summary>
+        /// The Parameter_ values only make sense on parameters, and the indexer throws when a
+        /// property is set on an object that does not accept it.
+        /// </summary>
+        Parameter_In = 44, Parameter_Out = 45, Parameter_InOut = 46, Parameter_ByRef = 47, Parameter_ByValue = 48,
+        /// <summary>
+        /// Values up to here are distinct and the aliases below reuse them, so a new value must
+        /// take the next free number.
+        /// </summary>
+        Parameter_Optional = 49, Parameter_Params = 50, Parameter_Const = 51, Default_Constructor = 52, ImplicitVisibility = 53,
+        // this is needed for real old class properties support
+        Clr_Public = Public, Clr_Private = Private, Clr_Family = Protected, Clr_Assembly = Internal, Clr_FamilyOrAssembly = Protected_Internal,
+        /// <summary>
+        /// Clr_Sealed and Clr_Final both map to Sealed, and Clr_AbstractClass and Clr_Abstract both
+        /// map to Abstract, so these pairs cannot be told apart.
+        /// </summary>
+        Clr_Static = Static, Clr_Sealed = Sealed, Clr_Final = Sealed, Clr_AbstractClass = Abstract, Clr_Abstract = Abstract,
+        Clr_Virtual = Virtual, Clr_Literal = Const, Clr_Override = Override, Clr_NewSlot = New, Clr_InitOnly = ReadOnly,
+        MethOverload = Overloads,
+        Shadows = New, DelphiMessage = ReadOnly
+    }
+
+    /// <summary>
+    /// Properties of SCI  objects relevant to particular language or compiler.
+    /// </summary>
+    public interface SciProperties
+    {
+        // get/set property.
+        // exception is thrown if inapropriate property is set or get.
+        //  use CanSet/Readable/Writable to check
+        //  can be sed
+        bool this[SciProperty property] { get; set; }
+
+        // return true if specified property may be set to specified value
+        bool CanSet(SciProperty property, bool value);
+
+        ///<S:TestingApiExcludeMethod/>
+        // return true if specified property may be read.
+        bool Readable(SciProperty property);
+
+        ///<S:TestingApiExcludeMethod/>
+        // return true if specified property may be set
+        bool Writable(SciProperty property);
+    }
+}

@@ -1,0 +1,61 @@
+namespace Elrevia.SCI
+{
+    /// <summary>
+    /// Kind of SciType element.
+    /// </summary>
+    public enum SciTypeKind
+    {
+        /// <summary>
+        /// Kind tells which extra members mean anything, for example ArrayRank only on Array and
+        /// BaseType only on types built from another type.
+        /// </summary>
+        Ordinary = 0, Array = 1, Pointer = 2, Void = 3, TypeOfNull = 4, Compound = 5,
+        Range = 6, ParametrizedType = 7, Set = 8, File = 9
+    }
+
+
+    /// <summary>
+    /// A SciType Object. Represents types in C style type system.
+    /// </summary>
+    public interface SciType : SciReference, SciObject
+    {
+        /// <summary>
+        /// Canonical text may differ from the text as written in the source.
+        /// </summary>
+        string GetCanonicalText();
+
+        /// <summary>
+        /// Check this before calling SetText.
+        /// </summary>
+        bool CanSetText(string text);
+        void SetText(string text);
+
+        /// <summary>
+        /// These tests are quick shortcuts that can be used instead of comparing Kind.
+        /// </summary>
+        bool isVoid();
+
+        bool isArray();
+
+        bool isNull();
+
+        bool isConst();
+        bool isVolatile();
+
+        /// <summary>
+        /// The element or target type for arrays and pointers.
+        /// </summary>
+        SciType BaseType
+        {
+            get;
+        }
+
+        SciTypeKind Kind { get; }
+
+        /// <summary>
+        /// The number of array dimensions.
+        /// </summary>
+        int ArrayRank { get; }
+    }
+
+}

@@ -1,0 +1,1149 @@
+namespace Elrevia.SCI {
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+
+
+    /// <summary>
+    /// Binary serialization stores the numeric value, so reordering these members changes what
+    /// stored data reads back as. default(DelphiFileKind) is Unit (0), not Unkn (4).
+    /// </summary>
+    [Serializable]
+    public enum DelphiFileKind {
+        Unit,
+        Program,
+        Library,
+        Package,
+        Unkn
+    }
+
+    public interface SciAccessor :
+        SciRoutine {
+        /// <summary>
+        /// ContainingMember is a SciCompoundMember, which is the type that exposes the Accessors
+        /// collection.
+        /// </summary>
+        SciCompoundMember ContainingMember { get; }
+        SciParameter Parameter { get; }
+    }
+
+    public interface SciAliasDirective :
+        SciDirective {
+        string Name { get; set; }
+        bool CanSetName(string name);
+
+        string NamespaceOrTypeName { get; set; }
+        bool CanSetNamespaceOrTypeName(string newNamespaceOrTypeName);
+
+        SciReference GetReference();
+    }
+
+    public interface SciAssertStatement :
+        SciStatement {
+        SciExpression Condition { get; }
+        SciExpression Error { get; }
+    }
+
+    public interface SciAssignmentExpression :
+        SciExpression {
+        SciExpression LValue { get; }
+        SciExpression RValue { get; }
+    }
+
+    public interface SciAttributeSection :
+        SciObject,
+        SciContainer {
+        string TargetSpecifier { get; set; }
+        bool CanSetTargetSpecifier(string value);
+
+        IEnumerable Attributes { get; }
+        SciObject Owner { get; }
+    }
+
+    /// <summary>
+    /// A parameterless delegate that returns nothing, used as the argument type of
+    /// SciModel.Execute.
+    /// </summary>
+    public delegate void SciBatch();
+
+    public interface SciBlueprint {
+        SciReference DestinationReference { get; }
+
+        string GetProperty(string key);
+    }
+
+    /// <summary>
+    /// These are compile-time constants, so a changed value reaches other assemblies only after
+    /// they are recompiled. Comparing these strings with == is ordinal and case-sensitive.
+    /// </summary>
+    public class SciLanguage {
+        public const string Design = "design";
+
+        public const string Java = "java";
+
+        public const string CPP = "cpp";
+
+        public const string OCobol = "ocobol";
+
+        public const string Delphi = "delphi";
+
+        public const string VBasic = "vbasic";
+
+        public const string IDL = "idl";
+
+        public const string COMIDL = "comidl";
+
+        public const string CSharp = "csharp";
+
+        public const string VBNET = "vbnet";
+        public const string MSIL = "msil";
+    }
+
+    public interface SciCaseStatement :
+        SciCompoundStatement {
+        SciExpressionList ExpressionList { get; }
+    }
+
+    public interface SciCatchBlockStatement :
+        SciCompoundStatement {
+        SciParameter Parameter { get; }
+    }
+
+    /// <summary>
+    /// This is the handler type of SciModel.Changed. changedProjects is a non-generic IEnumerable,
+    /// so each item arrives as object and must be cast.
+    /// </summary>
+    public delegate void SciChangeHandler(IEnumerable changedProjects);
+
+    /// <summary>
+    /// default(SciChangeKind) is Deleted (0), so an unassigned field of this type reads as Deleted.
+    /// </summary>
+    public enum SciChangeKind {
+        Deleted,
+        Created,
+        Changed,
+        TotalUpdateNeeded,
+        Renamed
+    }
+
+    public interface SciClass :
+        SciScope,
+        SciContainer,
+        SciElement {
+        SciNamespace ContainingNamespace { get; }
+        SciClass ContainingClass { get; }
+        /// <summary>
+        /// These collections are non-generic IEnumerable, so items come back as object and need a
+        /// cast. The interface does not fix their element type.
+        /// </summary>
+        IEnumerable Members { get; }
+        IEnumerable Fields { get; }
+        IEnumerable Methods { get; }
+        IEnumerable Classes { get; }
+        IEnumerable Inheritances { get; }
+        SciInheritanceList ImplementsList { get; }
+        SciInheritanceList ExtendsList { get; }
+
+        string Namespace { get; }
+
+
+        bool IsSingleParted { get; }
+        /// <summary>
+        /// Unlike the other collections here, Parts is a List, so it supports Count and indexing
+        /// directly.
+        /// </summary>
+        List<SciClassPart> Parts { get; }
+    }
+
+    /// <summary>
+    /// Repeats the SciClass member collections and inheritance lists. CorrespondingClass leads from
+    /// this part to a SciClass.
+    /// </summary>
+    public interface SciClassPart :
+        SciScope,
+        SciContainer {
+        SciClass CorrespondingClass { get; }
+        IEnumerable Members { get; }
+        IEnumerable Fields { get; }
+        IEnumerable Methods { get; }
+        IEnumerable Classes { get; }
+        IEnumerable Inheritances { get; }
+        SciInheritanceList ImplementsList { get; }
+        SciInheritanceList ExtendsList { get; }
+    }
+
+
+
+    public interface SciClrAttribute : 
+        SciObject
+    {
+        string TargetSpecifier { get; set; }
+        bool CanSetTargetSpecifier(string value);
+
+        SciReference AttributeClassRef { get; }
+        SciExpressionList ArgumentList { get; }
+
+        SciObject Owner { get; }
+
+    }
+
+    public interface SciCodeBlock :
+        SciScope,
+        SciContainer {
+        IEnumerable Statements { get; }
+        SciObject Owner { get; }
+    }
+
+    public interface SciComment :
+        SciObject {
+        /// <summary>
+        /// Gets the kind of the comment.
+        /// </summary>
+        SciCommentKind Kind { get; }
+
+        /// <summary>
+        /// Gets or sets the contents of the comment.
+        /// </summary>
+        string Contents { get; set; }
+        /// <summary>
+        /// Gets a value indicating whether setting the comment's contents is valid.
+        /// </summary>
+        /// <param name="value">Value</param>
+        /// <returns>True if setting the comment's contents is valid, otherwise False</returns>
+        bool CanSetContents(string value);
+    }
+
+    /// <summary>
+    /// default(SciCommentKind) is Block (0).
+    /// </summary>
+    public enum SciCommentKind {
+        Block,
+
+        Line,
+
+        Doc
+    }
+
+    /// <summary>
+    /// Defines methods for the compound member.
+    /// </summary>
+    public interface SciCompoundMember :
+        SciMember,
+        SciElement,
+        SciContainer {
+        /// <summary>
+        /// Gets the accessors collection.
+        /// </summary>
+        IEnumerable Accessors { get; }
+
+        /// <summary>
+        /// Gets or sets the type of the member.
+        /// </summary>
+        SciType Type { get; set; }
+
+        /// <summary>
+        /// Gets a value indicating whether setting the type of the member is valid.
+        /// </summary>
+        /// <param name="value">Value</param>
+        /// <returns>True if setting the type of the member is valid, otherwise False</returns>
+        bool CanSetType(SciType value);
+    }
+
+    public interface SciCompoundStatement :
+        SciStatement {
+        SciCodeBlock CodeBlock { get; }
+    }
+
+    public interface SciConstantExpression :
+        SciExpression {
+        object Value { get; }
+    }
+
+    public interface SciContainer {
+        IEnumerable Objects { get; }
+        /// <summary>
+        /// CanPaste takes the same obj, anchor and before arguments as Paste, so pass identical
+        /// values to both.
+        /// </summary>
+        SciObject Paste(SciObject obj, SciObject anchor, bool before);
+        bool CanPaste(SciObject obj, SciObject anchor, bool before);
+    }
+
+    public interface SciCppHelper :
+        SciLanguageHelper {
+        IEnumerable GetFriendlyClasses(SciClass cls);
+        IEnumerable GetErrorMessages(SciFile file);
+        IEnumerable GetAllErrors(SciProject project);
+        bool ContainsErrors(SciFile file);
+        void SortContainerElementsInAccordanceWithPositions(SciContainer container);
+        void AddDeclaration(SciElement sciElem, string declaration, bool needUpdate, bool isSystemInclude, bool inHeader);
+        SciObject replaceCppAttributeText(SciElement parent, SciElement attrib, string attrText);
+
+        void EnableParsingForAllProjects(bool synchronizeSource);
+        SciExpression GetExpressionFromType(SciType sciType);
+        IEnumerable friendClasses(SciClass sciClass);
+        bool isObjectFromMacro(SciExpression sciExpr);
+    }
+
+    public interface SciDeclarationStatement :
+        SciStatement {
+        IEnumerable Elements { get; }
+    }
+
+    /// <summary>
+    /// Because it extends SciClass, a delegate also exposes Members, Fields, Methods, Classes and
+    /// both inheritance lists.
+    /// </summary>
+    public interface SciDelegate :
+        SciClass {
+        SciParameterList ParameterList { get; }
+        SciType ReturnType { get; set; }
+        bool CanSetReturnType(SciType type);
+    }
+
+    public interface SciDelegateCreationExpression : 
+        SciExpression 
+    {
+        SciMethod GetAnonymousMethod();
+    }
+
+
+
+    public interface SciDelphiHelper :
+        SciLanguageHelper {
+        DelphiFileKind GetFileKind(SciFile file);
+        string GetUnitName(SciFile file);
+        bool IsFromInterface(SciElement cl);
+        SciFile GetMainSourceFile(SciProject proj);
+        IEnumerable GetNamespacesClauseList(SciFile file);
+        string GetFileNamespace(SciFile f);
+        SciMember GetAccessorMember(SciAccessor acc);
+        SciAccessor SetAccessorMember(SciCompoundMember property, SciElementKind accessorKind, SciMember accessorMember);
+        bool IsOfObject(SciDelegate deleg);
+        string GetQualifiedTypeText(SciType type, string replace_element);
+        bool IsDelphiDotNet(SciProject proj);
+        string GetNewUnitPostfix(SciProject proj);
+        int GetVarPastePosition(SciCodeBlock blk);
+        void SetAccessorsPastePolicy(SciCompoundMember property, string propName, bool val);
+        SciElement ResolveType(string name, SciScope scope);
+        IEnumerable GetDeletePositionsForLocalVars(IEnumerable localvars, bool keep_first_varsect);
+        void EnsureImport(SciElement refElement, SciElement element);
+        void EnsureForward(SciObject element, SciElement refElement);
+        bool NameEqual(string n1, string n2);
+
+        string getDispid(SciMember sciMember);
+        void setDispid(SciMember sciMember, string value);
+        bool IsInlineType(SciReference refer);
+        SciExpression GetExpressionFromType(SciType sciType);
+        SciClass GetBaseClassForHelper(SciClass classHelper);
+        void EnsureDeclarationBeneath_2(SciClass usedClass, SciClassPart userClassPart, SciObject fromObject);
+    }
+
+#pragma warning disable 0661
+#pragma warning disable 0660
+    /// <summary>
+    /// No == operator is defined, so comparing two positions with == does not compile. Use Equals
+    /// instead, for example a.Equals(SciTextPositions.NULL).
+    /// </summary>
+    public struct SciTextPositions {
+        /// <summary>
+        /// Any pair is accepted, including negative offsets or a start past the end. Nothing here
+        /// checks their order.
+        /// </summary>
+        public SciTextPositions(int offset, int endOffset) {
+            StartOffset = offset;
+            EndOffset = endOffset;
+        }
+
+        public int StartOffset;
+        public int EndOffset;
+
+        /// <summary>
+        /// Sentinel pair (-1, -1). A default(SciTextPositions), an unassigned field or a new array
+        /// slot holds (0, 0), which does not equal NULL.
+        /// </summary>
+        public static SciTextPositions NULL = new SciTextPositions(-1, -1);
+
+        /// <summary>
+        /// Equal only when both offsets match, so (3, 8) equals (3, 8) but not (3, 9). Any other
+        /// argument type, or null, returns false, and passing a struct here boxes it.
+        /// </summary>
+        public override bool Equals(object obj) {
+            if (obj is SciTextPositions) {
+                SciTextPositions pos = (SciTextPositions) obj;
+                return StartOffset == pos.StartOffset && EndOffset == pos.EndOffset;
+            } else
+                return false;
+        }
+
+        public override int GetHashCode() {
+            return base.GetHashCode();
+        }
+
+    }
+
+    public interface SciDelta {
+        IEnumerable Added(SciDeltaObjectKind kind);
+
+        IEnumerable Deleted(SciDeltaObjectKind kind);
+
+        IEnumerable Changed(SciDeltaObjectKind kind);
+
+        string GetOldQualifiedName(SciElement element);
+    }
+
+    /// <summary>
+    /// Any is 0, so default(SciDeltaObjectKind) is Any.
+    /// </summary>
+    public enum SciDeltaObjectKind {
+        Any,
+
+        Namespaces,
+
+        Classes,
+
+        Members,
+
+        Inheritances
+    }
+
+    public interface SciDirectInitExpression :
+        SciExpression {
+        SciExpressionList ParametersList { get; }
+        SciExpression Reference { get; }
+        SciMethod getConstructor();
+    }
+
+    public interface SciDirective :
+        SciObject {
+        SciDirectiveKind Kind { get; }
+    }
+
+    public enum SciDirectiveKind {
+        Other,
+        Using,
+        Alias,
+        Uses,
+        ExternAlias,
+        Include
+    }
+
+    public interface SciElement :
+        SciObject {
+        string QualifiedName { get; }
+        /// <summary>
+        /// This Kind is a SciElementKind, whereas SciDirective.Kind and SciExpression.Kind use
+        /// their own enum types.
+        /// </summary>
+        SciElementKind Kind { get; }
+
+        string Name { get; set; }
+
+        SciTagList TagList { get; }
+
+        SciProperties SciProperties { get; }
+
+        string DeclarationText { get; }
+
+        bool Deleted { get; }
+
+        long TimeStamp { get; }
+
+        void VisitReferences(SciReferenceVisitor visitor);
+        void VisitReferences(SciReferenceVisitor visitor, SciElement referencedElement);
+        /// <summary>
+        /// Passing null as the second argument selects the SciElement overload, because null does
+        /// not convert to bool.
+        /// </summary>
+        void VisitReferences(SciReferenceVisitor visitor, bool inDelarationsOnly);
+
+
+        bool CanSetName(string name);
+
+        /// <summary>
+        /// CanMoveTo takes the same three arguments as MoveTo, so pass identical values to both.
+        /// </summary>
+        bool CanMoveTo(SciContainer targetContainer, SciObject anchor, bool before);
+        SciElement MoveTo(SciContainer targetContainer, SciObject anchor, bool before);
+
+        bool IsPersistent { get; }
+    }
+
+    /// <summary>
+    /// Values count up implicitly from Other at 0 to Union at 11. Adding or moving a member
+    /// anywhere renumbers every member after it.
+    /// </summary>
+    public enum SciElementKind {
+        Other,
+        Class,
+        Struct,
+        Interface,
+        DispInterface,
+        Enum,
+        Delegate,
+        Event,
+        Template,
+        Exception,
+        ValueType,
+        Union,
+
+        /* Aliases for Properties partially taken from Delphi */
+        Indexer_Get = Property_Get,
+        /// <summary>
+        /// Indexer_Set has the value 13, the same as Property_Set. One switch cannot list both as
+        /// case labels, and ToString on 13 may return either name.
+        /// </summary>
+        Indexer_Set = Property_Set,
+
+        /// <summary>
+        /// Must stay explicit. Indexer_Get and Indexer_Set reuse Property_Get and Property_Set, so
+        /// an implicit value here would depend on Indexer_Set and could never resolve. With Union
+        /// at 11, Property_Get is 12, Property_Set 13 and Property_Let 14.
+        /// </summary>
+        Property_Get = Union + 1,
+        Property_Set,
+        Property_Let,
+        Procedure,
+        Property,
+        Indexer,
+
+        Event_Add,
+        Event_Remove,
+
+        Field,
+        Method,
+        Guid,
+        Namespace,
+        Inheritance,
+        Parameter,
+        GenericParameter,
+        Constructor,
+        Destructor,
+        Module,
+        LocalVariable,
+        TypeDef,
+        UnitClass,
+        ExplicitImplStatement,
+        Initialized,
+        Finalized
+    }
+
+    public interface SciEventHandlingStatement :
+        SciStatement {
+        SciExpression EventExpression { get; }
+        SciExpression ArgumentExpression { get; }
+    }
+
+    public interface SciEventList :
+        SciContainer {
+        IEnumerable EventSpecifiers { get; }
+        string GetText();
+        void SetText(string text);
+        bool CanSetText(string text);
+    }
+
+    public interface SciEventSpecifier :
+        SciObject {
+        SciReference FieldOrMyBase { get; }
+        SciReference Event { get; }
+        void SetText(string text);
+        bool CanSetText(string text);
+        /// <summary>
+        /// This Owner is typed SciElement, unlike the SciObject owners of attribute sections, code
+        /// blocks, parameters and expressions.
+        /// </summary>
+        SciElement Owner { get; }
+    }
+
+
+    /// <summary>
+    /// These are compile-time constants, so their values are copied into calling assemblies. A
+    /// changed value reaches those assemblies only after they are rebuilt.
+    /// </summary>
+    public class SciPasteParameter {
+        public const string Name = "name";
+        public const string Type = "type";
+        public const string PropertyAddField = "addfield";
+        public const string PropertyCreateGetter = "createGetter";
+        public const string PropertyCreateSetter = "createSetter";
+        public const string PropertyGetterReference = "getterReference";
+        public const string PropertySetterReference = "setterReference";
+        public const string PropertyGetterIsMethod = "getterIsMethod";
+        public const string PropertyCreateAssignment = "createAssignment";
+
+        public const string policySkipGetter = "policySkipGetter";
+        public const string policySkipSetter = "policySkipSetter";
+        public const string policyForcePaste = "policyForcePaste";
+
+        public const string policyCopyAccessors = "policyCopyAccessors";
+        public const string policyCreateAccessorRefMembers = "policyCreateAccessorRefMembers";
+
+        public const string policyGetterIsMethod = "polictyGetterIsMethod";
+        public const string policyPublicAccessors = "policyPublicAccessors";
+    }
+
+    public interface SciExpression :
+        SciObject {
+        SciExpressionKind Kind { get; }
+        IEnumerable Operands { get; }
+        SciExpression Parent { get; }
+        SciObject Owner { get; }
+        SciType Type { get; }
+        object Accept(SciExpressionVisitor visitor);
+
+        void VisitReferences(SciReferenceVisitor visitor);
+        void VisitReferences(SciReferenceVisitor visitor, SciElement referencedElement);
+    }
+
+    public enum SciExpressionKind {
+        Other,
+        /// <summary>
+        /// NA is a second name for Other, and both are 0. Assign therefore starts at 1, and a
+        /// switch cannot have cases for both Other and NA.
+        /// </summary>
+        NA = Other,
+        Assign,
+        AssignPlus,
+        AssignMinus,
+        AssignMultiply,
+        AssignDivide,
+        AssignRemainder,
+        AssignShiftL,
+        AssignShiftR,
+        AssignShiftUr,
+        AssignBitAnd,
+        AssignBitOr,
+        AssignBitXor,
+        AssignPower,
+        FunctionCall,
+        Constant,
+        TypeCast,
+        Reference,
+        ResultReference,
+        Indirection,
+        AddressOf,
+        Conditional,
+        NewInstance,
+        NewArray,
+        ArrayAccess,
+
+        LogicalOr,
+        LogicalAnd,
+        LogicalXor,
+        LogicalNot,
+
+        BitwiseOr,
+        BitwiseAnd,
+        BitwiseXor,
+        BitwiseNot,
+
+        RelEqual,
+        RelNotEqual,
+        RelGt,
+        RelLt,
+        RelGe,
+        RelLe,
+        RelInstanceof,
+        /// <summary>
+        /// RelIs shares RelInstanceof's value. ShiftLeft and everything after it keep counting from
+        /// there, so inserting a member earlier in the list renumbers all of them.
+        /// </summary>
+        RelIs = RelInstanceof,
+        ShiftLeft,
+        ShiftRight,
+        ShiftURight,
+
+        Plus,
+        Minus,
+        Divide,
+        Multiply,
+        Remainder,
+
+        SignPlus,
+        SignMinus,
+
+        PreIncrement,
+        PreDecrement,
+        PostIncrement,
+        PostDecrement,
+        Paranthesis,
+        Type,
+        Access,
+        PointerAccess,
+        PointerAccessRef,
+        Throw,
+        CommaExpression,
+        PointerToMember,
+        SizeOf,
+        DeleteExp,
+        NewExp,
+        DynamicCast,
+        StaticCast,
+        ReinterpretCast,
+        ConstCast,
+        NewTypeID,
+        ConvFunctionId,
+        TemplateId,
+        LtGt,
+        TypeId,
+        ArrayInitializer,
+
+        DirectInitBaseOrMember,
+        DirectInitVariable,
+        Checked,
+        Unchecked,
+        NullCoalescing,
+        Default,
+        ArrayDims,
+        Empty,
+        Like,
+        Power,
+        Dictionary,
+        RangeExpression,
+        VB_RangeEqual,
+        VB_RangeNotEqual,
+        VB_RangeLess,
+        VB_RangeGreater,
+        VB_RangeLessOrEqual,
+        VB_RangeGreaterOrEqual,
+        IntegerDivide,
+        AssignIntegerDivide,
+        Long_VB_OR,
+        Long_VB_AND,
+        Long_VB_XOR,
+        Long_VB_NOT,
+        IsNot,
+        AddHandler,
+        RemoveHandler,
+        AnonymousMethod,
+        SelfReferenceExpression,
+        SuperReferenceExpression,
+        StructInitializer,
+        StructFieldInitializer,
+        SetOrArrayExpression,
+        In,
+        Length,
+        Implicit_Cast
+    }
+
+    public interface SciExpressionList :
+        SciContainer {
+        IEnumerable Expressions { get; }
+        string Text { get; set; }
+        bool CanSetText(string value);
+    }
+
+    public interface SciExpressionListStatement :
+        SciStatement {
+        IEnumerable Expressions { get; }
+    }
+
+    public interface SciExpressionStatement :
+        SciStatement {
+        SciExpression Expression { get; }
+    }
+
+    public delegate void SciExpressionVisitor(SciExpression sciExpression);
+
+    public interface SciExternAliasDirective : SciDirective {
+        string AliasName { get; }
+    }
+
+
+    public interface SciFactory {
+        SciNamespace NewNamesapce();
+        SciFile NewFile();
+        SciClass NewClass(SciElementKind kind);
+        SciDelegate NewDelegate(bool isProcedure);
+        SciField NewField();
+        SciMethod NewMethod();
+        SciMethod NewMethod(bool isProcedure);
+        SciParameter NewParameter();
+        SciInheritance NewInheritance();
+        SciCompoundMember NewCompoundMember(SciElementKind kind);
+        SciMember NewMember(SciElementKind kind);
+        SciTag NewTag();
+        SciMemberDefinition NewMemberDefinition(SciMember SciMember);
+        SciCodeBlock NewCodeBlock();
+        SciAccessor NewAccessor(SciElementKind kind);
+        SciDirective NewDirective(SciDirectiveKind kind);
+        SciTransferable NewTransferable();
+        SciType NewType(SciElement referencedElement);
+        SciInterfaceMemberSpecifier NewInterfaceMemberSpecifier(SciMember member);
+    }
+
+    public interface SciFile :
+        SciScope,
+        SciContainer {
+        string Name { get; set; }
+        string QualifiedName { get; }
+        IEnumerable Classes { get; }
+
+        long TimeStamp { get; }
+
+        bool CanSetName(string value);
+        SciObject ObjectAtPosition(int offset);
+        SciObject ObjectAtPosition(SciObjectAtPositionLevel level, int offset);
+        bool ContainsString(string sample);
+    }
+
+    public interface SciFlowChangeStatement :
+        SciStatement {
+        SciStatement TargetStatement { get; }
+        string GetLabelText();
+    }
+
+    public interface SciForeachStatement :
+        SciStatement {
+        SciStatement BodyStatement { get; }
+        SciParameter Parameter { get; }
+        SciExpression Expression { get; }
+        SciExpression ParameterExpression { get; }
+    }
+
+    public interface SciForwardDeclaration :
+        SciObject {
+        SciElement ReferencedElement { get; }
+    }
+
+
+    public interface SciFunction :
+        SciRoutine {
+        SciType ReturnType { get; set; }
+        SciParameterList ParameterList { get; }
+        SciThrowList ThrowList { get; }
+        bool StateCorrect { get; }
+        bool CanSetReturnType(SciType value);
+    }
+
+    public interface SciFunctionCallExpression :
+        SciExpression {
+        SciExpressionList ParameterList { get; }
+        SciExpression Function { get; }
+        bool BaseCall { get; }
+    }
+
+    /// <summary>
+    /// Every method takes source text as a string. NewMember, NewMembers and the two-argument
+    /// NewStatement also take a class or scope as context.
+    /// </summary>
+    public interface SciGenericFactory {
+        SciFile NewFile(string text);
+        SciClass NewClass(string text);
+        IEnumerable NewClasses(string text);
+        SciMember NewMember(string text, SciClass context);
+        SciParameter NewParameter(string text);
+        SciCodeBlock NewCodeBlock(string text);
+        SciStatement NewStatement(string text);
+        SciExpression NewExpression(string text);
+        SciMemberDefinition NewMemberDefinition(string text);
+        IEnumerable NewMembers(string text, SciClass context);
+        SciComment NewComment(string text);
+        SciInitializer NewInitializer(string text);
+        SciFile NewFileIgnoreError(string text);
+        SciStatement NewStatement(string text, SciScope context);
+        SciAttributeSection NewAttributeSection(string text);
+        SciClrAttribute NewClrAttribute(string text);
+        SciAccessor NewAccessor(string text);
+        SciType NewType(string text);
+        SciTypeDef NewTypeDef(string text);
+        SciTemplateNonSpecializedParameterList NewTemplateParameterList(string text);
+    }
+
+    public interface SciIfStatement : SciStatement {
+        SciStatement ThenStatement { get; }
+        SciStatement ElseStatement { get; }
+        SciExpression Condition { get; }
+    }
+
+    public interface SciIncludeDirective :
+        SciDirective {
+        string Text { get; }
+        SciFile IncludingFile { get; }
+        bool CanDelete();
+        void Delete();
+    }
+
+    /// <summary>
+    /// Extends both SciElement and SciReference, so an inheritance can be passed wherever either is
+    /// expected.
+    /// </summary>
+    public interface SciInheritance : SciElement, SciReference {
+        SciClass Inheritor { get; }
+        bool Implementation { get; }
+    }
+
+    public interface SciInheritanceList : SciContainer {
+        IEnumerable Inheritences { get; }
+        string Text { get; set; }
+        bool CanSetText(string text);
+    }
+
+    public interface SciInitializer :
+        SciRoutine {
+        SciClass ContainingClass { get; }
+    }
+
+    public interface SciInterfaceMemberList : SciContainer {
+        IEnumerable InterfaceMemeberSpecifiers { get; }
+        string GetText();
+        void SetText(string text);
+        bool CanSetText(string text);
+    }
+
+    public interface SciInterfaceMemberSpecifier : SciObject {
+        SciReference Interface { get; }
+        SciReference Member { get; }
+        void SetText(string text);
+        bool CanSetText(string text);
+        SciElement Owner { get; }
+    }
+
+    public interface SciLabel : SciObject {
+        string getName();
+    }
+
+    public interface SciLanguageHelper {
+        bool IsValidIdentifier(string name);
+        string GetShortClassName(string qualifiedName);
+        string ConvertMemberQualifiedNameToPresentableForm(string qualifiedName);
+        string ConvertMemberSignatureToPresentableForm(string signature, SciClass containingClass);
+
+        string GetProperty(SciElement element, string key);
+        string SetProperty(SciElement element, string key, string value);
+        string GetPresentableLangaugeName();
+
+        bool IsPrimitiveType(SciType type);
+        /// <summary>
+        /// IsPrimitiveType has both a SciType and a string overload, so a bare null argument
+        /// matches both and needs a cast. AllFiles and ConvertToLanguageForm behave the same way
+        /// with null.
+        /// </summary>
+        bool IsPrimitiveType(String type);
+        string GetDefaultConstantOfType(string type);
+        string InqurePasteName(SciClass sciClass, SciMember sciMember);
+        SciType MakePointerType(SciType type);
+        SciType MakeReferenceType(SciType type);
+        SciType MakeArrayType(SciType type, int rank);
+        IEnumerable AllFiles(SciClass sciClass);
+        IEnumerable AllFiles(SciMember sciMember);
+        string GetDefaultObjectText(string key);
+
+        SciComment GetComment(SciObject obj, bool before);
+        SciComment GetLineComment(SciObject obj);
+
+        IEnumerable GetAllComent(SciFile file);
+
+        bool IsVoidType(string type);
+
+        void ProcessPackageRename(SciNamespace Package, string oldName);
+        void PackageContextChanged(SciNamespace Package, string oldName);
+
+        SciAttributeSection GetAttributeSection(SciObject anchor, bool before);
+        SciAttributeSection AddAttributeSection(SciObject anchor, bool before);
+        bool CanAddAttributeSection(SciObject anchor, bool before);
+
+        SciTextPositions GetAllAttributeSectionsPositions(SciObject element);
+        void SetAllAttributeSectionsText(SciObject element, string newText);
+
+        SciExpressionList GetConstructorInitializerList(SciMethod constructor);
+
+        IEnumerable GetDirectiveList(SciScope scope);
+
+        SciParameterPassingMode GetParameterPassingMode(SciExpression argument);
+
+        SciMethod GetImplicitConstructor(SciClass clazz);
+        string GetNamespaceDeclPostfix(SciNamespaceDeclaration nsd);
+        IEnumerable GetParametrizedReferenceParamets(SciReference type);
+        SciReference GetParametrizedReferenceName(SciReference reference);
+        SciReference GetReferenceLeftPartOfMemeberAccess(SciReference sciReference);
+        string GetReferenceNamespaceAliaseQualifier(SciReference sciReference);
+        IEnumerable GetInheritances(SciClassPart cp);
+        string GetQNByAlias(string alias);
+        string GetAliasByQN(string qn);
+
+        SciInterfaceMemberList GetInterfaceMemberList(SciMember method);
+        string ConvertToLanguageForm(SciType type, SciScope scope);
+        string ConvertToLanguageForm(SciElement element, SciScope scope);
+        /// <summary>
+        /// options is a non-generic Hashtable, so values come back as object and need casting.
+        /// String keys match by exact, case-sensitive comparison unless the table was built with
+        /// another comparer.
+        /// </summary>
+        SciMember PasteNewMember(SciElementKind kind, SciClass dest, Hashtable options);
+        SciElement PasteNewClass(SciElementKind kind, SciContainer dest, Hashtable options);
+
+        IEnumerable EnumerateRealObjects(SciElement virtualElement);
+
+        IEnumerable GetClassPartConstraints(SciClassPart classPart);
+        bool hasClassParts { get; }
+        bool CanSetAllAttributeSectionsText(SciObject sciObject, string text);
+        void AddComment(SciElement sciElement, string text);
+        bool DoesCommentExist(SciElement sciElement, string text);
+        SciType GetDefaultType(SciProject project);
+
+        SciElement ResolveType(SciType t, SciScope s);
+    }
+
+    public interface SciLightContainer : SciContainer {
+        SciElement Find(string signature);
+    }
+
+    public interface SciLoopStatement : SciStatement {
+        SciStatement BodyStatement { get; }
+        SciExpression RepeatCondition { get; }
+        SciExpression ExitCondition { get; }
+        SciStatement Initialization { get; }
+        SciStatement Iteration { get; }
+    }
+
+    public interface SciMember : SciElement {
+        SciClass ContainingClass { get; }
+        string Signature { get; }
+        SciMemberDefinition Definition { get; }
+    }
+
+    public interface SciMemberAccessExpression : SciExpression {
+        SciExpression ObjectExpression { get; }
+        string AccessOperation { get; set; }
+        SciExpression MemberExpression { get; }
+
+    }
+
+    public interface SciMemberDefinition : SciObject {
+        SciMember Member { get; }
+        SciTagList TagList { get; }
+    }
+
+    public interface SciModel {
+        SciFactory GetFactory(string language);
+        SciGenericFactory GetGenericFactory(string language);
+        SciLanguageHelper GetLanguageHelper(string language);
+        IEnumerable Languages();
+        bool IsLanguageSupported(string language);
+        void FormatFile(SciFile sciFile);
+        void CommitChanges();
+        /// <summary>
+        /// Only the implementing class can raise an interface event. Outside code can subscribe or
+        /// unsubscribe, but it cannot invoke Changed.
+        /// </summary>
+        event SciChangeHandler Changed;
+        void FireChangeEvent();
+        IEnumerable GetDependencies(SciProject project);
+        IEnumerable GetDependants(SciProject project);
+        IEnumerable Projects();
+        void Execute(SciBatch batch);
+        bool IsBatchInProgress();
+        void SynchronizeSource();
+        bool Lock();
+        void Release();
+    }
+
+
+    public interface SciNamespace : SciElement, SciContainer {
+        IEnumerable Classes { get; }
+        IEnumerable Namespaces { get; }
+        IEnumerable NamespaceDeclarations { get; }
+        SciNamespace ParentNamespace();
+    }
+
+    public interface SciNamespaceDeclaration :
+        SciScope,
+        SciContainer {
+        string Name { get; set; }
+        bool CanSetName(string name);
+        SciNamespace Namespace { get; }
+        IEnumerable Classes { get; }
+        IEnumerable NamespaceDeclarationList { get; }
+    }
+
+    public interface SciNetHelper :
+        SciLanguageHelper {
+        int translateExpressionKind(SciExpression expr);
+        IEnumerable getAllClassParts(SciClass cls);
+
+    }
+
+    public interface SciNewExpression : SciExpression {
+        bool IsArray();
+    }
+
+    public interface SciObject {
+        string Language { get; }
+
+        SciProject Project { get; }
+        SciFile ContainingFile { get; }
+
+        SciScope ContainingScope { get; }
+
+        /// <summary>
+        /// Positions returns a copy of the struct, so assigning obj.Positions.StartOffset does not
+        /// compile. Changes made to a stored copy do not reach the object.
+        /// </summary>
+        SciTextPositions Positions { get; }
+        string GetText();
+
+        bool ReadOnly { get; }
+
+        SciUserData UserData { get; }
+
+        SciObject Copy();
+        SciObject Cut();
+        bool CanCut();
+        void Delete();
+        bool CanDelete();
+        /// <summary>
+        /// Cut, Delete and Replace each have a Can counterpart with the same parameters. Copy has
+        /// none.
+        /// </summary>
+        SciObject Replace(SciObject newObj);
+        bool CanReplace(SciObject newObj);
+    }
+
+    /// <summary>
+    /// default(SciObjectAtPositionLevel) is Class (0). The one-argument ObjectAtPosition takes no
+    /// level at all.
+    /// </summary>
+    public enum SciObjectAtPositionLevel {
+        Class,
+        Member
+    }
+
+    /// <summary>
+    /// Owner is typed SciObject rather than SciElement, so it can hold any model object.
+    /// </summary>
+    public interface SciParameter :
+        SciVariable {
+        SciObject Owner { get; }
+    }
+
+    public interface SciParameterList :
+        SciContainer {
+        IEnumerable Parameters { get; }
+        string Text { get; set; }
+        bool CanSetText(string text);
+    }
+
+    /// <summary>
+    /// default(SciParameterPassingMode) is Other (0), and ByValue is 1.
+    /// </summary>
+    public enum SciParameterPassingMode {
+        Other,
+        ByValue,
+        ByRef,
+        Output
+    }
+
+    public interface SciParametrizedCompoundStatement :
+        SciCompoundStatement {
+        SciObject ParameterObject { get; }
+    }
+
+    public interface SciParametrizedStatement :
+        SciStatement {
+        SciObject ParameterObject { get; }
+        SciStatement BodyStatement { get; }
+    }
+#pragma warning restore 0661
+#pragma warning restore 0660
+}

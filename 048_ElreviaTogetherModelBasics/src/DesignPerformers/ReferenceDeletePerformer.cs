@@ -1,0 +1,54 @@
+    using Elrevia.Together.DesignModel.DSModel;
+
+namespace Elrevia.Together.ModelBasics.DesignPerformers
+{
+    using Elrevia.Together.OpenAPI3.Model.Elements;
+    using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
+
+    /// <summary>
+    /// Provides delete performer for design model reference elements.
+    /// </summary>
+    public class ReferenceDeletePerformer : IPerformer
+    {
+        /// <summary>
+        /// Executes given action with given parameters.
+        /// </summary>
+        /// <param name="nAction">Action.</param>
+        /// <param name="data">Action parameters.</param>
+        /// <returns>Result of the action execution.</returns>
+        public virtual object Perform(PerformerAction nAction, params object[] data)
+        {
+            // Any action other than DELETE returns false.
+            object result = false;
+            switch (nAction)
+            {
+                case PerformerAction.ACTION_DELETE:
+                    Reference reference     = data[0] as Reference;
+                    ReferenceCollection rc  = data[1] as ReferenceCollection;
+                    result = this.Delete(reference, rc);                    
+                    break;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Delete reference.
+        /// </summary>
+        /// <param name="reference">Reference.</param>
+        /// <param name="refCollection">Reference collection.</param>
+        /// <returns>True if succeeded otherwise false.</returns>
+        protected virtual bool Delete(Reference reference, ReferenceCollection refCollection)
+        {
+            IDSElement dsreference = DMPerformerUtil.FindDSElement(reference);
+            if (dsreference != null)
+            {
+                // Only the design element is deleted here; the outcome of Delete() is returned as
+                // the result.
+                bool result = dsreference.Delete();
+                return result;
+            }
+            // A reference that has no design element counts as a failed delete.
+            return false;
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using Elrevia.Together.ModelPerformers.Basics;
+using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
+using Elrevia.Together.ModelPerformers.Children;
+using Elrevia.Together.ModelPerformers.Properties;
+using Elrevia.Together.ModelPerformers.Properties.Inplace;
+
+namespace Elrevia.Together.LanguageSupport.MSIL.ModelPerformers
+{
+    /// <summary>
+    /// Together extension provider that assigns performers depending on 
+    /// model elements types.
+    /// </summary>
+    public class MsilModelExtensionProvider : ModelExtensionProvider
+    {
+        /// <summary>
+        /// Creates an instance of MsilModelExtensionProvider.
+        /// </summary>
+        /// <param name="group">plugin group to use in provider registration</param>
+        public MsilModelExtensionProvider(string group) : base(group)
+        {
+            // Registration runs in the constructor, so performers exist before the provider is
+            // handed to the manager.
+            registerPerformers();
+        }
+        
+        /// <summary>
+        /// Registers default performers declared in this module.
+        /// </summary>
+        private void registerPerformers()
+        {
+            // Each registration binds a performer to an extension kind, a metatype and the "msil"
+            // language level, so it applies only to elements of this language.
+            addPerformer("CProperty"/*ext type*/,"mt:Operation" /*meta type*/,
+                "msil"/*languageLevel*/,new OperationPropertyPerformer());
+            addPerformer("CProperty"/*ext type*/,
+                "mt:Constructor" /*meta type*/,
+                "msil"/*languageLevel*/,new ConstructorPropertyPerformer());
+            addPerformer("CProperty"/*ext type*/, "mt:Property" /*meta type*/,
+                "msil"/*languageLevel*/,new PropertyPropertyPerformer());
+            addPerformer("ChildEntities", "mt:Project", "msil",
+                new ProjectChildNodesPerformer());
+            addPerformer("ChildEntities", "mt:Namespace", "msil",
+                new NamespaceChildEntitiesPerformer());
+            // The same shared instance serves operations and constructors, so in-place editing
+            // behaves alike for both.
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Operation", "msil", OperationInplacePropertyPerformer.Instance);
+            addPerformer("CProperty", "$UmlTextParams", "mt:Operation", "msil", new OperationUmlParamsPropertyPerformer());
+
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Constructor", "msil", OperationInplacePropertyPerformer.Instance);
+            addPerformer("CProperty", "$UmlTextParams", "mt:Constructor", "msil", new OperationUmlParamsPropertyPerformer());
+
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Delegate", "msil", DelegateInplacePropertyPerformer.Instance);
+            addPerformer("CProperty", "$UmlTextParams", "mt:Delegate", "msil", new DelegateUmlParamsPropertyPerformer());
+
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Attribute", "msil", AttributeInplacePropertyPerformer.Instance);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Property", "msil", PropertyInplacePropertyPerformer.Instance);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Indexer", "msil", IndexerInplacePropertyPerformer.Instance);
+            addPerformer("CProperty", "$UmlTextParams", "mt:Indexer", "msil", new OperationUmlParamsPropertyPerformer());
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Event", "msil", EventInplacePropertyPerformer.Instance);
+
+            // Classes, interfaces, structs and enums share one in-place performer, so a change in
+            // it affects all four.
+            ClassInplacePropertyPerformer classPerformer = ClassInplacePropertyPerformer.Instance;
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Class", "msil", classPerformer);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Interface", "msil", classPerformer);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Struct", "msil", classPerformer);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Enum", "msil", classPerformer);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:EnumValue", "msil", EnumValueInplacePropertyPerformer.Instance);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using Elrevia.SCI;
+
+namespace Elrevia.SCI.Impl.MSIL
+{
+  public enum ImplState
+  {
+    NotImplemented,
+    NotSupported
+  }
+
+  public enum ImplAction
+  {
+    ReturnEmptyStubEnumerable,
+    DoNothing,
+    ReturnNull,
+    ReturnFalse
+  }
+}

@@ -1,0 +1,15 @@
+using System.Runtime.Serialization.Formatters.Binary;
+
+using Elrevia.Together.Util.VFS;
+using Elrevia.SCI;
+
+namespace Elrevia.SCI.Impl.MSIL
+{
+  public class MSIL
+  {
+    static public void Init()
+    {
+      SciModelImpl.Instance.AddPlugin( new MSILPlugin() );
+    }
+  }
+}

@@ -1,0 +1,8 @@
+namespace Elrevia.SCI.Impl.MSIL
+{
+    interface SciQualified
+    {
+        string QualifiedName { get; }
+        void MarkDeleted();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Elrevia.SCI.Impl.MSIL
+{
+    public enum WalkKind
+    {
+        NoRecursively,
+        Recursively
+    }
+}
