@@ -10,7 +10,7 @@ namespace Elrevia.Together.Refactoring.Platform
 	/// <summary>
 	/// Registers dialogs and plugins.
 	/// </summary>
-	public class PluginRegistrator
+	public class PluginRegistrator : RefactoringManager, RefactoringDialogFactory
 	{
 		private static PluginRegistrator instance;
 		private ArrayList plugins = new ArrayList();
@@ -112,6 +112,11 @@ namespace Elrevia.Together.Refactoring.Platform
 			Array.Sort(weightsArray, ploginsArray);
 
 			return ploginsArray;
+		}
+
+		public override IRefactoring[] getRefactoringList()
+		{
+			return getRegisteredPlugins();
 		}
 	}
 }
