@@ -33,6 +33,8 @@ namespace com.elrevia.refactoring.service
 
 		void prepare();
 
+		bool canPreview();
+
 		bool canRefactor();
 
 		void refactor();
