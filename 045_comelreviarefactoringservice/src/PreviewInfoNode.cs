@@ -16,11 +16,14 @@ namespace com.elrevia.refactoring.service
 	}
 
 	/// <summary>
-	/// Where a preview node leads in the source: a file and a text range.
+	/// Where a preview node leads in the source: a file and a text range. FileQualifiedName
+	/// names the file also when File is null, as for a file the refactoring creates.
 	/// </summary>
 	public interface OpenInfo
 	{
 		SciFile File { get; }
+
+		string FileQualifiedName { get; }
 
 		int Start { get; }
 
