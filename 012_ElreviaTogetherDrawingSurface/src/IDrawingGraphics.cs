@@ -96,6 +96,8 @@ namespace Elrevia.Together.DrawingSurface
 
 		void DrawArc(Pen pen, int x, int y, int width, int height, float start, float sweep);
 
+		void DrawArc(Pen pen, float x, float y, float width, float height, float start, float sweep);
+
 		void FillArc(Brush brush, Rectangle r, float start, float sweep);
 
 		void FillArc(Brush brush, int x, int y, int width, int height, float start, float sweep);

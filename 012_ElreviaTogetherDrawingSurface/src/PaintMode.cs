@@ -39,5 +39,8 @@ namespace Elrevia.Together.DrawingSurface
         /// </summary>
         public const int NO_SHADOWS = 2048;
         public const int SOLID_STYLE = 4096;
+        public const int COMPARTMENTS = 8192;
+        public const int MarkForAnalysis = 16384;
+        public const int CollapseForThumbnail = COMPARTMENT_AS_LINE;
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using Drawing = System.Drawing;
 
 namespace Elrevia.Together.DrawingSurface {
 	/// <summary>
@@ -10,7 +9,7 @@ namespace Elrevia.Together.DrawingSurface {
     /// Int32.MinValue in both coordinates marks that no origin was given. Only the four-argument
     /// constructor or the setter replaces it.
     /// </summary>
-    public static Drawing.Point DEFAULT_ORIGIN = new Drawing.Point(Int32.MinValue, Int32.MinValue);
+    public static System.Drawing.Point DEFAULT_ORIGIN = new System.Drawing.Point(Int32.MinValue, Int32.MinValue);
     private Int32 myPaintMode;
     private Single myLineZoom;
     private Boolean myUseVisible = true;
@@ -18,8 +17,8 @@ namespace Elrevia.Together.DrawingSurface {
     /// <summary>
     /// Stays empty unless the four-argument constructor or the setter supplies bounds.
     /// </summary>
-    private Drawing.Rectangle myClipBounds = Drawing.Rectangle.Empty;
-    private Drawing.Point myOrigin = PaintOptions.DEFAULT_ORIGIN;
+    private System.Drawing.Rectangle myClipBounds = System.Drawing.Rectangle.Empty;
+    private System.Drawing.Point myOrigin = PaintOptions.DEFAULT_ORIGIN;
 
 		public PaintOptions() {
     }
@@ -33,7 +32,7 @@ namespace Elrevia.Together.DrawingSurface {
     public PaintOptions(Single zoom, Int32 paintMode) : this(zoom) {
       myPaintMode = paintMode;
     }
-    public PaintOptions(Single zoom, Int32 paintMode, Drawing.Rectangle clipBounds, Drawing.Point graphicsOrigin) : this(zoom, paintMode) {
+    public PaintOptions(Single zoom, Int32 paintMode, System.Drawing.Rectangle clipBounds, System.Drawing.Point graphicsOrigin) : this(zoom, paintMode) {
       myClipBounds = clipBounds;
       myOrigin = graphicsOrigin;
     }
@@ -67,7 +66,7 @@ namespace Elrevia.Together.DrawingSurface {
         myPaintMode = value;
       }
     }
-    public Drawing.Rectangle ClipBounds { 
+    public System.Drawing.Rectangle ClipBounds { 
       get {
         return myClipBounds;
       }
@@ -75,7 +74,7 @@ namespace Elrevia.Together.DrawingSurface {
         myClipBounds = value;
       }
     }
-    public Drawing.Point GraphicsOrigin {
+    public System.Drawing.Point GraphicsOrigin {
       get {
         return myOrigin;
       }

@@ -1,5 +1,4 @@
 using System;
-using Drawing = System.Drawing;
 using Drawing2D = System.Drawing.Drawing2D;
 using Collections = System.Collections;
 using DS = Elrevia.Together.DrawingSurface;
@@ -17,8 +16,8 @@ namespace Elrevia.Together.DrawingSurface {
     /// </summary>
     public class PathItem {
       public Int32 myType;
-      public Drawing.PointF myPoint1, myPoint2, myPoint3;
-      public PathItem(Int32 type, Drawing.PointF pt1, Drawing.PointF pt2, Drawing.PointF pt3) {
+      public System.Drawing.PointF myPoint1, myPoint2, myPoint3;
+      public PathItem(Int32 type, System.Drawing.PointF pt1, System.Drawing.PointF pt2, System.Drawing.PointF pt3) {
         myType = type;
         myPoint1 = pt1;
         myPoint2 = pt2;
@@ -27,11 +26,11 @@ namespace Elrevia.Together.DrawingSurface {
       public PathItem(Int32 type) {
         myType = type;
       }
-      public PathItem(Int32 type, Drawing.PointF pt1) {
+      public PathItem(Int32 type, System.Drawing.PointF pt1) {
         myType = type;
         myPoint1 = pt1;
       }
-      public PathItem(Int32 type, Drawing.PointF pt1, Drawing.PointF pt2) {
+      public PathItem(Int32 type, System.Drawing.PointF pt1, System.Drawing.PointF pt2) {
         myType = type;
         myPoint1 = pt1;
         myPoint2 = pt2;
@@ -52,25 +51,25 @@ namespace Elrevia.Together.DrawingSurface {
     /// Starts a path; its first and last point are the same point.
     /// </summary>
     public class FirstPointSegment : IPathSegment {
-      public Drawing.PointF myPoint;
-      public FirstPointSegment(Drawing.PointF pt) {
+      public System.Drawing.PointF myPoint;
+      public FirstPointSegment(System.Drawing.PointF pt) {
         this.myPoint = pt;
       }
       #region ISegment Members
 
-      public bool belongsToLine(Drawing.PointF pt1, Drawing.PointF pt2) {
+      public bool belongsToLine(System.Drawing.PointF pt1, System.Drawing.PointF pt2) {
         return Geom.InfiniteLineContainsPoint(pt1, pt2, myPoint);
       }
 
-      public Drawing.PointF getFirstPoint() {
+      public System.Drawing.PointF getFirstPoint() {
         return myPoint;
       }
 
-      public Drawing.PointF getLastPoint() {
+      public System.Drawing.PointF getLastPoint() {
         return myPoint;
       }
 
-      public System.Collections.ICollection intersectWithLine(Drawing.PointF startPoint, Drawing.PointF endPoint) {
+      public System.Collections.ICollection intersectWithLine(System.Drawing.PointF startPoint, System.Drawing.PointF endPoint) {
         // Returns a one-point list when Geom.LineContainsPoint accepts the point, otherwise an
         // empty list, never null.
         if (Geom.LineContainsPoint(startPoint, endPoint, myPoint)) {
@@ -94,27 +93,27 @@ namespace Elrevia.Together.DrawingSurface {
       }
     }
     public class LineSegment : IPathSegment {
-      public Drawing.PointF myStartPoint, myEndPoint;
-      public LineSegment(Drawing.PointF startPoint, Drawing.PointF endPoint) {
+      public System.Drawing.PointF myStartPoint, myEndPoint;
+      public LineSegment(System.Drawing.PointF startPoint, System.Drawing.PointF endPoint) {
         this.myStartPoint = startPoint;
         this.myEndPoint = endPoint; 
       }
       #region ISegment Members
 
-      public bool belongsToLine(Drawing.PointF pt1, Drawing.PointF pt2) {
+      public bool belongsToLine(System.Drawing.PointF pt1, System.Drawing.PointF pt2) {
         return
           Geom.InfiniteLineContainsPoint(pt1, pt2, myStartPoint) && 
           Geom.InfiniteLineContainsPoint(pt1, pt2, myEndPoint);
       }
-      public Drawing.PointF getFirstPoint() {
+      public System.Drawing.PointF getFirstPoint() {
         return myStartPoint;
       }
 
-      public Drawing.PointF getLastPoint() {
+      public System.Drawing.PointF getLastPoint() {
         return myEndPoint;
       }
 
-      public System.Collections.ICollection intersectWithLine(Drawing.PointF startPoint, Drawing.PointF endPoint) {
+      public System.Collections.ICollection intersectWithLine(System.Drawing.PointF startPoint, System.Drawing.PointF endPoint) {
         return Geom.IntersectLines(myStartPoint, myEndPoint, startPoint, endPoint);
       }
 
@@ -135,9 +134,9 @@ namespace Elrevia.Together.DrawingSurface {
       }
     }
     public class ArcSegment : IPathSegment {
-      public Drawing.RectangleF myRect;
+      public System.Drawing.RectangleF myRect;
       public Double myAngleStartDeg, myAngleExtentDeg;
-      public ArcSegment(Drawing.RectangleF rect, Double angleStartDeg, Double angleExtentDeg) {
+      public ArcSegment(System.Drawing.RectangleF rect, Double angleStartDeg, Double angleExtentDeg) {
         this.myRect = rect;
         this.myAngleStartDeg = angleStartDeg;
         // The extent is clamped to [-360, 360], so 450 becomes 360 and -720 becomes -360. The
@@ -150,7 +149,7 @@ namespace Elrevia.Together.DrawingSurface {
       /// <summary>
       /// Arcs are never reported as lying on a line.
       /// </summary>
-      public bool belongsToLine(Drawing.PointF pt1, Drawing.PointF pt2) {
+      public bool belongsToLine(System.Drawing.PointF pt1, System.Drawing.PointF pt2) {
         return false;
       }
 
@@ -179,7 +178,7 @@ namespace Elrevia.Together.DrawingSurface {
           Single bt = (Single)btan(increment);
           // The first control point is the piece's start point pushed along the tangent by bt,
           // scaled per axis.
-          Drawing.PointF p1 = new Drawing.PointF(
+          System.Drawing.PointF p1 = new System.Drawing.PointF(
             cx + (cos - bt * sin) * w2,
             cy + (sin + bt * cos) * h2);
           angle += increment;
@@ -187,10 +186,10 @@ namespace Elrevia.Together.DrawingSurface {
           sin = (Single)Math.Sin(angle);
           // The second control point is the end point pulled back along the tangent; p3 is the end
           // point on the ellipse.
-          Drawing.PointF p2 = new Drawing.PointF(
+          System.Drawing.PointF p2 = new System.Drawing.PointF(
             cx + (cos + bt * sin) * w2,
             cy + (sin - bt * cos) * h2);
-          Drawing.PointF p3 = new Drawing.PointF(
+          System.Drawing.PointF p3 = new System.Drawing.PointF(
             cx + (cos) * w2,
             cy + (sin) * h2);
           res.Add(new PathItem(3, p1, p2, p3));
@@ -203,30 +202,30 @@ namespace Elrevia.Together.DrawingSurface {
       /// Uses the same cos/sin formula as getPathItems, so this point matches the first piece's
       /// start.
       /// </summary>
-      public Drawing.PointF getFirstPoint() {
+      public System.Drawing.PointF getFirstPoint() {
         Single w2 = myRect.Width / 2;
         Single h2 = myRect.Height / 2;
         Single cx = myRect.Left + w2;
         Single cy = myRect.Top + h2;
         Single angle = (Single)toRadians(myAngleStartDeg);
-        return new Drawing.PointF(
+        return new System.Drawing.PointF(
           cx + ((Single)Math.Cos(angle)) * w2,
           cy + ((Single)Math.Sin(angle)) * h2);
       }
 
-      public Drawing.PointF getLastPoint() {
+      public System.Drawing.PointF getLastPoint() {
         Single w2 = myRect.Width / 2;
         Single h2 = myRect.Height / 2;
         Single cx = myRect.Left + w2;
         Single cy = myRect.Top + h2;
         // Uses the clamped extent, so it agrees with the last point produced by getPathItems.
         Single angle = (Single)toRadians(myAngleStartDeg + myAngleExtentDeg);
-        return new Drawing.PointF(
+        return new System.Drawing.PointF(
           cx + ((Single)Math.Cos(angle)) * w2,
           cy + ((Single)Math.Sin(angle)) * h2);
       }
 
-      public System.Collections.ICollection intersectWithLine(Drawing.PointF startPoint, Drawing.PointF endPoint) {
+      public System.Collections.ICollection intersectWithLine(System.Drawing.PointF startPoint, System.Drawing.PointF endPoint) {
         return Geom.IntersectLineArc(startPoint, endPoint, myRect, myAngleStartDeg, myAngleExtentDeg);
       }
 
@@ -250,30 +249,30 @@ namespace Elrevia.Together.DrawingSurface {
       this.myPathSegments = new Collections.ArrayList();
     }
 
-    public void addPoints(Drawing.PointF[] points) {
+    public void addPoints(System.Drawing.PointF[] points) {
       for (Int32 i=0; i<points.Length; i++) 
         addPoint(points[i]);
     }
 
     public void addPoint(Single x, Single y) {
-      addPoint(new Drawing.PointF(x,y));
+      addPoint(new System.Drawing.PointF(x,y));
     }
 
     /// <summary>
     /// The first point starts the path; every later point becomes a line from the previous
     /// segment's last point.
     /// </summary>
-    public void addPoint(Drawing.PointF pt) {
+    public void addPoint(System.Drawing.PointF pt) {
       if (myPathSegments.Count == 0) {
         myPathSegments.Add(new FirstPointSegment(pt));
       }
       else {
-        Drawing.PointF lastpt = ((IPathSegment)myPathSegments[myPathSegments.Count-1]).getLastPoint();
+        System.Drawing.PointF lastpt = ((IPathSegment)myPathSegments[myPathSegments.Count-1]).getLastPoint();
         myPathSegments.Add(new LineSegment(lastpt, pt));
       }
     }
 
-    public void addArc(Drawing.RectangleF arcRect, Double arcAngleStart, Double arcAngleExtent) {
+    public void addArc(System.Drawing.RectangleF arcRect, Double arcAngleStart, Double arcAngleExtent) {
       IPathSegment arc = new ArcSegment(arcRect, arcAngleStart, arcAngleExtent);
       // On an empty path the arc start seeds the path. The check below then compares that seed
       // with itself and adds no line.
@@ -292,7 +291,7 @@ namespace Elrevia.Together.DrawingSurface {
     }
 
     public void addArc(Single arcRectX, Single arcRectY, Single arcRectWidth, Single arcRectHeight, Double arcAngleStart, Double arcAngleExtent) {
-      addArc(new Drawing.RectangleF(arcRectX, arcRectY, arcRectWidth, arcRectHeight), arcAngleStart, arcAngleExtent);
+      addArc(new System.Drawing.RectangleF(arcRectX, arcRectY, arcRectWidth, arcRectHeight), arcAngleStart, arcAngleExtent);
     }
 
     public void clear() {
@@ -343,8 +342,8 @@ namespace Elrevia.Together.DrawingSurface {
       if (segments.Count == 0)
         return segments;
       Collections.ArrayList res = new Collections.ArrayList(segments);
-      Drawing.PointF firstpt = ((IPathSegment)res[0]).getFirstPoint();
-      Drawing.PointF lastpt = ((IPathSegment)res[res.Count-1]).getLastPoint();
+      System.Drawing.PointF firstpt = ((IPathSegment)res[0]).getFirstPoint();
+      System.Drawing.PointF lastpt = ((IPathSegment)res[res.Count-1]).getLastPoint();
       if (!Geom.coincidentPoints(firstpt, lastpt)) {
         res.Add(new LineSegment(lastpt, firstpt));
         return res;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Elrevia.Together.DrawingSurface.Layout;
 using Elrevia.Together.DrawingSurface.Util;
 
 namespace Elrevia.Together.DrawingSurface.Drawing

@@ -234,6 +234,11 @@ namespace Elrevia.Together.DrawingSurface.Drawing {
                 pen, r, start, sweep);
 		}
 		
+		public void DrawArc(Pen pen, float x, float y, float width, 
+                     float height, float start, float sweep) {
+			myGraphics.DrawArc(pen, x, y, width, height, start, sweep);
+		}
+		
 		public void FillArc(Brush brush, Rectangle r, 
                      float start, float sweep) {
 			myGraphics.FillPie(brush, r, start, sweep);

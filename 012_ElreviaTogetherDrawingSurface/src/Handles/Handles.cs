@@ -4,12 +4,9 @@ using System.Windows.Forms;
 
 using Elrevia.Together.DrawingSurface.Tools;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
-using Elrevia.Together.DrawingSurface.Shapes.Edge;
 
 
 using Elrevia.Together.DrawingSurface.Util;
-using Elrevia.Together.DrawingSurface.Ports;
-using Elrevia.Together.DrawingSurface.Commands;
 
 using System.Drawing.Drawing2D;
 using System.Collections;

@@ -4,8 +4,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
-using Elrevia.Together.DrawingSurface.Events;
-using Elrevia.Together.DrawingSurface.Command;
 
 #endregion
 

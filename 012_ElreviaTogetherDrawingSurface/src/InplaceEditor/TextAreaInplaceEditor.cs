@@ -1,9 +1,9 @@
 using System;
-using Drawing = System.Drawing;
 using Forms = System.Windows.Forms;
 
 
 namespace Elrevia.Together.DrawingSurface.InplaceEditor {
+  using Drawing = System.Drawing;
   /// <summary>
   /// Multi-line editor built on a TextAreaControl. It raises Finished, FocusLost or Canceled with
   /// this editor as the argument, and does nothing when no handler is attached.

@@ -1,9 +1,9 @@
 using System;
-using Drawing = System.Drawing;
 using Forms = System.Windows.Forms;
 
 
 namespace Elrevia.Together.DrawingSurface.InplaceEditor {
+  using Drawing = System.Drawing;
   /// <summary>
   /// Single-line editor whose width follows its text and never drops below the width last given to
   /// setBounds.

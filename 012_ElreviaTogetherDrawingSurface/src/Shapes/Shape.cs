@@ -6,8 +6,6 @@ using Elrevia.Together.DrawingSurface.Util;
 
 namespace Elrevia.Together.DrawingSurface.Shapes {
 	
-	public delegate void ShapeChangeHandler(int eventType, IShape shape, int category);
-	public delegate void ShapeDisposeHandler(IShape shape);
 
 
 	public abstract class Shape : IShape

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Drawing;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
-using Elrevia.Together.DrawingSurface.Model;
 
 namespace Elrevia.Together.DrawingSurface.Util
 {

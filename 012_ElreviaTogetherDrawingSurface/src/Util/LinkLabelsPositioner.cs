@@ -3,7 +3,6 @@ using System.Collections;
 using System.Drawing;
 
 using Elrevia.Together.DrawingSurface.Shapes.Link;
-using Elrevia.Together.DrawingSurface.Shapes.Common;
 using System.Collections.Generic;
 
 namespace Elrevia.Together.DrawingSurface.Util

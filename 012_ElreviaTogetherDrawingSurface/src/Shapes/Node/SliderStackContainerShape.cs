@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Locations;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
 
 using Elrevia.Together.DrawingSurface.Handles;
