@@ -7,6 +7,7 @@ using Xunit;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Handles;
 using Elrevia.Together.DrawingSurface.InplaceEditor;
+using Elrevia.Together.DrawingSurface.ShapeLayout;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
@@ -225,6 +226,24 @@ namespace DrawingSurfaceTests
 			view.ZoomFactor = 100f;
 			Assert.Equal(20f, view.ZoomFactor);
 			Assert.Equal(new Rectangle(10, 10, 60, 40), a.DisplayBox);
+		}
+
+		[Fact]
+		public void StackedChildrenShareTheExtraSpace()
+		{
+			ContainerNodeShape node = new ContainerNodeShape();
+			node.Style = StyleFactory.Instance.createSimpleStyle();
+			node.DisplayBox = new Rectangle(0, 0, 100, 100);
+			Box header = new Box(0, 0, 1, 1);
+			header.PreferredSize = new Size(50, 20);
+			Box body = new Box(0, 0, 1, 1);
+			body.PreferredSize = new Size(10, 10);
+			node.DefaultContainer.add(header);
+			node.DefaultContainer.add(body, new StackLayout.Constraints(StackLayout.Constraints.USEEXTRASPACE));
+
+			node.layout();
+			Assert.Equal(new Rectangle(0, 0, 100, 20), header.DisplayBox);
+			Assert.Equal(new Rectangle(0, 20, 100, 80), body.DisplayBox);
 		}
 
 		static void raise(Control control, string method, EventArgs args)
