@@ -5,7 +5,7 @@ namespace Elrevia.SCI.Impl
   using System.Collections;
 
   using SCI = Elrevia.SCI;
-  using VFS = Branetec.Modeling.VFS;
+  using VFS = global::VFS;
   using Ext = Elrevia.SCI.Ext;
   using Elrevia.SCI;
 
@@ -13,7 +13,7 @@ namespace Elrevia.SCI.Impl
   /// Registry of open projects, keyed by platform project, plus the projects they reference, kept
   /// apart in projectsFromDependency until opened directly.
   /// </summary>
-  public class SciModelImpl : Elrevia.SCI.SciModelAccess,
+  public class SciModelImpl : Elrevia.SCI.SciModelAccess, Elrevia.SCI.SciModel,
                               Elrevia.SCI.Ext.SciModelExt
   {
     /// <summary>
@@ -137,7 +137,7 @@ namespace Elrevia.SCI.Impl
     /// Returns null when no plugin is registered for the language. The listener is attached only
     /// once a plugin is found.
     /// </summary>
-    private SciProject CreateProject(Branetec.Modeling.VFS.PlatformProject pp)
+    private SciProject CreateProject(VFS.PlatformProject pp)
     {
       SciPlugin plugin = GetPlugin(pp.Language);
       if (plugin == null)

@@ -1,5 +1,4 @@
 using Elrevia.SCI.Impl;
-using Elrevia.SCI.Navigation;
 
 namespace Elrevia.SCI.Impl
 {

@@ -1,9 +1,7 @@
 using Elrevia.SCI.Impl;
 using Elrevia.SCI.Impl.Common;
-using Elrevia.SCI.Impl.Instantiation;
 using VFS;
 using System.Collections;
-using Elrevia.SCI.Navigation;
 using Elrevia.SCI.Impl.Common.Instantiations;
 using System.Collections.Generic;
 

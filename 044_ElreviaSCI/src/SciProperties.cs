@@ -103,7 +103,8 @@ namespace Elrevia.SCI
         Clr_Static = Static, Clr_Sealed = Sealed, Clr_Final = Sealed, Clr_AbstractClass = Abstract, Clr_Abstract = Abstract,
         Clr_Virtual = Virtual, Clr_Literal = Const, Clr_Override = Override, Clr_NewSlot = New, Clr_InitOnly = ReadOnly,
         MethOverload = Overloads,
-        Shadows = New, DelphiMessage = ReadOnly
+        Shadows = New, DelphiMessage = ReadOnly,
+        IS_REF = Parameter_ByRef, IS_OUT = Parameter_Out
     }
 
     /// <summary>

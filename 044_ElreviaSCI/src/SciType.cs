@@ -10,7 +10,9 @@ namespace Elrevia.SCI
         /// BaseType only on types built from another type.
         /// </summary>
         Ordinary = 0, Array = 1, Pointer = 2, Void = 3, TypeOfNull = 4, Compound = 5,
-        Range = 6, ParametrizedType = 7, Set = 8, File = 9
+        Range = 6, ParametrizedType = 7, Set = 8, File = 9,
+        SCI_NAMEUSE = Ordinary, SCI_INSTANTIATION = ParametrizedType, SCI_ARRAY = Array, SCI_POINTER = Pointer, SCI_VOID = Void, SCI_NULL = TypeOfNull,
+        SciClassTypeKind = Ordinary, SciVoidTypeKind = Void, SciClassTemplateInstTypeKind = ParametrizedType
     }
 
 

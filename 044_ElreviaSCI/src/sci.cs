@@ -123,7 +123,10 @@ namespace Elrevia.SCI {
         Created,
         Changed,
         TotalUpdateNeeded,
-        Renamed
+        Renamed,
+        Added = Created,
+        Modified = Changed,
+        Removed = Deleted
     }
 
     public interface SciClass :
@@ -525,7 +528,17 @@ namespace Elrevia.SCI {
         UnitClass,
         ExplicitImplStatement,
         Initialized,
-        Finalized
+        Finalized,
+        ClrProperty = Indexer,
+        CLASS = Class,
+        STRUCT = Struct,
+        INTERFACE = Interface,
+        ENUM = Enum,
+        REFINED_PROCESS = Union,
+        FIELD = Field,
+        METHOD = Method,
+        ABSTRACT_METHOD = Constructor,
+        ABSTRACT_OPERATION = Destructor
     }
 
     public interface SciEventHandlingStatement :

@@ -285,13 +285,13 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
                         SciClass template = (SciClass)((SciTemplateInstantiation)el2).InstantiatedTemplate;
                         SciElement parant = template.ContainingClass as SciTemplateInstantiation;
                         if (parant == null)
-                            parant = template.ContainingClass as SciTemplateChildInstantiation;
+                            parant = (SciElement)(template.ContainingClass as SciTemplateChildInstantiation);
                         List<SciType> param = new List<SciType>();
                         foreach(SciTemplateSpecializedParameter tp in ((SciTemplateInstantiation)el2).SpecializedParameters)
                         {
-                            param.Add(InstantiationType.Create(this, startPoint, tp.Value));
+                            param.Add(InstantiationType.Create(this, startPoint, (SciType)tp.Value));
                         }
-                        ci = new ClassInstantiation(parant, template, param);
+                        ci = new ClassInstantiation(parant, (SciTemplate)template, param);
                     }
                     else if (el2 is SciTemplate) // Template<dependent type>
                     {

@@ -8,7 +8,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
 	/// View of an instantiated generic function. Its owner is always the template's containing
 	/// class.
 	/// </summary>
-	public class FunctionInstantiation : Instantiation, SciFunction
+	public class FunctionInstantiation : Instantiation, SciFunction, SciMember
 	{
 		private Hashtable parameters = new Hashtable();
 		public FunctionInstantiation(SciFunction template, IEnumerable params_) : base((SciTemplate)template, params_)

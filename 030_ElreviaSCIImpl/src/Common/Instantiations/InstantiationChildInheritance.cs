@@ -5,7 +5,7 @@ using System.Collections;
 namespace Elrevia.SCI.Impl.Common.Instantiations
 
 {
-	using AlgUtil = Elrevia.SCI.AlgUtil;
+	using AlgUtil = Elrevia.SCI.Impl.Common.AlgUtil;
 
 
 
@@ -13,7 +13,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
 	/// Base-class clause inside an instantiation; a referenced base template resolves with the
 	/// instantiation's type arguments.
 	/// </summary>
-	internal class InstantiationChildInheritance: InstantiationChildElement, SciInheritance
+	internal class InstantiationChildInheritance: InstantiationChildElement, SciInheritance, Elrevia.SCI.Ext.SourceReferenceEx
 	{
 		internal InstantiationChildInheritance(SciClass owner, SciInheritance elemnt): base(owner,elemnt)
 		{}
@@ -36,10 +36,10 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
 		{
 			get 
 			{ 
-				if(Element.Parameters==null)  return null;
+				if(((Elrevia.SCI.Ext.SourceReferenceEx)Element).Parameters==null)  return null;
 
 				// A null list passes through as null; each element must be a SciType.
-				return AlgUtil.Map(Element.Parameters,
+				return AlgUtil.Map(((Elrevia.SCI.Ext.SourceReferenceEx)Element).Parameters,
 					delegate(object o)
 					{
 						return InstantiationType.Create(this,(SciType)o);
@@ -50,12 +50,12 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
 
 		SciReference Elrevia.SCI.Ext.SourceReferenceEx.ReferenceName
 		{
-			get { return Element.ReferenceName;}
+			get { return ((Elrevia.SCI.Ext.SourceReferenceEx)Element).ReferenceName;}
 		}
 
 		SciReference Elrevia.SCI.Ext.SourceReferenceEx.LeftSideOfMemeberAccess
 		{
-			get { return InstantiationType.Create(this,Element.LeftSideOfMemeberAccess); }
+			get { return InstantiationType.Create(this,(SciType)((Elrevia.SCI.Ext.SourceReferenceEx)Element).LeftSideOfMemeberAccess); }
 		}
 
 		string Elrevia.SCI.Ext.SourceReferenceEx.ReferenceNamespaceAliaseQualifier
@@ -104,14 +104,14 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
 						// child instantiation, otherwise null.
 						SciElement ci=template.ContainingClass as SciTemplateInstantiation;
 						if(ci==null)
-							ci=template.ContainingClass as SciTemplateChildInstantiation;
+							ci=(SciElement)(template.ContainingClass as SciTemplateChildInstantiation);
 						// the specialized parameters 
 						ArrayList sp=new ArrayList();
 						foreach(SciTemplateSpecializedParameter p in ((SciTemplateInstantiation)re).SpecializedParameters)
 						{
 							// Owners are set after the class instantiation exists, since its
 							// constructor needs this list first.
-							sp.Add(new TypeOnRE(InstantiationType.Create(null,owner,p.Value)));
+							sp.Add(new TypeOnRE(InstantiationType.Create(null,owner,(SciType)p.Value)));
 						}
 						ClassInstantiation c=new ClassInstantiation(ci,(SciTemplate)template,sp);
 						
