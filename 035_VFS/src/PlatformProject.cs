@@ -76,7 +76,8 @@ namespace VFS
         Defines,
         Includes,
         DefaultNamespace,
-        CmdLine
+        CmdLine,
+        PROJECT_DEFINES = Defines, PROJECT_DEFAULT_NAMESPACE = DefaultNamespace
     }
 
 

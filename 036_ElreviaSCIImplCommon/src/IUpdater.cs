@@ -124,7 +124,7 @@ namespace Elrevia.SCI.Impl.Common
 		SourceParameter CreateParameter(INode node, SourceFile file, SourceObject owner);
 		SourceGenericParameter CreateGenericParam(INode node, SourceFile file, SourceObject owner);
 		SourceNamespaceDeclaration CreateNamespaceDeclaration(string name, SourceFile file, SourceObject owner);
-		SourceClass CreateClass(string name, VFS.VirtualElement parent, SourceProject project);
+		SourceClass CreateClass(string name, VirtualElement parent, SourceProject project);
 		SourceFile CreateSourceFile(VFS.PlatformFile file, SourceProject sourceProject);
 	}
 	

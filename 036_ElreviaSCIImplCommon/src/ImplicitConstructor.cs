@@ -161,7 +161,7 @@ public class ImplicitConstructor : SciMethod
       bool SciObject.CanReplace( SciObject newObj ) { throw new Exception("The method or operation is not implemented."); }
 
       bool SciType.isNull() { return false; }
-      string SciType.GetCanonicalText() { return ((Source.SourceClass)owner.owner).GetQualifiedName(); }      
+      string SciType.GetCanonicalText() { return ((SourceClass)owner.owner).GetQualifiedName(); }      
       bool SciType.isArray() { return false; }
       public bool isConst() { return false; }
       public bool isVolatile() { return false; }
@@ -215,7 +215,7 @@ public class ImplicitConstructor : SciMethod
       get
       {
         SciClass sclass = ( SciClass ) ( ( SciTemplateInstantiation ) owner ).InstantiatedTemplate;
-        if ( sclass is Source.SourceClass )
+        if ( sclass is SourceClass )
         {
           return new ImplicitConstructor( sclass );
         }

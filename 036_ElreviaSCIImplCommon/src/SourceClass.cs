@@ -6,11 +6,7 @@ using System;
 using System.Text;
 using Elrevia.SCI.Ext;
 using Elrevia.SCI.Impl.Common.NonSource;
-using Elrevia.SCI.Impl.Common.Patches;
-using Elrevia.SCI.Impl.Common.Asm;
 using System.IO;
-using Elrevia.SCI.Impl.Common.Vfs;
-using Elrevia.SCI.Impl.Common.VirtualSource;
 
 namespace Elrevia.SCI.Impl.Common {
   /// <summary>
@@ -333,7 +329,7 @@ namespace Elrevia.SCI.Impl.Common {
         SciLanguageHelper helper = AsSciClass.Project.GetLanguageHelper();
         // Attribute sections are walked as a chain: each section is passed back to get the next,
         // until null.
-        foreach (SourceElement se in classParts) {
+        foreach (SourceObject se in classParts) {
           var attrSection = helper.GetAttributeSection(se, true);
           while (attrSection != null) {
             foreach (SciClrAttribute attr in attrSection.Attributes) {

@@ -1,6 +1,5 @@
 using System;
 using Elrevia.SCI;
-using Elrevia.SCI.SQE;
 using Elrevia.SCI.Impl;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Util;

@@ -13,6 +13,7 @@ namespace Elrevia.SCI
         /// defines project that will be compiled into library, has dependencies
         /// </summary>
         Library = 1,
+        SOURCE_PROJECT = Project,
     }
 
     /// <summary>

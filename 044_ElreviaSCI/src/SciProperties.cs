@@ -104,7 +104,14 @@ namespace Elrevia.SCI
         Clr_Virtual = Virtual, Clr_Literal = Const, Clr_Override = Override, Clr_NewSlot = New, Clr_InitOnly = ReadOnly,
         MethOverload = Overloads,
         Shadows = New, DelphiMessage = ReadOnly,
-        IS_REF = Parameter_ByRef, IS_OUT = Parameter_Out
+        IS_REF = Parameter_ByRef, IS_OUT = Parameter_Out,
+        spManaged = 54,
+        Clr_Ref = Parameter_ByRef, Clr_Out = Parameter_Out, Ref = Parameter_ByRef, Out = Parameter_Out,
+        Clr_Constructor = Default_Constructor, Constructor = Default_Constructor,
+        EXTENDED = ClassHelper, STATIC = Static, IS_DEFAULT = Property_Default, SCI_PROPERTY_KIND_VALUE_TYPE = Sealed,
+        spPublic = Public, spPrivate = Private, spProtected = Protected, spInternal = Internal, spProtectedInternal = Protected_Internal,
+        spEntryPoint = Published, spAbstract = Abstract, spDefault = Property_Default, spFinal = Sealed, spHidden = New,
+        spNonManaged = Extern, spOverride = Override, spPartial = Partial, spSecurity = Const, spStatic = Static, spVirtual = Virtual
     }
 
     /// <summary>

@@ -12,7 +12,8 @@ namespace Elrevia.SCI
         /// such.
         /// </summary>
         ClassKind = 0,
-        MethodKind = 1
+        MethodKind = 1,
+        Delegate = ClassKind, Generic = MethodKind, SCI_TEMPLATE_SIMPLE = ClassKind
     }
 
     public interface SciTemplate : SciElement, SciObject

@@ -13,7 +13,8 @@ namespace Elrevia.SCI
         /// <summary>
         /// Only a Reference item has a referenced element that means anything.
         /// </summary>
-        Reference = 3
+        Reference = 3,
+        TYPE = Reference, SCI_TEMPLATE_CONSTRAINT_ITEM_KIND_TYPE = Reference
     }
 
 

@@ -12,7 +12,9 @@ namespace Elrevia.SCI
         Ordinary = 0, Array = 1, Pointer = 2, Void = 3, TypeOfNull = 4, Compound = 5,
         Range = 6, ParametrizedType = 7, Set = 8, File = 9,
         SCI_NAMEUSE = Ordinary, SCI_INSTANTIATION = ParametrizedType, SCI_ARRAY = Array, SCI_POINTER = Pointer, SCI_VOID = Void, SCI_NULL = TypeOfNull,
-        SciClassTypeKind = Ordinary, SciVoidTypeKind = Void, SciClassTemplateInstTypeKind = ParametrizedType
+        SciClassTypeKind = Ordinary, SciVoidTypeKind = Void, SciClassTemplateInstTypeKind = ParametrizedType,
+        Builtin = Ordinary, Instantiation = ParametrizedType, RangeReference = Range, SPECIALIZED = ParametrizedType,
+        eTYPE_REF = Ordinary, eSPECIAL_REF_TYPE = ParametrizedType, eARRAY = Array
     }
 
 

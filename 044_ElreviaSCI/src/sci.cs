@@ -126,7 +126,8 @@ namespace Elrevia.SCI {
         Renamed,
         Added = Created,
         Modified = Changed,
-        Removed = Deleted
+        Removed = Deleted,
+        DELTA = Changed
     }
 
     public interface SciClass :
@@ -224,7 +225,8 @@ namespace Elrevia.SCI {
 
         Line,
 
-        Doc
+        Doc,
+        SCK_C_CPP_COMMENT = Block, SCK_DOC_COMMENT = Doc
     }
 
     /// <summary>
@@ -538,7 +540,27 @@ namespace Elrevia.SCI {
         FIELD = Field,
         METHOD = Method,
         ABSTRACT_METHOD = Constructor,
-        ABSTRACT_OPERATION = Destructor
+        ABSTRACT_OPERATION = Destructor,
+        SCI_KIND_STATIC_FIELD,
+        SCI_KIND_STATIC_METHOD,
+        SCI_KIND_ENUM_CONSTANT,
+        SCI_KIND_CLASS = Class, SCI_KIND_STRUCT = Struct, SCI_KIND_INTERFACE = Interface, SCI_KIND_DELEGATE = Delegate,
+        SCI_KIND_ENUMERATOR = Enum, SCI_KIND_UNION = Union, SCI_KIND_TYPEDEF = TypeDef, SCI_KIND_METHOD = Method,
+        SCI_KIND_FIELD = Field, SCI_KIND_PROPERTY = Property, SCI_KIND_CONSTRUCTOR = Constructor, SCI_KIND_DESTRUCTOR = Destructor,
+        SCI_KIND_ARGUMENT = Parameter, SCI_KIND_TEMPLATE_PARAMETER = GenericParameter, SCI_KIND_TEMPLATE_CONTROL = Template,
+        SCI_KIND_REFERENCE = Inheritance, SCI_KIND_UNKNOWN = Other, MemberEnumConstant = SCI_KIND_ENUM_CONSTANT,
+        DelegateType = Delegate, InterfaceMethod = Constructor,
+        eFUNC_TYPE = Delegate, eINSTVARIABLE = Property, eMETHOD = Indexer, eMETHOD_INSTANTIATION = Event, eVARIABLE = Field,
+        eFUNCTION = Method, eINLINE_METHOD = Procedure, eINLINE_FUNCTION = Property_Get, eINHERITANCE = Inheritance, ePARAMETER = Parameter,
+        ACCESS_ADD = Event_Add, ACCESS_GET = Property_Get, ACCESS_REM = Event_Remove, ACCESS_SET = Property_Set,
+        Getter = Property_Get, Setter = Property_Set, Adder = Event_Add, Remover = Event_Remove,
+        PropertyGetter = Property_Get, PropertyObjectIndexer = Indexer, PropertyUnifiedIndexer = Indexer_Get,
+        ClassPart = UnitClass, Brick = Namespace, DelphiSimpleType = TypeDef, DelphiClass = Struct,
+        NestedClass = Class, NestedInterface = Interface, ClassInterfacePart = Interface,
+        MemberConstructor = Constructor, MemberDestructor = Destructor, CodeVariableDeclaration = LocalVariable,
+        None = Other, Unknown = Other, SourceFile = Module, seForwardClassDeclaration = Other,
+        FUNCTION = Method, PROPERTY = Property, KIND_PROPERTY = Property, TYPEDEF = TypeDef,
+        NAMESPACE = Namespace, seNamespace = Namespace, ekNamespaceRef = Namespace
     }
 
     public interface SciEventHandlingStatement :
@@ -1119,7 +1141,8 @@ namespace Elrevia.SCI {
     /// </summary>
     public enum SciObjectAtPositionLevel {
         Class,
-        Member
+        Member,
+        Reference = Member, Declaration = Member, Type = Member, ObjectScope = Member, DotLevel = Class
     }
 
     /// <summary>

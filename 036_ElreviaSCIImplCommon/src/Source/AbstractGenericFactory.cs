@@ -12,7 +12,7 @@ namespace Elrevia.SCI.Impl.Common.Source
   /// </summary>
   public abstract class AbstractGenericFactory : SciGenericFactory
   {
-    protected const string DEFAULT_FILE_NAME = "FromGenericFactory";
+    protected internal const string DEFAULT_FILE_NAME = "FromGenericFactory";
 
     /// <summary>
     /// In-memory file that has no project, no parent and no time stamp. Remove does nothing and
@@ -415,7 +415,7 @@ namespace Elrevia.SCI.Impl.Common.Source
       if (@class == null)
         return null;
       // The parameter list belongs to the throwaway class parsed from the wrapper.
-      return @class.TemplateParameterList;
+      return ((SciTemplate)@class).TemplateParameterList;
     }
 
     private SciGenericFactory AsSciGenericFactory { get { return this; } }

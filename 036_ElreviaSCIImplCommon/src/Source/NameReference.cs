@@ -1,11 +1,7 @@
 using System;
 
-using Elrevia.Modeling.VFS;
 
 using Elrevia.SCI;
-using Elrevia.SCI.Modeling.Syntax;
-using Elrevia.SCI.Modeling.Facts;
-using Elrevia.SCI.Modeling.Languages.C.Fact.Global;
 
 namespace Elrevia.SCI.Impl.Common.Source
 {

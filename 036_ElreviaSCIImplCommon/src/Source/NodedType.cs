@@ -1,7 +1,4 @@
 using Elrevia.SCI;
-using Elrevia.SCI.Modeling.Syntax;
-using Elrevia.SCI.Modeling.Facts;
-using Elrevia.SCI.Modeling.Languages.C.Fact.Global;
 
 namespace Elrevia.SCI.Impl.Common.Source
 {

@@ -1,4 +1,3 @@
-using Elrevia.SCI.Properties;
 
 namespace Elrevia.SCI.Impl.Common.Source {
     /// <summary>

@@ -26,7 +26,7 @@ namespace Elrevia.SCI.Impl.Common.Source
                 if (res.Length != 0) res.Append(',');
                 if (SourceElement.HaveProperty(par.modifiers, SciProperty.Out)) res.Append("out@");
                 if (SourceElement.HaveProperty(par.modifiers, SciProperty.Ref)) res.Append("ref@");
-                res.Append(par.Type.GetCanonicalText());
+                res.Append(((SciType)par.Type).GetCanonicalText());
             }
             return res.ToString();
         }

@@ -12,7 +12,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 /// Holds one type reference read from a source node and serves it as both a type and a reference;
 /// child types (element, pointee, type arguments) are nested instances owned by this one.
 /// </summary>
-public class SourceAbstractType : SourceLightObject, SourceReferenceEx, ICanResolveNode
+public class SourceAbstractType : SourceLightObject, SciType, SciReference, SourceReferenceEx, ICanResolveNode
 {
 	//
 	// type reference data
@@ -469,7 +469,7 @@ public class SourceAbstractType : SourceLightObject, SourceReferenceEx, ICanReso
 		((SourceElement)c).FixChanged();
 	}
 
-	protected virtual void SetText(string text)
+	protected internal virtual void SetText(string text)
 	{
 		using (IFileUpdater u = Owner.file.GetUpdater())
 		{
@@ -497,7 +497,7 @@ public class SourceAbstractType : SourceLightObject, SourceReferenceEx, ICanReso
 			}
 			// Linked references are given the same text so that all parts of a declaration stay
 			// consistent after the rename.
-			SciReference[] references = file.Helper.Write.GetReferenceLinkedTo(GetElement(), this);
+			IEnumerable<SciReference> references = file.Helper.Write.GetReferenceLinkedTo(GetElement(), this);
 			foreach (SciReference r in references)
 			{
 				r.ReferenceText = newText;
@@ -593,7 +593,7 @@ public class SourceAbstractType : SourceLightObject, SourceReferenceEx, ICanReso
 			{
 				// Nullable is resolved as the one-parameter Nullable template instantiated with
 				// the base type.
-				SciClass cls = file.project.FindKnownClass("System.Nullable<1>");
+				SciClass cls = ((SciProject)file.project).FindKnownClass("System.Nullable<1>");
 				SciTemplateEx template = cls as SciTemplateEx;
 				if (template != null)
 				{

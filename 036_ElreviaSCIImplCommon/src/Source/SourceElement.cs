@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Elrevia.SCI;
-using Elrevia.VFS.Extensions.NodeHelpers;
 using System.Collections;
 
 namespace Elrevia.SCI.Impl.Common.Source

@@ -1,5 +1,4 @@
 using System;
-using Elrevia.SCI.Impl.Common.Unified;
 
 namespace Elrevia.SCI.Impl.Common.Source
 {

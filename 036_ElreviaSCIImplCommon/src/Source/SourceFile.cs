@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using Elrevia.SCI.Impl.Common.Unified;
 using Elrevia.SCI.Impl.Common.Tuples;
-using LanguageAccess;
 using VFS;
 
 namespace Elrevia.SCI.Impl.Common.Source

@@ -202,7 +202,7 @@ public abstract class SourceMethod : SourceMember, GenericParametersHolder, Para
     {
         base.Visit(visitor, inDeclarationsOnly);
         // Constructors and void methods contribute no return type references.
-        if (!type.isVoid() && Kind != SciElementKind.MemberConstructor)
+        if (!((SciType)type).isVoid() && Kind != SciElementKind.MemberConstructor)
         {
             type.VisitReferences(visitor, inDeclarationsOnly);
         }

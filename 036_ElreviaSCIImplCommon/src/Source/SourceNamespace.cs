@@ -2,6 +2,7 @@ namespace Elrevia.SCI.Impl.Common.Source {
 	using System;
 	using System.Collections;
 	using System.Collections.Generic;
+	using System.Linq;
 
 	using Elrevia.SCI.Impl;
 	using Elrevia.SCI.Impl.Common.Tuples;
@@ -113,10 +114,10 @@ namespace Elrevia.SCI.Impl.Common.Source {
 		}
 
 		public virtual ICollection GetNamespaces() {
-			return this.ChildVirtualElements.Filter(Filters.NAMESPACE);
+			return AlgUtil.Filter(this.ChildVirtualElements, Filters.NAMESPACE);
 		}
 		protected IList GetClasses() {
-			return GetObjects().Filter(Filters.CLASS);
+			return AlgUtil.Filter(GetObjects(), Filters.CLASS);
 		}
 		
 		/// <summary>
@@ -189,7 +190,7 @@ namespace Elrevia.SCI.Impl.Common.Source {
 			// Qualified names of the whole subtree are captured before renaming so each element
 			// can be stamped afterwards.
 			ArrayList list = new ArrayList();
-			new ArrayList(new object[]{this}).Fold(list, SourceProject.COLLECT_CHILDS);
+			AlgUtil.Fold(new ArrayList(new object[]{this}), list, SourceProject.COLLECT_CHILDS);
 			foreach (object o in list) {
 				// Reference updating is needed only if the subtree holds something other than
 				// namespaces.
@@ -199,7 +200,7 @@ namespace Elrevia.SCI.Impl.Common.Source {
 				}
 			}
 
-			IEnumerable vector	= list.Map(NAMEPAIR);
+			IEnumerable vector	= AlgUtil.Map(list, NAMEPAIR);
 
 			string oldQN		= GetQualifiedName();
 			// The segment to rename is the namespace depth minus the default namespace depth: for

@@ -35,9 +35,9 @@ namespace Elrevia.SCI.Impl.Common.Source
       foreach (var item in map)
       {
         var oldClassReferences = new Collector();
-        item.Key.VisitReferences(oldClassReferences.Visit);
+        ((SciElement)item.Key).VisitReferences(oldClassReferences.Visit);
         var newClassReference = new Collector();
-        item.Value.VisitReferences(newClassReference.Visit);
+        ((SciElement)item.Value).VisitReferences(newClassReference.Visit);
         // Pairs references by position, which relies on a copied class visiting its references in
         // the same order as its original.
         foreach (var refs in AlgUtil.Zip(oldClassReferences.res, newClassReference.res))

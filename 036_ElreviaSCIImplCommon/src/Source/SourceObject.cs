@@ -1,6 +1,4 @@
-using Branetec.SCI2;
 using Elrevia.SCI;
-using Elrevia.SCI.SQE;
 using Elrevia.SCI.Impl.Common.Source;
 
 namespace Elrevia.SCI.Impl.Common.Source

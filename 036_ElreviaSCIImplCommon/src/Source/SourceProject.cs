@@ -659,7 +659,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 				return cls;
 
 
-			foreach (var p in SciModelAccess.Model.GetDependencies (this)) {
+			foreach (SciProject p in SciModelAccess.Model.GetDependencies (this)) {
 				cls = p.FindClass (qualifiedName);
 				if (cls != null)
 					return cls;
@@ -675,7 +675,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 				return elem;
 
 
-			foreach (var p in SciModelAccess.Model.GetDependencies (this)) {
+			foreach (SciProject p in SciModelAccess.Model.GetDependencies (this)) {
 				elem = p.FindElement (qualifiedName);
 				if (elem != null)
 					return elem;

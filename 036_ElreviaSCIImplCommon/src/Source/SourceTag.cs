@@ -4,7 +4,6 @@ using System.Xml;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl;
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.SCI.SciUtils;
 
 namespace Elrevia.SCI.Impl.Common.Source
 {

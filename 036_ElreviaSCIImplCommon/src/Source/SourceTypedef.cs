@@ -1,5 +1,4 @@
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.SCI.SciUtils;
 using Elrevia.SCI.Impl;
 
 namespace Elrevia.SCI.Impl.Common.Source

@@ -1,4 +1,3 @@
-using Elrevia.Modeling.vfs;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;

@@ -67,7 +67,7 @@ namespace Elrevia.SCI.Impl.Common.Util
 			string name = element.GetName();
 			string param = paramList.GetParametersSignature();
 			
-			SciType sci_paramType = container.Project.GetGenericFactory().NewType(paramType);
+			SciType sci_paramType = ((SciObject)container).Project.GetGenericFactory().NewType(paramType);
 			// Resolve the param type in case of fully qualified name
 			SciElement resolved_type = element.file.Helper.Resolve(sci_paramType, (SciScope)container, null);
 			if(resolved_type != null)
