@@ -35,6 +35,7 @@ namespace Elrevia.SCI.Impl
     private readonly System.Collections.ArrayList chanegeEventHandlers = new System.Collections.ArrayList();
     public Hashtable globalCache = new Hashtable();
     private int semaphore = 1; // singleThread
+    private int batchDepth;
     private MyVFSListener myListener;
     SomethingChange ar;
     /// <summary>
@@ -395,8 +396,26 @@ namespace Elrevia.SCI.Impl
 
     #region SciModel Members
 
+    /// <summary>
+    /// Factories belong to projects; the first open, then referenced, project of the language
+    /// gives its own. Null when no plugin serves the language or no project of it is loaded.
+    /// </summary>
     SciFactory SciModel.GetFactory(string language)
     {
+      SciProject p = FindProjectOfLanguage(language);
+      return p == null ? null : p.GetFactory();
+    }
+
+    private SciProject FindProjectOfLanguage(string language)
+    {
+      if (GetPlugin(language) == null)
+        return null;
+      foreach (SciProject p in this.projects.Values)
+        if (language.Equals(p.Language))
+          return p;
+      foreach (SciProject p in this.projectsFromDependency.Values)
+        if (language.Equals(p.Language))
+          return p;
       return null;
     }
 
@@ -485,8 +504,22 @@ namespace Elrevia.SCI.Impl
       return l;
     }
 
+    /// <summary>
+    /// The batch's changes are committed once, when the outermost batch ends, also when it throws.
+    /// </summary>
     void SciModel.Execute(SciBatch batch)
     {
+      batchDepth++;
+      try
+      {
+        batch();
+      }
+      finally
+      {
+        batchDepth--;
+        if (batchDepth == 0)
+          ((SciModel)this).CommitChanges();
+      }
     }
 
     bool SciModel.IsLanguageSupported(string language)
@@ -501,12 +534,13 @@ namespace Elrevia.SCI.Impl
 
     bool SciModel.IsBatchInProgress()
     {
-      return false;
+      return batchDepth > 0;
     }
 
     SciGenericFactory SciModel.GetGenericFactory(string language)
     {
-      return null;
+      SciProject p = FindProjectOfLanguage(language);
+      return p == null ? null : p.GetGenericFactory();
     }
 
     public void SynchronizeSource()
@@ -588,8 +622,12 @@ namespace Elrevia.SCI.Impl
       }
     }
 
+    /// <summary>
+    /// Publishes the changes gathered since the last event to the Changed handlers.
+    /// </summary>
     void SciModel.CommitChanges()
     {
+      ((SciModel)this).FireChangeEvent();
     }
     #endregion
 
