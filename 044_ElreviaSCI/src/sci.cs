@@ -541,7 +541,7 @@ namespace Elrevia.SCI {
         METHOD = Method,
         ABSTRACT_METHOD = Constructor,
         ABSTRACT_OPERATION = Destructor,
-        SCI_KIND_STATIC_FIELD,
+        SCI_KIND_STATIC_FIELD = Finalized + 1,
         SCI_KIND_STATIC_METHOD,
         SCI_KIND_ENUM_CONSTANT,
         SCI_KIND_CLASS = Class, SCI_KIND_STRUCT = Struct, SCI_KIND_INTERFACE = Interface, SCI_KIND_DELEGATE = Delegate,
