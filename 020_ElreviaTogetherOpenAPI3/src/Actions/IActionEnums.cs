@@ -118,9 +118,23 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		/// The info contains a UI descriptor.
 		/// </summary>
 		Descriptor = 0,
+		UIDescriptor = Descriptor,
+		ActionUIDescriptor = Descriptor,
+		AddToToolbar = Descriptor,
+		DIRECT_LINK = Descriptor,
+		FACTORY = Descriptor,
+		MENU_TOOLBOX = Descriptor,
 		/// <summary>
 		/// The info contains a priority only.
 		/// </summary>
-		PriorityOnly = 1
+		PriorityOnly = 1,
+		Action = PriorityOnly,
+		ContextMenu = PriorityOnly,
+		MENU = PriorityOnly,
+		MENU_TOP = PriorityOnly,
+		MenuText = PriorityOnly,
+		ToolbarButton = PriorityOnly,
+		FROM_ACTION = PriorityOnly,
+		UI_DESCRIPTOR_EX = PriorityOnly
 	}
 }

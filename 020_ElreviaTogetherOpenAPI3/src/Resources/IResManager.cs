@@ -1,4 +1,3 @@
-using Elrevia.Modeling;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using System.Drawing;
 using System.Windows.Forms;

@@ -1,4 +1,3 @@
-using Elrevia.Modeling.SelectionHistory;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using System.Windows.Forms;

@@ -1,7 +1,3 @@
-using Elrevia.Modeling;
-using Elrevia.Modeling.UndoRedo;
-using Elrevia.Modeling.AdaptiveRefresh;
-using Elrevia.Modeling.SelectionHistory;
 
 namespace Elrevia.Together.OpenAPI3.Undo
 {

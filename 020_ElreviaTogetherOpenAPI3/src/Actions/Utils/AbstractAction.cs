@@ -443,7 +443,7 @@ namespace Elrevia.Together.OpenAPI3.Actions.Utils
                 while(e.MoveNext())
                 {
                     // A subject that does not resolve to an Entity makes the whole check fail.
-                    Entity ee = Model.Utils.ModelSearchHelper.GetEntity(e.CurrentElement);
+                    Entity ee = OpenAPI3.Model.Utils.ModelSearchHelper.GetEntity(e.CurrentElement);
                     if (ee != null)
                     {
                         // The subject is matched on its registration class and language
@@ -537,13 +537,13 @@ namespace Elrevia.Together.OpenAPI3.Actions.Utils
         protected bool IsLibraryElement(IActionContext context, Elrevia.Together.OpenAPI3.Model.Elements.Entity subject)
         {
             // A null subject means the context subject is used instead.
-            Entity entity = subject == null? Model.Utils.ModelSearchHelper.GetEntity(context.Subject) : subject;
+            Entity entity = subject == null? OpenAPI3.Model.Utils.ModelSearchHelper.GetEntity(context.Subject) : subject;
             if (entity != null)
             {
                 // The entity itself counts when it is a Project; otherwise the search looks upward
                 // for an enclosing Project.
                 Entity projectEntity = ("Project".Equals(entity.getUniqueName().getMetaclass())) ? entity :
-                    Model.Utils.ModelSearchHelper.FindParentByMetaclass(entity, new string[] { "Project" });
+                    OpenAPI3.Model.Utils.ModelSearchHelper.FindParentByMetaclass(entity, new string[] { "Project" });
                 // A null here, when no Project ancestor is found, throws NullReferenceException.
                 return projectEntity.hasProperty("$libraryImport");
             }

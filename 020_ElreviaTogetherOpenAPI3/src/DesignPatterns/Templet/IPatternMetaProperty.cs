@@ -1,4 +1,3 @@
-using Elrevia.Together.OpenAPI3.AttributeMetaData;
 
 namespace Elrevia.Together.OpenAPI3.DesignPatterns.Templet
 {

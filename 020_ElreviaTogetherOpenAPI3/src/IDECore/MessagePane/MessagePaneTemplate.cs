@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Elrevia.Together.OpenAPI3.Utils;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 namespace Elrevia.Together.OpenAPI3.IDECore.MessagePane
 {
@@ -152,7 +152,7 @@ namespace Elrevia.Together.OpenAPI3.IDECore.MessagePane
 			this.Name = "MessagePaneTemplate";
 			this.Size = new System.Drawing.Size(424, 224);
 			this.ResumeLayout(false);
-			ResManager.LoadLocalizedResources(this);
+			ldr.ResourceLoader.load_resources(this);
 		}
 
 		private void TabControl_SelectedIndexChanged(object sender, System.EventArgs e)

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
-using SciHelper = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 
 namespace Elrevia.Together.OpenAPI3.Model.Utils
 {

@@ -1,6 +1,7 @@
 namespace Elrevia.Together.OpenAPI3.Model.Utils.Enums
 {
     using System.Collections;
+    using Elrevia.Together.OpenAPI3.Model.Enums;
 
     /// <summary>
     /// Brings {@link Enumeration} interface to

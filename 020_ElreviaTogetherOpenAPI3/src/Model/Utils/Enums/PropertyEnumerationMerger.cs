@@ -1,6 +1,7 @@
 namespace Elrevia.Together.OpenAPI3.Model.Utils.Enums
 {
     using Elrevia.Together.OpenAPI3.Model.Elements;
+    using Elrevia.Together.OpenAPI3.Model.Enums;
 
     /// <summary>
     /// merges 2 or more property enumerations into one using following algorithm.
