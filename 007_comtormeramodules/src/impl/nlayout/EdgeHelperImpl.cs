@@ -977,7 +977,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 	using Vertex = com.tormera.modules.nlayout.graph.Vertex;
 	using EdgeSegmentLine = com.tormera.modules.nlayout.graph.edge.EdgeSegmentLine;
 	using GraphElementId = com.tormera.modules.nlayout.identification.GraphElementId;
-	using LoggingCenter = com.tormera.modules.nlayout.util.LoggingCenter;
+	using LoggingCenter = com.tormera.modules.impl.nlayout.LoggingCenter;
 	using ArrayList = System.Collections.ArrayList;
 	using Hashtable = System.Collections.Hashtable;
 	using IList = System.Collections.IList;

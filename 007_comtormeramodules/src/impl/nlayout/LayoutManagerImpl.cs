@@ -4,23 +4,17 @@ using System.Text;
 using System.Drawing;
 using System.Collections;
 
-using com.tormera.modules.util;
 using com.tormera.modules.nlayout;
 using com.tormera.modules.nlayout.util;
-using com.tormera.modules.nlayout.util.similarity;
 using com.tormera.modules.nlayout.events;
-using com.tormera.modules.nlayout.debug;
 using com.tormera.modules.nlayout.geometry;
 using com.tormera.modules.nlayout.identification;
 using com.tormera.modules.nlayout.graph;
-using com.tormera.modules.nlayout.shaper;
-using com.tormera.modules.nlayout.shaper.algorithm.rectilinear.pivoting;
 using com.tormera.modules.nlayout.algorithm;
 using com.tormera.modules.nlayout.uml;
 using com.tormera.modules.nlayout.adjustment;
 
 using com.tormera.modules.impl.nlayout.graph;
-using com.tormera.modules.impl.nlayout.synchronizer;
 
 namespace com.tormera.modules.impl.nlayout
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Drawing;
 using System.Text;
 
-using com.tormera.platformlibrary;
 using com.tormera.modules;
 using com.tormera.modules.nlayout;
 using com.tormera.modules.nlayout.graph;
@@ -11,15 +10,12 @@ using com.tormera.modules.nlayout.events;
 using com.tormera.modules.nlayout.util;
 using com.tormera.modules.nlayout.geometry;
 using com.tormera.modules.nlayout.identification;
-using com.tormera.modules.nlayout.util.constraints;
-using com.tormera.modules.nlayout.trace;
-using com.tormera.modules.nlayout.log;
-using com.tormera.modules.LayoutActionCenter;
+using static com.tormera.modules.impl.nlayout.LayoutActionCenter;
 
 using com.tormera.modules.impl.nlayout.util;
 using com.tormera.modules.impl.nlayout.graph;
 using com.tormera.modules.impl.nlayout.graph.edge;
-using com.tormera.modules.impl.nlayout.util.ObjectPrinter;
+using static com.tormera.modules.impl.nlayout.util.ObjectPrinter;
 
 
 namespace com.tormera.modules.impl.nlayout

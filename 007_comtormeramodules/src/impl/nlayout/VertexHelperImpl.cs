@@ -6,10 +6,7 @@ namespace com.tormera.modules.impl.nlayout
 	using com.tormera.modules.nlayout;
 	using com.tormera.modules.nlayout.graph;
 	using com.tormera.modules.nlayout.identification;
-	using com.tormera.modules.nlayout.settings;
 	using com.tormera.modules.impl.nlayout.graph;
-	using com.tormera.modules.impl.nlayout.settings;
-	using com.tormera.util.logging;
 	
 	/// <summary> </summary>
 	public class VertexHelperImpl:VertexHelper

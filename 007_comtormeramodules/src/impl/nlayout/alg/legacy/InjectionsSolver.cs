@@ -4,8 +4,6 @@ using System.Collections;
 using nlGeom = com.tormera.modules.impl.nlayout.alg.legacy.geometry;
 using nlAuto = com.tormera.modules.impl.nlayout.alg.legacy.auto;
 using nlLayout = com.tormera.modules.impl.nlayout.alg.legacy;
-using whrap=com.branetec.architect.general.wrappers.cs.manual.doc;
-using wrapper = com.branetec.architect.general.wrappers.cs.manual;
 
 using com.tormera.modules.impl.nlayout.alg.legacy;
 using com.tormera.modules.impl.nlayout.alg.legacy.auto;

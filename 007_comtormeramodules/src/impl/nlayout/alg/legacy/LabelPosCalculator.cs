@@ -5,8 +5,6 @@ using nlGeom = com.tormera.modules.impl.nlayout.alg.legacy.geometry;
 using nlAuto = com.tormera.modules.impl.nlayout.alg.legacy.auto;
 using nlLayout = com.tormera.modules.impl.nlayout.alg.legacy;
 
-using whrap=com.branetec.architect.general.wrappers.cs.manual.doc;
-using wrapper = com.branetec.architect.general.wrappers.cs.manual;
 
 using com.tormera.modules.impl.nlayout.alg.legacy;
 using com.tormera.modules.impl.nlayout.alg.legacy.auto;

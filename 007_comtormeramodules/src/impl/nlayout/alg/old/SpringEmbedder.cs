@@ -13,7 +13,7 @@ namespace com.tormera.modules.impl.nlayout.alg.old
 	using GraphUtil = com.tormera.modules.nlayout.graph.GraphUtil;
 	using Vertex = com.tormera.modules.nlayout.graph.Vertex;
 	using LayoutAccess = com.tormera.modules.nlayout.LayoutAccess;
-	using TopologyManager = com.tormera.modules.nlayout.TopologyManager;
+	using TopologyManager = com.tormera.modules.nlayout.graph.TopologyManager;
 	using GraphElementId = com.tormera.modules.nlayout.identification.GraphElementId;
 	using IdGenerator = com.tormera.modules.nlayout.identification.IdGenerator;
 	using ConstraintSet = com.tormera.modules.nlayout.util.ConstraintSet;

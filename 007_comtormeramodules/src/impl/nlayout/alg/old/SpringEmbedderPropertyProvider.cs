@@ -3,7 +3,6 @@ namespace com.tormera.modules.impl.nlayout.alg.old
 	
         using System.Collections;
 	using algorithm = com.tormera.modules.impl.nlayout.alg.old.SpringEmbedder;
-	using GraphEditor = com.tormera.modules.nlayout.GraphEditor;
 	using LayoutAccess = com.tormera.modules.nlayout.LayoutAccess;
 	using DoublePropertyDescriptor = com.tormera.modules.nlayout.adjustment.DoublePropertyDescriptor;
 	using ModuleProperties = com.tormera.modules.nlayout.adjustment.ModuleProperties;

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace com.tormera.modules.impl.nlayout.alg.old
 {
-	using EdgeDescriptor = com.tormera.modules.nlayout.uml.EdgeDescriptor;
+	using EdgeDescriptor = com.tormera.modules.nlayout.graph.EdgeDescriptor;
 	using BoxInfo = com.tormera.modules.nlayout.geometry.BoxInfo;
 	using LineSegment = com.tormera.modules.nlayout.geometry.LineSegment;
 	using Algorithm = com.tormera.modules.nlayout.algorithm.Algorithm;

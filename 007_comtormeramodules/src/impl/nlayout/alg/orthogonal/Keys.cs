@@ -2,7 +2,7 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal{
 	
 	using ModuleProperties = com.tormera.modules.nlayout.adjustment.ModuleProperties;
 	using IntPropertyDescriptor = com.tormera.modules.nlayout.adjustment.IntPropertyDescriptor;
-	using LayoutFactoryManager = com.tormera.modules.nlayout.LayoutAccess.LayoutFactoryManager;
+	using static com.tormera.modules.nlayout.LayoutAccess;
 	using PropertyDescriptor = com.tormera.modules.nlayout.adjustment.PropertyDescriptor;
 	using SelectPropertyDescriptor = com.tormera.modules.nlayout.adjustment.SelectPropertyDescriptor;
 	

@@ -14,7 +14,6 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal
 	using GraphElementId = com.tormera.modules.nlayout.identification.GraphElementId;
 	using com.tormera.modules.nlayout.graph.edge;
 	using Algorithm = com.tormera.modules.nlayout.algorithm.Algorithm;
-	using LayoutManagerException = com.tormera.modules.nlayout.algorithm.LayoutManagerException;
 	using ManagerRequest = com.tormera.modules.nlayout.algorithm.ManagerRequest;
 	using ManagerResponse = com.tormera.modules.nlayout.algorithm.ManagerResponse;
 	using PropertyManager = com.tormera.modules.nlayout.adjustment.PropertyManager;

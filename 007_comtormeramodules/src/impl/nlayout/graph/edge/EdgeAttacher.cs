@@ -1,5 +1,4 @@
 using com.tormera.modules.nlayout.graph;
-using com.tormera.modules.impl.nlayout.layout.helpers.point;
 
 namespace com.tormera.modules.impl.nlayout.graph.edge
 {

@@ -7,9 +7,8 @@ using com.tormera.modules.nlayout;
 using com.tormera.modules.nlayout.geometry;
 using com.tormera.modules.nlayout.graph;
 using com.tormera.modules.nlayout.graph.edge;
-using com.tormera.modules.nlayout.graph.graph;
 using com.tormera.modules.nlayout.identification;
-using com.tormera.modules.nlayout.LayoutAccess;
+using static com.tormera.modules.nlayout.LayoutAccess;
 using com.tormera.modules.nlayout.util;
 
 namespace com.tormera.modules.impl.nlayout.graph.edge

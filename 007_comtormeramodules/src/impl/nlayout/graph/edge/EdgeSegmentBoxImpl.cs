@@ -2,7 +2,6 @@ using System.Drawing;
 
 using com.tormera.modules.nlayout.graph.edge;
 using com.tormera.modules.nlayout.util;
-using com.tormera.modules.nlayout.graph.graph;
 
 namespace com.tormera.modules.impl.nlayout.graph.edge
 	{

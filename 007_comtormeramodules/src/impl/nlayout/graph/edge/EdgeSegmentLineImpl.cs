@@ -2,7 +2,6 @@ using System.Drawing;
 
 using com.tormera.modules.nlayout;
 using com.tormera.modules.nlayout.graph.edge;
-using com.tormera.modules.nlayout.graph.graph;
 
 using com.tormera.modules.nlayout.geometry;
 using com.tormera.modules.nlayout.identification;

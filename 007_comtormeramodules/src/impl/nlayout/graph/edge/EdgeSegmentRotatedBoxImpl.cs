@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using com.tormera.modules.nlayout.geometry;
+using Rotation = com.tormera.modules.nlayout.Rotation;
 using com.tormera.modules.nlayout.graph.edge;
 namespace com.tormera.modules.impl.nlayout.graph.edge
 {

@@ -2,6 +2,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge {
     using System.Drawing;
     using Rectangle = System.Drawing.Rectangle;
     using com.tormera.modules.nlayout.geometry;
+    using Rotation = com.tormera.modules.nlayout.Rotation;
     using com.tormera.modules.nlayout.graph.edge;
     using com.tormera.modules.nlayout.util;
     using com.tormera.modules.impl.nlayout.util;

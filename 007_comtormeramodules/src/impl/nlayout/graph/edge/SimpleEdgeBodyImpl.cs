@@ -1,6 +1,6 @@
 using System;
 using System.Drawing;
-using GraphicsUtil;
+using static com.tormera.modules.impl.nlayout.graph.GraphicsUtil;
 using com.tormera.modules.impl.nlayout.util;
 using com.tormera.modules.nlayout.geometry;
 using com.tormera.modules.nlayout.graph;

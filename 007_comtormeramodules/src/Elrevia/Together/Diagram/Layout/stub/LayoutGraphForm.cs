@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using com.tormera.modules.nlayout.graph;
-using com.tormera.modules.impl.nlayout.layout.helpers;
 
 namespace Elrevia.Together.Diagram.Layout.stub
 {

@@ -2,13 +2,14 @@ using System;
 using System.Collections;
 using com.tormera.modules.impl.nlayout.alg.legacy.geometry;
 
-namespace com.tormera.modules.impl.nlayout.alg.legacy.auto;
+namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
+{
 
 internal class LinksRouter
 {
     private Optioner myOptioner;
     private LinesManager myLinesManager;
-    private readonly HashSetIgnorer myHashSetIgnorer = new();
+    private readonly HashSetIgnorer myHashSetIgnorer = new HashSetIgnorer();
     private int fromLevel;
     private int toLevel;
     private LayoutingQueue myLayoutingQueue;
@@ -1843,4 +1844,5 @@ internal class LinksRouter
         myYCoordsAssigner.assignYCoords(i_Level + 1, myLevelsTop[i_Level + 1] + howMuch);
         calculateLevelTopAndBottom(i_Level + 1);
     }
+}
 }

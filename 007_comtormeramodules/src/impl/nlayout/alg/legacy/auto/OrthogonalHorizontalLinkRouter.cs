@@ -3,7 +3,6 @@ using System.Collections;
 using com.tormera.modules.impl.nlayout.alg.legacy.geometry;
 
 
-using com.tormera.modules.impl.nlayout.alg.legacy.utils;
 namespace com.tormera.modules.impl.nlayout.alg.legacy.auto 
 { 
 	

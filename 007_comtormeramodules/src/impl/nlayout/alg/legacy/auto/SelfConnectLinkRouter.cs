@@ -1,7 +1,6 @@
 using com.tormera.modules.impl.nlayout.alg.legacy.geometry;
 
 
-using com.tormera.modules.impl.nlayout.alg.legacy.utils;
 
 namespace com.tormera.modules.impl.nlayout.alg.legacy.auto 
 { 

@@ -1,6 +1,5 @@
 using System;
 
-using com.tormera.edf.core;
 
 namespace com.tormera.modules.impl.nlayout.alg.legacy.geometry
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using com.tormera.edf.core;
 
 namespace com.tormera.modules.impl.nlayout.alg.legacy.geometry
 {

@@ -1,4 +1,3 @@
-using com.tormera.edf.core;
 
 namespace com.tormera.modules.impl.nlayout.alg.legacy.geometry
 {

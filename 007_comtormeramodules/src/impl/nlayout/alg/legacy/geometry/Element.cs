@@ -1,5 +1,4 @@
 using System;
-using com.tormera.edf.core;
 
 namespace com.tormera.modules.impl.nlayout.alg.legacy.geometry
 {

@@ -1,7 +1,4 @@
-using wrapper = com.branetec.architect.general.wrappers.cs.manual;
-using whrap=com.branetec.architect.general.wrappers.cs.manual.doc;
 using VertexL = com.tormera.modules.impl.nlayout.alg.legacy.VertexL;
-using ComponentFinder = com.tormera.modules.impl.nlayout.alg.legacy.auto.ComponentFinder;
 using AbstractComponentLayouter = com.tormera.modules.impl.nlayout.alg.legacy.AbstractComponentLayouter;
 
 namespace com.tormera.modules.impl.nlayout.alg.legacy.increment {

@@ -1,7 +1,5 @@
 using System.Collections;
 
-using wrapper = com.branetec.architect.general.wrappers.cs.manual;
-using whrap=com.branetec.architect.general.wrappers.cs.manual.doc;
 
 using nlGeom = com.tormera.modules.impl.nlayout.alg.legacy.geometry;
 using nlAuto = com.tormera.modules.impl.nlayout.alg.legacy.auto;
@@ -19,7 +17,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.increment {
 	/// break line spacing; components with edits are laid out again. Unlinked vertices are placed
 	/// last.
 	/// </summary>
-	public sealed class Layouter : AbstractLayouter, service.Layouter {
+	public sealed class Layouter : AbstractLayouter, service.layout.Layouter {
 		
 		private Optioner myOptioner;
 	

@@ -1,8 +1,5 @@
 using System;
-using wrapper = com.branetec.architect.general.wrappers.cs.manual;
-using whrap=com.branetec.architect.general.wrappers.cs.manual.doc;
 using VertexL = com.tormera.modules.impl.nlayout.alg.legacy.VertexL;
-using ComponentFinder = com.tormera.modules.impl.nlayout.alg.legacy.auto.ComponentFinder;
 using com.tormera.modules.impl.nlayout.alg.legacy.geometry;
 using geom=com.tormera.modules.impl.nlayout.alg.legacy.geometry;
 

@@ -1,7 +1,6 @@
 using System;
 using com.tormera.modules.impl.nlayout.alg.legacy.geometry;
 using com.tormera.modules.impl.nlayout.alg.legacy.gate;
-using com.tormera.modules.impl.nlayout.alg.legacy.misc;
 namespace com.tormera.modules.impl.nlayout.alg.legacy.semiauto
 {
 	

@@ -5,8 +5,7 @@ namespace com.tormera.modules.impl.nlayout.alg.old.structure{
 	using System;
 	using System.Text;
 	
-	using LayoutFactoryManager = com.tormera.modules.nlayout.LayoutAccess.LayoutFactoryManager;
-	using UtilManager = com.tormera.modules.nlayout.LayoutAccess.UtilManager;
+	using static com.tormera.modules.nlayout.LayoutAccess;
 	using Forest = com.tormera.modules.nlayout.graph.Forest;
 	using Graph = com.tormera.modules.nlayout.graph.Graph;
 	using GraphElement = com.tormera.modules.nlayout.graph.GraphElement;
