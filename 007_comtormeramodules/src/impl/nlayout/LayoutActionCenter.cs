@@ -39,7 +39,7 @@ namespace com.tormera.modules.impl.nlayout
 			
             public abstract void  doAction();
 			
-            public virtual void  init(System.Object[] initObjects)
+            public virtual void  init(params System.Object[] initObjects)
             {
             }
         }

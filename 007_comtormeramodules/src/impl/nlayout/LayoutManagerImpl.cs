@@ -70,15 +70,15 @@ namespace com.tormera.modules.impl.nlayout
 			
 			GraphSubset graphSubset = LayoutAccess.LayoutFactoryManager.GraphElementFactory.createGraphSubset();
 			if (vertexHasBeenUpdated) {
-				graphSubset.addTo(processedVertex, LayoutExtension.GENERATRIX);
+				graphSubset.addTo(processedVertex, GraphSubset.VERTEX);
 			}
-			graphSubset.addTo(processedVertex, LayoutExtension.GENERATRIX);
+			graphSubset.addTo(processedVertex, GraphSubset.VERTEX);
 			
 			GraphSubset verticesToReserve = LayoutAccess.LayoutFactoryManager.GraphElementFactory.createGraphSubset();
 			
 			// The cascade starts from the reshaped vertex and collects every element it moves into
 			// verticesToReserve.
-			CascadeUpdater.update(graphSubset.getCollection(LayoutExtension.GENERATRIX).GetEnumerator(), null, verticesToReserve);
+			CascadeUpdater.update(graphSubset.getCollection(GraphSubset.VERTEX).GetEnumerator(), null, verticesToReserve);
 			
 			// Merging graphSubset back in makes sure the reshaped vertex is reported alongside the
 			// elements the cascade touched.
@@ -87,16 +87,16 @@ namespace com.tormera.modules.impl.nlayout
 			// When the scan left the vertex unchanged, the caller already has its current state,
 			// so it is dropped from the generatrix set and only the knock-on changes are returned.
 			if (!vertexHasBeenUpdated) {
-				verticesToReserve.removeFrom(processedVertex, LayoutExtension.GENERATRIX);
+				verticesToReserve.removeFrom(processedVertex, GraphSubset.VERTEX);
 			}
 			
 			// scan gs to info storage
 			InfoStore updatedGraphElements = null;
 			// Returns null, not an empty store, when nothing was moved.
-			if (!(verticesToReserve.isEmpty(LayoutExtension.GRAPH_ELEMENTS)))
+			if (!(verticesToReserve.isEmpty(GraphSubset.EDGE)))
 			{
 				updatedGraphElements = new InfoStoreImpl();
-				scanGraphElementsToInfos(verticesToReserve.getCollection(LayoutExtension.GENERATRIX), verticesToReserve.getCollection(LayoutExtension.GRAPH_ELEMENTS), updatedGraphElements);
+				scanGraphElementsToInfos(verticesToReserve.getCollection(GraphSubset.VERTEX), verticesToReserve.getCollection(GraphSubset.EDGE), updatedGraphElements);
 			}
 			
 			myGraph.fireContentChanged();
@@ -503,7 +503,7 @@ namespace com.tormera.modules.impl.nlayout
 				// subset only seeds the action.
 				assortedEdges = (GraphSubset)action.Result;
 				InfoStore response = new InfoStoreImpl ();
-				scanGraphElementsToInfos (assortedEdges.getCollection (LayoutExtension.GENERATRIX), assortedEdges.getCollection(LayoutExtension.GRAPH_ELEMENTS), response);
+				scanGraphElementsToInfos (assortedEdges.getCollection (GraphSubset.VERTEX), assortedEdges.getCollection(GraphSubset.EDGE), response);
 			
 				LoggingCenter.appendToBuffer ("[out] <-- response = \n", response, buffer);
 				
@@ -536,7 +536,7 @@ namespace com.tormera.modules.impl.nlayout
 			responseGraphSubset = (GraphSubset)action.Result;
 			
 			InfoStore response = new InfoStoreImpl();
-			scanGraphElementsToInfos(responseGraphSubset.getCollection(LayoutExtension.GENERATRIX), responseGraphSubset.getCollection(LayoutExtension.GRAPH_ELEMENTS), response);
+			scanGraphElementsToInfos(responseGraphSubset.getCollection(GraphSubset.VERTEX), responseGraphSubset.getCollection(GraphSubset.EDGE), response);
 			myGraph.fireContentChanged();
 			return response;
 		}
@@ -579,7 +579,7 @@ namespace com.tormera.modules.impl.nlayout
 				// Unlike the initial layout, elements are added with overlap handling as requested
 				// and the affected elements are collected so their adjusted state can be returned.
 				fillGraphWithInfos(createdElements, avoidVertexOverlapping, true, assortedElements, false);
-				scanGraphElementsToInfos(assortedElements.getCollection(LayoutExtension.GENERATRIX), assortedElements.getCollection(LayoutExtension.GRAPH_ELEMENTS), updatedElements);
+				scanGraphElementsToInfos(assortedElements.getCollection(GraphSubset.VERTEX), assortedElements.getCollection(GraphSubset.EDGE), updatedElements);
 				
 				LoggingCenter.appendToBuffer ("[out] <-- response= ", updatedElements, buffer);
 				myGraph.fireContentChanged ();

@@ -23,7 +23,7 @@ namespace com.tormera.modules.impl.nlayout
         /// <summary>
         /// Takes a list of objects to log with the message.
         /// </summary>
-        void log(int level, String toBeLogged, Object[] objects);
+        void log(int level, String toBeLogged, params Object[] objects);
 
     }
 }

@@ -52,6 +52,11 @@ namespace com.tormera.modules.impl.nlayout
         private const string SUPER_SEPARATOR = "*****************************";
 
         /// <summary>
+        /// Level at which the layout manager logs each request and its response.
+        /// </summary>
+        public const int REQUEST_RESPONSE = LoggerConstants.INFO;
+
+        /// <summary>
         /// The caches are filled without locking, so concurrent first access can create a logger
         /// twice and one of them is kept.
         /// </summary>

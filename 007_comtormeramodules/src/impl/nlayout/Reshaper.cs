@@ -117,7 +117,7 @@ namespace com.tormera.modules.impl.nlayout
                 // no use to reshape side-affixed child which will moved with its parent (+constraints)
                 if (vertexUtil.isSideAffixed(vertex.getDescriptor()) && gonnaBeReshaped(vertex.getParent().Id))
                 {
-                    backup.addTo(vertex, LayoutAccess.PhaseManager.Identifier.AttributiveElementChanging_OPERATION);
+                    backup.addTo(vertex, GraphSubset.VERTEX);
                     continue;
                 }
 
@@ -349,7 +349,7 @@ namespace com.tormera.modules.impl.nlayout
 			Object reshapeInstructions = myInRequirements[vertexId];
 			// Only the AVOID_OVERLAPPING flag of a VertexReshapeInstructions entry is read; with
 			// no requirements map, or no entry for the id, the answer is false.
-			return (reshapeInstructions != null && ((VertexReshapeInstructions) reshapeInstructions).getBoolConstraint(ResizeConstants.AVOID_OVERLAPPING_IDENTIFIER));
+			return (reshapeInstructions != null && ((VertexReshapeInstructions) reshapeInstructions).getBoolConstraint(VertexReshapeInstructionConstants.TO_AVOID_OVERLAPPING));
 		}
 
 		private void  addToDirectReshape(VertexInfo vertInfo)
@@ -490,7 +490,7 @@ namespace com.tormera.modules.impl.nlayout
 				myResponse = new InfoStoreImpl();
 				// The response is built only from elements recorded in backup under the
 				// attribute-change and position-change operations.
-				LMAssistant.scanGraphElementsToInfos(backup.getCollection(LayoutAccess.PhaseManager.Identifier.AttributiveElementChanging_OPERATION), backup.getCollection(LayoutAccess.PhaseManager.Identifier.PositionChanging_OPERATION), myResponse);
+				LMAssistant.scanGraphElementsToInfos(backup.getCollection(GraphSubset.VERTEX), backup.getCollection(GraphSubset.EDGE), myResponse);
 			}
 			finally
 			{
@@ -558,7 +558,7 @@ namespace com.tormera.modules.impl.nlayout
                     }
                     else
                     {
-                        update.addTo(edge, LayoutAccess.PhaseManager.Identifier.PositionChanging_OPERATION);
+                        update.addTo(edge, GraphSubset.EDGE);
                     }
 
                 }
@@ -849,7 +849,7 @@ namespace com.tormera.modules.impl.nlayout
 		{
 			ConstraintSet constraintSet = edge.getDescriptor().Constraints;
             // Only edges with the REFIXING flag set can carry a rigid group.
-            if (!constraintSet.getBoolConstraint(ResizeConstants.REFIXING_IDENTIFIER))
+            if (!constraintSet.getBoolConstraint(EdgeConstraints.RIGID))
             {
                 return;
             }

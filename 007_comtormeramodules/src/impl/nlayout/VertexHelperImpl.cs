@@ -7,6 +7,7 @@ namespace com.tormera.modules.impl.nlayout
 	using com.tormera.modules.nlayout.graph;
 	using com.tormera.modules.nlayout.identification;
 	using com.tormera.modules.impl.nlayout.graph;
+	using com.tormera.util.logging;
 	
 	/// <summary> </summary>
 	public class VertexHelperImpl:VertexHelper

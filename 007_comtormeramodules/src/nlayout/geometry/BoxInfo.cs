@@ -30,6 +30,23 @@ namespace com.tormera.modules.nlayout.geometry
 		/// </summary>
 		public const sbyte COMMON_WRONG = 77;
 		
+		//!!	the same sides and corners under their compass names
+		public const sbyte SIDE_NORTH = TOP_SIDE;
+		public const sbyte SIDE_EAST = RIGHT_SIDE;
+		public const sbyte SIDE_SOUTH = BOTTOM_SIDE;
+		public const sbyte SIDE_WEST = LEFT_SIDE;
+		public const sbyte EAST = RIGHT_SIDE;
+		public const sbyte CORNER_NW = LEFT_TOP_CORNER;
+		public const sbyte CORNER_NE = RIGHT_TOP_CORNER;
+		public const sbyte CORNER_SE = RIGHT_BOTTOM_CORNER;
+		public const sbyte CORNER_SW = LEFT_BOTTOM_CORNER;
+		public const sbyte NOT_REACHED_SIDE = COMMON_WRONG;
+		public const sbyte NOT_REACHED_CORNER = COMMON_WRONG;
+		//!!	what getSidePointBelongs gives for a point on no side
+		public const sbyte CENTER = COMMON_WRONG;
+		//!!	side used when no nearer side is found
+		public const sbyte DEFAULT_SIDE = BOTTOM_SIDE;
+		
 		//!!	"directions"
 		public const bool X_COORDINATE = true;
 		public const bool Y_COORDINATE = false;

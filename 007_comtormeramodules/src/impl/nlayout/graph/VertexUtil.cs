@@ -6,6 +6,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 	using Edge = com.tormera.modules.nlayout.graph.Edge;
 	using GraphUtil = com.tormera.modules.nlayout.graph.GraphUtil;
 	using ConstraintSet = com.tormera.modules.nlayout.util.ConstraintSet;
+	using ConstraintSetConstants = com.tormera.modules.nlayout.util.ConstraintSetConstants;
 	using GraphElement = com.tormera.modules.nlayout.graph.GraphElement;
 	using VertexDescriptor = com.tormera.modules.nlayout.graph.VertexDescriptor;
 	using GraphSubset = com.tormera.modules.nlayout.graph.GraphSubset;
@@ -49,7 +50,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 				return false;
 			}
 			
-			return vertexDescriptor.Constraints.getBoolConstraint(ConstraintSet.SIDEAFFIXED);
+			return vertexDescriptor.Constraints.getBoolConstraint(ConstraintSetConstants.SIDEAFFIXED);
 		}
 		
 		public virtual bool isPredefined(VertexDescriptor vertexDescriptor)
@@ -62,7 +63,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			
 			ConstraintSet constraintSet = vertexDescriptor.Constraints;
 			// Predefined also requires side-affixed, so a PREDEFINED flag on its own is ignored.
-			return constraintSet.getBoolConstraint(ConstraintSet.SIDEAFFIXED) && constraintSet.getBoolConstraint(ConstraintSet.PREDEFINED);
+			return constraintSet.getBoolConstraint(ConstraintSetConstants.SIDEAFFIXED) && constraintSet.getBoolConstraint(ConstraintSetConstants.PREDEFINED);
 		}
 		
 		public virtual bool isVertexLabel(VertexDescriptor vertexDescriptor)
@@ -74,7 +75,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			
 			ConstraintSet constraintSet = vertexDescriptor.Constraints;
 			// Side-affixed takes precedence: a side-affixed vertex is never treated as a label.
-			return !constraintSet.getBoolConstraint(ConstraintSet.SIDEAFFIXED) && constraintSet.getBoolConstraint(ConstraintSet.VERTEX_LABEL);
+			return !constraintSet.getBoolConstraint(ConstraintSetConstants.SIDEAFFIXED) && constraintSet.getBoolConstraint(ConstraintSetConstants.VERTEX_LABEL);
 		}
 		
 		public virtual void  positionVertexLabel(Vertex vertexLabel)
@@ -169,7 +170,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			try
 			{
 				ConstraintSet saConstraints = saVertex.getDescriptor().Constraints;
-				double rSidealign = saConstraints.getFloatConstraint(ConstraintSet.SIDEALIGN);
+				double rSidealign = saConstraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN);
 				
 				System.Drawing.Rectangle parentShape = parent.getBoundsTo(System.Drawing.Rectangle.Empty);
 				System.Drawing.Rectangle oldShape = saVertex.getBoundsTo(System.Drawing.Rectangle.Empty);
@@ -226,12 +227,12 @@ namespace com.tormera.modules.impl.nlayout.graph
 				}
 				
 				// find attach side
-				sbyte saSide = (sbyte) saConstraints.getFloatConstraint(ConstraintSet.SIDENUMBER);
-				if (saSide == ConstraintSet.CLOSEST)
+				sbyte saSide = (sbyte) saConstraints.getFloatConstraint(ConstraintSetConstants.SIDENUMBER);
+				if (saSide == ConstraintSetConstants.CLOSEST)
 				{
 					saSide = getNearestSide(oldShape, parentShape, rSidealign);
 				}
-				if (saSide == ConstraintSet.CLOSEST)
+				if (saSide == ConstraintSetConstants.CLOSEST)
 				{
 					saSide = BoxInfo.DEFAULT_SIDE; //	default side
 				}
@@ -351,9 +352,9 @@ namespace com.tormera.modules.impl.nlayout.graph
 			tempParentShape = parentVertex.getBoundsTo(tempParentShape);
 			
 			ConstraintSet constSet = sideAffixedVertex.getDescriptor().Constraints;
-			double rDistAlongSide = constSet.getFloatConstraint(ConstraintSet.DISTANCEALONG);
-			double rSidealign = constSet.getFloatConstraint(ConstraintSet.SIDEALIGN);
-			sbyte saSide = (sbyte) constSet.getFloatConstraint(ConstraintSet.SIDENUMBER);
+			double rDistAlongSide = constSet.getFloatConstraint(ConstraintSetConstants.DISTANCEALONG);
+			double rSidealign = constSet.getFloatConstraint(ConstraintSetConstants.SIDEALIGN);
+			sbyte saSide = (sbyte) constSet.getFloatConstraint(ConstraintSetConstants.SIDENUMBER);
 			
 			// find desired guide coordinates
 			bool saAlongVertical = BoxInfo.getSideVariableCoordinate(saSide);
@@ -431,8 +432,8 @@ namespace com.tormera.modules.impl.nlayout.graph
 				switch (side)
 				{
 					
-					case ConstraintSet.SIDE_RIGHT: 
-					case ConstraintSet.SIDE_BOTTOM: 
+					case ConstraintSetConstants.SIDE_RIGHT: 
+					case ConstraintSetConstants.SIDE_BOTTOM: 
 						return sideSeg.EndPoint;
 					
 					// left or upper (along axis, but still in the opposite direction to the line)
@@ -446,8 +447,8 @@ namespace com.tormera.modules.impl.nlayout.graph
 				switch (side)
 				{
 					
-					case ConstraintSet.SIDE_RIGHT: 
-					case ConstraintSet.SIDE_BOTTOM: 
+					case ConstraintSetConstants.SIDE_RIGHT: 
+					case ConstraintSetConstants.SIDE_BOTTOM: 
 						return sideSeg.StartPoint;
 					
 					// left or upper (along axis, but still in the opposite direction to the line)
@@ -464,37 +465,37 @@ namespace com.tormera.modules.impl.nlayout.graph
 		/// </summary>
 		private sbyte getNextSide(sbyte curSide, bool order)
 		{
-			if (curSide == ConstraintSet.SIDE_RIGHT)
+			if (curSide == ConstraintSetConstants.SIDE_RIGHT)
 			{
 				if (order)
-					return ConstraintSet.SIDE_TOP;
+					return ConstraintSetConstants.SIDE_TOP;
 				else
-					return ConstraintSet.SIDE_BOTTOM;
+					return ConstraintSetConstants.SIDE_BOTTOM;
 			}
-			else if (curSide == ConstraintSet.SIDE_BOTTOM)
+			else if (curSide == ConstraintSetConstants.SIDE_BOTTOM)
 			{
 				if (order)
-					return ConstraintSet.SIDE_RIGHT;
+					return ConstraintSetConstants.SIDE_RIGHT;
 				else
-					return ConstraintSet.SIDE_LEFT;
+					return ConstraintSetConstants.SIDE_LEFT;
 			}
-			else if (curSide == ConstraintSet.SIDE_LEFT)
+			else if (curSide == ConstraintSetConstants.SIDE_LEFT)
 			{
 				if (order)
-					return ConstraintSet.SIDE_BOTTOM;
+					return ConstraintSetConstants.SIDE_BOTTOM;
 				else
-					return ConstraintSet.SIDE_TOP;
+					return ConstraintSetConstants.SIDE_TOP;
 			}
-			else if (curSide == ConstraintSet.SIDE_TOP)
+			else if (curSide == ConstraintSetConstants.SIDE_TOP)
 			{
 				if (order)
-					return ConstraintSet.SIDE_LEFT;
+					return ConstraintSetConstants.SIDE_LEFT;
 				else
-					return ConstraintSet.SIDE_RIGHT;
+					return ConstraintSetConstants.SIDE_RIGHT;
 			}
 			
 			// case default
-			return ConstraintSet.CLOSEST;
+			return ConstraintSetConstants.CLOSEST;
 		}
 		
 		/// <summary>
@@ -546,7 +547,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 		
 		private bool isAttached(System.Drawing.Rectangle vertexShape, System.Drawing.Rectangle parentShape, double sideRelativeAlign)
 		{
-			return isAttachedToSide(vertexShape, parentShape, ConstraintSet.SIDE_LEFT, sideRelativeAlign) || isAttachedToSide(vertexShape, parentShape, ConstraintSet.SIDE_BOTTOM, sideRelativeAlign) || isAttachedToSide(vertexShape, parentShape, ConstraintSet.SIDE_RIGHT, sideRelativeAlign) || isAttachedToSide(vertexShape, parentShape, ConstraintSet.SIDE_TOP, sideRelativeAlign);
+			return isAttachedToSide(vertexShape, parentShape, ConstraintSetConstants.SIDE_LEFT, sideRelativeAlign) || isAttachedToSide(vertexShape, parentShape, ConstraintSetConstants.SIDE_BOTTOM, sideRelativeAlign) || isAttachedToSide(vertexShape, parentShape, ConstraintSetConstants.SIDE_RIGHT, sideRelativeAlign) || isAttachedToSide(vertexShape, parentShape, ConstraintSetConstants.SIDE_TOP, sideRelativeAlign);
 		}
 		
 		private bool isAttached(Vertex sideAffixedVertex)
@@ -564,7 +565,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			
 			System.Drawing.Rectangle parentShape = parent.getBoundsTo(System.Drawing.Rectangle.Empty);
 			System.Drawing.Rectangle vertexShape = sideAffixedVertex.getBoundsTo(System.Drawing.Rectangle.Empty);
-			bool result = isAttached(vertexShape, parentShape, sideAffixedVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSet.SIDEALIGN));
+			bool result = isAttached(vertexShape, parentShape, sideAffixedVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN));
 			return result;
 		}
 		
@@ -583,13 +584,13 @@ namespace com.tormera.modules.impl.nlayout.graph
 			int inspectedShapeCenterY = inspectedShape.Y + inspectedShape.Height / 2;
 			
 			//- left
-			closeness[(int) BoxInfo.getIndexBySide(ConstraintSet.SIDE_LEFT)] = (int) (System.Math.Abs(parentShape.X - (inspectedShape.X + (int) (sideRelativeAlign * inspectedShape.Width))) + System.Math.Abs(LineSegment.getDistance(parentShape.Y, parentShape.Y + parentShape.Height, inspectedShapeCenterY)));
+			closeness[(int) BoxInfo.getIndexBySide(ConstraintSetConstants.SIDE_LEFT)] = (int) (System.Math.Abs(parentShape.X - (inspectedShape.X + (int) (sideRelativeAlign * inspectedShape.Width))) + System.Math.Abs(LineSegment.getDistance(parentShape.Y, parentShape.Y + parentShape.Height, inspectedShapeCenterY)));
 			//- bottom
-			closeness[(int) BoxInfo.getIndexBySide(ConstraintSet.SIDE_BOTTOM)] = (int) (System.Math.Abs(parentShape.Y - (inspectedShape.Y + (int) (sideRelativeAlign * inspectedShape.Height))) + System.Math.Abs(LineSegment.getDistance(parentShape.X, parentShape.X + parentShape.Width, inspectedShapeCenterX)));
+			closeness[(int) BoxInfo.getIndexBySide(ConstraintSetConstants.SIDE_BOTTOM)] = (int) (System.Math.Abs(parentShape.Y - (inspectedShape.Y + (int) (sideRelativeAlign * inspectedShape.Height))) + System.Math.Abs(LineSegment.getDistance(parentShape.X, parentShape.X + parentShape.Width, inspectedShapeCenterX)));
 			//- right
-			closeness[(int) BoxInfo.getIndexBySide(ConstraintSet.SIDE_RIGHT)] = (int) (System.Math.Abs(inspectedShape.X + inspectedShape.Width - (int) (sideRelativeAlign * inspectedShape.Width) - (parentShape.X + parentShape.Width)) + System.Math.Abs(LineSegment.getDistance(parentShape.Y, parentShape.Y + parentShape.Height, inspectedShapeCenterY)));
+			closeness[(int) BoxInfo.getIndexBySide(ConstraintSetConstants.SIDE_RIGHT)] = (int) (System.Math.Abs(inspectedShape.X + inspectedShape.Width - (int) (sideRelativeAlign * inspectedShape.Width) - (parentShape.X + parentShape.Width)) + System.Math.Abs(LineSegment.getDistance(parentShape.Y, parentShape.Y + parentShape.Height, inspectedShapeCenterY)));
 			//- top
-			closeness[(int) BoxInfo.getIndexBySide(ConstraintSet.SIDE_TOP)] = (int) (System.Math.Abs(inspectedShape.Y + inspectedShape.Height - (int) (sideRelativeAlign * inspectedShape.Height) - (parentShape.Y + parentShape.Height)) + System.Math.Abs(LineSegment.getDistance(parentShape.X, parentShape.X + parentShape.Width, inspectedShapeCenterX)));
+			closeness[(int) BoxInfo.getIndexBySide(ConstraintSetConstants.SIDE_TOP)] = (int) (System.Math.Abs(inspectedShape.Y + inspectedShape.Height - (int) (sideRelativeAlign * inspectedShape.Height) - (parentShape.Y + parentShape.Height)) + System.Math.Abs(LineSegment.getDistance(parentShape.X, parentShape.X + parentShape.Width, inspectedShapeCenterX)));
 			
 			// get nearest side
 			sbyte resultSide = BoxInfo.DEFAULT_SIDE;
@@ -619,15 +620,15 @@ namespace com.tormera.modules.impl.nlayout.graph
 				}
 				oldShape = saVertex.getBoundsTo(oldShape);
 				
-				double rSidealign = saVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSet.SIDEALIGN);
+				double rSidealign = saVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN);
 				// The side is the exact attached side, else the configured side, else the nearest
 				// side.
 				sbyte nearestSide = getAttachSide(oldShape, parentShape, rSidealign);
-				if (nearestSide == ConstraintSet.CLOSEST)
+				if (nearestSide == ConstraintSetConstants.CLOSEST)
 				{
-					nearestSide = (sbyte) saVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSet.SIDENUMBER);
+					nearestSide = (sbyte) saVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDENUMBER);
 				}
-				if (nearestSide == ConstraintSet.CLOSEST)
+				if (nearestSide == ConstraintSetConstants.CLOSEST)
 				{
 					nearestSide = getNearestSide(oldShape, parentShape, rSidealign);
 				}
@@ -746,7 +747,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 								
 								sbyte saSide = BoxInfo.getSidePointBelongs(parentShape, guide);
 								
-								double rSidealign = curSaChild.getDescriptor().Constraints.getFloatConstraint(ConstraintSet.SIDEALIGN);
+								double rSidealign = curSaChild.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN);
 								
 								placeRect(ref oldShape, saSide, guide, rSidealign);
 								
@@ -886,7 +887,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 				bool posInd = BoxInfo.sideIsFar(side);
 				// The across-side coordinate is recomputed from the new parent side with the same
 				// align rule as placeRect, so stretched vertices stay attached.
-				int constAlongX = BoxInfo.getSideConstantCoordinateValue(newParentShape, side) + ((int) ((saChild.getDescriptor().Constraints.getFloatConstraint(ConstraintSet.SIDEALIGN) - (posInd ? 1:0)) * len))*(posInd ? 1:-1);
+				int constAlongX = BoxInfo.getSideConstantCoordinateValue(newParentShape, side) + ((int) ((saChild.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN) - (posInd ? 1:0)) * len))*(posInd ? 1:-1);
 				int newY = 0;
 				int newX = 0;
 				if (!isAlongHorizontal)
@@ -917,7 +918,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 				}
 			}
 			
-			return ConstraintSet.CLOSEST;
+			return ConstraintSetConstants.CLOSEST;
 		}
 
 		public virtual sbyte getAttachSide(Vertex saVertex, Vertex parentVertex)
@@ -925,12 +926,12 @@ namespace com.tormera.modules.impl.nlayout.graph
 			// A null vertex or parent yields SIDE_LEFT rather than CLOSEST.
 			if (saVertex == null || parentVertex == null)
 			{
-				return ConstraintSet.SIDE_LEFT;
+				return ConstraintSetConstants.SIDE_LEFT;
 			}
 			
 			System.Drawing.Rectangle parentShape = parentVertex.getBoundsTo(System.Drawing.Rectangle.Empty);
 			System.Drawing.Rectangle vertexShape = saVertex.getBoundsTo(System.Drawing.Rectangle.Empty);
-			sbyte result = getAttachSide(vertexShape, parentShape, saVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSet.SIDEALIGN));
+			sbyte result = getAttachSide(vertexShape, parentShape, saVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN));
 			return result;
 		}
 	}

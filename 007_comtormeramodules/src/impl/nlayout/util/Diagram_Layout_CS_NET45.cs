@@ -266,19 +266,19 @@ namespace com.tormera.modules.impl.nlayout
 			switch (type)
 			{
 				
-				case PathIterator.SEG_CLOSE: 
+				case PathIteratorConstants.SEG_CLOSE: 
 					return "close   ";
 				
-				case PathIterator.SEG_CUBICTO: 
+				case PathIteratorConstants.SEG_CUBICTO: 
 					return "bezeir^3";
 				
-				case PathIterator.SEG_LINETO: 
+				case PathIteratorConstants.SEG_LINETO: 
 					return "line    ";
 				
-				case PathIterator.SEG_MOVETO: 
+				case PathIteratorConstants.SEG_MOVETO: 
 					return "move to ";
 				
-				case PathIterator.SEG_QUADTO: 
+				case PathIteratorConstants.SEG_QUADTO: 
 					return "bezeir^2";
 				
 				default: 

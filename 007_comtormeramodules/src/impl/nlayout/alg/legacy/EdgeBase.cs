@@ -17,6 +17,13 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 		public const int InjectRight=2;
 		public const int InjectUp=3;
 		public const int InjectDown=4;
+		public const int TOP_LEFT_SIDES=InjectUp;
+		public const int LEFT_TOP_SIDES=InjectLeft;
+		public const int RIGHT_BOTTOM_SIDES=InjectRight;
+		public const int BOTTOM_RIGHT_SIDES=InjectDown;
+		// Routing way of a horizontal link: above (up) or below (down) the level.
+		public const int TOP_ONLY_USE=EdgeL.WayUp;
+		public const int BOTTOM_ONLY_USE=EdgeL.WayDown;
 		
 		private bool myProcessedFlag;
 		public VertexL vertex2;

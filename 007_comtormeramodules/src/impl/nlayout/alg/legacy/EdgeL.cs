@@ -20,6 +20,11 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 		public const int WayRightUpConner=4;
 		public const int WayLeftDownConner=5;
 		public const int WayRightDownConner=6;
+		public const int NO=InjectUnknown;
+		public const int L=InjectLeft;
+		public const int R=InjectRight;
+		public const int TL=InjectUp;
+		public const int BL=InjectDown;
 		
 		 
 		

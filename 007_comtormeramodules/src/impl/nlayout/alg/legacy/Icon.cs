@@ -197,6 +197,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 		/// </summary>
 		public const int NearDstPos = 2;
 		public const int MediumPos = 3;
+		public const int HorPosMedium = MediumPos;
 		
 		/// <summary>
 		/// VertPos values: where the icon sits relative to the edge line.

@@ -39,7 +39,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 			}
 			IDictionary hashTableLegacyLink2Edge = new Hashtable();
 			System.Collections.ArrayList edgesArray = System.Collections.ArrayList.Synchronized(new System.Collections.ArrayList(inGraph.EdgesAmount));
-			int linkLayoutMode = com.tormera.modules.nlayout.algorithm.PublicOptions.getLinkLayoutMode(request.PropertyManager);
+			int linkLayoutMode = PublicOptions.getLinkLayoutMode(request.PropertyManager);
 			foreach (Edge graphEdge in inGraph.edges())
 			{
 				ConstraintSet edgeConstraints = graphEdge.getDescriptor().Constraints;
@@ -60,8 +60,8 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 			// bOrthogonalMode.
 			layoutOptions.LinkLayoutMode = linkLayoutMode;
 			layoutOptions.LayoutQuality = 3;
-			layoutOptions.NodeJustification = com.tormera.modules.nlayout.algorithm.PublicOptions.getJustification(request.PropertyManager);
-			layoutOptions.VerticalDirection = com.tormera.modules.nlayout.algorithm.PublicOptions.getInheritanceState(request.PropertyManager);
+			layoutOptions.NodeJustification = PublicOptions.getJustification(request.PropertyManager);
+			layoutOptions.VerticalDirection = PublicOptions.getInheritanceState(request.PropertyManager);
 			com.tormera.modules.nlayout.events.PrintOptions printOptions = request.PrintOptions;
 			if (printOptions != null)
 			{

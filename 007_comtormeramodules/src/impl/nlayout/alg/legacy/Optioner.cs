@@ -29,6 +29,10 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 		public int minFirstSegLength = 10;
 		public int mediumIconAdd = 20;
 		public int levelsJustification = 3;
+		public const int LevelAlignTop = com.tormera.modules.impl.nlayout.alg.legacy.service.layout.LayoutOptionsConstants.Top;
+		public const int LevelAlignBottom = com.tormera.modules.impl.nlayout.alg.legacy.service.layout.LayoutOptionsConstants.Bottom;
+		public const int LevelAlignCenter = com.tormera.modules.impl.nlayout.alg.legacy.service.layout.LayoutOptionsConstants.Center;
+		public const int LevelAlignEnterance = com.tormera.modules.impl.nlayout.alg.legacy.service.layout.LayoutOptionsConstants.Smart;
 		public int pageWidth = 1000;
 		public int pageHeight = 1400;
 		public int pageMargin = 10;

@@ -243,13 +243,13 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 							String hor_pos, vert_pos;
 							switch (ic.HorPos)
 							{
-								case Geometer.NearSrcPos:
+								case Icon.NearSrcPos:
 									hor_pos = "NearSrcPos";
 									break;
-								case Geometer.NearDstPos:
+								case Icon.NearDstPos:
 									hor_pos = "NearDstPos";
 									break;
-								case Geometer.MediumPos:
+								case Icon.MediumPos:
 									hor_pos = "MediumPos";
 									break;
 								default:
@@ -259,22 +259,22 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 							}
 							switch (ic.VertPos)
 							{
-								case Geometer.AboveLeftPos:
+								case Icon.AboveLeftPos:
 									vert_pos = "AboveLeftPos";
 									break;
-								case Geometer.AboveRightPos:
+								case Icon.AboveRightPos:
 									vert_pos = "AboveRightPos";
 									break;
-								case Geometer.UnderLeftPos:
+								case Icon.UnderLeftPos:
 									vert_pos = "UnderLeftPos";
 									break;
-								case Geometer.UnderRightPos:
+								case Icon.UnderRightPos:
 									vert_pos = "UnderRightPos";
 									break;
-								case Geometer.AsidePos:
+								case Icon.AsidePos:
 									vert_pos = "Aside";
 									break;
-								case Geometer.OnPos:
+								case Icon.OnPos:
 									vert_pos = "OnPos";
 									break;
 								default:

@@ -69,9 +69,9 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 				if (o2 is VertexL)
 				{
 					int hPos = icon.HorPos;
-					if (hPos == Geometer.NearSrcPos)
+					if (hPos == Icon.NearSrcPos)
 						return icon.Parent.vertex1 == o2;
-					if (hPos == Geometer.NearDstPos)
+					if (hPos == Icon.NearDstPos)
 						return icon.Parent.vertex2 == o2;
 				}
 				else return false;

@@ -936,15 +936,15 @@ using com.tormera.modules.nlayout.events;
 					// points the other way.
 					if (myInternalGraph.getVertexLayerNo(curEdge.getStart().Id) < myInternalGraph.getVertexLayerNo(curEdge.getEnd().Id))
 					{
-						edgeStart = curEdge.getStart();
-						edgeEnd = curEdge.getEnd();
+						edgeStart = (Vertex) curEdge.getStart();
+						edgeEnd = (Vertex) curEdge.getEnd();
 						edgeStartIntersected = intersectedVertices[0];
 						edgeEndIntersected = intersectedVertices[1];
 					}
 					else
 					{
-						edgeStart = curEdge.getEnd();
-						edgeEnd = curEdge.getStart();
+						edgeStart = (Vertex) curEdge.getEnd();
+						edgeEnd = (Vertex) curEdge.getStart();
 						edgeStartIntersected = intersectedVertices[1];
 						edgeEndIntersected = intersectedVertices[0];
 					}

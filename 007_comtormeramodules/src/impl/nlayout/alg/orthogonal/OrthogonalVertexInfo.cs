@@ -9,6 +9,19 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal
 	/// </summary>
 	public class OrthogonalVertexInfo:Pair
 	{
+		public const sbyte LEFT_SIDE = com.tormera.modules.nlayout.geometry.BoxInfo.LEFT_SIDE;
+		public const sbyte TOP_SIDE = com.tormera.modules.nlayout.geometry.BoxInfo.TOP_SIDE;
+		public const sbyte RIGHT_SIDE = com.tormera.modules.nlayout.geometry.BoxInfo.RIGHT_SIDE;
+		public const sbyte BOTTOM_SIDE = com.tormera.modules.nlayout.geometry.BoxInfo.BOTTOM_SIDE;
+		public const sbyte NOT_FOUND = com.tormera.modules.nlayout.geometry.BoxInfo.COMMON_WRONG;
+		/// <summary>
+		/// Sides an edge leaves towards a neighbour: out is up or left, in is down or right.
+		/// </summary>
+		public const sbyte _HORIZONTAL_OUT = LEFT_SIDE;
+		public const sbyte _HORIZONTAL_IN = RIGHT_SIDE;
+		public const sbyte _VERTICAL_OUT = TOP_SIDE;
+		public const sbyte _VERTICAL_IN = BOTTOM_SIDE;
+		public const sbyte _NOT_A_SIDE = NOT_FOUND;
 		/// <summary>
 		/// Number of added colomns for this pair.
 		/// </summary>

@@ -446,7 +446,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
 			Shape shape = descriptor.Area;
 			if (shape == null)
 				{
-				shape = LayoutFactoryManager.GraphElementFactory
+				shape = LayoutAccess.LayoutFactoryManager.GraphElementFactory
 					.createShape(new Rectangle(
 					descriptor.X, descriptor.Y, 
 					descriptor.Width, descriptor.Height));

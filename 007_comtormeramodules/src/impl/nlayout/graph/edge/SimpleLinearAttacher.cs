@@ -5,6 +5,7 @@ using com.tormera.modules.impl.nlayout.util;
 using com.tormera.modules.nlayout;
 using com.tormera.modules.nlayout.geometry;
 using com.tormera.modules.nlayout.graph;
+using com.tormera.modules.nlayout.graph.edge;
 using com.tormera.modules.nlayout.identification;
 using System.Drawing;
 

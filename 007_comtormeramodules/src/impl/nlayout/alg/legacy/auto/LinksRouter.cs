@@ -933,8 +933,8 @@ internal class LinksRouter
     /// </summary>
     private void processForNearInjections(EdgeL edge1, EdgeL edge2)
     {
-        Processible o1 = edge1.myGroup != null ? edge1.myGroup : edge1;
-        Processible o2 = edge2.myGroup != null ? edge2.myGroup : edge2;
+        Processible o1 = edge1.myGroup != null ? (Processible) edge1.myGroup : edge1;
+        Processible o2 = edge2.myGroup != null ? (Processible) edge2.myGroup : edge2;
         bool differentLevels = edge1.vertex1.level != edge2.vertex1.level;
         int no1srcNO2src = calculateNearInjectionsOrder(edge1, true, edge2, differentLevels);
         if (no1srcNO2src != 0)

@@ -300,7 +300,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.semiauto
 			}
 			Point p1 = edge.getPointAt(srcFlag?0:length - 1);
 			Point p2 = edge.getPointAt(srcFlag?1:length - 2);
-			int kind = p1.X == p2.X?ALConstants.VERTICAL_SEGMENT:ALConstants.HORIZONTAL_SEGMENT;
+			int kind = p1.X == p2.X?EdgeL.Vertical:EdgeL.Horizontal;
 			if (srcFlag)
 			{
 				edge.srcWas = kind;
