@@ -265,8 +265,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 		/// <seealso cref= SimpleEdgeBodyImpl#updateEnd() </seealso>
 		public virtual bool updateEnd()
 		{
-			// Calls the body's updateStart, not updateEnd, so this repeats the start update.
-			bool res = myBody.updateStart();
+			bool res = myBody.updateEnd();
 			if (res)
 			{
 				positionLabels();
