@@ -3,7 +3,6 @@ using System.Collections;
 using System.Drawing;
 using System.Text;
 
-using com.tormera.platformlibrary;
 using com.tormera.modules;
 using com.tormera.modules.nlayout;
 using com.tormera.modules.nlayout.graph;
@@ -11,15 +10,12 @@ using com.tormera.modules.nlayout.events;
 using com.tormera.modules.nlayout.util;
 using com.tormera.modules.nlayout.geometry;
 using com.tormera.modules.nlayout.identification;
-using com.tormera.modules.nlayout.util.constraints;
-using com.tormera.modules.nlayout.trace;
-using com.tormera.modules.nlayout.log;
-using com.tormera.modules.LayoutActionCenter;
+using static com.tormera.modules.impl.nlayout.LayoutActionCenter;
 
 using com.tormera.modules.impl.nlayout.util;
 using com.tormera.modules.impl.nlayout.graph;
 using com.tormera.modules.impl.nlayout.graph.edge;
-using com.tormera.modules.impl.nlayout.util.ObjectPrinter;
+using static com.tormera.modules.impl.nlayout.util.ObjectPrinter;
 
 
 namespace com.tormera.modules.impl.nlayout
@@ -121,7 +117,7 @@ namespace com.tormera.modules.impl.nlayout
                 // no use to reshape side-affixed child which will moved with its parent (+constraints)
                 if (vertexUtil.isSideAffixed(vertex.getDescriptor()) && gonnaBeReshaped(vertex.getParent().Id))
                 {
-                    backup.addTo(vertex, LayoutAccess.PhaseManager.Identifier.AttributiveElementChanging_OPERATION);
+                    backup.addTo(vertex, GraphSubset.VERTEX);
                     continue;
                 }
 
@@ -353,7 +349,7 @@ namespace com.tormera.modules.impl.nlayout
 			Object reshapeInstructions = myInRequirements[vertexId];
 			// Only the AVOID_OVERLAPPING flag of a VertexReshapeInstructions entry is read; with
 			// no requirements map, or no entry for the id, the answer is false.
-			return (reshapeInstructions != null && ((VertexReshapeInstructions) reshapeInstructions).getBoolConstraint(ResizeConstants.AVOID_OVERLAPPING_IDENTIFIER));
+			return (reshapeInstructions != null && ((VertexReshapeInstructions) reshapeInstructions).getBoolConstraint(VertexReshapeInstructionConstants.TO_AVOID_OVERLAPPING));
 		}
 
 		private void  addToDirectReshape(VertexInfo vertInfo)
@@ -494,7 +490,7 @@ namespace com.tormera.modules.impl.nlayout
 				myResponse = new InfoStoreImpl();
 				// The response is built only from elements recorded in backup under the
 				// attribute-change and position-change operations.
-				LMAssistant.scanGraphElementsToInfos(backup.getCollection(LayoutAccess.PhaseManager.Identifier.AttributiveElementChanging_OPERATION), backup.getCollection(LayoutAccess.PhaseManager.Identifier.PositionChanging_OPERATION), myResponse);
+				LMAssistant.scanGraphElementsToInfos(backup.getCollection(GraphSubset.VERTEX), backup.getCollection(GraphSubset.EDGE), myResponse);
 			}
 			finally
 			{
@@ -562,7 +558,7 @@ namespace com.tormera.modules.impl.nlayout
                     }
                     else
                     {
-                        update.addTo(edge, LayoutAccess.PhaseManager.Identifier.PositionChanging_OPERATION);
+                        update.addTo(edge, GraphSubset.EDGE);
                     }
 
                 }
@@ -853,7 +849,7 @@ namespace com.tormera.modules.impl.nlayout
 		{
 			ConstraintSet constraintSet = edge.getDescriptor().Constraints;
             // Only edges with the REFIXING flag set can carry a rigid group.
-            if (!constraintSet.getBoolConstraint(ResizeConstants.REFIXING_IDENTIFIER))
+            if (!constraintSet.getBoolConstraint(EdgeConstraints.RIGID))
             {
                 return;
             }
