@@ -1,6 +1,8 @@
 namespace Elrevia.SCI.Impl.Delphi.ParserImpl
 {
     using System;
+using Elrevia.Delphi;
+using Elrevia.Delphi.Parser.Internals;
 	using System.IO;
     using System.Collections;
     using Elrevia.SCI.Impl.Common;

@@ -1,4 +1,6 @@
 using System;
+using Elrevia.Delphi;
+using Elrevia.Delphi.Parser.Internals;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;

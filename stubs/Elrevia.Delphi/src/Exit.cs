@@ -1,0 +1,12 @@
+namespace Elrevia.Delphi
+{
+	/// <summary>
+	/// Exit statement with no children.
+	/// </summary>
+	public class Exit : Statement
+	{
+		public Exit() : base(Kind.Exit)
+		{
+		}
+	}
+}

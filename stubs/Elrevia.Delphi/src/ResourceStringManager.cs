@@ -1,0 +1,14 @@
+// Stand-in for the host IDE's Elrevia.Globalization.ResourceStringManager: the parser's error texts
+// come from the assembly's "parser.ResourceStrings" resources.
+using System.Reflection;
+using System.Resources;
+
+namespace Elrevia.Globalization
+{
+	public class ResourceStringManager : ResourceManager
+	{
+		public ResourceStringManager(string baseName, Assembly assembly) : base(baseName, assembly)
+		{
+		}
+	}
+}
