@@ -13,6 +13,7 @@ namespace Elrevia.Delphi
 	public class FormalParamNode : AttributableNode
 	{
 		public ParamModifier modifier;
+		public ParamModifierNode paramModifierNode;
 		public Node typeName;
 		public Node name;
 		public Node initializer;

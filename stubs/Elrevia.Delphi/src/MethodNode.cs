@@ -17,6 +17,9 @@ namespace Elrevia.Delphi
 		public bool in_impl = false;
 		public MethodNode forwardnode = null;
 		public bool isProcedure = false;
+		public bool derivedBody = false;
+		public MethodNode implNode = null;
+		public Node mappedMethodName = null;
 
 		/// <summary>
 		/// External methods count as having a body even though body stays null.
@@ -27,12 +30,12 @@ namespace Elrevia.Delphi
         /// A dotted name with a body is a method implementation; the dot must not be the first
         /// character.
         /// </summary>
-        public bool IsImplementation => HasBody && Node.NameOf(name).IndexOf('.') > 0;
+        public bool IsImplementation() => HasBody && Node.NameOf(name).IndexOf('.') > 0;
         /// <summary>
         /// A body with no dot in the name marks a standalone routine.
         /// </summary>
-        public bool IsGlobal => HasBody && Node.NameOf(name).IndexOf('.') == -1;
-        public bool IsForward => !HasBody;
+        public bool IsGlobal() => HasBody && Node.NameOf(name).IndexOf('.') == -1;
+        public bool IsForward() => !HasBody;
 
         public MethodNode(ReturnTypeNode returnType,Node name,
 		                  FormalParameters parms,

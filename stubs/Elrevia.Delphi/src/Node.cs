@@ -6,7 +6,7 @@ using Elrevia.Delphi.Parser.Internals;
 namespace Elrevia.Delphi
 {
 
-	public class Node: IEnumerable
+	public class Node: Elrevia.Studio.Delphi.STAPI.IDelphiNode, IEnumerable
 	{
 		// ATTENTION!
 		// ONLY Nodes which are deciated to provide editing/refactoring functionality (like UsesNode, EnumNode, etc.)
@@ -139,7 +139,160 @@ namespace Elrevia.Delphi
 			EndRegion,
 			ConstExpr,
 			UnitClass,//  Ambiguity node
-			Error
+			EmptyNode,
+			Object,
+			Statement,
+			FunctionDeclaration,
+			ClassMethResolution,
+			EnumValue,
+			Aggregate,
+			ArrayForward,
+			AttributeSet,
+			Brackets,
+			ClassForward,
+			ClassKeyword,
+			ClassProperty,
+			ClassRef,
+			Constant,
+			ConstraintClass,
+			ConstraintConstructor,
+			ConstraintRecord,
+			ConstructorDefinition,
+			DestructorDefinition,
+			MethodDefinition,
+			ProcedureHeading,
+			FunctionHeading,
+			OperatorHeading,
+			EnumForward,
+			SetForward,
+			RecordForward,
+			TypedefForward,
+			ExportList,
+			ImportList,
+			FakeCaseField,
+			FakeCaseSelector,
+			Fake,
+			FieldSection,
+			FieldSectionElement,
+			Finalization,
+			Initialization,
+			FormatStatements,
+			GenericType,
+			InterfaceMapping,
+			Item,
+			Section,
+			LabelExpr,
+			Map,
+			MasqueradeBegin,
+			MetaDecl,
+			NamedIndex,
+			NAttrSeq,
+			NAttribute,
+			NAttributes,
+			Op,
+			RecordVariant,
+			RecordDecl,
+			Resolved,
+			ResourceSection,
+			ReturnSpec,
+			Sequence,
+			StatementList,
+			SystemUnit,
+			TypeDeclaration,
+			Tuple,
+			TypeParameterItem,
+			Union,
+			Variant,
+			VariableArray,
+			VariableFormalParam,
+			SourceFile,
+			Name,
+			Constraint,
+			Decl,
+			ProcedureType,
+			Strict,
+			Value,
+			ValueMbrRef,
+			Symbol,
+			ParamModifier,
+			RecordHelper,
+			InterfaceForward,
+			Error,
+
+			// Spellings of the same kinds used across the code
+			UNIT = Unit, unit = Unit, UnitNode = Unit,
+			PROGRAM = Program, program = Program,
+			LIBRARY = Library, library = Library,
+			PACKAGE = Package,
+			namespaceFake = Namespace, NameSpaceFake = Namespace,
+			unitClassFake = UnitClass, UnitClassFake = UnitClass,
+			CompoundBlock = ProgramBlock, block = ProgramBlock,
+			ImplementationBlock = Block,
+			interfaceSection = InterfaceSection,
+			implementationSection = ImplementationSection,
+			uses = UsesClause, UsesList = UsesClause, USESSECTION = UsesClause,
+			usesItem = In,
+			VARSECTION = VarSection, varDeclSection = VarSection,
+			ThreadvarSection = ThreadVarSection,
+			TYPESECTION = TypeSection,
+			LABELSECTION = LabelSection,
+			ResourceStringSection = ResourceStrSection, RESOURCESTRINGSECTION = ResourceStrSection,
+			EXPORTSECTION = ExportsSection,
+			ClassType = Class, classType = Class, classdecl = Class,
+			ClassHelperType = ClassHelper, helperType = ClassHelper, RecordHelperType = RecordHelper,
+			ClassRefType = ClassOf,
+			ObjectType = Object, objectType = Object,
+			RecordType = Record, recordType = Record, RECORD = Record, recdecl = Record,
+			recorddecl = RecordDecl,
+			CaseElement = RecordCaseSection, RecordCase = RecordCaseSection,
+			InterfaceType = Interface, interfaceType = Interface,
+			DispInterfaceType = DispInterface, dispinterfaceType = DispInterface,
+			EnumType = Enum, enumType = Enum, ENUM = Enum, enumdecl = Enum, EnumList = Enum,
+			enumValue = EnumValue,
+			ArrayType = Array, arrayNode = Array,
+			array = Set,
+			guid = Guid,
+			ConstDeclaration = Const, variableConst = Const,
+			FieldDeclaration = Field, VarsDeclaration = Field, field = Field, fieldDecl = Field,
+			PropertyDeclaration = Property, property = Property, PROPERTY = Property,
+			MethodDeclaration = Method, method = Method, procdecl = Method, PROC = Method, ProcedureDeclaration = Method,
+			DELEGATE = Delegate, routine = Delegate,
+			ConstructorDeclaration = Ctor, constructor = Ctor,
+			DestructorDeclaration = Dtor, destructor = Dtor,
+			VarDeclaration = Var, Variable = Var, VAR = Var, variableSpecified = Var,
+			variableThreadVar = ThreadVar,
+			ResourceDeclaration = ResourceString,
+			LABELEXPR = LabelExpr,
+			COMMONSTATEMENT = Statement,
+			Dotted = Dot, DottedName = Dot, fullyQualifiedName = Dot, nkQualified = Dot, QUALIFIED_EXPR = Dot, BinaryOp = Dot, symbol = Dot,
+			unresolved = Unresolved, UNRESOLVED = Unresolved, ident = Unresolved, nuId = Unresolved,
+			MINUS = Subtract,
+			CommaList = Comma, commaList = Comma, typeList = Comma,
+			LIST = List, DeclarationList = List, nodeList = List, declSections = List, AttributeList = List,
+			NAMEDINDEX = NamedIndex,
+			fake = Fake, fkField = Fake,
+			formalParam = FormalParam, nkFormalParam = FormalParam, PARAMETER = FormalParam, nuParam = FormalParam,
+			variableFormalParam = VariableFormalParam,
+			variableArray = VariableArray,
+			variableVariant = VariantRecordField,
+			name = Name,
+			initialization = InitSection,
+			basicType = BasicType, TYPEDECL = BasicType, TYPE_DECLARATION = BasicType,
+			typeType = TypeType,
+			typeref = Type, StringType = Type, type = Type,
+			File = FileType,
+			pointerType = PointerType, psymbol = PointerType,
+			range = SubRange,
+			MethodPointer = ProcedureType, kprocedureType = ProcedureType,
+			constExpr = ConstExpr, constexpr = ConstExpr, cexpr = ConstExpr, nuConstant = ConstExpr,
+			constraint = Constraint, genericConstraint = Constraint,
+			decl = Decl,
+			strict = Strict,
+			value = Value,
+			valueMbrRef = ValueMbrRef,
+			sourceFile = SourceFile,
+			EMPTY = EmptyNode, noneNode = EmptyNode, nuNull = EmptyNode, nkNoParmList = EmptyNode, cParamSignature = EmptyNode, Empty = EmptyNode,
+			error = Error, ErrorOp = Error, Bad = Error
 		}
 
 
@@ -151,6 +304,9 @@ namespace Elrevia.Delphi
 		public   int            endLoc;
 		public   int            fileMarker;
 		public   CommentNode    comment; 
+		public   Symbol         symbol;
+		public   SymType        type;
+		public   TypeParamsNodeList GenericParms;
 
 		public Node (Kind kind) 
 		{
@@ -676,7 +832,7 @@ namespace Elrevia.Delphi
 		public UsesNode       usesClause;
 		public NodeList       section;
 		public int    AfterIfaceOrImpl;
-		public int    InsertPosition;
+		public int    insertPosition;
 
 		public UsesSectionNode (UsesNode usesClause, NodeList section, Kind kind, int AfterIfaceOrImpl) : 
 			base (kind) 
@@ -691,10 +847,10 @@ namespace Elrevia.Delphi
 			}
 			// New units go after the section keyword when there is no uses clause, and after the
 			// existing clause when there is one.
-			InsertPosition = this.AfterIfaceOrImpl = AfterIfaceOrImpl;
+			insertPosition = this.AfterIfaceOrImpl = AfterIfaceOrImpl;
 			if (usesClause != null) 
 			{
-				InsertPosition = usesClause.endLoc;
+				insertPosition = usesClause.endLoc;
 			}
 		}
 
@@ -793,6 +949,41 @@ namespace Elrevia.Delphi
 		{
 			this.filename = filename;
 			kind = Kind.EmptyUnit;
+		}
+
+		/// <summary>
+		/// Drops the compiled unit's own name from its uses lists, so a unit never lists itself.
+		/// </summary>
+		public void RemoveThisFromUses ()
+		{
+			var unit = this as UnitNode;
+			if (unit == null || name == null)
+				return;
+			string own = NameOf (name);
+			foreach (UsesSectionNode section in new UsesSectionNode[] { unit.interfaceSection, unit.implementationSection })
+			{
+				if (section != null && section.usesClause != null && section.usesClause.usesList != null)
+					section.usesClause.usesList = RemoveName (section.usesClause.usesList, own);
+			}
+		}
+
+		static Node RemoveName (Node list, string own)
+		{
+			if (list == null)
+				return null;
+			if (list.kind == Kind.Comma)
+			{
+				var bo = (BinaryOp)list;
+				bo.left = RemoveName (bo.left, own);
+				bo.right = RemoveName (bo.right, own);
+				if (bo.left == null)
+					return bo.right;
+				if (bo.right == null)
+					return bo.left;
+				return bo;
+			}
+			Node unitName = list.kind == Kind.In ? ((BinaryOp)list).left : list;
+			return String.Compare (NameOf (unitName), own, true) == 0 ? null : list;
 		}
 
 		#region public override void VisitChildren (Visitor visitor) (1) 
@@ -984,7 +1175,10 @@ public override void VisitChildren (Visitor visitor)
 	public class ClassSectionNode : NodeList 
 	{
 		public Visibility visibility;
-		public DelphiSection sectionType;
+		public SectionType sectionType;
+		public NodeList keywords;
+		public int visibilityStart;
+		public int visibilityEnd;
 		public bool FirstSection;
 		/// <summary>
 		/// Fixed at construction to the position right after the visibility keyword.
@@ -1038,6 +1232,8 @@ public override void VisitChildren (Visitor visitor)
 		public bool from_implementation;
 
 		abstract public bool forward { get; }
+		public bool forvard() { return forward; }
+		public int getUsefulBodyStartPosition() { return start_body_position; }
 
 		// This needs to be split up into member and type varieties because other records can be hooted onto the end, changing the paste target
 		virtual public int EndClassPastePosition { get { return end_kw_position; } }
@@ -1096,8 +1292,8 @@ public override void VisitChildren (Visitor visitor)
 	public class ClassNode : AggregateNode 
 	{
 		// Put here to avoid creation of the additional "v-type" for class definition with modifiers.
-		public int ModifiersPlace;
-		public Node ForTypeId; 
+		public int modifiersPlace;
+		public Node forTypeId; 
 
 
 		/// <summary>
@@ -1126,11 +1322,11 @@ public override void VisitChildren (Visitor visitor)
 		/// </summary>
 		public void update_positions() 
 		{
-			inheritance_position = directives == null ? ModifiersPlace : directives.endLoc;
+			inheritance_position = directives == null ? modifiersPlace : directives.endLoc;
 			start_body_position = typeList == null ? inheritance_position : typeList.endLoc;
-			if (ForTypeId != null)
+			if (forTypeId != null)
                 {
-				start_body_position = ForTypeId.endLoc;
+				start_body_position = forTypeId.endLoc;
                 }
         }
 
@@ -1239,6 +1435,8 @@ public override void VisitChildren (Visitor visitor)
 	{
 		public Node typeDecl;
 		public bool from_implementation;
+		public bool fromVarCaseMiddle;
+		public int semicolon;
 
 		public BasicTypeNode (Node typeDecl, bool from_implementation) : base (Kind.BasicType, null) 
 		{
@@ -1381,6 +1579,7 @@ public override void VisitChildren (Visitor visitor)
 	{
 		public Node enums;
 		public int startComma, endComma;
+		public int membersEnd;
 		public bool from_implementation;
 
 		public EnumNode (Node enums, int startComma, int endComma, bool from_implementation)

@@ -17,7 +17,13 @@ namespace Elrevia.Delphi
 		/// Count is the number of real visibilities, for sizing arrays indexed by this enum; it is
 		/// not itself a visibility.
 		/// </summary>
-		Count
+		Count,
+		Internal,
+		IntroducedPrivate,
+		IntroducedProtected,
+		Absent = None,
+		Unspecified = None,
+		Unknown = None
 	};
 	#endregion
 
@@ -28,7 +34,12 @@ namespace Elrevia.Delphi
 		Var,
 		Out,
 		Const,
-		Params
+		Params,
+		ConstRef,
+		VAR = Var,
+		OUT = Out,
+		CONST = Const,
+		CONSTREF = ConstRef
 	}
 	#endregion
 
@@ -38,7 +49,17 @@ namespace Elrevia.Delphi
 		Open,
 		Const,
 		String,
-		Index
+		Index,
+		Range,
+		SetList,
+		Packed,
+		Array = Index,
+		regular = Index,
+		flexible = Open,
+		packed = Packed,
+		legacy = String,
+		StringLength = String,
+		ArrayRange = Range
 	}
 	#endregion
 
@@ -141,7 +162,17 @@ namespace Elrevia.Delphi
         VarArgs,
         Virtual,
         WinApi,
-	Helper
+	Helper,
+        AbstractClass,
+        Delayed,
+        Cdecl = CDecl,
+        Stdcall = StdCall,
+        Safecall = SafeCall,
+        DirectiveMessage = Message,
+        MOD_FORWARD = Forward,
+        OVERLOAD = Overload,
+        Operator = ClassOperator,
+        dispId = DispId
     };
     #endregion
 }

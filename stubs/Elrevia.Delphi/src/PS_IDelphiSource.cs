@@ -7,19 +7,29 @@ namespace Elrevia.Delphi
 		DocComment,
 		Squiggly,
 		ParenStar,
-		None
+		None,
+		TRaditional = Squiggly
 	}
 	#endregion
 
 	#region DelphiSection enumeration
-	public enum DelphiSection
+	public enum SectionType
 	{
 		Normal,
 		Const,
 		ClassVar,
 		Var,
 		ThreadVar,
-		ResString
+		ResString,
+		None = Normal,
+		Undefined = Normal,
+		Visibility = Normal,
+		Declaration = Normal,
+		CONSTSECTION = Const,
+		Field = Var,
+		VAR = Var,
+		CLASS = ClassVar,
+		ResourceString = ResString
 	}
 	#endregion
 

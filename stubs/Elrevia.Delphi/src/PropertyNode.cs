@@ -18,6 +18,7 @@ namespace Elrevia.Delphi
 		public bool readOnly = false;
 		public bool writeOnly = false;
 		public Modifier dispId;
+		public NodeList keywords;
 
 		public PropertySpecifiers() : base(Kind.PropertySpecifiers)
 		{

@@ -1,51 +1,168 @@
 // Stand-in for the host IDE's Delphi syntax-tree API (Elrevia.Studio.Delphi.STAPI): the parse manager
-// a project serves, and the node/symbol view of the Elrevia.Delphi tree used for method bodies.
+// a project serves, and the node/symbol view of the Elrevia.Delphi tree the code uses for bodies and
+// compiled units.
 using System;
 using System.Collections;
 
 namespace Elrevia.Studio.Delphi.STAPI
 {
+	/// <summary>A node of the syntax tree as the API hands it out (an Elrevia.Delphi.Node).</summary>
 	public interface IDelphiNode
 	{
 	}
 
-	public interface INodeHelper
-	{
-	}
-
+	/// <summary>A compiler symbol (an Elrevia.Delphi.Symbol).</summary>
 	public interface IDelphiSymbol
 	{
 	}
 
-	public interface IDelphiSymType : IDelphiSymbol
+	/// <summary>A compiler type (an Elrevia.Delphi.SymType).</summary>
+	public interface IDelphiSymType
 	{
 	}
 
-	public interface IProjectParseManager
-	{
-	}
-
+	/// <summary>Creates the caller's expression objects while the helper walks an expression tree.</summary>
 	public interface IDelphiExpressionFactory
 	{
 	}
 
+	/// <summary>Creates the caller's statement objects while the helper walks a statement tree.</summary>
 	public interface IDelphiStatementFactory
 	{
 	}
 
+	public delegate void DelphiNodesVisitor(IDelphiNode node);
+
+	public delegate void DelphiCatchVisitor(IDelphiNode catchClauseNode, string localName,
+		IDelphiNode parameterNameNode, IDelphiNode parameterTypeNode, IDelphiNode onDecl, IDelphiNode statements);
+
+	public interface IProjectParseManager
+	{
+		IDelphiNode GetCompileUnitNode(string fileName, string text, out IList directives);
+		IDelphiNode GetDeepNode(string fileName, int position);
+		INodeHelper GetNodesHelper();
+	}
+
+	public interface INodeHelper
+	{
+		DelphiNodeKind GetNodeKind(IDelphiNode node);
+		int GetStartLoc(IDelphiNode node);
+		int GetEndLoc(IDelphiNode node);
+		string GetNodeText(IDelphiNode node);
+		string GetNodeType(IDelphiNode node);
+		IDelphiSymbol SymbolFromNode(IDelphiNode node);
+		object ConvertExpressionNode(IDelphiNode node, IDelphiExpressionFactory factory, object data);
+		object ConvertStatementNode(IDelphiNode node, IDelphiStatementFactory factory, object data);
+		void EnumerateCompoundStatement(IDelphiNode node, DelphiNodesVisitor visitor);
+		void EnumerateNestedStatements(IDelphiNode node, DelphiNodesVisitor visitor);
+		void EnumerateCommaSeparatedNodesLR(IDelphiNode node, DelphiNodesVisitor visitor);
+		void EnumerateCatchClauses(IDelphiNode node, DelphiCatchVisitor visitor);
+		void GetCaseSelector(IDelphiNode node, out IEnumerable caseExpressions, out IDelphiNode statements);
+		string GetSymbolFullName(IDelphiSymbol symbol);
+		DelphiSymbolKind GetSymbolKind(IDelphiSymbol symbol);
+		string GetSymbolSignature(IDelphiSymbol symbol);
+		IEnumerable EnumerateAggregateChilds(IDelphiSymType type);
+		IEnumerable GetInheritances(IDelphiSymType type);
+		string GetTypeString(IDelphiSymType type);
+		DelphiTypeForm GetTypeForm(IDelphiSymType type);
+		IDelphiSymType GetInteger();
+		void GetCompilerSymbolInfo(IDelphiSymbol symbol, out IDelphiSymType type, out string name, out DelphiSymbolKind kind, out DelphiTypeForm form);
+		void GetMethodInfo(IDelphiSymType method, out IEnumerable parameters, out IDelphiSymType returnType);
+		void GetParameterInfo(IDelphiSymbol parameter, out string name, out IDelphiSymType type, out DelphiSymFlags flags);
+		void GetPropertyInfo(IDelphiSymbol property, out bool canRead, out bool canWrite);
+		Hashtable GetUnitList();
+	}
+
 	public enum DelphiNodeKind
 	{
+		Unknown,
+		NodeId,
+		NodeNameQ,
+		NodeDot,
+		NodeCall,
+		NodeCast,
+		NodeIndex,
+		NodeDeref,
+		NodeInherited,
+		NodeHLit,
+		NodeILit,
+		NodeFLit,
+		NodeSLit,
+		NodeAsn,
+		NodeNot,
+		NodePlus,
+		NodeMinus,
+		NodeMul,
+		NodeFdiv,
+		NodeDiv,
+		NodeMod,
+		NodeAnd,
+		NodeOr,
+		NodeEqual,
+		NodeNe,
+		NodeGt,
+		NodeGe,
+		NodeLt,
+		NodeLe
 	}
 
 	public enum DelphiNodeType
 	{
+		Unknown
 	}
 
+	public enum DelphiSymbolKind
+	{
+		Unknown,
+		Type,
+		Variable,
+		Parameter,
+		LocalParameter,
+		Procedure,
+		Ordinal,
+		TypeConverter,
+		syFormalClass,
+		syFormalClassOf,
+		syFormalConst,
+		syFormalConstructor,
+		syFormalDestructor,
+		syFormalField,
+		syFormalGlobalMethod,
+		syFormalMethod,
+		syFormalProperty,
+		syFormalType,
+		syFormalVar,
+		syFormalWideString
+	}
+
+	[Flags]
 	public enum DelphiSymFlags
 	{
+		None = 0,
+		Var = 0x1,
+		Out = 0x2
 	}
 
 	public enum DelphiTypeForm
 	{
+		dtfAny,
+		dtfClass,
+		dtfInterface,
+		dtfObject,
+		dtfRecord,
+		dtfEnumeration,
+		Helper,
+		Function,
+		FunRes,
+		tfArray,
+		tfPointer,
+		tfVoid,
+		Class = dtfClass,
+		Interface = dtfInterface,
+		Object = dtfObject,
+		tfObject = dtfObject,
+		Record = dtfRecord,
+		tfRecord = dtfRecord,
+		tfEnum = dtfEnumeration
 	}
 }

@@ -696,6 +696,14 @@ namespace Elrevia.Delphi.Parser.Internals
 			}
 		}
 
+		public static int TokenEndOffset
+		{
+			get
+			{
+				return state.srcbase + state.tokenEnd;
+			}
+		}
+
 		public static int CurrentOffset
 		{
 			get

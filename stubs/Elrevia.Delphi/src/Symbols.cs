@@ -1,14 +1,156 @@
-// Stand-in for the host IDE's Delphi symbols (Elrevia.Delphi): what a name in the tree resolves to.
+// Stand-in for the host IDE's Delphi symbols (Elrevia.Delphi): what the parser knows of a declared
+// name (its kind, flags and type name). The host's compiler resolves far more; the stand-in records
+// only what a declaration itself says.
 using System;
 using Elrevia.Studio.Delphi.STAPI;
 
 namespace Elrevia.Delphi
 {
-	public class Symbol : IDelphiSymbol
+	public enum SymKind
 	{
+		Unknown,
+		Namespace,
+		Type,
+		NestedType,
+		GenericType,
+		GenericTypeParameter,
+		Constant,
+		TypedConstant,
+		Variable,
+		ThreadVariable,
+		ExceptionVariable,
+		Field,
+		Property,
+		Procedure,
+		Function,
+		Method,
+		OverloadedProc,
+		Operator,
+		Constructor,
+		Destructor,
+		FunctionResult,
+		ValueParameter,
+		VariableParameter,
+		ConstParameter,
+		OutVariableParameter,
+		identifier_
 	}
 
-	public class SymType : Symbol, IDelphiSymType
+	[Flags]
+	public enum SymFlags
+	{
+		None = 0,
+		Field = 0x1,
+		Class = 0x2,
+		Array = 0x4,
+		Dispinterface = 0x8,
+		Fake = 0x10
+	}
+
+	public enum TypeForm
+	{
+		Unknown,
+		Char,
+		EnumType,
+		SetType,
+		PointerType,
+		ArrayType,
+		RecordType,
+		ObjectType,
+		ProcedureType,
+		GenericTypeParameter,
+		tfEnum = EnumType,
+		tfPointer = PointerType,
+		tfArray = ArrayType
+	}
+
+	public enum SymbolVisibility
+	{
+		Default,
+		Private,
+		Protected,
+		Public,
+		Published,
+		Automated,
+		StrictPrivate,
+		StrictProtected,
+		DEFAULT = Default,
+		PRIVATE = Private,
+		PROTECTED = Protected,
+		PUBLISHED = Published,
+		STRICT_PRIVATE = StrictPrivate,
+		STRICT_PROTECTED = StrictProtected,
+		Strict = StrictPrivate
+	}
+
+	public class Symbol : IDelphiSymbol
+	{
+		/// <summary>Flag names as the symbol spells them.</summary>
+		public static class SYMF
+		{
+			public const SymFlags NONE = SymFlags.None;
+			public const SymFlags FIELD = SymFlags.Field;
+			public const SymFlags CLASS = SymFlags.Class;
+		}
+
+		public SymKind Kind;
+		public string Name;
+		public SymFlags Flags;
+		public SymType SymType;
+		public Symbol Container;
+		public Symbol GenericTypeSymbol;
+		public SymbolVisibility Visibility;
+		public object Data;
+
+		public Symbol(SymKind kind, string name, SymFlags flags)
+		{
+			Kind = kind;
+			Name = name;
+			Flags = flags;
+		}
+
+		public string FullName
+		{
+			get { return Container == null ? Name : Container.FullName + "." + Name; }
+		}
+
+		public bool ContainsFlag(SymFlags flag)
+		{
+			return (Flags & flag) != 0;
+		}
+	}
+
+	public class SymType : IDelphiSymType
+	{
+		public TypeForm Form;
+		public string Name;
+		public Symbol Symbol;
+		public SymType Container;
+
+		public SymType(SymKind kind, string name)
+		{
+			Name = name;
+			if (name != null)
+				Symbol = new Symbol(kind, name, SymFlags.None);
+		}
+
+		public string FullName
+		{
+			get { return Container == null ? Name : Container.FullName + "." + Name; }
+		}
+	}
+}
+
+namespace Elrevia.Delphi
+{
+	/// <summary>A unit the compiler knows of.</summary>
+	public class Unit
+	{
+		public string Name;
+	}
+
+	/// <summary>A unit compiled from source in the project.</summary>
+	public class SourceUnitType : Unit
 	{
 	}
 }
