@@ -141,7 +141,7 @@ using Elrevia.Delphi.Parser.Internals;
 		}
 		#endregion
 		#region ISourceProvider Members
-		public Elrevia.SCI.Impl.Common.Source.ISourceProvider OpenSource(string filename)
+		public ISourceProvider OpenSource(string filename)
 		{
 			//if the include file is not absoluted path, change it to absoluted path
 			if(!Path.IsPathRooted(filename))

@@ -225,7 +225,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 			int offset = 0;
 			NodeList section = null;
 			SciProperty w_vis = DelphiStrings.ExtractVisibilityPrefix(ref text);
-			DelphiSection w_sect = DelphiStrings.ExtractSectionPrefix(ref text);
+			SectionType w_sect = DelphiStrings.ExtractSectionPrefix(ref text);
 			bool iface = w_vis == SciProperty.Public || w_vis == SciProperty.Published;
 
 			switch (compiled.kind) {
@@ -259,11 +259,11 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 
 			Node.Kind sect = Node.Kind.VarSection;
 			switch (w_sect) {
-				case DelphiSection.Const: sect = Node.Kind.ConstSection; break;
-				case DelphiSection.ThreadVar: sect = Node.Kind.ThreadVarSection; break;
-				case DelphiSection.ResString: sect = Node.Kind.ResourceStrSection; break;
+				case SectionType.Const: sect = Node.Kind.ConstSection; break;
+				case SectionType.ThreadVar: sect = Node.Kind.ThreadVarSection; break;
+				case SectionType.ResString: sect = Node.Kind.ResourceStrSection; break;
 				// Any other section prefix is handled as a plain var section.
-				default: w_sect = DelphiSection.Var; break;
+				default: w_sect = SectionType.Var; break;
 			}
 			
 			foreach (Node type_section in section) {
@@ -467,16 +467,16 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 			}
 
 			string o_text = text;
-			DelphiSection sec = DelphiSection.Normal;
+			SectionType sec = SectionType.Normal;
 			switch (sec) {
-				case DelphiSection.ThreadVar:
-				case DelphiSection.ResString:
+				case SectionType.ThreadVar:
+				case SectionType.ResString:
 					if (!(fu.File.platformFile is DelphiGenericFactory.PlatformFileImpl)) {
-						if (sec == DelphiSection.ThreadVar) {
-							sec = DelphiSection.ClassVar;
+						if (sec == SectionType.ThreadVar) {
+							sec = SectionType.ClassVar;
 							text = "class var\n" + o_text;
 						} else {
-							sec = DelphiSection.Const;
+							sec = SectionType.Const;
 							text = "const\n" + o_text;
 						}
 					}
@@ -497,7 +497,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 						// slices holding near_class_sect counts.
 						if (prev_class_sect.visibility != Visibility.Unknown && Visibility2Property(prev_class_sect.visibility) == new_visibility
 							&& prev_class_sect.startLoc < prev_class_sect.endLoc) {
-							if (prev_class_sect.sectionType == DelphiSection.Normal &&
+							if (prev_class_sect.sectionType == SectionType.Normal &&
 								(good_pos(prev_class_sect.InsertPosition, before, anchor_pos)
 								|| good_pos(n.endLoc, before, anchor_pos)))
 								fit_var = prev_class_sect;
@@ -530,7 +530,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 					if (n is ClassSectionNode) {
 						ClassSectionNode sect = (ClassSectionNode)n;
 						if (Visibility2Property(sect.visibility) == new_visibility) {
-							if (sect.sectionType == DelphiSection.Normal &&
+							if (sect.sectionType == SectionType.Normal &&
 								(good_pos(sect.InsertPosition, before, anchor_pos)
 								|| good_pos(n.endLoc, before, anchor_pos))) {
 								if (fit_var == null)
@@ -538,7 +538,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 							}
 							// An exact section match ends the search; a leading Normal slice also
 							// takes var text.
-							if (sect.sectionType == sec || (sect.sectionType == DelphiSection.Normal && sect.FirstSection && sec == DelphiSection.Var)) {
+							if (sect.sectionType == sec || (sect.sectionType == SectionType.Normal && sect.FirstSection && sec == SectionType.Var)) {
 								if (good_pos(sect.InsertPosition, before, anchor_pos)
 									|| good_pos(n.endLoc, before, anchor_pos)) {
 									fit = sect;
@@ -556,9 +556,9 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 
 			if (fit_var != null) {
 				switch (sec) {
-					case DelphiSection.Normal:
-					case DelphiSection.ClassVar:
-					case DelphiSection.Const:
+					case SectionType.Normal:
+					case SectionType.ClassVar:
+					case SectionType.Const:
 						// if the fields is the first this dosnt mean that new varibale will be there
 						if (fit_var.Count > 0 && fit_var[0] != null && fit_var[0].kind == Node.Kind.Field)
 							insert_pos = fit_var.endLoc;
@@ -623,7 +623,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 			childs.MoveToPos(pos, member);
 		}
 
-		internal static void UpdateMemberSection(DelphiField member, DelphiSection new_section, IFileUpdater fu, bool before, int anchor_pos) {
+		internal static void UpdateMemberSection(DelphiField member, SectionType new_section, IFileUpdater fu, bool before, int anchor_pos) {
 			Node o = (Node)fu.Get(member);
 			ClassSectionNode src = o is ScopedNode ? ((ScopedNode)o).sectionNode : null;
 			if (o is Unresolved && ((Unresolved)o).context != null && ((Unresolved)o).context is ScopedNode)
@@ -769,7 +769,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 				}
 			} else if (node is ClassNode) {
 				text = " " + text + " ";
-				return ((ClassNode)node).ModifiersPlace;
+				return ((ClassNode)node).modifiersPlace;
 			} else if (node is PropertyNode && p == SciProperty.Static) {
 				text = text + " ";
 				return node.nonAttrStart;
@@ -943,10 +943,10 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 						}
 					case Node.Kind.Method: {
 							MethodNode md = (MethodNode)n;
-							if (md.IsGlobal) {
+							if (md.IsGlobal()) {
 								if (ifacemembers != null) {
 									foreach (Node nf in ifacemembers) {
-										if (nf.kind == Node.Kind.Method && ((MethodNode)nf).IsForward && isForwardFor((MethodNode)nf, md)) {
+										if (nf.kind == Node.Kind.Method && ((MethodNode)nf).IsForward() && isForwardFor((MethodNode)nf, md)) {
 											// Links a global routine to the first forward heading
 											// in the interface that matches it.
 											md.forwardnode = (MethodNode)nf;
@@ -1011,7 +1011,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 					switch (n.kind) {
 						case Node.Kind.Method: {
 								MethodNode mn = (MethodNode)n;
-								if (mn.IsForward) {
+								if (mn.IsForward()) {
 									list.Add(n);
 								}
 								break;
@@ -1030,7 +1030,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 						case Node.Kind.Ctor:
 						case Node.Kind.Dtor: {
 								MethodNode mn = (MethodNode)n;
-								if (mn.IsImplementation) {
+								if (mn.IsImplementation()) {
 									list.Add(n);
 								}
 								break;

@@ -507,7 +507,7 @@ namespace Elrevia.Delphi.Parser.Internals
 		static SectionNode ParseTypeSection(NodeList attributes)
 		{
 			SectionNode section = NewSection(Node.Kind.TypeSection, Start);
-			while (Tok == Scanner.TK_ID || Tok == '[')
+			while ((Tok == Scanner.TK_ID && !IsVisibilityWord()) || Tok == '[')
 			{
 				ScopedNode n = ParseTypeDeclaration();
 				section.Add(n);
@@ -665,7 +665,7 @@ namespace Elrevia.Delphi.Parser.Internals
 				m = new MethodNode(ret, name, parms, attributes, kwStart);
 			m.returnType = ret;
 			m.procfunc_pos = kwStart;
-			m.isProcedure = kw == Scanner.TK_PROCEDURE;
+			m.isProcedure = kw == Scanner.TK_PROCEDURE || kw == Scanner.TK_CONSTRUCTOR || kw == Scanner.TK_DESTRUCTOR;
 			m.in_impl = inImpl;
 			m.comment = comment;
 			m.nonAttrStart = start;
@@ -675,8 +675,22 @@ namespace Elrevia.Delphi.Parser.Internals
 				m.AddDirective(Modifiers.ClassOperator, kwStart, kwStart + 8);
 			Accept(';');
 			ParseMethodDirectives(m);
-			m.type = new SymType(m.isProcedure ? SymKind.Procedure : SymKind.Function, Node.NameOf(name));
+			m.type = RoutineType(m, Node.NameOf(name));
 			return At(m, start);
+		}
+
+		/// <summary>The routine's type: function or procedure, of object or not, and its parameters.</summary>
+		static ProcedureType RoutineType(MethodNode m, string name)
+		{
+			ProcedureType.Flag flags = m.isProcedure ? ProcedureType.Flag.None : ProcedureType.Flag.IsFunction;
+			if (m.isOfObject)
+				flags |= ProcedureType.Flag.OfObject;
+			ProcedureType type = new ProcedureType(name, flags);
+			if (m.parms != null)
+				foreach (FormalParamNode p in m.parms)
+					foreach (Symbol s in p.paramSymbols)
+						type.AddParam(s);
+			return type;
 		}
 
 		static readonly Hashtable methodDirectives = CreateDirectiveTable();
@@ -684,8 +698,12 @@ namespace Elrevia.Delphi.Parser.Internals
 		static Hashtable CreateDirectiveTable()
 		{
 			Hashtable t = new Hashtable(StringComparer.OrdinalIgnoreCase);
-			foreach (Modifiers m in Enum.GetValues(typeof(Modifiers)))
-				t[m.ToString()] = m;
+			foreach (string name in Enum.GetNames(typeof(Modifiers)))
+				t[name] = Enum.Parse(typeof(Modifiers), name);
+			t.Remove("Operator");
+			t.Remove("AbstractClass");
+			t.Remove("DirectiveMessage");
+			t.Remove("MOD_FORWARD");
 			t.Remove("None");
 			t.Remove("Class");
 			t.Remove("Name");
@@ -824,13 +842,13 @@ namespace Elrevia.Delphi.Parser.Internals
 					Expect(']');
 					return At(new ArrayNode(len, ArrayNodeType.String), start);
 				}
-				return At(new TypeRef(TypeRef.Type.String, name), start);
+				return name;
 			}
 			if (t == Scanner.TK_FILE)
 			{
 				Node name = ParseIdent();
 				if (Accept(Scanner.TK_OF))
-					name = ParseType(null);
+					return At(new FileTypeRef(name, ParseType(null)), start);
 				return At(new TypeRef(TypeRef.Type.File, name), start);
 			}
 			if (t == Scanner.TK_PROCEDURE || t == Scanner.TK_FUNCTION)
@@ -838,7 +856,7 @@ namespace Elrevia.Delphi.Parser.Internals
 			if (IsWord("reference"))
 			{
 				Next();
-				if (!IsWord("to"))
+				if (Tok != Scanner.TK_TO)
 					Fail("to");
 				Next();
 				MethodNode m = ParseProceduralType(Start);
@@ -962,7 +980,7 @@ namespace Elrevia.Delphi.Parser.Internals
 					ParseMethodDirectives(m);
 				}
 			}
-			m.type = new SymType(SymKind.Type, null);
+			m.type = RoutineType(m, null);
 			return At(m, start);
 		}
 
@@ -1261,6 +1279,7 @@ namespace Elrevia.Delphi.Parser.Internals
 				{
 					int s = Start;
 					NodeList keywords = new NodeList();
+					sectionType = SectionType.Normal;
 					if (t == Scanner.TK_CLASS)
 					{
 						keywords.Add(At(new Node(Node.Kind.ClassKeyword), Start - 0));

@@ -144,7 +144,7 @@ namespace Elrevia.Delphi
 namespace Elrevia.Delphi
 {
 	/// <summary>A unit the compiler knows of.</summary>
-	public class Unit
+	public class Unit : IDelphiSymType
 	{
 		public string Name;
 	}
@@ -152,5 +152,86 @@ namespace Elrevia.Delphi
 	/// <summary>A unit compiled from source in the project.</summary>
 	public class SourceUnitType : Unit
 	{
+	}
+}
+
+namespace Elrevia.Delphi
+{
+	using System.Collections;
+
+	public class PointerType : SymType
+	{
+		public SymType BaseType;
+		public PointerType(string name, SymType baseType) : base(SymKind.Type, name) { Form = TypeForm.PointerType; BaseType = baseType; }
+	}
+
+	public class BaseOrdType : SymType
+	{
+		public SymType BaseType;
+		public BaseOrdType(string name, SymType baseType) : base(SymKind.Type, name) { BaseType = baseType; }
+	}
+
+	public class ArrayType : SymType
+	{
+		public SymType ElementType;
+		public ArrayType(string name, SymType elementType) : base(SymKind.Type, name) { Form = TypeForm.ArrayType; ElementType = elementType; }
+	}
+
+	public class ParameterizedArrayType : ArrayType
+	{
+		public ArrayList TypeParams = new ArrayList();
+		public ParameterizedArrayType(string name, SymType elementType) : base(name, elementType) { }
+	}
+
+	public class SetType : SymType
+	{
+		public SymType ElementType;
+		public SetType(string name, SymType elementType) : base(SymKind.Type, name) { Form = TypeForm.SetType; ElementType = elementType; }
+	}
+
+	/// <summary>A record, class or interface type: its members by name.</summary>
+	public class AggregateType : SymType
+	{
+		public Hashtable childSymbols = new Hashtable();
+		public AggregateType(string name) : base(SymKind.Type, name) { }
+	}
+
+	public class CompilerObjectType : AggregateType
+	{
+		public ArrayList TypeParams = new ArrayList();
+		public CompilerObjectType(string name) : base(name) { Form = TypeForm.ObjectType; }
+	}
+
+	/// <summary>An instance of a generic type: the generic type's symbol and the type arguments.</summary>
+	public class ParameterizedObjectType : CompilerObjectType
+	{
+		public ParameterizedObjectType(string name) : base(name) { }
+	}
+
+	/// <summary>The type of a routine: whether it returns a value, and its parameters.</summary>
+	public class ProcedureType : SymType
+	{
+		[Flags]
+		public enum Flag
+		{
+			None = 0,
+			IsFunction = 0x1,
+			OfObject = 0x2
+		}
+
+		public Flag Flags;
+		readonly ArrayList parameters = new ArrayList();
+
+		public ProcedureType(string name, Flag flags) : base(SymKind.Type, name)
+		{
+			Form = TypeForm.ProcedureType;
+			Flags = flags;
+		}
+
+		public int ParamCount { get { return parameters.Count; } }
+
+		public Symbol GetParam(int index) { return (Symbol)parameters[index]; }
+
+		public void AddParam(Symbol parameter) { parameters.Add(parameter); }
 	}
 }

@@ -30,6 +30,19 @@ namespace Elrevia.Delphi
 	}
 
 	/// <summary>
+	/// "file of T": a file type reference with its element type.
+	/// </summary>
+	public class FileTypeRef : TypeRef
+	{
+		public Node fileTypeOf;
+
+		public FileTypeRef(Node typename, Node fileTypeOf) : base(Type.File, typename)
+		{
+			this.fileTypeOf = fileTypeOf;
+		}
+	}
+
+	/// <summary>
 	/// Pointer type node holding the target type.
 	/// </summary>
 	public class PointerTypeNode : Node
