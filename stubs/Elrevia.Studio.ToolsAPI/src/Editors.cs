@@ -1,0 +1,317 @@
+// Stand-in for the host IDE's source editors and virtual file service (namespace
+// Elrevia.Studio.ToolsAPI). An editor holds the text of one real file in memory (read from disk
+// when first used, written back when its module is saved); the virtual file service reads and
+// writes that buffer for an open file and the file on disk otherwise. Readers and writers work on
+// UTF-8 bytes; edit-view positions are character offsets into the text, lines are 1-based.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace Elrevia.Studio.ToolsAPI.StandIn
+{
+    public class SourceEditor : IOTASourceEditor
+    {
+        private readonly Module module;
+        private string fileName;
+        private string text;
+        private bool modified;
+        private readonly EditView view;
+
+        internal SourceEditor(Module module, string fileName)
+        {
+            this.module = module;
+            this.fileName = fileName;
+            view = new EditView(this);
+        }
+
+        public string FileName { get { return fileName; } }
+
+        internal void Rename(string newFileName)
+        {
+            fileName = newFileName;
+        }
+
+        /// <summary>The buffer text.</summary>
+        public string Text
+        {
+            get
+            {
+                if (text == null)
+                    text = File.Exists(fileName) ? File.ReadAllText(fileName) : string.Empty;
+                return text;
+            }
+        }
+
+        internal bool IsModified { get { return modified; } }
+
+        internal void SetText(string value)
+        {
+            text = value;
+            modified = true;
+            module.MarkModified();
+        }
+
+        internal void Save()
+        {
+            if (modified || !File.Exists(fileName))
+                File.WriteAllText(fileName, Text, new UTF8Encoding(false));
+            modified = false;
+        }
+
+        public void Show()
+        {
+            module.ShowFileName(fileName);
+        }
+
+        public int EditViewCount { get { return 1; } }
+
+        public IOTAEditView GetEditView(int index)
+        {
+            return index == 0 ? view : null;
+        }
+
+        public IOTAFileReader CreateReader()
+        {
+            return new FileReader(Encoding.UTF8.GetBytes(Text), 0);
+        }
+
+        public IOTAFileWriter CreateWriter()
+        {
+            return new FileWriter(Encoding.UTF8.GetBytes(Text), delegate(byte[] bytes) { SetText(Encoding.UTF8.GetString(bytes)); });
+        }
+
+        public int SubViewCount { get { return 1; } }
+        public int SubViewIndex { get { return 0; } }
+
+        public string GetSubViewIdentifier(int index)
+        {
+            return index == 0 ? "Elrevia.SourceView" : null;
+        }
+
+        /// <summary>Offset of the first character of a 1-based line (clamped to the text).</summary>
+        internal int LineStart(int line)
+        {
+            string t = Text;
+            int pos = 0;
+            for (int l = 1; l < line; l++)
+            {
+                int nl = t.IndexOf('\n', pos);
+                if (nl < 0)
+                    return t.Length;
+                pos = nl + 1;
+            }
+            return pos;
+        }
+
+        internal OTACharPos CharPos(int pos)
+        {
+            string t = Text;
+            pos = Math.Max(0, Math.Min(pos, t.Length));
+            int line = 1, start = 0;
+            for (int nl = t.IndexOf('\n'); nl >= 0 && nl < pos; nl = t.IndexOf('\n', nl + 1))
+            {
+                line++;
+                start = nl + 1;
+            }
+            return new OTACharPos((short)(pos - start), line);
+        }
+    }
+
+    public class EditView : IOTAEditView, IOTAEditPosition
+    {
+        private readonly SourceEditor editor;
+        private readonly EditBlock block;
+        private OTAEditPos cursorPos = new OTAEditPos(1, 1);
+        private readonly OTACharPos[] bookmarks = new OTACharPos[10];
+
+        internal EditView(SourceEditor editor)
+        {
+            this.editor = editor;
+            block = new EditBlock(this);
+        }
+
+        public IOTAEditBlock Block { get { return block; } }
+
+        public OTAEditPos CursorPos
+        {
+            get { return cursorPos; }
+            set { cursorPos = new OTAEditPos((short)Math.Max(1, (int)value.Col), Math.Max(1, value.Line)); }
+        }
+
+        public IOTAEditPosition Position { get { return this; } }
+        int IOTAEditPosition.Row { get { return cursorPos.Line; } }
+        int IOTAEditPosition.Column { get { return cursorPos.Col; } }
+
+        public int CharPosToPos(OTACharPos charPos)
+        {
+            return Math.Min(editor.LineStart(charPos.Line) + Math.Max(0, (int)charPos.CharIndex), editor.Text.Length);
+        }
+
+        public OTACharPos PosToCharPos(int pos)
+        {
+            return editor.CharPos(pos);
+        }
+
+        public void ConvertPos(bool editPosToCharPos, ref OTAEditPos editPos, ref OTACharPos charPos)
+        {
+            if (editPosToCharPos)
+                charPos = new OTACharPos((short)Math.Max(0, editPos.Col - 1), editPos.Line);
+            else
+                editPos = new OTAEditPos((short)(charPos.CharIndex + 1), charPos.Line);
+        }
+
+        /// <summary>The host shows no editor window: there is nothing to scroll or paint.</summary>
+        public void MoveViewToCursor()
+        {
+        }
+
+        public void Paint()
+        {
+        }
+
+        public OTACharPos GetBookmarkPos(int index)
+        {
+            return bookmarks[index];
+        }
+
+        public void BookmarkToggle(int index)
+        {
+            OTACharPos at = new OTACharPos((short)(cursorPos.Col - 1), cursorPos.Line);
+            bookmarks[index] = bookmarks[index].Line == at.Line ? new OTACharPos() : at;
+        }
+
+        public void ClearAllBookmarks()
+        {
+            Array.Clear(bookmarks, 0, bookmarks.Length);
+        }
+    }
+
+    /// <summary>The selection: BeginBlock marks its start at the cursor, EndBlock its end.</summary>
+    public class EditBlock : IOTAEditBlock
+    {
+        private readonly EditView view;
+        private OTAEditPos start = new OTAEditPos(1, 1);
+        private OTAEditPos end = new OTAEditPos(1, 1);
+
+        internal EditBlock(EditView view)
+        {
+            this.view = view;
+        }
+
+        public bool IsValid { get { return start.Line != end.Line || start.Col != end.Col; } }
+        public int StartingColumn { get { return start.Col; } }
+        public int StartingRow { get { return start.Line; } }
+        public int EndingColumn { get { return end.Col; } }
+        public int EndingRow { get { return end.Line; } }
+
+        public void BeginBlock()
+        {
+            start = end = view.CursorPos;
+        }
+
+        public void EndBlock()
+        {
+            end = view.CursorPos;
+        }
+    }
+
+    /// <summary>Reads bytes in order; position skips that many bytes first.</summary>
+    public class FileReader : IOTAFileReader
+    {
+        private readonly byte[] bytes;
+        private int current;
+
+        internal FileReader(byte[] bytes, int position)
+        {
+            this.bytes = bytes;
+            current = Math.Max(0, Math.Min(position, bytes.Length));
+        }
+
+        public byte[] Read(int count, int position)
+        {
+            current = Math.Min(bytes.Length, current + Math.Max(0, position));
+            int n = Math.Max(0, Math.Min(count, bytes.Length - current));
+            byte[] result = new byte[n];
+            Array.Copy(bytes, current, result, 0, n);
+            current += n;
+            return result;
+        }
+
+        internal byte[] ReadAll()
+        {
+            return (byte[])bytes.Clone();
+        }
+
+        public void Close()
+        {
+        }
+    }
+
+    /// <summary>
+    /// Rewrites a text: DeleteTo skips the original up to a byte position, Insert adds bytes, and
+    /// Close keeps the rest of the original and stores the result.
+    /// </summary>
+    public class FileWriter : IOTAFileWriter
+    {
+        private readonly byte[] original;
+        private readonly Action<byte[]> store;
+        private readonly MemoryStream result = new MemoryStream();
+        private int current;
+        private bool closed;
+
+        internal FileWriter(byte[] original, Action<byte[]> store)
+        {
+            this.original = original;
+            this.store = store;
+        }
+
+        public void DeleteTo(int position)
+        {
+            current = Math.Max(current, Math.Min(position, original.Length));
+        }
+
+        public void Insert(string text)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(text ?? string.Empty);
+            Insert(bytes, 0, bytes.Length);
+        }
+
+        public void Insert(byte[] bytes, int index, int count)
+        {
+            result.Write(bytes, index, count);
+        }
+
+        public void Close()
+        {
+            if (closed)
+                return;
+            closed = true;
+            result.Write(original, current, original.Length - current);
+            store(result.ToArray());
+        }
+    }
+
+    /// <summary>Reads and writes the editor buffer of an open file, or the file on disk.</summary>
+    internal class VirtualFileService : IOTAVirtualFileService
+    {
+        public IOTAFileReader GetReader(string fileName, int position)
+        {
+            SourceEditor editor = ModuleServices.Instance.FindEditor(fileName);
+            if (editor != null)
+                return new FileReader(Encoding.UTF8.GetBytes(editor.Text), position);
+            if (!File.Exists(fileName))
+                return null;
+            return new FileReader(Encoding.UTF8.GetBytes(File.ReadAllText(fileName)), position);
+        }
+
+        public IOTAFileWriter GetWriter(string fileName)
+        {
+            SourceEditor editor = ModuleServices.Instance.FindEditor(fileName);
+            if (editor != null)
+                return editor.CreateWriter();
+            byte[] original = File.Exists(fileName) ? Encoding.UTF8.GetBytes(File.ReadAllText(fileName)) : new byte[0];
+            return new FileWriter(original, delegate(byte[] bytes) { File.WriteAllBytes(fileName, bytes); });
+        }
+    }
+}
