@@ -52,6 +52,13 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             module.MarkModified();
         }
 
+        /// <summary>Drops the buffer: the next read takes the file from disk.</summary>
+        internal void Reload()
+        {
+            text = null;
+            modified = false;
+        }
+
         internal void Save()
         {
             if (modified || !File.Exists(fileName))

@@ -3,7 +3,7 @@
 // - a project group is a .groupproj/.bdsgroup file: MSBuild XML with <Projects Include="…"/>
 //   items (optional <Dependencies>a.dproj;b.dproj</Dependencies>), or a plain text file with one
 //   project path a line;
-// - a project is any other project file: MSBuild XML (.dproj, .cbproj, …) whose DCCReference,
+// - a project is a .dproj/.bdsproj/.cbproj/.bpr/.prj file: MSBuild XML whose DCCReference,
 //   Compile and CppCompile items are its units and whose MainSource is its main source (.dpr),
 //   or a plain text file with one source path a line (a listed .dpr is the main source);
 //   paths are relative to the file's folder, and '#' starts a comment line;
@@ -563,6 +563,8 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             if (SameFile(oldFileName, FileName))
             {
                 base.Rename(newFileName);
+                if (mainSource != null)
+                    mainSource = editors[1].FileName;
                 return;
             }
             ModuleInfo mi = Find(oldFileName);
@@ -625,6 +627,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                         list.AppendLine(RelativePath(mi.FileName));
                 File.WriteAllText(FileName, list.ToString());
             }
+            editors[0].Reload();
             for (int i = 1; i < editors.Count; i++)
                 if (forceSave || editors[i].IsModified)
                     editors[i].Save();
