@@ -1,4 +1,4 @@
-// Stand-in for the host IDE's interop assembly (namespace Elrevia.Studio.Interop): the window
+// Stand-in for the host IDE's interop assembly (namespace Elrevia.Studio.Interop; working classes in .StandIn): the window
 // wrapper the plug-in hands its controls to the IDE in, the host application object with its
 // licence and palette services, and the IDE's tool palette. The licence service of this stand-in
 // refuses every feature: the plug-in's licence checks stay in force.

@@ -1,5 +1,5 @@
 // Stand-in for the host IDE's source editors and virtual file service (namespace
-// Elrevia.Studio.ToolsAPI). An editor holds the text of one real file in memory (read from disk
+// Elrevia.Studio.ToolsAPI; classes in .StandIn). An editor holds the text of one real file in memory (read from disk
 // when first used, written back when its module is saved); the virtual file service reads and
 // writes that buffer for an open file and the file on disk otherwise. Readers and writers work on
 // UTF-8 bytes; edit-view positions are character offsets into the text, lines are 1-based.

@@ -1,4 +1,4 @@
-// Stand-in for the host IDE's menus (namespace Elrevia.Studio.ToolsAPI): the main menu with the
+// Stand-in for the host IDE's menus (Elrevia.Studio.ToolsAPI; classes in .StandIn): the main menu with the
 // IDE's items the plug-in anchors its own to, and the project manager's context menu notifiers.
 // The host program builds its window menus from MainMenuService.Items and calls Update/Execute.
 using System;

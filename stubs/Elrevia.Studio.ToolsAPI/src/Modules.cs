@@ -1,5 +1,5 @@
 // Stand-in for the host IDE's modules, projects and project groups (namespace
-// Elrevia.Studio.ToolsAPI), opened from real files:
+// Elrevia.Studio.ToolsAPI; these classes are in its .StandIn namespace), opened from real files:
 // - a project group is a .groupproj/.bdsgroup file: MSBuild XML with <Projects Include="…"/>
 //   items (optional <Dependencies>a.dproj;b.dproj</Dependencies>), or a plain text file with one
 //   project path a line;

@@ -1,4 +1,4 @@
-// Stand-in for the host IDE's environment services (namespace Elrevia.Studio.ToolsAPI): the OTA
+// Stand-in for the host IDE's environment services (Elrevia.Studio.ToolsAPI; classes in .StandIn): the OTA
 // service (install folders, file notifications, environment options), editor options,
 // personalities, help, UI, messages, palette, file history, object inspector and project file
 // storage. Each keeps its state in memory for the running host.
