@@ -6,6 +6,7 @@ namespace Elrevia.Together.OpenAPI3.Notify{
   DIAGRAM_DiagramOpened = 1,
   DIAGRAM_DiagramClosed = 2,
   DIAGRAM_SelectionChanged = 3,
-  DIAGRAM_ContentChanged = 4
+  DIAGRAM_ContentChanged = 4,
+  SELECTED_SHAPE_SIGNATURES = DIAGRAM_SelectionChanged,
  }
 }

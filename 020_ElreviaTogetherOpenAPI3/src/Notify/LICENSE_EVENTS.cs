@@ -4,6 +4,7 @@ namespace Elrevia.Together.OpenAPI3.Notify{
  /// </summary>
  public enum LICENSE_EVENTS{
   LicenseExpired = 0,
-  LicenseValid = 1
+  LicenseValid = 1,
+  LICENSE_AQUIRED = LicenseValid,
  }
 }

@@ -5,6 +5,9 @@ namespace Elrevia.Together.OpenAPI3.Notify{
  public enum PROJECT_EVENTS{
   ItemAdded = 1,
   ItemRemoved = 2,
-  ItemRenamed = 3
+  ItemRenamed = 3,
+  ITEM_ADDED = ItemAdded,
+  ITEM_REMOVED = ItemRemoved,
+  ITEM_RENAMED = ItemRenamed,
  }
 }

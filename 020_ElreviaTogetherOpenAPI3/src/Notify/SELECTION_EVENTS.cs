@@ -5,6 +5,9 @@ namespace Elrevia.Together.OpenAPI3.Notify{
  public enum SELECTION_EVENTS{
   OnContextChange = 0,
   OnSelectionChange = 1,
-  OnSelectedModified = 2
+  OnSelectedModified = 2,
+  CONTEXT_CHANGED = OnContextChange,
+  SELECTION_CHANGED = OnSelectionChange,
+  CHANGED = OnSelectedModified,
  }
 }

@@ -9,6 +9,17 @@ namespace Elrevia.Together.OpenAPI3.Notify{
   Renamed = 4,
   ProjectAdded = 5,
   ProjectRemoved = 6,
-  ProjectRenamed = 7
+  ProjectRenamed = 7,
+  SolutionOpened = Opened,
+  SOLUTIONOPEN = Opened,
+  OPEN = Opened,
+  SolutionClosing = BeforeClosing,
+  SOLUTIONCLOSE = BeforeClosing,
+  SolutionClosed = AfterClosing,
+  SOLUTION_CLOSE = AfterClosing,
+  NEW = AfterClosing,
+  NEW_FINISHED = Renamed,
+  PROJECTADDED = ProjectAdded,
+  PROJECT_ADD_FINISHED = ProjectRenamed,
  }
 }
