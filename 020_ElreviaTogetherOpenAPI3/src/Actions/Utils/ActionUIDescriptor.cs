@@ -104,6 +104,14 @@ namespace Elrevia.Together.OpenAPI3.Actions.Utils
         }
 
         /// <summary>
+        /// Sets the UI resource text itself, with no resource provider.
+        /// </summary>
+        public void SetUIResourceText(ActionUIResource enKey, object text)
+        {
+            SetUIResourceText(enKey, text, null);
+        }
+
+        /// <summary>
         /// Retrieves the UI resource image for the currently associated action. The method returns image resources only.
         /// </summary>
         /// <param name="enKey"> a key to be used to access the resource </param>

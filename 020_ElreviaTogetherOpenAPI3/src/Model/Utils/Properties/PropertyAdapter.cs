@@ -17,6 +17,10 @@ namespace Elrevia.Together.OpenAPI3.Model.Utils.Properties
 			myElement = element;
 		}
 
+		public PropertyAdapter(string sName, string sValue) : this(sName, sValue, null)
+		{
+		}
+
 		#region IProperty implementation
 
 		/// <summary>Returns the property name.</summary>
