@@ -14,6 +14,7 @@ namespace Elrevia.SCI
         /// </summary>
         Library = 1,
         SOURCE_PROJECT = Project,
+        ProjectElement = 2
     }
 
     /// <summary>

@@ -112,7 +112,15 @@ namespace Elrevia.SCI
         EXTENDED = ClassHelper, STATIC = Static, IS_DEFAULT = Property_Default, SCI_PROPERTY_KIND_VALUE_TYPE = Sealed,
         spPublic = Public, spPrivate = Private, spProtected = Protected, spInternal = Internal, spProtectedInternal = Protected_Internal,
         spEntryPoint = Published, spAbstract = Abstract, spDefault = Property_Default, spFinal = Sealed, spHidden = New,
-        spNonManaged = Extern, spOverride = Override, spPartial = Partial, spSecurity = Const, spStatic = Static, spVirtual = Virtual
+        spNonManaged = Extern, spOverride = Override, spPartial = Partial, spSecurity = Const, spStatic = Static, spVirtual = Virtual,
+        StrictPrivate = 55, StrictProtected = 56,
+        Locked = 57, Module = 58, Form = 59, IsFunctionResultDeclared = 60, IsConstructorImplicit = 61, FromInterface = 62,
+        ABSTRACT = Abstract, OVERRIDE = Override, VIRTUAL = Virtual, PRIVATE = Private, PROTECTED = Protected, HIDES = New, SEALED = Sealed,
+        staticProperty = Static, publicProperty = Public, protectedProperty = Protected, internalProperty = Internal, LOCKED = Locked,
+        IS_OPERATOR = Operator, DYNAMIC = Dynamic, SCI_PROPERTY_REF = Parameter_ByRef, SCI_PROPERTY_OUT = Parameter_Out, SCI_PROPERTY_FINAL = Sealed,
+        OVERRIDES = Override, MODULE = Module, FORM = Form, IS_FUNCTION_RESULT_DECLARED = IsFunctionResultDeclared,
+        IS_CONSTRUCTOR_IMPLICIT = IsConstructorImplicit, IS_CLASS_REFERENCE = ClassOf, IS_CLASS_HELPER = ClassHelper,
+        HAS_PRIVATE_VISIBILITY = Private, HAS_GLOBAL_VISIBILITY = Public, FROMINTERFACE = FromInterface, DEFAULT_CONSTRUCTOR = Default_Constructor, CONST = Const
     }
 
     /// <summary>

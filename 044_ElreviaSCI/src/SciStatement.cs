@@ -64,7 +64,8 @@ namespace Elrevia.SCI
         Resume = 48,
         Lock = 49,
         YieldReturn = 50,
-        YieldBreak = 51
+        YieldBreak = 51,
+        DEFAULT = Default, CASE = Case, RETURN = Return, IF = If, BREAK = Break
     }
 
     /// <summary>

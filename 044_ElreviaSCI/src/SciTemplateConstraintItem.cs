@@ -14,7 +14,8 @@ namespace Elrevia.SCI
         /// Only a Reference item has a referenced element that means anything.
         /// </summary>
         Reference = 3,
-        TYPE = Reference, SCI_TEMPLATE_CONSTRAINT_ITEM_KIND_TYPE = Reference
+        TYPE = Reference, SCI_TEMPLATE_CONSTRAINT_ITEM_KIND_TYPE = Reference,
+        Type = Reference
     }
 
 

@@ -430,7 +430,8 @@ namespace Elrevia.SCI {
         Alias,
         Uses,
         ExternAlias,
-        Include
+        Include,
+        USES_KIND = Uses, USING = Using, ALIAS = Alias, SCI_USING_DIRECTIVE = Using, SCI_ALIAS_DIRECTIVE = Alias, IMPORT = Using
     }
 
     public interface SciElement :
@@ -560,7 +561,19 @@ namespace Elrevia.SCI {
         MemberConstructor = Constructor, MemberDestructor = Destructor, CodeVariableDeclaration = LocalVariable,
         None = Other, Unknown = Other, SourceFile = Module, seForwardClassDeclaration = Other,
         FUNCTION = Method, PROPERTY = Property, KIND_PROPERTY = Property, TYPEDEF = TypeDef,
-        NAMESPACE = Namespace, seNamespace = Namespace, ekNamespaceRef = Namespace
+        NAMESPACE = Namespace, seNamespace = Namespace, ekNamespaceRef = Namespace,
+        Operator = SCI_KIND_ENUM_CONSTANT + 1, EnumState, StateMachine, State, Function, Variable, Constant, NamespaceDeclaration, Import, CompoundField,
+        TIP_CLASS = Class, METHOD_KIND = Method, EVENT_KIND = Event, CONSTRUCTOR = Constructor, SCI_OPERATOR = Operator, SCI_METHOD = Method,
+        SCI_PROPERTY = Property, SCI_INTERFACE = Interface, PARAMETER = Parameter, FILE = Module, EVENT = Event, DTOR_KIND = Destructor,
+        DESTRUCTOR = Destructor, COMPOUND_MEMBER_PROPERTY = Indexer, COMPOUND_MEMBER_FIELD = CompoundField, CONSTANT = Constant,
+        enum_Class = Class, enum_Enum = Enum, enum_EnumState = EnumState, enum_GenericParameter = GenericParameter, enum_Interface = Interface,
+        enum_StateMachine = StateMachine, enum_State = State, enum_Namespace = Namespace, enum_Event = Event, enum_Function = Function,
+        enum_Procedure = Procedure, enum_Method = Method, enum_LocalVariable = LocalVariable, enum_FormalParameter = Parameter,
+        enum_Exception = Exception, enum_Operation = Operator, constructorKind = Constructor, TemplateParameter = GenericParameter,
+        TIP_VARIABLE = Field, TIP_PARAMETER = Parameter, TEMPLATE_PARAMETER = GenericParameter, Structure = Struct, SciVARIABLE = Variable,
+        SciFUNCTION = Function, SciCONST = Constant, SCI_INDEXER = Indexer, SCI_DELEGATE = Delegate, SCI_CONSTRUCTOR = Constructor,
+        NAMESPACE_DECLARATION = NamespaceDeclaration, LOCAL_VARIABLE = LocalVariable, InterfaceElementKind = Interface, INTERFACE_KIND = Interface,
+        INITIALIZER = Initialized, INDEXER = Indexer, IMPORT = Import, FIELD_KIND = Field, CONSTRUCTOR_METHOD = Constructor, CLASS_KIND = Class
     }
 
     public interface SciEventHandlingStatement :
@@ -758,7 +771,12 @@ namespace Elrevia.SCI {
         SetOrArrayExpression,
         In,
         Length,
-        Implicit_Cast
+        Implicit_Cast,
+        ASN = Assign, ADD = AssignPlus, SUB = AssignMinus, MUL = AssignMultiply, DIV = AssignDivide, MOD = AssignRemainder, SHL = AssignShiftL,
+        SHR = AssignShiftR, USR = AssignShiftUr, AND = AssignBitAnd, OR = AssignBitOr, XOR = AssignBitXor, UNARY_ASN = PreIncrement,
+        POSTFIX_ASN = PostIncrement, B_ASN = PreDecrement, A_ASN = PostDecrement, N_ASN = AssignPower, X_ASN = AssignIntegerDivide,
+        ARRAY_ACCESS = ArrayAccess, TIP_CONSTEXPR = Constant, SciFUNCTION_CALL = FunctionCall, SciASSIGN = Assign, SCI_MEMBER_SELECT = Access,
+        METHOD_INVOCATION = FunctionCall, FIELD_ACCESS = Access, CAMPOUND_LITERAL_EXPRESSION = StructInitializer
     }
 
     public interface SciExpressionList :
@@ -1167,7 +1185,8 @@ namespace Elrevia.SCI {
         Other,
         ByValue,
         ByRef,
-        Output
+        Output,
+        BY_REF = ByRef, BY_REF_RESULT = Output
     }
 
     public interface SciParametrizedCompoundStatement :

@@ -1,6 +1,5 @@
 using System;
 using IAction = com.elrevia.refactoring.api.IAction;
-using IContext = com.elrevia.refactoring.api.IContext;
 
 namespace com.elrevia.refactoring.plugins.bases
 {

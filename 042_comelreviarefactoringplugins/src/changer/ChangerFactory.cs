@@ -1,7 +1,5 @@
-using com.elrevia.refactoring.plugins.api;
 using com.elrevia.refactoring.plugins.changer;
 using com.elrevia.refactoring.plugins.util;
-using com.elrevia.refactoring.plugins.plugin;
 using Elrevia.SCI;
 using com.elrevia.refactoring.gate;
 

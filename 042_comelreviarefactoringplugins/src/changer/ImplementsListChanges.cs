@@ -2,7 +2,6 @@ using com.elrevia.refactoring.plugins.util.sci;
 using com.elrevia.refactoring.api;
 using com.elrevia.refactoring.diagnostic;
 using com.elrevia.refactoring.plugins.diagnostic;
-using com.elrevia.refactoring.plugins.diagnostic.sci;
 using Elrevia.SCI;
 using System;
 using System.Text;

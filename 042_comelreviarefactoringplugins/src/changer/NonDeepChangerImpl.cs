@@ -7,6 +7,7 @@ using com.elrevia.refactoring.gate;
 using com.elrevia.refactoring.plugins.searcher.references;
 using com.elrevia.refactoring.plugins.util;
 using com.elrevia.refactoring.plugins.util.sci;
+using com.elrevia.refactoring.plugins.sfu;
 
 namespace com.elrevia.refactoring.plugins.changer
 {

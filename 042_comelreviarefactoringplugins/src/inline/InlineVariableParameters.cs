@@ -1,7 +1,6 @@
 using System;
 using Elrevia.SCI;
 using com.elrevia.refactoring.service;
-using com.elrevia.refactoring.service.util;
 
 namespace com.elrevia.refactoring.plugins.inline
 {

@@ -144,7 +144,7 @@ namespace com.elrevia.refactoring.plugins.introduce
 			// statement.
 			if (anchorOwner is SciCodeBlock)
 			{
-				anchorOwner = anchorOwner.Owner;
+				anchorOwner = ((SciCodeBlock) anchorOwner).Owner;
 				if (anchorOwner is SciSwitchStatement)
 					anchor = (SciStatement) anchorOwner;
 			}

@@ -97,6 +97,16 @@ namespace com.elrevia.refactoring.plugins.sfu
             }
         }
 
+        /// <summary>
+        /// The alias directive this reference stands for.
+        /// </summary>
+        public virtual SciDirective Directive
+        {
+            get
+            {
+                return alias;
+            }
+        }
         internal SciDirectiveAsSciReference(SciAliasDirective alias, SciClass refElt)
         {
             this.alias = alias;

@@ -1,6 +1,6 @@
 using System;
 
-using Gate = com.elrevia.refactoring.gate.SciGateAccess.Gate;
+using static com.elrevia.refactoring.gate.SciGateAccess;
 
 using Elrevia.SCI;
 

@@ -1,6 +1,7 @@
 using com.elrevia.refactoring.service.inheritance;
 
 using Elrevia.SCI;
+using Elrevia.SCI.Impl.Common.Instantiations;
 
 namespace com.elrevia.refactoring.plugins.searcher.inheritance {
     /// <summary>
@@ -79,7 +80,7 @@ namespace com.elrevia.refactoring.plugins.searcher.inheritance {
                         if (element is SciClass) {
                             // Template instantiations are replaced by their real template before
                             // recursing, so the children name the templates themselves.
-                            SciClass realTemplate = InstantiationUtil.getRealTemplate((SciClass) element);
+                            SciClass realTemplate = (SciClass) InstantiationUtil.GetRealTemplate(element);
                             children.Add(new NodeImpl(enclosingInstance, realTemplate));
                         }
                     }

@@ -9,7 +9,6 @@ namespace com.elrevia.refactoring.plugins.util.sci
 	using SciClass = Elrevia.SCI.SciClass;
 	using SciReference = Elrevia.SCI.SciReference;
 	using SciReferenceVisitor = Elrevia.SCI.SciReferenceVisitor;
-	using SciConstructor = Elrevia.SCI.SciConstructor;
 	
 	using BaseSet = com.elrevia.refactoring.plugins.util.sci.collections.BaseSet;
 	

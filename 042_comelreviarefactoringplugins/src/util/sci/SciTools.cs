@@ -64,7 +64,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
         public static bool areMembersOfOneClass(SciObject[] objects)
         {
             // Every object must be a member; an empty array returns false.
-            if (!Util.areAllOfClass(objects, typeof(SciMember))) return false;
+            if (!SciUtil.areAllOfClass(objects, typeof(SciMember))) return false;
             if (objects.Length < 1) return false;
             SciClass cls = ((SciMember)objects[0]).ContainingClass;
             for (int i = 0; i < objects.Length; i++)
@@ -151,7 +151,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
                     if (isFirst) isFirst = false;
                     else buf.Append(paramterDelimiter);
                     SciTemplateSpecializedParameter specPar = (SciTemplateSpecializedParameter)it.Current;
-                    buf.Append(specPar.Value.GetCanonicalText());
+                    buf.Append(((SciType)specPar.Value).GetCanonicalText());
                 }
                 buf.Append(right);
             }
@@ -564,7 +564,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
             {
                 visibilities[i] = Visibility.getVisibililtyByElement(elements[i]);
             }
-            Util.sort(visibilities);
+            SciUtil.sort(visibilities);
             return visibilities;
         }
 

@@ -471,5 +471,22 @@ namespace com.elrevia.refactoring.plugins.util.sci
 
 			return null;
 		}
+
+		/// <summary>Whether every object is of the given type; true for none.</summary>
+		public static bool areAllOfClass(object[] objects, System.Type type)
+		{
+			foreach (object obj in objects)
+			{
+				if (obj == null || !type.IsInstanceOfType(obj))
+					return false;
+			}
+			return true;
+		}
+
+		/// <summary>Sorts comparable items in their natural order.</summary>
+		public static void sort(System.Array items)
+		{
+			System.Array.Sort(items);
+		}
 	}
 }

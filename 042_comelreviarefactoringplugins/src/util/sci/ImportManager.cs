@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using Elrevia.SCI;
+
+namespace com.elrevia.refactoring.plugins.util.sci
+{
+	/// <summary>
+	/// The namespaces a place in the source sees without qualification: its own namespace, and
+	/// those its namespace declarations and file import (using directives, or Delphi uses
+	/// clauses). Gives the shortest name a class can be written with there.
+	/// </summary>
+	public class ImportManager
+	{
+		private List<string> imports = new List<string>();
+		private string ownNamespace;
+		private bool ignoreCase;
+
+		/// <summary>
+		/// Collects the imports seen at obj, a class or an object in a body.
+		/// </summary>
+		public virtual void collectImports( SciObject obj )
+		{
+			ignoreCase = SciLanguage.Delphi.Equals( obj.Language );
+			SciClass cls = obj is SciClass ? (SciClass)obj : SciTools.getContainingClass( obj );
+			if ( cls != null && cls.ContainingNamespace != null )
+				ownNamespace = cls.ContainingNamespace.QualifiedName;
+			SciScope scope = obj is SciScope ? (SciScope)obj : obj.ContainingScope;
+			while ( scope != null )
+			{
+				if ( scope is SciNamespaceDeclaration )
+				{
+					SciNamespaceDeclaration decl = (SciNamespaceDeclaration)scope;
+					if ( ownNamespace == null && decl.Namespace != null )
+						ownNamespace = decl.Namespace.QualifiedName;
+					collect( decl.Objects );
+				}
+				else if ( scope is SciFile )
+				{
+					collect( ( (SciFile)scope ).Objects );
+				}
+				scope = scope.ContainingScope;
+			}
+		}
+
+		private void collect( System.Collections.IEnumerable objects )
+		{
+			if ( objects == null )
+				return;
+			foreach ( SciObject obj in objects )
+			{
+				if ( obj is SciUsingDirective )
+					addImport( ( (SciUsingDirective)obj ).NamespaceName );
+				else if ( obj is SciUsesDirective )
+					addImport( ( (SciUsesDirective)obj ).UnitName );
+			}
+		}
+
+		public virtual void addImport( string namespaceName )
+		{
+			if ( namespaceName != null && !isNamespaceImported( namespaceName ) )
+				imports.Add( namespaceName );
+		}
+
+		public virtual bool isNamespaceImported( string namespaceName )
+		{
+			foreach ( string imported in imports )
+			{
+				if ( same( imported, namespaceName ) )
+					return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The class's name (with its outer classes) when its namespace is the own one or
+		/// imported; null when it has to be written qualified.
+		/// </summary>
+		public virtual string getShortName( SciClass cls )
+		{
+			SciNamespace ns = cls.ContainingNamespace;
+			if ( ns == null )
+				return null;
+			string nsName = ns.QualifiedName;
+			if ( string.IsNullOrEmpty( nsName ) || same( nsName, ownNamespace ) || isNamespaceImported( nsName ) )
+			{
+				string name = cls.Name;
+				for ( SciClass outer = cls.ContainingClass; outer != null; outer = outer.ContainingClass )
+					name = outer.Name + "." + name;
+				return name;
+			}
+			return null;
+		}
+
+		private bool same( string a, string b )
+		{
+			return string.Equals( a, b, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal );
+		}
+	}
+}
