@@ -124,6 +124,31 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Introduce Variable on a selection holding no expression stops before its dialog and
+		/// tells the user why.
+		/// </summary>
+		[Fact]
+		public void IntroduceVariableOnAnEmptySelectionReportsIt()
+		{
+			var file = new Mock<SciFile>();
+			file.Setup( f => f.GetText() ).Returns( "x :=    ;" );
+			var box = new Mock<MessageBox>();
+			var ui = new Mock<UiFactory>();
+			ui.Setup( u => u.createMessageBox() ).Returns( box.Object );
+			UiFactoryAccess.Factory = ui.Object;
+			var factory = new DialogFactory();
+			RefactoringManager.Instance = factory;
+
+			IAction action = new com.elrevia.refactoring.plugins.introduce.IntroduceVariable().getAction( new RefactoringInvocationContext( file.Object, 4, 7 ) );
+			Assert.True( action.Enabled );
+			action.actionPerformed();
+
+			box.VerifySet( b => b.Message = "SelectedExpressionSearcher.EmptySelection" );
+			box.Verify( b => b.setType( MBType.ERROR ) );
+			Assert.Null( factory.Worker );
+		}
+
+		/// <summary>
 		/// Edits of one routine body are applied together on commit: the body is built again
 		/// from its text with each edited range replaced.
 		/// </summary>
