@@ -112,7 +112,10 @@ namespace Elrevia.SCI
         EXTENDED = ClassHelper, STATIC = Static, IS_DEFAULT = Property_Default, SCI_PROPERTY_KIND_VALUE_TYPE = Sealed,
         spPublic = Public, spPrivate = Private, spProtected = Protected, spInternal = Internal, spProtectedInternal = Protected_Internal,
         spEntryPoint = Published, spAbstract = Abstract, spDefault = Property_Default, spFinal = Sealed, spHidden = New,
-        spNonManaged = Extern, spOverride = Override, spPartial = Partial, spSecurity = Const, spStatic = Static, spVirtual = Virtual
+        spNonManaged = Extern, spOverride = Override, spPartial = Partial, spSecurity = Const, spStatic = Static, spVirtual = Virtual,
+        AccessPublic = Public, AccessPrivate = Private, AccessProtected = Protected, AccessInternal = Internal, AccessInternalProtected = Protected_Internal,
+        ProtectedInternal = Protected_Internal, TypeFinal = Sealed, TypeAbstract = Abstract, Final = Sealed, Init = Const, Params = Parameter_Params,
+        Indexer = Property_Default, Destructor = 57, Member = 58
     }
 
     /// <summary>

@@ -13,7 +13,8 @@ namespace Elrevia.SCI
         /// </summary>
         ClassKind = 0,
         MethodKind = 1,
-        Delegate = ClassKind, Generic = MethodKind, SCI_TEMPLATE_SIMPLE = ClassKind
+        Delegate = ClassKind, Generic = MethodKind, SCI_TEMPLATE_SIMPLE = ClassKind,
+        SC_TPLKIND_NOT_TEMPLATE = ClassKind, seGenericTemplateType = MethodKind
     }
 
     public interface SciTemplate : SciElement, SciObject

@@ -560,7 +560,12 @@ namespace Elrevia.SCI {
         MemberConstructor = Constructor, MemberDestructor = Destructor, CodeVariableDeclaration = LocalVariable,
         None = Other, Unknown = Other, SourceFile = Module, seForwardClassDeclaration = Other,
         FUNCTION = Method, PROPERTY = Property, KIND_PROPERTY = Property, TYPEDEF = TypeDef,
-        NAMESPACE = Namespace, seNamespace = Namespace, ekNamespaceRef = Namespace
+        NAMESPACE = Namespace, seNamespace = Namespace, ekNamespaceRef = Namespace,
+        ek_NoKind = Other, ek_Event = Event, ek_Property = Property, ek_PropertyReadAccessor = Property_Get, ek_PropertyWriteAccessor = Property_Set,
+        ek_EventAddAccessor = Event_Add, ek_EventRemoveAccessor = Event_Remove, ek_OpenMethodParameter = Parameter,
+        SC_ELEMKIND_CLASS = Class, SC_ELEMKIND_STRUCT = Struct, SC_ELEMKIND_INTERFACE = Interface, SC_ELEMKIND_ENUM = Enum,
+        SC_ELEMKIND_DELEGATE = Delegate, SC_ELEMKIND_MODULE = Module, SC_ELEMKIND_DEFAULT_CONSTRUCTOR = Constructor,
+        seMethod = Method, seMethodConstructor = Constructor, seVariable = Parameter, GenericTypeParameter = GenericParameter
     }
 
     public interface SciEventHandlingStatement :
@@ -758,7 +763,8 @@ namespace Elrevia.SCI {
         SetOrArrayExpression,
         In,
         Length,
-        Implicit_Cast
+        Implicit_Cast,
+        ConstantExpression = Constant
     }
 
     public interface SciExpressionList :

@@ -1,5 +1,4 @@
 using System;
-using SRPathWrap;
 using System.Reflection;
 
 namespace Elrevia.SCI.Impl.MSIL

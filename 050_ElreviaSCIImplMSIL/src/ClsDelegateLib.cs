@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using SRPathWrap;
 
 namespace Elrevia.SCI.Impl.MSIL
 {

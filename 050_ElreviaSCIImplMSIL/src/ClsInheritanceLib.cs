@@ -3,7 +3,6 @@ namespace Elrevia.SCI.Impl.MSIL
 	using System;
 	using System.Reflection;
 	using Elrevia.SCI;
-	using Elrevia.SCI.Impl.Lib;
 	using Elrevia.SCI.Impl.Common.Instantiations;
 	using System.Collections.Generic;
 

@@ -2,7 +2,6 @@ namespace Elrevia.SCI.Impl.MSIL
 {
 	using System;
 	using Elrevia.SCI;
-	using Elrevia.Modeling;
 	using System.Collections;
 
 	/// <summary>

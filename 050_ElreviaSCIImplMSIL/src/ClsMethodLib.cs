@@ -6,7 +6,7 @@ using System.Collections;
 namespace Elrevia.SCI.Impl.MSIL
 {
 	[Serializable]
-	internal class ClsMethodLib : ClsElementLib, SciMethod
+	internal class ClsMethodLib : ClsElementLib, SciMethod, SciTemplate
 	{
 		private ClsClassLib _owner;
 		private ClsParameterListLib _parameterList;

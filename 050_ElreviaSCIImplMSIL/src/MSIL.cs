@@ -1,6 +1,6 @@
 using System.Runtime.Serialization.Formatters.Binary;
 
-using Elrevia.Together.Util.VFS;
+using VFS;
 using Elrevia.SCI;
 
 namespace Elrevia.SCI.Impl.MSIL

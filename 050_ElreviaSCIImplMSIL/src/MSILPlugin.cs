@@ -1,5 +1,4 @@
 using System;
-using VFS = Elrevia.Together.Util.VFS;
 
 using Elrevia.SCI;
 

@@ -3,6 +3,7 @@ namespace Elrevia.SCI.Impl.MSIL
     public enum WalkKind
     {
         NoRecursively,
-        Recursively
+        Recursively,
+        Children = NoRecursively
     }
 }
