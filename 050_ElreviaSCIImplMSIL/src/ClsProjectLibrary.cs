@@ -581,6 +581,7 @@ namespace Elrevia.SCI.Impl.MSIL
 
         foreach (Type t in exportedTypes)  
         {
+          if (t == null) continue; // left by a partial type load, as in buildNamespaces
           TypeKind kind = AsClsObjectLibSite.ClassifyType(t);
           if (kind != TypeKind.Unknown)
           {

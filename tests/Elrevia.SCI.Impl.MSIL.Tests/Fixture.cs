@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+
+// Types the tests read back through the model of this very assembly.
+namespace Fixture.Shapes
+{
+    public class Account
+    {
+        public int Balance;
+        public string Deposit(int amount) { return null; }
+    }
+
+    public interface IShape
+    {
+        double Area();
+    }
+
+    public class Square : IShape
+    {
+        public double Area() { return 0; }
+    }
+
+    public class Box
+    {
+        public int Width { get { return 0; } set { } }
+        public event EventHandler Changed;
+    }
+
+    public class Pair<TKey, TValue>
+    {
+        public List<TValue> Rest;
+    }
+}
