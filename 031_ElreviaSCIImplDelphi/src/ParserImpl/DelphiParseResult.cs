@@ -1,6 +1,8 @@
 namespace Elrevia.SCI.Impl.Delphi.ParserImpl
 {
     using System;
+using Elrevia.Delphi;
+using Elrevia.Delphi.Parser.Internals;
 	using System.IO;
     using System.Collections;
     using Elrevia.SCI.Impl.Common;
@@ -139,7 +141,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl
 		}
 		#endregion
 		#region ISourceProvider Members
-		public Elrevia.SCI.Impl.Common.Source.ISourceProvider OpenSource(string filename)
+		public ISourceProvider OpenSource(string filename)
 		{
 			//if the include file is not absoluted path, change it to absoluted path
 			if(!Path.IsPathRooted(filename))
