@@ -19,7 +19,7 @@ namespace Elrevia.SCI.Impl.MSIL.Tests
         public MsilModelTests()
         {
             SciModelImpl.Init();
-            MSIL.Init();
+            new MSILSCIModule().OnLoad(); // as the plugin manager loads the part
         }
 
         // A referenced assembly as the program hands it to the model: an "msil" project with one file.
