@@ -120,7 +120,10 @@ namespace Elrevia.SCI
         IS_OPERATOR = Operator, DYNAMIC = Dynamic, SCI_PROPERTY_REF = Parameter_ByRef, SCI_PROPERTY_OUT = Parameter_Out, SCI_PROPERTY_FINAL = Sealed,
         OVERRIDES = Override, MODULE = Module, FORM = Form, IS_FUNCTION_RESULT_DECLARED = IsFunctionResultDeclared,
         IS_CONSTRUCTOR_IMPLICIT = IsConstructorImplicit, IS_CLASS_REFERENCE = ClassOf, IS_CLASS_HELPER = ClassHelper,
-        HAS_PRIVATE_VISIBILITY = Private, HAS_GLOBAL_VISIBILITY = Public, FROMINTERFACE = FromInterface, DEFAULT_CONSTRUCTOR = Default_Constructor, CONST = Const
+        HAS_PRIVATE_VISIBILITY = Private, HAS_GLOBAL_VISIBILITY = Public, FROMINTERFACE = FromInterface, DEFAULT_CONSTRUCTOR = Default_Constructor, CONST = Const,
+        AccessPublic = Public, AccessPrivate = Private, AccessProtected = Protected, AccessInternal = Internal, AccessInternalProtected = Protected_Internal,
+        ProtectedInternal = Protected_Internal, TypeFinal = Sealed, TypeAbstract = Abstract, Final = Sealed, Init = Const, Params = Parameter_Params,
+        Indexer = Property_Default, Destructor = 63, Member = 64
     }
 
     /// <summary>

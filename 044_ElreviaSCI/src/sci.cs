@@ -573,7 +573,12 @@ namespace Elrevia.SCI {
         TIP_VARIABLE = Field, TIP_PARAMETER = Parameter, TEMPLATE_PARAMETER = GenericParameter, Structure = Struct, SciVARIABLE = Variable,
         SciFUNCTION = Function, SciCONST = Constant, SCI_INDEXER = Indexer, SCI_DELEGATE = Delegate, SCI_CONSTRUCTOR = Constructor,
         NAMESPACE_DECLARATION = NamespaceDeclaration, LOCAL_VARIABLE = LocalVariable, InterfaceElementKind = Interface, INTERFACE_KIND = Interface,
-        INITIALIZER = Initialized, INDEXER = Indexer, IMPORT = Import, FIELD_KIND = Field, CONSTRUCTOR_METHOD = Constructor, CLASS_KIND = Class
+        INITIALIZER = Initialized, INDEXER = Indexer, IMPORT = Import, FIELD_KIND = Field, CONSTRUCTOR_METHOD = Constructor, CLASS_KIND = Class,
+        ek_NoKind = Other, ek_Event = Event, ek_Property = Property, ek_PropertyReadAccessor = Property_Get, ek_PropertyWriteAccessor = Property_Set,
+        ek_EventAddAccessor = Event_Add, ek_EventRemoveAccessor = Event_Remove, ek_OpenMethodParameter = Parameter,
+        SC_ELEMKIND_CLASS = Class, SC_ELEMKIND_STRUCT = Struct, SC_ELEMKIND_INTERFACE = Interface, SC_ELEMKIND_ENUM = Enum,
+        SC_ELEMKIND_DELEGATE = Delegate, SC_ELEMKIND_MODULE = Module, SC_ELEMKIND_DEFAULT_CONSTRUCTOR = Constructor,
+        seMethod = Method, seMethodConstructor = Constructor, seVariable = Parameter, GenericTypeParameter = GenericParameter
     }
 
     public interface SciEventHandlingStatement :
@@ -776,7 +781,8 @@ namespace Elrevia.SCI {
         SHR = AssignShiftR, USR = AssignShiftUr, AND = AssignBitAnd, OR = AssignBitOr, XOR = AssignBitXor, UNARY_ASN = PreIncrement,
         POSTFIX_ASN = PostIncrement, B_ASN = PreDecrement, A_ASN = PostDecrement, N_ASN = AssignPower, X_ASN = AssignIntegerDivide,
         ARRAY_ACCESS = ArrayAccess, TIP_CONSTEXPR = Constant, SciFUNCTION_CALL = FunctionCall, SciASSIGN = Assign, SCI_MEMBER_SELECT = Access,
-        METHOD_INVOCATION = FunctionCall, FIELD_ACCESS = Access, CAMPOUND_LITERAL_EXPRESSION = StructInitializer
+        METHOD_INVOCATION = FunctionCall, FIELD_ACCESS = Access, CAMPOUND_LITERAL_EXPRESSION = StructInitializer,
+        ConstantExpression = Constant
     }
 
     public interface SciExpressionList :
