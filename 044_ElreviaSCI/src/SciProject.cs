@@ -14,6 +14,8 @@ namespace Elrevia.SCI
         /// </summary>
         Library = 1,
         SOURCE_PROJECT = Project,
+        SciProjectMutable = Project,
+        SciProjectReadOnly = Library,
     }
 
     /// <summary>

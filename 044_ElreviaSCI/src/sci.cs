@@ -560,7 +560,14 @@ namespace Elrevia.SCI {
         MemberConstructor = Constructor, MemberDestructor = Destructor, CodeVariableDeclaration = LocalVariable,
         None = Other, Unknown = Other, SourceFile = Module, seForwardClassDeclaration = Other,
         FUNCTION = Method, PROPERTY = Property, KIND_PROPERTY = Property, TYPEDEF = TypeDef,
-        NAMESPACE = Namespace, seNamespace = Namespace, ekNamespaceRef = Namespace
+        NAMESPACE = Namespace, seNamespace = Namespace, ekNamespaceRef = Namespace,
+        SciElementKindClass = Class, SciElementKindStruct = Struct, SciElementKindStructure = Struct, SciElementKindInterface = Interface,
+        SciElementKindEnum = Enum, SciElementKindDelegate = Delegate, SciElementKindEvent = Event, SciElementKindTemplate = Template,
+        SciElementKindField = Field, SciElementKindProperty = Property, SciElementKindOperation = Method, SciElementKindParameter = Parameter,
+        SciElementKindGeneric = GenericParameter, SciElementKindInheritance = Inheritance, SciElementKindPackage = Namespace, SciElementKindUnit = Module,
+        SciElementKindFunction = SCI_KIND_ENUM_CONSTANT + 1, SciElementKindOperator, SciElementKindCallback, SciElementKindAnnotationType,
+        SciElementKindReference, SciElementKindUsecase, SciElementKindObject, SciElementKindActor, SciElementKindSymbol,
+        SciElementKindConnection, SciElementKindAssert, SciElementKindFactory, SciElementKindProgram, SciElementKindProject
     }
 
     public interface SciEventHandlingStatement :

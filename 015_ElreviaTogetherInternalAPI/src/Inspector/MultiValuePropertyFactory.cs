@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.OpenAPI3.Commands;
-using Elrevia.Together.OpenAPI3.ExceptionHandling;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;

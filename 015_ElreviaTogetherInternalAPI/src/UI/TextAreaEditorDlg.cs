@@ -165,7 +165,7 @@ namespace Elrevia.Together.InternalAPI.UI
 			this.StartPosition = ((System.Windows.Forms.FormStartPosition)(resources.GetObject("$this.StartPosition")));
 			this.Text = resources.GetString("$this.Text");
 			this.ResumeLayout(false);
-			locCMgr.UpdateLocalizableStrings(this);
+			ldr.f.load_resources(this);
 		}
 		#endregion
 

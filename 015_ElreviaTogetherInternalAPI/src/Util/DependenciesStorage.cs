@@ -1,7 +1,6 @@
 using System.Collections;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 
-using Elrevia.Together.OpenAPI3.Usability.Progress;
 
 namespace Elrevia.Together.InternalAPI.Util
 {

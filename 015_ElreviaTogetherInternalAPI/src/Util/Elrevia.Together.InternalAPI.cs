@@ -12,43 +12,12 @@ using Elrevia.Together.OpenAPI3;
 using Elrevia.Together.OpenAPI3.Commands;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
-using Elrevia.Together.OpenAPI3.Model.UML;
-using Elrevia.Together.OpenAPI3.Documentation;
-using Elrevia.Together.OpenAPI3.Documentation.Midas;
 using Elrevia.Together.OpenAPI3.ModelView;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Transaction;
-using Elrevia.Together.OpenAPI3.Usability;
-using Elrevia.Together.OpenAPI3.Usability.Hyperlinks;
-using Elrevia.Together.OpenAPI3.Usability.Patterns;
-using Elrevia.Together.OpenAPI3.Telemetry;
 using Elrevia.Together.OpenAPI3.Undo;
-using Elrevia.Together.OpenAPI3.Verifier;
-using Elrevia.Together.OpenAPI3.Refactoring;
-using Elrevia.Together.OpenAPI3.HtmlHelpService;
-using Elrevia.Together.OpenAPI3.ModelIO;
-using Elrevia.Together.OpenAPI3.Simulators;
-using Elrevia.Together.OpenAPI3.Simulators.Call;
-using Elrevia.Together.OpenAPI3.Diagnostics;
-using Elrevia.Together.OpenAPI3.Diagnostics.Log;
 using Elrevia.Together.OpenAPI3.Diagram;
-using Elrevia.Together.OpenAPI3.Requirement;
-using Elrevia.Together.OpenAPI3.UMLAnalysis.Base;
-using Elrevia.Together.OpenAPI3.MessageService;
-using Elrevia.Together.OpenAPI3.Model.Visitors;
-using Elrevia.Together.OpenAPI3.Bing;
-using Elrevia.Together.OpenAPI3.TransactionManager;
-using Elrevia.Together.OpenAPI3.Registrator;
-using Elrevia.Together.OpenAPI3.CodeEditorAdapter;
-using Elrevia.Together.OpenAPI3.CodeEditorAdapter.SaveJob;
-using Elrevia.Together.OpenAPI3.CodeEditorAdapter.Algo;
-using Elrevia.Together.OpenAPI3.UMLMetrics;
-using Elrevia.Together.OpenAPI3.UMLMetrics.Base;
-using Elrevia.Together.Extensions.IDE3;
-using Help = Elrevia.Together.OpenAPI3.Model.UML.Base.Help;
-using VFS = Elrevia.Together.OpenAPI3.VFS;
 
 namespace Elrevia.Together.InternalAPI.Util {
 /// <summary>
@@ -292,8 +261,6 @@ public const string KIVIAT_CHART = "mtskiviat";
 } // end namespace QA
 namespace Diagram {
 using System;
-using metric = Elrevia.Together.OpenAPI3.UMLMetrics.Base;
-using VFS = Elrevia.Together.OpenAPI3.VFS;
 public delegate void DiagramDocumentEventHandler(IDiagramDocument diagramDocument);
 public interface IDiagramDocument {
 /// <summary>
@@ -639,11 +606,10 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Drawing;
 using Elrevia.Together.OpenAPI3.ModelView;
-using Ecore;
 /// <summary>
 /// Referenced-DLL nodes are marked separately from regular model nodes.
 /// </summary>
-internal enum NodeKind {RegularNode = 0, ReferencedDllNode = 1}
+internal enum NodeKind {RegularNode = 0, ReferencedDllNode = 1, None = RegularNode}
 internal interface INodeUIProvider {
 string GetNodeText(IModelTreeNode node);
 IResourceData GetNodeImageData(IModelTreeNode node);
@@ -703,7 +669,6 @@ public const string VIEW_AS_CLASS = "view_as_class";
 } // end namespace Elrevia.Together.InternalAPI.Util
 namespace Elrevia.Together.InternalAPI.License {
 using System;
-using Ecore;
 public struct Feature {
 /// <summary>
 /// Edition SKU codes compared against the licence's "license.sku" property.

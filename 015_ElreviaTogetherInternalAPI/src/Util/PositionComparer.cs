@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.InternalAPI.Diagnostics;
 
 namespace Elrevia.Together.InternalAPI.Util {

@@ -5,7 +5,7 @@ using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using IdeCoreAccess = Elrevia.Together.OpenAPI3.IDECore.IdeCoreAccess;
 
 namespace Elrevia.Together.InternalAPI.Util {

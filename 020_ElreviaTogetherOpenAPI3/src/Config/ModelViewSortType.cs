@@ -9,5 +9,8 @@ namespace Elrevia.Together.OpenAPI3.Config
 		None = 1,
 		Alphabetical = 2,
 		Metaclass = 3,
+		Invisible = None,
+		Name = Alphabetical,
+		MetaClass = Metaclass,
 	}
 }

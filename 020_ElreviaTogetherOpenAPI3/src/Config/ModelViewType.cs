@@ -9,5 +9,7 @@ namespace Elrevia.Together.OpenAPI3.Config
 		DiagramCentric = 0,
 		ModelCentric = 1,
 		ModelCentricSimplified = 2,
+		ObjectMode = ModelCentric,
+		ModelView = ModelCentricSimplified,
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using Elrevia.Together.OpenAPI3.Inspector;
-using Elrevia.Common.Controls;
 using Elrevia.Together.InternalAPI.Util;
 using System.Collections;
 

@@ -3,14 +3,8 @@ using System.Collections;
 using System.Windows.Forms;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Common.Controls;
-using Elrevia.Together.InternalAPI.Controls;
-using Elrevia.Common.Properties;
 using System.Drawing.Design;
 using Elrevia.Together.OpenAPI3;
-using Elrevia.Together.InternalAPI.Model;
-using Elrevia.Together.InternalAPI.Model.PropertyEditor;
-using Elrevia.Together.OpenAPI3.Internal;
 
 namespace Elrevia.Together.InternalAPI.UI.Properties
 {

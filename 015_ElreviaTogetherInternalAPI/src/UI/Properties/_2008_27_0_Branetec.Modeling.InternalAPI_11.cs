@@ -94,7 +94,7 @@ namespace Elrevia.Together.InternalAPI.UI.Properties
 			public override bool IsReadOnly {
 				get {
 					// Read-only whenever the ReadOnly bit is set, whatever the other bits.
-					return ((m_Property.Attributes & Elrevia.Together.OpenAPI3.Inspector.PropertyFlags.ReadOnly) != 0);
+					return ((m_Property.Attributes & Elrevia.Together.OpenAPI3.Inspector.PropertyAttributes.ReadOnly) != 0);
 				}
 			}
 			/// <summary>
@@ -103,7 +103,7 @@ namespace Elrevia.Together.InternalAPI.UI.Properties
 			public override bool IsBrowsable {
 				get {
 					// Hidden from the grid whenever the Invisible bit is set.
-					return ((m_Property.Attributes & Elrevia.Together.OpenAPI3.Inspector.PropertyFlags.Invisible) == 0);
+					return ((m_Property.Attributes & Elrevia.Together.OpenAPI3.Inspector.PropertyAttributes.Invisible) == 0);
 				}
 			} 
 			/// <summary>

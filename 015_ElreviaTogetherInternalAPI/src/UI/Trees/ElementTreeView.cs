@@ -6,9 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Elrevia.Together.InternalAPI.Util;
-using Elrevia.Together.InternalAPI.XML;
 using Elrevia.Together.InternalAPI.Diagnostics;
-using Elrevia.Together.InternalAPI.IDECore;
 
 using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.OpenAPI3.Resources;
@@ -254,7 +252,7 @@ namespace Elrevia.Together.InternalAPI.UI.Trees
 				ModelTreeNode mtn = e.Node as ModelTreeNode;
 				// Only left double-clicks on model element nodes count; other node kinds are
 				// ignored.
-				if(mtn != null && mtn.Kind == ModelTreeNodeKind.MODEL_ELEMENT && e.Button == MouseButtons.Left)
+				if(mtn != null && mtn.Kind == NodeKind.RegularNode && e.Button == MouseButtons.Left)
 				{
 					if(ElementDoubleClickedEvent != null)
 					{

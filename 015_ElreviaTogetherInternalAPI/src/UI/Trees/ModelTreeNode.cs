@@ -1,6 +1,5 @@
 using Elrevia.Together.OpenAPI3.ModelView;
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.Model.ModelElements;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 namespace Elrevia.Together.InternalAPI.UI.Trees

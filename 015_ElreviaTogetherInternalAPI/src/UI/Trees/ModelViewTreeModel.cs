@@ -1,16 +1,12 @@
 using System.Collections;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.ModelView;
-using Elrevia.Together.OpenAPI3.ModelView.UI;
-using Elrevia.Together.InternalAPI.UI.Nodes;
-using Elrevia.Together.OpenAPI3.Framework;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.InternalAPI.Util;
-using ReferenceTreeNode = Elrevia.Together.InternalAPI.UI.Nodes.ReferenceTreeNode;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using Elrevia.Together.OpenAPI3.SCI;
 using Elrevia.SCI;
 
 namespace Elrevia.Together.InternalAPI.UI.Trees

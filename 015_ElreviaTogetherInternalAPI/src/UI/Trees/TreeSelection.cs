@@ -285,7 +285,7 @@ namespace Elrevia.Together.InternalAPI.UI.Trees
                 {
                     // Only nodes of the Normal kind count as selected elements; other node kinds
                     // in the visual selection are ignored.
-                    if (TargetKind.Normal == treeNode.Kind)
+                    if (NodeKind.RegularNode == treeNode.Kind)
                     {
                         mySelected.Add(treeNode.ElementId);
                     }

@@ -1,11 +1,8 @@
 using System.Windows.Forms;
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.Framework;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.ModelUI;
 using Elrevia.SCI;
 
-using Elrevia.Together.OpenAPI3.Util;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.ModelView;
