@@ -18,6 +18,7 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
 				throw new ApplicationException("Log system already was set up.");
 
 			s_Log = new Log( ImportanceLevel);
+			s_Log.OnTrace += new OnTraceHandler(Log_OnTrace);
 		}
 		
 	  private static Log s_Log = null;
@@ -25,6 +26,7 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
 
 		private static void Log_OnTrace(Log.TraceRecord Trace)
 		{
+			FileLogger.Instance.Trace(Trace.Sender, Trace.Category, Trace.Message, Trace.DetailMessage);
 		}
 
 		public static void Cleanup( )
