@@ -14,7 +14,9 @@ namespace Elrevia.SCI
         /// </summary>
         Library = 1,
         SOURCE_PROJECT = Project,
-        ProjectElement = 2
+        ProjectElement = 2,
+        SciProjectMutable = Project,
+        SciProjectReadOnly = Library,
     }
 
     /// <summary>

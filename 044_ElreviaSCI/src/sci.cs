@@ -578,7 +578,14 @@ namespace Elrevia.SCI {
         ek_EventAddAccessor = Event_Add, ek_EventRemoveAccessor = Event_Remove, ek_OpenMethodParameter = Parameter,
         SC_ELEMKIND_CLASS = Class, SC_ELEMKIND_STRUCT = Struct, SC_ELEMKIND_INTERFACE = Interface, SC_ELEMKIND_ENUM = Enum,
         SC_ELEMKIND_DELEGATE = Delegate, SC_ELEMKIND_MODULE = Module, SC_ELEMKIND_DEFAULT_CONSTRUCTOR = Constructor,
-        seMethod = Method, seMethodConstructor = Constructor, seVariable = Parameter, GenericTypeParameter = GenericParameter
+        seMethod = Method, seMethodConstructor = Constructor, seVariable = Parameter, GenericTypeParameter = GenericParameter,
+        SciElementKindClass = Class, SciElementKindStruct = Struct, SciElementKindStructure = Struct, SciElementKindInterface = Interface,
+        SciElementKindEnum = Enum, SciElementKindDelegate = Delegate, SciElementKindEvent = Event, SciElementKindTemplate = Template,
+        SciElementKindField = Field, SciElementKindProperty = Property, SciElementKindOperation = Method, SciElementKindParameter = Parameter,
+        SciElementKindGeneric = GenericParameter, SciElementKindInheritance = Inheritance, SciElementKindPackage = Namespace, SciElementKindUnit = Module,
+        SciElementKindFunction = Function, SciElementKindOperator = Operator, SciElementKindCallback = CompoundField + 1, SciElementKindAnnotationType,
+        SciElementKindReference, SciElementKindUsecase, SciElementKindObject, SciElementKindActor, SciElementKindSymbol,
+        SciElementKindConnection, SciElementKindAssert, SciElementKindFactory, SciElementKindProgram, SciElementKindProject
     }
 
     public interface SciEventHandlingStatement :
