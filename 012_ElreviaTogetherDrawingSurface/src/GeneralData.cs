@@ -24,7 +24,9 @@ namespace Elrevia.Together.DrawingSurface
 		/// <summary>
 		/// BEFORE_SHAPE_REMOVED fires while the shape is still in the container.
 		/// </summary>
-		SHAPE_ADDED = 1, SHAPE_REMOVED = 2, BEFORE_SHAPE_REMOVED = 3
+		SHAPE_ADDED = 1, SHAPE_REMOVED = 2, BEFORE_SHAPE_REMOVED = 3,
+		ADD = SHAPE_ADDED, Added = SHAPE_ADDED, CET_CHILD_ADDED = SHAPE_ADDED,
+		CET_CHILD_REMOVED = SHAPE_REMOVED
 	}
 
 	/// <summary>

@@ -93,6 +93,8 @@ namespace Elrevia.Together.DrawingSurface
 		/// Values are distinct bits, so events can be combined as flags.
 		/// </summary>
 		Selected = 1, Deselected = 2,
-		MouseEnter = 4, MouseLeave = 8
+		MouseEnter = 4, MouseLeave = 8,
+		ACTIVATE = Selected, DEACTIVATE = Deselected,
+		MOVE_MODE_STARTED = MouseEnter, MOVE_MODE_FINISHED = MouseLeave
 	}
 }

@@ -9,7 +9,13 @@ namespace Elrevia.Together.DrawingSurface
     public enum VisibleRequest
     {
         Paint , 
-        MousePointer
+        MousePointer,
+        GLOBAL = Paint,
+        COLLIDE_GLOBAL = Paint,
+        STANDALONE = Paint,
+        GLOBAL_EXACT = MousePointer,
+        Select = MousePointer,
+        COLLIDE_SHAPEMATIC = MousePointer
     }
 
     /// <summary>

@@ -18,7 +18,14 @@ namespace Elrevia.Together.DrawingSurface
         /// This value is 0x10, not 0x05, so each flag keeps its own bit and combinations stay
         /// unambiguous.
         /// </summary>
-        ObjectsOutsideOwner = 0x10 
+        ObjectsOutsideOwner = 0x10, 
+        NONE = None,
+        CHILD_CLIENT = Virtual,
+        HASNO_CHILD_CONTAINER = Virtual,
+        ContainerFree = Virtual,
+        LAYOUT_EXCLUDED = ExternalLayout,
+        ACCEPT_SIZE = EnforceLayout,
+        RESIZE_CONTAINER_ON_ADD = EnforceLayout
         
     }
 }

@@ -8,5 +8,9 @@ namespace Elrevia.Together.DrawingSurface
         WILL_CHANGE = 1,
         CHANGED = 2,
         SUB_CHANGED = 3,
+        Change = CHANGED,
+        Changed = CHANGED,
+        VISIBLE = WILL_CHANGE,
+        REMOVED = SUB_CHANGED,
     }
 }

@@ -1206,8 +1206,8 @@ namespace Elrevia.Together.Diagram
             	for (int i=0; !m_diagramEvent.isEmpty() && i < 6;i++)
                 {
                     DiagramEvent intermediateEvent = (DiagramEvent)(m_diagramEvent.copy(null));
-                    intermediateEvent.keepAndRemove(totalEvent);
-                    totalEvent.keepAndRemove(m_diagramEvent, null);
+                    intermediateEvent.remove(totalEvent);
+                    totalEvent.add(m_diagramEvent, null);
                     resetDiagramEvent();
                     if (m_diagramLayout != null && !intermediateEvent.isEmpty())
                     {

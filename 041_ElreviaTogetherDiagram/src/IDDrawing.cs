@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.History;
 
 namespace Elrevia.Together.Diagram
 {

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.History;
 using Elrevia.Together.DrawingSurface.InplaceEditor;
 
 namespace Elrevia.Together.Diagram

@@ -19,5 +19,7 @@ namespace Elrevia.Together.Diagram
         /// Collapses the node to hide all compartments
         /// </summary>
         CollapseCompartments = 2,       
+        Expand = ExpandCompartments,
+        Collapse = CollapseCompartments,
     }
 }

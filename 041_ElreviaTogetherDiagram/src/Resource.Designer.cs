@@ -260,6 +260,26 @@ namespace Elrevia.Together.Diagram {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
+        internal static global::System.Drawing.Bitmap TP_LINK_IN_24 {
+            get {
+                object obj = ResourceManager.GetObject("TP_LINK_IN_24", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static global::System.Drawing.Bitmap TP_LINK_OUT_24 {
+            get {
+                object obj = ResourceManager.GetObject("TP_LINK_OUT_24", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
         internal static global::System.Drawing.Bitmap yellow_plus {
             get {
                 object obj = ResourceManager.GetObject("yellow_plus", resourceCulture);

@@ -212,5 +212,49 @@ namespace Elrevia.Together.Diagram
             return ResourceManager.GetString("TgPrintPreviewDialog_zoom2", resourceCulture);
          }
       }
+
+      /// <summary>
+      ///   Looks up a localized string similar to Save as image.
+      /// </summary>
+      internal static string SaveToImageDialog_Title
+      {
+         get
+         {
+            return ResourceManager.GetString("SaveToImageDialog_Title", resourceCulture);
+         }
+      }
+
+      /// <summary>
+      ///   Looks up a localized string similar to Save diagram image.
+      /// </summary>
+      internal static string SaveToImageDialog_TitleD
+      {
+         get
+         {
+            return ResourceManager.GetString("SaveToImageDialog_TitleD", resourceCulture);
+         }
+      }
+
+      /// <summary>
+      ///   Looks up a localized string similar to Scale.
+      /// </summary>
+      internal static string SaveToImageDialog_AScale
+      {
+         get
+         {
+            return ResourceManager.GetString("SaveToImageDialog_AScale", resourceCulture);
+         }
+      }
+
+      /// <summary>
+      ///   Looks up a localized string similar to Automatic scale.
+      /// </summary>
+      internal static string SaveToImageDialog_AutoScale
+      {
+         get
+         {
+            return ResourceManager.GetString("SaveToImageDialog_AutoScale", resourceCulture);
+         }
+      }
    }
 }

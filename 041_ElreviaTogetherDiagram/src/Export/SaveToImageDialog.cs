@@ -219,8 +219,8 @@ namespace Elrevia.Together.Diagram.Export
 			
 			drw = drawing;
 			// drw must be assigned before initImage and fillSizeBoxes, since both read its size.
-			caption = Strings.getTitle();
-			message = Strings.getMessage();
+			caption = Strings.SaveToImageDialog_Title;
+			message = Strings.SaveToImageDialog_saveImage;
 
 			initImage();
 			setScaleBarValue();
@@ -306,13 +306,13 @@ namespace Elrevia.Together.Diagram.Export
 		private string createFilterString() {
 			System.Text.StringBuilder b = new System.Text.StringBuilder();
 			
-			b.Append(Strings.getBmp());
-			b.Append(Strings.getEmf());
-			b.Append(Strings.getGif());
-			b.Append(Strings.getJpg());
-			b.Append(Strings.getPng());
-			b.Append(Strings.getTiff());
-			b.Append(Strings.getWmf());
+			b.Append(Strings.SaveToImageDialog_Filter_BMP);
+			b.Append(Strings.SaveToImageDialog_Filter_EMF);
+			b.Append(Strings.SaveToImageDialog_Filter_GIF);
+			b.Append(Strings.SaveToImageDialog_Filter_JPG);
+			b.Append(Strings.SaveToImageDialog_Filter_PNG);
+			b.Append(Strings.SaveToImageDialog_Filter_TIFF);
+			b.Append(Strings.SaveToImageDialog_Filter_WMF);
 			
 			return b.ToString();
 		}
@@ -323,7 +323,7 @@ namespace Elrevia.Together.Diagram.Export
 		private bool saveDrawing() {
 			//Create save image dialoign
 			SaveFileDialog sdlg = new SaveFileDialog();
-			sdlg.Title = Strings.getTitleD();
+			sdlg.Title = Strings.SaveToImageDialog_TitleD;
 			sdlg.Filter = createFilterString();
 			sdlg.FileName = "diagramImage";
 			if (sdlg.ShowDialog() == DialogResult.OK) {
@@ -333,7 +333,7 @@ namespace Elrevia.Together.Diagram.Export
 					return true;
 				}
 				catch (Exception) {
-					MessageBox.Show(Strings.getExcMessage());
+					MessageBox.Show(Strings.SaveToImageDialog_ErrorOnSaving);
 					setEnabledStatesForControls(false);
 					resetScale();
 					initImage();
@@ -430,14 +430,14 @@ namespace Elrevia.Together.Diagram.Export
 				int val = (int)Math.Pow(2.0, scaleBar.Value);
 				
 				//update UI
-				scaleLabel.Text = Strings.getAScale() + " (1:" + val + ")";
+				scaleLabel.Text = Strings.SaveToImageDialog_AScale + " (1:" + val + ")";
 
 				//update image
 				updateImage();
 			}
 			//other case just update state of scale bar
 			else {
-				scaleLabel.Text = Strings.getAutoScale();
+				scaleLabel.Text = Strings.SaveToImageDialog_AutoScale;
 				updateScaleBarData();
 			}
 		}
@@ -497,7 +497,7 @@ namespace Elrevia.Together.Diagram.Export
 
 			if (spec) {
 				int val = (int)Math.Pow(2, scaleBar.Value);
-				scaleLabel.Text = Strings.getAScale() + " (1:" + val + ")";
+				scaleLabel.Text = Strings.SaveToImageDialog_AScale + " (1:" + val + ")";
 			}
 
 			//calc offset

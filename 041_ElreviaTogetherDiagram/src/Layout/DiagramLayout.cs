@@ -5,6 +5,7 @@ using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Util;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using com.tormera.modules.nlayout;
+using com.tormera.modules.nlayout.graph;
 using Elrevia.Together.Diagram.Layout.stub;
 namespace Elrevia.Together.Diagram.Layout
 {
@@ -27,11 +28,11 @@ namespace Elrevia.Together.Diagram.Layout
         }
         public void setProperty(string propName, string propValue)
         {
-            _LayoutConverter.PropertyManager.setValue(propName,propValue);
+            _LayoutConverter.LayoutPropertyManager.setValue(propName,propValue);
         }
         public void setAlgorithm(string algorithm)
         {
-            _LayoutConverter.PropertyManager.CurrentAlgorithm=algorithm;
+            _LayoutConverter.LayoutPropertyManager.CurrentAlgorithm=algorithm;
         }
 		#region IDiagramLayout Members
 		public void layout(bool forPrint)
@@ -590,7 +591,7 @@ namespace Elrevia.Together.Diagram.Layout
 				int type = pathIterator.currentSegment(d);
 				switch(type)
 				{
-					case (int)IPathIterator.SEG_LINETO :
+					case (int)PathIteratorConstants.SEG_LINETO :
 						foreach (IPathSegment pathSegment in pathSegments)
 						{
 							PointF lastPoint = pathSegment.getFirstPoint();
@@ -605,16 +606,16 @@ namespace Elrevia.Together.Diagram.Layout
 						if (!points.Contains(p) && contains((int)p.X, (int)p.Y))
 							points[p] = null;
 						break;
-					case (int)IPathIterator.SEG_MOVETO :
+					case (int)PathIteratorConstants.SEG_MOVETO :
 						p = new PointF((float)d[0], (float)d[1]);
 						if (!points.Contains(p) && contains((int)p.X, (int)p.Y))
 							points[p] = null;
 						break;
-					case (int)IPathIterator.SEG_CLOSE :
+					case (int)PathIteratorConstants.SEG_CLOSE :
 						break;
-					case (int)IPathIterator.SEG_QUADTO :
+					case (int)PathIteratorConstants.SEG_QUADTO :
 						break;
-					case (int)IPathIterator.SEG_CUBICTO :
+					case (int)PathIteratorConstants.SEG_CUBICTO :
 						break;
 				}
 				pathIterator.next();
@@ -871,7 +872,7 @@ namespace Elrevia.Together.Diagram.Layout
 			// A CLOSE item is added after the segments, but only when there is at least one
 			// segment. An empty container gives an iterator that is already done.
 			if (groupedCorners.Count > 0)
-				groupedCorners.Add(new PathContainer.PathItem(IPathIterator.SEG_CLOSE));
+				groupedCorners.Add(new PathContainer.PathItem(PathIteratorConstants.SEG_CLOSE));
 			_Iterator = groupedCorners.GetEnumerator();
 			_Done = groupedCorners.Count == 0;
 			// The enumerator is moved onto the first item, so currentSegment is valid straight
@@ -885,7 +886,7 @@ namespace Elrevia.Together.Diagram.Layout
 
 		public int getWindingRule()
 		{
-			return IPathIterator.WIND_NON_ZERO;
+			return PathIteratorConstants.WIND_NON_ZERO;
 		}
 
 		public bool isDone()
@@ -906,22 +907,22 @@ namespace Elrevia.Together.Diagram.Layout
 			// coords is left unchanged.
 			switch (corner.myType)
 			{
-				case IPathIterator.SEG_MOVETO:
+				case PathIteratorConstants.SEG_MOVETO:
 					double[] srcMoveTo = new double[]{corner.myPoint1.X, corner.myPoint1.Y};
 					_Transformer.transform(srcMoveTo, coords, 1);
 					break;
-				case IPathIterator.SEG_LINETO:
+				case PathIteratorConstants.SEG_LINETO:
 					double[] srcLineTo = new double[]{corner.myPoint1.X, corner.myPoint1.Y};
 					_Transformer.transform(srcLineTo, coords, 1);
 					break;
-				case IPathIterator.SEG_QUADTO:
+				case PathIteratorConstants.SEG_QUADTO:
 					double[] srcQuadTo = new double[]{
 						corner.myPoint1.X, corner.myPoint1.Y,
 						corner.myPoint2.X, corner.myPoint2.Y
 						};
 					_Transformer.transform(srcQuadTo, coords, 2);
 					break;
-				case IPathIterator.SEG_CUBICTO:
+				case PathIteratorConstants.SEG_CUBICTO:
 					double[] srcCubicTo = new double[]{
 						corner.myPoint1.X, corner.myPoint1.Y,
 						corner.myPoint2.X, corner.myPoint2.Y,

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Drawing;
 
 using com.tormera.modules.nlayout;
-using com.tormera.modules.nlayout.LayoutAccess;
 using com.tormera.modules.nlayout.graph;
 using com.tormera.modules.nlayout.graph.edge;
 using com.tormera.modules.nlayout.events;
@@ -16,9 +15,10 @@ using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
 
 namespace Elrevia.Together.Diagram.Layout {
+    using static com.tormera.modules.nlayout.LayoutAccess;
     // auxiliar class to handle diagram elements layouting 
-    public class LayoutÑonverter {
-        public LayoutÑonverter(IDDrawing diagram, LayoutPropertyManager propManager) {
+    public class LayoutConverter {
+        public LayoutConverter(IDDrawing diagram, LayoutPropertyManager propManager) {
             this.diagram = diagram;
             diagramElements = new Hashtable();
             graphElements = new Hashtable();
@@ -31,7 +31,7 @@ namespace Elrevia.Together.Diagram.Layout {
             layoutManager.IdGenerator = LayoutFactoryManager.IdentificationFactory.createIdGenerator();
 
 	        cuttingEdgePredictor = LayoutFactoryManager.EventFactory.createEdgeReshapeInstructions();
-	        cuttingEdgePredictor.setConstraint(ConstraintSet.MODIFICATION_FREEDOM_CONSTRAINT, true); 
+	        cuttingEdgePredictor.setConstraint(ConstraintSetConstants.MODIFICATION_FREEDOM_CONSTRAINT, true); 
 
         }
 
@@ -301,8 +301,8 @@ namespace Elrevia.Together.Diagram.Layout {
                 GraphElementInfo ginfo = (GraphElementInfo) existingVertices.Current;
                 if (ginfo is VertexInfo) {
                     VertexInfo vertex = (VertexInfo) ginfo;
-                    if (vertex.Constraints.getBoolConstraint(ConstraintSet.MODIFICATION_FREEDOM_CONSTRAINT))
-                        vertex.Constraints.setConstraint(ConstraintSet.PLACEMENT_FREEDOM_CONSTRAINT, FULLY_ORDERED_PLACEMENT);
+                    if (vertex.Constraints.getBoolConstraint(ConstraintSetConstants.MODIFICATION_FREEDOM_CONSTRAINT))
+                        vertex.Constraints.setConstraint(ConstraintSetConstants.PLACEMENT_FREEDOM_CONSTRAINT, FULLY_ORDERED_PLACEMENT);
                 }
             }
         }
@@ -539,7 +539,7 @@ namespace Elrevia.Together.Diagram.Layout {
             graphElements[container] = parentlessChild;
             diagramElements[parentlessChild.Id] = container;
             ConstraintSet currentConstraints = parentlessChild.Constraints;
-            currentConstraints.setConstraint(ConstraintSet.AUTOCENTERING_CONSTRAINT, true);
+            currentConstraints.setConstraint(ConstraintSetConstants.AUTOCENTERING_CONSTRAINT, true);
             currentConstraints.setConstraint(DEPENDENT_CONSTRAINT, true);
             result.Add(parentlessChild);
             return result;
@@ -601,25 +601,25 @@ namespace Elrevia.Together.Diagram.Layout {
             diagramElements[graphVertex.Id] = node;
             ConstraintSet currentConstraints = graphVertex.Constraints;
 
-            currentConstraints.setConstraint(ConstraintSet.AUTOCENTERING_CONSTRAINT, false);
+            currentConstraints.setConstraint(ConstraintSetConstants.AUTOCENTERING_CONSTRAINT, false);
             if (node.LatteralSideConnected)
-                currentConstraints.setConstraint(ConstraintSet.SIDE_FIXED_CONSTRAINT, true);
+                currentConstraints.setConstraint(ConstraintSetConstants.SIDE_FIXED_CONSTRAINT, true);
             if (node.LinkOrthogonalAttached)
-                currentConstraints.setConstraint(ConstraintSet.RESTRICTED_ORTHOGONAL_CONSTRAINT, true);
+                currentConstraints.setConstraint(ConstraintSetConstants.RESTRICTED_ORTHOGONAL_CONSTRAINT, true);
             if (node.HasCircleFigure)
-                currentConstraints.setConstraint(ConstraintSet.SHOULD_BE_CIRCLE_CONSTRAINT, true);
+                currentConstraints.setConstraint(ConstraintSetConstants.SHOULD_BE_CIRCLE_CONSTRAINT, true);
 
             if (node.IsLabelNode) {
-                currentConstraints.setConstraint(ConstraintSet.MODIFICATION_FREEDOM_CONSTRAINT, true);
+                currentConstraints.setConstraint(ConstraintSetConstants.MODIFICATION_FREEDOM_CONSTRAINT, true);
                 if (!validPosition)
-                    currentConstraints.setConstraint(ConstraintSet.PLACEMENT_FREEDOM_CONSTRAINT, FULLY_ORDERED_PLACEMENT);
+                    currentConstraints.setConstraint(ConstraintSetConstants.PLACEMENT_FREEDOM_CONSTRAINT, FULLY_ORDERED_PLACEMENT);
             } else {
                 setSpecificConstraints(node);
             }
             
             // Autocentering is turned on only when the vertex has no position specified, and this
             // overrides the false set earlier.
-            currentConstraints.setConstraint(ConstraintSet.AUTOCENTERING_CONSTRAINT, currentConstraints.getBoolConstraint(ConstraintSet.NO_POSITION_SPECIFIED));
+            currentConstraints.setConstraint(ConstraintSetConstants.AUTOCENTERING_CONSTRAINT, currentConstraints.getBoolConstraint(ConstraintSetConstants.NO_POSITION_SPECIFIED));
             
             result.Add(graphVertex);
 
@@ -667,8 +667,8 @@ namespace Elrevia.Together.Diagram.Layout {
             // For orthogonal links the engine may modify the body, but the sides are not fixed.
             if(diaLink.Orthogonal) {
                 ConstraintSet currentConstraints = result.Constraints;
-                currentConstraints.setConstraint(ConstraintSet.MODIFICATION_FREEDOM_CONSTRAINT, true);
-                currentConstraints.setConstraint(ConstraintSet.SIDE_FIXED_CONSTRAINT, false);
+                currentConstraints.setConstraint(ConstraintSetConstants.MODIFICATION_FREEDOM_CONSTRAINT, true);
+                currentConstraints.setConstraint(ConstraintSetConstants.SIDE_FIXED_CONSTRAINT, false);
             }
             
             graphElements[diaLink] = result;
@@ -692,7 +692,7 @@ namespace Elrevia.Together.Diagram.Layout {
             vertex.Height = rect.Height;
             ConstraintSet currentConstraints = vertex.Constraints;
             if (setDefaultPositionPrescription) 
-                currentConstraints.setConstraint(ConstraintSet.PLACEMENT_FREEDOM_CONSTRAINT, DEFAULT_POSITION_PLACEMENT);
+                currentConstraints.setConstraint(ConstraintSetConstants.PLACEMENT_FREEDOM_CONSTRAINT, DEFAULT_POSITION_PLACEMENT);
         }
 
         private void createVertexInfoFrom(ILayoutableShapeContainer container, VertexInfo vertex) { 
@@ -836,7 +836,7 @@ namespace Elrevia.Together.Diagram.Layout {
             }
 
             ConstraintSet currentConstraints = edge.Constraints;
-            currentConstraints.setConstraint(ConstraintSet.RESTRICTED_ORTHOGONAL_CONSTRAINT, validLocation);
+            currentConstraints.setConstraint(ConstraintSetConstants.RESTRICTED_ORTHOGONAL_CONSTRAINT, validLocation);
 
             // Inserting at index 0 the start decoration first and the source box second leaves the
             // order box, decoration, lines. Appending the end decoration and then the box mirrors
@@ -892,27 +892,27 @@ namespace Elrevia.Together.Diagram.Layout {
                     labelConstraints.setConstraint(LABEL_PLACEMENT_CONSTRAINT, LABEL_FREE_PLACEMENT);
 
                 switch (diaLabelInfo.getPosition()) {
-                case ILinkLabelInfo.SOURCE_LEFT_ABOVE:
+                case LinkLabelPosition.ST_POSITION:
                     labelConstraints.setConstraint(LABEL_SIDE_CONSTRAINT, LABEL_SOURCE_SIDE);
                     labelConstraints.setConstraint(LABEL_PRIORITY_CONSTRAINT, true);
                     break;
-                case ILinkLabelInfo.SOURCE_LEFT_BELOW:
+                case LinkLabelPosition.SB_POSITION:
                     labelConstraints.setConstraint(LABEL_SIDE_CONSTRAINT, LABEL_SOURCE_SIDE);
                     labelConstraints.setConstraint(LABEL_PRIORITY_CONSTRAINT, false);
                     break;
-                case ILinkLabelInfo.DESTINATION_LEFT_ABOVE:
+                case LinkLabelPosition.ET_POSITION:
                     labelConstraints.setConstraint(LABEL_SIDE_CONSTRAINT, LABEL_DESTINATION_SIDE);
                     labelConstraints.setConstraint(LABEL_PRIORITY_CONSTRAINT, true);
                     break;
-                case ILinkLabelInfo.DESTINATION_LEFT_BELOW:
+                case LinkLabelPosition.EB_POSITION:
                     labelConstraints.setConstraint(LABEL_SIDE_CONSTRAINT, LABEL_DESTINATION_SIDE);
                     labelConstraints.setConstraint(LABEL_PRIORITY_CONSTRAINT, false);
                     break;
-                case ILinkLabelInfo.NEAR_CENTER_ABOVE:
+                case LinkLabelPosition.CT_POSITION:
                     labelConstraints.setConstraint(LABEL_SIDE_CONSTRAINT, LABEL_CENTER_SIDE);
                     labelConstraints.setConstraint(LABEL_PRIORITY_CONSTRAINT, true);
                     break;
-                case ILinkLabelInfo.NEAR_CENTER_BELOW:
+                case LinkLabelPosition.CB_POSITION:
                     labelConstraints.setConstraint(LABEL_SIDE_CONSTRAINT, LABEL_CENTER_SIDE);
                     labelConstraints.setConstraint(LABEL_PRIORITY_CONSTRAINT, false);
                     break;

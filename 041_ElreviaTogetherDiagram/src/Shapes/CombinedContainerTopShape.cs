@@ -4,8 +4,6 @@ using Elrevia.Together.DrawingSurface.ShapeLayout;
 using System.Drawing;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.ShapeLayout.ConstraintBased;
-using Elrevia.Together.DrawingSurface.ShapeLayout.AbstractLayoutable;
 
 namespace Elrevia.Together.Diagram.Shapes
 {

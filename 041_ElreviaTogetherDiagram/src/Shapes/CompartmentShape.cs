@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
-using Elrevia.Together.App;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Handles;
 using Elrevia.Together.DrawingSurface.Shapes;

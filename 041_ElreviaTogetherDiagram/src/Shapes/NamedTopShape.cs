@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
-using Elrevia.Together.DrawingSurface.Commands;
 
 
 namespace Elrevia.Together.Diagram.Shapes

@@ -137,6 +137,14 @@ public abstract partial class SimpleNodeShape : Elrevia.Together.DrawingSurface.
     }
   }
 
+  public virtual string ShapePosition
+  {
+    get
+    {
+      return ShapePositions.RelativeToContainer;
+    }
+  }
+
   public void updateView()
   {
   }

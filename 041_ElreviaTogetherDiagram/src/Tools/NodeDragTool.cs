@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.History;
 using Elrevia.Together.DrawingSurface.Util;
 
 namespace Elrevia.Together.Diagram.Tools

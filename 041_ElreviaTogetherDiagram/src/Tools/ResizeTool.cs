@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.History;
 using Elrevia.Together.DrawingSurface.Tools;
 
 namespace Elrevia.Together.Diagram.Tools

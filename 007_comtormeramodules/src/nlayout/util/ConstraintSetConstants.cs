@@ -26,5 +26,20 @@ namespace com.tormera.modules.nlayout.util
 		public const sbyte SIDE_TOP = BoxInfo.TOP_SIDE;
 		public const sbyte SIDE_RIGHT = BoxInfo.RIGHT_SIDE;
 		public const sbyte SIDE_BOTTOM = BoxInfo.BOTTOM_SIDE;
+
+		/// <summary>
+		/// Names the diagram side gives to the same keys: one key serves a vertex set and an edge set
+		/// (MODIFICATION_FREEDOM is EXTERNAL_CHILD on a label vertex, HIERARCHICAL on an edge and
+		/// TO_PLACE_LABELS in edge reshape instructions). PLACEMENT_FREEDOM is a float key whose values are
+		/// the position prescriptions. AUTOCENTERING and NO_POSITION_SPECIFIED are bits of their own that
+		/// the engine does not read.
+		/// </summary>
+		public const int MODIFICATION_FREEDOM_CONSTRAINT = VertexConstraints.EXTERNAL_CHILD;
+		public const int PLACEMENT_FREEDOM_CONSTRAINT = VertexConstraints.POSITION_PRESCRIPTION;
+		public const int SHOULD_BE_CIRCLE_CONSTRAINT = VertexConstraints.IS_CIRCULAR;
+		public const int SIDE_FIXED_CONSTRAINT = VertexConstraints.LINK_TO_LATTERAL_SIDE;
+		public const int RESTRICTED_ORTHOGONAL_CONSTRAINT = VertexConstraints.LINK_ORTH_ATTACHED;
+		public const int AUTOCENTERING_CONSTRAINT = 256;
+		public const int NO_POSITION_SPECIFIED = 512;
 	}
 }
