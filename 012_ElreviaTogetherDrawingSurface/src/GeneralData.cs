@@ -14,7 +14,8 @@ namespace Elrevia.Together.DrawingSurface
 	public enum GridStyle : int
 	{
 		Dots = 1,
-		Lines = 2
+		Lines = 2,
+		Dot = Dots
 	}
 
 	public delegate void ContainerEventHandler(ContainerEventType type, IShapeContainer container, IShape shape);

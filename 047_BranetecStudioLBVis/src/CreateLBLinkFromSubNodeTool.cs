@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using Elrevia.Together.Controllers;
 using Elrevia.Together.Diagram;
 
 

@@ -1,4 +1,3 @@
-using Elrevia.Together.Controllers;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.Diagram;
 using Elrevia.Together.Diagram.Tools;

@@ -1,13 +1,9 @@
-using Elrevia.Together.Controllers;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Tools;
 using Elrevia.Together.Diagram;
-using Elrevia.Together.Diagram.Details;
 using Elrevia.Together.Diagram.Export;
-using Elrevia.Together.Diagram.IDDrawingSurface;
 using Elrevia.Together.Diagram.Shapes;
 using Elrevia.Together.Diagram.Tools;
-using Elrevia.Together.Util;
 
 using System.Windows.Forms;
 

@@ -268,7 +268,7 @@ namespace Branetec.Studio.LBVis
                 string coord = diagram.Model.getProperty(nodeId, LBModelProperties.Coordinates);
                 // An empty rectangle means the stored coordinates could not be used, so the node
                 // keeps a default position and the diagram is flagged for layout.
-                if (DesignPropUtil.SetNodeBounds(coord, nodeel).IsEmpty)
+                if (DesignPropUtil.SetNodeBounds(coord, (IDNode)nodeel).IsEmpty)
                 {
                     registrationmode = 32768;
                     diagram.NeedLayout = true; // default position used

@@ -5,11 +5,8 @@ using System.Drawing.Drawing2D;
 
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.Diagram;
-using Elrevia.Together.Diagram.Details;
-using Elrevia.Together.Diagram.Labeling;
 using Elrevia.Together.Diagram.Shapes;
 using Elrevia.Together.Diagram.Tools;
-using Elrevia.Together.Util;
 
 
 namespace Branetec.Studio.LBVis

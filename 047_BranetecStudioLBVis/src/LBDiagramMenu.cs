@@ -4,7 +4,6 @@ using System.Collections;
 using System.Windows.Forms;
 
 using Elrevia.Together.Diagram;
-using Elrevia.Together.Diagram.Details;
 using Elrevia.Together.Diagram.Export;
 
 

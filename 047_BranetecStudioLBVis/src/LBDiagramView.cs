@@ -1,19 +1,10 @@
 using System.Windows.Forms;
 
-using Elrevia.Together.Controllers;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Antialias;
-using Elrevia.Together.DrawingSurface.Decorations;
 using Elrevia.Together.DrawingSurface.Shapes;
-using Elrevia.Together.DrawingSurface.Shapes.Collisions;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
 using Elrevia.Together.Diagram;
-using Elrevia.Together.Diagram.Decorations;
-using Elrevia.Together.Diagram.Details;
-using Elrevia.Together.Diagram.Dialogs;
 using Elrevia.Together.Diagram.Export;
-using Elrevia.Together.Diagram.IDDrawingSurface;
-using Elrevia.Together.Diagram.Labeling;
 using Elrevia.Together.Diagram.Shapes;
 using Elrevia.Together.Diagram.Tools;
 

@@ -9,7 +9,6 @@ using Elrevia.Together.Diagram.Basics.Util;
 using Elrevia.Together.Diagram.Shapes;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
-using Elrevia.Together.DrawingSurface.Shapes.Util;
 using Elrevia.Studio.Interop;
 using Elrevia.Studio.ToolsAPI;
 

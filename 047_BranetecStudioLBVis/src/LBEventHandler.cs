@@ -7,7 +7,6 @@ using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Tools;
 using Elrevia.Together.Diagram.Tools;
 using Elrevia.Together.Diagram.Shapes;
-using Elrevia.Together.Diagram.Details;
 using System.Drawing;
 
 namespace Branetec.Studio.LBVis

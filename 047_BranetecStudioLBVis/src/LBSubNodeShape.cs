@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Decorations;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.DrawingSurface.Shapes.Node;

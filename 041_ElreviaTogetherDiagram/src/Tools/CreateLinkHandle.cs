@@ -629,7 +629,8 @@ namespace Elrevia.Together.Diagram.Tools
 		{
 			CENTER = 0,
 			TOP_LEFT = 1,
-			BOT_RIGHT = 2
+			BOT_RIGHT = 2,
+			None = CENTER
 		}
 
 		private class PositionTimer : Timer 
