@@ -1,0 +1,121 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using Branetec.Studio.LBVis;
+using Elrevia.Together.Diagram;
+using Elrevia.Together.Diagram.Tools;
+using Elrevia.Together.DrawingSurface;
+using Elrevia.Together.DrawingSurface.Drawing;
+using Xunit;
+
+namespace Branetec.Studio.LBVis.Tests
+{
+    /// <summary>A host's logic-block model: nodes and links by id, properties by name, links it is asked to add.</summary>
+    public class TestModel : ILBModel
+    {
+        public readonly List<int> Nodes = new List<int>();
+        public readonly Dictionary<int, int[]> Links = new Dictionary<int, int[]>();
+        public readonly Dictionary<string, string> Properties = new Dictionary<string, string>();
+        public readonly List<int[]> AddedLinks = new List<int[]>();
+
+        public void addNodeWithId(int id, string name)
+        {
+            Nodes.Add(id);
+            setProperty(id, LBModelProperties.Kind, LBElementKind.Node);
+            setProperty(id, LBModelProperties.Name, name);
+            setProperty(id, LBModelProperties.DisplayName, name);
+        }
+
+        public void addLinkWithId(int id, int src, int dst)
+        {
+            Links[id] = new int[] { src, dst };
+            setProperty(id, LBModelProperties.Kind, LBElementKind.Link);
+        }
+
+        public int getNodeCount() { return Nodes.Count; }
+        public int getNode(int index) { return Nodes[index]; }
+        public int getSubNodeCount(int nodeId) { return 0; }
+        public int getSubNode(int nodeId, int index) { return -1; }
+        public int getSubNodeParent(int subNodeId) { return -1; }
+        public int getLinkCount() { return Links.Count; }
+        public int getLink(int index) { return new List<int>(Links.Keys)[index]; }
+        public int getLinkSource(int linkId) { return Links[linkId][0]; }
+        public int getLinkDest(int linkId) { return Links[linkId][1]; }
+
+        public string getProperty(int elemId, string propName)
+        {
+            string value;
+            return Properties.TryGetValue(elemId + "." + propName, out value) ? value : "";
+        }
+
+        public void setProperty(int elemId, string propName, string propValue) { Properties[elemId + "." + propName] = propValue; }
+        public void addNode(int kind) { }
+        public void addLink(int kind, int idSrc, int idDest) { AddedLinks.Add(new int[] { idSrc, idDest }); }
+        public void reroutLink(int linkId, int oldEdgeId, int newEdgeId) { }
+        public void selectionChanged() { }
+        public int getChangedCount() { return 0; }
+        public int getChangedElement(int index) { return -1; }
+        public int getAddedCount() { return 0; }
+        public int getAddedElement(int index) { return -1; }
+        public int getDeletedCount() { return 0; }
+        public int getDeletedElement(int index) { return -1; }
+        public string buildMenu(string context, int contextDescr) { return ""; }
+        public void executeAction(int actionId) { }
+        public int canApplyAction(int actionId, int elemId, int srcId, int destId) { return srcId > 0 && destId > 0 && srcId != destId ? 1 : 0; }
+        public int getBackground(int elemId, int elemState) { return Color.White.ToArgb(); }
+        public int getForeground(int elemId, int elemState) { return Color.Black.ToArgb(); }
+        public int getFooterBackground(int elemId, int elemState) { return Color.LightGray.ToArgb(); }
+        public void footerClicked(int elemId) { }
+        public bool keyPressed(int keyId, bool hasShift, bool hasCtrl, int elemId) { return false; }
+    }
+
+    public class LBDrawingTests
+    {
+        private static Rectangle boundsOf(TestModel model, int id)
+        {
+            string[] v = model.getProperty(id, LBModelProperties.Coordinates).Split(',');
+            return new Rectangle(int.Parse(v[0]), int.Parse(v[1]), int.Parse(v[2]), int.Parse(v[3]));
+        }
+
+        [Fact]
+        public void ModelIsDrawnLaidOutAndALinkDrawnBetweenTwoNodesReachesTheModel()
+        {
+            TestModel model = new TestModel();
+            model.addNodeWithId(1, "Start");
+            model.addNodeWithId(2, "Check");
+            model.addNodeWithId(3, "End");
+            model.addLinkWithId(10, 1, 2);
+            LBDrawing drawing = new LBDrawing();
+            using (Form form = new Form())
+            {
+                Control control = drawing.GetControl();
+                form.Controls.Add(control);
+                form.Show();
+                drawing.setLBModel(model);
+
+                drawing.Layout();
+
+                // the layout stores each node's new bounds in the model
+                Rectangle start = boundsOf(model, 1), check = boundsOf(model, 2), end = boundsOf(model, 3);
+                Assert.False(start.IntersectsWith(check));
+                Assert.False(check.IntersectsWith(end));
+                Assert.False(start.IntersectsWith(end));
+
+                Assert.True(drawing.initiateAddLink(3));
+                ITool tool = ((DrawingView)control).Tool;
+                // The rubber band follows the mouse through GDI's XOR pen (012's Win32Drawing), which
+                // Mono's gdi32 lacks; the failed call keeps the view's Graphics locked, so it is off here.
+                BaseCreateLinkTool linkTool = (BaseCreateLinkTool)typeof(BaseEventHandler)
+                    .GetField("tool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool);
+                linkTool.LineIsBeingDrawn = false;
+                Point target = new Point(check.X + check.Width / 2, check.Y + check.Height / 2);
+                tool.MouseMove(new MouseEventArgs(MouseButtons.Left, 0, target.X, target.Y, 0));
+                tool.MouseUp(new MouseEventArgs(MouseButtons.Left, 1, target.X, target.Y, 0));
+
+                Assert.Single(model.AddedLinks);
+                Assert.Equal(new int[] { 3, 2 }, model.AddedLinks[0]);
+            }
+        }
+    }
+}
