@@ -18,6 +18,7 @@ namespace Branetec.Studio.LBVis.Tests
         public readonly Dictionary<int, int[]> Links = new Dictionary<int, int[]>();
         public readonly Dictionary<string, string> Properties = new Dictionary<string, string>();
         public readonly List<int[]> AddedLinks = new List<int[]>();
+        public readonly List<int> Added = new List<int>();
 
         public void addNodeWithId(int id, string name)
         {
@@ -56,8 +57,8 @@ namespace Branetec.Studio.LBVis.Tests
         public void selectionChanged() { }
         public int getChangedCount() { return 0; }
         public int getChangedElement(int index) { return -1; }
-        public int getAddedCount() { return 0; }
-        public int getAddedElement(int index) { return -1; }
+        public int getAddedCount() { return Added.Count; }
+        public int getAddedElement(int index) { return Added[index]; }
         public int getDeletedCount() { return 0; }
         public int getDeletedElement(int index) { return -1; }
         public string buildMenu(string context, int contextDescr) { return ""; }
@@ -116,6 +117,24 @@ namespace Branetec.Studio.LBVis.Tests
                 Assert.Single(model.AddedLinks);
                 Assert.Equal(new int[] { 3, 2 }, model.AddedLinks[0]);
             }
+        }
+
+        [Fact]
+        public void ModelChangedAddsTheLinkTheModelReportsAdded()
+        {
+            TestModel model = new TestModel();
+            model.addNodeWithId(1, "Start");
+            model.addNodeWithId(2, "End");
+            LBDrawing drawing = new LBDrawing();
+            drawing.setLBModel(model);
+
+            model.addLinkWithId(10, 1, 2);
+            model.Added.Add(10);
+            drawing.ModelChanged();
+
+            drawing.SelectElement(10);
+            Assert.Equal(1, drawing.getSelectedCount());
+            Assert.Equal(10, drawing.getSelected(0));
         }
     }
 }
