@@ -192,7 +192,15 @@ namespace Elrevia.Together.OpenAPI3.Config {
 		/// <summary>
 		/// Use capitalization of a text that first occurs first time.
 		/// </summary>
-		AsFirstOccurence = 4
+		AsFirstOccurence = 4,
+		NONE = AsIs,
+		LOWER = lowercase,
+		CAPITALIZATION_TO_LOWER = lowercase,
+		UPPER = UPPERCASE,
+		CAPITALIZATION_TO_UPPER = UPPERCASE,
+		UC_FIRST = FirstUpperCase,
+		CAPITALIZATION_FIRST_UPPER = FirstUpperCase,
+		EXCEPT_API_IDENTIFIERS = AsFirstOccurence
 	}
 
 	/// <summary>

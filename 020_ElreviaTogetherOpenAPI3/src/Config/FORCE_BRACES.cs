@@ -9,5 +9,8 @@ namespace Elrevia.Together.OpenAPI3.Config
 		No = 0,
 		IfOnNextLine = 1,
 		Yes = 2,
+		NOBRACES = No,
+		FORCE_BRACES_DO_NOT_CARE = No,
+		ONLYBRACES = IfOnNextLine,
 	}
 }

@@ -11,5 +11,13 @@ namespace Elrevia.Together.OpenAPI3.Config
 		OuterOnly = 2,		
 		InnerAndOuter = 3,
 		AsIs = 4,
+		NONE = None,
+		INNER = InnerOnly,
+		LEFT = InnerOnly,
+		OUTER = OuterOnly,
+		RIGHT = OuterOnly,
+		INNER_OUTER_SPACE_OUTERS_ONLY = OuterOnly,
+		BOTH = InnerAndOuter,
+		AS_IS = AsIs,
 	}
 }

@@ -10,5 +10,11 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Yes = 1,
 		AsIs = 2,
 		OnlyMainElems = 3,
+		EXPRESSION = No,
+		EMPTY = Yes,
+		BRACE = AsIs,
+		LF_ARRAY_DO_NOT_CARE = AsIs,
+		EMPTY_EOL = OnlyMainElems,
+		LF_ARRAY_APPEND_MAKE_2D_ARRAY = OnlyMainElems,
 	}
 }

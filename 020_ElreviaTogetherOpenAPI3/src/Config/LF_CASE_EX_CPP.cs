@@ -10,5 +10,9 @@ namespace Elrevia.Together.OpenAPI3.Config
 		YesColonOnSame = 1,
 		YesColonOnNext = 2,
 		AsIs = 3,
+		NONE = No,
+		NEWEXTRALINE = YesColonOnNext,
+		BEFOREITEMS = AsIs,
+		NewLineDoNotCare = AsIs,
 	}
 }

@@ -10,5 +10,12 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Windows = 1,
 		Unix = 2,
 		Mac = 3,
+		LF_SYSTEM = SystemDefault,
+		LF_WINDOWS = Windows,
+		LF_TYPE_WINDOWS = Windows,
+		LF_UNIX = Unix,
+		LF_TYPE_UNIX = Unix,
+		LF_MAC = Mac,
+		LF_TYPE_MAC = Mac,
 	}
 }

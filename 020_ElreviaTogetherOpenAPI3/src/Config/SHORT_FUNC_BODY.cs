@@ -9,5 +9,8 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Normal = 0,
 		SameLine = 1,
 		NextLine = 2,
+		NOFORMAT = Normal,
+		SHORT_FUNC_ALLOW = SameLine,
+		FORMAT_OR_REMOVE = NextLine,
 	}
 }

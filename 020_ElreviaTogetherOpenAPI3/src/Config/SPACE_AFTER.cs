@@ -9,5 +9,11 @@ namespace Elrevia.Together.OpenAPI3.Config
 		No = 0,
 		Yes = 1,
 		AsIs = 2,
+		NEVER = No,
+		SPACE_NOT_AFTER = No,
+		SPACE_AFTER_NONE = No,
+		ALWAYS = Yes,
+		SPACE_AFTER = Yes,
+		NOFORSCOPE_RES = AsIs,
 	}
 }

@@ -9,5 +9,9 @@ namespace Elrevia.Together.OpenAPI3.Config
 		NoSpace = 0,
 		Space = 1,
 		AsIs = 2,
+		NOSPACE = NoSpace,
+		SPACE_CONFLICT_AVOID_SPACE = NoSpace,
+		SPACE = Space,
+		SPACE_CONFLICT_ADD = Space,
 	}
 }

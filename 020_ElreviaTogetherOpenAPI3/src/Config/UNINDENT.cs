@@ -9,5 +9,9 @@ namespace Elrevia.Together.OpenAPI3.Config
 		ToLeftMargin = 0,
 		ToOneIndent = 1,
 		None = 2,
+		UNINDENT = ToLeftMargin,
+		LEFTDECREASE = ToOneIndent,
+		UNINDENT_BACKWARD = ToOneIndent,
+		UNINDENT_ONE = ToOneIndent,
 	}
 }

@@ -73,7 +73,7 @@ namespace Branetec.Modeling.Formatter.Cpp
 							break;
 						}
 						
-						int tokenAlignType = tok.alignType;
+						int tokenAlignType = (int)tok.alignType;
 						
 						if (tokenAlignType != 0)
 						{

@@ -10,6 +10,7 @@ namespace Branetec.Modeling.Formatter.Cpp
 		NONE=0,
 		VERYLIGHT=1,
 		LIGHT=2,
-		DEEP=3
+		DEEP=3,
+		NIVEAUX=NONE
 	};
 };

@@ -191,6 +191,12 @@ namespace Branetec.Modeling.Formatter.Cpp
 		public const int VARIANT = 272;
 		public const int WORD = 273;
 		public const int WORD1 = 274;
+		public const int W_NONE = NONE;
+		public const int W_PUBLIC = PUBLIC;
+		public const int W_PRIVATE = PRIVATE;
+		public const int W_PROTECTED = PROTECTED;
+		public const int W_SIGNAL = PUBLISHED;
+		public const int W_TYPEDEF = TYPEDEF;
 
 		public const int D_DEFINE = 501;
 		public const int D_ELIF = 502;

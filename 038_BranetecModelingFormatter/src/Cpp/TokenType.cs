@@ -49,6 +49,7 @@ namespace Branetec.Modeling.Formatter.Cpp
 		CASE_COLON=93,
 		POINTER1=94,
 		POINTER2=95,
-		UNKNOWN=99
+		UNKNOWN=99,
+		TOK_BREAK_LINE=EOL
 	}
 }

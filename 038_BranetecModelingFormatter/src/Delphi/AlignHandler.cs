@@ -71,7 +71,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     ArrayList listEx = new ArrayList();
                     while (token != null && token.type != TokenType.EOL)
                     {
-                        if (token.alignType != Token.Align.NONE)
+                        if (token.alignType != AlignType.NONE)
                         {
                             int alignType = (int)token.alignType;
                             TokenAlign tokenEx = new TokenAlign(posInTheLine, alignType, token);

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.IO;
-using Elrevia.Together.OpenAPI3;
+using Config = Elrevia.Together.OpenAPI3.Config;
 
 namespace Branetec.Modeling.Formatter.Delphi
 {
