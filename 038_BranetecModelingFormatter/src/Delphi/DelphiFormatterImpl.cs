@@ -669,8 +669,10 @@ namespace Branetec.Modeling.Formatter.Delphi
 				}
 				else if (isKw(c, Token.INITIALIZATION) || isKw(c, Token.FINALIZATION))
 				{
-					sectionKeyword(c);
-					parseStatementList(secLevel, LF_FORCE, Token.FINALIZATION, Token.END);
+					Mark(c, LF_FORCE, 0);
+					c.blank = Options.NumOfEmptyLinesAroundSectionKeyword;
+					p++;
+					parseStatementList(secLevel + BlockIndent, LF_FORCE, Token.FINALIZATION, Token.END);
 				}
 				else if (isKw(c, Token.BEGIN))
 				{
@@ -1744,8 +1746,10 @@ namespace Branetec.Modeling.Formatter.Delphi
 			parseDecls(al, D_LOCAL);
 			if (!IsKw(Token.BEGIN))
 				throw new ParseException("'begin' expected", Cur);
-			Mark(Cur, Options.NewLineFunctionAnonym2 ? LF_FORCE : LF_NONE, al);
-			parseCompound(al, Options.NewLineAfterOtherBegin);
+			// a begin joined to the heading line closes at the statement's own level
+			int bl = Options.NewLineFunctionAnonym1 || Options.NewLineFunctionAnonym2 ? al : level;
+			Mark(Cur, Options.NewLineFunctionAnonym2 ? LF_FORCE : LF_NONE, bl);
+			parseCompound(bl, Options.NewLineAfterOtherBegin);
 		}
 
 		private void fillUnsetLineBreaks()
