@@ -87,6 +87,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 			public bool fmtColon;
 			public bool callParen;
 			public bool inRange = true;
+			public bool directiveUse;	// a directive word standing as a directive, not as a name
 			// layout results
 			public bool nl;
 			public int blanks;
@@ -110,6 +111,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 		private List<Item> m_items;
 		private List<Item> m_code;
 		private int p;
+		private bool m_inDirective;
 		private int m_trailingEols;
 		private bool m_unit;
 
@@ -544,6 +546,8 @@ namespace Branetec.Modeling.Formatter.Delphi
 		{
 			if (it == null)
 				return;
+			if (m_inDirective)
+				it.directiveUse = true;
 			if (it.lf == LF_UNSET)
 			{
 				it.lf = lf;
@@ -859,6 +863,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 			}
 			else if (isKw(Cur, Token.ABSOLUTE))
 			{
+				Cur.directiveUse = true;
 				parseExprUntil(el, it => it.type == TokenType.SEMICOLON);
 			}
 			ExpectType(TokenType.SEMICOLON, LF_NONE, el);
@@ -904,9 +909,11 @@ namespace Branetec.Modeling.Formatter.Delphi
 		{
 			while (Cur != null && (isKw(Cur, Token.DEPRECATED) || isKw(Cur, Token.PLATFORM) || isKw(Cur, Token.LIBRARY)) && isRoutineDirective(Cur))
 			{
+				m_inDirective = true;
 				Mark(Cur, LF_NONE, el);
 				p++;
 				parseExprUntil(el, it => it.type == TokenType.SEMICOLON);
+				m_inDirective = false;
 				ExpectType(TokenType.SEMICOLON, LF_NONE, el);
 			}
 		}
@@ -986,9 +993,11 @@ namespace Branetec.Modeling.Formatter.Delphi
 			ExpectType(TokenType.SEMICOLON, LF_NONE, el);
 			while (isRoutineDirective(Cur))
 			{
+				m_inDirective = true;
 				Mark(Cur, LF_NONE, el);
 				p++;
 				parseExprUntil(el, it => it.type == TokenType.SEMICOLON);
+				m_inDirective = false;
 				ExpectType(TokenType.SEMICOLON, LF_NONE, el);
 			}
 		}
@@ -1064,6 +1073,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 			while (IsKw(Token.SEALED) || IsKw(Token.ABSTRACT) || IsKw(Token.HELPER_FOR))
 			{
 				bool helper = IsKw(Token.HELPER_FOR);
+				Cur.directiveUse = true;
 				Mark(Cur, LF_NONE, el);
 				p++;
 				if (helper)
@@ -1095,6 +1105,9 @@ namespace Branetec.Modeling.Formatter.Delphi
 					break;
 				if (isVisibility(c))
 				{
+					c.directiveUse = true;
+					if (Peek(1) != null)
+						Peek(1).directiveUse = true;
 					Mark(c, LF_FORCE, vis);
 					if (!first)
 						c.blank = Options.NumOfEmptyLinesBeforeVisibility;
@@ -1246,6 +1259,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 				}
 				if (selector)
 				{
+					it.directiveUse = true;
 					Mark(it, Options.NewLineInPropertyDeclaration ? LF_FORCE : LF_USER, Cont(mem));
 					if (Options.AlignProperties && !selectorSeen)
 						it.tok.alignType = AlignType.ALIGN_PROP;
@@ -1264,9 +1278,11 @@ namespace Branetec.Modeling.Formatter.Delphi
 			// property Items[I: Integer]: T read GetItem; default;
 			while (isKw(Cur, Token.DEFAULT) && Peek(1) != null && Peek(1).type == TokenType.SEMICOLON || isRoutineDirective(Cur))
 			{
+				m_inDirective = true;
 				Mark(Cur, LF_NONE, mem);
 				p++;
 				parseExprUntil(mem, it => it.type == TokenType.SEMICOLON);
+				m_inDirective = false;
 				ExpectType(TokenType.SEMICOLON, LF_NONE, mem);
 			}
 		}
@@ -1328,9 +1344,11 @@ namespace Branetec.Modeling.Formatter.Delphi
 				string word = Cur.text.ToLower();
 				if (word == "forward" || Cur.kw == Token.EXTERNAL)
 					noBody = true;
+				m_inDirective = true;
 				Mark(Cur, LF_NONE, rl);
 				p++;
 				parseExprUntil(rl, it => it.type == TokenType.SEMICOLON);
+				m_inDirective = false;
 				ExpectType(TokenType.SEMICOLON, LF_NONE, rl);
 			}
 			if (!withBody || noBody)
@@ -1627,6 +1645,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 				{
 					while (IsKw(Token.ON))
 					{
+						Cur.directiveUse = true;
 						Mark(Cur, LF_FORCE, inner);
 						p++;
 						parseExprUntil(inner, it => isKw(it, Token.DO));
@@ -1757,6 +1776,8 @@ namespace Branetec.Modeling.Formatter.Delphi
 			int level = 0;
 			foreach (Item it in m_code)
 			{
+				if (it.type == TokenType.WORD && it.kw >= Token.ABSTRACT && it.kw < Token.additional_offset && !it.directiveUse)
+					it.tok.keyWord = 0;
 				if (it.lf == LF_UNSET)
 				{
 					it.lf = LF_ASIS;
