@@ -136,7 +136,7 @@ namespace Elrevia.Together.XMLExport
         return str;
       while (enumeration.hasMoreElements())
       {
-        SubpropertyMap subproperties = enumeration.next().getSubproperties();
+        PropertyMap subproperties = enumeration.next().getSubproperties();
         string propertyValue = subproperties.getPropertyValue("$g$name");
         if (!arrayList.Contains(propertyValue))
         {
@@ -279,7 +279,7 @@ namespace Elrevia.Together.XMLExport
     /// The typeProperty argument is compared only with RETURN_TYPE, to choose a name and a fallback
     /// type reference. It never decides which property getType reads.
     /// </summary>
-    internal static TypedElement fillTypedElement(Model model, PropertyMap propertyMap, string typeProperty, TypedElement typedElement, string elementName, Element operation)
+    internal static TypedElement fillTypedElement(Elrevia.Together.OpenAPI3.Model.Elements.Model model, PropertyMap propertyMap, string typeProperty, TypedElement typedElement, string elementName, Element operation)
     {
       if (typedElement == null)
         typedElement = new TypedElement(elementName);

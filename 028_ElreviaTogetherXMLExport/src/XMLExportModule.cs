@@ -2,10 +2,7 @@ using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.UI.Gui;
-using Elrevia.Together.OpenAPI3.UI.Inspector;
 using System.Reflection;
-using Elrevia.Together.OpenAPI3.Graphics.Diagrams;	
 
 namespace Elrevia.Together.XMLExport
 {
