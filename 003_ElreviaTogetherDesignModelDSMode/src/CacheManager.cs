@@ -1,7 +1,6 @@
 using Elrevia.Together.InternalAPI;
 using Elrevia.Together.DesignModel.DSModel.Impl;
 using Elrevia.Together.DesignModel.DSModel.Impl.unified;
-using Elrevia.Together.InternalAPI.Model;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 
 namespace Elrevia.Together.DesignModel.DSModel.Impl

@@ -261,7 +261,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
             FileName = name;
             string newFileName = DSUtils.FilesAndDiagrams.GetDiagramDataFile(this);
 
-            string newName = Path.GetFileName(newFileName);
+            string newName = System.IO.Path.GetFileName(newFileName);
 
             // if the new file already exists, bail out
             if (File.Exists(newFileName))

@@ -1,7 +1,4 @@
 using System;
-using Elrevia.Together.Base.Core;
-using Elrevia.Together.Base.Core.Session;
-using Elrevia.Together.Base.Core.Util;
 using Elrevia.Together.DesignModel.DSModel;
 using System.Text;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Elrevia.Together.DesignModel.DSModel.Impl;
-using Elrevia.Together.Base.Core;
 
 namespace Elrevia.Together.DesignModel.DSModel.Impl
 {

@@ -13,7 +13,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
 		/// Takes alternating key/value pairs, e.g. {"a",1,"b",2}; an odd count would index past the
 		/// end of the array.
 		/// </summary>
-		public FileChangeInfoImpl(object[] data)
+		public FileChangeInfoImpl(params object[] data)
 		{
 			myProperties = new Hashtable(data.Length / 2);
 

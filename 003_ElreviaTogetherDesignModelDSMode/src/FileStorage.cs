@@ -1,9 +1,7 @@
 using System;
-using Elrevia.Together.InternalAPI.IO;
 using System.Collections;
 using Elrevia.Together.DesignModel.DSModel.Impl;
 using System.IO;
-using Elrevia.Together.DesignModel.DSModel.Impl.export.xmi.exporters;
 using Elrevia.Together.DesignModel.DSModel.Impl.virtualfile;
 
 namespace Elrevia.Together.DesignModel.DSModel.Impl

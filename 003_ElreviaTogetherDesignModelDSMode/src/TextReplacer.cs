@@ -9,11 +9,8 @@ using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.IDECore;
-using Exception = Elrevia.Together.InternalAPI.Exception.Exception;
 using Elrevia.Together.InternalAPI.Util.Persistence;
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.DesignModel.DSModel.Impl.Util.PersistentUID.Refactoring;
-using Elrevia.Together.DesignModel.DSModel.Impl.unified.refactoring;
 using Elrevia.Together.InternalAPI.Diagnostics;
 using Elrevia.Together.DesignModel.DSModel.Impl.virtualfile;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Elrevia.Together.DesignModel.DSQuery;
 using Elrevia.Together.DesignModel.DSModel.Impl;
 
 namespace Elrevia.Together.DesignModel.DSModel.Impl.caches

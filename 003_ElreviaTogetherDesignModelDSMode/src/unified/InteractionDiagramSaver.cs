@@ -4,9 +4,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified
 	using System;
 	using System.Collections;
 	using System.Xml;
-	using DSUtils;
+	using static Elrevia.Together.DesignModel.DSModel.DSUtils;
 
-	using Elrevia.Modeling.Interface.VFS;
 	using Elrevia.Together.DesignModel.DSModel;
 
 	/// <summary>

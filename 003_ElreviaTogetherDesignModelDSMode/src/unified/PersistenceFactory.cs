@@ -2,7 +2,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
 
     public class PersistenceFactory {
 
-        internal static UnifiedDiagramDataLoader createDiagramLoader(Elrevia.Together.DesignModel.DSModel.Impl.IDSStorage storage, string file, bool load) {
+        internal static UnifiedDiagramDataLoader createDiagramLoader(Elrevia.Together.DesignModel.DSModel.IDSStorage storage, string file, bool load) {
             UnifiedDiagramDataLoader loader = new UnifiedDiagramDataLoader(storage, file, load);
             return loader;
         }
@@ -17,7 +17,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         /// "Interaction Diagram" gets the interaction-specific saver. Every other metaclass gets
         /// the unified saver.
         /// </summary>
-        internal static UnifiedDiagramDataSaver createDiagramSaver(string metaclass, Elrevia.Together.DesignModel.DSModel.Impl.IDSStorage storage, string file) {
+        internal static UnifiedDiagramDataSaver createDiagramSaver(string metaclass, Elrevia.Together.DesignModel.DSModel.IDSStorage storage, string file) {
             if ("Interaction Diagram".Equals(metaclass)) {
                 InteractionDiagramSaver saver = new InteractionDiagramSaver(storage, file);
                 return saver;

@@ -34,7 +34,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
             return bounds.ToString();
         }
 
-        public static string createReferenceBounds(Elrevia.Together.DesignModel.DSModel.Impl.IDSElement dsElement) {
+        public static string createReferenceBounds(Elrevia.Together.DesignModel.DSModel.IDSElement dsElement) {
             return createReferenceBounds(dsElement, PositionsType.NONE);
         }
 
@@ -42,7 +42,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         /// Both NONE and REGULAR fall to "bounds". Only SEQUENCE and COLLABORATION select prefixed
         /// bounds.
         /// </summary>
-        public static string createReferenceBounds(Elrevia.Together.DesignModel.DSModel.Impl.IDSElement dsElement, int positionsType) {
+        public static string createReferenceBounds(Elrevia.Together.DesignModel.DSModel.IDSElement dsElement, int positionsType) {
             string boundsProperty = null;
             switch (positionsType) {
                 case PositionsType.SEQUENCE:

@@ -4,7 +4,7 @@ using System.Xml;
 using System.Collections;
 using Elrevia.Together.InternalAPI.Diagnostics;
 using Elrevia.Together.InternalAPI.Util;
-using DSUtils;
+using static Elrevia.Together.DesignModel.DSModel.DSUtils;
 
 namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
 

@@ -18,7 +18,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         private static Hashtable myNodeInternalProperties;
         private static Hashtable myReferenceInternalProperties;
 
-        private Elrevia.Together.DesignModel.DSModel.Impl.IDSStorage myDSStorage;
+        private Elrevia.Together.DesignModel.DSModel.IDSStorage myDSStorage;
 
         static UnifiedDiagramDataSaver() {
             // "$metaclass" is never written from a reference's own property list. Node properties
@@ -28,12 +28,12 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
             myNodeInternalProperties = new System.Collections.Hashtable();
         }
 
-        public UnifiedDiagramDataSaver(Elrevia.Together.DesignModel.DSModel.Impl.IDSStorage storage, string dataFile)
+        public UnifiedDiagramDataSaver(Elrevia.Together.DesignModel.DSModel.IDSStorage storage, string dataFile)
             : base(dataFile, false) {
             this.myDSStorage = storage;
         }
 
-        private void createDiagramNode(System.Xml.XmlNode parent, Elrevia.Together.DesignModel.DSModel.Impl.IDSDiagramElement element) {
+        private void createDiagramNode(System.Xml.XmlNode parent, Elrevia.Together.DesignModel.DSModel.IDSDiagramElement element) {
             // Links are written by createLinkNode, which returns 2. Anything that returns 0 is
             // written as a plain node with its children nested recursively.
             if (this.createLinkNode(parent, element) == 0) {
@@ -43,7 +43,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
                 attribute2.Value = element.Uid;
                 subnode.Attributes.Append(attribute2);
                 this.createDSElementProperties(subnode, element, false);
-                foreach (Elrevia.Together.DesignModel.DSModel.Impl.IDSDiagramElement child in element.GetChildElements()) {
+                foreach (Elrevia.Together.DesignModel.DSModel.IDSDiagramElement child in element.GetChildElements()) {
                     this.traceDetail("createDiagramNode: node has child " + child.Uid);
                     this.createDiagramNode(subnode, child);
                 }
@@ -60,7 +60,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         /// Autodependency links, and references with no resolvable external uin, are skipped. A
         /// reference's own child references are nested under it.
         /// </summary>
-        protected void createDiagramReference(System.Xml.XmlNode parent, Elrevia.Together.DesignModel.DSModel.Impl.IDSDiagramElement reference) {
+        protected void createDiagramReference(System.Xml.XmlNode parent, Elrevia.Together.DesignModel.DSModel.IDSDiagramElement reference) {
             if (this.isAutodependencyLink(reference) == false) {
                 string refUin = this.getExternalReferencedUin(reference);
                 if (refUin != null) {
@@ -75,8 +75,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
             }
         }
 
-        protected virtual void createDiagramReferences(System.Xml.XmlNode root, Elrevia.Together.DesignModel.DSModel.Impl.IDSDiagramElement diagramElement) {
-            foreach (Elrevia.Together.DesignModel.DSModel.Impl.IDSDiagramElement child in ((DSBaseElement)diagramElement).GetChildElementsSafe()) {
+        protected virtual void createDiagramReferences(System.Xml.XmlNode root, Elrevia.Together.DesignModel.DSModel.IDSDiagramElement diagramElement) {
+            foreach (Elrevia.Together.DesignModel.DSModel.IDSDiagramElement child in ((DSBaseElement)diagramElement).GetChildElementsSafe()) {
                 if (child.IsReference) {
                     this.createDiagramReference(root, child);
                 }
@@ -87,8 +87,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         /// Each reference is saved independently. A failure is logged with its originUid and that
         /// reference is left out, so one broken reference does not abort the diagram.
         /// </summary>
-        protected virtual void createDiagramReferences(System.Xml.XmlNode root, Elrevia.Together.DesignModel.DSModel.Impl.IDSStorage diagramElement) {
-            foreach (Elrevia.Together.DesignModel.DSModel.Impl.IDSElement dsREf in ((DSBaseElement)diagramElement).GetChildElementsSafe()) {
+        protected virtual void createDiagramReferences(System.Xml.XmlNode root, Elrevia.Together.DesignModel.DSModel.IDSStorage diagramElement) {
+            foreach (Elrevia.Together.DesignModel.DSModel.IDSElement dsREf in ((DSBaseElement)diagramElement).GetChildElementsSafe()) {
                 try {
                     if (dsREf is IDSDiagramElement) {
                         IDSDiagramElement idsDiagramRef = ((IDSDiagramElement) (dsREf));
@@ -104,7 +104,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
             }
         }
 
-        private void createDSElementProperties(System.Xml.XmlNode parentNode, Elrevia.Together.DesignModel.DSModel.Impl.IDSElement dsElement, bool isReference) {
+        private void createDSElementProperties(System.Xml.XmlNode parentNode, Elrevia.Together.DesignModel.DSModel.IDSElement dsElement, bool isReference) {
             this.createDSElementProperties(parentNode, dsElement, isReference, false);
         }
 
@@ -113,7 +113,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         /// null. Native link-point strings are split into separate sourceAnchor, targetAnchor and
         /// bendpoints properties. All other properties pass through PropertyTranslator.
         /// </summary>
-        private void createDSElementProperties(System.Xml.XmlNode parentNode, Elrevia.Together.DesignModel.DSModel.Impl.IDSElement dsElement, bool isReference, bool isDiagram) {
+        private void createDSElementProperties(System.Xml.XmlNode parentNode, Elrevia.Together.DesignModel.DSModel.IDSElement dsElement, bool isReference, bool isDiagram) {
             System.Collections.Hashtable dictionary = null;
             if (isReference == false) {
                 if (dsElement.getProperty("$metaclass") == null) {
@@ -152,7 +152,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
             return "nodeSet";
         }
 
-        private int createLinkNode(System.Xml.XmlNode xmlParentNode, Elrevia.Together.DesignModel.DSModel.Impl.IDSDiagramElement dsElement) {
+        private int createLinkNode(System.Xml.XmlNode xmlParentNode, Elrevia.Together.DesignModel.DSModel.IDSDiagramElement dsElement) {
             int createdAsLink = 0;
             string srcUid = dsElement.getSource();
             string tgtUid = dsElement.getDestination();
@@ -165,7 +165,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
                 // Links without a name get one generated, and it is stored back on the element, so
                 // saving mutates the model.
                 if (dsElement.getProperty("$name") == null) {
-                    string newName = Elrevia.Together.DesignModel.DSModel.Impl.DSUtils.GenerateNewDSElementName(dsElement.Parent, dsElement.getProperty("$metaclass"));
+                    string newName = Elrevia.Together.DesignModel.DSModel.DSUtils.GenerateNewDSElementName(dsElement.Parent, dsElement.getProperty("$metaclass"));
                     dsElement.setProperty("$name", newName);
                 }
                 this.createDSElementProperties(subnode, dsElement, false);
@@ -178,7 +178,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
                     this.createParticipant(subnode, tgtUid, "Supplier");
                 }
                 createdAsLink = 2;
-                foreach (Elrevia.Together.DesignModel.DSModel.Impl.IDSDiagramElement child in dsElement.GetChildElements()) {
+                foreach (Elrevia.Together.DesignModel.DSModel.IDSDiagramElement child in dsElement.GetChildElements()) {
                     this.createDiagramNode(subnode, child);
                 }
             }
@@ -186,15 +186,15 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         }
 
         private void createParticipant(System.Xml.XmlNode linkNode, string uid, string role) {
-            Elrevia.Together.OpenAPI3.Model.Elements.Element element = Elrevia.Together.OpenAPI3.Model.Elements.ModelAccess.getInstance().findElement(Elrevia.Together.DesignModel.DSModel.Impl.DSUtils.UinHelper.getUin(uid));
+            Elrevia.Together.OpenAPI3.Model.Elements.Element element = Elrevia.Together.OpenAPI3.Model.Elements.ModelAccess.getInstance().findElement(Elrevia.Together.DesignModel.DSModel.DSUtils.UinHelper.getUin(uid));
             if ((element == null)) {
                 return;
             }
             string surrogateUi;
-            Elrevia.Together.DesignModel.DSModel.Impl.IDSElement participantElement = Elrevia.Together.DesignModel.DSModel.Impl.DesignModelAccess.Model.FindByUid(uid);
+            Elrevia.Together.DesignModel.DSModel.IDSElement participantElement = Elrevia.Together.DesignModel.DSModel.DesignModelAccess.Model.FindByUid(uid);
             // Prefers the design-model element's externalized uin, and falls back to the model
             // element's unique-name uin.
-            surrogateUi = (participantElement != null) ? Elrevia.Together.DesignModel.DSModel.Impl.DSUtils.UinHelper.getExternalizedReferencedUin(participantElement) : element.getUniqueName().getUin();
+            surrogateUi = (participantElement != null) ? Elrevia.Together.DesignModel.DSModel.DSUtils.UinHelper.getExternalizedReferencedUin(participantElement) : element.getUniqueName().getUin();
 
             System.Xml.XmlAttribute attributeRefUin = this.XMLDocument.CreateAttribute("referencedUin");
             attributeRefUin.Value = surrogateUi;
@@ -231,7 +231,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         /// <summary>
         /// The setter ignores its value. The storage is fixed by the constructor.
         /// </summary>
-        public override Elrevia.Together.DesignModel.DSModel.Impl.IDSStorage DSStorage {
+        public override Elrevia.Together.DesignModel.DSModel.IDSStorage DSStorage {
             get {
                 return this.myDSStorage;
             }
@@ -240,7 +240,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         }
         private void createDiagramNodes(System.Xml.XmlNode nodeSet)
         {
-            foreach (Elrevia.Together.DesignModel.DSModel.Impl.IDSElement dsElement in this.DSStorage.GetChildElements()) {
+            foreach (Elrevia.Together.DesignModel.DSModel.IDSElement dsElement in this.DSStorage.GetChildElements()) {
                 if (dsElement is IDSDiagramElement) {
                     IDSDiagramElement dsDiagramElement = ((IDSDiagramElement) (dsElement));
                     if (dsDiagramElement.IsReference == false) {
@@ -257,14 +257,14 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         /// is redirected to its default diagram's uin when that diagram resolves, and otherwise
         /// keeps the package uin.
         /// </summary>
-        protected virtual string getExternalReferencedUin(Elrevia.Together.DesignModel.DSModel.Impl.IDSDiagramElement reference) {
+        protected virtual string getExternalReferencedUin(Elrevia.Together.DesignModel.DSModel.IDSDiagramElement reference) {
             string externalUin = null;
             if ("property-reference".Equals(reference.getReferencedEntityType())) {
-                string referencedUin = Elrevia.Together.DesignModel.DSModel.Impl.DSUtils.UinHelper.getUid(Elrevia.Together.DesignModel.DSModel.Impl.DSUtils.UinHelper.getReferencedUin(reference));
+                string referencedUin = Elrevia.Together.DesignModel.DSModel.DSUtils.UinHelper.getUid(Elrevia.Together.DesignModel.DSModel.DSUtils.UinHelper.getReferencedUin(reference));
                 System.Text.StringBuilder sb = new System.Text.StringBuilder(reference.OriginUid);
-                Elrevia.Together.DesignModel.DSModel.Impl.IDSDiagramElement parent = (Elrevia.Together.DesignModel.DSModel.Impl.DSModelImpl.Instance.FindByUid(referencedUin) as Elrevia.Together.DesignModel.DSModel.Impl.IDSDiagramElement);
+                Elrevia.Together.DesignModel.DSModel.IDSDiagramElement parent = (Elrevia.Together.DesignModel.DSModel.Impl.DSModelImpl.Instance.FindByUid(referencedUin) as Elrevia.Together.DesignModel.DSModel.IDSDiagramElement);
                 while ((parent != null)) {
-                    parent = (parent.Parent as Elrevia.Together.DesignModel.DSModel.Impl.IDSDiagramElement);
+                    parent = (parent.Parent as Elrevia.Together.DesignModel.DSModel.IDSDiagramElement);
                     if ((parent != null)) {
                         sb.Append(':');
                         sb.Append(parent.Uid);
@@ -272,14 +272,14 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
                 }
                 externalUin = sb.ToString();
             }else {
-                Elrevia.Together.DesignModel.DSModel.Impl.IDSElement dsTargetOrigin = Elrevia.Together.DesignModel.DSModel.Impl.DesignModelAccess.Model.FindByUid(reference.OriginUid);
-                string referencedUin = Elrevia.Together.DesignModel.DSModel.Impl.DSUtils.UinHelper.getExternalizedReferencedUin(reference);
+                Elrevia.Together.DesignModel.DSModel.IDSElement dsTargetOrigin = Elrevia.Together.DesignModel.DSModel.DesignModelAccess.Model.FindByUid(reference.OriginUid);
+                string referencedUin = Elrevia.Together.DesignModel.DSModel.DSUtils.UinHelper.getExternalizedReferencedUin(reference);
                 if (Elrevia.Together.InternalAPI.Util.Persistence.UniqueNameUtil.isUmlPackagePUIN(referencedUin)) {
-                    Elrevia.Together.DesignModel.DSModel.Impl.DSPackage referencedDsPackage = (Elrevia.Together.DesignModel.DSModel.Impl.DesignModelAccess.Model.FindByUid(referencedUin) as Elrevia.Together.DesignModel.DSModel.Impl.DSPackage);
+                    Elrevia.Together.DesignModel.DSModel.Impl.DSPackage referencedDsPackage = (Elrevia.Together.DesignModel.DSModel.DesignModelAccess.Model.FindByUid(referencedUin) as Elrevia.Together.DesignModel.DSModel.Impl.DSPackage);
                     if (((referencedDsPackage != null) && (referencedDsPackage.DefaultDiagram != null))) {
-                        Elrevia.Together.DesignModel.DSModel.Impl.IDSStorage refDiagramStorage = (Elrevia.Together.DesignModel.DSModel.Impl.DesignModelAccess.Model.FindByUid(referencedDsPackage.DefaultDiagram.Uid) as Elrevia.Together.DesignModel.DSModel.Impl.IDSStorage);
+                        Elrevia.Together.DesignModel.DSModel.IDSStorage refDiagramStorage = (Elrevia.Together.DesignModel.DSModel.DesignModelAccess.Model.FindByUid(referencedDsPackage.DefaultDiagram.Uid) as Elrevia.Together.DesignModel.DSModel.IDSStorage);
                         if ((refDiagramStorage != null)) {
-                            externalUin = Elrevia.Together.DesignModel.DSModel.Impl.DSUtils.UinHelper.getExternalizedReferencedUin(refDiagramStorage);
+                            externalUin = Elrevia.Together.DesignModel.DSModel.DSUtils.UinHelper.getExternalizedReferencedUin(refDiagramStorage);
                         }
                     }
                     if ((externalUin == null)) {
@@ -292,7 +292,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
             return externalUin;
         }
 
-        private bool isAutodependencyLink(Elrevia.Together.DesignModel.DSModel.Impl.IDSDiagramElement reference) {
+        private bool isAutodependencyLink(Elrevia.Together.DesignModel.DSModel.IDSDiagramElement reference) {
             bool isAutodep = Elrevia.Together.InternalAPI.Util.Persistence.UniqueNameUtil.isAutodependencyRuntimeUin(reference.OriginUid);
             return isAutodep;
         }

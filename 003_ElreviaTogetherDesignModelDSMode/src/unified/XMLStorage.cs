@@ -14,7 +14,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         private bool myLoadFlag;
         private string m_sXMLFile;
         private System.Xml.XmlDocument m_XmlDocument;
-        public abstract Elrevia.Together.DesignModel.DSModel.Impl.IDSStorage DSStorage { get; set; }
+        public abstract Elrevia.Together.DesignModel.DSModel.IDSStorage DSStorage { get; set; }
         public string FileName {
             get {
                 return this.m_sXMLFile;

@@ -427,6 +427,7 @@ public enum SaveChanges {
 SaveChangesNo = 0,
 SaveChangesPrompt = 1,
 SaveChangesYes = 2,
+discardChanges = SaveChangesNo,
 }
 public enum QueryEditResult {
 EditOk = 0,
@@ -447,7 +448,11 @@ SilentMode = 0x00000004,
 ImplicitEdit = 0x00000008,
 ReportOnly = 0x00000010,
 NoReload = 0x00000020,
-ForceEdit_NoPrompting = 0x00000040
+ForceEdit_NoPrompting = 0x00000040,
+QueryEditSimpleWritableCheck = AllowInMemoryEdits,
+QueryEditShowWarningDialog = AllowInMemoryEdits,
+QF_EDIT_OK = AllowInMemoryEdits,
+QF_FILE_TRACKED_BY_PROVIDER = AllowInMemoryEdits
 }
 [Flags] public enum QueryEditResultFlags {
 MaybeCheckedout = 0x00000001,
@@ -474,6 +479,11 @@ NoSave_Cancel = NoSave_UserCanceled,
 ForceSaveAs = 0x00000002,
 NoSave_Continue = 0x00000003,
 NoSave_NoisyPromptRequired = 0x00000004,
+QSR_CAN_CONTINUE = SaveOK,
+QSR_SAVE_OK_ALREADY_EDITED = ForceSaveAs,
+QSR_SAVE_CANCELLED = NoSave_Continue,
+QSR_SAVE_ABORT = NoSave_NoisyPromptRequired,
+QSR_USER_CANCELLED = NoSave_UserCanceled,
 }
 public enum RootMenu
 {
