@@ -609,7 +609,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
 
     internal FileProxy getFileProxy(IDSElement dsElement) {
       IDSStorage storage = DSUtils.getStorage(dsElement);
-      if (storage == null) {
+      // A diagram whose metaclass is not set yet has no file name.
+      if (storage == null || (storage is IDSDiagram && storage.getProperty("$metaclass") == null)) {
         return null;
       }
       return FileRegistry.Instance.getFileProxy(storage.GetDataFile());

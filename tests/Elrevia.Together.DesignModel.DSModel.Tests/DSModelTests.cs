@@ -1,0 +1,215 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Elrevia.Together.DesignModel.DSModel;
+using Elrevia.Together.DesignModel.DSModel.Impl;
+using Elrevia.Together.DesignModel.DSModel.Impl.virtualfile;
+using Elrevia.Together.InternalAPI.IDEInterop;
+using Elrevia.Together.InternalAPI.Util.Persistence;
+using Elrevia.Together.InternalAPI.Undo;
+using Elrevia.Together.OpenAPI3.Config;
+using Elrevia.Together.OpenAPI3.IDECore.Project;
+using Elrevia.Together.OpenAPI3.Notify;
+using Elrevia.Together.OpenAPI3.Resources;
+using Moq;
+using Xunit;
+
+namespace Elrevia.Together.DesignModel.DSModel.Tests
+{
+	/// <summary>
+	/// The services the design model looks up: one project whose model folder is a temporary
+	/// folder, the notification dispatcher and the resource manager.
+	/// </summary>
+	internal class TestServices : Elrevia.Together.OpenAPI3.ServiceProvider.ServiceProvider
+	{
+		private readonly Dictionary<Type, object> myServices = new Dictionary<Type, object>();
+
+		public TestServices(string modelFolder)
+		{
+			Mock<IIdeProject> project = new Mock<IIdeProject>();
+			project.Setup(p => p.Name).Returns("P");
+			project.Setup(p => p.ModelSupportPath).Returns(modelFolder);
+			project.Setup(p => p.Folder).Returns(modelFolder);
+			Mock<ITGProject> tgProject = new Mock<ITGProject>();
+			tgProject.Setup(p => p.UMLVersion).Returns(UMLVersion.UML20);
+			project.Setup(p => p.TGProject).Returns(tgProject.Object);
+
+			Mock<IIdeProjectGroup> ideGroup = new Mock<IIdeProjectGroup>();
+			ideGroup.Setup(g => g.GetProject("P")).Returns(project.Object);
+			Mock<IIdeProjectGroup> supportedGroup = new Mock<IIdeProjectGroup>();
+			supportedGroup.Setup(g => g.ProjectEnumerator).Returns(() => new Mock<IIdeProjectEnumerator>().Object);
+
+			Mock<IIdeProjectManager> manager = new Mock<IIdeProjectManager>();
+			manager.Setup(m => m.IdeGroup).Returns(ideGroup.Object);
+			manager.Setup(m => m.SupportedGroup).Returns(supportedGroup.Object);
+			manager.Setup(m => m.GetLibrariesModelSupportFolderPath()).Returns(Path.Combine(modelFolder, "libraries") + Path.DirectorySeparatorChar);
+			myServices[typeof(IIdeProjectManager)] = manager.Object;
+
+			Mock<IResManager> resManager = new Mock<IResManager>();
+			resManager.Setup(m => m.CoreResourceProvider()).Returns(new Mock<IResProvider>().Object);
+			myServices[typeof(IResManager)] = resManager.Object;
+			myServices[typeof(INotificationDispatcher)] = new Mock<INotificationDispatcher>().Object;
+			myServices[typeof(IIdeService)] = new Mock<IIdeService>().Object;
+			myServices[typeof(ITogetherConfigManager)] = new Mock<ITogetherConfigManager>().Object;
+		}
+
+		public override object GetService(Type serviceType)
+		{
+			object service;
+			return myServices.TryGetValue(serviceType, out service) ? service : null;
+		}
+	}
+
+	public class DSModelTests : IDisposable
+	{
+		private readonly string myFolder;
+		private DSModelImpl myModel;
+
+		public DSModelTests()
+		{
+			myFolder = Path.Combine(Path.GetTempPath(), "dsmodel-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(myFolder);
+			new TestServices(myFolder);
+			openModel();
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(myFolder, true);
+		}
+
+		/// <summary>
+		/// A fresh model with nothing in memory, as after the projects were closed and opened again.
+		/// </summary>
+		private void openModel()
+		{
+			DSModelInitializer.Init();
+			myModel = (DSModelImpl)DesignModelAccess.Model;
+			myModel.TotalReset();
+		}
+
+		private IDSPackage openProject()
+		{
+			return DesignModelAccess.Model.CreatePackage(null, "P", UniqueNameUtil.buildProjectPUIN("P", false), "P", false);
+		}
+
+		private static IDSElement childWithUid(IDSElement parent, string uid)
+		{
+			foreach (IDSElement child in parent.GetChildElements())
+			{
+				if (child.Uid == uid)
+					return child;
+			}
+			return null;
+		}
+
+		private static ArrayList values(IDSElement element, string name)
+		{
+			ArrayList result = new ArrayList();
+			foreach (IDSProperty property in element.GetProperties(name))
+				result.Add(property.Value);
+			return result;
+		}
+
+		[Fact]
+		public void DiagramWithElementsAndPropertiesIsWrittenToItsFileAndReadBackEqual()
+		{
+			IDSPackage package = openProject();
+			IDSDiagramElement node = package.CreateNode("Class", package);
+			node.setProperty("$name", "Customer");
+			node.setProperty("color", "red");
+			node.addProperty("stereotype", "entity");
+			node.addProperty("stereotype", "persistent");
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(package, null, "Main", "Class Diagram");
+			IDSDiagramElement shown = diagram.CreateReference(diagram, null, node.Uid, DSUtils.ENTITY_TYPE_NODE);
+			shown.setProperty("bounds", "10,20,100,50");
+			string nodeUid = node.Uid;
+			string diagramUid = diagram.Uid;
+
+			DesignModelAccess.Model.SaveStorage(package);
+			DesignModelAccess.Model.SaveStorage(diagram);
+			Assert.False(DesignModelAccess.Model.IsDirty(diagram));
+			Assert.True(File.Exists(Path.Combine(myFolder, "Main.txvcls")));
+
+			openModel();
+			package = openProject();
+			IDSElement readNode = childWithUid(package, nodeUid);
+			IDSDiagram readDiagram = childWithUid(package, diagramUid) as IDSDiagram;
+
+			Assert.NotNull(readNode);
+			Assert.Equal("Class", readNode.getProperty("$metaclass"));
+			Assert.Equal("Customer", readNode.getProperty("$name"));
+			Assert.Equal("red", readNode.getProperty("color"));
+			Assert.Equal(new ArrayList { "entity", "persistent" }, values(readNode, "stereotype"));
+			Assert.NotNull(readDiagram);
+			Assert.Equal("Class Diagram", readDiagram.getProperty("$metaclass"));
+			IDSDiagramElement readShown = Assert.Single(readDiagram.GetChildElements().Cast<IDSDiagramElement>());
+			Assert.True(readShown.IsReference);
+			Assert.Equal(nodeUid, readShown.OriginUid);
+			Assert.Equal("10,20,100,50", readShown.getProperty("bounds"));
+		}
+
+		[Fact]
+		public void ChangeIsRecordedAsDeltaAndAppliedToTheFile()
+		{
+			IDSPackage package = openProject();
+			IDSDiagramElement node = package.CreateNode("Class", package);
+			DesignModelAccess.Model.SaveStorage(package);
+			DesignModelAccess.Model.FireChangeEvent();
+			IFileChanges fileChanges = FileRegistry.Instance.StartSavingChanges();
+			fileChanges.Clear();
+			ArrayList created = new ArrayList();
+			ArrayList changed = new ArrayList();
+			DesignModelAccess.Model.Changed += delta => {
+				foreach (string uin in delta.getCreatedElements()) created.Add(uin);
+				foreach (string uin in delta.getChangedElements()) changed.Add(uin);
+			};
+
+			node.setProperty("color", "blue");
+			IDSDiagramElement other = package.CreateNode("Class", package);
+			string packageFile = package.GetDataFile();
+			Assert.True(DesignModelAccess.Model.IsDirty(package));
+			Assert.Contains(FileRegistry.Instance.getFileProxy(packageFile), fileChanges.GetModifiedFiles());
+			DesignModelAccess.Model.FireChangeEvent();
+
+			Assert.Single(created);
+			Assert.Contains(other.Uid, (string)created[0]);
+			Assert.Contains(changed.Cast<string>(), uin => uin.Contains(node.Uid));
+
+			DesignModelAccess.Model.SaveStorage(package);
+			Assert.False(DesignModelAccess.Model.IsDirty(package));
+			openModel();
+			package = openProject();
+			Assert.Equal("blue", childWithUid(package, node.Uid).getProperty("color"));
+			Assert.NotNull(childWithUid(package, other.Uid));
+		}
+
+		[Fact]
+		public void MissingPackageFileIsCreatedEmpty()
+		{
+			string packageFile = Path.Combine(myFolder, "default.txaPackage");
+			Assert.False(File.Exists(packageFile));
+
+			IDSPackage package = openProject();
+
+			Assert.True(File.Exists(packageFile));
+			Assert.Equal(packageFile, package.GetDataFile());
+			Assert.Empty(package.GetChildElements());
+			Assert.Null(DesignModelAccess.Model.GetDiagramUin(Path.Combine(myFolder, "Gone.txvcls")));
+		}
+
+		[Fact]
+		public void MalformedFilesAreReadAsEmptyAndSkipped()
+		{
+			File.WriteAllText(Path.Combine(myFolder, "default.txaPackage"), "<nodeSet version=\"1.0\"><node uin=\"a_n\"");
+			File.WriteAllText(Path.Combine(myFolder, "Broken.txvcls"), "this is no diagram");
+
+			IDSPackage package = openProject();
+
+			Assert.Empty(package.GetChildElements());
+			Assert.Null(DesignModelAccess.Model.FindByUid("a_n"));
+		}
+	}
+}
