@@ -54,7 +54,7 @@ namespace Elrevia.Together.InternalAPI.Registrator
 		/// </summary>
 		///
 		/// <param name="comparators"> an array of<c> IValueComparator</c> interfaces </param>
-		public OrderedPriorityRegistrator(IValueComparator[] comparators)
+		public OrderedPriorityRegistrator(params IValueComparator[] comparators)
 		{
 			// Goes through setComparators so that myMaxValue is computed together with the
 			// comparators.

@@ -181,7 +181,8 @@ System.Collections.ICollection query(RegistrationData regData, object[] parms, Q
 /// <summary>
 /// Exact, HighPriority and AllSuitable choose how broadly a query matches registered performers.
 /// </summary>
-public enum QueryType {Exact, HighPriority, AllSuitable};
+public enum QueryType {Exact, HighPriority, AllSuitable,
+RETRIEVE_SINGLE = Exact, RETRIEVE_HIGH_PRIORITY = HighPriority, RETRIEVE_ALL = AllSuitable};
 public interface DebugModelTree {
 System.Collections.IList getChildren();
 }

@@ -251,7 +251,7 @@ namespace Elrevia.Together.Model3.Elements
 					return null;
 
 				IPerformer performer = null;
-				UniqueNameDescriptor descriptor = ModelRef.Launcher.CreateReferenceCollection(this, shapeType, template, out performer);
+				UniqueNameDescriptor descriptor = ModelRef.Launcher.CreateReferenceCollection(this, shapeType, template, ref performer);
 
 				// veto
 				if (descriptor == null)

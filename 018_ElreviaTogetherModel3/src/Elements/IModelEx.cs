@@ -1,10 +1,5 @@
-using Elrevia.Together.InternalAPI.Compiler;
-using Elrevia.Together.InternalAPI.Model;
-using Elrevia.Together.InternalAPI.Notification;
-using Elrevia.Together.Model3.DeltaProvider;
 using Elrevia.Together.Model3.Elements.Transaction;
 using Elrevia.Together.Model3.Uniquename;
-using Elrevia.Together.Model3.Units;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 namespace Elrevia.Together.Model3.Elements

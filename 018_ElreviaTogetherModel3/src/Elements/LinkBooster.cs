@@ -1,13 +1,9 @@
-using Elrevia.Together.Model3.ImpactDelta;
-using Elrevia.Together.Model3.ImpactDelta.Map;
 using Elrevia.Together.Model3.Elements;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
 using System.Collections;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.InternalAPI.Util;
-using Elrevia.Together.Model3.Mining;
-using Elrevia.Together.Model3.Sapi;
 
 namespace Elrevia.Together.Model3.Elements
 {	

@@ -5,9 +5,6 @@ using Elrevia.Together.OpenAPI3;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Graphics;
-using Elrevia.Together.OpenAPI3.ModuleManager.Basics.Views;
-using Elrevia.Together.OpenAPI3.ModuleManager.Basics.Models;
 
 
 

@@ -1,11 +1,9 @@
-using Elrevia.Together.OpenAPI3.Model.Drawing;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Notify;
 using Elrevia.Together.Model3.Elements;
 using Elrevia.Together.OpenAPI3;
 using Elrevia.Together.InternalAPI.Diagnostics;
 using Elrevia.Together.Model3.PerformerMine;
-using Elrevia.Together.OpenAPI3.Model.Elements.Support;
 
 namespace Elrevia.Together.Model3.Elements {
 	/// <summary>

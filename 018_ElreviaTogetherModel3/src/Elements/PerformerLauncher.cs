@@ -2,16 +2,12 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 
-using Elrevia.Together.InternalAPI.MetaMeta.Serialization;
 using Elrevia.Together.InternalAPI.Util;
-using Elrevia.Together.InternalAPI.Util.NameValidation;
-using Elrevia.Together.Model3.Profile.Util;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
-using Elrevia.Together.OpenAPI3.Model.Extension.MetaLib;
 using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using Elrevia.Together.InternalAPI.Diagnostics;
-using Elrevia.Together.InternalAPI.ModelCommon;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.Model3.Uniquename;
 using Elrevia.Together.Model3.Uniquename.Registry;
@@ -620,7 +619,7 @@ namespace Elrevia.Together.Model3.Elements
 					return null;
 				}
 				IPerformer origPerform = null;
-				UniqueNameDescriptor descriptor = ModelRef.Launcher.CreateAutoReference (origin, parentRef, this, template, out origPerform);
+				UniqueNameDescriptor descriptor = ModelRef.Launcher.CreateAutoReference (origin, parentRef, this, template, ref origPerform);
 				if (descriptor != null) {
 					reference = createReferenceFromDescriptor (descriptor, origPerform, (ElementImpl)parentRef, template);
 					ModelRef.CommitTransaction ();
@@ -725,7 +724,7 @@ namespace Elrevia.Together.Model3.Elements
 			if (linkReferenceUpdater == null) {
 				return newReferences; // empty
 			}
-			linkReferenceUpdater.resolveParticipantReferenceEntities (origin, this, out sourceEntity, out destEntity);
+			linkReferenceUpdater.resolveParticipantReferenceEntities (origin, this, ref sourceEntity, ref destEntity);
 			cacheLinkEntity (origin, sourceEntity, destEntity);
 													
 			// We try to create link references for each possible source and dest refs
@@ -823,7 +822,7 @@ namespace Elrevia.Together.Model3.Elements
 			bool validUpdate = false;
 			ILinkReferenceUpdater linkReferenceUpdater = findLinkReferenceUpdater (origin);
 			if (linkReferenceUpdater != null) {
-				linkReferenceUpdater.resolveParticipantReferenceEntities (origin, this, out newSourceEntity, out newDestEntity);
+				linkReferenceUpdater.resolveParticipantReferenceEntities (origin, this, ref newSourceEntity, ref newDestEntity);
 				cacheLinkEntity (origin, newSourceEntity, newDestEntity);
 
 				ReferenceEnumeration sourceRefEnum = FindReferencesForOrigin (newSourceEntity, AcceptEntityReferences);

@@ -4,7 +4,6 @@ namespace Elrevia.Together.Model3.Elements {
     using Elrevia.Together.OpenAPI3.Model.Elements;
     using Elrevia.Together.OpenAPI3.Model.Enums;
     using Elrevia.Together.OpenAPI3.Model.Utils;
-    using Elrevia.Together.Model3.Diagrams.Model;
     using Elrevia.Together.InternalAPI.Diagnostics;
     using Elrevia.Together.Model3.Uniquename;
 

@@ -9,7 +9,7 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
 using PerformerCategory = Elrevia.Together.OpenAPI3.Model.Extension.Performers.PerformerCategory;
 using Elrevia.Together.OpenAPI3.Properties;
-using Elrevia.Together.OpenAPI3.Properties.PropertiesValue;
+using static Elrevia.Together.OpenAPI3.Properties.PropertiesValue;
 using Elrevia.Together.Model3.Elements;
 using Elrevia.Together.InternalAPI.Registrator;
 

@@ -6,6 +6,7 @@ namespace Elrevia.Together.Model3.Elements.Transaction
 	internal enum ModelTransactionState
 	{
 		Ready,
+		NOT_RUNNING = Ready,
 		InTransaction,
 		PostProcess
 	}

@@ -1,12 +1,10 @@
 using Elrevia.Together.Model3.Uniquename;
 using Elrevia.Together.Model3.Uniquename.Registry;
-using Elrevia.Together.Model3.UsageHistory;
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Extension;
 using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
-using Elrevia.Together.OpenAPI3.Model.Extension.Infrastructure;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using System;
 using System.Collections;

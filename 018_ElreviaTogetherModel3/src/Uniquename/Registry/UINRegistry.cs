@@ -1,6 +1,5 @@
 using Elrevia.Together.InternalAPI.Diagnostics;
 using Elrevia.Together.Model3.Elements;
-using Elrevia.Together.Model3.Elements.Enums;
 using Elrevia.Together.Model3.Elements.Transaction;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;

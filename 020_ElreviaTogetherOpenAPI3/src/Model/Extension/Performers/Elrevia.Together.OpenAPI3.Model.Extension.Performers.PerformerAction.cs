@@ -178,6 +178,51 @@ namespace Elrevia.Together.OpenAPI3.Model.Extension.Performers
         /// <summary>
         /// GetRegClassForMetaclass is 46, the highest value.
         /// </summary>
-        GetRegClassForMetaclass = 46
+        GetRegClassForMetaclass = 46,
+
+        // Spellings used by the model implementation (018) for the actions above.
+        HAS_PROPERTY = HasProperty,
+        GET_PROPERTY_VALUE = GetValue,
+        GET_PROPERTIES = Properties,
+        GET_PROPERTY_NAMES = PropertyNames,
+        GET_CREATION_ORDER_PROPERTY_NAMES = InternalPropertyNames,
+        CAN_SET_PROPERTY_VALUE = CanSetValue,
+        SET_PROPERTY_VALUE = SetValue,
+        POST_SET_PROPERTY_VALUE = SetValueAux,
+        CAN_ADD_PROPERTY = CanAddProperty,
+        IS_READONLY_PROPERTY = IsReadOnly,
+        ADD_PROPERTY = AddProperty,
+        GET_CHILD_ENTITIES1 = GetChildNodes,
+        GET_CHILD_ENTITIES2 = GetChildLinks,
+        CanCreateElement = CanCreate,
+        CreateElement = Create,
+        GET_CHILD_REFERENCE_COLLECTIONS = GetChildRefCollections,
+        GET_CHILD_REFERENCES = GetChildReferences,
+        GET_CHILD_REFERENCES_OF_PROP = GetChildPropertyReferences,
+        PERFORMER_ADD_INITIALIZATION_LISTENERS = BeforeCommit,
+        OnCreate = BeforeCommit,
+        CanDeleteElement = CanDelete,
+        DeleteElement = Delete,
+        GetSourceID = GetSource,
+        GetDestinationID = GetDestination,
+        FIND_ELEMENT_BY_UIN = FindElementByUin,
+        FIND_ELEMENT_BY_FQN = FindElementByFQN,
+        OBJECT_INITIALIZED = RefCollectionInitialized,
+        OBJECT_RELOADED = RefCollectionReloaded,
+        OBJECT_UNLOADED = RefCollectionUnloaded,
+        ReferenceListChanged = RefCollectionModified,
+        CAN_MOVE_ELEMENT = CanMove,
+        MOVE_ELEMENT = Move,
+        CAN_COPY_ELEMENT = CanCopy,
+        COPY_ELEMENT = Copy,
+        CAN_COPY_TO_CLIPBOARD = CanCopyToClipboard,
+        COPY_TO_CLIPBOARD = CopyToClipboard,
+        CAN_CUT_TO_CLIPBOARD = CanCutToClipboard,
+        CUT_TO_CLIPBOARD = CutToClipboard,
+        POST_UNIQUE_NAME_CHANGE = UniqueNameChange,
+        POST_UNIQUE_NAME_CHANGE_FOR_REFERENCE = OriginUniqueNameChange,
+        RESTORE_ELEMENT = ReloadElement,
+        GET_REGISTRATION_CLASS = GetRegClassForElement,
+        GET_REGISTRATION_CLASS_NAME = GetRegClassForMetaclass
     }
 }
