@@ -1,0 +1,227 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
+using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
+using Elrevia.Together.OpenAPI3.ModuleManager;
+using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
+using Elrevia.Together.OpenAPI3.Notify;
+using Elrevia.Together.OpenAPI3.ServiceProvider;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Elrevia.Together.Model3.Tests
+{
+	// Does the core's part (002, not in the build yet) and no more: a service provider filled from the
+	// [assembly: TogetherService] lines, a notification dispatcher and an extension manager, then the
+	// notifications the core sends when plugins load and the first project gets model support.
+	class ModelHost : ServiceProvider
+	{
+		readonly Dictionary<Type, object> myServices = new Dictionary<Type, object>();
+		public readonly Dispatcher Notifications = new Dispatcher();
+		public readonly TestModelProvider Provider = new TestModelProvider();
+
+		public ModelHost()
+		{
+			myServices[typeof(INotificationDispatcher)] = Notifications;
+			myServices[typeof(IExtensionProviderManager)] = new Extensions(Notifications);
+			Assembly model3 = Assembly.Load("Elrevia.Together.Model3");
+			foreach (TogetherServiceAttribute service in model3.GetCustomAttributes(typeof(TogetherServiceAttribute), false))
+			{
+				object implementer = Activator.CreateInstance(service.Description.ImplementerType);
+				foreach (Type t in service.Interfaces)
+					myServices[t] = implementer;
+			}
+			ExtensionManagerAccess.Manager.Load(Provider);
+			Send(EVENT_CATEGORY.PLUGIN, PLUGIN_EVENTS.PLUGIN_LOADED);
+			Send(EVENT_CATEGORY.ProjectSupport, SUPPORT_EVENTS.SupportAdded);
+			Send(EVENT_CATEGORY.ModelEvents, MODEL_EVENTS.InitializePersistence);
+			Send(EVENT_CATEGORY.ModelEvents, MODEL_EVENTS.PersistenceInitialized);
+		}
+
+		public void Send(EVENT_CATEGORY category, object message)
+		{
+			Notifications.SendNotification(new NotificationEventArgs(category, message, null));
+		}
+
+		public override object GetService(Type serviceType)
+		{
+			object service;
+			return myServices.TryGetValue(serviceType, out service) ? service : null;
+		}
+	}
+
+	class Dispatcher : INotificationDispatcher
+	{
+		readonly Dictionary<EVENT_CATEGORY, Dictionary<string, INotificationListener>> myListeners = new Dictionary<EVENT_CATEGORY, Dictionary<string, INotificationListener>>();
+		public readonly List<NotificationEventArgs> Sent = new List<NotificationEventArgs>();
+
+		public void SubscribeToCategory(EVENT_CATEGORY category, INotificationListener listener)
+		{
+			if (!myListeners.ContainsKey(category))
+				myListeners[category] = new Dictionary<string, INotificationListener>();
+			myListeners[category][listener.Id] = listener;
+		}
+		public void UnsubscribeToCategory(EVENT_CATEGORY category, INotificationListener listener) { UnsubscribeToCategory(category, listener.Id); }
+		public void UnsubscribeToCategory(EVENT_CATEGORY category, string id)
+		{
+			if (myListeners.ContainsKey(category))
+				myListeners[category].Remove(id);
+		}
+		public void SendNotification(NotificationEventArgs args)
+		{
+			Sent.Add(args);
+			if (myListeners.ContainsKey(args.Category))
+				foreach (INotificationListener l in new List<INotificationListener>(myListeners[args.Category].Values))
+					l.Notify(args);
+		}
+	}
+
+	class Extensions : IExtensionProviderManager
+	{
+		readonly ArrayList myLoaded = new ArrayList();
+		readonly Dispatcher myDispatcher;
+		public Extensions(Dispatcher dispatcher) { myDispatcher = dispatcher; }
+		public void Load(IExtensionProvider[] providers) { foreach (IExtensionProvider p in providers) Load(p); }
+		public void Load(IExtensionProvider provider)
+		{
+			myLoaded.Add(provider);
+			myDispatcher.SendNotification(new NotificationEventArgs(EVENT_CATEGORY.EC_EXTENSION_PROVIDER, EXTENSION_PROVIDER_EVENTS.EXTENSION_PROVIDER_LOAD, null));
+			myLoaded.Clear();
+		}
+		public void Unload(string groupName) { }
+		public IEnumerator GetLoadedExtensions(string type)
+		{
+			ArrayList result = new ArrayList();
+			foreach (IExtensionProvider p in myLoaded)
+				if (p.Type == type)
+					result.Add(p);
+			return result.GetEnumerator();
+		}
+	}
+
+	class ClassMetaData : NodeMetaData
+	{
+		public ClassMetaData(string metaclass) : base(metaclass) { }
+	}
+
+	// The element store a language module would keep (its source code): classes by uin with their
+	// properties. Its performers are registered the way the modules register theirs.
+	class TestModelProvider : ModelExtensionProvider
+	{
+		public readonly Store Store = new Store();
+
+		public TestModelProvider() : base("Test")
+		{
+			addMetaData(new ClassMetaData("Model"));
+			addMetaData(new ClassMetaData("Class"));
+			addPerformer(PerformerCategory.CHILD_ENTITIES, "Model", new ChildrenPerformer(Store));
+			addPerformer(PerformerCategory.CREATE, "Class", new CreatePerformer(Store));
+			addPerformer(PerformerCategory.PROPERTY, "name", "Class", new NamePerformer(Store));
+		}
+	}
+
+	class Store
+	{
+		public readonly List<Descriptor> Elements = new List<Descriptor>();
+		public readonly Dictionary<string, string> Names = new Dictionary<string, string>();
+		public string Veto;
+		int myNext;
+		public string NewUin() { return "test:" + (++myNext); }
+	}
+
+	class Descriptor : UniqueNameDescriptor
+	{
+		readonly string myUin, myMetaclass, myName, myParentUin, myKind;
+		public Descriptor(string uin, string metaclass, string name, string parentUin, string kind)
+		{
+			myUin = uin; myMetaclass = metaclass; myName = name; myParentUin = parentUin; myKind = kind;
+		}
+		public string getUin() { return myUin; }
+		public string getMetaclass() { return myMetaclass; }
+		public string getName() { return myName; }
+		public int getAutoSourceId() { return -1; }
+		public bool IsReference() { return false; }
+		public string getOriginUin() { return null; }
+		public string getLanguage() { return "design"; }
+		public void ClearUinCache() { }
+		public int getPriority() { return 100; }
+		public bool isCompatibleWith(UniqueNameDescriptor other) { return true; }
+		public object getIdentityObject() { return null; }
+		public object getIdentityObjectKey() { return null; }
+		public string getParentUin() { return myParentUin; }
+		public string getElementKind() { return myKind; }
+		public override bool Equals(object obj) { Descriptor d = obj as Descriptor; return d != null && d.myUin == myUin; }
+		public override int GetHashCode() { return myUin.GetHashCode(); }
+	}
+
+	class CreatePerformer : IPerformer
+	{
+		readonly Store myStore;
+		public CreatePerformer(Store store) { myStore = store; }
+		public object Perform(PerformerAction action, params object[] data)
+		{
+			switch (action)
+			{
+				case PerformerAction.CanCreate:
+					return true;
+				case PerformerAction.Create:
+					Entity parent = (Entity)data[0];
+					string uin = myStore.NewUin();
+					myStore.Names[uin] = "Class" + uin.Substring(5);
+					Descriptor created = new Descriptor(uin, (string)data[1], myStore.Names[uin], parent.getUniqueName().getUin(), "entity");
+					myStore.Elements.Add(created);
+					return created;
+			}
+			return null;
+		}
+	}
+
+	class ChildrenPerformer : IPerformer
+	{
+		readonly Store myStore;
+		public ChildrenPerformer(Store store) { myStore = store; }
+		public object Perform(PerformerAction action, params object[] data)
+		{
+			if (action != PerformerAction.GetChildNodes)
+				return null;
+			string parentUin = ((Entity)data[0]).getUniqueName().getUin();
+			return new UniqueNameDescriptorEnumerator(myStore.Elements.FindAll(d => d.getParentUin() == parentUin));
+		}
+	}
+
+	class NamePerformer : IPerformer
+	{
+		readonly Store myStore;
+		public NamePerformer(Store store) { myStore = store; }
+		public object Perform(PerformerAction action, params object[] data)
+		{
+			Element element = (Element)data[0];
+			string uin = element.getUniqueName().getUin();
+			switch (action)
+			{
+				case PerformerAction.HasProperty:
+					return myStore.Names.ContainsKey(uin);
+				case PerformerAction.GetValue:
+					string name;
+					return myStore.Names.TryGetValue(uin, out name) ? name : null;
+				case PerformerAction.CanSetValue:
+					return true;
+				case PerformerAction.SetValue:
+					if ((string)data[2] == myStore.Veto)
+						throw new VetoException("vetoed");
+					myStore.Names[uin] = (string)data[2];
+					return new PropertyAdapter((string)data[1], (string)data[2], element);
+				case PerformerAction.PropertyNames:
+					return new string[] { "name" };
+				case PerformerAction.InternalPropertyNames:
+					return new string[0];
+			}
+			return null;
+		}
+	}
+}
