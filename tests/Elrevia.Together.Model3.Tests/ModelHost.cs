@@ -2,8 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using Elrevia.Together.OpenAPI3.Commands;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
 using Elrevia.Together.OpenAPI3.ModuleManager;
@@ -17,7 +19,7 @@ using Xunit;
 namespace Elrevia.Together.Model3.Tests
 {
 	// Does the core's part (002, not in the build yet) and no more: a service provider filled from the
-	// [assembly: TogetherService] lines, a notification dispatcher and an extension manager, then the
+	// [assembly: TogetherService] lines, a notification dispatcher, a command processor and an extension manager, then the
 	// notifications the core sends when plugins load and the first project gets model support.
 	class ModelHost : ServiceProvider
 	{
@@ -29,6 +31,7 @@ namespace Elrevia.Together.Model3.Tests
 		{
 			myServices[typeof(INotificationDispatcher)] = Notifications;
 			myServices[typeof(IExtensionProviderManager)] = new Extensions(Notifications);
+			myServices[typeof(ICommandProcessor)] = new Commands();
 			Assembly model3 = Assembly.Load("Elrevia.Together.Model3");
 			foreach (TogetherServiceAttribute service in model3.GetCustomAttributes(typeof(TogetherServiceAttribute), false))
 			{
@@ -81,6 +84,12 @@ namespace Elrevia.Together.Model3.Tests
 		}
 	}
 
+	class Commands : ICommandProcessor
+	{
+		public void ExecuteCommand(ICommand cmd) { cmd.Execute(); }
+		public void ExecuteUndoableCommand(IUndoableCommand cmd) { cmd.Execute(); }
+	}
+
 	class Extensions : IExtensionProviderManager
 	{
 		readonly ArrayList myLoaded = new ArrayList();
@@ -109,8 +118,9 @@ namespace Elrevia.Together.Model3.Tests
 		public ClassMetaData(string metaclass) : base(metaclass) { }
 	}
 
-	// The element store a language module would keep (its source code): classes by uin with their
-	// properties. Its performers are registered the way the modules register theirs.
+	// The element store a language module would keep (its source code): classes under their parent
+	// with a name, the name making the uin. Its performers are registered the way the modules
+	// register theirs.
 	class TestModelProvider : ModelExtensionProvider
 	{
 		public readonly Store Store = new Store();
@@ -122,6 +132,9 @@ namespace Elrevia.Together.Model3.Tests
 			addPerformer(PerformerCategory.CHILD_ENTITIES, "Model", new ChildrenPerformer(Store));
 			addPerformer(PerformerCategory.CREATE, "Class", new CreatePerformer(Store));
 			addPerformer(PerformerCategory.PROPERTY, "name", "Class", new NamePerformer(Store));
+			addPerformer(PerformerCategory.PASTE_TO_CLIPBOARD, "Class", new ClipboardPerformer());
+			addPerformer(PerformerCategory.PASTE, "Model", new ClipboardPerformer());
+			addPerformer(PerformerCategory.PASTE_ELEMENT, "Class", new ClipboardPerformer());
 		}
 	}
 
@@ -131,19 +144,35 @@ namespace Elrevia.Together.Model3.Tests
 		public readonly Dictionary<string, string> Names = new Dictionary<string, string>();
 		public string Veto;
 		int myNext;
-		public string NewUin() { return "test:" + (++myNext); }
+
+		public Descriptor Add(string metaclass, string parentUin)
+		{
+			string key = (++myNext).ToString();
+			Names[key] = metaclass + key;
+			Descriptor d = new Descriptor(this, key, metaclass, parentUin);
+			Elements.Add(d);
+			return d;
+		}
+
+		public string KeyOf(Element element)
+		{
+			string uin = element.getUniqueName().getUin();
+			return Elements.Find(d => d.getUin() == uin).Key;
+		}
 	}
 
 	class Descriptor : UniqueNameDescriptor
 	{
-		readonly string myUin, myMetaclass, myName, myParentUin, myKind;
-		public Descriptor(string uin, string metaclass, string name, string parentUin, string kind)
+		readonly Store myStore;
+		readonly string myMetaclass, myParentUin;
+		public readonly string Key;
+		public Descriptor(Store store, string key, string metaclass, string parentUin)
 		{
-			myUin = uin; myMetaclass = metaclass; myName = name; myParentUin = parentUin; myKind = kind;
+			myStore = store; Key = key; myMetaclass = metaclass; myParentUin = parentUin;
 		}
-		public string getUin() { return myUin; }
+		public string getUin() { return "test:" + myStore.Names[Key]; }
 		public string getMetaclass() { return myMetaclass; }
-		public string getName() { return myName; }
+		public string getName() { return myStore.Names[Key]; }
 		public int getAutoSourceId() { return -1; }
 		public bool IsReference() { return false; }
 		public string getOriginUin() { return null; }
@@ -154,31 +183,9 @@ namespace Elrevia.Together.Model3.Tests
 		public object getIdentityObject() { return null; }
 		public object getIdentityObjectKey() { return null; }
 		public string getParentUin() { return myParentUin; }
-		public string getElementKind() { return myKind; }
-		public override bool Equals(object obj) { Descriptor d = obj as Descriptor; return d != null && d.myUin == myUin; }
-		public override int GetHashCode() { return myUin.GetHashCode(); }
-	}
-
-	class CreatePerformer : IPerformer
-	{
-		readonly Store myStore;
-		public CreatePerformer(Store store) { myStore = store; }
-		public object Perform(PerformerAction action, params object[] data)
-		{
-			switch (action)
-			{
-				case PerformerAction.CanCreate:
-					return true;
-				case PerformerAction.Create:
-					Entity parent = (Entity)data[0];
-					string uin = myStore.NewUin();
-					myStore.Names[uin] = "Class" + uin.Substring(5);
-					Descriptor created = new Descriptor(uin, (string)data[1], myStore.Names[uin], parent.getUniqueName().getUin(), "entity");
-					myStore.Elements.Add(created);
-					return created;
-			}
-			return null;
-		}
+		public string getElementKind() { return "entity"; }
+		public override bool Equals(object obj) { Descriptor d = obj as Descriptor; return d != null && d.Key == Key; }
+		public override int GetHashCode() { return Key.GetHashCode(); }
 	}
 
 	class ChildrenPerformer : IPerformer
@@ -194,6 +201,24 @@ namespace Elrevia.Together.Model3.Tests
 		}
 	}
 
+	class CreatePerformer : IPerformer
+	{
+		readonly Store myStore;
+		public CreatePerformer(Store store) { myStore = store; }
+		public object Perform(PerformerAction action, params object[] data)
+		{
+			switch (action)
+			{
+				case PerformerAction.CanCreate:
+					return true;
+				case PerformerAction.Create:
+					return myStore.Add((string)data[1], ((Entity)data[0]).getUniqueName().getUin());
+			}
+			return null;
+		}
+	}
+
+	// A class name must be an identifier; the name given as Store.Veto is refused outright.
 	class NamePerformer : IPerformer
 	{
 		readonly Store myStore;
@@ -201,25 +226,55 @@ namespace Elrevia.Together.Model3.Tests
 		public object Perform(PerformerAction action, params object[] data)
 		{
 			Element element = (Element)data[0];
-			string uin = element.getUniqueName().getUin();
+			string key = myStore.KeyOf(element);
 			switch (action)
 			{
 				case PerformerAction.HasProperty:
-					return myStore.Names.ContainsKey(uin);
-				case PerformerAction.GetValue:
-					string name;
-					return myStore.Names.TryGetValue(uin, out name) ? name : null;
-				case PerformerAction.CanSetValue:
 					return true;
+				case PerformerAction.GetValue:
+					return myStore.Names[key];
+				case PerformerAction.CanSetValue:
+					string value = (string)data[2];
+					return value.Length > 0 && char.IsLetter(value[0]) && value.TrimEnd().Length == value.Length && value.IndexOf(' ') < 0;
 				case PerformerAction.SetValue:
 					if ((string)data[2] == myStore.Veto)
 						throw new VetoException("vetoed");
-					myStore.Names[uin] = (string)data[2];
+					myStore.Names[key] = (string)data[2];
 					return new PropertyAdapter((string)data[1], (string)data[2], element);
 				case PerformerAction.PropertyNames:
 					return new string[] { "name" };
 				case PerformerAction.InternalPropertyNames:
 					return new string[0];
+			}
+			return null;
+		}
+	}
+
+	// Copy to the clipboard and paste into a container: each copied class is created anew in the
+	// container under its old name with "Copy" appended.
+	class ClipboardPerformer : IPerformer
+	{
+		public object Perform(PerformerAction action, params object[] data)
+		{
+			switch (action)
+			{
+				case PerformerAction.CanCopyToClipboard:
+				case PerformerAction.CopyToClipboard:
+				case PerformerAction.CanCopy:
+					return true;
+				case PerformerAction.Copy:
+					Entity container = (Entity)data[1];
+					Element[] elements = data[0] as Element[];
+					if (elements == null)
+					{
+						Entity copy = container.createChildEntity("Class", null);
+						copy.setPropertyValue("name", ((Element)data[0]).getPropertyValue("name") + "Copy");
+						return copy;
+					}
+					List<Element> pasted = new List<Element>();
+					foreach (Element e in elements)
+						pasted.Add(container.getModel().getCopyHelper().CopyTo(e, container, (IClipboardBuffer)data[2], (Entity)data[3]));
+					return pasted.ToArray();
 			}
 			return null;
 		}

@@ -1,29 +1,112 @@
 using System.Collections.Generic;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
+using Elrevia.Together.OpenAPI3.Notify;
 using Xunit;
 
 namespace Elrevia.Together.Model3.Tests
 {
 	public class ModelTests
 	{
+		readonly ModelHost myHost = new ModelHost();
+		readonly Model myModel = ModelAccess.getInstance();
+
+		List<string> ChildUins(Entity parent)
+		{
+			List<string> uins = new List<string>();
+			EntityEnumeration children = parent.childEntities();
+			while (children.hasMoreElements())
+				uins.Add(children.next().getUniqueName().getUin());
+			return uins;
+		}
+
+		List<object> ModelMessagesSince(int index)
+		{
+			List<object> messages = new List<object>();
+			for (int i = index; i < myHost.Notifications.Sent.Count; i++)
+				if (myHost.Notifications.Sent[i].Category == EVENT_CATEGORY.EVTCTG_Model)
+					messages.Add(myHost.Notifications.Sent[i].Message);
+			return messages;
+		}
+
 		[Fact]
 		public void EntitiesCreatedInTheModelAreReadBack()
 		{
-			ModelHost host = new ModelHost();
-			Model model = ModelAccess.getInstance();
+			Entity a = myModel.createChildEntity("Class", null);
+			Entity b = myModel.createChildEntity("Class", null);
 
-			Entity a = model.createChildEntity("Class", null);
-			Entity b = model.createChildEntity("Class", null);
-
-			Assert.NotNull(a);
-			List<string> uins = new List<string>();
-			EntityEnumeration children = model.childEntities();
-			while (children.hasMoreElements())
-				uins.Add(children.next().getUniqueName().getUin());
-			Assert.Equal(new[] { a.getUniqueName().getUin(), b.getUniqueName().getUin() }, uins);
-			Assert.Same(b, model.findElement(b.getUniqueName().getUin()));
+			Assert.Equal(new[] { "test:Class1", "test:Class2" }, ChildUins(myModel));
+			Assert.Same(b, myModel.findElement("test:Class2"));
+			Assert.Same(a, myModel.findElement(a.getUniqueName().getID()));
 			Assert.Equal("Class2", b.getPropertyValue("name"));
+		}
+
+		[Fact]
+		public void PropertySetInABatchIsCommittedAndAnnounced()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			int start = myHost.Notifications.Sent.Count;
+
+			myModel.getTransactionHelper().ExecuteBatchProcess(data => a.setPropertyValue("name", "Shape"));
+
+			Assert.Equal("Shape", a.getPropertyValue("name"));
+			Assert.Equal(new object[] { MODEL_EVENTS.CommandStarted, MODEL_EVENTS.MODEL_ModelChanged, MODEL_EVENTS.CommandFinished }, ModelMessagesSince(start));
+		}
+
+		[Fact]
+		public void AVetoedSetRollsTheTransactionBackAndLeavesTheModelUsable()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			myHost.Provider.Store.Veto = "Forbidden";
+			int start = myHost.Notifications.Sent.Count;
+
+			Assert.Throws<VetoException>(() => a.setPropertyValue("name", "Forbidden"));
+
+			Assert.Equal(new object[] { MODEL_EVENTS.CommandStarted, MODEL_EVENTS.CommandFinished }, ModelMessagesSince(start));
+			Assert.Equal("Class1", a.getPropertyValue("name"));
+			Assert.NotNull(a.setPropertyValue("name", "Allowed"));
+			Assert.Equal("Allowed", a.getPropertyValue("name"));
+		}
+
+		[Fact]
+		public void ARenamedElementIsFoundUnderItsNewUniqueNameOnly()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			int id = a.getUniqueName().getID();
+
+			a.setPropertyValue("name", "Renamed");
+
+			Assert.Equal("test:Renamed", a.getUniqueName().getUin());
+			Assert.Same(a, myModel.findElement("test:Renamed"));
+			Assert.Null(myModel.findElement("test:Class1"));
+			Assert.Equal(id, a.getUniqueName().getID());
+		}
+
+		[Fact]
+		public void AnInvalidNameIsRefusedAndChangesNothing()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+
+			Assert.False(a.canSetPropertyValue("name", "2 words"));
+			Assert.Null(a.setPropertyValue("name", "2 words"));
+			Assert.Equal("Class1", a.getPropertyValue("name"));
+			Assert.Same(a, myModel.findElement("test:Class1"));
+		}
+
+		[Fact]
+		public void AnElementCopiedToTheClipboardIsPastedAsANewElement()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			IModelClipboard clipboard = myModel.getModelClipboard();
+
+			Assert.True(clipboard.Copy(a));
+			Element[] pasted = clipboard.Paste(myModel, null);
+
+			Assert.Single(pasted);
+			Assert.Equal("Class1Copy", pasted[0].getPropertyValue("name"));
+			Assert.Equal(new[] { "test:Class1", "test:Class1Copy" }, ChildUins(myModel));
+			Assert.Equal(new[] { a }, clipboard.GetContent());
 		}
 	}
 }
