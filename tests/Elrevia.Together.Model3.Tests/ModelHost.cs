@@ -7,6 +7,8 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
+using Elrevia.Together.OpenAPI3.Model.Extension.Update;
+using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
@@ -118,6 +120,11 @@ namespace Elrevia.Together.Model3.Tests
 		public ClassMetaData(string metaclass) : base(metaclass) { }
 	}
 
+	class DiagramData : DiagramMetaData
+	{
+		public DiagramData(string metaclass) : base(metaclass) { }
+	}
+
 	// The element store a language module would keep (its source code): classes under their parent
 	// with a name, the name making the uin. Its performers are registered the way the modules
 	// register theirs.
@@ -129,7 +136,13 @@ namespace Elrevia.Together.Model3.Tests
 		{
 			addMetaData(new ClassMetaData("Model"));
 			addMetaData(new ClassMetaData("Class"));
+			addMetaData(new DiagramData("Diagram"));
 			addPerformer(PerformerCategory.CHILD_ENTITIES, "Model", new ChildrenPerformer(Store));
+			addPerformer(PerformerCategory.CHILD_REFCOLLECTIONS, "Model", new ChildrenPerformer(Store));
+			addPerformer(PerformerCategory.CREATE_REFERENCE_COLLECTION, "Diagram", new CreatePerformer(Store));
+			addPerformer(PerformerCategory.CREATE_REFERENCE, "Class", new CreateReferencePerformer(Store));
+			addNodeReferenceUpdater(new DiagramUpdater(Store));
+			addReferenceCollectionUpdater(new DiagramUpdater(Store));
 			addPerformer(PerformerCategory.CREATE, "Class", new CreatePerformer(Store));
 			addPerformer(PerformerCategory.PROPERTY, "name", "Class", new NamePerformer(Store));
 			addPerformer(PerformerCategory.PASTE_TO_CLIPBOARD, "Class", new ClipboardPerformer());
@@ -142,6 +155,8 @@ namespace Elrevia.Together.Model3.Tests
 	{
 		public readonly List<Descriptor> Elements = new List<Descriptor>();
 		public readonly Dictionary<string, string> Names = new Dictionary<string, string>();
+		// the classes shown on each diagram, by the diagram's uin
+		public readonly Dictionary<string, List<string>> Shown = new Dictionary<string, List<string>>();
 		public string Veto;
 		int myNext;
 
@@ -149,7 +164,7 @@ namespace Elrevia.Together.Model3.Tests
 		{
 			string key = (++myNext).ToString();
 			Names[key] = metaclass + key;
-			Descriptor d = new Descriptor(this, key, metaclass, parentUin);
+			Descriptor d = new Descriptor(this, key, metaclass, parentUin, metaclass == "Diagram" ? "refcol" : "entity");
 			Elements.Add(d);
 			return d;
 		}
@@ -164,11 +179,11 @@ namespace Elrevia.Together.Model3.Tests
 	class Descriptor : UniqueNameDescriptor
 	{
 		readonly Store myStore;
-		readonly string myMetaclass, myParentUin;
+		readonly string myMetaclass, myParentUin, myKind;
 		public readonly string Key;
-		public Descriptor(Store store, string key, string metaclass, string parentUin)
+		public Descriptor(Store store, string key, string metaclass, string parentUin, string kind)
 		{
-			myStore = store; Key = key; myMetaclass = metaclass; myParentUin = parentUin;
+			myStore = store; Key = key; myMetaclass = metaclass; myParentUin = parentUin; myKind = kind;
 		}
 		public string getUin() { return "test:" + myStore.Names[Key]; }
 		public string getMetaclass() { return myMetaclass; }
@@ -183,7 +198,7 @@ namespace Elrevia.Together.Model3.Tests
 		public object getIdentityObject() { return null; }
 		public object getIdentityObjectKey() { return null; }
 		public string getParentUin() { return myParentUin; }
-		public string getElementKind() { return "entity"; }
+		public string getElementKind() { return myKind; }
 		public override bool Equals(object obj) { Descriptor d = obj as Descriptor; return d != null && d.Key == Key; }
 		public override int GetHashCode() { return Key.GetHashCode(); }
 	}
@@ -194,10 +209,9 @@ namespace Elrevia.Together.Model3.Tests
 		public ChildrenPerformer(Store store) { myStore = store; }
 		public object Perform(PerformerAction action, params object[] data)
 		{
-			if (action != PerformerAction.GetChildNodes)
-				return null;
+			string kind = action == PerformerAction.GetChildNodes ? "entity" : action == PerformerAction.GetChildRefCollections ? "refcol" : null;
 			string parentUin = ((Entity)data[0]).getUniqueName().getUin();
-			return new UniqueNameDescriptorEnumerator(myStore.Elements.FindAll(d => d.getParentUin() == parentUin));
+			return kind == null ? null : new UniqueNameDescriptorEnumerator(myStore.Elements.FindAll(d => d.getParentUin() == parentUin && d.getElementKind() == kind));
 		}
 	}
 
@@ -215,6 +229,71 @@ namespace Elrevia.Together.Model3.Tests
 					return myStore.Add((string)data[1], ((Entity)data[0]).getUniqueName().getUin());
 			}
 			return null;
+		}
+	}
+
+	// Puts a class on a diagram.
+	class CreateReferencePerformer : IPerformer
+	{
+		readonly Store myStore;
+		public CreateReferencePerformer(Store store) { myStore = store; }
+		public object Perform(PerformerAction action, params object[] data)
+		{
+			switch (action)
+			{
+				case PerformerAction.CanCreate:
+					return true;
+				case PerformerAction.Create:
+					string originUin = ((Entity)data[0]).getUniqueName().getUin();
+					string diagramUin = ((ReferenceCollection)data[2]).getUniqueName().getUin();
+					if (!myStore.Shown.ContainsKey(diagramUin))
+						myStore.Shown[diagramUin] = new List<string>();
+					myStore.Shown[diagramUin].Add(originUin);
+					return new ReferenceDescriptor(originUin, diagramUin);
+			}
+			return null;
+		}
+	}
+
+	class ReferenceDescriptor : UniqueNameDescriptor
+	{
+		readonly string myOriginUin, myDiagramUin;
+		public ReferenceDescriptor(string originUin, string diagramUin) { myOriginUin = originUin; myDiagramUin = diagramUin; }
+		public string getUin() { return "ref:" + myOriginUin + "@" + myDiagramUin; }
+		public string getMetaclass() { return null; }
+		public string getName() { return null; }
+		public int getAutoSourceId() { return -1; }
+		public bool IsReference() { return true; }
+		public string getOriginUin() { return myOriginUin; }
+		public string getLanguage() { return "design"; }
+		public void ClearUinCache() { }
+		public int getPriority() { return 100; }
+		public bool isCompatibleWith(UniqueNameDescriptor other) { return true; }
+		public object getIdentityObject() { return null; }
+		public object getIdentityObjectKey() { return null; }
+		public string getParentUin() { return myDiagramUin; }
+		public string getElementKind() { return "reference"; }
+		public override bool Equals(object obj) { ReferenceDescriptor d = obj as ReferenceDescriptor; return d != null && d.getUin() == getUin(); }
+		public override int GetHashCode() { return getUin().GetHashCode(); }
+	}
+
+	// A diagram shows its classes at its top level.
+	class DiagramUpdater : INodeReferenceUpdater, IReferenceCollectionUpdater
+	{
+		readonly Store myStore;
+		public DiagramUpdater(Store store) { myStore = store; }
+		public void resolveParentReference(Entity origin, ReferenceCollection refColl, ref Reference draftParent, Reference template) { }
+		public bool isValidParentReference(Entity origin, ReferenceCollection refColl, Reference parentRef, Reference template) { return parentRef == refColl; }
+		public EntityEnumeration getChildReferenceEntities(Reference reference, ReferenceCollection refColl) { return EnumerationConverter.CreateEntityEnumeration(new ArrayList()); }
+		public Entity getParentReferenceEntity(Entity origin, ReferenceCollection refColl) { return refColl; }
+		public EntityEnumeration getChildReferenceEntities(ReferenceCollection refColl)
+		{
+			ArrayList shown = new ArrayList();
+			List<string> uins;
+			if (myStore.Shown.TryGetValue(refColl.getUniqueName().getUin(), out uins))
+				foreach (string uin in uins)
+					shown.Add(refColl.getModel().findElement(uin));
+			return EnumerationConverter.CreateEntityEnumeration(shown);
 		}
 	}
 

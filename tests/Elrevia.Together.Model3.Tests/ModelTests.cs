@@ -43,6 +43,26 @@ namespace Elrevia.Together.Model3.Tests
 		}
 
 		[Fact]
+		public void ReferencesAddedToADiagramAreReadBack()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			Entity b = myModel.createChildEntity("Class", null);
+			ReferenceCollection diagram = myModel.createChildReferenceCollection("Diagram", null);
+
+			Reference ra = diagram.addReference(a, null);
+			Reference rb = diagram.addReference(b, null);
+
+			Assert.Same(a, ra.getEntity());
+			Assert.Same(diagram, rb.getReferenceCollection());
+			List<Entity> shown = new List<Entity>();
+			ReferenceEnumeration refs = ((ReferenceCollection)myModel.findElement(diagram.getUniqueName().getUin())).references();
+			while (refs.hasMoreElements())
+				shown.Add(refs.next().getEntity());
+			Assert.Equal(new[] { a, b }, shown);
+			Assert.Same(ra, diagram.FindReferenceForOrigin(a));
+		}
+
+		[Fact]
 		public void PropertySetInABatchIsCommittedAndAnnounced()
 		{
 			Entity a = myModel.createChildEntity("Class", null);
