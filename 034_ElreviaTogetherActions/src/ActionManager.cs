@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Elrevia.Together.OpenAPI3.Notify;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.Actions;
-using Elrevia.Together.OpenAPI3.Util;
 using Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider;
 using Elrevia.Together.InternalAPI.Util;
 

@@ -2,7 +2,6 @@ using System;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Menu;
 using Elrevia.Together.InternalAPI.Util;
-using Elrevia.Together.InternalAPI.Environment;
 using Elrevia.Together.Actions;
 
 namespace Elrevia.Together.Actions.Menu

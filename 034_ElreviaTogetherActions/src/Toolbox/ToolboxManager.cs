@@ -4,13 +4,11 @@ namespace Elrevia.Together.Actions.Toolbox
     using System.Collections.Generic;
     using System.Collections.Specialized;
     using System.Windows.Forms;
-    using Framework;
     using OpenAPI3;
     using OpenAPI3.Actions;
     using OpenAPI3.Actions.ToolBox;
     using OpenAPI3.Diagram;
     using OpenAPI3.Model.Elements;
-    using OpenAPI3.Resources.ResourcesAccess;
     using OpenAPI3.ServiceProvider;
     using InternalAPI.IDEInterop;
     /// <summary>

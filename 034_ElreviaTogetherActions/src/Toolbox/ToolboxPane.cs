@@ -3,7 +3,6 @@ namespace Elrevia.Together.Actions.Toolbox
     using System;
     using System.Collections.Generic;
     using System.Drawing;
-    using Framework;
     using OpenAPI3.Actions;
     using OpenAPI3.Actions.ToolBox;
     using OpenAPI3.Diagram;

@@ -1,11 +1,10 @@
 namespace Elrevia.Together.Actions.Toolbox
 {
     using System.Diagnostics;
-    using Framework;
     using OpenAPI3.Actions;
     using OpenAPI3.Actions.ToolBox;
     using OpenAPI3.Model.Elements;
-    using OpenAPI3.Resources.ResourcesAccess;
+    using OpenAPI3.Resources;
     using InternalAPI.IDEInterop;
     using OpenAPI3;
     using OpenAPI3.ServiceProvider;
