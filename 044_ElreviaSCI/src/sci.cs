@@ -1173,7 +1173,8 @@ namespace Elrevia.SCI {
     public enum SciObjectAtPositionLevel {
         Class,
         Member,
-        Reference = Member, Declaration = Member, Type = Member, ObjectScope = Member, DotLevel = Class
+        Reference = Member, Declaration = Member, Type = Member, ObjectScope = Member, DotLevel = Class,
+        IMMEDIATE_CHILDREN_OF_PACKAGE = Class
     }
 
     /// <summary>

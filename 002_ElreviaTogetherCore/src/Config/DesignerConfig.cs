@@ -3,7 +3,7 @@ namespace Elrevia.Together.Core.Config
     using Elrevia.Together.InternalAPI.UI.PropertySheet;
     using Elrevia.Together.OpenAPI3.Config;
     using Elrevia.Together.OpenAPI3.Notify;
-    using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+    using Elrevia.Together.OpenAPI3.Resources;
     using Elrevia.Together.InternalAPI;
     using Elrevia.Together.InternalAPI.Diagnostics;
     using Elrevia.Together.InternalAPI.IDEInterop;
@@ -774,7 +774,7 @@ namespace Elrevia.Together.Core.Config
                     if (null == IsChildrenBlockAttribute)
                     {
                         m_IsChildrenBlocked = false;
-                        DebugMonitor.Trace(this, DebugMonitor.TraceCategory.RunTime,
+                        DebugMonitor.Trace(this, DebugMonitor.TraceCategory.RunTime, "LoadConfigOptions",
                             XmlRootNodeSubLevelDisabledAttributeName + " attribute isn't present");
                     }
                     else

@@ -1,15 +1,12 @@
 using System.Windows.Forms;
 using Elrevia.Together.InternalAPI;
 using Elrevia.Together.InternalAPI.Diagnostics;
-using Elrevia.Together.InternalAPI.Service;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
-using Elrevia.Together.OpenAPI3.Model.Queries;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Selection;
-using Elrevia.Together.OpenAPI3.Service;
 using Elrevia.Together.Core.Config.UI;
 
 namespace Elrevia.Together.Core.Config {

@@ -7,9 +7,9 @@ using System.Collections.Generic;
 
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.InternalAPI.Diagnostics;
-using Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
+using static Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
 
-using Elrevia.Together.VFS;
+using VFS;
 using Elrevia.Together.OpenAPI3.IDECore;
 using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.OpenAPI3.ServiceProvider;

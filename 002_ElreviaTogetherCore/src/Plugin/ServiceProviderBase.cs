@@ -4,7 +4,7 @@ using System.Xml;
 using System.Reflection;
 using System.Collections;
 
-using Elrevia.Together.VFS;
+using VFS;
 
 using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.OpenAPI3.ServiceProvider;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-using Elrevia.Together.VFS;
+using VFS;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 

@@ -4,10 +4,11 @@ namespace Elrevia.Together.Core.Properties
     using System.Collections;
     using System.Reflection;
 
-    using Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
+    using static Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
     using Elrevia.Together.InternalAPI.Util;
     using Elrevia.Together.InternalAPI.Inspector;
     using Elrevia.Together.OpenAPI3.Inspector;
+    using PROPERTY_ATTRIBUTES = Elrevia.Together.OpenAPI3.Inspector.PropertyAttributes;
 
     using Elrevia.Together.OpenAPI3.ModuleManager;
     using Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider;

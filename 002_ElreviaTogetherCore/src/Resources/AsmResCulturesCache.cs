@@ -14,7 +14,7 @@ namespace Elrevia.Together.Core.Resources
 	{
 		private Hashtable m_htAsmResCulturesCache = new Hashtable();
 
-		private ResourceManager m_ResourceManager;
+		private System.Resources.ResourceManager m_ResourceManager;
 
 		public readonly bool IsStringResource;
 		public readonly bool IsImageResource;
@@ -27,7 +27,7 @@ namespace Elrevia.Together.Core.Resources
 			if (lengthResources > 0) sResourceName = sResourceName.Substring(0,lengthResources);
 			IsStringResource = sResourceName.EndsWith(".Strings") || sResourceName.EndsWith(".String");
 			IsImageResource = sResourceName.EndsWith(".Images");
-			m_ResourceManager = new ResourceManager(sResourceName, objAssembly);
+			m_ResourceManager = new System.Resources.ResourceManager(sResourceName, objAssembly);
 		}
 
 		public string GetString(string sKey, CultureInfo objCultureInfo)

@@ -1,5 +1,4 @@
 using Elrevia.Together.OpenAPI3.Notify;
-using Elrevia.Together.OpenAPI3.Model.Events.Analysis;
 
 namespace Elrevia.Together.Core.Selection
 {

@@ -101,7 +101,7 @@ namespace Elrevia.Together.Core.Undo
 			return index;
 		}
 
-		internal void Delete()
+		public void Delete()
 		{
 			myDeletedFlag=true;
 			foreach (FileState state in myStates)

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Elrevia.Together.InternalAPI.Undo;
 using IOpenApiUndoContext = Elrevia.Together.OpenAPI3.Undo.IUndoContext;
-using IOpenApiUndoManager = Elrevia.Together.OpenAPI3.Undo.IUndoManager;
 using ICommand = Elrevia.Together.OpenAPI3.Commands.ICommand;
 using CommandProcessorAccess = Elrevia.Together.OpenAPI3.Commands.CommandProcessorAccess;
 using Resources = Elrevia.Together.OpenAPI3.Resources;
@@ -248,8 +247,8 @@ namespace Elrevia.Together.Core.Undo {
 		private class UndoCommand: ICommand 
 		{
 			private UndoUnit[] myUndoUnits;
-			private static string TITLE = Resources.ResourcesAccess.ResManager.CallerResourceProvider().GetString("cannot_undo_title");
-			private static string MESSAGE = Resources.ResourcesAccess.ResManager.CallerResourceProvider().GetString("cannot_undo_message");
+			private static string TITLE = Elrevia.Together.OpenAPI3.Resources.ResourcesAccess.ResManager.CallerResourceProvider().GetString("cannot_undo_title");
+			private static string MESSAGE = Elrevia.Together.OpenAPI3.Resources.ResourcesAccess.ResManager.CallerResourceProvider().GetString("cannot_undo_message");
 			
 			public UndoCommand(UndoUnit[] units) 
 			{

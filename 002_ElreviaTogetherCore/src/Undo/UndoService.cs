@@ -112,7 +112,7 @@ namespace Elrevia.Together.Core.Undo {
 		/// </summary>
 		/// <param name="command">the IUndoableComnmand to execute</param>
 		/// <returns> the task newly created </returns>
-		public IUndoUnit ExecuteUndoableCommand(Commands.IUndoableCommand command)
+		public IUndoUnit ExecuteUndoableCommand(Elrevia.Together.OpenAPI3.Commands.IUndoableCommand command)
 		{
 			// Each provider starts recording before the command runs, and the flag below lets
 			// Notify collect affected diagrams only while this command executes.
@@ -411,7 +411,7 @@ namespace Elrevia.Together.Core.Undo {
 
 		private object ExecuteCommand(params object[] data)
 		{
-			Commands.IUndoableCommand command = data[0] as Commands.IUndoableCommand;
+			Elrevia.Together.OpenAPI3.Commands.IUndoableCommand command = data[0] as Elrevia.Together.OpenAPI3.Commands.IUndoableCommand;
 			if (command != null)
 			{
 				command.Execute();
@@ -498,21 +498,21 @@ namespace Elrevia.Together.Core.Undo {
 			Model.Enums.IIdEnumerator newElementEnumerator = delta.getNewElements();
 			while(newElementEnumerator.MoveNext())
 			{
-                int entityID = newElementEnumerator.Current;
+                int entityID = newElementEnumerator.CurrentId;
 				newElements.Add(entityID);
 			}
 
 			Model.Enums.IIdEnumerator deletedEnumerator = delta.getDeletedReferenceCollections();
 			while(deletedEnumerator.MoveNext())
 			{
-                int entityID = deletedEnumerator.Current;
+                int entityID = deletedEnumerator.CurrentId;
 				deletedReferenceCollections.Add(entityID);
 			}
 
 			Model.Enums.IIdEnumerator modifiedEnumerator = delta.getModifiedReferenceCollections();
 			while(modifiedEnumerator.MoveNext())
 			{
-                int entityID = modifiedEnumerator.Current;
+                int entityID = modifiedEnumerator.CurrentId;
                 // Diagrams that are new or deleted in this delta are not treated as modified.
                 if (!newElements.Contains(entityID)) // no reason to examine a new diagram
                 {

@@ -128,6 +128,7 @@ IFileState GetState(int index);
 /// Records whether the file exists and its text, and returns the new state.
 /// </summary>
 IFileState AddState(bool exists, string text);
+void Delete();
 }
 public interface IFileState {
 string FileContent {get;}
@@ -433,6 +434,7 @@ EditOk = 0,
 UserCanceled = 1,
 // additional
 EditNotOk = UserCanceled,
+NoError = EditOk,
 }
 [Flags]
 public enum QueryEditFlags {
@@ -447,7 +449,8 @@ SilentMode = 0x00000004,
 ImplicitEdit = 0x00000008,
 ReportOnly = 0x00000010,
 NoReload = 0x00000020,
-ForceEdit_NoPrompting = 0x00000040
+ForceEdit_NoPrompting = 0x00000040,
+None = AllowInMemoryEdits
 }
 [Flags] public enum QueryEditResultFlags {
 MaybeCheckedout = 0x00000001,
@@ -462,7 +465,8 @@ NoisyPromptRequired = NoisyCheckoutRequired,
 CheckoutCanceledOrFailed = 0x00000020,
 EditNotPossible = 0x00000040,
 ReadOnlyNotUnderScc = 0x00000080,
-ReadOnlyUnderScc = 0x00000100
+ReadOnlyUnderScc = 0x00000100,
+QER_NoFileModified = 0x00000000
 }
 public enum QuerySaveResult {
 SaveOK = 0x00000000,
@@ -474,6 +478,7 @@ NoSave_Cancel = NoSave_UserCanceled,
 ForceSaveAs = 0x00000002,
 NoSave_Continue = 0x00000003,
 NoSave_NoisyPromptRequired = 0x00000004,
+NoError = SaveOK,
 }
 public enum RootMenu
 {

@@ -181,7 +181,7 @@ namespace Elrevia.Together.Core.Config.UI {
             this.ShowInTaskbar = false;
             this.ResumeLayout(false);
             this.PerformLayout();
-            ldr.LibraryResources.load_resources(this);
+            ldr.b.load_resources(this);
         }
         #endregion
 

@@ -4,11 +4,10 @@ namespace Elrevia.Together.Core.Config.UI
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
-    using Elrevia.Together.Core.UI;
     using Elrevia.Together.InternalAPI.Diagnostics;
     using Elrevia.Together.InternalAPI.IDEInterop;
     using Elrevia.Together.OpenAPI3.Config;
-    using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+    using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
     /// <summary>
     /// Property sheet for one category and level of a designer config; also lets the user block
@@ -136,7 +135,7 @@ namespace Elrevia.Together.Core.Config.UI
             resources.ApplyResources(this, "$this");
             this.ResumeLayout(false);
             this.PerformLayout();
-            Internationalizer.LoadResources(this);
+            ldr.b.load_resources(this);
         }
 
         protected override void WndProc(ref System.Windows.Forms.Message m)

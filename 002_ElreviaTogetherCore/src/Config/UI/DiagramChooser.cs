@@ -1,5 +1,5 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Together.InternalAPI.UI.Choosers;
 using Elrevia.Together.InternalAPI.UI.Trees;
 using Elrevia.Together.InternalAPI.Util;

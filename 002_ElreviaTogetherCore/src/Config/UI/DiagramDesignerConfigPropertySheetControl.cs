@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Elrevia.Together.InternalAPI.Diagnostics;
 using Elrevia.Together.InternalAPI.IDEInterop;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 namespace Elrevia.Together.Core.Config.UI
 {
@@ -175,7 +175,7 @@ namespace Elrevia.Together.Core.Config.UI
             this.Size = new System.Drawing.Size(584, 360);
             this.ResumeLayout(false);
 
-            EbvLocalizer.load_resources(this);
+            ldr.b.load_resources(this);
         }
 
         #endregion Windows.Forms.Designer

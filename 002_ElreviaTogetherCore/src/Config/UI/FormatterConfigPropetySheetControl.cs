@@ -3,7 +3,6 @@ namespace Elrevia.Together.Core.Config.UI
     using System;
     using System.Collections;
     using System.Windows.Forms;
-    using Elrevia.Together.Core.UI;
     using Elrevia.Together.InternalAPI.Diagnostics;
     using Elrevia.Together.InternalAPI.IDEInterop;
     using Elrevia.Together.OpenAPI3.Config;
@@ -133,7 +132,7 @@ namespace Elrevia.Together.Core.Config.UI
             resources.ApplyResources(this, "$this");
             this.ResumeLayout(false);
             this.PerformLayout();
-            Internationalizer.LoadResources(this);
+            ldr.b.load_resources(this);
         }
 
     }

@@ -1,8 +1,7 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Together.InternalAPI.UI.Choosers;
 using Elrevia.Together.InternalAPI.UI.Trees;
-using Elrevia.Together.OpenAPI3.Util;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 
 namespace Elrevia.Together.Core.Config.UI

@@ -9,9 +9,6 @@ using System.IO;
 using ldr;
 using Elrevia.Studio.ToolsAPI;
 using Elrevia.Together.OpenAPI3.Config;
-using Elrevia.Together.OpenAPI.Helpers;
-using Elrevia.Together.OpenAPI.Services;
-using Elrevia.Together.OpenAPI3.Help;
 
 namespace Elrevia.Together.Core.Config.UI
 {

@@ -16,6 +16,7 @@ namespace Elrevia.Together.OpenAPI3.Inspector
 		Revertable = 0x8,
 		Hidden = 0x10,
 		Invisible = Hidden,
+		INVISIBLE = Hidden,
 		Private = Hidden,
 		ReadOnly = 0x20,
 		READONLY = ReadOnly,
