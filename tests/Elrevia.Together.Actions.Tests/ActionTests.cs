@@ -1,0 +1,65 @@
+using System.Globalization;
+using System.IO;
+using Elrevia.Together.Core;
+using Elrevia.Together.Core.Actions;
+using Elrevia.Together.Core.Plugin;
+using Elrevia.Together.InternalAPI.IDEInterop;
+using Elrevia.Together.InternalAPI.License;
+using Elrevia.Together.OpenAPI3.Actions;
+using Elrevia.Together.OpenAPI3.Actions.Utils;
+using Elrevia.Together.OpenAPI3.Config;
+using Moq;
+using Xunit;
+
+namespace Elrevia.Together.Actions.Tests
+{
+    /// <summary>
+    /// Starts the core once as the IDE registration does, from the shipped Config/Plugins.config
+    /// in this test's output folder: its services, the action manager, the plugin manager's start
+    /// and launch.
+    /// </summary>
+    public class Start
+    {
+        public Start()
+        {
+            string bin = Path.GetDirectoryName(typeof(Start).Assembly.Location);
+            IServiceProviderManager manager = (IServiceProviderManager)TogetherCore.GetServiceProvider();
+            manager.AddService(typeof(IPluginConfig), Mock.Of<IPluginConfig>(c => c.GetInstallationDirectory() == bin));
+            var ide = new Mock<IIdeService> { DefaultValue = DefaultValue.Mock };
+            ide.Setup(i => i.CurrentCulture).Returns(CultureInfo.InvariantCulture);
+            manager.AddService(typeof(IIdeService), ide.Object);
+            // The licence stand-in refuses: modelling is off, so only EnableForAppmethod entries load.
+            LicenseManagerAccess.LicenseManager = Mock.Of<ILicenseManager>();
+            manager.Startup();
+            new ActionManager();
+            TogetherCore.Start();
+            PluginManager.Launch();
+        }
+    }
+
+    [CollectionDefinition("Actions")]
+    public class ActionsCollection : ICollectionFixture<Start> { }
+
+    [Collection("Actions")]
+    public class ActionTests
+    {
+        [Fact]
+        public void TheCoreModulesActionIsRegisteredWhenThePluginsAreLoaded()
+        {
+            IAction action = ActionsAccess.ActionRegistry.GetAction(CoreActionConsts.SYNC_MODEL_VIEW);
+
+            Assert.NotNull(action);
+            Assert.NotNull(ActionsAccess.ActionRegistry.GetGroup(CoreActionGroups.IDE_GLOBAL));
+        }
+
+        [Fact]
+        public void AGroupWhoseParentsLeadBackToItIsRejected()
+        {
+            IActionRegistry registry = ActionsAccess.ActionRegistry;
+
+            Assert.True(registry.AddActionGroup(new ActionGroup("$test_b", 1, "$test_a")));
+            Assert.False(registry.AddActionGroup(new ActionGroup("$test_a", 1, "$test_b")));
+            Assert.Null(registry.GetGroup("$test_a"));
+        }
+    }
+}
