@@ -182,7 +182,8 @@ System.Collections.ICollection query(RegistrationData regData, object[] parms, Q
 /// <summary>
 /// Exact, HighPriority and AllSuitable choose how broadly a query matches registered performers.
 /// </summary>
-public enum QueryType {Exact, HighPriority, AllSuitable};
+public enum QueryType {Exact, HighPriority, AllSuitable,
+RETRIEVE_SINGLE = Exact, RETRIEVE_HIGH_PRIORITY = HighPriority, RETRIEVE_ALL = AllSuitable};
 public interface DebugModelTree {
 System.Collections.IList getChildren();
 }
@@ -428,6 +429,7 @@ public enum SaveChanges {
 SaveChangesNo = 0,
 SaveChangesPrompt = 1,
 SaveChangesYes = 2,
+discardChanges = SaveChangesNo,
 }
 public enum QueryEditResult {
 EditOk = 0,
@@ -450,6 +452,10 @@ ImplicitEdit = 0x00000008,
 ReportOnly = 0x00000010,
 NoReload = 0x00000020,
 ForceEdit_NoPrompting = 0x00000040,
+QueryEditSimpleWritableCheck = AllowInMemoryEdits,
+QueryEditShowWarningDialog = AllowInMemoryEdits,
+QF_EDIT_OK = AllowInMemoryEdits,
+QF_FILE_TRACKED_BY_PROVIDER = AllowInMemoryEdits,
 None = AllowInMemoryEdits
 }
 [Flags] public enum QueryEditResultFlags {
@@ -478,6 +484,11 @@ NoSave_Cancel = NoSave_UserCanceled,
 ForceSaveAs = 0x00000002,
 NoSave_Continue = 0x00000003,
 NoSave_NoisyPromptRequired = 0x00000004,
+QSR_CAN_CONTINUE = SaveOK,
+QSR_SAVE_OK_ALREADY_EDITED = ForceSaveAs,
+QSR_SAVE_CANCELLED = NoSave_Continue,
+QSR_SAVE_ABORT = NoSave_NoisyPromptRequired,
+QSR_USER_CANCELLED = NoSave_UserCanceled,
 NoError = SaveOK,
 }
 public enum RootMenu
