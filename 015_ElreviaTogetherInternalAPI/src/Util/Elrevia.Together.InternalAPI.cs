@@ -128,6 +128,7 @@ IFileState GetState(int index);
 /// Records whether the file exists and its text, and returns the new state.
 /// </summary>
 IFileState AddState(bool exists, string text);
+void Delete();
 }
 public interface IFileState {
 string FileContent {get;}
@@ -435,6 +436,7 @@ EditOk = 0,
 UserCanceled = 1,
 // additional
 EditNotOk = UserCanceled,
+NoError = EditOk,
 }
 [Flags]
 public enum QueryEditFlags {
@@ -453,7 +455,8 @@ ForceEdit_NoPrompting = 0x00000040,
 QueryEditSimpleWritableCheck = AllowInMemoryEdits,
 QueryEditShowWarningDialog = AllowInMemoryEdits,
 QF_EDIT_OK = AllowInMemoryEdits,
-QF_FILE_TRACKED_BY_PROVIDER = AllowInMemoryEdits
+QF_FILE_TRACKED_BY_PROVIDER = AllowInMemoryEdits,
+None = AllowInMemoryEdits
 }
 [Flags] public enum QueryEditResultFlags {
 MaybeCheckedout = 0x00000001,
@@ -468,7 +471,8 @@ NoisyPromptRequired = NoisyCheckoutRequired,
 CheckoutCanceledOrFailed = 0x00000020,
 EditNotPossible = 0x00000040,
 ReadOnlyNotUnderScc = 0x00000080,
-ReadOnlyUnderScc = 0x00000100
+ReadOnlyUnderScc = 0x00000100,
+QER_NoFileModified = 0x00000000
 }
 public enum QuerySaveResult {
 SaveOK = 0x00000000,
@@ -485,6 +489,7 @@ QSR_SAVE_OK_ALREADY_EDITED = ForceSaveAs,
 QSR_SAVE_CANCELLED = NoSave_Continue,
 QSR_SAVE_ABORT = NoSave_NoisyPromptRequired,
 QSR_USER_CANCELLED = NoSave_UserCanceled,
+NoError = SaveOK,
 }
 public enum RootMenu
 {
