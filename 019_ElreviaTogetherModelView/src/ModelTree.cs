@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using Elrevia.Together.InternalAPI.Diagnostics; 
 using Elrevia.Together.InternalAPI.DragAndDrop;
-using Elrevia.Together.InternalAPI.Reporting;
 using Elrevia.Together.InternalAPI.UI.Trees;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.InternalAPI.Util.Undo;
@@ -20,12 +19,8 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.Reporting.Report;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Resources.Localize;
 using Elrevia.Together.OpenAPI3.ModelView;
-using Elrevia.Together.OpenAPI3.Tools.ModelView.Metrics;
-using Elrevia.Together.ToolExtension;
 using Elrevia.Together.OpenAPI3.Undo;
 
 namespace Elrevia.Together.ModelView
@@ -122,7 +117,7 @@ namespace Elrevia.Together.ModelView
 		#region PreProcessMessage, OnKeyDown
 		public override bool PreProcessMessage(ref Message m)
 		{
-			if (m.Msg == UIConstants.WM_KEYDOWN)
+			if (m.Msg == EventUtil.WM_KEYDOWN)
 			{
 				Keys keyData = EventUtil.ProcessKeyMessage(m);
 				KeyEventArgs e = new KeyEventArgs(keyData);

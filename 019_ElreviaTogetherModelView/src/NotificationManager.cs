@@ -1,20 +1,9 @@
 using System.Xml.Serialization;
 using Elrevia.Together.OpenAPI3.Notify;
-using Elrevia.Together.OpenAPI3.Project;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Actions;
-using Elrevia.Together.OpenAPI3.Model.Elements.Views;
-using Elrevia.Together.OpenAPI3.Model.Elements.Views.Diagrams;
-using Elrevia.Together.InternalAPI.Diagrams;
 using Elrevia.Together.OpenAPI3.Diagram;
 using Elrevia.Together.OpenAPI3.Model.Utils.Batch;
-using Elrevia.Together.OpenAPI3.Model.Utils.Transactions;
-using Elrevia.Together.ModelView.Nodes;
-using Elrevia.Together.OpenAPI3.Actions.Popup;
-using Elrevia.Together.OpenAPI3.Locale.Config;
-using Elrevia.Together.OpenAPI3.Menu;
-using Elrevia.Together.OpenAPI3.Locale.Resources;
-using Elrevia.Together.OpenAPI3.Actions.ActionRuntime;
 using Elrevia.Together.ModelView.Actions;
 
 namespace Elrevia.Together.ModelView {

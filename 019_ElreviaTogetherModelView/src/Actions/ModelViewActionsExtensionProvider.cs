@@ -4,7 +4,6 @@ namespace Elrevia.Together.ModelView.Actions
     using Elrevia.Together.OpenAPI3.Actions.Utils;
     using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
     using Elrevia.Together.OpenAPI3.Resources;
-    using Elrevia.Together.OpenAPI3.Resources.Utils;
 
 
     /// <summary>
@@ -44,8 +43,10 @@ namespace Elrevia.Together.ModelView.Actions
             //Reload_Project
             AddAction(CreateReloadProjectAction());
 
+#if !NO_DIAGRAM_BASICS
             //Show_on_Diagram
             AddAction(CreateShowOnDiagramAction());
+#endif
         }
 
         #region Actions
@@ -85,6 +86,7 @@ namespace Elrevia.Together.ModelView.Actions
             return new ReloadProjectAction(initializer);
         }
         #endregion
+#if !NO_DIAGRAM_BASICS
         #region Show_on_Diagram
         /// <summary>
         /// No text is set here; ShowOnDiagramAction supplies captions dynamically.
@@ -97,6 +99,7 @@ namespace Elrevia.Together.ModelView.Actions
             return new ShowOnDiagramAction(initializer);
         }
         #endregion
+#endif
         #region ShowOnDiagram_destination
         private IAction CreateShowOnDiagramDestinationAction()
         {

@@ -15,5 +15,6 @@ namespace Elrevia.Together.OpenAPI3.ModelView{
   void AddRoot(int root);
   void RemoveRoot(int root);
   IIdCollection GetRootElementIds();
+  bool IsElementVisible(Elrevia.Together.OpenAPI3.Model.Elements.Element element);
  }
 }

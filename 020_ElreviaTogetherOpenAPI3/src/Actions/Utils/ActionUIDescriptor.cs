@@ -295,5 +295,16 @@ namespace Elrevia.Together.OpenAPI3.Actions.Utils
                 return myValue;
             }
         }
+
+        private ActionSpecialUsage mySpecialUsage;
+
+        /// <summary>
+        /// Creates the new instance with the special usages of the action; it has no shortcut.
+        /// </summary>
+        public ActionUIDescriptor(string group, int priority, ActionSpecialUsage specialUsage)
+        : this(group, priority, 0)
+        {
+            mySpecialUsage = specialUsage;
+        }
     }//End public class ActionUIDescriptor
 }
