@@ -13,6 +13,7 @@ namespace Elrevia.SCI
         /// defines project that will be compiled into library, has dependencies
         /// </summary>
         Library = 1,
+        MEMBER = Project,
         SOURCE_PROJECT = Project,
         ProjectElement = 2,
         SciProjectMutable = Project,

@@ -121,6 +121,9 @@ namespace Elrevia.SCI
         OVERRIDES = Override, MODULE = Module, FORM = Form, IS_FUNCTION_RESULT_DECLARED = IsFunctionResultDeclared,
         IS_CONSTRUCTOR_IMPLICIT = IsConstructorImplicit, IS_CLASS_REFERENCE = ClassOf, IS_CLASS_HELPER = ClassHelper,
         HAS_PRIVATE_VISIBILITY = Private, HAS_GLOBAL_VISIBILITY = Public, FROMINTERFACE = FromInterface, DEFAULT_CONSTRUCTOR = Default_Constructor, CONST = Const,
+        SciProperty_Public = Public, SciProperty_Private = Private, SciProperty_Protected = Protected, SciProperty_Published = Published,
+        SciProperty_ProtectedInternal = Protected_Internal, SciProperty_Internal = Internal, SciProperty_ReadOnly = ReadOnly,
+        Access_Public = Public, Access_Private = Private, Access_Protected = Protected, Access_Friend = Internal, Access_Anything = Default,
         AccessPublic = Public, AccessPrivate = Private, AccessProtected = Protected, AccessInternal = Internal, AccessInternalProtected = Protected_Internal,
         ProtectedInternal = Protected_Internal, TypeFinal = Sealed, TypeAbstract = Abstract, Final = Sealed, Init = Const, Params = Parameter_Params,
         Indexer = Property_Default, Destructor = 63, Member = 64

@@ -124,6 +124,7 @@ namespace Elrevia.SCI {
         Changed,
         TotalUpdateNeeded,
         Renamed,
+        CHANGED = Changed, CLOSED = Deleted, REOPENED = Created,
         Added = Created,
         Modified = Changed,
         Removed = Deleted,
@@ -402,6 +403,7 @@ namespace Elrevia.SCI {
     /// </summary>
     public enum SciDeltaObjectKind {
         Any,
+        ELEMENT = Any,
 
         Namespaces,
 
@@ -533,6 +535,18 @@ namespace Elrevia.SCI {
         Initialized,
         Finalized,
         ClrProperty = Indexer,
+        // Spellings of the class browser (001); the operation dialog's kinds meet its action's: a procedure is
+        // made like SCI_CONSTRUCTOR (a named routine without return type), a constructor like SCI_CLASS_CONSTRUCTOR.
+        SCI_CLASS = Class, SCI_RECORD = Struct, SCI_FIELD = Field, SCI_PROGRAM = SciElementKindProgram, SCI_NAMESPACE = Namespace,
+        SCI_DESTRUCTOR = Destructor, SCI_PROPERTY_GETTER = Property_Get, SCI_PROPERTY_SETTER = Property_Set,
+        PROPERTY_GETTER = Property_Get, PROPERTY_SETTER = Property_Set, OPERATION = Method, ATTRIBUTE = Field, UNIT = UnitClass,
+        UNION = Union, DELEGATE = Delegate, SKT_UNKNOWN = Other,
+        SCI_OPERATION = Method, SCI_OPERATION_PROCEDURE = Constructor, SCI_OPERATION_DESTRUCTOR = Destructor,
+        SCI_OPERATION_CONSTRUCTOR = SCI_CLASS_CONSTRUCTOR,
+        SciElementKind_Function = Method, SciElementKind_Procedure = Procedure, SciElementKind_Field = Field, SciElementKind_Unknown = Other,
+        EK_TYPECLASS = Class, EK_TYPEUNION = Union, EK_TYPECLASSUNIT = UnitClass, EK_TYPECLASSRECORD = Struct,
+        EK_TYPECLASSINTERFACE = DispInterface, EK_TYPEINTERFACE = Interface,
+        SCI_CLASS_CONSTRUCTOR = 200, EK_TYPESTRUCT, EK_DELPHIPROPERTIESECTION, EK_TYPEASPECT,
         CLASS = Class,
         STRUCT = Struct,
         INTERFACE = Interface,
@@ -1173,6 +1187,7 @@ namespace Elrevia.SCI {
     public enum SciObjectAtPositionLevel {
         Class,
         Member,
+        ELEMENT = Member,
         Reference = Member, Declaration = Member, Type = Member, ObjectScope = Member, DotLevel = Class
     }
 

@@ -3,8 +3,6 @@ using Elrevia.SCI;
 using System.Drawing;
 using Elrevia.Together.OpenAPI3.Resources;
 using System.Reflection;
-using Elrevia.Together.OpenAPI3.Project;
-using Elrevia.Together.OpenAPI3.MetaClasses;
 using Elrevia.Together.OpenAPI3.Extensibility;
 
 namespace ClassBrowser.impl.actions {

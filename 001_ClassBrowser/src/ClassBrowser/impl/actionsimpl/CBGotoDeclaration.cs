@@ -1,9 +1,4 @@
 using Elrevia.SCI;
-using Elrevia.Together.OpenAPI3.GUI.Desktop.DesktopWindow;
-using Elrevia.Together.OpenAPI3.GUI.GUIUtil;
-using Elrevia.Together.OpenAPI3.GUI.TextEditor.TextViewer;
-using Elrevia.Together.OpenAPI3.MetaClasses;
-using Elrevia.Together.OpenAPI3.Project;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.Utils;
 using ClassBrowser.impl.actions;

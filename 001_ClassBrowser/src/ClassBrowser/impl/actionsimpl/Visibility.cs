@@ -10,7 +10,7 @@ namespace ClassBrowser.impl.actionsimpl
         /// Invisibility is -1 and the rest count from 0, so each value from Public on is the index
         /// of its entry in toSciProperty.
         /// </summary>
-        public enum EVisibility {Invisibility = -1,  Public, Private, Protected, Published, ProtectedInternal, Internal};
+        public enum EVisibility {Invisibility = -1,  Public, Private, Protected, Published, ProtectedInternal, Internal, Invalid = Invisibility, Unknown = Invisibility};
 
         /// <summary>
         /// Order must match EVisibility from Public onward; reordering either list maps

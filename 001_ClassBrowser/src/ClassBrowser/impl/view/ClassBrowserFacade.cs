@@ -1,10 +1,8 @@
 using System;
-using Elrevia.Modeling;
 using Elrevia.SCI;
 using Elrevia.Together.ClassBrowser;
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
-using ClassBrowser.impl.project;
 
 #pragma warning disable 612, 618, 1591
 namespace ClassBrowser.impl.view

@@ -6,10 +6,7 @@ using System.Text.RegularExpressions;
 
 using System.Drawing;
 using Elrevia.SCI;
-using Elrevia.Diagram.Api.BasicTypes;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.Model.Manager;
-using Elrevia.Together.Model;
 using ClassBrowser.impl.actions;
 using ResourceLoading;
 

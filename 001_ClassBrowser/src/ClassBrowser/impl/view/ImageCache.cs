@@ -2,7 +2,7 @@ using Elrevia.SCI;
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 namespace ClassBrowser.impl.view
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Elrevia.SCI;
-using Elrevia.Modeling;
 using ClassBrowser.impl.actions;
 
 namespace ClassBrowser.impl.view {

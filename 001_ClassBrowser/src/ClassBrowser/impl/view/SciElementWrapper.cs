@@ -10,7 +10,7 @@ namespace ClassBrowser.impl.view {
 	/// </summary>
 	
 	internal class SciElementWrapper: SciClass, SciScope, SciNamespace, SciContainer, SciMember, SciElement, SciObject {
-		public enum Kind { CLASS, NAMESPACE, TYPEDEF, MEMBER, OTHER}
+		public enum Kind { CLASS, NAMESPACE, TYPEDEF, MEMBER, OTHER, ELEMENT = CLASS}
 		private Kind kind;
 		private SciObject thing;
 	    

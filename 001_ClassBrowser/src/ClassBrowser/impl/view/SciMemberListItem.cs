@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Elrevia.SCI;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
-using ClassBrowser.impl.utils;
 
 namespace ClassBrowser.impl.view {
 /// 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Elrevia.SCI;
-using Elrevia.SCI.Support;
 
 namespace ClassBrowser.impl.view
 {

@@ -94,7 +94,7 @@ namespace ClassBrowser.impl.view {
 					// The first parameter opens the bracket and later ones are prefixed with a
 					// comma, so two parameters give "<A,B>".
 					sb.Append(counter == 0 ? '<' : ',');
-					sb.Append(stripLongType(param.Value.GetCanonicalText()));
+					sb.Append(stripLongType(((SciType)param.Value).GetCanonicalText()));
 					++counter;
 				}
 				// An instantiation with no parameters yields an empty string rather than "<>".
@@ -198,7 +198,7 @@ namespace ClassBrowser.impl.view {
 			List<SciMemberListItem> lst = new List<SciMemberListItem>();
 			//Recursing to any number of template instantiations to find a non-template class.
 			while (container is SciTemplateInstantiation) {
-				container = ((SciTemplateInstantiation)container).InstantiatedTemplate;
+				container = (SciContainer)((SciTemplateInstantiation)container).InstantiatedTemplate;
 			}
 			// Anything that does not resolve to a class gives an empty list.
 			if (!(container is SciClass)) {

@@ -14,7 +14,7 @@ namespace ClassBrowser.impl.view
     {
       List<SciClass> ret = new List<SciClass>();
 
-      foreach (SciElement e in Utils.getClassesAndNamespaces(root))
+      foreach (SciElement e in Utils.getClassesAndNamespaces((SciElement)root))
       {
         // The direct cast throws if wrap returns a non-SciClass; the null check covers only a null
         // wrap result.

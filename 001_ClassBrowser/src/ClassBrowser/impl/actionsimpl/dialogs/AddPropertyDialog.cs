@@ -217,10 +217,10 @@ namespace ClassBrowser.impl.actionsimpl.dialogs{
 			// Host class and type lists are filled once; the reads and writes lists are rebuilt on
 			// every reset.
 			if (cb_HostClass.Items.Count == 0) {
-				cb_HostClass.Items.AddRange(WizardUtil.collectClasses(container, out beautifierData));
+				cb_HostClass.Items.AddRange(WizardUtil.collectClasses(container, ref beautifierData));
 			}
 			
-			cb_HostClass.Text = WizardUtil.beautifyQualifiedName(hostClass.QualifiedName, out beautifierData);
+			cb_HostClass.Text = WizardUtil.beautifyQualifiedName(hostClass.QualifiedName, ref beautifierData);
 			
 			if (cb_Type.Items.Count == 0) {
 				cb_Type.Items.AddRange(WizardUtil.collectTypes(container, false, true));
@@ -247,14 +247,14 @@ namespace ClassBrowser.impl.actionsimpl.dialogs{
 			check_CreateField.Checked = false;
 			
 			cb_ReadsMember.Items.Clear();
-			cb_ReadsMember.Items.AddRange(WizardUtil.collectPotentialGetters(hostClass, out beautifierData));
+			cb_ReadsMember.Items.AddRange(WizardUtil.collectPotentialGetters(hostClass, ref beautifierData));
 			// Must come before clearing the text, so readsTextChanged sees text equal to the
 			// suggestion and leaves getterNameUserChanged false.
 			getterSuggestedName = String.Empty;
 			cb_ReadsMember.Text = String.Empty;
 		
 			cb_WritesMember.Items.Clear();
-			cb_WritesMember.Items.AddRange(WizardUtil.collectPotentialSetters(hostClass, out beautifierData));
+			cb_WritesMember.Items.AddRange(WizardUtil.collectPotentialSetters(hostClass, ref beautifierData));
 			cb_WritesMember.Text = String.Empty;
 		
 			tb_CreateFieldName.Text = String.Empty;

@@ -3,7 +3,7 @@ namespace ClassBrowser.impl.actionsimpl.dialogs{
 	using System.ComponentModel;
 	using System.Reflection;
 	using System.Windows.Forms;
-	using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+	using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 	public class DeleteConfirmationDialog : Form {
 		/// <summary>
@@ -67,7 +67,7 @@ namespace ClassBrowser.impl.actionsimpl.dialogs{
 			// 
 			// label1
 			// 
-			this.label1.Image = global::Images.icon_exclamation;
+			this.label1.Image = global::ClassBrowser.Images.icon_exclamation;
 			resources.ApplyResources(this.label1, "label1");
 			this.label1.Name = "label1";
 			// 

@@ -8,12 +8,8 @@ namespace Elrevia.Together.ClassBrowser.Impl
   using Elrevia.Together.InternalAPI.IDEInterop;
   using Elrevia.Together.OpenAPI3;
   using Elrevia.Together.OpenAPI3.IDECore;
-  using Elrevia.Together.OpenAPI3.IDECore.BrowserTree;
-  using Elrevia.Together.OpenAPI3.IDECore.Canvas;
-  using Elrevia.Together.OpenAPI3.IDECore.Core;
   using Elrevia.Together.OpenAPI3.IDECore.Project;
   using Elrevia.Together.OpenAPI3.IDECore.SourceCodeEditor;
-  using Elrevia.Together.OpenAPI3.IDECore.Task;
   using Elrevia.Together.OpenAPI3.Notify;
   using Elrevia.Together.OpenAPI3.Resources;
   using global::ClassBrowser.impl.view;
@@ -318,7 +314,7 @@ namespace Elrevia.Together.ClassBrowser.Impl
         return "";
       }
 
-      IIdeProject[] solutionProjects = ProjectManagerAccess.Instance.IdeGroup.Projects;
+      System.Collections.ICollection solutionProjects = ProjectManagerAccess.Instance.IdeGroup.Projects;
       foreach (IIdeProject p in solutionProjects)
       {
         if (this.isValidProject(p))
