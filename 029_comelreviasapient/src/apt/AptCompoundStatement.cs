@@ -1,4 +1,3 @@
-using Branetec.Modeling.InternalAPI;
 
 namespace com.elrevia.sapient.apt
 {

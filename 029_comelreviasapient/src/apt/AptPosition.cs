@@ -1,6 +1,5 @@
 using System;
 
-using Branetec.Modeling.InternalAPI;
 
 namespace com.elrevia.sapient.apt
 {

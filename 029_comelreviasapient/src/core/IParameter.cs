@@ -45,5 +45,9 @@ namespace com.elrevia.sapient.core
 		public const int REAL = (int)3;
 		public const int ENUM = (int)4;
 		public const int LIST = (int)5;
+		public const int INT_TYPE = INTEGER;
+		public const int STRING_PARAMETER = STRING;
+		public const int LIST_PARAMETER = LIST;
+		public const int LIST_TYPE = LIST;
 	}
 }

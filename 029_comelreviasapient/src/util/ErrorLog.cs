@@ -14,6 +14,13 @@ namespace com.elrevia.sapient.util
         public const int ERRLEVEL_WARNING = 2;
         public const int ERRLEVEL_INFO = 3;
         public const int ERRLEVEL_DEBUG = 4;
+        public const int ERROR = ERRLEVEL_ERROR;
+        public const int WARN = ERRLEVEL_WARNING;
+        public const int WARNING = ERRLEVEL_WARNING;
+        public const int VERBOSE_WARNING = ERRLEVEL_INFO;
+        public const int TIMERING = ERRLEVEL_INFO;
+        public const int DBG_WARNING = ERRLEVEL_DEBUG;
+        public const int DBG_FAILURE = ERRLEVEL_DEBUG;
 
         public static bool debug = false;
         public static bool timering = false;

@@ -3,9 +3,7 @@ namespace com.elrevia.sapient.audit.impl
 	using AptExpression=com.elrevia.sapient.apt.AptExpression;
 	using AptDeclaration=com.elrevia.sapient.apt.AptDeclaration;
 	using HTMLTemplateFormatter=com.elrevia.sapient.core.misc.template.HTMLTemplateFormatter;
-	using Operator=com.elrevia.sapient.core.misc.utilities.Operator;
 	using AptIntegralDomain=com.elrevia.sapient.dataflow.values.AptIntegralDomain;
-	using AptOperator_Fields=com.elrevia.sapient.apt.AptOperator_Fields;
 	
 	public class AuditTemplateFormatter:HTMLTemplateFormatter
 	{

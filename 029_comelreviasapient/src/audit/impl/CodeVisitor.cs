@@ -112,7 +112,6 @@ namespace com.elrevia.sapient.audit.impl
 {
 	using ICodeInspector = com.elrevia.sapient.core.ICodeInspector;
 	using AuditRule = com.elrevia.sapient.core.audit.AuditRule;
-	using IAuditPlugin = com.elrevia.sapient.core.plugin.audit.IAuditPlugin;
 	using Hashset = Elrevia.Together.InternalAPI.Util.Hashset;
 
 	/// <summary>
@@ -654,7 +653,6 @@ namespace com.elrevia.sapient.audit.impl
 	using System;
 	using System.Collections;
 
-	using IApplicationContext = com.elrevia.sapient.core.IApplicationContext;
 	using ILog = com.elrevia.sapient.core.ILog;
 	using IMessage = com.elrevia.sapient.core.IMessage;
 	using Message = com.elrevia.sapient.core.Message;
@@ -1041,16 +1039,12 @@ namespace com.elrevia.sapient.audit.plugin
 	using AptMethod = com.elrevia.sapient.apt.AptMethod;
 	using AptClass = com.elrevia.sapient.apt.AptClass;
 	using AptStatement = com.elrevia.sapient.apt.AptStatement;
-	using AptStatementList = com.elrevia.sapient.apt.AptStatementList;
 	using AptExpression = com.elrevia.sapient.apt.AptExpression;
-	using AptFieldAccessExpression = com.elrevia.sapient.apt.AptFieldAccessExpression;
 	using AptMethodCallExpression = com.elrevia.sapient.apt.AptMethodCallExpression;
 	using AptReturnStatement = com.elrevia.sapient.apt.AptReturnStatement;
 	using AptType = com.elrevia.sapient.apt.AptType;
 	using AptCompilationUnit = com.elrevia.sapient.apt.AptCompilationUnit;
 	using AptVariable = com.elrevia.sapient.apt.AptVariable;
-	using AptForStatement = com.elrevia.sapient.apt.AptForStatement;
-	using AptModifiers = com.elrevia.sapient.apt.AptModifiers;
 
 	public class ACD : AuditRuleImpl
 	{

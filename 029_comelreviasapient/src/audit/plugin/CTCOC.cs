@@ -4,10 +4,8 @@ using Elrevia.Together.InternalAPI.Util;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.audit.impl;
 using com.elrevia.sapient.audit.plugin;
-using com.elrevia.sapient.audit.intf;
 using com.elrevia.sapient.core.plugin.audit;
 using com.elrevia.sapient.dataflow.fsa;
-using com.elrevia.sapient.dataflow.fsa.impl;
 using SupportClass = com.elrevia.sapient.util.SupportClass;
 
 namespace com.elrevia.sapient.audit.plugin

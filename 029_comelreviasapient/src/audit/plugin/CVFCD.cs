@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using com.elrevia.sapient.audit.impl;
 using com.elrevia.sapient.audit.plugin;
-using com.elrevia.sapient.audit.intf;
 using com.elrevia.sapient.core.plugin.audit;
 using com.elrevia.sapient.apt;
 

@@ -1,9 +1,7 @@
 using System;
 using com.elrevia.sapient.audit.plugin;
-using com.elrevia.sapient.audit.intf;
 using com.elrevia.sapient.audit.impl;
 using com.elrevia.sapient.core.plugin.audit;
-using com.elrevia.sapient.core.insp.engine.evaluation;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.dataflow.values;
 

@@ -2,11 +2,9 @@ using System;
 using System.Collections;
 using com.elrevia.sapient.audit.impl;
 using com.elrevia.sapient.audit.plugin;
-using com.elrevia.sapient.audit.intf;
 using com.elrevia.sapient.core;
 using com.elrevia.sapient.core.plugin;
 using com.elrevia.sapient.core.plugin.audit;
-using com.elrevia.sapient.core.insp.engine.evaluation;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.dataflow.values;
 

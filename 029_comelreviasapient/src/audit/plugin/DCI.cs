@@ -1,7 +1,6 @@
 using System;
 using com.elrevia.sapient.audit.impl;
 using com.elrevia.sapient.audit.plugin;
-using com.elrevia.sapient.audit.intf;
 using com.elrevia.sapient.core.plugin.audit;
 using com.elrevia.sapient.apt;
 

@@ -2,7 +2,6 @@ using com.elrevia.sapient.apt;
 using com.elrevia.sapient.audit.impl;
 using com.elrevia.sapient.core;
 using com.elrevia.sapient.core.plugin.audit;
-using Elrevia.Together.InternalAPI.ModelAdapter;
 using Elrevia.Together.InternalAPI.Util;
 using System.Collections.Generic;
 

@@ -5,7 +5,6 @@ using com.elrevia.sapient.audit.impl;
 using com.elrevia.sapient.core;
 using com.elrevia.sapient.core.misc.audit;
 using com.elrevia.sapient.core.plugin.audit;
-using Elrevia.Together.InternalAPI.ModelAdapter;
 
 namespace com.elrevia.sapient.audit.plugin
 {

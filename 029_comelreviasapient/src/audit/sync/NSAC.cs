@@ -1,6 +1,7 @@
 namespace com.elrevia.sapient.audit.sync
 {
 	using System;
+	using ParameterKind = com.elrevia.sapient.core.IParameter_Fields;
 	using System.IO;
 	using Elrevia.Together.InternalAPI.Util;
 	using com.elrevia.sapient.apt;

@@ -4,7 +4,6 @@ using System.Text;
 using Elrevia.SCI;
 using Hashset = Elrevia.Together.InternalAPI.Util.Hashset;
 using AptDeclaration = com.elrevia.sapient.apt.AptDeclaration;
-using AptInitializer = com.elrevia.sapient.apt.AptInitializer;
 using AptMethod = com.elrevia.sapient.apt.AptMethod;
 using AptModel = com.elrevia.sapient.apt.AptModel;
 using AptObject = com.elrevia.sapient.apt.AptObject;
@@ -12,7 +11,6 @@ using AptVariable = com.elrevia.sapient.apt.AptVariable;
 using AptDeclarationImpl = com.elrevia.sapient.internals.apt.AptDeclarationImpl;
 using AptLabelImpl = com.elrevia.sapient.internals.apt.AptLabelImpl;
 using SupportClass = com.elrevia.sapient.util.SupportClass;
-using AptFieldReferenceExpressionImpl = com.elrevia.sapient.internals.apt.AptFieldReferenceExpressionImpl;
 namespace com.elrevia.sapient.converter.sci
 {
 	/// <summary>

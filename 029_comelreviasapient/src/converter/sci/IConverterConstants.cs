@@ -1,5 +1,3 @@
-using Elrevia.Studio.ModelManagement;
-using Paradigm.SCI2;
 namespace com.elrevia.sapient.converter.sci
 {
 	/// <summary>

@@ -1,5 +1,3 @@
-using Elrevia.Studio.ModelManagement;
-using Paradigm.SCI2;
 using System;
 using System.Collections;
 using com.elrevia.sapient.apt;

@@ -8,11 +8,7 @@ using com.elrevia.sapient.util;
 
 namespace com.elrevia.sapient.converter.sci
 {
-	using IConverter = com.elrevia.sapient.converter.IConverter;
-	using IConverterConstants = com.elrevia.sapient.converter.IConverterConstants;
-	using ReferenceFactory = com.elrevia.sapient.converter.ReferenceFactory;
 	using AptPackage = com.elrevia.sapient.apt.AptPackage;
-	using AptException = com.elrevia.sapient.internals.apt.AptException;
 	using AptExpressionImpl = com.elrevia.sapient.internals.apt.AptExpressionImpl;
 	using AptLiteralExpressionImpl = com.elrevia.sapient.internals.apt.AptLiteralExpressionImpl;
 	using AptObjectImpl = com.elrevia.sapient.internals.apt.AptObjectImpl;
@@ -44,10 +40,8 @@ namespace com.elrevia.sapient.converter.sci
 	using SciReference = Elrevia.SCI.SciReference;
 	using SciTextPositions = Elrevia.SCI.SciTextPositions;
 	using SciComment = Elrevia.SCI.SciComment;
-	using SciCpp = Elrevia.SCI.SciCpp;
 	using SciCommentKind = Elrevia.SCI.SciCommentKind;
 	using SciCppHelper = Elrevia.SCI.SciCppHelper;
-	using SciObjectFormatting = Elrevia.SCI.SciObjectFormatting;
 	using SciTemplateInstantiation = Elrevia.SCI.SciTemplateInstantiation;
 	using SciTemplate = Elrevia.SCI.SciTemplate;
 	using SciTemplateNonSpecializedParameterList = Elrevia.SCI.SciTemplateNonSpecializedParameterList;
@@ -60,10 +54,7 @@ namespace com.elrevia.sapient.converter.sci
 	using SciClassPart = Elrevia.SCI.SciClassPart;
 	using SciNamespaceDeclaration = Elrevia.SCI.SciNamespaceDeclaration;
 	using SciScope = Elrevia.SCI.SciScope;
-	using FileLangSciHelper = Elrevia.SCI.FileLangSciHelper;
 	using SciProjectKind = Elrevia.SCI.SciProjectKind;
-	using SciDelphi = Elrevia.SCI.SciDelphi;
-	using SciObjectKind = Elrevia.SCI.SciObjectKind;
 	using SciExpressionList = Elrevia.SCI.SciExpressionList;
 	using SciCodeBlock = Elrevia.SCI.SciCodeBlock;
 	using SciLanguageHelper = Elrevia.SCI.SciLanguageHelper;

@@ -35,7 +35,6 @@ using AptWithStatementImpl=com.elrevia.sapient.internals.apt.AptWithStatementImp
 using AptYieldBreakStatementImpl=com.elrevia.sapient.internals.apt.AptYieldBreakStatementImpl;
 
 using AptSourceAccessor=com.elrevia.sapient.internals.apt.AptSourceAccessor;
-using SourceFile=com.elrevia.sapient.internals.apt.SourceFile;
 
 using Elrevia.SCI;
 

@@ -1,6 +1,7 @@
 namespace com.elrevia.sapient.core.misc
 {
 	using System;
+	using ParameterKind = com.elrevia.sapient.core.IParameter_Fields;
 	using com.elrevia.sapient.internals.core;
 	
 	/// <summary>

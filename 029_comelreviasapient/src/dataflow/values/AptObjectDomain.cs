@@ -1,14 +1,8 @@
-using Branetec.Modeling.InternalAPI;
 using com.elrevia.sapient.internals.dataflow;
 using com.elrevia.sapient.dataflow.flowgraph;
-using com.elrevia.sapient.dataflow.facts.ReflectionEmulation;
-using vscode.vselib;
-using Branetec.ResStrings;
 using com.elrevia.sapient.apt;
-using com.elrevia.sapient.apt.common;
 using com.elrevia.sapient.internals.apt;
 using com.elrevia.sapient.util;
-using com.elrevia.sapient.util.exceptions;
 using com.elrevia.sapient.dataflow.values;
 
 namespace com.elrevia.sapient.dataflow.values {

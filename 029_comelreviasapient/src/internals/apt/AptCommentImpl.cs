@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using com.elrevia.codegen.parsetree;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.util;
 using com.elrevia.sapient.internals.apt;

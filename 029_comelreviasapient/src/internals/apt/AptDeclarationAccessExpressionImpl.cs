@@ -1,4 +1,3 @@
-using com.elrevia.codegen.parsetree;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.internals.apt;
 namespace com.elrevia.sapient.internals.apt

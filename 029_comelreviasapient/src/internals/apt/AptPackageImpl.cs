@@ -1,5 +1,4 @@
 using System;
-using com.elrevia.codegen.parsetree;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.internals.apt;
 namespace com.elrevia.sapient.internals.apt

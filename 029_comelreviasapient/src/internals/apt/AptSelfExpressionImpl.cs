@@ -1,7 +1,6 @@
 namespace com.elrevia.sapient.internals.apt {
     using com.elrevia.sapient.apt;
     using System;
-    using JSR14Utils;
 
     /// <summary>
     /// Expression node for a self reference, such as this or base, with an optional qualifying base

@@ -2,7 +2,6 @@ namespace com.elrevia.sapient.internals.apt {
     using com.elrevia.sapient.apt;
     using com.elrevia.sapient.util;
     using System;
-    using JSR14Utils;
 
     /// <summary>
     /// One group of a switch: the case labels that share a list of statements.

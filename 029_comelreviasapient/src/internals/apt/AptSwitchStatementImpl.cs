@@ -2,7 +2,6 @@ namespace com.elrevia.sapient.internals.apt {
     using com.elrevia.sapient.apt;
     using com.elrevia.sapient.util;
     using System;
-    using JSR14Utils;
 
     /// <summary>
     /// Switch statement node with statement kind 6, holding a selector and its groups.

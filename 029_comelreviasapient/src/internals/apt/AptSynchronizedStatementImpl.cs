@@ -1,7 +1,6 @@
 namespace com.elrevia.sapient.internals.apt {
     using com.elrevia.sapient.apt;
     using System;
-    using JSR14Utils;
 
     /// <summary>
     /// Synchronized statement node with statement kind 5. The lock expression is visited before the

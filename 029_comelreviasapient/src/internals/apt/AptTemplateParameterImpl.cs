@@ -3,7 +3,6 @@ namespace com.elrevia.sapient.internals.apt {
     using com.elrevia.sapient.util;
     using System;
     using Elrevia.Together.InternalAPI.Util;
-    using JSR14Utils;
 
     /// <summary>
     /// Template parameter declaration. It has no attributes, and its constraints decide how it

@@ -1,7 +1,6 @@
 namespace com.elrevia.sapient.internals.apt {
     using com.elrevia.sapient.apt;
     using System;
-    using JSR14Utils;
 
     /// <summary>
     /// Throw statement node with statement kind 8. The expression is null for a bare rethrow.

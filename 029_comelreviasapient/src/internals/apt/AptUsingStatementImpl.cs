@@ -1,7 +1,6 @@
 namespace com.elrevia.sapient.internals.apt {
     using com.elrevia.sapient.apt;
     using System;
-    using JSR14Utils;
 
     /// <summary>
     /// Using statement node with statement kind 22. Its resources are a general object, which may

@@ -2,7 +2,6 @@ namespace com.elrevia.sapient.internals.apt {
     using com.elrevia.sapient.apt;
     using com.elrevia.sapient.dataflow.values;
     using System;
-    using JSR14Utils;
 
     /// <summary>
     /// Expression that reads a variable, optionally through a base expression.

@@ -1,7 +1,6 @@
 namespace com.elrevia.sapient.internals.apt {
     using com.elrevia.sapient.apt;
     using System;
-    using JSR14Utils;
 
     /// <summary>
     /// With statement node with statement kind 29. It has a list of expressions and a body.

@@ -3,7 +3,6 @@ namespace com.elrevia.sapient.internals.core {
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using JSR14Utils;
 
     /// <summary>
     /// Base for parameter registries. Subclasses supply the storage and the lookup by id.

@@ -2,7 +2,6 @@ namespace com.elrevia.sapient.internals.core {
     using com.elrevia.sapient.core;
     using com.elrevia.sapient.util;
     using System.Collections;
-    using JSR14Utils;
 
     /// <summary>
     /// Keeps analyzers and categories both by id and in the order they were added.

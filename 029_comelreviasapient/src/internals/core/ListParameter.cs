@@ -3,7 +3,6 @@ namespace com.elrevia.sapient.internals.core
     using IListParameter = com.elrevia.sapient.core.IListParameter;
     using IParameter = com.elrevia.sapient.core.IParameter;
     using IParameterRegistry = com.elrevia.sapient.core.IParameterRegistry;
-    using AbstractParameterRegestry = com.elrevia.sapient.internals.core.AbstractParameterRegestry;
     using SupportClass = com.elrevia.sapient.util.SupportClass;
     using System;
     using System.Collections;

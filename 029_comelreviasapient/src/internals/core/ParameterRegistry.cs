@@ -2,7 +2,6 @@ namespace com.elrevia.sapient.internals.core
 {
     using IParameter = com.elrevia.sapient.core.IParameter;
     using IParameterRegistry = com.elrevia.sapient.core.IParameterRegistry;
-    using AbstractParameterRegestry = com.elrevia.sapient.internals.core.AbstractParameterRegestry;
     using ICollection = System.Collections.ICollection;
     using Hashtable = System.Collections.Hashtable;
     using SupportClass = com.elrevia.sapient.util.SupportClass;

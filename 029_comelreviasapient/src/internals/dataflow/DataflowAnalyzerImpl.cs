@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.internals.core;
-using com.elrevia.sapient.internals.dataflow.cfg;
 using com.elrevia.sapient.internals.dataflow.flowgraph;
 using com.elrevia.sapient.util;
 using com.elrevia.sapient.dataflow.fsa;

@@ -1,7 +1,6 @@
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.core;
 using com.elrevia.sapient.core.metric;
-using com.elrevia.sapient.core.util;
 
 namespace com.elrevia.sapient.metric.plugin
 {

@@ -1,6 +1,5 @@
 using System;
 using com.elrevia.sapient.apt;
-using com.elrevia.sapient.core.@ref;
 using com.elrevia.sapient.core.metric;
 
 namespace com.elrevia.sapient.metric.plugin

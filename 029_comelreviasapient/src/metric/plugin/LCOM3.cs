@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Elrevia.Together.InternalAPI.Util;
 using com.elrevia.sapient.apt;
-using com.elrevia.sapient.core.@ref;
 using com.elrevia.sapient.core.metric;
 
 namespace com.elrevia.sapient.metric.plugin

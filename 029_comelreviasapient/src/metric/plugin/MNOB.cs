@@ -1,5 +1,4 @@
 using com.elrevia.sapient.apt;
-using com.elrevia.sapient.core.@ref;
 using com.elrevia.sapient.core.metric;
 
 namespace com.elrevia.sapient.metric.plugin

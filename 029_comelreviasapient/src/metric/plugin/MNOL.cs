@@ -1,6 +1,5 @@
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.core;
-using com.elrevia.sapient.core.@ref;
 using com.elrevia.sapient.core.metric;
 
 namespace com.elrevia.sapient.metric.plugin

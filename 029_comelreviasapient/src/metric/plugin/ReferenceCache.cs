@@ -7,7 +7,7 @@ using com.elrevia.sapient.core.metric;
 using com.elrevia.sapient.util;
 using com.elrevia.sapient.metric.impl;
 using Hashset = Elrevia.Together.InternalAPI.Util.Hashset;
-using Logger = com.elrevia.sapient.util.Logger;
+using Logger = com.elrevia.sapient.util.ErrorLog;
 
 namespace com.elrevia.sapient.metric.plugin
 {

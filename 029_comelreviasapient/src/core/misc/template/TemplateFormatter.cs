@@ -3,7 +3,6 @@ namespace com.elrevia.sapient.core.misc.template
 	using System;
 	using AptClass=com.elrevia.sapient.apt.AptClass;
 	using AptDeclaration=com.elrevia.sapient.apt.AptDeclaration;
-	using AptException=com.elrevia.sapient.apt.AptException;
 	using AptMethod=com.elrevia.sapient.apt.AptMethod;
 	using AptPackage=com.elrevia.sapient.apt.AptPackage;
 	using AptType=com.elrevia.sapient.apt.AptType;

@@ -4,7 +4,7 @@ using com.elrevia.sapient.apt;
 using com.elrevia.sapient.dataflow.flowgraph;
 using com.elrevia.sapient.internals.apt;
 using com.elrevia.sapient.internals.dataflow.tuples;
-using com.elrevia.sapient.modeling.core.exceptions;
+using Tuple = com.elrevia.sapient.internals.dataflow.tuples.Tuple;
 
 namespace com.elrevia.sapient.internals.dataflow.flowgraph
 {

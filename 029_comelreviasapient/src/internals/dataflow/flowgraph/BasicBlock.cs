@@ -8,6 +8,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 	using com.elrevia.sapient.dataflow.values;
 	using com.elrevia.sapient.internals.apt;
 	using com.elrevia.sapient.internals.dataflow.tuples;
+	using Tuple = com.elrevia.sapient.internals.dataflow.tuples.Tuple;
 	using com.elrevia.sapient.internals.dataflow.values;
 	using com.elrevia.sapient.util;
 

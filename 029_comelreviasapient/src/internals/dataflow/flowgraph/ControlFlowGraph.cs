@@ -1,6 +1,5 @@
 using System;
 using com.elrevia.sapient.dataflow.flowgraph ;
-using com.elrevia.sapient.internals.artifacts;
 using com.elrevia.sapient.internals.dataflow.tuples;
 using com.elrevia.sapient.apt;
 

@@ -10,8 +10,6 @@ using com.elrevia.sapient.dataflow;
 using com.elrevia.sapient.dataflow.flowgraph;
 using com.elrevia.sapient.internals.dataflow.tuples;
 using com.elrevia.sapient.internals.dataflow.flowgraph;
-using com.elrevia.sapient.internals.shared.apt;
-using com.elrevia.sapient.shared.apt.namespaceref;
 using com.elrevia.sapient.internals.core;
 
 namespace com.elrevia.sapient.internals.dataflow.known

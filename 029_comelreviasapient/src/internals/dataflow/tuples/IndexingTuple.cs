@@ -7,7 +7,6 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
   using AptType = com.elrevia.sapient.apt.AptType;
   using UserVariable = com.elrevia.sapient.internals.dataflow.flowgraph.UserVariable;
   using AptIntegralDomain = com.elrevia.sapient.dataflow.values.AptIntegralDomain;
-  using Variable = com.elrevia.sapient.internals.dataflow.flowgraph.Variable;
   using BasicBlock = com.elrevia.sapient.internals.dataflow.flowgraph.BasicBlock;
   using ConstraintCollection = com.elrevia.sapient.internals.dataflow.flowgraph.ConstraintCollection;
   using I4Domain = com.elrevia.sapient.internals.dataflow.values.I4Domain;

@@ -4,7 +4,6 @@ using com.elrevia.sapient.dataflow.flowgraph;
 using com.elrevia.sapient.internals.dataflow.values;
 using AptObjectDomain = com.elrevia.sapient.dataflow.values.AptObjectDomain;
 using AptValue = com.elrevia.sapient.dataflow.values.AptValueDomain;
-using FlowGraph = com.elrevia.sapient.internals.dataflow.flowgraph.FlowGraph;
 using ValueTable = com.elrevia.sapient.internals.dataflow.flowgraph.ValueTable;
 using ConstraintCollection = com.elrevia.sapient.internals.dataflow.flowgraph.ConstraintCollection;
 

@@ -1,9 +1,6 @@
 namespace com.elrevia.sapient.internals.dataflow.tuples
 {
-    using FloatingPointConstant = com.elrevia.sapient.internals.dataflow.values.FloatingPointConstant;
     using IntegralDomain = com.elrevia.sapient.internals.dataflow.values.IntegralDomain;
-    using IntegralRange = com.elrevia.sapient.internals.dataflow.values.IntegralRange;
-    using ULong = com.elrevia.sapient.runtime.ULong;
 
     public class MulTuple : ExprTuple
     {

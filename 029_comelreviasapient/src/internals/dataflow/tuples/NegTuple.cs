@@ -1,8 +1,6 @@
 namespace com.elrevia.sapient.internals.dataflow.tuples
 {
-    using FloatingPointConstant = com.elrevia.sapient.internals.dataflow.values.FloatingPointConstant;
     using IntegralDomain = com.elrevia.sapient.internals.dataflow.values.IntegralDomain;
-    using ULong = com.elrevia.sapient.runtime.ULong;
 
     public class NegTuple : ExprTuple
     {

@@ -1,9 +1,6 @@
 namespace com.elrevia.sapient.internals.dataflow.tuples
 {
-    using FloatingPointConstant = com.elrevia.sapient.internals.dataflow.values.FloatingPointConstant;
     using IntegralDomain = com.elrevia.sapient.internals.dataflow.values.IntegralDomain;
-    using MathBase = com.elrevia.sapient.internals.dataflow.values.MathBase;
-    using LongUtils = com.elrevia.sapient.runtime.LongUtils;
 
     public class PowTuple : ExprTuple
     {

@@ -4,7 +4,6 @@ namespace com.elrevia.sapient.internals.dataflow.values
 	using AptType = com.elrevia.sapient.apt.AptType;
 	using AptTypeImpl = com.elrevia.sapient.internals.apt.AptTypeImpl;
 	using AptBooleanDomain = com.elrevia.sapient.dataflow.values.AptBooleanDomain;
-	using AptCharDomain = com.elrevia.sapient.dataflow.values.AptCharDomain;
 	using AptValueDomain = com.elrevia.sapient.dataflow.values.AptValueDomain;
 
 	/// <summary>

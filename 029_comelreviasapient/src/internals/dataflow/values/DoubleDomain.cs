@@ -5,7 +5,6 @@ namespace com.elrevia.sapient.internals.dataflow.values
 	using AptType = com.elrevia.sapient.apt.AptType;
 	using AptTypeImpl = com.elrevia.sapient.internals.apt.AptTypeImpl;
 	using AptFloatingPointDomain = com.elrevia.sapient.dataflow.values.AptFloatingPointDomain;
-	using AptFloatDomain = com.elrevia.sapient.dataflow.values.AptFloatDomain;
 
 	/// <summary>
 	/// Closed range of double values plus the state mask flags from FloatingPointDomain.

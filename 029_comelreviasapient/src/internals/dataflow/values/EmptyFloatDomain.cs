@@ -1,6 +1,4 @@
 using com.elrevia.sapient.apt;
-using com.elrevia.sapient.commons.diag;
-using com.elrevia.sapient.commons.diag.timer;
 using com.elrevia.sapient.dataflow.values;
 
 namespace  com.elrevia.sapient.internals.dataflow.values

@@ -1,7 +1,5 @@
 using System;
 using com.elrevia.sapient.apt;
-using com.elrevia.sapient.commons.diag;
-using com.elrevia.sapient.commons.diag.timer;
 using com.elrevia.sapient.dataflow.values;
 using com.elrevia.sapient.internals.apt;
 

@@ -6,7 +6,6 @@ namespace com.elrevia.sapient.internals.dataflow.values
 	using AptDecimalDomain = com.elrevia.sapient.dataflow.values.AptDecimalDomain;
 	using AptFloatingPointDomain = com.elrevia.sapient.dataflow.values.AptFloatingPointDomain;
 	using AptValueDomain = com.elrevia.sapient.dataflow.values.AptValueDomain;
-	using AptDataflowAnalyzer = com.elrevia.sapient.internals.analysis.AptDataflowAnalyzer;
 
 	/// <summary>
 	/// This <code>FloatingPointDomain</code> object represents a domain containing a floating

@@ -3,7 +3,6 @@ using com.elrevia.sapient.apt;
 using com.elrevia.sapient.dataflow.flowgraph;
 using com.elrevia.sapient.dataflow.values;
 using com.elrevia.sapient.internals.apt;
-using com.elrevia.sapient.utils;
 
 namespace com.elrevia.sapient.internals.dataflow.values
 {

@@ -1,7 +1,6 @@
 using System;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.dataflow.values;
-using com.elrevia.sapient.mirror.constant;
 using Char=System.Char;
 namespace com.elrevia.sapient.internals.dataflow.values
 {

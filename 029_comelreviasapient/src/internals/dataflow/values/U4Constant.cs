@@ -2,7 +2,6 @@ using System;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.dataflow.values;
 using com.elrevia.sapient.internals.apt;
-using com.elrevia.sapient.utils;
 
 namespace com.elrevia.sapient.internals.dataflow.values
 {

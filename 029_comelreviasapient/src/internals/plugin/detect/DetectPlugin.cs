@@ -18,8 +18,6 @@ using ErrorLog = com.elrevia.sapient.util.ErrorLog;
 using com.elrevia.sapient.core;
 using SystemProperties = System.Collections.Specialized.NameValueCollection;
 using com.elrevia.sapient.core.metric;
-using com.elrevia.sapient.metric.survey;
-using com.elrevia.sapient.util.visitor;
 
 namespace com.elrevia.sapient.internals.plugin.detect
 {

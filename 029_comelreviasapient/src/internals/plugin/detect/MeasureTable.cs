@@ -4,9 +4,7 @@ using System.Collections;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.core;
 using com.elrevia.sapient.core.metric;
-using com.elrevia.sapient.metric.survey;
 using com.elrevia.sapient.util;
-using com.elrevia.sapient.util.visitor;
 
 namespace com.elrevia.sapient.internals.plugin.detect
 {

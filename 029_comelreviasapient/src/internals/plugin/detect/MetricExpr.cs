@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Token = com.elrevia.sapient.internals.plugin.detect.QueryTokenizer.Token;
 using Hashset = Elrevia.Together.InternalAPI.Util.Hashset;
 
 namespace com.elrevia.sapient.internals.plugin.detect
