@@ -80,7 +80,7 @@ public interface AptObject
 /// literals from 200, declarations from 300, built-in types from 400, user types and other nodes
 /// from 500, and generic constraints from 600. Code can test a band with a range check.
 /// </summary>
-public struct AptObject_Fields
+public partial class AptObject_Fields
 {
   /// <summary>
   /// MODEL through WITH_STATEMENT cover the model, compilation units, imports, statements, clauses

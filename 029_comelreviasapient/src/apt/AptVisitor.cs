@@ -496,13 +496,13 @@ namespace com.elrevia.sapient.apt
 		/// </summary>
 		/// <seealso cref="AptModifier">
 		/// </seealso>
-		/// <seealso cref="AptModifier.ACCESS_PUBLIC">
+		/// <seealso cref="AptModifier_Fields.ACCESS_PUBLIC">
 		/// </seealso>
-		/// <seealso cref="AptModifier.ACCESS_PROTECTED">
+		/// <seealso cref="AptModifier_Fields.ACCESS_PROTECTED">
 		/// </seealso>
-		/// <seealso cref="AptModifier.ACCESS_PRIVATE">
+		/// <seealso cref="AptModifier_Fields.ACCESS_PRIVATE">
 		/// </seealso>
-		/// <seealso cref="AptModifier.ACCESS_DEFAULT">
+		/// <seealso cref="AptModifier_Fields.ACCESS_DEFAULT">
 		/// </seealso>
 		public virtual void  visitModifier(AptModifier x)
 		{

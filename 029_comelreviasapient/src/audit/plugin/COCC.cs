@@ -67,13 +67,13 @@ public class COCC : AuditRuleImpl {
         if (c1.isDerivedFrom(c2) || c2.isDerivedFrom(c1)) { 
             return true;
         } 
-        if (c1.Kind == AptObject.INTERFACE) { 
+        if (c1.Kind == AptObject_Fields.INTERFACE) { 
             foreach (AptClass d in c1.Descendants) { 
                 if (isCompatibleClass(d, c2)) { 
                     return true;
                 }
             } 
-        } else if (c2.Kind == AptObject.INTERFACE) { 
+        } else if (c2.Kind == AptObject_Fields.INTERFACE) { 
             foreach (AptClass d in c2.Descendants) { 
                 if (isCompatibleClass(c1, d)) { 
                     return true;
@@ -358,8 +358,8 @@ public class COCC : AuditRuleImpl {
                                 // so a mismatch with the cast is reported as COCC.3.
                                 if (args.Length == 1) { 
                                     AptType tt = args[0].RuntimeType;
-                                    if (tt.Kind != AptObject.NULL_TYPE
-                                        && type.Kind != AptObject.NULL_TYPE
+                                    if (tt.Kind != AptObject_Fields.NULL_TYPE
+                                        && type.Kind != AptObject_Fields.NULL_TYPE
                                         && !tt.isAssignableTo(type))
                                     { 
                                         enclosingInstance.message(mc, "AuditCOCC.3", 
@@ -368,7 +368,7 @@ public class COCC : AuditRuleImpl {
                                 }
                                 type = type.ElementType; 
                             } 
-                            if (type.Kind == AptObject.NULL_TYPE) { 
+                            if (type.Kind == AptObject_Fields.NULL_TYPE) { 
                                 return state;
                             }
 
@@ -419,7 +419,7 @@ public class COCC : AuditRuleImpl {
                     AptArrayAccessExpression e1 = (AptArrayAccessExpression)e;
                     if (e1.Base.ReferencedVariable == v) { 
                         AptType type = c.Type;
-                        if (type.Kind == AptObject.NULL_TYPE) {
+                        if (type.Kind == AptObject_Fields.NULL_TYPE) {
                             return state;
                         }
                         ContainerState cs = (ContainerState)state;
@@ -481,9 +481,9 @@ public class COCC : AuditRuleImpl {
         }
 
         public bool applicableType(AptType type) { 
-            return type.Kind == AptObject.STRUCTURE
-                || type.Kind == AptObject.ARRAY
-                || type.Kind == AptObject.BUFFER;
+            return type.Kind == AptObject_Fields.STRUCTURE
+                || type.Kind == AptObject_Fields.ARRAY
+                || type.Kind == AptObject_Fields.BUFFER;
         }
 
         internal ContainerFSA(COCC enclosingInstance, AptModel model) {

@@ -56,7 +56,7 @@ public class CQS : AuditRuleImpl {
                             message(expr, "AuditCQS.1", null);
                         } 
                         fields.returnedFields.Add(var);
-                    } else if (expr.Language == AptObject.JCSHARP 
+                    } else if (expr.Language == AptObject_Fields.JCSHARP 
                                && parent is AptAssignmentExpression) { 
                         // assignment of "result" variable is considered as method tail
                         AptExpression target = ((AptAssignmentExpression)parent).LeftOperand;
@@ -114,12 +114,12 @@ public class CQS : AuditRuleImpl {
     /// Accepts "f == null" and "!(f != null)", with null on either side.
     /// </summary>
     static bool checkNull(AptExpression e, AptVariable field) {
-        if (e is AptBinaryExpression && e.Kind == AptObject.XEQ) { 
+        if (e is AptBinaryExpression && e.Kind == AptObject_Fields.XEQ) { 
             return isNullAndField((AptBinaryExpression)e, field);
         } 
-        if (e is AptUnaryExpression && e.Kind == AptObject.NOT) { 
+        if (e is AptUnaryExpression && e.Kind == AptObject_Fields.NOT) { 
             AptExpression op = ((AptUnaryExpression)e).Operand;
-            if (op is AptBinaryExpression && op.Kind == AptObject.XNE) { 
+            if (op is AptBinaryExpression && op.Kind == AptObject_Fields.XNE) { 
                 return isNullAndField((AptBinaryExpression)op, field);
             }
         }        

@@ -22,12 +22,12 @@ public class CSC : AuditRuleImpl {
     /// </summary>
     public override void visitBinaryExpression(AptBinaryExpression expr) { 
         switch (expr.Kind) { 
-          case AptObject.XGT:
-          case AptObject.XGE:
-          case AptObject.XLT:
-          case AptObject.XLE:
-          case AptObject.XEQ:
-          case AptObject.XNE:
+          case AptObject_Fields.XGT:
+          case AptObject_Fields.XGE:
+          case AptObject_Fields.XLT:
+          case AptObject_Fields.XLE:
+          case AptObject_Fields.XEQ:
+          case AptObject_Fields.XNE:
             if ((isUnsignedIntegerType(expr.LeftOperand.DeclaredType)
                  && isSignedIntegerType(expr.RightOperand.DeclaredType))
                 || (isSignedIntegerType(expr.LeftOperand.DeclaredType)

@@ -31,8 +31,8 @@ public class CSI : AuditRuleImpl {
             }
             AptMethod[] tmp = (AptMethod[]) allMeths.toArray(new AptMethod[allMeths.size()]);
 
-            if (ACD.containsDeclaration(tmp, AptObject.METHOD, true) 
-                && ACD.containsDeclaration(type.AllFields, AptObject.VARIABLE, true)) { 
+            if (ACD.containsDeclaration(tmp, AptObject_Fields.METHOD, true) 
+                && ACD.containsDeclaration(type.AllFields, AptObject_Fields.VARIABLE, true)) { 
                 message(type, "AuditCSI.1", new object[] {type});
             }
         }

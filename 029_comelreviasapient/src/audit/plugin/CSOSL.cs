@@ -29,7 +29,7 @@ public class CSOSL : AuditRuleImpl {
 
     static bool holdStringLiteral(AptExpression[] args) { 
         // Only the single-argument form whose argument is a string constant matches.
-        return args.Length == 1 && args[0].Kind == AptObject.STRING_CONSTANT;
+        return args.Length == 1 && args[0].Kind == AptObject_Fields.STRING_CONSTANT;
     }            
 }
 

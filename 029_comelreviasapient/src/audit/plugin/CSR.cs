@@ -34,7 +34,7 @@ public class CSR : AuditRuleImpl {
             if (target != null && args.Length == 1) { 
                 AptExpression arg = args[0];
                 // A cast around the argument is removed before comparing with the target.
-                if (arg.Kind == AptObject.CLASS_CAST_EXPR) {
+                if (arg.Kind == AptObject_Fields.CLASS_CAST_EXPR) {
                     arg = ((AptCastExpression) arg).Operand;
                 }
                 if (target.Equals(arg) && !target.hasSideEffect()) {
@@ -60,12 +60,12 @@ public class CSR : AuditRuleImpl {
             return;
         }        
         switch (expr.Kind) { 
-            case AptObject.XGT:
-            case AptObject.XGE:
-            case AptObject.XLT:
-            case AptObject.XLE:
-            case AptObject.XEQ:
-            case AptObject.XNE:
+            case AptObject_Fields.XGT:
+            case AptObject_Fields.XGE:
+            case AptObject_Fields.XLT:
+            case AptObject_Fields.XLE:
+            case AptObject_Fields.XEQ:
+            case AptObject_Fields.XNE:
                 break;
             default:
                 return;

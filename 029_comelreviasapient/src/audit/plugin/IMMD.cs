@@ -55,7 +55,7 @@ namespace com.elrevia.sapient.audit.plugin
 					{
 						message(methods[i], "AuditIMMD.3", new object[]{type});
 					}
-					else if ("main(java.lang.String[])".Equals(methods[i].Signature) && methods[i].Static && methods[i].Public && methods[i].ReturnType != null && methods[i].ReturnType.Kind == AptType.VOID)
+					else if ("main(java.lang.String[])".Equals(methods[i].Signature) && methods[i].Static && methods[i].Public && methods[i].ReturnType != null && methods[i].ReturnType.Kind == AptType_Fields.VOID)
 					{
 						// With the position check on, a correct main must be the last declared
 						// method; for five methods only index 4 passes.

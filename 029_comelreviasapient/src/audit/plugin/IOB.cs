@@ -98,10 +98,10 @@ namespace com.elrevia.sapient.audit.plugin
 		/// <param name="basus">An expression referencing an array</param>
 		private static AptExpression getArrayExpression(AptExpression basus)
 		{
-			if (basus.Kind == AptExpression.CAST)
+			if (basus.Kind == AptExpression_Fields.CAST)
 			{
 				AptExpression operand = ((AptCastExpression) basus).Operand;
-				if (operand.Kind == AptExpression.ADDRESS_OF)
+				if (operand.Kind == AptExpression_Fields.ADDRESS_OF)
 				{
 					return ((AptAddressOfExpression) operand).Reference;
 				}
@@ -119,7 +119,7 @@ namespace com.elrevia.sapient.audit.plugin
 		{
 			// An address-of base is reduced to the referenced array; with no referenced array
 			// there is nothing to compare against, so the access is skipped.
-			if (basus.Kind == AptExpression.ADDRESS_OF)
+			if (basus.Kind == AptExpression_Fields.ADDRESS_OF)
 			{
 				basus = ((AptAddressOfExpression) basus).Reference;
 				if (basus == null)
@@ -201,7 +201,7 @@ namespace com.elrevia.sapient.audit.plugin
 			// Returns the array whose length the expression reads, or null when the expression is
 			// not recognised as a length of index position i.
 			AptType type;
-			if (expr.Kind == AptExpression.FIELD_ACCESS)
+			if (expr.Kind == AptExpression_Fields.FIELD_ACCESS)
 			{
 				if (expr is AptArrayAccessExpression)
 				{
@@ -216,10 +216,10 @@ namespace com.elrevia.sapient.audit.plugin
 				{
 					return null;
 				}
-				if (expr.Language == AptExpression.LANGUAGE_C_CPP)
+				if (expr.Language == AptExpression_Fields.LANGUAGE_C_CPP)
 				{
 					type = expr.Type.ElementType;
-					if (type != null && type.Kind != AptType.POINTER && type.Kind != AptType.ARRAY)
+					if (type != null && type.Kind != AptType_Fields.POINTER && type.Kind != AptType_Fields.ARRAY)
 					{
 						// ignore cases where array length is accessed through some structure field like 'str.length'
 						message(expr, "AuditIOB.5", null);
@@ -237,26 +237,26 @@ namespace com.elrevia.sapient.audit.plugin
 					AptBinaryExpression binexp = (AptBinaryExpression) expr;
 					AptExpression lo = binexp.LeftOperand;
 					AptExpression ro = binexp.RightOperand;
-					if (expr.Language == AptExpression.LANGUAGE_C_CPP)
+					if (expr.Language == AptExpression_Fields.LANGUAGE_C_CPP)
 					{
 						type = expr.Type.ElementType;
 						// A MIN of two lengths is attributed to its left operand only.
-						if (binexp.Kind == AptExpression.MIN && lo.Kind == AptExpression.FIELD_ACCESS && ro.Kind == AptExpression.FIELD_ACCESS)
+						if (binexp.Kind == AptExpression_Fields.MIN && lo.Kind == AptExpression_Fields.FIELD_ACCESS && ro.Kind == AptExpression_Fields.FIELD_ACCESS)
 						{
 							return ((AptAccessExpression) lo).Reference;
 						}
-						else if (type != null && type.Kind != AptType.POINTER && type.Kind != AptType.ARRAY)
+						else if (type != null && type.Kind != AptType_Fields.POINTER && type.Kind != AptType_Fields.ARRAY)
 						{
 							message(expr, "AuditIOB.5", null);
 						}
 					}
 					// A binary expression counts only when exactly one side is a length, as in
 					// "a.length - 1"; two lengths are ambiguous and give null.
-					if (lo.Kind == AptExpression.FIELD_ACCESS && ro.Kind != AptExpression.FIELD_ACCESS)
+					if (lo.Kind == AptExpression_Fields.FIELD_ACCESS && ro.Kind != AptExpression_Fields.FIELD_ACCESS)
 					{
 						return ((AptAccessExpression) lo).Reference;
 					}
-					else if (ro.Kind == AptExpression.FIELD_ACCESS && lo.Kind != AptExpression.FIELD_ACCESS)
+					else if (ro.Kind == AptExpression_Fields.FIELD_ACCESS && lo.Kind != AptExpression_Fields.FIELD_ACCESS)
 					{
 						return ((AptAccessExpression) ro).Reference;
 					}
@@ -275,10 +275,10 @@ namespace com.elrevia.sapient.audit.plugin
 			switch (index.Kind)
 			{
 				
-				case AptExpression.POSTFIX_DECREMENT: 
-				case AptExpression.POSTFIX_INCREMENT: 
-				case AptExpression.PREFIX_DECREMENT: 
-				case AptExpression.PREFIX_INCREMENT: 
+				case AptExpression_Fields.POSTFIX_DECREMENT: 
+				case AptExpression_Fields.POSTFIX_INCREMENT: 
+				case AptExpression_Fields.PREFIX_DECREMENT: 
+				case AptExpression_Fields.PREFIX_INCREMENT: 
 					index = ((AptUnaryExpression) index).Operand;
 					break;
 				
@@ -315,8 +315,8 @@ namespace com.elrevia.sapient.audit.plugin
 						switch (binexp.Kind)
 						{
 							
-							case AptExpression.LT: 
-							case AptExpression.NE: 
+							case AptExpression_Fields.LT: 
+							case AptExpression_Fields.NE: 
                                 // The index is bounded by this very array's length, so the access
                                 // is fine and the walk stops.
                                 if (len.Equals(basus))
@@ -335,17 +335,17 @@ namespace com.elrevia.sapient.audit.plugin
 								}
 								break;
 							
-							case AptExpression.LE: 
+							case AptExpression_Fields.LE: 
 								// In C# and Java "i <= length" is left to the runtime bound check;
 								// in other languages it is flagged as reaching one past the end.
-								if (cond.Language == AptExpression.LANGUAGE_CSHARP || cond.Language == AptExpression.LANGUAGE_JAVA)
+								if (cond.Language == AptExpression_Fields.LANGUAGE_CSHARP || cond.Language == AptExpression_Fields.LANGUAGE_JAVA)
 									break;
 								message(cond, "AuditIOB.3", null);
 								return STOP;
 							
-							case AptExpression.GE: 
-							case AptExpression.GT: 
-							case AptExpression.EQ: 
+							case AptExpression_Fields.GE: 
+							case AptExpression_Fields.GT: 
+							case AptExpression_Fields.EQ: 
 								message(cond, "AuditIOB.3", null);
 								return STOP;
 							
@@ -361,7 +361,7 @@ namespace com.elrevia.sapient.audit.plugin
 					if (unexp.Operand.Equals(index))
 					{
 						int unexpKind = unexp.Kind;
-						if (unexpKind == AptExpression.POSTFIX_INCREMENT || unexpKind == AptExpression.PREFIX_INCREMENT)
+						if (unexpKind == AptExpression_Fields.POSTFIX_INCREMENT || unexpKind == AptExpression_Fields.PREFIX_INCREMENT)
 						{
 							AptExpression len = lengthOfArray(right, i);
 							if (len != null)
@@ -369,12 +369,12 @@ namespace com.elrevia.sapient.audit.plugin
 								switch (binexp.Kind)
 								{
 									
-									case AptExpression.LT: 
-									case AptExpression.NE: 
+									case AptExpression_Fields.LT: 
+									case AptExpression_Fields.NE: 
 										// "++i < n" compares the value already used as index; "i++
 										// < n" lets the body see i equal to n, so only the prefix
 										// form is accepted.
-										if (unexpKind == AptExpression.PREFIX_INCREMENT)
+										if (unexpKind == AptExpression_Fields.PREFIX_INCREMENT)
 										{
 											if (len.Equals(basus))
 												return STOP;
@@ -392,29 +392,29 @@ namespace com.elrevia.sapient.audit.plugin
 										message(cond, "AuditIOB.3", null);
 										return STOP;
 									
-									case AptExpression.GE: 
-									case AptExpression.GT: 
-									case AptExpression.LE: 
-									case AptExpression.EQ: 
+									case AptExpression_Fields.GE: 
+									case AptExpression_Fields.GT: 
+									case AptExpression_Fields.LE: 
+									case AptExpression_Fields.EQ: 
 										message(cond, "AuditIOB.3", null);
 										return STOP;
 								}
 							}
 						}
-						else if (unexpKind == AptExpression.PREFIX_DECREMENT || unexpKind == AptExpression.POSTFIX_DECREMENT)
+						else if (unexpKind == AptExpression_Fields.PREFIX_DECREMENT || unexpKind == AptExpression_Fields.POSTFIX_DECREMENT)
 						{
 							// A count-down loop is judged only when compared to literal 0: "i-- >
 							// 0" and "--i >= 0" leave the index in range, other forms are
 							// reported.
-							if (right.Kind == AptExpression.INTEGER_LITERAL)
+							if (right.Kind == AptExpression_Fields.INTEGER_LITERAL)
 							{
 								if (((AptLiteralExpression) right).IntValue == 0)
 								{
 									switch (binexp.Kind)
 									{
 										
-										case AptExpression.GE: 
-											if (unexpKind != AptExpression.PREFIX_DECREMENT)
+										case AptExpression_Fields.GE: 
+											if (unexpKind != AptExpression_Fields.PREFIX_DECREMENT)
 											{
 												message(cond, "AuditIOB.3", null);
 												return STOP;
@@ -422,18 +422,18 @@ namespace com.elrevia.sapient.audit.plugin
 											
 											break;
 										
-										case AptExpression.GT: 
-										case AptExpression.NE: 
-											if (unexpKind == AptExpression.POSTFIX_DECREMENT)
+										case AptExpression_Fields.GT: 
+										case AptExpression_Fields.NE: 
+											if (unexpKind == AptExpression_Fields.POSTFIX_DECREMENT)
 											{
 												break;
 											}
 											message(cond, "AuditIOB.3", null);
 											return STOP;
 										
-										case AptExpression.LT: 
-										case AptExpression.LE: 
-										case AptExpression.EQ: 
+										case AptExpression_Fields.LT: 
+										case AptExpression_Fields.LE: 
+										case AptExpression_Fields.EQ: 
 											message(cond, "AuditIOB.3", null);
 											return STOP;
 										}

@@ -61,7 +61,7 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				if (exprType.Pointer)
 				{
-					if (exprType.Language == AptType.LANGUAGE_JAVA)
+					if (exprType.Language == AptType_Fields.LANGUAGE_JAVA)
 					{
 						if (!targetType.Pointer)
 						{
@@ -73,7 +73,7 @@ namespace com.elrevia.sapient.audit.plugin
 							}
 						}
 					}
-					else if (exprType.Language == AptType.LANGUAGE_C_CPP)
+					else if (exprType.Language == AptType_Fields.LANGUAGE_C_CPP)
 					{
 						if (targetType.Pointer)
 						{
@@ -143,7 +143,7 @@ namespace com.elrevia.sapient.audit.plugin
 				
 				if (!expression.Type.isAssignableTo(targetType))
 				{
-					if (exprType.Language == AptType.LANGUAGE_C_CPP && targetType.Pointer)
+					if (exprType.Language == AptType_Fields.LANGUAGE_C_CPP && targetType.Pointer)
 					{
 						AptValueDomain domain = ((AptExpression) expression).Domain;
 						// A constant integral zero cast to a pointer in C or C++ is a null pointer
@@ -169,7 +169,7 @@ namespace com.elrevia.sapient.audit.plugin
 							if (args.Length == 1)
 							{
 								exprType = args[0].RuntimeType;
-								if (exprType.Kind != AptType.NULL && !isConvertableTo(exprType, targetType) && !exprType.isAssignableTo(targetType))
+								if (exprType.Kind != AptType_Fields.NULL && !isConvertableTo(exprType, targetType) && !exprType.isAssignableTo(targetType))
 								{
 									message(expr, "AuditITCOC.2", new object[]{exprType, targetType});
 								}
@@ -194,7 +194,7 @@ namespace com.elrevia.sapient.audit.plugin
 				// An instanceof that is always true is reported; its Kind test keeps a plain type
 				// check only when the static type does not already derive from the checked type.
 				if (exprType.isAssignableTo(checkedType)
-							&& !(expr.Kind == AptExpression.INSTANCEOF && !expr.Expression.Type.isDerivedFrom(checkedType)))
+							&& !(expr.Kind == AptExpression_Fields.INSTANCEOF && !expr.Expression.Type.isDerivedFrom(checkedType)))
 				{
 					message(expr, "AuditITCOC.1", new object[]{exprType, checkedType});
 				}
@@ -207,14 +207,14 @@ namespace com.elrevia.sapient.audit.plugin
 		
 		private static bool applicableType(AptType type)
 		{
-			return type.Kind == AptType.CLASS || type.Kind == AptType.INTERFACE || type.Kind == AptType.ENUM;
+			return type.Kind == AptType_Fields.CLASS || type.Kind == AptType_Fields.INTERFACE || type.Kind == AptType_Fields.ENUM;
 		}
 		
 		private static bool isOkTypes(AptType exprType, AptType targetType)
 		{
 			// Only class, interface and enum targets are checked; strings and a known null
 			// expression are skipped.
-			return targetType != null && exprType != null && !targetType.IsString && applicableType(targetType) && !(exprType.Kind == AptType.NULL);
+			return targetType != null && exprType != null && !targetType.IsString && applicableType(targetType) && !(exprType.Kind == AptType_Fields.NULL);
 		}
 	}
 }

@@ -30,7 +30,7 @@ namespace com.elrevia.sapient.audit.plugin
 		public override void  visitLoopStatement(AptLoopStatement stmt)
 		{
 			// Only for loops are checked, since only they have initializers declaring an index.
-			if (stmt.Kind != AptStatement.FOR)
+			if (stmt.Kind != AptStatement_Fields.FOR)
 			{
 				return ;
 			}

@@ -35,13 +35,13 @@ namespace com.elrevia.sapient.audit.plugin
 			
 			// Only concatenation is flattened; any non-literal part, such as a variable, becomes
 			// '?'. For "select * from t where id=" + id this gives "select * from t where id=?".
-			if (expr.Kind == AptExpression.ADD)
+			if (expr.Kind == AptExpression_Fields.ADD)
 			{
 				AptBinaryExpression binexp = (AptBinaryExpression) expr;
 				getQueryString(binexp.LeftOperand, buf);
 				getQueryString(binexp.RightOperand, buf);
 			}
-			else if (expr.Kind == AptExpression.STRING_LITERAL)
+			else if (expr.Kind == AptExpression_Fields.STRING_LITERAL)
 			{
 				buf.Append(((AptLiteralExpression) expr).StringValue);
 			}
@@ -95,7 +95,7 @@ namespace com.elrevia.sapient.audit.plugin
 						AptExpression arg = args[0];
 						// A single literal has no parameter part, so only concatenated queries are
 						// considered.
-						if (arg.Kind == AptExpression.ADD)
+						if (arg.Kind == AptExpression_Fields.ADD)
 						{
 							StringBuilder buf = new StringBuilder();
 							getQueryString(arg, buf);

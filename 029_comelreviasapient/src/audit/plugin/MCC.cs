@@ -45,10 +45,10 @@ namespace com.elrevia.sapient.audit.plugin
 			switch (expr.Kind)
 			{
 				
-				case AptUnaryExpression.DECREMENT_OPERATOR: 
-				case AptUnaryExpression.INCREMENT_OPERATOR: 
-				case AptUnaryExpression.POSTDECREMENT_OPERATOR: 
-				case AptUnaryExpression.POSTINCREMENT_OPERATOR: 
+				case AptUnaryExpression_Fields.DECREMENT_OPERATOR: 
+				case AptUnaryExpression_Fields.INCREMENT_OPERATOR: 
+				case AptUnaryExpression_Fields.POSTDECREMENT_OPERATOR: 
+				case AptUnaryExpression_Fields.POSTINCREMENT_OPERATOR: 
 					if (isSelfFieldAccess(expr.Operand))
 					{
 						nonConstantAccess(expr);
@@ -80,7 +80,7 @@ namespace com.elrevia.sapient.audit.plugin
 			AptExpression target = expr.Target;
 			// A call on this object's own members, implicit or through self, or on a field of this
 			// object, marks the caller unless it is already const and not virtual.
-			if ((target == null || target.ExpressionBeforeCast.Kind == AptExpression.SELF_EXPRESSION) && isSelfComponentAccess(expr, owner) || target != null && isSelfFieldAccess(target))
+			if ((target == null || target.ExpressionBeforeCast.Kind == AptExpression_Fields.SELF_EXPRESSION) && isSelfComponentAccess(expr, owner) || target != null && isSelfFieldAccess(target))
 			{
 				if (currentMethod != null && (!currentMethod.Const || currentMethod.Virtual))
 				{
@@ -93,7 +93,7 @@ namespace com.elrevia.sapient.audit.plugin
 			switch (expr.Kind)
 			{
 				
-				case AptExpression.VARIABLE_ACCESS_EXPRESSION: 
+				case AptExpression_Fields.VARIABLE_ACCESS_EXPRESSION: 
 					if (!(expr is AptVariableAccessExpression))
 					{
 						return false;
@@ -107,7 +107,7 @@ namespace com.elrevia.sapient.audit.plugin
 					}
 					AptClass owner = field.DeclaringClass;
 					AptExpression reference = ((AptVariableAccessExpression) expr).Reference;
-					if (reference == null || reference.ExpressionBeforeCast.Kind == AptExpression.SELF_EXPRESSION)
+					if (reference == null || reference.ExpressionBeforeCast.Kind == AptExpression_Fields.SELF_EXPRESSION)
 					{
 						// Implicit
 						return isSelfComponentAccess(expr, owner);
@@ -115,7 +115,7 @@ namespace com.elrevia.sapient.audit.plugin
 					// Writing through a pointer field does not change the object itself.
 					return reference.Type.Pointer?false:isSelfFieldAccess(reference); 
 				
-				case AptExpression.ARRAY_ACCESS_EXPRESSION: 
+				case AptExpression_Fields.ARRAY_ACCESS_EXPRESSION: 
 					return isSelfFieldAccess(((AptArrayAccessExpression) expr).Base);
 				
 			}
@@ -131,7 +131,7 @@ namespace com.elrevia.sapient.audit.plugin
 			AptClass owner = method.DeclaringClass;
 			// Methods that can't or shouldn't be made const, and template code whose uses are not
 			// known, are not reported.
-			if (method.Abstract || method.Const || method.Static || method.Constructor || method.Destructor || Util.isPolymorpic(method) || owner == null || method.getTemplateParameters().Length > 0 || (owner.Language == AptDeclaration.CPP_LANGUAGE && owner.getTemplateParameters().Length > 0))
+			if (method.Abstract || method.Const || method.Static || method.Constructor || method.Destructor || Util.isPolymorpic(method) || owner == null || method.getTemplateParameters().Length > 0 || (owner.Language == AptDeclaration_Fields.CPP_LANGUAGE && owner.getTemplateParameters().Length > 0))
 			{
 				return ;
 			}

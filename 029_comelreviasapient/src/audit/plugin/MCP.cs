@@ -79,7 +79,7 @@ namespace com.elrevia.sapient.audit.plugin
 				return ;
 			}
 			// C++ declarations outside a class get a message without an autofix.
-			if (!(var.getParent() is AptClass) && var.Language == AptDeclaration.CPP_LANGUAGE)
+			if (!(var.getParent() is AptClass) && var.Language == AptDeclaration_Fields.CPP_LANGUAGE)
 			{
 				message(var, "AuditMCP.4", new object[]{var});
 			}
@@ -95,7 +95,7 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				return ;
 			}
-			if (!(method.getParent() is AptClass) && method.Language == AptDeclaration.CPP_LANGUAGE)
+			if (!(method.getParent() is AptClass) && method.Language == AptDeclaration_Fields.CPP_LANGUAGE)
 			{
 				message(method, "AuditMCP.3", new object[]{method});
 			}

@@ -45,14 +45,14 @@ namespace com.elrevia.sapient.audit.plugin
 		}
 		public override void  visitMethodCallExpression( AptMethodCallExpression expr)
 		{
-			if (expr.Target == null || expr.Target.ExpressionBeforeCast.Kind == AptExpression.SELF_EXPRESSION)
+			if (expr.Target == null || expr.Target.ExpressionBeforeCast.Kind == AptExpression_Fields.SELF_EXPRESSION)
 			{
 				checkAccess(expr, expr.ReferencedDeclaration);
 			}
 		}
 		public override void  visitObjectCreationExpression( AptObjectCreationExpression expr)
 		{
-			if (expr.Target == null || expr.Target.Kind == AptExpression.SELF_EXPRESSION)
+			if (expr.Target == null || expr.Target.Kind == AptExpression_Fields.SELF_EXPRESSION)
 			{
 				AptClass body = expr.getClassBody();
 				if (body != null)
@@ -125,7 +125,7 @@ namespace com.elrevia.sapient.audit.plugin
 		{
 			AptClass owner = method.DeclaringClass;
 			// Methods that can't be made static, or whose instance use is not known, are skipped.
-			if (method.Static || method.Abstract || method.Const || method.Constructor || method.Destructor || Util.isPolymorpic(method) || Util.isInnerClass(owner) || Util.isInnerMethod(method) || method.getTemplateParameters().Length > 0 || (method.Modifiers & AptDeclaration.MEMBER_TEMPLATE) != 0 || (owner != null && owner.Language == AptDeclaration.CPP_LANGUAGE && owner.getTemplateParameters().Length > 0))
+			if (method.Static || method.Abstract || method.Const || method.Constructor || method.Destructor || Util.isPolymorpic(method) || Util.isInnerClass(owner) || Util.isInnerMethod(method) || method.getTemplateParameters().Length > 0 || (method.Modifiers & AptDeclaration_Fields.MEMBER_TEMPLATE) != 0 || (owner != null && owner.Language == AptDeclaration_Fields.CPP_LANGUAGE && owner.getTemplateParameters().Length > 0))
 			{
 				return ;
 			}

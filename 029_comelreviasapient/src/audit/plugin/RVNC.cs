@@ -78,7 +78,7 @@ namespace com.elrevia.sapient.audit.plugin
 	        // to ignore.
 	        if (method.ReturnType == null)
 	            return ;
-	        if (method.ReturnType.Kind == AptType.VOID)
+	        if (method.ReturnType.Kind == AptType_Fields.VOID)
 	            return ;
 	        AptObject parent = expr.getParent();
 	        // Only a call used directly as an expression statement counts as ignored; any other

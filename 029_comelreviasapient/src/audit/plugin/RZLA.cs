@@ -51,7 +51,7 @@ namespace com.elrevia.sapient.audit.plugin
 	        {
 	            // Java methods qualify when returning String, methods in other languages when
 	            // returning an array.
-	            return method.Language == AptDeclaration.JAVA ? method.ReturnType.IsString : method.ReturnType.Array;
+	            return method.Language == AptDeclaration_Fields.JAVA ? method.ReturnType.IsString : method.ReturnType.Array;
 	        }
 	        return false;
 	    }	

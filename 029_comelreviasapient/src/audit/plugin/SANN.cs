@@ -91,7 +91,7 @@ namespace com.elrevia.sapient.audit.plugin
 	        if (msg != null)
 	        {
 	            // The autofix removes the synchronized modifier from the method.
-	            RefactoringAutofixFactory.changeModifiers(msg, getAutoFixName(msg), method, AptModifier.SYNCHRONIZED, 0);
+	            RefactoringAutofixFactory.changeModifiers(msg, getAutoFixName(msg), method, AptModifier_Fields.SYNCHRONIZED, 0);
 	        }
 	    }
 	}

@@ -23,7 +23,7 @@ namespace com.elrevia.sapient.audit.plugin
 	    {
 	        // Only static fields are visited here; their initializers lie outside any method and
 	        // would otherwise not reach the access check.
-	        if (field.Kind != AptDeclaration.FIELD || (!field.Static))
+	        if (field.Kind != AptDeclaration_Fields.FIELD || (!field.Static))
 	            return ;
 	        AptExpression e = ((AptVariable) field).InitValue;
 	        if (e != null)
@@ -73,7 +73,7 @@ namespace com.elrevia.sapient.audit.plugin
 	        
 	        // Reported only for static non-final fields; locals, parameters and instance fields
 	        // are skipped.
-	        if (var.Kind != AptDeclaration.FIELD || (!var.Static) || var.Final)
+	        if (var.Kind != AptDeclaration_Fields.FIELD || (!var.Static) || var.Final)
 	            return ;
 	        
 	        message(expr, "AuditSAUI.1", new object[]{var});

@@ -83,14 +83,14 @@ namespace com.elrevia.sapient.audit.plugin
 	                    switch (lastStatement.Kind)
 	                    {
 						
-	                        case AptStatement.BREAK: 
+	                        case AptStatement_Fields.BREAK: 
 	                            // Only a break that leaves this switch and a continue that targets
 	                            // the enclosing loop are counted.
 	                            if (targetStatement == stmt)
 	                                breakCount++;
 	                            break;
 						
-	                        case AptStatement.CONTINUE: 
+	                        case AptStatement_Fields.CONTINUE: 
 	                            if (targetStatement == parent)
 	                                continueCount++;
 	                            break;
@@ -140,7 +140,7 @@ namespace com.elrevia.sapient.audit.plugin
 	        switch (stmt.Kind)
 	        {
 				
-	            case (AptStatement.BREAK): 
+	            case (AptStatement_Fields.BREAK): 
 	                AptSwitchGroup prevGroup = null;
 	                while ((node = node.getParent()) != null)
 	                {
@@ -180,7 +180,7 @@ namespace com.elrevia.sapient.audit.plugin
 	                }
 	                break;
 					
-	            case (AptStatement.CONTINUE): 
+	            case (AptStatement_Fields.CONTINUE): 
 	                while ((node = node.getParent()) != null)
 	                {
 	                    if (node is AptLoopStatement)

@@ -37,7 +37,7 @@ namespace com.elrevia.sapient.audit.plugin
 	            if (vars.Length > 0)
 	            {
 	                // check whether all attributes are static or transient
-	                if (containsAllDeclaration(vars, AptModifier.STATIC | AptModifier.TRANSIENT))
+	                if (containsAllDeclaration(vars, AptModifier_Fields.STATIC | AptModifier_Fields.TRANSIENT))
 	                {
 	                    message(type, "AuditSCD.1", new object[]{type});
 	                }

@@ -38,12 +38,12 @@ namespace com.elrevia.sapient.audit.plugin
 	        switch (expr.Kind)
 	        {
 				
-	            case AptExpression.SHIFT_LEFT: 
-	            case AptExpression.SHIFT_RIGHT: 
-	            case AptExpression.SHIFT_RIGHT_LOGICAL: 
-	            case AptExpression.SHIFT_LEFT_ASSIGNMENT: 
-	            case AptExpression.SHIFT_RIGHT_ASSIGNMENT: 
-	            case AptExpression.SHIFT_RIGHT_LOGICAL_ASSIGNMENT: 
+	            case AptExpression_Fields.SHIFT_LEFT: 
+	            case AptExpression_Fields.SHIFT_RIGHT: 
+	            case AptExpression_Fields.SHIFT_RIGHT_LOGICAL: 
+	            case AptExpression_Fields.SHIFT_LEFT_ASSIGNMENT: 
+	            case AptExpression_Fields.SHIFT_RIGHT_ASSIGNMENT: 
+	            case AptExpression_Fields.SHIFT_RIGHT_LOGICAL_ASSIGNMENT: 
 	                
 	                // A nullable shift amount is unwrapped to its integral domain; empty or
 	                // missing domains are not reported.
@@ -90,7 +90,7 @@ namespace com.elrevia.sapient.audit.plugin
 	            type = (AptType) type.getTemplateParameters()[0];
 	        int tkind = type.Kind;
 	        
-	        return tkind == AptType.LONG || tkind == AptType.LONG_OBJECT;
+	        return tkind == AptType_Fields.LONG || tkind == AptType_Fields.LONG_OBJECT;
 	    }
 	}
 }

@@ -92,7 +92,7 @@ namespace com.elrevia.sapient.audit.plugin
 	        }
 	        // don't list empty statements in the catch clauses
 	        // unless configured to
-	        if (stmt.getParent().Kind == AptStatement.CATCH && catchClauses == false)
+	        if (stmt.getParent().Kind == AptStatement_Fields.CATCH && catchClauses == false)
 	        {
 	            return ;
 	        }

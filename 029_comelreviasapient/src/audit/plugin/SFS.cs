@@ -83,7 +83,7 @@ namespace com.elrevia.sapient.audit.plugin
 		{
 	        
 	        // do not process do-while or while
-	        if (forStmt.Kind != AptLoopStatement.FOR)
+	        if (forStmt.Kind != AptLoopStatement_Fields.FOR)
 	            return ;
 			
 	        AptExpression cond = forStmt.Condition;

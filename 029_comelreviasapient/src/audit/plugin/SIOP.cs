@@ -63,7 +63,7 @@ namespace com.elrevia.sapient.audit.plugin
 	                        int pkind = parent.Kind;
 	                        // A read with arguments is only reported when its result is used in an
 	                        // assignment or in an if statement.
-	                        if (pkind == AptExpression.ASSIGNMENT || pkind == AptStatement.IF_ELSE)
+	                        if (pkind == AptExpression_Fields.ASSIGNMENT || pkind == AptStatement_Fields.IF_ELSE)
 	                        {
 	                            AptExpression target = call.Target;
 	                            if (target != null)

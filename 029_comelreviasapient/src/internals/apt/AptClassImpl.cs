@@ -78,7 +78,7 @@ namespace com.elrevia.sapient.internals.apt
                 if (fields == null)
                 {
                     SafeArrayList list = new SafeArrayList();
-                    filterMembers(AptDeclaration.VARIABLE, list);
+                    filterMembers(AptDeclaration_Fields.VARIABLE, list);
                     fields = (AptVariable[])list.toArray(new AptVariable[list.size()]);
                 }
                 return fields;
@@ -92,7 +92,7 @@ namespace com.elrevia.sapient.internals.apt
                 if (allFields == null)
                 {
                     SafeArrayList list = new SafeArrayList();
-                    filterAllMembers(AptDeclaration.VARIABLE, list);
+                    filterAllMembers(AptDeclaration_Fields.VARIABLE, list);
                     allFields = (AptVariable[])list.toArray(new AptVariable[list.size()]);
                 }
                 return allFields;
@@ -106,7 +106,7 @@ namespace com.elrevia.sapient.internals.apt
                 if (properties == null)
                 {
                     SafeArrayList list = new SafeArrayList();
-                    filterMembers(AptDeclaration.PROPERTY, list);
+                    filterMembers(AptDeclaration_Fields.PROPERTY, list);
                     properties = (AptProperty[])list.toArray(new AptProperty[list.size()]);
                 }
                 return properties;
@@ -120,7 +120,7 @@ namespace com.elrevia.sapient.internals.apt
                 if (allProperties == null)
                 {
                     SafeArrayList list = new SafeArrayList();
-                    filterAllMembers(AptDeclaration.PROPERTY, list);
+                    filterAllMembers(AptDeclaration_Fields.PROPERTY, list);
                     allProperties = (AptProperty[])list.toArray(new AptProperty[list.size()]);
                 }
                 return allProperties;
@@ -134,7 +134,7 @@ namespace com.elrevia.sapient.internals.apt
                 if (myEnums == null)
                 {
                     SafeArrayList list = new SafeArrayList();
-                    filterMembers(AptDeclaration.ENUM, list);
+                    filterMembers(AptDeclaration_Fields.ENUM, list);
                     myEnums = (AptEnum[])list.toArray(new AptEnum[list.size()]);
                 }
                 return myEnums;
@@ -148,7 +148,7 @@ namespace com.elrevia.sapient.internals.apt
                 if (allEnums == null)
                 {
                     SafeArrayList list = new SafeArrayList();
-                    filterAllMembers(AptDeclaration.ENUM, list);
+                    filterAllMembers(AptDeclaration_Fields.ENUM, list);
                     allEnums = (AptEnum[])list.toArray(new AptEnum[list.size()]);
                 }
                 return allEnums;
@@ -164,10 +164,10 @@ namespace com.elrevia.sapient.internals.apt
                     // Nested types of all four kinds are collected in this order: classes, class
                     // templates, interfaces, structs.
                     SafeArrayList list = new SafeArrayList();
-                    filterMembers(AptDeclaration.CLASS, list);
-                    filterMembers(AptDeclaration.CLASS_TEMPLATE, list);
-                    filterMembers(AptDeclaration.INTERFACE, list);
-                    filterMembers(AptDeclaration.STRUCT, list);
+                    filterMembers(AptDeclaration_Fields.CLASS, list);
+                    filterMembers(AptDeclaration_Fields.CLASS_TEMPLATE, list);
+                    filterMembers(AptDeclaration_Fields.INTERFACE, list);
+                    filterMembers(AptDeclaration_Fields.STRUCT, list);
                     innerClasses = (AptClass[])list.toArray(new AptClass[list.size()]);
                 }
                 return innerClasses;
@@ -181,10 +181,10 @@ namespace com.elrevia.sapient.internals.apt
                 if (allInnerClasses == null)
                 {
                     SafeArrayList list = new SafeArrayList();
-                    filterAllMembers(AptDeclaration.CLASS, list);
-                    filterAllMembers(AptDeclaration.CLASS_TEMPLATE, list);
-                    filterAllMembers(AptDeclaration.INTERFACE, list);
-                    filterAllMembers(AptDeclaration.STRUCT, list);
+                    filterAllMembers(AptDeclaration_Fields.CLASS, list);
+                    filterAllMembers(AptDeclaration_Fields.CLASS_TEMPLATE, list);
+                    filterAllMembers(AptDeclaration_Fields.INTERFACE, list);
+                    filterAllMembers(AptDeclaration_Fields.STRUCT, list);
                     allInnerClasses = (AptClass[])list.toArray(new AptClass[list.size()]);
                 }
                 return allInnerClasses;
@@ -198,7 +198,7 @@ namespace com.elrevia.sapient.internals.apt
                 // Not cached, because a generated initializer is a new object and depends on the
                 // current variable initializers.
                 SafeArrayList list = new SafeArrayList();
-                filterMembers(AptDeclaration.INITIALIZER, list);
+                filterMembers(AptDeclaration_Fields.INITIALIZER, list);
                 if (list.size() == 0) // this can happen if there are only initialized Variables, but no initializers exist.
                 {
                     // May return null when no field has an initializer, and then the result is an
@@ -220,7 +220,7 @@ namespace com.elrevia.sapient.internals.apt
                 if (myMethods == null)
                 {
                     SafeArrayList list = new SafeArrayList();
-                    filterMembers(AptDeclaration.METHOD, list);
+                    filterMembers(AptDeclaration_Fields.METHOD, list);
                     myMethods = (AptMethod[])list.toArray(new AptMethod[list.size()]);
                 }
                 return myMethods;
@@ -234,7 +234,7 @@ namespace com.elrevia.sapient.internals.apt
                 if (allMethods == null)
                 {
                     SafeArrayList list = new SafeArrayList();
-                    filterAllMembers(AptDeclaration.METHOD, list);
+                    filterAllMembers(AptDeclaration_Fields.METHOD, list);
                     allMethods = (AptMethod[])list.toArray(new AptMethod[list.size()]);
                 }
                 return allMethods;
@@ -248,7 +248,7 @@ namespace com.elrevia.sapient.internals.apt
                 if (myConstructors == null)
                 {
                     SafeArrayList list = new SafeArrayList();
-                    filterMembers(AptDeclaration.CONSTRUCTOR, list);
+                    filterMembers(AptDeclaration_Fields.CONSTRUCTOR, list);
                     myConstructors = (AptMethod[])list.toArray(new AptMethod[list.size()]);
                 }
                 return myConstructors;
@@ -263,7 +263,7 @@ namespace com.elrevia.sapient.internals.apt
                 AptDeclaration[] members = getMembers();
                 for (int i = 0; i < members.Length; i++)
                 {
-                    if (members[i].Kind == AptDeclaration.DESTRUCTOR)
+                    if (members[i].Kind == AptDeclaration_Fields.DESTRUCTOR)
                     {
                         return (AptMethod)members[i];
                     }
@@ -278,7 +278,7 @@ namespace com.elrevia.sapient.internals.apt
             {
                 // Delegate lists are rebuilt on every read, unlike most other member kinds.
                 SafeArrayList list = new SafeArrayList();
-                filterMembers(AptDeclaration.DELEGATE, list);
+                filterMembers(AptDeclaration_Fields.DELEGATE, list);
                 return (AptMethod[])list.toArray(new AptMethod[list.size()]);
             }
         }
@@ -288,7 +288,7 @@ namespace com.elrevia.sapient.internals.apt
             get
             {
                 SafeArrayList list = new SafeArrayList();
-                filterAllMembers(AptDeclaration.DELEGATE, list);
+                filterAllMembers(AptDeclaration_Fields.DELEGATE, list);
                 return (AptMethod[])list.toArray(new AptMethod[list.size()]);
             }
         }
@@ -303,10 +303,10 @@ namespace com.elrevia.sapient.internals.apt
                 {
 
                     SafeArrayList list = new SafeArrayList();
-                    filterMembers(AptDeclaration.METHOD, list);
-                    filterMembers(AptDeclaration.CONSTRUCTOR, list);
-                    filterMembers(AptDeclaration.DESTRUCTOR, list);
-                    filterMembers(AptDeclaration.INITIALIZER, list);
+                    filterMembers(AptDeclaration_Fields.METHOD, list);
+                    filterMembers(AptDeclaration_Fields.CONSTRUCTOR, list);
+                    filterMembers(AptDeclaration_Fields.DESTRUCTOR, list);
+                    filterMembers(AptDeclaration_Fields.INITIALIZER, list);
                     executables = (AptMethod[])list.toArray(new AptMethod[list.size()]);
                 }
                 return executables;
@@ -320,8 +320,8 @@ namespace com.elrevia.sapient.internals.apt
                 if (components == null)
                 {
                     SafeArrayList list = new SafeArrayList();
-                    filterMembers(AptDeclaration.VARIABLE, list);
-                    filterMembers(AptDeclaration.PROPERTY, list);
+                    filterMembers(AptDeclaration_Fields.VARIABLE, list);
+                    filterMembers(AptDeclaration_Fields.PROPERTY, list);
                     // Properties are cast into the AptVariable[] result, so every property member
                     // must also be an AptVariable or toArray will fail.
                     components = (AptVariable[])list.toArray(new AptVariable[list.size()]);
@@ -401,7 +401,7 @@ namespace com.elrevia.sapient.internals.apt
             {
                 // A single superclass becomes one "extends" inheritance entry; null gives an empty
                 // array, so superclasses is never null after this constructor.
-                superclasses = new AptInheritance[] { new AptInheritanceImpl(ast, AptInheritance.KIND_EXTENDS, superclass) };
+                superclasses = new AptInheritance[] { new AptInheritanceImpl(ast, AptInheritance_Fields.KIND_EXTENDS, superclass) };
             }
             else
             {
@@ -538,7 +538,7 @@ namespace com.elrevia.sapient.internals.apt
                             // When the edge that led here is final, inherited members of this
                             // class's bases are not merged, although the base is still marked as
                             // visited.
-                            if ((prevInheritance & AptInheritance.MOD_FINAL) == AptInheritance.MOD_FINAL)
+                            if ((prevInheritance & AptInheritance_Fields.MOD_FINAL) == AptInheritance_Fields.MOD_FINAL)
                             {
                                 continue;//We can skip all methods anyway
                             }
@@ -727,7 +727,7 @@ namespace com.elrevia.sapient.internals.apt
             {
                 // The name "this" matches the first property carrying the parameter modifier,
                 // which is taken to be an indexer.
-                if ("this".Equals(name) && (0 != (members[i].Modifiers & AptAnalyzer.MOD_PARAMETER)))
+                if ("this".Equals(name) && (0 != (members[i].Modifiers & AptAnalyzer_Fields.MOD_PARAMETER)))
                 {
                     return members[i];
                 }
@@ -877,7 +877,7 @@ namespace com.elrevia.sapient.internals.apt
             if (clsRef != null)
             {
                 // Replaces every existing inheritance entry with a single "extends" entry.
-                superclasses = new AptInheritance[] {new AptInheritanceImpl(null, AptInheritance.KIND_EXTENDS, clsRef)};
+                superclasses = new AptInheritance[] {new AptInheritanceImpl(null, AptInheritance_Fields.KIND_EXTENDS, clsRef)};
             }
             else
             {
@@ -999,7 +999,7 @@ namespace com.elrevia.sapient.internals.apt
             {
                 return member.getPackage() == getPackage();
             }
-            else if (member.Language == AptDeclaration.LANG_JAVA)
+            else if (member.Language == AptDeclaration_Fields.LANG_JAVA)
             {
                 // Only for Java: private constructors stay reachable when both sides share the
                 // same top-level type.

@@ -1,5 +1,6 @@
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.util;
+using Type = com.elrevia.sapient.apt.AptType_Fields;
 
 namespace com.elrevia.sapient.internals.apt
 {

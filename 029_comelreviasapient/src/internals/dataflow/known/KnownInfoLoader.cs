@@ -94,7 +94,7 @@ namespace com.elrevia.sapient.internals.dataflow.known
                 // Methods outside a namespace package fall back to the empty key, so a namespace
                 // element with an empty name describes them.
                 string pkgName = "";
-                if(pkg != null && pkg.Kind == AptPackage.NAMESPACEPACKAGE)
+                if(pkg != null && pkg.Kind == AptPackage_Fields.NAMESPACEPACKAGE)
                     pkgName = pkg.QualifiedName;
                 Hashtable methodMap = (Hashtable)namespaceMap[pkgName];
                 if (methodMap != null)
@@ -514,7 +514,7 @@ namespace com.elrevia.sapient.internals.dataflow.known
         {
             switch (type.Kind)
             {
-                case AptType.VOID:
+                case AptType_Fields.VOID:
                     // A void operand only gets a type code and a runtime class. It gets no value
                     // domain.
                     if (operandNo >= 0)
@@ -523,62 +523,62 @@ namespace com.elrevia.sapient.internals.dataflow.known
                         operandClasses[operandNo] = Type.GetType("System.Void");
                     }
                     break;
-                case AptType.I1:
+                case AptType_Fields.I1:
                     buildIntegralDomain(operandNo, IntegralType.I1,
                         Type.GetType("System.SByte"),
                         (int)sbyte.MinValue, (int)sbyte.MaxValue, el);
                     break;
-                case AptType.U1:
+                case AptType_Fields.U1:
                     buildIntegralDomain(operandNo, IntegralType.U1,
                         Type.GetType("System.Int16"),
                         (int)byte.MinValue, (int)byte.MaxValue, el);
                     break;
-                case AptType.CHAR:
+                case AptType_Fields.CHAR:
                     buildIntegralDomain(operandNo, IntegralType.CHAR,
                         Type.GetType("System.Char"),
                         (int)char.MinValue, (int)char.MaxValue, el);
                     break;
-                case AptType.I2:
+                case AptType_Fields.I2:
                     buildIntegralDomain(operandNo, IntegralType.I2,
                         Type.GetType("System.Int16"),
                         (int)short.MinValue, (int)short.MaxValue, el);
                     break;
-                case AptType.U2:
+                case AptType_Fields.U2:
                     buildIntegralDomain(operandNo, IntegralType.U2,
                         Type.GetType("System.Int32"),
                         (int)ushort.MinValue, (int)ushort.MaxValue, el);
                     break;
-                case AptType.I4:
+                case AptType_Fields.I4:
                     buildIntegralDomain(operandNo, IntegralType.I4,
                         Type.GetType("System.Int32"),
                         (int)int.MinValue, (int)int.MaxValue, el);
                     break;
-                case AptType.U4:
+                case AptType_Fields.U4:
                     buildIntegralDomain(operandNo, IntegralType.U4,
                         Type.GetType("System.Int64"),
                         uint.MinValue, uint.MaxValue, el);
                     break;
-                case AptType.I8:
+                case AptType_Fields.I8:
                     buildIntegralDomain(operandNo, IntegralType.I8,
                         Type.GetType("System.Int64"),
                         long.MinValue, long.MaxValue, el);
                     break;
 
-                case AptType.R8:
+                case AptType_Fields.R8:
                     if (operandNo >= 0)
                     {
                         operandRTTypes[operandNo] = SimpleValueType.R8;
                         operandClasses[operandNo] = Type.GetType("System.Double");
                     }
                     break;
-                case AptType.R4:
+                case AptType_Fields.R4:
                     if (operandNo >= 0)
                     {
                         operandRTTypes[operandNo] = SimpleValueType.R4;
                         operandClasses[operandNo] = Type.GetType("System.Single");
                     }
                     break;
-                case AptType.BOOLEAN:
+                case AptType_Fields.BOOLEAN:
                     if (operandNo >= 0)
                     {
                         operandRTTypes[operandNo] = SimpleValueType.BOOLEAN;
@@ -586,13 +586,13 @@ namespace com.elrevia.sapient.internals.dataflow.known
                     }
                     break;
 
-                case AptType.STRING:
-                case AptType.OBJECT:
-                case AptType.THISINSTANCE:
+                case AptType_Fields.STRING:
+                case AptType_Fields.OBJECT:
+                case AptType_Fields.THISINSTANCE:
                     buildObjectDomain(operandNo, type, el);
                     break;
 
-                case AptType.ARRAY:
+                case AptType_Fields.ARRAY:
                     buildObjectDomain(operandNo, type, el);
                     // For arrays of these primitive element types, the exact array class is set so
                     // reflection can bind the overload. Other element types leave the class unset.
@@ -600,21 +600,21 @@ namespace com.elrevia.sapient.internals.dataflow.known
                     {
                         switch (type.ElementType.Kind)
                         {
-                            case AptType.I1:
+                            case AptType_Fields.I1:
                                 operandClasses[operandNo] = new sbyte[0].GetType(); break;
-                            case AptType.CHAR:
+                            case AptType_Fields.CHAR:
                                 operandClasses[operandNo] = new char[0].GetType(); break;
-                            case AptType.I2:
+                            case AptType_Fields.I2:
                                 operandClasses[operandNo] = new short[0].GetType(); break;
-                            case AptType.I4:
+                            case AptType_Fields.I4:
                                 operandClasses[operandNo] = new int[0].GetType(); break;
-                            case AptType.I8:
+                            case AptType_Fields.I8:
                                 operandClasses[operandNo] = new long[0].GetType(); break;
-                            case AptType.R8:
+                            case AptType_Fields.R8:
                                 operandClasses[operandNo] = new double[0].GetType(); break;
-                            case AptType.R4:
+                            case AptType_Fields.R4:
                                 operandClasses[operandNo] = new float[0].GetType(); break;
-                            case AptType.BOOLEAN:
+                            case AptType_Fields.BOOLEAN:
                                 operandClasses[operandNo] = new bool[0].GetType(); break;
                         }
                     }
