@@ -16,6 +16,7 @@ namespace Elrevia.SCI
         SOURCE_PROJECT = Project,
         SciProjectMutable = Project,
         SciProjectReadOnly = Library,
+        ProjectElement = 2
     }
 
     /// <summary>
