@@ -16,7 +16,8 @@ namespace Elrevia.SCI
         SOURCE_PROJECT = Project,
         SciProjectMutable = Project,
         SciProjectReadOnly = Library,
-        ProjectElement = 2
+        ProjectElement = 2,
+        LIBRARY = Library, Source = Project
     }
 
     /// <summary>

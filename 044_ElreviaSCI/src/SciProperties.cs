@@ -120,7 +120,12 @@ namespace Elrevia.SCI
         IS_OPERATOR = Operator, DYNAMIC = Dynamic, SCI_PROPERTY_REF = Parameter_ByRef, SCI_PROPERTY_OUT = Parameter_Out, SCI_PROPERTY_FINAL = Sealed,
         OVERRIDES = Override, MODULE = Module, FORM = Form, IS_FUNCTION_RESULT_DECLARED = IsFunctionResultDeclared,
         IS_CONSTRUCTOR_IMPLICIT = IsConstructorImplicit, IS_CLASS_REFERENCE = ClassOf, IS_CLASS_HELPER = ClassHelper,
-        HAS_PRIVATE_VISIBILITY = Private, HAS_GLOBAL_VISIBILITY = Public, FROMINTERFACE = FromInterface, DEFAULT_CONSTRUCTOR = Default_Constructor, CONST = Const
+        HAS_PRIVATE_VISIBILITY = Private, HAS_GLOBAL_VISIBILITY = Public, FROMINTERFACE = FromInterface, DEFAULT_CONSTRUCTOR = Default_Constructor, CONST = Const,
+        CLASSHELPER = ClassHelper, CONSTRUCTOR = Default_Constructor, EXPLICIT = Explicit, EXTERN = Extern, FINAL = Sealed, HIDING = New,
+        INLINE = Inline, INTERNAL = Internal, MESSAGE = DelphiMessage, OPERATOR = Operator, OVERLOAD = Overloads, OVERRIDDEN = Override, PUBLIC = Public,
+        READONLY = ReadOnly, REINTRODUCE = New, SIDL_GLOBAL = Static, SIDL_OUT_PARAM = Parameter_Out, SIDL_REF_PAR_ = Parameter_ByRef,
+        SIDL_VAR_PARAM = Parameter_InOut, UNSAFE = Unsafe, VALUED = Parameter_Optional, WRITEONLY = WriteOnly,
+        DLLIMPORT = 63, FORWARD = 64, FRIEND = 65, GENERATED_VAR = 66
     }
 
     /// <summary>

@@ -65,7 +65,14 @@ namespace Elrevia.SCI
         Lock = 49,
         YieldReturn = 50,
         YieldBreak = 51,
-        DEFAULT = Default, CASE = Case, RETURN = Return, IF = If, BREAK = Break
+        DEFAULT = Default, CASE = Case, RETURN = Return, IF = If, BREAK = Break,
+        COMPOUND = Compound, skIf = If, skFor = For, skWhile = WhilePred, skDo = WhilePost, skSwitch = Switch, skCase = Case, skDefault = Default,
+        skGoto = Goto, skBreak = Break, skContinue = Continue, skReturn = Return, skDeclaration = Declaration, skExpression = Expression,
+        skExpressionList = ExpressionList, skCompound = Compound, skEmpty = Empty, skTry = Try, skThrow = Throw, skSync = Synchronized, skAssert = Assert,
+        skFixed = Fixed, skForeach = ForEach, skChecked = Checked, skUnchecked = Unchecked, skUnsafe = Unsafe, skUsing = Using, skWith = With,
+        skLock = Lock, skYieldReturn = YieldReturn, skYieldBreak = YieldBreak,
+        skGotoCase = 52, skGotoDefault = 53, skInitializer = 54, skIteratorBreak = 55, skIteratorContinue = 56, skIteratorDo = 57, skIteratorFor = 58,
+        skIteratorThrow = 59, skIteratorWhile = 60
     }
 
     /// <summary>

@@ -15,7 +15,8 @@ namespace Elrevia.SCI
         /// </summary>
         Reference = 3,
         TYPE = Reference, SCI_TEMPLATE_CONSTRAINT_ITEM_KIND_TYPE = Reference,
-        Type = Reference
+        Type = Reference,
+        EXTENDS = Constructor, IMPLEMENTS = IsStructType, SUPER = IsClass, EXPRESSION = Reference
     }
 
 

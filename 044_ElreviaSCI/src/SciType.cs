@@ -14,7 +14,9 @@ namespace Elrevia.SCI
         SCI_NAMEUSE = Ordinary, SCI_INSTANTIATION = ParametrizedType, SCI_ARRAY = Array, SCI_POINTER = Pointer, SCI_VOID = Void, SCI_NULL = TypeOfNull,
         SciClassTypeKind = Ordinary, SciVoidTypeKind = Void, SciClassTemplateInstTypeKind = ParametrizedType,
         Builtin = Ordinary, Instantiation = ParametrizedType, RangeReference = Range, SPECIALIZED = ParametrizedType,
-        eTYPE_REF = Ordinary, eSPECIAL_REF_TYPE = ParametrizedType, eARRAY = Array
+        eTYPE_REF = Ordinary, eSPECIAL_REF_TYPE = ParametrizedType, eARRAY = Array,
+        SciArrayTypeKind = Array, SciCompoundTypeKind = Compound, SciGenericTypeKind = ParametrizedType, SciNullTypeKind = TypeOfNull,
+        SciOrdinaryTypeKind = Ordinary, SciPointerTypeKind = Pointer, SciPrimitiveTypeKind = File + 1, SciSetTypeKind = Set
     }
 
 

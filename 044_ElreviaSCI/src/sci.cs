@@ -226,7 +226,8 @@ namespace Elrevia.SCI {
         Line,
 
         Doc,
-        SCK_C_CPP_COMMENT = Block, SCK_DOC_COMMENT = Doc
+        SCK_C_CPP_COMMENT = Block, SCK_DOC_COMMENT = Doc,
+        LineComment = Line
     }
 
     /// <summary>
@@ -580,7 +581,14 @@ namespace Elrevia.SCI {
         SciElementKindGeneric = GenericParameter, SciElementKindInheritance = Inheritance, SciElementKindPackage = Namespace, SciElementKindUnit = Module,
         SciElementKindFunction = Function, SciElementKindOperator = Operator, SciElementKindCallback = CompoundField + 1, SciElementKindAnnotationType,
         SciElementKindReference, SciElementKindUsecase, SciElementKindObject, SciElementKindActor, SciElementKindSymbol,
-        SciElementKindConnection, SciElementKindAssert, SciElementKindFactory, SciElementKindProgram, SciElementKindProject
+        SciElementKindConnection, SciElementKindAssert, SciElementKindFactory, SciElementKindProgram, SciElementKindProject,
+        STRUCTURE = Struct, UNION = Union, ENUMERATION = Enum, DELEGATE = Delegate, MODULE = Module, TYPE_PARAMETER = GenericParameter,
+        SciStructKind = Struct, SciEnumKind = Enum, SciUnionKind = Union, SciDelegateKind = Delegate, SciClassReferenceKind = Class,
+        ADDER = Event_Add, REMOVER = Event_Remove, GETTER = Property_Get, SETTER = Property_Set, e_Adder = Event_Add, e_Getter = Property_Get,
+        EventAddAccessor = Event_Add, EventRemoveAccessor = Event_Remove, PropertyGetAccessor = Property_Get, PropertySetAccessor = Property_Set,
+        PropertyLetAccessor = Property_Let, SIDL_ADD_ACCESSOR = Event_Add, SIDL_REMOVE_ACCESSOR = Event_Remove, SIDL_GET_ACCESSOR = Property_Get,
+        SIDL_SET_ACCESSOR = Property_Set, SIDL_EVENT = Event, SIDL_NAMESPACE = Namespace, SIDL_PROPERTY = Property, SIDL_STRUCT = Struct,
+        STRUCTUREHEADER = SciElementKindProject + 1, UNIONHEADER, ENUMERATIONHEADER, CONSTRUCTORDEFINITION, DESTRUCTORDEFINITION, FIELD_IN_PROPERTY
     }
 
     public interface SciEventHandlingStatement :
@@ -783,7 +791,30 @@ namespace Elrevia.SCI {
         SHR = AssignShiftR, USR = AssignShiftUr, AND = AssignBitAnd, OR = AssignBitOr, XOR = AssignBitXor, UNARY_ASN = PreIncrement,
         POSTFIX_ASN = PostIncrement, B_ASN = PreDecrement, A_ASN = PostDecrement, N_ASN = AssignPower, X_ASN = AssignIntegerDivide,
         ARRAY_ACCESS = ArrayAccess, TIP_CONSTEXPR = Constant, SciFUNCTION_CALL = FunctionCall, SciASSIGN = Assign, SCI_MEMBER_SELECT = Access,
-        METHOD_INVOCATION = FunctionCall, FIELD_ACCESS = Access, CAMPOUND_LITERAL_EXPRESSION = StructInitializer
+        METHOD_INVOCATION = FunctionCall, FIELD_ACCESS = Access, CAMPOUND_LITERAL_EXPRESSION = StructInitializer,
+        SIDL_N_A = NA, SIDL_REFERENCE_EXPRESSION = Reference, SIDL_QUALIFIED_EXPRESSION = Access, SIDL_PTR_EXPRESSION = PointerAccess,
+        SIDL_QUALIFIER_EXPRESSION = PointerToMember, SIDL_DEREF_EXPRESSION = Indirection, SIDL_INDIRECT = Indirection, SIDL_PAREN_EXPRESSION = Paranthesis,
+        SIDL_DEC_EXPRESSION = PostDecrement, SIDL_INC_EXPRESSION = PostIncrement, SIDL_POSTFIX_INC = PostIncrement, SIDL_PRE_DEC_EXPRESSION = PreDecrement,
+        SIDL_PRE_INC_EXPRESSION = PreIncrement, SIDL_UNARY_MINUS = SignMinus, SIDL_UNARY_PLUS = SignPlus, SIDL_MOD = Remainder, SIDL_MULTI = Multiply,
+        SIDL_DIV = Divide, SIDL_IDIV = IntegerDivide, SIDL_MINUS = Minus, SIDL_PLUS = Plus, SIDL_VB_POWER = Power, SIDL_MASK_SHR = ShiftURight,
+        SIDL_SHR = ShiftRight, SIDL_SHL = ShiftLeft, SIDL_DELPHI_MOD = Remainder, SIDL_DELPHI_SHL = ShiftLeft, SIDL_LESS_EQU = RelLe, SIDL_GREATER_EQU = RelGe,
+        SIDL_LESS = RelLt, SIDL_GREATER = RelGt, SIDL_DIFFERS = RelNotEqual, SIDL_ID_DIFFERS = IsNot, SIDL_EQUAL = RelEqual, SIDL_VB_LIKE = Like,
+        SIDL_BIN_NOT = BitwiseNot, SIDL_ID_NOT = Long_VB_NOT, SIDL_BIN_AND = BitwiseAnd, SIDL_ID_AND = Long_VB_AND, SIDL_BIN_XOR = BitwiseXor,
+        SIDL_ID_XOR = Long_VB_XOR, SIDL_BIN_OR = BitwiseOr, SIDL_ID_OR = Long_VB_OR, SIDL_LOG_NOT = LogicalNot, SIDL_LOG_XOR = LogicalXor,
+        SIDL_LOG_AND = LogicalAnd, SIDL_LOG_OR = LogicalOr, SIDL_COMMA = CommaExpression, operationComma = CommaExpression,
+        SIDL_SUBSCR_EXPRESSION = ArrayAccess, SIDL_ARRAY_ACCESS_EXPRESSION = ArrayAccess, SIDL_CONDITIONAL_EXPRESSION = NullCoalescing,
+        SIDL_COND_EXPRESSION = Conditional, SIDL_CAST_EXPRESSION = TypeCast, SIDL_VB_CAST = StaticCast, SIDL_IMP_CAST_EXPRESSION = Implicit_Cast,
+        SIDL_LOG_CAST_EXPRESSION = ConstCast, SIDL_CPP_CAST_EXPRESSION = ReinterpretCast, SIDL_DYNAMIC_CAST = DynamicCast, SIDL_REL_INSTANCEOF = RelInstanceof,
+        SIDL_CONST_EXPRESSION = Constant, SciConstantExpressionKind = Constant, SIDL_CONST = Type, SIDL_DEFAULT = Default, SIDL_FUNCTION_CALL = FunctionCall,
+        SIDL_ASSIGNMENT = Assign, SIDL_PLUS_ASSIGNMENT = AssignPlus, SIDL_MINUS_ASSIGNMENT = AssignMinus, SIDL_MULTI_ASSIGNMENT = AssignMultiply,
+        SIDL_DIV_ASSIGNMENT = AssignDivide, SIDL_MOD_ASSIGNMENT = AssignRemainder, SIDL_SHL_ASSIGNMENT = AssignShiftL, SIDL_SHR_ASSIGNMENT = AssignShiftR,
+        SIDL_MASK_SHR_ASSIGNMENT = AssignShiftUr, SIDL_AND_ASSIGNMENT = AssignBitAnd, SIDL_OR_ASSIGNMENT = AssignBitOr, SIDL_XOR_ASSIGNMENT = AssignBitXor,
+        SIDL_ADD_HANDLER = AddHandler, SIDL_REMOVE_HANDLER = RemoveHandler, SIDL_ADDRESS_OF_FUNCTION = AddressOf,
+        SIDL_DELEGATE_CREATION_EXPRESSION = AnonymousMethod, SIDL_NEW_ARRAY = NewArray, SIDL_NEW_EXPRESSION = NewInstance, SIDL_ALLOC_EXPRESSION = NewExp,
+        SIDL_DELETE_EXPRESSION = DeleteExp, SIDL_ARRAY_INIT_EXPRESSION = ArrayInitializer, SIDL_STRUCT_INIT_EXPRESSION = StructInitializer,
+        SIDL_STRUCT_FIELD_INIT_EXPRESSION = StructFieldInitializer, SIDL_INIT_EXPRESSION = SetOrArrayExpression, SIDL_RANGE_EXPRESSION = RangeExpression,
+        SIDL_DIRECT_INIT_EXPRESSION = DirectInitVariable, SIDL_VB_MYBASE = SuperReferenceExpression, SIDL_VB_MYCLASS = SelfReferenceExpression,
+        SIDL_AS_EXPRESSION = Implicit_Cast + 1, SIDL_WITH_ASSIGNMENT, SIDL_ADDRESS_OF_LABEL, SIDL_EXPRESSION_LIST
     }
 
     public interface SciExpressionList :
@@ -1193,7 +1224,8 @@ namespace Elrevia.SCI {
         ByValue,
         ByRef,
         Output,
-        BY_REF = ByRef, BY_REF_RESULT = Output
+        BY_REF = ByRef, BY_REF_RESULT = Output,
+        SIDL_PARAM_IN = ByRef, SIDL_PARAM_OUT = Output
     }
 
     public interface SciParametrizedCompoundStatement :
