@@ -793,11 +793,11 @@ namespace Elrevia.SCI {
         ARRAY_ACCESS = ArrayAccess, TIP_CONSTEXPR = Constant, SciFUNCTION_CALL = FunctionCall, SciASSIGN = Assign, SCI_MEMBER_SELECT = Access,
         METHOD_INVOCATION = FunctionCall, FIELD_ACCESS = Access, CAMPOUND_LITERAL_EXPRESSION = StructInitializer,
         SIDL_N_A = NA, SIDL_REFERENCE_EXPRESSION = Reference, SIDL_QUALIFIED_EXPRESSION = Access, SIDL_PTR_EXPRESSION = PointerAccess,
-        SIDL_QUALIFIER_EXPRESSION = PointerToMember, SIDL_DEREF_EXPRESSION = Indirection, SIDL_INDIRECT = Indirection, SIDL_PAREN_EXPRESSION = Paranthesis,
-        SIDL_DEC_EXPRESSION = PostDecrement, SIDL_INC_EXPRESSION = PostIncrement, SIDL_POSTFIX_INC = PostIncrement, SIDL_PRE_DEC_EXPRESSION = PreDecrement,
+        SIDL_QUALIFIER_EXPRESSION = PointerToMember, SIDL_DEREF_EXPRESSION = PointerAccessRef, SIDL_INDIRECT = Indirection, SIDL_PAREN_EXPRESSION = Paranthesis,
+        SIDL_DEC_EXPRESSION = PostDecrement, SIDL_INC_EXPRESSION = PostIncrement, SIDL_PRE_DEC_EXPRESSION = PreDecrement,
         SIDL_PRE_INC_EXPRESSION = PreIncrement, SIDL_UNARY_MINUS = SignMinus, SIDL_UNARY_PLUS = SignPlus, SIDL_MOD = Remainder, SIDL_MULTI = Multiply,
         SIDL_DIV = Divide, SIDL_IDIV = IntegerDivide, SIDL_MINUS = Minus, SIDL_PLUS = Plus, SIDL_VB_POWER = Power, SIDL_MASK_SHR = ShiftURight,
-        SIDL_SHR = ShiftRight, SIDL_SHL = ShiftLeft, SIDL_DELPHI_MOD = Remainder, SIDL_DELPHI_SHL = ShiftLeft, SIDL_LESS_EQU = RelLe, SIDL_GREATER_EQU = RelGe,
+        SIDL_SHR = ShiftRight, SIDL_SHL = ShiftLeft, SIDL_LESS_EQU = RelLe, SIDL_GREATER_EQU = RelGe,
         SIDL_LESS = RelLt, SIDL_GREATER = RelGt, SIDL_DIFFERS = RelNotEqual, SIDL_ID_DIFFERS = IsNot, SIDL_EQUAL = RelEqual, SIDL_VB_LIKE = Like,
         SIDL_BIN_NOT = BitwiseNot, SIDL_ID_NOT = Long_VB_NOT, SIDL_BIN_AND = BitwiseAnd, SIDL_ID_AND = Long_VB_AND, SIDL_BIN_XOR = BitwiseXor,
         SIDL_ID_XOR = Long_VB_XOR, SIDL_BIN_OR = BitwiseOr, SIDL_ID_OR = Long_VB_OR, SIDL_LOG_NOT = LogicalNot, SIDL_LOG_XOR = LogicalXor,
@@ -814,7 +814,7 @@ namespace Elrevia.SCI {
         SIDL_DELETE_EXPRESSION = DeleteExp, SIDL_ARRAY_INIT_EXPRESSION = ArrayInitializer, SIDL_STRUCT_INIT_EXPRESSION = StructInitializer,
         SIDL_STRUCT_FIELD_INIT_EXPRESSION = StructFieldInitializer, SIDL_INIT_EXPRESSION = SetOrArrayExpression, SIDL_RANGE_EXPRESSION = RangeExpression,
         SIDL_DIRECT_INIT_EXPRESSION = DirectInitVariable, SIDL_VB_MYBASE = SuperReferenceExpression, SIDL_VB_MYCLASS = SelfReferenceExpression,
-        SIDL_AS_EXPRESSION = Implicit_Cast + 1, SIDL_WITH_ASSIGNMENT, SIDL_ADDRESS_OF_LABEL, SIDL_EXPRESSION_LIST
+        SIDL_AS_EXPRESSION = Implicit_Cast + 1, SIDL_WITH_ASSIGNMENT, SIDL_ADDRESS_OF_LABEL, SIDL_EXPRESSION_LIST, SIDL_POSTFIX_INC, SIDL_DELPHI_MOD, SIDL_DELPHI_SHL
     }
 
     public interface SciExpressionList :

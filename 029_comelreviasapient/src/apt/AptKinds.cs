@@ -96,7 +96,7 @@ public class AptType_Fields : AptObject_Fields
   public new const int U8 = ULONG_TYPE;
   public new const int R4 = FLOAT_TYPE;
   public new const int R8 = DOUBLE_TYPE;
-  public new const int INTEGER = INT_TYPE;
+  public new const int INTEGER = NULL_TYPE + 1;
   public new const int INTEGRAL_TYPE = INT_TYPE;
   public new const int POINTER = POINTER_TYPE;
   public new const int REFERENCE = PACKAGE_TYPE + 2;
@@ -125,8 +125,8 @@ public class AptType_Fields : AptObject_Fields
   public new const int LANGUAGE_JAVA = JAVA_LANGUAGE;
   public new const int LONG_OBJECT = LONG_TYPE;
   public new const int OBJECT = CLASS_TYPE;
-  public new const int STRING = CLASS_TYPE;
-  public new const int THISINSTANCE = CLASS_TYPE;
+  public new const int STRING = STRUCT_TYPE;
+  public new const int THISINSTANCE = INTERFACE_TYPE;
 }
 
 /// <summary>
@@ -134,9 +134,9 @@ public class AptType_Fields : AptObject_Fields
 /// </summary>
 public class AptDeclaration_Fields : AptObject_Fields
 {
-  public new const int CATCH_PARAMETER = LOCAL_VARIABLE_DECLARATION;
+  public new const int CATCH_PARAMETER = CATCH_CLAUSE;
   public new const int CONST_MOD = AptModifier_Fields.CONST;
-  public new const int LOCAL_VARIABLE = LOCAL_VARIABLE_DECLARATION;
+  public new const int LOCAL_VARIABLE = DECLARATION_STATEMENT;
   public new const int VARIABLE = LOCAL_VARIABLE_DECLARATION;
   public new const int CLASS = CLASS_DECLARATION;
   public new const int CLASS_TEMPLATE = CLASS_DECLARATION;
@@ -440,8 +440,8 @@ public class AstConstants : AptObject_Fields
   public new const int KIND_SHIFT_LEFT_ASSIGN = ASSIGNMENT_SL_EXPRESSION;
   public new const int KIND_SHIFT_RIGHT = SR_EXPRESSION;
   public new const int KIND_SHIFT_RIGHT_ASSIGN = ASSIGNMENT_SR_EXPRESSION;
-  public new const int KIND_SHIFT_RIGHT_CS = SR_EXPRESSION;
-  public new const int KIND_SHIFT_RIGHT_CS_ASSIGN = ASSIGNMENT_SR_EXPRESSION;
+  public new const int KIND_SHIFT_RIGHT_CS = BSR_EXPRESSION;
+  public new const int KIND_SHIFT_RIGHT_CS_ASSIGN = ASSIGNMENT_BSR_EXPRESSION;
   public new const int KIND_USING_STATEMENT = USING_STATEMENT;
   public new const int KIND_VARIABLE = LOCAL_VARIABLE_DECLARATION;
   public new const int KIND_VARIABLE_PARAMETER = FORMAL_PARAMETER_DECLARATION;

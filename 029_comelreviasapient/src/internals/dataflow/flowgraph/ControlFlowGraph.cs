@@ -1,6 +1,7 @@
 using System;
 using com.elrevia.sapient.dataflow.flowgraph ;
 using com.elrevia.sapient.internals.dataflow.tuples;
+using Tuple = com.elrevia.sapient.internals.dataflow.tuples.Tuple;
 using com.elrevia.sapient.apt;
 
 namespace com.elrevia.sapient.internals.dataflow.flowgraph {
