@@ -1,5 +1,7 @@
 namespace com.elrevia.sapient.audit.impl
 {
+using TypeKind = com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
+
 	using AptExpression=com.elrevia.sapient.apt.AptExpression;
 	using AptDeclaration=com.elrevia.sapient.apt.AptDeclaration;
 	using HTMLTemplateFormatter=com.elrevia.sapient.core.misc.template.HTMLTemplateFormatter;

@@ -1,4 +1,5 @@
 namespace com.elrevia.sapient.audit.plugin {
+    using TypeKind = com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
     using com.elrevia.sapient.apt;
     using com.elrevia.sapient.core.plugin.audit;
 

@@ -55,7 +55,7 @@ namespace com.elrevia.sapient.dataflow.values
 	/// <summary>
 	/// Domain type codes from 0 to 21; BAD, which is 0, marks an unknown type.
 	/// </summary>
-	public struct AptDomainType_Fields{
+	public partial class AptDomainType_Fields{
 		// --- General Java types ---
 		public const int BAD                  = (int) 0;
 		/// <summary>

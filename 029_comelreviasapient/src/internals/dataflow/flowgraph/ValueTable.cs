@@ -2,6 +2,7 @@ using System;
 using System.Text;
 
 using com.elrevia.sapient.apt;
+using com.elrevia.sapient.dataflow.values;
 using com.elrevia.sapient.dataflow.flowgraph;
 using com.elrevia.sapient.dataflow.fsa;
 using com.elrevia.sapient.internals.dataflow.tuples;
@@ -10,6 +11,11 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 {
     public class ValueTable : IValueTable
     {
+        // the domain type codes under the names the tuples use
+        public const int I1 = AptDomainType_Fields.I1, U1 = AptDomainType_Fields.U1, I2 = AptDomainType_Fields.I2, U2 = AptDomainType_Fields.U2;
+        public const int I4 = AptDomainType_Fields.I4, U4 = AptDomainType_Fields.U4, I8 = AptDomainType_Fields.I8, U8 = AptDomainType_Fields.U8;
+        public const int CHAR = AptDomainType_Fields.CHAR, FLOAT = AptDomainType_Fields.FLOAT, DOUBLE = AptDomainType_Fields.DOUBLE, BOOLEAN = AptDomainType_Fields.BOOLEAN;
+
         // variable types
         private const int TypeUnknown = 0;
         private const int TypeBad = 0;

@@ -1,3 +1,6 @@
+using SimpleValueType = com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
+using IntegralType = com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
+using ObjectType = com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
 using System;
 using System.Collections;
 using System.Reflection;

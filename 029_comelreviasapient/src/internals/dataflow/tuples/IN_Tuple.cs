@@ -1,4 +1,5 @@
 namespace com.elrevia.sapient.internals.dataflow.tuples {
+	using InternalConstants = com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
 	using com.elrevia.sapient.apt;
 	using com.elrevia.sapient.dataflow.flowgraph;
 	using com.elrevia.sapient.dataflow.values;

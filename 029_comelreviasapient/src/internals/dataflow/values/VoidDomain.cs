@@ -1,3 +1,4 @@
+using AptValueDomain_Fields = com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
 using System;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.dataflow.values;
