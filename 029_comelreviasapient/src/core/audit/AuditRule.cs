@@ -26,6 +26,16 @@ namespace com.elrevia.sapient.core.audit
 		/// 4096.
 		/// </summary>
 		public const int DATAFLOW_REQ = 1 << 12;
+		/// <summary>
+		/// Checker categories as the rules name them; each stands for the groups its rules visit.
+		/// </summary>
+		public const int CHECKER_SIMPLE_BUGS = EXPRESSION_GRP;
+		public const int CHECKER_MULTITHREADED_CORRECTNESS = EXPRESSION_GRP;
+		public const int CHECKER_BAD_PRACTICE = EXPRESSION_GRP;
+		public const int CHECKER_CORRECTNESS = STATEMENT_GRP | EXPRESSION_GRP;
+		public const int CHECKER_PERFORMANCE = STATEMENT_GRP | EXPRESSION_GRP;
+		public const int CHECKER_EXPERIMENTAL = STATEMENT_GRP | DECLARATION_GRP;
+		public const int CHECKER_NOISE = DECLARATION_GRP;
 		
 		private IAnalyzerDescriptor analyzer;
 		private int severity;
