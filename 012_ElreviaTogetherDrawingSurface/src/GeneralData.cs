@@ -14,7 +14,8 @@ namespace Elrevia.Together.DrawingSurface
 	public enum GridStyle : int
 	{
 		Dots = 1,
-		Lines = 2
+		Lines = 2,
+		Dot = Dots
 	}
 
 	public delegate void ContainerEventHandler(ContainerEventType type, IShapeContainer container, IShape shape);
@@ -24,7 +25,9 @@ namespace Elrevia.Together.DrawingSurface
 		/// <summary>
 		/// BEFORE_SHAPE_REMOVED fires while the shape is still in the container.
 		/// </summary>
-		SHAPE_ADDED = 1, SHAPE_REMOVED = 2, BEFORE_SHAPE_REMOVED = 3
+		SHAPE_ADDED = 1, SHAPE_REMOVED = 2, BEFORE_SHAPE_REMOVED = 3,
+		ADD = SHAPE_ADDED, Added = SHAPE_ADDED, CET_CHILD_ADDED = SHAPE_ADDED,
+		CET_CHILD_REMOVED = SHAPE_REMOVED
 	}
 
 	/// <summary>

@@ -14,9 +14,9 @@ namespace Elrevia.SCI
         /// </summary>
         Library = 1,
         SOURCE_PROJECT = Project,
+        ProjectElement = 2,
         SciProjectMutable = Project,
         SciProjectReadOnly = Library,
-        ProjectElement = 2,
         LIBRARY = Library, Source = Project
     }
 

@@ -121,11 +121,14 @@ namespace Elrevia.SCI
         OVERRIDES = Override, MODULE = Module, FORM = Form, IS_FUNCTION_RESULT_DECLARED = IsFunctionResultDeclared,
         IS_CONSTRUCTOR_IMPLICIT = IsConstructorImplicit, IS_CLASS_REFERENCE = ClassOf, IS_CLASS_HELPER = ClassHelper,
         HAS_PRIVATE_VISIBILITY = Private, HAS_GLOBAL_VISIBILITY = Public, FROMINTERFACE = FromInterface, DEFAULT_CONSTRUCTOR = Default_Constructor, CONST = Const,
+        AccessPublic = Public, AccessPrivate = Private, AccessProtected = Protected, AccessInternal = Internal, AccessInternalProtected = Protected_Internal,
+        ProtectedInternal = Protected_Internal, TypeFinal = Sealed, TypeAbstract = Abstract, Final = Sealed, Init = Const, Params = Parameter_Params,
+        Indexer = Property_Default, Destructor = 63, Member = 64,
         CLASSHELPER = ClassHelper, CONSTRUCTOR = Default_Constructor, EXPLICIT = Explicit, EXTERN = Extern, FINAL = Sealed, HIDING = New,
         INLINE = Inline, INTERNAL = Internal, MESSAGE = DelphiMessage, OPERATOR = Operator, OVERLOAD = Overloads, OVERRIDDEN = Override, PUBLIC = Public,
         READONLY = ReadOnly, REINTRODUCE = New, SIDL_GLOBAL = Static, SIDL_OUT_PARAM = Parameter_Out, SIDL_REF_PAR_ = Parameter_ByRef,
         SIDL_VAR_PARAM = Parameter_InOut, UNSAFE = Unsafe, VALUED = Parameter_Optional, WRITEONLY = WriteOnly,
-        DLLIMPORT = 63, FORWARD = 64, FRIEND = 65, GENERATED_VAR = 66
+        DLLIMPORT = 65, FORWARD = 66, FRIEND = 67, GENERATED_VAR = 68
     }
 
     /// <summary>

@@ -15,8 +15,10 @@ namespace Elrevia.SCI
         SciClassTypeKind = Ordinary, SciVoidTypeKind = Void, SciClassTemplateInstTypeKind = ParametrizedType,
         Builtin = Ordinary, Instantiation = ParametrizedType, RangeReference = Range, SPECIALIZED = ParametrizedType,
         eTYPE_REF = Ordinary, eSPECIAL_REF_TYPE = ParametrizedType, eARRAY = Array,
+        Class = Ordinary, NamedReference = Ordinary, GenericType = ParametrizedType,
+        Const = 10, Volatile = 11, Unknown = 12,
         SciArrayTypeKind = Array, SciCompoundTypeKind = Compound, SciGenericTypeKind = ParametrizedType, SciNullTypeKind = TypeOfNull,
-        SciOrdinaryTypeKind = Ordinary, SciPointerTypeKind = Pointer, SciPrimitiveTypeKind = File + 1, SciSetTypeKind = Set
+        SciOrdinaryTypeKind = Ordinary, SciPointerTypeKind = Pointer, SciPrimitiveTypeKind = Unknown + 1, SciSetTypeKind = Set
     }
 
 
