@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class ECF : AuditRuleImpl
 	{
 		/// <summary>Contructor.</summary>
-		public ECF() : base(AuditRuleConstraint.PERSISTENT_SCOPE)
+		public ECF() : base(EXPRESSION_GRP)
 		{
 		}
 		

@@ -59,7 +59,7 @@ namespace com.elrevia.sapient.audit.plugin
 	        }
 	    }
 		
-		public RVNC() : base(AST_MODEL.Value)
+		public RVNC() : base(EXPRESSION_GRP)
 		{
 		}
 		

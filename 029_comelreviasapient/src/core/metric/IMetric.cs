@@ -72,3 +72,16 @@ namespace com.elrevia.sapient.core.metric
 		void measure(AptMethod mth, IMetricResult result);
 	}
 }
+
+namespace com.elrevia.sapient.core.metric
+{
+	/// <summary>
+	/// The metric kinds the report tables are split by; the values are Metric's M_ kinds.
+	/// </summary>
+	public struct IMetric_Fields
+	{
+		public const int PACKAGE = Metric.M_PACKAGE;
+		public const int CLASS = Metric.M_CLASS;
+		public const int METHOD = Metric.M_METHOD;
+	}
+}

@@ -44,5 +44,15 @@ namespace com.elrevia.sapient.dataflow.flowgraph
 		public const int SUPER = 5;
 		public const int EXTERNAL = 6;
 		public const int MEMBER = 7;
+		/// <summary>
+		/// The shared placeholder variables standing for unknown outside values; they are never
+		/// constrained or matched as symbolic values.
+		/// </summary>
+		public const int VOID = EXTERNAL;
+		/// <summary>
+		/// A name that stands for a class or a library rather than a value.
+		/// </summary>
+		public const int CLASS = 8;
+		public const int LIBRARY = 9;
 	}
 }

@@ -12,6 +12,14 @@ namespace com.elrevia.sapient.dataflow.values {
 		public const int UNSIGNED_INTEGER4 = U4;
 		public const int INTEGER8 = I8;
 		public const int UNSIGNED_INTEGER8 = U8;
+		public const int SIGNED_CHAR = I1;
+		public const int SIGNED_SHORT = I2;
+		public const int SIGNED_INT = I4;
+		public const int SIGNED_LONG = I8;
+		public const int UNSIGNED_CHAR = U1;
+		public const int UNSIGNED_SHORT = U2;
+		public const int UNSIGNED_INT = U4;
+		public const int UNSIGNED_LONG = U8;
 		public const int SHORT = I2;
 		public const int INT = I4;
 		public const int LONG = I8;

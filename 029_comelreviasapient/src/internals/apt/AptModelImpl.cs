@@ -131,7 +131,7 @@ namespace com.elrevia.sapient.internals.apt
 		/// </summary>
 		public AptModelImpl(AptSourceAccessor sourceAccessor):base(AptKinds.AptCompilationUnit, null, new AptAttribute[0], 0)
 		{
-			mask |= GLOBAL_SCOPE;
+			mask |= TOP_SCOPE;
 			this.sourceAccessor = sourceAccessor;
             aptModelInstance = this;
 		}

@@ -13,7 +13,7 @@ namespace com.elrevia.sapient.metric.plugin
 			{
 				// With granularityOperation on, values are reported per method as well as per
 				// class; otherwise only the class value is set.
-				return granularityOperation ? OPERATION:METHOD;
+				return granularityOperation ? M_METHOD : M_CLASS;
 			}
 			
 		}
@@ -28,7 +28,7 @@ namespace com.elrevia.sapient.metric.plugin
 		{
 			// Rounds half away from zero, so a difficulty of 2.5 is reported as 3.
 			result.setValue((int) System.Math.Round(measureHDIFF(type), MidpointRounding.AwayFromZero));
-			if (Kind == OPERATION)
+			if (Kind == M_METHOD)
 			{
 				result.setNotAggregate();
 			}
@@ -36,7 +36,7 @@ namespace com.elrevia.sapient.metric.plugin
 		
 		override public void  measure(AptMethod method, IMetricResult result)
 		{
-			if (Kind == OPERATION)
+			if (Kind == M_METHOD)
 			{
 				result.setValue((int) System.Math.Round(measureHDIFF(method), MidpointRounding.AwayFromZero));
 			}

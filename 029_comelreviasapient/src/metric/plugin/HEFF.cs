@@ -16,7 +16,7 @@ namespace com.elrevia.sapient.metric.plugin
 			{
 				// With granularityOperation on, per-method values are set and the class value is
 				// not aggregated.
-				return granularityOperation ? OPERATION:METHOD;
+				return granularityOperation ? M_METHOD : M_CLASS;
 			}
 			
 		}
@@ -30,7 +30,7 @@ namespace com.elrevia.sapient.metric.plugin
 		override public void  measure(AptClass type, IMetricResult result)
 		{
 			result.setValue((int) System.Math.Round(measureHEFF(type), MidpointRounding.AwayFromZero));
-			if (Kind == OPERATION)
+			if (Kind == M_METHOD)
 			{
 				result.setNotAggregate();
 			}
@@ -38,7 +38,7 @@ namespace com.elrevia.sapient.metric.plugin
 		
 		override public void  measure(AptMethod method, IMetricResult result)
 		{
-			if (Kind == OPERATION)
+			if (Kind == M_METHOD)
 			{
 				result.setValue((int) System.Math.Round(measureHEFF(method), MidpointRounding.AwayFromZero));
 			}

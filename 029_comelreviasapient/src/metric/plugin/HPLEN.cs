@@ -15,7 +15,7 @@ namespace com.elrevia.sapient.metric.plugin
 			{
 				// With granularityOperation on, a value is set per method as well; otherwise
 				// method results are left empty.
-				return granularityOperation ? OPERATION:METHOD;
+				return granularityOperation ? M_METHOD : M_CLASS;
 			}
 			
 		}
@@ -29,7 +29,7 @@ namespace com.elrevia.sapient.metric.plugin
 		override public void  measure(AptClass type, IMetricResult result)
 		{
 			result.setValue(measureHPLEN(type));
-			if (Kind == OPERATION)
+			if (Kind == M_METHOD)
 			{
 				result.setNotAggregate();
 			}
@@ -37,7 +37,7 @@ namespace com.elrevia.sapient.metric.plugin
 		
 		override public void  measure(AptMethod method, IMetricResult result)
 		{
-			if (Kind == OPERATION)
+			if (Kind == M_METHOD)
 			{
 				result.setValue(measureHPLEN(method));
 			}

@@ -15,7 +15,7 @@ namespace com.elrevia.sapient.metric.plugin
 			{
 				// With granularityOperation on, a value is set per method and the class value is
 				// marked not to aggregate.
-				return granularityOperation?OPERATION:METHOD;
+				return granularityOperation? M_METHOD : M_CLASS;
 			}
 			
 		}
@@ -29,7 +29,7 @@ namespace com.elrevia.sapient.metric.plugin
 		override public void  measure(AptClass type, IMetricResult result)
 		{
 			result.setValue(measureHPVOC(type));
-			if (Kind == OPERATION)
+			if (Kind == M_METHOD)
 			{
 				result.setNotAggregate();
 			}
@@ -37,7 +37,7 @@ namespace com.elrevia.sapient.metric.plugin
 		
 		override public void  measure(AptMethod method, IMetricResult result)
 		{
-			if (Kind == OPERATION)
+			if (Kind == M_METHOD)
 			{
 				result.setValue(measureHPVOC(method));
 			}

@@ -14,7 +14,7 @@ namespace com.elrevia.sapient.metric.plugin
 		{
 			get
 			{
-				return granularityOperation ? OPERATION:METHOD;
+				return granularityOperation ? M_METHOD : M_CLASS;
 			}
 			
 		}
@@ -28,7 +28,7 @@ namespace com.elrevia.sapient.metric.plugin
 		override public void  measure(AptClass type, IMetricResult result)
 		{
 			result.setValue((int) System.Math.Round(measureHPVOL(type), MidpointRounding.AwayFromZero));
-			if (Kind == OPERATION)
+			if (Kind == M_METHOD)
 			{
 				result.setNotAggregate();
 			}
@@ -36,7 +36,7 @@ namespace com.elrevia.sapient.metric.plugin
 		
 		override public void  measure(AptMethod method, IMetricResult result)
 		{
-			if (Kind == OPERATION)
+			if (Kind == M_METHOD)
 			{
 				result.setValue((int) System.Math.Round(measureHPVOL(method), MidpointRounding.AwayFromZero));
 			}

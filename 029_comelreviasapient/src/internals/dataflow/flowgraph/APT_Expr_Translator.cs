@@ -1058,7 +1058,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			AptExpressionImpl aexpr = (AptExpressionImpl) expr;
 			// The expression is marked resolved and given its constant, so later passes can read
 			// the value directly.
-			aexpr.Bits = Bits.RESOLVED_VALUE_USED;
+			aexpr.Bits = AptObjectImpl.RESOLVED_VALUE_USED;
 			aexpr.ValueDomain = (AptValueDomain) c;
 
 			return applyCasts(c, expr, valueUsed, yesBranch, noBranch);
@@ -1455,7 +1455,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 				{
 					// create the variable access tuple
 					linkAfter = new VariableAccessTuple((IVar) var, linkAfter, expr);
-					((AptExpressionImpl) expr).Bits = Bits.ARGUMENTS_CLEANED | Bits.ARGUMENTS_RESOLVED;
+					((AptExpressionImpl) expr).Bits = AptObjectImpl.ARGUMENTS_CLEANED | AptObjectImpl.ARGUMENTS_RESOLVED;
 				}
 			}
 			else
@@ -1537,7 +1537,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			{			
 				// Gets non-shared variables, and also global variable access (no reference and no this expr)
 				linkAfter = new VariableAccessTuple((IVar) referenced, linkAfter, expr);
-				((AptExpressionImpl) expr).Bits = Bits.ARGUMENTS_CLEANED | Bits.ARGUMENTS_RESOLVED;
+				((AptExpressionImpl) expr).Bits = AptObjectImpl.ARGUMENTS_CLEANED | AptObjectImpl.ARGUMENTS_RESOLVED;
 				referenced = applyCasts(referenced, expr, valueUsed, yesBranch, noBranch);
 			}
 			
@@ -1553,7 +1553,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 		{
 			AptExpression[] initializers = expr.Initializers;
 
-			((AptExpressionImpl)expr).Bits = Bits.ARGUMENTS_CLEANED | Bits.ARGUMENTS_RESOLVED;
+			((AptExpressionImpl)expr).Bits = AptObjectImpl.ARGUMENTS_CLEANED | AptObjectImpl.ARGUMENTS_RESOLVED;
 			for (int i = 0; i < initializers.Length; i++)
 			{
 				IVal init = translate(initializers[i], true, null, null);
@@ -1567,7 +1567,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 					t.setAsUsed();					
 				}
 					
-				((AptExpressionImpl)initializers[i]).Bits = Bits.ARGUMENTS_CLEANED | Bits.ARGUMENTS_RESOLVED;
+				((AptExpressionImpl)initializers[i]).Bits = AptObjectImpl.ARGUMENTS_CLEANED | AptObjectImpl.ARGUMENTS_RESOLVED;
 			}
 
 			return vt.pseudo(expr.Type);
@@ -1582,7 +1582,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 		{
 			AptExpression[] initializers = expr.Initializers;
 
-			((AptExpressionImpl)expr).Bits = Bits.ARGUMENTS_CLEANED | Bits.ARGUMENTS_RESOLVED;
+			((AptExpressionImpl)expr).Bits = AptObjectImpl.ARGUMENTS_CLEANED | AptObjectImpl.ARGUMENTS_RESOLVED;
 			for (int i = 0; i < initializers.Length; i++)
 			{
 				IVal init = translate(initializers[i], true, null, null);

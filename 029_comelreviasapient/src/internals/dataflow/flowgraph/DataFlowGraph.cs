@@ -141,7 +141,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 						
 						// A predecessor ending in a switch counts as the switch edge unless its
 						// first target is this block and it has no default.
-						if (predLastTuple.Code == Tuple_Codes.SWITCH_TUPLE && (predLastTuple.getTarget(0) != first || ((SwitchTuple) predLastTuple).hasDefault()))
+						if (predLastTuple.Code == ITuple_Fields.SWITCH && (predLastTuple.getTarget(0) != first || ((SwitchTuple) predLastTuple).hasDefault()))
 						{
 							// pred is a switch statement
 							// also need to check for the other exceptions that could impact a
@@ -179,7 +179,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 		/// </summary>
 		private static bool isInSwitch(AptObject switchStmt, IBasicBlock block)
 		{
-			if (block.FirstTuple.Code == Tuple_Codes.LABEL_TUPLE)
+			if (block.FirstTuple.Code == ITuple_Fields.LABEL)
 			{
 				// check if the next block starts inside pred, if so return true
 				ITuple lastT = block.FirstTuple.Next;
@@ -205,7 +205,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			for (ITuple t = block.FirstTuple; t != null; t = t.Next)
 			{
 				int code = t.Code;
-				if (code != Tuple_Codes.LABEL_TUPLE && code != 44)
+				if (code != ITuple_Fields.LABEL && code != 44)
 				{
 					return false;
 				}
@@ -559,7 +559,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			int numWebs = 0;
 			for (int i = 0; i < vars.Length; i++)
 			{
-				if (vars[i].VariableKind == VarKind.DEVICE_VAR || vars[i].VariableKind == VarKind.VIRTUAL_VAR)
+				if (vars[i].VariableKind == IVar_Fields.LOCAL || vars[i].VariableKind == IVar_Fields.PARAMETER)
 				{
 					numWebs++;
 				}
@@ -570,7 +570,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			int j = 0;
 			for (int i = 0; i < vars.Length; i++)
 			{
-				if (vars[i].VariableKind == VarKind.DEVICE_VAR || vars[i].VariableKind == VarKind.VIRTUAL_VAR)
+				if (vars[i].VariableKind == IVar_Fields.LOCAL || vars[i].VariableKind == IVar_Fields.PARAMETER)
 				{
 					computeReachingDefinitionsForVar(vars[i]);
 					webs[j] = buildWebs(vars[i]);
@@ -662,7 +662,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			ITuple t = this.tuples;
 			while (t != null)
 			{
-				if (t.result() == v && t.Code == Tuple_Codes.SEE_TUPLE && t.Used)
+				if (t.result() == v && t.Code == ITuple_Fields.ASG && t.Used)
 				{
 					// only support variables's innefficient reaching definitions
 					n++;
@@ -678,7 +678,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			t = this.tuples;
 			while (t != null)
 			{
-				if (t.result() == v && t.Code == Tuple_Codes.SEE_TUPLE && t.Used)
+				if (t.result() == v && t.Code == ITuple_Fields.ASG && t.Used)
 				{
 					// include in the array
 					sees[j++] = (ExprTuple) t;
@@ -915,16 +915,16 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 		/// </summary>
 		private static bool isCopyingTuple(AssignmentTuple ta)
 		{
-			if (ta.result().VariableKind == VarKind.DEVICE_VAR || ta.result().VariableKind == VarKind.VIRTUAL_VAR)
+			if (ta.result().VariableKind == IVar_Fields.LOCAL || ta.result().VariableKind == IVar_Fields.PARAMETER)
 			{
 				IVal op = ta.operand(0);
-				if (op.ValueKind == ValKind.VARIABLE_VAL)
+				if (op.ValueKind == IVal_Fields.VARIABLE)
 				{
 					switch (((IVar) op).VariableKind)
 					{
 						
-						case VarKind.DEVICE_VAR: 
-						case VarKind.VIRTUAL_VAR: 
+						case IVar_Fields.LOCAL: 
+						case IVar_Fields.PARAMETER: 
 							return true;
 						
 						default: 

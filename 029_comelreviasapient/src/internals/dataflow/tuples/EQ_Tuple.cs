@@ -1,3 +1,4 @@
+using static com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.dataflow.flowgraph;
 using com.elrevia.sapient.dataflow.values;
@@ -49,8 +50,8 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                 (operand(0).ValueType != 10) &&
                 (operand(0).ValueType != 11) && 
                 (operand(1) is IVar) &&  
-                (hasSymbolicValue(operand(0), Sign.POSITIVE) ||
-                 hasSymbolicValue(operand(1), Sign.NEGATIVE)))
+                (hasSymbolicValue(operand(0), 1) ||
+                 hasSymbolicValue(operand(1), 0)))
             {
                 result = BooleanConstant.forTrue();
             }
@@ -154,7 +155,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
             if (op0.VariableKind == 2 ||
                 op0.VariableKind == 3 ||
                 op0.VariableKind == 7 ||
-                op0.VariableKind == TEMPVAR)
+                op0.VariableKind == IVar_Fields.TEMPORARY)
             {
                 AptValueDomain constraint;
                 switch (op0.ValueType)
@@ -359,7 +360,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 
             // A temporary passes the constraint back to the tuple that produced it, so the
             // narrowing reaches the real operands; the temporary itself is still pushed too.
-            if (kind == TEMPVAR)
+            if (kind == IVar_Fields.TEMPORARY)
             {
                 ExprTuple et = (ExprTuple)((ITempVariable)var).sourceTuple();
                 et.constrain(dom, coll);

@@ -102,7 +102,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                 // TEMP, 2 or 3, counts as a side effect.
                 switch (resultus.VariableKind)
                 {
-                    case VariableKind.TEMP:
+                    case IVar_Fields.TEMPORARY:
                         {
                             TempVariable tempVar = (TempVariable) resultus;
                             if (tempVar.sourceTuple() != this)
@@ -295,14 +295,14 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
             // dropped; other variables are recorded directly.
             switch (op.VariableKind)
             {
-                case VariableKind.TEMP:
+                case IVar_Fields.TEMPORARY:
                     {
                         // A temp's source tuple must be an ExprTuple, or this cast throws.
                         ExprTuple tuple = (ExprTuple) ((ITempVariable) op).sourceTuple();
                         tuple.constrain(val, coll);
                         break;
                     }
-                case VariableKind.VOID:
+                case IVar_Fields.VOID:
                     {
                         break;
                     }

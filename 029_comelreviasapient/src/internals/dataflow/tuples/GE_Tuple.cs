@@ -1,5 +1,7 @@
 namespace com.elrevia.sapient.internals.dataflow.tuples
 {
+  using static com.elrevia.sapient.dataflow.flowgraph.ITuple_Fields;
+  using static com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
   using System;
   using com.elrevia.sapient.apt;
   using com.elrevia.sapient.dataflow.flowgraph;
@@ -214,7 +216,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
     ///                                 construct.</param>
     public GE_Tuple(IVal leftOperand, IVal rightOperand, 
       ITuple prevTuple, AptExpression associatedObject)
-      : base(BinaryOperators.GT, prevTuple, associatedObject)
+      : base(BOOLEAN, prevTuple, associatedObject)
     {
       setupOperands(leftOperand, rightOperand);
     }

@@ -1,5 +1,7 @@
 namespace com.elrevia.sapient.internals.dataflow.tuples
 {
+  using static com.elrevia.sapient.dataflow.flowgraph.ITuple_Fields;
+  using static com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
   using System;
   using com.elrevia.sapient.apt;
   using com.elrevia.sapient.dataflow.flowgraph;
@@ -218,7 +220,7 @@ using ConstraintCollection = com.elrevia.sapient.internals.dataflow.flowgraph.Co
     ///                                 construct.</param>
     public GT_Tuple(IVal leftOperand, IVal rightOperand, 
       ITuple prevTuple, AptExpression associatedObject)
-      : base(BinaryOperators.GT, prevTuple, associatedObject)
+      : base(BOOLEAN, prevTuple, associatedObject)
     {
       setupOperands(leftOperand, rightOperand);
     }

@@ -1,5 +1,6 @@
 namespace com.elrevia.sapient.internals.dataflow.tuples
 {
+  using static com.elrevia.sapient.dataflow.flowgraph.ITuple_Fields;
   using com.elrevia.sapient.apt;
   using com.elrevia.sapient.dataflow.flowgraph;
 

@@ -1,5 +1,6 @@
 namespace com.elrevia.sapient.internals.dataflow.tuples
 {
+  using static com.elrevia.sapient.dataflow.flowgraph.ITuple_Fields;
   using com.elrevia.sapient.apt;
   using com.elrevia.sapient.dataflow.flowgraph;
   using AptValue = com.elrevia.sapient.dataflow.values.AptValueDomain;
@@ -42,12 +43,12 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 
       var cond = operand(0);
 
-      if(cond.ValueKind == VariableKinds.VARIABLE) 
+      if(cond.ValueKind == IVal_Fields.VARIABLE) 
       {
         var var = (IVar)cond;
 
         var varKind = var.VariableKind;
-        if(varKind == VariableKinds.TEMPORARY) 
+        if(varKind == IVar_Fields.TEMPORARY) 
         {
           // A temporary condition is the result of an expression tuple. That tuple narrows its own
           // operands once for each outcome, and a fresh collection is used per branch so the two
@@ -60,8 +61,8 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
           expr.constrain(BooleanConstant.forFalse(), coll);
           table.include(falseBranch, coll);
         }
-        else if(varKind == VariableKinds.AUTOMATIC
-          || varKind == VariableKinds.PARAMETER) 
+        else if(varKind == IVar_Fields.LOCAL
+          || varKind == IVar_Fields.PARAMETER) 
         {
           // A plain variable or parameter used as a condition is simply known to be true or false
           // on each branch.

@@ -1,5 +1,6 @@
 namespace com.elrevia.sapient.internals.dataflow.tuples
 {
+  using static com.elrevia.sapient.dataflow.flowgraph.ITuple_Fields;
   using com.elrevia.sapient.apt;
   using com.elrevia.sapient.dataflow.flowgraph;
   using AptObjectDomain = com.elrevia.sapient.dataflow.values.AptObjectDomain;
@@ -40,7 +41,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
       {
         var uvar = (UserVariable)op2;
         var vKind = uvar.VariableKind;
-        if(vKind == VariableKinds.AUTOMATIC || vKind == VariableKinds.PARAMETER) 
+        if(vKind == IVar_Fields.LOCAL || vKind == IVar_Fields.PARAMETER) 
         {
           if(op1v is AptIntegralDomain) 
           {

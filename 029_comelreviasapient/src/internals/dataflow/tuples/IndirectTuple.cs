@@ -1,3 +1,5 @@
+using static com.elrevia.sapient.dataflow.flowgraph.ITuple_Fields;
+using static com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
 using System;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.dataflow.flowgraph;

@@ -80,7 +80,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples {
 			if (opnd0 is Var) {
 				Var opnd0var = (Var)opnd0;
 				int kind = opnd0var.VariableKind;
-				if (kind == VariableKind.LOCAL || kind == VariableKind.PARAMETER) {
+				if (kind == IVar_Fields.LOCAL || kind == IVar_Fields.PARAMETER) {
 					// A false outcome adds no constraint, because the operand may be null or of
 					// any other type.
 					if (isTrue) {

@@ -30,8 +30,8 @@ namespace com.elrevia.sapient.internals.dataflow.tuples {
 			// A member reached through an instance, rather than a class or library name, cannot
 			// keep a tracked value, so it is reset to its default domain on each pass.
 			if ((!(this.operand(0) is UserVariable) ||
-						  (((IVar)operand(0)).VariableKind != VariableKind.CLASS &&
-						   ((IVar)operand(0)).VariableKind != VariableKind.LIBRARY)) &&
+						  (((IVar)operand(0)).VariableKind != IVar_Fields.CLASS &&
+						   ((IVar)operand(0)).VariableKind != IVar_Fields.LIBRARY)) &&
 				this.operand(1) is MemberVariable) {
 				result = this.updateOperandValue(1,
 					(AptValueDomain)((MemberVariable)operand(1)).defaultDomain());

@@ -140,7 +140,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
         {
             if (!(v is IVar))
                 return false;
-            else if (((IVar) v).VariableKind == VariableKind.VOID)
+            else if (((IVar) v).VariableKind == IVar_Fields.VOID)
                 return false;
             else if (v == operandus[operandNumber])
                 return true;

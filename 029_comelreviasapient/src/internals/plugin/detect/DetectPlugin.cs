@@ -125,9 +125,9 @@ namespace com.elrevia.sapient.internals.plugin.detect
                 // cria uma nova tabela para execução da medição
                 // a tabela terá como colunas as métricas que o plugin vai medir
 
-                packageTable = new MeasureTable(metricPlugin, CompilationUnits.MEANING);
-                classTable = new MeasureTable(metricPlugin, Classes.MEANING);
-                methodTable = new MeasureTable(metricPlugin, Methods.MEANING);
+                packageTable = new MeasureTable(metricPlugin, com.elrevia.sapient.core.metric.IMetric_Fields.PACKAGE);
+                classTable = new MeasureTable(metricPlugin, com.elrevia.sapient.core.metric.IMetric_Fields.CLASS);
+                methodTable = new MeasureTable(metricPlugin, com.elrevia.sapient.core.metric.IMetric_Fields.METHOD);
                 
                 for (int i = 0; i < analyzers.Length; ++i)
                 {

@@ -160,16 +160,16 @@ namespace com.elrevia.sapient.internals.plugin.detect
 				case AptTypeKinds.INNER_CLASS: 
 				case AptTypeKinds.ANONYMOUS_CLASS: 
 				case AptTypeKinds.CLASS: 
-					measureIt = (kind == Classes.MEANING);
+					measureIt = (kind == com.elrevia.sapient.core.metric.IMetric_Fields.CLASS);
 					break;
 				
 				case AptTypeKinds.METHOD: 
 				case AptTypeKinds.CONSTRUCTOR: 
-					measureIt = (kind == Methods.MEANING);
+					measureIt = (kind == com.elrevia.sapient.core.metric.IMetric_Fields.METHOD);
 					break;
 				
 				case AptTypeKinds.COMPILATION_UNIT: 
-					measureIt = (kind == CompilationUnits.MEANING);
+					measureIt = (kind == com.elrevia.sapient.core.metric.IMetric_Fields.PACKAGE);
 					break;
 
 			    default:
