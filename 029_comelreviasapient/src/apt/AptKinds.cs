@@ -534,4 +534,65 @@ public struct AptModifiers_Fields
   public const int MODIFIER_IN = AptModifier_Fields.REF;
   public const int MODIFIER_OUT = AptModifier_Fields.OUT;
 }
+
+/// <summary>
+/// Node kinds and languages under the names the naming and operator rules use; the values are
+/// AptObject_Fields kinds. The Delphi and Java kinds this tree never builds (procedure, library,
+/// program, unit, enum constant, java package) get values of their own outside the kind ranges,
+/// so the rules' switches can still tell them apart.
+/// </summary>
+public class AptRuleKinds : AptObject_Fields
+{
+  public const int EB_PACKAGE = -2;
+  public const int EB_PROCEDURE = -3;
+  public const int EB_LIBRARY = -4;
+  public const int EB_PROGRAM = -5;
+  public const int EB_UNIT = -6;
+  public const int EB_ENUM_CONSTANT = -7;
+  public const int EB_NAMESPACE = PACKAGE_DECLARATION;
+  public const int EB_MODULE = MODULE_DECLARATION;
+  public const int EB_ENUMERATION = ENUM_DECLARATION;
+  public const int EB_CLASS = CLASS_DECLARATION;
+  public const int EB_INTERFACE = INTERFACE_DECLARATION;
+  public const int EB_COMPONENT = EVENT_DECLARATION;
+  public const int EB_PROPERTY = PROPERTY_DECLARATION;
+  public const int EB_METHOD = METHOD_DECLARATION;
+  public const int EB_PARAMETER = FORMAL_PARAMETER_DECLARATION;
+  public const int EB_LOCAL = LOCAL_VARIABLE_DECLARATION;
+  public const int EB_FIELD = FIELD_DECLARATION;
+  public const int EB_CAST = CAST_EXPRESSION;
+  public const int EB_PLUS = ADD_EXPRESSION;
+  public const int EB_MINUS = SUB_EXPRESSION;
+  public const int EB_TIMES = MUL_EXPRESSION;
+  public const int EB_DIVIDE = DIV_EXPRESSION;
+  public const int EB_REMAINDER = MOD_EXPRESSION;
+  public const int EB_PLUSPLUS_Y = PRE_INC_EXPRESSION;
+  public const int EB_MINUSMINUS_Y = PRE_DEC_EXPRESSION;
+  public const int EB_MINUSMINUS_N = POST_DEC_EXPRESSION;
+  public const int EB_LSHIFT = SL_EXPRESSION;
+  public const int EB_RSHIFT = SR_EXPRESSION;
+  public const int EB_RSHIFTEX = BSR_EXPRESSION;
+  public const int EB_AND = BAND_EXPRESSION;
+  public const int EB_XOR = BXOR_EXPRESSION;
+  public const int EB_OR = BOR_EXPRESSION;
+  public const int EB_GT = GT_EXPRESSION;
+  public const int EB_GE = GE_EXPRESSION;
+  public const int EB_LT = LT_EXPRESSION;
+  public const int EB_LE = LE_EXPRESSION;
+  public const int EB_EQUAL_Y = EQ_EXPRESSION;
+  public const int EB_NOT_EQUAL = NE_EXPRESSION;
+  public const int EB_LOG_AND = LAND_EXPRESSION;
+  public const int EB_LOG_OR = LOR_EXPRESSION;
+  public const int EB_LOG_NOT = LNOT_EXPRESSION;
+  public const int EB_INSTANCEOF_Y = IS_EXPRESSION;
+  public const int EB_INT_LITERAL = INT_LITERAL_EXPRESSION;
+  public const int EB_LONG_LITERAL = LONG_LITERAL_EXPRESSION;
+  public const int EB_FLOAT_LITERAL = FLOAT_LITERAL_EXPRESSION;
+  public const int EB_DOUBLE_LITERAL = DOUBLE_LITERAL_EXPRESSION;
+  public const int LANG_JAVA = JAVA_LANGUAGE;
+  public const int LANG_C_SHARP = CSHARP_LANGUAGE;
+  public const int LANG_VB_NET = VBNET_LANGUAGE;
+  public const int LANG_DELPHI = DELPHI_LANGUAGE;
+  public const int LANG_CPP = CPP_LANGUAGE;
+}
 }

@@ -52,5 +52,9 @@ public struct AptModifier_Fields
   /// NEW is bit 30. Bit 31 is the sign bit, so adding another flag would make the value negative.
   /// </summary>
   public const int NEW=1073741824;
+  /// <summary>
+  /// Bit 31: a declaration whose meaning is not resolved yet; rules that judge names skip it.
+  /// </summary>
+  public const int NEEDS_SEMANTIC_RESOLUTION=unchecked((int)0x80000000);
 }
 }

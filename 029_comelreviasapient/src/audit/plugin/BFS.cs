@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.audit.plugin {
             // one-argument calls are skipped.
             if (args.Length<=1)
                 return;
-            if (call.Language==Language.CPP) {
+            if (call.Language==AptSource.CPP) {
                 // The format may be wrapped in casts; a non-literal first argument leaves nothing
                 // to parse.
                 AptLiteralExpression format = skipCast(args[0]);

@@ -67,7 +67,7 @@ namespace com.elrevia.sapient.audit.plugin
 			
 			if (asi != null)
 			{
-				if (asi.getOutOfBounds() == AptBoundedDomain.BEYOND_UPPER)
+				if (asi.getOutOfBounds() == AptIntegralDomain_Fields.IS_OUT_OF_BOUNDS)
 					return true;
 			}			
 			return false;

@@ -1,6 +1,7 @@
 using com.elrevia.sapient.audit.impl;
 using com.elrevia.sapient.core.plugin.audit;
 using com.elrevia.sapient.apt;
+using static com.elrevia.sapient.apt.AptRuleKinds;
 using com.elrevia.sapient.core;
 using com.elrevia.sapient.core.misc.audit;
 using System;
@@ -100,7 +101,7 @@ namespace com.elrevia.sapient.audit.plugin
         {
             // Declarations still awaiting semantic resolution are skipped, so their names are not
             // judged too early.
-            if ((decl.Modifiers & NEEDS_SEMANTIC_RESOLUTION) != 0)
+            if ((decl.Modifiers & AptModifier_Fields.NEEDS_SEMANTIC_RESOLUTION) != 0)
             {
                 return;
             }
@@ -234,7 +235,7 @@ namespace com.elrevia.sapient.audit.plugin
             IAuditMessage m = message(decl, "AuditNC.prefix", prefix, decl);
             if (m != null && decl is AptVariable)
             {
-                RefactoringAutofixFactory.addFieldPrefixAutofix(m, getAutoFixName(m, IAUTOFIXS.I12), (AptVariable)decl, prefix);
+                RefactoringAutofixFactory.addFieldPrefixAutofix(m, getAutoFixName(m, 12), (AptVariable)decl, prefix);
             }
         }
 
@@ -254,7 +255,7 @@ namespace com.elrevia.sapient.audit.plugin
                 IAuditMessage m = message(decl, "AuditNC.pascal", decl);
                 if (m != null)
                 {
-                    RefactoringAutofixFactory.toPascalStyleAutofix(m, getAutoFixName(m, IAUTOFIXS.I07), decl);
+                    RefactoringAutofixFactory.toPascalStyleAutofix(m, getAutoFixName(m, 7), decl);
                 }
             }
 
@@ -285,7 +286,7 @@ namespace com.elrevia.sapient.audit.plugin
                 IAuditMessage m = message(decl, "AuditNC.camel", decl);
                 if (m != null)
                 {
-                    RefactoringAutofixFactory.toCamelStyleAutofix(m, getAutoFixName(m, IAUTOFIXS.I08), decl);
+                    RefactoringAutofixFactory.toCamelStyleAutofix(m, getAutoFixName(m, 8), decl);
                 }
             }
             if (decl.Name.Contains("_"))
@@ -301,7 +302,7 @@ namespace com.elrevia.sapient.audit.plugin
                 IAuditMessage m = message(decl, "AuditNC.upper", decl);
                 if (m != null && decl is AptVariable)
                 {
-                    RefactoringAutofixFactory.toUpperCaseFieldAutofix(m, getAutoFixName(m, IAUTOFIXS.I02), (AptVariable)decl);
+                    RefactoringAutofixFactory.toUpperCaseFieldAutofix(m, getAutoFixName(m, 2), (AptVariable)decl);
                 }
             }
         }

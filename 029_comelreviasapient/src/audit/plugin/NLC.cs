@@ -1,6 +1,7 @@
 using com.elrevia.sapient.audit.impl;
 using com.elrevia.sapient.core.plugin.audit;
 using com.elrevia.sapient.apt;
+using static com.elrevia.sapient.apt.AptRuleKinds;
 using com.elrevia.sapient.core;
 
 

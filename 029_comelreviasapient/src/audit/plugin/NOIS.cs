@@ -1,6 +1,7 @@
 using com.elrevia.sapient.audit.impl;
 using com.elrevia.sapient.core.plugin.audit;
 using com.elrevia.sapient.apt;
+using static com.elrevia.sapient.apt.AptRuleKinds;
 
 
 
@@ -21,8 +22,8 @@ namespace com.elrevia.sapient.audit.plugin {
 				AptExpression operand = ((AptUnaryExpression)stmt.Condition).Operand;
 				int kind = operand.Kind;
 				if (!(stmt.ElseStatement == null && 
-					!(kind == EB_NOT_EQUAL && operand.getTranslatedKind() == InstanceOfKindHelper.EB_INSTANCEOF_Y) && 
-					!(kind == EB_EQUAL_Y && operand.getTranslatedKind() == InstanceOfKindHelper.EB_INSTANCEOF_Y) &&
+					!(kind == EB_NOT_EQUAL && operand.getTranslatedKind() == EB_INSTANCEOF_Y) && 
+					!(kind == EB_EQUAL_Y && operand.getTranslatedKind() == EB_INSTANCEOF_Y) &&
 					kind != EB_GT && kind != EB_GE && kind != EB_LT && kind != EB_LE)) {
 						message(cond, "AuditNOIS.1");
 				}

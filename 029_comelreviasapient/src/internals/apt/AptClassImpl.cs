@@ -1,3 +1,4 @@
+using static com.elrevia.sapient.apt.AptDeclaration_Fields;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.util;
 

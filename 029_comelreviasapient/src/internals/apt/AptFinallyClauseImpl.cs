@@ -1,5 +1,6 @@
 using System;
 
+using AptKinds = com.elrevia.sapient.apt.AptKinds;
 using AptCompoundStatement = com.elrevia.sapient.apt.AptCompoundStatement;
 using AptFinallyClause = com.elrevia.sapient.apt.AptFinallyClause;
 using AptVisitor = com.elrevia.sapient.apt.AptVisitor;

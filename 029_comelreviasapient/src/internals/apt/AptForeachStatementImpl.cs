@@ -1,5 +1,6 @@
 using System;
 
+using AptKinds = com.elrevia.sapient.apt.AptKinds;
 using AptExpression = com.elrevia.sapient.apt.AptExpression;
 using AptForeachStatement = com.elrevia.sapient.apt.AptForeachStatement;
 using AptStatement = com.elrevia.sapient.apt.AptStatement;

@@ -1,5 +1,6 @@
 using System;
 
+using AptKinds = com.elrevia.sapient.apt.AptKinds;
 using AptDeclaration = com.elrevia.sapient.apt.AptDeclaration;
 using AptImport = com.elrevia.sapient.apt.AptImport;
 using AptModifier = com.elrevia.sapient.apt.AptModifier;

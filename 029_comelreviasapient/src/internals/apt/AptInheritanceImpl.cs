@@ -1,5 +1,6 @@
 using System;
 
+using AptKinds = com.elrevia.sapient.apt.AptKinds;
 using AptAnalyzer = com.elrevia.sapient.apt.AptAnalyzer;
 using AptAttribute = com.elrevia.sapient.apt.AptAttribute;
 using AptClass = com.elrevia.sapient.apt.AptClass;

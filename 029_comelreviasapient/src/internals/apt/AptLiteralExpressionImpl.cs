@@ -1,5 +1,6 @@
 using System;
 
+using AptLanguageKind = com.elrevia.sapient.apt.AptLanguageKind;
 using AptLiteralExpression = com.elrevia.sapient.apt.AptLiteralExpression;
 using AptType = com.elrevia.sapient.apt.AptType;
 using AptVisitor = com.elrevia.sapient.apt.AptVisitor;

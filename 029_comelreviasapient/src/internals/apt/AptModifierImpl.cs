@@ -1,5 +1,6 @@
 using System;
 
+using AptKinds = com.elrevia.sapient.apt.AptKinds;
 using AptModifier = com.elrevia.sapient.apt.AptModifier;
 using AptVisitor = com.elrevia.sapient.apt.AptVisitor;
 

@@ -1,5 +1,6 @@
 using System;
 
+using AptKinds = com.elrevia.sapient.apt.AptKinds;
 using AptClass = com.elrevia.sapient.apt.AptClass;
 using AptDeclaration = com.elrevia.sapient.apt.AptDeclaration;
 using AptExpression = com.elrevia.sapient.apt.AptExpression;

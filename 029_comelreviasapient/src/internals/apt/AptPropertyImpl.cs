@@ -1,5 +1,7 @@
 using System;
 
+using AptKinds = com.elrevia.sapient.apt.AptKinds;
+using AptModifier_Fields = com.elrevia.sapient.apt.AptModifier_Fields;
 using AptAnalyzer = com.elrevia.sapient.apt.AptAnalyzer;
 using AptAttribute = com.elrevia.sapient.apt.AptAttribute;
 using AptExpression = com.elrevia.sapient.apt.AptExpression;
@@ -45,7 +47,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return (Modifiers & INDEXER) == INDEXER || parameters.Length > 0;
+				return (Modifiers & AptModifier_Fields.PROPERTY_DEFAULT) == AptModifier_Fields.PROPERTY_DEFAULT || parameters.Length > 0;
 			}
 		}
 

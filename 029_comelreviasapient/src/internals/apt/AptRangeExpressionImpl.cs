@@ -1,5 +1,6 @@
 using System;
 
+using AptKinds = com.elrevia.sapient.apt.AptKinds;
 using AptExpression = com.elrevia.sapient.apt.AptExpression;
 using AptRangeExpression = com.elrevia.sapient.apt.AptRangeExpression;
 using AptType = com.elrevia.sapient.apt.AptType;

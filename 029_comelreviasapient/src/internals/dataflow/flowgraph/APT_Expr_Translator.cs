@@ -817,7 +817,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			// A plain assignment of an initializer list to an array-typed target gets a new array
 			// with no dimension operands. The elements are then stored into that temp.
 			if (expr.Kind == AptObjectConstants.EXPR_ASSIGN
-				&& lhs.ValueType == TypeValues.TYPE_CLASS_ARRAY
+				&& lhs.ValueType == AptDomainType_Fields.ARRAY_OBJECT
 				&& expr.RightOperand is AptArrayInitializerExpression) 
 			{
 				//The RHS is an array initializer, and the LHS is an array.  Assign an  arbitrary size array to the LHS and then the

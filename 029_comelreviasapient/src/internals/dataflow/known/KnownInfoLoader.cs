@@ -415,8 +415,8 @@ namespace com.elrevia.sapient.internals.dataflow.known
             {
                 try
                 {
-                    string minStr = el.getAttribute(MIN_VALUE_ATTRIBUTE);
-                    string maxStr = el.getAttribute(MAX_VALUE_ATTRIBUTE);
+                    string minStr = el.getAttribute(KnownInfoLoader.MIN_VALUE_ATTRIBUTE);
+                    string maxStr = el.getAttribute(KnownInfoLoader.MAX_VALUE_ATTRIBUTE);
                     // An empty attribute keeps the type's default bound. If parsing fails after
                     // the minimum was read, that minimum is kept and the maximum stays at its
                     // default.
@@ -466,7 +466,7 @@ namespace com.elrevia.sapient.internals.dataflow.known
             // try to get the information from the knownInfoLibrary
             if (el != null)
             {
-                maybeNullStr = el.getAttribute(MAYBE_NULL_ATTRIBUTE);
+                maybeNullStr = el.getAttribute(KnownInfoLoader.MAYBE_NULL_ATTRIBUTE);
                 if (maybeNullStr.Equals("yes"))
                 {
                     nullness = ObjectDomain.MAYBE_NULL;

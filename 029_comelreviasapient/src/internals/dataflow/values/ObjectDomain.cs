@@ -35,6 +35,12 @@ namespace com.elrevia.sapient.internals.dataflow.values
         internal const int NONNULL_ONLY = 2;
         internal const int NULL_HERE = 4;
         internal const int NONNULL_HERE = 8;
+        // masks under the names the constants and string domains use: null only, a definite
+        // object, and the may-be bits alone
+        internal const int NULL = NULL_ONLY | NULL_HERE;
+        internal const int DEFINITE_JAVA_OBJECT = NONNULL_ONLY | NONNULL_HERE;
+        internal const int DOMAIN_NULL = NULL_HERE;
+        internal const int DOMAIN_NONEMPTY_STRING = NONNULL_HERE;
 
         internal int mask;
 

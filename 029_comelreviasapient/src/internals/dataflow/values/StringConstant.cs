@@ -48,10 +48,10 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				if (domain is StringDomain)
 				{
 					StringDomain strVal = (StringDomain)domain;
-					nullInfo = ObjectValueDomain.NOT_NULL;
+					nullInfo = DOMAIN_NONEMPTY_STRING;
 					if (Value == null && strVal.mayBeNull())
 					{
-						nullInfo |= ObjectValueDomain.POSSIBLE_JAVA_NULL;
+						nullInfo |= DOMAIN_NULL;
 					}
 					return new StringDomain(nullInfo, runtimeType, strVal.frontEndType());
 				}
@@ -90,10 +90,10 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				if (domain is StringDomain)
 				{
 					StringDomain strVal = (StringDomain)domain;
-					nullInfo = ObjectValueDomain.NOT_NULL;
+					nullInfo = DOMAIN_NONEMPTY_STRING;
 					if (Value == null && strVal.mayBeNull())
 					{
-						nullInfo |= ObjectValueDomain.POSSIBLE_JAVA_NULL;
+						nullInfo |= DOMAIN_NULL;
 					}
 					return new StringDomain(nullInfo, runtimeType, strVal.frontEndType());
 				}

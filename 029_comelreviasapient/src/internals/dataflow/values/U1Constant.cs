@@ -46,7 +46,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			return 8;
 		}
 
-		public override int ValueType => BasicValueDomain.BASIC_INT_DOMAIN1_MIN;
+		public override int ValueType => com.elrevia.sapient.dataflow.values.AptDomainType_Fields.U1;
 
 		private short val;
 

@@ -45,7 +45,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			return 16;
 		}
 
-		public override int ValueType => BasicValueDomain.BASIC_INT_DOMAIN1_MIN * 2;
+		public override int ValueType => com.elrevia.sapient.dataflow.values.AptDomainType_Fields.U1 * 2;
 
 		private int val;
 

@@ -49,7 +49,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
         /// The kind code is three times BASIC_INT_DOMAIN1_MIN, following 1 for bytes and 2 for
         /// shorts.
         /// </summary>
-        public override int ValueType => BasicValueDomain.BASIC_INT_DOMAIN1_MIN * 3;
+        public override int ValueType => com.elrevia.sapient.dataflow.values.AptDomainType_Fields.U1 * 3;
         private long val;
 
         public U4Constant(long val)

@@ -27,7 +27,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
         public override long ZeroBitMask => c;
 
-        public override int ValueType => BasicValueDomain.BASIC_INT_DOMAIN1_MIN * 3;
+        public override int ValueType => com.elrevia.sapient.dataflow.values.AptDomainType_Fields.U1 * 3;
 
         public override int bitSize()
         {

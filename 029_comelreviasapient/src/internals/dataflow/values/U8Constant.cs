@@ -45,7 +45,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			return 64;
 		}
 
-		public override int ValueType => BasicValueDomain.BASIC_INT_DOMAIN1_MIN * 4;
+		public override int ValueType => com.elrevia.sapient.dataflow.values.AptDomainType_Fields.U1 * 4;
 
 		private long val;
 

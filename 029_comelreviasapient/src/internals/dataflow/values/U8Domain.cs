@@ -28,7 +28,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
         public override long ZeroBitMask => c;
 
-        public override int ValueType => BasicValueDomain.BASIC_INT_DOMAIN1_MIN * 4;
+        public override int ValueType => com.elrevia.sapient.dataflow.values.AptDomainType_Fields.U1 * 4;
 
         public override int bitSize()
         {
