@@ -808,7 +808,7 @@ namespace Elrevia.SCI {
         SIDL_BIN_NOT = BitwiseNot, SIDL_ID_NOT = Long_VB_NOT, SIDL_BIN_AND = BitwiseAnd, SIDL_ID_AND = Long_VB_AND, SIDL_BIN_XOR = BitwiseXor,
         SIDL_ID_XOR = Long_VB_XOR, SIDL_BIN_OR = BitwiseOr, SIDL_ID_OR = Long_VB_OR, SIDL_LOG_NOT = LogicalNot, SIDL_LOG_XOR = LogicalXor,
         SIDL_LOG_AND = LogicalAnd, SIDL_LOG_OR = LogicalOr, SIDL_COMMA = CommaExpression, operationComma = CommaExpression,
-        SIDL_SUBSCR_EXPRESSION = ArrayAccess, SIDL_ARRAY_ACCESS_EXPRESSION = ArrayAccess, SIDL_CONDITIONAL_EXPRESSION = NullCoalescing,
+        SIDL_SUBSCR_EXPRESSION = ArrayAccess, SIDL_CONDITIONAL_EXPRESSION = NullCoalescing,
         SIDL_COND_EXPRESSION = Conditional, SIDL_CAST_EXPRESSION = TypeCast, SIDL_VB_CAST = StaticCast, SIDL_IMP_CAST_EXPRESSION = Implicit_Cast,
         SIDL_LOG_CAST_EXPRESSION = ConstCast, SIDL_CPP_CAST_EXPRESSION = ReinterpretCast, SIDL_DYNAMIC_CAST = DynamicCast, SIDL_REL_INSTANCEOF = RelInstanceof,
         SIDL_CONST_EXPRESSION = Constant, SciConstantExpressionKind = Constant, SIDL_CONST = Type, SIDL_DEFAULT = Default, SIDL_FUNCTION_CALL = FunctionCall,
@@ -820,7 +820,8 @@ namespace Elrevia.SCI {
         SIDL_DELETE_EXPRESSION = DeleteExp, SIDL_ARRAY_INIT_EXPRESSION = ArrayInitializer, SIDL_STRUCT_INIT_EXPRESSION = StructInitializer,
         SIDL_STRUCT_FIELD_INIT_EXPRESSION = StructFieldInitializer, SIDL_INIT_EXPRESSION = SetOrArrayExpression, SIDL_RANGE_EXPRESSION = RangeExpression,
         SIDL_DIRECT_INIT_EXPRESSION = DirectInitVariable, SIDL_VB_MYBASE = SuperReferenceExpression, SIDL_VB_MYCLASS = SelfReferenceExpression,
-        SIDL_AS_EXPRESSION = Implicit_Cast + 1, SIDL_WITH_ASSIGNMENT, SIDL_ADDRESS_OF_LABEL, SIDL_EXPRESSION_LIST, SIDL_POSTFIX_INC, SIDL_DELPHI_MOD, SIDL_DELPHI_SHL
+        SIDL_AS_EXPRESSION = Implicit_Cast + 1, SIDL_WITH_ASSIGNMENT, SIDL_ADDRESS_OF_LABEL, SIDL_EXPRESSION_LIST, SIDL_POSTFIX_INC, SIDL_DELPHI_MOD, SIDL_DELPHI_SHL,
+        SIDL_ARRAY_ACCESS_EXPRESSION
     }
 
     public interface SciExpressionList :

@@ -468,6 +468,23 @@ public class AptTypeKinds : AptObject_Fields
 /// </summary>
 public class AptConstants_Fields : AptObject_Fields
 {
+  public const int JAVA = JAVA_LANGUAGE;
+  public const int CSHARP = CSHARP_LANGUAGE;
+  public const int MSIL = MSIL_LANGUAGE;
+  public const int VBNET = VBNET_LANGUAGE;
+  public const int DELPHI = DELPHI_LANGUAGE;
+  public const int CPP = CPP_LANGUAGE;
+  public const int FIELD = FIELD_DECLARATION;
+  public const int FIELD_ACCESS = FIELD_ACCESS_EXPRESSION;
+  public const int VARIABLE_ACCESS = LOCAL_VARIABLE_ACCESS_EXPRESSION;
+  public const int ASSIGN_EXPRESSION = ASSIGNMENT_EXPRESSION;
+  public const int INTEGER_LITERAL = INT_LITERAL_EXPRESSION;
+  public const int CHARACTER_TYPE = CHAR_TYPE;
+  /// <summary>
+  /// Enum constants are built as fields; this kind is never built, so the accessor's checks
+  /// against it never hold for a variable.
+  /// </summary>
+  public const int ENUM_CONSTANT = AptRuleKinds.EB_ENUM_CONSTANT;
 }
 
 /// <summary>

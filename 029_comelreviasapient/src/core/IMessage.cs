@@ -35,5 +35,7 @@ namespace com.elrevia.sapient.core
 		public const int INFO  = 1;
 		public const int DEBUG = 2;
 		public const int ERROR = 3;
+		public const int INFORMATION = INFO;
+		public const int FATAL = ERROR;
 	}
 }

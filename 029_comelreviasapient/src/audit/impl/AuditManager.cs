@@ -371,7 +371,7 @@ namespace com.elrevia.sapient.audit.impl
 			{
 				orig = e;
 			}
-			log.log(new com.elrevia.sapient.core.Message(com.elrevia.sapient.util.ErrorLog_Fields.FATAL, Messages.getMessages().getString("AuditPlugin.1"), new Object[]{samples, orig}, orig));
+			log.log(new com.elrevia.sapient.core.Message(com.elrevia.sapient.core.IMessage_Fields.FATAL, Messages.getMessages().getString("AuditPlugin.1"), new Object[]{samples, orig}, orig));
 			return null;
 		}
 	}

@@ -39,9 +39,9 @@ using TypeKind = com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
 					switch (((System.Int32) printObject))
 					{
 						
-						case com.elrevia.sapient.core.misc.utilities.TypeKind_Fields.INT:  return "int";
+						case TypeKind.INT:  return "int";
 						
-						case com.elrevia.sapient.core.misc.utilities.TypeKind_Fields.LONG:  return "long";
+						case TypeKind.LONG:  return "long";
 						
 						default: 
 							return null;

@@ -4,6 +4,7 @@ namespace com.elrevia.sapient.audit.plugin
 	using System.Text;
 	using com.elrevia.sapient.apt;
 	using com.elrevia.sapient.audit.impl;
+	using com.elrevia.sapient.core.plugin.audit;
 	
 	/// <auditrule>
 	///   <name>Executing non cached parametrized SQL query</name>

@@ -1,6 +1,7 @@
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.audit.impl;
 using com.elrevia.sapient.core.misc.audit;
+using com.elrevia.sapient.core.plugin.audit;
 
 namespace com.elrevia.sapient.audit.plugin
 {

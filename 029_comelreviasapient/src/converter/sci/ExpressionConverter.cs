@@ -2297,7 +2297,7 @@ namespace com.elrevia.sapient.converter.sci
 
 		private AptPropertyReference getAccessor(SciElementKind kind, SciCompoundMember mbr)
 		{
-			SciAccessor[] accessors = mbr.Accessors;
+			System.Collections.IEnumerable accessors = mbr.Accessors;
 			foreach (SciAccessor a in accessors)
 			{
 				if (((SciElement)a).Kind == kind)
@@ -2312,7 +2312,7 @@ namespace com.elrevia.sapient.converter.sci
 		}
 		private AptEventReference getEventAccessor(SciElementKind kind, SciCompoundMember mbr)
 		{
-			SciAccessor[] accessors = mbr.Accessors;
+			System.Collections.IEnumerable accessors = mbr.Accessors;
 			foreach (SciAccessor a in accessors)
 			{
 				if (((SciElement)a).Kind == kind)

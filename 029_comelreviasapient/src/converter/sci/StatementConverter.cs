@@ -612,7 +612,7 @@ namespace com.elrevia.sapient.converter.sci {
         /// </summary>
         AptSwitchGroupImpl convertCaseStatement(SciCompoundStatement caseStmt)
         {                        
-            SciStatementList list = caseStmt.CodeBlock.Statements;
+            System.Collections.IEnumerable list = caseStmt.CodeBlock.Statements;
             System.Collections.Generic.List<AptStatement> elemList = new System.Collections.Generic.List<AptStatement>();
                      
             foreach (SciStatement sciLocalStmt in list) {               

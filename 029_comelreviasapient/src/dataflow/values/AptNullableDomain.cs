@@ -73,5 +73,6 @@ namespace com.elrevia.sapient.dataflow.values {
         AptValueDomain doOR(AptNullableDomain domain);
         AptValueDomain doXOR(AptNullableDomain domain);
         AptValueDomain doNOT();
+        int buildBinaryMask(AptNullableDomain op1);
     }
 }

@@ -57,6 +57,12 @@ namespace com.elrevia.sapient.internals.apt
 		public const int RESOLVED_VALUE_USED = (1 << 21);
 		public const int ARGUMENTS_CLEANED = (1 << 22);
 		public const int ARGUMENTS_RESOLVED = (1 << 23);
+		//set on methods and variables by the data flow graph
+		public const int NO_SIDE_EFFECTS = (1 << 24);
+		public const int VALUE_PROPAGATION_FAILED = (1 << 25);
+		public const int POSSIBLY_UNINITIALIZED = (1 << 26);
+		public const int NEED_VOLATILE_UPDATE = (1 << 27);
+		public const int NEEDS_VALUE_TRANSFER = (1 << 28);
 
 		protected internal static readonly AptClass[] EMPTY_CLASS_SET = new AptClass[0];
 

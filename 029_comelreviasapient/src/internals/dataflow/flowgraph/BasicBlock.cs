@@ -263,7 +263,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 			Var thVar = (Var)var;
 			if (thVar.VariableKind == 6)
 				return;
-			if (thVar.VariableKind == Var.cTEMP){
+			if (thVar.VariableKind == IVar_Fields.TEMPORARY){
 				ITuple srcTuple = ((TempVariable)thVar).sourceTuple();
 				thVar = (Var)srcTuple.getRealVariable(thVar);
 			}
@@ -279,7 +279,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 		public void updateValuesForCall(){
 			Var[] vt = ((ValueTable)cfg.ValueTable).Variables;
 			for (int j = 0; j < vt.Length; j++){
-				if (vt[j].VariableKind == Var.cMEMBER){
+				if (vt[j].VariableKind == IVar_Fields.MEMBER){
 					MemberVariable v = (MemberVariable) vt[j];
 					if (v.var.Const)
 						continue;

@@ -130,7 +130,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 		{
 			if (VariableKind == 4 || VariableKind == 5)
 			{
-				return com.elrevia.sapient.internals.dataflow.values.ObjectDomain.build(8, null, null);
+				return com.elrevia.sapient.internals.dataflow.values.ObjectDomain.build(8, null, (AptType) null);
 			}
 
 			AptType vtype = null;
@@ -161,7 +161,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 		{
 			if (VariableKind == 4 || VariableKind == 5)
 			{
-				return com.elrevia.sapient.internals.dataflow.values.ObjectDomain.build(8, null, null);
+				return com.elrevia.sapient.internals.dataflow.values.ObjectDomain.build(8, null, (AptType) null);
 			}
 
 			AptType vtype = null;

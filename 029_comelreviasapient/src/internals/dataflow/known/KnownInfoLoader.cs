@@ -441,7 +441,7 @@ namespace com.elrevia.sapient.internals.dataflow.known
             // The domain spans the range from minV to maxV with no known bits. For example, an I1
             // with no attributes gives -128 to 127.
             AptValueDomain v = IntegralDomain.build(code, minV, maxV, 0, 0,
-                IntegralDomain.NO_BITS_SET);
+                com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS);
 
             // An operandNo of -1 means the return value. Zero and above are parameter indexes.
             if (operandNo >= 0)

@@ -26,7 +26,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
         /// Maps each int field of AptDomainType to its name, used only to label types in debug
         /// messages.
         /// </summary>
-        private static Hashtable ourAptDomainTypes = getInterfaceFields(typeof(AptDomainType));
+        private static Hashtable ourAptDomainTypes = getInterfaceFields(typeof(AptDomainType_Fields));
         public IVar ResultVar
         {
             set

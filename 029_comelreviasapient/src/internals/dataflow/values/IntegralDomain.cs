@@ -220,7 +220,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				if (canMultiply(largestMagnitude, largestMagnitude2))
 				{
 					// Definitely no OOB.
-					OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+					OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 				}
 				
 				// 1
@@ -394,7 +394,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				int largestMagnitude2 = max(abs(l2), abs(h2));
 				if ((largestMagnitude * largestMagnitude2 == 0) || (largestMagnitude * largestMagnitude2 / largestMagnitude2 == largestMagnitude))
 				{
-					OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+					OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 				}
 				
 				// 1
@@ -672,7 +672,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				}
 				if (noOOB)
 				{
-					OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+					OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 				}
 				
 				// A sum of like-signed operands whose sign differs from its inputs has wrapped,
@@ -724,7 +724,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				}
 				if (noOOB)
 				{
-					OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+					OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 				}
 				
 				if ((((h1 ^ h2) < 0) || ((h1 + h2) ^ h1) >= 0) && (((l1 ^ l2) < 0) || ((l1 + l2) ^ l2) >= 0))
@@ -788,7 +788,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 						long minval = abs(l1);
 						if (canAdd(maxval, minval))
 						{
-							OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+							OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 						}
 					}
 					else
@@ -797,7 +797,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 						long minval = abs(l2);
 						if (canAdd(maxval, minval))
 						{
-							OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+							OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 						}
 					}
 				}
@@ -805,19 +805,19 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				{
 					if (canAdd(abs(h1), abs(l2)))
 					{
-						OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+						OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 					}
 				}
 				else if ((h2 ^ l1) < 0)
 				{
 					if (canAdd(abs(h2), abs(l1)))
 					{
-						OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+						OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 					}
 				}
 				else
 				{
-					OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+					OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 				}
 				
 				// The result range is l1-h2 .. h1-l2, kept only when neither extreme wraps.
@@ -867,7 +867,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 						int minval = abs(l1);
 						if (canAdd(maxval, minval))
 						{
-							OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+							OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 						}
 					}
 					else
@@ -876,7 +876,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 						int minval = abs(l2);
 						if (canAdd(maxval, minval))
 						{
-							OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+							OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 						}
 					}
 				}
@@ -884,19 +884,19 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				{
 					if (canAdd(abs(h1), abs(l2)))
 					{
-						OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+						OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 					}
 				}
 				else if ((h2 ^ l1) < 0)
 				{
 					if (canAdd(abs(h2), abs(l1)))
 					{
-						OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+						OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 					}
 				}
 				else
 				{
-					OOB = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+					OOB = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 				}
 				// In 32 bits each extreme falls back to the type limit on its own, so a wrap on
 				// one side does not widen the other.
@@ -1112,7 +1112,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				}
 				newHighValue = (value1 | value2) & ~newZeroBitMask;
 			}
-			return build(ValueType, newLowValue, newHighValue, newZeroBitMask, newOnesBitMask, com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError);
+			return build(ValueType, newLowValue, newHighValue, newZeroBitMask, newOnesBitMask, com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS);
 		}
 		
 		public virtual com.elrevia.sapient.dataflow.values.AptIntegralDomain doBOR(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain)
@@ -1139,7 +1139,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			{
 				newHighValue = (valueMask(HighValue) | domain.HighValue) & ~newZeroBitMask;
 			}
-			return build(ValueType, newLowValue, newHighValue, newZeroBitMask, newOnesBitMask, com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError);
+			return build(ValueType, newLowValue, newHighValue, newZeroBitMask, newOnesBitMask, com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS);
 		}
 		
 		public virtual com.elrevia.sapient.dataflow.values.AptIntegralDomain doBXOR(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain)
@@ -1150,7 +1150,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			long newOnesBitMask = (ZeroBitMask & domain.OnesBitMask) | (OnesBitMask & domain.ZeroBitMask);
 			long newLowValue = minTypeValue() | newOnesBitMask;
 			long newHighValue = maxTypeValue() & ~newZeroBitMask;
-			return build(ValueType, newLowValue, newHighValue, newZeroBitMask, newOnesBitMask, com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError);
+			return build(ValueType, newLowValue, newHighValue, newZeroBitMask, newOnesBitMask, com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS);
 		}
 		
 		public virtual com.elrevia.sapient.dataflow.values.AptBooleanDomain doLT(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain)
@@ -1331,7 +1331,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			long newLowValue;
 			long newHighValue;
-			int oob = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+			int oob = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 			// Negating the type minimum wraps, so the result covers the whole type and may be out
 			// of bounds.
 			if (LowValue == minTypeValue())
@@ -1358,14 +1358,14 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			long newLowValue = - (HighValue + 1);
 			long newHighValue = - (LowValue + 1);
 			
-			return build(ValueType, newLowValue, newHighValue, OnesBitMask, ZeroBitMask, com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError);
+			return build(ValueType, newLowValue, newHighValue, OnesBitMask, ZeroBitMask, com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS);
 		}
 		
 		public virtual com.elrevia.sapient.dataflow.values.AptIntegralDomain doINC()
 		{
 			long newLowValue = LowValue;
 			long newHighValue = HighValue;
-			int oob = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+			int oob = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 			// The top value wraps to the minimum. If the low bound is already the minimum, the
 			// range stays full with no overflow flagged.
 			if (newHighValue == maxTypeValue())
@@ -1388,7 +1388,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			long newLowValue = LowValue;
 			long newHighValue = HighValue;
-			int oob = com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError;
+			int oob = com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS;
 			if (newLowValue == minTypeValue())
 			{
 				// For unsigned types the decrement wraps below 0; -1 is passed as the low bound
@@ -1419,7 +1419,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			{
 				long newZeroBitMask = 0;
 				long newOnesBitMask = 0;
-				return build(domain.ValueType, newLowValue, newHighValue, newZeroBitMask, newOnesBitMask, com.elrevia.sapient.dataflow.values.AptDomainOOB_Fields.NoError);
+				return build(domain.ValueType, newLowValue, newHighValue, newZeroBitMask, newOnesBitMask, com.elrevia.sapient.dataflow.values.AptIntegralDomain_Fields.NOT_OUT_OF_BOUNDS);
 			}
 		}
 		
@@ -1850,7 +1850,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		}
 		static IntegralDomain()
 		{
-			ourTypes = getInterfaceFields(typeof(com.elrevia.sapient.dataflow.values.AptDomainType));
+			ourTypes = getInterfaceFields(typeof(com.elrevia.sapient.dataflow.values.AptDomainType_Fields));
 		}
 	}
 }

@@ -41,6 +41,11 @@ namespace com.elrevia.sapient.internals.dataflow.values
         internal const int DEFINITE_JAVA_OBJECT = NONNULL_ONLY | NONNULL_HERE;
         internal const int DOMAIN_NULL = NULL_HERE;
         internal const int DOMAIN_NONEMPTY_STRING = NONNULL_HERE;
+        // and under the names the known-method loader and instanceof constraints use
+        internal const int MAYBE_NULL = NULL_HERE | NONNULL_HERE;
+        internal const int MAYBE_NOT_NULL = NONNULL_HERE;
+        internal const int NOT_NULL = DEFINITE_JAVA_OBJECT;
+        internal const int NON_NULL = DEFINITE_JAVA_OBJECT;
 
         internal int mask;
 

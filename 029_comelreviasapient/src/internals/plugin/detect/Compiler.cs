@@ -187,7 +187,7 @@ namespace com.elrevia.sapient.internals.plugin.detect
             else if (EXCEPT == lex)
             {
                 Expr right = disjunction();
-                left = new BinaryExpr(BinaryExpr.EXCEPT, left, right);
+                left = new BinaryExpr(BinaryExpr.SUB, left, right);
             }
             return left;
         }
@@ -235,15 +235,15 @@ namespace com.elrevia.sapient.internals.plugin.detect
                 {
                     
                     case HIGHER: 
-                        result = new MetricExpr(MetricExpr.HIGHER, metric, scanner.val);
+                        result = new MetricExpr(MetricExpr.HIGHER_THAN, metric, scanner.val);
                         break;
                     
                     case LOWER: 
-                        result = new MetricExpr(MetricExpr.LOWER, metric, scanner.val);
+                        result = new MetricExpr(MetricExpr.LOWER_THAN, metric, scanner.val);
                         break;
 
                     case TOP: 
-                        result = new MetricExpr(MetricExpr.TOP, metric, scanner.val);
+                        result = new MetricExpr(MetricExpr.TOP_VALUES, metric, scanner.val);
                         // The '%' after top or bottom is optional; the number is read as a
                         // percentage either way.
                         if ('%' == lex)
@@ -251,7 +251,7 @@ namespace com.elrevia.sapient.internals.plugin.detect
                         break;
                     
                     case BOTTOM: 
-                        result = new MetricExpr(MetricExpr.BOTTOM, metric, scanner.val);
+                        result = new MetricExpr(MetricExpr.BOTTOM_VALUES, metric, scanner.val);
                         if ('%' == lex)
                             lex = scanner.getIdent();
                         break;

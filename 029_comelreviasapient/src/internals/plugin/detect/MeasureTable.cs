@@ -104,7 +104,7 @@ namespace com.elrevia.sapient.internals.plugin.detect
 		{
 			// A table that no rule uses is not measured and its table stays null, which
 			// getProblems then treats as having no problems.
-			if (metrics.Count < 1)
+			if (this.metrics.Count < 1)
 			{
 				if(jobControl != null) jobControl.update(1.0);
 				return ;
