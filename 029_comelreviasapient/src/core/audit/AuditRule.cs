@@ -134,7 +134,7 @@ namespace com.elrevia.sapient.core.audit
 				return element.Position;
 		}
 		
-		protected internal IAuditMessage message(AptObject element, string msg, System.Object[] values)
+		protected internal IAuditMessage message(AptObject element, string msg, params System.Object[] values)
 		{
 			return message(convertPosition(element), msg, values);
 		}
@@ -145,7 +145,7 @@ namespace com.elrevia.sapient.core.audit
 			return message(pos, msg, new System.Object[]{ val });
 		}
 		
-		protected internal IAuditMessage message(AptPosition pos, string msg, System.Object[] values)
+		protected internal IAuditMessage message(AptPosition pos, string msg, params System.Object[] values)
 		{
 			// A top-level message has no parent; the final false is what separates it from the
 			// child messages below, which pass true.
@@ -153,13 +153,13 @@ namespace com.elrevia.sapient.core.audit
 		}
 
 
-		protected internal IAuditMessage message(IAuditMessage parentMessage, AptObject element, string msg, System.Object[] values)
+		protected internal IAuditMessage message(IAuditMessage parentMessage, AptObject element, string msg, params System.Object[] values)
 		{
 			return message(parentMessage, convertPosition(element), msg, values);
 		}
 
 
-		protected internal IAuditMessage message(IAuditMessage parentMessage, AptPosition pos, String msg, System.Object[] values)
+		protected internal IAuditMessage message(IAuditMessage parentMessage, AptPosition pos, String msg, params System.Object[] values)
 		{
 			return this.logger.message(this, parentMessage, pos, msg, values, true);
 		}
