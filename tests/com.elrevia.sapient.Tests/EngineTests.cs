@@ -50,5 +50,84 @@ namespace com.elrevia.sapient.Tests
             var msg = Assert.Single(project.Messages);
             Assert.Equal("SEB", ((com.elrevia.sapient.core.plugin.audit.IAuditMessage)msg).Analyzer.Id);
         }
+    
+        [Fact]
+        public void NamingRuleReportsAClassNotInPascalCase()
+        {
+            var tree = new Tree();
+            tree.Class("sample");
+            tree.Class("Sample2");
+            var project = tree.Project();
+
+            Engine.run(project, new[] { Audit("NC") }, null, "");
+
+            var msg = (com.elrevia.sapient.core.plugin.audit.IAuditMessage)Assert.Single(project.Messages);
+            Assert.Equal("sample", msg.Position.Scope.Name);
+        }
+
+        [Fact]
+        public void DeclarationRuleReportsALocalWithoutInitialValue()
+        {
+            var tree = new Tree();
+            var bare = new AptVariableImpl(AptObject_Fields.LOCAL_VARIABLE_DECLARATION, "bare", new AptAttribute[0], 0, AptTypeImpl.Int);
+            var set = new AptVariableImpl(AptObject_Fields.LOCAL_VARIABLE_DECLARATION, "set", new AptAttribute[0], 0, AptTypeImpl.Int,
+                new AptLiteralExpressionImpl(AptObject_Fields.INT_LITERAL_EXPRESSION, null, AptTypeImpl.Int, 1L, "1"), null);
+            tree.Class("Sample", tree.Method("Run", new AptDeclarationStatementImpl(null, new AptDeclaration[] { bare, set })));
+            var project = tree.Project();
+
+            Engine.run(project, new[] { Audit("EIAV") }, null, "");
+
+            var msg = (com.elrevia.sapient.core.plugin.audit.IAuditMessage)Assert.Single(project.Messages);
+            Assert.Same(bare, msg.Position.Scope);
+        }
+
+        [Fact]
+        public void RuleWithoutSeverityIsDroppedAndLogged()
+        {
+            var registry = new ParameterRegistry();
+            var descriptor = new Moq.Mock<IAnalyzerDescriptor>();
+            descriptor.Setup(d => d.Id).Returns("SEB");
+            descriptor.Setup(d => d.Implementation).Returns("com.elrevia.sapient.audit.plugin.SEB");
+            descriptor.Setup(d => d.ParameterRegistry).Returns(registry);
+            var tree = new Tree();
+            tree.Class("Sample", tree.Method("Empty"));
+            var project = tree.Project();
+
+            new com.elrevia.sapient.audit.impl.AuditManager().run(project, new[] { descriptor.Object }, null, "");
+
+            var msg = Assert.Single(project.Messages);
+            Assert.False(msg is com.elrevia.sapient.core.plugin.audit.IAuditMessage);
+            Assert.Contains("SEB", msg.getMessage(new com.elrevia.sapient.core.misc.template.SimpleTemplateFormatter()));
+        }
+
+        private class Job : JobControl
+        {
+            public override void start(string task) { }
+            public override void subTask(string name) { }
+            public override void complete(int completed) { }
+        }
+
+        private static com.elrevia.sapient.core.metric.IMetricSurvey Find(com.elrevia.sapient.core.metric.IMetricSurvey s, AptDeclaration subject)
+        {
+            if (s.Subject == subject) return s;
+            return s.Children.Select(c => Find(c, subject)).FirstOrDefault(c => c != null);
+        }
+
+        [Fact]
+        public void MetricsMeasureMethodCountAndCyclomaticComplexity()
+        {
+            var tree = new Tree();
+            var cond = new AptLiteralExpressionImpl(AptObject_Fields.BOOLEAN_LITERAL_EXPRESSION, null, AptTypeImpl.Boolean, true, "true");
+            var branching = tree.Method("Branching", new AptIfStatementImpl(null, cond, new AptReturnStatementImpl(null, null), null));
+            var cls = tree.Class("Sample", branching, tree.Method("Plain"));
+            var project = tree.Project();
+            var metrics = Engine.getCodeInspector("Metric");
+            var plugin = (com.elrevia.sapient.metric.impl.MetricPlugin)metrics.createExecutableCodeInspector();
+
+            var survey = plugin.measure(project, new[] { metrics.Registry.getDescriptor("NOM"), metrics.Registry.getDescriptor("CC") }, new Job());
+
+            Assert.Equal(2, Find(survey, cls).getResult("NOM").getValue());
+            Assert.Equal(2, Find(survey, branching).getResult("CC").getValue());
+        }
     }
 }

@@ -375,7 +375,8 @@ public class AptObjectConstants : AptObject_Fields
 /// </summary>
 public class AptKinds : AptObject_Fields
 {
-  public new const int AptCompilationUnit = COMPILATION_UNIT;
+  // the model node takes MODEL (ROOT), the kind the metric survey and the audit manager look for
+  public new const int AptCompilationUnit = MODEL;
   public new const int AptFinallyClause = FINALLY_CLAUSE;
   public new const int AptForeachStatement = FOREACH_STATEMENT;
   public new const int AptIfStatement = IF_STATEMENT;
