@@ -129,5 +129,22 @@ namespace com.elrevia.sapient.Tests
             Assert.Equal(2, Find(survey, cls).getResult("NOM").getValue());
             Assert.Equal(2, Find(survey, branching).getResult("CC").getValue());
         }
+    
+        private static AptExpression Int(long v) => new AptLiteralExpressionImpl(AptObject_Fields.INT_LITERAL_EXPRESSION, null, AptTypeImpl.Int, v, v.ToString());
+
+        [Fact]
+        public void DataFlowRuleReportsDivisionByAConstantZero()
+        {
+            var tree = new Tree();
+            var byZero = new AptBinaryExpressionImpl(AptObject_Fields.DIV_EXPRESSION, null, AptTypeImpl.Int, Int(10), Int(0), false);
+            var byTwo = new AptBinaryExpressionImpl(AptObject_Fields.DIV_EXPRESSION, null, AptTypeImpl.Int, Int(10), Int(2), false);
+            tree.Class("Sample", tree.Method("Divide", new AptExpressionStatementImpl(null, byZero), new AptExpressionStatementImpl(null, byTwo)));
+            var project = tree.Project();
+
+            Engine.run(project, new[] { Audit("DBZ") }, null, "");
+
+            var msg = (com.elrevia.sapient.core.plugin.audit.IAuditMessage)Assert.Single(project.Messages);
+            Assert.Equal("DBZ", msg.Analyzer.Id);
+        }
     }
 }
