@@ -146,5 +146,34 @@ namespace com.elrevia.sapient.Tests
             var msg = (com.elrevia.sapient.core.plugin.audit.IAuditMessage)Assert.Single(project.Messages);
             Assert.Equal("DBZ", msg.Analyzer.Id);
         }
+    
+        private class Listener : ILogListener
+        {
+            internal readonly System.Collections.Generic.List<string> Texts = new System.Collections.Generic.List<string>();
+            public void receive(IMessage message) { Texts.Add(message.getMessage(new com.elrevia.sapient.core.misc.template.SimpleTemplateFormatter())); }
+        }
+
+        [Fact]
+        public void ManifestWithoutDescriptionIsRejectedAndLogged()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "sapient-bad-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var manifest = Path.Combine(dir, "sapient.xml");
+            File.WriteAllText(manifest, "<plugin><deployment library=\"x.dll\"/></plugin>");
+            var listener = new Listener();
+            Engine.Log.addLogListener(listener);
+            try
+            {
+                Assert.True(Engine.init(new[] { manifest }, new[] { Sapient.ResourceConstants.AUDIT_NAMES }, null));
+                Assert.Empty(Engine.getCodeInspectors());
+                Assert.Contains(listener.Texts, t => t.StartsWith("Plugin at ") && t.EndsWith(" has no description"));
+            }
+            finally
+            {
+                Engine.Log.removeLogListener(listener);
+                Load();
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }
