@@ -18,6 +18,7 @@ namespace Elrevia.SCI
         ProjectElement = 2,
         SciProjectMutable = Project,
         SciProjectReadOnly = Library,
+        LIBRARY = Library, Source = Project
     }
 
     /// <summary>

@@ -126,7 +126,12 @@ namespace Elrevia.SCI
         Access_Public = Public, Access_Private = Private, Access_Protected = Protected, Access_Friend = Internal, Access_Anything = Default,
         AccessPublic = Public, AccessPrivate = Private, AccessProtected = Protected, AccessInternal = Internal, AccessInternalProtected = Protected_Internal,
         ProtectedInternal = Protected_Internal, TypeFinal = Sealed, TypeAbstract = Abstract, Final = Sealed, Init = Const, Params = Parameter_Params,
-        Indexer = Property_Default, Destructor = 63, Member = 64
+        Indexer = Property_Default, Destructor = 63, Member = 64,
+        CLASSHELPER = ClassHelper, CONSTRUCTOR = Default_Constructor, EXPLICIT = Explicit, EXTERN = Extern, FINAL = Sealed, HIDING = New,
+        INLINE = Inline, INTERNAL = Internal, MESSAGE = DelphiMessage, OPERATOR = Operator, OVERLOAD = Overloads, OVERRIDDEN = Override, PUBLIC = Public,
+        READONLY = ReadOnly, REINTRODUCE = New, SIDL_GLOBAL = Static, SIDL_OUT_PARAM = Parameter_Out, SIDL_REF_PAR_ = Parameter_ByRef,
+        SIDL_VAR_PARAM = Parameter_InOut, UNSAFE = Unsafe, VALUED = Parameter_Optional, WRITEONLY = WriteOnly,
+        DLLIMPORT = 65, FORWARD = 66, FRIEND = 67, GENERATED_VAR = 68
     }
 
     /// <summary>

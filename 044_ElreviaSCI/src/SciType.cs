@@ -16,7 +16,9 @@ namespace Elrevia.SCI
         Builtin = Ordinary, Instantiation = ParametrizedType, RangeReference = Range, SPECIALIZED = ParametrizedType,
         eTYPE_REF = Ordinary, eSPECIAL_REF_TYPE = ParametrizedType, eARRAY = Array,
         Class = Ordinary, NamedReference = Ordinary, GenericType = ParametrizedType,
-        Const = 10, Volatile = 11, Unknown = 12
+        Const = 10, Volatile = 11, Unknown = 12,
+        SciArrayTypeKind = Array, SciCompoundTypeKind = Compound, SciGenericTypeKind = ParametrizedType, SciNullTypeKind = TypeOfNull,
+        SciOrdinaryTypeKind = Ordinary, SciPointerTypeKind = Pointer, SciPrimitiveTypeKind = Unknown + 1, SciSetTypeKind = Set
     }
 
 

@@ -1,11 +1,11 @@
 namespace com.elrevia.sapient.audit.impl
 {
+using TypeKind = com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
+
 	using AptExpression=com.elrevia.sapient.apt.AptExpression;
 	using AptDeclaration=com.elrevia.sapient.apt.AptDeclaration;
 	using HTMLTemplateFormatter=com.elrevia.sapient.core.misc.template.HTMLTemplateFormatter;
-	using Operator=com.elrevia.sapient.core.misc.utilities.Operator;
 	using AptIntegralDomain=com.elrevia.sapient.dataflow.values.AptIntegralDomain;
-	using AptOperator_Fields=com.elrevia.sapient.apt.AptOperator_Fields;
 	
 	public class AuditTemplateFormatter:HTMLTemplateFormatter
 	{
@@ -39,9 +39,9 @@ namespace com.elrevia.sapient.audit.impl
 					switch (((System.Int32) printObject))
 					{
 						
-						case com.elrevia.sapient.core.misc.utilities.TypeKind_Fields.INT:  return "int";
+						case TypeKind.INT:  return "int";
 						
-						case com.elrevia.sapient.core.misc.utilities.TypeKind_Fields.LONG:  return "long";
+						case TypeKind.LONG:  return "long";
 						
 						default: 
 							return null;

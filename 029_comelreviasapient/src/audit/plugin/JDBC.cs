@@ -4,6 +4,7 @@ namespace com.elrevia.sapient.audit.plugin
 	using System.Text;
 	using com.elrevia.sapient.apt;
 	using com.elrevia.sapient.audit.impl;
+	using com.elrevia.sapient.core.plugin.audit;
 	
 	/// <auditrule>
 	///   <name>Executing non cached parametrized SQL query</name>
@@ -35,13 +36,13 @@ namespace com.elrevia.sapient.audit.plugin
 			
 			// Only concatenation is flattened; any non-literal part, such as a variable, becomes
 			// '?'. For "select * from t where id=" + id this gives "select * from t where id=?".
-			if (expr.Kind == AptExpression.ADD)
+			if (expr.Kind == AptExpression_Fields.ADD)
 			{
 				AptBinaryExpression binexp = (AptBinaryExpression) expr;
 				getQueryString(binexp.LeftOperand, buf);
 				getQueryString(binexp.RightOperand, buf);
 			}
-			else if (expr.Kind == AptExpression.STRING_LITERAL)
+			else if (expr.Kind == AptExpression_Fields.STRING_LITERAL)
 			{
 				buf.Append(((AptLiteralExpression) expr).StringValue);
 			}
@@ -95,7 +96,7 @@ namespace com.elrevia.sapient.audit.plugin
 						AptExpression arg = args[0];
 						// A single literal has no parameter part, so only concatenated queries are
 						// considered.
-						if (arg.Kind == AptExpression.ADD)
+						if (arg.Kind == AptExpression_Fields.ADD)
 						{
 							StringBuilder buf = new StringBuilder();
 							getQueryString(arg, buf);

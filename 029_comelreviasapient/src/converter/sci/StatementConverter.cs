@@ -35,7 +35,6 @@ using AptWithStatementImpl=com.elrevia.sapient.internals.apt.AptWithStatementImp
 using AptYieldBreakStatementImpl=com.elrevia.sapient.internals.apt.AptYieldBreakStatementImpl;
 
 using AptSourceAccessor=com.elrevia.sapient.internals.apt.AptSourceAccessor;
-using SourceFile=com.elrevia.sapient.internals.apt.SourceFile;
 
 using Elrevia.SCI;
 
@@ -613,7 +612,7 @@ namespace com.elrevia.sapient.converter.sci {
         /// </summary>
         AptSwitchGroupImpl convertCaseStatement(SciCompoundStatement caseStmt)
         {                        
-            SciStatementList list = caseStmt.CodeBlock.Statements;
+            System.Collections.IEnumerable list = caseStmt.CodeBlock.Statements;
             System.Collections.Generic.List<AptStatement> elemList = new System.Collections.Generic.List<AptStatement>();
                      
             foreach (SciStatement sciLocalStmt in list) {               

@@ -26,6 +26,16 @@ namespace com.elrevia.sapient.core.audit
 		/// 4096.
 		/// </summary>
 		public const int DATAFLOW_REQ = 1 << 12;
+		/// <summary>
+		/// Checker categories as the rules name them; each stands for the groups its rules visit.
+		/// </summary>
+		public const int CHECKER_SIMPLE_BUGS = EXPRESSION_GRP;
+		public const int CHECKER_MULTITHREADED_CORRECTNESS = EXPRESSION_GRP;
+		public const int CHECKER_BAD_PRACTICE = EXPRESSION_GRP;
+		public const int CHECKER_CORRECTNESS = STATEMENT_GRP | EXPRESSION_GRP;
+		public const int CHECKER_PERFORMANCE = STATEMENT_GRP | EXPRESSION_GRP;
+		public const int CHECKER_EXPERIMENTAL = STATEMENT_GRP | DECLARATION_GRP;
+		public const int CHECKER_NOISE = DECLARATION_GRP;
 		
 		private IAnalyzerDescriptor analyzer;
 		private int severity;
@@ -124,7 +134,7 @@ namespace com.elrevia.sapient.core.audit
 				return element.Position;
 		}
 		
-		protected internal IAuditMessage message(AptObject element, string msg, System.Object[] values)
+		protected internal IAuditMessage message(AptObject element, string msg, params System.Object[] values)
 		{
 			return message(convertPosition(element), msg, values);
 		}
@@ -135,7 +145,7 @@ namespace com.elrevia.sapient.core.audit
 			return message(pos, msg, new System.Object[]{ val });
 		}
 		
-		protected internal IAuditMessage message(AptPosition pos, string msg, System.Object[] values)
+		protected internal IAuditMessage message(AptPosition pos, string msg, params System.Object[] values)
 		{
 			// A top-level message has no parent; the final false is what separates it from the
 			// child messages below, which pass true.
@@ -143,13 +153,13 @@ namespace com.elrevia.sapient.core.audit
 		}
 
 
-		protected internal IAuditMessage message(IAuditMessage parentMessage, AptObject element, string msg, System.Object[] values)
+		protected internal IAuditMessage message(IAuditMessage parentMessage, AptObject element, string msg, params System.Object[] values)
 		{
 			return message(parentMessage, convertPosition(element), msg, values);
 		}
 
 
-		protected internal IAuditMessage message(IAuditMessage parentMessage, AptPosition pos, String msg, System.Object[] values)
+		protected internal IAuditMessage message(IAuditMessage parentMessage, AptPosition pos, String msg, params System.Object[] values)
 		{
 			return this.logger.message(this, parentMessage, pos, msg, values, true);
 		}

@@ -1,10 +1,11 @@
+using static com.elrevia.sapient.dataflow.flowgraph.ITuple_Fields;
+using static com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
 using System;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.dataflow.flowgraph;
 using com.elrevia.sapient.internals.dataflow.values;
 using AptObjectDomain = com.elrevia.sapient.dataflow.values.AptObjectDomain;
 using AptValue = com.elrevia.sapient.dataflow.values.AptValueDomain;
-using FlowGraph = com.elrevia.sapient.internals.dataflow.flowgraph.FlowGraph;
 using ValueTable = com.elrevia.sapient.internals.dataflow.flowgraph.ValueTable;
 using ConstraintCollection = com.elrevia.sapient.internals.dataflow.flowgraph.ConstraintCollection;
 

@@ -1,9 +1,9 @@
+using AptValueDomain_Fields = com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
 using System;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.dataflow.flowgraph;
 using com.elrevia.sapient.dataflow.values;
 using com.elrevia.sapient.internals.apt;
-using com.elrevia.sapient.utils;
 
 namespace com.elrevia.sapient.internals.dataflow.values
 {

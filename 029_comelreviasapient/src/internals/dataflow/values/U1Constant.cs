@@ -2,7 +2,6 @@ using System;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.dataflow.values;
 using com.elrevia.sapient.internals.apt;
-using com.elrevia.sapient.utils;
 
 namespace com.elrevia.sapient.internals.dataflow.values
 {
@@ -47,7 +46,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			return 8;
 		}
 
-		public override int ValueType => BasicValueDomain.BASIC_INT_DOMAIN1_MIN;
+		public override int ValueType => com.elrevia.sapient.dataflow.values.AptDomainType_Fields.U1;
 
 		private short val;
 
