@@ -601,7 +601,7 @@ namespace Elrevia.SCI {
         SciElementKindFunction = Function, SciElementKindOperator = Operator, SciElementKindCallback = CompoundField + 1, SciElementKindAnnotationType,
         SciElementKindReference, SciElementKindUsecase, SciElementKindObject, SciElementKindActor, SciElementKindSymbol,
         SciElementKindConnection, SciElementKindAssert, SciElementKindFactory, SciElementKindProgram, SciElementKindProject,
-        STRUCTURE = Struct, UNION = Union, ENUMERATION = Enum, DELEGATE = Delegate, MODULE = Module, TYPE_PARAMETER = GenericParameter,
+        STRUCTURE = Struct, ENUMERATION = Enum, MODULE = Module, TYPE_PARAMETER = GenericParameter,
         SciStructKind = Struct, SciEnumKind = Enum, SciUnionKind = Union, SciDelegateKind = Delegate, SciClassReferenceKind = Class,
         ADDER = Event_Add, REMOVER = Event_Remove, GETTER = Property_Get, SETTER = Property_Set, e_Adder = Event_Add, e_Getter = Property_Get,
         EventAddAccessor = Event_Add, EventRemoveAccessor = Event_Remove, PropertyGetAccessor = Property_Get, PropertySetAccessor = Property_Set,
