@@ -4,10 +4,8 @@ using System.Text;
 using Elrevia.Delphi;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common;
-using Elrevia.SCI.Impl.Common.SymbolTable;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.SCI.Impl.Delphi.DeepObjects;
-using Elrevia.SCI.Impl.Delphi.Helpers;
 
 namespace Elrevia.SCI.Impl.Delphi
 {

@@ -1,8 +1,5 @@
 using System;
 
-using Elrevia.Together.Kernel2;
-using Elrevia.Together.KernelUtil2;
-using Elrevia.Together.KernelUtil2.Internal.Project;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
 

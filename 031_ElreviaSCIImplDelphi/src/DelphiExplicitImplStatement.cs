@@ -3,7 +3,6 @@ using System.Text;
 
 using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.SCI.Impl.Common.CSharp;
 using Elrevia.SCI.Impl.Common;
 
 namespace Elrevia.SCI.Impl.Delphi

@@ -6,13 +6,6 @@ using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.Delphi;
-using Elrevia.Delphi.Editor;
-using Elrevia.Delphi.Headers;
-using Elrevia.Delphi.QUAVABEX;
-using Elrevia.Delphi.Syntax;
-using Elrevia.Globalization.Invariant;
-using Elrevia.SCI.Impl.Delphi.Refactoring;
-using ToolsAPI;
 
 
 namespace Elrevia.SCI.Impl.Delphi

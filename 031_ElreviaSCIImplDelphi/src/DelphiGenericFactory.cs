@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using VFS = Branetec.Modeling.VFS;
+using VFS;
 using SCI = Elrevia.SCI;
 using SourceImpl = Elrevia.SCI.Impl.Common.Source;
 

@@ -2,13 +2,9 @@ using System;
 using System.Text;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
-using SciAttributeUsageFlags = Elrevia.SCI.SciAttributeUsageFlags;
-using SciVisibility = Elrevia.SCI.SciVisibility;
 using SciElementKind = Elrevia.SCI.SciElementKind;
-using SciModifierFlags = Elrevia.SCI.SciModifierFlags;
 using SciTemplateParameterConstraint = Elrevia.SCI.SciTemplateParameterConstraint;
 using Elrevia.SCI;
-using Elrevia.SCI.Impl.Common.DelphiParser;
 using Elrevia.Delphi;
 
 namespace Elrevia.SCI.Impl.Delphi

@@ -5,7 +5,6 @@ using Elrevia.Studio.Delphi.STAPI;
 
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.SCI.Impl.Common.Source.ObjectImpls;
 
 namespace Elrevia.SCI.Impl.Delphi
 {

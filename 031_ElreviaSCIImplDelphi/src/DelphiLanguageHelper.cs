@@ -6,7 +6,6 @@ using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.SCI.Impl.Common.Tuples;
-using Elrevia.SCI.Impl.Common.Vs;
 using Elrevia.Delphi;
 
 namespace Elrevia.SCI.Impl.Delphi

@@ -5,7 +5,7 @@ using Elrevia.SCI.Impl.Common.Source;
 
 namespace Elrevia.SCI.Impl.Delphi
 {
-	using Delphi = Elrevia.Delphi;
+	using Elrevia.Delphi;
 
 	/// <summary>
 	/// A method implementation in the unit, linked to its declaration through Member. It is
@@ -13,7 +13,7 @@ namespace Elrevia.SCI.Impl.Delphi
 	/// </summary>
 	public class DelphiMethodDefinition : SourceObjectBase, SciMemberDefinition {
 		private SciMember myMember = null;
-		private Delphi.MethodNode myNode = null;
+		private MethodNode myNode = null;
 		private INode myCUN = null;
 
 		public DelphiMethodDefinition(SourceFile file, SourceObject owner) : base(file, owner) {}
@@ -33,7 +33,7 @@ namespace Elrevia.SCI.Impl.Delphi
         /// The cached node is rebuilt for every definition in the namespace whenever it is missing
         /// or belongs to an older compilation unit.
         /// </summary>
-        internal Delphi.MethodNode DefinitionNode {
+        internal MethodNode DefinitionNode {
 			get {
                 if(myNode == null || !IsValidNode())
                     CorrespondDefinitionsWithNodes();
@@ -41,7 +41,7 @@ namespace Elrevia.SCI.Impl.Delphi
 			}
 		}
 
-		internal void setNode(Delphi.MethodNode node, INode cun) {
+		internal void setNode(MethodNode node, INode cun) {
 			myNode = node;
             myCUN = cun;
 		}
@@ -77,7 +77,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		}
 
         public override Elrevia.SCI.SciTextPositions GetPositions() {
-            Delphi.Node node = DefinitionNode;
+            Node node = DefinitionNode;
             if(null != node) return new SciTextPositions(node.startLoc, node.endLoc);
             return new SciTextPositions(0, 0);
         }
@@ -88,7 +88,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		/// order; more definitions than nodes makes the list indexer throw.
 		/// </summary>
 		private void CorrespondDefinitionsWithNodes() {
-			System.Collections.Generic.List<Delphi.MethodNode> nodes = new System.Collections.Generic.List<Delphi.MethodNode>();
+			System.Collections.Generic.List<MethodNode> nodes = new System.Collections.Generic.List<MethodNode>();
 
 			// The first child of the file is taken as its namespace declaration.
 			SourceNamespaceDeclaration nsdecl = (SourceNamespaceDeclaration)AlgUtil.Nth(file.childs, 0);
@@ -96,7 +96,7 @@ namespace Elrevia.SCI.Impl.Delphi
 				INode cun = (INode)AlgUtil.Nth(file.project.Helper.ChildPerformer.FileOrNamespaceElements(updater.CompilationUnitNode), 0);
 				System.Collections.IEnumerable methodsSRC = file.project.Helper.ChildPerformer.Objects(cun);
 				foreach(INode mn in methodsSRC) {
-					Delphi.MethodNode node = NewParserHelper.Convert(mn) as Delphi.MethodNode;
+					MethodNode node = NewParserHelper.Convert(mn) as MethodNode;
 					if(node != null) nodes.Add(node);
 				}
 
@@ -123,7 +123,7 @@ namespace Elrevia.SCI.Impl.Delphi
 				INode cun = (INode)AlgUtil.Nth(file.project.Helper.ChildPerformer.FileOrNamespaceElements(updater.CompilationUnitNode), 0);
 				System.Collections.IEnumerable methodsSRC = file.project.Helper.ChildPerformer.Objects(cun);
 				foreach(INode mn in methodsSRC) {
-					Delphi.MethodNode node = NewParserHelper.Convert(mn) as Delphi.MethodNode;
+					MethodNode node = NewParserHelper.Convert(mn) as MethodNode;
 					if(node != null) {
 						SciMember member = GetMember(node, nsdecl);
 						// Null results are kept so indices stay aligned with the definitions.
@@ -147,8 +147,8 @@ namespace Elrevia.SCI.Impl.Delphi
 		/// path is walked through nested class parts by case-insensitive name, and Run is then
 		/// matched by signature. Any missing class part gives null.
 		/// </summary>
-		private SciMember GetMember(Delphi.MethodNode mn, SciNamespaceDeclaration nsdecl) {
-			string nodename = Delphi.Node.NameOf(mn.name);
+		private SciMember GetMember(MethodNode mn, SciNamespaceDeclaration nsdecl) {
+			string nodename = Node.NameOf(mn.name);
 			int pos = nodename.LastIndexOf('.');
 			if(pos != -1) {
 				string clsname = nodename.Substring(0, pos);
@@ -170,8 +170,8 @@ namespace Elrevia.SCI.Impl.Delphi
 					using(IFileUpdater updater = file.GetUpdater()) {
 						foreach(SciObject obj in found.Objects) {
 							if(obj is SciMethod) {
-								Delphi.MethodNode method;
-								method = NewParserHelper.Convert(updater.Get(obj)) as Delphi.MethodNode;
+								MethodNode method;
+								method = NewParserHelper.Convert(updater.Get(obj)) as MethodNode;
 								string sig = buildSignature(method, null);
 								if(method != null && String.Compare(sig, sgn, true) == 0)
 									return (SciMethod)obj;
@@ -194,8 +194,8 @@ namespace Elrevia.SCI.Impl.Delphi
 				string sgn = buildSignature(mn, nodename);
 				using(IFileUpdater updater = file.GetUpdater()) {
 					foreach(SciMethod meth in unitclass.Methods) {
-						Delphi.MethodNode method;
-						method = NewParserHelper.Convert(updater.Get(meth)) as Delphi.MethodNode;
+						MethodNode method;
+						method = NewParserHelper.Convert(updater.Get(meth)) as MethodNode;
 						string sig = buildSignature(method, null);
 						if(method != null && String.Compare(sig, sgn, true) == 0)
 							return (SciMethod)meth;
@@ -211,9 +211,9 @@ namespace Elrevia.SCI.Impl.Delphi
 		/// Run&lt;2&gt;( + parameters + ), with static appended for a class static method marked
 		/// static.
 		/// </summary>
-		private string buildSignature(Delphi.MethodNode mn, string name) {
+		private string buildSignature(MethodNode mn, string name) {
 			System.Text.StringBuilder sgn = new System.Text.StringBuilder();
-			if (name == null) name = Delphi.Node.NameOf(mn.name);
+			if (name == null) name = Node.NameOf(mn.name);
 			int pos = name.LastIndexOf('.');
 			if (pos > 0)
 				name = name.Substring(pos + 1);
@@ -224,15 +224,15 @@ namespace Elrevia.SCI.Impl.Delphi
 			{
 				// For a dotted name the generic parameters can sit on the right operand, as in
 				// TFoo.Run<T>.
-				Delphi.BinaryOp binNode = mn.name as Delphi.BinaryOp;
+				BinaryOp binNode = mn.name as BinaryOp;
 				if (binNode != null && binNode.right != null && binNode.right.GenericParms != null && binNode.right.GenericParms.ParamCount > 0)
 					sgn.Append("<").Append(binNode.right.GenericParms.ParamCount).Append(">");
 			}
 			string parms = NewResolver.getParametersSignature(mn.type.Symbol, base.Project, this);
             sgn.Append("(").Append(parms).Append(")");
             // Keeps a static class method from matching a non-static one with equal parameters.
-            if(mn.kind == Delphi.Node.Kind.classStaticMethod &&
-                mn.directives != null && mn.directives.Contains(Delphi.Modifiers.static_)) {
+            if(mn.kind == Node.Kind.classStaticMethod &&
+                mn.directives != null && mn.directives.Contains(Modifiers.static_)) {
                 sgn.Append("static");
             }
 			return sgn.ToString();

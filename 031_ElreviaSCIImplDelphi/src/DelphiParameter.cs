@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Elrevia.Delphi;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.Studio.ToolsAPI.Editor.Texts.Compiler;
 using Node = Elrevia.Delphi.Node;
 
 namespace Elrevia.SCI.Impl.Delphi {

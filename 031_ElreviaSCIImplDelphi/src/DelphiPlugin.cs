@@ -1,8 +1,6 @@
 using Elrevia.SCI;
 using VFS;
 using Elrevia.SCI.Impl.Common;
-using Elrevia.Modeling.VFS.API;
-using Elrevia.Studio.ToolsAPI.Notification;
 using PlatformProject = VFS.PlatformProject;
 
 namespace Elrevia.SCI.Impl.Delphi {

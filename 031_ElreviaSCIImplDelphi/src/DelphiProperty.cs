@@ -5,8 +5,6 @@ using System.Text;
 
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.SCI.Utils;
-using Elrevia.SCI.Impl.Common.Source.Info;
 
 using Elrevia.SCI;
 

@@ -1,6 +1,5 @@
 using Elrevia.Together.OpenAPI3.Extensibility;
 
-using Elrevia.SCI.Utils;
 
 namespace Elrevia.SCI.Impl.Delphi {
     public class DelphiSCIModule : TogetherPlugin {

@@ -6,7 +6,6 @@ using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common;
 
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.SCI.Utils;
 
 namespace Elrevia.SCI.Impl.Delphi {
     #region DelphiSourceFile

@@ -10,9 +10,7 @@ using Elrevia.Delphi.Parser;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.SCI.Impl.Common.Tuples;
-using Elrevia.SCI.Impl.Common.Source.UtilityClasses;
 
-using Elrevia.Modeling.Utilities;
 
 namespace Elrevia.SCI.Impl.Delphi
 {

@@ -3,8 +3,6 @@ using System.Text;
 using Elrevia.Delphi;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl.Delphi;
-using Elrevia.SCI.ModelAccess;
-using Elrevia.SCI.ModelAccess.Query;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.SCI.Impl.Common;
 

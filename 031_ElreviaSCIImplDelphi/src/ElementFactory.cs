@@ -1,7 +1,6 @@
 using Elrevia.Delphi;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.SCI.Impl.Common.SCIDocumentationHelper;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions;
 using Elrevia.Studio.Delphi;
 using SCI = Elrevia.SCI;

@@ -8,6 +8,7 @@ using Elrevia.Delphi;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Instantiations;
+using Tuples = Elrevia.SCI.Impl.Common.Tuples;
 
 namespace Elrevia.SCI.Impl.Delphi
 {

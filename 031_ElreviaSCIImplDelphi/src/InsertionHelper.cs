@@ -8,9 +8,7 @@ using Parser = Elrevia.Delphi.Parser;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.SCI.Impl.Common.Tuples;
-using Elrevia.SCI.Impl.Common.Source.UtilityClasses;
 
-using Owner = Elrevia.SCI.Impl.Delphi.ScopePartOwner;
 
 namespace Elrevia.SCI.Impl.Delphi
 {

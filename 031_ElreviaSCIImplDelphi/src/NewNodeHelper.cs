@@ -1,9 +1,7 @@
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.Delphi;
-using Elrevia.Delphi.Syntax;
 using Elrevia.SCI.Impl.Delphi.DeepObjects;
-using Elrevia.SCI.Impl.Delphi.Linguist;
 using System.Collections;
 using System.Collections.Generic;
 using System;

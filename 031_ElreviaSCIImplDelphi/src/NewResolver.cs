@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.SCI.Impl.Delphi.oldDataModel;
 using Elrevia.SCI.Impl.Delphi.resolver;
 using Elrevia.SCI.Impl.Delphi.DCU;
 using Elrevia.SCI.Impl.Delphi.DeepObjects;
@@ -14,7 +13,6 @@ using Elrevia.SCI.Impl.Delphi.DeepObjects.Statements;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions;
 using Elrevia.Delphi;
 using Elrevia.SCI.Ext;
-using Elrevia.Delphi.Helpers;
 
 namespace Elrevia.SCI.Impl.Delphi
 {

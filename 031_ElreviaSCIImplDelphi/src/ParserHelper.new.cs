@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Elrevia.Delphi;
 using Elrevia.SCI.Impl.Common;
-using Elrevia.SCI.Impl.Common.SCIDocumentationHelper;
 
 #pragma warning disable 1591
 

@@ -17,6 +17,7 @@ namespace Elrevia.SCI
         ProjectElement = 2,
         SciProjectMutable = Project,
         SciProjectReadOnly = Library,
+        Binary = Library,
     }
 
     /// <summary>

@@ -123,7 +123,26 @@ namespace Elrevia.SCI
         HAS_PRIVATE_VISIBILITY = Private, HAS_GLOBAL_VISIBILITY = Public, FROMINTERFACE = FromInterface, DEFAULT_CONSTRUCTOR = Default_Constructor, CONST = Const,
         AccessPublic = Public, AccessPrivate = Private, AccessProtected = Protected, AccessInternal = Internal, AccessInternalProtected = Protected_Internal,
         ProtectedInternal = Protected_Internal, TypeFinal = Sealed, TypeAbstract = Abstract, Final = Sealed, Init = Const, Params = Parameter_Params,
-        Indexer = Property_Default, Destructor = 63, Member = 64
+        Indexer = Property_Default, Destructor = 63, Member = 64,
+        // Delphi properties that have no bit among the first 64
+        CanNotHaveTypeInDeclaration = 100, ClassVarSpecific, GroupName, Invalid, NonEmpty, None, SY_VISIBILITY,
+        sp32Bits, spApi, spAssembler, spDepricated, spDesignOnly, spExperimental, spExport, spForward, spGenericHintDeprecated,
+        spGenericHintLibrary, spIsOverload, spLocal, spNewSlot, spNotification, spPlatform, spReloadable, spResolutionStub,
+        spRuntime, spTipoTest, spVarArgs,
+        CLASS_STATIC = DelphiStatic, CONSTANT = Parameter_Const, ClassVar = DelphiStatic, Classmethod = DelphiStatic,
+        DEFAULT_VISIBILITY = Default, DelphiStrictPrivate = StrictPrivate, DelphiStrictProtected = StrictProtected,
+        IMPLICIT = Implicit, IN = Parameter_In, INOUT = Parameter_InOut, ImplicitPassedOut = Parameter_Out,
+        ImplicitlyPassedByReference = Parameter_ByRef, IsHelper = ClassHelper, Message = DelphiMessage, NotPresent = ImplicitVisibility,
+        Out_Property = Parameter_Out, Overload = Overloads, PACKAGE_VISIBILITY = Internal, PRIVATE_VISIBILITY = Private,
+        PROTECTED_VISIBILITY = Protected, PUBLIC_VISIBILITY = Public, PUBLISHED_VISIBILITY = Published, ParamArray = Parameter_Params,
+        PrivateScope = Private, PublicInternal = Internal, REINTRODUCE = New, Ref_Property = Parameter_ByRef, Reintroduce = New,
+        ResourceString = ResString, ReturningActionType = Procedure, STRICT_PRIVATE_VISIBILITY = StrictPrivate, Safecall = SafeCall,
+        StaticClass = Static, Stdcall = StdCall, Strict = StrictPrivate, Strict_Private = StrictPrivate, Strict_Protected = StrictProtected,
+        Unknown = Default, VirtualDynamic = Dynamic, constant = Parameter_Const, spClass = DelphiStatic, spDynamic = Dynamic,
+        spExternal = Extern, spHelper = ClassHelper, spInline = Inline, spIsDefault = Property_Default, spIsOperator = Operator,
+        spMessage = DelphiMessage, spNull = Default, spOverload = Overloads, spPackage = Internal, spProcedure = Procedure,
+        spPublished = Published, spReintroduce = New, spStrictPrivate = StrictPrivate, spStrictProtected = StrictProtected,
+        spVirtualAbstract = Abstract, var = Parameter_ByRef
     }
 
     /// <summary>

@@ -65,7 +65,10 @@ namespace Elrevia.SCI
         Lock = 49,
         YieldReturn = 50,
         YieldBreak = 51,
-        DEFAULT = Default, CASE = Case, RETURN = Return, IF = If, BREAK = Break
+        DEFAULT = Default, CASE = Case, RETURN = Return, IF = If, BREAK = Break,
+        EmptyStatement = Empty, Foreach = ForEach, Loop = WhilePred, StatementFlowBreak = Break, StatementFlowContinue = Continue,
+        StatementFlowGoto = Goto, skBlock = Compound, skBreak = Break, skContinue = Continue, skEmpty = Empty,
+        skExpression = Expression, skGoto = Goto, skIf = If, skReturn = Return, skThrow = Throw, skUnknown = NA
     }
 
     /// <summary>

@@ -14,7 +14,8 @@ namespace Elrevia.SCI
         ClassKind = 0,
         MethodKind = 1,
         Delegate = ClassKind, Generic = MethodKind, SCI_TEMPLATE_SIMPLE = ClassKind,
-        SC_TPLKIND_NOT_TEMPLATE = ClassKind, seGenericTemplateType = MethodKind
+        SC_TPLKIND_NOT_TEMPLATE = ClassKind, seGenericTemplateType = MethodKind,
+        tkSimpleTemplateType = ClassKind
     }
 
     public interface SciTemplate : SciElement, SciObject

@@ -15,7 +15,8 @@ namespace Elrevia.SCI
         /// </summary>
         Reference = 3,
         TYPE = Reference, SCI_TEMPLATE_CONSTRAINT_ITEM_KIND_TYPE = Reference,
-        Type = Reference
+        Type = Reference,
+        DefaultCtor = Constructor, Other = Reference, ReferenceType = IsClass, ValueType = IsStructType
     }
 
 

@@ -16,7 +16,10 @@ namespace Elrevia.SCI
         Builtin = Ordinary, Instantiation = ParametrizedType, RangeReference = Range, SPECIALIZED = ParametrizedType,
         eTYPE_REF = Ordinary, eSPECIAL_REF_TYPE = ParametrizedType, eARRAY = Array,
         Class = Ordinary, NamedReference = Ordinary, GenericType = ParametrizedType,
-        Const = 10, Volatile = 11, Unknown = 12
+        Const = 10, Volatile = 11, Unknown = 12,
+        Enumeration = Ordinary, Generic = ParametrizedType, RegularType = Ordinary, Simple = Ordinary, TypeArgument = ParametrizedType,
+        TypedPointer = Pointer, UnsupportedType = Unknown, kArray = Array, kNull = TypeOfNull, kPointer = Pointer, kSet = Set,
+        kSimple = Ordinary, stArray = Array, stClass = Ordinary, stPointer = Pointer
     }
 
 

@@ -14,7 +14,10 @@ namespace Elrevia.SCI {
         Program,
         Library,
         Package,
-        Unkn
+        Unkn,
+        PasFileNotInThePrj,
+        FRAGMENT = Unkn, FkNone = Unit, Interface = Unit, LIBRARY = Library, Other = Unkn, PACKAGE = Package, PROGRAM = Program,
+        UNIT = Unit, pkNone = Unit, pkPackage = Package
     }
 
     public interface SciAccessor :
@@ -431,7 +434,8 @@ namespace Elrevia.SCI {
         Uses,
         ExternAlias,
         Include,
-        USES_KIND = Uses, USING = Using, ALIAS = Alias, SCI_USING_DIRECTIVE = Using, SCI_ALIAS_DIRECTIVE = Alias, IMPORT = Using
+        USES_KIND = Uses, USING = Using, ALIAS = Alias, SCI_USING_DIRECTIVE = Using, SCI_ALIAS_DIRECTIVE = Alias, IMPORT = Using,
+        dkUses = Uses
     }
 
     public interface SciElement :
@@ -585,7 +589,23 @@ namespace Elrevia.SCI {
         SciElementKindGeneric = GenericParameter, SciElementKindInheritance = Inheritance, SciElementKindPackage = Namespace, SciElementKindUnit = Module,
         SciElementKindFunction = Function, SciElementKindOperator = Operator, SciElementKindCallback = CompoundField + 1, SciElementKindAnnotationType,
         SciElementKindReference, SciElementKindUsecase, SciElementKindObject, SciElementKindActor, SciElementKindSymbol,
-        SciElementKindConnection, SciElementKindAssert, SciElementKindFactory, SciElementKindProgram, SciElementKindProject
+        SciElementKindConnection, SciElementKindAssert, SciElementKindFactory, SciElementKindProgram, SciElementKindProject,
+        Object, Helper, RecordHelper, Protocol, LibraryObject,
+        Argument = Parameter, ArrayProperty = Indexer, CLASS_TEMPLATE = Template, ClassEvent = Event, DELEGATE_METHOD_MAPPING = ExplicitImplStatement,
+        Element = Other, Enumeration = Enum, FIELD_VARIABLE = Field, GUID = Guid, GuidType = Guid, Initialization = Initialized,
+        InterfaceDisp = DispInterface, InterfaceMemberSpecifier = Guid, PROCEDURE = Procedure, ParameterVar = Parameter,
+        Program = SciElementKindProgram, ROUTINE = Method, ReadAccessor = Property_Get, WriteAccessor = Property_Set, Record = Struct,
+        Type = TypeDef, TypeDefinition = TypeDef, UNION = Union, Unit = Module, UnitDeclaration = UnitClass, UnitFinal = Finalized,
+        UnitInitialization = Initialized, UnknownKind = Other, VARIABLE = Field,
+        afConstructor = Constructor, afDestructor = Destructor, afFunction = Method, afProperty = Property,
+        ekCLASSINTF = DispInterface, ekClass = Class, ekConstructor = Constructor, ekDelegate = Delegate, ekDestructor = Destructor,
+        ekEnum = Enum, ekEnumField = Variable, ekField = Field, ekFunction = Function, ekINTERFACE = Interface, ekInterface = Interface,
+        ekLocalVariable = LocalVariable, ekMethod = Method, ekPACKAGE = Namespace, ekPROPERTY = Property, ekParameter = Parameter,
+        ekStruct = Struct, ekTemplateNonSpecializedParameter = GenericParameter, ekUNITCLASS = UnitClass, ekUndefined = Other,
+        ekUnitClass = UnitClass, eskClass = Class, eskDispInterface = DispInterface, eskInterface = Interface, eskNamespace = Namespace,
+        eskRecord = Struct, eskTemplateParameter = GenericParameter, kElKindLocalVariable = LocalVariable, kElKindStructure = Struct,
+        nskEnum = Enum, nskIface = Interface, nskInstIface = DispInterface, nskOverload = Other,
+        otClassClass = Class, otClassInterface = Interface, otUnitClass = UnitClass, otUnitFinalization = Finalized, otUnitInitialization = Initialized
     }
 
     public interface SciEventHandlingStatement :
@@ -789,7 +809,28 @@ namespace Elrevia.SCI {
         POSTFIX_ASN = PostIncrement, B_ASN = PreDecrement, A_ASN = PostDecrement, N_ASN = AssignPower, X_ASN = AssignIntegerDivide,
         ARRAY_ACCESS = ArrayAccess, TIP_CONSTEXPR = Constant, SciFUNCTION_CALL = FunctionCall, SciASSIGN = Assign, SCI_MEMBER_SELECT = Access,
         METHOD_INVOCATION = FunctionCall, FIELD_ACCESS = Access, CAMPOUND_LITERAL_EXPRESSION = StructInitializer,
-        ConstantExpression = Constant
+        ConstantExpression = Constant,
+        akIs = Implicit_Cast + 1, akAs, akLogicNot, akOperation,
+        And = LogicalAnd, ArrayCreationExp = NewArray, ArrayElementReference = ArrayAccess, ArrayIndexExp = ArrayAccess,
+        ArrayInit = ArrayInitializer, AssignAnd = AssignBitAnd, AssignOr = AssignBitOr, Assignment = Assign,
+        BaseExp = SuperReferenceExpression, BitAnd = BitwiseAnd, BitOr = BitwiseOr, CallExp = FunctionCall,
+        ClassCreationExp = NewInstance, Field = Access, FieldAccessExp = Access, FieldReference = Access, FloatDivide = Divide,
+        FloatLiteral = Constant, GreaterEqual = RelGe, GreaterThan = RelGt, GreaterThanOrEqual = RelGe,
+        InheritedReference = SuperReferenceExpression, LessEqual = RelLe, LessThan = RelLt, LessThanOrEqual = RelLe,
+        Literal = Constant, Modulus = Remainder, None = Other, Not = LogicalNot, NotEquals = RelNotEqual, Equals = RelEqual,
+        Or = LogicalOr, ParenthesisExp = Paranthesis, QualifiedReference = Access, Range = RangeExpression,
+        ReferenceExp = Reference, ResultableReferenceExp = ResultReference, SetOrArray = SetOrArrayExpression,
+        StringLiteral = Constant, StructInit = StructInitializer, SubPointerReference = Indirection,
+        ThisExp = SelfReferenceExpression, TypeOf = TypeId, Unknown = Other,
+        akAdd = Plus, akAddr = AddressOf, akArrayInitializer = ArrayInitializer, akAssign = Assign, akBitAnd = BitwiseAnd,
+        akBitNot = BitwiseNot, akBitOr = BitwiseOr, akBitXor = BitwiseXor, akCast = TypeCast, akDereference = ArrayAccess,
+        akDynamicCast = DynamicCast, akEqual = RelEqual, akFDivide = Divide, akGreater = RelGt, akGreaterOrEqual = RelGe,
+        akIdent = Reference, akIn = In, akInstanceOf = RelInstanceof, akIntDivide = IntegerDivide, akLShift = ShiftLeft,
+        akLesser = RelLt, akLesserOrEqual = RelLe, akLogicAnd = LogicalAnd, akLogicOr = LogicalOr, akLogicXor = LogicalXor,
+        akMemberAccess = Access, akModulus = Remainder, akMultiply = Multiply, akNot = LogicalNot,
+        akPostDecrement = PostDecrement, akPostIncrement = PostIncrement, akPreDecrement = PreDecrement,
+        akPreIncrement = PreIncrement, akRShift = ShiftRight, akSetConstructor = SetOrArrayExpression, akSimpleName = Reference,
+        akStaticCast = StaticCast, akSub = Minus, akUnaryMinus = SignMinus, akUnaryPlus = SignPlus
     }
 
     public interface SciExpressionList :
@@ -1173,7 +1214,8 @@ namespace Elrevia.SCI {
     public enum SciObjectAtPositionLevel {
         Class,
         Member,
-        Reference = Member, Declaration = Member, Type = Member, ObjectScope = Member, DotLevel = Class
+        Reference = Member, Declaration = Member, Type = Member, ObjectScope = Member, DotLevel = Class,
+        Header = Class, spoObjects = Member
     }
 
     /// <summary>
@@ -1199,7 +1241,8 @@ namespace Elrevia.SCI {
         ByValue,
         ByRef,
         Output,
-        BY_REF = ByRef, BY_REF_RESULT = Output
+        BY_REF = ByRef, BY_REF_RESULT = Output,
+        PassByValue = ByValue, Value = ByValue, cdeclRef = ByRef, constRef = ByRef, var = ByRef
     }
 
     public interface SciParametrizedCompoundStatement :

@@ -8,7 +8,6 @@ using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Instantiations;
 using SciElement = Elrevia.SCI.SciElement;
 using Elrevia.SCI.Impl.Common.Source;
-using SciImplementation = Elrevia.SCI.SciImplementation;
 using SciInheritanceList = Elrevia.SCI.SciInheritanceList;
 using System.Diagnostics;
 using Elrevia.Studio.Delphi.STAPI;

@@ -3,7 +3,6 @@ using Elrevia.Delphi;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
-using SciImplementation = Elrevia.SCI.SciImplementation;
 using Elrevia.Studio.Delphi.STAPI;
 
 namespace Elrevia.SCI.Impl.Delphi.DCU

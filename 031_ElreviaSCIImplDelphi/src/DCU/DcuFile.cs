@@ -6,7 +6,6 @@ using Elrevia.SCI.Impl.Delphi.ParserImpl;
 using VFS;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.Studio.Delphi.STAPI;
-using Elrevia.Studio.Delphi.DelphiLanguageClient;
 
 namespace Elrevia.SCI.Impl.Delphi.DCU
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Elrevia.SCI;
-using Elrevia.SCI2;
 
 namespace Elrevia.SCI.Impl.Delphi.DCU
 {

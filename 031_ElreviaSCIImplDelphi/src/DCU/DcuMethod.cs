@@ -5,7 +5,6 @@ using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common;
 using SciElement = Elrevia.SCI.SciElement;
 using Elrevia.SCI.Impl.Common.Source;
-using SciImplementation = Elrevia.SCI.SciImplementation;
 using Elrevia.Studio.Delphi.STAPI;
 
 namespace Elrevia.SCI.Impl.Delphi.DCU

@@ -7,7 +7,6 @@ using Elrevia.SCI.Ext;
 using Elrevia.SCI.Impl.Common;
 using SciElement = Elrevia.SCI.SciElement;
 using Elrevia.SCI.Impl.Common.Source;
-using SciImplementation = Elrevia.SCI.SciImplementation;
 using SciInheritanceList = Elrevia.SCI.SciInheritanceList;
 using Elrevia.Studio.Delphi.STAPI;
 

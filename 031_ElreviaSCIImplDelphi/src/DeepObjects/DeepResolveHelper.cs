@@ -1,7 +1,6 @@
 using Elrevia.Delphi;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Statements;
-using Elrevia.SCI.Impl.Delphi.DeepObjects.Types;
 using Elrevia.Studio.Delphi.STAPI;
 namespace Elrevia.SCI.Impl.Delphi.DeepObjects
 {

@@ -4,7 +4,6 @@ using Elrevia.Delphi;
 using Elrevia.Studio.Delphi.STAPI;
 
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.SCI.Impl.Common.Source.ObjectImpls;
 
 namespace Elrevia.SCI.Impl.Delphi.DeepObjects
 {

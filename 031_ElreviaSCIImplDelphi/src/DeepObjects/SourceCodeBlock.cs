@@ -5,7 +5,6 @@ using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.Delphi.Parser.Internals;
 
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.SCI.Impl.Common.Source.ObjectImpls;
 using Elrevia.SCI.Impl.Delphi.DeepObjects;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Statements;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Populators;

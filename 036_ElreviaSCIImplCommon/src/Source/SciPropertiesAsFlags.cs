@@ -152,5 +152,33 @@ namespace Elrevia.SCI.Impl.Common.Source
     ImplicitVisibility = 1ul << 53,
 
     #endregion
+
+    #region Delphi spellings (bit n stands for SciProperty n)
+
+    Public = Clr_Public, Private = Clr_Private, Protected = Clr_Family, Internal = Clr_Assembly, Unknown = Default,
+    StrictPrivate = 1ul << 55, StrictProtected = 1ul << 56,
+    Static = Clr_Static, Sealed = Clr_Sealed, Final = Clr_Sealed, Abstract = Clr_Abstract, Virtual = Clr_Virtual,
+    Override = Clr_Override, Reintroduce = Shadows, Overload = Overloads, ClassVar = DelphiStatic, Old_Static = DelphiStatic,
+    Message_ = DelphiMessage, ResourceString = ResString, Stdcall = StdCall, Safecall = SafeCall, Cdecl = CDecl,
+    Return = Procedure, Indexer = Property_Default,
+    Var = Parameter_ByRef, Out = Parameter_Out, OUT = Parameter_Out, ConstParam = Parameter_Const, CONSTANT = Parameter_Const,
+    ConstRef = Parameter_Const | Parameter_ByRef, IN = 1ul << 44, INOUT = 1ul << 46,
+    ParameterPassedByReference = Parameter_ByRef, ParameterPassedIn = IN, ParameterPassedOut = Parameter_Out,
+    SCI_PROPERTY_NONE = None, SCI_PROPERTY_PUBLIC = Clr_Public, SCI_PROPERTY_KIND_DELPHI_unitclass = Clr_Static,
+
+    // Delphi flags with no SciProperty of their own
+    SCI_PROPERTY_INTERFACE = 1ul << 30, ABSOLUTE = 1ul << 43, VISIBLE_OUTSIDE_OWNER = 1ul << 48,
+    NO_STANDARD_PARAMETER_PASSING = 1ul << 52, ProcessThreadRelatedDirectiveOne = 1ul << 54,
+    ProcessThreadRelatedDirectiveTwo = 1ul << 57, Instance = 1ul << 58, Field = 1ul << 59, HasTypeEx = 1ul << 60,
+    Class = 1ul << 61, Attribute = 1ul << 62, Assembler = 1ul << 63, Delayed = Assembler,
+
+    // groups
+    Visibility = Clr_Public | Clr_Private | Clr_Family | Clr_Assembly | Clr_FamilyOrAssembly | Default | Published | StrictPrivate | StrictProtected,
+    AccessLevel = Visibility,
+    Structural = Clr_Static | Clr_Sealed | Clr_Abstract | DelphiStatic | Const,
+    VirtualSpecSupport = Clr_Virtual | Clr_Override | Clr_Abstract | Dynamic | Overloads | Shadows,
+    CannotRefactor_Properties = Visibility | Structural | ThreadVar | ResString,
+
+    #endregion
   }
 }

@@ -39,5 +39,9 @@ namespace Elrevia.SCI.Impl.Common.Source
 		InlineRecord,
 
 		InlineDelegate,
+		DispInterface, Variant, Unknown,
+		Delegate = InlineDelegate, EmptyType = Void, Enum = InlineEnum, Integer = RangeReference, MethodPointer = Pointer,
+		None = NotSpecified, Ordinal = RangeReference, Parametized = ParametrizedType, ProceduralType = InlineDelegate,
+		Record = InlineRecord, Simple = Ordinary, String = Ordinary, Text = Compound, Unresolved = Ordinary,
 	}
 }

@@ -172,7 +172,8 @@ namespace Elrevia.Delphi
         MOD_FORWARD = Forward,
         OVERLOAD = Overload,
         Operator = ClassOperator,
-        dispId = DispId
+        dispId = DispId,
+        static_ = Static
     };
     #endregion
 }

@@ -7,7 +7,6 @@ using Elrevia.Studio.Delphi.STAPI;
 
 using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common;
-using Elrevia.SCI.Impl.Common.Expressions;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.SCI.Impl.Delphi.DeepObjects;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions;

@@ -1,7 +1,6 @@
 using System;
 using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.SCI;
-using Elrevia.Studio.GateAPI;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.SCI.Impl.Common;
 namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver

@@ -1,5 +1,4 @@
 using System;
-using Org.Dtemplates.Common;
 using Elrevia.SCI.Impl.Delphi.DeepObjects;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver;
 using Elrevia.SCI.Impl.Delphi.resolver;

@@ -3,8 +3,6 @@ using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl;
 using Elrevia.Delphi;
-using Elrevia.SCI.Impl.Delphi.DeepObjects.Utils;
-using Elrevia.Delphi.Syntax;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Factories;
 
 namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Elrevia.Delphi;
+using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver;
 using Elrevia.SCI.Impl.Delphi.resolver;
 

@@ -3,9 +3,7 @@ using System.Collections;
 using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl;
-using Elrevia.SCI.Impl.Delphi.DeepObjects.Utils;
 using Elrevia.Delphi;
-using Elrevia.Delphi.Syntax;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Factories;
 
 namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions {

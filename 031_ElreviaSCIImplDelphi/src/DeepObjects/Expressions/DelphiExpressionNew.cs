@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl;
-using Elrevia.SCI.Impl.Delphi.DeepObjects.Utils;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Factories;
 
 namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions

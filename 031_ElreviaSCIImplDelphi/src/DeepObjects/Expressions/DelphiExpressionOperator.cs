@@ -11,7 +11,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
 	/// 1, !true, ++abc
 	/// Used in first passes
 	/// </summary>
-	class DelphiExpressionOperator : DelphiExpressionBase
+	class DelphiExpressionOperator : DelphiExpressionBase, SciExpression
 	{
 		/// <summary>
 		/// Operands of the operator

@@ -5,8 +5,6 @@ using Elrevia.SCI;
 using Elrevia.SCI.Impl;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.Studio.Delphi.STAPI.Helpers;
-using Elrevia.Delphi.Syntax;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Factories;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver;
 

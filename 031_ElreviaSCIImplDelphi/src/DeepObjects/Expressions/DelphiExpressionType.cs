@@ -6,7 +6,6 @@ using Elrevia.Delphi;
 using Elrevia.SCI.Ext;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver;
-using Elrevia.SCI.Impl.Delphi.DeepObjects.Search;
 using Elrevia.SCI.Impl.Delphi.resolver;
 using Elrevia.Studio.Delphi.STAPI;
 

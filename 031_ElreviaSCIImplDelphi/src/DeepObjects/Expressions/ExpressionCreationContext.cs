@@ -1,4 +1,3 @@
-using Elrevia.SCI.Impl.Delphi.DeepObjects.Types;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Statements;
 namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
 {

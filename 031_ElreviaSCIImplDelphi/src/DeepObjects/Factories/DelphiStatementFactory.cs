@@ -6,7 +6,6 @@ using Elrevia.Studio.Delphi.STAPI;
 using TD = Elrevia.Studio.Delphi.STAPI.DelphiNodeType;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Statements;
 using System.Diagnostics.CodeAnalysis;
-using Elrevia.SCI.Impl.Delphi.DeepObjects.Nodes;
 
 namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Factories
 {

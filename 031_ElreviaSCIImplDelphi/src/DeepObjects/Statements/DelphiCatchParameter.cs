@@ -1,11 +1,7 @@
 using System;
-using Elrevia.SCI.SciIntf;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Factories;
-using Elrevia.SCI.Impl.Delphi.FileSystem.VFile;
-using Elrevia.SCI.Impl.Delphi.FileSystem;
-using Elrevia.Studio.Delphi.QUAVABEXSciBridge;
 using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using Elrevia.SCI.Impl.Delphi.CodeObjects;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Factories;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Visitors;
@@ -13,7 +12,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Statements
     /// <summary>
     /// One branch of a case statement: its label expressions and its statement body.
     /// </summary>
-    internal class DelphiStatementCase : DelphiStatementCompound, SciCaseStatement
+    internal class DelphiStatementCase : DelphiStatementCompound, SciCaseStatement, SciExpressionList
     {
         private IDelphiNode statementsNode;
         private List<SciExpression> expressionList;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Elrevia.SCI.SciIntf;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.Studio.Delphi.STAPI;
 

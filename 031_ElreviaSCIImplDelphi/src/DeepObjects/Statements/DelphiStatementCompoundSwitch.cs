@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Elrevia.SCI.Impl.Delphi.CodeObjects;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Factories;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Visitors;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Elrevia.SCI.Impl.Delphi.CodeObjects;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Visitors;
 using Elrevia.Studio.Delphi.STAPI;
 
@@ -9,7 +8,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Statements
     /// The else part of a case statement. Its nested statements are collected once, in the
     /// constructor, in source order.
     /// </summary>
-    internal class DelphiStatementDefault : DelphiStatementCompound
+    internal class DelphiStatementDefault : DelphiStatementCompound, SciStatement
     {
         /// <summary>
         /// Initialized at the declaration because the constructor fills it through a callback. It

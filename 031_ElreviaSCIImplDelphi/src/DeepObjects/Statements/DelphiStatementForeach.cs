@@ -5,10 +5,6 @@ using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Factories;
-using Elrevia.SCI.Impl.Delphi.FileSystem.VFile;
-using Elrevia.SCI.Impl.Delphi.FileSystem;
-using Elrevia.SCI.SciIntf;
-using Elrevia.Studio.Delphi.QUAVABEXSciBridge;
 using Elrevia.Studio.Delphi.STAPI;
 
 namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Statements

@@ -1,6 +1,4 @@
 using System.Collections;
-using Elrevia.SCI.SciIntf;
-using Elrevia.Studio.Delphi.QUAVABEXSciBridge;
 using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Factories;

@@ -1,6 +1,5 @@
 using System.Collections;
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.SCI.Impl.Delphi.CodeObjects;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Visitors;
 using Elrevia.Studio.Delphi.STAPI;
 
