@@ -8,7 +8,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
 	static class AggregateNode_Helper
 	{
-		internal static ClassSectionNode GetClassSection(Node anchorNode, AggregateNode classNode)
+		internal static ClassSectionNode GetClassSection(this Node anchorNode, AggregateNode classNode)
 		{
 			// Returns the first class section that holds the anchor, or null when none does.
 			return (ClassSectionNode)Elrevia.SCI.Impl.Common.AlgUtil.Find(classNode.members, delegate(object o)

@@ -469,7 +469,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 {
                     return ((SciElement)owner).QualifiedName + '.' + this.GetSignature();
                 }
-                else owner = owner is SciCodeBlock ? ((SciCodeBlock)owner).Owner : null;
+                else owner = owner is SciCodeBlock ? (SourceObjectBase)((SciCodeBlock)owner).Owner : null;
             }
             return this.GetSignature();
         }
@@ -723,7 +723,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 {
                     return ((SciElement)owner).QualifiedName + '.' + this.GetName();
                 }
-                else owner = owner is SciCodeBlock ? ((SciCodeBlock)owner).Owner : null;
+                else owner = owner is SciCodeBlock ? (SourceObjectBase)((SciCodeBlock)owner).Owner : null;
             }
             return this.GetName();
         }

@@ -134,7 +134,7 @@ namespace Elrevia.SCI.Impl.Delphi
 			}
 
 			// check for mismatched visibility
-			if (re != null && re.SciProperties[SciProperty.SY_VISIBILITY] != SciProperties[SciProperty.SY_VISIBILITY])
+			if (re != null && re.SciProperties[SciProperty.SY_VISIBILITY] != ((SciElement)this).SciProperties[SciProperty.SY_VISIBILITY])
 			{
 				return false;
 			}
@@ -195,7 +195,7 @@ namespace Elrevia.SCI.Impl.Delphi
 			When an extend inheritance is deleted while the class still has implements inheritances,
 			the extend inheritance is redirected to the root object to keep the Delphi syntax
 			*/
-			if (!si.IsImplementation() && ImplementsList.Inheritences.GetEnumerator().MoveNext())
+			if (!si.IsImplementation() && ((SciClass)this).ImplementsList.Inheritences.GetEnumerator().MoveNext())
 			{
 				// Deleting the superclass while interfaces remain rewrites it to the root object
 				// name instead of removing it, since the syntax needs a class before the
@@ -248,7 +248,7 @@ namespace Elrevia.SCI.Impl.Delphi
 					// object as superclass so the superclass stays first.
 					if (extend == null)
 					{ // create a new extend inheritance
-						SciInheritance newSI = project.GetFactory().NewInheritance();
+						SciInheritance newSI = ((SciProject)project).GetFactory().NewInheritance();
 						((SciReference)newSI).ReferenceText = DelphiStrings.GetRootObjectName(((DelphiProject)project));
 						((SciContainer)((SciClass)this).ExtendsList).Paste(newSI, null, false);						
 					}
@@ -268,7 +268,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
             // Builds the dotted chain of enclosing classes, outermost first, e.g. "Outer.Inner";
             // it is empty for a top-level class.
-            for (SciClass sciClass = ContainingClass; sciClass != null; sciClass = sciClass.ContainingClass)
+            for (SciClass sciClass = ((SciClass)this).ContainingClass; sciClass != null; sciClass = sciClass.ContainingClass)
             {
                 if (fullClassName.Length > 0)
                     fullClassName = sciClass.Name + "." + fullClassName;
@@ -297,7 +297,7 @@ namespace Elrevia.SCI.Impl.Delphi
         protected override void SetName(string newName)
 		{
 			// Short name taken before renaming, used both for the notice and to roll back.
-			string oldName = NewNodeHelper.GetLastId(QualifiedName);
+			string oldName = NewNodeHelper.GetLastId(((SciElement)this).QualifiedName);
             base.SetName(newName);
            
 

@@ -55,7 +55,7 @@ namespace Elrevia.SCI.Impl.Delphi
         // Names are joined with commas and no spaces, so parameters T and U give "T,U".
         // Constraints are never included.
         StringBuilder sb = new StringBuilder();
-        foreach (SciTemplateNonSpecializedParameter parameter in TemplateParameterList.Parameters) {
+        foreach (SciTemplateNonSpecializedParameter parameter in ((SciTemplate)this).TemplateParameterList.Parameters) {
           if (sb.Length > 0)
             sb.Append(",");
           sb.Append(parameter.Name);

@@ -78,7 +78,7 @@ namespace Elrevia.SCI.Impl.Delphi
               {
                 // The resolved element is returned only if it is a method; any other kind of match
                 // yields null.
-                ret = NewResolver.Resolve(Project, (Elrevia.Delphi.Node)found);
+                ret = NewResolver.Resolve(Project, (Elrevia.Delphi.Node)found, this);
                 break;
               }
             }
@@ -131,7 +131,7 @@ namespace Elrevia.SCI.Impl.Delphi
     /// </summary>
     protected override string GetSignature()
     {
-      return this.Name;
+      return ((SciElement)this).Name;
     }
 
     public override void resolveColision(SciScope container)

@@ -288,7 +288,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		protected override void CopySpecificData(SourceElement newElement) 
 		{
 			// The "unionField" marker is carried over so a clone keeps it.
-			newElement.UserData[ "unionField" ] = UserData[ "unionField" ];
+			((SciObject)newElement).UserData[ "unionField" ] = ((SciObject)this).UserData[ "unionField" ];
 
 		}
 

@@ -102,7 +102,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
 		public bool IsDeleted
 		{
-			get { return file.IsDeleted; }
+			get { return ((SciFile)file).IsDeleted; }
 		}
 
 		void SciScope.VisitReferences(SciReferenceVisitor visitor)

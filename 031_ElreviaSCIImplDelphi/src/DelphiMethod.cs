@@ -180,7 +180,7 @@ namespace Elrevia.SCI.Impl.Delphi
         SourceCodeBlock scb = (SourceCodeBlock)GetBody();
         if (scb != null)
         {
-          SciTextPositions pos = scb.Positions;
+          SciTextPositions pos = ((SciObject)scb).Positions;
           // Offsets at both ends of the body count as inside it.
           if (pos.StartOffset <= offset && pos.EndOffset >= offset)
             return scb.ObjectAtPosition(offset);
@@ -629,7 +629,7 @@ namespace Elrevia.SCI.Impl.Delphi
         sb.Append('<').Append(templates).Append('>');
       }
       if (ParameterList.Count > 0)
-        sb.Append('(').Append(ParameterList.Text).Append(')');
+        sb.Append('(').Append(((SciParameterList)ParameterList).Text).Append(')');
       SciType returnType = ((SciFunction)this).ReturnType;
       bool addMethodKind = this.SciProperties[SciProperty.spProcedure];
       string kind = "procedure ";
@@ -674,7 +674,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
       using (IFileUpdater iu = file.GetUpdater())
       {
-        SciCodeBlock body = original.Body;
+        SciCodeBlock body = ((SciRoutine)original).Body;
         // When the original has no body, an empty begin/end body is used.
         string bodyText = (body != null ? body.GetText() + "\n" : "begin\nend;\n");
         int position = NewNodeHelper.GetPositionForNewImpl((CompiledNode)NewParserHelper.Convert(iu.CompilationUnitNode));
@@ -979,7 +979,7 @@ namespace Elrevia.SCI.Impl.Delphi
       }
 
       if (containingscope is DelphiNamespaceDeclaration)
-        ns = containingscope.Name + ((DelphiNamespaceDeclaration)containingscope).NamespaceDeclPostfix;
+        ns = ((SciElement)containingscope).Name + ((DelphiNamespaceDeclaration)containingscope).NamespaceDeclPostfix;
 
       string parameters = ParametersSignature;
       // A generic method's signature starts with "<n>", not "(", so in that case an empty

@@ -4,10 +4,10 @@ using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.SCI.Impl.Common;
 using System.IO;
 using Elrevia.Studio.Delphi.STAPI;
+using Tuples = Elrevia.SCI.Impl.Common.Tuples;
 
 namespace Elrevia.SCI.Impl.Delphi {
   using System.Text;
-  using Delphi = Elrevia.Delphi;
 
   internal class DelphiNamespaceDeclaration : SourceNamespaceDeclaration {
     private string postfix = null;
@@ -63,7 +63,7 @@ namespace Elrevia.SCI.Impl.Delphi {
     }
 
     private DelphiFileKind GetFileKind() {
-      DelphiLanguageHelper helper = file.project.GetLanguageHelper() as DelphiLanguageHelper;
+      DelphiLanguageHelper helper = ((SciProject)file.project).GetLanguageHelper() as DelphiLanguageHelper;
       if(helper == null) return SCI.DelphiFileKind.Other;
       return helper.GetFileKind(file);
     }
@@ -84,7 +84,7 @@ namespace Elrevia.SCI.Impl.Delphi {
       using (IFileUpdater updater = file.GetUpdater()) {
         NamespaceFakeNode decl = (NamespaceFakeNode)NewParserHelper.Convert(updater.Get(this));
         StringBuilder sb = new StringBuilder();
-        System.Collections.Generic.List<Delphi.Unresolved> lst = decl.GetNameParts();
+        System.Collections.Generic.List<Elrevia.Delphi.Unresolved> lst = decl.GetNameParts();
         int i;
         for (i = 0; i < lst.Count; i++) {
           if (i != 0) sb.Append('.');
@@ -98,9 +98,9 @@ namespace Elrevia.SCI.Impl.Delphi {
 
         // The unit name is the new file name without its last extension. Uses directives in other
         // project files, skipping .dpr files, are rewritten to it.
-        string unitName = file.Name.Substring(0, file.Name.LastIndexOf('.'));
+        string unitName = ((SciFile)file).Name.Substring(0, ((SciFile)file).Name.LastIndexOf('.'));
         foreach(SourceFile prjFile in ((DelphiProject)file.project).ProjectFiles)
-          if (prjFile != file && !Path.GetExtension(prjFile.QualifiedName).ToLower().Equals(".dpr"))
+          if (prjFile != file && !Path.GetExtension(((SciFile)prjFile).QualifiedName).ToLower().Equals(".dpr"))
             foreach (SciObject fileobj in prjFile.objects)
               if (fileobj is SciUsesDirective dir && dir.ReferencedFile == file) {
                 // A directive that rejects the new text is skipped so the remaining files still
@@ -152,7 +152,7 @@ namespace Elrevia.SCI.Impl.Delphi {
         if (outClass.CanPaste(member, null, false))
           outClass.Paste(member, null, false);
       }
-      return outClass;
+      return (SourceObject)outClass;
     }
 
     /// <summary>
@@ -163,24 +163,24 @@ namespace Elrevia.SCI.Impl.Delphi {
       SourceObject res = null;
       using (IFileUpdater updater = file.GetUpdater()) {
         ModuleNamespaceFakeNode mnfn = (ModuleNamespaceFakeNode)NewParserHelper.Convert(updater.Get(this));
-        if(mnfn == null || mnfn.compiledNode == null || mnfn.compiledNode.kind == Delphi.Node.Kind.error) return null;
+        if(mnfn == null || mnfn.compiledNode == null || mnfn.compiledNode.kind == Elrevia.Delphi.Node.Kind.error) return null;
         string text = obj.GetTextToPaste(SciElementKind.Unknown);
         text = "type\n" + text;
         res = obj.CloneTo(file, this);
 
-        Delphi.CompiledNode cun = mnfn.compiledNode;
+        Elrevia.Delphi.CompiledNode cun = mnfn.compiledNode;
         int insPos = 0;
-        Delphi.NodeList declsToSearch = null;
+        Elrevia.Delphi.NodeList declsToSearch = null;
         switch(cun.kind) {
-          case Delphi.Node.Kind.unit: insPos = UsesSectionNode_Helper.InsertPosition(((Delphi.UnitNode)cun).interfaceSection);                                declsToSearch = ((Delphi.UnitNode)cun).interfaceSection.section; break;
-          case Delphi.Node.Kind.program: insPos = ((Delphi.ProgramNode)cun).block.pastePosition;                                                                declsToSearch = ((Delphi.ProgramNode)cun).block.block.declSections; break;
-          case Delphi.Node.Kind.librarySource: insPos = ((Delphi.LibraryNode)cun).block.pastePosition;                                                         declsToSearch = ((Delphi.LibraryNode)cun).block.block.declSections; break;
+          case Elrevia.Delphi.Node.Kind.unit: insPos = UsesSectionNode_Helper.InsertPosition(((Elrevia.Delphi.UnitNode)cun).interfaceSection);                                declsToSearch = ((Elrevia.Delphi.UnitNode)cun).interfaceSection.section; break;
+          case Elrevia.Delphi.Node.Kind.program: insPos = ((Elrevia.Delphi.ProgramNode)cun).block.pastePosition;                                                                declsToSearch = ((Elrevia.Delphi.ProgramNode)cun).block.block.declSections; break;
+          case Elrevia.Delphi.Node.Kind.librarySource: insPos = ((Elrevia.Delphi.LibraryNode)cun).block.pastePosition;                                                         declsToSearch = ((Elrevia.Delphi.LibraryNode)cun).block.block.declSections; break;
         }
         // When a declaration section already exists, the text goes to that section's type paste
         // position and the added type line is dropped so the keyword is not repeated.
         if(declsToSearch != null && text.StartsWith("type\n")) {
-          foreach(Delphi.Node node in declsToSearch)
-            if(node.kind == Delphi.Node.Kind.sectionDeclaration) {
+          foreach(Elrevia.Delphi.Node node in declsToSearch)
+            if(node.kind == Elrevia.Delphi.Node.Kind.sectionDeclaration) {
               insPos = SectionNode_Helper.NewTypePastePosition((Elrevia.Delphi.SectionNode)node);
               text = text.Substring("type\n".Length);
               break;
@@ -207,9 +207,9 @@ namespace Elrevia.SCI.Impl.Delphi {
         if(classOrFwdDecl.ContainingScope != this) return false;
 
         using (IFileUpdater updater = file.GetUpdater()) {
-            Delphi.Node classDecl = NewParserHelper.Convert(updater.Get(classOrFwdDecl));
-            if(classDecl is Delphi.ScopedNode && ((Delphi.ScopedNode)classDecl).sectionNode != null) {
-                Delphi.ClassSectionNode sectionNode = ((Delphi.ScopedNode)classDecl).sectionNode;
+            Elrevia.Delphi.Node classDecl = NewParserHelper.Convert(updater.Get(classOrFwdDecl));
+            if(classDecl is Elrevia.Delphi.ScopedNode && ((Elrevia.Delphi.ScopedNode)classDecl).sectionNode != null) {
+                Elrevia.Delphi.ClassSectionNode sectionNode = ((Elrevia.Delphi.ScopedNode)classDecl).sectionNode;
                 if(position < sectionNode.startLoc || position > sectionNode.endLoc) return false;
             }
 

@@ -41,7 +41,7 @@ internal sealed class DelphiParameter : SourceParameter, IHasAssociatedTypes {
 		}
 
 		public override string GetQualifiedName() {
-			return this.Owner.QualifiedName + '.' + this.GetName();
+			return ((SciElement)this.Owner).QualifiedName + '.' + this.GetName();
 		}
 		
 		/// <summary>

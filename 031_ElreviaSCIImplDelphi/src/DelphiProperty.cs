@@ -143,7 +143,7 @@ namespace Elrevia.SCI.Impl.Delphi {
             // Builds the declaration of the member an accessor names, e.g. getter "GetItems" of
             // type Integer with parameters "i : Integer" gives "function GetItems(i : Integer) :
             // Integer;".
-            SciDelphiHelper h = (SciDelphiHelper)file.project.GetLanguageHelper();
+            SciDelphiHelper h = (SciDelphiHelper)((SciProject)file.project).GetLanguageHelper();
 
             string text = a.ReferenceText;
             string typename = h.GetQualifiedTypeText(type, null);
@@ -305,7 +305,7 @@ namespace Elrevia.SCI.Impl.Delphi {
             if (String.Compare(newName, GetName(), true, System.Globalization.CultureInfo.CurrentCulture) == 0 && !newName.Equals(GetName()))
                 return true;
 
-            if (!SourceUtil.IsSafeName(newName, Owner, DelphiProject.GetNameComparer()))
+            if (!SourceUtil.IsSafeName(newName, (SciContainer)Owner, DelphiProject.GetNameComparer()))
                 return false;
 
             return base.CanSetName(newName);

@@ -206,7 +206,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 SourceClass sc = ((SourceClassPart)Owner).GetCorrespondingClass();
                 if (sc != null)
                 {
-                    if ((sc == null) || (sc.ContainingNamespace != null))
+                    if ((sc == null) || (((SciClass)sc).ContainingNamespace != null))
                     {
                         sc.FixChanged();
                     }

@@ -179,7 +179,7 @@ namespace Elrevia.SCI.Impl.Delphi
         {
             // Only routines and global variables can be dropped into a unit; everything else is
             // refused.
-            switch (obj.Kind)
+            switch (((SciElement)obj).Kind)
             {
                 case SciElementKind.VARIABLE:
                 case SciElementKind.ROUTINE:
@@ -210,9 +210,9 @@ namespace Elrevia.SCI.Impl.Delphi
                 res = (SourceElement)srcObj.CloneTo(this.file, this);
                 int pos = 0;
                 if (srcObj.Kind == SciElementKind.ROUTINE)
-                    pos = NewNodeHelper.GetPositionForNewImpl(NewParserHelper.Convert(updater.CompilationUnitNode));
+                    pos = NewNodeHelper.GetPositionForNewImpl((Elrevia.Delphi.CompiledNode)NewParserHelper.Convert(updater.CompilationUnitNode));
                 else if (srcObj.Kind == SciElementKind.VARIABLE)
-                    pos = NewNodeHelper.GetPositionForNewGlobalVar(NewParserHelper.Convert(updater.CompilationUnitNode), ref str);
+                    pos = NewNodeHelper.GetPositionForNewGlobalVar((Elrevia.Delphi.CompiledNode)NewParserHelper.Convert(updater.CompilationUnitNode), ref str);
 
                 // Position zero means no insertion point was found; nothing is written and null is
                 // returned.

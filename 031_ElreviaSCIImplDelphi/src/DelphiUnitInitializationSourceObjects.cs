@@ -7,7 +7,6 @@ using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.Studio.Delphi.STAPI;
 
 namespace Elrevia.SCI.Impl.Delphi {
-  using Delphi = Elrevia.Delphi;
 
   /// <summary>
   /// One class serves both the initialization and the finalization section; Kind chooses the name
@@ -24,13 +23,13 @@ namespace Elrevia.SCI.Impl.Delphi {
 
     public override SciCodeBlock GetBody() {
       using(IFileUpdater updater = file.GetUpdater()) {
-        Delphi.InitSection node =  (Delphi.InitSection)NewParserHelper.Convert(updater.Get(this));
+        Elrevia.Delphi.InitSection node =  (Elrevia.Delphi.InitSection)NewParserHelper.Convert(updater.Get(this));
         ArrayList stmtNodes = new ArrayList();
 
         // Both chains hang off the same InitSection node. Statements are linked through next and
         // collected in source order, and an empty chain gives an empty list.
-        Delphi.Statement statementsNode = Kind == SciElementKind.otUnitInitialization ? node.init : node.final;
-        for(Delphi.Statement st = statementsNode; st != null; st = st.next)
+        Elrevia.Delphi.Statement statementsNode = Kind == SciElementKind.otUnitInitialization ? node.init : node.final;
+        for(Elrevia.Delphi.Statement st = statementsNode; st != null; st = st.next)
           stmtNodes.Add(st);
 
         return new InitializedSourceCodeBlock(file, ContainingScope, statementsNode, this, null, stmtNodes, false);
@@ -57,7 +56,7 @@ namespace Elrevia.SCI.Impl.Delphi {
     /// always returns true.
     /// </summary>
     public static bool DoCreateFinal(INode node) {
-      Delphi.InitSection n = (Delphi.InitSection)NewParserHelper.Convert(node);
+      Elrevia.Delphi.InitSection n = (Elrevia.Delphi.InitSection)NewParserHelper.Convert(node);
       
       if(n.init != null && !ourInitCreated) {
         ourInitCreated = true;

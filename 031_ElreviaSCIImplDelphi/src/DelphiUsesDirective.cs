@@ -84,7 +84,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     // so both lists must stay in the same order.
                     int index = file.objects.IndexOf(this);
                     System.Collections.IEnumerable objects = file.project.Helper.ChildPerformer.Objects(updater.CompilationUnitNode);
-                    return NewParserHelper.Convert(AlgUtil.Nth(objects, index));
+                    return NewParserHelper.Convert((INode)AlgUtil.Nth(objects, index));
                 }
             }
         }

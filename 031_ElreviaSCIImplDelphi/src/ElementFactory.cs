@@ -72,7 +72,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     // A field declared inside a union is tagged through UserData; only the
                     // presence of the key is used, so its value is left empty.
                     if (nd != null && nd.kind == Node.Kind.Union)
-                        ((DelphiField)result).UserData["unionField"] = "";
+                        ((SciObject)result).UserData["unionField"] = "";
                     break;
                 case SCI.SciElementKind.Property:
                     result = new DelphiProperty(file, owner);

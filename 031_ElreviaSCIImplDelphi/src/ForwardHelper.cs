@@ -518,7 +518,7 @@ namespace Elrevia.SCI.Impl.Delphi
                         || uClAge.typeSection != uClChildsAge.typeSection)
                         return;
 
-                    foreach (SciObject obj in uCL.Objects)
+                    foreach (SciObject obj in ((SciContainer)uCL).Objects)
                     {
                         if (!(obj is SciMemberDefinition))
                         {
@@ -681,7 +681,7 @@ namespace Elrevia.SCI.Impl.Delphi
             }
             else
             {
-                int cntBlocks = cl.Parts.Length;
+                int cntBlocks = cl.Parts.Count;
 
                 for (int i = 0; i < cntBlocks; i++)
                 {

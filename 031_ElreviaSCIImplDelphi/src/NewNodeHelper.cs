@@ -512,7 +512,7 @@ namespace Elrevia.SCI.Impl.Delphi
                         if (prg.block != null && prg.block.kind == Node.Kind.CompoundBlock &&
                             prg.block.block != null && prg.block.block.kind == Node.Kind.ImplementationBlock)
                         {
-                            return prg.block.block.statements.PasteBeforeLocation();
+                            return prg.block.block.statements.PasteBeforeLocation;
                         }
 
                         break;
@@ -524,7 +524,7 @@ namespace Elrevia.SCI.Impl.Delphi
                         if (lib.block != null && lib.block.kind == Node.Kind.CompoundBlock &&
                             lib.block.block != null && lib.block.block.kind == Node.Kind.ImplementationBlock)
                         {
-                            return lib.block.block.statements.PasteBeforeLocation();
+                            return lib.block.block.statements.PasteBeforeLocation;
                         }
 
                         break;
@@ -816,9 +816,9 @@ namespace Elrevia.SCI.Impl.Delphi
         {
             Node t = fu.Get(member).Convert();  // Node corresponding to this member.
             ClassSectionNode csn = ( t is ScopedNode ) ? ( (ScopedNode)t ).sectionNode : null;
-            if( t is Elrevia.SCI.Impl.Delphi.DeepObjects.FakeFieldNode && ( (Elrevia.SCI.Impl.Delphi.DeepObjects.FakeFieldNode)t ).field != null 
-                    && ( (Elrevia.SCI.Impl.Delphi.DeepObjects.FakeFieldNode)t ).field is ScopedNode )
-                csn = ( ( (Elrevia.SCI.Impl.Delphi.DeepObjects.FakeFieldNode)t ).field as ScopedNode ).sectionNode;
+            if( t is FakeFieldNode && ( (FakeFieldNode)t ).field != null 
+                    && ( (FakeFieldNode)t ).field is ScopedNode )
+                csn = ( ( (FakeFieldNode)t ).field as ScopedNode ).sectionNode;
 
             // The member already sits in a section of this kind, so nothing is moved.
             if( csn.sectionType == new_section )
@@ -900,7 +900,7 @@ namespace Elrevia.SCI.Impl.Delphi
             bool isClassVar = ( near_class_sect != null ) && ( near_class_sect.sectionType == SectionType.ClassVar );
             // The default position is the end of the class body. It is used when no section fits,
             // after the visibility keyword has been added in front of the text.
-            int pos = into.EndClassPastePosition();
+            int pos = into.EndClassPastePosition;
             ClassSectionNode possible_section = null;   // Section, having the required visibility and sectionType, but it is single, and we may add our member even though it is forward.
             ClassSectionNode required_section = null;   // Section, having the required visibility and sectionType.
 
@@ -920,7 +920,7 @@ namespace Elrevia.SCI.Impl.Delphi
             // put in front of them so they do not become types.
             if( text.StartsWith("type\n") )
             {
-                pos = into.start_body_position();
+                pos = into.start_body_position;
 
                 bool typeBefore = false;
 
@@ -934,7 +934,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     if( n.kind == Node.Kind.TypeSection )
                     {
                         SectionNode sect = (SectionNode)n;
-                        pos = sect.NewTypePastePosition();
+                        pos = sect.NewTypePastePosition;
                         text = text.Substring("type\n".Length);
                         typeBefore = true;
                     }
@@ -947,7 +947,7 @@ namespace Elrevia.SCI.Impl.Delphi
                                 {
                                     if( field.kind == Node.Kind.TypeSection )
                                     {
-                                        pos = ( (SectionNode)field ).NewTypePastePosition();
+                                        pos = ( (SectionNode)field ).NewTypePastePosition;
                                         text = text.Substring("type\n".Length);
                                         typeBefore = Visibility2Property(( (ClassSectionNode)n ).visibility) == new_visibility;
                                     }
@@ -1224,8 +1224,8 @@ namespace Elrevia.SCI.Impl.Delphi
                 if( t.kind == Node.Kind.FakeCaseField )
                     return;
                 Node t_1 = t;
-                if( t_1 is Elrevia.SCI.Impl.Delphi.DeepObjects.FakeFieldNode )
-                    t_1 = ( (Elrevia.SCI.Impl.Delphi.DeepObjects.FakeFieldNode)t_1 ).field;
+                if( t_1 is FakeFieldNode )
+                    t_1 = ( (FakeFieldNode)t_1 ).field;
                 else if( t_1 is FakeNode )
                     t_1 = ( (FakeNode)t_1 ).innerNode;
                 ClassSectionNode SectionNode = t.GetClassSection(container);
@@ -1567,8 +1567,8 @@ namespace Elrevia.SCI.Impl.Delphi
         private static string GetMemberNodeComment(IFileUpdater fu, Node member_node)
         {
             string res = null;
-            if( member_node is Elrevia.SCI.Impl.Delphi.DeepObjects.FakeFieldNode )
-                member_node = ( (Elrevia.SCI.Impl.Delphi.DeepObjects.FakeFieldNode)member_node ).field;
+            if( member_node is FakeFieldNode )
+                member_node = ( (FakeFieldNode)member_node ).field;
             if( member_node.comment != null && !member_node.comment.isPostComment )
                 res = fu.FileText.Substring(member_node.comment.startLoc, member_node.comment.endLoc - member_node.comment.startLoc);
             return res;
@@ -1578,9 +1578,9 @@ namespace Elrevia.SCI.Impl.Delphi
         {
             Node n = fu.Get(member).Convert();
             ClassSectionNode csn = ( n is ScopedNode ) ? ( (ScopedNode)n ).sectionNode : null;
-            if( n is Elrevia.SCI.Impl.Delphi.DeepObjects.FakeFieldNode && ( (Elrevia.SCI.Impl.Delphi.DeepObjects.FakeFieldNode)n ).field != null 
-                && ( (Elrevia.SCI.Impl.Delphi.DeepObjects.FakeFieldNode)n ).field is ScopedNode )
-                csn = ( ( (Elrevia.SCI.Impl.Delphi.DeepObjects.FakeFieldNode)n ).field as ScopedNode ).sectionNode;
+            if( n is FakeFieldNode && ( (FakeFieldNode)n ).field != null 
+                && ( (FakeFieldNode)n ).field is ScopedNode )
+                csn = ( ( (FakeFieldNode)n ).field as ScopedNode ).sectionNode;
             SciProperty old_vis = Visibility2Property(csn.visibility);
 
             if( old_vis == new_visibility )

@@ -177,14 +177,30 @@ namespace Elrevia.SCI.Impl.Delphi
             return nr;
         }
 
-        internal static Node Convert(Elrevia.SCI.Impl.Common.INode o)
+        /// <summary>
+        /// Where a parse error found in the text starts.
+        /// </summary>
+        internal static int GetErrorStart(object o)
+        {
+            return ((Elrevia.SCI.Impl.Delphi.ParserImpl.DelphiParseResult.Error)o).startOffset;
+        }
+
+        /// <summary>
+        /// The message of a parse error.
+        /// </summary>
+        internal static string GetErrorText(object o)
+        {
+            return ((Elrevia.SCI.Impl.Delphi.ParserImpl.DelphiParseResult.Error)o).errorMesage;
+        }
+
+        internal static Node Convert(this Elrevia.SCI.Impl.Common.INode o)
         {
             if (o == null)
                 return null;
             return ((DelphiNodeWraper)o).node;
         }
 
-        internal static Elrevia.SCI.Impl.Common.INode Convert(Node o)
+        internal static Elrevia.SCI.Impl.Common.INode Convert(this Node o)
         {
             if (o == null)
                 return null;

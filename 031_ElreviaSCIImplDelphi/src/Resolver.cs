@@ -497,7 +497,7 @@ namespace Elrevia.SCI.Impl.Delphi {
 				}
 				return true;
 			}
-			System.Diagnostics.Debug.Assert(found.Positions != null);
+			System.Diagnostics.Debug.Assert((object)found.Positions != null);
 			System.Diagnostics.Debug.Assert(referencePosition > 0);
 			int pos = found.Positions.StartOffset;
 			return pos <= referencePosition;

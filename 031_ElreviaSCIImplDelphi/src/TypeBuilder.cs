@@ -188,7 +188,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     new VirtualTypeHolder(owner.file, owner, typeNode);
                     SourceAbstractType typeObject = new SourceAbstractType(owner.file, owner);
                     typeObject.AdjustNode(NewParserHelper.Convert(typeNode));
-                    string text = typeObject.ReferenceText;
+                    string text = ((SciReference)typeObject).ReferenceText;
                     if (text != null)
                         TypeBuilder.InsertForwardsAndGetSimplifiedTypename(text, owner);
                 }

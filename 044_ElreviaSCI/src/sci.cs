@@ -824,7 +824,7 @@ namespace Elrevia.SCI {
         ThisExp = SelfReferenceExpression, TypeOf = TypeId, Unknown = Other,
         akAdd = Plus, akAddr = AddressOf, akArrayInitializer = ArrayInitializer, akAssign = Assign, akBitAnd = BitwiseAnd,
         akBitNot = BitwiseNot, akBitOr = BitwiseOr, akBitXor = BitwiseXor, akCast = TypeCast, akDereference = ArrayAccess,
-        akDynamicCast = DynamicCast, akEqual = RelEqual, akFDivide = Divide, akGreater = RelGt, akGreaterOrEqual = RelGe,
+        akDynamicCast = DynamicCast, akEqual = RelEqual, akNotEqual = RelNotEqual, akFDivide = Divide, akGreater = RelGt, akGreaterOrEqual = RelGe,
         akIdent = Reference, akIn = In, akInstanceOf = RelInstanceof, akIntDivide = IntegerDivide, akLShift = ShiftLeft,
         akLesser = RelLt, akLesserOrEqual = RelLe, akLogicAnd = LogicalAnd, akLogicOr = LogicalOr, akLogicXor = LogicalXor,
         akMemberAccess = Access, akModulus = Remainder, akMultiply = Multiply, akNot = LogicalNot,

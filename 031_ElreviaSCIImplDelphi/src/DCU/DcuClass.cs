@@ -19,7 +19,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 	/// Read-only code-model view of a type read from a compiled unit. Records and enumerations are
 	/// exposed as classes too, with the element kind telling them apart.
 	/// </summary>
-	class DcuClass : DcuElement, SciClass, SciTemplateEx
+	class DcuClass : DcuElement, SciClass, SciClassPart, SciLightContainer, SciTemplateEx
 	{
 		internal IDelphiSymType type;
 		private ArrayList elements;

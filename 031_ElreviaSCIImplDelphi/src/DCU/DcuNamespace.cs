@@ -11,7 +11,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 	/// Namespace node in the project tree. Its classes and type definitions come from the unit file
 	/// with the same qualified name, if the project has one.
 	/// </summary>
-	internal class DcuNamespace : DcuElement, SciNamespace, IStampable
+	internal class DcuNamespace : DcuElement, SciNamespace, SciLightContainer, IStampable
 	{
 		internal String qualified;
 		internal DcuProject project;

@@ -124,7 +124,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
       // outright.
       if (file is DcuFile) {
         ((DcuFile)file).isDeleted=true;
-        SciNamespace namesp=((DcuFile)file).declaration.Namespace;
+        SciNamespace namesp=((SciNamespaceDeclaration)((DcuFile)file).declaration).Namespace;
         if (namesp!=null) {
           CurrentProjectChange.FixDeleted(namesp);
           myRootNamespace.RemoveChild(namesp);

@@ -16,7 +16,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 	/// Holds the unit-level globals of a compiled unit as one synthetic class, with no symbol of
 	/// its own.
 	/// </summary>
-	class DcuUnitClass : DcuElement, SciClass, IUnitClass
+	class DcuUnitClass : DcuElement, SciClass, SciClassPart, SciLightContainer, IUnitClass
 	{
 		private ArrayList elements;
 		private Dictionary<string, DcuElement> myChildren;

@@ -151,7 +151,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects
 				return;
 			}
 			StatementCreationContext context =
-				new StatementCreationContext(ContainingFile, this, BodyBlock);
+				new StatementCreationContext(((SciObject)this).ContainingFile, this, BodyBlock);
 			PopulatorStatements populator = new PopulatorStatements(statements, this.NodeHelper, context);
 
 			if (statementsNodes != null)

@@ -814,7 +814,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 				if (((ulong)flag & (0x1UL << (int)p)) != 0)
 					return;
 			}
-			string text = DelphiStrings.GetPropertyText(p, h.Identification.isMember(nn), nn.kind == Node.Kind.Field);
+			string text = DelphiStrings.GetPropertyText(p, h.Identification.isMember(nn.Convert()), nn.kind == Node.Kind.Field);
 			Modifier mod = modifier_to_replace(nn, p);
 			if (mod != null) {
 				fu.Replace(mod.startLoc, mod.endLoc, text);

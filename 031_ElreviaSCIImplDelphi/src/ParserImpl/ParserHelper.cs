@@ -54,7 +54,7 @@ using Elrevia.Delphi.Parser.Internals;
 					Scanner.PopState(); 
 				}
 			}
-			result.node = root;
+			result.node = NewParserHelper.Convert(root);
 			// The source text is needed only while error snippets are being built; dropping it
 			// keeps the full text out of the retained result.
 			result.DropText();

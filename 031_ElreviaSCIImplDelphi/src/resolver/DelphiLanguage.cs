@@ -369,9 +369,9 @@ namespace Elrevia.SCI.Impl.Delphi.resolver
       if (elem != null)
       {
         DcuTypedef td = elem as DcuTypedef;
-        if (td != null && td.OriginalType != null)
+        if (td != null && ((SciTypeDef)td).OriginalType != null)
         {
-          qualified =  td.OriginalType.ReferenceText;
+          qualified =  ((SciTypeDef)td).OriginalType.ReferenceText;
         }
         else
         {

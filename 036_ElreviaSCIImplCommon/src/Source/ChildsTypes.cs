@@ -340,5 +340,10 @@ namespace Elrevia.SCI.Impl.Common.Source
 		{
 			DropChilds();
 		}
+
+		public IList DeepCopy()
+		{
+			return new ArrayList(AsCollection);
+		}
 	}
 }

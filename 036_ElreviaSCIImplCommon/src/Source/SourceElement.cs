@@ -625,5 +625,10 @@ namespace Elrevia.SCI.Impl.Common.Source
 		}
 
 		#endregion
+	
+		public SciProperties SciProperties
+		{
+			get { return ((SciElement)this).SciProperties; }
+		}
 	}
 }

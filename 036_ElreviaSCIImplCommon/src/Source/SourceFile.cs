@@ -1142,5 +1142,10 @@ namespace Elrevia.SCI.Impl.Common.Source
 				return this;
 			}
 		}
+	
+		public string GetText()
+		{
+			return Text;
+		}
 	}
 }

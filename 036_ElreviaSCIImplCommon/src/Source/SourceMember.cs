@@ -145,6 +145,11 @@ namespace Elrevia.SCI.Impl.Common.Source
 		}
 		
 		#endregion
+
+		public SciClass ContainingClass
+		{
+			get { return GetContainingClass(); }
+		}
 	}
 	
 

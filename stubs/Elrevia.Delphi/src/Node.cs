@@ -218,8 +218,11 @@ namespace Elrevia.Delphi
 			RecordHelper,
 			InterfaceForward,
 			Error,
+			Read,
+			Write,
 
 			// Spellings of the same kinds used across the code
+			read = Read, write = Write, classStaticMethod = Method, librarySource = Library, sectionDeclaration = TypeSection,
 			UNIT = Unit, unit = Unit, UnitNode = Unit,
 			PROGRAM = Program, program = Program,
 			LIBRARY = Library, library = Library,
@@ -702,7 +705,7 @@ namespace Elrevia.Delphi
 		}
 	}
 
-	public class NodeList : Node, IEnumerable 
+	public class NodeList : Node, IEnumerable, System.Collections.Generic.IEnumerable<Node>
 	{
 		#region Fields (1) 
 
@@ -724,6 +727,12 @@ namespace Elrevia.Delphi
 		#endregion Constructors 
 
 		#region Properties (2) 
+
+		System.Collections.Generic.IEnumerator<Node> System.Collections.Generic.IEnumerable<Node>.GetEnumerator()
+		{
+			foreach (Node n in nodes)
+				yield return n;
+		}
 
 		public int Count {
 			get {

@@ -1420,11 +1420,12 @@ namespace Elrevia.Delphi.Parser.Internals
 				type = ParseTypeName();
 			int specStart = Start;
 			PropertySpecifiers specs = new PropertySpecifiers();
+			specs.keywords = new NodeList();
 			for (; ; )
 			{
 				if (IsWord("index")) { Next(); specs.indexExpression = ParseExpression(); }
-				else if (IsWord("read")) { Next(); specs.readIdent = ParseDesignator(); }
-				else if (IsWord("write")) { Next(); specs.writeIdent = ParseDesignator(); }
+				else if (IsWord("read")) { specs.keywords.Add(At(new Node(Node.Kind.Read), Start)); Next(); specs.readIdent = ParseDesignator(); }
+				else if (IsWord("write")) { specs.keywords.Add(At(new Node(Node.Kind.Write), Start)); Next(); specs.writeIdent = ParseDesignator(); }
 				else if (IsWord("stored")) { Next(); specs.storedExpression = ParseExpression(); }
 				else if (IsWord("default")) { Next(); specs.defaultExpression = ParseExpression(); }
 				else if (IsWord("nodefault")) { Next(); specs.noDefault = true; }

@@ -183,10 +183,10 @@ namespace Elrevia.Delphi
 		public ParameterizedArrayType(string name, SymType elementType) : base(name, elementType) { }
 	}
 
-	public class SetType : SymType
+	public class SetType : BaseOrdType
 	{
 		public SymType ElementType;
-		public SetType(string name, SymType elementType) : base(SymKind.Type, name) { Form = TypeForm.SetType; ElementType = elementType; }
+		public SetType(string name, SymType elementType) : base(name, null) { Form = TypeForm.SetType; ElementType = elementType; }
 	}
 
 	/// <summary>A record, class or interface type: its members by name.</summary>

@@ -7,6 +7,17 @@ namespace Elrevia.Delphi
 	/// <summary>Generic parameter groups of a name: "&lt;T, U: class; V&gt;" holds one TypeParamNode per group.</summary>
 	public class TypeParamsNodeList : NodeList
 	{
+		/// <summary>The number of generic parameters over all groups.</summary>
+		public int ParamCount
+		{
+			get
+			{
+				int count = 0;
+				foreach (Node group in this)
+					count += group is NodeList ? ((NodeList)group).Count : 1;
+				return count;
+			}
+		}
 	}
 
 	/// <summary>One group of generic parameters sharing constraints; its items are TypeParameterItemNodes.</summary>

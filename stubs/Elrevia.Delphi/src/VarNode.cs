@@ -42,5 +42,10 @@ namespace Elrevia.Delphi
 		{
 			this.attributes = attributes;
 		}
+
+		public VarNode(Node identList, Node type, NodeList attributes)
+			: this(identList, type, attributes, false)
+		{
+		}
 	}
 }

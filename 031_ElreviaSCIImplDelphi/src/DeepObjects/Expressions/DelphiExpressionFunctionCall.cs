@@ -119,7 +119,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
         if(_type == null) {
           if(referredElement == null) {
             DelphiExpressionBase funcExp = (DelphiExpressionBase)function;
-            referredElement = NewResolver.ResolveType(AsSciExpression.Project, funcExp._node, this);
+            referredElement = NewResolver.ResolveType(AsSciExpression.Project, (Elrevia.Delphi.Node)funcExp._node, this);
             if(referredElement == null) {
               return null;
             }

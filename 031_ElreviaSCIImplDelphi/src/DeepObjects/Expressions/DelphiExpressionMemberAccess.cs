@@ -85,7 +85,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions {
         SciExpression me=AsSciMemberAccessExpression.MemberExpression;
         SciElement referredElement = null;
         DelphiExpressionBase memExp=((DelphiExpressionBase)me);
-        referredElement = NewResolver.ResolveType(AsSciExpression.Project, memExp._node, this);
+        referredElement = NewResolver.ResolveType(AsSciExpression.Project, (Elrevia.Delphi.Node)memExp._node, this);
         if(referredElement == null) {
           SciReference reference = me as SciReference;
           if(reference != null) {

@@ -72,7 +72,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Statements
                 return null;
             labelToFind = GetLabelText();
             statementFound = null;
-            BodyBlock.VisitStatements(OnFindLabeledStatement);
+            ((SciCodeBlock)BodyBlock).VisitStatements(OnFindLabeledStatement);
             labelToFind = null;
             return statementFound;
         }
