@@ -1689,6 +1689,7 @@ public override void VisitChildren (Visitor visitor)
 	public class ArrayNode : ScopedTypeNode {
 		public Node arrayType;
 		public ArrayNodeType arrayNodeType;
+		public Node dimensions; // index types or ranges between the brackets, a comma chain; null for an open array
 
 		public ArrayNode (Node arrayType, ArrayNodeType arrayNodeType) : base (Kind.Array, null) 
 		{

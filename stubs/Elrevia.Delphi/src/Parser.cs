@@ -938,6 +938,7 @@ namespace Elrevia.Delphi.Parser.Internals
 			else
 				element = ParseType(null);
 			ArrayNode array = new ArrayNode(element, type);
+			array.dimensions = index;
 			return At(array, start);
 		}
 

@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using Elrevia.SCI;
+using Elrevia.SCI.Impl.Common;
+using Elrevia.SCI.Impl.Common.Source;
+using Elrevia.Delphi;
+
+namespace Elrevia.SCI.Impl.Delphi
+{
+	/// <summary>
+	/// The declaration of a class, interface, record, object or helper type in a unit. Class-level
+	/// directives (abstract, sealed) are edited in the declaration's text.
+	/// </summary>
+	internal class DelphiClassPart : SourceClassPart
+	{
+		public DelphiClassPart(SciElementKind kind, SourceFile file, SourceObject owner)
+			: base(kind, file, owner)
+		{
+		}
+
+		/// <summary>
+		/// Where the declaration starts in its file.
+		/// </summary>
+		internal int DeclarationPosition
+		{
+			get { return GetPositions().StartOffset; }
+		}
+
+		/// <summary>
+		/// The name method implementations are qualified with: the names of the enclosing types and
+		/// this one, with its generic parameters, e.g. "TOuter.TList&lt;T&gt;".
+		/// </summary>
+		internal string ImplementationClassPrefix
+		{
+			get
+			{
+				string name = SourceClassPart.GetSignature(this);
+				DelphiClassPart outer = Owner as DelphiClassPart;
+				return outer != null ? outer.ImplementationClassPrefix + "." + name : name;
+			}
+		}
+
+		/// <summary>
+		/// The generic parameters of the declaration as written between the angle brackets, or an
+		/// empty string.
+		/// </summary>
+		internal new string GetTemplateParametersText()
+		{
+			string name = SourceClassPart.GetSignature(this);
+			int open = name.IndexOf('<');
+			int close = name.LastIndexOf('>');
+			return open >= 0 && close > open ? name.Substring(open + 1, close - open - 1) : String.Empty;
+		}
+
+		/// <summary>
+		/// An accessor goes in front of the property it serves.
+		/// </summary>
+		internal SciMember PasteAccessor(SciMember accessor, DelphiProperty property)
+		{
+			return (SciMember)((SciContainer)this).Paste(accessor, property, true);
+		}
+
+		/// <summary>
+		/// After a pasted copy of source, the bodies of its methods are taken over from the methods
+		/// of source with the same signature.
+		/// </summary>
+		internal void PasteImplementations(DelphiClassPart source)
+		{
+			foreach (SciObject o in ((SciContainer)this).Objects)
+			{
+				DelphiMethod method = o as DelphiMethod;
+				if (method == null)
+					continue;
+				foreach (SciObject s in ((SciContainer)source).Objects)
+				{
+					DelphiMethod original = s as DelphiMethod;
+					if (original != null && String.Compare(((SciMember)original).Signature, ((SciMember)method).Signature, true) == 0)
+					{
+						SciCodeBlock body = ((SciRoutine)original).Body;
+						if (body != null)
+							method.SetBodyText(body.GetText());
+						break;
+					}
+				}
+			}
+		}
+
+		public override SourceObject CloneTo(SourceFile file, SourceObject owner)
+		{
+			DelphiClassPart clone = new DelphiClassPart(kind, file, owner);
+			// Own fields and base state are copied before the inheritances are cloned into the
+			// new file.
+			this.CloneTo(clone);
+			CloneChildsTo(clone, file);
+			return clone;
+		}
+
+		public override IEnumerable<SciTemplateParameterConstraint> GetConstraints()
+		{
+			return new List<SciTemplateParameterConstraint>();
+		}
+
+		protected override void SetTemplateParametersText(string value)
+		{
+			using (IFileUpdater updater = file.GetUpdater())
+			{
+				NamedNode n = (NamedNode)NewParserHelper.Convert(updater.Get(this));
+				Node name = n.name;
+				string text = updater.FileText.Substring(name.startLoc, name.endLoc - name.startLoc);
+				int open = text.IndexOf('<');
+				string plain = open >= 0 ? text.Substring(0, open) : text;
+				updater.Replace(name.startLoc, name.endLoc, value.Length == 0 ? plain : plain + "<" + value + ">");
+				updater.AddToAdjustList(this);
+			}
+		}
+
+		/// <summary>
+		/// The declaration's text is removed; a type section left with nothing else goes with it.
+		/// </summary>
+		protected override void doDelete()
+		{
+			using (IFileUpdater updater = file.GetUpdater())
+			{
+				Node n = NewParserHelper.Convert(updater.Get(this));
+				SectionNode section = n is ScopedTypeNode ? ((ScopedTypeNode)n).typeSection : null;
+				if (section != null && section.nodes != null && section.nodes.Count <= 1)
+					updater.Replace(section.startLoc, section.endLoc, String.Empty);
+				else
+					updater.Replace(n.startLoc, n.endLoc, String.Empty);
+			}
+		}
+
+		public override void doSetProperty(SciProperty p)
+		{
+			using (IFileUpdater updater = file.GetUpdater())
+			{
+				NewNodeHelper.InsertProperty((NamedNode)NewParserHelper.Convert(updater.Get(this)), p, file.project.Helper, updater);
+				updater.AddToAdjustList(this);
+			}
+		}
+
+		public override void doClearProperty(SciProperty p)
+		{
+			using (IFileUpdater updater = file.GetUpdater())
+			{
+				NewNodeHelper.ClearProperty((NamedNode)NewParserHelper.Convert(updater.Get(this)), p, updater);
+				updater.AddToAdjustList(this);
+			}
+		}
+
+		/// <summary>
+		/// Only classes take the abstract and sealed directives.
+		/// </summary>
+		public override bool doCanSetProperty(SciProperty p)
+		{
+			return kind == SciElementKind.Class && (p == SciProperty.Abstract || p == SciProperty.Sealed);
+		}
+
+		public override bool doCanClearProperty(SciProperty p)
+		{
+			return doCanSetProperty(p);
+		}
+	}
+}
