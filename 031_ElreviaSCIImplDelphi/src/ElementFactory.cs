@@ -22,7 +22,7 @@ namespace Elrevia.SCI.Impl.Delphi
             SCI.SciElementKind kind = helper.Identification.GetKind(node);
             switch (kind)
             {
-                case (SCI.SciElementKind.NamespaceDeclaration):
+                case (SCI.SciElementKind.Namespace):
                     result = new DelphiNamespaceDeclaration(file, owner);
                     break;
                 case SCI.SciElementKind.Class:
