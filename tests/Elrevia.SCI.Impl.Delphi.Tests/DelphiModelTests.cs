@@ -9,7 +9,6 @@ using Elrevia.Studio.Delphi.STAPI;
 using Moq;
 using VFS;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Elrevia.SCI.Impl.Delphi.Tests
 {
@@ -52,9 +51,6 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             "\r\n" +
             "end.\r\n";
 
-        readonly ITestOutputHelper output;
-        public DelphiModelTests(ITestOutputHelper output) { this.output = output; }
-
         internal static SciProject Open(Mock<PlatformFile> file, string text)
         {
             SciModelImpl.Init();
@@ -76,34 +72,38 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             return new DelphiProject(pp.Object);
         }
 
-        void Dump(SciContainer c, string indent)
+        static SciClass Class(SciProject project, string name)
         {
-            foreach (object o in c.Objects)
-            {
-                var e = o as SciElement;
-                output.WriteLine(indent + o.GetType().Name + " " + (e != null ? e.Kind + " " + e.QualifiedName : ""));
-                if (o is SciContainer && indent.Length < 12) Dump((SciContainer)o, indent + "  ");
-            }
+            ((DelphiProject)project).EnsureProjectLoaded();
+            return project.FindClass(name);
+        }
+
+        static string[] Names(IEnumerable elements)
+        {
+            return elements.Cast<SciElement>().Select(e => e.Name).ToArray();
         }
 
         [Fact]
-        public void Explore()
+        public void UnitIsReadIntoTheModel()
         {
-            var file = new Mock<PlatformFile>();
-            SciProject project = Open(file, Unit1);
-            try {
-            var h = ((DelphiProject)project).Helper;
-            var pr = h.ParseWithoutBody("Unit1.pas", Unit1, new string[0]);
-            output.WriteLine("root " + pr.RootNode + " " + Elrevia.SCI.Impl.Delphi.NewParserHelperAccess.Kind(pr.RootNode));
-            var l = h.ChildPerformer.FileOrNamespaceElements(pr.RootNode);
-            output.WriteLine("children " + l.Count);
-            foreach (object o in l) { output.WriteLine(" c " + Elrevia.SCI.Impl.Delphi.NewParserHelperAccess.Kind((Elrevia.SCI.Impl.Common.INode)o)); foreach (object o2 in h.ChildPerformer.FileOrNamespaceElements((Elrevia.SCI.Impl.Common.INode)o)) output.WriteLine("  cc " + Elrevia.SCI.Impl.Delphi.NewParserHelperAccess.Kind((Elrevia.SCI.Impl.Common.INode)o2)); }
-            } catch (Exception ex) { output.WriteLine(ex.ToString()); }
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+
+            SciClass shape = Class(project, "Unit1.TShape");
+            Assert.Equal(new[] { "FColor", "FOrigin" }, Names(shape.Fields));
+            Assert.Equal(new[] { "Draw", "Area" }, Names(shape.Methods));
+            SciClass point = Class(project, "Unit1.TPoint");
+            Assert.Equal(new[] { "X", "Y" }, Names(point.Fields));
+            Assert.Equal("Integer", ((SciVariable)point.Fields.Cast<object>().First()).Type.GetText());
+        }
+
+        [Fact]
+        public void BrokenUnitGivesAnEmptyModel()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), "unit Broken;\r\ninterface\r\ntype\r\n  TX = class(\r\nend.");
+
             ((DelphiProject)project).EnsureProjectLoaded();
-            output.WriteLine("file " + project.FindFile("Unit1.pas"));
-            try { var sf = ((DelphiProject)project).Helper.IElementFactory.CreateSourceFile(file.Object, (DelphiProject)project); output.WriteLine("sf " + sf); var ch = ((SciContainer)sf).Objects; foreach (object o in ch) output.WriteLine(" child " + o); } catch (Exception ex) { output.WriteLine(ex.ToString()); }
-            Dump(project.RootNamespace, "");
-            Assert.True(false);
+
+            Assert.Null(project.FindClass("Broken.TX"));
         }
     }
 }

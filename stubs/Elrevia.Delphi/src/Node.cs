@@ -384,6 +384,9 @@ namespace Elrevia.Delphi
 				}
 				default: 
 				{
+					// a declaration is named by its name node
+					if (n is NamedNode && ((NamedNode)n).name != null && ((NamedNode)n).name != n)
+						return NameOf(((NamedNode)n).name);
 					return string.Empty;
 				}
 			}
