@@ -8,6 +8,7 @@ using Elrevia.Delphi;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Instantiations;
+using Tuples = Elrevia.SCI.Impl.Common.Tuples;
 
 namespace Elrevia.SCI.Impl.Delphi
 {
@@ -517,7 +518,7 @@ namespace Elrevia.SCI.Impl.Delphi
                         || uClAge.typeSection != uClChildsAge.typeSection)
                         return;
 
-                    foreach (SciObject obj in uCL.Objects)
+                    foreach (SciObject obj in ((SciContainer)uCL).Objects)
                     {
                         if (!(obj is SciMemberDefinition))
                         {
@@ -680,7 +681,7 @@ namespace Elrevia.SCI.Impl.Delphi
             }
             else
             {
-                int cntBlocks = cl.Parts.Length;
+                int cntBlocks = cl.Parts.Count;
 
                 for (int i = 0; i < cntBlocks; i++)
                 {

@@ -18,7 +18,8 @@ namespace Elrevia.SCI
         ProjectElement = 2,
         SciProjectMutable = Project,
         SciProjectReadOnly = Library,
-        LIBRARY = Library, Source = Project
+        LIBRARY = Library, Source = Project,
+        Binary = Library,
     }
 
     /// <summary>

@@ -72,7 +72,9 @@ namespace Elrevia.SCI
         skFixed = Fixed, skForeach = ForEach, skChecked = Checked, skUnchecked = Unchecked, skUnsafe = Unsafe, skUsing = Using, skWith = With,
         skLock = Lock, skYieldReturn = YieldReturn, skYieldBreak = YieldBreak,
         skGotoCase = 52, skGotoDefault = 53, skInitializer = 54, skIteratorBreak = 55, skIteratorContinue = 56, skIteratorDo = 57, skIteratorFor = 58,
-        skIteratorThrow = 59, skIteratorWhile = 60
+        skIteratorThrow = 59, skIteratorWhile = 60,
+        EmptyStatement = Empty, Foreach = ForEach, Loop = WhilePred, StatementFlowBreak = Break, StatementFlowContinue = Continue,
+        StatementFlowGoto = Goto, skBlock = Compound, skUnknown = NA
     }
 
     /// <summary>

@@ -16,7 +16,8 @@ namespace Elrevia.SCI
         Reference = 3,
         TYPE = Reference, SCI_TEMPLATE_CONSTRAINT_ITEM_KIND_TYPE = Reference,
         Type = Reference,
-        EXTENDS = Constructor, IMPLEMENTS = IsStructType, SUPER = IsClass, EXPRESSION = Reference
+        EXTENDS = Constructor, IMPLEMENTS = IsStructType, SUPER = IsClass, EXPRESSION = Reference,
+        DefaultCtor = Constructor, Other = Reference, ReferenceType = IsClass, ValueType = IsStructType
     }
 
 

@@ -18,7 +18,10 @@ namespace Elrevia.SCI
         Class = Ordinary, NamedReference = Ordinary, GenericType = ParametrizedType,
         Const = 10, Volatile = 11, Unknown = 12,
         SciArrayTypeKind = Array, SciCompoundTypeKind = Compound, SciGenericTypeKind = ParametrizedType, SciNullTypeKind = TypeOfNull,
-        SciOrdinaryTypeKind = Ordinary, SciPointerTypeKind = Pointer, SciPrimitiveTypeKind = Unknown + 1, SciSetTypeKind = Set
+        SciOrdinaryTypeKind = Ordinary, SciPointerTypeKind = Pointer, SciPrimitiveTypeKind = Unknown + 1, SciSetTypeKind = Set,
+        Enumeration = Ordinary, Generic = ParametrizedType, RegularType = Ordinary, Simple = Ordinary, TypeArgument = ParametrizedType,
+        TypedPointer = Pointer, UnsupportedType = Unknown, kArray = Array, kNull = TypeOfNull, kPointer = Pointer, kSet = Set,
+        kSimple = Ordinary, stArray = Array, stClass = Ordinary, stPointer = Pointer
     }
 
 

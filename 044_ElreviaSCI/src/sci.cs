@@ -14,7 +14,10 @@ namespace Elrevia.SCI {
         Program,
         Library,
         Package,
-        Unkn
+        Unkn,
+        PasFileNotInThePrj,
+        FRAGMENT = Unkn, FkNone = Unit, Interface = Unit, LIBRARY = Library, Other = Unkn, PACKAGE = Package, PROGRAM = Program,
+        UNIT = Unit, pkNone = Unit, pkPackage = Package
     }
 
     public interface SciAccessor :
@@ -434,7 +437,8 @@ namespace Elrevia.SCI {
         Uses,
         ExternAlias,
         Include,
-        USES_KIND = Uses, USING = Using, ALIAS = Alias, SCI_USING_DIRECTIVE = Using, SCI_ALIAS_DIRECTIVE = Alias, IMPORT = Using
+        USES_KIND = Uses, USING = Using, ALIAS = Alias, SCI_USING_DIRECTIVE = Using, SCI_ALIAS_DIRECTIVE = Alias, IMPORT = Using,
+        dkUses = Uses
     }
 
     public interface SciElement :
@@ -607,7 +611,23 @@ namespace Elrevia.SCI {
         EventAddAccessor = Event_Add, EventRemoveAccessor = Event_Remove, PropertyGetAccessor = Property_Get, PropertySetAccessor = Property_Set,
         PropertyLetAccessor = Property_Let, SIDL_ADD_ACCESSOR = Event_Add, SIDL_REMOVE_ACCESSOR = Event_Remove, SIDL_GET_ACCESSOR = Property_Get,
         SIDL_SET_ACCESSOR = Property_Set, SIDL_EVENT = Event, SIDL_NAMESPACE = Namespace, SIDL_PROPERTY = Property, SIDL_STRUCT = Struct,
-        STRUCTUREHEADER = SciElementKindProject + 1, UNIONHEADER, ENUMERATIONHEADER, CONSTRUCTORDEFINITION, DESTRUCTORDEFINITION, FIELD_IN_PROPERTY
+        STRUCTUREHEADER = SciElementKindProject + 1, UNIONHEADER, ENUMERATIONHEADER, CONSTRUCTORDEFINITION, DESTRUCTORDEFINITION, FIELD_IN_PROPERTY,
+        Object = FIELD_IN_PROPERTY + 1, Helper, RecordHelper, Protocol, LibraryObject,
+        Argument = Parameter, ArrayProperty = Indexer, CLASS_TEMPLATE = Template, ClassEvent = Event, DELEGATE_METHOD_MAPPING = ExplicitImplStatement,
+        Element = Other, Enumeration = Enum, FIELD_VARIABLE = Field, GUID = Guid, GuidType = Guid, Initialization = Initialized,
+        InterfaceDisp = DispInterface, InterfaceMemberSpecifier = Guid, PROCEDURE = Procedure, ParameterVar = Parameter,
+        Program = SciElementKindProgram, ROUTINE = Method, ReadAccessor = Property_Get, WriteAccessor = Property_Set, Record = Struct,
+        Type = TypeDef, TypeDefinition = TypeDef, Unit = Module, UnitDeclaration = UnitClass, UnitFinal = Finalized,
+        UnitInitialization = Initialized, UnknownKind = Other, VARIABLE = Field,
+        afConstructor = Constructor, afDestructor = Destructor, afFunction = Method, afProperty = Property,
+        ekCLASSINTF = DispInterface, ekClass = Class, ekConstructor = Constructor, ekDelegate = Delegate, ekDestructor = Destructor,
+        ekEnum = Enum, ekEnumField = Variable, ekField = Field, ekFunction = Function, ekINTERFACE = Interface, ekInterface = Interface,
+        ekLocalVariable = LocalVariable, ekMethod = Method, ekPACKAGE = Namespace, ekPROPERTY = Property, ekParameter = Parameter,
+        ekStruct = Struct, ekTemplateNonSpecializedParameter = GenericParameter, ekUNITCLASS = UnitClass, ekUndefined = Other,
+        ekUnitClass = UnitClass, eskClass = Class, eskDispInterface = DispInterface, eskInterface = Interface, eskNamespace = Namespace,
+        eskRecord = Struct, eskTemplateParameter = GenericParameter, kElKindLocalVariable = LocalVariable, kElKindStructure = Struct,
+        nskEnum = Enum, nskIface = Interface, nskInstIface = DispInterface, nskOverload = Other,
+        otClassClass = Class, otClassInterface = Interface, otUnitClass = UnitClass, otUnitFinalization = Finalized, otUnitInitialization = Initialized
     }
 
     public interface SciEventHandlingStatement :
@@ -835,7 +855,28 @@ namespace Elrevia.SCI {
         SIDL_STRUCT_FIELD_INIT_EXPRESSION = StructFieldInitializer, SIDL_INIT_EXPRESSION = SetOrArrayExpression, SIDL_RANGE_EXPRESSION = RangeExpression,
         SIDL_DIRECT_INIT_EXPRESSION = DirectInitVariable, SIDL_VB_MYBASE = SuperReferenceExpression, SIDL_VB_MYCLASS = SelfReferenceExpression,
         SIDL_AS_EXPRESSION = Implicit_Cast + 1, SIDL_WITH_ASSIGNMENT, SIDL_ADDRESS_OF_LABEL, SIDL_EXPRESSION_LIST, SIDL_POSTFIX_INC, SIDL_DELPHI_MOD, SIDL_DELPHI_SHL,
-        SIDL_ARRAY_ACCESS_EXPRESSION
+        SIDL_ARRAY_ACCESS_EXPRESSION,
+        akIs = SIDL_ARRAY_ACCESS_EXPRESSION + 1, akAs, akLogicNot, akOperation,
+        And = LogicalAnd, ArrayCreationExp = NewArray, ArrayElementReference = ArrayAccess, ArrayIndexExp = ArrayAccess,
+        ArrayInit = ArrayInitializer, AssignAnd = AssignBitAnd, AssignOr = AssignBitOr, Assignment = Assign,
+        BaseExp = SuperReferenceExpression, BitAnd = BitwiseAnd, BitOr = BitwiseOr, CallExp = FunctionCall,
+        ClassCreationExp = NewInstance, Field = Access, FieldAccessExp = Access, FieldReference = Access, FloatDivide = Divide,
+        FloatLiteral = Constant, GreaterEqual = RelGe, GreaterThan = RelGt, GreaterThanOrEqual = RelGe,
+        InheritedReference = SuperReferenceExpression, LessEqual = RelLe, LessThan = RelLt, LessThanOrEqual = RelLe,
+        Literal = Constant, Modulus = Remainder, None = Other, Not = LogicalNot, NotEquals = RelNotEqual, Equals = RelEqual,
+        Or = LogicalOr, ParenthesisExp = Paranthesis, QualifiedReference = Access, Range = RangeExpression,
+        ReferenceExp = Reference, ResultableReferenceExp = ResultReference, SetOrArray = SetOrArrayExpression,
+        StringLiteral = Constant, StructInit = StructInitializer, SubPointerReference = Indirection,
+        ThisExp = SelfReferenceExpression, TypeOf = TypeId, Unknown = Other,
+        akAdd = Plus, akAddr = AddressOf, akArrayInitializer = ArrayInitializer, akAssign = Assign, akBitAnd = BitwiseAnd,
+        akBitNot = BitwiseNot, akBitOr = BitwiseOr, akBitXor = BitwiseXor, akCast = TypeCast, akDereference = ArrayAccess,
+        akDynamicCast = DynamicCast, akEqual = RelEqual, akNotEqual = RelNotEqual, akFDivide = Divide, akGreater = RelGt, akGreaterOrEqual = RelGe,
+        akIdent = Reference, akIn = In, akInstanceOf = RelInstanceof, akIntDivide = IntegerDivide, akLShift = ShiftLeft,
+        akLesser = RelLt, akLesserOrEqual = RelLe, akLogicAnd = LogicalAnd, akLogicOr = LogicalOr, akLogicXor = LogicalXor,
+        akMemberAccess = Access, akModulus = Remainder, akMultiply = Multiply, akNot = LogicalNot,
+        akPostDecrement = PostDecrement, akPostIncrement = PostIncrement, akPreDecrement = PreDecrement,
+        akPreIncrement = PreIncrement, akRShift = ShiftRight, akSetConstructor = SetOrArrayExpression, akSimpleName = Reference,
+        akStaticCast = StaticCast, akSub = Minus, akUnaryMinus = SignMinus, akUnaryPlus = SignPlus
     }
 
     public interface SciExpressionList :
@@ -1221,7 +1262,8 @@ namespace Elrevia.SCI {
         Member,
         ELEMENT = Member,
         Reference = Member, Declaration = Member, Type = Member, ObjectScope = Member, DotLevel = Class,
-        IMMEDIATE_CHILDREN_OF_PACKAGE = Class
+        IMMEDIATE_CHILDREN_OF_PACKAGE = Class,
+        Header = Class, spoObjects = Member
     }
 
     /// <summary>
@@ -1248,7 +1290,8 @@ namespace Elrevia.SCI {
         ByRef,
         Output,
         BY_REF = ByRef, BY_REF_RESULT = Output,
-        SIDL_PARAM_IN = ByRef, SIDL_PARAM_OUT = Output
+        SIDL_PARAM_IN = ByRef, SIDL_PARAM_OUT = Output,
+        PassByValue = ByValue, Value = ByValue, cdeclRef = ByRef, constRef = ByRef, var = ByRef
     }
 
     public interface SciParametrizedCompoundStatement :

@@ -218,8 +218,11 @@ namespace Elrevia.Delphi
 			RecordHelper,
 			InterfaceForward,
 			Error,
+			Read,
+			Write,
 
 			// Spellings of the same kinds used across the code
+			read = Read, write = Write, classStaticMethod = Method, librarySource = Library, sectionDeclaration = TypeSection,
 			UNIT = Unit, unit = Unit, UnitNode = Unit,
 			PROGRAM = Program, program = Program,
 			LIBRARY = Library, library = Library,
@@ -381,6 +384,9 @@ namespace Elrevia.Delphi
 				}
 				default: 
 				{
+					// a declaration is named by its name node
+					if (n is NamedNode && ((NamedNode)n).name != null && ((NamedNode)n).name != n)
+						return NameOf(((NamedNode)n).name);
 					return string.Empty;
 				}
 			}
@@ -702,7 +708,7 @@ namespace Elrevia.Delphi
 		}
 	}
 
-	public class NodeList : Node, IEnumerable 
+	public class NodeList : Node, IEnumerable, System.Collections.Generic.IEnumerable<Node>
 	{
 		#region Fields (1) 
 
@@ -724,6 +730,12 @@ namespace Elrevia.Delphi
 		#endregion Constructors 
 
 		#region Properties (2) 
+
+		System.Collections.Generic.IEnumerator<Node> System.Collections.Generic.IEnumerable<Node>.GetEnumerator()
+		{
+			foreach (Node n in nodes)
+				yield return n;
+		}
 
 		public int Count {
 			get {
@@ -1680,6 +1692,7 @@ public override void VisitChildren (Visitor visitor)
 	public class ArrayNode : ScopedTypeNode {
 		public Node arrayType;
 		public ArrayNodeType arrayNodeType;
+		public Node dimensions; // index types or ranges between the brackets, a comma chain; null for an open array
 
 		public ArrayNode (Node arrayType, ArrayNodeType arrayNodeType) : base (Kind.Array, null) 
 		{
