@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Elrevia.SCI;
-using Elrevia.Together.Refactoring.Platform.Util;
 using Elrevia.Together.Refactoring.Plugins.UI.Util;
 using com.elrevia.refactoring.plugins.introduce;
 
@@ -234,7 +233,7 @@ namespace Elrevia.Together.Refactoring.Plugins.UI
          this.Controls.SetChildIndex((System.Windows.Forms.Control)txtName, 0);
          this.Controls.SetChildIndex((System.Windows.Forms.Control)cbReplace, 0);
          this.ResumeLayout(false);
-ldr.a.load_resources( this );         
+ldr.ResourceLoader.load_resources( this );         
       }
       #endregion
       #region Actions

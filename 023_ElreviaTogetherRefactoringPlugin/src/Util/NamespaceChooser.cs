@@ -60,7 +60,7 @@ namespace Elrevia.Together.Refactoring.Plugins.UI.Util
         /// Adds sub-namespaces recursively, then classes whose kind is listed; an empty list shows
         /// namespaces only.
         /// </summary>
-        public NamespaceNode(SciNamespace nsp, int[] kinds)
+        public NamespaceNode(SciNamespace nsp, params int[] kinds)
             :
                 base(nsp)
         {
@@ -80,7 +80,7 @@ namespace Elrevia.Together.Refactoring.Plugins.UI.Util
             {
                 foreach (SciClass cls in nsp.Classes)
                 {
-                    if (System.Array.IndexOf(kinds, cls.Kind) >= 0)
+                    if (System.Array.IndexOf(kinds, (int)cls.Kind) >= 0)
                     {
                         Nodes.Add(new SciNode(cls));
                     }

@@ -4,12 +4,11 @@ using System.Resources;
 
 using com.elrevia.refactoring.service;
 using com.elrevia.refactoring.service.ui;
-using com.elrevia.refactoring.plugins.test;
 using com.elrevia.refactoring.api;
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
 
-using ElreviaFactoryFactory = ldr.a;
+using ElreviaFactoryFactory = ldr.ResourceLoader;
 
 namespace Elrevia.Together.Refactoring.Plugins.UI.Util
 {
