@@ -18,7 +18,7 @@ namespace Elrevia.Together.Refactoring.Manager
 		protected string loadString(Assembly assembly, String key)
 		{
 			// Looks up the key in the resources of the given assembly rather than this one.
-			Elrevia.Together.OpenAPI3.Resources.ResourcesAccess.ResManager manager = Elrevia.Together.OpenAPI3.Resources.ResourcesAccess.ResManager.AssemblyResourceProvider(assembly);
+			IResProvider manager = Elrevia.Together.OpenAPI3.Resources.ResourcesAccess.ResManager.AssemblyResourceProvider(assembly);
 			return manager.GetString(key);
 		}
 

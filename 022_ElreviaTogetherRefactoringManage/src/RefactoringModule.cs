@@ -22,6 +22,7 @@ namespace Elrevia.Together.Refactoring.Manager {
             global::com.elrevia.refactoring.diagnostic.Diagnostic.setTracer(new TracerImpl());
             I18nImpl.init();
             SciGateImpl.Init();
+            com.elrevia.refactoring.plugins.sfu.SfuEngineImpl.init();
             
             RefactoringDialogFactoryImpl.init();
 

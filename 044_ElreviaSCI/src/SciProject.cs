@@ -17,6 +17,8 @@ namespace Elrevia.SCI
         ProjectElement = 2,
         SciProjectMutable = Project,
         SciProjectReadOnly = Library,
+        MODEL = 3,
+        psI_PROJECT_KIND_VS_SOLUTION = 4,
     }
 
     /// <summary>

@@ -123,7 +123,8 @@ namespace Elrevia.SCI
         HAS_PRIVATE_VISIBILITY = Private, HAS_GLOBAL_VISIBILITY = Public, FROMINTERFACE = FromInterface, DEFAULT_CONSTRUCTOR = Default_Constructor, CONST = Const,
         AccessPublic = Public, AccessPrivate = Private, AccessProtected = Protected, AccessInternal = Internal, AccessInternalProtected = Protected_Internal,
         ProtectedInternal = Protected_Internal, TypeFinal = Sealed, TypeAbstract = Abstract, Final = Sealed, Init = Const, Params = Parameter_Params,
-        Indexer = Property_Default, Destructor = 63, Member = 64
+        Indexer = Property_Default, Destructor = 63, Member = 64,
+        B_CLASS = ClassOf, B_HELPER = ClassHelper
     }
 
     /// <summary>

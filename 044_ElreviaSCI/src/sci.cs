@@ -585,7 +585,8 @@ namespace Elrevia.SCI {
         SciElementKindGeneric = GenericParameter, SciElementKindInheritance = Inheritance, SciElementKindPackage = Namespace, SciElementKindUnit = Module,
         SciElementKindFunction = Function, SciElementKindOperator = Operator, SciElementKindCallback = CompoundField + 1, SciElementKindAnnotationType,
         SciElementKindReference, SciElementKindUsecase, SciElementKindObject, SciElementKindActor, SciElementKindSymbol,
-        SciElementKindConnection, SciElementKindAssert, SciElementKindFactory, SciElementKindProgram, SciElementKindProject
+        SciElementKindConnection, SciElementKindAssert, SciElementKindFactory, SciElementKindProgram, SciElementKindProject,
+        Vary = Variable, psI_PROPERTY = Property, psI_FUNCTION = Method
     }
 
     public interface SciEventHandlingStatement :

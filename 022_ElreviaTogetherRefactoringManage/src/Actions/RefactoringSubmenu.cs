@@ -8,7 +8,6 @@ using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Resources.Xml;
 using Elrevia.Together.InternalAPI.Diagnostics;
 using IAction = Elrevia.Together.OpenAPI3.Actions.IAction;
 

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.IDECore.MessagePane;
-using Elrevia.Together.OpenAPI3.Management;
 using Elrevia.Together.Refactoring.Manager.Util;
 
 using com.elrevia.refactoring.api;

@@ -2,21 +2,16 @@ using System;
 using System.Collections.Generic;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.OpenAPI3.Common;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
-using Elrevia.Together.OpenAPI3.IDECore.Usages;
-using Elrevia.Together.OpenAPI3.Model.Code;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.SCI;
 using com.elrevia.refactoring.api;
-using com.elrevia.refactoring.service.scopes;
 using com.elrevia.refactoring.service.sfu;
 using com.elrevia.refactoring.plugins.util;
 using Elrevia.SCI;
 using System.Reflection;
-using Elrevia.Together.OpenAPI3.Model.Code.Delphi.Attributes;
 using Elrevia.Together.InternalAPI.IDEInterop;
 
 namespace Elrevia.Together.Refactoring.Manager.Sfu
@@ -249,6 +244,21 @@ namespace Elrevia.Together.Refactoring.Manager.Sfu
         private bool IsProjectOpened()
         {
             return getActiveProject() != null;
+        }
+
+        /// <summary>
+        /// The searchable entities among the context's subjects; with firstOnly the walk stops at
+        /// the first one found.
+        /// </summary>
+        private List<Element> GetSelectionList( IActionContext context, bool firstOnly )
+        {
+            List<Element> list = new List<Element>();
+            Elrevia.Together.OpenAPI3.Model.Enums.IElementEnumerator subjects = context.GetSubjects();
+            while (subjects != null && subjects.MoveNext() && !(firstOnly && list.Count > 0))
+            {
+                addElement(list, subjects.CurrentElement);
+            }
+            return list;
         }
 
         private Entity getEntity( Element element )

@@ -1,8 +1,5 @@
 using System.Windows.Forms;
-using Elrevia.Together.OpenAPI3.Model.Code;
-using Elrevia.Together.OpenAPI3.Model.Code.Delphi;
 using SciElement = Elrevia.SCI.SciElement;
-using SciInstance = Elrevia.SCI.SciInstance;
 using SciObject = Elrevia.SCI.SciObject;
 using SciProject = Elrevia.SCI.SciProject;
 using SciElementKind = Elrevia.SCI.SciElementKind;
@@ -12,7 +9,6 @@ using com.elrevia.refactoring.service.ui;
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
-using Elrevia.Together.OpenAPI3.Model.Code.Delphi.Attributes;
 using Elrevia.Together.OpenAPI3.SCI;
 using form=com.elrevia.refactoring.api;
 
@@ -151,7 +147,7 @@ namespace Elrevia.Together.Refactoring.Manager.Sfu
         {
             // Asks only when at least one result exists; an empty cancelled search shows nothing.
             return results.ReferenceSearchResults.GetEnumerator().MoveNext() // any
-                && MessageBox.Show(null, I18n.getInstance().loadString("show.cancelled.message"),
+                && System.Windows.Forms.MessageBox.Show(null, I18n.getInstance().loadString("show.cancelled.message"),
                     I18n.getInstance().loadString("show.cancelled.title"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question)
                     == DialogResult.OK;
         }

@@ -274,7 +274,7 @@ namespace Elrevia.Together.Refactoring.Manager.Sfu
       foreach (SciElement element in elts)
       {
         // This counts only members whose containing class is an interface.
-        if (element is SciMember && element.ContainingClass.Kind == SciElementKind.INTERFACE)
+        if (element is SciMember && ((SciMember)element).ContainingClass.Kind == SciElementKind.INTERFACE)
           return true;
       }
 

@@ -1,0 +1,36 @@
+using System.Reflection;
+
+using com.elrevia.refactoring.api;
+using com.elrevia.refactoring.plugins.inline;
+using com.elrevia.refactoring.plugins.introduce;
+using com.elrevia.refactoring.plugins.rename;
+using Elrevia.Together.Refactoring.Platform;
+
+namespace Elrevia.Together.Refactoring.Manager
+{
+    /// <summary>
+    /// Makes the platform's PluginRegistrator the refactoring manager and dialog factory, with
+    /// the refactorings in menu order and the dialog of each one's parameters.
+    /// </summary>
+    internal class RefactoringDialogFactoryImpl
+    {
+        private const string DIALOGS = "Elrevia.Together.Refactoring.Plugins.UI.";
+
+        internal static void init()
+        {
+            PluginRegistrator registrator = PluginRegistrator.getInstance();
+            RefactoringManager.Instance = registrator;
+
+            registrator.Register(new Rename(), "1");
+            registrator.Register(new IntroduceVariable(), "2");
+            registrator.Register(new InlineVariable(), "3");
+
+            Assembly dialogs = typeof(Elrevia.Together.Refactoring.Plugins.UI.InlineVariableDialog).Assembly;
+            registrator.Register(typeof(RenameParameters), dialogs, dialogs.GetType(DIALOGS + "RenameDialog"));
+            registrator.Register(typeof(RenameMemberParameters), dialogs, dialogs.GetType(DIALOGS + "RenameMemberDialog"));
+            registrator.Register(typeof(RenameOperationParameters), dialogs, dialogs.GetType(DIALOGS + "RenameOperationDialog"));
+            registrator.Register(typeof(IntroduceVariableParameters), dialogs, dialogs.GetType(DIALOGS + "IntroduceVariableDialog"));
+            registrator.Register(typeof(InlineVariableParameters), dialogs, dialogs.GetType(DIALOGS + "InlineVariableDialog"));
+        }
+    }
+}
