@@ -18,6 +18,9 @@ using com.elrevia.refactoring.plugins.rename;
 using com.elrevia.refactoring.service.sfu;
 using com.elrevia.refactoring.service.ui;
 
+// The tests set the service provider and the refactoring service's static instances.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Elrevia.Together.Refactoring.Manager.Tests
 {
 	/// <summary>
