@@ -1,0 +1,126 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using Elrevia.SCI;
+using Elrevia.Together.Refactoring.Plugins.UI.Util;
+using Moq;
+using Xunit;
+using com.elrevia.refactoring.plugins.rename;
+using com.elrevia.refactoring.api;
+using com.elrevia.refactoring.service;
+using com.elrevia.refactoring.service.ui;
+
+namespace Elrevia.Together.Refactoring.Plugins.UI.Tests
+{
+	/// <summary>
+	/// The refactoring dialogs on a source model faked with Moq.
+	/// </summary>
+	public class DialogTests
+	{
+		private class KeyI18n : I18n
+		{
+			public override string loadString( string key ) { return key; }
+			public override string loadString( string key, params object[] args ) { return key; }
+			public override string loadString( string key, object arg ) { return key; }
+			public override string loadString( string key, object arg1, object arg2 ) { return key; }
+			public override string loadString( string key, object arg1, object arg2, object arg3 ) { return key; }
+			public override char loadChar( string key, char defaultChar ) { return defaultChar; }
+			public override char loadChar( string key ) { return '\0'; }
+		}
+
+		/// <summary>
+		/// Keeps the worker a refactoring hands to its dialog, and cancels the dialog.
+		/// </summary>
+		private class WorkerCatcher : RefactoringManager, RefactoringDialogFactory
+		{
+			public RefactoringWorker Worker;
+
+			public override IRefactoring[] getRefactoringList() { return new IRefactoring[0]; }
+
+			public RefactoringDialog createRefactoringDialog( RefactoringParameters parameters )
+			{
+				var dialog = new Mock<RefactoringDialog>();
+				dialog.SetupSet( d => d.Worker = It.IsAny<RefactoringWorker>() ).Callback( ( RefactoringWorker w ) => Worker = w );
+				return dialog.Object;
+			}
+		}
+
+		private static Mock<SciClass> delphiClass( string name, SciProject project, ArrayList siblings )
+		{
+			var cls = new Mock<SciClass>();
+			cls.Setup( c => c.Name ).Returns( name );
+			cls.Setup( c => c.Kind ).Returns( SciElementKind.Class );
+			cls.Setup( c => c.Language ).Returns( SciLanguage.Delphi );
+			cls.Setup( c => c.Project ).Returns( project );
+			siblings.Add( cls.Object );
+			return cls;
+		}
+
+		/// <summary>
+		/// Renaming a class: each name typed goes to the worker's parameters, and OK is enabled
+		/// only for a valid name no other class of the namespace has.
+		/// </summary>
+		[Fact]
+		public void RenameDialogEnablesOkForAFreeValidNameOnly()
+		{
+			I18n.setInstance( new KeyI18n() );
+			var helper = new Mock<SciLanguageHelper>();
+			helper.Setup( h => h.IsValidIdentifier( It.IsAny<string>() ) ).Returns( ( string s ) => s.Length > 0 && char.IsLetter( s[0] ) );
+			var project = new Mock<SciProject>();
+			project.Setup( p => p.Language ).Returns( SciLanguage.Delphi );
+			project.Setup( p => p.GetLanguageHelper() ).Returns( helper.Object );
+			var classes = new ArrayList();
+			var ns = new Mock<SciNamespace>();
+			ns.Setup( n => n.Classes ).Returns( classes );
+			var target = delphiClass( "TFoo", project.Object, classes );
+			target.Setup( c => c.ContainingNamespace ).Returns( ns.Object );
+			delphiClass( "TBar", project.Object, classes );
+			var factory = new WorkerCatcher();
+			RefactoringManager.Instance = factory;
+			new Rename().getAction( new RefactoringInvocationContext( new SciObject[] { target.Object } ) ).actionPerformed();
+			RefactoringWorker worker = factory.Worker;
+			var parameters = (RenameParameters)worker.Parameters;
+
+			var dialog = (RefactoringDialogBaseNew)Activator.CreateInstance(
+				typeof( RefactoringDialogBaseNew ).Assembly.GetType( "Elrevia.Together.Refactoring.Plugins.UI.RenameDialog" ), true );
+			dialog.Worker = worker;
+			var name = (TextBox)dialog.Controls.Find( "txtName", false )[0];
+			var ok = (Button)dialog.Controls.Find( "btnOk", false )[0];
+
+			name.Text = "tbar";
+			Assert.Equal( "tbar", parameters.NewName );
+			Assert.False( ok.Enabled );
+			name.Text = "1st";
+			Assert.False( ok.Enabled );
+			name.Text = "TBaz";
+			Assert.True( ok.Enabled );
+		}
+
+		/// <summary>
+		/// Introduce Variable's dialog, laid out from its resources: the name and the
+		/// replace-all choice go to the parameters, and OK follows the worker's check.
+		/// </summary>
+		[Fact]
+		public void IntroduceVariableDialogWritesItsInputToTheParameters()
+		{
+			var parameters = new com.elrevia.refactoring.plugins.introduce.IntroduceVariableParameters( new Mock<SciFile>().Object, 0, 1 );
+			var worker = new Mock<RefactoringWorker>();
+			worker.Setup( w => w.Parameters ).Returns( parameters );
+			worker.Setup( w => w.checkParameters() ).Returns( () => !string.IsNullOrEmpty( parameters.Name ) );
+			var dialog = new IntroduceVariableDialog();
+			dialog.Worker = worker.Object;
+			var name = (TextBox)dialog.Controls.Find( "txtName", false )[0];
+			var replace = (CheckBox)dialog.Controls.Find( "cbReplace", false )[0];
+			var ok = (Button)dialog.Controls.Find( "btnOk", false )[0];
+
+			name.Text = "t";
+			name.Text = "";
+			Assert.False( ok.Enabled );
+			name.Text = "total";
+			replace.Checked = !replace.Checked;
+			Assert.Equal( "total", parameters.Name );
+			Assert.Equal( replace.Checked, parameters.Replace );
+			Assert.True( ok.Enabled );
+		}
+	}
+}
