@@ -122,5 +122,39 @@ namespace Elrevia.Together.Refactoring.Plugins.UI.Tests
 			Assert.Equal( replace.Checked, parameters.Replace );
 			Assert.True( ok.Enabled );
 		}
+
+		/// <summary>
+		/// Rename of an operation opens the operation dialog, which fills the name, the
+		/// ancestors box of a member rename and the overloads box (enabled as the class has
+		/// another method of that name), and cancelling it reports false.
+		/// </summary>
+		[Fact]
+		public void RenameOperationDialogFillsItsBoxesFromTheParameters()
+		{
+			var methods = new ArrayList();
+			var cls = new Mock<SciClass>();
+			cls.Setup( c => c.Methods ).Returns( methods );
+			var run = new Mock<SciMethod>();
+			run.Setup( m => m.Name ).Returns( "Run" );
+			run.Setup( m => m.ContainingClass ).Returns( cls.Object );
+			var overload = new Mock<SciMethod>();
+			overload.Setup( m => m.Name ).Returns( "Run" );
+			methods.Add( run.Object );
+			methods.Add( overload.Object );
+			var parameters = new RenameOperationParameters( run.Object );
+			var worker = new Mock<RefactoringWorker>();
+			worker.Setup( w => w.Parameters ).Returns( parameters );
+			worker.Setup( w => w.Name ).Returns( "Rename" );
+
+			var dialog = (RefactoringDialogBaseNew)Activator.CreateInstance(
+				typeof( RefactoringDialogBaseNew ).Assembly.GetType( "Elrevia.Together.Refactoring.Plugins.UI.RenameOperationDialog" ), true );
+			dialog.Worker = worker.Object;
+			dialog.Shown += delegate { dialog.Close(); };
+
+			Assert.False( dialog.display() );
+			Assert.Equal( "Run", ( (TextBox)dialog.Controls.Find( "txtName", false )[0] ).Text );
+			Assert.False( ( (CheckBox)dialog.Controls.Find( "cbAnc", false )[0] ).Enabled );
+			Assert.True( ( (CheckBox)dialog.Controls.Find( "cbOverloads", false )[0] ).Enabled );
+		}
 	}
 }

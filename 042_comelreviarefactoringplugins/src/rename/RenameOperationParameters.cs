@@ -7,7 +7,7 @@ namespace com.elrevia.refactoring.plugins.rename
 	/// Renaming an operation, with or without the other operations of its class that have
 	/// its name (its overloads).
 	/// </summary>
-	public class RenameOperationParameters : RenameParameters
+	public class RenameOperationParameters : RenameMemberParameters
 	{
 		private bool renameOverloads;
 
