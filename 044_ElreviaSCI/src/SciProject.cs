@@ -20,6 +20,8 @@ namespace Elrevia.SCI
         SciProjectReadOnly = Library,
         LIBRARY = Library, Source = Project,
         Binary = Library,
+        MODEL = 3,
+        psI_PROJECT_KIND_VS_SOLUTION = 4
     }
 
     /// <summary>

@@ -150,7 +150,8 @@ namespace Elrevia.SCI
         spExternal = Extern, spHelper = ClassHelper, spInline = Inline, spIsDefault = Property_Default, spIsOperator = Operator,
         spMessage = DelphiMessage, spNull = Default, spOverload = Overloads, spPackage = Internal, spProcedure = Procedure,
         spPublished = Published, spReintroduce = New, spStrictPrivate = StrictPrivate, spStrictProtected = StrictProtected,
-        spVirtualAbstract = Abstract, var = Parameter_ByRef
+        spVirtualAbstract = Abstract, var = Parameter_ByRef,
+        B_CLASS = ClassOf, B_HELPER = ClassHelper
     }
 
     /// <summary>

@@ -627,7 +627,8 @@ namespace Elrevia.SCI {
         ekUnitClass = UnitClass, eskClass = Class, eskDispInterface = DispInterface, eskInterface = Interface, eskNamespace = Namespace,
         eskRecord = Struct, eskTemplateParameter = GenericParameter, kElKindLocalVariable = LocalVariable, kElKindStructure = Struct,
         nskEnum = Enum, nskIface = Interface, nskInstIface = DispInterface, nskOverload = Other,
-        otClassClass = Class, otClassInterface = Interface, otUnitClass = UnitClass, otUnitFinalization = Finalized, otUnitInitialization = Initialized
+        otClassClass = Class, otClassInterface = Interface, otUnitClass = UnitClass, otUnitFinalization = Finalized, otUnitInitialization = Initialized,
+        Vary = Variable, psI_PROPERTY = Property, psI_FUNCTION = Method
     }
 
     public interface SciEventHandlingStatement :
