@@ -8,14 +8,18 @@ namespace Elrevia.Together.DrawingSurface
 	public enum BackImageMode : int
 	{
 		Backdrop = 1,
-		Foredrop = 2
+		Foredrop = 2,
+		ENUM_TILE_MODE = Backdrop,
+		ENUM_STRETCH_MODE = Foredrop
 	}
 
 	public enum GridStyle : int
 	{
 		Dots = 1,
 		Lines = 2,
-		Dot = Dots
+		Dot = Dots,
+		ENUM_DOTTED = Dots,
+		ENUM_CROSSED = Lines
 	}
 
 	public delegate void ContainerEventHandler(ContainerEventType type, IShapeContainer container, IShape shape);
@@ -27,7 +31,7 @@ namespace Elrevia.Together.DrawingSurface
 		/// </summary>
 		SHAPE_ADDED = 1, SHAPE_REMOVED = 2, BEFORE_SHAPE_REMOVED = 3,
 		ADD = SHAPE_ADDED, Added = SHAPE_ADDED, CET_CHILD_ADDED = SHAPE_ADDED,
-		CET_CHILD_REMOVED = SHAPE_REMOVED
+		CET_CHILD_REMOVED = SHAPE_REMOVED, REMOVE = SHAPE_REMOVED
 	}
 
 	/// <summary>

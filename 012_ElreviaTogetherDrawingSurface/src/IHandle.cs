@@ -95,6 +95,8 @@ namespace Elrevia.Together.DrawingSurface
 		Selected = 1, Deselected = 2,
 		MouseEnter = 4, MouseLeave = 8,
 		ACTIVATE = Selected, DEACTIVATE = Deselected,
-		MOVE_MODE_STARTED = MouseEnter, MOVE_MODE_FINISHED = MouseLeave
+		MOVE_MODE_STARTED = MouseEnter, MOVE_MODE_FINISHED = MouseLeave,
+		SHOW = Selected, HIDE = Deselected,
+		HOE_SHOW = MouseEnter, HOE_HIDE = MouseLeave
 	}
 }

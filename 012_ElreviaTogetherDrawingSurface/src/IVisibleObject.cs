@@ -15,7 +15,14 @@ namespace Elrevia.Together.DrawingSurface
         STANDALONE = Paint,
         GLOBAL_EXACT = MousePointer,
         Select = MousePointer,
-        COLLIDE_SHAPEMATIC = MousePointer
+        COLLIDE_SHAPEMATIC = MousePointer,
+        Normal = Paint,
+        VISIBLE_RECTANGLE = Paint,
+        Visible = MousePointer,
+        Valid = MousePointer,
+        MOUSE = MousePointer,
+        LayerVisible = MousePointer,
+        REPOSITION_PROPAGATION
     }
 
     /// <summary>

@@ -25,7 +25,11 @@ namespace Elrevia.Together.DrawingSurface
         ContainerFree = Virtual,
         LAYOUT_EXCLUDED = ExternalLayout,
         ACCEPT_SIZE = EnforceLayout,
-        RESIZE_CONTAINER_ON_ADD = EnforceLayout
+        RESIZE_CONTAINER_ON_ADD = EnforceLayout,
+        KEEP_PREFERRED_SIZE = EnforceLayout,
+        DelegationContainer = EnforceLayout,
+        BACKGOUND = EnforceLayout,
+        ORDERED = EnforceLayout
         
     }
 }

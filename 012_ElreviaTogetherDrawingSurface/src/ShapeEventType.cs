@@ -12,5 +12,8 @@ namespace Elrevia.Together.DrawingSurface
         Changed = CHANGED,
         VISIBLE = WILL_CHANGE,
         REMOVED = SUB_CHANGED,
+        CHANGE = CHANGED,
+        SHAPE_CHANGED = CHANGED,
+        STYLE_CHANGED = CHANGED,
     }
 }

@@ -1,4 +1,3 @@
-using Elrevia.Together.Diagram.Basics.Actions.Events;
 
 using Elrevia.Together.Diagram.Basics.Diagram;
 

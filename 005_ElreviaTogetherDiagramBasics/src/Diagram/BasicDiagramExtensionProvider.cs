@@ -1,9 +1,7 @@
 using System;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.InternalAPI;
-using Elrevia.Together.InternalAPI.ObjectModel;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.OpenAPI3.DrawingSurface.Resource;
 
 using Elrevia.Together.Diagram.Basics.Diagram.Util;
 using Elrevia.Together.Diagram.Basics.Diagram.Tools;

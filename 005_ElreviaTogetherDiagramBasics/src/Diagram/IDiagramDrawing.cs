@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Drawing;
-using Elrevia.Together.OpenAPI3.Model.Diagrams;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.DrawingSurface;
 

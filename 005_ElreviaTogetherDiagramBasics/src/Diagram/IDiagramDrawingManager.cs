@@ -1,7 +1,5 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Diagrams;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.Diagram.Basics.Layout;
 using System.Collections;
 
 namespace Elrevia.Together.Diagram.Basics.Diagram {

@@ -1,8 +1,6 @@
 using System;
-using Elrevia.Together.OpenAPI3.Model.Diagrams;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using System.Collections.Specialized;
-using Elrevia.Together.OpenAPI3.Model.Projects;
 using Elrevia.Together.DrawingSurface;
 using System.Drawing;
 

@@ -1,5 +1,4 @@
 using System.Drawing;
-using Elrevia.Together.OpenAPI3.Model.Diagrams;
 using System.Collections;
 
 namespace Elrevia.Together.Diagram.Basics.Diagram {

@@ -1,6 +1,4 @@
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Shapes.Common;
-using Elrevia.Together.OpenAPI3.Gui;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
 using Elrevia.Together.OpenAPI3.Actions;
 using System.Drawing;

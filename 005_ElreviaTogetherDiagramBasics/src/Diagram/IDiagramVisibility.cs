@@ -1,8 +1,6 @@
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
-using Elrevia.Together.DrawingSurface.Shapes.Common;
-using Elrevia.Together.DrawingSurface.Shapes.Visitors;
 
 namespace Elrevia.Together.Diagram.Basics.Diagram
 {

@@ -1,4 +1,3 @@
-using Elrevia.Together.OpenAPI3.Model.Configuration;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 namespace Elrevia.Together.Diagram.Basics.Diagram

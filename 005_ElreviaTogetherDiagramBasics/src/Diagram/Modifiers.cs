@@ -9,5 +9,9 @@ namespace Elrevia.Together.Diagram.Basics.Diagram
         None = 0,
         ExpandCompartments = 1,
         CollapseCompartments = 2,
+        Expand = ExpandCompartments,
+        Collapse = CollapseCompartments,
+        DesktopElementsCompartment = ExpandCompartments,
+        DesktopClassifierCompartments = CollapseCompartments,
     }
 }

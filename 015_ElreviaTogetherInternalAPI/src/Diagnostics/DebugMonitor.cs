@@ -58,7 +58,9 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
 			/// <summary>Categories.</summary>
 			Temporary = 19,
 			/// <summary>Categories.</summary>
-			OCL = 20
+			OCL = 20,
+			ToolSystem = DiagramEditor,
+			ERROR = Exception
 		}
 
 		/// <summary>

@@ -9,5 +9,6 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Analysis = 1,
 		Design = 2,
 		Implementation = 3,
+		Medium = Design,
 	}
 }

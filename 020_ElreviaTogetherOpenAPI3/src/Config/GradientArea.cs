@@ -9,5 +9,8 @@ namespace Elrevia.Together.OpenAPI3.Config
 		WholeShape = 1,
 		Caption = 2,
 		CaptionAndCompartments = 3,
+		WHOLE_SHAPE = WholeShape,
+		CAPTION = Caption,
+		EVERYTHING_BUT_BACKGROUND = CaptionAndCompartments,
 	}
 }

@@ -11,5 +11,7 @@ namespace Elrevia.Together.OpenAPI3.Config
 		ModelCentricSimplified = 2,
 		ObjectMode = ModelCentric,
 		ModelView = ModelCentricSimplified,
+		forRequirements = 3,
+		forUseCase = 4,
 	}
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using VSFindOptions = Elrevia.Studio.ToolsAPI.VSFindOptions;
+using VSFindOptions = Elrevia.Together.Diagram.Basics.Diagram.Find.VSFindOptions;
 using VSFindPrompt = Elrevia.Studio.ToolsAPI.VSFindPrompt;
 
 using Elrevia.Together.OpenAPI3.Resources;

@@ -205,8 +205,8 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Find
 			bool matchCase = testOption(findOptions, VSFindOptions.FR_MatchCase);
 			bool wholeWords = testOption(findOptions, VSFindOptions.FR_WholeWord);
 
-			// Exactly one mode bit must be set; with none or several, no case matches and nothing
-			// is found.
+			// Simple is zero: with no mode bit set the search is plain; with several, no case
+			// matches and nothing is found.
 			switch (findOptions & (int)(VSFindOptions.FR_Simple | VSFindOptions.FR_WildCards | VSFindOptions.FR_RegExpr))
 			{
 				case (int)VSFindOptions.FR_Simple:

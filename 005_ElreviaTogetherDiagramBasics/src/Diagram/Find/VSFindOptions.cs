@@ -63,6 +63,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Find
 
         // Runtime options
         FR_SelectionDefault = 0x10000000, // runtime flag that indicates FR_Selection was set by default
+        FR_FinishLooping = 0x20000000, // set on the search of each further open document
 
         /// <summary>
         /// Equals MatchCase | WholeWord | Hidden | KeepCase (0x01 + 0x02 + 0x04 + 0x40 = 0x47).
@@ -83,5 +84,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Find
         /// Shares its value with another member, so the two can't be told apart when read back.
         /// </summary>
         FR_Pattern = 0x00001000, // same as FR_Wildcard
+        FR_Simple = FR_Plain,
+        FR_WildCards = FR_Wildcard,
     };
 }

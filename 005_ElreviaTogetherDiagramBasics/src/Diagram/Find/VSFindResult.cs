@@ -27,6 +27,9 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Find
         FINDREPLACE_RESULT_Replaced = 2,
         FINDREPLACE_RESULT_EndOfDoc = 3,
         FINDREPLACE_RESULT_EndOfSearch = 4,
-        FINDREPLACE_RESULT_FindInFiles = 5
+        FINDREPLACE_RESULT_FindInFiles = 5,
+        FR_NotFound = VSFR_NotFound,
+        FR_Found = VSFR_Found,
+        FR_UsersEndReached = VSFR_NotFound // what FindManager reads as vsFindPromptRetryNotFound
     }
 }

@@ -4,7 +4,6 @@ using System.Drawing;
 using Elrevia.Together.Diagram.Basics.Diagram.Comparers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.Util;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
 using Elrevia.Together.Diagram.Basics.Util;
 

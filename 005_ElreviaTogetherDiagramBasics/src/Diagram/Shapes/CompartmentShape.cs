@@ -7,7 +7,6 @@ using Elrevia.Together.DrawingSurface.Handles;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-using Elrevia.Together.Diagram.Basics.Diagram.Styles;
 using Elrevia.Together.Diagram.Basics.Diagram.Util;
 using Elrevia.Together.InternalAPI.Util.Undo;
 using Elrevia.Together.OpenAPI3.Commands;

@@ -305,7 +305,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
                 }
 			}
 			
-			changed (ShapeEventCategory.DESIGN);
+			changed (Basics.Diagram.ShapeEventCategory.DESIGN);
 		}
 
 		#endregion
@@ -347,7 +347,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 
 					willChange ();
 					OnSelected (mySelected);
-					changed (ShapeEventCategory.DESIGN);
+					changed (Basics.Diagram.ShapeEventCategory.DESIGN);
 
 					if ( null != mySelectionChanged )
 					{
@@ -445,13 +445,13 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 						// Hiding is reported as both invisible and detached, and showing as both
 						// visible and attached, so that listeners can update visibility and
 						// attachments together.
-						updateEventCategory (ShapeEventCategory.INVISIBLE |
-							ShapeEventCategory.ATTACH_REMOVED);
+						updateEventCategory (Basics.Diagram.ShapeEventCategory.INVISIBLE |
+							Basics.Diagram.ShapeEventCategory.ATTACH_REMOVED);
 					}
 					else
 					{
-						updateEventCategory (ShapeEventCategory.VISIBLE |
-							ShapeEventCategory.ATTACH_ADDED);
+						updateEventCategory (Basics.Diagram.ShapeEventCategory.VISIBLE |
+							Basics.Diagram.ShapeEventCategory.ATTACH_ADDED);
 					}
                     OnHidden(myHidden);
 					changed ();
@@ -483,35 +483,35 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
         {
             // A design change on a participant counts as an attachment change only for a visible
             // link, and only if it is not already an attach or detach event.
-            if (checkCategory(category, ShapeEventCategory.DESIGN) &&
-                !checkCategory(category, ShapeEventCategory.ATTACH_REMOVED) &&
-                !checkCategory(category, ShapeEventCategory.ATTACH_ADDED) &&
+            if (checkCategory(category, Basics.Diagram.ShapeEventCategory.DESIGN) &&
+                !checkCategory(category, Basics.Diagram.ShapeEventCategory.ATTACH_REMOVED) &&
+                !checkCategory(category, Basics.Diagram.ShapeEventCategory.ATTACH_ADDED) &&
                 Visible) 
             {
-                updateEventCategory(ShapeEventCategory.ATTACH_CHGED);
+                updateEventCategory(Basics.Diagram.ShapeEventCategory.ATTACH_CHGED);
             }
             checkVisibilityCategories(category);
         }
         
         protected void checkVisibilityCategories(int category)
         {
-            if (checkCategory(category, ShapeEventCategory.VISIBLE))
+            if (checkCategory(category, Basics.Diagram.ShapeEventCategory.VISIBLE))
             {
-                updateEventCategory(ShapeEventCategory.VISIBLE);
+                updateEventCategory(Basics.Diagram.ShapeEventCategory.VISIBLE);
             }
-            else if (checkCategory(category, ShapeEventCategory.INVISIBLE) &&
+            else if (checkCategory(category, Basics.Diagram.ShapeEventCategory.INVISIBLE) &&
                 Visible)
             {
-                updateEventCategory(ShapeEventCategory.INVISIBLE);
+                updateEventCategory(Basics.Diagram.ShapeEventCategory.INVISIBLE);
             }
-            if (checkCategory(category, ShapeEventCategory.ATTACH_ADDED))
+            if (checkCategory(category, Basics.Diagram.ShapeEventCategory.ATTACH_ADDED))
             {
-                updateEventCategory(ShapeEventCategory.ATTACH_ADDED);
+                updateEventCategory(Basics.Diagram.ShapeEventCategory.ATTACH_ADDED);
             }
-            else if (checkCategory(category, ShapeEventCategory.ATTACH_REMOVED) &&
+            else if (checkCategory(category, Basics.Diagram.ShapeEventCategory.ATTACH_REMOVED) &&
                 Visible)
             {
-                updateEventCategory(ShapeEventCategory.ATTACH_REMOVED);
+                updateEventCategory(Basics.Diagram.ShapeEventCategory.ATTACH_REMOVED);
             }
         }
 

@@ -10,7 +10,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 	using global::Elrevia.Together.Diagram.Layout.stub;
 	using global::Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 	using global::Elrevia.Together.OpenAPI3.Model.Elements;
-	using global::Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+	using static global::Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 	
 	/// <summary>
 	/// One member row inside a parent element, kept in step with the model entity through

@@ -1,9 +1,7 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.DesignModel;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.XMLReader;
 using Elrevia.Together.DrawingSurface.Shapes;
-using Elrevia.Together.DrawingSurface.Shapes.Edge;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
 using System.Drawing;

@@ -6,7 +6,7 @@ using System.Drawing;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
-using Elrevia.Together.DrawingSurface.Shapes.Shape;
+using static Elrevia.Together.DrawingSurface.Shapes.Shape;
 using Elrevia.Together.DrawingSurface.Handles;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
 using Elrevia.Together.OpenAPI3.Config;

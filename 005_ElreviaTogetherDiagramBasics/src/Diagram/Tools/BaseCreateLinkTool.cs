@@ -217,7 +217,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools
 						}
 						this.myDragStarted = true;
 						this.LastActualPoint = new Point(evt.X, evt.Y);
-						Elrevia.Together.Diagram.Basics.Diagram.HighlightUtil.highlightNode(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, diagramElement, this.myDestNode);
+						Elrevia.Together.Diagram.Basics.Diagram.Tools.HighlightUtil.highlightNode(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, diagramElement, this.myDestNode);
 						this.myDestNode = diagramElement;
 						this.drawPolyLine();
 					}
@@ -271,7 +271,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools
 			this.SourcePoint = new Point(x, y);
 			this.myLinkPoints = new ArrayList();
 			this.myLinkPoints.Add(this.SourcePoint);
-			Elrevia.Together.Diagram.Basics.Diagram.HighlightUtil.removeHighlight(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, this.SourceNode);
+			Elrevia.Together.Diagram.Basics.Diagram.Tools.HighlightUtil.removeHighlight(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, this.SourceNode);
 			this.myCreationStarted = true;
 			this.myDrawPoints = new ArrayList();
 			// Two identical points are added: the first is the fixed anchor and the last is moved
@@ -291,7 +291,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools
 			// Deactivate before createLink so the XOR rubber line is erased before the menu or
 			// action runs.
 			this.deactivate();
-			Elrevia.Together.Diagram.Basics.Diagram.HighlightUtil.removeHighlight(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, this.DestNode);
+			Elrevia.Together.Diagram.Basics.Diagram.Tools.HighlightUtil.removeHighlight(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, this.DestNode);
 			this.createLink();
 		}
 		protected virtual void createLink()
@@ -368,12 +368,12 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools
 			// creation never started, because startCreation already cleared it.
 			if (this.DestNode != null)
 			{
-				Elrevia.Together.Diagram.Basics.Diagram.HighlightUtil.removeHighlight(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, this.DestNode);
+				Elrevia.Together.Diagram.Basics.Diagram.Tools.HighlightUtil.removeHighlight(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, this.DestNode);
 				return;
 			}
 			if (this.SourceNode != null && !this.myCreationStarted)
 			{
-				Elrevia.Together.Diagram.Basics.Diagram.HighlightUtil.removeHighlight(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, this.SourceNode);
+				Elrevia.Together.Diagram.Basics.Diagram.Tools.HighlightUtil.removeHighlight(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, this.SourceNode);
 			}
 		}
 		public override void ScrollValueChanged()
@@ -401,7 +401,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools
 			try
 			{
 				IDiagramElement diagramElement = this.findSuitableSourceNode(x, y);
-				Elrevia.Together.Diagram.Basics.Diagram.HighlightUtil.highlightNode(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, diagramElement, this.SourceNode);
+				Elrevia.Together.Diagram.Basics.Diagram.Tools.HighlightUtil.highlightNode(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, diagramElement, this.SourceNode);
 				this.SourceNode = diagramElement;
 			}
 			catch (System.Exception ex)
@@ -496,7 +496,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools
 		public virtual void OnScroll(Point location, Point delta)
 		{
 			Elrevia.Together.Diagram.Basics.Diagram.IDiagramElement diagramElement = this.findSuitableDestNode(location.X, location.Y);
-			Elrevia.Together.Diagram.Basics.Diagram.HighlightUtil.highlightNode(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, diagramElement, this.myDestNode);
+			Elrevia.Together.Diagram.Basics.Diagram.Tools.HighlightUtil.highlightNode(base.DrawingView as Elrevia.Together.Diagram.Basics.Diagram.IDiagramView, diagramElement, this.myDestNode);
 			this.myDestNode = diagramElement;
 			// The rubber end is moved by the scroll delta so it stays under the cursor in content
 			// coordinates.

@@ -8,7 +8,6 @@ using Elrevia.Together.OpenAPI3.Commands;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Undo;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
-using Elrevia.Together.OpenAPI3.Model.Elements.Binding;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.InplaceEditor;

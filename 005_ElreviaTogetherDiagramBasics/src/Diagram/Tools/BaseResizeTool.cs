@@ -4,12 +4,9 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
 	using Elrevia.Together.DrawingSurface;
 	using Elrevia.Together.DrawingSurface.Tools;
 	using Elrevia.Together.OpenAPI3.Commands;
-	using Elrevia.Together.OpenAPI3.Diagram.Elements;
 	using Elrevia.Together.OpenAPI3.Undo;
-	using Elrevia.Together.OpenAPI3.Diagram.Commands;
 	using Elrevia.Together.OpenAPI3.Resources;
 	using Elrevia.Together.OpenAPI3.Diagram;
-	using Elrevia.Together.OpenAPI3.Diagram.Layout;
 	using Elrevia.Together.InternalAPI.Util.Undo;
 
 	/// <summary>

@@ -8,8 +8,6 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
 	using Elrevia.Together.DrawingSurface.Util;
 	using Elrevia.Together.OpenAPI3.Commands;
 	using Elrevia.Together.OpenAPI3.Diagram;
-	using Elrevia.Together.OpenAPI3.Diagram.Commands;
-	using Elrevia.Together.OpenAPI3.Diagram.Elements;
 	using Elrevia.Together.OpenAPI3.Model.Elements;
 	using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 	using Elrevia.Together.OpenAPI3.Resources;

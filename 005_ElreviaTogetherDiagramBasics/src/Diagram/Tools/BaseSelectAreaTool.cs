@@ -5,7 +5,6 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
 	using Elrevia.Together.DrawingSurface;
 	using Elrevia.Together.DrawingSurface.Tools;
 	using Elrevia.Together.OpenAPI3.Diagram;
-	using Elrevia.Together.OpenAPI3.Diagram.Elements;
 	using Elrevia.Together.InternalAPI.Util;
 
 	/// <summary>

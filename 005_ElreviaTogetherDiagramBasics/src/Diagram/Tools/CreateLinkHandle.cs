@@ -7,12 +7,9 @@ using Elrevia.Together.DrawingSurface.Handles;
 using Elrevia.Together.DrawingSurface.Tools;
 using Elrevia.Together.DrawingSurface.Util;
 using Elrevia.Together.OpenAPI3.Commands;
-using Elrevia.Together.OpenAPI3.Elements.ToolSupport;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
-using Elrevia.Together.OpenAPI3.Tools.ToolSupport;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Together.OpenAPI3.Undo;
-using Elrevia.Together.OpenAPI3.Util;
 using Elrevia.Together.InternalAPI.Diagram;
 
 namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {

@@ -5,10 +5,7 @@ using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Tools;
 using Elrevia.Together.InternalAPI.Diagram;
 using Elrevia.Together.OpenAPI3.Commands;
-using Elrevia.Together.OpenAPI3.Elements.ToolSupport;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Tools.ToolSupport.Registration;
-using Elrevia.Together.OpenAPI3.Util.ToolSupport.Registration;
 
 namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
     /// <summary>

@@ -5,11 +5,10 @@ using Elrevia.Together.DrawingSurface.Handles;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
 using Elrevia.Together.DrawingSurface.Util;
 using Elrevia.Together.InternalAPI.Diagram;
-using Elrevia.Together.InternalAPI.Diagram.Model;
 using Elrevia.Together.InternalAPI.Util.Undo;
 using Elrevia.Together.OpenAPI3.Commands;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Together.OpenAPI3.Undo;
 
 namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {

@@ -1,15 +1,12 @@
 using System.Windows.Forms;
 
+using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Tools;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Commands;
-using Elrevia.Together.OpenAPI3.Elements.ToolSupport;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Tools.ToolSupport.Registration;
 using Elrevia.Together.OpenAPI3.Undo;
-using Elrevia.Together.OpenAPI3.Util;
-using Elrevia.Together.OpenAPI3.Util.ToolSupport.Registration;
 
 namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
     /// <summary>

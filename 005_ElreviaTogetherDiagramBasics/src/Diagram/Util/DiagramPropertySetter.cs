@@ -5,7 +5,6 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Util
 	using System.Drawing.Drawing2D;
 
 	using Elrevia.Together.OpenAPI3.Config;
-	using Elrevia.Together.OpenAPI3.Util;
 	using Elrevia.Together.DrawingSurface;
 
 	/// <summary>

@@ -1,6 +1,5 @@
 namespace Elrevia.Together.Diagram.Basics.Diagram.Util
 {
-	using Elrevia.Together.OpenAPI3.Util;
 	using Elrevia.Together.DrawingSurface;
 	using Elrevia.Together.OpenAPI3.Model.Utils;
 	using Elrevia.Together.OpenAPI3.Model.Elements;

@@ -2,7 +2,6 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Util
 {
 	using Elrevia.Together.OpenAPI3.Model.Elements;
 	using Elrevia.Together.OpenAPI3.Model.Utils;
-	using Elrevia.Together.OpenAPI3.Util;
 
 	/// <summary>
 	/// A diagram filter implementation for filtering all diagram elements

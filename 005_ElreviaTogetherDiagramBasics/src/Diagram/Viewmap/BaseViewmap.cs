@@ -1,16 +1,10 @@
-using Elrevia.Together.DrawingSurface.Connectors;
-using Elrevia.Together.DrawingSurface.Decorators;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Views;
-using Elrevia.Together.Diagram.Utils;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.DrawingSurface.Shapes;
-using Elrevia.Together.DrawingSurface.Shapes.Node.Handles;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
-using Elrevia.Together.Diagram.Basics.Options;
 
 
 namespace Elrevia.Together.Diagram.Basics.Diagram.Viewmap

@@ -1,10 +1,8 @@
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-using Elrevia.Together.Diagram.Basics.Options;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
-using Elrevia.Together.Diagram.Layout.output;
 using Elrevia.Together.Diagram.Layout.stub;
 using Elrevia.Together.Diagram.Layout;
 

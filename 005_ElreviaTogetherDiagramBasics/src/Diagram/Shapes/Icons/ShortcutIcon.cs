@@ -2,7 +2,7 @@ using System.Drawing;
 namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes.Icons
 {
 	using global::Elrevia.Together.DrawingSurface.Icons;
-	using global::Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+	using static global::Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 	
 	public class ShortcutIcon : ImageIcon
 	{
