@@ -348,6 +348,21 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
       }
     }
 
+    /// <summary>
+    ///  * Puts a property value for the element about to be created on the
+    /// template of the context.
+    ///  </summary>
+    protected void AddElementPropertyToContext(IActionContext context, String propertyName, String propertyValue) {
+      Entity template = context.Template;
+      if (template == null) {
+        template = ModelAccess.getInstance().createEntityTemplate();
+        System.Collections.Hashtable data = new System.Collections.Hashtable();
+        data["$template"] = template;
+        ActionsAccess.ContextCreator.AddContextParameters(context, data);
+      }
+      template.setPropertyValue(propertyName, propertyValue);
+    }
+
     public Entity CreatedEntity {
       get {
         return myCreatedEntity;

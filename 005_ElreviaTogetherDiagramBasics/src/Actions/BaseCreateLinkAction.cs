@@ -24,7 +24,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
 
       // Only in the DELETE usage area are the link ends checked too, using a copy of the context
       // so the added Source and Destination parameters do not land on the caller's context.
-      if (applicable && context.UseArea == UsageArea.DELETE) {
+      if (applicable && context.UseArea == ActionUseArea.DELETE) {
         applicable = IsApplicableByHandle(ActionsAccess.ContextCreator.CreateContext(context));
       }
 

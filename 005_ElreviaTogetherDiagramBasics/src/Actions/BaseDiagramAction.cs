@@ -15,8 +15,21 @@ namespace Elrevia.Together.Diagram.Basics.Actions
 		{
 		}
 
+		private bool mySeveralSubjects;
+
 		public BaseDiagramAction(ActionInitializer initializer) : base(initializer)
 		{
+		}
+
+		/// <param name="severalSubjects">whether the action works on several subjects at once</param>
+		public BaseDiagramAction(ActionInitializer initializer, bool severalSubjects) : base(initializer)
+		{
+			mySeveralSubjects = severalSubjects;
+		}
+
+		public override bool CanProcessSeveralSubjects
+		{
+			get { return mySeveralSubjects; }
 		}
 
 		public override bool Apply(IActionContext context)

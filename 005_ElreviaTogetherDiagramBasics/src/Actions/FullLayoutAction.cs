@@ -45,7 +45,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
 				if (diagramDrawing != null)
 				{
 					IIdeProgress ideProgress =
-						IdeCoreAccess.IdeProgressIndicator.Start(false, 1);
+						IdeCoreAccess.IdeProgressIndicator.Start(false, 1, null);
 					ideProgress.Label =
 						ResourcesAccess.ResManager.CoreResourceProvider().
 							GetString("PI.Layout");

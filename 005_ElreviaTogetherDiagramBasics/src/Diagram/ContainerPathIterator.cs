@@ -10,11 +10,11 @@ namespace Elrevia.Together.Diagram.Basics.Diagram
   /// </summary>
   internal class ContainerPathIterator : IPathIterator
   {
-    private const int SEG_MOVETO = 0;
-    private const int SEG_LINETO = 1;
-    private const int SEG_QUADTO = 2;
-    private const int SEG_CUBICTO = 3;
-    private const int SEG_CLOSE = 4;
+    internal const int SEG_MOVETO = 0;
+    internal const int SEG_LINETO = 1;
+    internal const int SEG_QUADTO = 2;
+    internal const int SEG_CUBICTO = 3;
+    internal const int SEG_CLOSE = 4;
     private const int WIND_NON_ZERO = 1;
 
     /// <summary>

@@ -387,6 +387,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		STD = InDiagramHandleMenu,
 		SQD = InDiagramHandleMenu,
 		SAND = InDiagramHandleMenu,
+		DELETE = InDiagramHandleMenu,
 		Diagram = InDiagramShape,
 		DIAGRAM = InDiagramShape,
 		USE_AREA_DIAGRAM = InDiagramShape,

@@ -365,7 +365,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Find
 			this.groupBox_Scope.PerformLayout();
 			this.ResumeLayout(false);
 			this.PerformLayout();
-			ldr.d.load_resources(this);
+			ldr.ResourceLoader.load_resources(this);
 		}
         #endregion
         

@@ -621,7 +621,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
             base.putPaint(ls, g, parentLayer);
     
             // draw the handles seperatly
-            if ((g.Mode & DrawingMode.MIRROR) == 0 && Selected) 
+            if ((g.Mode & PaintMode.NO_SELECTION) == 0 && Selected) 
             {
                 ArrayList z = new ArrayList();
                 addHandles(z);

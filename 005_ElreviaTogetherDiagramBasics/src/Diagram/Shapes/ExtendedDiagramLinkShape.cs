@@ -252,7 +252,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 				}
 			}
 			Elrevia.Together.DrawingSurface.Shapes.Node.TextShape textShape2 = null;
-			// Paired with changed(Resized) below so every mutation in this method falls between
+			// Paired with changed(SIZE) below so every mutation in this method falls between
 			// the two calls.
 			this.willChange();
 			if (propertyValue == null || propertyValue.Length == 0)
@@ -300,7 +300,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 					base.updateLabelSize(textShape2);
 				}
 			}
-			this.changed(Elrevia.Together.DrawingSurface.DiagramElementEvents.Resized);
+			this.changed(Elrevia.Together.DrawingSurface.EventCategory.SIZE);
 		}
 	}
 }

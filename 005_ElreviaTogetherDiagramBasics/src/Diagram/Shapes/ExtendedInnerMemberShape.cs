@@ -537,16 +537,14 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
         {
             // If the diagram has any value for this option, the hyperlink styling is left as it
             // is, neither set nor cancelled.
-            string link = this.Diagram.getOption("NoHyperlinksToShow");
-
-            if (link != null)
+            if (this.Diagram.getOption("NoHyperlinksToShow") != null)
             {
                 return;
             }
 
             // Only a URL with non-whitespace characters marks the hyperlink. Whitespace alone
             // cancels the state.
-            link = ElementEntity.getPropertyValue("@url");
+            string link = ElementEntity.getPropertyValue("@url");
 
             if (link != null && link.Trim().Length > 0)
             {

@@ -439,7 +439,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
 				if(myClearLinkPoints) {
 					// Saved route points are cleared before the move so that the old bends are not
 					// applied to the new route.
-					Util.DesignPropUtil.SaveReferencePoints(myReference, null);
+					Basics.Util.DesignPropUtil.SaveReferencePoints(myReference, null);
 				}
 				ICopyHelper copyHelper = ModelAccess.getInstance().getCopyHelper();
 				copyHelper.MoveTo(myReference, myContainer, myTemplate);
@@ -490,7 +490,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
 
 			public virtual void Execute() {
 				if (myClearLinkPoints) {
-					Util.DesignPropUtil.SaveReferencePoints(myLink, null);
+					Basics.Util.DesignPropUtil.SaveReferencePoints(myLink, null);
 				}
 				try {
 					((Link)myLink.getEntity()).setParticipants(mySource, myDestination);

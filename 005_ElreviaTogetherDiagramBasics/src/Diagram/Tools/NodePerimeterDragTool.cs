@@ -17,7 +17,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools
 			Point nextPoint = base.adjustPoint (x, y);
 			// The snap applies inside the parent or within AWAY_DISTANCE pixels of it. Beyond that
 			// the node moves freely.
-			if (CurrentParent.containsPoint(x, y) == true ||
+			if (CurrentParent.containsPoint(x, y, DrawingSurface.VisibleRequest.Paint) == true ||
 				Geom.DistanceFromRectToPoint(CurrentParent.DisplayBox, new Point(x,y)) < AWAY_DISTANCE)
 			{
 				// The grab offset is removed before the diagram adjusts the corner and added back
