@@ -1,6 +1,5 @@
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Decorators;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.OpenAPI3.Model.Elements;
@@ -253,7 +252,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 				}
 			}
 			Elrevia.Together.DrawingSurface.Shapes.Node.TextShape textShape2 = null;
-			// Paired with changed(Resized) below so every mutation in this method falls between
+			// Paired with changed(SIZE) below so every mutation in this method falls between
 			// the two calls.
 			this.willChange();
 			if (propertyValue == null || propertyValue.Length == 0)
@@ -301,7 +300,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 					base.updateLabelSize(textShape2);
 				}
 			}
-			this.changed(Elrevia.Together.DrawingSurface.DiagramElementEvents.Resized);
+			this.changed(Elrevia.Together.DrawingSurface.EventCategory.SIZE);
 		}
 	}
 }
