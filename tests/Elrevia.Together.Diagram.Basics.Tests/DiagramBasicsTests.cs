@@ -12,6 +12,8 @@ using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.ModuleManager;
+using Elrevia.Together.OpenAPI3.Resources;
 using Moq;
 using Xunit;
 
@@ -31,6 +33,8 @@ namespace Elrevia.Together.Diagram.Basics.Tests
 		public readonly Mock<IModelAccessor> ModelAccessor = new Mock<IModelAccessor>();
 		public readonly Mock<IActionContextCreator> ContextCreator = new Mock<IActionContextCreator>();
 		public readonly Mock<ILicenseManager> Licence = new Mock<ILicenseManager>();
+		public readonly Mock<IResManager> Resources = new Mock<IResManager>();
+		public readonly Mock<IExtensionProviderManager> Extensions = new Mock<IExtensionProviderManager>();
 		private readonly Dictionary<Type, object> myServices = new Dictionary<Type, object>();
 
 		private TestServices()
@@ -38,6 +42,8 @@ namespace Elrevia.Together.Diagram.Basics.Tests
 			myServices[typeof(IDiagramDrawingManager)] = DrawingManager.Object;
 			myServices[typeof(IModelAccessor)] = ModelAccessor.Object;
 			myServices[typeof(IActionContextCreator)] = ContextCreator.Object;
+			myServices[typeof(IResManager)] = Resources.Object;
+			myServices[typeof(IExtensionProviderManager)] = Extensions.Object;
 			LicenseManagerAccess.LicenseManager = Licence.Object;
 		}
 
@@ -47,6 +53,8 @@ namespace Elrevia.Together.Diagram.Basics.Tests
 			Instance.ModelAccessor.Reset();
 			Instance.ContextCreator.Reset();
 			Instance.Licence.Reset();
+			Instance.Resources.Reset();
+			Instance.Extensions.Reset();
 			return Instance;
 		}
 
