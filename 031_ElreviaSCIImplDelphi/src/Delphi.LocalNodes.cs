@@ -4,10 +4,8 @@ using System.Text;
 using Elrevia.Delphi;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common;
-using Elrevia.SCI.Impl.Common.SymbolTable;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.SCI.Impl.Delphi.DeepObjects;
-using Elrevia.SCI.Impl.Delphi.Helpers;
 
 namespace Elrevia.SCI.Impl.Delphi
 {
@@ -471,7 +469,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 {
                     return ((SciElement)owner).QualifiedName + '.' + this.GetSignature();
                 }
-                else owner = owner is SciCodeBlock ? ((SciCodeBlock)owner).Owner : null;
+                else owner = owner is SciCodeBlock ? (SourceObjectBase)((SciCodeBlock)owner).Owner : null;
             }
             return this.GetSignature();
         }
@@ -725,7 +723,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 {
                     return ((SciElement)owner).QualifiedName + '.' + this.GetName();
                 }
-                else owner = owner is SciCodeBlock ? ((SciCodeBlock)owner).Owner : null;
+                else owner = owner is SciCodeBlock ? (SourceObjectBase)((SciCodeBlock)owner).Owner : null;
             }
             return this.GetName();
         }

@@ -6,13 +6,6 @@ using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.Delphi;
-using Elrevia.Delphi.Editor;
-using Elrevia.Delphi.Headers;
-using Elrevia.Delphi.QUAVABEX;
-using Elrevia.Delphi.Syntax;
-using Elrevia.Globalization.Invariant;
-using Elrevia.SCI.Impl.Delphi.Refactoring;
-using ToolsAPI;
 
 
 namespace Elrevia.SCI.Impl.Delphi
@@ -295,7 +288,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		protected override void CopySpecificData(SourceElement newElement) 
 		{
 			// The "unionField" marker is carried over so a clone keeps it.
-			newElement.UserData[ "unionField" ] = UserData[ "unionField" ];
+			((SciObject)newElement).UserData[ "unionField" ] = ((SciObject)this).UserData[ "unionField" ];
 
 		}
 

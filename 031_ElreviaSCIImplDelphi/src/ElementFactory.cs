@@ -1,7 +1,6 @@
 using Elrevia.Delphi;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.SCI.Impl.Common.SCIDocumentationHelper;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions;
 using Elrevia.Studio.Delphi;
 using SCI = Elrevia.SCI;
@@ -23,7 +22,7 @@ namespace Elrevia.SCI.Impl.Delphi
             SCI.SciElementKind kind = helper.Identification.GetKind(node);
             switch (kind)
             {
-                case (SCI.SciElementKind.NamespaceDeclaration):
+                case (SCI.SciElementKind.Namespace):
                     result = new DelphiNamespaceDeclaration(file, owner);
                     break;
                 case SCI.SciElementKind.Class:
@@ -73,7 +72,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     // A field declared inside a union is tagged through UserData; only the
                     // presence of the key is used, so its value is left empty.
                     if (nd != null && nd.kind == Node.Kind.Union)
-                        ((DelphiField)result).UserData["unionField"] = "";
+                        ((SciObject)result).UserData["unionField"] = "";
                     break;
                 case SCI.SciElementKind.Property:
                     result = new DelphiProperty(file, owner);

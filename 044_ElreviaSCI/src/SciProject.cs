@@ -13,10 +13,15 @@ namespace Elrevia.SCI
         /// defines project that will be compiled into library, has dependencies
         /// </summary>
         Library = 1,
+        MEMBER = Project,
         SOURCE_PROJECT = Project,
         ProjectElement = 2,
         SciProjectMutable = Project,
         SciProjectReadOnly = Library,
+        LIBRARY = Library, Source = Project,
+        Binary = Library,
+        MODEL = 3,
+        psI_PROJECT_KIND_VS_SOLUTION = 4
     }
 
     /// <summary>

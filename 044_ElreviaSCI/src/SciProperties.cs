@@ -121,9 +121,37 @@ namespace Elrevia.SCI
         OVERRIDES = Override, MODULE = Module, FORM = Form, IS_FUNCTION_RESULT_DECLARED = IsFunctionResultDeclared,
         IS_CONSTRUCTOR_IMPLICIT = IsConstructorImplicit, IS_CLASS_REFERENCE = ClassOf, IS_CLASS_HELPER = ClassHelper,
         HAS_PRIVATE_VISIBILITY = Private, HAS_GLOBAL_VISIBILITY = Public, FROMINTERFACE = FromInterface, DEFAULT_CONSTRUCTOR = Default_Constructor, CONST = Const,
+        SciProperty_Public = Public, SciProperty_Private = Private, SciProperty_Protected = Protected, SciProperty_Published = Published,
+        SciProperty_ProtectedInternal = Protected_Internal, SciProperty_Internal = Internal, SciProperty_ReadOnly = ReadOnly,
+        Access_Public = Public, Access_Private = Private, Access_Protected = Protected, Access_Friend = Internal, Access_Anything = Default,
         AccessPublic = Public, AccessPrivate = Private, AccessProtected = Protected, AccessInternal = Internal, AccessInternalProtected = Protected_Internal,
         ProtectedInternal = Protected_Internal, TypeFinal = Sealed, TypeAbstract = Abstract, Final = Sealed, Init = Const, Params = Parameter_Params,
-        Indexer = Property_Default, Destructor = 63, Member = 64
+        Indexer = Property_Default, Destructor = 63, Member = 64,
+        CLASSHELPER = ClassHelper, CONSTRUCTOR = Default_Constructor, EXPLICIT = Explicit, EXTERN = Extern, FINAL = Sealed, HIDING = New,
+        INLINE = Inline, INTERNAL = Internal, MESSAGE = DelphiMessage, OPERATOR = Operator, OVERLOAD = Overloads, OVERRIDDEN = Override, PUBLIC = Public,
+        READONLY = ReadOnly, REINTRODUCE = New, SIDL_GLOBAL = Static, SIDL_OUT_PARAM = Parameter_Out, SIDL_REF_PAR_ = Parameter_ByRef,
+        SIDL_VAR_PARAM = Parameter_InOut, UNSAFE = Unsafe, VALUED = Parameter_Optional, WRITEONLY = WriteOnly,
+        DLLIMPORT = 65, FORWARD = 66, FRIEND = 67, GENERATED_VAR = 68,
+        // Delphi properties that have no bit among the first 64
+        CanNotHaveTypeInDeclaration = 100, ClassVarSpecific, GroupName, Invalid, NonEmpty, None, SY_VISIBILITY,
+        sp32Bits, spApi, spAssembler, spDepricated, spDesignOnly, spExperimental, spExport, spForward, spGenericHintDeprecated,
+        spGenericHintLibrary, spIsOverload, spLocal, spNewSlot, spNotification, spPlatform, spReloadable, spResolutionStub,
+        spRuntime, spTipoTest, spVarArgs,
+        CLASS_STATIC = DelphiStatic, CONSTANT = Parameter_Const, ClassVar = DelphiStatic, Classmethod = DelphiStatic,
+        DEFAULT_VISIBILITY = Default, DelphiStrictPrivate = StrictPrivate, DelphiStrictProtected = StrictProtected,
+        IMPLICIT = Implicit, IN = Parameter_In, INOUT = Parameter_InOut, ImplicitPassedOut = Parameter_Out,
+        ImplicitlyPassedByReference = Parameter_ByRef, IsHelper = ClassHelper, Message = DelphiMessage, NotPresent = ImplicitVisibility,
+        Out_Property = Parameter_Out, Overload = Overloads, PACKAGE_VISIBILITY = Internal, PRIVATE_VISIBILITY = Private,
+        PROTECTED_VISIBILITY = Protected, PUBLIC_VISIBILITY = Public, PUBLISHED_VISIBILITY = Published, ParamArray = Parameter_Params,
+        PrivateScope = Private, PublicInternal = Internal, Ref_Property = Parameter_ByRef, Reintroduce = New,
+        ResourceString = ResString, ReturningActionType = Procedure, STRICT_PRIVATE_VISIBILITY = StrictPrivate, Safecall = SafeCall,
+        StaticClass = Static, Stdcall = StdCall, Strict = StrictPrivate, Strict_Private = StrictPrivate, Strict_Protected = StrictProtected,
+        Unknown = Default, VirtualDynamic = Dynamic, constant = Parameter_Const, spClass = DelphiStatic, spDynamic = Dynamic,
+        spExternal = Extern, spHelper = ClassHelper, spInline = Inline, spIsDefault = Property_Default, spIsOperator = Operator,
+        spMessage = DelphiMessage, spNull = Default, spOverload = Overloads, spPackage = Internal, spProcedure = Procedure,
+        spPublished = Published, spReintroduce = New, spStrictPrivate = StrictPrivate, spStrictProtected = StrictProtected,
+        spVirtualAbstract = Abstract, var = Parameter_ByRef,
+        B_CLASS = ClassOf, B_HELPER = ClassHelper
     }
 
     /// <summary>

@@ -59,6 +59,7 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
 			Temporary = 19,
 			/// <summary>Categories.</summary>
 			OCL = 20,
+			RunTime = CoreOther,
 			ToolSystem = DiagramEditor,
 			ERROR = Exception
 		}

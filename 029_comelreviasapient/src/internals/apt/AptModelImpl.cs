@@ -1,5 +1,6 @@
 using System;
 
+using AptKinds = com.elrevia.sapient.apt.AptKinds;
 using AptAnalyzer = com.elrevia.sapient.apt.AptAnalyzer;
 using AptAttribute = com.elrevia.sapient.apt.AptAttribute;
 using AptClass = com.elrevia.sapient.apt.AptClass;
@@ -131,7 +132,7 @@ namespace com.elrevia.sapient.internals.apt
 		/// </summary>
 		public AptModelImpl(AptSourceAccessor sourceAccessor):base(AptKinds.AptCompilationUnit, null, new AptAttribute[0], 0)
 		{
-			mask |= GLOBAL_SCOPE;
+			mask |= TOP_SCOPE;
 			this.sourceAccessor = sourceAccessor;
             aptModelInstance = this;
 		}

@@ -4,9 +4,7 @@ using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.SCI;
 using Elrevia.SCI.Impl;
 using Elrevia.Delphi;
-using Elrevia.SCI.Impl.Delphi.DeepObjects.Utils;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver;
-using Elrevia.Delphi.Syntax;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Factories;
 
 namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
@@ -121,7 +119,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
         if(_type == null) {
           if(referredElement == null) {
             DelphiExpressionBase funcExp = (DelphiExpressionBase)function;
-            referredElement = NewResolver.ResolveType(AsSciExpression.Project, funcExp._node, this);
+            referredElement = NewResolver.ResolveType(AsSciExpression.Project, (Elrevia.Delphi.Node)funcExp._node, this);
             if(referredElement == null) {
               return null;
             }

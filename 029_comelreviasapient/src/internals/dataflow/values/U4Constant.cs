@@ -2,7 +2,6 @@ using System;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.dataflow.values;
 using com.elrevia.sapient.internals.apt;
-using com.elrevia.sapient.utils;
 
 namespace com.elrevia.sapient.internals.dataflow.values
 {
@@ -50,7 +49,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
         /// The kind code is three times BASIC_INT_DOMAIN1_MIN, following 1 for bytes and 2 for
         /// shorts.
         /// </summary>
-        public override int ValueType => BasicValueDomain.BASIC_INT_DOMAIN1_MIN * 3;
+        public override int ValueType => com.elrevia.sapient.dataflow.values.AptDomainType_Fields.U1 * 3;
         private long val;
 
         public U4Constant(long val)

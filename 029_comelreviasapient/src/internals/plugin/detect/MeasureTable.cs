@@ -4,9 +4,7 @@ using System.Collections;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.core;
 using com.elrevia.sapient.core.metric;
-using com.elrevia.sapient.metric.survey;
 using com.elrevia.sapient.util;
-using com.elrevia.sapient.util.visitor;
 
 namespace com.elrevia.sapient.internals.plugin.detect
 {
@@ -106,7 +104,7 @@ namespace com.elrevia.sapient.internals.plugin.detect
 		{
 			// A table that no rule uses is not measured and its table stays null, which
 			// getProblems then treats as having no problems.
-			if (metrics.Count < 1)
+			if (this.metrics.Count < 1)
 			{
 				if(jobControl != null) jobControl.update(1.0);
 				return ;
@@ -162,16 +160,16 @@ namespace com.elrevia.sapient.internals.plugin.detect
 				case AptTypeKinds.INNER_CLASS: 
 				case AptTypeKinds.ANONYMOUS_CLASS: 
 				case AptTypeKinds.CLASS: 
-					measureIt = (kind == Classes.MEANING);
+					measureIt = (kind == com.elrevia.sapient.core.metric.IMetric_Fields.CLASS);
 					break;
 				
 				case AptTypeKinds.METHOD: 
 				case AptTypeKinds.CONSTRUCTOR: 
-					measureIt = (kind == Methods.MEANING);
+					measureIt = (kind == com.elrevia.sapient.core.metric.IMetric_Fields.METHOD);
 					break;
 				
 				case AptTypeKinds.COMPILATION_UNIT: 
-					measureIt = (kind == CompilationUnits.MEANING);
+					measureIt = (kind == com.elrevia.sapient.core.metric.IMetric_Fields.PACKAGE);
 					break;
 
 			    default:

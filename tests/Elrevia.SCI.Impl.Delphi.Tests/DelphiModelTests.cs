@@ -1,0 +1,109 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Elrevia.SCI;
+using Elrevia.SCI.Impl;
+using Elrevia.SCI.Impl.Delphi;
+using Elrevia.Studio.Delphi.STAPI;
+using Moq;
+using VFS;
+using Xunit;
+
+namespace Elrevia.SCI.Impl.Delphi.Tests
+{
+    [Collection("SciModel")]
+    public class DelphiModelTests
+    {
+        const string Unit1 =
+            "unit Unit1;\r\n" +
+            "\r\n" +
+            "interface\r\n" +
+            "\r\n" +
+            "type\r\n" +
+            "  TColor = (clRed, clGreen, clBlue);\r\n" +
+            "\r\n" +
+            "  TPoint = record\r\n" +
+            "    X: Integer;\r\n" +
+            "    Y: Integer;\r\n" +
+            "  end;\r\n" +
+            "\r\n" +
+            "  TShape = class(TObject, IInterface)\r\n" +
+            "  private\r\n" +
+            "    FColor: TColor;\r\n" +
+            "    FOrigin: TPoint;\r\n" +
+            "  public\r\n" +
+            "    procedure Draw;\r\n" +
+            "    function Area: Double;\r\n" +
+            "    property Color: TColor read FColor write FColor;\r\n" +
+            "  end;\r\n" +
+            "\r\n" +
+            "implementation\r\n" +
+            "\r\n" +
+            "procedure TShape.Draw;\r\n" +
+            "begin\r\n" +
+            "end;\r\n" +
+            "\r\n" +
+            "function TShape.Area: Double;\r\n" +
+            "begin\r\n" +
+            "  Result := 0;\r\n" +
+            "end;\r\n" +
+            "\r\n" +
+            "end.\r\n";
+
+        internal static SciProject Open(Mock<PlatformFile> file, string text)
+        {
+            SciModelImpl.Init();
+            file.SetupProperty(f => f.Text, text);
+            file.Setup(f => f.FullName).Returns("Unit1.pas");
+            file.Setup(f => f.Name).Returns("Unit1.pas");
+            file.Setup(f => f.IsSource).Returns(true);
+            var pp = new Mock<PlatformProject>();
+            pp.Setup(p => p.Files).Returns(new[] { file.Object });
+            pp.Setup(p => p.AllFileNames).Returns(new[] { "Unit1.pas" });
+            pp.Setup(p => p.Defines).Returns(new string[0]);
+            pp.Setup(p => p.DefaultNamespace).Returns("");
+            pp.Setup(p => p.Language).Returns("delphi");
+            pp.Setup(p => p.Name).Returns("Project1");
+            pp.Setup(p => p.References).Returns(new List<PlatformReference>());
+            var manager = new ProjectParseManager();
+            pp.Setup(p => p.GetService(typeof(IProjectParseManager))).Returns(manager);
+            file.Setup(f => f.Project).Returns(pp.Object);
+            return new DelphiProject(pp.Object);
+        }
+
+        static SciClass Class(SciProject project, string name)
+        {
+            ((DelphiProject)project).EnsureProjectLoaded();
+            return project.FindClass(name);
+        }
+
+        static string[] Names(IEnumerable elements)
+        {
+            return elements.Cast<SciElement>().Select(e => e.Name).ToArray();
+        }
+
+        [Fact]
+        public void UnitIsReadIntoTheModel()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+
+            SciClass shape = Class(project, "Unit1.TShape");
+            Assert.Equal(new[] { "FColor", "FOrigin" }, Names(shape.Fields));
+            Assert.Equal(new[] { "Draw", "Area" }, Names(shape.Methods));
+            SciClass point = Class(project, "Unit1.TPoint");
+            Assert.Equal(new[] { "X", "Y" }, Names(point.Fields));
+            Assert.Equal("Integer", ((SciVariable)point.Fields.Cast<object>().First()).Type.GetText());
+        }
+
+        [Fact]
+        public void BrokenUnitGivesAnEmptyModel()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), "unit Broken;\r\ninterface\r\ntype\r\n  TX = class(\r\nend.");
+
+            ((DelphiProject)project).EnsureProjectLoaded();
+
+            Assert.Null(project.FindClass("Broken.TX"));
+        }
+    }
+}

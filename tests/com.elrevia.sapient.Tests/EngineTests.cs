@@ -1,0 +1,179 @@
+using System;
+using System.IO;
+using System.Linq;
+using com.elrevia.sapient.apt;
+using com.elrevia.sapient.core;
+using com.elrevia.sapient.internals.apt;
+using com.elrevia.sapient.internals.core;
+using Xunit;
+
+namespace com.elrevia.sapient.Tests
+{
+    // The engine and the tree model are static singletons, so these tests run one at a time.
+    [Collection("Sapient")]
+    public class EngineTests
+    {
+        private static readonly string Home = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sapient");
+        private static readonly StaticAnalyzer Engine = Load();
+
+        private static StaticAnalyzer Load()
+        {
+            var engine = StaticAnalyzer.Instance;
+            engine.init(new[] { Path.Combine(Home, "audit", "sapient.xml"), Path.Combine(Home, "metric", "sapient.xml") },
+                new[] { Sapient.ResourceConstants.AUDIT_NAMES, Sapient.ResourceConstants.METRIC_NAMES }, null);
+            return engine;
+        }
+
+        private static IAnalyzerDescriptor Audit(string id) => Engine.getCodeInspector("Audit").Registry.getDescriptor(id);
+
+        [Fact]
+        public void ManifestsRegisterEveryRuleAndMetricUnderItsLocalizedName()
+        {
+            var audit = Engine.getCodeInspector("Audit");
+            var metric = Engine.getCodeInspector("Metric");
+            Assert.Equal("audit", audit.Category);
+            Assert.Equal(184, audit.Registry.Descriptors.Length);
+            Assert.Equal(88, metric.Registry.Descriptors.Length);
+            Assert.Equal("Integer overflow", Audit("IOU").Name);
+            Assert.Equal("com.elrevia.sapient.audit.plugin.IOU", Audit("IOU").Implementation);
+        }
+
+        [Fact]
+        public void EmptyMethodBodyIsReportedByTheStatementRule()
+        {
+            var tree = new Tree();
+            tree.Class("Sample", tree.Method("Empty"), tree.Method("Full", new AptReturnStatementImpl(null, null)));
+            var project = tree.Project();
+
+            Engine.run(project, new[] { Audit("SEB") }, null, "");
+
+            var msg = Assert.Single(project.Messages);
+            Assert.Equal("SEB", ((com.elrevia.sapient.core.plugin.audit.IAuditMessage)msg).Analyzer.Id);
+        }
+    
+        [Fact]
+        public void NamingRuleReportsAClassNotInPascalCase()
+        {
+            var tree = new Tree();
+            tree.Class("sample");
+            tree.Class("Sample2");
+            var project = tree.Project();
+
+            Engine.run(project, new[] { Audit("NC") }, null, "");
+
+            var msg = (com.elrevia.sapient.core.plugin.audit.IAuditMessage)Assert.Single(project.Messages);
+            Assert.Equal("sample", msg.Position.Scope.Name);
+        }
+
+        [Fact]
+        public void DeclarationRuleReportsALocalWithoutInitialValue()
+        {
+            var tree = new Tree();
+            var bare = new AptVariableImpl(AptObject_Fields.LOCAL_VARIABLE_DECLARATION, "bare", new AptAttribute[0], 0, AptTypeImpl.Int);
+            var set = new AptVariableImpl(AptObject_Fields.LOCAL_VARIABLE_DECLARATION, "set", new AptAttribute[0], 0, AptTypeImpl.Int,
+                new AptLiteralExpressionImpl(AptObject_Fields.INT_LITERAL_EXPRESSION, null, AptTypeImpl.Int, 1L, "1"), null);
+            tree.Class("Sample", tree.Method("Run", new AptDeclarationStatementImpl(null, new AptDeclaration[] { bare, set })));
+            var project = tree.Project();
+
+            Engine.run(project, new[] { Audit("EIAV") }, null, "");
+
+            var msg = (com.elrevia.sapient.core.plugin.audit.IAuditMessage)Assert.Single(project.Messages);
+            Assert.Same(bare, msg.Position.Scope);
+        }
+
+        [Fact]
+        public void RuleWithoutSeverityIsDroppedAndLogged()
+        {
+            var registry = new ParameterRegistry();
+            var descriptor = new Moq.Mock<IAnalyzerDescriptor>();
+            descriptor.Setup(d => d.Id).Returns("SEB");
+            descriptor.Setup(d => d.Implementation).Returns("com.elrevia.sapient.audit.plugin.SEB");
+            descriptor.Setup(d => d.ParameterRegistry).Returns(registry);
+            var tree = new Tree();
+            tree.Class("Sample", tree.Method("Empty"));
+            var project = tree.Project();
+
+            new com.elrevia.sapient.audit.impl.AuditManager().run(project, new[] { descriptor.Object }, null, "");
+
+            var msg = Assert.Single(project.Messages);
+            Assert.False(msg is com.elrevia.sapient.core.plugin.audit.IAuditMessage);
+            Assert.Contains("SEB", msg.getMessage(new com.elrevia.sapient.core.misc.template.SimpleTemplateFormatter()));
+        }
+
+        private class Job : JobControl
+        {
+            public override void start(string task) { }
+            public override void subTask(string name) { }
+            public override void complete(int completed) { }
+        }
+
+        private static com.elrevia.sapient.core.metric.IMetricSurvey Find(com.elrevia.sapient.core.metric.IMetricSurvey s, AptDeclaration subject)
+        {
+            if (s.Subject == subject) return s;
+            return s.Children.Select(c => Find(c, subject)).FirstOrDefault(c => c != null);
+        }
+
+        [Fact]
+        public void MetricsMeasureMethodCountAndCyclomaticComplexity()
+        {
+            var tree = new Tree();
+            var cond = new AptLiteralExpressionImpl(AptObject_Fields.BOOLEAN_LITERAL_EXPRESSION, null, AptTypeImpl.Boolean, true, "true");
+            var branching = tree.Method("Branching", new AptIfStatementImpl(null, cond, new AptReturnStatementImpl(null, null), null));
+            var cls = tree.Class("Sample", branching, tree.Method("Plain"));
+            var project = tree.Project();
+            var metrics = Engine.getCodeInspector("Metric");
+            var plugin = (com.elrevia.sapient.metric.impl.MetricPlugin)metrics.createExecutableCodeInspector();
+
+            var survey = plugin.measure(project, new[] { metrics.Registry.getDescriptor("NOM"), metrics.Registry.getDescriptor("CC") }, new Job());
+
+            Assert.Equal(2, Find(survey, cls).getResult("NOM").getValue());
+            Assert.Equal(2, Find(survey, branching).getResult("CC").getValue());
+        }
+    
+        private static AptExpression Int(long v) => new AptLiteralExpressionImpl(AptObject_Fields.INT_LITERAL_EXPRESSION, null, AptTypeImpl.Int, v, v.ToString());
+
+        [Fact]
+        public void DataFlowRuleReportsDivisionByAConstantZero()
+        {
+            var tree = new Tree();
+            var byZero = new AptBinaryExpressionImpl(AptObject_Fields.DIV_EXPRESSION, null, AptTypeImpl.Int, Int(10), Int(0), false);
+            var byTwo = new AptBinaryExpressionImpl(AptObject_Fields.DIV_EXPRESSION, null, AptTypeImpl.Int, Int(10), Int(2), false);
+            tree.Class("Sample", tree.Method("Divide", new AptExpressionStatementImpl(null, byZero), new AptExpressionStatementImpl(null, byTwo)));
+            var project = tree.Project();
+
+            Engine.run(project, new[] { Audit("DBZ") }, null, "");
+
+            var msg = (com.elrevia.sapient.core.plugin.audit.IAuditMessage)Assert.Single(project.Messages);
+            Assert.Equal("DBZ", msg.Analyzer.Id);
+        }
+    
+        private class Listener : ILogListener
+        {
+            internal readonly System.Collections.Generic.List<string> Texts = new System.Collections.Generic.List<string>();
+            public void receive(IMessage message) { Texts.Add(message.getMessage(new com.elrevia.sapient.core.misc.template.SimpleTemplateFormatter())); }
+        }
+
+        [Fact]
+        public void ManifestWithoutDescriptionIsRejectedAndLogged()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "sapient-bad-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var manifest = Path.Combine(dir, "sapient.xml");
+            File.WriteAllText(manifest, "<plugin><deployment library=\"x.dll\"/></plugin>");
+            var listener = new Listener();
+            Engine.Log.addLogListener(listener);
+            try
+            {
+                Assert.True(Engine.init(new[] { manifest }, new[] { Sapient.ResourceConstants.AUDIT_NAMES }, null));
+                Assert.Empty(Engine.getCodeInspectors());
+                Assert.Contains(listener.Texts, t => t.StartsWith("Plugin at ") && t.EndsWith(" has no description"));
+            }
+            finally
+            {
+                Engine.Log.removeLogListener(listener);
+                Load();
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
