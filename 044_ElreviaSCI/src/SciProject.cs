@@ -21,7 +21,8 @@ namespace Elrevia.SCI
         LIBRARY = Library, Source = Project,
         Binary = Library,
         MODEL = 3,
-        psI_PROJECT_KIND_VS_SOLUTION = 4
+        psI_PROJECT_KIND_VS_SOLUTION = 4,
+        INetLibrary = Library
     }
 
     /// <summary>

@@ -215,7 +215,8 @@ namespace Elrevia.Together.OpenAPI3.Config {
 		///<summary>
 		///Language
 		///</summary>
-		Language = 2
+		Language = 2,
+		Signature = UML
 	}
 
 	/// <summary>

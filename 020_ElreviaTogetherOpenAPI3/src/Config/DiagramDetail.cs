@@ -10,5 +10,6 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Design = 2,
 		Implementation = 3,
 		Medium = Design,
+		High = Implementation,
 	}
 }

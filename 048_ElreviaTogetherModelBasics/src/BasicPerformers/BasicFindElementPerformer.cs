@@ -1,14 +1,8 @@
 using System;
 
-using Elrevia.Together.OpenAPI3.Model.Diagram;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Elements.CollectionElements;
-using Elrevia.Together.OpenAPI3.Model.Elements.DiagramElements;
-using Elrevia.Together.OpenAPI3.Model.Elements.DocumentationElements;
-using Elrevia.Together.OpenAPI3.Model.Elements.Transfer;
 using Elrevia.Together.OpenAPI3.Model.Extension;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Controllers;
 using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
 
 namespace Elrevia.Together.ModelBasics.BasicPerformers 

@@ -4,12 +4,8 @@ using System.Text;
 
 using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.Model.Diagram.Configuration;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Elements.CollectionElements;
-using Elrevia.Together.OpenAPI3.Model.Elements.DiagramElements;
 using Elrevia.Together.OpenAPI3.Model.Extension;
-using Elrevia.Together.OpenAPI3.Model.Performers;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
 using Elrevia.Together.OpenAPI3.Model.Enums;

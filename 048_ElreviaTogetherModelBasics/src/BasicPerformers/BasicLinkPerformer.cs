@@ -1,14 +1,9 @@
 using System;
 
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.Model.Diagram;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Extension;
 using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Controllers;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Controllers.Diagram;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Controllers.Diagram.Links;
-using Elrevia.Together.OpenAPI3.Model.Elements.CollectionElements;
 
 namespace Elrevia.Together.ModelBasics.BasicPerformers 
 {

@@ -1,23 +1,10 @@
 using System;
 
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.Model.Diagram;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Exceptions;
 using Elrevia.Together.OpenAPI3.Model.Extension;
-using Elrevia.Together.OpenAPI3.Model.Performers;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Controllers;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Controllers.Diagram;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Controllers.Model;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Views.Diagram.Nodes;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Views.Diagram.Links;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Views.Diagram;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Views.Model;
-using Elrevia.Together.OpenAPI3.Model.Elements.DocumentationElements;
-using Elrevia.Together.OpenAPI3.Model.Elements.DiagramElements;
-using Elrevia.Together.OpenAPI3.Model.Diagram.Configuration;
 
 namespace Elrevia.Together.ModelBasics.BasicPerformers 
 {

@@ -1,15 +1,9 @@
 using System;
 
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.Model.Diagram;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Extension;
-using Elrevia.Together.OpenAPI3.Model.Performers;
-using Elrevia.Together.OpenAPI3.Model.Exceptions;
 using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Controllers.Diagram;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Controllers;
-using Elrevia.Together.OpenAPI3.Model.Extension.MVC.Controllers.Model;
 
 namespace Elrevia.Together.ModelBasics.BasicPerformers 
 {

@@ -1,10 +1,8 @@
 using System;
 
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.Model.Diagram;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Extension;
-using Elrevia.Together.OpenAPI3.Model.Performers;
 using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
 
 

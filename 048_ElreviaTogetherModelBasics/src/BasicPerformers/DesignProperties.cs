@@ -5,7 +5,6 @@ using Elrevia.Together.OpenAPI3;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.Model.Extension.Perform;
 
 using Elrevia.Together.InternalAPI.Diagnostics;
 

@@ -3,7 +3,7 @@ namespace Elrevia.Together.ModelBasics.BasicPerformers
     using System;
     using System.Collections;
     using Elrevia.Together.DesignModel.DSModel;
-    using Elrevia.Together.DesignModel.DSModel.DSUtils;
+    using static Elrevia.Together.DesignModel.DSModel.DSUtils;
     using Elrevia.Together.OpenAPI3.Model.Elements;
     using Elrevia.Together.OpenAPI3.Model.Enums;
     using Elrevia.Together.OpenAPI3.Model.Extension.Cache;

@@ -13,9 +13,6 @@ using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Extension;
-using Elrevia.Together.OpenAPI3.Model.Extension.Move;
-using Elrevia.Together.OpenAPI3.Model.Extension.Copier;
-using Elrevia.Together.OpenAPI3.Model.Extension.Perform;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 
@@ -279,7 +276,7 @@ namespace Elrevia.Together.ModelBasics.BasicPerformers {
         /// Walks the whole reference tree recursively.
         /// </summary>
         private void ClearBoundsForPropertyReferences(Reference reference) {
-            Enumeration en = reference.propertyReferences();
+            ReferenceEnumeration en = reference.propertyReferences();
             Reference propReference;
             while (en.hasMoreElements()) {
                 propReference = (Reference) en.next();
@@ -302,7 +299,7 @@ namespace Elrevia.Together.ModelBasics.BasicPerformers {
                 links.Add(reff);
             }
             if (reff.IsInitialized) {
-                Enumeration en = reff.references();
+                ReferenceEnumeration en = reff.references();
                 while (en.hasMoreElements()) {
                     Reference subRef = (Reference)en.next();
                     CollectLinkRefs(subRef, links, allRefs);

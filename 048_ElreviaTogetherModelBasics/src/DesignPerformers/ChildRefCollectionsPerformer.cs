@@ -5,7 +5,6 @@ using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.InternalAPI.Util;
-using Elrevia.Together.OpenAPI3.Model.Factories;
 using Elrevia.Together.DesignModel.DSModel;
 
 namespace Elrevia.Together.ModelBasics.DesignPerformers

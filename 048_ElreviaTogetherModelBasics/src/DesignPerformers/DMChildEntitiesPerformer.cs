@@ -77,7 +77,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 						ResolveLinkParticipants(dsElement);
 					}	
 
-					IUniqueNameDescriptor descriptor = new DesignUniqueNameDescriptorAdapter(dsElement);
+					UniqueNameDescriptor descriptor = new DesignUniqueNameDescriptorAdapter(dsElement);
 					retVal.Add(descriptor);
 				}
 			}

@@ -1,7 +1,6 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.ModelBasics.BasicPerformers;
-using Elrevia.Together.OpenAPI3.Model.Factories;
 
 
 namespace Elrevia.Together.ModelBasics.DesignPerformers

@@ -2,12 +2,13 @@ using System;
 using System.Collections.Generic;
 
 using Elrevia.Together.OpenAPI3.Model;
+using Enums = Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 
 using Elrevia.Together.DesignModel.DSModel;
-using Elrevia.Together.DesignModel.DSModel.DSUtils;
+using static Elrevia.Together.DesignModel.DSModel.DSUtils;
 
 using Elrevia.Together.ModelBasics.BasicPerformers;
 

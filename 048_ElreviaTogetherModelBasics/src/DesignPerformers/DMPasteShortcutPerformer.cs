@@ -1,6 +1,7 @@
 using Elrevia.Together.ModelBasics.BasicPerformers;
 
 using Elrevia.Together.OpenAPI3.Model;
+using Enums = Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Text.RegularExpressions;
 using System.IO;
-using Elrevia.Together.InternalAPI.Diagram.Persistence;
-using Elrevia.Together.InternalAPI.Runtime;
 using Elrevia.Together.InternalAPI.Util.Persistence;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;

@@ -376,7 +376,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                 Elrevia.Together.OpenAPI3.IDECore.Project.IIdeProject ideProject = Elrevia.Together.OpenAPI3.IDECore.IdeCoreAccess.ProjectManager.SupportedGroup.GetProject(project);
                 if (ideProject != null)
                 {
-                    language = ((Elrevia.Together.VFS.PlatformProject)ideProject).Language;
+                    language = ((VFS.PlatformProject)ideProject).Language;
                 }
             }
             return language;

@@ -3,25 +3,19 @@ using System.Collections;
 using System.Text;
 using Elrevia.SCI;
 using Elrevia.Together.DesignModel.DSModel;
-using Elrevia.Together.Friends.OpenAPI3;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.InternalAPI.Util.Persistence;
 using Elrevia.Together.ModelBasics.DesignPerformers.Adapters;
 using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.Model.Diagram;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Extension;
-using Elrevia.Together.OpenAPI3.Model.Extension.PrimitiveExtenders;
-using Elrevia.Together.OpenAPI3.Model.Extension.StandardExtenders.DesignModel;
 using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
 using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
 using Elrevia.Together.OpenAPI3.SCI;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
-using Elrevia.Together.OpenAPI3.Model.Utils.RelationshipDiagram;
-using Elrevia.Together.Plugins.Utils.Diagram;
 
 namespace Elrevia.Together.ModelBasics.DesignPerformers 
 {

@@ -2,6 +2,7 @@ using System.Collections;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 

@@ -1,7 +1,6 @@
 using System;
 using Elrevia.Together.DesignModel.DSModel;
 using UinHelper = Elrevia.Together.DesignModel.DSModel.DSUtils.UinHelper;
-using Elrevia.Together.DesignModel.DSModel.TOSourceAccess;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
 using Elrevia.Together.OpenAPI3.Model.Utils.Enums;

@@ -1,12 +1,8 @@
 using Elrevia.SCI;
-using Elrevia.SCI.Elements;
-using Elrevia.SCI2;
-using Elrevia.SCI2.Extension;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Extension;
-using Elrevia.Together.OpenAPI3.Model.Performers;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 
 namespace Elrevia.Together.ModelBasics.DesignPerformers

@@ -1,10 +1,7 @@
 using System;
 using System.IO;
 using Elrevia.Together.DesignModel.DSModel;
-using Elrevia.Together.InternalAPI.Dispatch;
 using Elrevia.Together.InternalAPI.IDEInterop;
-using Elrevia.Together.InternalAPI.Model;
-using Elrevia.Together.InternalAPI.Model.CMLB;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.OpenAPI3.IDECore.Project;

@@ -5,8 +5,8 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers.Package
     using System.Text;
 
     using Elrevia.Together.DesignModel.DSModel;
+    using VFS;
     using Elrevia.Together.InternalAPI.Util.Persistence;
-    using Elrevia.Together.VFS;
     using Elrevia.Together.OpenAPI3;
     using Elrevia.Together.OpenAPI3.Model.Elements;
     using Elrevia.Together.OpenAPI3.Notify;

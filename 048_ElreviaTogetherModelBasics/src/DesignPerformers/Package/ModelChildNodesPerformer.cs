@@ -4,15 +4,11 @@ using System.Collections;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.InternalAPI.Util.Persistence;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
-using Elrevia.Together.OpenAPI3.Model.Performers;
-using Elrevia.Together.DesignModel.DSEngine;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
-using Elrevia.Together.ModelBasics.DesignModel;
-using Elrevia.Together.OpenAPI3.Model.Tools.Resources;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using VFS;
 

@@ -1,10 +1,8 @@
 using Elrevia.Together.DesignModel.DSModel;
-using Elrevia.Together.DesignModel.DSEngine;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
-using Elrevia.Together.OpenAPI3.Util;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 

@@ -3,12 +3,10 @@ using System.Collections;
 
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
-using Elrevia.Together.OpenAPI3.Model.Performers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
-using Elrevia.Together.ModelBasics.DesignModel;
 
 
 namespace Elrevia.Together.ModelBasics.DesignPerformers.Package

@@ -1,7 +1,6 @@
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Performers;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 
 namespace Elrevia.Together.ModelBasics.DesignPerformers.Package

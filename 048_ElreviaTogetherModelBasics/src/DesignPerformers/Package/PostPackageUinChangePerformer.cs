@@ -1,8 +1,6 @@
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.Model.Performers;
 using Elrevia.Together.ModelBasics.BasicPerformers;
-using Elrevia.Together.OpenAPI3.Util;
 using Elrevia.Together.InternalAPI.Util;
 
 

@@ -46,6 +46,7 @@ namespace Elrevia.Together.DesignModel.DSModel {
         IDSDiagramElement CreateLink(IDSElement parent, string uid);
         IDSDiagramElement CreateLink(string metaclass, IDSElement parent);
         IEnumerable GetCachedChildElements();
+        void setDirty(bool flag, bool fileToo);
     }
 
     public interface IDSPackage : IDSStorage {
