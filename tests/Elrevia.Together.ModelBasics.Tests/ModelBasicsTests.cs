@@ -1,19 +1,27 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Xunit;
 
 namespace Elrevia.Together.ModelBasics.Tests
 {
-	public class ModelBasicsTests : IDisposable
+	/// <summary>
+	/// The model basics' performers as the model reaches them: the project, packages, the default
+	/// diagram and the references on it, each kept in the design model. The tests share one
+	/// program run, as the design model is one for the process.
+	/// </summary>
+	public class ModelBasicsTests : IClassFixture<ModelHost>
 	{
-		readonly ModelHost myHost = new ModelHost();
+		readonly ModelHost myHost;
 		readonly Model myModel = ModelAccess.getInstance();
 
-		public void Dispose()
+		public ModelBasicsTests(ModelHost host)
 		{
-			myHost.Dispose();
+			myHost = host;
 		}
 
 		List<Entity> Children(Entity parent)
@@ -25,6 +33,25 @@ namespace Elrevia.Together.ModelBasics.Tests
 			return children;
 		}
 
+		Entity Project()
+		{
+			return Children(myModel)[0];
+		}
+
+		Entity Template(string name, string value)
+		{
+			Entity template = myModel.createEntityTemplate();
+			Hashtable properties = new Hashtable();
+			properties[name] = value;
+			template.setObjectPropertyValue("ElementProperties", properties);
+			return template;
+		}
+
+		static IDSElement Design(Element element)
+		{
+			return DesignModelAccess.Model.FindById(element.getUniqueName().getID());
+		}
+
 		[Fact]
 		public void TheSupportedProjectIsTheModelsChildWithItsName()
 		{
@@ -33,6 +60,108 @@ namespace Elrevia.Together.ModelBasics.Tests
 			Assert.Single(children);
 			Assert.Equal("Project", children[0].getPropertyValue("$registrationClass"));
 			Assert.Equal("P", children[0].getPropertyValue("$name"));
+		}
+
+		[Fact]
+		public void APackageCreatedUnderTheProjectTakesItsNameFromTheTemplateAndIsKeptInTheDesignModel()
+		{
+			Entity project = Project();
+
+			Entity package = project.createChildEntity("Package", Template("$name", "shapes"));
+
+			Assert.Equal("shapes", package.getPropertyValue("$name"));
+			IDSPackage design = (IDSPackage)Design(package);
+			Assert.Equal(package.getUniqueName().getUin(), design.Uid);
+			Assert.Equal(Path.Combine(myHost.Folder, "shapes"), design.Path);
+			Assert.Contains(package, Children(project));
+		}
+
+		[Fact]
+		public void APackageDoesNotTakeTheNameOfAFolderThatIsAlreadyThere()
+		{
+			Directory.CreateDirectory(Path.Combine(myHost.Folder, "taken"));
+
+			Entity package = Project().createChildEntity("Package", Template("$name", "taken"));
+
+			Assert.NotEqual("taken", package.getPropertyValue("$name"));
+			Assert.NotEqual(Path.Combine(myHost.Folder, "taken"), ((IDSPackage)Design(package)).Path);
+		}
+
+		[Fact]
+		public void ANameThatIsNoNamespaceNameIsRefused()
+		{
+			Entity package = Project().createChildEntity("Package", Template("$name", "named"));
+
+			Assert.False(package.canSetPropertyValue("$name", "a.b"));
+			Assert.False(package.canSetPropertyValue("$name", "1st"));
+			Assert.False(package.canSetPropertyValue("$name", " "));
+			Assert.Null(package.setPropertyValue("$name", "a.b"));
+			Assert.Equal("named", package.getPropertyValue("$name"));
+		}
+
+		[Fact]
+		public void ADeletedPackageLeavesTheDesignModel()
+		{
+			Entity project = Project();
+			Entity package = project.createChildEntity("Package", Template("$name", "deleted"));
+			string uid = Design(package).Uid;
+
+			Assert.True(package.canDelete());
+			package.delete();
+
+			Assert.Null(DesignModelAccess.Model.FindByUid(uid));
+			Assert.True(package.isDeleted());
+			Assert.DoesNotContain("deleted", Children(project).ConvertAll(child => child.getPropertyValue("$name")));
+		}
+
+		[Fact]
+		public void AReferenceAddedToADiagramPointsAtItsOriginAndHasTheDefaultColours()
+		{
+			Entity shapes = Project().createChildEntity("Package", Template("$name", "drawing"));
+			Entity forms = Project().createChildEntity("Package", Template("$name", "forms"));
+			ReferenceCollection diagram = shapes.childReferenceCollections().next();
+
+			Reference reference = diagram.addReference(forms, null);
+
+			Assert.Same(forms, reference.getEntity());
+			IDSDiagramElement design = (IDSDiagramElement)Design(reference);
+			Assert.Equal(forms.getUniqueName().getUin(), design.OriginUid);
+			Assert.Equal(Design(diagram).Uid, design.Storage.Uid);
+			Assert.Equal("255, 255, 255", reference.getPropertyValue("background_color"));
+			Assert.Equal("0, 0, 0", reference.getPropertyValue("foreground_color"));
+		}
+
+		[Fact]
+		public void AColourIsStoredInTheDesignModelAndWhatIsNoColourIsRefused()
+		{
+			Entity shapes = Project().createChildEntity("Package", Template("$name", "painting"));
+			Entity forms = Project().createChildEntity("Package", Template("$name", "colours"));
+			Reference reference = shapes.childReferenceCollections().next().addReference(forms, null);
+
+			Assert.False(reference.canSetPropertyValue("background_color", "no colour"));
+			Assert.NotNull(reference.setPropertyValue("background_color", "255,0,0"));
+
+			Assert.Equal("255, 0, 0", reference.getPropertyValue("background_color"));
+			Assert.Equal("255, 0, 0", Design(reference).getProperty("background_color"));
+		}
+
+		[Fact]
+		public void ADeletedReferenceAndADeletedDiagramLeaveTheDesignModel()
+		{
+			Entity shapes = Project().createChildEntity("Package", Template("$name", "sketches"));
+			Entity forms = Project().createChildEntity("Package", Template("$name", "drafts"));
+			ReferenceCollection diagram = shapes.childReferenceCollections().next();
+			Reference reference = diagram.addReference(forms, null);
+			string referenceUid = Design(reference).Uid;
+			string diagramUid = Design(diagram).Uid;
+
+			reference.delete();
+			Assert.Null(DesignModelAccess.Model.FindByUid(referenceUid));
+			Assert.Equal(0, diagram.references().getCount());
+
+			diagram.delete();
+			Assert.Null(DesignModelAccess.Model.FindByUid(diagramUid));
+			Assert.Equal(0, shapes.childReferenceCollections().getCount());
 		}
 	}
 }

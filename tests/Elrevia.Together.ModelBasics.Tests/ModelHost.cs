@@ -13,6 +13,7 @@ using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.OpenAPI3.Notify;
 using Elrevia.Together.OpenAPI3.Resources;
+using Elrevia.Together.OpenAPI3.SCI;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
 using Moq;
 using Xunit;
@@ -25,7 +26,7 @@ namespace Elrevia.Together.ModelBasics.Tests
 	// [assembly: TogetherService] lines, one supported design project "P" whose model folder is a temporary
 	// folder, the plugins named by [assembly: TogetherPlugin] (the design model and the model basics)
 	// preloaded and loaded, then the notifications the core sends when the project gets model support.
-	class ModelHost : ServiceProvider, IDisposable
+	public class ModelHost : ServiceProvider, IDisposable
 	{
 		readonly Dictionary<Type, object> myServices = new Dictionary<Type, object>();
 		public readonly Dispatcher Notifications = new Dispatcher();
@@ -54,7 +55,10 @@ namespace Elrevia.Together.ModelBasics.Tests
 			ModelExtensionProvider metadata = new ModelExtensionProvider("Test");
 			metadata.addMetaData(new ProjectData());
 			metadata.addMetaData(new PackageData());
+			metadata.addMetaData(new ClassDiagramData());
 			ExtensionManagerAccess.Manager.Load(metadata);
+			// The code model's part (037): a design project has no code.
+			SciHelperAccess.SciHelper = new Mock<SciHelper>().Object;
 
 			List<TogetherPlugin> plugins = new List<TogetherPlugin>();
 			foreach (string name in new[] { "Elrevia.Together.DesignModel.DSModel", "Elrevia.Together.ModelBasics" })
@@ -137,7 +141,13 @@ namespace Elrevia.Together.ModelBasics.Tests
 		}
 	}
 
-	class Dispatcher : INotificationDispatcher
+	// The default diagram the design model gives each package of a UML 2.0 project.
+	class ClassDiagramData : DiagramMetaData
+	{
+		public ClassDiagramData() : base("ClassDiagram20") { }
+	}
+
+	public class Dispatcher : INotificationDispatcher
 	{
 		readonly Dictionary<EVENT_CATEGORY, Dictionary<string, INotificationListener>> myListeners = new Dictionary<EVENT_CATEGORY, Dictionary<string, INotificationListener>>();
 		public readonly List<NotificationEventArgs> Sent = new List<NotificationEventArgs>();
