@@ -163,5 +163,33 @@ namespace Elrevia.Together.ModelBasics.Tests
 			Assert.Null(DesignModelAccess.Model.FindByUid(diagramUid));
 			Assert.Equal(0, shapes.childReferenceCollections().getCount());
 		}
+	
+		[Fact]
+		public void APackageMovedIntoAnotherMovesInTheDesignModelToo()
+		{
+			Entity target = Project().createChildEntity("Package", Template("$name", "target"));
+			Entity moving = Project().createChildEntity("Package", Template("$name", "moving"));
+
+			Assert.NotNull(myModel.getCopyHelper().MoveTo(moving, target, null));
+
+			Assert.Same(target, moving.getParent());
+			Assert.Equal("uml:package:P:src:target.moving", moving.getUniqueName().getUin());
+			Assert.Equal(Path.Combine(myHost.Folder, "target", "moving"), ((IDSPackage)Design(moving)).Path);
+		}
+
+		[Fact]
+		public void APackageIsNotMovedWhereAFolderOfItsNameIsAlreadyThere()
+		{
+			Entity project = Project();
+			Entity target = project.createChildEntity("Package", Template("$name", "full"));
+			Entity moving = project.createChildEntity("Package", Template("$name", "stuck"));
+			Directory.CreateDirectory(Path.Combine(myHost.Folder, "full", "stuck"));
+
+			Assert.False(myModel.getCopyHelper().CanMoveTo(moving, target, null));
+			Assert.Null(myModel.getCopyHelper().MoveTo(moving, target, null));
+
+			Assert.Same(project, moving.getParent());
+			Assert.Equal(Path.Combine(myHost.Folder, "stuck"), ((IDSPackage)Design(moving)).Path);
+		}
 	}
 }
