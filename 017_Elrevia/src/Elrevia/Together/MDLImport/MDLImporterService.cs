@@ -2,7 +2,6 @@ using Microsoft.Win32;
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.IDECore;
 using Elrevia.Together.OpenAPI3.MDL;
-using Elrevia.Together.OpenAPI3.Model.Properties;
 using VFS;
 
 namespace Elrevia.Together.MDLImport
