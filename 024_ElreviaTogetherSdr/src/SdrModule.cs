@@ -1,11 +1,7 @@
-using Elrevia.Together.OpenAPI3.Configurator.TreeModel;
-using Elrevia.Together.OpenAPI3.Configurator.TreeModel.ConfigurationActions;
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Configurator;
-using Elrevia.Together.Studio;
 
 using Elrevia.Together.Sdr.Actions;
 using Elrevia.Together.Sdr.Utils;

@@ -65,7 +65,10 @@ namespace Elrevia.SCI
         Lock = 49,
         YieldReturn = 50,
         YieldBreak = 51,
-        DEFAULT = Default, CASE = Case, RETURN = Return, IF = If, BREAK = Break
+        DEFAULT = Default, CASE = Case, RETURN = Return, IF = If, BREAK = Break,
+        // Spellings of the sequence diagram generation (024); the last three are kinds no source model makes yet
+        Block = Compound, While = WhilePred, PostTestedLoop = WhilePost, Foreach = ForEach, TryCatchBlock = TryBlock, Catch = CatchBlock,
+        EnhancedFor = 100, PreTestedLoop = 101, UntilWhile = 102
     }
 
     /// <summary>

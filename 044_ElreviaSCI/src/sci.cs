@@ -585,7 +585,11 @@ namespace Elrevia.SCI {
         SciElementKindGeneric = GenericParameter, SciElementKindInheritance = Inheritance, SciElementKindPackage = Namespace, SciElementKindUnit = Module,
         SciElementKindFunction = Function, SciElementKindOperator = Operator, SciElementKindCallback = CompoundField + 1, SciElementKindAnnotationType,
         SciElementKindReference, SciElementKindUsecase, SciElementKindObject, SciElementKindActor, SciElementKindSymbol,
-        SciElementKindConnection, SciElementKindAssert, SciElementKindFactory, SciElementKindProgram, SciElementKindProject
+        SciElementKindConnection, SciElementKindAssert, SciElementKindFactory, SciElementKindProgram, SciElementKindProject,
+        // Spellings of the sequence diagram generation (024)
+        UNIT = UnitClass, STORAGE_GLOBAL = Module, MemberPackage = Namespace, Package = Namespace, CompoundMemberGroup = Indexer,
+        PROPERTY_OR_INDEXER = Property, MemberSubroutine = Procedure, StaticInitializer = Initialized, EnumerationMember = SCI_KIND_ENUM_CONSTANT,
+        GETTER = Property_Get, SETTER = Property_Set
     }
 
     public interface SciEventHandlingStatement :
@@ -789,7 +793,16 @@ namespace Elrevia.SCI {
         POSTFIX_ASN = PostIncrement, B_ASN = PreDecrement, A_ASN = PostDecrement, N_ASN = AssignPower, X_ASN = AssignIntegerDivide,
         ARRAY_ACCESS = ArrayAccess, TIP_CONSTEXPR = Constant, SciFUNCTION_CALL = FunctionCall, SciASSIGN = Assign, SCI_MEMBER_SELECT = Access,
         METHOD_INVOCATION = FunctionCall, FIELD_ACCESS = Access, CAMPOUND_LITERAL_EXPRESSION = StructInitializer,
-        ConstantExpression = Constant
+        ConstantExpression = Constant,
+        // Spellings of the sequence diagram generation (024); the last three are kinds no source model makes yet
+        Assignment = Assign, AssignmentAdd = AssignPlus, AssignmentSub = AssignMinus, AssignmentMultiply = AssignMultiply,
+        AssignmentDivide = AssignDivide, AssignmentModulo = AssignRemainder, AssignmentBitAnd = AssignBitAnd, AssignmentBitOr = AssignBitOr,
+        AssignmentBitXor = AssignBitXor, AssignmentShiftLeft = AssignShiftL, AssignmentShiftRight = AssignShiftR, AssignmentUnsignedShiftRight = AssignShiftUr,
+        PostfixIncr = PostIncrement, PostfixDecr = PostDecrement, MemberAccess = Access, MEMBER_ACCESS = Access, SpecialIndexerClause = ArrayAccess,
+        Parenthesis = Paranthesis, CAPSULED = Paranthesis, This = SelfReferenceExpression, Base = SuperReferenceExpression, Cast = TypeCast, TYPE_CAST = TypeCast,
+        DelegateAnonymousMethod = AnonymousMethod, ASSIGNMENT = Assign, REFERENCE = Reference, INITIALIZATION = DirectInitVariable,
+        METHOD_CALL = FunctionCall, CREATION = NewInstance, NEW = NewExp,
+        AssignmentUnsignedShiftLeft = Implicit_Cast + 1, Null, DelegateAnonymousMethodWithParams
     }
 
     public interface SciExpressionList :

@@ -8,5 +8,7 @@ namespace Elrevia.Together.OpenAPI3.Config
 		/// </summary>
 		ToAnObject = 1,
 		ToObjectsOfAClass = 2,
+		// Spellings of the sequence diagram generation (024)
+		EM_PATH_DIRECT = ToAnObject, SD_CHILD_BASED = ToObjectsOfAClass,
 	}
 }

@@ -1,23 +1,19 @@
 using System;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
+using static Elrevia.Together.OpenAPI3.Actions.Utils.AbstractAction;
 using Elrevia.Together.OpenAPI3.Diagram;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-using Elrevia.Together.OpenAPI3.PropertyManager;
 using Elrevia.Together.OpenAPI3.Selection;
-using Elrevia.Together.OpenAPI3.Tool;
 using Elrevia.Together.Sdr.Gsd;
-using Elrevia.Together.Sdr.Dga;
 using Elrevia.Together.Sdr.Utils;
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Model.Enums;
-using Elrevia.Together.OpenAPI3.UIUtils.UI;
 using Elrevia.Together.OpenAPI3.Config;
-using Elrevia.Together.OpenAPI3.PluginRunner.BuildIntegration;
 
 namespace Elrevia.Together.Sdr.Actions
 {

@@ -2,17 +2,11 @@ using System;
 
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.SCI;
-using Elrevia.Together.OpenAPI3.Config.Impl;
-using Elrevia.Together.OpenAPI3.Logging;
 using Elrevia.Together.OpenAPI3.Config;
-using Elrevia.Together.OpenAPI3.Logging.Impl;
 using Elrevia.Together.OpenAPI3.SDA;
 using Elrevia.Together.OpenAPI3.SDA.Events;
 using Elrevia.Together.OpenAPI3;
-using Elrevia.Together.OpenAPI3.Messages;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Configurator;
-using Elrevia.Together.Studio;
 
 namespace Elrevia.Together.Sdr.Utils {
     /// <summary>

@@ -1,7 +1,6 @@
 using Elrevia.Together.OpenAPI3.IDECore;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.IDECore.Output;
-using Elrevia.Together.OpenAPI3.Messages;
 
 using Elrevia.SCI;
 

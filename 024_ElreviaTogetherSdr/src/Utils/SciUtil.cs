@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using Elrevia.SCI;
 
 namespace Elrevia.Together.Sdr.Utils {
-    internal class SciUtil {
-        internal static bool IsPrimitiveType(SciType type) {
+    internal static class SciUtil {
+        internal static bool IsPrimitiveType(this SciType type) {
             // Throws if no model is loaded; an unknown language gives false.
             SciLanguageHelper sciLanguageHelper = SciModelAccess.Model.GetLanguageHelper(((SciObject)type).Language);
             return (sciLanguageHelper != null) ? sciLanguageHelper.IsPrimitiveType(((SciObject)type).GetText()) : false;
@@ -17,7 +17,7 @@ namespace Elrevia.Together.Sdr.Utils {
             return (sciLanguageHelper != null) ? sciLanguageHelper.IsPrimitiveType(classType.Name) : false;
         }
 
-        internal static SciClass ExtractVariableClass(SciElement sciElement) {
+        internal static SciClass ExtractVariableClass(this SciElement sciElement) {
             // Only variables have a declared type; any other element gives null.
             if (!(sciElement is SciVariable))
                 return null;
@@ -310,7 +310,7 @@ namespace Elrevia.Together.Sdr.Utils {
             return qname;
         }
 
-        public static String getSpecializedTemplateParametersText(SciElement element) {
+        public static String getSpecializedTemplateParametersText(this SciElement element) {
             if (element is SciTemplateInstantiation) {
                 String res = "";
                 String sep = "";

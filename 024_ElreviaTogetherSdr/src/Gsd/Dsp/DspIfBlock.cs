@@ -60,7 +60,7 @@ namespace Elrevia.Together.Sdr.Gsd.Dsp
                else if (sciElseStatement is SciCompoundStatement)
                {
                   SciCodeBlock block = ((SciCompoundStatement)sciElseStatement).ContainingBlock;
-                  IEnumerator<SciStatement> it = block.Statements.GetEnumerator();
+                  System.Collections.IEnumerator it = block.Statements.GetEnumerator();
                   if (!it.MoveNext())
                   {
                      sciElseStatement = null;

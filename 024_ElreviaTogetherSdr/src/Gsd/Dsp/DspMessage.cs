@@ -1,7 +1,5 @@
 using Elrevia.SCI;
-using Elrevia.SCI.SciDOM;
 using Elrevia.Together.OpenAPI3.SDA;
-using Elrevia.Together.Sdr.Gsd.Uml;
 using Elrevia.Together.Sdr.Utils;
 
 namespace Elrevia.Together.Sdr.Gsd.Dsp

@@ -1,6 +1,5 @@
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.SDA;
-using Elrevia.Together.Sdr.Gsd.Uml;
 
 namespace Elrevia.Together.Sdr.Gsd.Dsp
 {

@@ -1,10 +1,7 @@
 using System;
 using Elrevia.SCI;
-using Elrevia.Together.OpenAPI3.SCIAdapter;
 using Elrevia.Together.OpenAPI3.SDA;
 using Elrevia.Together.Sdr.Utils;
-using Elrevia.Together.Sdr.Model;
-using Elrevia.Together.Sdr.Adapter;
 
 
 namespace Elrevia.Together.Sdr.Gsd.Dsp
