@@ -1,6 +1,5 @@
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.ModuleManager;
-using Elrevia.Together.OpenAPI3.MenuManager;
 using Elrevia.Together.Transformations.TransformToSource;
 using Elrevia.Together.Transformations.Actions;
 

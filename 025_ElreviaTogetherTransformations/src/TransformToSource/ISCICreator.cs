@@ -1,5 +1,4 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Elements.Diagrams;
 using System.Collections;
 
 

@@ -10,7 +10,6 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.IDECore;
-using Elrevia.Together.InternalAPI.System;
 
 using Elrevia.Together.InternalAPI.Diagnostics;
 
