@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Elrevia.Delphi;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.Studio.ToolsAPI.Editor.Texts.Compiler;
 using Node = Elrevia.Delphi.Node;
 
 namespace Elrevia.SCI.Impl.Delphi {
@@ -42,7 +41,7 @@ internal sealed class DelphiParameter : SourceParameter, IHasAssociatedTypes {
 		}
 
 		public override string GetQualifiedName() {
-			return this.Owner.QualifiedName + '.' + this.GetName();
+			return ((SciElement)this.Owner).QualifiedName + '.' + this.GetName();
 		}
 		
 		/// <summary>

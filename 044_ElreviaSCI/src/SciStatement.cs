@@ -66,8 +66,17 @@ namespace Elrevia.SCI
         YieldReturn = 50,
         YieldBreak = 51,
         DEFAULT = Default, CASE = Case, RETURN = Return, IF = If, BREAK = Break,
+        COMPOUND = Compound, skIf = If, skFor = For, skWhile = WhilePred, skDo = WhilePost, skSwitch = Switch, skCase = Case, skDefault = Default,
+        skGoto = Goto, skBreak = Break, skContinue = Continue, skReturn = Return, skDeclaration = Declaration, skExpression = Expression,
+        skExpressionList = ExpressionList, skCompound = Compound, skEmpty = Empty, skTry = Try, skThrow = Throw, skSync = Synchronized, skAssert = Assert,
+        skFixed = Fixed, skForeach = ForEach, skChecked = Checked, skUnchecked = Unchecked, skUnsafe = Unsafe, skUsing = Using, skWith = With,
+        skLock = Lock, skYieldReturn = YieldReturn, skYieldBreak = YieldBreak,
+        skGotoCase = 52, skGotoDefault = 53, skInitializer = 54, skIteratorBreak = 55, skIteratorContinue = 56, skIteratorDo = 57, skIteratorFor = 58,
+        skIteratorThrow = 59, skIteratorWhile = 60,
+        EmptyStatement = Empty, Foreach = ForEach, Loop = WhilePred, StatementFlowBreak = Break, StatementFlowContinue = Continue,
+        StatementFlowGoto = Goto, skBlock = Compound, skUnknown = NA,
         // Spellings of the sequence diagram generation (024); the last three are kinds no source model makes yet
-        Block = Compound, While = WhilePred, PostTestedLoop = WhilePost, Foreach = ForEach, TryCatchBlock = TryBlock, Catch = CatchBlock,
+        Block = Compound, While = WhilePred, PostTestedLoop = WhilePost, TryCatchBlock = TryBlock, Catch = CatchBlock,
         EnhancedFor = 100, PreTestedLoop = 101, UntilWhile = 102
     }
 

@@ -16,7 +16,12 @@ namespace Elrevia.SCI
         Builtin = Ordinary, Instantiation = ParametrizedType, RangeReference = Range, SPECIALIZED = ParametrizedType,
         eTYPE_REF = Ordinary, eSPECIAL_REF_TYPE = ParametrizedType, eARRAY = Array,
         Class = Ordinary, NamedReference = Ordinary, GenericType = ParametrizedType,
-        Const = 10, Volatile = 11, Unknown = 12
+        Const = 10, Volatile = 11, Unknown = 12,
+        SciArrayTypeKind = Array, SciCompoundTypeKind = Compound, SciGenericTypeKind = ParametrizedType, SciNullTypeKind = TypeOfNull,
+        SciOrdinaryTypeKind = Ordinary, SciPointerTypeKind = Pointer, SciPrimitiveTypeKind = Unknown + 1, SciSetTypeKind = Set,
+        Enumeration = Ordinary, Generic = ParametrizedType, RegularType = Ordinary, Simple = Ordinary, TypeArgument = ParametrizedType,
+        TypedPointer = Pointer, UnsupportedType = Unknown, kArray = Array, kNull = TypeOfNull, kPointer = Pointer, kSet = Set,
+        kSimple = Ordinary, stArray = Array, stClass = Ordinary, stPointer = Pointer
     }
 
 

@@ -14,7 +14,10 @@ namespace Elrevia.SCI {
         Program,
         Library,
         Package,
-        Unkn
+        Unkn,
+        PasFileNotInThePrj,
+        FRAGMENT = Unkn, FkNone = Unit, Interface = Unit, LIBRARY = Library, Other = Unkn, PACKAGE = Package, PROGRAM = Program,
+        UNIT = Unit, pkNone = Unit, pkPackage = Package
     }
 
     public interface SciAccessor :
@@ -124,6 +127,7 @@ namespace Elrevia.SCI {
         Changed,
         TotalUpdateNeeded,
         Renamed,
+        CHANGED = Changed, CLOSED = Deleted, REOPENED = Created,
         Added = Created,
         Modified = Changed,
         Removed = Deleted,
@@ -226,7 +230,8 @@ namespace Elrevia.SCI {
         Line,
 
         Doc,
-        SCK_C_CPP_COMMENT = Block, SCK_DOC_COMMENT = Doc
+        SCK_C_CPP_COMMENT = Block, SCK_DOC_COMMENT = Doc,
+        LineComment = Line
     }
 
     /// <summary>
@@ -402,6 +407,7 @@ namespace Elrevia.SCI {
     /// </summary>
     public enum SciDeltaObjectKind {
         Any,
+        ELEMENT = Any,
 
         Namespaces,
 
@@ -431,7 +437,8 @@ namespace Elrevia.SCI {
         Uses,
         ExternAlias,
         Include,
-        USES_KIND = Uses, USING = Using, ALIAS = Alias, SCI_USING_DIRECTIVE = Using, SCI_ALIAS_DIRECTIVE = Alias, IMPORT = Using
+        USES_KIND = Uses, USING = Using, ALIAS = Alias, SCI_USING_DIRECTIVE = Using, SCI_ALIAS_DIRECTIVE = Alias, IMPORT = Using,
+        dkUses = Uses
     }
 
     public interface SciElement :
@@ -533,6 +540,18 @@ namespace Elrevia.SCI {
         Initialized,
         Finalized,
         ClrProperty = Indexer,
+        // Spellings of the class browser (001); the operation dialog's kinds meet its action's: a procedure is
+        // made like SCI_CONSTRUCTOR (a named routine without return type), a constructor like SCI_CLASS_CONSTRUCTOR.
+        SCI_CLASS = Class, SCI_RECORD = Struct, SCI_FIELD = Field, SCI_PROGRAM = SciElementKindProgram, SCI_NAMESPACE = Namespace,
+        SCI_DESTRUCTOR = Destructor, SCI_PROPERTY_GETTER = Property_Get, SCI_PROPERTY_SETTER = Property_Set,
+        PROPERTY_GETTER = Property_Get, PROPERTY_SETTER = Property_Set, OPERATION = Method, ATTRIBUTE = Field, UNIT = UnitClass,
+        UNION = Union, DELEGATE = Delegate, SKT_UNKNOWN = Other,
+        SCI_OPERATION = Method, SCI_OPERATION_PROCEDURE = Constructor, SCI_OPERATION_DESTRUCTOR = Destructor,
+        SCI_OPERATION_CONSTRUCTOR = SCI_CLASS_CONSTRUCTOR,
+        SciElementKind_Function = Method, SciElementKind_Procedure = Procedure, SciElementKind_Field = Field, SciElementKind_Unknown = Other,
+        EK_TYPECLASS = Class, EK_TYPEUNION = Union, EK_TYPECLASSUNIT = UnitClass, EK_TYPECLASSRECORD = Struct,
+        EK_TYPECLASSINTERFACE = DispInterface, EK_TYPEINTERFACE = Interface,
+        SCI_CLASS_CONSTRUCTOR = 200, EK_TYPESTRUCT, EK_DELPHIPROPERTIESECTION, EK_TYPEASPECT,
         CLASS = Class,
         STRUCT = Struct,
         INTERFACE = Interface,
@@ -586,10 +605,33 @@ namespace Elrevia.SCI {
         SciElementKindFunction = Function, SciElementKindOperator = Operator, SciElementKindCallback = CompoundField + 1, SciElementKindAnnotationType,
         SciElementKindReference, SciElementKindUsecase, SciElementKindObject, SciElementKindActor, SciElementKindSymbol,
         SciElementKindConnection, SciElementKindAssert, SciElementKindFactory, SciElementKindProgram, SciElementKindProject,
+        STRUCTURE = Struct, ENUMERATION = Enum, MODULE = Module, TYPE_PARAMETER = GenericParameter,
+        SciStructKind = Struct, SciEnumKind = Enum, SciUnionKind = Union, SciDelegateKind = Delegate, SciClassReferenceKind = Class,
+        ADDER = Event_Add, REMOVER = Event_Remove, GETTER = Property_Get, SETTER = Property_Set, e_Adder = Event_Add, e_Getter = Property_Get,
+        EventAddAccessor = Event_Add, EventRemoveAccessor = Event_Remove, PropertyGetAccessor = Property_Get, PropertySetAccessor = Property_Set,
+        PropertyLetAccessor = Property_Let, SIDL_ADD_ACCESSOR = Event_Add, SIDL_REMOVE_ACCESSOR = Event_Remove, SIDL_GET_ACCESSOR = Property_Get,
+        SIDL_SET_ACCESSOR = Property_Set, SIDL_EVENT = Event, SIDL_NAMESPACE = Namespace, SIDL_PROPERTY = Property, SIDL_STRUCT = Struct,
+        STRUCTUREHEADER = SciElementKindProject + 1, UNIONHEADER, ENUMERATIONHEADER, CONSTRUCTORDEFINITION, DESTRUCTORDEFINITION, FIELD_IN_PROPERTY,
+        Object = FIELD_IN_PROPERTY + 1, Helper, RecordHelper, Protocol, LibraryObject,
+        Argument = Parameter, ArrayProperty = Indexer, CLASS_TEMPLATE = Template, ClassEvent = Event, DELEGATE_METHOD_MAPPING = ExplicitImplStatement,
+        Element = Other, Enumeration = Enum, FIELD_VARIABLE = Field, GUID = Guid, GuidType = Guid, Initialization = Initialized,
+        InterfaceDisp = DispInterface, InterfaceMemberSpecifier = Guid, PROCEDURE = Procedure, ParameterVar = Parameter,
+        Program = SciElementKindProgram, ROUTINE = Method, ReadAccessor = Property_Get, WriteAccessor = Property_Set, Record = Struct,
+        Type = TypeDef, TypeDefinition = TypeDef, Unit = Module, UnitDeclaration = UnitClass, UnitFinal = Finalized,
+        UnitInitialization = Initialized, UnknownKind = Other, VARIABLE = Field,
+        afConstructor = Constructor, afDestructor = Destructor, afFunction = Method, afProperty = Property,
+        ekCLASSINTF = DispInterface, ekClass = Class, ekConstructor = Constructor, ekDelegate = Delegate, ekDestructor = Destructor,
+        ekEnum = Enum, ekEnumField = Variable, ekField = Field, ekFunction = Function, ekINTERFACE = Interface, ekInterface = Interface,
+        ekLocalVariable = LocalVariable, ekMethod = Method, ekPACKAGE = Namespace, ekPROPERTY = Property, ekParameter = Parameter,
+        ekStruct = Struct, ekTemplateNonSpecializedParameter = GenericParameter, ekUNITCLASS = UnitClass, ekUndefined = Other,
+        ekUnitClass = UnitClass, eskClass = Class, eskDispInterface = DispInterface, eskInterface = Interface, eskNamespace = Namespace,
+        eskRecord = Struct, eskTemplateParameter = GenericParameter, kElKindLocalVariable = LocalVariable, kElKindStructure = Struct,
+        nskEnum = Enum, nskIface = Interface, nskInstIface = DispInterface, nskOverload = Other,
+        otClassClass = Class, otClassInterface = Interface, otUnitClass = UnitClass, otUnitFinalization = Finalized, otUnitInitialization = Initialized,
+        Vary = Variable, psI_PROPERTY = Property, psI_FUNCTION = Method,
         // Spellings of the sequence diagram generation (024)
-        UNIT = UnitClass, STORAGE_GLOBAL = Module, MemberPackage = Namespace, Package = Namespace, CompoundMemberGroup = Indexer,
-        PROPERTY_OR_INDEXER = Property, MemberSubroutine = Procedure, StaticInitializer = Initialized, EnumerationMember = SCI_KIND_ENUM_CONSTANT,
-        GETTER = Property_Get, SETTER = Property_Set
+        STORAGE_GLOBAL = Module, MemberPackage = Namespace, Package = Namespace, CompoundMemberGroup = Indexer,
+        PROPERTY_OR_INDEXER = Property, MemberSubroutine = Procedure, StaticInitializer = Initialized, EnumerationMember = SCI_KIND_ENUM_CONSTANT
     }
 
     public interface SciEventHandlingStatement :
@@ -794,15 +836,60 @@ namespace Elrevia.SCI {
         ARRAY_ACCESS = ArrayAccess, TIP_CONSTEXPR = Constant, SciFUNCTION_CALL = FunctionCall, SciASSIGN = Assign, SCI_MEMBER_SELECT = Access,
         METHOD_INVOCATION = FunctionCall, FIELD_ACCESS = Access, CAMPOUND_LITERAL_EXPRESSION = StructInitializer,
         ConstantExpression = Constant,
+        SIDL_N_A = NA, SIDL_REFERENCE_EXPRESSION = Reference, SIDL_QUALIFIED_EXPRESSION = Access, SIDL_PTR_EXPRESSION = PointerAccess,
+        SIDL_QUALIFIER_EXPRESSION = PointerToMember, SIDL_DEREF_EXPRESSION = PointerAccessRef, SIDL_INDIRECT = Indirection, SIDL_PAREN_EXPRESSION = Paranthesis,
+        SIDL_DEC_EXPRESSION = PostDecrement, SIDL_INC_EXPRESSION = PostIncrement, SIDL_PRE_DEC_EXPRESSION = PreDecrement,
+        SIDL_PRE_INC_EXPRESSION = PreIncrement, SIDL_UNARY_MINUS = SignMinus, SIDL_UNARY_PLUS = SignPlus, SIDL_MOD = Remainder, SIDL_MULTI = Multiply,
+        SIDL_DIV = Divide, SIDL_IDIV = IntegerDivide, SIDL_MINUS = Minus, SIDL_PLUS = Plus, SIDL_VB_POWER = Power, SIDL_MASK_SHR = ShiftURight,
+        SIDL_SHR = ShiftRight, SIDL_SHL = ShiftLeft, SIDL_LESS_EQU = RelLe, SIDL_GREATER_EQU = RelGe,
+        SIDL_LESS = RelLt, SIDL_GREATER = RelGt, SIDL_DIFFERS = RelNotEqual, SIDL_ID_DIFFERS = IsNot, SIDL_EQUAL = RelEqual, SIDL_VB_LIKE = Like,
+        SIDL_BIN_NOT = BitwiseNot, SIDL_ID_NOT = Long_VB_NOT, SIDL_BIN_AND = BitwiseAnd, SIDL_ID_AND = Long_VB_AND, SIDL_BIN_XOR = BitwiseXor,
+        SIDL_ID_XOR = Long_VB_XOR, SIDL_BIN_OR = BitwiseOr, SIDL_ID_OR = Long_VB_OR, SIDL_LOG_NOT = LogicalNot, SIDL_LOG_XOR = LogicalXor,
+        SIDL_LOG_AND = LogicalAnd, SIDL_LOG_OR = LogicalOr, SIDL_COMMA = CommaExpression, operationComma = CommaExpression,
+        SIDL_SUBSCR_EXPRESSION = ArrayAccess, SIDL_CONDITIONAL_EXPRESSION = NullCoalescing,
+        SIDL_COND_EXPRESSION = Conditional, SIDL_CAST_EXPRESSION = TypeCast, SIDL_VB_CAST = StaticCast, SIDL_IMP_CAST_EXPRESSION = Implicit_Cast,
+        SIDL_LOG_CAST_EXPRESSION = ConstCast, SIDL_CPP_CAST_EXPRESSION = ReinterpretCast, SIDL_DYNAMIC_CAST = DynamicCast, SIDL_REL_INSTANCEOF = RelInstanceof,
+        SIDL_CONST_EXPRESSION = Constant, SciConstantExpressionKind = Constant, SIDL_CONST = Type, SIDL_DEFAULT = Default, SIDL_FUNCTION_CALL = FunctionCall,
+        SIDL_ASSIGNMENT = Assign, SIDL_PLUS_ASSIGNMENT = AssignPlus, SIDL_MINUS_ASSIGNMENT = AssignMinus, SIDL_MULTI_ASSIGNMENT = AssignMultiply,
+        SIDL_DIV_ASSIGNMENT = AssignDivide, SIDL_MOD_ASSIGNMENT = AssignRemainder, SIDL_SHL_ASSIGNMENT = AssignShiftL, SIDL_SHR_ASSIGNMENT = AssignShiftR,
+        SIDL_MASK_SHR_ASSIGNMENT = AssignShiftUr, SIDL_AND_ASSIGNMENT = AssignBitAnd, SIDL_OR_ASSIGNMENT = AssignBitOr, SIDL_XOR_ASSIGNMENT = AssignBitXor,
+        SIDL_ADD_HANDLER = AddHandler, SIDL_REMOVE_HANDLER = RemoveHandler, SIDL_ADDRESS_OF_FUNCTION = AddressOf,
+        SIDL_DELEGATE_CREATION_EXPRESSION = AnonymousMethod, SIDL_NEW_ARRAY = NewArray, SIDL_NEW_EXPRESSION = NewInstance, SIDL_ALLOC_EXPRESSION = NewExp,
+        SIDL_DELETE_EXPRESSION = DeleteExp, SIDL_ARRAY_INIT_EXPRESSION = ArrayInitializer, SIDL_STRUCT_INIT_EXPRESSION = StructInitializer,
+        SIDL_STRUCT_FIELD_INIT_EXPRESSION = StructFieldInitializer, SIDL_INIT_EXPRESSION = SetOrArrayExpression, SIDL_RANGE_EXPRESSION = RangeExpression,
+        SIDL_DIRECT_INIT_EXPRESSION = DirectInitVariable, SIDL_VB_MYBASE = SuperReferenceExpression, SIDL_VB_MYCLASS = SelfReferenceExpression,
+        SIDL_AS_EXPRESSION = Implicit_Cast + 1, SIDL_WITH_ASSIGNMENT, SIDL_ADDRESS_OF_LABEL, SIDL_EXPRESSION_LIST, SIDL_POSTFIX_INC, SIDL_DELPHI_MOD, SIDL_DELPHI_SHL,
+        SIDL_ARRAY_ACCESS_EXPRESSION,
+        akIs = SIDL_ARRAY_ACCESS_EXPRESSION + 1, akAs, akLogicNot, akOperation,
+        And = LogicalAnd, ArrayCreationExp = NewArray, ArrayElementReference = ArrayAccess, ArrayIndexExp = ArrayAccess,
+        ArrayInit = ArrayInitializer, AssignAnd = AssignBitAnd, AssignOr = AssignBitOr, Assignment = Assign,
+        BaseExp = SuperReferenceExpression, BitAnd = BitwiseAnd, BitOr = BitwiseOr, CallExp = FunctionCall,
+        ClassCreationExp = NewInstance, Field = Access, FieldAccessExp = Access, FieldReference = Access, FloatDivide = Divide,
+        FloatLiteral = Constant, GreaterEqual = RelGe, GreaterThan = RelGt, GreaterThanOrEqual = RelGe,
+        InheritedReference = SuperReferenceExpression, LessEqual = RelLe, LessThan = RelLt, LessThanOrEqual = RelLe,
+        Literal = Constant, Modulus = Remainder, None = Other, Not = LogicalNot, NotEquals = RelNotEqual, Equals = RelEqual,
+        Or = LogicalOr, ParenthesisExp = Paranthesis, QualifiedReference = Access, Range = RangeExpression,
+        ReferenceExp = Reference, ResultableReferenceExp = ResultReference, SetOrArray = SetOrArrayExpression,
+        StringLiteral = Constant, StructInit = StructInitializer, SubPointerReference = Indirection,
+        ThisExp = SelfReferenceExpression, TypeOf = TypeId, Unknown = Other,
+        akAdd = Plus, akAddr = AddressOf, akArrayInitializer = ArrayInitializer, akAssign = Assign, akBitAnd = BitwiseAnd,
+        akBitNot = BitwiseNot, akBitOr = BitwiseOr, akBitXor = BitwiseXor, akCast = TypeCast, akDereference = ArrayAccess,
+        akDynamicCast = DynamicCast, akEqual = RelEqual, akNotEqual = RelNotEqual, akFDivide = Divide, akGreater = RelGt, akGreaterOrEqual = RelGe,
+        akIdent = Reference, akIn = In, akInstanceOf = RelInstanceof, akIntDivide = IntegerDivide, akLShift = ShiftLeft,
+        akLesser = RelLt, akLesserOrEqual = RelLe, akLogicAnd = LogicalAnd, akLogicOr = LogicalOr, akLogicXor = LogicalXor,
+        akMemberAccess = Access, akModulus = Remainder, akMultiply = Multiply, akNot = LogicalNot,
+        akPostDecrement = PostDecrement, akPostIncrement = PostIncrement, akPreDecrement = PreDecrement,
+        akPreIncrement = PreIncrement, akRShift = ShiftRight, akSetConstructor = SetOrArrayExpression, akSimpleName = Reference,
+        akStaticCast = StaticCast, akSub = Minus, akUnaryMinus = SignMinus, akUnaryPlus = SignPlus,
         // Spellings of the sequence diagram generation (024); the last three are kinds no source model makes yet
-        Assignment = Assign, AssignmentAdd = AssignPlus, AssignmentSub = AssignMinus, AssignmentMultiply = AssignMultiply,
+        AssignmentAdd = AssignPlus, AssignmentSub = AssignMinus, AssignmentMultiply = AssignMultiply,
         AssignmentDivide = AssignDivide, AssignmentModulo = AssignRemainder, AssignmentBitAnd = AssignBitAnd, AssignmentBitOr = AssignBitOr,
         AssignmentBitXor = AssignBitXor, AssignmentShiftLeft = AssignShiftL, AssignmentShiftRight = AssignShiftR, AssignmentUnsignedShiftRight = AssignShiftUr,
         PostfixIncr = PostIncrement, PostfixDecr = PostDecrement, MemberAccess = Access, MEMBER_ACCESS = Access, SpecialIndexerClause = ArrayAccess,
         Parenthesis = Paranthesis, CAPSULED = Paranthesis, This = SelfReferenceExpression, Base = SuperReferenceExpression, Cast = TypeCast, TYPE_CAST = TypeCast,
         DelegateAnonymousMethod = AnonymousMethod, ASSIGNMENT = Assign, REFERENCE = Reference, INITIALIZATION = DirectInitVariable,
         METHOD_CALL = FunctionCall, CREATION = NewInstance, NEW = NewExp,
-        AssignmentUnsignedShiftLeft = Implicit_Cast + 1, Null, DelegateAnonymousMethodWithParams
+        AssignmentUnsignedShiftLeft = 400, Null, DelegateAnonymousMethodWithParams
     }
 
     public interface SciExpressionList :
@@ -1186,7 +1273,10 @@ namespace Elrevia.SCI {
     public enum SciObjectAtPositionLevel {
         Class,
         Member,
-        Reference = Member, Declaration = Member, Type = Member, ObjectScope = Member, DotLevel = Class
+        ELEMENT = Member,
+        Reference = Member, Declaration = Member, Type = Member, ObjectScope = Member, DotLevel = Class,
+        IMMEDIATE_CHILDREN_OF_PACKAGE = Class,
+        Header = Class, spoObjects = Member
     }
 
     /// <summary>
@@ -1212,7 +1302,9 @@ namespace Elrevia.SCI {
         ByValue,
         ByRef,
         Output,
-        BY_REF = ByRef, BY_REF_RESULT = Output
+        BY_REF = ByRef, BY_REF_RESULT = Output,
+        SIDL_PARAM_IN = ByRef, SIDL_PARAM_OUT = Output,
+        PassByValue = ByValue, Value = ByValue, cdeclRef = ByRef, constRef = ByRef, var = ByRef
     }
 
     public interface SciParametrizedCompoundStatement :

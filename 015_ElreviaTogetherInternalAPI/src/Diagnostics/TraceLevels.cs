@@ -10,12 +10,6 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
 		public const int Error = 90;
 	}
 
-	public sealed class TraceLevel
-	{
-		public const int L5 = 5;
-		public const int L90 = 90;
-	}
-
 	public sealed class GlobalLogTraceLevel
 	{
 		public const int Information = 5;

@@ -8,7 +8,6 @@ using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Instantiations;
 using SciElement = Elrevia.SCI.SciElement;
 using Elrevia.SCI.Impl.Common.Source;
-using SciImplementation = Elrevia.SCI.SciImplementation;
 using SciInheritanceList = Elrevia.SCI.SciInheritanceList;
 using System.Diagnostics;
 using Elrevia.Studio.Delphi.STAPI;
@@ -20,7 +19,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 	/// Read-only code-model view of a type read from a compiled unit. Records and enumerations are
 	/// exposed as classes too, with the element kind telling them apart.
 	/// </summary>
-	class DcuClass : DcuElement, SciClass, SciTemplateEx
+	class DcuClass : DcuElement, SciClass, SciClassPart, SciLightContainer, SciTemplateEx
 	{
 		internal IDelphiSymType type;
 		private ArrayList elements;

@@ -7,7 +7,6 @@ using Elrevia.SCI.Ext;
 using Elrevia.SCI.Impl.Common;
 using SciElement = Elrevia.SCI.SciElement;
 using Elrevia.SCI.Impl.Common.Source;
-using SciImplementation = Elrevia.SCI.SciImplementation;
 using SciInheritanceList = Elrevia.SCI.SciInheritanceList;
 using Elrevia.Studio.Delphi.STAPI;
 
@@ -17,7 +16,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 	/// Holds the unit-level globals of a compiled unit as one synthetic class, with no symbol of
 	/// its own.
 	/// </summary>
-	class DcuUnitClass : DcuElement, SciClass, IUnitClass
+	class DcuUnitClass : DcuElement, SciClass, SciClassPart, SciLightContainer, IUnitClass
 	{
 		private ArrayList elements;
 		private Dictionary<string, DcuElement> myChildren;

@@ -5,7 +5,6 @@ using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.Delphi.Parser.Internals;
 
 using Elrevia.SCI.Impl.Common.Source;
-using Elrevia.SCI.Impl.Common.Source.ObjectImpls;
 using Elrevia.SCI.Impl.Delphi.DeepObjects;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Statements;
 using Elrevia.SCI.Impl.Delphi.DeepObjects.Populators;
@@ -152,7 +151,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects
 				return;
 			}
 			StatementCreationContext context =
-				new StatementCreationContext(ContainingFile, this, BodyBlock);
+				new StatementCreationContext(((SciObject)this).ContainingFile, this, BodyBlock);
 			PopulatorStatements populator = new PopulatorStatements(statements, this.NodeHelper, context);
 
 			if (statementsNodes != null)

@@ -21,7 +21,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private bool loopBodies;
 		private bool methodBodies;
 		
-		public SEB():base(AST_MODEL.STMT)
+		public SEB():base(STATEMENT_GRP)
 		{
 		}
 		
@@ -92,7 +92,7 @@ namespace com.elrevia.sapient.audit.plugin
 	        }
 	        // don't list empty statements in the catch clauses
 	        // unless configured to
-	        if (stmt.getParent().Kind == AptStatement.CATCH && catchClauses == false)
+	        if (stmt.getParent().Kind == AptStatement_Fields.CATCH && catchClauses == false)
 	        {
 	            return ;
 	        }

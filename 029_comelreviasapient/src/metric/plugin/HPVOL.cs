@@ -2,7 +2,6 @@ using System;
 using com.elrevia.sapient.apt;
 using com.elrevia.sapient.core;
 using com.elrevia.sapient.core.metric;
-using com.elrevia.sapient.core.util;
 
 namespace com.elrevia.sapient.metric.plugin
 {
@@ -15,7 +14,7 @@ namespace com.elrevia.sapient.metric.plugin
 		{
 			get
 			{
-				return granularityOperation ? OPERATION:METHOD;
+				return granularityOperation ? M_METHOD : M_CLASS;
 			}
 			
 		}
@@ -29,7 +28,7 @@ namespace com.elrevia.sapient.metric.plugin
 		override public void  measure(AptClass type, IMetricResult result)
 		{
 			result.setValue((int) System.Math.Round(measureHPVOL(type), MidpointRounding.AwayFromZero));
-			if (Kind == OPERATION)
+			if (Kind == M_METHOD)
 			{
 				result.setNotAggregate();
 			}
@@ -37,7 +36,7 @@ namespace com.elrevia.sapient.metric.plugin
 		
 		override public void  measure(AptMethod method, IMetricResult result)
 		{
-			if (Kind == OPERATION)
+			if (Kind == M_METHOD)
 			{
 				result.setValue((int) System.Math.Round(measureHPVOL(method), MidpointRounding.AwayFromZero));
 			}
