@@ -74,7 +74,10 @@ namespace Elrevia.SCI
         skGotoCase = 52, skGotoDefault = 53, skInitializer = 54, skIteratorBreak = 55, skIteratorContinue = 56, skIteratorDo = 57, skIteratorFor = 58,
         skIteratorThrow = 59, skIteratorWhile = 60,
         EmptyStatement = Empty, Foreach = ForEach, Loop = WhilePred, StatementFlowBreak = Break, StatementFlowContinue = Continue,
-        StatementFlowGoto = Goto, skBlock = Compound, skUnknown = NA
+        StatementFlowGoto = Goto, skBlock = Compound, skUnknown = NA,
+        // Spellings of the sequence diagram generation (024); the last three are kinds no source model makes yet
+        Block = Compound, While = WhilePred, PostTestedLoop = WhilePost, TryCatchBlock = TryBlock, Catch = CatchBlock,
+        EnhancedFor = 100, PreTestedLoop = 101, UntilWhile = 102
     }
 
     /// <summary>
