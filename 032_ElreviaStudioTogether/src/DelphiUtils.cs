@@ -4,7 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using Elrevia.Studio.Together.Impl.Project;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Together.InternalAPI.License;
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Studio.Together.Impl;

@@ -1,6 +1,6 @@
 using System.ComponentModel.Design;
 using System.Windows.Forms;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Studio.ToolsAPI;
 
 namespace Elrevia.Studio.Together

@@ -2,7 +2,7 @@ using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.Actions;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Together.InternalAPI.License;
 using Elrevia.Studio.Together.Impl.Project;
 

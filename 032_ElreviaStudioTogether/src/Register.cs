@@ -25,11 +25,8 @@ using Elrevia.Studio.Together.Impl.Project;
 using Elrevia.Together.Core;
 using Elrevia.Together.Actions;
 using Elrevia.Together.Core.Plugin;
-using Elrevia.Together.Diagram.Basics.Selection;
-using Elrevia.Studio.Together.Editor;
 using Elrevia.Studio.Together.Property;
 using Elrevia.Studio.Together.Property.Adapter;
-using Branetec.SCI2.Internal;
 
 using TStudio = Branetec.Studio.Modeling.Interop.TogetherInterop2;
 using Elrevia.Together.InternalAPI.License;

@@ -3,7 +3,7 @@ using System.IO;
 
 namespace VFS
 {
-	public enum EntityKind {Project, File}
+	public enum EntityKind {Project, File, PROJECT = Project, EK_PROJECT = Project, FILE = File, EK_FILE = File}
 
     /// <summary>
     /// Base contract for projects and files; Kind tells which derived interface an instance also

@@ -77,7 +77,8 @@ namespace VFS
         Includes,
         DefaultNamespace,
         CmdLine,
-        PROJECT_DEFINES = Defines, PROJECT_DEFAULT_NAMESPACE = DefaultNamespace
+        PROJECT_DEFINES = Defines, PROJECT_DEFAULT_NAMESPACE = DefaultNamespace,
+        DEFINES = Defines, INCLUDE_PATH = Includes, COMMAND_LINE = CmdLine
     }
 
 

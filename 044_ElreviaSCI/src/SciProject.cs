@@ -20,6 +20,7 @@ namespace Elrevia.SCI
         SciProjectReadOnly = Library,
         LIBRARY = Library, Source = Project,
         Binary = Library,
+        DotNet = Library,
         MODEL = 3,
         psI_PROJECT_KIND_VS_SOLUTION = 4
     }

@@ -430,6 +430,8 @@ SaveChangesNo = 0,
 SaveChangesPrompt = 1,
 SaveChangesYes = 2,
 discardChanges = SaveChangesNo,
+Save = SaveChangesYes,
+SaveAs = SaveChangesPrompt,
 }
 public enum QueryEditResult {
 EditOk = 0,
@@ -437,6 +439,7 @@ UserCanceled = 1,
 // additional
 EditNotOk = UserCanceled,
 NoError = EditOk,
+qerAbort = EditOk,
 }
 [Flags]
 public enum QueryEditFlags {
@@ -490,6 +493,7 @@ QSR_SAVE_CANCELLED = NoSave_Continue,
 QSR_SAVE_ABORT = NoSave_NoisyPromptRequired,
 QSR_USER_CANCELLED = NoSave_UserCanceled,
 NoError = SaveOK,
+qsrSaveAborted = SaveOK,
 }
 public enum RootMenu
 {

@@ -15,5 +15,14 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Modules=6,
 		QA=7,			
 		ApplicationUser = 8,  
+		PluginDir = Install,
+		ConfigurationDir = Config,
+		TransformationModelDir = Model,
+		PatternsDir = Patterns,
+		GenDocDir = GenDoc,
+		ModuleDir = Modules,
+		QADir = QA,
+		UserDataDirectory = ApplicationUser,
+		CommonFilesDir = 9,
 	};
 }

@@ -4,13 +4,15 @@ using Elrevia.Studio.Interop;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.InternalAPI.Diagram;
 using Elrevia.Together.InternalAPI.QA;
+#if !NO_DIAGRAM_BASICS
 using Elrevia.Together.Diagram.Basics.Diagram.Find;
+#endif
 using Elrevia.Together.InternalAPI.Diagnostics;
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.Core;
 using Elrevia.Studio.Together.Impl;
 using System.IO;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 namespace Elrevia.Studio.Together.Document
 {
@@ -270,7 +272,9 @@ namespace Elrevia.Studio.Together.Document
 				return;
 			}
 
+#if !NO_DIAGRAM_BASICS
             FindManager.Instance.Find(this.myDiagramDocument);
+#endif
         }
         
         public void FindAgain()
@@ -280,7 +284,9 @@ namespace Elrevia.Studio.Together.Document
 				return;
 			}
 
+#if !NO_DIAGRAM_BASICS
             FindManager.Instance.FindAgain(this.myDiagramDocument);
+#endif
         }
 
         public Elrevia.Studio.Interop.IInteropWindow GetInteropWindow()

@@ -20,8 +20,6 @@ using System.Globalization;
 
 using Elrevia.Globalization;
 
-using Elrevia.UI.Controls;
-using Elrevia.Uniscope.Util;
 
 using Elrevia.SCI;
 
@@ -32,32 +30,13 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.InternalAPI.Diagnostics;
 
 
-using Elrevia.Together.Win32.UIThreadQueue;
-using Elrevia.Together.TogetherIDTools;
-using Elrevia.IO;
-using Elrevia.CRM.CommandTargeting;
-using Elrevia.CRM.Client;
-using Elrevia.Together.InternalAPI.Plugin;
-using Elrevia.Together.InternalAPI.ModelMasterWorkerInterface;
 
 using Elrevia.Together.InternalAPI.IDEInterop;
-using Elrevia.Together.InternalAPI.IDEInterop.SourceProjectManager;
-using Elrevia.Together.InternalAPI.IDEInterop.OutputWindow;
-using Elrevia.Together.InternalAPI.IDEInterop.MyClasses;
-using Elrevia.Together.InternalAPI.Extension;
 
 using Elrevia.Together.InternalAPI;
-using Elrevia.Together.InternalAPI.Preference;
-using Elrevia.Together.InternalAPI.SearchReplace;
 using Elrevia.Together.InternalAPI.Diagram;
-using Elrevia.Together.InternalAPI.Diagram.Transfer;
-using Elrevia.Together.InternalAPI.Diagram.CrossReferencesView;
-using Elrevia.Together.InternalAPI.ElementOperations;
 
-using Elrevia.Together.Model;
-using Elrevia.Together.ModelingUi;
 
-using Elrevia.Together.Option;
 using Branetec.Studio.Modeling.Interop;
 
 using Elrevia.Studio.ToolsAPI;
@@ -71,11 +50,10 @@ using Elrevia.Studio.Together.Win32;
 
 
 //include for vfs API
-using VFS = global::Branetec.Studio.Modeling.VfsSCIUtil.VFS;
+using VFS;
 
 using System.Diagnostics.CodeAnalysis;
 
-using DotNetNativeFile = global::Branetec.Studio.Modeling.Automation_Interop.Win32.NativeFile;
 
 
 

@@ -1,7 +1,5 @@
 using Elrevia.Studio.ToolsAPI;
-using Elrevia.Together.OpenAPI3.Basics;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
-using Elrevia.Together.OpenAPI3.IDECore.Workspace;
 using Elrevia.Together.OpenAPI3.IDECore.SourceCodeEditor;
 
 namespace Elrevia.Studio.Together.Impl

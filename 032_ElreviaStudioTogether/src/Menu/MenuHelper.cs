@@ -2,28 +2,24 @@ using System;
 using System.Collections;
 using System.Drawing;
 
-using Elrevia.Globalization;
 
 using Elrevia.Studio.ToolsAPI;
 using Elrevia.Studio.Together.Document;
 
-using Elrevia.Together.BaseActions;
 
 using Elrevia.Together.Core.Actions;
 using Elrevia.Together.Core.Config;
-using Elrevia.Together.Core.Diagram;
 
 using Elrevia.Together.InternalAPI;
 using Elrevia.Together.InternalAPI.Diagnostics;
-using Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
+using static Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
 
 using Elrevia.Together.OpenAPI3.Actions;
-using Elrevia.Together.OpenAPI3.Actions.ActionsAccess;
+using static Elrevia.Together.OpenAPI3.Actions.ActionsAccess;
 using Elrevia.Together.OpenAPI3.Diagram;
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Together.OpenAPI3.Utils;
-using Elrevia.Together.OpenAPI3.Utils.UtilsAccess;
 
 namespace Elrevia.Studio.Together.Menu {
     /// <summary>

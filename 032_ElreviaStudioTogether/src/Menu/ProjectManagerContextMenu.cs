@@ -1,7 +1,6 @@
 using System;
 using Elrevia.Studio.ToolsAPI;
 using Elrevia.Together.InternalAPI;
-using Elrevia.Together.InternalAPI.Services;
 namespace Elrevia.Studio.Together.Menu
 {
 	/// <summary>

@@ -2,12 +2,10 @@ using System.Collections;
 using Elrevia.Together.OpenAPI3.Selection;
 using Elrevia.Studio.Together.Property;
 using Elrevia.Together.OpenAPI3.Notify;
-using Elrevia.Together.OpenAPI3.Unified;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.InternalAPI.Common;
 using Elrevia.Studio.Together.Property.Adapter;
 
 namespace Elrevia.Studio.Together.Selection {

@@ -10,5 +10,10 @@ namespace Elrevia.Globalization
 		public ResourceStringManager(string baseName, Assembly assembly) : base(baseName, assembly)
 		{
 		}
+
+		/// <summary>The host sets its resource locale from the IDE's UI language; the stand-in's resources have one locale.</summary>
+		public static void InitLocale()
+		{
+		}
 	}
 }

@@ -6,11 +6,8 @@ using System.IO;
 using Elrevia.Together.InternalAPI.Diagnostics;
 using System.Xml;
 using Elrevia.Together.InternalAPI.IDEInterop;
-using Branetec.Modeling.GlobalServices;
-using Elrevia.Together.OpenAPI3.IDECore.Workspace;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.Basics;
 using Elrevia.Studio.ToolsAPI;
 
 namespace Elrevia.Studio.Together.Impl.Config

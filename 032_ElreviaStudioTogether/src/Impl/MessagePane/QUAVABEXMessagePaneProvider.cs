@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Elrevia.Together.Impl.MessagePane;
 using Elrevia.Studio.Interop;
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Branetec.Studio.Modeling.Interop;

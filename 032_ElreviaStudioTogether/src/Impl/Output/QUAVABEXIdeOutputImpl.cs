@@ -1,6 +1,5 @@
 using Elrevia.Together.OpenAPI3.IDECore.Output;
 
-using DelphiUtils;
 
 using Elrevia.Studio.ToolsAPI;
 

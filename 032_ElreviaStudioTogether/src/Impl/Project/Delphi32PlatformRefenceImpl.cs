@@ -1,16 +1,8 @@
 using System;
 
-using Elrevia.Together.OpenAPI3.Model.Logical;
-using Elrevia.Together.OpenAPI3.Model.Logical.Properties;
-using Elrevia.Together.OpenAPI3.Model.Logical.Types;
-using Elrevia.Together.OpenAPI3.Model.Logical.Types.Structured;
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.InternalAPI.Model;
-using Elrevia.Together.InternalAPI.Model.Actions;
-using Elrevia.Together.InternalAPI.Model.Search;
-using Elrevia.Together.InternalAPI.Model.Search.ClassName;
 
-using VFS = Elrevia.Together.OpenAPI3.IDECore.Project;
+using VFS;
 
 namespace Elrevia.Studio.Together.Impl.Project {
 	/// <summary>

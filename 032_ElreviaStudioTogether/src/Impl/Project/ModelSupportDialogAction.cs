@@ -6,7 +6,6 @@ using Elrevia.Together.OpenAPI3.IDECore;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.InternalAPI.IDEInterop;
-using Elrevia.Together.OpenAPI3.UserInterface;
 using System.Windows.Forms;
 
 namespace Elrevia.Studio.Together.Impl.Project

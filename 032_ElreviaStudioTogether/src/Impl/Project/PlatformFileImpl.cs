@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 using Elrevia.Studio.ToolsAPI;
 
-using VFS = global::Branetec.Modeling.VFS;
+using VFS;
 
 namespace Elrevia.Studio.Together.Impl.Project
 {

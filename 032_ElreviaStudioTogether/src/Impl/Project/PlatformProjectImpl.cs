@@ -4,16 +4,12 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using System.Text.RegularExpressions;
-using VFS = Elrevia.Studio.Together.Impl.Vfs;
-using Elrevia.Studio.Together.Impl.Util;
+using VFS;
 using Elrevia.Studio.Together.Impl.Project;
 
 using Elrevia.Studio.ToolsAPI;
 using Elrevia.Studio.Interop;
 using Elrevia.Together.InternalAPI.IDEInterop;
-using Elrevia.Together.InternalAPI.Diagram.Persistence;
-using Elrevia.Together.InternalAPI.Util.Diagram;
-using Elrevia.Together.InternalAPI.RI;
 using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.InternalAPI.Diagnostics;
 using Elrevia.Together.InternalAPI.Util;
@@ -21,12 +17,10 @@ using Elrevia.Studio.Refactoring;
 using System.Xml;
 using Elrevia.Together.InternalAPI.Diagram;
 
-using Elrevia.Studio.ToolsAPI.Gui;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
 using Elrevia.Together.Core.Plugin;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.InternalAPI.Util.Persistence;
-using Elrevia.Studio.ToolsAPI.Builder;
 using System.Runtime.InteropServices;
 
 namespace Elrevia.Studio.Together.Impl.Project

@@ -1,5 +1,5 @@
 using Elrevia.Studio.Together.Impl.Project;
-using Elrevia.Studio.Together.Impl.VFS;
+using VFS;
 
 using Elrevia.Studio.ToolsAPI;
 

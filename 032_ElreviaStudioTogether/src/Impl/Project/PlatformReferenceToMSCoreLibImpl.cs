@@ -1,9 +1,8 @@
 using Elrevia.Studio.Together.Impl.Project;
-using Elrevia.Studio.Together.Impl.VFS;
+using VFS;
 
 using Elrevia.Studio.ToolsAPI;
 using System;
-using Elrevia.Together.OpenAPI3.Core;
 
 namespace Elrevia.Studio.Together.Impl.Project
 {

@@ -1,20 +1,17 @@
 using System;
 using System.Collections;
-using System.ComponentModel;
 using System.Windows.Forms;
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.InternalAPI;
 using Elrevia.Together.InternalAPI.Diagnostics;
-using Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
+using static Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
-using Elrevia.Together.OpenAPI3.IDECore.Project.Wizards;
 using Elrevia.Together.InternalAPI.Diagram;
-using Elrevia.Together.OpenAPI3.IDECore.View;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Studio.ToolsAPI;
 using Elrevia.Studio.Together.Document;
 
-using VFS = Elrevia.Together.OpenAPI3.IDECore.Project;
+using VFS;
 
 namespace Elrevia.Studio.Together.Impl.Project {
 	/// <summary>

@@ -1,6 +1,6 @@
 using Elrevia.SCI;
 using Elrevia.SCI.Impl;
-using Elrevia.Studio.Together.Impl.VFS;
+using VFS;
 
 namespace Elrevia.Studio.Together.Impl.Project
 {

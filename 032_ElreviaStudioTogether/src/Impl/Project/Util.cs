@@ -3,7 +3,7 @@ using Elrevia.Studio.ToolsAPI;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
-using Elrevia.Studio.Together.Impl.VFS;
+using VFS;
 
 namespace Elrevia.Studio.Together.Impl.Project {
 

@@ -12,8 +12,6 @@ using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.OpenAPI3.Diagram;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
-using Elrevia.Together.OpenAPI3.Model.ModelElement;
-using Elrevia.Together.OpenAPI3.ModelBrowser;
 
 namespace Elrevia.Studio.Together.Impl.Toolbox {
 	/// <summary>

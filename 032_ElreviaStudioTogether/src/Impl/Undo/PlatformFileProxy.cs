@@ -3,9 +3,9 @@ using Elrevia.SCI;
 using Elrevia.SCI.Impl;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.Studio.Together.Impl.Project;
-using Elrevia.Studio.Together.Impl.VFS;
+using VFS;
 using Elrevia.Together.InternalAPI.Undo;
-using Elrevia.Together.OpenAPI3.IDECore.VFS;
+using VFS;
 
 namespace Elrevia.Studio.Together.Impl.Undo
 {

@@ -1,4 +1,3 @@
-using Elrevia.Modeling.OpenAPI3.Studio.Inspector;
 using Elrevia.Together.OpenAPI3.Inspector;
 using System.Drawing.Design;
 using System.Security.Permissions;

@@ -1,6 +1,3 @@
-using Elrevia.Modeling.OpenAPI3.Internal.Platform.Library.Inspector;
-using Elrevia.Modeling.OpenAPI3.Studio.Inspector;
-using Elrevia.Studio.Modeling.Rse.Inspector;
 using Elrevia.Studio.Together.Property.Cusomizer.Editor;
 using Elrevia.Together.OpenAPI3.Inspector;
 using System.Drawing.Design;

@@ -11,7 +11,7 @@ using Elrevia.Studio.Together;
 using Elrevia.Studio.Together.Options;
 using Elrevia.Studio.ToolsAPI;
 using Elrevia.Together.InternalAPI.IDEInterop;
-using Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
+using static Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
 using Elrevia.Together.OpenAPI3.Resources;
 
 namespace Branetec.Studio.Modeling.Interop {
