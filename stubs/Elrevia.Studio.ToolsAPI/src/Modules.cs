@@ -607,6 +607,44 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             return Uri.UnescapeDataString(dir.MakeRelativeUri(new Uri(fileName)).ToString()).Replace('/', Path.DirectorySeparatorChar);
         }
 
+        /// <summary>The text of a node under the project file's ProjectExtensions (a storage notifier's data); null when absent.</summary>
+        internal string GetExtension(string name)
+        {
+            if (xml == null)
+                return null;
+            foreach (XmlElement e in xml.GetElementsByTagName(name))
+                if (e.ParentNode != null && e.ParentNode.LocalName == "ProjectExtensions")
+                    return e.InnerText;
+            return null;
+        }
+
+        /// <summary>Sets (null: removes) a node under the project file's ProjectExtensions; written with the project.</summary>
+        internal void SetExtension(string name, string value)
+        {
+            if (xml == null)
+                return;
+            string ns = xml.DocumentElement.NamespaceURI;
+            XmlNodeList found = xml.GetElementsByTagName("ProjectExtensions");
+            XmlNode extensions = found.Count > 0 ? found[0] : null;
+            if (extensions == null && value == null)
+                return;
+            if (extensions == null)
+                extensions = xml.DocumentElement.AppendChild(xml.CreateElement("ProjectExtensions", ns));
+            XmlNode node = null;
+            foreach (XmlNode n in extensions.ChildNodes)
+                if (n.LocalName == name)
+                    node = n;
+            if (value == null)
+            {
+                if (node != null)
+                    extensions.RemoveChild(node);
+                return;
+            }
+            if (node == null)
+                node = extensions.AppendChild(xml.CreateElement(name, ns));
+            node.InnerText = value;
+        }
+
         public Guid ProjectGUID { get { return projectGuid; } }
 
         public IOTAProjectOptions ProjectOptions { get { return options; } }

@@ -1,7 +1,7 @@
 // Stand-in for the host IDE's environment services (Elrevia.Studio.ToolsAPI; classes in .StandIn): the OTA
 // service (install folders, file notifications, environment options), editor options,
 // personalities, help, UI, messages, palette, file history, object inspector and project file
-// storage. Each keeps its state in memory for the running host.
+// storage (its data kept under the project file's ProjectExtensions). Each keeps its state in memory for the running host.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -395,8 +395,13 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
 
         internal void Loaded(IOTAModule module)
         {
+            Project project = module as Project;
             foreach (IOTAProjectFileStorageNotifier n in Notifiers)
+            {
+                if (project != null && !data.ContainsKey(Key(module, n)))
+                    data[Key(module, n)] = project.GetExtension(n.GetName());
                 n.ProjectLoaded(module, (string)data[Key(module, n)]);
+            }
         }
 
         internal void Saving(IOTAModule module)
@@ -406,6 +411,8 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                 string value = (string)data[Key(module, n)];
                 n.ProjectSaving(module, ref value);
                 data[Key(module, n)] = value;
+                if (module is Project)
+                    ((Project)module).SetExtension(n.GetName(), value);
             }
         }
 
