@@ -1,0 +1,68 @@
+using System.Collections;
+using System.IO;
+using System.Linq;
+using Branetec.Studio.LBVis;
+using Elrevia.Studio.ToolsAPI;
+using Elrevia.Together.InternalAPI.IDEInterop;
+using Elrevia.Together.InternalAPI.License;
+using Elrevia.Together.InternalAPI.ModelView;
+using Elrevia.Together.OpenAPI3.Actions;
+using Elrevia.Together.OpenAPI3.Config;
+using Elrevia.Together.OpenAPI3.IDECore;
+using Elrevia.Together.OpenAPI3.IDECore.Project;
+using Elrevia.Together.OpenAPI3.ServiceProvider;
+using Xunit;
+
+namespace Elrevia.Studio.Together.Tests
+{
+    [Collection("Start")]
+    public class StartTests
+    {
+        private readonly Start start;
+
+        public StartTests(Start start)
+        {
+            this.start = start;
+        }
+
+        private static object Service(System.Type type)
+        {
+            return ServiceProvider.Instance.GetService(type);
+        }
+
+        [Fact]
+        public void TheStartRegistersTheIdeServicesAndThoseOnThePluginList()
+        {
+            Assert.IsType<Elrevia.Studio.Together.Impl.QUAVABEXIdeServiceImpl>(Service(typeof(IIdeService)));
+            Assert.NotNull(Service(typeof(IPluginConfig)));
+            Assert.NotNull(Service(typeof(ITogetherConfigManager)));
+            // From the plugin list: the action registry (034), the formatter (038), the class browser (001).
+            Assert.NotNull(Service(typeof(IActionRegistry)));
+            Assert.NotNull(Service(typeof(IFormatterService)));
+            Assert.NotNull(Service(typeof(IClassBrowserService)));
+            // The logic-block drawing the host registers with the IDE (047).
+            Assert.NotNull(ElreviaIDE.GetService(typeof(ILBDrawing)));
+        }
+
+        [Fact]
+        public void TheOpenedProjectAndItsFilesAreSeen()
+        {
+            IIdeProject project = IdeCoreAccess.ProjectManager.IdeGroup.Projects.Cast<IIdeProject>().Single();
+
+            Assert.Equal("Shapes", project.Name);
+            Assert.True(project.Contains(start.Unit));
+            // The project keeps its files by their names in lower case.
+            Assert.Contains(start.Unit.ToLowerInvariant(), project.AllFileNames.Cast<string>());
+        }
+
+        [Fact]
+        public void WithTheLicenceRefusedTheProjectGetsNoModelSupportAndNoModelView()
+        {
+            Assert.False(LicenseManagerAccess.LicenseManager.IsModelingEnabled());
+            Assert.Equal(0, IdeCoreAccess.ProjectManager.SupportedGroup.ProjectCount);
+            // The model view is a licensed entry of the plugin list: the plug-in hands out none.
+            Assert.Null(Service(typeof(IModelViewService)));
+            Assert.Null(start.Host.Interop.GetModelView());
+        }
+    }
+}
