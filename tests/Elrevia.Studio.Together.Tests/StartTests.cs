@@ -64,5 +64,42 @@ namespace Elrevia.Studio.Together.Tests
             Assert.Null(Service(typeof(IModelViewService)));
             Assert.Null(start.Host.Interop.GetModelView());
         }
+
+        private static bool Seen(string name)
+        {
+            return IdeCoreAccess.ProjectManager.IdeGroup.ContainsProject(name);
+        }
+
+        [Fact]
+        public void AClosedProjectLeavesTheModel()
+        {
+            string file = Path.Combine(start.Folder, "Second.dproj");
+            File.WriteAllText(file, "<Project xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">\n  <ItemGroup><DCCReference Include=\"Shapes.pas\" /></ItemGroup>\n</Project>\n");
+            IOTAModule project = ElreviaIDE.ModuleServices.OpenModule(file);
+            Assert.True(Seen("Second"));
+
+            project.Close(true);
+
+            Assert.False(Seen("Second"));
+            Assert.True(Seen("Shapes"));
+        }
+
+        [Fact]
+        public void AProjectOfAPersonalityTheModelDoesNotReadIsNotTakenIn()
+        {
+            string file = Path.Combine(start.Folder, "Native.cbproj");
+            File.WriteAllText(Path.Combine(start.Folder, "main.cpp"), "int main() { return 0; }\n");
+            File.WriteAllText(file, "main.cpp\n");
+            IOTAModule project = ElreviaIDE.ModuleServices.OpenModule(file);
+            try
+            {
+                Assert.NotNull(ElreviaIDE.ModuleServices.FindModule(file));
+                Assert.False(Seen("Native"));
+            }
+            finally
+            {
+                project.Close(true);
+            }
+        }
     }
 }
