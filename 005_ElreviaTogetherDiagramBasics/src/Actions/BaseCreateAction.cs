@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.OpenAPI3.Events;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
@@ -347,6 +346,21 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
           descriptor.SetUIResourceImage(resource, image, null);
         }
       }
+    }
+
+    /// <summary>
+    ///  * Puts a property value for the element about to be created on the
+    /// template of the context.
+    ///  </summary>
+    protected void AddElementPropertyToContext(IActionContext context, String propertyName, String propertyValue) {
+      Entity template = context.Template;
+      if (template == null) {
+        template = ModelAccess.getInstance().createEntityTemplate();
+        System.Collections.Hashtable data = new System.Collections.Hashtable();
+        data["$template"] = template;
+        ActionsAccess.ContextCreator.AddContextParameters(context, data);
+      }
+      template.setPropertyValue(propertyName, propertyValue);
     }
 
     public Entity CreatedEntity {

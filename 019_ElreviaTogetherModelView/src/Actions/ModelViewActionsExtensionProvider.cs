@@ -43,10 +43,8 @@ namespace Elrevia.Together.ModelView.Actions
             //Reload_Project
             AddAction(CreateReloadProjectAction());
 
-#if !NO_DIAGRAM_BASICS
             //Show_on_Diagram
             AddAction(CreateShowOnDiagramAction());
-#endif
         }
 
         #region Actions
@@ -86,7 +84,6 @@ namespace Elrevia.Together.ModelView.Actions
             return new ReloadProjectAction(initializer);
         }
         #endregion
-#if !NO_DIAGRAM_BASICS
         #region Show_on_Diagram
         /// <summary>
         /// No text is set here; ShowOnDiagramAction supplies captions dynamically.
@@ -99,7 +96,6 @@ namespace Elrevia.Together.ModelView.Actions
             return new ShowOnDiagramAction(initializer);
         }
         #endregion
-#endif
         #region ShowOnDiagram_destination
         private IAction CreateShowOnDiagramDestinationAction()
         {

@@ -5,13 +5,11 @@ using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.Diagram.Layout.stub;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
-using Elrevia.Together.DrawingSurface.Shapes.Connectors;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.Diagram.Utils;
 
 namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 {
@@ -539,16 +537,14 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
         {
             // If the diagram has any value for this option, the hyperlink styling is left as it
             // is, neither set nor cancelled.
-            string link = this.Diagram.getOption("NoHyperlinksToShow");
-
-            if (link != null)
+            if (this.Diagram.getOption("NoHyperlinksToShow") != null)
             {
                 return;
             }
 
             // Only a URL with non-whitespace characters marks the hyperlink. Whitespace alone
             // cancels the state.
-            link = ElementEntity.getPropertyValue("@url");
+            string link = ElementEntity.getPropertyValue("@url");
 
             if (link != null && link.Trim().Length > 0)
             {
