@@ -4,9 +4,7 @@ using Elrevia.Studio.Interop;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.InternalAPI.Diagram;
 using Elrevia.Together.InternalAPI.QA;
-#if !NO_DIAGRAM_BASICS
 using Elrevia.Together.Diagram.Basics.Diagram.Find;
-#endif
 using Elrevia.Together.InternalAPI.Diagnostics;
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.Core;
@@ -272,9 +270,7 @@ namespace Elrevia.Studio.Together.Document
 				return;
 			}
 
-#if !NO_DIAGRAM_BASICS
             FindManager.Instance.Find(this.myDiagramDocument);
-#endif
         }
         
         public void FindAgain()
@@ -284,9 +280,7 @@ namespace Elrevia.Studio.Together.Document
 				return;
 			}
 
-#if !NO_DIAGRAM_BASICS
             FindManager.Instance.FindAgain(this.myDiagramDocument);
-#endif
         }
 
         public Elrevia.Studio.Interop.IInteropWindow GetInteropWindow()
