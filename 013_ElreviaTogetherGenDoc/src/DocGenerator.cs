@@ -14,8 +14,7 @@ using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
 using Elrevia.Together.OpenAPI3.IDECore.Progress;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
-using Elrevia.Together.OpenAPI3.IDECore.ProcessHandling;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Together.XMLExport;
 using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.InternalAPI.Diagnostics;
@@ -603,7 +602,7 @@ namespace Elrevia.Together.GenDoc
 				return "";
 			}
 			//Gets the filtered elements.
-			ICollection elems = myOptioner.getExportedElements();
+			IEnumerable elems = myOptioner.getExportedElements();
 
 			//Reference to the collected characters.
 			List<char> charList = new List<char>();

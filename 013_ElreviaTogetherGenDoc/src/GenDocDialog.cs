@@ -71,21 +71,21 @@ namespace Elrevia.Together.GenDoc {
       myContextElement = contextElement;
             
       if (MetaInfoResolver.isDigram(contextElement)){
-        startScope = GenerationScope.DIAGRAM_ELEMENTS;
+        startScope = Scope.CURRENT_DIAGRAM;
       } else if (MetaInfoResolver.isProject(contextElement)){
-        startScope = GenerationScope.ALL_ELEMENTS;
+        startScope = Scope.ALL;
       } else {
-        startScope = GenerationScope.CURRENT_ELEMENT;
+        startScope = Scope.CURRENT_PACKAGE;
       }                      
       InitializeComponent();
       // Diagram scope is offered only when the context is a diagram or a diagram is active.
       scopeDiagram.Enabled = testActiveDiagram(contextElement);
       // Exactly one radio button matches startScope. CURRENT_ELEMENT_SUBPACKAGES is never chosen
       // as the start scope, so that button never starts checked.
-      scopeAll.Checked = GenerationScope.ALL_ELEMENTS == startScope;
-      scopeCurrentWithSubpackages.Checked = GenerationScope.CURRENT_ELEMENT_SUBPACKAGES == startScope;
-      scopeDiagram.Checked = GenerationScope.DIAGRAM_ELEMENTS == startScope;
-      scopeCurrent.Checked = GenerationScope.CURRENT_ELEMENT == startScope;     
+      scopeAll.Checked = Scope.ALL == startScope;
+      scopeCurrentWithSubpackages.Checked = Scope.CURRECT_PACKAGE_WITH_SUBPACKAGES == startScope;
+      scopeDiagram.Checked = Scope.CURRENT_DIAGRAM == startScope;
+      scopeCurrent.Checked = Scope.CURRENT_PACKAGE == startScope;     
       
       try {
         myOptioner = new GenDocOptioner(HandleContextForRoot(myContextElement, startScope));
@@ -368,7 +368,7 @@ namespace Elrevia.Together.GenDoc {
       if (null == element){        
         myTracer.traceException("no_context");
       }
-      if (scope == GenerationScope.DIAGRAM_ELEMENTS){
+      if (scope == Scope.CURRENT_DIAGRAM){
         if (MetaInfoResolver.isDigram(element)){
           return element;
         }
@@ -378,7 +378,7 @@ namespace Elrevia.Together.GenDoc {
         }        
         Entity diagramRef = activeDiagram.DiagramReference;        
         return diagramRef;
-      } else if (scope == GenerationScope.ALL_ELEMENTS){
+      } else if (scope == Scope.ALL){
         return getProject(element);
       } else {
         //the scope is package or lower - if the user has selected any class as root
@@ -414,13 +414,13 @@ namespace Elrevia.Together.GenDoc {
 
     private int HandleScopeSelection(){
       // ALL_ELEMENTS is the fallback, which covers scopeAll being the checked button.
-      int scope = GenerationScope.ALL_ELEMENTS;
+      int scope = Scope.ALL;
       if (scopeCurrent.Checked){
-        scope = GenerationScope.CURRENT_ELEMENT;
+        scope = Scope.CURRENT_PACKAGE;
       } else if (scopeCurrentWithSubpackages.Checked){
-        scope = GenerationScope.CURRENT_ELEMENT_SUBPACKAGES;
+        scope = Scope.CURRECT_PACKAGE_WITH_SUBPACKAGES;
       } else if (scopeDiagram.Checked){
-        scope = GenerationScope.DIAGRAM_ELEMENTS;
+        scope = Scope.CURRENT_DIAGRAM;
       }
       return scope;
     }

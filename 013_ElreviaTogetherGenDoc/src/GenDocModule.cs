@@ -3,9 +3,6 @@ using System;
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.DrawingSurfaces.Events;
-using Elrevia.Together.OpenAPI3.Browser;
-using Elrevia.Together.OpenAPI3.Progress;
 using Elrevia.Together.OpenAPI3.IDECore;
 
 using Elrevia.Together.GenDoc.Actions;

@@ -1,7 +1,4 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.DrawingSurfaces.Events;
-using Elrevia.Together.OpenAPI3.Model.Properties;
-using Elrevia.Together.OpenAPI3.Browser;
 using Elrevia.Together.OpenAPI3.Resources;
 
 namespace Elrevia.Together.GenDoc {

@@ -1,8 +1,6 @@
 using System;
-using Elrevia.Together.OpenAPI3.Misc;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
-using Elrevia.Together.InternalAPI.Cancel;
 using Elrevia.Together.GenDoc.Util;
 using Elrevia.Together.GenDoc.DiagramDrawing;
 using Elrevia.Together.XMLExport;

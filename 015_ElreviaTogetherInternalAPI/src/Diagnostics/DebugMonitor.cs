@@ -61,7 +61,9 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
 			OCL = 20,
 			RunTime = CoreOther,
 			ToolSystem = DiagramEditor,
-			ERROR = Exception
+			ERROR = Exception,
+			Debug = Unspecified,
+			Alert = Exception
 		}
 
 		/// <summary>

@@ -8,5 +8,7 @@ namespace Elrevia.Together.OpenAPI3.Config
 		/// </summary>
 		Package = 1,
 		Diagram = 2,
+		ViewEntityType = Package,
+		toOMODEL_VIEW = Package,
 	}
 }

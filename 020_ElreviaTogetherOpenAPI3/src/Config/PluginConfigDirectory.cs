@@ -15,5 +15,7 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Modules=6,
 		QA=7,			
 		ApplicationUser = 8,  
+		CONFIG = GenDoc,
+		PluginConfigData = GenDoc,
 	};
 }
