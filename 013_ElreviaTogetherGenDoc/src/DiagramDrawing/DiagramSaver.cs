@@ -158,7 +158,12 @@ namespace Elrevia.Together.GenDoc.DiagramDrawing
 				g.FillRectangle(new SolidBrush(Color.White), 0, 0, img.Width, img.Height);
 
 				diagram.paint(g, null, null, null);
-				img.Save(filePath, System.Drawing.Imaging.ImageFormat.Gif);
+				// Saved through a file stream, whose path the runtime maps like every other file
+				// path here (GDI+ on Mono takes a backslash path as one file name).
+				using (System.IO.FileStream imageFile = new System.IO.FileStream(filePath, System.IO.FileMode.Create))
+				{
+					img.Save(imageFile, System.Drawing.Imaging.ImageFormat.Gif);
+				}
 			}
 			catch (Exception ex)
 			{

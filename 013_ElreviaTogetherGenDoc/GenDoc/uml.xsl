@@ -1,0 +1,217 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- Documentation pages from the model's XML export (model.xml). Each page is an exsl:document
+     element, which the generator's MultiOutputWriter turns into a file of its own; hrefs are
+     absolute, under $outdir, each one expression (the writer takes the href's last text). -->
+<xsl:stylesheet version="1.0"
+    xmlns:xsl="http://www.w3.org/1999/XSL/Transform"
+    xmlns:exsl="http://exslt.org/common"
+    exclude-result-prefixes="exsl">
+
+  <xsl:param name="outdir" select="'.'"/>
+  <xsl:param name="navigation" select="true()"/>
+  <xsl:param name="images" select="true()"/>
+  <xsl:param name="scope_param" select="'all'"/>
+  <xsl:param name="root_element_name_param" select="''"/>
+  <xsl:param name="lang" select="'en'"/>
+  <xsl:param name="literals" select="''"/>
+  <xsl:param name="prj_lang" select="'design'"/>
+  <xsl:param name="viewType" select="'model'"/>
+  <xsl:param name="tree_param" select="true()"/>
+  <xsl:param name="index_param" select="true()"/>
+  <xsl:param name="use_param" select="true()"/>
+  <xsl:param name="help_param" select="true()"/>
+  <xsl:param name="navbar_param" select="true()"/>
+  <xsl:param name="split_param" select="false()"/>
+  <xsl:param name="title_param" select="''"/>
+  <xsl:param name="doctitle_param" select="''"/>
+  <xsl:param name="header_param" select="''"/>
+  <xsl:param name="footer_param" select="''"/>
+  <xsl:param name="bottom_param" select="''"/>
+
+  <xsl:variable name="messages" select="document(concat('messages.', $lang, '.xml'))/messages"/>
+
+  <xsl:variable name="title">
+    <xsl:choose>
+      <xsl:when test="string($title_param) != ''"><xsl:value-of select="$title_param"/></xsl:when>
+      <xsl:otherwise><xsl:value-of select="$root_element_name_param"/></xsl:otherwise>
+    </xsl:choose>
+  </xsl:variable>
+
+  <xsl:template match="/">
+    <gendoc>
+      <!-- Text closes the gendoc start tag before the first page opens. -->
+      <xsl:text>&#10;</xsl:text>
+      <exsl:document href="{concat($outdir, '/index.html')}">
+        <html>
+          <head><title><xsl:value-of select="$title"/></title></head>
+          <frameset cols="25%,75%">
+            <xsl:choose>
+              <xsl:when test="$navigation">
+                <frame src="navigation.html" name="packageListFrame"/>
+              </xsl:when>
+              <xsl:otherwise>
+                <frame src="overview-frame.html" name="packageListFrame"/>
+              </xsl:otherwise>
+            </xsl:choose>
+            <frame src="overview-summary.html" name="classFrame"/>
+          </frameset>
+        </html>
+      </exsl:document>
+      <exsl:document href="{concat($outdir, '/overview-frame.html')}">
+        <html>
+          <xsl:call-template name="head"><xsl:with-param name="root" select="''"/></xsl:call-template>
+          <body>
+            <xsl:for-each select="//Package">
+              <a target="classFrame">
+                <xsl:attribute name="href"><xsl:call-template name="package-path"/>/package-summary.html</xsl:attribute>
+                <xsl:call-template name="package-name"/>
+              </a><br/>
+            </xsl:for-each>
+          </body>
+        </html>
+      </exsl:document>
+      <exsl:document href="{concat($outdir, '/overview-summary.html')}">
+        <html>
+          <xsl:call-template name="head"><xsl:with-param name="root" select="''"/></xsl:call-template>
+          <body>
+            <xsl:call-template name="header"/>
+            <h1><xsl:value-of select="$doctitle_param"/></h1>
+            <h2><xsl:value-of select="$messages/packages"/></h2>
+            <ul>
+              <xsl:for-each select="//Package">
+                <li><a>
+                  <xsl:attribute name="href"><xsl:call-template name="package-path"/>/package-summary.html</xsl:attribute>
+                  <xsl:call-template name="package-name"/>
+                </a></li>
+              </xsl:for-each>
+            </ul>
+            <xsl:call-template name="footer"/>
+          </body>
+        </html>
+      </exsl:document>
+      <xsl:apply-templates select="//Package"/>
+    </gendoc>
+  </xsl:template>
+
+  <xsl:template match="Package">
+    <xsl:variable name="path"><xsl:call-template name="package-path"/></xsl:variable>
+    <xsl:variable name="root"><xsl:call-template name="root-path"/></xsl:variable>
+    <exsl:document href="{concat($outdir, '/', $path, '/package-summary.html')}">
+      <html>
+        <xsl:call-template name="head"><xsl:with-param name="root" select="$root"/></xsl:call-template>
+        <body>
+          <xsl:call-template name="header"/>
+          <h1><xsl:value-of select="$messages/package"/><xsl:text> </xsl:text><xsl:call-template name="package-name"/></h1>
+          <xsl:if test="Classifier">
+            <h2><xsl:value-of select="$messages/classifiers"/></h2>
+            <ul>
+              <xsl:for-each select="Classifier">
+                <li><a href="{@name}.html"><xsl:value-of select="@name"/></a></li>
+              </xsl:for-each>
+            </ul>
+          </xsl:if>
+          <xsl:if test="Diagram">
+            <h2><xsl:value-of select="$messages/diagrams"/></h2>
+            <ul>
+              <xsl:for-each select="Diagram">
+                <li><a href="{@file}"><xsl:value-of select="@name"/></a></li>
+              </xsl:for-each>
+            </ul>
+          </xsl:if>
+          <xsl:call-template name="footer"/>
+        </body>
+      </html>
+    </exsl:document>
+    <xsl:apply-templates select="Classifier | Diagram">
+      <xsl:with-param name="path" select="$path"/>
+      <xsl:with-param name="root" select="$root"/>
+    </xsl:apply-templates>
+  </xsl:template>
+
+  <xsl:template match="Classifier">
+    <xsl:param name="path"/>
+    <xsl:param name="root"/>
+    <exsl:document href="{concat($outdir, '/', $path, '/', @name, '.html')}">
+      <html>
+        <xsl:call-template name="head"><xsl:with-param name="root" select="$root"/></xsl:call-template>
+        <body>
+          <xsl:call-template name="header"/>
+          <h1><xsl:value-of select="@type"/><xsl:text> </xsl:text><xsl:value-of select="@name"/></h1>
+          <p><xsl:value-of select="Property[@name='comment']"/></p>
+          <xsl:if test="Field">
+            <h2><xsl:value-of select="$messages/fields"/></h2>
+            <ul>
+              <xsl:for-each select="Field">
+                <li><a name="{@elementName}"/><xsl:value-of select="@visibility"/><xsl:text> </xsl:text><xsl:value-of select="@type"/><xsl:text> </xsl:text><xsl:value-of select="@elementName"/></li>
+              </xsl:for-each>
+            </ul>
+          </xsl:if>
+          <xsl:if test="Method">
+            <h2><xsl:value-of select="$messages/methods"/></h2>
+            <ul>
+              <xsl:for-each select="Method">
+                <li><a name="{@name}"/><xsl:value-of select="@visibility"/><xsl:text> </xsl:text><xsl:value-of select="ReturnType/@type"/><xsl:text> </xsl:text><xsl:value-of select="@name"/>(<xsl:for-each select="Parameter"><xsl:if test="position() &gt; 1">, </xsl:if><xsl:value-of select="@type"/><xsl:text> </xsl:text><xsl:value-of select="@elementName"/></xsl:for-each>)</li>
+              </xsl:for-each>
+            </ul>
+          </xsl:if>
+          <xsl:call-template name="footer"/>
+        </body>
+      </html>
+    </exsl:document>
+  </xsl:template>
+
+  <xsl:template match="Diagram">
+    <xsl:param name="path"/>
+    <xsl:param name="root"/>
+    <exsl:document href="{concat($outdir, '/', $path, '/', @file)}">
+      <html>
+        <xsl:call-template name="head"><xsl:with-param name="root" select="$root"/></xsl:call-template>
+        <body>
+          <xsl:call-template name="header"/>
+          <h1><xsl:value-of select="$messages/diagram"/><xsl:text> </xsl:text><xsl:value-of select="@name"/></h1>
+          <xsl:if test="$images">
+            <iframe src="doc-files/{@file}" name="imageFrame" width="100%" height="80%"/>
+          </xsl:if>
+          <xsl:call-template name="footer"/>
+        </body>
+      </html>
+    </exsl:document>
+  </xsl:template>
+
+  <xsl:template name="head">
+    <xsl:param name="root"/>
+    <head>
+      <title><xsl:value-of select="$title"/></title>
+      <link rel="stylesheet" type="text/css" href="{$root}stylesheet.css"/>
+    </head>
+  </xsl:template>
+
+  <xsl:template name="header">
+    <xsl:if test="string($header_param) != ''"><div class="header"><xsl:value-of select="$header_param"/></div></xsl:if>
+  </xsl:template>
+
+  <xsl:template name="footer">
+    <xsl:if test="string($footer_param) != ''"><div class="footer"><xsl:value-of select="$footer_param"/></div></xsl:if>
+    <xsl:if test="string($bottom_param) != ''"><div class="bottom"><xsl:value-of select="$bottom_param"/></div></xsl:if>
+  </xsl:template>
+
+  <!-- The package's folder under the output root, e.g. "orders/sub". -->
+  <xsl:template name="package-path">
+    <xsl:for-each select="ancestor-or-self::Package">
+      <xsl:if test="position() &gt; 1">/</xsl:if>
+      <xsl:value-of select="@name"/>
+    </xsl:for-each>
+  </xsl:template>
+
+  <xsl:template name="package-name">
+    <xsl:for-each select="ancestor-or-self::Package">
+      <xsl:if test="position() &gt; 1">.</xsl:if>
+      <xsl:value-of select="@name"/>
+    </xsl:for-each>
+  </xsl:template>
+
+  <!-- From the package's folder back to the output root, e.g. "../../". -->
+  <xsl:template name="root-path">
+    <xsl:for-each select="ancestor-or-self::Package">../</xsl:for-each>
+  </xsl:template>
+</xsl:stylesheet>

@@ -1,0 +1,178 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Resources;
+using System.Text;
+using System.Xml;
+using Moq;
+using Xunit;
+using Elrevia.Together.Diagram.Basics.Diagram;
+using Elrevia.Together.OpenAPI3.Commands;
+using Elrevia.Together.OpenAPI3.Config;
+using Elrevia.Together.OpenAPI3.IDECore.Output;
+using Elrevia.Together.OpenAPI3.IDECore.Progress;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Resources;
+
+namespace Elrevia.Together.GenDoc.Tests
+{
+    /// <summary>
+    /// Documentation generated for a small model, as the dialog's OK hands it to the generator:
+    /// the options set, then the documentation command run.
+    /// </summary>
+    [Collection("ServiceProvider")]
+    public class GenDocTests : IDisposable
+    {
+        static readonly string Templates = Path.Combine(Path.GetDirectoryName(typeof(GenDocTests).Assembly.Location), "GenDoc");
+
+        // The drawing manager is kept by its accessor after the first look-up: one for all tests,
+        // handing out the current test's drawing.
+        static IDiagramDrawing ourDrawing;
+        static readonly Mock<IDiagramDrawingManager> Drawings = new Mock<IDiagramDrawingManager>();
+
+        static GenDocTests()
+        {
+            Drawings.Setup(m => m.createDiagram(It.IsAny<ReferenceCollection>())).Returns(() => ourDrawing);
+        }
+
+        readonly string myDir = Path.Combine(Path.GetTempPath(), "gendoc-" + Guid.NewGuid().ToString("N"));
+        readonly TestModel myModel = new TestModel();
+        readonly StringBuilder myPane = new StringBuilder();
+        readonly Hashtable myConfig = new Hashtable();
+        readonly Node myProject, myOrder;
+
+        public GenDocTests()
+        {
+            myProject = myModel.Add(null, "Project", null, "Shop").Set("$language", "csharp");
+            Node orders = myModel.Add(myProject, "Package", "mt:Namespace", "orders", "Category_Node");
+            myOrder = myModel.Add(orders, "Class", "mt:Class", "Order", "Category_Node").Set("@visibility", "0");
+            myModel.Add(orders, "Class", "mt:Class", "Customer", "Category_Node").Set("@visibility", "0");
+            myModel.Add(myOrder, "Attribute", "mt:Attribute", "total").Set("@visibility", "4").Set("$typeName", "decimal");
+            myModel.Add(myOrder, "Operation", "mt:Operation", "Submit").Set("@visibility", "0").Set("$ReturnTypeName", "bool");
+            Node diagram = myModel.Add(orders, "Class Diagram", null, "orders diagram", "Category_Diagram").Set("$file", "C:\\docs\\orders diagram").Show(myOrder);
+
+            var resources = new ResourceManager("Elrevia.Together.GenDoc.Strings", typeof(GenDocOptioner).Assembly);
+            var provider = new Mock<IResProvider>();
+            provider.Setup(p => p.GetString(It.IsAny<string>())).Returns((string key) => resources.GetString(key));
+            myModel.Resources.Setup(r => r.CallerResourceProvider()).Returns(provider.Object);
+
+            var pane = new Mock<IIdeOutputPane>();
+            pane.Setup(p => p.OutputText(It.IsAny<string>(), It.IsAny<bool>())).Callback((string text, bool activate) => myPane.AppendLine(text));
+            myModel.myServices[typeof(IIdeOutput)] = Mock.Of<IIdeOutput>(o => o[It.IsAny<string>()] == pane.Object);
+
+            var indicator = new Mock<IIdeProgressIndicator>();
+            indicator.Setup(i => i.Start(It.IsAny<bool>(), It.IsAny<int>(), It.IsAny<string>())).Returns(() =>
+            {
+                var progress = new Mock<IIdeProgress>();
+                progress.SetupAllProperties();
+                progress.Setup(p => p.SetProgress(It.IsAny<int>(), It.IsAny<string>())).Callback((int count, string label) => { progress.Object.Count = count; progress.Object.Label = label; });
+                return progress.Object;
+            });
+            myModel.myServices[typeof(IIdeProgressIndicator)] = indicator.Object;
+
+            var commands = new Mock<ICommandProcessor>();
+            commands.Setup(c => c.ExecuteCommand(It.IsAny<ICommand>())).Callback((ICommand command) => command.Execute());
+            myModel.myServices[typeof(ICommandProcessor)] = commands.Object;
+            myModel.myModel.Setup(m => m.getOptimizer()).Returns(Mock.Of<IModelResourceOptimizer>());
+
+            myModel.myServices[typeof(IPluginConfig)] = Mock.Of<IPluginConfig>(c => c.getDirectory(PluginConfigDirectory.GenDoc) == Templates);
+
+            var config = new Mock<IDesignerConfig>();
+            config.Setup(c => c.Items[It.IsAny<string>()]).Returns((string name) => myConfig.ContainsKey(name) ? Mock.Of<IDesignerConfigItem>(i => i.Value == myConfig[name]) : null);
+            myModel.myServices[typeof(ITogetherConfigManager)] = Mock.Of<ITogetherConfigManager>(m => m.GetConfigForProject("Shop") == config.Object);
+
+            // The diagram as drawn: the Order node at 20,10 on a 200x100 surface.
+            var node = new Mock<IDiagramNode>();
+            node.Setup(n => n.ElementEntity).Returns(myOrder.Object);
+            node.Setup(n => n.Visible).Returns(true);
+            node.Setup(n => n.DisplayBox).Returns(new Rectangle(20, 10, 80, 40));
+            var root = new Mock<IDiagramNode>();
+            root.Setup(r => r.ElementContainer.getDiagramElements()).Returns(new ArrayList { node.Object });
+            var drawing = new Mock<IDiagramDrawing>();
+            drawing.Setup(d => d.DiagramReference).Returns(diagram.Diagram.Object);
+            drawing.Setup(d => d.getSize()).Returns(new Size(200, 100));
+            drawing.Setup(d => d.getBounds()).Returns(new Rectangle(0, 0, 200, 100));
+            drawing.Setup(d => d.RootDiagramNode).Returns(root.Object);
+            ourDrawing = drawing.Object;
+            myModel.myServices[typeof(IDiagramDrawingManager)] = Drawings.Object;
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(myDir))
+                Directory.Delete(myDir, true);
+        }
+
+        /// <summary>
+        /// What the dialog's OK sets before the command runs (scope: all, viewer off).
+        /// </summary>
+        void Generate(string outputFolder)
+        {
+            var optioner = new GenDocOptioner(myProject.Object);
+            optioner.OutputFolder = outputFolder;
+            optioner.GenerationScope = Scope.ALL;
+            optioner.XSLTransformation = Path.Combine(Templates, "uml.xsl");
+            optioner.CSSPath = Path.Combine(Templates, "stylesheet.css");
+            optioner.LaunchViewer = false;
+            new GenDocDialog.DocCommand(optioner, new GenDocTracer()).execute();
+        }
+
+        string Read(string path)
+        {
+            return File.ReadAllText(Path.Combine(myDir, path));
+        }
+
+        [Fact]
+        public void DocumentationWritesTheModelXmlThePagesAndTheDiagramImage()
+        {
+            Directory.CreateDirectory(myDir);
+
+            Generate(myDir);
+
+            Assert.Contains("Documentation generation finished.", myPane.ToString());
+            var model = new XmlDocument();
+            model.Load(Path.Combine(myDir, "model.xml"));
+            Assert.NotNull(model.SelectSingleNode("/Model/Package[@name='orders']/Classifier[@name='Order']"));
+            Assert.Contains("src='navigation.html'", Read("index.html"));
+            Assert.Contains("orders/Order.html", Read("navigation.html"));
+            Assert.Contains("public bool Submit()", Read("orders/Order.html"));
+            Assert.DoesNotContain("total", Read("orders/Order.html"));
+            Assert.Contains("doc-files/orders_diagram.html", Read("orders/orders_diagram.html"));
+            Assert.True(File.Exists(Path.Combine(myDir, "stylesheet.css")));
+            using (var image = Image.FromFile(Path.Combine(myDir, "orders/doc-files/orders_diagram.html.gif")))
+                Assert.Equal(new Size(210, 110), image.Size);
+            Assert.Contains("<AREA SHAPE = \"RECT\" COORDS=\"20,10,100,50\" HREF = \"../../orders/Order.html\">", Read("orders/doc-files/orders_diagram.html"));
+        }
+
+        [Fact]
+        public void OptionsOfTheProjectConfigShowInThePages()
+        {
+            Directory.CreateDirectory(myDir);
+            myConfig[ConfigOptionName.GENDOC_DOCTITLE] = "Shop model";
+            myConfig[ConfigOptionName.GENDOC_PRIVATE] = true;
+
+            Generate(myDir);
+
+            Assert.Contains(">Shop model</h1>", Read("overview-summary.html"));
+            Assert.Contains("private decimal total", Read("orders/Order.html"));
+        }
+
+        [Fact]
+        public void UnwritableOutputFolderIsReportedAndNothingIsGenerated()
+        {
+            File.WriteAllText(myDir, "a file, not a folder");
+            try
+            {
+                Generate(Path.Combine(myDir, "doc"));
+
+                Assert.Contains("Error: ", myPane.ToString());
+                Assert.DoesNotContain("Documentation generation finished.", myPane.ToString());
+            }
+            finally
+            {
+                File.Delete(myDir);
+            }
+        }
+    }
+}
