@@ -4,12 +4,15 @@ using System.Drawing;
 using System.IO;
 using System.Resources;
 using System.Text;
+using System.Windows.Forms;
 using System.Xml;
 using Moq;
 using Xunit;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.OpenAPI3.Commands;
+using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.OpenAPI3.Config;
+using Elrevia.Together.OpenAPI3.Diagram;
 using Elrevia.Together.OpenAPI3.IDECore.Output;
 using Elrevia.Together.OpenAPI3.IDECore.Progress;
 using Elrevia.Together.OpenAPI3.Model.Elements;
@@ -40,12 +43,12 @@ namespace Elrevia.Together.GenDoc.Tests
         readonly TestModel myModel = new TestModel();
         readonly StringBuilder myPane = new StringBuilder();
         readonly Hashtable myConfig = new Hashtable();
-        readonly Node myProject, myOrder;
+        readonly Node myProject, myOrders, myOrder;
 
         public GenDocTests()
         {
             myProject = myModel.Add(null, "Project", null, "Shop").Set("$language", "csharp");
-            Node orders = myModel.Add(myProject, "Package", "mt:Namespace", "orders", "Category_Node");
+            Node orders = myOrders = myModel.Add(myProject, "Package", "mt:Namespace", "orders", "Category_Node");
             myOrder = myModel.Add(orders, "Class", "mt:Class", "Order", "Category_Node").Set("@visibility", "0");
             myModel.Add(orders, "Class", "mt:Class", "Customer", "Category_Node").Set("@visibility", "0");
             myModel.Add(myOrder, "Attribute", "mt:Attribute", "total").Set("@visibility", "4").Set("$typeName", "decimal");
@@ -156,6 +159,22 @@ namespace Elrevia.Together.GenDoc.Tests
 
             Assert.Contains(">Shop model</h1>", Read("overview-summary.html"));
             Assert.Contains("private decimal total", Read("orders/Order.html"));
+        }
+
+        [Fact]
+        public void DialogOpensOnAPackageWithItsScopeAndTheStoredFolder()
+        {
+            myConfig["Gendoc.OutputFolder"] = myDir;
+            myModel.myServices[typeof(IIdeService)] = Mock.Of<IIdeService>();
+            myModel.myServices[typeof(IDiagramManager)] = Mock.Of<IDiagramManager>();
+
+            using (var dialog = new GenDocDialog(myOrders.Object))
+            {
+                Control scope = dialog.Controls["scopeGroupBox"];
+                Assert.True(((RadioButton)scope.Controls["scopeCurrent"]).Checked);
+                Assert.False(scope.Controls["scopeDiagram"].Enabled);
+                Assert.Equal(myDir, dialog.Controls["optionsGroupBox"].Controls["outputDirTextBox"].Text);
+            }
         }
 
         [Fact]
