@@ -24,5 +24,7 @@ namespace Elrevia.Together.OpenAPI3.Config
 		QADir = QA,
 		UserDataDirectory = ApplicationUser,
 		CommonFilesDir = 9,
+		CONFIG = GenDoc,
+		PluginConfigData = GenDoc,
 	};
 }
