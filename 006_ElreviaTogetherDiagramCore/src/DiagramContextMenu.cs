@@ -4,9 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Elrevia.Together.DrawingSurface.Drawing;
 using Elrevia.Together.OpenAPI3.Actions;
-using Elrevia.Together.OpenAPI3.Documents;
-using Elrevia.Together.OpenAPI3.IDECore.IdeApplicationAccess;
-using Elrevia.Together.OpenAPI3.IDECore.UI;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.InternalAPI.Diagnostics;
 

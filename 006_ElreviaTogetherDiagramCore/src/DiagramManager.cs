@@ -8,6 +8,7 @@ using System.Collections.Specialized;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
+using TraceLevel = System.Diagnostics.TraceLevel;
 
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Util;
@@ -505,12 +506,12 @@ namespace Elrevia.Together.Diagram.Core {
             System.Collections.IList result = new ArrayList();
 
             switch (scope) {
-                case VIEW_SCOPE.ACTIVE: // single diagram
+                case DiagramScope.ACTIVE: // single diagram
                     if (ActiveDiagram != null) {
                         result.Add(ActiveDiagram);
                     }
                     break;
-                case VIEW_SCOPE.ALL_OPENED: // all diagram
+                case DiagramScope.ALL_ACTIVATED: // all diagram
                     foreach (DiagramDocument doc in myDiagrams.Values) {
                         if (doc.Activated) {
                             result.Add(doc.Diagram);
@@ -520,11 +521,11 @@ namespace Elrevia.Together.Diagram.Core {
                 // ALL_LOGICAL and ALL_FOLDER build fresh standalone diagrams through createDiagram
                 // instead of returning the open ones, so they can be expensive and the results are
                 // not registered.
-                case VIEW_SCOPE.ALL_LOGICAL: // all diagram in model
+                case DiagramScope.ALL_IN_MODEL: // all diagram in model
                     ReferenceCollection[] ref1colls = findAllModelReferenceColections();
                     result = createDiagrams(ref1colls);
                     break;
-                case VIEW_SCOPE.ALL_FOLDER: // all diagram in folder
+                case DiagramScope.ACTIVE_WITH_NEIGHBOUR: // all diagram in folder
                     if (ActiveDiagram != null) {
                         // container
                         Entity container = ActiveDiagram.DiagramReference.getParent();

@@ -3,22 +3,19 @@ using System.Windows.Forms;
 using System.Drawing;
 
 
-using Elrevia.Together.Model;
 using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.Diagram.Basics.Diagram;
-using Elrevia.Together.Diagram.Basics.Core;
 using Elrevia.Together.DrawingSurface.Drawing;
 using Elrevia.Together.DrawingSurface.Util;
 
 using Elrevia.Together.Diagram.Layout;
-using Elrevia.Together.Diagram.Layout.API;
 using Elrevia.Together.DrawingSurface;
 
 using Elrevia.Together.InternalAPI;
 using Elrevia.Together.InternalAPI.IDEInterop;
 
 using Elrevia.Together.OpenAPI3.Actions;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 namespace Elrevia.Together.Diagram.Core
 {

@@ -1,4 +1,4 @@
-using Elrevia.Together.OpenAPI3.IDECore.IdeCoreAccess;
+using static Elrevia.Together.OpenAPI3.IDECore.IdeCoreAccess;
 using Elrevia.Together.OpenAPI3.IDECore.Progress;
 
 namespace Elrevia.Together.Diagram.Core {

@@ -12,7 +12,6 @@ using System.Windows.Forms;
 
 using Elrevia.Together.OpenAPI3.Resources;
 
-using Elrevia.Together.OpenAPI3.IDECore.ErrorHandling;
 
 
 

@@ -29,7 +29,9 @@ namespace Elrevia.Together.DrawingSurface
         KEEP_PREFERRED_SIZE = EnforceLayout,
         DelegationContainer = EnforceLayout,
         BACKGOUND = EnforceLayout,
-        ORDERED = EnforceLayout
+        ORDERED = EnforceLayout,
+        HIDDEN_POSITION = Virtual,
+        FORCED_LAYOUT = EnforceLayout
         
     }
 }

@@ -5,6 +5,9 @@ namespace Elrevia.Together.Diagram.Basics.Diagram {
     public enum DecoratorApplicability {
         No = 0,
         Maybe = 1,
-        Yes = 2
+        Yes = 2,
+        // the diagram core's spellings: an applicable decorator is enabled, an inapplicable one removed
+        UPDATE = Yes,
+        REMOVE = No
     }
 }

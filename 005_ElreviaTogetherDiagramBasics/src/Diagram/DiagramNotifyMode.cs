@@ -10,5 +10,9 @@ namespace Elrevia.Together.Diagram.Basics.Diagram
         SAVE_BOUNDS,
         DEFAULT,
         SAVE_PROPERTIES,
+        // the spellings the diagram core builds and updates diagrams with
+        STANDALONE_UPDATE = LAYOUT,
+        SYNCHRONOUS_UPDATE = DEFAULT,
+        NOTIFY_ALWAYS = LAYOUT | SAVE_BOUNDS | SAVE_PROPERTIES,
     }
 }

@@ -4,6 +4,10 @@ namespace Elrevia.Together.Diagram.Basics.Diagram {
     /// </summary>
     public enum DiagramState {
        Open,
-       Close
+       Close,
+       // the diagram core's spellings: loaded and view initializing are Open, closing is Close
+       STATE_LOADED = Open,
+       INITIALIZING = Open,
+       CLOSING = Close
     }
 }

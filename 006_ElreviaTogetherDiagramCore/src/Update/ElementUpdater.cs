@@ -7,7 +7,6 @@ using System.Collections;
 
 using Elrevia.Together.InternalAPI.Diagnostics;
 
-using Elrevia.Together.InternalAPI.Utils;
 
 using Elrevia.Together.InternalAPI.Diagram;
 
@@ -17,7 +16,6 @@ using Elrevia.Together.Diagram.Basics.Diagram;
 
 using Elrevia.Together.Diagram.Basics.Util;
 
-using Elrevia.Together.Diagram.Basics.Routing;
 
 using Elrevia.Together.DrawingSurface;
 
@@ -27,7 +25,6 @@ using Elrevia.Together.OpenAPI3.Model.Enums;
 
 using Elrevia.Together.OpenAPI3.Model.Utils;
 
-using Elrevia.Together.OpenAPI3.Notification;
 
 using Elrevia.Together.OpenAPI3.IDECore.Progress;
 

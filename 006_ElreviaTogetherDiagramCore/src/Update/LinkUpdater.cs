@@ -26,7 +26,7 @@ namespace Elrevia.Together.Diagram.Core.Update
 		///	 Summary
 		///		Update the referenced element.
 		internal override void updateElement(IDiagramElement diagel) {
-			Diagram diagram = diagel.Diagram;
+			Diagram diagram = (Diagram)diagel.Diagram;
 			IDiagramLink diagramLink = diagel as IDiagramLink;
 			Reference reference = ((IDiagramElement)diagramLink).ElementReference;
 

@@ -2,13 +2,11 @@ using Elrevia.Together.DrawingSurface;
 
 using Elrevia.Together.InternalAPI.Diagram;
 
-using Elrevia.Together.Diagram.Basics.Routing;
 
 using Elrevia.Together.Diagram.Basics.Util;
 
 using Elrevia.Together.Diagram.Basics.Diagram;
 
-using Elrevia.Together.OpenAPI3.Model.Elements.UIHints;
 
 
 

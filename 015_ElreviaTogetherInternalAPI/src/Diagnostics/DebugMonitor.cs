@@ -61,7 +61,8 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
 			OCL = 20,
 			RunTime = CoreOther,
 			ToolSystem = DiagramEditor,
-			ERROR = Exception
+			ERROR = Exception,
+			Warning = Unspecified
 		}
 
 		/// <summary>

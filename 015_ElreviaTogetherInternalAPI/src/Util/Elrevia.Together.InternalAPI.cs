@@ -430,6 +430,8 @@ SaveChangesNo = 0,
 SaveChangesPrompt = 1,
 SaveChangesYes = 2,
 discardChanges = SaveChangesNo,
+IDE_DONT_SAVE = SaveChangesNo,
+IDE_SAVE = SaveChangesYes,
 }
 public enum QueryEditResult {
 EditOk = 0,
