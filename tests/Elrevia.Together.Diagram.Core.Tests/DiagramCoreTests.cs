@@ -1,0 +1,147 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Elrevia.Together.DesignModel.DSModel;
+using Elrevia.Together.Diagram.Basics.Diagram;
+using Elrevia.Together.Diagram.Core;
+using Elrevia.Together.InternalAPI.Diagram;
+using Elrevia.Together.InternalAPI.Undo;
+using Elrevia.Together.Model3.Tests;
+using Elrevia.Together.OpenAPI3.Actions;
+using Elrevia.Together.OpenAPI3.Actions.ToolBox;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
+using Elrevia.Together.OpenAPI3.ModuleManager;
+using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
+using Elrevia.Together.OpenAPI3.Notify;
+using Elrevia.Together.OpenAPI3.Resources;
+using Elrevia.Together.OpenAPI3.Selection;
+using Elrevia.Together.OpenAPI3.ServiceProvider;
+using Moq;
+using Xunit;
+
+namespace Elrevia.Together.Diagram.Core.Tests
+{
+	/// <summary>
+	/// The real model (018's test host) plus the services the diagram core looks up: the diagram
+	/// manager as 006 registers it, and mocks for undo, selection, actions and the design-model
+	/// storage (which file holds which diagram). One host for all tests, as the access classes cache.
+	/// </summary>
+	class DiagramHost : ModelHost
+	{
+		public static readonly DiagramHost Instance = new DiagramHost();
+
+		readonly Dictionary<Type, object> myMore = new Dictionary<Type, object>();
+		public readonly Dictionary<string, string> Files = new Dictionary<string, string>();
+		public readonly DiagramManager Manager;
+
+		DiagramHost()
+		{
+			myMore[typeof(IUndoService)] = new Mock<IUndoService> { DefaultValue = DefaultValue.Mock }.Object;
+			myMore[typeof(ISelectionManager)] = new Mock<ISelectionManager>().Object;
+			myMore[typeof(IActionContextCreator)] = new Mock<IActionContextCreator>().Object;
+			myMore[typeof(IToolboxManager)] = new Mock<IToolboxManager>().Object;
+			myMore[typeof(IResManager)] = new Mock<IResManager> { DefaultValue = DefaultValue.Mock }.Object;
+			foreach (TogetherServiceAttribute service in typeof(DiagramManager).Assembly.GetCustomAttributes(typeof(TogetherServiceAttribute), false))
+			{
+				object implementer = Activator.CreateInstance(service.Description.ImplementerType);
+				foreach (Type t in service.Interfaces)
+					myMore[t] = implementer;
+			}
+			Manager = (DiagramManager)myMore[typeof(IDiagramDrawingManager)];
+			Mock<IDSModel> storage = new Mock<IDSModel>();
+			storage.Setup(m => m.GetDiagramUin(It.IsAny<string>())).Returns((string f) => Files.ContainsKey(f) ? Files[f] : null);
+			Storage.Set(storage.Object);
+			ExtensionManagerAccess.Manager.Load(new TestDiagramExtensions());
+			Send(EVENT_CATEGORY.EC_EXTENSIONPROVIDER, EXTENSION_PROVIDER_EVENTS.EP_EXTENSIONS_LOADED);
+		}
+
+		public override object GetService(Type serviceType)
+		{
+			object service;
+			return myMore.TryGetValue(serviceType, out service) ? service : base.GetService(serviceType);
+		}
+
+		class Storage : DesignModelAccess
+		{
+			public static void Set(IDSModel model) { setInstance(model); }
+		}
+	}
+
+	// A class is shown on a diagram as one node at the diagram's top level.
+	class TestDiagramExtensions : DiagramExtensionProvider
+	{
+		public TestDiagramExtensions() : base("TestDiagram")
+		{
+			addViewmap("Class", new ClassViewmap());
+		}
+	}
+
+	class ClassViewmap : IViewmap
+	{
+		public Reference resolveContainer(Reference reference, IDiagramDrawing diagram) { return diagram.DiagramReference; }
+		public IDiagramElement createDiagramElement(Reference reference, IDiagramElement parent, string type)
+		{
+			Mock<IDiagramNode> node = new Mock<IDiagramNode>();
+			node.SetupAllProperties();
+			node.Setup(n => n.ElementReference).Returns(reference);
+			node.Setup(n => n.Id).Returns(reference.getUniqueName().getID());
+			node.Setup(n => n.Parent).Returns(parent);
+			node.Setup(n => n.Diagram).Returns(parent.Diagram);
+			node.Setup(n => n.Visible).Returns(true);
+			return node.Object;
+		}
+		public bool doesElementHaveToBeRebuiltOnModify(IDiagramElement diagel) { return false; }
+		public string getChildShapeView(IDiagramElement parent, Reference reference) { return "Top"; }
+		public bool addChildElement(IDiagramElement parent, IDiagramElement child) { return true; }
+		public bool removeChildElement(IDiagramElement parent, IDiagramElement child) { return true; }
+		public bool doesParentHaveToBeRebuiltOnChildRemove(IDiagramElement parent, IDiagramElement child) { return false; }
+	}
+
+	public class DiagramCoreTests
+	{
+		readonly DiagramHost myHost = DiagramHost.Instance;
+		readonly Model myModel = ModelAccess.getInstance();
+
+		ReferenceCollection NewDiagram(string file, params Entity[] shown)
+		{
+			ReferenceCollection diagram = myModel.createChildReferenceCollection("Diagram", null);
+			foreach (Entity e in shown)
+				diagram.addReference(e, null);
+			myHost.Files[file] = diagram.getUniqueName().getUin();
+			return diagram;
+		}
+
+		IDiagramDocument Open(string file)
+		{
+			// The IDE asks for the document of the file, shows its control and focuses it (the
+			// focus notification names the file by the diagram's "$file", which the design model
+			// serves and this host does not; the document is told directly).
+			IDiagramDocument doc = myHost.Manager.getDocument(file, true);
+			doc.GetControl();
+			((DiagramDocument)doc).OnGotFocus();
+			return doc;
+		}
+
+		[Fact]
+		public void ADiagramFileOpensAsADocumentShowingItsClassesAndTheManagerFindsIt()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			ReferenceCollection diagram = NewDiagram("c:\\p\\first.txvpck", a);
+			Reference ra = diagram.FindReferenceForOrigin(a);
+
+			IDiagramDocument doc = Open("c:\\p\\first.txvpck");
+
+			Assert.Same(doc, myHost.Manager.getDocument("c:\\p\\first.txvpck", false));
+			Assert.Contains(doc, myHost.Manager.ActivatedDocuments);
+			IDiagramDrawing drawing = myHost.Manager.getDiagram(diagram);
+			Assert.Same(diagram, drawing.DiagramReference);
+			IDiagramElement node = drawing.getDiagramElement(ra.getUniqueName().getID());
+			Assert.NotNull(node);
+			Assert.Same(node, myHost.Manager.findElementById(ra.getUniqueName().getID()));
+			Assert.Contains(node, drawing.RootDiagramNode.ElementContainer.getDiagramElements().Cast<object>().ToList());
+		}
+	}
+}
