@@ -15,6 +15,7 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Extension.Performers;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
+using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.Notify;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.Selection;
@@ -43,6 +44,9 @@ namespace Elrevia.Together.Diagram.Core.Tests
 			myMore[typeof(ISelectionManager)] = new Mock<ISelectionManager>().Object;
 			myMore[typeof(IActionContextCreator)] = new Mock<IActionContextCreator>().Object;
 			myMore[typeof(IToolboxManager)] = new Mock<IToolboxManager>().Object;
+			Mock<IIdeProjectManager> projects = new Mock<IIdeProjectManager>();
+			projects.Setup(m => m.GetLibrariesModelSupportFolderPath()).Returns("c:\\libraries\\");
+			myMore[typeof(IIdeProjectManager)] = projects.Object;
 			myMore[typeof(IResManager)] = new Mock<IResManager> { DefaultValue = DefaultValue.Mock }.Object;
 			foreach (TogetherServiceAttribute service in typeof(DiagramManager).Assembly.GetCustomAttributes(typeof(TogetherServiceAttribute), false))
 			{
@@ -142,6 +146,53 @@ namespace Elrevia.Together.Diagram.Core.Tests
 			Assert.NotNull(node);
 			Assert.Same(node, myHost.Manager.findElementById(ra.getUniqueName().getID()));
 			Assert.Contains(node, drawing.RootDiagramNode.ElementContainer.getDiagramElements().Cast<object>().ToList());
+		}
+		[Fact]
+		public void AClassPutOnAnOpenDiagramInAModelTransactionAppearsOnIt()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			Entity b = myModel.createChildEntity("Class", null);
+			ReferenceCollection diagram = NewDiagram("c:\\p\\second.txvpck", a);
+			Open("c:\\p\\second.txvpck");
+			IDiagramDrawing drawing = myHost.Manager.getDiagram(diagram);
+			List<object> added = new List<object>();
+			((Elrevia.Together.Diagram.Core.Diagram)drawing).DiagramUpdated += delegate(IDiagramUpdateDelta d) { added.AddRange(d.AddedDiagramElements.Cast<object>()); };
+
+			Reference rb = null;
+			myModel.getTransactionHelper().ExecuteBatchProcess(data => rb = diagram.addReference(b, null));
+
+			IDiagramElement node = drawing.getDiagramElement(rb.getUniqueName().getID());
+			Assert.NotNull(node);
+			Assert.Same(rb, node.ElementReference);
+			Assert.Equal(2, drawing.RootDiagramNode.ElementContainer.getDiagramElements().Count);
+			Assert.Equal(new object[] { node }, added);
+		}
+
+		[Fact]
+		public void AClosedDocumentIsForgottenAndItsDiagramDisposed()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			ReferenceCollection diagram = NewDiagram("c:\\p\\third.txvpck", a);
+			IDiagramDocument doc = Open("c:\\p\\third.txvpck");
+			List<IDiagramDocument> closed = new List<IDiagramDocument>();
+			doc.DocumentClosed += closed.Add;
+
+			doc.Close(false);
+
+			Assert.Equal(new[] { doc }, closed);
+			Assert.Null(myHost.Manager.getDocument("c:\\p\\third.txvpck", false));
+			Assert.Null(myHost.Manager.getDiagram(diagram));
+			Assert.DoesNotContain(doc, myHost.Manager.ActivatedDocuments);
+		}
+
+		[Fact]
+		public void ADiagramNotOpenedYetHasNoDocumentUnlessOneIsAskedToBeMade()
+		{
+			ReferenceCollection diagram = NewDiagram("c:\\p\\fourth.txvpck");
+
+			Assert.Null(myHost.Manager.getDocument("c:\\p\\fourth.txvpck", false));
+			Assert.Null(myHost.Manager.getDiagram(diagram));
+			Assert.NotNull(myHost.Manager.getDocument("c:\\p\\fourth.txvpck", true));
 		}
 	}
 }
