@@ -32,8 +32,6 @@ namespace Elrevia.Together.Diagram.Core
     {
         private ReferenceCollection myRefCollection;
         private bool myInitialized;
-        // false until the first update after creation or reset, which therefore builds the whole tree
-        private bool myBuilt;
         private int myStartProgressValue = 0;
         private int myEndProgressValue = 100;
         private DiagramUpdateHandler myDiagramUpdated;
@@ -156,7 +154,6 @@ namespace Elrevia.Together.Diagram.Core
             m_rootNode = new RootNode (this, m_container);
             m_shapeHandler = new ShapeChangeHandler(shapeChanged);
             m_diagramLayout = Registry.getDiagramLayout(this);
-            myBuilt = false;
 
             resetDiagramEvent();
             
@@ -1569,14 +1566,14 @@ namespace Elrevia.Together.Diagram.Core
         }
 
         /// <summary>
-        /// Brings the element tree in step with the reference collection as one batch. The first
-        /// update after creation or reset builds the whole tree; later ones follow the model delta
-        /// unless a total update is asked for. Post-diagram updaters and DiagramUpdated listeners
-        /// get the delta; the deleted elements are disposed afterwards.
+        /// Brings the element tree in step with the reference collection as one batch: by the
+        /// model delta of this collection, or (byDelta false, as when the diagram is built) by
+        /// walking the whole collection. Post-diagram updaters and DiagramUpdated listeners get the
+        /// delta; the deleted elements are disposed afterwards.
         /// </summary>
-        internal void update(bool total, DiagramNotifyMode notifyMode)
+        internal void update(bool byDelta, DiagramNotifyMode notifyMode)
         {
-            execute(notifyMode, new DiagramBatch(updateFromModel), total || !myBuilt);
+            execute(notifyMode, new DiagramBatch(updateFromModel), !byDelta);
         }
 
         private void updateFromModel(params Object[] data)
@@ -1585,7 +1582,6 @@ namespace Elrevia.Together.Diagram.Core
             try
             {
                 DiagramUpdateDelta delta = updater.update(this, (bool)data[0]);
-                myBuilt = true;
                 updateVisibility();
                 foreach (IPostDiagramUpdater postUpdater in Registry.getPostDiagramUpdaters())
                 {
@@ -1604,7 +1600,7 @@ namespace Elrevia.Together.Diagram.Core
 
         public void update()
         {
-            update(true, DiagramNotifyMode.DEFAULT);
+            update(false, DiagramNotifyMode.DEFAULT);
         }
 
         /// <summary>

@@ -95,6 +95,9 @@ namespace Elrevia.Together.Diagram.Core.Tests
 			node.Setup(n => n.Parent).Returns(parent);
 			node.Setup(n => n.Diagram).Returns(parent.Diagram);
 			node.Setup(n => n.Visible).Returns(true);
+			node.Setup(n => n.Selectable).Returns(true);
+			node.Setup(n => n.ElementEntity).Returns((Entity)reference.getEntity());
+			node.Setup(n => n.getMetaclass()).Returns(reference.getEntity().getUniqueName().getMetaclass());
 			return node.Object;
 		}
 		public bool doesElementHaveToBeRebuiltOnModify(IDiagramElement diagel) { return false; }
@@ -193,6 +196,34 @@ namespace Elrevia.Together.Diagram.Core.Tests
 			Assert.Null(myHost.Manager.getDocument("c:\\p\\fourth.txvpck", false));
 			Assert.Null(myHost.Manager.getDiagram(diagram));
 			Assert.NotNull(myHost.Manager.getDocument("c:\\p\\fourth.txvpck", true));
+		}
+		[Fact]
+		public void ASelectionOnTheDiagramReachesTheDocumentsListenersWithTheSelectedIds()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			ReferenceCollection diagram = NewDiagram("c:\\p\\sixth.txvpck", a);
+			int id = diagram.FindReferenceForOrigin(a).getUniqueName().getID();
+			IDiagramDocument doc = Open("c:\\p\\sixth.txvpck");
+			IDiagramDrawing drawing = myHost.Manager.getDiagram(diagram);
+			DiagramSelectionContext context = ((DiagramDocument)doc).SelectionContext;
+			int heard = 0;
+			doc.SelectionChanged += d => heard++;
+
+			// nothing selected stands for the diagram itself
+			Assert.Equal(new[] { diagram.getUniqueName().getID() }, Ids(context.SelectedElementIds));
+			drawing.DiagramSelection.setSelection(id);
+
+			Assert.Equal(1, heard);
+			Assert.Equal(new[] { id }, Ids(context.SelectedElementIds));
+			Assert.True(drawing.getDiagramElement(id).Selected);
+		}
+
+		static int[] Ids(Elrevia.Together.OpenAPI3.Model.Enums.IIdCollection ids)
+		{
+			List<int> result = new List<int>();
+			foreach (object id in ids)
+				result.Add((int)id);
+			return result.ToArray();
 		}
 	}
 }
