@@ -63,7 +63,8 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
 			ToolSystem = DiagramEditor,
 			ERROR = Exception,
 			Debug = Unspecified,
-			Alert = Exception
+			Alert = Exception,
+			Warning = Unspecified
 		}
 
 		/// <summary>

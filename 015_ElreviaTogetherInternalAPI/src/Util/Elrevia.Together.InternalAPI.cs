@@ -432,6 +432,8 @@ SaveChangesYes = 2,
 discardChanges = SaveChangesNo,
 Save = SaveChangesYes,
 SaveAs = SaveChangesPrompt,
+IDE_DONT_SAVE = SaveChangesNo,
+IDE_SAVE = SaveChangesYes,
 }
 public enum QueryEditResult {
 EditOk = 0,
