@@ -5,15 +5,12 @@ using System.Windows.Forms;
 
 using Elrevia.Together.InternalAPI;
 using Elrevia.Together.InternalAPI.QA;
-using Elrevia.Together.OpenAPI3.Double;
 using Elrevia.Together.OpenAPI3.Notify;
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.IDECore;
-using Elrevia.Together.OpenAPI3.IDECore.CoreDocument;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.IDECore.MessagePane;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.BSharp.BSBase;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.Utils;
 

@@ -628,7 +628,9 @@ namespace Elrevia.SCI {
         eskRecord = Struct, eskTemplateParameter = GenericParameter, kElKindLocalVariable = LocalVariable, kElKindStructure = Struct,
         nskEnum = Enum, nskIface = Interface, nskInstIface = DispInterface, nskOverload = Other,
         otClassClass = Class, otClassInterface = Interface, otUnitClass = UnitClass, otUnitFinalization = Finalized, otUnitInitialization = Initialized,
-        Vary = Variable, psI_PROPERTY = Property, psI_FUNCTION = Method
+        Vary = Variable, psI_PROPERTY = Property, psI_FUNCTION = Method,
+        // The kind of a class without a name (021 skips it when looking for the scope of an offset).
+        ANONYMOUS_CLASS = LibraryObject + 1
     }
 
     public interface SciEventHandlingStatement :

@@ -430,6 +430,8 @@ SaveChangesNo = 0,
 SaveChangesPrompt = 1,
 SaveChangesYes = 2,
 discardChanges = SaveChangesNo,
+No = SaveChangesNo,
+NoSave = SaveChangesNo,
 }
 public enum QueryEditResult {
 EditOk = 0,

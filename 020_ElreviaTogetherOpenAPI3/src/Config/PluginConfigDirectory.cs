@@ -15,5 +15,8 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Modules=6,
 		QA=7,			
 		ApplicationUser = 8,  
+		// Spellings of the QA UI (021): its template folder and the user's data folder.
+		QA_ROOT = QA,
+		QA_USER_HOME = ApplicationUser,
 	};
 }

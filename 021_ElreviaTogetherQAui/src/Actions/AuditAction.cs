@@ -2,36 +2,21 @@ using System;
 using System.Collections.Generic;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.OpenAPI3.GUI;
-using Elrevia.Together.OpenAPI3.GUI.FormManager;
-using Elrevia.Together.OpenAPI3.GUI.Wizard;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.QAui.QADialog;
-using Elrevia.Together.QAui.core.Model.types;
-using Elrevia.Together.QAui.core.Model;
-using Elrevia.Together.QAui.Core.Overlay;
 using Elrevia.Together.QAui.AuditView;
-using Elrevia.Together.QAui.Core.Model;
 using Elrevia.Together.QAui.Core.Registry;
-using Elrevia.Together.QAui.Core.Utils;
 using Elrevia.SCI;
-using Elrevia.Together.SapientNS.QA;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.SapientNS.QA.Indicators;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Enums;
-using Elrevia.Together.SapientNS.SCI;
-using Elrevia.Together.SapientNS.DomainModel;
-using Elrevia.Together.OpenAPI3.DiagramKit.Nat;
 using Elrevia.Together.InternalAPI.UI;
 using Elrevia.Together.QAui.Gate;
 using Elrevia.Together.OpenAPI3.IDECore.MessagePane;
 using Elrevia.Together.InternalAPI.License;
 using System.Windows.Forms;
-using Elrevia.Together.Util;
-using Elrevia.Together.QAui.Emulation;
 
 namespace Elrevia.Together.QAui.Actions
 {

@@ -6,17 +6,14 @@ using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.QAui.Core.Registry;
-using Elrevia.Together.QAui.Core.Utils;
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Enums;
-using Elrevia.Together.Util;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.OpenAPI3.SCI;
 using System.Windows.Forms;
 using Elrevia.Together.InternalAPI.License;
-using Elrevia.Together.OpenAPI3.Model.Types;
 
 namespace Elrevia.Together.QAui.Actions
 {
@@ -221,6 +218,43 @@ namespace Elrevia.Together.QAui.Actions
 
                 }
             }
+        }
+
+        /// <summary>
+        /// The elements a QA command works on. In the code editor these are the classes of the
+        /// active file; elsewhere the selected code elements of supported-language projects, when
+        /// the first subject belongs to a source project. With first set, the search stops at the
+        /// first element found.
+        /// </summary>
+        protected List<Object> GetSelection2(IActionContext context, bool first)
+        {
+            List<Object> result = new List<Object>();
+            if (context.UseArea == ActionUseArea.IDE)
+            {
+                string fileName;
+                int start, end;
+                IdeService.Instance.GetTextEditorContext(out fileName, out start, out end);
+                SciProject project = fileName == null ? null :
+                    SciHelperAccess.SciHelper.FindSciProject(IdeService.Instance.GetActiveDocumentProjectName(), false);
+                SciFile file = project == null ? null : project.FindFile(fileName);
+                if (file != null)
+                {
+                    List<SciElement> classes = new List<SciElement>();
+                    this.getClasses2(file, classes, first);
+                    result.AddRange(classes.ToArray());
+                }
+            }
+            else if (this.checkSourceCode(context))
+            {
+                List<Element> elements = new List<Element>();
+                IElementEnumerator subjects = context.GetSubjects();
+                while (subjects.MoveNext() && !(first && elements.Count > 0))
+                {
+                    this.addElement(elements, subjects.CurrentElement);
+                }
+                result.AddRange(elements.ToArray());
+            }
+            return result;
         }
 
         /// <summary>

@@ -8,21 +8,14 @@ using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.QAui.AuditView;
-using Elrevia.Together.QAui.core.Model.types;
-using Elrevia.Together.QAui.Core.Model;
-using Elrevia.Together.QAui.Core.Overlay;
 using Elrevia.Together.QAui.QADialog;
 using Elrevia.Together.QAui.Core.Registry;
-using Elrevia.Together.QAui.Core.Utils;
 using Elrevia.Together.OpenAPI3.SCI;
-using Elrevia.Together.OpenAPI3.Actions.Utils.TreeViews;
 using Elrevia.Together.QAui.Gate;
 using System.IO;
-using Elrevia.Together.OpenAPI3.GUI.FormManager;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.InternalAPI.License;
-using Elrevia.Together.Util;
 
 namespace Elrevia.Together.QAui.Actions
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Elrevia.SCI;
 using com.elrevia.sapient.converter.sci;
 using Elrevia.Together.QAui.Core.Registry;
 using com.elrevia.sapient.core;

@@ -3,14 +3,10 @@ using System.Collections;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using Elrevia.Together.BaseExpress;
-using Elrevia.Together.BaseExpress.Diagram;
 using Elrevia.Together.InternalAPI.Diagram;
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.InternalAPI.QA;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
-using Elrevia.Together.OpenAPI3.WindowSystem;
-using Elrevia.Together.Qaui.Preferences;
 using Elrevia.Together.QAui.Core.ListModel;
 using Elrevia.Together.QAui.Core.Registry;
 using Elrevia.Together.QAui.Core.TreeModel;
@@ -59,7 +55,7 @@ namespace Elrevia.Together.QAui.AuditView
 
 		private void addItem(AuditItem item, bool selected)
 		{
-			if (item.Type == AuditItem.TYPE_ITEM)
+			if (item.Type == AuditItemType.Shortcut)
 			{
 				if ((selected && item.Enabled) || (!selected))
 				{

@@ -201,7 +201,7 @@ namespace Elrevia.Together.QAui.AuditView
 				}
                 if (elem is Elrevia.SCI.SciClass) 
 				{
-					declaration = new AptClassImpl(0,elem,new AptAttribute[0],0,null,null);
+					declaration = new AptClassImpl(0,elem,new AptAttribute[0],0,(AptClassReference)null,null);
 				} 
 				else if (elem is Elrevia.SCI.SciMethod || elem is Elrevia.SCI.SciFunction || elem is Elrevia.SCI.SciDelegate) 
 				{

@@ -1,12 +1,7 @@
-using Elrevia.Together.Type;
-using Elrevia.Together.Interop;
-using Elrevia.Together.Core;
 using Elrevia.Together.InternalAPI;
 using Elrevia.Together.InternalAPI.Util.XmlUtil;
 using Elrevia.Together.OpenAPI3.IDECore;
 using Elrevia.Together.OpenAPI3.IDECore.Output;
-using Elrevia.Together.QAui.AuditTableModel;
-using Elrevia.Together.QAui.AuditList;
 using Elrevia.Together.QAui.Core.ListModel;
 using Elrevia.Studio.ToolsAPI;
  using Elrevia.Together.QAui.Gate;
@@ -77,7 +72,7 @@ namespace Elrevia.Together.QAui.AuditView
 			m_objTable = table;
 
 			// init string table
-			IDEInterop.IdeService.Instance.InitLocale();
+			Elrevia.Together.InternalAPI.IDEInterop.IdeService.Instance.InitLocale();
 
 			// m_objTable is assigned first because getRootFolder reads it. Setting formatBox to
 			// FORMAT_XML after this raises formatBox_SelectedIndexChanged, which disables the
@@ -658,7 +653,7 @@ namespace Elrevia.Together.QAui.AuditView
 			this.ResumeLayout(false);
       
 				//load just localized ( non default ) resources
-				LocalizationUtil.LocalizeControls( this );
+				ldr.b.load_resources( this );
 		}
 
   #endregion

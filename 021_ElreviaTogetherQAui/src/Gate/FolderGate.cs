@@ -1,7 +1,6 @@
 using System;
 using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.OpenAPI3.IDECore;
-using Elrevia.Together.OpenAPI3.DrawingSurface;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using com.elrevia.sapient.core;
-using Elrevia.Together.Core.Config.Internal;
 using Elrevia.Together.QAui.AuditView;
 using Elrevia.Together.QAui.Core;
 using Elrevia.Together.QAui.Core.Registry;
 using Elrevia.Together.QAui.Core.TreeModel;
-using Elrevia.Together.QAui.QAUIException;
-using com.elrevia.sapient.config.jdm;
 
 namespace Elrevia.Together.QAui.MetricView
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using Elrevia.Together.Core.Config.Internal;
 using Elrevia.Together.OpenAPI3.IDECore.MessagePane;
-using com.elrevia.sapient.config.jdm;
 
 namespace Elrevia.Together.QAui.MetricView
 {

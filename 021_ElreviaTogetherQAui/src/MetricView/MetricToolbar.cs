@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Elrevia.Together.InternalAPI.IDEInterop;
-using com.elrevia.sapient.config.jdm;
 using com.elrevia.sapient.core;
 
 namespace Elrevia.Together.QAui.MetricView

@@ -21,10 +21,7 @@ using Elrevia.Studio.ToolsAPI;
 using Elrevia.SCI;
 
 using com.elrevia.sapient.core;
-using com.elrevia.sapient.radiant.util;
 using com.elrevia.sapient.core.metric;
-using com.elrevia.sapient.radiant.presenter;
-using com.elrevia.sapient.core.qa;
 using com.elrevia.sapient.apt;
 
 namespace Elrevia.Together.QAui.MetricView

@@ -7,13 +7,9 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Elrevia.Together.Diagram;
 
-using Elrevia.Together.IDEServices;
 using com.elrevia.sapient.core;
 using com.elrevia.sapient.core.misc;
-using com.elrevia.sapient.core.misc.swing;
-using com.elrevia.sapient.core.misc.swing.tree;
 using com.elrevia.sapient.core.misc.template;
 using Elrevia.Together.QAui.Core.Registry;
 using Elrevia.Together.QAui.Gate;
@@ -877,7 +873,7 @@ namespace Elrevia.Together.QAui.QADialog
         {
             // ruleloader_audit items are the leaves that decide. Any other item counts only
             // through its children, so an empty folder gives false.
-            if (item.Type == AuditItem.ItemType.ruleloader_audit)
+            if (item.Type == AuditItemType.Shortcut)
                 return item.Enabled;
             for (int i = 0; i < item.Count; i++)
             {

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using Elrevia.Together.QAui.Core.Registry;
-using Elrevia.Together.InternalAPI.UI.Controls;
-using Elrevia.Together.OpenAPI3.UI;
-using Elrevia.Together.InternalAPI.UI.Dialogs;
 using Elrevia.Together.InternalAPI.UI.PropertySheet;
 
 namespace Elrevia.Together.QAui.QADialog

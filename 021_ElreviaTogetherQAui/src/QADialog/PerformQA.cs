@@ -2,7 +2,6 @@ using System;
 using Elrevia.Together.QAui.AuditView;
 using Elrevia.Together.QAui.MetricView;
 
-using Elrevia.Together.OpenAPI3.Application;
 using Elrevia.Together.OpenAPI3.IDECore.MessagePane;
 
 namespace Elrevia.Together.QAui.QADialog

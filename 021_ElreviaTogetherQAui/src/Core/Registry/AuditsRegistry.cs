@@ -68,7 +68,7 @@ namespace Elrevia.Together.QAui.Core.Registry
 				String metricFile = Root+"\\metric\\sapient.xml";
 				analyzer.init(
 					new String[]{auditFile,detectFile,metricFile},
-					new String[]{Branetec.Sapient.ResourceConstants.AUDIT_NAMES,Branetec.Sapient.ResourceConstants.DETECT_NAMES,Branetec.Sapient.ResourceConstants.METRIC_NAMES},
+					new String[]{Sapient.ResourceConstants.AUDIT_NAMES,Sapient.ResourceConstants.DETECT_NAMES,Sapient.ResourceConstants.METRIC_NAMES},
 					null);
 			}
 			else
@@ -76,7 +76,7 @@ namespace Elrevia.Together.QAui.Core.Registry
 				String metricFile = Root+"\\metric\\sapient.xml";
 				analyzer.init(
 					new String[]{metricFile},
-					new String[]{Branetec.Sapient.ResourceConstants.METRIC_NAMES},
+					new String[]{Sapient.ResourceConstants.METRIC_NAMES},
 					null);
 			}
 		}
