@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using Elrevia.Together.InternalAPI.QA;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
 
@@ -5,3 +6,4 @@ using Elrevia.Together.OpenAPI3.ServiceProvider;
 // documents of metric results are opened through the IQADocumentManager service.
 [assembly: TogetherPlugin(typeof(Elrevia.Together.QAui.QAManager))]
 [assembly: TogetherService(typeof(IQADocumentManager), typeof(Elrevia.Together.QAui.QADocumentManager), true, false)]
+[assembly: InternalsVisibleTo("Elrevia.Together.QAui.Tests")]
