@@ -1,0 +1,139 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using Elrevia.SCI;
+using Elrevia.Together.QAui.AuditView;
+using Elrevia.Together.QAui.Chart.ui;
+using Elrevia.Together.QAui.Core.ListModel;
+using Elrevia.Together.QAui.Core.Registry;
+using Elrevia.Together.QAui.Core.TreeModel;
+using Elrevia.Together.QAui.MetricView;
+using Elrevia.Together.QAui.QADialog;
+using com.elrevia.sapient.core;
+using Xunit;
+
+namespace Elrevia.Together.QAui.Tests
+{
+	// The engine, the source model and the service provider are static singletons, so these tests
+	// run one at a time.
+	[Collection("QA")]
+	public class QATests
+	{
+		private static readonly TestServices Services = new TestServices();
+
+		// The engine as the QA dialogs load it, from the manifests in the QA home.
+		private static IStaticAnalyzer Engine(bool audits)
+		{
+			return new AuditsRegistry(audits).LoadSapient();
+		}
+
+		private static AuditItem Root(IStaticAnalyzer engine, string inspector)
+		{
+			return new AuditItem(null, new[] { engine.getCodeInspector(inspector).Registry }, "delphi", null);
+		}
+
+		private static AuditItem Find(AuditItem item, string id)
+		{
+			if (item.Type == AuditItemType.Shortcut && item.Id == id)
+				return item;
+			for (int i = 0; i < item.Count; i++)
+			{
+				AuditItem found = Find(item[i], id);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		private static IAnalyzerDescriptor Analyzer(AuditItem root, string id)
+		{
+			return (IAnalyzerDescriptor)Find(root, id).Tag;
+		}
+
+		[Fact]
+		public void AuditRunConvertsTheSelectedDelphiClassIntoTheEngineProject()
+		{
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1);
+			IStaticAnalyzer engine = Engine(true);
+			AuditItem root = Root(engine, "Audit");
+			FactoryAuditModel factory = new FactoryAuditModel(root, true);
+			AuditRunModel run = new AuditRunModel(engine, factory.Listener, root,
+				new List<object> { project.FindClass("Unit1.shape") }, "shape", "delphi", null);
+
+			Assert.True(run.init());
+
+			Assert.Equal("Project1", run.Project.ProjectName);
+			Assert.Equal("shape", Assert.Single(run.Project.Declarations).Name);
+		}
+
+		[Fact]
+		public void RunWithoutAProjectInTheSelectionStopsAtInit()
+		{
+			IStaticAnalyzer engine = Engine(true);
+			AuditItem root = Root(engine, "Audit");
+			FactoryAuditModel factory = new FactoryAuditModel(root, true);
+			AuditRunModel run = new AuditRunModel(engine, factory.Listener, root, new List<object> { "not a model element" }, "", "delphi", null);
+
+			Assert.False(run.init());
+			run.Start(new[] { Analyzer(root, "NC") });
+
+			Assert.Null(run.Project);
+			Assert.Equal(0, factory.Audits.Count);
+		}
+
+		[Fact]
+		public void AuditFindingsAreListedInTheAuditView()
+		{
+			IStaticAnalyzer engine = Engine(true);
+			AuditItem root = Root(engine, "Audit");
+			FactoryAuditModel factory = new FactoryAuditModel(root, true);
+			EngineTree tree = new EngineTree();
+			tree.Class("sample");
+			tree.Class("Sample2");
+
+			tree.Run(engine, factory.Listener, Analyzer(root, "NC"));
+			AuditViewTable view = new AuditViewTable(new AuditRunModel(engine, factory.Listener, root, new List<object>(), "", "delphi", null));
+
+			Assert.Equal(1, view.CurrentListView.Count);
+			AuditListItem row = view.CurrentListView[0];
+			Assert.Equal("NC", row.GetColumn(0));
+			Assert.Equal("Error", row.GetColumn(2));
+			Assert.Equal("NC (pascal)", row.GetColumn(1));
+		}
+
+		// A metrics run over one class with two methods, shown in the metrics view.
+		private static MetricViewTable MetricView(out IStaticAnalyzer engine)
+		{
+			engine = Engine(false);
+			AuditItem root = Root(engine, "Metric");
+			FactoryMetricModel factory = new FactoryMetricModel(root, true);
+			EngineTree tree = new EngineTree();
+			tree.Class("Shape", "Draw", "Clear");
+			tree.Run(engine, factory.Listener, Analyzer(root, "NOM"), Analyzer(root, "CC"));
+			return new MetricViewTable(new MetricRunModel(engine, factory.Listener, root, new List<object>(), "", "delphi", null));
+		}
+
+		private static string[] Rows(MetricViewTable view)
+		{
+			return view.CurrentListView.Cast<MetricTreeItem>().Select(r => r.Text + "=" + string.Join(",", r.getListViewItem().SubItems.Cast<System.Windows.Forms.ListViewItem.ListViewSubItem>().Skip(1).Select(s => s.Text))).ToArray();
+		}
+
+		[Fact]
+		public void MetricResultsAreShownPerElementWithAColumnPerMetric()
+		{
+			IStaticAnalyzer engine;
+			MetricViewTable view = MetricView(out engine);
+
+			// The selected node (the project) and its children; NOM and CC measure classes and methods.
+			Assert.Equal(new[] { "Project=-1,-1", "Sample=-1,-1" }, Rows(view));
+			view.OnExpandFilter(true);
+			// With all descendants shown, one column per metric (sorted by id: CC, NOM).
+			Assert.Equal(new[] { "Project=-1,-1", "Sample=-1,-1", "Shape.Clear=1,", "Shape.Draw=1,", "Shape=2,2" }, Rows(view).OrderBy(r => r, StringComparer.Ordinal));
+			view.OnSetFilter("Method", false);
+			Assert.Equal(new[] { "Project=-1,-1", "Sample=-1,-1", "Shape=2,2" }, Rows(view).OrderBy(r => r, StringComparer.Ordinal));
+		}
+	}
+}
