@@ -135,5 +135,43 @@ namespace Elrevia.Together.QAui.Tests
 			view.OnSetFilter("Method", false);
 			Assert.Equal(new[] { "Project=-1,-1", "Sample=-1,-1", "Shape=2,2" }, Rows(view).OrderBy(r => r, StringComparer.Ordinal));
 		}
+
+		[Fact]
+		public void BarChartOfAMetricColumnIsSavedAndOpenedAsAChartDocument()
+		{
+			IStaticAnalyzer engine;
+			MetricViewTable view = MetricView(out engine);
+			view.OnExpandFilter(true);
+			view.OnSetFilter("Class", false);
+			// The saver finds the folder of a new file by its last backslash; an existing file is
+			// replaced, which lets the test give a path of this system.
+			string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CC.mtsbar");
+			File.WriteAllText(file, "");
+
+			// Saved as a kept file: mono has no temporary file attribute.
+			Assert.True(new BarChartSaver(view.ColumnResults(0)).CreateDocument(file, false));
+			BarChartDocument chart = (BarChartDocument)new QADocumentManager().getDocument(file);
+			chart.Open();
+			BarGraphEx graph = (BarGraphEx)chart.GetControl();
+			Assert.NotNull(graph);
+
+			// The bars are the methods' results of the column, of the kind of the first measured row.
+			Assert.Equal(new[] { "Shape.Clear", "Shape.Draw" }, Enumerable.Range(0, graph.Model.NumPoints).Select(i => graph.Model.getPointLabel(i)).OrderBy(l => l));
+			Assert.Equal(new[] { 1.0, 1.0 }, Enumerable.Range(0, graph.Model.NumPoints).Select(i => graph.Model.getValue(i)));
+			using (Bitmap image = new Bitmap(300, 260))
+			using (Graphics g = Graphics.FromImage(image))
+			{
+				graph.Size = image.Size;
+				graph.update(g);
+			}
+			chart.Close(false);
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void OnlyChartFilesAreOpenedAsQADocuments()
+		{
+			Assert.Null(new QADocumentManager().getDocument("QA\\report.xml"));
+		}
 	}
 }
