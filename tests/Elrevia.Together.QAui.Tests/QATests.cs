@@ -23,6 +23,18 @@ namespace Elrevia.Together.QAui.Tests
 	public class QATests
 	{
 		private static readonly TestServices Services = new TestServices();
+		private static readonly QAManager Manager = Start();
+
+		// As the core starts the part's plugin: the manager loads the QA module and becomes the
+		// shared manager the views and dialogs call.
+		private static QAManager Start()
+		{
+			// No licence is granted here, as with the licence service's stand-in.
+			Elrevia.Together.InternalAPI.License.LicenseManagerAccess.LicenseManager = new Moq.Mock<Elrevia.Together.InternalAPI.License.ILicenseManager>().Object;
+			QAManager manager = new QAManager();
+			manager.OnPreload();
+			return manager;
+		}
 
 		// The engine as the QA dialogs load it, from the manifests in the QA home.
 		private static IStaticAnalyzer Engine(bool audits)
@@ -172,6 +184,61 @@ namespace Elrevia.Together.QAui.Tests
 		public void OnlyChartFilesAreOpenedAsQADocuments()
 		{
 			Assert.Null(new QADocumentManager().getDocument("QA\\report.xml"));
+		}
+
+		private static CommonParameter Parameter(AuditItem item, string name)
+		{
+			for (int i = 0; i < item.Parameters.Count; i++)
+			{
+				if (item.Parameters[i].Name == name)
+					return item.Parameters[i];
+			}
+			return null;
+		}
+
+		[Fact]
+		public void IntegerParameterOutsideItsBoundsIsRejected()
+		{
+			AuditItem naming = Find(Root(Engine(true), "Audit"), "NC");
+			IntegerConvertor convertor = new IntegerConvertor(Parameter(naming, "severity"));
+
+			Assert.Equal(3u, convertor.ConvertFrom(null, null, "3"));
+			Exception error = Assert.ThrowsAny<Exception>(() => convertor.ConvertFrom(null, null, "4"));
+			Assert.Equal("The value of Severity must be between 1 and 3.", error.Message);
+		}
+
+		[Fact]
+		public void TableEditorWritesItsNamedRowsBackToTheListParameter()
+		{
+			AuditParameter list = new AuditParameter();
+			list.Type = AuditParameterType.List;
+			AuditParameter first = new AuditParameter();
+			first.Name = "Get";
+			first.Value = "";
+			list.Add(first);
+			TableEditorUI table = new TableEditorUI(list);
+
+			table.Rows[0][1] = "Read";
+			table.Rows.Add("Set", "Write");
+			table.Rows.Add("", "dropped");
+			table.UpdateParameter();
+
+			Assert.Equal(new[] { "Get=Read", "Set=Write" }, Enumerable.Range(0, list.Count).Select(i => list[i].Name + "=" + list[i].Value));
+		}
+
+		[Fact]
+		public void RestartDialogOffersTheMetricsOfTheRun()
+		{
+			IStaticAnalyzer engine;
+			MetricViewTable view = MetricView(out engine);
+
+			using (AuditsDialog dialog = new AuditsDialog(view, null, false))
+			{
+				Assert.Equal("Metrics", dialog.Text);
+				// No metric is chosen (none is licensed here), so Start stays off.
+				Assert.False(dialog.Controls.Find("btn_Start", true)[0].Enabled);
+				Assert.Null(dialog.Runner);
+			}
 		}
 	}
 }
