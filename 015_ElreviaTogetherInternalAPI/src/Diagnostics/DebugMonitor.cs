@@ -59,7 +59,11 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
 			Temporary = 19,
 			/// <summary>Categories.</summary>
 			OCL = 20,
-			RunTime = CoreOther
+			RunTime = CoreOther,
+			ToolSystem = DiagramEditor,
+			ERROR = Exception,
+			Debug = Unspecified,
+			Alert = Exception
 		}
 
 		/// <summary>

@@ -9,5 +9,7 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Analysis = 1,
 		Design = 2,
 		Implementation = 3,
+		Medium = Design,
+		High = Implementation,
 	}
 }
