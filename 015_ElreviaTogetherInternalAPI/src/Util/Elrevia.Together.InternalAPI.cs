@@ -434,6 +434,8 @@ Save = SaveChangesYes,
 SaveAs = SaveChangesPrompt,
 IDE_DONT_SAVE = SaveChangesNo,
 IDE_SAVE = SaveChangesYes,
+No = SaveChangesNo,
+NoSave = SaveChangesNo,
 }
 public enum QueryEditResult {
 EditOk = 0,

@@ -26,5 +26,8 @@ namespace Elrevia.Together.OpenAPI3.Config
 		CommonFilesDir = 9,
 		CONFIG = GenDoc,
 		PluginConfigData = GenDoc,
+		// Spellings of the QA UI (021): its template folder and the user's data folder.
+		QA_ROOT = QA,
+		QA_USER_HOME = ApplicationUser,
 	};
 }
