@@ -33,7 +33,7 @@ namespace Elrevia.Together.DiagramExtensions
 			object[] objArray = {new DiagramLayoutFactory()};
 			provider.addLayoutFactory(objArray);
 
-			ExtensionManagerAccess.Manager.Load(new DiagramExtensionActionsProvider(GROUP), diagramExtensionProvider);
+			ExtensionManagerAccess.Manager.Load(new IExtensionProvider[] {new DiagramExtensionActionsProvider(GROUP), diagramExtensionProvider});
 		}
 
 		/// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Text;
 using System.Windows.Forms;
-using Elrevia.Together.InternalAPI.Config;
 using Elrevia.Together.InternalAPI.UI.Choosers;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.OpenAPI3.Config;

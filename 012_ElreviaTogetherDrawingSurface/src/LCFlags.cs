@@ -29,7 +29,8 @@ namespace Elrevia.Together.DrawingSurface
         KEEP_PREFERRED_SIZE = EnforceLayout,
         DelegationContainer = EnforceLayout,
         BACKGOUND = EnforceLayout,
-        ORDERED = EnforceLayout
+        ORDERED = EnforceLayout,
+        REFERENCE_CHILD = ExternalLayout
         
     }
 }

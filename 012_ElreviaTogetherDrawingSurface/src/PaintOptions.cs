@@ -90,5 +90,15 @@ namespace Elrevia.Together.DrawingSurface {
         myUseVisible = value;
       }
     }
+    /// <summary>
+    /// The PaintMode flags under the names the print preview sets them by.
+    /// </summary>
+    public enum PaintFlag {
+      USE_ZOOM = DrawingSurface.PaintMode.SCALE_PEN,
+      COMPARTMENTS_AS_LINES = DrawingSurface.PaintMode.COMPARTMENT_AS_LINE,
+      NO_SHADOWS = DrawingSurface.PaintMode.NO_SHADOWS
+    }
+    public const int TRANSFORM_IMAGE = 32768;
+    public const int INIT_CLIP = 65536;
 	}
 }

@@ -1,12 +1,10 @@
 using com.tormera.modules.nlayout;
-using com.tormera.openapi.modules.nlayout;
 
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Util;
 using Elrevia.Together.DiagramExtensions.Layout.stub;
 using Elrevia.Together.DrawingSurface.Util;
 using Elrevia.Together.InternalAPI.Diagnostics;
-using Elrevia.Together.OpenAPI3.Editors.UmlDiagrams;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 using System;

@@ -61,7 +61,8 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
 			OCL = 20,
 			RunTime = CoreOther,
 			ToolSystem = DiagramEditor,
-			ERROR = Exception
+			ERROR = Exception,
+			Warning = Unspecified
 		}
 
 		/// <summary>
@@ -283,5 +284,6 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
         {
             m_blnTraceEnabled = blnOnOff;
         }
+		public const TraceCategory TC_DEBUG = TraceCategory.Unspecified;
 	}
 }

@@ -12,5 +12,11 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Tree = 4,
 		Orthogonal = 5,
 		SpringEmbedder = 6,
+		LAYERED = Hierarchical,
+		TREE = Tree,
+		ORTHOGONAL = Orthogonal,
+		SPRING = SpringEmbedder,
+		LEGACY = Together,
+		NONE = Automatic,
 	}
 }

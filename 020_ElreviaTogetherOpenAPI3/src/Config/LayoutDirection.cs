@@ -8,5 +8,7 @@ namespace Elrevia.Together.OpenAPI3.Config
 		/// </summary>
 		Horizontal = 1,
 		Vertical = 2,
+		HORIZONTAL = Horizontal,
+		VERTICAL = Vertical,
 	}
 }

@@ -9,5 +9,8 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Top = 1,
 		Center = 2,
 		Bottom = 3,
+		TOP = Top,
+		CENTER = Center,
+		BOTTOM = Bottom,
 	}
 }

@@ -9,5 +9,7 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Barycenter = 1,
 		Median = 2,
 		Hybrid = 3,
+		BARYCENTER = Barycenter,
+		HYBRID = Hybrid,
 	}
 }

@@ -9,5 +9,8 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Smart = 1,
 		Tree = 2,
 		Balanced = 3,
+		SMART = Smart,
+		TREE = Tree,
+		BALANCED = Balanced,
 	}
 }

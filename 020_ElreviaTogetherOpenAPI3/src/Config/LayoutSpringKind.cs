@@ -8,5 +8,7 @@ namespace Elrevia.Together.OpenAPI3.Config
 		/// </summary>
 		Simple = 1,
 		FR = 2,
+		SIMPLE = Simple,
+		DF = FR,
 	}
 }

@@ -10,5 +10,9 @@ namespace Elrevia.Together.OpenAPI3.Config
 		VerticalUp = 2,
 		HorizontalLeft = 3,
 		HorizontalRight = 4,
+		VERTICAL_UP = VerticalUp,
+		VERTICAL_DOWN = VerticalDown,
+		HORIZONTAL_LEFT = HorizontalLeft,
+		HORIZONTAL_RIGHT = HorizontalRight,
 	}
 }

@@ -761,7 +761,7 @@ namespace Elrevia.Together.DiagramExtensions.Export.File
 			this.groupBox4.PerformLayout();
 			this.ResumeLayout(false);
 
-			ldr.a.load_resources(this);
+			ldr.f.load_resources(this);
 		}
 
 

@@ -10,7 +10,7 @@ using Elrevia.Together.DrawingSurface.Util;
 using Elrevia.Together.InternalAPI.Diagnostics;
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 namespace Elrevia.Together.DiagramExtensions.Export.Printer
 {
@@ -559,7 +559,7 @@ namespace Elrevia.Together.DiagramExtensions.Export.Printer
             this.groupBox4.PerformLayout();
             this.panel1.ResumeLayout(false);
             this.ResumeLayout(false);
-            ldr.a.load_resources(this);
+            ldr.f.load_resources(this);
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using System.Drawing;
 using Elrevia.Together.Diagram.Layout.stub;
 using com.tormera.modules.nlayout;
 using com.tormera.modules.nlayout.adjustment;
-using com.tormera.modules.nlayout.adjustment.generic;
 using com.tormera.modules.nlayout.events;
 using com.tormera.modules.nlayout.graph;
 using com.tormera.modules.nlayout.graph.edge;
@@ -828,7 +827,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             {
                 return null;
             }
-            string layoutId = null;
+            GraphElementId layoutId = null;
             layoutId = myIdGenerator.WhiteId;
             VertexInfo newInfo = LayoutAccess.LayoutFactoryManager.GraphElementFactory.createVertexInfo(layoutId);
             // The parent node must already have info, which createVertexInfoFromNode ensures
@@ -884,7 +883,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             {
                 return null;
             }
-            string layoutId = null;
+            GraphElementId layoutId = null;
             layoutId = myIdGenerator.WhiteId;
             VertexInfo newInfo = LayoutAccess.LayoutFactoryManager.GraphElementFactory.createVertexInfo(layoutId);
             DiagramElementParent parent = getElementParent(node);
@@ -1052,7 +1051,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             {
                 return null;
             }
-            string layoutId = null;
+            GraphElementId layoutId = null;
             layoutId = myIdGenerator.WhiteId;
             EdgeInfo newInfo = LayoutAccess.LayoutFactoryManager.GraphElementFactory.createEdgeInfo(layoutId);
             IDiagramElement start = link.Source;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Globalization;
-using Elrevia.Together.InternalAPI.Config;
 using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.OpenAPI3.Resources;
 
