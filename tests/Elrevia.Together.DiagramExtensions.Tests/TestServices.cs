@@ -51,7 +51,11 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 			Instance.Licence.Reset();
 			Instance.Resources.Reset();
 			Instance.Extensions.Reset();
-			Instance.Resources.Setup(r => r.CallerResourceProvider()).Returns(new Mock<IResProvider>().Object);
+			// The part's own strings, as the core's resource manager reads them.
+			System.Resources.ResourceManager strings = new System.Resources.ResourceManager("Elrevia.Together.DiagramExtensions.Strings", typeof(DiagramModule).Assembly);
+			Mock<IResProvider> provider = new Mock<IResProvider>();
+			provider.Setup(p => p.GetString(It.IsAny<string>())).Returns<string>(key => strings.GetString(key));
+			Instance.Resources.Setup(r => r.CallerResourceProvider()).Returns(provider.Object);
 			Instance.Resources.Setup(r => r.AssemblyResourceProvider(It.IsAny<System.Reflection.Assembly>())).Returns(new Mock<IResProvider>().Object);
 			return Instance;
 		}
