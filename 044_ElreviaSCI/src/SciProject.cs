@@ -20,8 +20,10 @@ namespace Elrevia.SCI
         SciProjectReadOnly = Library,
         LIBRARY = Library, Source = Project,
         Binary = Library,
+        DotNet = Library,
         MODEL = 3,
-        psI_PROJECT_KIND_VS_SOLUTION = 4
+        psI_PROJECT_KIND_VS_SOLUTION = 4,
+        INetLibrary = Library
     }
 
     /// <summary>

@@ -628,7 +628,10 @@ namespace Elrevia.SCI {
         eskRecord = Struct, eskTemplateParameter = GenericParameter, kElKindLocalVariable = LocalVariable, kElKindStructure = Struct,
         nskEnum = Enum, nskIface = Interface, nskInstIface = DispInterface, nskOverload = Other,
         otClassClass = Class, otClassInterface = Interface, otUnitClass = UnitClass, otUnitFinalization = Finalized, otUnitInitialization = Initialized,
-        Vary = Variable, psI_PROPERTY = Property, psI_FUNCTION = Method
+        Vary = Variable, psI_PROPERTY = Property, psI_FUNCTION = Method,
+        // Spellings of the sequence diagram generation (024)
+        STORAGE_GLOBAL = Module, MemberPackage = Namespace, Package = Namespace, CompoundMemberGroup = Indexer,
+        PROPERTY_OR_INDEXER = Property, MemberSubroutine = Procedure, StaticInitializer = Initialized, EnumerationMember = SCI_KIND_ENUM_CONSTANT
     }
 
     public interface SciEventHandlingStatement :
@@ -877,7 +880,16 @@ namespace Elrevia.SCI {
         akMemberAccess = Access, akModulus = Remainder, akMultiply = Multiply, akNot = LogicalNot,
         akPostDecrement = PostDecrement, akPostIncrement = PostIncrement, akPreDecrement = PreDecrement,
         akPreIncrement = PreIncrement, akRShift = ShiftRight, akSetConstructor = SetOrArrayExpression, akSimpleName = Reference,
-        akStaticCast = StaticCast, akSub = Minus, akUnaryMinus = SignMinus, akUnaryPlus = SignPlus
+        akStaticCast = StaticCast, akSub = Minus, akUnaryMinus = SignMinus, akUnaryPlus = SignPlus,
+        // Spellings of the sequence diagram generation (024); the last three are kinds no source model makes yet
+        AssignmentAdd = AssignPlus, AssignmentSub = AssignMinus, AssignmentMultiply = AssignMultiply,
+        AssignmentDivide = AssignDivide, AssignmentModulo = AssignRemainder, AssignmentBitAnd = AssignBitAnd, AssignmentBitOr = AssignBitOr,
+        AssignmentBitXor = AssignBitXor, AssignmentShiftLeft = AssignShiftL, AssignmentShiftRight = AssignShiftR, AssignmentUnsignedShiftRight = AssignShiftUr,
+        PostfixIncr = PostIncrement, PostfixDecr = PostDecrement, MemberAccess = Access, MEMBER_ACCESS = Access, SpecialIndexerClause = ArrayAccess,
+        Parenthesis = Paranthesis, CAPSULED = Paranthesis, This = SelfReferenceExpression, Base = SuperReferenceExpression, Cast = TypeCast, TYPE_CAST = TypeCast,
+        DelegateAnonymousMethod = AnonymousMethod, ASSIGNMENT = Assign, REFERENCE = Reference, INITIALIZATION = DirectInitVariable,
+        METHOD_CALL = FunctionCall, CREATION = NewInstance, NEW = NewExp,
+        AssignmentUnsignedShiftLeft = 400, Null, DelegateAnonymousMethodWithParams
     }
 
     public interface SciExpressionList :

@@ -62,6 +62,8 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
 			RunTime = CoreOther,
 			ToolSystem = DiagramEditor,
 			ERROR = Exception,
+			Debug = Unspecified,
+			Alert = Exception,
 			Warning = Unspecified
 		}
 
