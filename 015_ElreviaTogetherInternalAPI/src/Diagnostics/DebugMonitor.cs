@@ -286,6 +286,6 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
         {
             m_blnTraceEnabled = blnOnOff;
         }
-		public const TraceCategory TC_DEBUG = TraceCategory.Unspecified;
+		public const TraceCategory TC_DEBUG = TraceCategory.Debug;
 	}
 }
