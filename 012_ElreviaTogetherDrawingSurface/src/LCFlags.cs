@@ -31,7 +31,8 @@ namespace Elrevia.Together.DrawingSurface
         BACKGOUND = EnforceLayout,
         ORDERED = EnforceLayout,
         HIDDEN_POSITION = Virtual,
-        FORCED_LAYOUT = EnforceLayout
+        FORCED_LAYOUT = EnforceLayout,
+        REFERENCE_CHILD = ExternalLayout
         
     }
 }
