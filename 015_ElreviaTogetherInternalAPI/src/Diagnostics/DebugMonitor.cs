@@ -61,7 +61,10 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
 			OCL = 20,
 			RunTime = CoreOther,
 			ToolSystem = DiagramEditor,
-			ERROR = Exception
+			ERROR = Exception,
+			Debug = Unspecified,
+			Alert = Exception,
+			Warning = Unspecified
 		}
 
 		/// <summary>
@@ -283,5 +286,6 @@ namespace Elrevia.Together.InternalAPI.Diagnostics
         {
             m_blnTraceEnabled = blnOnOff;
         }
+		public const TraceCategory TC_DEBUG = TraceCategory.Debug;
 	}
 }

@@ -430,6 +430,12 @@ SaveChangesNo = 0,
 SaveChangesPrompt = 1,
 SaveChangesYes = 2,
 discardChanges = SaveChangesNo,
+Save = SaveChangesYes,
+SaveAs = SaveChangesPrompt,
+IDE_DONT_SAVE = SaveChangesNo,
+IDE_SAVE = SaveChangesYes,
+No = SaveChangesNo,
+NoSave = SaveChangesNo,
 }
 public enum QueryEditResult {
 EditOk = 0,
@@ -437,6 +443,7 @@ UserCanceled = 1,
 // additional
 EditNotOk = UserCanceled,
 NoError = EditOk,
+qerAbort = EditOk,
 }
 [Flags]
 public enum QueryEditFlags {
@@ -490,6 +497,7 @@ QSR_SAVE_CANCELLED = NoSave_Continue,
 QSR_SAVE_ABORT = NoSave_NoisyPromptRequired,
 QSR_USER_CANCELLED = NoSave_UserCanceled,
 NoError = SaveOK,
+qsrSaveAborted = SaveOK,
 }
 public enum RootMenu
 {

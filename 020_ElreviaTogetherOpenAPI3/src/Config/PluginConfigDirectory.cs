@@ -15,5 +15,19 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Modules=6,
 		QA=7,			
 		ApplicationUser = 8,  
+		PluginDir = Install,
+		ConfigurationDir = Config,
+		TransformationModelDir = Model,
+		PatternsDir = Patterns,
+		GenDocDir = GenDoc,
+		ModuleDir = Modules,
+		QADir = QA,
+		UserDataDirectory = ApplicationUser,
+		CommonFilesDir = 9,
+		CONFIG = GenDoc,
+		PluginConfigData = GenDoc,
+		// Spellings of the QA UI (021): its template folder and the user's data folder.
+		QA_ROOT = QA,
+		QA_USER_HOME = ApplicationUser,
 	};
 }

@@ -10,7 +10,7 @@ using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.Core;
 using Elrevia.Studio.Together.Impl;
 using System.IO;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 namespace Elrevia.Studio.Together.Document
 {
