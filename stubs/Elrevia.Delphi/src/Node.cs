@@ -733,6 +733,8 @@ namespace Elrevia.Delphi
 
 		System.Collections.Generic.IEnumerator<Node> System.Collections.Generic.IEnumerable<Node>.GetEnumerator()
 		{
+			if (this.nodes == null)
+				this.nodes = new ArrayList();
 			foreach (Node n in nodes)
 				yield return n;
 		}
