@@ -908,6 +908,8 @@ namespace Elrevia.Delphi.Parser.Internals
 				name = At(new BinaryOp(Node.Kind.Dot, name, right), start);
 			}
 			Node last = name.kind == Node.Kind.Dot ? ((BinaryOp)name).right : name;
+			// As the compiler does, a type name carries a type symbol (one of no known unit here).
+			last.symbol = new Symbol(SymKind.Type, Node.NameOf(last), Symbol.SYMF.NONE);
 			if (last.GenericParms != null)
 				return At(new TypeParameterItemNode(Node.Kind.GenericType, name), start);
 			return name;
