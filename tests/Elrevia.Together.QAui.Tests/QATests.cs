@@ -82,6 +82,27 @@ namespace Elrevia.Together.QAui.Tests
 		}
 
 		[Fact]
+		public void AuditRunOverADelphiUnitReportsAViolationOfTheClass()
+		{
+			// A class with a field and a local of the built-in Integer type, and a method body.
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  public\r\n    count: Integer;\r\n").Replace("begin\r\n", "var\r\n  i: Integer;\r\nbegin\r\n  i := count;\r\n"));
+			IStaticAnalyzer engine = Engine(true);
+			AuditItem root = Root(engine, "Audit");
+			FactoryAuditModel factory = new FactoryAuditModel(root, true);
+			AuditItem naming = Find(root, "NC");
+			naming.Enabled = true;
+			AuditRunModel run = new AuditRunModel(engine, factory.Listener, root,
+				new List<object> { project.FindClass("Unit1.shape") }, "shape", "delphi", null);
+
+			Assert.True(run.init());
+			run.Start(new[] { (IAnalyzerDescriptor)naming.Tag });
+
+			Assert.True(((IAnalyzerDescriptor)naming.Tag).Enabled);
+			// The naming rule, switched on in the dialog's tree, finds the lower-case class name.
+			Assert.Contains("NC (pascal)|shape|Unit1.pas", Enumerable.Range(0, factory.Audits.Count).Select(i => factory.Audits[i].GetColumn(1) + "|" + factory.Audits[i].GetColumn(3) + "|" + factory.Audits[i].GetColumn(4)));
+		}
+
+		[Fact]
 		public void RunWithoutAProjectInTheSelectionStopsAtInit()
 		{
 			IStaticAnalyzer engine = Engine(true);
