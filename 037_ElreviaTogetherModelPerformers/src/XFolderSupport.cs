@@ -3,10 +3,8 @@ using System.Collections;
 using System.IO;
 
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.UniqueName;
 using Elrevia.Together.OpenAPI3.SCI;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
-using Elrevia.Together.OpenAPI3.Model.Lifecycle;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.InternalAPI.Util.Persistence;
 

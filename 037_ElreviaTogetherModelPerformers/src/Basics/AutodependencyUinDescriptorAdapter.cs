@@ -1,7 +1,7 @@
 using System;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils.UniqueName;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.SCI;
 namespace Elrevia.Together.ModelPerformers.Basics {
 	/// <summary>

@@ -3,8 +3,8 @@ using System.Text;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils.UniqueName;
 using Elrevia.Together.OpenAPI3.SCI;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.SCI;
 namespace Elrevia.Together.ModelPerformers.Basics {
 	/** Adapts a Together-specific use for an UniqueNameDescriptor.  (We use the Adapter, not the model 

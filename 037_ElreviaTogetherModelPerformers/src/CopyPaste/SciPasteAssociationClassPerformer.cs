@@ -4,7 +4,6 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using BC = Elrevia.SCI;
-using AssnC = Elrevia.SCI.CSharp.AssociationClass;
 using DMAccess = Elrevia.Together.OpenAPI3.Model.Elements.ModelAccess;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste

@@ -1,9 +1,8 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.ModelPerformers.Basics;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using BC = Elrevia.SCI;
-using AssnC = Elrevia.SCI.CSharp.AssociationClass;
 using DMAccess = Elrevia.Together.OpenAPI3.Model.Elements.ModelAccess;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste

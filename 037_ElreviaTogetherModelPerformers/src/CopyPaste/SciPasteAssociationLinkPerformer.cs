@@ -1,7 +1,7 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.ModelPerformers.Basics;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using BC = Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 

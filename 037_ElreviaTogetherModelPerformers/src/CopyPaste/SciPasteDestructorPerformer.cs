@@ -1,6 +1,5 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
-using BClass = Elrevia.SCI.CSharp.Class;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {

@@ -1,12 +1,9 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.ModelPerformers.Basics;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using BC = Elrevia.SCI;
 using System;
-using CInterface = Elrevia.SCI.CSharp.Interface;
-using CPlusProject = Elrevia.SCI.Language.CPlusProject;
-using CLink = Elrevia.SCI.CLink;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-using Elrevia.Studio.EATS;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.InternalAPI.SciService;
 using Elrevia.Together.ModelBasics.DesignPerformers;
@@ -11,8 +10,7 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
-using Elrevia.Together.OpenAPI3.Services;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
 
 using Sci = Elrevia.SCI;

@@ -5,11 +5,10 @@ using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.ModelBasics.DesignPerformers;
-using BClass = Elrevia.SCI.CSharp.Class;
-using Elrevia.Together.DesignModel.DSModel.DSUtils;
+using static Elrevia.Together.DesignModel.DSModel.DSUtils;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {

@@ -1,8 +1,6 @@
 using Elrevia.Together.ModelBasics.BasicPerformers;
-using Elrevia.Together.ModelBasics.CopyPaste;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Studio.EATS;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {

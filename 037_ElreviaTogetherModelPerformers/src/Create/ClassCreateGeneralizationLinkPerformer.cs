@@ -3,10 +3,9 @@ using Elrevia.SCI;
 using Elrevia.Together.InternalAPI;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.ModelPerformers.Basics;
-using Elrevia.Together.ModelPerformers.Navigation;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using System.Collections;
 #endregion
 namespace Elrevia.Together.ModelPerformers.Create

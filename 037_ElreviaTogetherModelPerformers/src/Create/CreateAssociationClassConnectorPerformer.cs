@@ -1,6 +1,5 @@
 #region Using Directives
 using Elrevia.SCI;
-using Elrevia.Together.InternalAPI.Elements.SCI2;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 #endregion

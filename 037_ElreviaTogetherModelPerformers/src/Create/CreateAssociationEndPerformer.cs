@@ -2,7 +2,6 @@
 using System;
 
 using Elrevia.SCI;
-using Elrevia.Together.InternalAPI.Elements.SCI2;
 using Elrevia.Together.InternalAPI.Util.Persistence;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;

@@ -3,13 +3,11 @@ using System;
 using System.Collections;
 
 using Elrevia.SCI;
-using Elrevia.Together.InternalAPI.Elements.SCI2;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.ModelPerformers.Basics;
-using Elrevia.Together.ModelPerformers.Navigation;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 #endregion
 namespace Elrevia.Together.ModelPerformers.Create
 {

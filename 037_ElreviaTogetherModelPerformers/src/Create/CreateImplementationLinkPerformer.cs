@@ -4,7 +4,6 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.SCI;
 
 using Elrevia.SCI;
-using Elrevia.SciAPI;
 
 namespace Elrevia.Together.ModelPerformers.Create
 {

@@ -1,5 +1,4 @@
 using Elrevia.SCI;
-using Elrevia.SciAPI;
 
 using Elrevia.Together.OpenAPI3.Model.Elements;
 

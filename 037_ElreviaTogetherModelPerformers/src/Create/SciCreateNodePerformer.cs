@@ -4,11 +4,10 @@ using System.Collections;
 
 using Elrevia.SCI;
 using Elrevia.Together.InternalAPI;
-using Elrevia.Together.InternalAPI.Elements.SCI2;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 #endregion
 namespace Elrevia.Together.ModelPerformers.Create
 {

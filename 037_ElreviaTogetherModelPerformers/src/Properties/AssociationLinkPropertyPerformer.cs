@@ -9,7 +9,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
     using Elrevia.Together.OpenAPI3.Model.Enums;
     using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
     using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
-    using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+    using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
     using Elrevia.Together.ModelPerformers.Basics;
     using Elrevia.SCI;
     using Elrevia.Together.InternalAPI.Diagnostics;

@@ -9,7 +9,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
 	using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
 	using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
 	using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
-	using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+	using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 	using Elrevia.Together.OpenAPI3.Model;
     using Elrevia.SCI;
 	using Elrevia.Together.ModelPerformers.Basics;

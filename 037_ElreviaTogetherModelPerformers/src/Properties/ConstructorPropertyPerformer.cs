@@ -4,16 +4,9 @@ using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.Model.Utils.Chooser;
-using Elrevia.Together.OpenAPI3.Model.Utils.Locator;
-using Elrevia.Together.OpenAPI3.Model.Utils.ModelElementLocator;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
-using Elrevia.Together.OpenAPI3.Model.Statistics.Filters;
-using Elrevia.Together.Fusion.Utils.Query;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Together.InternalAPI.Diagnostics;
-using Elrevia.Together.InternalAPI.Resources.ResourcesAccess;
-using Elrevia.Together.InternalAPI.Diagnostics.Assert;
 
 using Elrevia.SCI;
 

@@ -9,7 +9,6 @@ using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
 
-using ProjectLanguage = Elrevia.Together.OpenAPI3.Model.Utils.ProjectLanguage; 
 using ModelSearchHelper = Elrevia.Together.OpenAPI3.Model.Utils.ModelSearchHelper; 
 using SciHelperAccess = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.OpenAPI3.SCI;

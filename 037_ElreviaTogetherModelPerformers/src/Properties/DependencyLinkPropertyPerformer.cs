@@ -10,7 +10,6 @@ using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
 using SciHelperAccess = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 
 using Elrevia.Together.ModelBasics.DesignPerformers;
-using Elrevia.Together.ModelBasics.Properties;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.InternalAPI.Diagnostics;
 

@@ -1,5 +1,4 @@
 using System;
-using Elrevia.Together.InternalAPI.Reflection;
 using System.Collections;
 using System.Collections.Generic;
 using Elrevia.Together.OpenAPI3.Model.Elements;

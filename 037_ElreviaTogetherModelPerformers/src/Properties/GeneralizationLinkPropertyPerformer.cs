@@ -1,5 +1,4 @@
 using System;
-using Elrevia.Together.InternalAPI.Reflection;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.SCI;

@@ -11,10 +11,8 @@ using SciHelperAccess = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using SciInheritance = Elrevia.SCI.SciInheritance;
 using SciProject     = Elrevia.SCI.SciProject;
 using SciType        = Elrevia.SCI.SciType;
-using SciTypeRef     = Elrevia.SCI.SciTypeRef;
 using SciElement     = Elrevia.SCI.SciElement;
 using SciTemplateInstantiation = Elrevia.SCI.SciTemplateInstantiation;
-using SciTemplateParameterList = Elrevia.SCI.SciTemplateParameterList;
 using SciSpecializedParameter = Elrevia.SCI.SciTemplateSpecializedParameter;
 
 namespace Elrevia.Together.ModelPerformers.Properties

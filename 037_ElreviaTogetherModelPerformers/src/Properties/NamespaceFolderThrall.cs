@@ -6,9 +6,6 @@ using VFS;
 
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.SCI;
-using Elrevia.Together.OpenAPI3.Model.Nav;
-using Elrevia.Together.OpenAPI3.IDECore.Paths;
-using Elrevia.Together.OpenAPI3.Model.Project;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 
 namespace Elrevia.Together.ModelPerformers.Properties{

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Elrevia.SCI;
 using Elrevia.Together.ModelPerformers.Basics;
-using Elrevia.Together.OpenAPI3.Config.IO;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;

@@ -1,11 +1,10 @@
 using System;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
 using System.Collections;
-using Elrevia.Together.OpenAPI3.Model.Modification;
 using System.Collections.Generic;
 
 namespace Elrevia.Together.ModelPerformers.Properties {

@@ -1,20 +1,10 @@
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
-using Elrevia.SES;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Exceptions;
 using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
-using Elrevia.Together.OpenAPI3.Model.Extension.Property;
 using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
-using Elrevia.Together.OpenAPI3.IDE3.Helpers;
-using Elrevia.Together.OpenAPI3.IDE3;
-using Elrevia.Together.OpenAPI3.Model.Elements.Extension;
-using Elrevia.Together.OpenAPI3.Model.Utils.Extension;
-using Elrevia.Together.OpenAPI3.Transaction;
-using Elrevia.Together.ModelPerformers.Impl;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.ModelBasics.BasicPerformers;
-using Elrevia.Together.DesignModel.DSModel.Interfaces;
 
 namespace Elrevia.Together.ModelPerformers.Properties {
   public class PostProjectPropertyPerformer : Elrevia.Together.ModelBasics.BasicPerformers.BasicPostPropertyPerformer {

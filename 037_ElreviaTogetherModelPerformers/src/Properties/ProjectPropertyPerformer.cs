@@ -1,9 +1,7 @@
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.IDE;
 using Elrevia.Together.ModelPerformers.Basics;
-using Elrevia.Together.ModelPerformers.Impl;
 using Elrevia.Together.DesignModel.DSModel;
 using IdeProjects=Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.IDECore.Project;

@@ -3,7 +3,7 @@ using Elrevia.Together.InternalAPI.Diagnostics;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
 using Elrevia.SCI;
 

@@ -11,7 +11,6 @@ using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
 using Elrevia.Together.OpenAPI3.SCI;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
 using Elrevia.Together.OpenAPI3.Model.Enums;
-using Elrevia.Together.ModelBasics.ScriptExecution;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.SCI;
 

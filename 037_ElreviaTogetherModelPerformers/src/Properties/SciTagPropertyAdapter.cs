@@ -1,8 +1,7 @@
 using Elrevia.SCI;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
-using Elrevia.Together.OpenAPI3.Model.Modification;
 using Elrevia.Together.ModelPerformers.Basics;
 
 

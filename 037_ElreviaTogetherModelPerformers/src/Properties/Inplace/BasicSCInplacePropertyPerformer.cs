@@ -8,9 +8,7 @@ using Elrevia.Together.ModelPerformers;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
 using Elrevia.Together.ModelPerformers.Properties;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
-using Elrevia.Together.OpenAPI3.Model.Utils.Constants;
-using Elrevia.Together.OpenAPI3.Model.Elements.Composite;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 
 namespace Elrevia.Together.ModelPerformers.Properties.Inplace
 {

@@ -6,7 +6,6 @@ using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.ModelBasics.BasicPerformers;
-using Elrevia.Together.ModelBasics.Basics;
 
 
 

@@ -7,7 +7,6 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
 using Elrevia.Together.ModelBasics.BasicPerformers;
-using Elrevia.Together.ModelBasics.Basics;
 using Elrevia.Together.ModelPerformers.Basics;
 using SciElement = Elrevia.SCI.SciElement;
 using SciReference = Elrevia.SCI.SciReference;

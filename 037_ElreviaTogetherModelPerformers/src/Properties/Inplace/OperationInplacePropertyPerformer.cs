@@ -1,5 +1,4 @@
 using Elrevia.SCI;
-using Elrevia.SCI.CSharp;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.OpenAPI3.Config;

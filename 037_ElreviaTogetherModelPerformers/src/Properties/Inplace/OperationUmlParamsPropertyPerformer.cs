@@ -1,11 +1,9 @@
 using Elrevia.SCI;
-using Elrevia.SCI.CSharp;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.Model.Utils.Factories;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
 using System;
 using System.Collections;
