@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils.UniqueName;
-using Elrevia.Together.OpenAPI3.SCI;
+using SciHelperAccess = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.SCI;
 namespace Elrevia.Together.ModelPerformers.Basics {

@@ -14,7 +14,7 @@ using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.IDECore;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
-using Elrevia.Together.OpenAPI3.SCI;
+using SciHelperAccess = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.InternalAPI.Diagnostics;
 using Elrevia.Together.InternalAPI.Util;
@@ -22,6 +22,7 @@ using Elrevia.Together.InternalAPI.Util.Persistence;
 
 namespace Elrevia.Together.ModelPerformers.Basics
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
   public class SciUtils
   {
     private const string ACCESS_PUBLISHED = "published";

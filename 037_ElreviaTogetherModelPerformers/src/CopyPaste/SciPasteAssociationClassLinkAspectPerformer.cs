@@ -13,6 +13,7 @@ using VetoException = Elrevia.Together.OpenAPI3.Model.Elements.VetoException;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	/// <summary>
 	/// Paste and move performer for association class link aspects.
 	/// </summary>

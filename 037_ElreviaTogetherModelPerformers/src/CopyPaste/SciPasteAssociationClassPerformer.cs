@@ -8,6 +8,7 @@ using DMAccess = Elrevia.Together.OpenAPI3.Model.Elements.ModelAccess;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	/// <include file='Doc/C#/SciPasteAssociationClassPerformer.cs.xml' path='AssociationClassPastePerformer/SciPasteAssociationClassPerformer/Class[@name="SciPasteAssociationClassPerformer"]/ClassExplain/*'/>
 	public class SciPasteAssociationClassPerformer : SciPasteNodePerformer
 	{

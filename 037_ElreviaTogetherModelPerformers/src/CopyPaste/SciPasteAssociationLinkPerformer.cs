@@ -7,6 +7,7 @@ using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	/// <include file='Doc/C#/SciPasteAssociationLinkPerformer.cs.xml' path='SciPasteAssociationLinkPerformerExplain/SciPasteAssociationLinkPerformer/Class[@name="SciPasteAssociationLinkPerformer"]/ClassExplain/*'/>
 	public class SciPasteAssociationLinkPerformer : SciPasteLinkPerformer
 	{

@@ -7,6 +7,7 @@ using System;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	/// <include file='Doc/C#/SciPasteGeneralizationLinkPerformer.cs.xml' path='SciPasteGeneralizationLinkPerformerExplain/SciPasteGeneralizationLinkPerformer/Class[@name="SciPasteGeneralizationLinkPerformer"]/ClassExplain/*'/>
 	public class SciPasteGeneralizationLinkPerformer : SciPasteLinkPerformer
 	{

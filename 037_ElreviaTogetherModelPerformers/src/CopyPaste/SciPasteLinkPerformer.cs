@@ -7,6 +7,7 @@ using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	/// <include file='Doc/C#/SciPasteLinkPerformer.cs.xml' path='SciPasteLinkPerformerExplain/SciPasteLinkPerformer/Class[@name="SciPasteLinkPerformer"]/ClassExplain/*'/>
 	public class SciPasteLinkPerformer : SciPastePerformer
 	{

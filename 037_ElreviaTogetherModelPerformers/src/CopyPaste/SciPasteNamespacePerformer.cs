@@ -17,6 +17,7 @@ using Sci = Elrevia.SCI;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
     /// <summary>
     /// Pastes a namespace as a new entity, then rebuilds its child namespaces, diagrams,
     /// default-diagram shapes and dependency links, recording old-to-new IDs in the clipboard

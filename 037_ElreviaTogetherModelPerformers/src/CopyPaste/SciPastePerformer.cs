@@ -18,6 +18,7 @@ using VetoException = Elrevia.Together.OpenAPI3.Model.Elements.VetoException;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	/// <summary>
 	/// Base performer for copying and moving elements that are backed by SCI code elements
 	/// </summary>

@@ -7,7 +7,7 @@ using Elrevia.Together.InternalAPI;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using Elrevia.Together.OpenAPI3.SCI;
 #endregion
 namespace Elrevia.Together.ModelPerformers.Create
 {

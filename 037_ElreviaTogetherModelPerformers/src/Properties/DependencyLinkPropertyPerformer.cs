@@ -15,6 +15,7 @@ using Elrevia.Together.InternalAPI.Diagnostics;
 
 namespace Elrevia.Together.ModelPerformers.Properties
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	/// <summary>
 	/// An automatically created dependency link is computed from its endpoints and is read-only;
 	/// any other link is handled by the base performer.

@@ -8,6 +8,7 @@ using System.Collections;
 
 namespace Elrevia.Together.ModelPerformers.Properties
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
     /// <summary>
     /// Property performer for generalization links. Links owned by actors or use cases are read
     /// from the design model, and other links are read from source code.

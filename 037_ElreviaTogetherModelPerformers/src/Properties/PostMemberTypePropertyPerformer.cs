@@ -6,6 +6,7 @@ using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 
 namespace Elrevia.Together.ModelPerformers.Properties {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
   public class PostMemberTypePropertyPerformer : Elrevia.Together.ModelBasics.BasicPerformers.BasicPostPropertyPerformer {
 
     /// <summary>
