@@ -23,7 +23,8 @@ namespace Elrevia.SCI
         DotNet = Library,
         MODEL = 3,
         psI_PROJECT_KIND_VS_SOLUTION = 4,
-        INetLibrary = Library
+        INetLibrary = Library,
+        SCI_PROJECT = Project, SciProjectKind_Source = Project, SciProjectKind_Library = Library, USED = Library, ExternalImports = Library
     }
 
     /// <summary>

@@ -151,7 +151,14 @@ namespace Elrevia.SCI
         spMessage = DelphiMessage, spNull = Default, spOverload = Overloads, spPackage = Internal, spProcedure = Procedure,
         spPublished = Published, spReintroduce = New, spStrictPrivate = StrictPrivate, spStrictProtected = StrictProtected,
         spVirtualAbstract = Abstract, var = Parameter_ByRef,
-        B_CLASS = ClassOf, B_HELPER = ClassHelper
+        B_CLASS = ClassOf, B_HELPER = ClassHelper,
+        // Spellings of the model performers (037)
+        SCI_PUBLIC = Public, SCI_PRIVATE = Private, SCI_PROTECTED = Protected, SCI_INTERNAL = Internal, PUBLISHED = Published, NO_VISIBILITY = ImplicitVisibility,
+        NEW = New, EXTERNAL = Extern, LEAF = Sealed, Pure_virtual = Abstract, VOLATILE = Volatile, READ_ONLY = ReadOnly, READ_ONLY_MODIFIER = ReadOnly,
+        WRITE_ONLY = WriteOnly, OP_Overloaded = Overloads, IsSub = Procedure, SETSubroutine = Procedure,
+        Property_in = Parameter_In, Property_out = Parameter_Out, Property_ref = Parameter_ByRef, Property_byval = Parameter_ByValue,
+        Property_const = Parameter_Const, Property_optional = Parameter_Optional, Property_params = Parameter_Params,
+        IsNotImplemented = spVarArgs + 1, MIXIN, NativeInterface
     }
 
     /// <summary>

@@ -131,7 +131,8 @@ namespace Elrevia.SCI {
         Added = Created,
         Modified = Changed,
         Removed = Deleted,
-        DELTA = Changed
+        DELTA = Changed,
+        SciChangeAdded = Created, SciChangeChanged = Changed, SciChangeDeleted = Deleted, SciChangeRenamed = Renamed, SciChangeNoDelta = Renamed + 1
     }
 
     public interface SciClass :
@@ -415,7 +416,8 @@ namespace Elrevia.SCI {
 
         Members,
 
-        Inheritances
+        Inheritances,
+        SciElements = Any
     }
 
     public interface SciDirectInitExpression :
@@ -438,7 +440,8 @@ namespace Elrevia.SCI {
         ExternAlias,
         Include,
         USES_KIND = Uses, USING = Using, ALIAS = Alias, SCI_USING_DIRECTIVE = Using, SCI_ALIAS_DIRECTIVE = Alias, IMPORT = Using,
-        dkUses = Uses
+        dkUses = Uses,
+        USES = Uses
     }
 
     public interface SciElement :
@@ -633,7 +636,19 @@ namespace Elrevia.SCI {
         STORAGE_GLOBAL = Module, MemberPackage = Namespace, Package = Namespace, CompoundMemberGroup = Indexer,
         PROPERTY_OR_INDEXER = Property, MemberSubroutine = Procedure, StaticInitializer = Initialized, EnumerationMember = SCI_KIND_ENUM_CONSTANT,
         // The kind of a class without a name (021 skips it when looking for the scope of an offset).
-        ANONYMOUS_CLASS = LibraryObject + 1
+        ANONYMOUS_CLASS = LibraryObject + 1,
+        // Spellings of the model performers (037)
+        CLASS_OR_STRUCT = Class, INTERFACE_PART = DispInterface, InterfaceType = Interface, DATA_TYPE = TypeDef, SCI_TYPEDEF = TypeDef,
+        PACKAGE = Namespace, OPERATOR = Operator, INHERITANCE = Inheritance, ENUM_CONSTANT = SCI_KIND_ENUM_CONSTANT,
+        ENUMERATIONCONSTANT = SCI_KIND_ENUM_CONSTANT, PROTOINTERFACE = Protocol, ACCESSORFUNCTION = Property_Get, MODIFIERFUNCTION = Property_Set,
+        Function_Get = Property_Get, Function_Set = Property_Set, SciPropertyGetter = Property_Get, SciPropertyASetter = Property_Set,
+        INPUT = Property_Let, OUTPUT = Property_Get, METConstructor = Constructor, SCI_CSHARP_CONSTRUCTOR = Constructor, SCI_CSHARP_DESTRUCTOR = Destructor,
+        OperationDef = Operator, OperationRealization = Inheritance, SciField = Field, SciMethod = Method, SciCompoundMember = Property,
+        SciEnumMember = SCI_KIND_ENUM_CONSTANT, SciEvent = Event, SciClass = Class, SciInterface = Interface, SciStruct = Struct, SciEnum = Enum,
+        SciDelegate = Delegate, SciNamespace = Namespace, SciTypeDef = TypeDef, SciUnionTypedef = Union, SciReference = SciElementKindReference,
+        ARRAY = ANONYMOUS_CLASS + 1, MANAGED_ARRAY, POINTER, REFERENCE_TO, PRIMITIVE, THUNK, INTERFACEENTRY, COMPOUND, STRUCT_BIT_FIELD_DECLARATION,
+        STRUCT_METHOD, STRUCT_OPERATOR, ABSTRACT_CLASS, SCI_ASSOCIATION, SCI_MULTIPLE_ASSOCIATION, ASSOCIATION_LINK_ELEMENT, SciAssociation,
+        SciAttribute, SciReception, SciPackage
     }
 
     public interface SciEventHandlingStatement :

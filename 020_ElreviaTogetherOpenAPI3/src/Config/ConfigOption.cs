@@ -216,7 +216,8 @@ namespace Elrevia.Together.OpenAPI3.Config {
 		///Language
 		///</summary>
 		Language = 2,
-		Signature = UML
+		Signature = UML,
+		UML_STYLE = UML, DGR_MEMBER_UML_FORMAT = UML, DEFAULT_STYLE = Language, DGR_MEMBER_LANGUAGE_FORMAT = Language, MEMBER_FORMAT_LANGUAGE = Language
 	}
 
 	/// <summary>

@@ -11,5 +11,8 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Implementation = 3,
 		Medium = Design,
 		High = Implementation,
+		NAME_ONLY = Analysis, PARTIAL_DETAIL = Design, COMPLETE_DETAIL = Implementation,
+		DETAIL_SHORT = Analysis, DETAIL_NORMAL = Design, DETAIL_ALL = Implementation,
+		DIAGRAM_DETAIL_MINIMUM = Analysis, DIAGRAM_DETAIL_MEDIUM = Design, DIAGRAM_DETAIL_MAXIMUM = Implementation,
 	}
 }
