@@ -579,7 +579,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     /// <summary>
     /// Points references to elements of the renamed project at the new project name.
     /// </summary>
-    internal void RenameProjectReferences(string oldProjectName, string newProjectName) {
+    public void RenameProjectReferences(string oldProjectName, string newProjectName) {
       string oldProject = UniqueNameUtil.buildProjectPUIN(oldProjectName, false);
       string newProject = UniqueNameUtil.buildProjectPUIN(newProjectName, false);
       string oldPart = ":" + UniqueNameUtil.getExternalProjectName(oldProjectName) + ":";

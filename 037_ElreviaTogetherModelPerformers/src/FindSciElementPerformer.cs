@@ -60,7 +60,7 @@ namespace Elrevia.Together.ModelPerformers
     protected override UniqueNameDescriptor FindElement(string uin)
     {
       //special handling for AssociationClassConnectorLinkPerformer
-      String[] qualifiedName = UniqueNameUtil.extractAssociationClassUin(uin);
+      String qualifiedName = UniqueNameUtil.extractAssociationClassUin(uin);
       if (qualifiedName != null) return null;
 
       // decompose uin into qualified name of element and its possible host project name (if specified)

@@ -172,7 +172,7 @@ namespace Elrevia.Together.ModelPerformers
 					string element = null;
 					string modelUin = null;
 					string kind = null;
-					string[] item;
+					string item;
 					// The link name is split into parts and rebuilt with the old qualified name.
 					// For a renamed link this yields the name the model still holds; when no
 					// rebuilt name comes back, the current name is used instead.

@@ -66,7 +66,7 @@ namespace Elrevia.Together.ModelPerformers.Basics {
 			// Deletion does not suppress recomputation here. A changed timestamp always produces a
 			// fresh uin, even for a deleted element.
 			if (myUinTimestamp != mySciElement.TimeStamp || myCachedUin == null) {
-				String newUin = SciHelper.getAssociationClassLinkAspectUin(mySciElement);
+				String newUin = ((SciHelperEx)SciHelper).getAssociationClassLinkAspectUin(mySciElement);
 				// Reference comparison on strings. A freshly built equal uin is treated as a
 				// change.
 				if (newUin != myCachedUin) {

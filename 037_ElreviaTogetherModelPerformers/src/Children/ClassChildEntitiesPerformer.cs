@@ -81,7 +81,7 @@ namespace Elrevia.Together.ModelPerformers.Children
 			{
 				return;
 			}
-			IDSDiagramElement[] diagElements = diag.GetChildElements();
+			System.Collections.ICollection diagElements = diag.GetChildElements();
 			foreach (IDSDiagramElement tarDSElem in diagElements)
 			{
 				// Only diagram elements whose metaclass is Dependency Link are taken.
@@ -582,7 +582,6 @@ namespace Elrevia.Together.ModelPerformers.Children
 			// member kind is skipped before the costlier resolve step.
 			switch (element.Kind)
 			{
-				case SciElementKind.ATTRIBUTE:
 				case SciElementKind.FIELD:
 				case SciElementKind.PROPERTY:
 					//MSIL fields are aspects so linkAspect and linkStart share the same UIN

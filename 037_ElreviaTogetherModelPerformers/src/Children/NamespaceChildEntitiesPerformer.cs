@@ -66,7 +66,7 @@ namespace Elrevia.Together.ModelPerformers.Children
 		private IDSDiagram GetDefaultDiagram(Entity parent)
 		{
 			IDSDiagram dsDiagram = null;
-			String[] lists = DMPerformerUtil.GetProjectPackagePath(parent);
+			String lists = DMPerformerUtil.GetProjectPackagePath(parent);
 			IDSModel dsModel = DesignModelAccess.Model;
 			IDSPackage dsPackage = 
 				dsModel.FindByUid(parent.getUniqueName().getUin())

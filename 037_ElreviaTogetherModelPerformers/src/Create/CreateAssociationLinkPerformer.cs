@@ -75,7 +75,7 @@ namespace Elrevia.Together.ModelPerformers.Create
 			else if (sciDestination is SciTemplateInstantiation)
 			{
 				sciDestnDeclaredInNsQual = 
-					((SciTemplateInstantiation)sciDestination).InstantiatedTemplate.ContainingNamespace.QualifiedName;
+					((SciClass)((SciTemplateInstantiation)sciDestination).InstantiatedTemplate).ContainingNamespace.QualifiedName;
 			}
 
 			SciElement cdeTemplate = null;
@@ -129,7 +129,7 @@ namespace Elrevia.Together.ModelPerformers.Create
 			chilRegclass = SciUtils.AssociationLink.AdjustRegistrationClass(source, destination, chilRegclass);
 			if (base.CanCreate(parent, chilRegclass, template, source, destination))
 			{
-				ModelAccess modelAccess = ModelAccess.getInstance();      
+				Model modelAccess = ModelAccess.getInstance();      
 				MetaInfo mi_begin = modelAccess.getMetaInfo(source);
                
 				// A struct may not hold an association to itself; any other self-link or

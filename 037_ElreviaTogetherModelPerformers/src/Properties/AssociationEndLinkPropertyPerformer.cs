@@ -259,7 +259,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
                     SciUtils.Generics.collectGenericSpecializationParameters(templateInst, genAssocParams);
                 }
             }
-            PropertyEnumerationMerger merger = PropertyEnumerationMerger.createMerged(new PropertyEnumeration[2] { 
+            PropertyEnumeration merger = PropertyEnumerationMerger.createMerged(new PropertyEnumeration[2] { 
                 enumeration, EnumerationConverter.CreatePropertyEnumeration(genAssocParams) });
 
             return merger;

@@ -110,10 +110,10 @@ namespace Elrevia.Together.ModelPerformers.Properties {
 						retVal = SciUtils.GetUsingText(sciClass);
 						break;
 					case "$generic_parameters_text" :
-						retVal = retrieveTemplateParametersText(sciClass);
+						retVal = retrieveTemplateParametersText((SciTemplate)sciClass);
 						break;
 					case "$generic_constraints_text" :
-						retVal = retrieveTemplateConstraintsText(sciClass);
+						retVal = retrieveTemplateConstraintsText((SciTemplate)sciClass);
 						break;
 					default :
 						retVal = base.GetValue(element, propName);
@@ -149,13 +149,13 @@ namespace Elrevia.Together.ModelPerformers.Properties {
 						retVal = true;
 						break;
 					case "$generic_parameters_text" :
-						retVal = sciClass.TemplateParameterList.CanSetText(propValue);
+						retVal = ((SciTemplate)sciClass).TemplateParameterList.CanSetText(propValue);
 						break;
 					case "$generic_constraints_text" :
 						// An empty constraints text means "remove the clause", so it is passed on
 						// as null.
 						string generic_constraints_text = (propValue == System.String.Empty) ? null : propValue;
-						retVal = sciClass.Constraints.CanSetText(generic_constraints_text);
+						retVal = ((SciTemplate)sciClass).Constraints.CanSetText(generic_constraints_text);
 						break;
 					default :
 						retVal = base.CanSetValue(element, propName, propValue, template);
@@ -206,7 +206,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
 						bResult = SciUtils.AddUsing(sciClass, actualRequestValue);
 						break;
 					case "$generic_parameters_text" :
-						sciClass.TemplateParameterList.Text = actualRequestValue;
+						((SciTemplate)sciClass).TemplateParameterList.Text = actualRequestValue;
 						bResult = true;
 						break;
 					case "$generic_constraints_text" :
@@ -214,7 +214,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
 						// Reports null, not an empty string, after the constraints clause is
 						// removed.
 						actualRequestValue = generic_constraints_text;
-						sciClass.Constraints.Text = actualRequestValue;
+						((SciTemplate)sciClass).Constraints.Text = actualRequestValue;
 						bResult = true;
 						break;
 					default :
@@ -284,7 +284,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
 					}
 				}
 				if ((propName == null) || (propName == "$generic_parameters")){
-					retrieveGenericParameters(sciClass, buffer);
+					retrieveGenericParameters((SciTemplate)sciClass, buffer);
 				}
 				if ((propName == null) || (propName == "$file")){
 					retrieveFiles(sciClass, buffer);

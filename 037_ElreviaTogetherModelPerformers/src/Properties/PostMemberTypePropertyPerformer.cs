@@ -17,7 +17,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
       Entity entity = element as Entity;
       SciMember myMember = SciHelper.FindSciElement(element) as SciMember;
       if (myMember != null) {
-        SciObject associationEnd = Elrevia.Together.ModelPerformers.Basics.SciUtils.GetAssociationLinkDestination(myMember);
+        Element associationEnd = Elrevia.Together.ModelPerformers.Basics.SciUtils.GetAssociationLinkDestination(myMember);
         Entity linkableOwner = associationEnd as Entity;
         if (linkableOwner != null) {
           //find the corresponding link class

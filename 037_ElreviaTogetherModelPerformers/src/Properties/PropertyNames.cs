@@ -105,4 +105,10 @@ namespace Elrevia.Together.ModelPerformers.Properties
 		public const string G_CONSTRAINT_REFUIN_PROPERTY = "$constraintRefUin";
 		public const string G_SPEC_PROPERTY = "$specialization";
 	}
+
+	/// <summary> The log category the performers trace their exceptions under.</summary>
+	internal struct DiagnosticLogNames
+	{
+		public const string ModelPerformers = "ModelPerformers";
+	}
 }

@@ -333,6 +333,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
                         result = true;
                         break;
                     case "$Params":
+                    {
                         SciCompoundMember propertyMember = SciUtils.FindCodeElement(element) as SciCompoundMember;
                         SciElement setter = GetAccessorReferencedElement(propertyMember, SciElementKind.SciPropertyASetter);
                         SciElement getter = GetAccessorReferencedElement(propertyMember, SciElementKind.SciPropertyGetter);
@@ -346,6 +347,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
                             propagate = true;
                         }
                         break;
+                    }
                     default:
                         addedProperty = base.SetValue(element, propName, value, template);
                         result = true;

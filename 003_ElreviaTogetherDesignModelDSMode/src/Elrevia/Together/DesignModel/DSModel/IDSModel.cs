@@ -167,5 +167,6 @@ namespace Elrevia.Together.DesignModel.DSModel {
         void disableNotificationListener();
         void enableNotificationListener();
         object accept(IDSVisitor visitor);
+        void RenameProjectReferences(string oldProjectName, string newProjectName);
     }
 }
