@@ -5,14 +5,14 @@ using Elrevia.SCI.Impl;
 using Elrevia.SCI.Impl.Delphi;
 using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.Together.ModelPerformers.Basics;
+using Elrevia.Together.OpenAPI3.Model.Elements;
 using Moq;
 using VFS;
 using Xunit;
 
 namespace Elrevia.Together.ModelPerformers.Tests
 {
-    // The create performers make their code through SciUtils: a new type is made by the source
-    // model's factory and pasted into the unit.
+    // The performers bind the source model's elements to the model through descriptors made by SciUtils.
     public class SciUtilsTests
     {
         const string Unit1 =
@@ -57,26 +57,14 @@ namespace Elrevia.Together.ModelPerformers.Tests
         }
 
         [Fact]
-        public void NewClassIsWrittenIntoTheUnit()
-        {
-            var file = new Mock<PlatformFile>();
-            SciProject project = Open(file, Unit1);
-            SciNamespace unit = project.FindClass("Unit1.TShape").ContainingNamespace;
-
-            SciClass created = SciUtils.AddNewType(unit, SciElementKind.CLASS, null);
-
-            Assert.NotNull(created);
-            Assert.Contains(created, unit.Classes.Cast<SciClass>());
-            Assert.Contains(created.Name + " = class", file.Object.Text);
-        }
-
-        [Fact]
-        public void NewTypeInAMemberIsRefused()
+        public void ClassOfTheUnitGetsAClassDescriptor()
         {
             SciProject project = Open(new Mock<PlatformFile>(), Unit1);
-            SciElement draw = (SciElement)project.FindClass("Unit1.TShape").Methods.Cast<object>().First();
 
-            Assert.Null(SciUtils.AddNewType(draw, SciElementKind.CLASS, null));
+            UniqueNameDescriptor descriptor = SciUtils.CreateUNDescriptor(project.FindClass("Unit1.TShape"));
+
+            Assert.Equal("Class", descriptor.getMetaclass());
+            Assert.Equal("TShape", descriptor.getName());
         }
     }
 }
