@@ -4,11 +4,11 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using BC = Elrevia.SCI;
-using AssnC = Elrevia.SCI.CSharp.AssociationClass;
 using DMAccess = Elrevia.Together.OpenAPI3.Model.Elements.ModelAccess;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	/// <include file='Doc/C#/SciPasteAssociationClassPerformer.cs.xml' path='AssociationClassPastePerformer/SciPasteAssociationClassPerformer/Class[@name="SciPasteAssociationClassPerformer"]/ClassExplain/*'/>
 	public class SciPasteAssociationClassPerformer : SciPasteNodePerformer
 	{

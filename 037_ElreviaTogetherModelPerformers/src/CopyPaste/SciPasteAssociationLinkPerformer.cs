@@ -1,12 +1,13 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.ModelPerformers.Basics;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using BC = Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	/// <include file='Doc/C#/SciPasteAssociationLinkPerformer.cs.xml' path='SciPasteAssociationLinkPerformerExplain/SciPasteAssociationLinkPerformer/Class[@name="SciPasteAssociationLinkPerformer"]/ClassExplain/*'/>
 	public class SciPasteAssociationLinkPerformer : SciPasteLinkPerformer
 	{

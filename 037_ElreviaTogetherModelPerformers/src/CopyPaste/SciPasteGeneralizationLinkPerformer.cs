@@ -1,15 +1,13 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.ModelPerformers.Basics;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using BC = Elrevia.SCI;
 using System;
-using CInterface = Elrevia.SCI.CSharp.Interface;
-using CPlusProject = Elrevia.SCI.Language.CPlusProject;
-using CLink = Elrevia.SCI.CLink;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	/// <include file='Doc/C#/SciPasteGeneralizationLinkPerformer.cs.xml' path='SciPasteGeneralizationLinkPerformerExplain/SciPasteGeneralizationLinkPerformer/Class[@name="SciPasteGeneralizationLinkPerformer"]/ClassExplain/*'/>
 	public class SciPasteGeneralizationLinkPerformer : SciPasteLinkPerformer
 	{

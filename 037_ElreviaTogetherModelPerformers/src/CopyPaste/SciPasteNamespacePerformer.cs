@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-using Elrevia.Studio.EATS;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.InternalAPI.SciService;
 using Elrevia.Together.ModelBasics.DesignPerformers;
@@ -11,14 +10,14 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
-using Elrevia.Together.OpenAPI3.Services;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
 
 using Sci = Elrevia.SCI;
 
 namespace Elrevia.Together.ModelPerformers.CopyPaste
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
     /// <summary>
     /// Pastes a namespace as a new entity, then rebuilds its child namespaces, diagrams,
     /// default-diagram shapes and dependency links, recording old-to-new IDs in the clipboard

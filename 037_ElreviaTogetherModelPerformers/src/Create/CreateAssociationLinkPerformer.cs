@@ -3,13 +3,11 @@ using System;
 using System.Collections;
 
 using Elrevia.SCI;
-using Elrevia.Together.InternalAPI.Elements.SCI2;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.ModelPerformers.Basics;
-using Elrevia.Together.ModelPerformers.Navigation;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using Elrevia.Together.OpenAPI3.SCI;
 #endregion
 namespace Elrevia.Together.ModelPerformers.Create
 {
@@ -77,7 +75,7 @@ namespace Elrevia.Together.ModelPerformers.Create
 			else if (sciDestination is SciTemplateInstantiation)
 			{
 				sciDestnDeclaredInNsQual = 
-					((SciTemplateInstantiation)sciDestination).InstantiatedTemplate.ContainingNamespace.QualifiedName;
+					((SciClass)((SciTemplateInstantiation)sciDestination).InstantiatedTemplate).ContainingNamespace.QualifiedName;
 			}
 
 			SciElement cdeTemplate = null;
@@ -131,7 +129,7 @@ namespace Elrevia.Together.ModelPerformers.Create
 			chilRegclass = SciUtils.AssociationLink.AdjustRegistrationClass(source, destination, chilRegclass);
 			if (base.CanCreate(parent, chilRegclass, template, source, destination))
 			{
-				ModelAccess modelAccess = ModelAccess.getInstance();      
+				Model modelAccess = ModelAccess.getInstance();      
 				MetaInfo mi_begin = modelAccess.getMetaInfo(source);
                
 				// A struct may not hold an association to itself; any other self-link or

@@ -10,12 +10,12 @@ using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
 using SciHelperAccess = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 
 using Elrevia.Together.ModelBasics.DesignPerformers;
-using Elrevia.Together.ModelBasics.Properties;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.InternalAPI.Diagnostics;
 
 namespace Elrevia.Together.ModelPerformers.Properties
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	/// <summary>
 	/// An automatically created dependency link is computed from its endpoints and is read-only;
 	/// any other link is handled by the base performer.

@@ -1,5 +1,4 @@
 using System;
-using Elrevia.Together.InternalAPI.Reflection;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.SCI;
@@ -9,6 +8,7 @@ using System.Collections;
 
 namespace Elrevia.Together.ModelPerformers.Properties
 {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
     /// <summary>
     /// Property performer for generalization links. Links owned by actors or use cases are read
     /// from the design model, and other links are read from source code.

@@ -1,20 +1,12 @@
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
-using Elrevia.SES;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Exceptions;
 using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
-using Elrevia.Together.OpenAPI3.Model.Extension.Property;
 using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
-using Elrevia.Together.OpenAPI3.IDE3.Helpers;
-using Elrevia.Together.OpenAPI3.IDE3;
-using Elrevia.Together.OpenAPI3.Model.Elements.Extension;
-using Elrevia.Together.OpenAPI3.Model.Utils.Extension;
-using Elrevia.Together.OpenAPI3.Transaction;
-using Elrevia.Together.ModelPerformers.Impl;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 
 namespace Elrevia.Together.ModelPerformers.Properties {
+	using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
   public class PostMemberTypePropertyPerformer : Elrevia.Together.ModelBasics.BasicPerformers.BasicPostPropertyPerformer {
 
     /// <summary>
@@ -25,7 +17,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
       Entity entity = element as Entity;
       SciMember myMember = SciHelper.FindSciElement(element) as SciMember;
       if (myMember != null) {
-        SciObject associationEnd = Elrevia.Together.ModelPerformers.Basics.SciUtils.GetAssociationLinkDestination(myMember);
+        Element associationEnd = Elrevia.Together.ModelPerformers.Basics.SciUtils.GetAssociationLinkDestination(myMember);
         Entity linkableOwner = associationEnd as Entity;
         if (linkableOwner != null) {
           //find the corresponding link class

@@ -3,7 +3,7 @@ using Elrevia.Together.InternalAPI.Diagnostics;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
 using Elrevia.SCI;
 
@@ -333,6 +333,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
                         result = true;
                         break;
                     case "$Params":
+                    {
                         SciCompoundMember propertyMember = SciUtils.FindCodeElement(element) as SciCompoundMember;
                         SciElement setter = GetAccessorReferencedElement(propertyMember, SciElementKind.SciPropertyASetter);
                         SciElement getter = GetAccessorReferencedElement(propertyMember, SciElementKind.SciPropertyGetter);
@@ -346,6 +347,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
                             propagate = true;
                         }
                         break;
+                    }
                     default:
                         addedProperty = base.SetValue(element, propName, value, template);
                         result = true;

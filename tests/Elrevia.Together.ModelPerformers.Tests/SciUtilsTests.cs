@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.Linq;
+using Elrevia.SCI;
+using Elrevia.SCI.Impl;
+using Elrevia.SCI.Impl.Delphi;
+using Elrevia.Studio.Delphi.STAPI;
+using Elrevia.Together.ModelPerformers.Basics;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Moq;
+using VFS;
+using Xunit;
+
+namespace Elrevia.Together.ModelPerformers.Tests
+{
+    // The performers bind the source model's elements to the model through descriptors made by SciUtils.
+    public class SciUtilsTests
+    {
+        const string Unit1 =
+            "unit Unit1;\r\n" +
+            "\r\n" +
+            "interface\r\n" +
+            "\r\n" +
+            "type\r\n" +
+            "  TShape = class(TObject)\r\n" +
+            "  public\r\n" +
+            "    procedure Draw;\r\n" +
+            "  end;\r\n" +
+            "\r\n" +
+            "implementation\r\n" +
+            "\r\n" +
+            "procedure TShape.Draw;\r\n" +
+            "begin\r\n" +
+            "end;\r\n" +
+            "\r\n" +
+            "end.\r\n";
+
+        static SciProject Open(Mock<PlatformFile> file, string text)
+        {
+            SciModelImpl.Init();
+            file.SetupProperty(f => f.Text, text);
+            file.Setup(f => f.FullName).Returns("Unit1.pas");
+            file.Setup(f => f.Name).Returns("Unit1.pas");
+            file.Setup(f => f.IsSource).Returns(true);
+            var pp = new Mock<PlatformProject>();
+            pp.Setup(p => p.Files).Returns(new[] { file.Object });
+            pp.Setup(p => p.AllFileNames).Returns(new[] { "Unit1.pas" });
+            pp.Setup(p => p.Defines).Returns(new string[0]);
+            pp.Setup(p => p.DefaultNamespace).Returns("");
+            pp.Setup(p => p.Language).Returns("delphi");
+            pp.Setup(p => p.Name).Returns("Project1");
+            pp.Setup(p => p.References).Returns(new List<PlatformReference>());
+            pp.Setup(p => p.GetService(typeof(IProjectParseManager))).Returns(new ProjectParseManager());
+            file.Setup(f => f.Project).Returns(pp.Object);
+            DelphiProject project = new DelphiProject(pp.Object);
+            project.EnsureProjectLoaded();
+            return project;
+        }
+
+        [Fact]
+        public void ClassOfTheUnitGetsAClassDescriptor()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+
+            UniqueNameDescriptor descriptor = SciUtils.CreateUNDescriptor(project.FindClass("Unit1.TShape"));
+
+            Assert.Equal("Class", descriptor.getMetaclass());
+            Assert.Equal("TShape", descriptor.getName());
+        }
+    }
+}
