@@ -4,14 +4,9 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Collections;
 using System.Windows.Forms;
-using Elrevia.Together.Util;
-using Elrevia.Together.Tools;
-using Elrevia.Together.Factory;
-using Elrevia.Together.Localization;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.OpenAPI3.ModelView;
-using Elrevia.Together.OpenAPI3.Model.Routines;
 using Elrevia.Together.InternalAPI.UI.Choosers;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
@@ -449,6 +444,7 @@ namespace Elrevia.Together.HyperLinks {
 		private Hashset    myBannedMetaTypes = new Hashset();
 
 		//Controls constructed by the designer
+		private System.ComponentModel.Container components = null;
 		private System.Windows.Forms.TabPage tpExternalDoc;
 		private System.Windows.Forms.Button btnClear;
 		private System.Windows.Forms.Button btnUrl;

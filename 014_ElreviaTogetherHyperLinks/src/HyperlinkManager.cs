@@ -8,18 +8,12 @@ using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
 using EnumerationAdapter = Elrevia.Together.OpenAPI3.Model.Utils.Enums.EnumerationAdapter;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.Model.Configuration.Properties;
 using Elrevia.Together.InternalAPI.Diagnostics;
-using Elrevia.Together.OpenAPI3.Model.Diagram;
-using Elrevia.Together.OpenAPI3.Model.DesignModel;
 using Elrevia.Together.OpenAPI3.Diagram;
-using Elrevia.Together.DesignModel.DSModel.DSUtils;
-using Elrevia.Together.OpenAPI3.Model.Utils.Dependency;
-using Elrevia.Together.OpenAPI3.Model.Perspective;
+using static Elrevia.Together.DesignModel.DSModel.DSUtils;
 using Elrevia.Together.OpenAPI3.Model.Extension;
 using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
-using Elrevia.Together.OpenAPI3.Implementation;
-using Elrevia.Together.VFS;
+using VFS;
 using Elrevia.Together.OpenAPI3.IDECore;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.Actions;
@@ -279,7 +273,7 @@ namespace Elrevia.Together.HyperLinks
 				{
                     if (element is ReferenceCollection )
 					{
-                        string uin = element.getUniqueName().getID();
+                        string uin = element.getUniqueName().getUin();
                         IDiagram diagram = DiagramManagerAccess.Manager.openDiagram( element as ReferenceCollection );
 						if ( diagram != null)
 						{
@@ -918,7 +912,7 @@ namespace Elrevia.Together.HyperLinks
         /// References are skipped. Each link goes through RemoveHyperlink, so back links on target
         /// elements are cleared too.
         /// </summary>
-        private void DeleteAllHyperlinkFromElement(Element element)
+        internal void DeleteAllHyperlinkFromElement(Element element)
         {
             if (element == null)
             {

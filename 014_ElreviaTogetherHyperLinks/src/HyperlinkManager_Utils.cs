@@ -4,15 +4,11 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Implementation;
-using Elrevia.Together.OpenAPI3.Model.Perspective;
-using Elrevia.Together.OpenAPI3.Model.Utils.Dependency;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
-using Elrevia.Together.VFS;
+using VFS;
 using Elrevia.Together.OpenAPI3.Actions;
 using System.Collections;
 using Elrevia.Together.OpenAPI3.Model.Extension;
-using Elrevia.Together.OpenAPI3.Model.Diagram;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.InternalAPI.Diagnostics;
 

@@ -1,8 +1,7 @@
 using System;
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.ModuleManager;
-using Elrevia.Together.DesignModel.DSModel.DSUtils;
-using Elrevia.Together.OpenAPI3.Dispatcher;
+using static Elrevia.Together.DesignModel.DSModel.DSUtils;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.ModelPerformers.Properties;
 using Elrevia.Together.HyperLinks.ModelPerformers;
@@ -60,8 +59,8 @@ namespace Elrevia.Together.HyperLinks
 			oProvider.addPerformer(
 				"PostMove", "mf:Namespace", oPostMovePerformer );
 
-			ExtensionManagerAccess.Manager.Load( oProvider,
-				new HyperLinkActionsExtensionProvider( GROUP ) );
+			ExtensionManagerAccess.Manager.Load( new IExtensionProvider[] { oProvider,
+				new HyperLinkActionsExtensionProvider( GROUP ) } );
 
 			HyperlinkManagerAccess.HyperlinkManager = new HyperlinkManager();
 		}

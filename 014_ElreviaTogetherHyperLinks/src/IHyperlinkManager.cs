@@ -65,6 +65,13 @@ namespace Elrevia.Together.HyperLinks
 		IUrlItem CreateUrlItem(string urlPart, UrlType type);
 
 		/// <summary>
+		/// Gets Url Item that links to the given <c>element</c>.
+		/// </summary>
+		/// <param name="element"></param>
+		/// <returns>element IUrlItem</returns>
+		IUrlItem CreateUrlItem(Element element);
+
+		/// <summary>
 		/// Determines if hyperlink referes to element from other project.
 		/// </summary>
 		/// <param name="anchor"> specifies anchor element of hyperlink</param>

@@ -3,8 +3,6 @@ using System.Windows.Forms;
 
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Diagram;
-using Elrevia.Together.OpenAPI3.Model.DesignModel;
-using Elrevia.Together.OpenAPI3.Model.Perspective;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.Actions;
@@ -32,5 +30,7 @@ namespace Elrevia.Together.HyperLinks
 		/// File type
 		/// </summary>
 		FILE = 3,
+		File = FILE,
+		Web = HTTP,
 	}
 }
