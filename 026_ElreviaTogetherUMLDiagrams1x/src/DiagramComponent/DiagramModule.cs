@@ -6,7 +6,6 @@ using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.ModelBasics.DesignPerformers.PropertyReference;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-using Elrevia.Together.OpenAPI3.ModuleManager.Actions;
 using Elrevia.Together.UMLDiagrams1x.DiagramComponent.ModelPerformers;
 using Elrevia.Together.UMLDiagrams1x.DiagramComponent.Shapes;
 

@@ -16,7 +16,6 @@ using Elrevia.Together.UMLDiagrams1x.DiagramDeployment.Actions;
 
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
-using Elrevia.Together.DrawingSurface.Shapes.Base;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;

@@ -4,9 +4,7 @@ using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.OpenAPI3.Diagrams;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-using Elrevia.Together.UMLDiagrams1x.ClassDiagrams.Actions;
 
 namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
 {

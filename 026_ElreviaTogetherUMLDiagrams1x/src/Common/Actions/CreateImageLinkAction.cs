@@ -8,14 +8,11 @@ using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Utils;
 
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.Diagram.Basics.Diagram;
-using Elrevia.Together.Diagram.Basics.Persistence;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Util;
-using Elrevia.Together.Diagram.Basics.Commands;
 
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 

@@ -8,14 +8,11 @@ using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Utils;
 
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.Diagram.Basics.Diagram;
-using Elrevia.Together.Diagram.Basics.Persistence;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Util;
-using Elrevia.Together.Diagram.Basics.Commands;
 
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 
@@ -60,12 +57,12 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions {
          * @param onlyFromContext true if the only link's participants may
          * be resolved from the diagram context
          */
-        protected override void ResolveSourceAndDest( IActionContext context, ref Reference source,
-            ref Reference destination, bool onlyFromContext ) {
+        protected override void ResolveSourceAndDest( IActionContext context, out Reference source,
+            out Reference destination, bool onlyFromContext ) {
 
             // The base resolves the participants first; this override only reorders what it
             // returned.
-            base.ResolveSourceAndDest( context, ref source, ref destination, onlyFromContext );
+            base.ResolveSourceAndDest( context, out source, out destination, onlyFromContext );
 
             //change source/destination order if there is no source or the source is an image point
             if( source == null || source.getMetaInfo().TheRegistrationClass 

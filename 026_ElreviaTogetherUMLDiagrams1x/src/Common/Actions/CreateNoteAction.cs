@@ -34,9 +34,9 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
 			return result;
 		}
 
-		protected override void ResolveSourceAndDest(IActionContext context, ref Reference source, ref Reference destination, bool onlyFromContext)
+		protected override void ResolveSourceAndDest(IActionContext context, out Reference source, out Reference destination, bool onlyFromContext)
 		{
-			base.ResolveSourceAndDest(context, ref source, ref destination, onlyFromContext);
+			base.ResolveSourceAndDest(context, out source, out destination, onlyFromContext);
 
 			// When the source is missing or is itself a Note, source and destination are swapped
 			// so the Note always ends up as the destination, which is also the link parent.

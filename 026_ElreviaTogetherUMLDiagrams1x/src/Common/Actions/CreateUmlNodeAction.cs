@@ -2,7 +2,6 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions;
 
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.Diagram.Basics.Util;
-using Elrevia.Together.ModelBasics.Actions;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;

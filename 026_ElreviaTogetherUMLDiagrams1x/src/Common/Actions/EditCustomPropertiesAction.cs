@@ -3,8 +3,6 @@ using System.Collections;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using System.Windows.Forms;
-using Elrevia.Together.OpenAPI3.Model.Features;
-using DrawingSurface1x.Diagram;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
@@ -14,11 +12,8 @@ using Elrevia.Together.InternalAPI.IDEInterop;
 
 using IntAPI = Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.InternalAPI.Representation;
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.InternalAPI.Util;
-using Elrevia.Together.InternalAPI.Util.Resources;
-using Elrevia.Together.OpenAPI3.Util;
 
 namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
 {

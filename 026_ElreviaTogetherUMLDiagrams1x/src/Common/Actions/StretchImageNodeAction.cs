@@ -8,7 +8,6 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Utils;
 
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.Diagram.Basics.Diagram;

@@ -3,7 +3,6 @@ using System;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.InternalAPI.Trigger.PTHelpers;
 
 namespace Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers
 {

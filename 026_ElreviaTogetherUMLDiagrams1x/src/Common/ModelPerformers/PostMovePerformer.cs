@@ -1,5 +1,4 @@
 using System;
-using Elrevia.Together.DesignModel.DTypes;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;

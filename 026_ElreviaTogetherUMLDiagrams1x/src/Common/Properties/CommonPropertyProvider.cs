@@ -3,17 +3,10 @@ using System.Drawing;
 
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Core.Destructible;
-using Elrevia.Together.OpenAPI3.Core.Modeler;
-using Elrevia.Together.OpenAPI3.DesignModel;
-using Elrevia.Together.OpenAPI3.DesignModel.Core;
-using Elrevia.Together.OpenAPI3.DesignModel.Source;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.OpenAPI3.ModuleManager;
-using Elrevia.Together.OpenAPI3.Resources.Shortcut;
 
-using Elrevia.Together.InternalAPI.DesignModel.Core;
 using Elrevia.Together.InternalAPI.Inspector;
 
 using Elrevia.Together.Diagram.Basics.Properties;

@@ -1,5 +1,4 @@
 using System;
-using Elrevia.Together.Core;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 
 namespace Elrevia.Together.UMLDiagrams1x.Common.Resources

@@ -3,7 +3,6 @@ using System.Drawing;
 
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.OpenAPI3.CommonResources;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 
 using Elrevia.Together.Diagram.Basics;

@@ -7,24 +7,12 @@ using Elrevia.Together.DrawingSurface.Shapes.Link;
 
 using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.Diagram.Basics.Diagram;
-using Elrevia.Together.Diagram.Basics.Diagram.Commands;
-using Elrevia.Together.Diagram.Basics.Diagram.Edit.Tools;
-using Elrevia.Together.Diagram.Basics.Diagram.Edit;
-using Elrevia.Together.Diagram.Basics.Diagram.Edit.Policies;
-using Elrevia.Together.Diagram.Basics.Diagram.Edit.Rules;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
 
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Exceptions;
-using Elrevia.Together.OpenAPI3.Metamodel;
-using Elrevia.Together.IO;
-using Elrevia.Together.UMLDiagram1x.Common.Diagram.Shapes.Common;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram;
 
-using Elrevia.Together.DesignModel.Class;
-using Elrevia.Together.OpenAPI3.Model.ForeignWrappers;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Edit;
 
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramActivity.Shapes

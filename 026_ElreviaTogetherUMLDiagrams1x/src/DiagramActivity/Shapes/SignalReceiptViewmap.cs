@@ -5,12 +5,7 @@ using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-using Elrevia.Together.Diagram.Basics.Diagram.Edit;
-using Elrevia.Together.Diagram.Basics.Diagram.Edit.Tools;
-using Elrevia.Together.InternalAPI.Menu;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Edit;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Edit.Policies;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramActivity.Shapes
 {

@@ -3,36 +3,17 @@ using System.Drawing;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
-using Elrevia.Together.DrawingSurface.Shapes.Decoration;
-using Elrevia.Together.DrawingSurface.Shapes.Layout;
-using Elrevia.Together.DrawingSurface.Shapes.Text;
-using Elrevia.Together.DrawingSurface.Shapes.Group;
-using Elrevia.Together.DrawingSurface.Shapes.Flow;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
-using Elrevia.Together.DrawingSurface.Commands;
-using Elrevia.Together.DrawingSurface.Alignment;
-using Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
+using static Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
 
 using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-using Elrevia.Together.Diagram.Basics.Diagram.Edit;
-using Elrevia.Together.Diagram.Basics.Diagram.Edit.Tools;
-using Elrevia.Together.Diagram.Basics.Diagram.Commands;
-using Elrevia.Together.Diagram.Basics.Diagram.Edit.Policies;
-using Elrevia.Together.Diagram.Basics.Diagram.Restore;
-using Elrevia.Together.Diagram.Basics.Diagram.Factories;
 
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Exceptions;
-using Elrevia.Together.OpenAPI3.Metamodel;
 
-using Elrevia.Together.DesignModel.Class;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Commands;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Edit;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Edit.Policies;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramActivity.Shapes
 {

@@ -2,14 +2,8 @@ using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.OpenAPI3.DataModel.Definitions;
-using Elrevia.Together.OpenAPI3.DataModel.Model;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-using Elrevia.Together.OpenAPI3.ModuleManager.Misc;
 using Elrevia.Together.UMLDiagrams1x.Common.Actions;
-using Elrevia.Together.UMLDiagrams1x.Common.Actions.DropActions;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagrams;
-using Elrevia.Together.UMLDiagrams1x.DiagramFamily;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions
 {

@@ -1,5 +1,3 @@
-using Elrevia.Together.InternalAPI.Edit.Commands;
-using Elrevia.Together.Diagram.Basics.Diagram.Edit;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics;
 

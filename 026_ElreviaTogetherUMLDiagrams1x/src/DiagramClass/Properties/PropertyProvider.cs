@@ -7,7 +7,6 @@ using Elrevia.Together.UMLDiagrams1x.DiagramClass.Properties;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.UMLDiagrams1x.Common.Properties.Factories;
-using Elrevia.Together.UMLDiagrams1x.UseCase.Properties.Editors;
 using Elrevia.Together.UMLDiagrams1x.DiagramClass.Properties.Factories;
 using Elrevia.Together.InternalAPI.Inspector;
 

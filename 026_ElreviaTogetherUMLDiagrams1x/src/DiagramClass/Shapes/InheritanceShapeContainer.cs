@@ -7,15 +7,10 @@ using System.Windows.Forms;
 
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
-using Elrevia.Together.Diagram.Basics.Diagram.Tool;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Constructs;
-using Elrevia.Together.DrawingSurface.Diagram;
 using Elrevia.Together.DrawingSurface.Handles;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
-using Elrevia.Together.DrawingSurface.Shapes.Node.Traversers;
-using Elrevia.Together.DrawingSurface.Theme;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;

@@ -5,7 +5,6 @@ using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.UMLDiagrams1x.Common.Resources;
-using Elrevia.Together.OpenAPI3.OpenAPIBase;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes {
   public class InnerClassShape:InnerMemberWithInplaceAsNameShape {

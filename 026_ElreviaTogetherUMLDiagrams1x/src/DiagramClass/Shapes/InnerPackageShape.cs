@@ -8,7 +8,6 @@ using Elrevia.Together.UMLDiagrams1x.Common;
 
 using DrawingSurface = Elrevia.Together.DrawingSurface.Shapes.Node;
 using System.Windows.Forms;
-using Elrevia.Together.DrawingSurface.Model;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
 

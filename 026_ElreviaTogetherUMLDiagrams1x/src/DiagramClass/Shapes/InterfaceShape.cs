@@ -14,19 +14,11 @@ using Elrevia.Together.Diagram.Basics.Diagram;
 
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
-using Elrevia.Together.DrawingSurface.Events;
-using Elrevia.Together.OpenAPI3.OpenAPIBase.Events;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.Util;
 using System.Collections;
-using Elrevia.Together.OpenAPI3.WorkspaceBasics.Events;
-using Elrevia.Together.OpenAPI3.Resources.Runtime.Design;
-using Elrevia.Together.UMLDiagrams1x.Common.Cmd;
-using Elrevia.Together.Diagram.Basics.Diagram.Command;
 using System.Collections.Generic;
 using Elrevia.Together.UMLDiagrams1x.Common.Resources;
-using Elrevia.Together.Diagram.Basics.Resources;
-using Elrevia.Together.OpenAPI3.OpenAPIBase;
 
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes {

@@ -4,16 +4,11 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Utils
    using System.Collections;
    using System.Text;
 
-   using Elrevia.Together.Model.Base;
    using Elrevia.Together.OpenAPI3.Model;
    using Elrevia.Together.OpenAPI3.Model.Elements;
    using Elrevia.Together.OpenAPI3.Model.Utils;
    using Elrevia.Together.OpenAPI3.Resources;
-   using Elrevia.Together.DrawingSurface.i18n;
-   using Elrevia.Together.DrawingSurface.Utils;
-   using Elrevia.Together.Diagram.Basics.Diagram.Style;
    using Elrevia.Together.UMLDiagrams1x.Common.Utils;
-   using Elrevia.Together.OpenAPI3.Model.Extension.Uml;
 
       /// <summary>
       /// Utility class used to parse an inplace editor contents and create inplace value objects for the specified and corresponding created string from objects representation.

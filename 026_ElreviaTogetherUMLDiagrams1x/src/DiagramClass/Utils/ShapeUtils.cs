@@ -3,15 +3,12 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Utils
   using System;
   using System.Text;
 
-  using Elrevia.Together.Model.Base;
-  using Elrevia.Together.OpenAPI3.Model.Base;
   using Elrevia.Together.OpenAPI3.Model.Utils;
   using Elrevia.Together.OpenAPI3.Model.Enums;
   using Elrevia.Together.OpenAPI3.Model.Extension;
   using Elrevia.Together.Diagram.Basics.Diagram;
   using Elrevia.Together.OpenAPI3.Model.Elements;
   using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-  using Elrevia.Together.DrawingSurface.Model.Diagram;
 
   public class ShapeUtils {
     /// <summary>

@@ -1,18 +1,9 @@
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.OpenAPI3.Drawing;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-using Elrevia.Together.OpenAPI3.OpenAPI;
-using Elrevia.Together.OpenAPI3.OpenAPI.Elements;
-using Elrevia.Together.OpenAPI3.OpenAPI.Modeler;
-using Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
-using Elrevia.Together.OpenAPI3.OpenAPI.Modeler.UML;
-using Elrevia.Together.OpenAPI3.OpenAPI.Modeler.UML.Elements;
-using Elrevia.Together.OpenAPI3.Utilities;
+using static Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
 using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.Diagram.Basics.Actions;
-using Elrevia.Together.OpenAPI3.OpenAPI.Modeler.UML.Locators;
-using Elrevia.Together.OpenAPI3.OpenAPI.Modeler.UML.Utils;
 using Elrevia.Together.UMLDiagrams1x.Common.Actions;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.Actions

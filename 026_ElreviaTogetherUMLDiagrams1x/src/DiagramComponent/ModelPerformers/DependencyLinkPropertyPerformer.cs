@@ -1,9 +1,6 @@
 using System;
 using Elrevia.Together.ModelBasics.DesignPerformers;
-using Elrevia.Together.OpenAPI3.Model.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Metamodel;
-using Elrevia.Together.OpenAPI3.Model.Connector;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.ModelPerformers
 {

@@ -1,8 +1,6 @@
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-using Elrevia.Together.OpenAPI3.Model.Metamodel;
 using Elrevia.Together.OpenAPI3.Inspector;
 
-using Elrevia.Together.ModelBasics.Constants;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.ModelPerformers
 {

@@ -1,4 +1,3 @@
-using Elrevia.Together.UMLDiagrams1x.DiagramComponent.Editors;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.Properties
 {

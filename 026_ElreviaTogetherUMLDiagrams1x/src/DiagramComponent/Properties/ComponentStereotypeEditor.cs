@@ -2,7 +2,6 @@ using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.OpenAPI3.Resources;
 
-using Elrevia.Together.ModelBasics.Constants;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.Properties
 {

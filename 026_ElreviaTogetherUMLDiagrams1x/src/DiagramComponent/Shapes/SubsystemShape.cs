@@ -6,7 +6,7 @@ using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.Diagram.Basics.Diagram.Figures;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
+using static Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.DrawingSurface.Shapes.Node;

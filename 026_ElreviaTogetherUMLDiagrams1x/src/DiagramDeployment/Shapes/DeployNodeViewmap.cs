@@ -5,24 +5,19 @@ using System.Drawing;
 
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Extensibility;
-using Elrevia.Together.OpenAPI3.Model.Query;
 using Elrevia.Together.OpenAPI3.Resources;
 
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
-using Elrevia.Together.DrawingSurface.Shapes.Base;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
 
-using Elrevia.Together.Diagram.Basics.Diagram.Compartment;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
-using Elrevia.Together.OpenAPI3.Resources.Area;
 
-using Elrevia.Together.Model.Utils;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramDeployment.Shapes

@@ -8,7 +8,7 @@ using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.UMLDiagrams1x.Common;
 using Elrevia.Together.UMLDiagrams1x.Common.Actions;
 using Elrevia.Together.UMLDiagrams1x.DiagramStateChart;
-using Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
+using static Elrevia.Together.InternalAPI.License.LicenseManagerAccess;
 using ActionInitializer = Elrevia.Together.OpenAPI3.Actions.Utils.AbstractAction.ActionInitializer;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramStateChart.Actions {

@@ -8,8 +8,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramStateChart.Shapes
     using Elrevia.Together.DrawingSurface.Shapes;
     using Elrevia.Together.DrawingSurface.Shapes.Figure;
     using Elrevia.Together.DrawingSurface.Shapes.Node;
-    using Elrevia.Together.DrawingSurface.Shapes.Path;
-    using Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
+    using static Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
     using Elrevia.Together.OpenAPI3.Model.Elements;
     using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
     using Elrevia.Together.OpenAPI3.Resources;

@@ -4,7 +4,6 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Actions {
 	using Elrevia.Together.OpenAPI3.Actions;
 	using Elrevia.Together.OpenAPI3.Actions.Utils;
 	using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-	using Elrevia.Together.OpenAPI3.ModuleManager.Common.Diagram.Common;
 	using Elrevia.Together.UMLDiagrams1x.Common.Actions;
 
 	/// <summary>

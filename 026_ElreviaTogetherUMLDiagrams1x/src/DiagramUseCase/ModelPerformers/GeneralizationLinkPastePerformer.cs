@@ -2,12 +2,9 @@ using System;
 using System.Windows.Forms;
 using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.DesignModel.DSModel;
-using Elrevia.Together.DesignModel.DSModel.Filters;
-using Elrevia.Together.DesignModel.DSModel.Transaction;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Transaction;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.ModelPerformers
 {

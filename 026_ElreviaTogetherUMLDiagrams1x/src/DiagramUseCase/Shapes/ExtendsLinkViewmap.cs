@@ -1,23 +1,11 @@
-using Elrevia.Modeling.ModelBasics;
-using Elrevia.Modeling.ModelBasics.Elements;
-using Elrevia.Modeling.ModelBasics.Service;
-using Elrevia.Modeling.ModelBasics.Service.Translation.OpenAPI;
-using Elrevia.Modeling.ModelBasics.Service.Translation.OpenAPI.Impl;
-using Elrevia.Modeling.ModelBasics.Service.Translation.OpenAPI.Impl.Table;
-using Elrevia.Modeling.ModelBasics.ResourceDescriptors;
-using Elrevia.Modeling.Diagrams;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
-using Elrevia.Together.Diagram.Basics.Diagram.Viewmap.OpenAPI3;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Events;
-using Elrevia.Together.DrawingSurface.Patterns;
 using Elrevia.Together.DrawingSurface.Shapes;
-using Elrevia.Together.DrawingSurface.Shapes.Edge;
 using Elrevia.Together.OpenAPI3.Resources;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Shapes {

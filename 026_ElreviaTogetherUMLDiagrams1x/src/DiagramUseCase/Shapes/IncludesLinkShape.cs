@@ -1,27 +1,15 @@
 using System;
-using Elrevia.Modeling.ModelBasics;
-using Elrevia.Modeling.ModelBasics.Service;
-using Elrevia.Modeling.ModelBasics.ResourceDescriptors;
-using Elrevia.Modeling.ModelBasics.Service.ModelViews;
-using Elrevia.Modeling.Diagrams;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
-using Elrevia.Together.Diagram.Basics.Diagram.Viewmap.OpenAPI3;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Service.RelationChange;
 using Elrevia.Together.OpenAPI3.Resources;
 
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
-using Elrevia.Together.DrawingSurface.Shapes.Edge;
-using Elrevia.Together.DrawingSurface.Shapes.Edge.EdgeFigure;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
-using Elrevia.Together.DrawingSurface.Patterns;
-using Elrevia.Together.InternalAPI.Services;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure;
 
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Shapes {

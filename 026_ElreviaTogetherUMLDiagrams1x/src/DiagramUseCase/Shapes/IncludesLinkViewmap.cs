@@ -1,30 +1,16 @@
-using Elrevia.Modeling.Diagrams;
-using Elrevia.Modeling.ModelBasics.Service.Translation.OpenAPI;
-using Elrevia.Modeling.ModelBasics.Service.Translation.OpenAPI.Impl;
-using Elrevia.Modeling.ModelBasics.Service.Translation.OpenAPI.Impl.Table;
-using Elrevia.Modeling.ModelBasics.ResourceDescriptors;
-using Elrevia.Modeling.ModelBasics;
-using Elrevia.Modeling.ModelBasics.Service;
-using Elrevia.Modeling.ModelBasics.Service.ModelViews;
 using System.Collections.Generic;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
-using Elrevia.Together.Diagram.Basics.Diagram.Viewmap.OpenAPI3;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Resources;
 
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Patterns;
 using Elrevia.Together.DrawingSurface.Shapes;
-using Elrevia.Together.DrawingSurface.Shapes.Edge;
-using Elrevia.Together.DrawingSurface.Shapes.Edge.EdgeFigure;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
-using Elrevia.Together.DrawingSurface.Events;
 
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Shapes {
 	/// <summary>

@@ -1,24 +1,13 @@
-using Elrevia.Modeling.ModelBasics.Service.Translation.OpenAPI;
-using Elrevia.Modeling.ModelBasics.Service.Translation.OpenAPI.Impl;
-using Elrevia.Modeling.ModelBasics.Service.Translation.OpenAPI.Impl.Table;
-using Elrevia.Modeling.ModelBasics.ResourceDescriptors;
-using Elrevia.Modeling.ModelBasics; //Perspective
-using Elrevia.Modeling.ModelBasics.Service; //Service
-using Elrevia.Modeling.ModelBasics.Service.ModelViews;
-using Elrevia.Modeling.Diagrams;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-using Elrevia.Together.Diagram.Basics.Diagram.Viewmap.OpenAPI3;
 using Elrevia.Together.OpenAPI3.Resources;
 
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Patterns;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
-using Elrevia.Together.DrawingSurface.Shapes.Edge;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 
 

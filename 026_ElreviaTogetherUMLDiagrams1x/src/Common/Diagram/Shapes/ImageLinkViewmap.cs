@@ -5,7 +5,6 @@ using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Utils;
 
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;

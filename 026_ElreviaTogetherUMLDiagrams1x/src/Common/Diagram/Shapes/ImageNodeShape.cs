@@ -6,7 +6,7 @@ using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
-using Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
+using static Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.InternalAPI.Util;

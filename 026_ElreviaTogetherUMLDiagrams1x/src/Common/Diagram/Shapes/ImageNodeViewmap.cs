@@ -1,13 +1,10 @@
 using System.Resources;
 using System.Windows.Forms;
 
-using Elrevia.Together.OpenAPI3.Persistence;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Layout;
-using Elrevia.Together.DrawingSurface.Utils;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.DrawingSurface.Handles;
@@ -16,10 +13,7 @@ using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-using Elrevia.Together.Diagram.Basics.Persistence;
-using Elrevia.Together.Diagram.Basics.Commands;
 using Elrevia.Together.Diagram.Basics.Util;
-using Elrevia.Together.Diagram.Basics.Qualification;
 
 using Elrevia.Together.UMLDiagrams1x.Common.Actions;
 

@@ -8,7 +8,6 @@ using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Utils;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.DrawingSurface.Handles;

@@ -2,9 +2,6 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Tool
 {
     using System.Windows.Forms;
 
-    using Elrevia.Together.Model.Base;
-    using Elrevia.Together.OpenAPI3.Services;
-    using Elrevia.Together.MenuExtension.Gui;
     using Elrevia.Together.Diagram.Basics.Diagram;
     using Elrevia.Together.OpenAPI3.Model.Elements;
     using Elrevia.Together.OpenAPI3.Model.Utils;
@@ -12,9 +9,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Tool
     using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
     using Elrevia.Together.OpenAPI3.Model.Extension;
     using Elrevia.Together.Diagram.Basics.Diagram.Tools;
-    using Elrevia.Together.OpenAPI3.Model.Extension.Diagram;
     using Elrevia.Together.UMLDiagrams1x.Common.Diagram;
-    using Elrevia.Together.UMLDiagrams1x.Common.PackageDiag;
 
    /// <Summary>This class opens the default class diagram of the element shown by the clicked shape.</Summary>
     internal class PackageShapeDoubleClickTool : BaseTool

@@ -1,5 +1,5 @@
 using Elrevia.Together.Diagram.Basics.Properties;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Together.UMLDiagrams1x.Common;
 
 namespace Elrevia.Together.UMLDiagrams1x.Common.Properties.Editors

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.OpenAPI3.Inspector;
-using Elrevia.Together.OpenAPI3.Resources.Basics;
 using Elrevia.Together.OpenAPI3.Resources;
 
 namespace Elrevia.Together.UMLDiagrams1x.Common.Properties.Editors

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 namespace Elrevia.Together.UMLDiagrams1x.Common.Properties.Editors
 {

@@ -5,8 +5,8 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.UMLDiagrams1x.Common.Utils;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
-using Elrevia.Together.OpenAPI3.Inspector.PropertyManagerAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Inspector.PropertyManagerAccess;
 
 namespace Elrevia.Together.UMLDiagrams1x.Common.Properties.Factories
 {

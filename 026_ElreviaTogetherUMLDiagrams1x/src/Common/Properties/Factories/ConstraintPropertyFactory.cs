@@ -2,12 +2,12 @@ using System;
 using System.Collections;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
-using Elrevia.Together.OpenAPI3.Inspector.PropertyManagerAccess;
+using static Elrevia.Together.OpenAPI3.Inspector.PropertyManagerAccess;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Together.UMLDiagrams1x.Common.Utils;
 
 namespace Elrevia.Together.UMLDiagrams1x.Common.Properties.Factories

@@ -3,11 +3,11 @@ using System.Collections;
 using System.Text;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
-using Elrevia.Together.OpenAPI3.Inspector.PropertyManagerAccess;
+using static Elrevia.Together.OpenAPI3.Inspector.PropertyManagerAccess;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.InternalAPI.Util;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 
 namespace Elrevia.Together.UMLDiagrams1x.Common.Properties.Factories

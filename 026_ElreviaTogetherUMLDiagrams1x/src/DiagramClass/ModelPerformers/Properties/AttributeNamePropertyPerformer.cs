@@ -1,5 +1,5 @@
 using Elrevia.Together.ModelBasics.DesignPerformers;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.UMLDiagrams1x.DiagramClass.Utils;
 using Elrevia.Together.OpenAPI3.Model.Enums;

@@ -1,6 +1,5 @@
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.UI.MultilineEditor;
 using Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers;
 using Elrevia.Together.UMLDiagrams1x.Common.Utils ;
 using Elrevia.Together.UMLDiagrams1x.DiagramClass.Utils;

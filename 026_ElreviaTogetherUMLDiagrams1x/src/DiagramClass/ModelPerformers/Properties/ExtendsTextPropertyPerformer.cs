@@ -6,7 +6,6 @@ using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers;
-using Elrevia.Together.OpenAPI3.UI.MultilineEditor;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Properties
 {
