@@ -22,6 +22,10 @@ namespace Elrevia.Together.DrawingSurface
         Valid = MousePointer,
         MOUSE = MousePointer,
         LayerVisible = MousePointer,
+        BOUNDS = Paint,
+        WILHELM_TELL = MousePointer,
+        Inplace = MousePointer,
+        VISIBLE = Paint,
         REPOSITION_PROPAGATION
     }
 

@@ -13,5 +13,6 @@ namespace Elrevia.Together.Diagram.Basics.Diagram
         Collapse = CollapseCompartments,
         DesktopElementsCompartment = ExpandCompartments,
         DesktopClassifierCompartments = CollapseCompartments,
+        LAYOUT = 4,
     }
 }

@@ -11,5 +11,8 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Implementation = 3,
 		Medium = Design,
 		High = Implementation,
+		Names = Analysis,
+		AttributesAndOperations = Design,
+		Details = Implementation,
 	}
 }

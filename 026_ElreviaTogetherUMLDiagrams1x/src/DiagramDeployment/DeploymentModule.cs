@@ -12,6 +12,10 @@ using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 using Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers;
 
 using Elrevia.Together.UMLDiagrams1x.DiagramComponent.ModelPerformers;
+using ComponentData = Elrevia.Together.UMLDiagrams1x.DiagramDeployment.ModelPerformers.ComponentData;
+using ProjectData = Elrevia.Together.UMLDiagrams1x.DiagramDeployment.ModelPerformers.ProjectData;
+using PackageData = Elrevia.Together.UMLDiagrams1x.DiagramDeployment.ModelPerformers.PackageData;
+using DesignPackageData = Elrevia.Together.UMLDiagrams1x.DiagramDeployment.ModelPerformers.DesignPackageData;
 using Elrevia.Together.UMLDiagrams1x.DiagramDeployment.Actions;
 
 using Elrevia.Together.Diagram.Basics.Diagram;

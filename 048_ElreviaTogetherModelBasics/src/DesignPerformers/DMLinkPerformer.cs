@@ -17,7 +17,8 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 		protected enum ParticipantRole
 		{
 			Source = 1,
-			Destination = 2
+			Destination = 2,
+			DESTINATION = Destination
 		};
 
 

@@ -517,7 +517,10 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
         public enum PositionAlignment {
             CENTER = 0,
             TOP_LEFT = 1,
-            BOT_RIGHT = 2
+            BOT_RIGHT = 2,
+            TOP = TOP_LEFT,
+            LEFT = TOP_LEFT,
+            ZERO = CENTER
         }
         public enum Position {
             NONE,

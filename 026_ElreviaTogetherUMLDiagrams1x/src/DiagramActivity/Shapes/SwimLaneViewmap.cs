@@ -75,7 +75,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramActivity.Shapes
 			DefaultContainer.add(NameLabelShape);
 			// The content area is added last and takes the extra space, so resizing grows it
 			// rather than the name or stereotype.
-			DefaultContainer.add(ContentShape, new Constraints(Constraints.USEEXTRASPACE));
+			DefaultContainer.add(ContentShape, new Constraints(Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout.Constraints.USEEXTRASPACE));
 		}
 	}
 }

@@ -59,7 +59,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers
                     clazz = assClassPart;
                     connector = GetConnectorForAssociationClass(clazz);
                     if (connector != null)
-                        linkAspect = (connector as Link).Destination as Entity;
+                        linkAspect = (connector as Elrevia.Together.OpenAPI3.Model.Elements.Link).Destination as Entity;
                 }
                 else if (mc == "AssociationClassLinkAspect")
                 {
@@ -76,8 +76,8 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers
                 else if (mc == "AssociationClassConnectorAspect")
                 {
                     connector = assClassPart;
-                    linkAspect = (connector as Link).Destination as Entity;
-                    clazz = (connector as Link).Source as Entity;
+                    linkAspect = (connector as Elrevia.Together.OpenAPI3.Model.Elements.Link).Destination as Entity;
+                    clazz = (connector as Elrevia.Together.OpenAPI3.Model.Elements.Link).Source as Entity;
                 }
             }
             return new AssociationClass(clazz, linkAspect, connector);

@@ -66,7 +66,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers
                 Entity entity = entities.next();
                 String mc = entity.getUniqueName().getMetaclass();
                 if ("Generalization Link" == mc || "Implementation Link" == mc)
-                    if ((object)(entity as Link).Source == (object)source && (object)(entity as Link).Destination ==
+                    if ((object)(entity as Elrevia.Together.OpenAPI3.Model.Elements.Link).Source == (object)source && (object)(entity as Elrevia.Together.OpenAPI3.Model.Elements.Link).Destination ==
                         (object)destination)
                     {
                         res = true;
@@ -115,10 +115,10 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers
                 String mc = entity.getUniqueName().getMetaclass();
                 if ("Generalization Link" == mc || "Implementation Link" == mc)
                 {
-                    if (superClass.Equals((entity as Link).Destination))
+                    if (superClass.Equals((entity as Elrevia.Together.OpenAPI3.Model.Elements.Link).Destination))
                         res = true;
                     else
-                        res = IsInheritanceExists((entity as Link).Destination as Entity, superClass, classes);
+                        res = IsInheritanceExists((entity as Elrevia.Together.OpenAPI3.Model.Elements.Link).Destination as Entity, superClass, classes);
                 }
             }
             return res;

@@ -88,7 +88,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.Shapes
             this.DefaultContainer.add(this.StereotypeShape);
             this.DefaultContainer.add(this.NameLabelShape);
             this.DefaultContainer.add(myExpandableShape);
-            this.DefaultContainer.add(this.ContentShape, new Constraints(Constraints.USEEXTRASPACE));
+            this.DefaultContainer.add(this.ContentShape, new Constraints(Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout.Constraints.USEEXTRASPACE));
 
             this.NameInplace = new ComponentInplace(this, this.NameLabelShape);
             this.myExplInplace = new PropertyShapeInplace(this, myExpandableShape, "TextArea", "$explanation");

@@ -48,7 +48,7 @@ public class ImageNodeShape : LayoutableContainerTopShape
   {
     MinimumSize = new System.Drawing.Size(30, 20);
     PreferredSize = new System.Drawing.Size(50, 30);
-    DefaultContainer.add(ContentShape, new Constraints(Constraints.USEEXTRASPACE));
+    DefaultContainer.add(ContentShape, new Constraints(Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout.Constraints.USEEXTRASPACE));
   }
   protected override IShapeLayout createContentContainerLayout()
   {

@@ -4,6 +4,7 @@ using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Create
 {
+using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	internal class ConstraintLinkPostCreatePerformer
 		: BasicPostCreatePerformer
 	{

@@ -5,6 +5,7 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Create
 {
+using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	public class GeneralizationLinkPostCreatePerformer
 		: BasicPostCreatePerformer
 	{

@@ -4,6 +4,7 @@ using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Paste
 {
+using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
     /// <summary>
     /// Performer, that removes the moving constraint link @mod__constraintReferencedElement references from the previous parent
     /// and add them to the new one.

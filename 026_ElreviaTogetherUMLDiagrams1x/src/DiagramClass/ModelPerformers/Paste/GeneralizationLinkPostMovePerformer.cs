@@ -7,6 +7,7 @@ using Elrevia.Together.OpenAPI3.Model.Utils;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Paste
 {
+using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	/// <summary>
 	/// PostMovePerformer that fix links after move.
     /// 

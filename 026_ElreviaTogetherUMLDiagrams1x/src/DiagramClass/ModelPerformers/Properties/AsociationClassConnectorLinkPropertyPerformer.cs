@@ -2,6 +2,7 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Properties
 {
+using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
     /// <summary>
     /// Property access on this connector is passed to the link's source.
     /// </summary>

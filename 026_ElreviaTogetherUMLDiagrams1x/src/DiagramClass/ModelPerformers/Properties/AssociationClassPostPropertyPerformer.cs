@@ -4,6 +4,7 @@ using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Properties
 {
+using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
     internal class AssociationClassPostPropertyPerformer : BasicPostPropertyPerformer
 	{
 		public AssociationClassPostPropertyPerformer ()

@@ -9,6 +9,7 @@ using Elrevia.Together.OpenAPI3.Model.Enums;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Properties
 {
+using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	/// <summary>
 	/// PropertyPerformer, that sets the circle view of class element.
 	/// </summary>

@@ -2,6 +2,7 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.ModelBasics.BasicUpdaters;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Update {
+using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 	class ConstraintLinkReferenceUpdater : LinkReferenceUpdater {
 		/// <summary>
 		/// A destination whose parent is a project or namespace is used as is. Otherwise the
