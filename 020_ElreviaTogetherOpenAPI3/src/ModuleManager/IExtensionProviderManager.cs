@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 namespace Elrevia.Together.OpenAPI3.ModuleManager{
 public interface IExtensionProviderManager{
-void Load (IExtensionProvider[] providers);
+void Load (params IExtensionProvider[] providers);
 void Load (IExtensionProvider provider);
 /// <summary>
 /// This unloads every provider whose GroupName matches.

@@ -61,6 +61,22 @@ namespace Elrevia.Together.OpenAPI3.Actions.Utils
             : this(actionId, new string[] { subject }, null)
         {
         }
+
+        /// <summary>
+        /// Creates an instance for a subject list and no diagrams.
+        /// </summary>
+        public ActionInfo(string actionId, ICollection subjects)
+            : this(actionId, subjects, null)
+        {
+        }
+
+        /// <summary>
+        /// Creates an instance for a single subject on a single diagram.
+        /// </summary>
+        public ActionInfo(string actionId, string subject, string diagram)
+            : this(actionId, new string[] { subject }, new string[] { diagram })
+        {
+        }
         
         /// <summary>
         /// Creates the new instance.

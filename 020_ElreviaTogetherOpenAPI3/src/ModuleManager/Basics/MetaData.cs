@@ -194,7 +194,7 @@ namespace Elrevia.Together.OpenAPI3.ModuleManager.Basics
 		}
 
 		/// <include file="UserDocs.xml" path="//Member[@name='M:Elrevia.Together.OpenAPI3.ModuleManager.Basics.MetaData.addOutgoing(System.String,System.String[])']/doc/*"/>
-		protected void addOutgoing( System.String linkMetaclass, System.String[] destinationMetaclasses)
+		protected void addOutgoing( System.String linkMetaclass, params System.String[] destinationMetaclasses)
 		{
 			// The destinations are copied, so later changes to the caller's array have no effect;
 			// a null array throws ArgumentNullException.
