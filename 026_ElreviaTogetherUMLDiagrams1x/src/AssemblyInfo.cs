@@ -32,3 +32,11 @@ using System.Runtime.InteropServices;
 //
 [assembly: AssemblyVersion("27.0.0.0")]
 [assembly: AssemblyFileVersion("27.0.0.0")]
+
+[assembly: Elrevia.Together.OpenAPI3.Extensibility.TogetherPlugin(typeof(Elrevia.Together.UMLDiagrams1x.Common.DiagramModule))]
+[assembly: Elrevia.Together.OpenAPI3.Extensibility.TogetherPlugin(typeof(Elrevia.Together.UMLDiagrams1x.DiagramClass.DiagramModule))]
+[assembly: Elrevia.Together.OpenAPI3.Extensibility.TogetherPlugin(typeof(Elrevia.Together.UMLDiagrams1x.DiagramUseCase.DiagramModule))]
+[assembly: Elrevia.Together.OpenAPI3.Extensibility.TogetherPlugin(typeof(Elrevia.Together.UMLDiagrams1x.DiagramActivity.DiagramModule))]
+[assembly: Elrevia.Together.OpenAPI3.Extensibility.TogetherPlugin(typeof(Elrevia.Together.UMLDiagrams1x.DiagramStateChart.DiagramModule))]
+[assembly: Elrevia.Together.OpenAPI3.Extensibility.TogetherPlugin(typeof(Elrevia.Together.UMLDiagrams1x.DiagramComponent.DiagramModule))]
+[assembly: Elrevia.Together.OpenAPI3.Extensibility.TogetherPlugin(typeof(Elrevia.Together.UMLDiagrams1x.DiagramDeployment.DiagramModule))]
