@@ -4,6 +4,7 @@ using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.UMLDiagrams1x.Common.Actions;
+using static Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions.ClassDiagramConstants;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions
 {
