@@ -26,7 +26,10 @@ namespace Elrevia.Together.DrawingSurface
         WILHELM_TELL = MousePointer,
         Inplace = MousePointer,
         VISIBLE = Paint,
-        REPOSITION_PROPAGATION
+        REPOSITION_PROPAGATION,
+        Painting = Paint,
+        MANIPULATE = MousePointer,
+        ANY = Paint
     }
 
     /// <summary>

@@ -520,7 +520,8 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
             BOT_RIGHT = 2,
             TOP = TOP_LEFT,
             LEFT = TOP_LEFT,
-            ZERO = CENTER
+            ZERO = CENTER,
+            Dynamic = CENTER
         }
         public enum Position {
             NONE,

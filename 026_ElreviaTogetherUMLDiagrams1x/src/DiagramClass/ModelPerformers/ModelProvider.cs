@@ -35,7 +35,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers {
             // Reused local: it holds the attribute type performer first and is then reassigned to
             // the return type performer, so each pair of registrations that follows gets one
             // shared instance.
-            PropertyPerformer performer;
+            ReferencedTypePropertyPerformer performer;
 
             //Involvement
             addPerformer("ReferenceProperty", "@multiplicity", "rc:design:association_end", DelegatingToEntityPropertyPerformer.Instance); // We delegate the call to model

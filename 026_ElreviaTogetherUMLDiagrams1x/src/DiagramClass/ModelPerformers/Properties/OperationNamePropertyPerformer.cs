@@ -3,7 +3,7 @@ using System.Collections;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
-using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.UMLDiagrams1x.DiagramClass.Utils;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Properties {
