@@ -9,6 +9,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramStateChart.Shapes
     using Elrevia.Together.DrawingSurface.Shapes.Figure;
     using Elrevia.Together.DrawingSurface.Shapes.Node;
     using static Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
+    using Elrevia.Together.DrawingSurface.ShapeLayout;
     using Elrevia.Together.OpenAPI3.Model.Elements;
     using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
     using Elrevia.Together.OpenAPI3.Resources;
@@ -69,7 +70,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramStateChart.Shapes
             // Add to default container : separator
             this.DefaultContainer.add( separator );
             // Add to default container : content
-            this.DefaultContainer.add( base.ContentShape, new Constraints( Constraints.USEEXTRASPACE ) );
+            this.DefaultContainer.add( base.ContentShape, new Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout.Constraints( Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout.Constraints.USEEXTRASPACE ) );
 
             // Edits "$explanation" in place when the explanation block is clicked.
             this.myExplInplace = new Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace.PropertyShapeInplace( this, this.myExpandableShape, "TextArea", "$explanation" );

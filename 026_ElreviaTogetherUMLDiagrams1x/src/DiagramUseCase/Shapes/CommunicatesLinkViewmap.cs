@@ -30,13 +30,13 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Shapes {
 			// two threads on first use could each build a list.
 			if (ourSatelliteViewmaps == null) {
 				ourSatelliteViewmaps = new List<PropertySatelliteViewmap>();
-				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@label", null, EdgeShape.EMIDDLEROW));
+				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@label", null, Elrevia.Together.DrawingSurface.Shapes.Link.LinkLabelPosition.CB_POSITION));
 				// Client cardinality and role go on the upper side, supplier on the lower, placed
 				// left and right.
-				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@clientCardinality", null, EdgeShape.EUPPERLEFT));
-				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@supplierCardinality", null, EdgeShape.ELOWERLEFT));
-				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@clientRole", null, EdgeShape.EUPPERRIGHT));
-				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@supplierRole", null, EdgeShape.ELOWERRIGHT));
+				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@clientCardinality", null, Elrevia.Together.DrawingSurface.Shapes.Link.LinkLabelPosition.ST_POSITION));
+				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@supplierCardinality", null, Elrevia.Together.DrawingSurface.Shapes.Link.LinkLabelPosition.SB_POSITION));
+				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@clientRole", null, Elrevia.Together.DrawingSurface.Shapes.Link.LinkLabelPosition.ET_POSITION));
+				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@supplierRole", null, Elrevia.Together.DrawingSurface.Shapes.Link.LinkLabelPosition.EB_POSITION));
 			}
 			return ourSatelliteViewmaps;
 		}

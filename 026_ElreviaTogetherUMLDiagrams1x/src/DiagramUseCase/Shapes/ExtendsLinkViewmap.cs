@@ -29,10 +29,10 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Shapes {
 				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@label", 3));
 				// The condition text comes from ConditionSatellitePropertyProvider, which wraps it
 				// in square brackets.
-				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("$condition", ExtendsLinkShape.ConditionSatellitePropertyProvider.Instance, EdgeShape.EMIDDLEROW));
+				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("$condition", ExtendsLinkShape.ConditionSatellitePropertyProvider.Instance, Elrevia.Together.DrawingSurface.Shapes.Link.LinkLabelPosition.CB_POSITION));
 				// This is a fixed caption rather than a model property; the true argument marks it
 				// as such.
-				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("extend", EdgeShape.EMIDDLEROW, true));
+				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("extend", Elrevia.Together.DrawingSurface.Shapes.Link.LinkLabelPosition.CB_POSITION, true));
 			}
 			return ourSatelliteViewmaps;
 		}

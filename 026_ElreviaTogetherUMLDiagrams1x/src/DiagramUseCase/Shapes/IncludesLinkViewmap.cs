@@ -34,7 +34,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Shapes {
 				// of an EdgeShape constant.
 				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@label", null, 3));
 				// This caption is fixed text, not read from the model.
-				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("includes", EdgeShape.EMIDDLEROW, true));
+				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("includes", Elrevia.Together.DrawingSurface.Shapes.Link.LinkLabelPosition.CB_POSITION, true));
 				
 			}
 			return ourSatelliteViewmaps;

@@ -10,6 +10,7 @@ using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using static Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
+using Elrevia.Together.DrawingSurface.ShapeLayout;
 
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Shapes {
@@ -53,7 +54,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Shapes {
 			
 			this.DefaultContainer.add(StereotypeShape);
 			this.DefaultContainer.add(NameLabelShape);
-			this.DefaultContainer.add(ContentShape, new Constraints(Constraints.USEEXTRASPACE));
+			this.DefaultContainer.add(ContentShape, new Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout.Constraints(Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout.Constraints.USEEXTRASPACE));
 		}
 		
 		protected override bool AllowRoundCorners { get { return true; } }

@@ -42,7 +42,7 @@ using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 		{
             // The returned meta type is discarded.
             MetaInfoUtils.GetMetaType(((Link)link).Source);
-			IDSElement ownerDs = DMPerformerUtil.FindDSElement( ((Link) link).getParent() );
+			IDSElement ownerDs = DMPerformerUtil.FindDSElement( link.getParent() );
             if (ownerDs == null)
             {
 				// Misuse...
@@ -65,7 +65,7 @@ using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
                 return;
             }
 
-            string orgMetaclass = ((Link)link).getUniqueName().getMetaclass();
+            string orgMetaclass = link.getUniqueName().getMetaclass();
             // The link kind can change when its ends change, for example from extends to
             // implements, so the stored metaclass is kept in step.
             string curMetaclass = LinkHelper.AdjustLinkMetaclass(((Link)link).Source as Entity, ((Link)link).Destination as Entity,
@@ -86,7 +86,7 @@ using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
             foreach (string linkClass in LinkHelper.InheritanceLinkMetaClasses)
             {
                 string propName = LinkHelper.GetDSPropertyName(linkClass);
-                IDSPropertyIterator pit = oldParentDs.GetProperties(propName);
+                System.Collections.IEnumerable pit = oldParentDs.GetProperties(propName);
                 foreach (IDSProperty curProp in pit)
                 { // remove the previous link from the classifier.			
                     if (curProp.Value == destQname)
