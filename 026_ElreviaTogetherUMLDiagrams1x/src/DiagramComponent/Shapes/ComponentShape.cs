@@ -10,6 +10,7 @@ using static Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
+using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Resources;
@@ -228,7 +229,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.Shapes
             }
             if (oldWasCircular)
             {
-                this.changed(ShapeChangedMasks.GEOMETRY);
+                this.changed(EventCategory.BOUNDS);
             }
 
         }

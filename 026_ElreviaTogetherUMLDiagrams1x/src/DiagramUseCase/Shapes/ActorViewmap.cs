@@ -9,6 +9,7 @@ using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
+using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
 
 
@@ -110,7 +111,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Shapes {
 		}
 		
 		protected override DrawingSurface.ILayoutableShapeContainer createDefaultContainer() {
-			return new DrawingSurface.Shapes.Node.SimpleLayoutableShapeContainer(this, new GridBagLayout());
+			return new DrawingSurface.Shapes.Node.SimpleLayoutableShapeContainer(this, new GridBagLayout(), 0);
 		}
 		
 		protected override void doSpecificUpdate() {
