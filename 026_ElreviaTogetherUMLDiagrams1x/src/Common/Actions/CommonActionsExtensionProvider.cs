@@ -93,12 +93,11 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
         "Image Node",
         "Image Point"
       }, (ICollection) null));
-      // These three rules use a subject condition rather than a fixed list. The note link and
-      // image link then only apply when the subject is a Note or an Image Node, and stretching
-      // only applies to an Image Node.
-      this.AddActionInfo((IActionInfo) new ActionInfo("$create_note_link", (ICollectionCondition) new SubjectOPCondition("Note")));
-      this.AddActionInfo((IActionInfo) new ActionInfo("$create_image_link", (ICollectionCondition) new SubjectOPCondition("Image Node")));
-      this.AddActionInfo((IActionInfo) new ActionInfo("$stretch_image", (ICollectionCondition) new SubjectOPCondition("Image Node")));
+      // The note link and image link only apply when the subject is a Note or an Image Node,
+      // and stretching only applies to an Image Node.
+      this.AddActionInfo((IActionInfo) new ActionInfo("$create_note_link", "Note"));
+      this.AddActionInfo((IActionInfo) new ActionInfo("$create_image_link", "Image Node"));
+      this.AddActionInfo((IActionInfo) new ActionInfo("$stretch_image", "Image Node"));
     }
 
     /// <summary>

@@ -63,7 +63,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Shapes
 
       // The explanation is edited in place as a text area bound to the "$explanation" property,
       // the same property setExplanationText reads.
-      myExplInplace = new ShapeInplace.PropertyShapeInplace(this, myExpandableShape, "TextArea", "$explanation");
+      myExplInplace = new Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace.PropertyShapeInplace(this, myExpandableShape, "TextArea", "$explanation");
     }
 
     /// <summary>
