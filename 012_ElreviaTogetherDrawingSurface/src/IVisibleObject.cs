@@ -22,7 +22,14 @@ namespace Elrevia.Together.DrawingSurface
         Valid = MousePointer,
         MOUSE = MousePointer,
         LayerVisible = MousePointer,
-        REPOSITION_PROPAGATION
+        BOUNDS = Paint,
+        WILHELM_TELL = MousePointer,
+        Inplace = MousePointer,
+        VISIBLE = Paint,
+        REPOSITION_PROPAGATION,
+        Painting = Paint,
+        MANIPULATE = MousePointer,
+        ANY = Paint
     }
 
     /// <summary>

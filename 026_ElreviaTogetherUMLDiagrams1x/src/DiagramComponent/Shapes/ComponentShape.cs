@@ -6,14 +6,14 @@ using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.Diagram.Basics.Diagram.Util;
-using Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
+using static Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
+using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.Shapes
 {
@@ -89,7 +89,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.Shapes
             this.DefaultContainer.add(this.StereotypeShape);
             this.DefaultContainer.add(this.NameLabelShape);
             this.DefaultContainer.add(myExpandableShape);
-            this.DefaultContainer.add(this.ContentShape, new Constraints(Constraints.USEEXTRASPACE));
+            this.DefaultContainer.add(this.ContentShape, new Constraints(Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout.Constraints.USEEXTRASPACE));
 
             this.NameInplace = new ComponentInplace(this, this.NameLabelShape);
             this.myExplInplace = new PropertyShapeInplace(this, myExpandableShape, "TextArea", "$explanation");
@@ -229,7 +229,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.Shapes
             }
             if (oldWasCircular)
             {
-                this.changed(ShapeChangedMasks.GEOMETRY);
+                this.changed(EventCategory.BOUNDS);
             }
 
         }

@@ -6,7 +6,7 @@ using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.Diagram.Basics.Diagram.Figures;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
+using static Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
@@ -48,7 +48,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.Shapes
             this.DefaultContainer.add(this.StereotypeShape);
             this.DefaultContainer.add(this.NameLabelShape);
             this.DefaultContainer.add(myExpandableShape);
-            this.DefaultContainer.add(this.ContentShape, new Constraints(Constraints.USEEXTRASPACE));
+            this.DefaultContainer.add(this.ContentShape, new Constraints(Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout.Constraints.USEEXTRASPACE));
 
             this.myExplInplace = new PropertyShapeInplace(this, myExpandableShape, "TextArea", "$explanation");
         }

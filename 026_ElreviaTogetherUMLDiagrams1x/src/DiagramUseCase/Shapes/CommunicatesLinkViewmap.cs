@@ -1,25 +1,14 @@
-using Elrevia.Modeling.Diagrams;
 using System.Collections.Generic;
-using Elrevia.Modeling.ModelBasics.Service.Translation.OpenAPI;
-using Elrevia.Modeling.ModelBasics.Service.Translation.OpenAPI.Impl;
-using Elrevia.Modeling.ModelBasics.Service.Translation.OpenAPI.Impl.Table;
-using Elrevia.Modeling.ModelBasics.ResourceDescriptors;
-using Elrevia.Modeling.ModelBasics;
-using Elrevia.Modeling.ModelBasics.Service;
-using Elrevia.Modeling.ModelBasics.Service.ModelViews;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
-using Elrevia.Together.Diagram.Basics.Diagram.Viewmap.OpenAPI3;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Resources;
 
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
-using Elrevia.Together.DrawingSurface.Shapes.Edge;
-using Elrevia.Together.DrawingSurface.Events;
 
 namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Shapes {
 	/// <summary>
@@ -41,13 +30,13 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Shapes {
 			// two threads on first use could each build a list.
 			if (ourSatelliteViewmaps == null) {
 				ourSatelliteViewmaps = new List<PropertySatelliteViewmap>();
-				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@label", null, EdgeShape.EMIDDLEROW));
+				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@label", null, Elrevia.Together.DrawingSurface.Shapes.Link.LinkLabelPosition.CB_POSITION));
 				// Client cardinality and role go on the upper side, supplier on the lower, placed
 				// left and right.
-				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@clientCardinality", null, EdgeShape.EUPPERLEFT));
-				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@supplierCardinality", null, EdgeShape.ELOWERLEFT));
-				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@clientRole", null, EdgeShape.EUPPERRIGHT));
-				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@supplierRole", null, EdgeShape.ELOWERRIGHT));
+				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@clientCardinality", null, Elrevia.Together.DrawingSurface.Shapes.Link.LinkLabelPosition.ST_POSITION));
+				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@supplierCardinality", null, Elrevia.Together.DrawingSurface.Shapes.Link.LinkLabelPosition.SB_POSITION));
+				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@clientRole", null, Elrevia.Together.DrawingSurface.Shapes.Link.LinkLabelPosition.ET_POSITION));
+				ourSatelliteViewmaps.Add(new LinkPropertySatelliteViewmap("@supplierRole", null, Elrevia.Together.DrawingSurface.Shapes.Link.LinkLabelPosition.EB_POSITION));
 			}
 			return ourSatelliteViewmaps;
 		}

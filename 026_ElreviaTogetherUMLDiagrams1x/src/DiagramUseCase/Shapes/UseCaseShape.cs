@@ -5,9 +5,7 @@ using System.Drawing.Text;
 
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Viewmap;
-using Elrevia.Together.OpenAPI3.Util.Selection;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
@@ -65,7 +63,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Shapes
 
       // The explanation is edited in place as a text area bound to the "$explanation" property,
       // the same property setExplanationText reads.
-      myExplInplace = new ShapeInplace.PropertyShapeInplace(this, myExpandableShape, "TextArea", "$explanation");
+      myExplInplace = new Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace.PropertyShapeInplace(this, myExpandableShape, "TextArea", "$explanation");
     }
 
     /// <summary>

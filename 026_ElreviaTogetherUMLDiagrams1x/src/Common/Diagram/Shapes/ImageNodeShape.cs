@@ -6,7 +6,7 @@ using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
-using Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
+using static Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.InternalAPI.Util;
@@ -48,7 +48,7 @@ public class ImageNodeShape : LayoutableContainerTopShape
   {
     MinimumSize = new System.Drawing.Size(30, 20);
     PreferredSize = new System.Drawing.Size(50, 30);
-    DefaultContainer.add(ContentShape, new Constraints(Constraints.USEEXTRASPACE));
+    DefaultContainer.add(ContentShape, new Constraints(Elrevia.Together.DrawingSurface.ShapeLayout.StackLayout.Constraints.USEEXTRASPACE));
   }
   protected override IShapeLayout createContentContainerLayout()
   {
