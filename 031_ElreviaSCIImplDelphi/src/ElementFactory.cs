@@ -30,6 +30,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 case SCI.SciElementKind.Record:
                 case SCI.SciElementKind.Object:
                 case SCI.SciElementKind.Helper:
+                case SCI.SciElementKind.Enum:
                     result = new DelphiClassPart(kind, file, owner);
                     break;
                 case SCI.SciElementKind.UnitDeclaration:

@@ -1779,6 +1779,7 @@ namespace Elrevia.SCI.Impl.Delphi
                             case Node.Kind.MethodDeclaration:
                             case Node.Kind.FunctionDeclaration:
                             case Node.Kind.ClassMethResolution:
+                            case Node.Kind.PropertyDeclaration:
                                 list.Add(n);
                                 break;
                             case Node.Kind.VarsDeclaration:
@@ -1815,6 +1816,7 @@ namespace Elrevia.SCI.Impl.Delphi
                         list.Add(new FakeNode(Node.Kind.MethodPointer, n));
                         break;
                     case Node.Kind.PointerType:
+                    case Node.Kind.EnumType:
                         list.Add(n);
                         break;
 

@@ -91,6 +91,13 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             SciClass shape = Class(project, "Unit1.TShape");
             Assert.Equal(new[] { "FColor", "FOrigin" }, Names(shape.Fields));
             Assert.Equal(new[] { "Draw", "Area" }, Names(shape.Methods));
+            SciElement color = shape.Members.Cast<SciElement>().Single(m => m.Name == "Color");
+            Assert.Equal(SciElementKind.Property, color.Kind);
+            Assert.Equal(new[] { "TObject", "IInterface" }, shape.Inheritances.Cast<SciReference>().Select(i => i.ReferenceText).ToArray());
+            Assert.Equal(new[] { false, true }, shape.Inheritances.Cast<SciInheritance>().Select(i => i.Implementation).ToArray());
+            SciClass colors = Class(project, "Unit1.TColor");
+            Assert.Equal(SciElementKind.Enum, colors.Kind);
+            Assert.Equal(new[] { "clRed", "clGreen", "clBlue" }, Names(colors.Fields));
             SciClass point = Class(project, "Unit1.TPoint");
             Assert.Equal(new[] { "X", "Y" }, Names(point.Fields));
             Assert.Equal("Integer", ((SciVariable)point.Fields.Cast<object>().First()).Type.GetText());

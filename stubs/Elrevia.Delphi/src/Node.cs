@@ -220,6 +220,7 @@ namespace Elrevia.Delphi
 			Error,
 			Read,
 			Write,
+			typeList,
 
 			// Spellings of the same kinds used across the code
 			read = Read, write = Write, classStaticMethod = Method, librarySource = Library, sectionDeclaration = TypeSection,
@@ -270,7 +271,7 @@ namespace Elrevia.Delphi
 			Dotted = Dot, DottedName = Dot, fullyQualifiedName = Dot, nkQualified = Dot, QUALIFIED_EXPR = Dot, BinaryOp = Dot, symbol = Dot,
 			unresolved = Unresolved, UNRESOLVED = Unresolved, ident = Unresolved, nuId = Unresolved,
 			MINUS = Subtract,
-			CommaList = Comma, commaList = Comma, typeList = Comma,
+			CommaList = Comma, commaList = Comma,
 			LIST = List, DeclarationList = List, nodeList = List, declSections = List, AttributeList = List,
 			NAMEDINDEX = NamedIndex,
 			fake = Fake, fkField = Fake,

@@ -1074,12 +1074,14 @@ namespace Elrevia.Delphi.Parser.Internals
 		{
 			if (Tok != '(')
 				return null;
+			int start = Start;
 			Next();
 			Node list = ParseTypeName();
 			while (Accept(','))
 				list = At(new CommaNode(list, ParseTypeName()), list.startLoc);
 			Expect(')');
-			return list;
+			// the host wraps the ancestor chain, parentheses included, in a typeList node
+			return At(new BinaryOp(Node.Kind.typeList, list, null), start);
 		}
 
 		static Node ParseAggregate(Node.Kind kind, int start)
