@@ -104,6 +104,52 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void MethodAddedThroughTheModelIsWrittenIntoTheUnit()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+            SciMethod method = project.GetFactory().NewMethod(true);
+            method.Name = "Clear";
+
+            shape.Paste(method, null, false);
+
+            string text = file.Object.Text;
+            Assert.Contains("procedure Clear;", text);
+            Assert.True(text.IndexOf("procedure Clear;") < text.IndexOf("implementation"));
+            Assert.Contains("procedure TShape.Clear;", text);
+        }
+
+        [Fact]
+        public void MemberRenamedChangesTheText()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+
+            shape.Fields.Cast<SciElement>().First().Name = "FFill";
+
+            Assert.Contains("FFill: TColor;", file.Object.Text);
+            Assert.DoesNotContain("FColor:", file.Object.Text);
+        }
+
+        [Fact]
+        public void GenericFactoryMakesElementsFromText()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+
+            SciClass made = project.GetGenericFactory().NewClass("TCircle = class(TShape)\r\n    FRadius: Double;\r\n  end;");
+            SciMember member = project.GetGenericFactory().NewMember("procedure Grow(By: Integer);", null);
+
+            Assert.Equal("TCircle", made.Name);
+            Assert.Equal(new[] { "FRadius" }, Names(made.Fields));
+            Assert.Equal("Grow", member.Name);
+            Assert.Equal(SciElementKind.Method, member.Kind);
+        }
+
+        [Fact]
         public void BrokenUnitGivesAnEmptyModel()
         {
             SciProject project = Open(new Mock<PlatformFile>(), "unit Broken;\r\ninterface\r\ntype\r\n  TX = class(\r\nend.");
