@@ -85,6 +85,39 @@ namespace Elrevia.SCI.Impl.Delphi
 			}
 		}
 
+		/// <summary>
+		/// A member goes into the section of its visibility (near the anchor when one is given), a
+		/// method also gets its implementation; other objects take the common path.
+		/// </summary>
+		protected override SourceObject Paste(SciObject obj, SciObject anchor, bool before)
+		{
+			if (!(obj is SourceMember))
+				return base.Paste(obj, anchor, before);
+			SourceElement element = (SourceElement)obj.Copy();
+			element.resolveColision(this.GetCorrespondingClass());
+			string text = element.GetTextToPaste(kind);
+			SciProperty visibility = DelphiStrings.ExtractVisibilityPrefix(ref text);
+			SourceElement pasted;
+			using (IFileUpdater updater = file.GetUpdater())
+			{
+				pasted = (SourceElement)element.CloneTo(file, this);
+				int anchorPos = 0;
+				if (anchor != null)
+				{
+					Node anchorNode = NewParserHelper.Convert(updater.Get(anchor));
+					anchorPos = before ? anchorNode.startLoc : anchorNode.endLoc;
+				}
+				AggregateNode into = NewParserHelper.Convert(updater.Get(this)) as AggregateNode;
+				int pos = NewNodeHelper.InsertMember(text, into, visibility, updater, null, before, anchorPos, pasted);
+				childs.InsertAtPos(pos, pasted);
+				updater.AddToAdjustList(pasted);
+			}
+			if (pasted is DelphiMethod)
+				((DelphiMethod)pasted).PasteImplementation((DelphiMethod)element);
+			element.UpdateTagList(pasted);
+			return pasted;
+		}
+
 		public override SourceObject CloneTo(SourceFile file, SourceObject owner)
 		{
 			DelphiClassPart clone = new DelphiClassPart(kind, file, owner);

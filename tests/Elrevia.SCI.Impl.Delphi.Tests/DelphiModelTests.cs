@@ -117,7 +117,7 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
 
             string text = file.Object.Text;
             Assert.Contains("procedure Clear;", text);
-            Assert.True(text.IndexOf("procedure Clear;") < text.IndexOf("implementation"));
+            Assert.InRange(text.IndexOf("procedure Clear;"), text.IndexOf("TShape = class"), text.IndexOf("implementation"));
             Assert.Contains("procedure TShape.Clear;", text);
         }
 

@@ -491,7 +491,6 @@ namespace Elrevia.Delphi.Parser.Internals
 				Fail("begin");
 			Expect(';');
 			m.body = At(new Block(decls, statements), start);
-			m.body.endLoc = statements.endLoc;
 		}
 
 		static SectionNode NewSection(Node.Kind kind, int start)
@@ -1352,6 +1351,8 @@ namespace Elrevia.Delphi.Parser.Internals
 		{
 			if (section.FirstSection && section.Count == 0)
 				return;
+			if (section.FirstSection)	// a section with no visibility word starts at its first member
+				section.startLoc = section.markLoc = section[0].startLoc;
 			sections.Add(section);
 			sections.endLoc = section.endLoc;
 		}
