@@ -66,6 +66,9 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             pp.Setup(p => p.Language).Returns("delphi");
             pp.Setup(p => p.Name).Returns("Project1");
             pp.Setup(p => p.References).Returns(new List<PlatformReference>());
+            // as the program's project does when the IDE has no refactoring engine: the rename is accepted
+            pp.Setup(p => p.NotifyRename(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(),
+                It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>())).Returns(true);
             var manager = new ProjectParseManager();
             pp.Setup(p => p.GetService(typeof(IProjectParseManager))).Returns(manager);
             file.Setup(f => f.Project).Returns(pp.Object);
