@@ -66,6 +66,9 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             pp.Setup(p => p.Language).Returns("delphi");
             pp.Setup(p => p.Name).Returns("Project1");
             pp.Setup(p => p.References).Returns(new List<PlatformReference>());
+            // as the program's project does when the IDE has no refactoring engine: the rename is accepted
+            pp.Setup(p => p.NotifyRename(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(),
+                It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>())).Returns(true);
             var manager = new ProjectParseManager();
             pp.Setup(p => p.GetService(typeof(IProjectParseManager))).Returns(manager);
             file.Setup(f => f.Project).Returns(pp.Object);
@@ -91,9 +94,62 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             SciClass shape = Class(project, "Unit1.TShape");
             Assert.Equal(new[] { "FColor", "FOrigin" }, Names(shape.Fields));
             Assert.Equal(new[] { "Draw", "Area" }, Names(shape.Methods));
+            SciElement color = shape.Members.Cast<SciElement>().Single(m => m.Name == "Color");
+            Assert.Equal(SciElementKind.Property, color.Kind);
+            Assert.Equal(new[] { "TObject", "IInterface" }, shape.Inheritances.Cast<SciReference>().Select(i => i.ReferenceText).ToArray());
+            Assert.Equal(new[] { false, true }, shape.Inheritances.Cast<SciInheritance>().Select(i => i.Implementation).ToArray());
+            SciClass colors = Class(project, "Unit1.TColor");
+            Assert.Equal(SciElementKind.Enum, colors.Kind);
+            Assert.Equal(new[] { "clRed", "clGreen", "clBlue" }, Names(colors.Fields));
             SciClass point = Class(project, "Unit1.TPoint");
             Assert.Equal(new[] { "X", "Y" }, Names(point.Fields));
             Assert.Equal("Integer", ((SciVariable)point.Fields.Cast<object>().First()).Type.GetText());
+        }
+
+        [Fact]
+        public void MethodAddedThroughTheModelIsWrittenIntoTheUnit()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+            SciMethod method = project.GetFactory().NewMethod(true);
+            method.Name = "Clear";
+
+            shape.Paste(method, null, false);
+
+            string text = file.Object.Text;
+            Assert.Contains("procedure Clear;", text);
+            Assert.InRange(text.IndexOf("procedure Clear;"), text.IndexOf("TShape = class"), text.IndexOf("implementation"));
+            Assert.Contains("procedure TShape.Clear;", text);
+        }
+
+        [Fact]
+        public void MemberRenamedChangesTheText()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+
+            shape.Fields.Cast<SciElement>().First().Name = "FFill";
+
+            Assert.Contains("FFill: TColor;", file.Object.Text);
+            Assert.DoesNotContain("FColor:", file.Object.Text);
+        }
+
+        [Fact]
+        public void GenericFactoryMakesElementsFromText()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+
+            SciClass made = project.GetGenericFactory().NewClass("TCircle = class(TShape)\r\n    FRadius: Double;\r\n  end;");
+            SciMember member = project.GetGenericFactory().NewMember("procedure Grow(By: Integer);", null);
+
+            Assert.Equal("TCircle", made.Name);
+            Assert.Equal(new[] { "FRadius" }, Names(made.Fields));
+            Assert.Equal("Grow", member.Name);
+            Assert.Equal(SciElementKind.Method, member.Kind);
         }
 
         [Fact]
