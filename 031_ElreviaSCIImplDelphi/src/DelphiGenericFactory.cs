@@ -64,7 +64,7 @@ namespace Elrevia.SCI.Impl.Delphi
 						{
 							return (CreateClass((SourceImpl.SourceClassPart)i));
 						}
-						else if ((i is SCI.SciClass) && ((SCI.SciClass)i).Kind != SCI.SciElementKind.Class)
+						else if ((i is SCI.SciClass) && ((SCI.SciClass)i).Kind != SCI.SciElementKind.nskOverload)
 						{
 							return ((SCI.SciClass)i);
 						}
@@ -93,7 +93,7 @@ namespace Elrevia.SCI.Impl.Delphi
 					{
 						yield return (CreateClass((SourceImpl.SourceClassPart)j));
 					}
-					else if ((j is SCI.SciClass) && ((SCI.SciClass)j).Kind != SCI.SciElementKind.Class)
+					else if ((j is SCI.SciClass) && ((SCI.SciClass)j).Kind != SCI.SciElementKind.nskOverload)
 					{
 						yield return (j);
 					}

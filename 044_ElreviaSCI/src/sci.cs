@@ -629,7 +629,7 @@ namespace Elrevia.SCI {
         ekStruct = Struct, ekTemplateNonSpecializedParameter = GenericParameter, ekUNITCLASS = UnitClass, ekUndefined = Other,
         ekUnitClass = UnitClass, eskClass = Class, eskDispInterface = DispInterface, eskInterface = Interface, eskNamespace = Namespace,
         eskRecord = Struct, eskTemplateParameter = GenericParameter, kElKindLocalVariable = LocalVariable, kElKindStructure = Struct,
-        nskEnum = Enum, nskIface = Interface, nskInstIface = DispInterface, nskOverload = Other,
+        nskEnum = Enum, nskIface = Interface, nskInstIface = DispInterface, nskOverload = Class,
         otClassClass = Class, otClassInterface = Interface, otUnitClass = UnitClass, otUnitFinalization = Finalized, otUnitInitialization = Initialized,
         Vary = Variable, psI_PROPERTY = Property, psI_FUNCTION = Method,
         // Spellings of the sequence diagram generation (024)
