@@ -49,6 +49,8 @@ namespace Elrevia.Studio.Host
 
             interop = new TogetherInterop2();
             interop.SetHost(this);
+            ShowPluginWindow(MODEL_VIEW, "Model View", delegate { return interop.GetModelView(); });
+            ShowPluginWindow(CLASS_BROWSER, "Class Browser", delegate { return interop.GetClassBrowser(); });
 
             if (projectFile != null)
             {
@@ -56,8 +58,6 @@ namespace Elrevia.Studio.Host
                 Text = "Host - " + Path.GetFileName(module.FileName);
             }
 
-            ShowPluginWindow(MODEL_VIEW, "Model View", delegate { return interop.GetModelView(); });
-            ShowPluginWindow(CLASS_BROWSER, "Class Browser", delegate { return interop.GetClassBrowser(); });
             ShowProjects();
         }
 
