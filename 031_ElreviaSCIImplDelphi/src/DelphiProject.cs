@@ -24,6 +24,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		private DelphiGenericFactory genericFactory;
 		private DeepNodesGate deepNodeGate;
 		private Hashtable offlineNodes;
+		private bool loading;
 
 		public DelphiProject(PlatformProject platformProject) : base(platformProject)
 		{
@@ -105,6 +106,28 @@ namespace Elrevia.SCI.Impl.Delphi
 		internal DcuProject DCU_PROJECT
 		{
 			get { return DcuProject.Instance; }
+		}
+
+		/// <summary>
+		/// A uses clause read while the project loads asks for the project's units again: it gets
+		/// the files read so far instead of starting the load over.
+		/// </summary>
+		public override void EnsureProjectLoaded()
+		{
+			lock (SciModelAccess.Model)
+			{
+				if (loading)
+					return;
+				loading = true;
+				try
+				{
+					base.EnsureProjectLoaded();
+				}
+				finally
+				{
+					loading = false;
+				}
+			}
 		}
 
 		internal ICollection ProjectFiles

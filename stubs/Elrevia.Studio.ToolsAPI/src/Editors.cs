@@ -307,9 +307,27 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             SourceEditor editor = ModuleServices.Instance.FindEditor(fileName);
             if (editor != null)
                 return new FileReader(Encoding.UTF8.GetBytes(editor.Text), position);
+            fileName = DiskName(fileName);
             if (!File.Exists(fileName))
                 return null;
             return new FileReader(Encoding.UTF8.GetBytes(File.ReadAllText(fileName)), position);
+        }
+
+        /// <summary>
+        /// The name on disk of a file named in another case: the IDE's file system ignores case,
+        /// and the plug-in keeps project files by their names in lower case.
+        /// </summary>
+        private static string DiskName(string fileName)
+        {
+            string folder = Path.GetDirectoryName(fileName);
+            if (File.Exists(fileName) || Directory.Exists(fileName) || string.IsNullOrEmpty(folder))
+                return fileName;
+            folder = DiskName(folder);
+            if (Directory.Exists(folder))
+                foreach (string entry in Directory.GetFileSystemEntries(folder))
+                    if (string.Equals(Path.GetFileName(entry), Path.GetFileName(fileName), StringComparison.OrdinalIgnoreCase))
+                        return entry;
+            return Path.Combine(folder, Path.GetFileName(fileName));
         }
 
         public IOTAFileWriter GetWriter(string fileName)
@@ -317,6 +335,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             SourceEditor editor = ModuleServices.Instance.FindEditor(fileName);
             if (editor != null)
                 return editor.CreateWriter();
+            fileName = DiskName(fileName);
             byte[] original = File.Exists(fileName) ? Encoding.UTF8.GetBytes(File.ReadAllText(fileName)) : new byte[0];
             return new FileWriter(original, delegate(byte[] bytes) { File.WriteAllBytes(fileName, bytes); });
         }
