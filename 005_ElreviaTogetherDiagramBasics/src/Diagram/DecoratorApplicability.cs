@@ -8,6 +8,9 @@ namespace Elrevia.Together.Diagram.Basics.Diagram {
         Yes = 2,
         // the diagram core's spellings: an applicable decorator is enabled, an inapplicable one removed
         UPDATE = Yes,
-        REMOVE = No
+        REMOVE = No,
+        // the OCL module's spellings
+        YES = Yes,
+        NO = No
     }
 }

@@ -3,7 +3,6 @@ using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Util;
-using Elrevia.Together.Diagram.Basics.Diagram.DiagramSelection;
 
 namespace Elrevia.Together.Ocl.Model.ModelPerformers
 {

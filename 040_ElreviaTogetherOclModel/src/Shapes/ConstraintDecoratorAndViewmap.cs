@@ -2,21 +2,18 @@ using System;
 
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
-using Elrevia.Together.UMLDiagrams1x.Common.Settings;
 
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
-using Elrevia.Together.Diagram.Basics.HyperlinkNotation;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 
 
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.DrawingSurface.Notation;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 using Elrevia.Together.Ocl.Model.ModelPerformers;
 

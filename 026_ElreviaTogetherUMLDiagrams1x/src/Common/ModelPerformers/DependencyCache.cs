@@ -67,5 +67,16 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers
                 return new IdEnumerator(dependants == null ? new ArrayList() : new ArrayList(dependants));
             }
         }
+
+        /// <summary>
+        /// Forgets every element recorded as depending on the element with the given id.
+        /// </summary>
+        public void Remove(int id)
+        {
+            lock (myDependants)
+            {
+                myDependants.Remove(id);
+            }
+        }
     }
 }
