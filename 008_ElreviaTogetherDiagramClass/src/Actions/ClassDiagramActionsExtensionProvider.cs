@@ -3,12 +3,9 @@ using System.Windows.Forms;
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.OpenAPI3.DesignElements;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.UMLDiagrams1x.Common.Actions;
-using Elrevia.Together.Diagram.Utils.DrawingHelper.Interfaces;
-using Elrevia.Together.Diagram.Utils.DrawingHelper.ShapeUtils;
 using System.Drawing.Drawing2D;
 
 namespace Elrevia.Together.DiagramClass.Actions

@@ -1,12 +1,11 @@
 using Elrevia.SCI;
 using Elrevia.Together.Diagram.Basics.Actions;
-using Elrevia.Together.InternalAPI.ModelServices;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.OpenAPI3.ModelView;
 
 namespace Elrevia.Together.DiagramClass.Actions

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Elrevia.Together.Diagram.Basics.Actions;
-using Elrevia.Together.InternalAPI.ModelServices;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;

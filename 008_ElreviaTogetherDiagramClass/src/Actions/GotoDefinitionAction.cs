@@ -3,7 +3,7 @@ using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
 
 namespace Elrevia.Together.DiagramClass.Actions

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Elrevia.Together.Model.Basics;
 using Elrevia.Together.Diagram.Basics.Diagram.Util;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
@@ -10,10 +9,6 @@ using Elrevia.Together.DiagramClass.Diagram.Shapes;
 using Elrevia.Together.DiagramClass.Diagram.Tool;
 using Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-using Elrevia.Together.OpenAPI3.ModuleManager.Basics.Diagram;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Constraints;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Tool.LinkX;
-using Elrevia.Together.DiagramClass.Model;
 
 namespace Elrevia.Together.DiagramClass.Diagram
 {

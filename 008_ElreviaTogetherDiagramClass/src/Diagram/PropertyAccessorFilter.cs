@@ -3,7 +3,7 @@ namespace Elrevia.Together.DiagramClass.Diagram
 	using Elrevia.Together.Diagram.Basics.Diagram.Util;
 	using Elrevia.Together.Diagram.Basics.Diagram;
 	using Elrevia.Together.OpenAPI3.Model.Elements;
-	using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+	using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 	using Elrevia.SCI;
 	using System.Collections;
 	using Elrevia.Together.ModelPerformers.Basics;

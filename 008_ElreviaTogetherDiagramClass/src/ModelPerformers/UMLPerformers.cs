@@ -1,26 +1,11 @@
 using System;
 using Elrevia.Together.ModelPerformers.Basics;
-using Elrevia.Together.ModelPerformers.Model;
 using Elrevia.Together.ModelPerformers.Link;
-using Elrevia.Together.UML.ModelPerformers;
-using Elrevia.Together.OpenAPI3.Basics;
 using Elrevia.Together.OpenAPI3;
-using Elrevia.Together.OpenAPI3.Model.Creation;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Diagram.Elements;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-using Elrevia.Together.OpenAPI3.ModuleManager.Serializers;
-using Elrevia.Together.OpenAPI3.Model.Factories.Basics;
 using Elrevia.Together.OpenAPI3.Diagram;
-using Elrevia.Together.OpenAPI3.Diagram.Basics;
-using Elrevia.Together.OpenAPI3.Serialization.Extensions;
-using Elrevia.Together.OpenAPI3.Configuration.Extensions;
-using Elrevia.Together.OpenAPI3.Serialization.Extensions.Basics;
-using Elrevia.Together.Diagram.ModelElements;
-using Elrevia.Together.Diagram.ModelElements.Links;
-using Elrevia.Together.OpenAPI3.OperationManager.Operations;
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.ModelChecker.Basics;
 using Elrevia.Together.DiagramClass.ModelPerformers.Link;
 
 namespace Elrevia.Together.DiagramClass.ModelPerformers

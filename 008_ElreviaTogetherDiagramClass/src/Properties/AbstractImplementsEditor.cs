@@ -10,10 +10,10 @@ using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.InternalAPI.UI.Choosers;
 using System.Collections;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.InternalAPI.Util.Persistence;
 using Elrevia.Together.OpenAPI3.SCI;
-using Elrevia.Together.ModelPerformers.Basics.SciUtils;
+using static Elrevia.Together.ModelPerformers.Basics.SciUtils;
 
 namespace Elrevia.Together.DiagramClass.Properties
 {

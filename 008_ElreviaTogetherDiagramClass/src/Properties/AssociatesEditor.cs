@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Elrevia.Together.InternalAPI.UI.Choosers;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 
 namespace Elrevia.Together.DiagramClass.Properties
 {

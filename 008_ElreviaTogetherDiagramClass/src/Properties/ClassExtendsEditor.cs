@@ -5,7 +5,6 @@ using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.InternalAPI.UI.Choosers;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Model.Elements.Diagram;
 
 namespace Elrevia.Together.DiagramClass.Properties
 {

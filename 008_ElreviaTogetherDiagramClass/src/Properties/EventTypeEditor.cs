@@ -2,12 +2,10 @@ using System;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.Model.Metadata;
 using Elrevia.Together.OpenAPI3.SCI;
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.InternalAPI.UI.Choosers;
-using Elrevia.Together.OpenAPI3.Model.Elements.Diagram;
 
 namespace Elrevia.Together.DiagramClass.Properties
 {

@@ -1,7 +1,5 @@
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Metadata;
-using Elrevia.Together.OpenAPI3.Model.Notation.Design;
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.OpenAPI3.Resources;
 

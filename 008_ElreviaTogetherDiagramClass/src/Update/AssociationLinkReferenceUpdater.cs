@@ -1,6 +1,5 @@
 using Elrevia.Together.ModelBasics.BasicUpdaters;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Factories;
 
 namespace Elrevia.Together.DiagramClass.Update
 {

@@ -1,6 +1,5 @@
 using Elrevia.Together.ModelBasics;
 using Elrevia.Together.ModelBasics.BasicUpdaters;
-using Elrevia.Together.OpenAPI3.Externals.Enums;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 namespace Elrevia.Together.DiagramClass.Update

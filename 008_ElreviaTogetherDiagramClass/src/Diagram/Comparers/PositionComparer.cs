@@ -4,11 +4,8 @@ using Elrevia.SCI;
 using Elrevia.Together.InternalAPI.Diagnostics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.ModelView;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
-using Elrevia.Together.OpenAPI3.Util;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.Diagram.Basics.Diagram;
-using Elrevia.Together.InternalAPI.ModelServices;
-using Elrevia.Together.Diagram.Basics.Drawing;
 
 namespace Elrevia.Together.DiagramClass.Diagram.Comparers
 {

@@ -2,7 +2,6 @@ namespace Elrevia.Together.DiagramClass.Diagram.Shapes
 {
 	using Elrevia.Together.DrawingSurface.Shapes.Node;
 	using System.Drawing;
-	using Elrevia.Together.OpenAPI3.Preferences;
 
 	public class BlankShape : NodeShape
 	{

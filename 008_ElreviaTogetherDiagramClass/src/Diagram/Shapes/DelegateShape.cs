@@ -10,7 +10,6 @@ using Elrevia.Together.DrawingSurface.ShapeLayout;
 using Elrevia.Together.OpenAPI3.Commands;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.DiagramClass.Core;
 using Elrevia.Together.UMLDiagrams1x.DiagramClass.Utils;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;

@@ -1,27 +1,13 @@
 using System;
 using System.Windows.Forms;
 using Elrevia.Together.Diagram.Basics.Diagram;
-using Elrevia.Together.Diagram.Basics.Diagram.Actions;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-using Elrevia.Together.Diagram.Basics.ExternalResources;
-using Elrevia.Together.Diagram.Basics.KeyMap;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
-using Elrevia.Together.DrawingSurface.Utils;
-using Elrevia.Together.InternalTools.DrawingSurface;
-using Elrevia.Together.Model;
-using Elrevia.Together.Model.Shortcut;
-using Elrevia.Together.OpenAPI3.Diagram.Elements;
-using Elrevia.Together.OpenAPI3.Diagram.Style;
-using Elrevia.Together.OpenAPI3.Extensibility.Pantheis;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Elements.Modeling;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.Utils;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Style;
-using Elrevia.Together.UMLDiagrams1x.DiagramClass.Diagram.Style;
-using Elrevia.Together.UMLDiagrams1x.DiagramClass.NotationProcessors.Imp;
 using Elrevia.Together.DrawingSurface.Shapes;
 
 namespace Elrevia.Together.DiagramClass.Diagram.Shapes

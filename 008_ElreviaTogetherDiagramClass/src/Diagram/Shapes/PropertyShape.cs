@@ -1,16 +1,9 @@
 using Elrevia.Together.Diagram.Basics.Diagram;
-using Elrevia.Together.Diagram.Basics.ExternalResources;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
-using Elrevia.Together.DrawingSurface.Utils;
-using Elrevia.Together.Model;
-using Elrevia.Together.Model.Shortcut;
-using Elrevia.Together.OpenAPI3.Diagram.Elements;
-using Elrevia.Together.OpenAPI3.Diagram.Style;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Utils;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
-using Elrevia.Together.UMLDiagrams1x.DiagramClass.NotationProcessors.Imp;
 using Elrevia.Together.DrawingSurface.Shapes;
 
 namespace Elrevia.Together.DiagramClass.Diagram.Shapes

@@ -7,11 +7,10 @@ namespace Elrevia.Together.DiagramClass.Diagram.Shapes
 	using Elrevia.Together.OpenAPI3.Model.Elements;
 	using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 	using Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes;
-	using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+	using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 	using System;
 	using System.Drawing;
-	using Elrevia.Together.OpenAPI3.Preferences;
 	using System.Collections.Specialized;
 
 	/// <summary>

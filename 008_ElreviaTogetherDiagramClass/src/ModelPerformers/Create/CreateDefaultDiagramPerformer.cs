@@ -2,7 +2,6 @@ using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Util;
 using Elrevia.Together.DesignModel.DSModel;
 
 namespace Elrevia.Together.DiagramClass.ModelPerformers.Create

@@ -1,10 +1,6 @@
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.ModelPerformers.Link;
-using Elrevia.Together.OpenAPI3.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.PropertyManager.Properties.Basics;
-using Elrevia.Together.OpenAPI3.PropertyManager.Properties.Services;
-using Elrevia.Together.OpenAPI3.OperationManager.Operations;
 
 namespace Elrevia.Together.DiagramClass.ModelPerformers.Link
 {

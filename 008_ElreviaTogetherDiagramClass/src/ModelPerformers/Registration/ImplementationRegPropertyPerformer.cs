@@ -3,9 +3,7 @@ using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.OpenAPI3.Model.Enums;
-using Elrevia.Together.OpenAPI3.Model.Notation.Design;
 using Elrevia.SCI;
-using Elrevia.Together.OpenAPI3.Model.Notation.ModelPerformers.Basics.Diagram.Design;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 

@@ -5,8 +5,6 @@ using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.SCI;
-using Elrevia.Together.OpenAPI3.Model.Notation.Design;
-using Elrevia.Together.OpenAPI3.Model.Notation.ModelPerformers.Basics.Diagram.Design;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.ModelPerformers.Basics;
