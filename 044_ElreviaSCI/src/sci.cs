@@ -648,7 +648,14 @@ namespace Elrevia.SCI {
         SciDelegate = Delegate, SciNamespace = Namespace, SciTypeDef = TypeDef, SciUnionTypedef = Union, SciReference = SciElementKindReference,
         ARRAY = ANONYMOUS_CLASS + 1, MANAGED_ARRAY, POINTER, REFERENCE_TO, PRIMITIVE, THUNK, INTERFACEENTRY, COMPOUND, STRUCT_BIT_FIELD_DECLARATION,
         STRUCT_METHOD, STRUCT_OPERATOR, ABSTRACT_CLASS, SCI_ASSOCIATION, SCI_MULTIPLE_ASSOCIATION, ASSOCIATION_LINK_ELEMENT, SciAssociation,
-        SciAttribute, SciReception, SciPackage
+        SciAttribute, SciReception, SciPackage,
+        // Spellings of the class diagram (008)
+        eCoClass, GET_REQ_ACCESSOR, SET_REQ_ACCESSOR, METHOD_TEMPLATE, FUNCTION_TEMPLATE, ACTIONSCRIPT_FUNCTION,
+        eClass = Class, eInterface = Interface, eDispInterface = DispInterface, eStruct = Struct, eUnion = Union, eAlias = TypeDef,
+        eEnum = Enum, eDelegate = Delegate, eModule = Module, eUnit = UnitClass, eEvent = Event, eProperty = Property, eField = Field,
+        eIndexer = Indexer, eConstructor = Constructor, eDestructor = Destructor, eMethod = Method, eGetter = Property_Get, eSetter = Property_Set,
+        SIMPLE_PROPERTY = Property, GET_ACCESSOR = Property_Get, SET_ACCESSOR = Property_Set, COM_PROP_ACCESSOR = Property_Let,
+        IDL_INTERFACE = Interface, COM_DISP_INTERFACE = DispInterface
     }
 
     public interface SciEventHandlingStatement :

@@ -83,9 +83,6 @@ namespace Elrevia.Together.DiagramClass.ModelPerformers.Registration
                             case SciElementKind.METHOD_TEMPLATE : 
                             registrationClass = /* NOI18N */"rc:Operation";
                             break;
-                            case SciElementKind.FUNCTION : 
-                            registrationClass = /* NOI18N */"rc:Operation";
-                            break;
                             case SciElementKind.FUNCTION_TEMPLATE : 
                             registrationClass = /* NOI18N */"rc:Operation";
                             break;
