@@ -12,8 +12,7 @@ using Elrevia.Together.InternalAPI.UI.Choosers;
 using System.Collections;
 using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.InternalAPI.Util.Persistence;
-using Elrevia.Together.OpenAPI3.SCI;
-using static Elrevia.Together.ModelPerformers.Basics.SciUtils;
+using Elrevia.Together.ModelPerformers.Basics;
 
 namespace Elrevia.Together.DiagramClass.Properties
 {

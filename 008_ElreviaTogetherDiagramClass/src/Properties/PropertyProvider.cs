@@ -218,9 +218,7 @@ namespace Elrevia.Together.DiagramClass.Properties {
         private void AddEditors() {
             AddPropertyEditor(new ClassChooserEditor());
             AddPropertyEditor(new VisibilityEditor());
-            // Visibility2Editor is written fully qualified, which picks the class from the
-            // UMLDiagrams1x.DiagramClass.Properties namespace.
-            AddPropertyEditor(new Elrevia.Together.UMLDiagrams1x.DiagramClass.Properties.Visibility2Editor());
+            AddPropertyEditor(new Visibility2Editor());
             AddPropertyEditor(new ClassStereotypeEditor());
             AddPropertyEditor(new ClassStereotypeSimpleEditor());
             AddPropertyEditor(new AttributeStereotypeEditor());

@@ -1,4 +1,5 @@
 using Elrevia.Together.Diagram.Basics.Diagram;
+using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Utils;

@@ -2,6 +2,7 @@ using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
 using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes;
 
 namespace Elrevia.Together.DiagramClass.Diagram.Shapes {
     /// <summary>
