@@ -158,7 +158,9 @@ namespace Elrevia.SCI
         WRITE_ONLY = WriteOnly, OP_Overloaded = Overloads, IsSub = Procedure, SETSubroutine = Procedure,
         Property_in = Parameter_In, Property_out = Parameter_Out, Property_ref = Parameter_ByRef, Property_byval = Parameter_ByValue,
         Property_const = Parameter_Const, Property_optional = Parameter_Optional, Property_params = Parameter_Params,
-        IsNotImplemented = spVarArgs + 1, MIXIN, NativeInterface
+        IsNotImplemented = spVarArgs + 1, MIXIN, NativeInterface,
+        // Spellings of the class diagram (008)
+        OperatorOverload = Operator, PureAttribute = Pure
     }
 
     /// <summary>
