@@ -5,8 +5,6 @@ using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.SCI;
-using Elrevia.Together.OpenAPI3.Model.Notation.Design;
-using Elrevia.Together.OpenAPI3.Model.Notation.ModelPerformers.Basics.Diagram.Design;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.ModelPerformers.Basics;
@@ -83,9 +81,6 @@ namespace Elrevia.Together.DiagramClass.ModelPerformers.Registration
                             }
                             break;
                             case SciElementKind.METHOD_TEMPLATE : 
-                            registrationClass = /* NOI18N */"rc:Operation";
-                            break;
-                            case SciElementKind.FUNCTION : 
                             registrationClass = /* NOI18N */"rc:Operation";
                             break;
                             case SciElementKind.FUNCTION_TEMPLATE : 
