@@ -1,8 +1,6 @@
 using System;
 
-using Elrevia.Together.InternalAPI.Model;
 using Elrevia.Together.InternalAPI.Util;
-using Elrevia.Together.OpenAPI3.Helpers;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Actions;

@@ -9,7 +9,7 @@ using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Actions.Choose;
 
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Actions.Select;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Actions
 {

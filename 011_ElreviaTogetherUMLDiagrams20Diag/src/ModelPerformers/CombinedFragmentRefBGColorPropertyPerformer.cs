@@ -1,6 +1,5 @@
 using System;
 
-using Elrevia.Together.Kernel;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.OpenAPI3.Model.Utils;

@@ -1,4 +1,3 @@
-using Elrevia.Together.Kernel;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.DesignModel.DSModel;

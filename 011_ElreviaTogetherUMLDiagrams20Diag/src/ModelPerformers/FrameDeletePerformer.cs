@@ -1,21 +1,13 @@
 using System.Collections;
-using Elrevia.Together.ModelBasics.DesignModel;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Extension.DiagramGraphics;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.UMLDiagrams20.ClassicActivity.DiagramInteraction.Utils;
-using Elrevia.Together.UMLDiagrams20.ClassicActivity.DiagramInteraction.Extensions;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties;
-using GenericStereotypes = Elrevia.Together.UMLDiagrams20.Common.DiagramInteraction.Utils.GenericStereotypes;
 using System.Windows.Forms;
 using System.Drawing.Design;
-using DA = Elrevia.Together.DrawingSurface.API;
-using Elrevia.Together.DrawingSurface.API.Diagrams;
 using TOG = Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.Model.Query;
 
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers

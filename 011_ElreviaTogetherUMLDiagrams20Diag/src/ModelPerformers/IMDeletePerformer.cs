@@ -1,5 +1,4 @@
 using System;
-using Elrevia.Together.Kernel;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using System.Collections;

@@ -3,7 +3,7 @@ using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;
 using Elrevia.Together.DesignModel.DSModel;
-using Elrevia.Together.DesignModel.DSModel.DSUtils;
+using static Elrevia.Together.DesignModel.DSModel.DSUtils;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers

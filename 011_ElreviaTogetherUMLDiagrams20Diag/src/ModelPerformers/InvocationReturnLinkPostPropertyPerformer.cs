@@ -1,6 +1,5 @@
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Diagram;
 using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;

@@ -1,11 +1,4 @@
-using Elrevia.Together.Kernel;
-using Elrevia.Together.Uml2Base;
-using Elrevia.Together.Model;
 using Elrevia.Together.UMLDiagrams1x;
-using Elrevia.Together.Diagram1x;
-using Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers.Create;
-using Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers.Copy;
-using Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers.Delete;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 

@@ -1,16 +1,7 @@
-using Elrevia.Together.Kernel;
-using Elrevia.Together.Uml2Base;
-using Elrevia.Together.Model;
 using Elrevia.Together.UMLDiagrams1x;
-using Elrevia.Together.Diagram1x;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Update;
-using Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers.Create;
-using Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers.Copy;
-using Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers.Delete;
 using Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Create;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-using Elrevia.Together.Uml2Base.OpenAPI3HandlingPerformers;
-using Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers.Common;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers { 
 	internal class ModelProvider: ModelExtensionProvider

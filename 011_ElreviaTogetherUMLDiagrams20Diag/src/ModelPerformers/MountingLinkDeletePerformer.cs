@@ -1,6 +1,3 @@
-using Elrevia.Together.Kernel;
-using Elrevia.Together.Uml2Base;
-using Elrevia.Together.ModelBasics.Common;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 

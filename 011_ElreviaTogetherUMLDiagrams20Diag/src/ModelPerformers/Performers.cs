@@ -2,28 +2,19 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Elrevia.Together.DesignModel.DSModel;
-using Elrevia.Together.DesignModel.DSModel.DSUtils;
-using Elrevia.Together.DesignModel.JbDataContext;
+using static Elrevia.Together.DesignModel.DSModel.DSUtils;
 using Elrevia.Together.ModelBasics;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.ModelBasics.DesignPerformers;
-using Elrevia.Together.OpenAPI3.Drawers.DrawingSurface;
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.Model.Annotation;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
-using Elrevia.Together.OpenAPI3.Model.Extension.Copy;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
-using Elrevia.Together.OpenAPI3.Model.Space.PartitionSpace;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Constants;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers.MessageStorage;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils.Anchor;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;
-using Elrevia.Together.UMLDiagrams20.SequenceDiagram.Utils.Log;
-using Elrevia.Together.UMLDiagrams20.Shared.DiagramModel.Floss;
-using Elrevia.Together.UMLDiagrams20.Shared.Utils;
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 {
 	public class InteractionRC20ChildReferencesPerformer : ChildReferencesPerformer

@@ -1,6 +1,5 @@
 using System;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Kernel;
 using Elrevia.Together.OpenAPI3.Model.Utils.UniqueName;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers.MessageStorage;
 

@@ -4,7 +4,6 @@ using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Resources.Viewer;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;
 

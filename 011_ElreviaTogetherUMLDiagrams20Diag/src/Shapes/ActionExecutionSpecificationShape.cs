@@ -7,7 +7,6 @@ using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
-using Elrevia.Together.OpenAPI3.Model.Element;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Resources;
 

@@ -7,7 +7,6 @@ using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Element;
 
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes

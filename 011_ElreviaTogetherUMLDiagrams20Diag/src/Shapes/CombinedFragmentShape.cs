@@ -5,24 +5,15 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Elrevia.Together.Diagram.Basics.Diagram;
-using Elrevia.Together.Diagram.Basics.Diagram.Behavior;
-using Elrevia.Together.Diagram.Basics.Diagram.Editing;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
-using Elrevia.Together.Diagram.Basics.Diagram.ShapeTools;
 using Elrevia.Together.Diagram.Basics.Diagram.Tools;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Painting;
-using Elrevia.Together.DrawingSurface.Painting.Default;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
-using Elrevia.Together.OpenAPI3.Metamodel.DesignFoundation.Session.Update;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Element;
-using Elrevia.Together.OpenAPI3.ModuleManager.Basics.Preferences;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Routing;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Resources;
 
 

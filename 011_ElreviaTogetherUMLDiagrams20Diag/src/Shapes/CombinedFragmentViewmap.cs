@@ -4,7 +4,6 @@ using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Layout;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes

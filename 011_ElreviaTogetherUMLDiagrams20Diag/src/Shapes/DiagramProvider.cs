@@ -1,6 +1,5 @@
 using Elrevia.Together.Diagram.Basics.Diagram.Util;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Layout;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools;

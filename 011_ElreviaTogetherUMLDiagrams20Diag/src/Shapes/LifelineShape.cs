@@ -8,7 +8,7 @@ using System.Text;
 
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace.InplaceUtils;
+using static Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace.InplaceUtils;
 using Elrevia.Together.Diagram.Basics.Diagram.Tools;
 
 using Elrevia.Together.DrawingSurface;

@@ -10,7 +10,6 @@ using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 
-using Elrevia.Together.OpenAPI3.Model.Encapsulation;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes.LinkDecor;

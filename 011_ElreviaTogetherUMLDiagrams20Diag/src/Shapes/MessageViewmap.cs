@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-using Elrevia.Together.Diagram.Basics.Diagram.ElementProvider;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 
 using Elrevia.Together.DrawingSurface;
@@ -14,11 +13,7 @@ using Elrevia.Together.DrawingSurface.Shapes.Link;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 
 using Elrevia.Together.OpenAPI3.Commands;
-using Elrevia.Together.OpenAPI3.Model.Encapsulation;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Commands.Tools;
-using Elrevia.Together.OpenAPI3.Commands.Editor;
-using Elrevia.Together.OpenAPI3.ModelBasics;
 
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes.LinkDecor;
 

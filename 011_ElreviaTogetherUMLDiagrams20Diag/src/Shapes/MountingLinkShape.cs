@@ -1,7 +1,6 @@
 using Elrevia.Together.DrawingSurface.Shapes.Link;
 using Elrevia.Together.DrawingSurface.Handles;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.Primitives;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.DrawingSurface.Shapes.Node;

@@ -1,10 +1,8 @@
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.DrawingSurface.Primitives;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using System.Drawing;
-using Elrevia.Together.DrawingSurface.Shapes.ContainerImpl;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Handles;
 using Elrevia.Together.DrawingSurface;

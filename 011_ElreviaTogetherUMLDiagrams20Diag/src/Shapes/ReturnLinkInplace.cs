@@ -1,15 +1,11 @@
 using System;
 using System.Windows.Forms;
 
-using Elrevia.Together.DrawingSurface.Primitives;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.Commands;
-using Elrevia.Together.OpenAPI3.Search;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Diagram;
-using Elrevia.Together.Diagram.Basics.Compiler;
 using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
@@ -17,7 +13,6 @@ using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
-using Elrevia.Together.DrawingSurface.Shapes.ContainerImpl;
 using Elrevia.Together.DrawingSurface.Handles;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes

@@ -4,7 +4,6 @@ using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties.CustomizableProperties;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes
 {

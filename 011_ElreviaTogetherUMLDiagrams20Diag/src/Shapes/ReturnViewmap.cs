@@ -1,7 +1,4 @@
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
-using Elrevia.Together.DrawingSurface.ViewSet;
-using Elrevia.Together.DrawingSurface.ViewChooser;
-using Elrevia.Together.DrawingSurface.Shapes.Link.Decoration;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;

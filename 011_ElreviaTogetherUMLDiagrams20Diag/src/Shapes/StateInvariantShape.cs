@@ -3,7 +3,6 @@ using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
-using Elrevia.Together.DrawingSurface.Shapes.ContainerImpl;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using System;

@@ -1,10 +1,7 @@
 using Elrevia.Together.ModelBasics;
 using Elrevia.Together.ModelBasics.BasicUpdaters;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Elements.Decorator;
-using Elrevia.Together.OpenAPI3.Model.Elements.ParameterDescriptors;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.ResultServices;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;
 using System;

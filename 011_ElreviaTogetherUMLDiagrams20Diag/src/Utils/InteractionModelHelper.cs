@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Text;
 
-using Elrevia.Together.DesignModel.DSModel.DSUtils;
+using static Elrevia.Together.DesignModel.DSModel.DSUtils;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;

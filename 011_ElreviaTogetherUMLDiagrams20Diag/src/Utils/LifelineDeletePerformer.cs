@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Extension.Cache;
+using Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
 {

@@ -1,6 +1,5 @@
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.OpenAPI3;
-using Elrevia.Together.OpenAPI3.Accessors.ModelAccessor;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;

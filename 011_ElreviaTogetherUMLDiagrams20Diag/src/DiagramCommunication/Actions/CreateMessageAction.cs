@@ -1,5 +1,4 @@
 using Elrevia.Together.Diagram.Basics.Actions;
-using Elrevia.Together.Diagram.Basics.Drawing;
 using Elrevia.Together.OpenAPI3;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;

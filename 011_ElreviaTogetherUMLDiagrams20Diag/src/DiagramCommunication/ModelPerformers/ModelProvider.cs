@@ -1,4 +1,3 @@
-using Elrevia.Together.OpenAPI3.Accessors.ModelAccessor;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 using Elrevia.Together.OpenAPI3.ModuleManager;

@@ -1,7 +1,6 @@
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.CodeUnderstanding;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication.Properties
 {

@@ -7,11 +7,10 @@ using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-using Elrevia.Together.Diagram.Basics.Diagram.Shapes.ShapeDesign;
 using Elrevia.Together.Diagram.Basics.Diagram.Tools;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
-using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes.LifelineShape;
+using static Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes.LifelineShape;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication.Shapes
 {

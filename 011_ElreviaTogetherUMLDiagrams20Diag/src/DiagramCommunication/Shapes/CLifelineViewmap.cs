@@ -2,9 +2,6 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-using Elrevia.Together.Diagram.Basics.Diagram.Builders;
-using Elrevia.Together.UMLDiagrams1x.Common.EditPartBuilding;
-using Elrevia.Together.UMLDiagrams20.EditPartBuilding.Builders;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication.Shapes

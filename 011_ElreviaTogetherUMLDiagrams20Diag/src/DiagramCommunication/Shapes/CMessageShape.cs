@@ -10,7 +10,6 @@ using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-using Elrevia.Together.Diagram.Basics.Diagram.Shapes.ShapeDesign;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;

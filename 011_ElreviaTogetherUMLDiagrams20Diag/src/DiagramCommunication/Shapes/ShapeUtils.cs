@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
-using Elrevia.Together.DrawingSurface.ShapeViews.Link;
 using System.Drawing;
 
 

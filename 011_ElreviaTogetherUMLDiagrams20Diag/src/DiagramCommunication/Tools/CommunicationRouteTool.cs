@@ -1,7 +1,6 @@
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Tools;
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.ModelBasics.Messages;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Resources;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;

@@ -1,14 +1,9 @@
 using System.Collections;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Extension.DiagramGraphics;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers;
-using Elrevia.Together.UMLDiagrams20.ClassicActivity.DiagramInteraction.Extensions;
-using Elrevia.Together.UMLDiagrams20.ClassicActivity.DiagramInteraction.Utils;
-using Elrevia.Together.UMLDiagrams20.Common.DiagramInteraction.Utils;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;
-using Elrevia.Together.ModelBasics.DesignModel;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 
 

@@ -1,13 +1,9 @@
-using Elrevia.Together.ModelBasics.DesignModel;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Extension.DiagramGraphics;
 using Elrevia.Together.OpenAPI3.Model.Extension.ModelClipboard;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.UMLDiagrams20.ClassicActivity.DiagramInteraction.Utils;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;
 using Elrevia.Together.ModelBasics.BasicPerformers;
-using InternalAPI = Elrevia.StarDevTools.Api;
 using TOG = Elrevia.Together.OpenAPI3.Model;
 
 namespace Elrevia.Together

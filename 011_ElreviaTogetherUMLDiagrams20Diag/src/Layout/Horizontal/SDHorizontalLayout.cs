@@ -3,24 +3,14 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Horizontal
     using System;
     using System.Collections;
 
-	using Elrevia.Together.Tools;
-	using Elrevia.Together.Tools.Diagram;
 
-	using Elrevia.Together.Modeling.DesignModel;
 	
-	using Elrevia.Together.Accessibility;
 
 	using Elrevia.Together.Diagram.Basics;
 	using Elrevia.Together.Diagram.Basics.Diagram;
 
-	using Elrevia.Together.Diagram.Basics.Primitives.LowLevel.Elements;
-	using Elrevia.Together.Diagram.Basics.Primitives.Interfaces;
 
-	using Elrevia.Together.UMLDiagrams20.Primitive;
-	using Elrevia.Together.UMLDiagrams20.Primitive.Element;
 
-    using Elrevia.Together.UMLDiagrams20.DD.Interaction.SequenceDiagram;
-	using Elrevia.Together.UMLDiagrams20.DD.Interaction.SequenceDiagram.Elements;
 
     using Elrevia.Together.UMLDiagrams20.DiagramInteraction;
 	using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout;

@@ -2,8 +2,6 @@ using System.Collections;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
-using Elrevia.Together.DrawingSurface.Styles;
-using Elrevia.Together.DrawingSurface.Styles.Shape;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model;
 

@@ -1,4 +1,3 @@
-using Elrevia.Modeling.DesignModel.Diagram.Elements.Basics;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.OpenAPI3.Model.Elements;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
-using Elrevia.Together.DrawingSurface.Styles;
 using Color = System.Drawing.Color;
 using int32 = System.Int32;
 

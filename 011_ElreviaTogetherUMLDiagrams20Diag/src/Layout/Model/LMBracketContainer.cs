@@ -1,16 +1,11 @@
 using System;
 using System.Collections;
-using Elrevia.Modeling.DesignModel.Diagram.Elements.Basics;
-using Elrevia.Modeling.DesignModel.Diagram.Elements.NonShape;
-using Elrevia.Modeling.DesignModel.Diagram.Elements.Shape;
 using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Vertical.Input;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.DrawingSurface.Styles.Shape;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
-using Elrevia.Together.UMLDiagrams.ModelToGraph.Layout;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using int32 = System.Int32;
 

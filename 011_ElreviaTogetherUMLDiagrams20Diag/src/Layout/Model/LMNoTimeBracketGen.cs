@@ -5,7 +5,6 @@ using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.DrawingSurface;
 
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Vertical.Input;
-using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Visual.UI;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model
 {

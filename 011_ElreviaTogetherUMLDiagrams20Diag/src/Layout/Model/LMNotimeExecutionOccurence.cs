@@ -4,7 +4,6 @@ using System.Collections;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.DrawingSurface;
 
-using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model.MessagesModel;
 
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Vertical.Input;
 

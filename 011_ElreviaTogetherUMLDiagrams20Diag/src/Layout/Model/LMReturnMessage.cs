@@ -1,6 +1,5 @@
 using Elrevia.Together.Diagram.Basics.Diagram;
 
-using Elrevia.Together.UMLDiagrams20.Diagram.Sequence;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model
 {

@@ -2,7 +2,6 @@ using System.Drawing;
 
 using Elrevia.Together.Diagram.Basics.Diagram;
 
-using Elrevia.Together.UMLDiagrams20.Diagram.Sequence;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model
 {

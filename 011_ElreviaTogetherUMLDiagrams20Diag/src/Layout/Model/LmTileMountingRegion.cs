@@ -1,8 +1,7 @@
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model
 {
 	using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Vertical.Input;
-	using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Vertical.Input.SDVerticalLayoutInput;
-	using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Util;
+	using static Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Vertical.Input.SDVerticalLayoutInput;
 
 	using Diagram = Elrevia.Together.Diagram.Basics.Diagram;
 	//---------------------

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model;
-using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Model;
 using Elrevia.Together.DesignModel;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Vertical.Input;
 

@@ -8,7 +8,7 @@ using Elrevia.Together.UMLDiagrams20.DiagramInteraction;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.DesignModel.DSModel.DSUtils;
+using static Elrevia.Together.DesignModel.DSModel.DSUtils;
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers.MessageStorage
 {
 	/// <summary>

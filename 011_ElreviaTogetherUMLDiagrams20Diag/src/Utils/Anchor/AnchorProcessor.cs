@@ -1,5 +1,4 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Elements.Decorator;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;
 using System;

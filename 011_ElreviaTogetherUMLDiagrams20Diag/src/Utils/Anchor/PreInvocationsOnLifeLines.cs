@@ -1,4 +1,3 @@
-using Elrevia.Together.OpenAPI3.Diagram.Elements;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 
