@@ -4,7 +4,7 @@ using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils;
-using DiagramExtensions;
+using Elrevia.Together.DiagramExtensions;
 using System;
 using System.Windows.Forms;
 

@@ -67,6 +67,20 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model
     int getReceiveMiddleXPos();
   }
 
+  /// <summary>
+  /// The end a message arrives at.
+  /// </summary>
+  interface LMReceiveMessageEnd : LMMessageEnd
+  {
+  }
+
+  /// <summary>
+  /// How an end is placed; the kinds below say on what.
+  /// </summary>
+  interface LMMessageEnd_Positioning
+  {
+  }
+
   interface LMSendMessageEnd : LMMessageEnd
   {
     /// <summary>
