@@ -3,9 +3,7 @@ using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.UMLDiagrams20.DiagramClass.Actions;
 using Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers;
-using Elrevia.Together.UMLDiagrams20.DiagramClass.Resources;
 using Elrevia.Together.UMLDiagrams20.DiagramClass.Shapes;
-using Elrevia.Together.UMLDiagrams20.DiagramClass.Properties;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramClass
 {

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using Elrevia.Together.OpenAPI3;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.OpenAPI3.DrawingSurface;
-using Elrevia.Together.OpenAPI3.ModuleManager.Actions;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.Diagram.Basics.Actions;

@@ -1,7 +1,7 @@
+using Elrevia.Together.UMLDiagrams20.DiagramActivity.Util;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.UMLDiagrams20.DiagramActivity.Util;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
 {

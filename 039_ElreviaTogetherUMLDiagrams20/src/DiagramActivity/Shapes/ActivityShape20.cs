@@ -1,3 +1,4 @@
+using Elrevia.Together.UMLDiagrams20.DiagramActivity.Util;
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -13,7 +14,6 @@ using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
 using Elrevia.Together.DrawingSurface.Util;
-using Elrevia.Together.UMLDiagrams20.DiagramActivity.Util;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
 {

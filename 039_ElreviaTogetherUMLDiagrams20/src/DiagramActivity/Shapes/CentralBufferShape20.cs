@@ -1,3 +1,4 @@
+using Elrevia.Together.UMLDiagrams20.DiagramActivity.Util;
 using System.Drawing;
 using System.Collections.Generic;
 
@@ -7,7 +8,6 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.UMLDiagrams20.DiagramActivity.Util;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
 {

@@ -1,8 +1,8 @@
+using Elrevia.Together.UMLDiagrams20.DiagramActivity.Util;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.UMLDiagrams1x.DiagramStateChart.Shapes;
-using Elrevia.Together.UMLDiagrams20.DiagramActivity.Util;
 using System.Collections.Generic;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes

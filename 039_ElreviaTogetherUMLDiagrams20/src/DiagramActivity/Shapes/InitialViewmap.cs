@@ -1,7 +1,6 @@
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.UMLDiagrams1x.Common.Viewmaps;
 using Elrevia.Together.UMLDiagrams1x.DiagramStateChart.Shapes;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes

@@ -1,3 +1,4 @@
+using Elrevia.Together.UMLDiagrams20.DiagramActivity.Util;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.DrawingSurface;
@@ -5,8 +6,7 @@ using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.Util;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
-using Elrevia.Together.UMLDiagrams20.DiagramActivity.Util;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;

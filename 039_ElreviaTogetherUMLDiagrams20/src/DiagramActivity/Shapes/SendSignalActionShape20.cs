@@ -1,9 +1,9 @@
+using Elrevia.Together.UMLDiagrams20.DiagramActivity.Util;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.UMLDiagrams20.DiagramActivity.Util;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,5 +1,4 @@
 using Elrevia.Together.InternalAPI.Util;
-using Elrevia.Together.InternalAPI.Util.Terms;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 

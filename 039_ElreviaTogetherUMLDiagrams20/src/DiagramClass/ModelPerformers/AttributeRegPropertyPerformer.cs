@@ -1,4 +1,3 @@
-using Elrevia.Together.InternalAPI.Util.Terms;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 

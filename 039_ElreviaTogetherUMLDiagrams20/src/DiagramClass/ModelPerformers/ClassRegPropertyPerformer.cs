@@ -1,5 +1,4 @@
 using Elrevia.Together.InternalAPI.Util;
-using Elrevia.Together.InternalAPI.Util.Terms;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.ModelBasics.BasicPerformers;

@@ -1,5 +1,4 @@
 using Elrevia.Together.InternalAPI.Util;
-using Elrevia.Together.InternalAPI.Util.Terms;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 

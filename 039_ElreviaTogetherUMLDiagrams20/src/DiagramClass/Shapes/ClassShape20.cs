@@ -9,7 +9,6 @@ using Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Geometry;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramClass.Shapes
 {

@@ -1,5 +1,4 @@
 using Elrevia.Together.DrawingSurface;
-using Elrevia.Together.DrawingSurface.ShapeStyles;
 
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;

@@ -8,7 +8,6 @@ using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
-using Elrevia.Together.Diagram.Basics.Diagram.Shapes.Compartments;
 using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;

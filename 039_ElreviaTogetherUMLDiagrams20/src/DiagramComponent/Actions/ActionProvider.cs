@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
 
-using Elrevia.Together.Model;
 using Elrevia.Together.Diagram;
-using Elrevia.Together.Diagram.Shell;
 using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.OpenAPI3.Actions;
-using Elrevia.Together.OpenAPI3.Actions.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.OpenAPI3.Basics.Collections;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.UMLDiagrams1x.Common.Actions;
 using Elrevia.Together.UMLDiagrams20.DiagramCommon.Actions;

@@ -3,8 +3,6 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramComponent.Actions
 	using Elrevia.Together.Diagram.Basics.Actions;
 	using Elrevia.Together.OpenAPI3.Actions;
 	using Elrevia.Together.OpenAPI3.Actions.Utils;
-	using Elrevia.Together.OpenAPI3.Integration.Services.LayeredPackageChooser;
-	using Elrevia.Together.OpenAPI3.UI.Displayers;
 
 	/// <summary>This java-action creates an aggregation association between two entities.</summary>
 	internal class CreateAggregatesLinkAction : BaseCreateLinkAction

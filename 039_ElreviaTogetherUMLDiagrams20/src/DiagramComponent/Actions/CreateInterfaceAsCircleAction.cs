@@ -3,7 +3,6 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramComponent.Actions
 	using Elrevia.Together.Diagram.Basics.Actions;
 	using Elrevia.Together.OpenAPI3.Actions;
 	using Elrevia.Together.OpenAPI3.Actions.Utils;
-	using Elrevia.Together.OpenAPI3.ModelProperty;
 	using Elrevia.Together.OpenAPI3.Model.Elements;
 
 	/// <summary>This action creates a circle shaped node as a visual representation for an interface.</summary>

@@ -1,10 +1,8 @@
 namespace Elrevia.Together.UMLDiagrams20.DiagramComponent.ModelPerformers
 {
 	using Elrevia.Together.DesignModel.DSModel;
-	using Elrevia.Together.InternalAPI.Model;
 	using Elrevia.Together.ModelBasics.DesignPerformers;
 	using Elrevia.Together.OpenAPI3.Model.Elements;
-	using Elrevia.Together.OpenAPI3.ModelProperty;
 
 	/// <summary>
 	/// Create performer that stamps a fixed connector kind onto each new link.

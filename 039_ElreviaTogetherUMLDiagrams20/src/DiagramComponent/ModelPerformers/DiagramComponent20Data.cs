@@ -2,7 +2,6 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramComponent.ModelPerformers
 {
 	using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 	using Elrevia.Together.OpenAPI3.ModuleManager;
-	using Elrevia.Together.OpenAPI3.ModelProperty;
 
 	/// <summary>This class provides the metadata for component diagram.</summary>
 	internal class DiagramComponent20Data : DiagramMetaData

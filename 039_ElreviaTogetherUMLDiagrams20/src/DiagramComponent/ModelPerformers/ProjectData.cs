@@ -3,7 +3,6 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramComponent.ModelPerformers
 	using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 	using Elrevia.Together.OpenAPI3.ModuleManager;
 	using Elrevia.Together.UMLDiagrams20.DiagramCommon.Utils;
-	using Elrevia.Together.OpenAPI3.ModelProperty;
 
 	/// <summary>
 	/// This class provides metadata about a project

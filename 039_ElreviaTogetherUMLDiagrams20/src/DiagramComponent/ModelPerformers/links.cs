@@ -1,6 +1,5 @@
 namespace Elrevia.Together.UMLDiagrams20.DiagramComponent.ModelPerformers
 {
-	using Elrevia.Together.OpenAPI3.ModelProperty;
 	using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 	using Elrevia.Together.UMLDiagrams20.DiagramCommon.Utils;
 

@@ -1,8 +1,6 @@
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.InternalAPI.Metadata;
-using Elrevia.Together.InternalAPI.Properties.Editors;
 using Elrevia.Together.InternalAPI.Util;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramDeployment.Properties {

@@ -6,7 +6,6 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramDeployment.Properties{
 
 	using PropertyFactory = Elrevia.Together.OpenAPI3.Inspector.Basics.PropertyFactory;
 
-	using GeneralResourceBundleProvider = Elrevia.Together.OpenAPI3.Resources.Basics.GeneralResourceBundleProvider;
 
 	using PropertyExtensionProvider = Elrevia.Together.OpenAPI3.ModuleManager.Basics.PropertyExtensionProvider;
 

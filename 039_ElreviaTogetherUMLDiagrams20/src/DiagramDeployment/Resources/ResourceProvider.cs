@@ -4,7 +4,6 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramDeployment.Resources
 
 	using ResourceExtensionProvider = Elrevia.Together.OpenAPI3.ModuleManager.Basics.ResourceExtensionProvider;
 	
-	using GeneralResourceBundleProvider = Elrevia.Together.OpenAPI3.Resources.Basics.GeneralResourceBundleProvider;
 
 	/// <summary>
 	/// Supplies icons and metaclass names from this assembly. The middle value of each entry is the

@@ -2,7 +2,6 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramDeployment.Shapes
 { 
 	using DiagramExtensionProvider = Elrevia.Together.OpenAPI3.ModuleManager.Basics.DiagramExtensionProvider;
 	
-	using GeneralResourceBundleProvider = Elrevia.Together.OpenAPI3.Resources.Basics.GeneralResourceBundleProvider;
 
 	/// <summary>
 	/// Maps each element key to the viewmap that draws it, then adds satellite viewmaps for the

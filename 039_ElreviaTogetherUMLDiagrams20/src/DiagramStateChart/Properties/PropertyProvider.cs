@@ -1,9 +1,7 @@
-using Elrevia.Together.Model;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.UMLDiagrams1x.Common.IDE.Inspector;
 using Elrevia.Together.UMLDiagrams1x.Common.Properties.Factories;
 using Elrevia.Together.UMLDiagrams20.DiagramCommon.Properties;
 

@@ -1,4 +1,4 @@
-using Elrevia.Together.Diagram.Basics.Diagram.Handles;
+using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.DrawingSurface.Handles;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;

@@ -11,8 +11,6 @@ using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 using Elrevia.Together.OpenAPI3.Resources;
 
 using Elrevia.Together.Diagram.Basics.Diagram.Tools;
-using Elrevia.Together.OpenAPI3.Model.Transient;
-using Elrevia.Together.DrawingSurface.NodeLabels;
 namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
 {
     internal class InternalTransitionViewmap : InnerNodeViewmap

@@ -10,12 +10,9 @@ using Elrevia.Together.DrawingSurface.Util;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Transient;
-using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes.Figures;
 using Elrevia.Together.Diagram.Basics.Diagram.Tools;
 using Elrevia.Together.DrawingSurface.Handles;
 using Elrevia.Together.OpenAPI3.Commands;
-using Elrevia.Together.DrawingSurface.NodeLabels;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
 {

@@ -1,4 +1,3 @@
-using Elrevia.Together.OpenAPI3.Actions.ModelPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Link;
 
