@@ -29,7 +29,10 @@ namespace Elrevia.Together.DrawingSurface
         REPOSITION_PROPAGATION,
         Painting = Paint,
         MANIPULATE = MousePointer,
-        ANY = Paint
+        ANY = Paint,
+        FLAT = MousePointer,
+        ONLY_VISIBLE = MousePointer,
+        VISIBLE_REQUEST = MousePointer
     }
 
     /// <summary>

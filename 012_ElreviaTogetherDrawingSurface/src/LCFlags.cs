@@ -32,7 +32,13 @@ namespace Elrevia.Together.DrawingSurface
         ORDERED = EnforceLayout,
         HIDDEN_POSITION = Virtual,
         FORCED_LAYOUT = EnforceLayout,
-        REFERENCE_CHILD = ExternalLayout
+        REFERENCE_CHILD = ExternalLayout,
+        DEFAULT = None,
+        RESIZABLE = 0x20,
+        DRAGGABLE = 0x40,
+        MULTISELECTABLE = 0x80,
+        LC_COMPACT_ITEMS = 0x100,
+        LC_ADJUST_SHIFT_MOVE = 0x200
         
     }
 }

@@ -363,6 +363,20 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
       template.setPropertyValue(propertyName, propertyValue);
     }
 
+    /// <summary>
+    /// The template of the context, put on the context first if it has none.
+    /// </summary>
+    protected Entity GetTemplate(IActionContext context) {
+      Entity template = context.Template;
+      if (template == null) {
+        template = ModelAccess.getInstance().createEntityTemplate();
+        System.Collections.Hashtable data = new System.Collections.Hashtable();
+        data["$template"] = template;
+        ActionsAccess.ContextCreator.AddContextParameters(context, data);
+      }
+      return template;
+    }
+
     public Entity CreatedEntity {
       get {
         return myCreatedEntity;

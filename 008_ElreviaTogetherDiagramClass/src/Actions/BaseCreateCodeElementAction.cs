@@ -119,7 +119,7 @@ namespace Elrevia.Together.DiagramClass.Actions
             getShapeInplaceAdapter(IActionContext context)
         {
             bool createsLinkElement = false;
-            ILinkCreateAction lca = base.GetLinkCreateAction(context, ref createsLinkElement);
+            Elrevia.Together.Diagram.Basics.Actions.ICreateElementAction lca = base.GetLinkCreateAction(context, out createsLinkElement);
             if (lca == null)
             {
                 // The shape created is a node shape, wich also has a 

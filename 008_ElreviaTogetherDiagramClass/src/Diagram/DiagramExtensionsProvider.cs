@@ -71,7 +71,7 @@ namespace Elrevia.Together.DiagramClass.Diagram
 
 			// One factory instance is shared by the classifier, attribute and
 			// source-code-operation keys; namespaces use their own package factory instead.
-			ShapeDoubleClickToolFactory gotoWorkspaceToolFactory = new SCShapeDoubleClickToolFactory();			
+			IToolFactory gotoWorkspaceToolFactory = new SCShapeDoubleClickToolFactory();			
 			addToolFactory("Double_Click", "mt:Namespace", new PackageShapeDoubleClickToolFactory());
 			addToolFactory("Double_Click", "mf:Classifier", gotoWorkspaceToolFactory);
 			addToolFactory("Double_Click", "mf:Attribute", gotoWorkspaceToolFactory);

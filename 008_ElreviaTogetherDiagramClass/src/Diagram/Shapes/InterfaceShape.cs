@@ -56,15 +56,15 @@ namespace Elrevia.Together.DiagramClass.Diagram.Shapes
 			interfaceMark.Text = "<<" + ress.GetString("ClassShape.InterfaceMark") + ">>";
 
 			CompartmentShape methodsCompartment = new CompartmentShape(this, "Operation");
-			(methodsCompartment.Header as ExpandableShape).Text = ress.GetString("ClassShape.Methods");
+			(methodsCompartment.Header as ExpandableHeader).Text = ress.GetString("ClassShape.Methods");
 			methodsCompartment.setActionHandle("$create_operation", CompartmentContainerTopShape.GetAddToCompImage());
 
 			CompartmentShape fieldsCompartment = new CompartmentShape(this, "Property");
-			(fieldsCompartment.Header as ExpandableShape).Text = ress.GetString("ClassShape.Properties");
+			(fieldsCompartment.Header as ExpandableHeader).Text = ress.GetString("ClassShape.Properties");
 			fieldsCompartment.setActionHandle("$create_property", CompartmentContainerTopShape.GetAddToCompImage());
 
 			CompartmentShape eventCompartment = new CompartmentShape(this, "Event");
-			(eventCompartment.Header as ExpandableShape).Text = ress.GetString("ClassShape.Events");
+			(eventCompartment.Header as ExpandableHeader).Text = ress.GetString("ClassShape.Events");
 			eventCompartment.setActionHandle("$create_event", CompartmentContainerTopShape.GetAddToCompImage());
 			// Events start hidden with AutoVisible set, while operations and properties are
 			// visible from the start.

@@ -30,22 +30,22 @@ namespace Elrevia.Together.DiagramClass.Diagram.Shapes
 			// The diagrams compartment gets no create action handle, unlike the element
 			// compartments.
 			myDiagramBox = new CompartmentShape(this, "diagram_id");
-			(myDiagramBox.Header as ExpandableShape).Text = ress.GetString("PackageShape.Diagrams");
+			(myDiagramBox.Header as ExpandableHeader).Text = ress.GetString("PackageShape.Diagrams");
 			this.DefaultContainer.add(myDiagramBox);
 
 			// Created with "Package" but registered for "rc:Namespace" below.
 			CompartmentShape namespaceCompartment = new CompartmentShape(this, "Package");
-			(namespaceCompartment.Header as ExpandableShape).Text = ress.GetString("PackageShape.Namespaces");
+			(namespaceCompartment.Header as ExpandableHeader).Text = ress.GetString("PackageShape.Namespaces");
 			namespaceCompartment.setActionHandle("$create_package", CompartmentContainerTopShape.GetAddToCompImage());
 			this.DefaultContainer.add(namespaceCompartment);
 
 			CompartmentShape classCompartment = new CompartmentShape(this, "Class");
-			(classCompartment.Header as ExpandableShape).Text = ress.GetString("PackageShape.Classes");
+			(classCompartment.Header as ExpandableHeader).Text = ress.GetString("PackageShape.Classes");
 			classCompartment.setActionHandle("$create_class", CompartmentContainerTopShape.GetAddToCompImage());
 			this.DefaultContainer.add(classCompartment);
 
 			CompartmentShape ifaceCompartment = new CompartmentShape(this, "Interface");
-			(ifaceCompartment.Header as ExpandableShape).Text = ress.GetString("PackageShape.Interfaces");
+			(ifaceCompartment.Header as ExpandableHeader).Text = ress.GetString("PackageShape.Interfaces");
 			ifaceCompartment.setActionHandle("$create_interface", CompartmentContainerTopShape.GetAddToCompImage());
 			// A null "$language" differs from "cpp", so only C++ packages leave the interface
 			// compartment out of the container. It is still created and registered below.
@@ -55,7 +55,7 @@ namespace Elrevia.Together.DiagramClass.Diagram.Shapes
 			}
 
 			CompartmentShape enumCompartment = new CompartmentShape(this, "Enum");
-			(enumCompartment.Header as ExpandableShape).Text = ress.GetString("PackageShape.Enums");
+			(enumCompartment.Header as ExpandableHeader).Text = ress.GetString("PackageShape.Enums");
 			// Enum, delegate and module compartments start hidden with AutoVisible set.
 			enumCompartment.Visible = false;
 			enumCompartment.AutoVisible = true;
@@ -63,7 +63,7 @@ namespace Elrevia.Together.DiagramClass.Diagram.Shapes
 			this.DefaultContainer.add(enumCompartment);
 
 			CompartmentShape delegateCompartment = new CompartmentShape(this, "Delagate");
-			(delegateCompartment.Header as ExpandableShape).Text = ress.GetString("PackageShape.Delegates");
+			(delegateCompartment.Header as ExpandableHeader).Text = ress.GetString("PackageShape.Delegates");
 			delegateCompartment.Visible = false;
 			delegateCompartment.AutoVisible = true;
 			delegateCompartment.setActionHandle("$create_delegate", CompartmentContainerTopShape.GetAddToCompImage());
@@ -71,7 +71,7 @@ namespace Elrevia.Together.DiagramClass.Diagram.Shapes
 
 			// Modules get no create action handle.
 			CompartmentShape moduleCompartment = new CompartmentShape(this, "Module");
-			(moduleCompartment.Header as ExpandableShape).Text = ress.GetString("PackageShape.Modules");
+			(moduleCompartment.Header as ExpandableHeader).Text = ress.GetString("PackageShape.Modules");
 			moduleCompartment.Visible = false;
 			moduleCompartment.AutoVisible = true;
 			this.DefaultContainer.add(moduleCompartment);
