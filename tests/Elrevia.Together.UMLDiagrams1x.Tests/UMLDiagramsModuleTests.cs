@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Elrevia.Together.OpenAPI3.Extensibility;
+using Elrevia.Together.OpenAPI3.ModuleManager;
+using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
+using Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider;
+using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.Resources;
+using Elrevia.Together.OpenAPI3.ServiceProvider;
+using Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers;
+using Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes;
+using Moq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Elrevia.Together.UMLDiagrams1x.Tests
+{
+	// The core's part: a service provider with an extension manager that keeps what is loaded; each
+	// diagram module is created from its [assembly: TogetherPlugin] line and preloaded and loaded.
+	public class UMLDiagramsModuleTests : ServiceProvider
+	{
+		readonly List<IExtensionProvider> myLoaded = new List<IExtensionProvider>();
+		readonly Dictionary<Type, object> myServices = new Dictionary<Type, object>();
+
+		public UMLDiagramsModuleTests()
+		{
+			Mock<IExtensionProviderManager> manager = new Mock<IExtensionProviderManager>();
+			manager.Setup(m => m.Load(It.IsAny<IExtensionProvider>())).Callback<IExtensionProvider>(p => myLoaded.Add(p));
+			manager.Setup(m => m.Load(It.IsAny<IExtensionProvider[]>())).Callback<IExtensionProvider[]>(ps => myLoaded.AddRange(ps));
+			myServices[typeof(IExtensionProviderManager)] = manager.Object;
+			Mock<IResProvider> resources = new Mock<IResProvider>();
+			resources.Setup(r => r.GetBitmap(It.IsAny<string>())).Returns(() => new Bitmap(8, 8));
+			Mock<IResManager> resManager = new Mock<IResManager>();
+			resManager.Setup(m => m.CoreResourceProvider()).Returns(resources.Object);
+			resManager.Setup(m => m.CallerResourceProvider()).Returns(resources.Object);
+			resManager.Setup(m => m.AssemblyResourceProvider(It.IsAny<System.Reflection.Assembly>())).Returns(resources.Object);
+			myServices[typeof(IResManager)] = resManager.Object;
+			// The core sets the licence manager; this one allows no diagram.
+			Elrevia.Together.InternalAPI.License.LicenseManagerAccess.LicenseManager = new Mock<Elrevia.Together.InternalAPI.License.ILicenseManager>().Object;
+		}
+
+		public override object GetService(Type serviceType)
+		{
+			object service;
+			return myServices.TryGetValue(serviceType, out service) ? service : null;
+		}
+
+		[Fact]
+		public void ModulesRegisterTheClassViewmap()
+		{
+			object[] attributes = typeof(DependencyCache).Assembly.GetCustomAttributes(typeof(TogetherPluginAttribute), false);
+			Assert.Equal(7, attributes.Length);
+			foreach (TogetherPluginAttribute attribute in attributes)
+			{
+				TogetherPlugin module = (TogetherPlugin)Activator.CreateInstance(attribute.Plugin, true);
+				module.OnPreload();
+				module.OnLoad();
+			}
+
+			object classViewmap = null;
+			foreach (IExtensionProvider provider in myLoaded)
+				if (provider is DiagramExtensionProvider)
+					foreach (IRegistryItemDescriptor item in ((DiagramExtensionProvider)provider).Viewmaps)
+						if (Array.IndexOf(item.getDescriptors(0), "rc:design:Class") >= 0)
+							classViewmap = item.RegistryItem;
+			Assert.Equal("ClassViewmap", classViewmap.GetType().Name);
+		}
+
+		[Fact]
+		public void DependencyCacheRemoveForgetsOnlyTheGivenDependant()
+		{
+			DependencyCache.Instance.Put(901, 902);
+			DependencyCache.Instance.Put(901, 902);
+			DependencyCache.Instance.Put(901, 903);
+			DependencyCache.Instance.Remove(901, 902);
+
+			IIdEnumerator dependants = DependencyCache.Instance.Get(901);
+			Assert.True(dependants.MoveNext());
+			Assert.Equal(903, dependants.CurrentId);
+			Assert.False(dependants.MoveNext());
+
+			DependencyCache.Instance.Remove(901, 903);
+			Assert.False(DependencyCache.Instance.Get(901).MoveNext());
+		}
+	}
+}
