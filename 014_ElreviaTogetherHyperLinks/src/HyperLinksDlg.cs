@@ -197,7 +197,7 @@ namespace Elrevia.Together.HyperLinks {
 			this.lbRecentlyUsed.DoubleClick += new System.EventHandler(this.OnRecentlyUsedDoubleClick);
 			this.tpExternalDoc.ResumeLayout(false);
 			this.ResumeLayout(false);
-			ldr.a.load_resources(this);
+			ldr.f.load_resources(this);
 		}//InitializeComponent()
 
 		private void FillHyperLinksList()
