@@ -559,11 +559,8 @@ namespace Elrevia.SCI {
         STRUCT = Struct,
         INTERFACE = Interface,
         ENUM = Enum,
-        REFINED_PROCESS = Union,
         FIELD = Field,
         METHOD = Method,
-        ABSTRACT_METHOD = Constructor,
-        ABSTRACT_OPERATION = Destructor,
         SCI_KIND_STATIC_FIELD = Finalized + 1,
         SCI_KIND_STATIC_METHOD,
         SCI_KIND_ENUM_CONSTANT,
@@ -572,17 +569,17 @@ namespace Elrevia.SCI {
         SCI_KIND_FIELD = Field, SCI_KIND_PROPERTY = Property, SCI_KIND_CONSTRUCTOR = Constructor, SCI_KIND_DESTRUCTOR = Destructor,
         SCI_KIND_ARGUMENT = Parameter, SCI_KIND_TEMPLATE_PARAMETER = GenericParameter, SCI_KIND_TEMPLATE_CONTROL = Template,
         SCI_KIND_REFERENCE = Inheritance, SCI_KIND_UNKNOWN = Other, MemberEnumConstant = SCI_KIND_ENUM_CONSTANT,
-        DelegateType = Delegate, InterfaceMethod = Constructor,
-        eFUNC_TYPE = Delegate, eINSTVARIABLE = Property, eMETHOD = Indexer, eMETHOD_INSTANTIATION = Event, eVARIABLE = Field,
-        eFUNCTION = Method, eINLINE_METHOD = Procedure, eINLINE_FUNCTION = Property_Get, eINHERITANCE = Inheritance, ePARAMETER = Parameter,
+        DelegateType = Delegate,
+        eFUNC_TYPE = Delegate, eVARIABLE = Field,
+        eFUNCTION = Method, eINHERITANCE = Inheritance, ePARAMETER = Parameter,
         ACCESS_ADD = Event_Add, ACCESS_GET = Property_Get, ACCESS_REM = Event_Remove, ACCESS_SET = Property_Set,
         Getter = Property_Get, Setter = Property_Set, Adder = Event_Add, Remover = Event_Remove,
         PropertyGetter = Property_Get, PropertyObjectIndexer = Indexer, PropertyUnifiedIndexer = Indexer_Get,
-        ClassPart = UnitClass, Brick = Namespace, DelphiSimpleType = TypeDef, DelphiClass = Struct,
+        DelphiSimpleType = TypeDef,
         NestedClass = Class, NestedInterface = Interface, ClassInterfacePart = Interface,
         MemberConstructor = Constructor, MemberDestructor = Destructor, CodeVariableDeclaration = LocalVariable,
         None = Other, Unknown = Other, SourceFile = Module, seForwardClassDeclaration = Other,
-        FUNCTION = Method, PROPERTY = Property, KIND_PROPERTY = Property, TYPEDEF = TypeDef,
+        FUNCTION = Function, PROPERTY = Property, KIND_PROPERTY = Property, TYPEDEF = TypeDef,
         NAMESPACE = Namespace, seNamespace = Namespace, ekNamespaceRef = Namespace,
         Operator = SCI_KIND_ENUM_CONSTANT + 1, EnumState, StateMachine, State, Function, Variable, Constant, NamespaceDeclaration, Import, CompoundField,
         TIP_CLASS = Class, METHOD_KIND = Method, EVENT_KIND = Event, CONSTRUCTOR = Constructor, SCI_OPERATOR = Operator, SCI_METHOD = Method,
@@ -629,7 +626,7 @@ namespace Elrevia.SCI {
         ekStruct = Struct, ekTemplateNonSpecializedParameter = GenericParameter, ekUNITCLASS = UnitClass, ekUndefined = Other,
         ekUnitClass = UnitClass, eskClass = Class, eskDispInterface = DispInterface, eskInterface = Interface, eskNamespace = Namespace,
         eskRecord = Struct, eskTemplateParameter = GenericParameter, kElKindLocalVariable = LocalVariable, kElKindStructure = Struct,
-        nskEnum = Enum, nskIface = Interface, nskInstIface = DispInterface, nskOverload = Class,
+        nskEnum = Enum, nskIface = Interface, nskInstIface = DispInterface,
         otClassClass = Class, otClassInterface = Interface, otUnitClass = UnitClass, otUnitFinalization = Finalized, otUnitInitialization = Initialized,
         Vary = Variable, psI_PROPERTY = Property, psI_FUNCTION = Method,
         // Spellings of the sequence diagram generation (024)
@@ -655,7 +652,10 @@ namespace Elrevia.SCI {
         eEnum = Enum, eDelegate = Delegate, eModule = Module, eUnit = UnitClass, eEvent = Event, eProperty = Property, eField = Field,
         eIndexer = Indexer, eConstructor = Constructor, eDestructor = Destructor, eMethod = Method, eGetter = Property_Get, eSetter = Property_Set,
         SIMPLE_PROPERTY = Property, GET_ACCESSOR = Property_Get, SET_ACCESSOR = Property_Set, COM_PROP_ACCESSOR = Property_Let,
-        IDL_INTERFACE = Interface, COM_DISP_INTERFACE = DispInterface
+        IDL_INTERFACE = Interface, COM_DISP_INTERFACE = DispInterface,
+        // Kinds that mean none of the kinds above, so none of them shares another's value.
+        ABSTRACT_METHOD = ACTIONSCRIPT_FUNCTION + 1, ABSTRACT_OPERATION, REFINED_PROCESS, InterfaceMethod, nskOverload, eINSTVARIABLE, eMETHOD,
+        eMETHOD_INSTANTIATION, eINLINE_METHOD, eINLINE_FUNCTION, ClassPart, Brick, DelphiClass
     }
 
     public interface SciEventHandlingStatement :
