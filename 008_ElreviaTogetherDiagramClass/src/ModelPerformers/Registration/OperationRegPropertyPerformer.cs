@@ -83,6 +83,9 @@ namespace Elrevia.Together.DiagramClass.ModelPerformers.Registration
                             case SciElementKind.METHOD_TEMPLATE : 
                             registrationClass = /* NOI18N */"rc:Operation";
                             break;
+                            case SciElementKind.FUNCTION : 
+                            registrationClass = /* NOI18N */"rc:Operation";
+                            break;
                             case SciElementKind.FUNCTION_TEMPLATE : 
                             registrationClass = /* NOI18N */"rc:Operation";
                             break;
