@@ -6,14 +6,10 @@ namespace Elrevia.Together.Refactoring.Plugins.UI
 	using System.Windows.Forms;
 	using System.Resources;
     using com.elrevia.refactoring.plugins.util.sci;
-	using com.elrevia.refactoring.plugins.util.conv.java2sci;
 	using com.elrevia.refactoring.plugins.introduce;
 	using com.elrevia.refactoring.plugins.util;
 	using com.elrevia.refactoring.plugins;
 	using com.elrevia.refactoring;
-	using com.elrevia.refactoring.api.args.enums;
-	using com.elrevia.refactoring.api.args.languages;
-	using Elrevia.Together.Refactoring.Plugins.Util;
 	using Elrevia.Together.Refactoring.Plugins;
 
 	/// <summary>
