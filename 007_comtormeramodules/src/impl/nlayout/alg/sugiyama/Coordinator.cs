@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using MAGE.Modeling.Diagram.Layout;
 using com.tormera.modules.nlayout.graph;
 using com.tormera.modules.nlayout.geometry;
 using com.tormera.modules.nlayout.graph.edge;
@@ -616,7 +615,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
 					for (int k = 0; k < lyings.Count; k++)
 					{
 						Edge edge = (Edge) lyings[k];
-						Vertex anotherVertex = edge.getAnotherEndPoint(((Vert) layered).VertexRO.Id);
+						Vertex anotherVertex = (Vertex) edge.getAnotherEndPoint(((Vert) layered).VertexRO.Id);
 						Layered anotherLayered = (Layered) myDataOwner.myVertexToLayeredMap[anotherVertex];
 						int anotherLayerNo = anotherLayered.NoAtLayer;
 						

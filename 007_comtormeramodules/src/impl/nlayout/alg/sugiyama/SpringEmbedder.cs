@@ -231,7 +231,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
             {
                 GraphSubset 
                     cc = ((GraphSubset) myCCs[k]);
-                System.Drawing.Rectangle bound = gu.calculateCumulativeBounds(cc.getCollection(GraphElement.VERTEX), System.Drawing.Rectangle.Empty);
+                System.Drawing.Rectangle bound = gu.calculateCumulativeBounds(cc.getCollection(GraphSubset.VERTEX), System.Drawing.Rectangle.Empty);
                 bounds[k] = bound;
                 sizes[k] = bound.Size;
             }
@@ -248,10 +248,10 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
                 // body rebuild as well.
                 if (!shifts[i].Equals(bounds[i].Location))
                 {
-                    gu.applyParallelTranslation(g.getCollection(GraphElement.VERTEX), shifts[i].X - bounds[i].X, shifts[i].Y - bounds[i].Y);
+                    gu.applyParallelTranslation(g.getCollection(GraphSubset.VERTEX), shifts[i].X - bounds[i].X, shifts[i].Y - bounds[i].Y);
                     // Edge bodies are recomputed after moving the vertices so they follow their
                     // end points.
-                    for (System.Collections.IEnumerator it = g.getCollection(GraphElement.EDGE).GetEnumerator(); it.MoveNext(); )
+                    for (System.Collections.IEnumerator it = g.getCollection(GraphSubset.EDGE).GetEnumerator(); it.MoveNext(); )
                     {
                         ((Edge)it.Current).Body.calculateDefaultBody();
                     }
@@ -303,7 +303,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
         {
             GraphSubset cc = (GraphSubset) myCCs[ccNo];
             
-            myEdges[ccNo] = new System.Collections.ArrayList((System.Collections.ICollection) ((GraphSubset) cc).getCollection(GraphElement.EDGE));
+            myEdges[ccNo] = new System.Collections.ArrayList((System.Collections.ICollection) ((GraphSubset) cc).getCollection(GraphSubset.EDGE));
             System.Drawing.Rectangle curRect = System.Drawing.Rectangle.Empty;
             // The target edge length is the mean over edges of half of each end's bounding
             // diagonal plus 100. Example: both end diagonals 60 gives 30 + 30 + 100 = 160.
@@ -330,7 +330,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
                 myMidCCEdgeLength[ccNo] /= myEdges[ccNo].Count;
             }
             
-            myVertices[ccNo] = new System.Collections.ArrayList((System.Collections.ICollection) ((GraphSubset) cc).getCollection(GraphElement.VERTEX));
+            myVertices[ccNo] = new System.Collections.ArrayList((System.Collections.ICollection) ((GraphSubset) cc).getCollection(GraphSubset.VERTEX));
             
             // Start positions are random within a square whose side grows 1000 per vertex, e.g. 3
             // vertices give 0..2999 on each axis.

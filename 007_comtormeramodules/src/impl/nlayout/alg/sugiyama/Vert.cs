@@ -2,7 +2,6 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
 {
 	
 	using System;
-	using Messager = com.tormera.modules.nlayout.adjustment.Messager;
 	using Vertex = com.tormera.modules.nlayout.graph.Vertex;
 	
 	/// <summary>
