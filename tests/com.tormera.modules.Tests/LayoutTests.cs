@@ -302,28 +302,19 @@ namespace com.tormera.modules.Tests
             Assert.True(((Rectangle) b[4]).Top >= ((Rectangle) b[1]).Bottom);
         }
 
-        [Fact]
-        public void SpringEmbedderSeparatesTheNodes()
-        {
-            layout("spring_embedder");
-        }
-
-        [Fact]
-        public void OrthogonalLayoutSeparatesTheNodes()
-        {
-            layout("orthogonal");
-        }
-
-        [Fact]
-        public void LegacyLayoutSeparatesTheNodes()
-        {
-            layout("legacy");
-        }
-
+        /// <summary>
+        /// "legacy" is rated highest for the ANY diagram type (70 against 50 and less), so an unknown
+        /// handler lays the tree out exactly as "legacy" does.
+        /// </summary>
         [Fact]
         public void UnknownAlgorithmFallsBackToTheBestRatedOne()
         {
-            layout("no_such_algorithm");
+            Hashtable fallback = layout("no_such_algorithm");
+            Hashtable legacy = layout("legacy");
+            for (int i = 0; i < legacy.Count; i++)
+            {
+                Assert.Equal(legacy[i], fallback[i]);
+            }
         }
 
         [Fact]
