@@ -68,8 +68,13 @@ namespace Elrevia.Together.InternalAPI.Tests
 		[Fact]
 		public void GlobalLogWritesToTheLogFileAtItsLevel()
 		{
+			// the user's application data folder is a temporary one here (Mono reads it from XDG_CONFIG_HOME)
+			string oldAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+			string appData = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(appData);
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
 			string fileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "tvslog");
-			Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+			Assert.Equal(appData, Path.GetDirectoryName(fileName));
 			File.WriteAllText(fileName, "");
 			// the file logger decides once per process whether logging is on; start it afresh
 			typeof(FileLogger).GetField("myInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -89,7 +94,8 @@ namespace Elrevia.Together.InternalAPI.Tests
 			}
 			finally
 			{
-				File.Delete(fileName);
+				Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldAppData);
+				Directory.Delete(appData, true);
 			}
 		}
 
