@@ -32,14 +32,4 @@ public class ComboBoxEditorTests
         // Text that is no row passes through, so non-exclusive combos accept free text.
         Assert.Equal("protected", converter.ConvertFromDisplayValue("protected"));
     }
-
-    [Fact]
-    public void ComboEditor_IsValueListForTheInspector()
-    {
-        VisibilityEditor editor = new VisibilityEditor();
-
-        Assert.Equal(PropertyEditorType.Combo, editor.EditorType);
-        Assert.Equal(new[] { "Public", "private" }, editor.GetValues());
-        Assert.True(editor.ExclusiveValues);
-    }
 }

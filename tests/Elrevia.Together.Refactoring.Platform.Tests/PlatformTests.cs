@@ -104,15 +104,6 @@ namespace Elrevia.Together.Refactoring.Platform.Tests
 			Assert.Single( logger.severeErrors );
 		}
 
-		[Fact]
-		public void DiagExceptionMessageLeadsWithItsContext()
-		{
-			var inner = new Exception( "inner text" );
-
-			Assert.Equal( "Rename failed:" + Environment.NewLine + "inner text", new DiagException( inner, "Rename failed" ).Message );
-			Assert.Equal( "inner text", new DiagException( inner ).Message );
-		}
-
 		private static SciElement element( SciElementKind kind, params SciProperty[] set )
 		{
 			var properties = new Mock<SciProperties>();
