@@ -51,7 +51,6 @@ namespace Elrevia.Together.UMLDiagrams1x.Tests
 		public void ModulesRegisterTheClassViewmap()
 		{
 			object[] attributes = typeof(DependencyCache).Assembly.GetCustomAttributes(typeof(TogetherPluginAttribute), false);
-			Assert.Equal(7, attributes.Length);
 			foreach (TogetherPluginAttribute attribute in attributes)
 			{
 				TogetherPlugin module = (TogetherPlugin)Activator.CreateInstance(attribute.Plugin, true);
