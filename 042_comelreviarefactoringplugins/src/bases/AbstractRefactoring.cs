@@ -14,9 +14,9 @@ namespace com.elrevia.refactoring.bases
 	{
 		public abstract string Id { get; }
 
-		public abstract IAction getAction( RefactoringInvocationContext context );
+		public abstract IAction getAction(RefactoringInvocationContext context);
 
-		public abstract bool canProcessLanguage( string language );
+		public abstract bool canProcessLanguage(string language);
 
 		/// <summary>
 		/// Shown when the command is run on a selection the refactoring does not accept.
@@ -26,14 +26,14 @@ namespace com.elrevia.refactoring.bases
 		/// <summary>
 		/// A disabled action that, when run anyway, tells the user what to select.
 		/// </summary>
-		protected virtual IAction getDummyAction( string text )
+		protected virtual IAction getDummyAction(string text)
 		{
-			return getDummyAction( text, WrongSelectionMessage );
+			return getDummyAction(text, WrongSelectionMessage);
 		}
 
-		protected virtual IAction getDummyAction( string text, string message )
+		protected virtual IAction getDummyAction(string text, string message)
 		{
-			return new DummyAction( text, message );
+			return new DummyAction(text, message);
 		}
 
 		/// <summary>
@@ -41,34 +41,34 @@ namespace com.elrevia.refactoring.bases
 		/// them, prepares it, then shows the preview when the worker has one, or refactors.
 		/// A RefactoringException that needs a report is shown in a message box.
 		/// </summary>
-		protected internal virtual void run( AbstractRefactoringWorker worker )
+		protected internal virtual void run(AbstractRefactoringWorker worker)
 		{
 			try
 			{
 				worker.init();
 				RefactoringDialogFactory factory = RefactoringManager.Instance as RefactoringDialogFactory;
-				RefactoringDialog dialog = factory == null ? null : factory.createRefactoringDialog( worker.Parameters );
-				if ( dialog != null )
+				RefactoringDialog dialog = factory == null ? null : factory.createRefactoringDialog(worker.Parameters);
+				if (dialog != null)
 				{
 					dialog.Worker = worker;
-					if ( !dialog.display() )
+					if (!dialog.display())
 						return;
 				}
 				worker.prepare();
-				if ( worker.canPreview() && UiFactoryAccess.Factory != null )
+				if (worker.canPreview() && UiFactoryAccess.Factory != null)
 				{
 					RefactoringPreviewPane pane = UiFactoryAccess.Factory.createPreviewPane();
-					pane.init( worker );
+					pane.init(worker);
 					pane.show();
 				}
 				else
 				{
-					performRefactoring( worker );
+					performRefactoring(worker);
 				}
 			}
-			catch ( RefactoringException e )
+			catch (RefactoringException e)
 			{
-				report( e, worker.Name );
+				report(e, worker.Name);
 			}
 		}
 
@@ -76,34 +76,34 @@ namespace com.elrevia.refactoring.bases
 		/// Performs a prepared worker as one undoable command of the platform, or directly when
 		/// the platform gives no gate.
 		/// </summary>
-		public static void performRefactoring( RefactoringWorker worker )
+		public static void performRefactoring(RefactoringWorker worker)
 		{
 			try
 			{
-				if ( !worker.canRefactor() )
+				if (!worker.canRefactor())
 					return;
-				if ( PlatformGateAccess.Gate != null )
-					PlatformGateAccess.Gate.wrapIntoUndoableCommand( new Performer( worker ), worker.Description );
+				if (PlatformGateAccess.Gate != null)
+					PlatformGateAccess.Gate.wrapIntoUndoableCommand(new Performer(worker), worker.Description);
 				else
 					worker.refactor();
 			}
-			catch ( RefactoringException e )
+			catch (RefactoringException e)
 			{
-				report( e, worker.Name );
+				report(e, worker.Name);
 			}
 		}
 
-		private static void report( RefactoringException e, string caption )
+		private static void report(RefactoringException e, string caption)
 		{
-			if ( e.doesNeedReport() )
-				UiUtils.messageBox( e.Message, caption, MBType.ERROR );
+			if (e.doesNeedReport())
+				UiUtils.messageBox(e.Message, caption, MBType.ERROR);
 		}
 
 		private class Performer : IThreadRunnable
 		{
 			private RefactoringWorker worker;
 
-			internal Performer( RefactoringWorker worker )
+			internal Performer(RefactoringWorker worker)
 			{
 				this.worker = worker;
 			}
@@ -119,11 +119,11 @@ namespace com.elrevia.refactoring.bases
 		/// </summary>
 		public class ActionBase : com.elrevia.refactoring.plugins.bases.ActionBase
 		{
-			public ActionBase( string text ) : base( true, text )
+			public ActionBase(string text) : base(true, text)
 			{
 			}
 
-			public ActionBase( string text, bool enabled ) : base( enabled, text )
+			public ActionBase(string text, bool enabled) : base(enabled, text)
 			{
 			}
 		}
@@ -132,14 +132,14 @@ namespace com.elrevia.refactoring.bases
 		{
 			private string message;
 
-			internal DummyAction( string text, string message ) : base( text, false )
+			internal DummyAction(string text, string message) : base(text, false)
 			{
 				this.message = message;
 			}
 
 			public override void actionPerformed()
 			{
-				UiUtils.messageBox( message, Text, MBType.INFO );
+				UiUtils.messageBox(message, Text, MBType.INFO);
 			}
 		}
 	}

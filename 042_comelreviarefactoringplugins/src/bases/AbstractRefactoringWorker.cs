@@ -14,7 +14,7 @@ namespace com.elrevia.refactoring.bases
 		private State state = State.INITIAL;
 		private PreviewInfoNode previewRoot;
 
-		protected AbstractRefactoringWorker( RefactoringParameters parameters )
+		protected AbstractRefactoringWorker(RefactoringParameters parameters)
 		{
 			this.parameters = parameters;
 		}
@@ -51,7 +51,7 @@ namespace com.elrevia.refactoring.bases
 		{
 			get
 			{
-				if ( previewRoot == null )
+				if (previewRoot == null)
 					previewRoot = createPreviewRoot();
 				return previewRoot;
 			}
@@ -85,13 +85,13 @@ namespace com.elrevia.refactoring.bases
 		/// </summary>
 		public virtual bool canRefactor()
 		{
-			return state == State.INITIAL && Problems.MaxSeverity.compareTo( Problem.Severity.FATAL ) < 0 && _canRefactor();
+			return state == State.INITIAL && Problems.MaxSeverity.compareTo(Problem.Severity.FATAL) < 0 && _canRefactor();
 		}
 
 		public virtual void refactor()
 		{
-			if ( !canRefactor() )
-				throw new RefactoringException( "Refactoring can't be performed" );
+			if (!canRefactor())
+				throw new RefactoringException("Refactoring can't be performed");
 			_refactor();
 			state = State.DONE;
 		}
@@ -103,8 +103,8 @@ namespace com.elrevia.refactoring.bases
 
 		public virtual void undo()
 		{
-			if ( !canUndo() )
-				throw new RefactoringException( "Refactoring can't be undone" );
+			if (!canUndo())
+				throw new RefactoringException("Refactoring can't be undone");
 			_undo();
 			state = State.UNDONE;
 		}
@@ -116,8 +116,8 @@ namespace com.elrevia.refactoring.bases
 
 		public virtual void redo()
 		{
-			if ( !canRedo() )
-				throw new RefactoringException( "Refactoring can't be redone" );
+			if (!canRedo())
+				throw new RefactoringException("Refactoring can't be redone");
 			_redo();
 			state = State.DONE;
 		}

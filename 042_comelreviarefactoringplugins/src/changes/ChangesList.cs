@@ -15,15 +15,15 @@ namespace com.elrevia.refactoring.plugins.changes
 		private Changer changer;
 		private NodesKeeper nodesKeeper;
 
-		public ChangesList( Changer changer, NodesKeeper nodesKeeper )
+		public ChangesList(Changer changer, NodesKeeper nodesKeeper)
 		{
 			this.changer = changer;
 			this.nodesKeeper = nodesKeeper;
 		}
 
-		public virtual void add( Change change )
+		public virtual void add(Change change)
 		{
-			changes.Add( change );
+			changes.Add(change);
 		}
 
 		public virtual void clear()
@@ -44,26 +44,26 @@ namespace com.elrevia.refactoring.plugins.changes
 		/// </summary>
 		public virtual void addAffectedFiles()
 		{
-			foreach ( Change change in changes )
+			foreach (Change change in changes)
 			{
-				foreach ( SciFile file in change.AffectedFiles )
+				foreach (SciFile file in change.AffectedFiles)
 				{
-					if ( file != null )
-						changer.addAffectedFile( file );
+					if (file != null)
+						changer.addAffectedFile(file);
 				}
 			}
 		}
 
-		public virtual void createPreviewNodes( PreviewTreeBuilder builder )
+		public virtual void createPreviewNodes(PreviewTreeBuilder builder)
 		{
-			foreach ( Change change in changes )
-				change.createPreviewNode( builder, nodesKeeper );
+			foreach (Change change in changes)
+				change.createPreviewNode(builder, nodesKeeper);
 		}
 
 		public virtual void perform()
 		{
-			foreach ( Change change in changes )
-				change.perform( changer, nodesKeeper );
+			foreach (Change change in changes)
+				change.perform(changer, nodesKeeper);
 		}
 	}
 }

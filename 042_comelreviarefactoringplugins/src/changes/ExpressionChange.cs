@@ -12,7 +12,7 @@ namespace com.elrevia.refactoring.plugins.changes
 		private SciExpression expression;
 		private string newText;
 
-		public ExpressionChange( SciExpression expression, string newText )
+		public ExpressionChange(SciExpression expression, string newText)
 		{
 			this.expression = expression;
 			this.newText = newText;
@@ -34,15 +34,15 @@ namespace com.elrevia.refactoring.plugins.changes
 			}
 		}
 
-		public virtual void createPreviewNode( PreviewTreeBuilder builder, NodesKeeper vault )
+		public virtual void createPreviewNode(PreviewTreeBuilder builder, NodesKeeper vault)
 		{
-			vault.registerPreviewNode( builder.addNode( expression, false ), this );
+			vault.registerPreviewNode(builder.addNode(expression, false), this);
 		}
 
-		public virtual void perform( Changer changer, NodesKeeper vault )
+		public virtual void perform(Changer changer, NodesKeeper vault)
 		{
 			SciFile file = expression.ContainingFile;
-			vault.changeOpenInfo( this, file, changer.replaceExpression( expression, newText ) );
+			vault.changeOpenInfo(this, file, changer.replaceExpression(expression, newText));
 		}
 	}
 }

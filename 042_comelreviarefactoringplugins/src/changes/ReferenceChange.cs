@@ -12,7 +12,7 @@ namespace com.elrevia.refactoring.plugins.changes
 		private SciReference reference;
 		private SciElement element;
 
-		public ReferenceChange( SciReference reference, SciElement element )
+		public ReferenceChange(SciReference reference, SciElement element)
 		{
 			this.reference = reference;
 			this.element = element;
@@ -26,14 +26,14 @@ namespace com.elrevia.refactoring.plugins.changes
 			}
 		}
 
-		public virtual void createPreviewNode( PreviewTreeBuilder builder, NodesKeeper vault )
+		public virtual void createPreviewNode(PreviewTreeBuilder builder, NodesKeeper vault)
 		{
-			vault.registerPreviewNode( builder.addNode( reference, false ), this );
+			vault.registerPreviewNode(builder.addNode(reference, false), this);
 		}
 
-		public virtual void perform( Changer changer, NodesKeeper vault )
+		public virtual void perform(Changer changer, NodesKeeper vault)
 		{
-			vault.changeOpenInfo( this, reference.ContainingFile, changer.changeReference( reference, element ) );
+			vault.changeOpenInfo(this, reference.ContainingFile, changer.changeReference(reference, element));
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace com.elrevia.refactoring.plugins.changes
 		private SciElement element;
 		private string newName;
 
-		public RenameChange( SciElement element, string newName )
+		public RenameChange(SciElement element, string newName)
 		{
 			this.element = element;
 			this.newName = newName;
@@ -30,13 +30,13 @@ namespace com.elrevia.refactoring.plugins.changes
 		/// <summary>
 		/// The worker shows the renamed element itself.
 		/// </summary>
-		public virtual void createPreviewNode( PreviewTreeBuilder builder, NodesKeeper vault )
+		public virtual void createPreviewNode(PreviewTreeBuilder builder, NodesKeeper vault)
 		{
 		}
 
-		public virtual void perform( Changer changer, NodesKeeper vault )
+		public virtual void perform(Changer changer, NodesKeeper vault)
 		{
-			changer.renameElement( element, newName );
+			changer.renameElement(element, newName);
 		}
 	}
 }

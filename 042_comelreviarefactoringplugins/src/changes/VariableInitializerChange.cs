@@ -17,7 +17,7 @@ namespace com.elrevia.refactoring.plugins.changes
 		private SciVariable variable;
 		private string newText;
 
-		public VariableInitializerChange( SciReferenceExpression refer, SciExpression parent, SciExpression topExpression, SciVariable variable, string newText )
+		public VariableInitializerChange(SciReferenceExpression refer, SciExpression parent, SciExpression topExpression, SciVariable variable, string newText)
 		{
 			expression = parent == null ? (SciExpression)refer : parent;
 			this.topExpression = topExpression;
@@ -34,15 +34,15 @@ namespace com.elrevia.refactoring.plugins.changes
 			}
 		}
 
-		public virtual void createPreviewNode( PreviewTreeBuilder builder, NodesKeeper vault )
+		public virtual void createPreviewNode(PreviewTreeBuilder builder, NodesKeeper vault)
 		{
-			vault.registerPreviewNode( builder.addNode( expression, false ), this );
+			vault.registerPreviewNode(builder.addNode(expression, false), this);
 		}
 
-		public virtual void perform( Changer changer, NodesKeeper vault )
+		public virtual void perform(Changer changer, NodesKeeper vault)
 		{
-			SciTextPositions pos = changer.changeReferenceInInitializer( expression, topExpression, topExpressionText, variable, newText );
-			vault.changeOpenInfo( this, variable.ContainingFile, pos );
+			SciTextPositions pos = changer.changeReferenceInInitializer(expression, topExpression, topExpressionText, variable, newText);
+			vault.changeOpenInfo(this, variable.ContainingFile, pos);
 		}
 	}
 }

@@ -12,9 +12,9 @@ namespace com.elrevia.refactoring.plugins.conflicts
 	{
 		private ArrayList conflicts = new ArrayList();
 
-		public virtual void add( Conflict conflict )
+		public virtual void add(Conflict conflict)
 		{
-			conflicts.Add( conflict );
+			conflicts.Add(conflict);
 		}
 
 		public virtual ProblemList Problems
@@ -22,16 +22,16 @@ namespace com.elrevia.refactoring.plugins.conflicts
 			get
 			{
 				ProblemList problems = new ProblemList();
-				foreach ( Conflict conflict in conflicts )
-					problems.add( conflict.Problems );
+				foreach (Conflict conflict in conflicts)
+					problems.add(conflict.Problems);
 				return problems;
 			}
 		}
 
-		public virtual void addChanges( ChangesList changes )
+		public virtual void addChanges(ChangesList changes)
 		{
-			foreach ( Conflict conflict in conflicts )
-				conflict.addChanges( changes );
+			foreach (Conflict conflict in conflicts)
+				conflict.addChanges(changes);
 		}
 	}
 }

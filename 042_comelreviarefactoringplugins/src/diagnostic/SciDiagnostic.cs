@@ -11,11 +11,11 @@ namespace com.elrevia.refactoring.plugins.diagnostic
 		/// An element gives its kind and qualified name, another object its type and text range,
 		/// for example "Method a.B.c" or "SciReferenceExpression[10-12]".
 		/// </summary>
-		public static string toString( SciObject obj )
+		public static string toString(SciObject obj)
 		{
-			if ( obj == null )
+			if (obj == null)
 				return "null";
-			if ( obj is SciElement )
+			if (obj is SciElement)
 			{
 				SciElement element = (SciElement)obj;
 				return element.Kind + " " + element.QualifiedName;

@@ -7,9 +7,9 @@ namespace com.elrevia.refactoring.plugins.diagnostic
 	{
 		private System.Diagnostics.Stopwatch watch = new System.Diagnostics.Stopwatch();
 
-		public StopWatch( bool running )
+		public StopWatch(bool running)
 		{
-			if ( running )
+			if (running)
 				watch.Start();
 		}
 	}

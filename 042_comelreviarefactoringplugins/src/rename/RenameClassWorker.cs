@@ -12,38 +12,38 @@ namespace com.elrevia.refactoring.plugins.rename
 	/// </summary>
 	internal class RenameClassWorker : RenameWorkerBase
 	{
-		private RenameClassWorker( RenameParameters parameters ) : base( parameters )
+		private RenameClassWorker(RenameParameters parameters) : base(parameters)
 		{
 		}
 
-		public static RenameClassWorker Create( RenameParameters parameters )
+		public static RenameClassWorker Create(RenameParameters parameters)
 		{
-			return new RenameClassWorker( parameters );
+			return new RenameClassWorker(parameters);
 		}
 
 		public override string ElementToRenameKindString
 		{
 			get
 			{
-				return I18n.getInstance().loadString( ElementToRename.Kind == SciElementKind.Interface ? "rename.element.kind.interface" : "rename.element.kind.class" );
+				return I18n.getInstance().loadString(ElementToRename.Kind == SciElementKind.Interface ? "rename.element.kind.interface" : "rename.element.kind.class");
 			}
 		}
 
 		protected internal override bool canSetNewName()
 		{
 			string newName = RenameParameters.NewName;
-			if ( !isValidIdentifier( newName, false ) )
+			if (!isValidIdentifier(newName, false))
 				return false;
 			SciClass cls = ElementToRename as SciClass;
-			if ( cls == null )
+			if (cls == null)
 				return true;
-			IEnumerable siblings = cls.ContainingClass != null ? cls.ContainingClass.Classes : ( cls.ContainingNamespace != null ? cls.ContainingNamespace.Classes : null );
-			return !RenameUtil.isNameTaken( siblings, cls, newName, LanguageHelper.CaseSensitive );
+			IEnumerable siblings = cls.ContainingClass != null ? cls.ContainingClass.Classes : (cls.ContainingNamespace != null ? cls.ContainingNamespace.Classes : null);
+			return !RenameUtil.isNameTaken(siblings, cls, newName, LanguageHelper.CaseSensitive);
 		}
 
-		protected internal override void addRenamingElementPreviewNode( PreviewTreeBuilder builder )
+		protected internal override void addRenamingElementPreviewNode(PreviewTreeBuilder builder)
 		{
-			builder.addNode( ElementToRename, true );
+			builder.addNode(ElementToRename, true);
 		}
 	}
 }

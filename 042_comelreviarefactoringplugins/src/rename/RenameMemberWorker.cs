@@ -12,7 +12,7 @@ namespace com.elrevia.refactoring.plugins.rename
 	/// </summary>
 	internal class RenameMemberWorker : RenameWorkerBase
 	{
-		internal RenameMemberWorker( RenameMemberParameters parameters ) : base( parameters )
+		internal RenameMemberWorker(RenameMemberParameters parameters) : base(parameters)
 		{
 		}
 
@@ -36,7 +36,7 @@ namespace com.elrevia.refactoring.plugins.rename
 		{
 			get
 			{
-				return I18n.getInstance().loadString( Member.Kind == SciElementKind.Event ? "rename.element.kind.event" : "rename.element.kind.method" );
+				return I18n.getInstance().loadString(Member.Kind == SciElementKind.Event ? "rename.element.kind.event" : "rename.element.kind.method");
 			}
 		}
 
@@ -46,13 +46,13 @@ namespace com.elrevia.refactoring.plugins.rename
 		/// </summary>
 		public override void init()
 		{
-			MemberParameters.Overrides = LanguageHelper.doesOverride( Member );
+			MemberParameters.Overrides = LanguageHelper.doesOverride(Member);
 		}
 
 		protected internal override bool canSetNewName()
 		{
 			string newName = RenameParameters.NewName;
-			return isValidIdentifier( newName, false ) && ( Member.ContainingClass == null || !RenameUtil.isNameTaken( Member.ContainingClass.Members, Member, newName, LanguageHelper.CaseSensitive ) );
+			return isValidIdentifier(newName, false) && (Member.ContainingClass == null || !RenameUtil.isNameTaken(Member.ContainingClass.Members, Member, newName, LanguageHelper.CaseSensitive));
 		}
 
 		/// <summary>
@@ -62,24 +62,24 @@ namespace com.elrevia.refactoring.plugins.rename
 		protected internal override ICollection<SciElement> getElementsToRename()
 		{
 			List<SciElement> elements = new List<SciElement>();
-			elements.Add( Member );
+			elements.Add(Member);
 			SciClass cls = Member.ContainingClass;
-			if ( MemberParameters.doesOverride() && MemberParameters.shouldRefactorAncestors() && cls != null && cls.Inheritances != null )
+			if (MemberParameters.doesOverride() && MemberParameters.shouldRefactorAncestors() && cls != null && cls.Inheritances != null)
 			{
-				foreach ( SciInheritance inh in cls.Inheritances )
+				foreach (SciInheritance inh in cls.Inheritances)
 				{
 					SciClass parent = inh.ReferencedElement as SciClass;
-					SciMember inParent = parent == null ? null : SciUtil.findMemberBySignature( parent, Member, true );
-					if ( inParent != null && !elements.Contains( inParent ) )
-						elements.Add( inParent );
+					SciMember inParent = parent == null ? null : SciUtil.findMemberBySignature(parent, Member, true);
+					if (inParent != null && !elements.Contains(inParent))
+						elements.Add(inParent);
 				}
 			}
 			return elements;
 		}
 
-		protected internal override void addRenamingElementPreviewNode( PreviewTreeBuilder builder )
+		protected internal override void addRenamingElementPreviewNode(PreviewTreeBuilder builder)
 		{
-			builder.addNode( Member, true );
+			builder.addNode(Member, true);
 		}
 	}
 }

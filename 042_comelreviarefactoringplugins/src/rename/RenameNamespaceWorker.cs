@@ -10,7 +10,7 @@ namespace com.elrevia.refactoring.plugins.rename
 	/// </summary>
 	internal class RenameNamespaceWorker : RenameWorkerBase
 	{
-		internal RenameNamespaceWorker( RenameParameters parameters ) : base( parameters )
+		internal RenameNamespaceWorker(RenameParameters parameters) : base(parameters)
 		{
 		}
 
@@ -18,24 +18,24 @@ namespace com.elrevia.refactoring.plugins.rename
 		{
 			get
 			{
-				return I18n.getInstance().loadString( "rename.element.kind.namespace" );
+				return I18n.getInstance().loadString("rename.element.kind.namespace");
 			}
 		}
 
 		protected internal override bool canSetNewName()
 		{
 			string newName = RenameParameters.NewName;
-			if ( !isValidIdentifier( newName, true ) )
+			if (!isValidIdentifier(newName, true))
 				return false;
 			SciNamespace ns = (SciNamespace)ElementToRename;
 			SciNamespace parent = ns.ParentNamespace();
-			return parent == null || !RenameUtil.isNameTaken( parent.Namespaces, ns, newName, LanguageHelper.CaseSensitive );
+			return parent == null || !RenameUtil.isNameTaken(parent.Namespaces, ns, newName, LanguageHelper.CaseSensitive);
 		}
 
-		protected internal override void addRenamingElementPreviewNode( PreviewTreeBuilder builder )
+		protected internal override void addRenamingElementPreviewNode(PreviewTreeBuilder builder)
 		{
-			foreach ( SciNamespaceDeclaration decl in ( (SciNamespace)ElementToRename ).NamespaceDeclarations )
-				builder.addNode( decl, true );
+			foreach (SciNamespaceDeclaration decl in ((SciNamespace)ElementToRename).NamespaceDeclarations)
+				builder.addNode(decl, true);
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace com.elrevia.refactoring.plugins.rename
 	{
 		private bool renameOverloads;
 
-		public RenameOperationParameters( SciMethod operation ) : base( operation )
+		public RenameOperationParameters(SciMethod operation) : base(operation)
 		{
 		}
 
@@ -50,12 +50,12 @@ namespace com.elrevia.refactoring.plugins.rename
 			{
 				List<SciMethod> overloads = new List<SciMethod>();
 				SciClass cls = Operation.ContainingClass;
-				if ( cls != null && cls.Methods != null )
+				if (cls != null && cls.Methods != null)
 				{
-					foreach ( SciMethod method in cls.Methods )
+					foreach (SciMethod method in cls.Methods)
 					{
-						if ( method != Operation && method.Name == Operation.Name )
-							overloads.Add( method );
+						if (method != Operation && method.Name == Operation.Name)
+							overloads.Add(method);
 					}
 				}
 				return overloads;

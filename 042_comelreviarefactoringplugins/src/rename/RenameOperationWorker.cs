@@ -11,7 +11,7 @@ namespace com.elrevia.refactoring.plugins.rename
 	/// </summary>
 	internal class RenameOperationWorker : RenameWorkerBase
 	{
-		internal RenameOperationWorker( RenameOperationParameters parameters ) : base( parameters )
+		internal RenameOperationWorker(RenameOperationParameters parameters) : base(parameters)
 		{
 		}
 
@@ -27,22 +27,22 @@ namespace com.elrevia.refactoring.plugins.rename
 		{
 			get
 			{
-				return I18n.getInstance().loadString( "rename.element.kind.operation" );
+				return I18n.getInstance().loadString("rename.element.kind.operation");
 			}
 		}
 
 		protected internal override bool canSetNewName()
 		{
 			string newName = RenameParameters.NewName;
-			if ( !isValidIdentifier( newName, false ) )
+			if (!isValidIdentifier(newName, false))
 				return false;
 			SciClass cls = OperationParameters.Operation.ContainingClass;
-			if ( cls == null )
+			if (cls == null)
 				return true;
 			ICollection<SciElement> renamed = getElementsToRename();
-			foreach ( SciMember member in cls.Members )
+			foreach (SciMember member in cls.Members)
 			{
-				if ( !renamed.Contains( member ) && RenameUtil.isNameTaken( new SciElement[] { member }, null, newName, LanguageHelper.CaseSensitive ) )
+				if (!renamed.Contains(member) && RenameUtil.isNameTaken(new SciElement[] { member }, null, newName, LanguageHelper.CaseSensitive))
 					return false;
 			}
 			return true;
@@ -51,19 +51,19 @@ namespace com.elrevia.refactoring.plugins.rename
 		protected internal override ICollection<SciElement> getElementsToRename()
 		{
 			List<SciElement> elements = new List<SciElement>();
-			elements.Add( OperationParameters.Operation );
-			if ( OperationParameters.shouldRenameOverloads() )
+			elements.Add(OperationParameters.Operation);
+			if (OperationParameters.shouldRenameOverloads())
 			{
-				foreach ( SciMethod overload in OperationParameters.Overloads )
-					elements.Add( overload );
+				foreach (SciMethod overload in OperationParameters.Overloads)
+					elements.Add(overload);
 			}
 			return elements;
 		}
 
-		protected internal override void addRenamingElementPreviewNode( PreviewTreeBuilder builder )
+		protected internal override void addRenamingElementPreviewNode(PreviewTreeBuilder builder)
 		{
-			foreach ( SciElement element in getElementsToRename() )
-				builder.addNode( element, true );
+			foreach (SciElement element in getElementsToRename())
+				builder.addNode(element, true);
 		}
 	}
 }

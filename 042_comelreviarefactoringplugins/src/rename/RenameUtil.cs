@@ -12,13 +12,13 @@ namespace com.elrevia.refactoring.plugins.rename
 		/// <summary>
 		/// Whether an element of elements other than self is named name.
 		/// </summary>
-		internal static bool isNameTaken( IEnumerable elements, SciElement self, string name, bool caseSensitive )
+		internal static bool isNameTaken(IEnumerable elements, SciElement self, string name, bool caseSensitive)
 		{
-			if ( elements == null )
+			if (elements == null)
 				return false;
-			foreach ( SciElement element in elements )
+			foreach (SciElement element in elements)
 			{
-				if ( element != self && string.Equals( element.Name, name, caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase ) )
+				if (element != self && string.Equals(element.Name, name, caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase))
 					return true;
 			}
 			return false;

@@ -17,7 +17,7 @@ namespace com.elrevia.refactoring.plugins.rename
 	{
 		private ReferenceSearchResults searchResults;
 
-		protected RenameWorkerBase( RenameParameters parameters ) : base( parameters )
+		protected RenameWorkerBase(RenameParameters parameters) : base(parameters)
 		{
 		}
 
@@ -46,7 +46,7 @@ namespace com.elrevia.refactoring.plugins.rename
 		{
 			get
 			{
-				return I18n.getInstance().loadString( "Rename.menuitem.kind.text", ElementToRenameKindString );
+				return I18n.getInstance().loadString("Rename.menuitem.kind.text", ElementToRenameKindString);
 			}
 		}
 
@@ -54,7 +54,7 @@ namespace com.elrevia.refactoring.plugins.rename
 		{
 			get
 			{
-				return I18n.getInstance().loadString( "Rename.name" );
+				return I18n.getInstance().loadString("Rename.name");
 			}
 		}
 
@@ -62,7 +62,7 @@ namespace com.elrevia.refactoring.plugins.rename
 		{
 			get
 			{
-				return I18n.getInstance().loadString( "Rename.description", ElementToRenameKindString, ElementToRename.Name, RenameParameters.NewName );
+				return I18n.getInstance().loadString("Rename.description", ElementToRenameKindString, ElementToRename.Name, RenameParameters.NewName);
 			}
 		}
 
@@ -79,12 +79,12 @@ namespace com.elrevia.refactoring.plugins.rename
 		/// </summary>
 		protected internal abstract bool canSetNewName();
 
-		protected internal abstract void addRenamingElementPreviewNode( PreviewTreeBuilder builder );
+		protected internal abstract void addRenamingElementPreviewNode(PreviewTreeBuilder builder);
 
 		protected internal virtual ReferenceSearcher createSearcher()
 		{
-			ProgressIndicator progress = UiFactoryAccess.Factory == null ? UiUtils.DummyProgressIndicator : UiFactoryAccess.Factory.createProgressIndicator( Description );
-			return new ReferenceSearcher( progress );
+			ProgressIndicator progress = UiFactoryAccess.Factory == null ? UiUtils.DummyProgressIndicator : UiFactoryAccess.Factory.createProgressIndicator(Description);
+			return new ReferenceSearcher(progress);
 		}
 
 		/// <summary>
@@ -101,7 +101,7 @@ namespace com.elrevia.refactoring.plugins.rename
 		public override bool checkParameters()
 		{
 			string newName = RenameParameters.NewName;
-			return !string.IsNullOrEmpty( newName ) && newName != ElementToRename.Name && canSetNewName();
+			return !string.IsNullOrEmpty(newName) && newName != ElementToRename.Name && canSetNewName();
 		}
 
 		/// <summary>
@@ -112,31 +112,31 @@ namespace com.elrevia.refactoring.plugins.rename
 		{
 			ICollection<SciElement> elements = getElementsToRename();
 			ReferenceSearcher searcher = createSearcher();
-			if ( !searcher.search( new List<SciElement>( elements ).ToArray() ) )
-				throw new RefactoringException( "", false );
+			if (!searcher.search(new List<SciElement>(elements).ToArray()))
+				throw new RefactoringException("", false);
 			searchResults = searcher.Results;
-			addSearcherProblems( searcher.Problems );
+			addSearcherProblems(searcher.Problems);
 			ChangesList.clear();
-			foreach ( SciElement element in elements )
-				ChangesList.add( new RenameChange( element, RenameParameters.NewName ) );
+			foreach (SciElement element in elements)
+				ChangesList.add(new RenameChange(element, RenameParameters.NewName));
 			// A member overriding a renamed one keeps overriding it only under the new name.
-			foreach ( SciMember member in searchResults.Overrides )
+			foreach (SciMember member in searchResults.Overrides)
 			{
-				if ( !elements.Contains( member ) )
-					ChangesList.add( new RenameChange( member, RenameParameters.NewName ) );
+				if (!elements.Contains(member))
+					ChangesList.add(new RenameChange(member, RenameParameters.NewName));
 			}
-			foreach ( SciReference reference in searchResults.getReferences() )
-				ChangesList.add( new ReferenceChange( reference, searchResults.getReferencedElement( reference ) ) );
+			foreach (SciReference reference in searchResults.getReferences())
+				ChangesList.add(new ReferenceChange(reference, searchResults.getReferencedElement(reference)));
 			ChangesList.addAffectedFiles();
 			base.prepare();
 		}
 
 		protected override PreviewInfoNode createPreviewRoot()
 		{
-			MutablePreviewNode root = new MutablePreviewNode( Description, NodeKind.ROOT );
-			PreviewTreeBuilder builder = new PreviewTreeBuilder( root );
-			addRenamingElementPreviewNode( builder );
-			ChangesList.createPreviewNodes( builder );
+			MutablePreviewNode root = new MutablePreviewNode(Description, NodeKind.ROOT);
+			PreviewTreeBuilder builder = new PreviewTreeBuilder(root);
+			addRenamingElementPreviewNode(builder);
+			ChangesList.createPreviewNodes(builder);
 			return root;
 		}
 

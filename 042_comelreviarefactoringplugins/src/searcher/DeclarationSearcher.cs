@@ -13,31 +13,31 @@ namespace com.elrevia.refactoring.plugins.searcher
 		/// <summary>
 		/// null when the variable is declared by no statement, as a parameter or a field.
 		/// </summary>
-		public virtual SciStatement search( SciVariable variable )
+		public virtual SciStatement search(SciVariable variable)
 		{
 			this.variable = variable;
-			SciCodeBlock block = SciTools.getTopMostCodeBlock( variable );
-			if ( block == null )
+			SciCodeBlock block = SciTools.getTopMostCodeBlock(variable);
+			if (block == null)
 				return null;
 			try
 			{
-				processCodeBlock( block );
+				processCodeBlock(block);
 			}
-			catch ( StopException e )
+			catch (StopException e)
 			{
 				return (SciStatement)e.Cargo;
 			}
 			return null;
 		}
 
-		public override void processDeclStmt( SciDeclarationStatement ds )
+		public override void processDeclStmt(SciDeclarationStatement ds)
 		{
-			foreach ( SciElement element in ds.Elements )
+			foreach (SciElement element in ds.Elements)
 			{
-				if ( element == variable )
-					throw new StopException( ds );
+				if (element == variable)
+					throw new StopException(ds);
 			}
-			base.processDeclStmt( ds );
+			base.processDeclStmt(ds);
 		}
 	}
 }

@@ -12,18 +12,18 @@ namespace com.elrevia.refactoring.plugins.searcher
 	{
 		private List<string> names = new List<string>();
 
-		public virtual ICollection<string> search( SciCodeBlock block )
+		public virtual ICollection<string> search(SciCodeBlock block)
 		{
 			names.Clear();
-			processCodeBlock( block );
+			processCodeBlock(block);
 			return names;
 		}
 
-		public override void processDeclStmt( SciDeclarationStatement ds )
+		public override void processDeclStmt(SciDeclarationStatement ds)
 		{
-			foreach ( SciElement element in ds.Elements )
-				names.Add( element.Name );
-			base.processDeclStmt( ds );
+			foreach (SciElement element in ds.Elements)
+				names.Add(element.Name);
+			base.processDeclStmt(ds);
 		}
 	}
 }

@@ -18,18 +18,18 @@ namespace com.elrevia.refactoring.plugins.searcher
 		private string sampleText;
 		private bool changed;
 
-		public virtual void search( SciExpression expr, SciCodeBlock scope )
+		public virtual void search(SciExpression expr, SciCodeBlock scope)
 		{
 			found.Clear();
 			readElements.Clear();
 			changed = false;
 			sample = expr;
-			if ( expr == null || scope == null )
+			if (expr == null || scope == null)
 				return;
-			sampleText = normalize( expr );
-			collectReadElements( expr );
-			processCodeBlock( scope );
-			found.Sort( delegate( SciExpression a, SciExpression b ) { return a.Positions.StartOffset.CompareTo( b.Positions.StartOffset ); } );
+			sampleText = normalize(expr);
+			collectReadElements(expr);
+			processCodeBlock(scope);
+			found.Sort(delegate(SciExpression a, SciExpression b) { return a.Positions.StartOffset.CompareTo(b.Positions.StartOffset); });
 		}
 
 		public virtual ICollection<SciExpression> results()
@@ -53,37 +53,37 @@ namespace com.elrevia.refactoring.plugins.searcher
 			}
 		}
 
-		public override void visitExpression( SciExpression expr )
+		public override void visitExpression(SciExpression expr)
 		{
-			if ( expr.Kind == sample.Kind && normalize( expr ) == sampleText && !found.Contains( expr ) )
-				found.Add( expr );
-			if ( !changed && expr is SciReferenceExpression && readElements.Contains( ( (SciReferenceExpression)expr ).ReferencedElement ) )
-				changed = ChangeMatcher.getChanger( expr ) != null;
+			if (expr.Kind == sample.Kind && normalize(expr) == sampleText && !found.Contains(expr))
+				found.Add(expr);
+			if (!changed && expr is SciReferenceExpression && readElements.Contains(((SciReferenceExpression)expr).ReferencedElement))
+				changed = ChangeMatcher.getChanger(expr) != null;
 		}
 
-		private void collectReadElements( SciExpression expr )
+		private void collectReadElements(SciExpression expr)
 		{
-			if ( expr is SciReferenceExpression )
+			if (expr is SciReferenceExpression)
 			{
-				SciElement element = ( (SciReferenceExpression)expr ).ReferencedElement;
-				if ( element != null )
-					readElements.Add( element );
+				SciElement element = ((SciReferenceExpression)expr).ReferencedElement;
+				if (element != null)
+					readElements.Add(element);
 			}
-			foreach ( SciExpression op in expr.Operands )
-				collectReadElements( op );
+			foreach (SciExpression op in expr.Operands)
+				collectReadElements(op);
 		}
 
-		private string normalize( SciExpression expr )
+		private string normalize(SciExpression expr)
 		{
 			string text = expr.GetText() ?? "";
-			System.Text.StringBuilder sb = new System.Text.StringBuilder( text.Length );
-			foreach ( char c in text )
+			System.Text.StringBuilder sb = new System.Text.StringBuilder(text.Length);
+			foreach (char c in text)
 			{
-				if ( !Char.IsWhiteSpace( c ) )
-					sb.Append( c );
+				if (!Char.IsWhiteSpace(c))
+					sb.Append(c);
 			}
 			string result = sb.ToString();
-			return SciLanguage.Delphi.Equals( expr.Language ) ? result.ToLowerInvariant() : result;
+			return SciLanguage.Delphi.Equals(expr.Language) ? result.ToLowerInvariant() : result;
 		}
 	}
 }

@@ -12,13 +12,13 @@ namespace com.elrevia.refactoring.plugins.searcher
 		/// <summary>
 		/// The statement holding expr; null when expr lies in no statement.
 		/// </summary>
-		public static SciStatement findStatement( SciExpression expr )
+		public static SciStatement findStatement(SciExpression expr)
 		{
-			if ( expr == null )
+			if (expr == null)
 				return null;
-			SciObject obj = SciTools.getTopLevelExpression( expr ).Owner;
-			while ( obj != null && !( obj is SciStatement ) )
-				obj = SciTools.getOwner( obj );
+			SciObject obj = SciTools.getTopLevelExpression(expr).Owner;
+			while (obj != null && !(obj is SciStatement))
+				obj = SciTools.getOwner(obj);
 			return (SciStatement)obj;
 		}
 
@@ -26,16 +26,16 @@ namespace com.elrevia.refactoring.plugins.searcher
 		/// The statement, in a block holding all the occurrences, that holds the first of them;
 		/// the statement of expr when there are none.
 		/// </summary>
-		public static SciStatement findFirstStatement( SciExpression expr, ICollection<SciExpression> occurrences )
+		public static SciStatement findFirstStatement(SciExpression expr, ICollection<SciExpression> occurrences)
 		{
 			SciExpression first = expr;
-			foreach ( SciExpression occurrence in occurrences )
+			foreach (SciExpression occurrence in occurrences)
 			{
-				if ( first == null || occurrence.Positions.StartOffset < first.Positions.StartOffset )
+				if (first == null || occurrence.Positions.StartOffset < first.Positions.StartOffset)
 					first = occurrence;
 			}
-			SciStatement stmt = findStatement( first );
-			while ( stmt != null && !holdsAll( stmt.ContainingBlock, occurrences ) )
+			SciStatement stmt = findStatement(first);
+			while (stmt != null && !holdsAll(stmt.ContainingBlock, occurrences))
 			{
 				SciObject owner = stmt.ContainingBlock == null ? null : stmt.ContainingBlock.Owner;
 				stmt = owner as SciStatement;
@@ -43,13 +43,13 @@ namespace com.elrevia.refactoring.plugins.searcher
 			return stmt;
 		}
 
-		private static bool holdsAll( SciCodeBlock block, ICollection<SciExpression> occurrences )
+		private static bool holdsAll(SciCodeBlock block, ICollection<SciExpression> occurrences)
 		{
-			if ( block == null )
+			if (block == null)
 				return false;
-			foreach ( SciExpression occurrence in occurrences )
+			foreach (SciExpression occurrence in occurrences)
 			{
-				if ( !SciTools.containedByPositions( occurrence, block ) )
+				if (!SciTools.containedByPositions(occurrence, block))
 					return false;
 			}
 			return true;

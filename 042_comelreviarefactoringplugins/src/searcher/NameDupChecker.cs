@@ -15,30 +15,30 @@ namespace com.elrevia.refactoring.plugins.searcher
 		private List<string> names = new List<string>();
 		private bool ignoreCase;
 
-		public NameDupChecker( SciStatement anchor )
+		public NameDupChecker(SciStatement anchor)
 		{
-			if ( anchor == null )
+			if (anchor == null)
 				return;
-			ignoreCase = SciLanguage.Delphi.Equals( anchor.Language );
-			SciCodeBlock body = SciTools.getTopMostCodeBlock( anchor );
-			if ( body == null )
+			ignoreCase = SciLanguage.Delphi.Equals(anchor.Language);
+			SciCodeBlock body = SciTools.getTopMostCodeBlock(anchor);
+			if (body == null)
 				return;
-			names.AddRange( new DeclarationStatementsSearcher().search( body ) );
+			names.AddRange(new DeclarationStatementsSearcher().search(body));
 			SciObject owner = body.Owner;
-			if ( owner is SciMemberDefinition )
-				owner = ( (SciMemberDefinition)owner ).Member;
-			if ( owner is SciFunction && ( (SciFunction)owner ).ParameterList != null )
+			if (owner is SciMemberDefinition)
+				owner = ((SciMemberDefinition)owner).Member;
+			if (owner is SciFunction && ((SciFunction)owner).ParameterList != null)
 			{
-				foreach ( SciParameter parameter in ( (SciFunction)owner ).ParameterList.Parameters )
-					names.Add( parameter.Name );
+				foreach (SciParameter parameter in ((SciFunction)owner).ParameterList.Parameters)
+					names.Add(parameter.Name);
 			}
 		}
 
-		public bool contains( string name )
+		public bool contains(string name)
 		{
-			foreach ( string used in names )
+			foreach (string used in names)
 			{
-				if ( string.Equals( used, name, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal ) )
+				if (string.Equals(used, name, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal))
 					return true;
 			}
 			return false;

@@ -18,18 +18,18 @@ namespace com.elrevia.refactoring.plugins.sfu
 		private ArrayList derived = new ArrayList();
 		private bool cancelled;
 
-		public SfuResultSetImpl( SfuParameters parameters, ReferenceSearchResults results, bool cancelled )
+		public SfuResultSetImpl(SfuParameters parameters, ReferenceSearchResults results, bool cancelled)
 		{
 			this.parameters = parameters;
 			this.cancelled = cancelled;
-			foreach ( SciReference refer in results.getReferences() )
-				references.Add( new Result( ResultKind.REFERENCE, refer, results.getReferencedElement( refer ) ) );
-			foreach ( SciMember member in results.Overrides )
-				overrides.Add( new Result( ResultKind.OVERRIDEN, member, results.getOverriddenMember( member ) ) );
-			foreach ( SciClass cls in results.Derived )
+			foreach (SciReference refer in results.getReferences())
+				references.Add(new Result(ResultKind.REFERENCE, refer, results.getReferencedElement(refer)));
+			foreach (SciMember member in results.Overrides)
+				overrides.Add(new Result(ResultKind.OVERRIDEN, member, results.getOverriddenMember(member)));
+			foreach (SciClass cls in results.Derived)
 			{
 				SciObject part = cls.Parts != null && cls.Parts.Count > 0 ? (SciObject)cls.Parts[0] : cls;
-				derived.Add( new Result( ResultKind.DERIVED, part, results.getBaseClass( cls ) ) );
+				derived.Add(new Result(ResultKind.DERIVED, part, results.getBaseClass(cls)));
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace com.elrevia.refactoring.plugins.sfu
 			private SciTextPositions positions;
 			private string text;
 
-			internal Result( ResultKind kind, SciObject obj, SciElement referenced )
+			internal Result(ResultKind kind, SciObject obj, SciElement referenced)
 			{
 				this.kind = kind;
 				this.obj = obj;
@@ -103,21 +103,21 @@ namespace com.elrevia.refactoring.plugins.sfu
 				file = obj.ContainingFile;
 				timeStamp = file == null ? -1 : file.TimeStamp;
 				positions = obj.Positions;
-				text = lineText( file, positions );
+				text = lineText(file, positions);
 			}
 
-			private static string lineText( SciFile file, SciTextPositions pos )
+			private static string lineText(SciFile file, SciTextPositions pos)
 			{
 				string source = file == null ? null : file.GetText();
-				if ( source == null || pos.StartOffset < 0 || pos.StartOffset > source.Length )
+				if (source == null || pos.StartOffset < 0 || pos.StartOffset > source.Length)
 					return "";
-				int start = source.LastIndexOf( '\n', System.Math.Max( pos.StartOffset - 1, 0 ) ) + 1;
-				if ( pos.StartOffset == 0 )
+				int start = source.LastIndexOf('\n', System.Math.Max(pos.StartOffset - 1, 0)) + 1;
+				if (pos.StartOffset == 0)
 					start = 0;
-				int end = source.IndexOf( '\n', pos.StartOffset );
-				if ( end < 0 )
+				int end = source.IndexOf('\n', pos.StartOffset);
+				if (end < 0)
 					end = source.Length;
-				return source.Substring( start, end - start ).Trim();
+				return source.Substring(start, end - start).Trim();
 			}
 
 			public ResultKind Kind
@@ -156,7 +156,7 @@ namespace com.elrevia.refactoring.plugins.sfu
 			{
 				get
 				{
-					SciNamespaceDeclaration decl = SciTools.getContainingNamespaceDeclaration( obj );
+					SciNamespaceDeclaration decl = SciTools.getContainingNamespaceDeclaration(obj);
 					return decl == null ? null : decl.Namespace;
 				}
 			}

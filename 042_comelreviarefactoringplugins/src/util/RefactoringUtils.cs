@@ -14,22 +14,22 @@ namespace com.elrevia.refactoring.plugins.util
 		/// <summary>
 		/// A language is legal when the refactorings have a language helper for it.
 		/// </summary>
-		public static bool isLanguageLegal( string language )
+		public static bool isLanguageLegal(string language)
 		{
-			return language != null && LanguageHelperAccess.getLanguageHelper( language ) != null;
+			return language != null && LanguageHelperAccess.getLanguageHelper(language) != null;
 		}
 
 		/// <summary>
 		/// The objects selected outside an editor, or else the element at the start of the editor
 		/// selection; an empty array when there is none (or no context).
 		/// </summary>
-		public static SciObject[] getSciObjectsFromContext( RefactoringInvocationContext context )
+		public static SciObject[] getSciObjectsFromContext(RefactoringInvocationContext context)
 		{
-			if ( context == null )
+			if (context == null)
 				return new SciObject[0];
-			if ( context.SciObjects != null )
+			if (context.SciObjects != null)
 				return context.SciObjects;
-			SciObject obj = EditorSearcher.Instance.getEditorObject( context.File, context.SelectionStart );
+			SciObject obj = EditorSearcher.Instance.getEditorObject(context.File, context.SelectionStart);
 			return obj == null ? new SciObject[0] : new SciObject[] { obj };
 		}
 	}

@@ -15,16 +15,16 @@ namespace com.elrevia.refactoring.plugins.searcher.inheritance
 		/// <summary>
 		/// Throws RefactoringException when cls is already on the path.
 		/// </summary>
-		public void push( SciClass cls )
+		public void push(SciClass cls)
 		{
-			if ( path.Contains( cls ) )
-				throw new RefactoringException( I18n.getInstance().loadString( "CircularInheritance.message", cls.QualifiedName ) );
-			path.Add( cls );
+			if (path.Contains(cls))
+				throw new RefactoringException(I18n.getInstance().loadString("CircularInheritance.message", cls.QualifiedName));
+			path.Add(cls);
 		}
 
 		public void removeLast()
 		{
-			path.RemoveAt( path.Count - 1 );
+			path.RemoveAt(path.Count - 1);
 		}
 	}
 }

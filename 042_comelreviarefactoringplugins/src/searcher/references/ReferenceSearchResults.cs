@@ -18,11 +18,11 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 		private List<SciClass> derived = new List<SciClass>();
 		private Dictionary<SciClass, SciClass> bases = new Dictionary<SciClass, SciClass>();
 
-		public virtual void addReference( SciReference refer, SciElement element )
+		public virtual void addReference(SciReference refer, SciElement element)
 		{
-			if ( referenced.ContainsKey( refer ) )
+			if (referenced.ContainsKey(refer))
 				return;
-			references.Add( refer );
+			references.Add(refer);
 			referenced[refer] = element;
 		}
 
@@ -34,10 +34,10 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 		/// <summary>
 		/// The element refer was found to refer to; null for a reference not found.
 		/// </summary>
-		public virtual SciElement getReferencedElement( SciReference refer )
+		public virtual SciElement getReferencedElement(SciReference refer)
 		{
 			SciElement element;
-			return referenced.TryGetValue( refer, out element ) ? element : null;
+			return referenced.TryGetValue(refer, out element) ? element : null;
 		}
 
 		public virtual int UsagesCount
@@ -51,16 +51,16 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 		/// <summary>
 		/// Whether any reference found refers to element.
 		/// </summary>
-		public virtual bool isReferenced( SciElement element )
+		public virtual bool isReferenced(SciElement element)
 		{
-			return referenced.ContainsValue( element );
+			return referenced.ContainsValue(element);
 		}
 
-		public virtual void addOverride( SciMember member, SciMember overriddenMember )
+		public virtual void addOverride(SciMember member, SciMember overriddenMember)
 		{
-			if ( overridden.ContainsKey( member ) )
+			if (overridden.ContainsKey(member))
 				return;
-			overrides.Add( member );
+			overrides.Add(member);
 			overridden[member] = overriddenMember;
 		}
 
@@ -75,17 +75,17 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 			}
 		}
 
-		public virtual SciMember getOverriddenMember( SciMember member )
+		public virtual SciMember getOverriddenMember(SciMember member)
 		{
 			SciMember result;
-			return overridden.TryGetValue( member, out result ) ? result : null;
+			return overridden.TryGetValue(member, out result) ? result : null;
 		}
 
-		public virtual void addDerived( SciClass cls, SciClass baseClass )
+		public virtual void addDerived(SciClass cls, SciClass baseClass)
 		{
-			if ( bases.ContainsKey( cls ) )
+			if (bases.ContainsKey(cls))
 				return;
-			derived.Add( cls );
+			derived.Add(cls);
 			bases[cls] = baseClass;
 		}
 
@@ -116,10 +116,10 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 			}
 		}
 
-		public virtual SciClass getBaseClass( SciClass cls )
+		public virtual SciClass getBaseClass(SciClass cls)
 		{
 			SciClass result;
-			return bases.TryGetValue( cls, out result ) ? result : null;
+			return bases.TryGetValue(cls, out result) ? result : null;
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 		private string text;
 		private SciTextPositions positions;
 
-		public SplitReference( SciReference original, SciElement element, string text, SciTextPositions positions )
+		public SplitReference(SciReference original, SciElement element, string text, SciTextPositions positions)
 		{
 			this.original = original;
 			this.element = element;
@@ -41,7 +41,7 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 			}
 		}
 
-		public bool CanSetReferencedElement( SciElement element )
+		public bool CanSetReferencedElement(SciElement element)
 		{
 			return false;
 		}
@@ -58,7 +58,7 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 			}
 		}
 
-		public bool CanSetReferenceText( string text )
+		public bool CanSetReferenceText(string text)
 		{
 			return false;
 		}
@@ -156,12 +156,12 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 			return false;
 		}
 
-		public SciObject Replace( SciObject newObj )
+		public SciObject Replace(SciObject newObj)
 		{
 			return null;
 		}
 
-		public bool CanReplace( SciObject newObj )
+		public bool CanReplace(SciObject newObj)
 		{
 			return false;
 		}

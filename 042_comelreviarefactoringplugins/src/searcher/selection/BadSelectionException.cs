@@ -7,7 +7,7 @@ namespace com.elrevia.refactoring.plugins.searcher.selection
 	/// </summary>
 	public class BadSelectionException : RefactoringException
 	{
-		public BadSelectionException( string message ) : base( message )
+		public BadSelectionException(string message) : base(message)
 		{
 		}
 	}

@@ -15,7 +15,7 @@ namespace com.elrevia.refactoring.plugins.util.preview
 		private OpenInfo before;
 		private OpenInfo after;
 
-		public MutablePreviewNode( string text, NodeKind kind )
+		public MutablePreviewNode(string text, NodeKind kind)
 		{
 			this.text = text;
 			this.kind = kind;
@@ -45,22 +45,22 @@ namespace com.elrevia.refactoring.plugins.util.preview
 			}
 		}
 
-		public PreviewInfoNode getChild( int index )
+		public PreviewInfoNode getChild(int index)
 		{
 			return (PreviewInfoNode)children[index];
 		}
 
-		public void addChild( PreviewInfoNode child )
+		public void addChild(PreviewInfoNode child)
 		{
-			children.Add( child );
+			children.Add(child);
 		}
 
-		public void addChild( PreviewInfoNode child, int index )
+		public void addChild(PreviewInfoNode child, int index)
 		{
-			children.Insert( index, child );
+			children.Insert(index, child);
 		}
 
-		public OpenInfo getOpenInfo( bool after )
+		public OpenInfo getOpenInfo(bool after)
 		{
 			return after ? this.after : before;
 		}
@@ -68,14 +68,14 @@ namespace com.elrevia.refactoring.plugins.util.preview
 		/// <summary>
 		/// Sets where the node leads before the refactoring.
 		/// </summary>
-		public void setOpenInfo( OpenInfo info )
+		public void setOpenInfo(OpenInfo info)
 		{
-			setOpenInfo( info, false );
+			setOpenInfo(info, false);
 		}
 
-		public void setOpenInfo( OpenInfo info, bool after )
+		public void setOpenInfo(OpenInfo info, bool after)
 		{
-			if ( after )
+			if (after)
 				this.after = info;
 			else
 				before = info;

@@ -12,12 +12,12 @@ namespace com.elrevia.refactoring.plugins.util.preview
 	{
 		private IDictionary nodes = new Hashtable();
 
-		public void registerPreviewNode( PreviewInfoNode node, object key )
+		public void registerPreviewNode(PreviewInfoNode node, object key)
 		{
 			nodes[key] = node;
 		}
 
-		public PreviewInfoNode getRegisteredNode( object key )
+		public PreviewInfoNode getRegisteredNode(object key)
 		{
 			return (PreviewInfoNode)nodes[key];
 		}
@@ -25,11 +25,11 @@ namespace com.elrevia.refactoring.plugins.util.preview
 		/// <summary>
 		/// Does nothing for a key without a node, or with a node that can't be changed.
 		/// </summary>
-		public void changeOpenInfo( object key, SciFile file, SciTextPositions posAfterRefactoring )
+		public void changeOpenInfo(object key, SciFile file, SciTextPositions posAfterRefactoring)
 		{
-			MutablePreviewNode node = getRegisteredNode( key ) as MutablePreviewNode;
-			if ( node != null )
-				node.setOpenInfo( new SciObjOpenInfo( file, posAfterRefactoring ), true );
+			MutablePreviewNode node = getRegisteredNode(key) as MutablePreviewNode;
+			if (node != null)
+				node.setOpenInfo(new SciObjOpenInfo(file, posAfterRefactoring), true);
 		}
 	}
 }

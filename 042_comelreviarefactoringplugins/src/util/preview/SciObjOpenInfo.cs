@@ -14,15 +14,15 @@ namespace com.elrevia.refactoring.plugins.util.preview
 		private SciFile file;
 		private SciTextPositions positions;
 
-		public SciObjOpenInfo( SciObject obj, bool live )
+		public SciObjOpenInfo(SciObject obj, bool live)
 		{
-			if ( live )
+			if (live)
 				this.obj = obj;
 			file = obj is SciFile ? (SciFile)obj : obj.ContainingFile;
-			positions = obj is SciFile ? new SciTextPositions( 0, 0 ) : obj.Positions;
+			positions = obj is SciFile ? new SciTextPositions(0, 0) : obj.Positions;
 		}
 
-		public SciObjOpenInfo( SciFile file, SciTextPositions positions )
+		public SciObjOpenInfo(SciFile file, SciTextPositions positions)
 		{
 			this.file = file;
 			this.positions = positions;

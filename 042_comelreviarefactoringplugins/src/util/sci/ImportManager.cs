@@ -18,54 +18,54 @@ namespace com.elrevia.refactoring.plugins.util.sci
 		/// <summary>
 		/// Collects the imports seen at obj, a class or an object in a body.
 		/// </summary>
-		public virtual void collectImports( SciObject obj )
+		public virtual void collectImports(SciObject obj)
 		{
-			ignoreCase = SciLanguage.Delphi.Equals( obj.Language );
-			SciClass cls = obj is SciClass ? (SciClass)obj : SciTools.getContainingClass( obj );
-			if ( cls != null && cls.ContainingNamespace != null )
+			ignoreCase = SciLanguage.Delphi.Equals(obj.Language);
+			SciClass cls = obj is SciClass ? (SciClass)obj : SciTools.getContainingClass(obj);
+			if (cls != null && cls.ContainingNamespace != null)
 				ownNamespace = cls.ContainingNamespace.QualifiedName;
 			SciScope scope = obj is SciScope ? (SciScope)obj : obj.ContainingScope;
-			while ( scope != null )
+			while (scope != null)
 			{
-				if ( scope is SciNamespaceDeclaration )
+				if (scope is SciNamespaceDeclaration)
 				{
 					SciNamespaceDeclaration decl = (SciNamespaceDeclaration)scope;
-					if ( ownNamespace == null && decl.Namespace != null )
+					if (ownNamespace == null && decl.Namespace != null)
 						ownNamespace = decl.Namespace.QualifiedName;
-					collect( decl.Objects );
+					collect(decl.Objects);
 				}
-				else if ( scope is SciFile )
+				else if (scope is SciFile)
 				{
-					collect( ( (SciFile)scope ).Objects );
+					collect(((SciFile)scope).Objects);
 				}
 				scope = scope.ContainingScope;
 			}
 		}
 
-		private void collect( System.Collections.IEnumerable objects )
+		private void collect(System.Collections.IEnumerable objects)
 		{
-			if ( objects == null )
+			if (objects == null)
 				return;
-			foreach ( SciObject obj in objects )
+			foreach (SciObject obj in objects)
 			{
-				if ( obj is SciUsingDirective )
-					addImport( ( (SciUsingDirective)obj ).NamespaceName );
-				else if ( obj is SciUsesDirective )
-					addImport( ( (SciUsesDirective)obj ).UnitName );
+				if (obj is SciUsingDirective)
+					addImport(((SciUsingDirective)obj).NamespaceName);
+				else if (obj is SciUsesDirective)
+					addImport(((SciUsesDirective)obj).UnitName);
 			}
 		}
 
-		public virtual void addImport( string namespaceName )
+		public virtual void addImport(string namespaceName)
 		{
-			if ( namespaceName != null && !isNamespaceImported( namespaceName ) )
-				imports.Add( namespaceName );
+			if (namespaceName != null && !isNamespaceImported(namespaceName))
+				imports.Add(namespaceName);
 		}
 
-		public virtual bool isNamespaceImported( string namespaceName )
+		public virtual bool isNamespaceImported(string namespaceName)
 		{
-			foreach ( string imported in imports )
+			foreach (string imported in imports)
 			{
-				if ( same( imported, namespaceName ) )
+				if (same(imported, namespaceName))
 					return true;
 			}
 			return false;
@@ -75,25 +75,25 @@ namespace com.elrevia.refactoring.plugins.util.sci
 		/// The class's name (with its outer classes) when its namespace is the own one or
 		/// imported; null when it has to be written qualified.
 		/// </summary>
-		public virtual string getShortName( SciClass cls )
+		public virtual string getShortName(SciClass cls)
 		{
 			SciNamespace ns = cls.ContainingNamespace;
-			if ( ns == null )
+			if (ns == null)
 				return null;
 			string nsName = ns.QualifiedName;
-			if ( string.IsNullOrEmpty( nsName ) || same( nsName, ownNamespace ) || isNamespaceImported( nsName ) )
+			if (string.IsNullOrEmpty(nsName) || same(nsName, ownNamespace) || isNamespaceImported(nsName))
 			{
 				string name = cls.Name;
-				for ( SciClass outer = cls.ContainingClass; outer != null; outer = outer.ContainingClass )
+				for (SciClass outer = cls.ContainingClass; outer != null; outer = outer.ContainingClass)
 					name = outer.Name + "." + name;
 				return name;
 			}
 			return null;
 		}
 
-		private bool same( string a, string b )
+		private bool same(string a, string b)
 		{
-			return string.Equals( a, b, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal );
+			return string.Equals(a, b, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
 		}
 	}
 }

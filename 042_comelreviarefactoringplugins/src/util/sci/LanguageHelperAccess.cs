@@ -21,14 +21,14 @@ namespace com.elrevia.refactoring.plugins.util.sci
 		/// <summary>
 		/// null for a language without a helper.
 		/// </summary>
-		public static LanguageHelper getLanguageHelper( string language )
+		public static LanguageHelper getLanguageHelper(string language)
 		{
 			return language == null ? null : (LanguageHelper)helpers[language];
 		}
 
-		public static LanguageHelper getLanguageHelper( SciObject obj )
+		public static LanguageHelper getLanguageHelper(SciObject obj)
 		{
-			return getLanguageHelper( obj.Language );
+			return getLanguageHelper(obj.Language);
 		}
 	}
 }

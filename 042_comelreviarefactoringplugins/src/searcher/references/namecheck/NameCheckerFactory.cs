@@ -20,37 +20,37 @@ namespace com.elrevia.refactoring.plugins.searcher.references.namecheck
 			}
 		}
 
-		public virtual NameChecker createChecker( SciElement[] elements )
+		public virtual NameChecker createChecker(SciElement[] elements)
 		{
 			string[] names = new string[elements.Length];
-			for ( int i = 0; i < elements.Length; i++ )
+			for (int i = 0; i < elements.Length; i++)
 				names[i] = elements[i].Name;
-			return createChecker( names );
+			return createChecker(names);
 		}
 
-		public virtual NameChecker createChecker( string[] names )
+		public virtual NameChecker createChecker(string[] names)
 		{
-			return new TextNameChecker( names );
+			return new TextNameChecker(names);
 		}
 
 		private class TextNameChecker : NameChecker
 		{
 			private string[] names;
 
-			internal TextNameChecker( string[] names )
+			internal TextNameChecker(string[] names)
 			{
 				this.names = names;
 			}
 
-			public bool CheckNames( SciClass cls )
+			public bool CheckNames(SciClass cls)
 			{
 				SciFile file = cls.ContainingFile;
-				if ( file == null )
+				if (file == null)
 					return true;
 				string text = file.GetText();
-				foreach ( string name in names )
+				foreach (string name in names)
 				{
-					if ( string.IsNullOrEmpty( name ) || ( text == null ? file.ContainsString( name ) : text.IndexOf( name, StringComparison.OrdinalIgnoreCase ) >= 0 ) )
+					if (string.IsNullOrEmpty(name) || (text == null ? file.ContainsString(name) : text.IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0))
 						return true;
 				}
 				return false;
@@ -59,18 +59,18 @@ namespace com.elrevia.refactoring.plugins.searcher.references.namecheck
 			/// <summary>
 			/// Strict: the reference's last name is one of the names; else its text holds one.
 			/// </summary>
-			public bool CheckNames( SciReference refer, bool strict )
+			public bool CheckNames(SciReference refer, bool strict)
 			{
 				string text = refer.ReferenceText;
-				if ( text == null )
+				if (text == null)
 					return true;
-				if ( strict )
-					text = text.Substring( text.LastIndexOf( '.' ) + 1 );
-				foreach ( string name in names )
+				if (strict)
+					text = text.Substring(text.LastIndexOf('.') + 1);
+				foreach (string name in names)
 				{
-					if ( string.IsNullOrEmpty( name ) )
+					if (string.IsNullOrEmpty(name))
 						return true;
-					if ( strict ? string.Equals( text, name, StringComparison.OrdinalIgnoreCase ) : text.IndexOf( name, StringComparison.OrdinalIgnoreCase ) >= 0 )
+					if (strict ? string.Equals(text, name, StringComparison.OrdinalIgnoreCase) : text.IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0)
 						return true;
 				}
 				return false;
