@@ -18,8 +18,8 @@ namespace Elrevia.Together.OpenAPI3.Notify{
   SolutionClosed = AfterClosing,
   SOLUTION_CLOSE = AfterClosing,
   NEW = AfterClosing,
-  NEW_FINISHED = Renamed,
+  NEW_FINISHED = 8,
   PROJECTADDED = ProjectAdded,
-  PROJECT_ADD_FINISHED = ProjectRenamed,
+  PROJECT_ADD_FINISHED = 9,
  }
 }
