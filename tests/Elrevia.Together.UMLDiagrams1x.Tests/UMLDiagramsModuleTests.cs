@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Elrevia.Together.Actions;
+using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
@@ -66,6 +68,45 @@ namespace Elrevia.Together.UMLDiagrams1x.Tests
 						if (Array.IndexOf(item.getDescriptors(0), "rc:design:Class") >= 0)
 							classViewmap = item.RegistryItem;
 			Assert.Equal("ClassViewmap", classViewmap.GetType().Name);
+		}
+
+		// The modules of 005, 009 and this part, loaded; their actions in the action registry (034).
+		private ActionRegistry RegisterActions()
+		{
+			foreach (Type part in new Type[] {typeof(DependencyCache), typeof(Elrevia.Together.Diagram.Basics.DiagramBasicsModule), typeof(Elrevia.Together.DiagramExtensions.DiagramModule)})
+				foreach (TogetherPluginAttribute attribute in part.Assembly.GetCustomAttributes(typeof(TogetherPluginAttribute), false))
+				{
+					TogetherPlugin module = (TogetherPlugin)Activator.CreateInstance(attribute.Plugin, true);
+					module.OnPreload();
+					module.OnLoad();
+				}
+			ActionRegistry registry = new ActionRegistry();
+			myServices[typeof(IActionRegistry)] = registry;
+			foreach (IExtensionProvider provider in myLoaded)
+				if (provider is IActionExtensionProvider)
+					foreach (IAction action in ((IActionExtensionProvider)provider).Actions)
+						registry.AddAction(action);
+			return registry;
+		}
+
+		private static List<string> Offered(ActionRegistry registry, ActionUseArea area)
+		{
+			ActionContext context = new ActionContext();
+			context.SetParameter("$usearea", area);
+			return registry.GetActions(context, false).ConvertAll(a => a.Id);
+		}
+
+		[Fact]
+		public void TheNewDiagramDialogAndTheDiagramsMenuAreOfferedTheirActions()
+		{
+			ActionRegistry registry = RegisterActions();
+
+			List<string> dialog = Offered(registry, ActionUseArea.InNewDiagramDialog);
+			foreach (string id in new string[] {"$create_class_diagram", "$create_activity_diagram", "$create_statechart_diagram", "$create_component_diagram", "$create_deployment_diagram"})
+				Assert.Contains(id, dialog);
+			List<string> menu = Offered(registry, ActionUseArea.InDiagramContextMenu);
+			foreach (string id in new string[] {"$do_full_layout", "$save_as_image", "$print", "$shortcuts", "$create_component", "$create_node"})
+				Assert.Contains(id, menu);
 		}
 
 		[Fact]

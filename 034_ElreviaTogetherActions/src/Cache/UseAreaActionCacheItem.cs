@@ -35,6 +35,9 @@ namespace Elrevia.Together.Actions.Cache
             ourEnumUseAreas.Add(ActionUseArea.Toolbar);
             ourEnumUseAreas.Add(ActionUseArea.VersionControl);
             ourEnumUseAreas.Add(ActionUseArea.Undo);
+            ourEnumUseAreas.Add(ActionUseArea.InModelViewToolBar);
+            ourEnumUseAreas.Add(ActionUseArea.InNewDiagramDialog);
+            ourEnumUseAreas.Add(ActionUseArea.InTextEditor);
         }
     }
 }
