@@ -125,6 +125,44 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void FunctionAddedThroughTheModelKeepsItsReturnType()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+            SciMethod method = project.GetFactory().NewMethod(false);
+            method.Name = "Perimeter";
+
+            shape.Paste(method, null, false);
+
+            string text = file.Object.Text;
+            Assert.Contains("function Perimeter: Integer;", text);
+            Assert.Contains("function TShape.Perimeter: Integer;", text);
+            Assert.Equal("Double", ((SciFunction)shape.Methods.Cast<SciElement>().Single(m => m.Name == "Area")).ReturnType.GetText());
+        }
+
+        [Fact]
+        public void FieldAddedAndDeletedThroughTheModelChangesTheClass()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+            SciField field = (SciField)project.GetFactory().NewMember(SciElementKind.Field);
+            field.Name = "FWidth";
+
+            ((SciField)shape.Paste(field, null, false)).Type.SetText("Integer");
+            shape.Fields.Cast<SciElement>().Single(f => f.Name == "FOrigin").Delete();
+
+            string text = file.Object.Text;
+            Assert.Contains("FWidth: Integer;", text);
+            Assert.InRange(text.IndexOf("FWidth"), text.IndexOf("TShape = class"), text.IndexOf("implementation"));
+            Assert.DoesNotContain("FOrigin", text);
+            Assert.Equal(new[] { "FColor", "FWidth" }, Names(Class(project, "Unit1.TShape").Fields));
+        }
+
+        [Fact]
         public void MemberRenamedChangesTheText()
         {
             new Services();

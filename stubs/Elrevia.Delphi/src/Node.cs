@@ -194,7 +194,6 @@ namespace Elrevia.Delphi
 			RecordDecl,
 			Resolved,
 			ResourceSection,
-			ReturnSpec,
 			Sequence,
 			StatementList,
 			SystemUnit,
@@ -223,6 +222,7 @@ namespace Elrevia.Delphi
 			typeList,
 
 			// Spellings of the same kinds used across the code
+			ReturnSpec = ReturnType,
 			read = Read, write = Write, classStaticMethod = Method, librarySource = Library, sectionDeclaration = TypeSection,
 			UNIT = Unit, unit = Unit, UnitNode = Unit,
 			PROGRAM = Program, program = Program,

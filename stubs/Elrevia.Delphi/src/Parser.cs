@@ -1249,6 +1249,7 @@ namespace Elrevia.Delphi.Parser.Internals
 			NodeList sections = new NodeList();
 			sections.startLoc = sections.endLoc = prevEnd;
 			ClassSectionNode section = new ClassSectionNode(Visibility.None, prevEnd);
+			section.keywords = new NodeList();
 			section.FirstSection = true;
 			section.startLoc = section.markLoc = section.endLoc = prevEnd;
 			SectionType sectionType = SectionType.Normal;
@@ -1271,6 +1272,7 @@ namespace Elrevia.Delphi.Parser.Internals
 					Next();
 					CloseSection(sections, section);
 					section = new ClassSectionNode(v, prevEnd);
+					section.keywords = new NodeList();
 					section.visibilityStart = section.startLoc = section.markLoc = s;
 					section.visibilityEnd = section.endLoc = prevEnd;
 					sectionType = SectionType.Normal;
