@@ -16,7 +16,7 @@ namespace Elrevia.Together.QAui.Tests
 {
 	/// <summary>
 	/// The program's services for the QA part: its own strings, the QA home holding the engine's
-	/// manifests (copied beside the tests as sapient\audit and sapient\metric), and mocks for the rest.
+	/// manifests (copied beside the tests as Templates\QA\audit and Templates\QA\metric), and mocks for the rest.
 	/// </summary>
 	internal class TestServices : ServiceProvider
 	{
@@ -24,8 +24,7 @@ namespace Elrevia.Together.QAui.Tests
 
 		public TestServices()
 		{
-			// The QA home is given relative to the test folder: the part's folder helper works on
-			// backslash paths and drops a leading separator.
+			// The QA home is the test folder's Templates\QA, given as the absolute path the IDE gives.
 			Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
 			ResourceManager strings = new ResourceManager("Elrevia.Together.QAui.Strings", typeof(QAManager).Assembly);
 			Mock<IResProvider> provider = new Mock<IResProvider>();
@@ -35,7 +34,7 @@ namespace Elrevia.Together.QAui.Tests
 			resManager.Setup(m => m.CoreResourceProvider()).Returns(provider.Object);
 			myServices[typeof(IResManager)] = resManager.Object;
 			Mock<IPluginConfig> config = new Mock<IPluginConfig>();
-			config.Setup(c => c.getDirectory(PluginConfigDirectory.QA_ROOT)).Returns("sapient");
+			config.Setup(c => c.getDirectory(PluginConfigDirectory.QA_ROOT)).Returns(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "QA"));
 			config.Setup(c => c.getDirectory(PluginConfigDirectory.QA_USER_HOME)).Returns("user");
 			myServices[typeof(IPluginConfig)] = config.Object;
 		}

@@ -13,7 +13,7 @@ namespace com.elrevia.sapient.Tests
     [Collection("Sapient")]
     public class EngineTests
     {
-        private static readonly string Home = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sapient");
+        private static readonly string Home = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "QA");
         private static readonly StaticAnalyzer Engine = Load();
 
         private static StaticAnalyzer Load()

@@ -28,9 +28,8 @@ namespace Elrevia.Together.QAui.Gate {
 
         /// <summary>
         /// Normalizes a configured path: trims whitespace, turns '/' into '\', collapses one level
-        /// of doubled '\', then drops one trailing and one leading '\'. Example: " C:/qa/ " becomes
-        /// "C:\qa". A UNC path like "\\server\x" loses its leading separators, ending as
-        /// "server\x".
+        /// of doubled '\', then drops one trailing '\'. Example: " C:/qa/ " becomes "C:\qa"; a
+        /// rooted path keeps its leading separator.
         /// </summary>
         public static string trimLastSlash(string s) {
             s = s.Trim().Replace("/", "\\");
@@ -40,10 +39,6 @@ namespace Elrevia.Together.QAui.Gate {
 
             if (s.EndsWith("\\")) {
                 s = s.Substring(0, s.Length - 1);
-            }
-
-            if (s.StartsWith("\\")) {
-                s = s.Substring(1);
             }
 
             return s;

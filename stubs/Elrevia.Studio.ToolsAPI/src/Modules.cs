@@ -246,9 +246,10 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
 
         public int ModuleFileCount { get { return editors.Count; } }
 
+        /// <summary>The editor at index; past the last one null, as the IDE answers (callers walk until null).</summary>
         public IOTAEditor ModuleFileEditors(int index)
         {
-            return editors[index];
+            return index >= 0 && index < editors.Count ? editors[index] : null;
         }
 
         /// <summary>The open projects that hold this file, then the project group for a project.</summary>
