@@ -1,7 +1,5 @@
 using System.Linq;
 
-using Elrevia.Together.Util;
-using Elrevia.Together.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 namespace Elrevia.Together.Transformations.TransformToSource
