@@ -7,7 +7,7 @@ namespace Elrevia.Together.Transformations.Actions
 {
 	/// <summary>
 	/// Offers "Transform to source" in the context menu of the design model's tree, for design
-	/// projects, packages, classes and interfaces.
+	/// projects, packages (namespaces), classes and interfaces of UML 1.x and 2.0.
 	/// </summary>
 	public class TransformationsActionExtensionProvider : ActionExtensionProvider
 	{
@@ -27,8 +27,9 @@ namespace Elrevia.Together.Transformations.Actions
 				ActionKind.BUTTON, uiDescriptor);
 			initializer.UseAreas.Add(ActionUseArea.InModelViewContextMenu);
 			initializer.Language = "design";
-			foreach (String metaclass in new String[] { "Project", "Package", "Class", "Interface" })
-				initializer.Subjects.Add(metaclass);
+			foreach (String registrationClass in new String[] { "Project", "rc:design:Namespace", "rc:design:Namespace20",
+					"rc:design:Class", "rc:design:Class20", "rc:design:Interface", "rc:design:Interface20" })
+				initializer.Subjects.Add(registrationClass);
 			return new TransformToSourceAction(initializer);
 		}
 	}

@@ -1,0 +1,99 @@
+using System;
+using System.IO;
+using System.Linq;
+using Elrevia.Together.OpenAPI3.Actions;
+using Elrevia.Together.OpenAPI3.Actions.Utils;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Elrevia.Together.Transformations.Tests
+{
+	public class TransformToSourceTests : IDisposable
+	{
+		readonly TestModel myModel = new TestModel();
+		readonly Node myShape, myBase;
+
+		// A design class Shape with a field, an operation and a generalization to Base.
+		public TransformToSourceTests()
+		{
+			myBase = new Node("Class", "rc:design:Class", "mt:design:Class", myModel.Design, "$name", "Base", "$language", "design");
+			myShape = new Node("Class", "rc:design:Class", "mt:design:Class", myModel.Design, "$name", "Shape", "$language", "design");
+			new Node("Attribute", "rc:design:Attribute", "mt:design:Attribute", myShape,
+				"$name", "size", "$typeName", "Integer", "@visibility", "private", "$language", "design");
+			new Node("Operation", "rc:design:Operation", "mt:design:Operation", myShape,
+				"$name", "Draw", "$UmlTextParams", "scale: Double", "$ReturnTypeName", "Boolean", "@visibility", "public", "$language", "design");
+			Node generalization = new Node("GeneralizationLink", "rc:design:GeneralizationLink", null, myShape, "$language", "design");
+			generalization.Source = myShape;
+			generalization.Destination = myBase;
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(myModel.Folder, true);
+		}
+
+		[Fact]
+		public void ModuleOffersTheActionInTheModelViewMenuForDesignElements()
+		{
+			AbstractAction action = (AbstractAction)TestModel.Action;
+
+			Assert.Equal("$transform_to_source", action.Id);
+			Assert.Equal((int)ActionUseArea.InModelViewContextMenu, action.UseAreas);
+			Assert.Equal(new[] { "design" }, action.GetLanguages().Cast<string>().ToArray());
+		}
+
+		[Fact]
+		public void DesignClassIsWrittenWithItsFieldMethodAndAncestor()
+		{
+			Assert.True(myModel.Transform(myShape));
+
+			Node shape = myModel.Delphi.Child("rc:Class", "Shape");
+			Node baseClass = myModel.Delphi.Child("rc:Class", "Base");
+			Node field = shape.Child("rc:Attribute", "size");
+			Assert.Equal("Integer", field.Get("$typeName"));
+			Assert.Equal("private", field.Get("@visibility"));
+			Node method = shape.Child("rc:Operation", "Draw");
+			Assert.Equal("scale:Double", method.Get("$UmlTextParams"));
+			Assert.Equal("Boolean", method.Get("$ReturnTypeName"));
+			Node ancestor = shape.Children.Single(c => c.Get("$registrationClass") == "rc:sc:GeneralizationLink");
+			Assert.Same(shape, ancestor.Source);
+			Assert.Same(baseClass, ancestor.Destination);
+			Assert.Contains("Transformations.Info_TransformationComplete", TestModel.Output);
+		}
+
+		[Fact]
+		public void AliasInTheNameMapNamesTheClass()
+		{
+			File.WriteAllText(Path.Combine(myModel.Folder, "NameMap.xml"),
+				"<mapping-table><metaclass name=\"Class\"><map-entry name=\"Shape\" alias=\"TShape\" /></metaclass></mapping-table>");
+
+			Assert.True(myModel.Transform(myShape));
+
+			Assert.NotNull(myModel.Delphi.Child("rc:Class", "TShape"));
+			Assert.Null(myModel.Delphi.Child("rc:Class", "Shape"));
+			// names met for the first time are recorded in the map
+			Assert.Contains("name=\"Base\" alias=\"Base\" generated=\"true\"", File.ReadAllText(Path.Combine(myModel.Folder, "NameMap.xml")));
+		}
+
+		[Fact]
+		public void NothingSelectedIsNotTransformed()
+		{
+			Assert.False(myModel.Transform());
+
+			Assert.Empty(myModel.Delphi.Children);
+		}
+
+		[Fact]
+		public void ClassTheTargetHoldsIsReportedAndNotWrittenAgain()
+		{
+			Node existing = new Node("rc:Class", "rc:Class", null, myModel.Delphi, "$name", "Shape");
+
+			Assert.True(myModel.Transform(myShape));
+
+			Assert.Same(existing, myModel.Delphi.Child("rc:Class", "Shape"));
+			Assert.Empty(existing.Children);
+			Assert.Single(TestModel.Output, "Transformations.Info_EntityExists");
+		}
+	}
+}
