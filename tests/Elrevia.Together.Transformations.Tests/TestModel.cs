@@ -136,12 +136,15 @@ namespace Elrevia.Together.Transformations.Tests
 		public readonly Node Design = new Node("Project", "Project", null, null, "$name", "Design", "$language", "design");
 		public readonly Node Delphi = new Node("Project", "Project", null, null, "$name", "Shapes", "$language", "delphi");
 
+		// false: the model holds no source project, only the design project
+		public bool WithSourceProject = true;
+
 		public TestModel()
 		{
 			Directory.CreateDirectory(Folder);
 			Delphi.TakesChildren = true;
 			Mock<Model> model = new Mock<Model>();
-			model.Setup(m => m.childEntities()).Returns(() => EnumerationConverter.CreateEntityEnumeration(new ArrayList { Design.Entity, Delphi.Entity }));
+			model.Setup(m => m.childEntities()).Returns(() => EnumerationConverter.CreateEntityEnumeration(WithSourceProject ? new ArrayList { Design.Entity, Delphi.Entity } : new ArrayList { Design.Entity }));
 			model.Setup(m => m.createEntityTemplate()).Returns(() => new Node("Template", null, null, null).Entity);
 			Mock<IModelAccessor> accessor = new Mock<IModelAccessor>();
 			accessor.Setup(a => a.Instance).Returns(model.Object);

@@ -85,6 +85,17 @@ namespace Elrevia.Together.Transformations.Tests
 		}
 
 		[Fact]
+		public void WithoutASourceProjectNothingIsWrittenAndTheUserIsTold()
+		{
+			myModel.WithSourceProject = false;
+
+			Assert.True(myModel.Transform(myShape));
+
+			Assert.Empty(myModel.Delphi.Children);
+			Assert.Equal(new[] { "Transformations.Error_CantFindDestProject" }, TestModel.Output);
+		}
+
+		[Fact]
 		public void ClassTheTargetHoldsIsReportedAndNotWrittenAgain()
 		{
 			Node existing = new Node("rc:Class", "rc:Class", null, myModel.Delphi, "$name", "Shape");
