@@ -36,9 +36,27 @@ namespace Branetec.Studio.LBVis.Tests
 
         public int getNodeCount() { return Nodes.Count; }
         public int getNode(int index) { return Nodes[index]; }
-        public int getSubNodeCount(int nodeId) { return 0; }
-        public int getSubNode(int nodeId, int index) { return -1; }
-        public int getSubNodeParent(int subNodeId) { return -1; }
+        public readonly Dictionary<int, List<int>> SubNodes = new Dictionary<int, List<int>>();
+
+        public void addSubNodeWithId(int parent, int id, string name)
+        {
+            if (!SubNodes.ContainsKey(parent))
+                SubNodes[parent] = new List<int>();
+            SubNodes[parent].Add(id);
+            setProperty(id, LBModelProperties.Kind, LBElementKind.Subnode);
+            setProperty(id, LBModelProperties.Meta, LBElementMeta.Subnode);
+            setProperty(id, LBModelProperties.Name, name);
+        }
+
+        public int getSubNodeCount(int nodeId) { return SubNodes.ContainsKey(nodeId) ? SubNodes[nodeId].Count : 0; }
+        public int getSubNode(int nodeId, int index) { return SubNodes[nodeId][index]; }
+        public int getSubNodeParent(int subNodeId)
+        {
+            foreach (KeyValuePair<int, List<int>> sub in SubNodes)
+                if (sub.Value.Contains(subNodeId))
+                    return sub.Key;
+            return -1;
+        }
         public int getLinkCount() { return Links.Count; }
         public int getLink(int index) { return new List<int>(Links.Keys)[index]; }
         public int getLinkSource(int linkId) { return Links[linkId][0]; }
@@ -116,6 +134,78 @@ namespace Branetec.Studio.LBVis.Tests
 
                 Assert.Single(model.AddedLinks);
                 Assert.Equal(new int[] { 3, 2 }, model.AddedLinks[0]);
+            }
+        }
+
+        private static Point[] pointsOf(TestModel model, int id)
+        {
+            string[] v = model.getProperty(id, LBModelProperties.Coordinates).Split(',');
+            Point[] points = new Point[v.Length / 2];
+            for (int i = 0; i < points.Length; i++)
+                points[i] = new Point(int.Parse(v[2 * i]), int.Parse(v[2 * i + 1]));
+            return points;
+        }
+
+        private static bool onBorder(Rectangle r, Point p)
+        {
+            bool side = (System.Math.Abs(p.X - r.Left) <= 1 || System.Math.Abs(p.X - r.Right) <= 1) && p.Y >= r.Top && p.Y <= r.Bottom;
+            bool topOrBottom = (System.Math.Abs(p.Y - r.Top) <= 1 || System.Math.Abs(p.Y - r.Bottom) <= 1) && p.X >= r.Left && p.X <= r.Right;
+            return side || topOrBottom;
+        }
+
+        private static LBLinkShape linkOf(LBDrawing drawing, int modelId)
+        {
+            Elrevia.Together.Diagram.Diagram diagram = (Elrevia.Together.Diagram.Diagram)typeof(LBDrawing).GetField("myDiagram", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(drawing);
+            foreach (IDElement element in diagram.Elements)
+                if (element is LBLinkShape && ((LBLinkShape)element).ModelId == modelId)
+                    return (LBLinkShape)element;
+            return null;
+        }
+
+        [Fact]
+        public void LinksOfALaidOutModelEndAtTheirBlocksAndOpenAgainAsStored()
+        {
+            TestModel model = new TestModel();
+            model.addNodeWithId(1, "Start");
+            model.addSubNodeWithId(1, 5, "out");
+            model.addNodeWithId(2, "Check");
+            model.addNodeWithId(3, "End");
+            model.addLinkWithId(10, 1, 2);
+            model.setProperty(10, LBModelProperties.LinkDir, LBLinkDirection.SourceToDest);
+            model.addLinkWithId(11, 5, 3);
+            LBDrawing drawing = new LBDrawing();
+            Dictionary<int, string> stored = new Dictionary<int, string>();
+            using (Form form = new Form())
+            {
+                form.Controls.Add(drawing.GetControl());
+                form.Show();
+                drawing.setLBModel(model);
+
+                drawing.Layout();
+
+                foreach (int[] link in new int[][] { new int[] { 10, 1, 2 }, new int[] { 11, 1, 3 } })
+                {
+                    Point[] points = pointsOf(model, link[0]);
+                    Assert.True(onBorder(boundsOf(model, link[1]), points[0]), link[0] + " starts at its block");
+                    Assert.True(onBorder(boundsOf(model, link[2]), points[points.Length - 1]), link[0] + " ends at its block");
+                }
+                // the arrow sits on the link's last segment, next to the block it points at
+                Point end = pointsOf(model, 10)[pointsOf(model, 10).Length - 1];
+                PointF arrow = linkOf(drawing, 10).LinkStyle.AutomaticEndDecoration.getLinkAttachPoint();
+                Assert.True(System.Math.Abs(arrow.X - end.X) + System.Math.Abs(arrow.Y - end.Y) <= 12, "arrow at " + arrow + ", link ends at " + end);
+                foreach (int id in new int[] { 1, 2, 3, 10, 11 })
+                    stored[id] = model.getProperty(id, LBModelProperties.Coordinates);
+            }
+
+            LBDrawing again = new LBDrawing();
+            using (Form form = new Form())
+            {
+                form.Controls.Add(again.GetControl());
+                form.Show();
+                again.setLBModel(model);
+                foreach (int id in stored.Keys)
+                    Assert.Equal(stored[id], model.getProperty(id, LBModelProperties.Coordinates));
+                Assert.Equal(pointsOf(model, 10), linkOf(again, 10).LinkShape.getPointArray());
             }
         }
 
