@@ -193,7 +193,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		ICON = MenuImage,
 		LABEL = Label,
 		LabelText = Label,
-		DISPLAY_LABEL = Label,
+		DISPLAY_LABEL = MenuCaption,
 		TBX_LABEL = Label,
 		ADD_DIAGRAM_LABEL2 = Label,
 		ToolboxText = Label,

@@ -12,6 +12,6 @@ namespace Elrevia.Together.OpenAPI3.Notify{
   PLUGIN_LOADED = PLUGIN_PluginsPostloadFinished,
   LOADING_FINISHED = PLUGIN_PluginsPostloadFinished,
   ACTIVATED = PLUGIN_PluginsPostloadFinished,
-  ROLLBACK = PLUGIN_PluginsPostloadFinished,
+  ROLLBACK = PLUGIN_PluginsPreloadFinished,
  }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the host IDE's refactoring API (namespace Elrevia.Studio.Refactoring): the IDE's
 // refactoring list (registrar, items), its refactoring engine and the refactoring result pane
 // (user interface and its nodes). Only the members the plug-in calls or implements are here.
-// The host serves none of the three services by default; the plug-in's callers check for null.
+// The host serves the registrar (RefactoringRegistrar.cs), not the engine or the pane; the plug-in's
+// callers check for null.
 using System;
 using System.Xml;
 

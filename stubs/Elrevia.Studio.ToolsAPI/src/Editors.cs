@@ -45,7 +45,8 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
 
         internal bool IsModified { get { return modified; } }
 
-        internal void SetText(string value)
+        /// <summary>The host's editor tab puts the user's text into the buffer.</summary>
+        public void SetText(string value)
         {
             text = value;
             modified = true;
@@ -317,7 +318,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         /// The name on disk of a file named in another case: the IDE's file system ignores case,
         /// and the plug-in keeps project files by their names in lower case.
         /// </summary>
-        private static string DiskName(string fileName)
+        internal static string DiskName(string fileName)
         {
             string folder = Path.GetDirectoryName(fileName);
             if (File.Exists(fileName) || Directory.Exists(fileName) || string.IsNullOrEmpty(folder))

@@ -1,6 +1,7 @@
 // Stand-in for the host IDE's menus (Elrevia.Studio.ToolsAPI; classes in .StandIn): the main menu with the
 // IDE's items the plug-in anchors its own to, and the project manager's context menu notifiers.
-// The host program builds its window menus from MainMenuService.Items and calls Update/Execute.
+// The host program builds its window menus from MainMenuService.Items and calls Update/Execute; the
+// IDE's own items (import, format source, explore class, model view, options) are wired by the host.
 using System;
 using System.Collections.Generic;
 
@@ -90,12 +91,20 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         public MainMenuService()
         {
             Add("FileMenu", "&File", "FileCloseAllItem", "C&lose All");
+            Add("FileMenu", null, "FileImportMDLItem", "Import Rational Rose (MDL) Model...");
+            Add("FileMenu", null, "FileImportMDXItem", "Import XDE (MDX) Model...");
+            Add("EditMenu", "&Edit", "EditFormatSourceItem", "&Format Source");
             Add("SearchMenu", "&Search", "SearchGotoAddressItem", "&Go to Address...");
+            Add("SearchMenu", null, "SearchExploreClassItem", "E&xplore Class");
+            Add("ViewMenu", "&View", "ViewModelViewItem", "&Model View");
+            Add("ViewMenu", null, "ViewSynchronizeModelViewItem", "&Synchronize Model View");
             Add("ProjectMenu", "&Project", "ViewPrjSourceItem", "&View Source");
             Add("ProjectMenu", null, "ProjectViewResourcesItem", "&Resources and Images...");
+            Add("ProjectMenu", null, "ProjectAddModelingSupportItem", "Add &Modeling Support");
             Add("ProjectMenu", null, "ProjectCompileSeparator", "-");
             Add("RefactorMenu", "&Refactor", "mnuRefactoring", "&Refactorings");
             Add("ToolsMenu", "&Tools", "ToolsGalleryItem", "&Repository");
+            Add("ToolsMenu", null, "ToolsOptionsItem", "&Options...");
         }
 
         private void Add(string menuName, string menuCaption, string itemName, string itemCaption)

@@ -4,11 +4,13 @@
 //   items (optional <Dependencies>a.dproj;b.dproj</Dependencies>), or a plain text file with one
 //   project path a line;
 // - a project is a .dproj/.bdsproj/.cbproj/.bpr/.prj file: MSBuild XML whose DCCReference,
-//   Compile and CppCompile items are its units and whose MainSource is its main source (.dpr),
+//   Compile and CppCompile items are its units and whose MainSource is its main source (.dpr; an
+//   item holding <MainSource> names it by its Include),
 //   or a plain text file with one source path a line (a listed .dpr is the main source);
 //   paths are relative to the file's folder, and '#' starts a comment line;
 // - any other file opens as a source module; a unit's form or header beside it (same name,
-//   .dfm/.nfm/.h/.hpp) belongs to it.
+//   .dfm/.nfm/.h/.hpp) belongs to it. A file named in another case opens as the file on disk
+//   (the IDE's file system ignores case).
 // PropertyGroup values of an XML project are its project options. Opening, closing and saving
 // raise the IDE's file notifications and events.
 using System;
@@ -30,6 +32,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         private readonly List<Module> modules = new List<Module>();
         private ProjectGroup mainProjectGroup;
         private Module currentModule;
+        private IOTAProject selectedProject;
 
         internal static ModuleServices Instance
         {
@@ -73,10 +76,11 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             get { return mainProjectGroup != null ? mainProjectGroup.ActiveProject : null; }
         }
 
-        /// <summary>The host has no project tree selection: nothing is selected.</summary>
+        /// <summary>The project selected in the host's project tree; null when none is.</summary>
         public IOTAProject CurrentSelectionProject
         {
-            get { return null; }
+            get { return selectedProject; }
+            set { selectedProject = value; }
         }
 
         public IOTAProjectGroup MainProjectGroup
@@ -133,7 +137,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         /// </summary>
         public IOTAModule OpenModule(string fileName)
         {
-            fileName = Path.GetFullPath(fileName);
+            fileName = VirtualFileService.DiskName(Path.GetFullPath(fileName));
             Module module = (Module)FindModule(fileName);
             if (module == null)
             {
@@ -194,6 +198,8 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                 modules.Remove(module);
             if (currentModule == module)
                 currentModule = null;
+            if (selectedProject == module)
+                selectedProject = null;
             if (mainProjectGroup == module)
                 mainProjectGroup = null;
             else if (module is Project && mainProjectGroup != null)
@@ -411,7 +417,11 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                     if (Array.IndexOf(itemElements, e.LocalName) >= 0 && e.HasAttribute("Include"))
                         moduleInfos.Add(new ModuleInfo(ModuleServices.FullPath(dir, e.GetAttribute("Include"))));
                     else if (e.LocalName == "MainSource")
-                        mainSource = ModuleServices.FullPath(dir, e.InnerText);
+                    {
+                        // <DelphiCompile Include="App.dpr"><MainSource>MainSource</MainSource> names it by its item.
+                        XmlElement item = (XmlElement)e.ParentNode;
+                        mainSource = ModuleServices.FullPath(dir, item.HasAttribute("Include") ? item.GetAttribute("Include") : e.InnerText);
+                    }
                     else if (e.ParentNode != null && e.ParentNode.LocalName == "PropertyGroup" && e.ChildNodes.Count == 1 && e.FirstChild is XmlText)
                         options.SetOptionValue(e.LocalName, e.InnerText);
                 }

@@ -1,7 +1,11 @@
 // Stand-in for the host IDE's main window: the IDE's side of the plug-in (ITogetherHost2). It
 // registers the plug-in, sets itself as its host, opens the project through the ToolsAPI
 // stand-in and shows the windows the plug-in hands it (model view, class browser, diagrams,
-// dockable panes) as tabs.
+// dockable panes) as tabs. Its menu bar is built from the main menu service (the IDE's items and
+// those the plug-in adds), its Refactor menu also lists the refactorings the plug-in registers, the
+// project tree's context menu comes from the project manager menu services, a unit opens in an
+// editor tab on the ToolsAPI stand-in's buffer, and the object inspector is a property grid. It tells
+// the plug-in which tab the user activates, as the IDE does.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -10,7 +14,10 @@ using System.Windows.Forms;
 using Branetec.Studio.Modeling.Interop;
 using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.Studio.Interop;
+using Elrevia.Studio.Refactoring;
 using Elrevia.Studio.ToolsAPI;
+using Elrevia.Studio.ToolsAPI.StandIn;
+using MenuItem = Elrevia.Studio.ToolsAPI.StandIn.MenuItem;
 
 namespace Elrevia.Studio.Host
 {
@@ -18,24 +25,57 @@ namespace Elrevia.Studio.Host
     {
         private const string MODEL_VIEW = "ModelView";
         private const string CLASS_BROWSER = "ClassBrowser";
+        private const string PROJECT = "Project";
+        private const string INSPECTOR = "ObjectInspector";
+        private const string REFACTOR_MENU = "RefactorMenu";
 
+        private readonly MenuStrip menuBar = new MenuStrip();
         private readonly TabControl tabs = new TabControl();
         private readonly StatusStrip status = new StatusStrip();
         private readonly ToolStripStatusLabel statusText = new ToolStripStatusLabel();
         private readonly Dictionary<string, TabPage> pages = new Dictionary<string, TabPage>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, TextBox> editors = new Dictionary<string, TextBox>(StringComparer.OrdinalIgnoreCase);
+        private readonly TreeView projectTree = new TreeView();
+        private readonly ContextMenuStrip projectMenu = new ContextMenuStrip();
+        private readonly ContextMenuStrip editorMenu = new ContextMenuStrip();
+        private readonly RefactoringRegistrar registrar = new RefactoringRegistrar();
+        private readonly ObjectInspector inspector = new ObjectInspector();
         private TogetherInterop2 interop;
+        private TabPage activePage;
 
         public HostWindow()
         {
             Text = "Host";
             ClientSize = new Size(900, 600);
             tabs.Dock = DockStyle.Fill;
+            tabs.SelectedIndexChanged += delegate { TabActivated(); };
             status.Items.Add(statusText);
             Controls.Add(tabs);
             Controls.Add(status);
+            Controls.Add(menuBar);
+            MainMenuStrip = menuBar;
+            projectTree.ContextMenuStrip = projectMenu;
+            projectTree.NodeMouseClick += delegate(object sender, TreeNodeMouseClickEventArgs e) { projectTree.SelectedNode = e.Node; };
+            projectTree.AfterSelect += delegate { SelectionChanged(); };
+            projectTree.NodeMouseDoubleClick += delegate(object sender, TreeNodeMouseClickEventArgs e) { OpenEditor(e.Node.Tag as string); };
+            projectMenu.Opening += delegate(object sender, System.ComponentModel.CancelEventArgs e) { FillProjectMenu(); e.Cancel = projectMenu.Items.Count == 0; };
+            editorMenu.Opening += delegate { FillEditorMenu(); };
         }
 
         public TogetherInterop2 Interop { get { return interop; } }
+
+        /// <summary>The project tree: a node per project (its Tag the IOTAProject) and per file (its Tag the path).</summary>
+        public TreeView ProjectTree { get { return projectTree; } }
+
+        /// <summary>The object inspector: shows what the plug-in hands IOTADotNetObjectInspectorService.</summary>
+        public PropertyGrid Inspector { get { return inspector.Grid; } }
+
+        public TabControl Tabs { get { return tabs; } }
+
+        private static MainMenuService MainMenu
+        {
+            get { return (MainMenuService)ElreviaIDE.GetService(typeof(IOTAMainMenuService)); }
+        }
 
         /// <summary>The IDE's start order: host application, registration, the plug-in's COM object, the project.</summary>
         public void Start(string projectFile)
@@ -43,14 +83,19 @@ namespace Elrevia.Studio.Host
             // Creating the host application registers the IDE's tool palette.
             IInteropHostApplication application = InteropHostApplication.HostApplication;
             ElreviaIDE.ProjectServiceProvider = (project, type) => type == typeof(IProjectParseManager) ? new ProjectParseManager() : null;
+            ElreviaIDE.AddService(typeof(IRefactoringRegistrar), registrar);
+            ElreviaIDE.AddService(typeof(IOTADotNetObjectInspectorService), inspector);
 
             Elrevia.Studio.Together.Register.IDERegister();
             Branetec.Studio.LBVis.IDEInitializer.IDERegister();
 
             interop = new TogetherInterop2();
             interop.SetHost(this);
+            WireIdeItems();
+            BuildMenuBar();
             ShowPluginWindow(MODEL_VIEW, "Model View", delegate { return interop.GetModelView(); });
             ShowPluginWindow(CLASS_BROWSER, "Class Browser", delegate { return interop.GetClassBrowser(); });
+            ShowDockable(new InteropWindow(inspector.Grid, true), "Object Inspector", INSPECTOR);
 
             if (projectFile != null)
             {
@@ -80,21 +125,22 @@ namespace Elrevia.Studio.Host
         }
 
         /// <summary>The open projects and their files, as the ToolsAPI stand-in sees them.</summary>
-        private void ShowProjects()
+        public void ShowProjects()
         {
-            TreeView tree = new TreeView();
+            projectTree.Nodes.Clear();
             IOTAProjectGroup group = ElreviaIDE.ModuleServices.MainProjectGroup;
             for (int i = 0; i < ElreviaIDE.ModuleServices.ModuleCount; i++)
             {
                 IOTAProject project = ElreviaIDE.ModuleServices.GetModule(i) as IOTAProject;
                 if (project == null)
                     continue;
-                TreeNode node = tree.Nodes.Add(Path.GetFileName(project.FileName));
+                TreeNode node = projectTree.Nodes.Add(Path.GetFileName(project.FileName));
+                node.Tag = project;
                 for (int j = 0; j < project.ModuleCount; j++)
-                    node.Nodes.Add(Path.GetFileName(project.GetModuleFileName(j)));
+                    node.Nodes.Add(Path.GetFileName(project.GetModuleFileName(j))).Tag = project.GetModuleFileName(j);
                 node.Expand();
             }
-            ShowDockable(new InteropWindow(tree, true), "Project", "Project");
+            ShowDockable(new InteropWindow(projectTree, true), "Project", PROJECT);
             if (group == null)
                 Report("No project open");
         }
@@ -104,12 +150,334 @@ namespace Elrevia.Studio.Host
             statusText.Text = statusText.Text.Length > 0 ? statusText.Text + "; " + text : text;
         }
 
+        #region Menus
+
+        /// <summary>The IDE's own items (the stand-in's main menu holds them) do the IDE's part through ITogetherInterop2.</summary>
+        private void WireIdeItems()
+        {
+            Wire("FileImportMDLItem", delegate { Report(interop.RunMDLImport()); }, HasActiveProject);
+            Wire("FileImportMDXItem", delegate { Report(interop.RunMDXImport()); }, HasActiveProject);
+            Wire("EditFormatSourceItem", delegate { InEditor(interop.FormatSource); }, interop.IsFormatSourceVisible);
+            Wire("SearchExploreClassItem", delegate { InEditor(interop.ExploreClass); }, interop.IsExploreClassVisible);
+            Wire("ViewModelViewItem", ForceShowModelView, delegate { return interop.GetModelView() != null; });
+            Wire("ViewSynchronizeModelViewItem", interop.SynchronizeModelView, interop.IsSynchronizeModelViewVisible);
+            Wire("ProjectAddModelingSupportItem", AddModelingSupport, delegate
+            {
+                IOTAProject project = ElreviaIDE.ModuleServices.ActiveProject;
+                return project != null && !interop.IsModelingEnabled(Path.GetFileNameWithoutExtension(project.FileName));
+            });
+            Wire("ToolsOptionsItem", ShowOptions, null);
+        }
+
+        private static bool HasActiveProject()
+        {
+            return ElreviaIDE.ModuleServices.ActiveProject != null;
+        }
+
+        private void Wire(string name, Action execute, Func<bool> visible)
+        {
+            MenuItem item = (MenuItem)MainMenu.GetMenuItem(name);
+            item.Executed += delegate { Run(execute); };
+            if (visible != null)
+                item.Updated += delegate
+                {
+                    try
+                    {
+                        item.Visible = item.Enabled = visible();
+                    }
+                    catch (Exception e)
+                    {
+                        Console.Error.WriteLine(name + ": " + e);
+                        item.Visible = item.Enabled = false;
+                    }
+                };
+        }
+
+        private void Run(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e);
+                Report(e.Message);
+            }
+        }
+
+        private void AddModelingSupport()
+        {
+            IOTAProject project = ElreviaIDE.ModuleServices.ActiveProject;
+            if (project != null && !interop.AddModelingSupport(Path.GetFileNameWithoutExtension(project.FileName)))
+                Report("No modeling support added");
+        }
+
+        /// <summary>The menu bar: a menu for each top-level item of the main menu service, filled when it opens.</summary>
+        private void BuildMenuBar()
+        {
+            menuBar.Items.Clear();
+            foreach (MenuItem menu in MainMenu.Items)
+            {
+                MenuItem source = menu;
+                ToolStripMenuItem top = new ToolStripMenuItem(menu.Caption);
+                top.Name = menu.Name;
+                top.Tag = menu;
+                top.DropDownOpening += delegate { Fill(top, source); };
+                Fill(top, source);
+                menuBar.Items.Add(top);
+            }
+        }
+
+        /// <summary>The children of an item as it shows them: each is updated first (Update), a click executes it.</summary>
+        private void Fill(ToolStripMenuItem target, MenuItem source)
+        {
+            target.DropDownItems.Clear();
+            foreach (MenuItem child in source.Children)
+                target.DropDownItems.Add(ItemFor(child));
+            if (source.Name == REFACTOR_MENU)
+                AddRefactorings(target);
+        }
+
+        private ToolStripItem ItemFor(MenuItem item)
+        {
+            if (item.Caption == "-")
+                return new ToolStripSeparator();
+            ToolStripMenuItem result = new ToolStripMenuItem(item.Caption);
+            result.Name = item.Name;
+            result.Tag = item;
+            result.ToolTipText = item.Hint;
+            Run(item.Update);
+            result.Visible = item.Visible;
+            result.Enabled = item.Enabled;
+            if (item.Children.Count > 0)
+                Fill(result, item);
+            else
+                result.Click += delegate { Run(item.Execute); };
+            return result;
+        }
+
+        /// <summary>The refactorings registered for the active project's personality, as the IDE lists them.</summary>
+        private void AddRefactorings(ToolStripMenuItem target)
+        {
+            IOTAProject project = ElreviaIDE.ModuleServices.ActiveProject;
+            IList<IRefactoringItem> items = registrar.GetItems(project != null ? project.Personality : OTAIDEPersonalities.sDelphiPersonality);
+            target.DropDownItems.Add(new ToolStripSeparator());
+            foreach (IRefactoringItem item in items)
+            {
+                IRefactoringItem refactoring = item;
+                Run(refactoring.Update);
+                // An item the plug-in has no caption for (no action behind it) is not listed.
+                if (refactoring.Caption == null)
+                    continue;
+                ToolStripMenuItem result = new ToolStripMenuItem(refactoring.Caption ?? refactoring.Kind);
+                result.Name = refactoring.Kind;
+                result.Tag = refactoring;
+                result.Enabled = refactoring.Enabled;
+                result.Click += delegate { Run(refactoring.Invoke); };
+                target.DropDownItems.Add(result);
+            }
+        }
+
+        /// <summary>The context menu of the selected project tree node: a project's items come from its notifiers; a file opens.</summary>
+        private void FillProjectMenu()
+        {
+            projectMenu.Items.Clear();
+            TreeNode node = projectTree.SelectedNode;
+            if (node == null)
+                return;
+            string file = node.Tag as string;
+            if (file != null)
+            {
+                projectMenu.Items.Add("&Open", null, delegate { OpenEditor(file); });
+                return;
+            }
+            ProjectManagerMenuServices services = (ProjectManagerMenuServices)ElreviaIDE.GetService(typeof(IOTAProjectManagerMenuServices));
+            IList<IOTAMenuItem> items = null;
+            Run(delegate { items = services.GetMenuItems(OTAContainerTypes.sProjectContainer); });
+            if (items != null)
+                foreach (IOTAMenuItem item in items)
+                    projectMenu.Items.Add(ItemFor((MenuItem)item));
+        }
+
+        /// <summary>A project selected in the tree is the project manager's selection.</summary>
+        private void SelectionChanged()
+        {
+            TreeNode node = projectTree.SelectedNode;
+            IOTAProject project = node == null ? null : (node.Tag as IOTAProject ?? (node.Parent != null ? node.Parent.Tag as IOTAProject : null));
+            ((ModuleServices)ElreviaIDE.ModuleServices).CurrentSelectionProject = project;
+        }
+
+        #endregion
+
+        #region Editor
+
+        /// <summary>Opens a file in an editor tab on its editor buffer (the module's first editor); the file becomes the current module.</summary>
+        public void OpenEditor(string fileName)
+        {
+            if (fileName == null)
+                return;
+            IOTAModule module = ElreviaIDE.ModuleServices.OpenModule(fileName);
+            SourceEditor editor = (SourceEditor)module.CurrentEditor;
+            TextBox box;
+            if (!editors.TryGetValue(module.FileName, out box))
+            {
+                box = new TextBox();
+                box.Multiline = true;
+                box.ScrollBars = ScrollBars.Both;
+                box.WordWrap = false;
+                box.Font = new Font(FontFamily.GenericMonospace, 9);
+                box.Text = editor.Text;
+                box.Tag = editor;
+                box.ContextMenuStrip = editorMenu;
+                editors[module.FileName] = box;
+            }
+            ShowDockable(new InteropWindow(box, true), Path.GetFileName(module.FileName), module.FileName);
+        }
+
+        /// <summary>The editor tab showing, if any.</summary>
+        private TextBox ActiveEditor
+        {
+            get
+            {
+                TextBox box;
+                return tabs.SelectedTab != null && editors.TryGetValue((string)tabs.SelectedTab.Tag, out box) ? box : null;
+            }
+        }
+
+        /// <summary>An editor command: the tab's text and cursor go to the buffer first, then the buffer comes back.</summary>
+        private void InEditor(Action command)
+        {
+            TextBox box = ActiveEditor;
+            if (box == null)
+            {
+                command();
+                return;
+            }
+            SourceEditor editor = (SourceEditor)box.Tag;
+            if (box.Text != editor.Text)
+                editor.SetText(box.Text);
+            IOTAEditView view = editor.GetEditView(0);
+            OTACharPos at = view.PosToCharPos(box.SelectionStart);
+            view.CursorPos = new OTAEditPos((short)(at.CharIndex + 1), at.Line);
+            editor.Show();
+            command();
+            box.Text = editor.Text;
+        }
+
+        private void FillEditorMenu()
+        {
+            editorMenu.Items.Clear();
+            foreach (string name in new string[] { "EditFormatSourceItem", "SearchExploreClassItem", "ViewSynchronizeModelViewItem" })
+                editorMenu.Items.Add(ItemFor((MenuItem)MainMenu.GetMenuItem(name)));
+        }
+
+        #endregion
+
+        #region Activation
+
+        /// <summary>Tells the plug-in which tab the user left and which one he selected, as the IDE does.</summary>
+        private void TabActivated()
+        {
+            TabPage page = tabs.SelectedTab;
+            if (page == activePage)
+                return;
+            TabPage left = activePage;
+            activePage = page;
+            if (left != null)
+                Run(delegate { Deactivated((string)left.Tag); });
+            if (page != null)
+                Run(delegate { Activated((string)page.Tag); });
+        }
+
+        private void Activated(string id)
+        {
+            if (id == MODEL_VIEW)
+                interop.NotifyModelViewActivated();
+            else if (interop.IsDiagramFile(id))
+            {
+                MakeCurrent(id);
+                interop.NotifyDiagramActivated(id);
+            }
+            else if (editors.ContainsKey(id))
+                MakeCurrent(id);
+        }
+
+        private void Deactivated(string id)
+        {
+            if (id == MODEL_VIEW)
+                interop.NotifyModelViewDeactivated();
+            else if (interop.IsDiagramFile(id))
+                interop.NotifyDiagramDeactivated(id);
+        }
+
+        /// <summary>The file of the tab is the current module (opened as a module when it exists on disk).</summary>
+        private static void MakeCurrent(string fileName)
+        {
+            IOTAModule module = ElreviaIDE.ModuleServices.FindModule(fileName);
+            if (module == null && File.Exists(fileName))
+                module = ElreviaIDE.ModuleServices.OpenModule(fileName);
+            if (module != null)
+                module.ShowFileName(fileName);
+        }
+
+        #endregion
+
+        #region Options
+
+        /// <summary>Tools > Options: the plug-in's pages (TogetherOptionInterop), each in a tab of a dialog; OK saves them.</summary>
+        private void ShowOptions()
+        {
+            TogetherOptionInterop options = new TogetherOptionInterop();
+            using (Form dialog = new Form())
+            {
+                dialog.Text = "Options";
+                dialog.ClientSize = new Size(640, 480);
+                TabControl sheets = new TabControl();
+                sheets.Dock = DockStyle.Fill;
+                for (int i = 1; i <= options.GetCount(); i++)
+                {
+                    TabPage sheet = new TabPage(options.GetArea(i) ?? options.GetCaption(i));
+                    Control control = options.GetInteropWindow(i).Control;
+                    control.Dock = DockStyle.Fill;
+                    sheet.Controls.Add(control);
+                    sheets.TabPages.Add(sheet);
+                }
+                FlowLayoutPanel buttons = new FlowLayoutPanel();
+                buttons.Dock = DockStyle.Bottom;
+                buttons.FlowDirection = FlowDirection.RightToLeft;
+                buttons.AutoSize = true;
+                Button cancel = new Button();
+                cancel.Text = "Cancel";
+                cancel.DialogResult = DialogResult.Cancel;
+                Button ok = new Button();
+                ok.Text = "OK";
+                ok.DialogResult = DialogResult.OK;
+                buttons.Controls.Add(cancel);
+                buttons.Controls.Add(ok);
+                dialog.Controls.Add(sheets);
+                dialog.Controls.Add(buttons);
+                dialog.AcceptButton = ok;
+                dialog.CancelButton = cancel;
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    options.Save();
+            }
+        }
+
+        #endregion
+
         #region ITogetherHost2
 
         public void OpenDiagram(string fileName, bool show)
         {
-            IInteropWindow window = interop.GetDiagramDocument(fileName).GetInteropWindow();
-            if (show && window != null)
+            Elrevia.Studio.Together.Document.IBDSDiagramDocument document = interop.GetDiagramDocument(fileName);
+            IInteropWindow window = document != null ? document.GetInteropWindow() : null;
+            if (window == null)
+            {
+                Report(Path.GetFileName(fileName) + ": no diagram");
+                return;
+            }
+            if (show)
                 ShowDockable(window, Path.GetFileName(fileName), fileName);
         }
 
@@ -138,19 +506,24 @@ namespace Elrevia.Studio.Host
             if (!pages.TryGetValue(id, out page))
             {
                 page = new TabPage(caption);
+                page.Tag = id;
                 control.Control.Dock = DockStyle.Fill;
                 page.Controls.Add(control.Control);
                 pages[id] = page;
                 tabs.TabPages.Add(page);
             }
             tabs.SelectedTab = page;
+            TabActivated();
         }
 
         public void ActivateDockable(string id)
         {
             TabPage page;
             if (pages.TryGetValue(id, out page))
+            {
                 tabs.SelectedTab = page;
+                TabActivated();
+            }
         }
 
         public void CloseDockable(string id)
@@ -160,6 +533,8 @@ namespace Elrevia.Studio.Host
             {
                 tabs.TabPages.Remove(page);
                 pages.Remove(id);
+                editors.Remove(id);
+                TabActivated();
             }
         }
 
@@ -187,5 +562,18 @@ namespace Elrevia.Studio.Host
         }
 
         #endregion
+
+        /// <summary>The IDE's object inspector: a property grid showing the objects the plug-in selects.</summary>
+        private class ObjectInspector : IOTADotNetObjectInspectorService
+        {
+            public readonly PropertyGrid Grid = new PropertyGrid();
+
+            public void SelectObjects(object[] objects)
+            {
+                Grid.SelectedObjects = objects ?? new object[0];
+            }
+
+            public object[] SelectedObjects { get { return Grid.SelectedObjects; } }
+        }
     }
 }
