@@ -79,7 +79,7 @@ namespace Elrevia.Together.Core.Config
 
         internal static string GetInstConfigDir()
         {
-            return System.IO.Path.Combine(ElreviaIDE.OTAService.BinDirectory, "config");
+            return System.IO.Path.Combine(ElreviaIDE.OTAService.BinDirectory, "Config");
         }
 
         internal static string getParam(String text, String paramName, String defaultValue)

@@ -155,6 +155,7 @@ namespace Elrevia.Studio.Host
         /// <summary>The IDE's own items (the stand-in's main menu holds them) do the IDE's part through ITogetherInterop2.</summary>
         private void WireIdeItems()
         {
+            Wire("FileOpenItem", OpenFile, null);
             Wire("FileImportMDLItem", delegate { Report(interop.RunMDLImport()); }, HasActiveProject);
             Wire("FileImportMDXItem", delegate { Report(interop.RunMDXImport()); }, HasActiveProject);
             Wire("EditFormatSourceItem", delegate { InEditor(interop.FormatSource); }, interop.IsFormatSourceVisible);
@@ -167,6 +168,23 @@ namespace Elrevia.Studio.Host
                 return project != null && !interop.IsModelingEnabled(Path.GetFileNameWithoutExtension(project.FileName));
             });
             Wire("ToolsOptionsItem", ShowOptions, null);
+        }
+
+        /// <summary>File > Open: a diagram file opens in its diagram view, a project as the project, any other file in an editor.</summary>
+        private void OpenFile()
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                string file = dialog.FileName;
+                if (interop.IsDiagramFile(file))
+                    OpenDiagram(file, true);
+                else if (ElreviaIDE.ModuleServices.OpenModule(file) is IOTAProject)
+                    ShowProjects();
+                else
+                    OpenEditor(file);
+            }
         }
 
         private static bool HasActiveProject()
@@ -437,10 +455,20 @@ namespace Elrevia.Studio.Host
                 sheets.Dock = DockStyle.Fill;
                 for (int i = 1; i <= options.GetCount(); i++)
                 {
-                    TabPage sheet = new TabPage(options.GetArea(i) ?? options.GetCaption(i));
-                    Control control = options.GetInteropWindow(i).Control;
-                    control.Dock = DockStyle.Fill;
-                    sheet.Controls.Add(control);
+                    TabPage sheet = new TabPage(options.GetArea(i) + " - " + options.GetCaption(i));
+                    try
+                    {
+                        Control control = options.GetInteropWindow(i).Control;
+                        control.Dock = DockStyle.Fill;
+                        sheet.Controls.Add(control);
+                    }
+                    catch (Exception e)
+                    {
+                        // A page that can't be made is named in the status line; the others are shown.
+                        Console.Error.WriteLine(sheet.Text + ": " + e);
+                        Report(sheet.Text + ": " + e.Message);
+                        continue;
+                    }
                     sheets.TabPages.Add(sheet);
                 }
                 FlowLayoutPanel buttons = new FlowLayoutPanel();
