@@ -544,7 +544,7 @@ namespace Elrevia.Together.XMLExport
     public static string getFilename(ReferenceCollection refcol)
     {
       string propertyValue = refcol.getPropertyValue("$file");
-      return propertyValue.Substring(propertyValue.LastIndexOf("\\") + 1).Replace(' ', '_') + ".html";
+      return propertyValue.Substring(propertyValue.LastIndexOfAny(new char[] {'\\', '/'}) + 1).Replace(' ', '_') + ".html";
     }
 
     /// <summary>

@@ -193,5 +193,13 @@ namespace Elrevia.Together.GenDoc.Tests
                 File.Delete(myDir);
             }
         }
+
+        [Fact]
+        public void ADiagramFileNamedWithSlashesGivesItsPageAndImageItsOwnName()
+        {
+            var diagram = Mock.Of<ReferenceCollection>(d => d.getPropertyValue("$file") == "/tmp/docs/orders diagram.txvpck");
+
+            Assert.Equal("orders_diagram.txvpck.html", Util.DocPathResolver.getFilename(diagram));
+        }
     }
 }

@@ -32,13 +32,13 @@ namespace Elrevia.Together.GenDoc.Util
         }
 
         /// <summary>
-        /// Takes the file name after the last backslash of "$file", turns spaces into underscores
+        /// Takes the file name after the last backslash or slash of "$file", turns spaces into underscores
         /// and adds ".html". For example "C:\\m\\Main Diagram" gives "Main_Diagram.html".
         /// </summary>
         public static  String getFilename(ReferenceCollection refcol)
         {
             String shjar = refcol.getPropertyValue("$file");
-            return shjar.Substring(shjar.LastIndexOf("\\") + 1).Replace(' ', '_') + ext;
+            return shjar.Substring(shjar.LastIndexOfAny(new char[] {'\\', '/'}) + 1).Replace(' ', '_') + ext;
         }
 
         public String getElementDocPath()
