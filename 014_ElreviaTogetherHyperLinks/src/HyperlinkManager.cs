@@ -228,7 +228,7 @@ namespace Elrevia.Together.HyperLinks
 				string text = base.DoGetText();
 				if ( text.StartsWith( FILE_PROTOCOL_PREFIX ) )
 				{
-					text = text.Substring( FILE_PROTOCOL_PREFIX.Length );
+					text = new System.Uri( text ).LocalPath;
 				}
 				return text.Replace( "/", "\\" );
 			}

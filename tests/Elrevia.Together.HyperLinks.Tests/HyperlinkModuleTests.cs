@@ -80,5 +80,15 @@ namespace Elrevia.Together.HyperLinks.Tests
 			Assert.Equal(UrlType.FILE, file.Type);
 			Assert.Equal("file:///tmp/readme.txt", file.Url);
 		}
+
+		[Fact]
+		public void AFileLinksCaptionKeepsThePathsRoot()
+		{
+			LoadModule();
+
+			IUrlItem file = HyperlinkManagerAccess.HyperlinkManager.CreateUrlItem("file:///tmp/readme.txt", UrlType.FILE);
+
+			Assert.Equal("\\tmp\\readme.txt", file.Text);
+		}
 	}
 }
