@@ -34,10 +34,16 @@ namespace Elrevia.SCI.Impl.Delphi {
 			SciObject retval = base.ObjectAtPosition(level, offset);
 			if(retval != null) return retval;
 
-			// Positions not found elsewhere are searched among the members of the implicit unit
-			// class, with both ends of a range included.
-			SciClass implicitUnitClass = (SciClass)AlgUtil.Find(childs, delegate(object o) { return ((SciElement)o).Kind == SciElementKind.otUnitClass; });
-            foreach(SourceObject obj in implicitUnitClass.Objects) {
+			// The implicit unit class spans the whole unit and gives null between its own
+			// declarations, so positions not found there are searched among the other children
+			// (class parts, then routine bodies), with both ends of a range included.
+            foreach(SourceObject obj in childs) {
+                if(obj is DelphiUnitClass) continue;
+                SciTextPositions pos = obj.GetPositions();
+                if(pos.StartOffset <= offset && pos.EndOffset >= offset)
+                    return obj.ObjectAtPosition(level, offset);
+            }
+            foreach(SourceObjectBase obj in objects) {
                 SciTextPositions pos = obj.GetPositions();
                 if(pos.StartOffset <= offset && pos.EndOffset >= offset)
                     return obj.ObjectAtPosition(level, offset);

@@ -177,6 +177,20 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void ObjectAtPositionFindsTheMemberOrRoutineBodyUnderTheOffset()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+            SciFile file = ((SciObject)shape.Parts[0]).ContainingFile;
+
+            SciObject field = file.ObjectAtPosition(SciObjectAtPositionLevel.Member, Unit1.IndexOf("FOrigin") + 1);
+            SciObject body = file.ObjectAtPosition(SciObjectAtPositionLevel.Class, Unit1.IndexOf("Result := 0") + 1);
+
+            Assert.Equal("FOrigin", ((SciElement)field).Name);
+            Assert.IsAssignableFrom<SciMemberDefinition>(body);
+        }
+
+        [Fact]
         public void GenericFactoryMakesElementsFromText()
         {
             SciProject project = Open(new Mock<PlatformFile>(), Unit1);
