@@ -313,7 +313,7 @@ namespace Elrevia.SCI.Impl.Delphi {
 
         public override void resolveColision(SciScope container) {
             // transform to the right kind
-            DelphiMemberTransformer.Transform(this, ((SciClassPart)container).CorrespondingClass);
+            DelphiMemberTransformer.Transform(this, (SciClass)container);
 
             // The kind is transformed first; the base collision handling only runs when the name
             // would change after pasting.

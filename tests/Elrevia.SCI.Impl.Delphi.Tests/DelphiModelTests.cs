@@ -54,6 +54,8 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         internal static SciProject Open(Mock<PlatformFile> file, string text)
         {
             SciModelImpl.Init();
+            // as the program does at start: the Delphi language plugin registered with the model
+            Elrevia.SCI.Impl.Delphi.Delphi.Init();
             file.SetupProperty(f => f.Text, text);
             file.Setup(f => f.FullName).Returns("Unit1.pas");
             file.Setup(f => f.Name).Returns("Unit1.pas");
@@ -140,6 +142,22 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.Contains("function Perimeter: Integer;", text);
             Assert.Contains("function TShape.Perimeter: Integer;", text);
             Assert.Equal("Double", ((SciFunction)shape.Methods.Cast<SciElement>().Single(m => m.Name == "Area")).ReturnType.GetText());
+        }
+
+        [Fact]
+        public void PropertyPastedThroughTheModelIsWrittenIntoTheClass()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+            SciMember property = project.GetFactory().NewMember(SciElementKind.Property);
+            property.Name = "Width";
+
+            shape.Paste(property, null, false);
+
+            string text = file.Object.Text;
+            Assert.InRange(text.IndexOf("property Width"), text.IndexOf("TShape = class"), text.IndexOf("implementation"));
         }
 
         [Fact]
