@@ -54,6 +54,8 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         internal static SciProject Open(Mock<PlatformFile> file, string text)
         {
             SciModelImpl.Init();
+            // as the program does at start: the Delphi language plugin registered with the model
+            Elrevia.SCI.Impl.Delphi.Delphi.Init();
             file.SetupProperty(f => f.Text, text);
             file.Setup(f => f.FullName).Returns("Unit1.pas");
             file.Setup(f => f.Name).Returns("Unit1.pas");
@@ -143,6 +145,22 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void PropertyPastedThroughTheModelIsWrittenIntoTheClass()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+            SciMember property = project.GetFactory().NewMember(SciElementKind.Property);
+            property.Name = "Width";
+
+            shape.Paste(property, null, false);
+
+            string text = file.Object.Text;
+            Assert.InRange(text.IndexOf("property Width"), text.IndexOf("TShape = class"), text.IndexOf("implementation"));
+        }
+
+        [Fact]
         public void FieldAddedAndDeletedThroughTheModelChangesTheClass()
         {
             new Services();
@@ -174,6 +192,20 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
 
             Assert.Contains("FFill: TColor;", file.Object.Text);
             Assert.DoesNotContain("FColor:", file.Object.Text);
+        }
+
+        [Fact]
+        public void ObjectAtPositionFindsTheMemberOrRoutineBodyUnderTheOffset()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+            SciFile file = ((SciObject)shape.Parts[0]).ContainingFile;
+
+            SciObject field = file.ObjectAtPosition(SciObjectAtPositionLevel.Member, Unit1.IndexOf("FOrigin") + 1);
+            SciObject body = file.ObjectAtPosition(SciObjectAtPositionLevel.Class, Unit1.IndexOf("Result := 0") + 1);
+
+            Assert.Equal("FOrigin", ((SciElement)field).Name);
+            Assert.IsAssignableFrom<SciMemberDefinition>(body);
         }
 
         [Fact]
