@@ -23,6 +23,7 @@ namespace Elrevia.SCI.Impl.Common
           }
         case SciElementKind.DelegateType:
         case SciElementKind.InterfaceMethod:
+        case SciElementKind.Constructor:
           {
             var name = h.Characteristics.GetName( n );
             var count = AlgUtil.Count( h.ChildPerformer.GenericParameters( n ) );

@@ -626,7 +626,7 @@ namespace Elrevia.SCI {
         ekStruct = Struct, ekTemplateNonSpecializedParameter = GenericParameter, ekUNITCLASS = UnitClass, ekUndefined = Other,
         ekUnitClass = UnitClass, eskClass = Class, eskDispInterface = DispInterface, eskInterface = Interface, eskNamespace = Namespace,
         eskRecord = Struct, eskTemplateParameter = GenericParameter, kElKindLocalVariable = LocalVariable, kElKindStructure = Struct,
-        nskEnum = Enum, nskIface = Interface, nskInstIface = DispInterface,
+        nskEnum = Enum, nskIface = Interface, nskInstIface = DispInterface, nskOverload = Class,
         otClassClass = Class, otClassInterface = Interface, otUnitClass = UnitClass, otUnitFinalization = Finalized, otUnitInitialization = Initialized,
         Vary = Variable, psI_PROPERTY = Property, psI_FUNCTION = Method,
         // Spellings of the sequence diagram generation (024)
@@ -654,7 +654,7 @@ namespace Elrevia.SCI {
         SIMPLE_PROPERTY = Property, GET_ACCESSOR = Property_Get, SET_ACCESSOR = Property_Set, COM_PROP_ACCESSOR = Property_Let,
         IDL_INTERFACE = Interface, COM_DISP_INTERFACE = DispInterface,
         // Kinds that mean none of the kinds above, so none of them shares another's value.
-        ABSTRACT_METHOD = ACTIONSCRIPT_FUNCTION + 1, ABSTRACT_OPERATION, REFINED_PROCESS, InterfaceMethod, nskOverload, eINSTVARIABLE, eMETHOD,
+        ABSTRACT_METHOD = ACTIONSCRIPT_FUNCTION + 1, ABSTRACT_OPERATION, REFINED_PROCESS, InterfaceMethod, eINSTVARIABLE, eMETHOD,
         eMETHOD_INSTANTIATION, eINLINE_METHOD, eINLINE_FUNCTION, ClassPart, Brick, DelphiClass
     }
 
