@@ -161,10 +161,7 @@ namespace Elrevia.Together.QAui.AuditView
 				else
 				{
 					// create folder if nessesary
-					string folder = fileName.Substring(0, fileName.LastIndexOf("\\"));
-					// The folder is the text before the last backslash. For example,
-					// "C:\Temp\QA\report.xml" gives "C:\Temp\QA". A name with no backslash makes
-					// Substring throw, which is caught below.
+					string folder = System.IO.Path.GetDirectoryName(fileName);
 					if (!System.IO.Directory.Exists(folder))
 						System.IO.Directory.CreateDirectory(folder);
 				}

@@ -38,9 +38,7 @@ namespace Elrevia.Together.QAui.MetricView
                 }
                 else
                 {
-                    // Assumes a backslash-separated path; a name without one makes LastIndexOf
-                    // return -1 and Substring throws, caught below.
-                    String dir = fileName.Substring(0, fileName.LastIndexOf("\\"));
+                    String dir = Path.GetDirectoryName(fileName);
                     if (!Directory.Exists(dir))
                     {
                         Directory.CreateDirectory(dir);

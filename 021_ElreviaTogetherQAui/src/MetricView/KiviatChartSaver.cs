@@ -33,9 +33,7 @@ namespace Elrevia.Together.QAui.MetricView
 				}
 				else
 				{
-				    // Assumes a backslash-separated path; with none, Substring throws and the call
-				    // returns false.
-				    String dir = fileName.Substring(0, fileName.LastIndexOf("\\"));
+				    String dir = Path.GetDirectoryName(fileName);
 				    if(!Directory.Exists(dir))
 				    {
 				        Directory.CreateDirectory(dir);

@@ -133,7 +133,7 @@ namespace Elrevia.Together.QAui.MetricView
                 else
                 {
                     //创建目录
-                    string fileDirectory = fileName.Substring(0, fileName.LastIndexOf("\\"));
+                    string fileDirectory = Path.GetDirectoryName(fileName);
                     if (!Directory.Exists(fileDirectory))
                     {
                         Directory.CreateDirectory(fileDirectory);

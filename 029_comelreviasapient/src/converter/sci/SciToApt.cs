@@ -1597,11 +1597,11 @@ namespace com.elrevia.sapient.converter.sci
 			// PROTECTION
 			if (element.SciProperties[SciProperty.PRIVATE] || element.SciProperties[SciProperty.INTERNAL])
 			{
-				tesModifiers |= 1;
+				tesModifiers |= 2;
 			}
 			else if (element.SciProperties[SciProperty.PUBLIC])
 			{
-				tesModifiers |= 2;
+				tesModifiers |= 1;
 			}
 			else if (element.SciProperties[SciProperty.PROTECTED])
 			{
