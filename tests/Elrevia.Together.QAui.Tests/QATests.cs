@@ -103,6 +103,46 @@ namespace Elrevia.Together.QAui.Tests
 		}
 
 		[Fact]
+		public void UnusedPrivateFieldIsReportedOnceAndPublicMethodsNot()
+		{
+			// A private field nothing reads, next to the public method of the class.
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FUnused: Integer;\r\n  public\r\n"));
+			IStaticAnalyzer engine = Engine(true);
+			AuditItem root = Root(engine, "Audit");
+			FactoryAuditModel factory = new FactoryAuditModel(root, true);
+			AuditItem unused = Find(root, "MNU");
+			unused.Enabled = true;
+			// The rule's "fields" switch, as the dialog's parameter grid sets it.
+			((IBooleanParameter)((IAnalyzerDescriptor)unused.Tag).ParameterRegistry.getParameter("fields", IParameter_Fields.BOOLEAN)).setValue(true);
+			AuditRunModel run = new AuditRunModel(engine, factory.Listener, root,
+				new List<object> { project.FindClass("Unit1.shape") }, "shape", "delphi", null);
+
+			Assert.True(run.init());
+			run.Start(new[] { (IAnalyzerDescriptor)unused.Tag });
+
+			Assert.Equal("FUnused", Assert.Single(Enumerable.Range(0, factory.Audits.Count).Select(i => factory.Audits[i].GetColumn(3))));
+		}
+
+		[Fact]
+		public void ClassInterfaceWeightCountsThePublicMembersOfADelphiClass()
+		{
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FCount: Integer;\r\n  public\r\n    procedure Clear;\r\n"));
+			IStaticAnalyzer engine = Engine(false);
+			AuditItem root = Root(engine, "Metric");
+			FactoryMetricModel factory = new FactoryMetricModel(root, true);
+			MetricRunModel run = new MetricRunModel(engine, factory.Listener, root,
+				new List<object> { project.FindClass("Unit1.shape") }, "shape", "delphi", null);
+
+			Assert.True(run.init());
+			run.Start(new[] { Analyzer(root, "CIW") });
+			MetricViewTable view = new MetricViewTable(run);
+			view.OnExpandFilter(true);
+
+			// Draw and Clear are public, FCount is not.
+			Assert.Contains("Unit1.shape=2", Rows(view));
+		}
+
+		[Fact]
 		public void RunWithoutAProjectInTheSelectionStopsAtInit()
 		{
 			IStaticAnalyzer engine = Engine(true);
@@ -160,13 +200,14 @@ namespace Elrevia.Together.QAui.Tests
 			IStaticAnalyzer engine;
 			MetricViewTable view = MetricView(out engine);
 
-			// The selected node (the project) and its children; NOM and CC measure classes and methods.
-			Assert.Equal(new[] { "Project=-1,-1", "Sample=-1,-1" }, Rows(view));
+			// The selected node (the project) and its children; NOM and CC measure classes and methods,
+			// and the unit and project rows sum their members' results.
+			Assert.Equal(new[] { "Project=2,2", "Sample=2,2" }, Rows(view));
 			view.OnExpandFilter(true);
 			// With all descendants shown, one column per metric (sorted by id: CC, NOM).
-			Assert.Equal(new[] { "Project=-1,-1", "Sample=-1,-1", "Shape.Clear=1,", "Shape.Draw=1,", "Shape=2,2" }, Rows(view).OrderBy(r => r, StringComparer.Ordinal));
+			Assert.Equal(new[] { "Project=2,2", "Sample=2,2", "Shape.Clear=1,", "Shape.Draw=1,", "Shape=2,2" }, Rows(view).OrderBy(r => r, StringComparer.Ordinal));
 			view.OnSetFilter("Method", false);
-			Assert.Equal(new[] { "Project=-1,-1", "Sample=-1,-1", "Shape=2,2" }, Rows(view).OrderBy(r => r, StringComparer.Ordinal));
+			Assert.Equal(new[] { "Project=2,2", "Sample=2,2", "Shape=2,2" }, Rows(view).OrderBy(r => r, StringComparer.Ordinal));
 		}
 
 		[Fact]
@@ -176,10 +217,8 @@ namespace Elrevia.Together.QAui.Tests
 			MetricViewTable view = MetricView(out engine);
 			view.OnExpandFilter(true);
 			view.OnSetFilter("Class", false);
-			// The saver finds the folder of a new file by its last backslash; an existing file is
-			// replaced, which lets the test give a path of this system.
-			string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CC.mtsbar");
-			File.WriteAllText(file, "");
+			// The saver makes the folder of a new file.
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "CC.mtsbar");
 
 			// Saved as a kept file: mono has no temporary file attribute.
 			Assert.True(new BarChartSaver(view.ColumnResults(0)).CreateDocument(file, false));
@@ -188,9 +227,10 @@ namespace Elrevia.Together.QAui.Tests
 			BarGraphEx graph = (BarGraphEx)chart.GetControl();
 			Assert.NotNull(graph);
 
-			// The bars are the methods' results of the column, of the kind of the first measured row.
-			Assert.Equal(new[] { "Shape.Clear", "Shape.Draw" }, Enumerable.Range(0, graph.Model.NumPoints).Select(i => graph.Model.getPointLabel(i)).OrderBy(l => l));
-			Assert.Equal(new[] { 1.0, 1.0 }, Enumerable.Range(0, graph.Model.NumPoints).Select(i => graph.Model.getValue(i)));
+			// The bars are the column's results of the kind of the first measured row (the project, a
+			// namespace): the project and its unit, not the methods shown below them.
+			Assert.Equal(new[] { "", "Sample" }, Enumerable.Range(0, graph.Model.NumPoints).Select(i => graph.Model.getPointLabel(i)).OrderBy(l => l));
+			Assert.Equal(new[] { 2.0, 2.0 }, Enumerable.Range(0, graph.Model.NumPoints).Select(i => graph.Model.getValue(i)));
 			using (Bitmap image = new Bitmap(300, 260))
 			using (Graphics g = Graphics.FromImage(image))
 			{
@@ -198,7 +238,7 @@ namespace Elrevia.Together.QAui.Tests
 				graph.update(g);
 			}
 			chart.Close(false);
-			File.Delete(file);
+			Directory.Delete(Path.GetDirectoryName(file), true);
 		}
 
 		[Fact]

@@ -77,7 +77,7 @@ namespace Elrevia.Together.QAui.MetricView
                         {
                             flag = "class".Equals(type);
                         }
-                        else if (decl is AptMethod && "method".Equals(type))
+                        else if (decl is AptMethod)
                         {
                             flag = "method".Equals(type); ;
                         }
