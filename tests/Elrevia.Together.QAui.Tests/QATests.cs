@@ -177,6 +177,44 @@ namespace Elrevia.Together.QAui.Tests
 			Assert.Equal("NC (pascal)", row.GetColumn(1));
 		}
 
+		[Fact]
+		public void AuditResultsAreExportedAsXmlAndAsHtmlThroughTheShippedStylesheet()
+		{
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1);
+			IStaticAnalyzer engine = Engine(true);
+			AuditItem root = Root(engine, "Audit");
+			FactoryAuditModel factory = new FactoryAuditModel(root, true);
+			AuditItem naming = Find(root, "NC");
+			naming.Enabled = true;
+			AuditRunModel run = new AuditRunModel(engine, factory.Listener, root,
+				new List<object> { project.FindClass("Unit1.shape") }, "shape", "delphi", null);
+			Assert.True(run.init());
+			run.Start(new[] { (IAnalyzerDescriptor)naming.Tag });
+			AuditViewTable view = new AuditViewTable(run);
+			// A folder that does not exist yet: the dialog makes it.
+			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "QA");
+			view.SaveDirectory = Path.Combine(folder, "report.xml");
+
+			try
+			{
+				using (SaveList dialog = new SaveList(view))
+				{
+					Assert.True(dialog.SaveSetToFile(Path.Combine(folder, "report.xml")));
+					((System.Windows.Forms.ComboBox)dialog.Controls.Find("formatBox", true)[0]).SelectedIndex = SaveList.FORMAT_HTML;
+					Assert.True(dialog.SaveSetToFile(Path.Combine(folder, "report.html")));
+				}
+
+				Assert.Contains("audit-id=\"NC\"", File.ReadAllText(Path.Combine(folder, "report.xml")));
+				// simple_report.xsl from the QA home's transform folder: one table row per finding.
+				string html = File.ReadAllText(Path.Combine(folder, "report.html"));
+				Assert.Contains("<td>NC</td><td>Error</td><td>NC (pascal)</td><td>shape</td>", html);
+			}
+			finally
+			{
+				Directory.Delete(Path.GetDirectoryName(folder), true);
+			}
+		}
+
 		// A metrics run over one class with two methods, shown in the metrics view.
 		private static MetricViewTable MetricView(out IStaticAnalyzer engine)
 		{
