@@ -38,9 +38,7 @@ namespace Elrevia.Together.QAui.MetricView
                 }
                 else
                 {
-                    // Assumes a backslash-separated path; a name without one makes LastIndexOf
-                    // return -1 and Substring throws, caught below.
-                    String dir = fileName.Substring(0, fileName.LastIndexOf("\\"));
+                    String dir = Path.GetDirectoryName(fileName);
                     if (!Directory.Exists(dir))
                     {
                         Directory.CreateDirectory(dir);
@@ -79,7 +77,7 @@ namespace Elrevia.Together.QAui.MetricView
                         {
                             flag = "class".Equals(type);
                         }
-                        else if (decl is AptMethod && "method".Equals(type))
+                        else if (decl is AptMethod)
                         {
                             flag = "method".Equals(type); ;
                         }
