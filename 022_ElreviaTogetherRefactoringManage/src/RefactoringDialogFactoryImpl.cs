@@ -1,6 +1,7 @@
 using System.Reflection;
 
 using com.elrevia.refactoring.api;
+using com.elrevia.refactoring.plugins.delete;
 using com.elrevia.refactoring.plugins.inline;
 using com.elrevia.refactoring.plugins.introduce;
 using com.elrevia.refactoring.plugins.rename;
@@ -24,6 +25,7 @@ namespace Elrevia.Together.Refactoring.Manager
             registrator.Register(new Rename(), "1");
             registrator.Register(new IntroduceVariable(), "2");
             registrator.Register(new InlineVariable(), "3");
+            registrator.Register(new SafeDelete(), "4");
 
             Assembly dialogs = typeof(Elrevia.Together.Refactoring.Plugins.UI.InlineVariableDialog).Assembly;
             registrator.Register(typeof(RenameParameters), dialogs, dialogs.GetType(DIALOGS + "RenameDialog"));
@@ -31,6 +33,7 @@ namespace Elrevia.Together.Refactoring.Manager
             registrator.Register(typeof(RenameOperationParameters), dialogs, dialogs.GetType(DIALOGS + "RenameOperationDialog"));
             registrator.Register(typeof(IntroduceVariableParameters), dialogs, dialogs.GetType(DIALOGS + "IntroduceVariableDialog"));
             registrator.Register(typeof(InlineVariableParameters), dialogs, dialogs.GetType(DIALOGS + "InlineVariableDialog"));
+            registrator.Register(typeof(DeleteParameters), dialogs, dialogs.GetType(DIALOGS + "SafeDeleteDialog"));
         }
     }
 }

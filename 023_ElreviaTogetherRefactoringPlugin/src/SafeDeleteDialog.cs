@@ -361,7 +361,7 @@ namespace Elrevia.Together.Refactoring.Plugins.UI
             this.Controls.SetChildIndex(this.btnCancel, 0);
             this.Controls.SetChildIndex(this.btnHelp, 0);
             this.ResumeLayout(false);
-            ldr.a.load_resources(this);
+            ldr.ResourceLoader.load_resources(this);
         }
 		#endregion
 	}

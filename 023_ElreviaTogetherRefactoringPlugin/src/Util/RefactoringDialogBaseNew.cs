@@ -65,6 +65,35 @@ namespace Elrevia.Together.Refactoring.Plugins.UI.Util
 			return cbPreview;
 		}
 
+		/// <summary>
+		/// The width every button takes: the widest of their captions, with 10 px padding, and
+		/// no less than a button has now.
+		/// </summary>
+		protected virtual int getMaxBtnWidth() {
+			int width = btnOk.Width;
+			using(Graphics g = CreateGraphics()) {
+				foreach(Button button in new Button[] { btnOk, btnCancel, btnHelp }) {
+					width = Math.Max(width, (int)g.MeasureString(button.Text, button.Font).Width + 10);
+				}
+			}
+			return width;
+		}
+
+		/// <summary>
+		/// Sets the OK caption; the buttons take the width of the widest caption and stay
+		/// side by side, right-aligned at the Help button's right edge.
+		/// </summary>
+		protected void setOkButtonText(string text) {
+			btnOk.Text = text;
+			int width = getMaxBtnWidth();
+			int right = btnHelp.Right;
+			foreach(Button button in new Button[] { btnHelp, btnCancel, btnOk }) {
+				button.Width = width;
+				button.Left = right - width;
+				right = button.Left - 6;
+			}
+		}
+
 		private void InitializeComponent()
 		{
 			btnOk = new Button();
