@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Elrevia.Studio.ToolsAPI;
+using Elrevia.Together.OpenAPI3.Notify;
+using Xunit;
+
+namespace Elrevia.Studio.Together.Tests
+{
+    /// <summary>The host doing the IDE's part on the started plug-in: its menus, tabs and editor.</summary>
+    [Collection("Start")]
+    public class HostTests
+    {
+        private readonly Start start;
+
+        public HostTests(Start start)
+        {
+            this.start = start;
+        }
+
+        /// <summary>The items of a menu of the host's menu bar as it shows them when opened.</summary>
+        private ToolStripItemCollection Opened(string menu)
+        {
+            // A menu opens on a window that is showing.
+            start.Host.Show();
+            ToolStripMenuItem item = (ToolStripMenuItem)start.Host.MainMenuStrip.Items[menu];
+            item.ShowDropDown();
+            item.HideDropDown();
+            return item.DropDownItems;
+        }
+
+        private ToolStripItemCollection ProjectMenu()
+        {
+            start.Host.ProjectTree.SelectedNode = start.Host.ProjectTree.Nodes[0];
+            ContextMenuStrip menu = start.Host.ProjectTree.ContextMenuStrip;
+            menu.Show(start.Host, 0, 0);
+            menu.Close();
+            return menu.Items;
+        }
+
+        [Fact]
+        public void WithTheLicenceRefusedTheMenusHoldTheAlwaysAddedItemsAndNoModellingItem()
+        {
+            ToolStripItemCollection project = Opened("ProjectMenu");
+            Assert.True(project["mnuFormatProjectSources"].Enabled);
+            Assert.Null(project["mnuSupportDialog"]);
+            // The refactorings the plug-in registers with the IDE's refactoring list, for the Delphi project.
+            List<string> refactorings = Opened("RefactorMenu").Cast<ToolStripItem>().Select(i => i.Name).ToList();
+            Assert.Contains("$refactoring.tools.InlineVariable", refactorings);
+            Assert.Contains("$refactoring.tools.IntroduceVariable", refactorings);
+            Assert.Null(Opened("FileMenu")["mnuTgSaveAsImage"]);
+        }
+
+        [Fact]
+        public void TheProjectNodesContextMenuOffersFormattingOfTheSelectedProject()
+        {
+            ToolStripItemCollection items = ProjectMenu();
+
+            Assert.Equal(new[] { "Format Project Sources..." }, items.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
+            IOTAProjectManager manager = (IOTAProjectManager)ElreviaIDE.GetService(typeof(IOTAProjectManager));
+            Assert.Equal(start.ProjectFile, manager.CurrentSelectionProject.FileName);
+        }
+
+        private class Listener : INotificationListener
+        {
+            public readonly List<string> Seen = new List<string>();
+            public string Id { get { return "HostTests"; } }
+
+            public void Notify(NotificationEventArgs args)
+            {
+                string what = (WINDOW_EVENTS)args.Message == WINDOW_EVENTS.FocusGot ? "got " : "lost ";
+                Seen.Add(what + Path.GetFileName(((WindowEventInfo)args.Info).FileName));
+            }
+        }
+
+        [Fact]
+        public void SelectingADiagramTabTellsThePlugInAndMakesItsFileTheCurrentModuleLeavingItToo()
+        {
+            string diagram = Path.Combine(start.Folder, "Shapes.txvpck");
+            File.WriteAllText(diagram, "");
+            Listener listener = new Listener();
+            NotificationDispatcher.Instance.SubscribeToCategory(EVENT_CATEGORY.WindowEvents, listener);
+            try
+            {
+                start.Host.ShowDockable(new Elrevia.Studio.Interop.InteropWindow(new Panel(), true), "Shapes", diagram);
+                Assert.Equal(diagram, ElreviaIDE.ModuleServices.CurrentModule.FileName);
+
+                start.Host.ActivateDockable("Project");
+
+                Assert.Equal(new[] { "got Shapes.txvpck", "lost Shapes.txvpck" }, listener.Seen.ToArray());
+            }
+            finally
+            {
+                NotificationDispatcher.Instance.UnsubscribeToCategory(EVENT_CATEGORY.WindowEvents, listener.Id);
+                start.Host.CloseDockable(diagram);
+                ElreviaIDE.ModuleServices.FindModule(diagram).Close(true);
+            }
+        }
+
+        [Fact]
+        public void AUnitOpenedFromTheProjectTreeShowsInAnEditorTabWhereFormatSourceIsOffered()
+        {
+            start.Host.OpenEditor(start.Unit);
+            Assert.Equal(start.Unit, ElreviaIDE.ModuleServices.CurrentModule.FileName);
+            TextBox box = (TextBox)start.Host.Tabs.SelectedTab.Controls[0];
+            Assert.Contains("TShape = class", box.Text);
+            Assert.True(Opened("EditMenu")["EditFormatSourceItem"].Available);
+            start.Host.CloseDockable(start.Unit);
+        }
+    }
+}
