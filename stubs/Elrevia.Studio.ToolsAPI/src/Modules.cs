@@ -11,12 +11,15 @@
 // - any other file opens as a source module; a unit's form or header beside it (same name,
 //   .dfm/.nfm/.h/.hpp) belongs to it. A file named in another case opens as the file on disk
 //   (the IDE's file system ignores case).
+// A .NET project (a .csproj, or a project file naming its <Borland.Personality>) serves IOTADotNetProject: its
+// <Reference> and <ProjectReference> items.
 // PropertyGroup values of an XML project are its project options. Opening, closing and saving
 // raise the IDE's file notifications and events.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
@@ -27,7 +30,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
     public class ModuleServices : IOTAModuleServices, IOTAProjectManager
     {
         private static readonly string[] groupExtensions = { ".groupproj", ".bdsgroup" };
-        private static readonly string[] projectExtensions = { ".dproj", ".bdsproj", ".cbproj", ".bpr", ".prj" };
+        private static readonly string[] projectExtensions = { ".dproj", ".bdsproj", ".cbproj", ".bpr", ".prj", ".csproj" };
 
         private readonly List<Module> modules = new List<Module>();
         private ProjectGroup mainProjectGroup;
@@ -389,9 +392,12 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
     }
 
     /// <summary>A project opened from its project file (see the top of this file).</summary>
-    public class Project : Module, IOTAProject, ISilentProjectFileRemove
+    public class Project : Module, IOTAProject, ISilentProjectFileRemove, IOTADotNetProject
     {
         private static readonly string[] itemElements = { "DCCReference", "Compile", "CppCompile" };
+
+        private readonly References references = new References();
+        private string personality;
 
         private readonly List<ModuleInfo> moduleInfos = new List<ModuleInfo>();
         private readonly Options options = new Options();
@@ -416,6 +422,10 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                 {
                     if (Array.IndexOf(itemElements, e.LocalName) >= 0 && e.HasAttribute("Include"))
                         moduleInfos.Add(new ModuleInfo(ModuleServices.FullPath(dir, e.GetAttribute("Include"))));
+                    else if ((e.LocalName == "Reference" || e.LocalName == "ProjectReference") && e.HasAttribute("Include"))
+                        references.Add(new Reference(dir, e));
+                    else if (e.LocalName == "Borland.Personality")
+                        personality = e.InnerText.Trim();
                     else if (e.LocalName == "MainSource")
                     {
                         // <DelphiCompile Include="App.dpr"><MainSource>MainSource</MainSource> names it by its item.
@@ -450,12 +460,19 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                 editors.Add(new SourceEditor(this, mainSource));
         }
 
-        /// <summary>C++Builder for a .cbproj/.bpr or a list of C/C++ sources, Delphi otherwise.</summary>
+        /// <summary>
+        /// The project file's own (&lt;Borland.Personality&gt;); else C# for a .csproj, C++Builder for a
+        /// .cbproj/.bpr or a list of C/C++ sources, Delphi otherwise.
+        /// </summary>
         public string Personality
         {
             get
             {
+                if (personality != null)
+                    return personality;
                 string ext = Path.GetExtension(FileName).ToLowerInvariant();
+                if (ext == ".csproj")
+                    return OTAIDEPersonalities.sCSharpPersonality;
                 if (ext == ".cbproj" || ext == ".bpr")
                     return OTAIDEPersonalities.sCBuilderPersonality;
                 if (xml == null && moduleInfos.Count > 0)
@@ -470,11 +487,16 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
 
         public override object GetService(Type serviceType)
         {
+            if (serviceType == typeof(IOTADotNetProject))
+                return Personality == OTAIDEPersonalities.sDelphiDotNetPersonality || Personality == OTAIDEPersonalities.sCSharpPersonality ? this : null;
             object service = base.GetService(serviceType);
-            if (service == null && serviceType != typeof(IOTADotNetProject) && serviceType != typeof(IOTAProjectGroupProjectDependencies))
+            if (service == null && serviceType != typeof(IOTAProjectGroupProjectDependencies))
                 service = ProvidedService(serviceType);
             return service;
         }
+
+        /// <summary>A .NET project's &lt;Reference&gt; and &lt;ProjectReference&gt; items.</summary>
+        public IOTAReferences References { get { return references; } }
 
         public int ModuleCount { get { lock (moduleInfos) return moduleInfos.Count; } }
 
@@ -691,6 +713,52 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             ModuleServices.Storage.Closing(this);
             return base.Close(forceClosed);
         }
+    }
+
+    /// <summary>
+    /// An assembly a .NET project references: &lt;Reference Include="System.Xml, Version=…"&gt; (its HintPath the
+    /// path), or another project: &lt;ProjectReference Include="..\B\B.csproj"&gt; (its &lt;Project&gt; the GUID).
+    /// </summary>
+    public class Reference : IOTAReference
+    {
+        private readonly string name;
+        private readonly string path = string.Empty;
+        private readonly Guid projectGuid;
+
+        internal Reference(string dir, XmlElement item)
+        {
+            string include = item.GetAttribute("Include");
+            foreach (XmlElement child in item.ChildNodes.OfType<XmlElement>())
+                if (child.LocalName == "HintPath")
+                    path = ModuleServices.FullPath(dir, child.InnerText);
+                else if (child.LocalName == "Project")
+                    projectGuid = new Guid(child.InnerText.Trim());
+            if (item.LocalName == "ProjectReference")
+            {
+                path = ModuleServices.FullPath(dir, include);
+                name = System.IO.Path.GetFileNameWithoutExtension(path);
+            }
+            else
+                name = include.Split(',')[0].Trim();
+        }
+
+        public string Name { get { return name; } }
+        public string Path { get { return path; } }
+        public Guid ProjectGUID { get { return projectGuid; } }
+        public bool Replace { get { return false; } }
+    }
+
+    public class References : IOTAReferences
+    {
+        private readonly List<Reference> items = new List<Reference>();
+
+        internal void Add(Reference reference)
+        {
+            items.Add(reference);
+        }
+
+        public int Count { get { return items.Count; } }
+        public IOTAReference this[int index] { get { return items[index]; } }
     }
 
     public class ProjectList : IOTAProjectDependenciesList

@@ -163,11 +163,12 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         }
     }
 
-    /// <summary>The host is a Delphi and C++Builder IDE.</summary>
+    /// <summary>The host is a Delphi, C++Builder, Delphi for .NET and C# IDE.</summary>
     internal class PersonalityService : IOTAPersonalityService
     {
         private static readonly string[] personalities =
-            { OTAIDEPersonalities.sDelphiPersonality, OTAIDEPersonalities.sCBuilderPersonality };
+            { OTAIDEPersonalities.sDelphiPersonality, OTAIDEPersonalities.sCBuilderPersonality,
+              OTAIDEPersonalities.sDelphiDotNetPersonality, OTAIDEPersonalities.sCSharpPersonality };
 
         public int PersonalityCount { get { return personalities.Length; } }
 
