@@ -107,6 +107,15 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void ABaseClassOfTheUnitIsTheReferencedElementOfItsInheritance()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("implementation", "  TCircle = class(TShape)\r\n  end;\r\n\r\nimplementation"));
+
+            SciClass circle = Class(project, "Unit1.TCircle");
+            Assert.Same(Class(project, "Unit1.TShape"), circle.Inheritances.Cast<SciReference>().Single().ReferencedElement);
+        }
+
+        [Fact]
         public void MethodAddedThroughTheModelIsWrittenIntoTheUnit()
         {
             new Services();
