@@ -42,6 +42,10 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             "\r\n" +
             "procedure TShape.Draw;\r\n" +
             "begin\r\n" +
+            "  if FColor = clRed then\r\n" +
+            "    Area;\r\n" +
+            "  while Area < 1 do\r\n" +
+            "    FColor := clBlue;\r\n" +
             "end;\r\n" +
             "\r\n" +
             "function TShape.Area: Double;\r\n" +
@@ -192,6 +196,22 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
 
             Assert.Contains("FFill: TColor;", file.Object.Text);
             Assert.DoesNotContain("FColor:", file.Object.Text);
+        }
+
+        [Fact]
+        public void MethodStatementsReachTheModel()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+            SciMethod draw = (SciMethod)Class(project, "Unit1.TShape").Methods.Cast<SciElement>().First(m => m.Name == "Draw");
+            var kinds = new List<SciStatementKind>();
+            var expressions = new List<string>();
+
+            draw.Body.VisitStatements(s => kinds.Add(s.Kind));
+            draw.Body.VisitExpressions(e => expressions.Add(e.Kind + " " + Unit1.Substring(e.Positions.StartOffset, e.Positions.EndOffset - e.Positions.StartOffset)));
+
+            Assert.Equal(new[] { SciStatementKind.skBlock, SciStatementKind.If, SciStatementKind.Expression, SciStatementKind.skWhile, SciStatementKind.Expression }, kinds.ToArray());
+            Assert.Contains(SciExpressionKind.METHOD_INVOCATION + " Area", expressions);
+            Assert.Contains(SciExpressionKind.akAssign + " FColor := clBlue", expressions);
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for the host IDE's node helper (Elrevia.Studio.Delphi.NodesHelper): reads nodes and symbols
-// of the Elrevia.Delphi tree for the STAPI view. The parser stand-in skips statement bodies and knows
-// no compiled units, so body walks find no statements and compiled-unit queries find nothing.
+// of the Elrevia.Delphi tree for the STAPI view, and hands the statements and expressions of a body to
+// the caller's factories. The parser stand-in knows no compiled units, so compiled-unit queries find nothing.
 using System;
 using System.Collections;
 using Elrevia.Delphi;
@@ -91,22 +91,173 @@ namespace Elrevia.Studio.Delphi
 			return n == null ? null : n.symbol;
 		}
 
+		/// <summary>
+		/// The caller's expression for an expression node (or the expression of an expression
+		/// statement); null for a node that is no expression.
+		/// </summary>
 		public object ConvertExpressionNode(IDelphiNode node, IDelphiExpressionFactory factory, object data)
 		{
+			Node n = node as Node;
+			if (n == null)
+				return null;
+			Special st = n as Special;
+			if (st != null && st.kind == Node.Kind.Statement)
+			{
+				Node e = st.expression;
+				// A statement is an assignment or a call: a routine named alone is called without arguments.
+				if (e != null && e.kind != Node.Kind.Assign && e.kind != Node.Kind.CastOrCall && e.kind != Node.Kind.Inherited)
+					return factory.CreateFunctionCallExpression(e, ConvertExpressionNode(e, factory, data), null, data);
+				return ConvertExpressionNode(e, factory, data);
+			}
+			BinaryOp op = n as BinaryOp;
+			switch (n.kind)
+			{
+				case Node.Kind.Assign:
+					return factory.CreateExpressionAssign(n, op.left, op.right, data);
+				case Node.Kind.Literal:
+					return factory.CreateExpressionLiteral(n, ((Literal)n).value, data);
+				case Node.Kind.Unresolved:
+					{
+						string name = ((Unresolved)n).name;
+						if (String.Compare(name, "True", true) == 0 || String.Compare(name, "False", true) == 0)
+							return factory.CreateExpressionLiteralBool(n, String.Compare(name, "True", true) == 0, data);
+						if (String.Compare(name, "Self", true) == 0)
+							return factory.CreateExpressionReferenceThis(n, data);
+						if (String.Compare(name, "Result", true) == 0)
+							return factory.createExpressionReferenceVarResult(n, name, data);
+						if (GetSymbolKind(n.symbol) == DelphiSymbolKind.Parameter)
+							return factory.CreateExpressionReferenceArgument(n, name, data);
+						return factory.createExpressionReferenceVar(n, name, data);
+					}
+				case Node.Kind.Dot:
+					return factory.CreateMemberAccessExpression(n, op.left, op.right, Node.NameOf(op.right), data);
+				case Node.Kind.CastOrCall:
+					return factory.CreateFunctionCallExpression(n, ConvertExpressionNode(op.left, factory, data), op.right, data);
+				case Node.Kind.Index:
+					return factory.CreateExpressionIndexer(n, op.left, op.right, false, data);
+				case Node.Kind.Paren:
+					return factory.CreateExpressionParenthesis(n, op.left, data);
+				case Node.Kind.Inherited:
+					return factory.CreateExpressionInheritedFunctionCall(n, op.left, data);
+				case Node.Kind.SubRange:
+					return factory.CreateRangeExpression(n, op.left, op.right, data);
+				case Node.Kind.SetOrArray:
+					{
+						ArrayList items = new ArrayList();
+						EnumerateCommaSeparatedNodesLR(((SetOrArrayNode)n).elements, delegate(IDelphiNode item) { items.Add(item); });
+						return factory.CreateExpressionSetOrArray(n, items, data);
+					}
+				case Node.Kind.Not:
+				case Node.Kind.NegativeOf:
+				case Node.Kind.PositiveOf:
+				case Node.Kind.AddressOf:
+				case Node.Kind.Deref:
+					return factory.CreateExpressionUnary(n, GetNodeKind(n), op.left, data);
+				case Node.Kind.Add:
+				case Node.Kind.Subtract:
+				case Node.Kind.Multiply:
+				case Node.Kind.Divide:
+				case Node.Kind.Div:
+				case Node.Kind.Mod:
+				case Node.Kind.And:
+				case Node.Kind.Or:
+				case Node.Kind.Xor:
+				case Node.Kind.Shl:
+				case Node.Kind.Shr:
+				case Node.Kind.EQ:
+				case Node.Kind.NE:
+				case Node.Kind.LT:
+				case Node.Kind.LE:
+				case Node.Kind.GT:
+				case Node.Kind.GE:
+				case Node.Kind.In:
+				case Node.Kind.Is:
+				case Node.Kind.As:
+					return factory.CreateExpressionBinaryOperator(n, op.left, op.right, data);
+			}
 			return null;
 		}
 
+		/// <summary>The caller's statement for a statement node; labels in front of it are handed on with it.</summary>
 		public object ConvertStatementNode(IDelphiNode node, IDelphiStatementFactory factory, object data)
 		{
+			Node n = node as Node;
+			ArrayList labels = null;
+			while (n is Labeled)
+			{
+				if (labels == null)
+					labels = new ArrayList();
+				labels.Add(((Labeled)n).label);
+				n = ((Labeled)n).statement;
+			}
+			if (n == null)
+				return null;
+			switch (n.kind)
+			{
+				case Node.Kind.Compound:
+				case Node.Kind.StatementList:
+				case Node.Kind.AsmCompound:
+					return factory.CreateStatementCompound(labels, n, n, data);
+				case Node.Kind.If:
+					{
+						If s = (If)n;
+						return factory.CreateStatementIf(labels, n, s.expression, s.thenPart, s.elsePart, data);
+					}
+				case Node.Kind.While:
+					return factory.CreateStatementIterationWhile(labels, n, ((While)n).expression, ((While)n).statement, data);
+				case Node.Kind.Repeat:
+					return factory.CreateStatementIterationRepeat(labels, n, ((Repeat)n).expression, ((Repeat)n).statementList, data);
+				case Node.Kind.For:
+					{
+						For f = (For)n;
+						if (f.forKind == For.ForKind.In)
+							return factory.CreateStatementIterationForIn(labels, n, f.forSymbol, f.inExpression, f.statement, data);
+						if (f.forKind == For.ForKind.DownTo)
+							return factory.CreateStatementIterationForDownto(labels, n, f.forSymbol, f.initializer, f.terminator, f.statement, data);
+						return factory.CreateStatementIterationForTo(labels, n, f.forSymbol, f.initializer, f.terminator, f.statement, data);
+					}
+				case Node.Kind.Case:
+					{
+						CaseStatement c = (CaseStatement)n;
+						IEnumerable selectors = c.caseSelectors == null ? (IEnumerable)new ArrayList() : c.caseSelectors;
+						return factory.CreateStatementCase(labels, n, c.expression, selectors, c.elseStatementList, data);
+					}
+				case Node.Kind.With:
+					return factory.CreateStatementWith(labels, n, ((With)n).expressionList, ((With)n).statement, data);
+				case Node.Kind.Try:
+					return factory.CreateStatementTry(labels, n, ((Try)n).statements, ((Try)n).finallyStatements, data);
+				case Node.Kind.Raise:
+					return factory.CreateStatementThrow(labels, n, ((Raise)n).expression, data);
+				case Node.Kind.Goto:
+					return factory.CreateStatementGoto(labels, n, Node.NameOf(((Goto)n).label), data);
+				case Node.Kind.Statement:
+					{
+						// Break, Continue and Exit are routines of the System unit that change the flow.
+						Node e = ((Special)n).expression;
+						Node called = e != null && e.kind == Node.Kind.CastOrCall ? ((BinaryOp)e).left : e;
+						string name = called is Unresolved ? ((Unresolved)called).name : null;
+						if (String.Compare(name, "Break", true) == 0 || String.Compare(name, "Continue", true) == 0)
+							return factory.CreateStatementFlow(String.Compare(name, "Break", true) == 0, labels, n, data);
+						if (String.Compare(name, "Exit", true) == 0)
+							return factory.CreateStatementReturn(labels, n, data);
+						return factory.CreateStatementExpression(labels, n, data);
+					}
+			}
 			return null;
 		}
 
+		/// <summary>The statements of a compound statement or statement list, in order.</summary>
 		public void EnumerateCompoundStatement(IDelphiNode node, DelphiNodesVisitor visitor)
 		{
+			Statement first = node is CompoundStatement ? ((CompoundStatement)node).statementList : node as Statement;
+			for (Statement s = first; s != null; s = s.next)
+				visitor(s);
 		}
 
+		/// <summary>The statements nested in a statement list (a case statement's else part).</summary>
 		public void EnumerateNestedStatements(IDelphiNode node, DelphiNodesVisitor visitor)
 		{
+			EnumerateCompoundStatement(node, visitor);
 		}
 
 		/// <summary>Items of a comma list, left to right.</summary>
@@ -124,14 +275,31 @@ namespace Elrevia.Studio.Delphi
 				visitor(n);
 		}
 
+		/// <summary>
+		/// The handlers of a try-except: each "on [Name:] Type do" with its statement, or the except
+		/// part's statements as one handler.
+		/// </summary>
 		public void EnumerateCatchClauses(IDelphiNode node, DelphiCatchVisitor visitor)
 		{
+			Try t = node as Try;
+			if (t == null || t.exceptClause == null)
+				return;
+			foreach (Node clause in t.exceptClause)
+			{
+				OnStatement on = clause as OnStatement;
+				if (on == null)
+					visitor(clause, null, null, null, null, clause);
+				else
+					visitor(on, Node.NameOf(on.declaration.name), on.declaration.name, on.declaration.typeName, on.declaration, on.statement);
+			}
 		}
 
+		/// <summary>The labels and the statement of a case selector.</summary>
 		public void GetCaseSelector(IDelphiNode node, out IEnumerable caseExpressions, out IDelphiNode statements)
 		{
-			caseExpressions = new ArrayList();
-			statements = null;
+			CaseSelector selector = node as CaseSelector;
+			caseExpressions = selector == null || selector.labels == null ? (IEnumerable)new ArrayList() : selector.labels;
+			statements = selector == null ? null : selector.statement;
 		}
 
 		public string GetSymbolFullName(IDelphiSymbol symbol)

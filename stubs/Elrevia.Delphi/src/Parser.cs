@@ -1,5 +1,6 @@
 // Stand-in for the host IDE's Delphi parser: the recursive-descent parser over the Scanner's tokens,
-// building the Elrevia.Delphi syntax tree (declarations in full; statement bodies are skipped).
+// building the Elrevia.Delphi syntax tree: declarations, and the statements and expressions of bodies
+// (a body the statement rules can't read is skipped as a whole, as before).
 using System;
 using System.Collections;
 using System.Globalization;
@@ -10,6 +11,7 @@ namespace Elrevia.Delphi.Parser.Internals
 	{
 		static string filename;
 		static bool inImpl;
+		static bool trial;
 		static int prevEnd;
 
 		static char Tok { get { return Scanner.CurrentToken; } }
@@ -44,7 +46,8 @@ namespace Elrevia.Delphi.Parser.Internals
 
 		static void Fail(string expected)
 		{
-			Scanner.ErrorMessage(expected + " expected but " + Scanner.TokenAsString + " found", Start, Scanner.TokenEndOffset);
+			if (!trial)
+				Scanner.ErrorMessage(expected + " expected but " + Scanner.TokenAsString + " found", Start, Scanner.TokenEndOffset);
 			throw new ParseStopException();
 		}
 
@@ -176,7 +179,7 @@ namespace Elrevia.Delphi.Parser.Internals
 			int bodyStart = Start;
 			CompoundStatement body = null;
 			if (Tok == Scanner.TK_BEGIN)
-				body = ParseSkippedCompound();
+				body = ParseBody();
 			else
 				Expect(Scanner.TK_END);
 			Block block = At(new Block(decls, body), declStart);
@@ -246,6 +249,284 @@ namespace Elrevia.Delphi.Parser.Internals
 			if (init == null && final == null)
 				return null;
 			return At(new InitSection(init, final), start);
+		}
+
+		/// <summary>
+		/// "begin ... end" with its statements (the END is consumed). The body is read once on trial;
+		/// one the statement rules can't read is skipped as a whole, so the declarations still stand.
+		/// </summary>
+		static CompoundStatement ParseBody()
+		{
+			if (Tok == Scanner.TK_ASM)
+				return ParseSkippedCompound();
+			bool ok = true;
+			int savedEnd = prevEnd;
+			Scanner.BeginPeek();
+			trial = true;
+			try { ParseCompound(); }
+			catch (ParseStopException) { ok = false; }
+			finally { trial = false; }
+			Scanner.EndPeek();
+			prevEnd = savedEnd;
+			return ok ? ParseCompound() : ParseSkippedCompound();
+		}
+
+		// ---- statements ----
+
+		static CompoundStatement ParseCompound()
+		{
+			int start = Start;
+			Expect(Scanner.TK_BEGIN);
+			Statement list = ParseStatementList();
+			Expect(Scanner.TK_END);
+			return At(new CompoundStatement(list), start);
+		}
+
+		/// <summary>Statements separated by semicolons, chained through next; stops at a word that ends a list.</summary>
+		static Statement ParseStatementList()
+		{
+			Statement first = null, last = null;
+			for (; ; )
+			{
+				Statement st = ParseStatement();
+				if (st != null)
+				{
+					if (first == null)
+						first = st;
+					else
+						last.next = st;
+					last = st;
+				}
+				if (Tok != ';')
+					break;
+				int semicolon = Start;
+				Next();
+				if (last != null)
+					last.precedingSemicolon = semicolon;
+			}
+			return first;
+		}
+
+		/// <summary>A statement list as one node (try, finally, except, repeat and case-else parts).</summary>
+		static CompoundStatement ParseStatementListNode()
+		{
+			int start = Start;
+			Statement list = ParseStatementList();
+			CompoundStatement node = new CompoundStatement(list, Node.Kind.StatementList);
+			node.startLoc = node.markLoc = list == null ? start : list.startLoc;
+			node.endLoc = list == null ? start : prevEnd;
+			return node;
+		}
+
+		static bool EndsStatement()
+		{
+			char t = Tok;
+			return t == ';' || t == Scanner.TK_END || t == Scanner.TK_ELSE || t == Scanner.TK_UNTIL ||
+				t == Scanner.TK_FINALLY || t == Scanner.TK_EXCEPT || t == Scanner.TK_EOF;
+		}
+
+		/// <summary>One statement; null for an empty one.</summary>
+		static Statement ParseStatement()
+		{
+			int start = Start;
+			if (EndsStatement())
+				return null;
+			if ((Tok == Scanner.TK_ID || Tok == Scanner.TK_INTCONST) && PeekIs(':'))
+			{
+				Node label = Tok == Scanner.TK_ID ? (Node)ParseIdent() : ParseFactor();
+				Expect(':');
+				return At(new Labeled(label, ParseStatement()), start);
+			}
+			switch (Tok)
+			{
+				case Scanner.TK_BEGIN:
+					return ParseCompound();
+				case Scanner.TK_ASM:
+					return ParseSkippedCompound();
+				case Scanner.TK_IF:
+					{
+						Next();
+						Node condition = ParseExpression();
+						Expect(Scanner.TK_THEN);
+						Statement thenPart = ParseStatement();
+						Statement elsePart = null;
+						if (Accept(Scanner.TK_ELSE))
+							elsePart = ParseStatement();
+						return At(new If(condition, thenPart, elsePart), start);
+					}
+				case Scanner.TK_WHILE:
+					{
+						Next();
+						Node condition = ParseExpression();
+						Expect(Scanner.TK_DO);
+						return At(new While(condition, ParseStatement()), start);
+					}
+				case Scanner.TK_REPEAT:
+					{
+						Next();
+						Statement list = ParseStatementListNode();
+						Expect(Scanner.TK_UNTIL);
+						return At(new Repeat(list, ParseExpression()), start);
+					}
+				case Scanner.TK_FOR:
+					return ParseFor(start);
+				case Scanner.TK_CASE:
+					return ParseCase(start);
+				case Scanner.TK_WITH:
+					{
+						Next();
+						Node list = ParseExpressionList();
+						Expect(Scanner.TK_DO);
+						return At(new With(list, ParseStatement()), start);
+					}
+				case Scanner.TK_TRY:
+					return ParseTry(start);
+				case Scanner.TK_RAISE:
+					{
+						Next();
+						Node e = EndsStatement() ? null : ParseExpression();
+						Node at = null;
+						if (IsWord("at"))
+						{
+							Next();
+							at = ParseExpression();
+						}
+						return At(new Raise(e, at), start);
+					}
+				case Scanner.TK_GOTO:
+					{
+						Next();
+						Node label = Tok == Scanner.TK_ID ? (Node)ParseIdent() : ParseFactor();
+						return At(new Goto(label), start);
+					}
+				case Scanner.TK_VAR:
+				case Scanner.TK_CONST:
+					return ParseInlineVar(start);
+			}
+			Node left = ParseExpression();
+			if (Tok == Scanner.TK_BECOMES)
+			{
+				Next();
+				left = At(new BinaryOp(Node.Kind.Assign, left, ParseExpression()), start);
+			}
+			return At(new Special(Node.Kind.Statement, left, null), start);
+		}
+
+		static Statement ParseFor(int start)
+		{
+			Next();
+			if (Tok == Scanner.TK_VAR)
+				Next();
+			For f = new For(ParseIdent());
+			if (Accept(':'))
+				ParseType(null);
+			if (Accept(Scanner.TK_IN))
+			{
+				f.forKind = For.ForKind.In;
+				f.inExpression = ParseExpression();
+			}
+			else
+			{
+				Expect(Scanner.TK_BECOMES);
+				f.initializer = ParseExpression();
+				if (Tok == Scanner.TK_DOWNTO)
+					f.forKind = For.ForKind.DownTo;
+				else if (Tok != Scanner.TK_TO)
+					Fail("to");
+				Next();
+				f.terminator = ParseExpression();
+			}
+			Expect(Scanner.TK_DO);
+			f.statement = ParseStatement();
+			return At(f, start);
+		}
+
+		static Statement ParseCase(int start)
+		{
+			Next();
+			CaseStatement c = new CaseStatement(ParseExpression());
+			Expect(Scanner.TK_OF);
+			while (Tok != Scanner.TK_ELSE && Tok != Scanner.TK_END && Tok != Scanner.TK_EOF)
+			{
+				int s = Start;
+				NodeList labels = new NodeList();
+				do
+				{
+					Node label = ParseExpression();
+					if (Accept(Scanner.TK_DOTDOT))
+						label = At(new BinaryOp(Node.Kind.SubRange, label, ParseExpression()), label.startLoc);
+					labels.Add(label);
+				}
+				while (Accept(','));
+				Expect(':');
+				c.AddSelector(At(new CaseSelector(labels, ParseStatement()), s));
+				if (!Accept(';'))
+					break;
+			}
+			if (Accept(Scanner.TK_ELSE))
+				c.elseStatementList = ParseStatementListNode();
+			Expect(Scanner.TK_END);
+			return At(c, start);
+		}
+
+		static Statement ParseTry(int start)
+		{
+			Next();
+			Statement statements = ParseStatementListNode();
+			NodeList except = null;
+			Statement final = null;
+			if (Accept(Scanner.TK_FINALLY))
+				final = ParseStatementListNode();
+			else
+			{
+				Expect(Scanner.TK_EXCEPT);
+				except = new NodeList();
+				except.startLoc = Start;
+				if (IsWord("on"))
+				{
+					while (IsWord("on"))
+					{
+						int s = Start;
+						Next();
+						Node name = null;
+						Node type = ParseTypeName();
+						if (Accept(':'))
+						{
+							name = type;
+							type = ParseTypeName();
+						}
+						OnDeclaration decl = At(new OnDeclaration(name, type), s);
+						Expect(Scanner.TK_DO);
+						except.Add(At(new OnStatement(decl, ParseStatement()), s));
+						if (!Accept(';'))
+							break;
+					}
+					if (Accept(Scanner.TK_ELSE))
+						except.Add(ParseStatementListNode());
+				}
+				else
+					except.Add(ParseStatementListNode());
+				except.endLoc = prevEnd;
+			}
+			Expect(Scanner.TK_END);
+			return At(new Try(statements, except, final), start);
+		}
+
+		/// <summary>An inline "var X: T := e" / "const X = e": an assignment statement when it has a value.</summary>
+		static Statement ParseInlineVar(int start)
+		{
+			Next();
+			Node names = ParseIdentList();
+			if (Accept(':'))
+				ParseType(null);
+			Node value = null;
+			if (Tok == Scanner.TK_BECOMES || Tok == '=')
+			{
+				Next();
+				value = ParseExpression();
+			}
+			Node left = value == null ? names : At(new BinaryOp(Node.Kind.Assign, names, value), start);
+			return At(new Special(Node.Kind.Statement, left, null), start);
 		}
 
 		/// <summary>"begin ... end" with the statements skipped; the END is consumed.</summary>
@@ -486,7 +767,7 @@ namespace Elrevia.Delphi.Parser.Internals
 			NodeList decls = ParseDeclarations(false);
 			CompoundStatement statements = null;
 			if (Tok == Scanner.TK_BEGIN || Tok == Scanner.TK_ASM)
-				statements = ParseSkippedCompound();
+				statements = ParseBody();
 			else
 				Fail("begin");
 			Expect(';');
@@ -1719,8 +2000,9 @@ namespace Elrevia.Delphi.Parser.Internals
 						break;
 					}
 				case Scanner.TK_INHERITED:
+					// "inherited Create(X)": the call of the inherited routine is the node's operand
 					Next();
-					n = new BinaryOp(Node.Kind.Inherited, Tok == Scanner.TK_ID ? ParseIdent() : null, null);
+					n = new BinaryOp(Node.Kind.Inherited, Tok == Scanner.TK_ID ? ParseFactor() : null, null);
 					break;
 				case Scanner.TK_STRING:
 				case Scanner.TK_FILE:
@@ -1737,6 +2019,9 @@ namespace Elrevia.Delphi.Parser.Internals
 					return null;
 			}
 			At(n, start);
+			Literal literal = n as Literal;
+			if (literal != null)
+				((Node)literal).type = LiteralType(literal.type);
 			// selectors
 			for (; ; )
 			{
@@ -1772,6 +2057,19 @@ namespace Elrevia.Delphi.Parser.Internals
 		}
 
 		// ---- symbols and links ----
+
+		/// <summary>As the compiler types a literal: the System type of its kind.</summary>
+		static SymType LiteralType(Literal.Type kind)
+		{
+			switch (kind)
+			{
+				case Literal.Type.Char: return new SymType(SymKind.Type, "Char") { Form = TypeForm.Char };
+				case Literal.Type.String: return new SymType(SymKind.Type, "string");
+				case Literal.Type.Real: return new SymType(SymKind.Type, "Extended");
+				case Literal.Type.Pointer: return new SymType(SymKind.Type, "Pointer") { Form = TypeForm.PointerType };
+			}
+			return new SymType(SymKind.Type, "Integer");
+		}
 
 		static IEnumerable NamesOf(Node names)
 		{

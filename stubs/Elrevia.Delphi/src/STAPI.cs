@@ -24,11 +24,42 @@ namespace Elrevia.Studio.Delphi.STAPI
 	/// <summary>Creates the caller's expression objects while the helper walks an expression tree.</summary>
 	public interface IDelphiExpressionFactory
 	{
+		object CreateExpressionAssign(IDelphiNode node, IDelphiNode leftOp, IDelphiNode rightOp, object data);
+		object CreateFunctionCallExpression(IDelphiNode node, object functionExpression, IDelphiNode parametersNode, object data);
+		object CreateExpressionSetOrArray(IDelphiNode node, IEnumerable initlist, object data);
+		object CreateRangeExpression(IDelphiNode node, IDelphiNode left, IDelphiNode right, object data);
+		object CreateExpressionParenthesis(IDelphiNode node, IDelphiNode innerExpression, object data);
+		object CreateMemberAccessExpression(IDelphiNode node, IDelphiNode objectExpression, IDelphiNode memberExpression, string methodName, object data);
+		object createExpressionReferenceVar(IDelphiNode node, string varName, object data);
+		object createExpressionReferenceVarResult(IDelphiNode node, string varName, object data);
+		object CreateExpressionReferenceArgument(IDelphiNode node, string parameterName, object data);
+		object CreateExpressionIndexer(IDelphiNode node, IDelphiNode targetExpression, IDelphiNode indicesExpression, bool isPropertyAccess, object data);
+		object CreateExpressionInheritedFunctionCall(IDelphiNode node, IDelphiNode rightPart, object data);
+		object CreateExpressionReferenceThis(IDelphiNode node, object data);
+		object CreateExpressionLiteralBool(IDelphiNode node, Boolean bValue, object data);
+		object CreateExpressionLiteral(IDelphiNode node, object value, object data);
+		object CreateExpressionUnary(IDelphiNode node, DelphiNodeKind kind, IDelphiNode operand, object data);
+		object CreateExpressionBinaryOperator(IDelphiNode node, IDelphiNode leftOperand, IDelphiNode rightOperand, object data);
 	}
 
 	/// <summary>Creates the caller's statement objects while the helper walks a statement tree.</summary>
 	public interface IDelphiStatementFactory
 	{
+		object CreateStatementFlow(bool isBreak, IEnumerable labelsNodes, IDelphiNode node, object data);
+		object CreateStatementReturn(IEnumerable labelsNodes, IDelphiNode node, object data);
+		object CreateStatementExpression(IEnumerable labelsNodes, IDelphiNode node, object data);
+		object CreateStatementGoto(IEnumerable labelsNodes, IDelphiNode node, string gotoTargetLabel, object data);
+		object CreateStatementThrow(IEnumerable labelsNodes, IDelphiNode node, IDelphiNode throwExpressionNode, object data);
+		object CreateStatementCompound(IEnumerable labelsNodes, IDelphiNode node, IDelphiNode statements, object data);
+		object CreateStatementIf(IEnumerable labelsNodes, IDelphiNode node, IDelphiNode ifExpression, IDelphiNode thenStatement, IDelphiNode elseStatement, object data);
+		object CreateStatementIterationRepeat(IEnumerable labelsNodes, IDelphiNode node, IDelphiNode repeatExpression, IDelphiNode repeatStatements, object data);
+		object CreateStatementIterationWhile(IEnumerable labelsNodes, IDelphiNode node, IDelphiNode whileExpression, IDelphiNode whileStatements, object data);
+		object CreateStatementIterationForTo(IEnumerable labelsNodes, IDelphiNode node, IDelphiNode symbolNode, IDelphiNode startExpression, IDelphiNode endExpression, IDelphiNode forStatements, object data);
+		object CreateStatementIterationForDownto(IEnumerable labelsNodes, IDelphiNode node, IDelphiNode symbolNode, IDelphiNode startExpression, IDelphiNode endExpression, IDelphiNode forStatements, object data);
+		object CreateStatementIterationForIn(IEnumerable labelsNodes, IDelphiNode node, IDelphiNode symbolNode, IDelphiNode inExpression, IDelphiNode forStatements, object data);
+		object CreateStatementTry(IEnumerable labelsNodes, IDelphiNode node, IDelphiNode tryStatements, IDelphiNode finallyStatements, object data);
+		object CreateStatementCase(IEnumerable labelsNodes, IDelphiNode node, IDelphiNode expression, IEnumerable caseSelectorsList, IDelphiNode elseStatement, object data);
+		object CreateStatementWith(IEnumerable labelsNodes, IDelphiNode node, IDelphiNode expressionsList, IDelphiNode statement, object data);
 	}
 
 	public delegate void DelphiNodesVisitor(IDelphiNode node);

@@ -609,7 +609,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Statements
         /// </summary>
         object SciStatement.Accept(SciStatementVisitor visitor)
         {
-            AsSciIfStatement.ThenStatement.Accept(visitor);
+            VisitorWithCheck.Accept(AsSciIfStatement.ThenStatement, visitor);
             VisitorWithCheck.Accept(AsSciIfStatement.ElseStatement, visitor);
             return null;
         }
