@@ -11,7 +11,7 @@ namespace Elrevia.SCI.Impl.Delphi
 	/// A method implementation in the unit, linked to its declaration through Member. It is
 	/// read-only, and most members either forward to Member or throw.
 	/// </summary>
-	public class DelphiMethodDefinition : SourceObjectBase, SciMemberDefinition {
+	public class DelphiMethodDefinition : SourceObjectBase, SciMemberDefinition, SciFunction {
 		private SciMember myMember = null;
 		private MethodNode myNode = null;
 		private INode myCUN = null;

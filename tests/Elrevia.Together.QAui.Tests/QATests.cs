@@ -142,6 +142,28 @@ namespace Elrevia.Together.QAui.Tests
 			Assert.Contains("Unit1.shape=2", Rows(view));
 		}
 
+		private static int MethodLines(string unitText)
+		{
+			SciProject project = DelphiSource.Open(unitText);
+			IStaticAnalyzer engine = Engine(false);
+			AuditItem root = Root(engine, "Metric");
+			FactoryMetricModel factory = new FactoryMetricModel(root, true);
+			MetricRunModel run = new MetricRunModel(engine, factory.Listener, root,
+				new List<object> { project.FindClass("Unit1.shape") }, "shape", "delphi", null);
+			Assert.True(run.init());
+			run.Start(new[] { Analyzer(root, "LOC") });
+			MetricViewTable view = new MetricViewTable(run);
+			view.OnExpandFilter(true);
+			return int.Parse(Rows(view).Single(r => r.StartsWith("Unit1.shape.Draw=")).Substring("Unit1.shape.Draw=".Length));
+		}
+
+		[Fact]
+		public void LinesOfCodeOfAMethodCountItsImplementation()
+		{
+			// Two more lines in the implementation section's body of Draw give two more lines of code.
+			Assert.Equal(MethodLines(DelphiSource.Unit1) + 2, MethodLines(DelphiSource.Unit1.Replace("  Draw;\r\n", "  Draw;\r\n  Draw;\r\n  Draw;\r\n")));
+		}
+
 		[Fact]
 		public void RunWithoutAProjectInTheSelectionStopsAtInit()
 		{
