@@ -1,5 +1,3 @@
-using Elrevia.Together.Diagram.Appearance;
-using Elrevia.Together.Base.Modeler.Search;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.OpenAPI3.Model.Enums;

@@ -117,6 +117,7 @@ namespace Elrevia.SCI
         Locked = 57, Module = 58, Form = 59, IsFunctionResultDeclared = 60, IsConstructorImplicit = 61, FromInterface = 62,
         ABSTRACT = Abstract, OVERRIDE = Override, VIRTUAL = Virtual, PRIVATE = Private, PROTECTED = Protected, HIDES = New, SEALED = Sealed,
         staticProperty = Static, publicProperty = Public, protectedProperty = Protected, internalProperty = Internal, LOCKED = Locked,
+        IsConst = Const, IsThreadvar = ThreadVar, IsPascal = Pascal, IsStdcall = StdCall, IsSafecall = SafeCall, IS_IMPLICIT = Implicit, IsStatic = Static, IsVirtual = Virtual,
         IS_OPERATOR = Operator, DYNAMIC = Dynamic, SCI_PROPERTY_REF = Parameter_ByRef, SCI_PROPERTY_OUT = Parameter_Out, SCI_PROPERTY_FINAL = Sealed,
         OVERRIDES = Override, MODULE = Module, FORM = Form, IS_FUNCTION_RESULT_DECLARED = IsFunctionResultDeclared,
         IS_CONSTRUCTOR_IMPLICIT = IsConstructorImplicit, IS_CLASS_REFERENCE = ClassOf, IS_CLASS_HELPER = ClassHelper,

@@ -611,6 +611,8 @@ namespace Elrevia.SCI {
         EventAddAccessor = Event_Add, EventRemoveAccessor = Event_Remove, PropertyGetAccessor = Property_Get, PropertySetAccessor = Property_Set,
         PropertyLetAccessor = Property_Let, SIDL_ADD_ACCESSOR = Event_Add, SIDL_REMOVE_ACCESSOR = Event_Remove, SIDL_GET_ACCESSOR = Property_Get,
         SIDL_SET_ACCESSOR = Property_Set, SIDL_EVENT = Event, SIDL_NAMESPACE = Namespace, SIDL_PROPERTY = Property, SIDL_STRUCT = Struct,
+        ELEMENT_PROPERTY_SET = Property_Set, ELEMENT_INDEXER_GET = Indexer_Get, ELEMENT_INDEXER_SET = Indexer_Set, ELEMENT_EVENT_SUBSCRIBE = Event_Add, ELEMENT_EVENT_UNSUBSCRIBE = Event_Remove,
+        DELPHI_UNIT = UnitClass, ELEMENT_MODULE = UnitClass, RECORD = Struct, DELPHI_TYPEDECL = TypeDef, DELPHI_DISPINTERFACE = DispInterface, DELPHI_CONSTRUCTOR = Constructor, ELEMENT_CLASS = Class, ELEMENT_GETTER = Property_Get, ELEMENT_SETTER = Property_Set, PROCEDURE_METHOD = Procedure,
         STRUCTUREHEADER = SciElementKindProject + 1, UNIONHEADER, ENUMERATIONHEADER, CONSTRUCTORDEFINITION, DESTRUCTORDEFINITION, FIELD_IN_PROPERTY,
         Object = FIELD_IN_PROPERTY + 1, Helper, RecordHelper, Protocol, LibraryObject,
         Argument = Parameter, ArrayProperty = Indexer, CLASS_TEMPLATE = Template, ClassEvent = Event, DELEGATE_METHOD_MAPPING = ExplicitImplStatement,

@@ -370,7 +370,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
             // implicit base class.
             if (!base_class_flag)
             {
-                Entity baseClass = ActionUtil.FindBaseSuperClass(clazz);
+                Entity baseClass = ModelSearchHelper.FindBaseSuperClass(clazz);
                 if (baseClass != null)
                 {
                     CollectMethods(baseClass, buffer, classes2methods, false, classes, 

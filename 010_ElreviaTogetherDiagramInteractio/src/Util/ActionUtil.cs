@@ -128,32 +128,6 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			return result;
 		}
 
-		/// <summary>
-		/// Gives the implicit root type for each kind. Classes map to System.Object, structs and
-		/// enums to System.ValueType, and delegates to System.MulticastDelegate. Other kinds get
-		/// null.
-		/// </summary>
-		public static Entity FindBaseSuperClass(Entity clazz)
-		{
-			Entity result;
-
-			result = null;
-			MetaInfo info = ModelAccess.getInstance().getMetaInfo(clazz);
-			if ("mt:Class" == info.TheMetaType)
-			{
-				result = SciHelperAccess.SciHelper.FindClassByFQName("System.Object", clazz);
-			}
-			else if ("mt:Struct" == info.TheMetaType || "mt:Enum" == info.TheMetaType)
-			{
-				result = SciHelperAccess.SciHelper.FindClassByFQName("System.ValueType", clazz);
-			}
-			else if ("mt:Delegate" == info.TheMetaType)
-			{
-				result = SciHelperAccess.SciHelper.FindClassByFQName("System.MulticastDelegate", clazz);
-			}
-			return result;
-		}
-
 		internal static bool IsInherit(Entity class1, Entity class2)
 		{
 			return ActionUtil.IsInherit(class1, class2, new Hashset());
@@ -207,7 +181,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			// explicit link. The check runs at each level of the recursion.
 			if (!(result))
 			{
-				Entity baseSuperClass = ActionUtil.FindBaseSuperClass(class1);
+				Entity baseSuperClass = ModelSearchHelper.FindBaseSuperClass(class1);
 				result = class2.Equals(baseSuperClass);
 			}
 

@@ -8,10 +8,11 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Util;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using System.Collections;
 using Elrevia.Together.Diagram.Shapes;
+using CompartmentShape = Elrevia.Together.Diagram.Basics.Diagram.Shapes.CompartmentShape;
+using CompartmentContainerTopShape = Elrevia.Together.Diagram.Basics.Diagram.Shapes.CompartmentContainerTopShape;
 
 namespace Elrevia.Together.LanguageSupport.Delphi.Diagram
 {

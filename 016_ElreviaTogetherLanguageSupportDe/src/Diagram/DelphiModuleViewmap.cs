@@ -1,7 +1,6 @@
 using System.Drawing.Drawing2D;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Util;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram;

@@ -1,12 +1,9 @@
 using System;
-using Elrevia.Together.DiagramInteraction.Interaction;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
-using Elrevia.Together.UMLDiagrams1x.Class.Shapes.forClassifier;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.Viewmap;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Util;
 
 namespace Elrevia.Together.LanguageSupport.Delphi.Diagram
 {

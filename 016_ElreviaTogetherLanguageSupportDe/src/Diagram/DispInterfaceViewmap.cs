@@ -1,7 +1,6 @@
 using System.Drawing.Drawing2D;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Util;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram;
@@ -45,7 +44,7 @@ namespace Elrevia.Together.LanguageSupport.Delphi.Diagram
 		/// </summary>
 		protected override IDiagramElement createInnerShape(Reference reference, IDiagramElement parent)
 		{
-			return new Elrevia.Together.DiagramClass.Diagram.Shapes.InnerInterfaceShape(reference, parent);
+			return new Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes.InnerInterfaceShape(reference, parent);
 		}
 	}
 }

@@ -10,10 +10,6 @@ using Elrevia.Together.OpenAPI3.Model.Utils;
 namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers
 {
    /// <summary>
-   /// Lets callers choose how a parameter type is rendered relative to a namespace qualifier.
-   /// </summary>
-   delegate String GetTypeNameDelegate(string namespaceQualifierEntity, SciType type);
-   /// <summary>
    /// Common utility methods to the create-, add-, and paste-NameChecker.
    /// </summary>
    abstract class PerformerUtils

@@ -1,6 +1,5 @@
 using System;
 
-using Elrevia.Together.OpenAPI3.Properties.IDs;
 
 namespace Elrevia.Together.LanguageSupport.Delphi.Properties
 {

@@ -2,11 +2,9 @@ using System;
 
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
-using Elrevia.Together.OpenAPI3.Model.Common;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.DiagramClass;
 using Elrevia.Together.DiagramClass.Properties;
-using Elrevia.Together.DiagramClass.UI;
 using Elrevia.Together.OpenAPI3.Resources;
 
 using Elrevia.Together.LanguageSupport.Delphi.Properties.Editors;

@@ -217,6 +217,7 @@ namespace Elrevia.Together.OpenAPI3.Config {
 		///</summary>
 		Language = 2,
 		Signature = UML,
+		UML_TEXT = UML,
 		UML_STYLE = UML, DGR_MEMBER_UML_FORMAT = UML, DEFAULT_STYLE = Language, DGR_MEMBER_LANGUAGE_FORMAT = Language, MEMBER_FORMAT_LANGUAGE = Language
 	}
 

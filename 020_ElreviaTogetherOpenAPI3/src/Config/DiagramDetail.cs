@@ -17,5 +17,6 @@ namespace Elrevia.Together.OpenAPI3.Config
 		Names = Analysis,
 		AttributesAndOperations = Design,
 		Details = Implementation,
+		NAME = Analysis, SMALL = Analysis, FULL = Design, MEDIUM = Design, RETURN_TYPE = Design, DETAIL = Implementation, ALL = Implementation,
 	}
 }

@@ -5,7 +5,6 @@ using System.Text;
 using Elrevia.SCI;
 
 using Elrevia.Together.DiagramInteraction.Signature;
-using Elrevia.Together.DiagramInteraction.Util;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
@@ -159,7 +158,7 @@ namespace Elrevia.Together.LanguageSupport.MSIL.Interaction
             if (found == null) {
                 // After the recursive search of the class and its generalizations, the base super
                 // class is tried as a last resort.
-                Entity superClass = ActionUtil.FindBaseSuperClass(clazz);
+                Entity superClass = ModelSearchHelper.FindBaseSuperClass(clazz);
                 if (superClass != null) {
                     found = InnerFindMethod(signature, superClass);
                 }

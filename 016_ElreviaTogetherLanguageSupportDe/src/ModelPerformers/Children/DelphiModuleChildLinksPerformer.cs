@@ -2,7 +2,6 @@ using Elrevia.Together.ModelPerformers.Children;
 using System.Collections;
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.LanguageSupport.MSIL.ModelPerformers.Make;
 using Elrevia.Together.OpenAPI3.SCI;
 
 namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Children

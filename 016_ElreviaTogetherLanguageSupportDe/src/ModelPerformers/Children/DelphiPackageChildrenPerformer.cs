@@ -1,7 +1,6 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.SCI;
 using Elrevia.Together.ModelPerformers.Children;
-using Elrevia.Together.OpenAPI3.Model.Basics;
 
 namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Children
 {

@@ -1,6 +1,5 @@
 using Elrevia.Together.ModelPerformers.Create;
 using Elrevia.SCI;
-using Elrevia.Together.MSIL.UMLProfile.Constraints.InheritsFrom;
 
 namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Create
 {

@@ -7,10 +7,8 @@ using Elrevia.Together.OpenAPI3.IDECore;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Meta;
 using Elrevia.Together.OpenAPI3.Model.Utils; 
 using Elrevia.Together.OpenAPI3.Properties;
-using Elrevia.Together.OpenAPI3.Properties.Wizard;
 
 using Elrevia.SCI;
 

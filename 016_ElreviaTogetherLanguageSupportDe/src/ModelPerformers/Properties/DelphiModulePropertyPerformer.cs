@@ -2,18 +2,11 @@ using System;
 using System.Collections;
 
 using Elrevia.Together.InternalAPI;
-using Elrevia.Together.InternalAPI.Config;
 using Elrevia.Together.InternalAPI.Util;
-using Elrevia.Together.InternalAPI.Contributor;
 using Elrevia.Together.InternalAPI.Diagnostics;
 
 using Elrevia.Together.ModelBasics;
-using Elrevia.Together.ModelBasics.Purposer;
-using Elrevia.Together.ModelBasics.Interfaces;
-using Elrevia.Together.ModelBasics.BasicImplementors;
-using Elrevia.Together.ModelBasics.BasicPlaceHolders;
 using Elrevia.Together.ModelBasics.BasicPerformers;
-using Elrevia.Together.ModelBasics.FilteredTraversingManagers;
 
 using Elrevia.Together.ModelPerformers.Basics;
 using Elrevia.Together.ModelPerformers.Properties;
@@ -23,9 +16,7 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Config;
 
 using Elrevia.Together.OpenAPI3.Properties;
-using Elrevia.Together.OpenAPI3.Properties.Wizard;
 
-using Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Basics;
 
 using Elrevia.SCI;
 

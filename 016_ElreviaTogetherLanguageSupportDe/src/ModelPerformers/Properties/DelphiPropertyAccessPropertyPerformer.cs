@@ -211,7 +211,7 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties
          if (accessorMember == null)
          {
             // create a new getter/setter
-            SciObject newCandidate;
+            SciElement newCandidate;
             if (getterMethod)
             {
                // The flag tells the factory whether the new method is a setter.

@@ -6,7 +6,6 @@ using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Model.OpenAPIWrappper;
 
 using Elrevia.Together.UMLDiagrams1x.DiagramClass.Properties.Editors.Parameters;
 using Elrevia.Together.UMLDiagrams1x.Common.Properties.Editors;

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using Elrevia.Together.UMLDiagrams1x.IntegratedHelp;
 using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;

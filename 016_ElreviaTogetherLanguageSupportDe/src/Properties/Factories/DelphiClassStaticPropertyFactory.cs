@@ -1,6 +1,4 @@
-using Elrevia.Together.Base;
 using Elrevia.Together.Diagram;
-using Elrevia.Together.Diagram.Appearance;
 
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.Inspector;

@@ -1,8 +1,6 @@
 using System;
 
-using Elrevia.Together.Base;
 using Elrevia.Together.Diagram;
-using Elrevia.Together.Diagram.Appearance;
 
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.Inspector;
@@ -10,7 +8,6 @@ using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.Model.OpenAPIWrappper;
 
 using Elrevia.Together.DiagramClass.Properties;
 using Elrevia.Together.UMLDiagrams1x.Common.Properties.Editors;

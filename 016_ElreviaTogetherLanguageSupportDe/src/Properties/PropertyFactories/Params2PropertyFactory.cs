@@ -4,7 +4,6 @@ using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.UMLDiagrams1x.Common.Properties.Editors;
 using Elrevia.Together.LanguageSupport.Delphi.Properties.Editors;
-using Elrevia.Together.OpenAPI3.Model.OpenAPIWrappper;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.OpenAPI3.Inspector;

@@ -63,6 +63,14 @@ namespace Elrevia.Together.OpenAPI3.Actions.Utils
         }
 
         /// <summary>
+        /// Creates an instance for a single subject and diagram of the given language.
+        /// </summary>
+        public ActionInfo(string actionId, string subject, string diagram, string language)
+            : this(actionId, new string[] { subject }, new string[] { diagram }, language)
+        {
+        }
+
+        /// <summary>
         /// Creates an instance for a subject list and no diagrams.
         /// </summary>
         public ActionInfo(string actionId, ICollection subjects)

@@ -573,5 +573,31 @@ namespace Elrevia.Together.OpenAPI3.Model.Utils
 			Element el = SciHelper.FindModelNode(SciHelper.FindSciElement(element));
 			return el;
 		}
+
+		/// <summary>
+		/// Gives the implicit root type for each kind. Classes map to System.Object, structs and
+		/// enums to System.ValueType, and delegates to System.MulticastDelegate. Other kinds get
+		/// null.
+		/// </summary>
+		public static Entity FindBaseSuperClass(Entity clazz)
+		{
+			Entity result;
+
+			result = null;
+			MetaInfo info = ModelAccess.getInstance().getMetaInfo(clazz);
+			if ("mt:Class" == info.TheMetaType)
+			{
+				result = SciHelper.FindClassByFQName("System.Object", clazz);
+			}
+			else if ("mt:Struct" == info.TheMetaType || "mt:Enum" == info.TheMetaType)
+			{
+				result = SciHelper.FindClassByFQName("System.ValueType", clazz);
+			}
+			else if ("mt:Delegate" == info.TheMetaType)
+			{
+				result = SciHelper.FindClassByFQName("System.MulticastDelegate", clazz);
+			}
+			return result;
+		}
 	}
 }

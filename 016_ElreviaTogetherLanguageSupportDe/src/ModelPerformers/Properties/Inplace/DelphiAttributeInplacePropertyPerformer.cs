@@ -1,12 +1,11 @@
 using System;
 using System.Text;
 using System.Collections;
+using Elrevia.Together.OpenAPI3.Properties.Wizard;
 
 using Elrevia.SCI;
 
 using Elrevia.Together.ModelBasics;
-using Elrevia.Together.ModelBasics.ModelGenerator;
-using Elrevia.Together.ModelBasics.BasicImplementors;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 
 using Elrevia.Together.ModelPerformers;
@@ -20,8 +19,6 @@ using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Properties;
-using Elrevia.Together.OpenAPI3.Properties.Inplace;
-using Elrevia.Together.OpenAPI3.Properties.Wizard;
 
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
 using Elrevia.Together.ModelPerformers.Properties.Inplace;

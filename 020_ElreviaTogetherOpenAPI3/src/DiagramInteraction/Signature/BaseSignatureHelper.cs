@@ -4,8 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.UserInterface;
-using Elrevia.Together.DiagramInteraction.ElementsCreation;
 
 namespace Elrevia.Together.DiagramInteraction.Signature
 {
