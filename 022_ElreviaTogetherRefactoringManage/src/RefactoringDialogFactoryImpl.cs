@@ -26,6 +26,7 @@ namespace Elrevia.Together.Refactoring.Manager
             registrator.Register(new IntroduceVariable(), "2");
             registrator.Register(new InlineVariable(), "3");
             registrator.Register(new SafeDelete(), "4");
+            registrator.Register(new IntroduceAttribute(), "5");
 
             Assembly dialogs = typeof(Elrevia.Together.Refactoring.Plugins.UI.InlineVariableDialog).Assembly;
             registrator.Register(typeof(RenameParameters), dialogs, dialogs.GetType(DIALOGS + "RenameDialog"));
@@ -34,6 +35,7 @@ namespace Elrevia.Together.Refactoring.Manager
             registrator.Register(typeof(IntroduceVariableParameters), dialogs, dialogs.GetType(DIALOGS + "IntroduceVariableDialog"));
             registrator.Register(typeof(InlineVariableParameters), dialogs, dialogs.GetType(DIALOGS + "InlineVariableDialog"));
             registrator.Register(typeof(DeleteParameters), dialogs, dialogs.GetType(DIALOGS + "SafeDeleteDialog"));
+            registrator.Register(typeof(IntroduceAttributeParameters), dialogs, dialogs.GetType(DIALOGS + "IntroduceAttributeDialog"));
         }
     }
 }

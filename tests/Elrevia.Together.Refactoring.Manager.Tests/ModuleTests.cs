@@ -12,6 +12,7 @@ using Elrevia.Together.OpenAPI3.ServiceProvider;
 using Moq;
 using Xunit;
 using com.elrevia.refactoring.api;
+using com.elrevia.refactoring.plugins.delete;
 using com.elrevia.refactoring.plugins.inline;
 using com.elrevia.refactoring.plugins.introduce;
 using com.elrevia.refactoring.plugins.rename;
@@ -75,7 +76,7 @@ namespace Elrevia.Together.Refactoring.Manager.Tests
 			module.OnPreload();
 
 			IRefactoring[] refactorings = RefactoringManager.Instance.getRefactoringList();
-			Assert.Equal(new[] { typeof(Rename), typeof(IntroduceVariable), typeof(InlineVariable) },
+			Assert.Equal(new[] { typeof(Rename), typeof(IntroduceVariable), typeof(InlineVariable), typeof(SafeDelete), typeof(IntroduceAttribute) },
 				refactorings.Select(r => r.GetType()).ToArray());
 
 			var factory = (RefactoringDialogFactory)RefactoringManager.Instance;
@@ -85,11 +86,15 @@ namespace Elrevia.Together.Refactoring.Manager.Tests
 			method.Setup(m => m.Name).Returns("Run");
 			Assert.Equal("RenameDialog", factory.createRefactoringDialog(new RenameParameters(cls.Object)).GetType().Name);
 			Assert.Equal("RenameOperationDialog", factory.createRefactoringDialog(new RenameOperationParameters(method.Object)).GetType().Name);
+			Assert.Equal("SafeDeleteDialog", factory.createRefactoringDialog(new DeleteParameters(new SciElement[] { method.Object })).GetType().Name);
+			var file = new Mock<SciFile>();
+			file.Setup(f => f.Language).Returns("delphi");
+			Assert.Equal("IntroduceAttributeDialog", factory.createRefactoringDialog(new IntroduceAttributeParameters(file.Object, 0, 0)).GetType().Name);
 			Assert.NotNull(SfuEngine.getInstance());
 			Assert.NotNull(UiFactoryAccess.Factory);
 
 			var menus = (ActionExtensionProvider)loaded.Single();
-			Assert.Equal(5, menus.Actions.Length);
+			Assert.Equal(7, menus.Actions.Length);
 			Assert.Contains(menus.Actions, a => a is Elrevia.Together.Refactoring.Manager.Sfu.SfuAction);
 		}
 	}

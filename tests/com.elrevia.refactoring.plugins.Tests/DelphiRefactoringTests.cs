@@ -52,8 +52,11 @@ namespace com.elrevia.refactoring.plugins.Tests
 			"end;\r\n" +
 			"\r\n" +
 			"function TShape.Area: Double;\r\n" +
+			"var\r\n" +
+			"  Scale: Double;\r\n" +
 			"begin\r\n" +
-			"  Result := 0;\r\n" +
+			"  Scale := 2;\r\n" +
+			"  Result := Scale * Scale;\r\n" +
 			"end;\r\n" +
 			"\r\n" +
 			"procedure TCircle.Grow;\r\n" +

@@ -5,7 +5,6 @@ using com.elrevia.refactoring.plugins.searcher;
 using com.elrevia.refactoring.plugins.searcher.references;
 using com.elrevia.refactoring.plugins.util.sci;
 using com.elrevia.refactoring.service;
-using Block = com.elrevia.refactoring.blocks.Block;
 namespace com.elrevia.refactoring.plugins.introduce
 {
 	
@@ -63,7 +62,7 @@ namespace com.elrevia.refactoring.plugins.introduce
 			this.var = var;
 			this.searchResults = searchResults;
 			this.cls = SciTools.getLocalVarClass(var);
-			this.decl = new DeclarationSearcher().search(var);
+			this.decl = new DeclarationSearcher().search(var) as SciDeclarationStatement;
 			// When no declaration is found, the multiple-declaration and loop checks are skipped
 			// and the field is never forced static.
 			if (decl != null)
@@ -83,7 +82,7 @@ namespace com.elrevia.refactoring.plugins.introduce
 				}
 				SciMember containingMember = SciTools.getContainingMember(decl);
 				// A local inside a static member can only be reached through a static field.
-				this.shouldBeStaticField = containingMember != null && containingMember.SciProperties[SciElement.IsStatic];
+				this.shouldBeStaticField = containingMember != null && containingMember.SciProperties[SciProperty.IsStatic];
 			}
 		}
 		

@@ -20,15 +20,38 @@ namespace com.elrevia.refactoring.plugins.searcher
 
 		public virtual void search(SciExpression expr, SciCodeBlock scope)
 		{
+			if (!start(expr) || scope == null)
+				return;
+			processCodeBlock(scope);
+			sort();
+		}
+
+		/// <summary>
+		/// The occurrences in every member of a class.
+		/// </summary>
+		public virtual void search(SciExpression expr, SciClass scope)
+		{
+			if (!start(expr) || scope == null)
+				return;
+			processClass(scope);
+			sort();
+		}
+
+		private bool start(SciExpression expr)
+		{
 			found.Clear();
 			readElements.Clear();
 			changed = false;
 			sample = expr;
-			if (expr == null || scope == null)
-				return;
+			if (expr == null)
+				return false;
 			sampleText = normalize(expr);
 			collectReadElements(expr);
-			processCodeBlock(scope);
+			return true;
+		}
+
+		private void sort()
+		{
 			found.Sort(delegate(SciExpression a, SciExpression b) { return a.Positions.StartOffset.CompareTo(b.Positions.StartOffset); });
 		}
 
