@@ -4,6 +4,7 @@ using com.elrevia.refactoring.api;
 using com.elrevia.refactoring.plugins.delete;
 using com.elrevia.refactoring.plugins.inline;
 using com.elrevia.refactoring.plugins.introduce;
+using com.elrevia.refactoring.plugins.movemem;
 using com.elrevia.refactoring.plugins.rename;
 using Elrevia.Together.Refactoring.Platform;
 
@@ -27,6 +28,7 @@ namespace Elrevia.Together.Refactoring.Manager
             registrator.Register(new InlineVariable(), "3");
             registrator.Register(new SafeDelete(), "4");
             registrator.Register(new IntroduceAttribute(), "5");
+            registrator.Register(new ExtractInterface(), "6");
 
             Assembly dialogs = typeof(Elrevia.Together.Refactoring.Plugins.UI.InlineVariableDialog).Assembly;
             registrator.Register(typeof(RenameParameters), dialogs, dialogs.GetType(DIALOGS + "RenameDialog"));

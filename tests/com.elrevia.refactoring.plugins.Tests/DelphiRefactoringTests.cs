@@ -11,7 +11,6 @@ using Moq;
 using VFS;
 using Xunit;
 using com.elrevia.refactoring.api;
-using com.elrevia.refactoring.gate;
 using com.elrevia.refactoring.plugins.delete;
 using com.elrevia.refactoring.service;
 using com.elrevia.refactoring.service.ui;
@@ -79,10 +78,9 @@ namespace com.elrevia.refactoring.plugins.Tests
 			box.SetupSet(b => b.Message = It.IsAny<string>()).Callback((string text) => messages.Add(text));
 			ui.Setup(u => u.createMessageBox()).Returns(box.Object);
 			UiFactoryAccess.Factory = ui.Object;
-			// as the refactoring module's gate does
-			var gate = new Mock<SciGate>();
-			gate.Setup(g => g.getRootNamespace(It.IsAny<SciProject>())).Returns((SciProject p) => p.RootNamespace);
-			SciGateAccess.Gate = gate.Object;
+			// the refactoring module's gate to the model, as the module sets it at start
+			typeof(Elrevia.Together.Refactoring.Manager.I18nImpl).Assembly.GetType("Elrevia.Together.Refactoring.Manager.SciGateImpl")
+				.GetMethod("Init", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 		}
 
 		private SciProject open(string text)
@@ -102,6 +100,9 @@ namespace com.elrevia.refactoring.plugins.Tests
 			pp.Setup(p => p.Name).Returns("Project1");
 			pp.Setup(p => p.References).Returns(new List<PlatformReference>());
 			pp.Setup(p => p.GetService(typeof(IProjectParseManager))).Returns(new ProjectParseManager());
+			// as the program's project does when the IDE has no refactoring engine: a rename is accepted
+			pp.Setup(p => p.NotifyRename(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(),
+				It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>())).Returns(true);
 			file.Setup(f => f.Project).Returns(pp.Object);
 			var project = new DelphiProject(pp.Object);
 			project.EnsureProjectLoaded();
@@ -136,6 +137,29 @@ namespace com.elrevia.refactoring.plugins.Tests
 			Assert.DoesNotContain("Area", text);
 			Assert.Contains("procedure TShape.Draw;", text);
 			Assert.Empty(messages);
+		}
+
+		/// <summary>
+		/// Extract Interface into an interface of the unit that already has one of the methods:
+		/// the worker reports the duplicate as fatal and the preview's refactoring changes
+		/// nothing.
+		/// </summary>
+		[Fact]
+		public void ExtractInterfaceRefusesAMethodTheInterfaceHas()
+		{
+			string unit = Unit1.Replace("  TCircle = class(TShape)", "  IShape = interface\r\n    procedure Draw;\r\n  end;\r\n\r\n  TCircle = class(TShape)");
+			SciProject project = open(unit);
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+
+			run(new com.elrevia.refactoring.plugins.movemem.ExtractInterface(), member(project, "TShape", "Draw"));
+
+			Assert.Equal(Problem.Severity.FATAL, previewed.Problems.MaxSeverity);
+			Assert.False(previewed.canRefactor());
+			Assert.Equal(unit, file.Object.Text);
 		}
 
 		/// <summary>

@@ -104,7 +104,7 @@ namespace com.elrevia.refactoring.plugins.movemem
 		{
 		  // only Visual Basic has interfaces with methods qualified - otherwise
 		  // interface items are public
-		  if (!Language.Equals("vbnet"))
+		  if (!Project.Language.Equals("vbnet"))
 		  {
 			info.Visibility = Visibility.PUBLIC;
 		  }
@@ -125,9 +125,9 @@ namespace com.elrevia.refactoring.plugins.movemem
 			SciProperty vis = SciTools.getMinVisibility(ExtractParameters.Classes, Visibility.PUBLIC).SciProperty;
 			if (vis == Visibility.NONE.SciProperty)
 			{
-				if (newInterface.SciProperties.CanSet(SciProperty.ACCESS_RIGHT, false))
+				if (newInterface.SciProperties.CanSet(SciProperty.Public, false))
 				{
-					newInterface.SciProperties[SciProperty.ACCESS_RIGHT] = false;
+					newInterface.SciProperties[SciProperty.Public] = false;
 				}
 			}
 
@@ -195,10 +195,10 @@ namespace com.elrevia.refactoring.plugins.movemem
 				// visibility change.
 				foreach (SciAccessor accessor in ((SciCompoundMember) member).Accessors)
 				{
-					if (!accessor.SciProperties[SciProperty.ACCESS_RIGHT])
+					if (!accessor.SciProperties[SciProperty.Public])
 					{
 						// if old access is different from the one of the new abstract member
-						ChangesList.add(new com.elrevia.refactoring.plugins.changes.AccessorVisibilityChange(accessor, SciProperty.ACCESS_RIGHT));
+						ChangesList.add(new com.elrevia.refactoring.plugins.changes.AccessorVisibilityChange(accessor, SciProperty.Public));
 					}
 				}
 			}

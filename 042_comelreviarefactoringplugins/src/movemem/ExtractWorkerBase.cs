@@ -152,7 +152,7 @@ namespace com.elrevia.refactoring.plugins.movemem
 		  prepareMovingStatics(classes[0], par.ClassName, par.NamespaceName);
 
 		  // handle explicit implementations in C# through extractions
-		  if (classes[0].Kind == SciElementKind.INTERFACE_OR_TEMPLATE && "csharp".Equals(classes[0].Language))
+		  if (classes[0].Kind == SciElementKind.INTERFACE && "csharp".Equals(classes[0].Language))
 		  {
 			ExpImpChanger eic = new ExpImpChanger(this, classes[0], par.ClassName, par.NamespaceName);
 			eic.search();
@@ -423,7 +423,7 @@ namespace com.elrevia.refactoring.plugins.movemem
 	  /// </summary>
 	  protected internal virtual void processInheritance(SciClass sourceClass, SciClass ancestor)
 	  {
-		if (sourceClass.Kind == SciElementKind.INTERFACE_OR_TEMPLATE)
+		if (sourceClass.Kind == SciElementKind.INTERFACE)
 		{ // interface inheritance
 		  Changer.addInheritance(sourceClass, ancestor);
 		}

@@ -101,7 +101,7 @@ namespace com.elrevia.refactoring.plugins.movemem
 
 		  // A member counts as static when it is flagged static, or when it is a Delphi class
 		  // variable field whose type text is empty.
-		  if (member.SciProperties[SciProperty.STATIC] || member.Language.Equals("delphi") && member is SciField && member.SciProperties[SciProperty.VARIABLE_CLASS_MEMBER] && string.IsNullOrEmpty(((SciField) member).Type.GetCanonicalText()))
+		  if (member.SciProperties[SciProperty.STATIC] || member.Language.Equals("delphi") && member is SciField && member.SciProperties[SciProperty.ClassVar] && string.IsNullOrEmpty(((SciField) member).Type.GetCanonicalText()))
 		  {
 			ret.add(member);
 		  }
@@ -354,8 +354,8 @@ namespace com.elrevia.refactoring.plugins.movemem
 
 		  switch (kind)
 		  {
-			case SciElementKind.CLASS_OR_TEMPLATE:
-			case SciElementKind.STRUCT_OR_TEMPLATE:
+			case SciElementKind.Class:
+			case SciElementKind.Struct:
 			  // Only classes and structs that inherit from the source are inspected. Other kinds
 			  // are skipped.
 			  if (com.elrevia.refactoring.plugins.util.sci.SciUtil.isInheritor(cls, source, true))

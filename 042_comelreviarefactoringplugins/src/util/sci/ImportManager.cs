@@ -91,6 +91,56 @@ namespace com.elrevia.refactoring.plugins.util.sci
 			return null;
 		}
 
+		/// <summary>
+		/// Notes the namespaces of the classes member refers to (in its body too when
+		/// withBody), which the class it moves to will need.
+		/// </summary>
+		public virtual void collectUsages(SciMember member, bool withBody)
+		{
+			SciReferenceVisitor visitor = delegate(SciReference refer)
+			{
+				SciElement element = refer.ReferencedElement;
+				SciClass cls = element as SciClass ?? (element == null ? null : SciTools.getContainingClass(element));
+				if (cls != null && cls.ContainingNamespace != null)
+				{
+					string name = cls.ContainingNamespace.QualifiedName;
+					if (!string.IsNullOrEmpty(name) && !needed.Contains(name))
+						needed.Add(name);
+				}
+			};
+			if (member is SciScope && withBody)
+				((SciScope)member).VisitReferences(visitor);
+			else if (member is SciField && ((SciField)member).Type is SciReference)
+				visitor((SciReference)((SciField)member).Type);
+		}
+
+		/// <summary>
+		/// Adds to the file of destination the imports of the namespaces collected by
+		/// collectUsages that it lacks.
+		/// </summary>
+		public virtual void addImports(SciClass destination)
+		{
+			ImportManager present = new ImportManager();
+			present.collectImports(destination);
+			LanguageHelper helper = LanguageHelperAccess.getLanguageHelper(destination);
+			SciScope scope = destination.ContainingScope;
+			while (scope != null && !(scope is SciNamespaceDeclaration) && !(scope is SciFile))
+				scope = scope.ContainingScope;
+			if (scope == null)
+				return;
+			foreach (string name in needed)
+			{
+				if (present.same(name, present.ownNamespace) || present.isNamespaceImported(name))
+					continue;
+				int mode = helper.getDirectivePastingMode(name, destination.ContainingFile);
+				SciDirective directive = mode == 0 ? null : helper.createUsingDirective(name, destination.Project, mode);
+				if (directive != null)
+					((SciContainer)scope).Paste(directive, null, false);
+			}
+		}
+
+		private List<string> needed = new List<string>();
+
 		private bool same(string a, string b)
 		{
 			return string.Equals(a, b, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
