@@ -29,6 +29,7 @@ namespace Elrevia.Together.Refactoring.Manager
             registrator.Register(new SafeDelete(), "4");
             registrator.Register(new IntroduceAttribute(), "5");
             registrator.Register(new ExtractInterface(), "6");
+            registrator.Register(new ExtractSuperclass(), "7");
 
             Assembly dialogs = typeof(Elrevia.Together.Refactoring.Plugins.UI.InlineVariableDialog).Assembly;
             registrator.Register(typeof(RenameParameters), dialogs, dialogs.GetType(DIALOGS + "RenameDialog"));

@@ -76,7 +76,7 @@ namespace Elrevia.Together.Refactoring.Manager.Tests
 			module.OnPreload();
 
 			IRefactoring[] refactorings = RefactoringManager.Instance.getRefactoringList();
-			Assert.Equal(new[] { typeof(Rename), typeof(IntroduceVariable), typeof(InlineVariable), typeof(SafeDelete), typeof(IntroduceAttribute), typeof(com.elrevia.refactoring.plugins.movemem.ExtractInterface) },
+			Assert.Equal(new[] { typeof(Rename), typeof(IntroduceVariable), typeof(InlineVariable), typeof(SafeDelete), typeof(IntroduceAttribute), typeof(com.elrevia.refactoring.plugins.movemem.ExtractInterface), typeof(com.elrevia.refactoring.plugins.movemem.ExtractSuperclass) },
 				refactorings.Select(r => r.GetType()).ToArray());
 
 			var factory = (RefactoringDialogFactory)RefactoringManager.Instance;
@@ -94,7 +94,7 @@ namespace Elrevia.Together.Refactoring.Manager.Tests
 			Assert.NotNull(UiFactoryAccess.Factory);
 
 			var menus = (ActionExtensionProvider)loaded.Single();
-			Assert.Equal(8, menus.Actions.Length);
+			Assert.Equal(9, menus.Actions.Length);
 			Assert.Contains(menus.Actions, a => a is Elrevia.Together.Refactoring.Manager.Sfu.SfuAction);
 		}
 	}

@@ -163,6 +163,27 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Extract Superclass under the name of a class the unit has: the worker reports it as
+		/// fatal and the preview's refactoring changes nothing.
+		/// </summary>
+		[Fact]
+		public void ExtractSuperclassRefusesTheNameOfAClassThatIsThere()
+		{
+			string unit = Unit1.Replace("  TCircle = class(TShape)", "  TShapeBase = class\r\n  end;\r\n\r\n  TCircle = class(TShape)");
+			SciProject project = open(unit);
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+
+			run(new com.elrevia.refactoring.plugins.movemem.ExtractSuperclass(), member(project, "TShape", "Area"));
+
+			Assert.Equal(Problem.Severity.FATAL, previewed.Problems.MaxSeverity);
+			Assert.Equal(unit, file.Object.Text);
+		}
+
+		/// <summary>
 		/// Takes the parameters the refactoring hands to its dialog; the dialog is confirmed.
 		/// </summary>
 		private class Dialogs : RefactoringManager, RefactoringDialogFactory

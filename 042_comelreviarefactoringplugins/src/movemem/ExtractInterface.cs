@@ -18,7 +18,17 @@ namespace com.elrevia.refactoring.plugins.movemem
 
 		public override string Id => "ExtractInterface";
 
-		private string MenuItemName => I18n.getInstance().loadString("Extract.interface.menuitem.text");
+		protected virtual string MenuItemName => I18n.getInstance().loadString("Extract.interface.menuitem.text");
+
+		/// <summary>
+		/// The interface is named after the first class: TShape gives IShape.
+		/// </summary>
+		internal virtual ExtractWorkerBase createWorker(SciClass[] classes, SciMember[] members)
+		{
+			string name = classes[0].Name;
+			name = "I" + (name.Length > 1 && name[0] == 'T' ? name.Substring(1) : name);
+			return new ExtractInterfaceWorker(new ExtractInterfaceParameters(classes, members, name));
+		}
 
 		public override IAction getAction(RefactoringInvocationContext context)
 		{
@@ -69,12 +79,9 @@ namespace com.elrevia.refactoring.plugins.movemem
 
 			public override void actionPerformed()
 			{
-				// The interface is named after the first class: TShape gives IShape.
-				string name = classes[0].Name;
-				name = "I" + (name.Length > 1 && name[0] == 'T' ? name.Substring(1) : name);
 				try
 				{
-					enclosingInstance.run(new ExtractInterfaceWorker(new ExtractInterfaceParameters(classes, members, name)));
+					enclosingInstance.run(enclosingInstance.createWorker(classes, members));
 				}
 				catch (RefactoringException e)
 				{

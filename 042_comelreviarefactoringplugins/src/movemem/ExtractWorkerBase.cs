@@ -397,7 +397,7 @@ namespace com.elrevia.refactoring.plugins.movemem
 		  set
 		  {
 			// A non-template destination leaves this setter doing nothing.
-			if (value is SciTemplate)
+			if (value is SciTemplate && templateParams.Count > 0)
 			{
 			  SciTemplate templ = (SciTemplate) value;
 			  StringBuilder tmplArgText = new StringBuilder();

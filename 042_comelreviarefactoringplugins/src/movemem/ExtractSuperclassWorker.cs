@@ -1,0 +1,75 @@
+using Elrevia.SCI;
+using com.elrevia.refactoring.plugins.util.sci;
+using com.elrevia.refactoring.service;
+
+namespace com.elrevia.refactoring.plugins.movemem
+{
+	/// <summary>
+	/// Extracts selected members of a class into a new class that becomes its ancestor; the
+	/// new class takes the ancestor the class had.
+	/// </summary>
+	internal class ExtractSuperclassWorker : ExtractWorkerBase
+	{
+		public override string Name => I18n.getInstance().loadString("Extract.superclass.name");
+
+		public override string Description => I18n.getInstance().loadString("Extract.superclass.description", ClassesList);
+
+		internal ExtractSuperclassWorker(ExtractParameters parameters) : base(parameters)
+		{
+			foreach (SciClass cls in parameters.Classes)
+			{
+				if (SciTools.isInterface(cls))
+					throw new RefactoringException(I18n.getInstance().loadString("Extract.superclass.no.interface"));
+			}
+		}
+
+		public override ProblemList Problems
+		{
+			get
+			{
+				// The new class must not take the name of a class that is there.
+				if (tryFindDstClass() == null)
+					addConflict(new com.elrevia.refactoring.plugins.conflicts.PasteConflict(ExtractParameters.Classes[0], Project.FindNamespace(ExtractParameters.NamespaceName)));
+				ProblemList problems = base.Problems;
+				if (tryFindDstClass() != null)
+				{
+					string name = tryFindDstClass().QualifiedName;
+					problems.add(new Problem(Problem.Severity.FATAL, I18n.getInstance().loadString("Extract.superclass.exists", name), I18n.getInstance().loadString("Extract.superclass.exists", name)));
+				}
+				return problems;
+			}
+		}
+
+		public override bool checkParameters()
+		{
+			return base.checkParameters() && ExtractParameters.hasSelectedMembers();
+		}
+
+		/// <summary>
+		/// A private member moved up must stay reachable from the class it came from.
+		/// </summary>
+		protected internal override void adjustVisibility(MSInfo info)
+		{
+			if (info.Visibility.SciProperty == Visibility.PRIVATE.SciProperty || info.Visibility.SciProperty == Visibility.STRICT_PRIVATE.SciProperty)
+				info.Visibility = Project.Language.Equals("delphi") ? Visibility.DELPHI_PROTECTED : Visibility.PROTECTED;
+		}
+
+		protected internal override SciClass createDestinationClass()
+		{
+			SciClass source = ExtractParameters.Classes[0];
+			SciClass ancestor = null;
+			foreach (SciInheritance inheritance in source.Inheritances)
+			{
+				if (!inheritance.Implementation)
+				{
+					ancestor = ((SciReference) inheritance).ReferencedElement as SciClass;
+					break;
+				}
+			}
+			SciClass superclass = Changer.createClass(Project, ExtractParameters.ClassName, ExtractParameters.NamespaceName, false, SciProperty.Default, "");
+			if (ancestor != null)
+				Changer.changeAncestor(superclass, ancestor);
+			return superclass;
+		}
+	}
+}
