@@ -30,6 +30,8 @@ namespace Elrevia.Together.Refactoring.Manager
             registrator.Register(new IntroduceAttribute(), "5");
             registrator.Register(new ExtractInterface(), "6");
             registrator.Register(new ExtractSuperclass(), "7");
+            registrator.Register(new PullUp(), "8");
+            registrator.Register(new PushDown(), "9");
 
             Assembly dialogs = typeof(Elrevia.Together.Refactoring.Plugins.UI.InlineVariableDialog).Assembly;
             registrator.Register(typeof(RenameParameters), dialogs, dialogs.GetType(DIALOGS + "RenameDialog"));
@@ -39,6 +41,8 @@ namespace Elrevia.Together.Refactoring.Manager
             registrator.Register(typeof(InlineVariableParameters), dialogs, dialogs.GetType(DIALOGS + "InlineVariableDialog"));
             registrator.Register(typeof(DeleteParameters), dialogs, dialogs.GetType(DIALOGS + "SafeDeleteDialog"));
             registrator.Register(typeof(IntroduceAttributeParameters), dialogs, dialogs.GetType(DIALOGS + "IntroduceAttributeDialog"));
+            registrator.Register(typeof(PullUpParameters), dialogs, dialogs.GetType(DIALOGS + "PullUpDialog"));
+            registrator.Register(typeof(PushDownParameters), dialogs, dialogs.GetType(DIALOGS + "PushDownDialog"));
         }
     }
 }

@@ -76,7 +76,7 @@ namespace Elrevia.Together.Refactoring.Manager.Tests
 			module.OnPreload();
 
 			IRefactoring[] refactorings = RefactoringManager.Instance.getRefactoringList();
-			Assert.Equal(new[] { typeof(Rename), typeof(IntroduceVariable), typeof(InlineVariable), typeof(SafeDelete), typeof(IntroduceAttribute), typeof(com.elrevia.refactoring.plugins.movemem.ExtractInterface), typeof(com.elrevia.refactoring.plugins.movemem.ExtractSuperclass) },
+			Assert.Equal(new[] { typeof(Rename), typeof(IntroduceVariable), typeof(InlineVariable), typeof(SafeDelete), typeof(IntroduceAttribute), typeof(com.elrevia.refactoring.plugins.movemem.ExtractInterface), typeof(com.elrevia.refactoring.plugins.movemem.ExtractSuperclass), typeof(com.elrevia.refactoring.plugins.movemem.PullUp), typeof(com.elrevia.refactoring.plugins.movemem.PushDown) },
 				refactorings.Select(r => r.GetType()).ToArray());
 
 			var factory = (RefactoringDialogFactory)RefactoringManager.Instance;
@@ -89,12 +89,15 @@ namespace Elrevia.Together.Refactoring.Manager.Tests
 			Assert.Equal("SafeDeleteDialog", factory.createRefactoringDialog(new DeleteParameters(new SciElement[] { method.Object })).GetType().Name);
 			var file = new Mock<SciFile>();
 			file.Setup(f => f.Language).Returns("delphi");
+			cls.Setup(c => c.Members).Returns(new SciMember[0]);
+			cls.Setup(c => c.Inheritances).Returns(new SciInheritance[0]);
+			Assert.Equal("PullUpDialog", factory.createRefactoringDialog(new com.elrevia.refactoring.plugins.movemem.PullUpParameters(cls.Object, new SciMember[0])).GetType().Name);
 			Assert.Equal("IntroduceAttributeDialog", factory.createRefactoringDialog(new IntroduceAttributeParameters(file.Object, 0, 0)).GetType().Name);
 			Assert.NotNull(SfuEngine.getInstance());
 			Assert.NotNull(UiFactoryAccess.Factory);
 
 			var menus = (ActionExtensionProvider)loaded.Single();
-			Assert.Equal(9, menus.Actions.Length);
+			Assert.Equal(11, menus.Actions.Length);
 			Assert.Contains(menus.Actions, a => a is Elrevia.Together.Refactoring.Manager.Sfu.SfuAction);
 		}
 	}

@@ -184,6 +184,32 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Pull Up takes a method of a class into its ancestor (declaration and implementation);
+		/// Push Down takes it back into the class deriving from it.
+		/// </summary>
+		[Fact]
+		public void PullUpAndPushDownMoveAMethodThroughTheHierarchy()
+		{
+			SciProject project = open(Unit1);
+
+			run(new com.elrevia.refactoring.plugins.movemem.PullUp(), member(project, "TCircle", "Grow"));
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.InRange(text.IndexOf("procedure Grow;"), text.IndexOf("TShape = class"), text.IndexOf("TCircle = class"));
+			Assert.Contains("procedure TShape.Grow;", text);
+			Assert.DoesNotContain("TCircle.Grow", text);
+
+			run(new com.elrevia.refactoring.plugins.movemem.PushDown(), member(project, "TShape", "Grow"));
+
+			text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.InRange(text.IndexOf("procedure Grow;"), text.IndexOf("TCircle = class"), text.IndexOf("implementation"));
+			Assert.Contains("procedure TCircle.Grow;", text);
+			Assert.DoesNotContain("TShape.Grow", text);
+		}
+
+		/// <summary>
 		/// Takes the parameters the refactoring hands to its dialog; the dialog is confirmed.
 		/// </summary>
 		private class Dialogs : RefactoringManager, RefactoringDialogFactory
