@@ -215,6 +215,29 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void NamesInMethodBodiesResolveToTheirDeclarations()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+            SciElement color = shape.Fields.Cast<SciElement>().First(f => f.Name == "FColor");
+            SciElement area = shape.Methods.Cast<SciElement>().First(m => m.Name == "Area");
+            var uses = new List<string>();
+
+            // as a rename or a search for usages walks the references of the class's members
+            foreach (SciMember member in shape.Members)
+                member.VisitReferences(r =>
+                {
+                    if (r != null && (r.ReferencedElement == color || r.ReferencedElement == area))
+                        uses.Add(r.ReferencedElement.Name + "@" + ((SciObject)r).Positions.StartOffset);
+                });
+
+            Assert.Contains("FColor@" + Unit1.IndexOf("FColor = clRed"), uses);
+            Assert.Contains("FColor@" + Unit1.IndexOf("FColor := clBlue"), uses);
+            Assert.Contains("Area@" + Unit1.IndexOf("Area;"), uses);
+            Assert.Contains("Area@" + Unit1.IndexOf("Area < 1"), uses);
+        }
+
+        [Fact]
         public void ObjectAtPositionFindsTheMemberOrRoutineBodyUnderTheOffset()
         {
             SciProject project = Open(new Mock<PlatformFile>(), Unit1);

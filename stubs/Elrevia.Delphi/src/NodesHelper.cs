@@ -77,9 +77,12 @@ namespace Elrevia.Studio.Delphi
 			return Node.NameOf(node as Node);
 		}
 
+		/// <summary>The name of a node's type; a type name's type is the type it names.</summary>
 		public string GetNodeType(IDelphiNode node)
 		{
 			Node n = node as Node;
+			if (n != null && n.type == null && n.symbol != null && n.symbol.Kind == SymKind.Type)
+				return n.symbol.Name;
 			if (n == null || n.type == null)
 				return null;
 			return n.type.Name;

@@ -151,6 +151,7 @@ namespace Elrevia.Delphi.Parser.Internals
 			Accept('.');
 			At(unit, start);
 			LinkImplementations(unit);
+			new Binder(unit).Bind(iface.section, unit.implementationSection == null ? null : unit.implementationSection.section);
 			return unit;
 		}
 
@@ -199,6 +200,9 @@ namespace Elrevia.Delphi.Parser.Internals
 			result.comment = comment;
 			At(result, start);
 			LinkImplementations(result);
+			new Binder(result).Bind(decls, null);
+			if (body != null)
+				new Binder(result).BindGlobals(decls).BindBody(body, new Hashtable(StringComparer.OrdinalIgnoreCase), null);
 			return result;
 		}
 
@@ -2071,7 +2075,7 @@ namespace Elrevia.Delphi.Parser.Internals
 			return new SymType(SymKind.Type, "Integer");
 		}
 
-		static IEnumerable NamesOf(Node names)
+		internal static IEnumerable NamesOf(Node names)
 		{
 			ArrayList list = new ArrayList();
 			CollectNames(names, list);
@@ -2168,4 +2172,249 @@ namespace Elrevia.Delphi.Parser.Internals
 			return true;
 		}
 	}
+
+	/// <summary>
+	/// Names bound as the compiler binds them, for the resolver: the unit is a namespace symbol; its
+	/// types, routines and variables belong to it; a class's fields, methods and properties belong
+	/// to the class; a name in a routine body gets the symbol of the local, parameter, member or
+	/// unit declaration it names (looked up in that order), a name declared elsewhere one of its own.
+	/// </summary>
+	class Binder
+	{
+		readonly Symbol unitSymbol;
+		readonly Hashtable globals = new Hashtable(StringComparer.OrdinalIgnoreCase);
+		readonly Hashtable classes = new Hashtable(StringComparer.OrdinalIgnoreCase);	// class name -> members table
+		readonly Hashtable ancestors = new Hashtable(StringComparer.OrdinalIgnoreCase);	// class name -> ancestor name
+
+		internal Binder(CompiledNode file)
+		{
+			unitSymbol = new Symbol(SymKind.Namespace, Node.NameOf(file.name), SymFlags.None);
+		}
+
+		internal void Bind(NodeList iface, NodeList impl)
+		{
+			BindGlobals(iface);
+			BindGlobals(impl);
+			BindBodies(iface);
+			BindBodies(impl);
+		}
+
+		internal Binder BindGlobals(NodeList decls)
+		{
+			if (decls == null)
+				return this;
+			foreach (Node d in decls)
+			{
+				SectionNode section = d as SectionNode;
+				if (section != null)
+				{
+					foreach (Node n in section.nodes)
+					{
+						if (n is VariableNode || n is ConstNode)
+							foreach (Unresolved u in Parser.NamesOf(((NamedNode)n).name))
+								Declare(globals, u, unitSymbol, null);
+						else if (section.kind == Node.Kind.TypeSection && n is ScopedNode && ((ScopedNode)n).name != null)
+							BindType((ScopedNode)n);
+					}
+				}
+				MethodNode m = d as MethodNode;
+				if (m != null && m.name is Unresolved)
+				{
+					Symbol r = RoutineSymbol(m, unitSymbol, null);
+					if (!globals.ContainsKey(r.Name))
+						globals[r.Name] = r;
+				}
+			}
+			return this;
+		}
+
+		void BindType(ScopedNode type)
+		{
+			string name = Node.NameOf(type.name);
+			Symbol ts = new Symbol(SymKind.Type, name, SymFlags.None);
+			ts.Container = unitSymbol;
+			SymType tt = new SymType(SymKind.Type, name);
+			tt.Symbol = ts;
+			tt.Form = type is RecordNode ? TypeForm.RecordType : type is EnumNode ? TypeForm.EnumType : type is AggregateNode ? TypeForm.ObjectType : TypeForm.Unknown;
+			ts.SymType = tt;
+			Node last = type.name.kind == Node.Kind.Dot ? ((BinaryOp)type.name).right : type.name;
+			if (last.symbol == null)
+				last.symbol = ts;
+			globals[name] = ts;
+			AggregateNode agg = type as AggregateNode;
+			if (agg == null || agg.members == null)
+				return;
+			if (agg.typeList != null && agg.typeList.kind == Node.Kind.typeList)
+			{
+				Node first = ((BinaryOp)agg.typeList).left;
+				while (first != null && first.kind == Node.Kind.Comma)
+					first = ((BinaryOp)first).left;
+				ancestors[name] = Node.NameOf(first);
+			}
+			Hashtable members = new Hashtable(StringComparer.OrdinalIgnoreCase);
+			classes[name] = members;
+			foreach (Node section in agg.members)
+			{
+				NodeList list = section as NodeList;
+				if (list == null)
+					continue;
+				foreach (Node n in list)
+				{
+					if (n is FieldNode)
+						foreach (Unresolved u in Parser.NamesOf(((FieldNode)n).name))
+							Declare(members, u, ts, ((FieldNode)n).typeName);
+					else if (n is PropertyNode && ((PropertyNode)n).name is Unresolved)
+						Declare(members, (Unresolved)((PropertyNode)n).name, ts, ((PropertyNode)n).typeName);
+					else if (n is ConstNode)
+						Declare(members, (Unresolved)((ConstNode)n).name, ts, ((ConstNode)n).typeName);
+					else if (n is MethodNode && ((MethodNode)n).name != null)
+					{
+						Symbol r = RoutineSymbol((MethodNode)n, ts, tt);
+						if (!members.ContainsKey(r.Name))
+							members[r.Name] = r;
+					}
+				}
+			}
+		}
+
+		/// <summary>A declared name's symbol gets its owner; its type belongs to the owner's type, as the resolver reads it.</summary>
+		static void Declare(Hashtable scope, Unresolved u, Symbol owner, Node typeName)
+		{
+			if (u.symbol == null)
+				u.symbol = new Symbol(SymKind.Variable, u.name, SymFlags.None);
+			u.symbol.Container = owner;
+			if (typeName != null || owner.SymType != null)
+			{
+				u.symbol.SymType = new SymType(SymKind.Type, typeName == null ? null : Node.NameOf(typeName));
+				u.symbol.SymType.Container = owner.SymType;
+			}
+			scope[u.name] = u.symbol;
+		}
+
+		static Symbol RoutineSymbol(MethodNode m, Symbol owner, SymType ownerType)
+		{
+			Node last = m.name.kind == Node.Kind.Dot ? ((BinaryOp)m.name).right : m.name;
+			if (last.symbol != null)
+				return last.symbol;
+			SymKind kind = m is CtorNode ? SymKind.Constructor : m is DtorNode ? SymKind.Destructor : m.isProcedure ? SymKind.Procedure : SymKind.Function;
+			Symbol r = new Symbol(kind, Node.NameOf(last), SymFlags.None);
+			r.Container = owner;
+			r.SymType = m.type;
+			if (m.type != null)
+				m.type.Container = ownerType;
+			r.Data = m;
+			last.symbol = r;
+			if (m.parms != null)
+				foreach (FormalParamNode p in m.parms)
+					foreach (Symbol ps in p.paramSymbols)
+						ps.Container = r;
+			return r;
+		}
+
+		void BindBodies(NodeList decls)
+		{
+			if (decls == null)
+				return;
+			foreach (Node d in decls)
+			{
+				MethodNode m = d as MethodNode;
+				if (m == null || m.body == null || m.name == null)
+					continue;
+				// the declaration's symbol stands for its implementation
+				MethodNode decl = m.forwardnode as MethodNode ?? m;
+				Hashtable members = null;
+				Symbol routine;
+				if (m.name.kind == Node.Kind.Dot)
+				{
+					string owner = Node.NameOf(((BinaryOp)m.name).left);
+					members = classes[owner] as Hashtable;
+					Symbol ownerSymbol = globals[owner] as Symbol;
+					routine = decl != m && decl.name != null ? RoutineSymbol(decl, ownerSymbol, ownerSymbol == null ? null : ownerSymbol.SymType)
+						: RoutineSymbol(m, ownerSymbol, ownerSymbol == null ? null : ownerSymbol.SymType);
+					Node last = ((BinaryOp)m.name).right;
+					last.symbol = routine;
+					members = MembersWithAncestors(owner);
+				}
+				else
+					routine = RoutineSymbol(m, unitSymbol, null);
+				Hashtable locals = new Hashtable(StringComparer.OrdinalIgnoreCase);
+				MethodNode withParms = m.parms != null ? m : decl;
+				if (withParms.parms != null)
+					foreach (FormalParamNode p in withParms.parms)
+						foreach (Symbol ps in p.paramSymbols)
+						{
+							ps.Container = routine;
+							locals[ps.Name] = ps;
+						}
+				if (m.parms != null && withParms != m)
+					foreach (FormalParamNode p in m.parms)
+						foreach (Symbol ps in p.paramSymbols)
+							ps.Container = routine;
+				if (!m.isProcedure)
+				{
+					Symbol result = new Symbol(SymKind.FunctionResult, "Result", SymFlags.None);
+					result.Container = routine;
+					result.SymType = new SymType(SymKind.Type, m.returnType == null ? null : Node.NameOf(m.returnType.returnType));
+					result.SymType.Container = routine.SymType;
+					locals["Result"] = result;
+				}
+				if (m.body.declSections != null)
+					foreach (Node section in m.body.declSections)
+						if (section is SectionNode)
+							foreach (Node n in ((SectionNode)section).nodes)
+								if (n is VariableNode || n is ConstNode)
+									foreach (Unresolved u in Parser.NamesOf(((NamedNode)n).name))
+										Declare(locals, u, routine, null);
+				BindBody(m.body.statements, locals, members);
+			}
+		}
+
+		Hashtable MembersWithAncestors(string className)
+		{
+			Hashtable all = new Hashtable(StringComparer.OrdinalIgnoreCase);
+			for (string c = className; c != null && classes[c] != null && all.Count < 10000; c = ancestors[c] as string)
+			{
+				foreach (DictionaryEntry e in (Hashtable)classes[c])
+					if (!all.ContainsKey(e.Key))
+						all[e.Key] = e.Value;
+				if (String.Compare(c, ancestors[c] as string, true) == 0)
+					break;
+			}
+			return all;
+		}
+
+		internal void BindBody(Node body, Hashtable locals, Hashtable members)
+		{
+			if (body == null)
+				return;
+			Node.Visitor bind = null;
+			bind = delegate(Node n)
+			{
+				if (n == null)
+					return;
+				Unresolved u = n as Unresolved;
+				if (u != null)
+				{
+					if (u.symbol == null)
+						u.symbol = (locals[u.name] ?? (members == null ? null : members[u.name]) ?? globals[u.name]) as Symbol
+							?? new Symbol(SymKind.identifier_, u.name, SymFlags.None);
+					return;
+				}
+				if (n.kind == Node.Kind.Dot)
+				{
+					BinaryOp dot = (BinaryOp)n;
+					bind(dot.left);
+					// a member named after "Self." is the class's; one of another object is bound by its own name
+					Unresolved right = dot.right as Unresolved;
+					if (right != null && right.symbol == null)
+						right.symbol = (String.Compare(Node.NameOf(dot.left), "Self", true) == 0 && members != null ? members[right.name] as Symbol : null)
+							?? new Symbol(SymKind.identifier_, right.name, SymFlags.None);
+					return;
+				}
+				n.VisitChildren(bind);
+			};
+			bind(body);
+		}
+	}
+
 }
