@@ -81,6 +81,7 @@ namespace Elrevia.Studio.Host
         public void Start(string projectFile)
         {
             // Creating the host application registers the IDE's tool palette.
+            User32.Register();
             IInteropHostApplication application = InteropHostApplication.HostApplication;
             ElreviaIDE.ProjectServiceProvider = (project, type) => type == typeof(IProjectParseManager) ? new ProjectParseManager() : null;
             ElreviaIDE.AddService(typeof(IRefactoringRegistrar), registrar);
