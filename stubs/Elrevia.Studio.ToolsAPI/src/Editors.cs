@@ -169,9 +169,10 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                 editPos = new OTAEditPos((short)(charPos.CharIndex + 1), charPos.Line);
         }
 
-        /// <summary>The host shows no editor window: there is nothing to scroll or paint.</summary>
+        /// <summary>The host's editor tab shows the file with its caret at the cursor.</summary>
         public void MoveViewToCursor()
         {
+            ModuleServices.Instance.Shown(editor.FileName);
         }
 
         public void Paint()

@@ -74,6 +74,16 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             currentModule = module;
         }
 
+        /// <summary>Raised when a file is brought to the front (ShowFileName, an editor's Show): the host shows it.</summary>
+        public event Action<string> FileShown;
+
+        internal void Shown(string fileName)
+        {
+            Action<string> handler = FileShown;
+            if (handler != null)
+                handler(fileName);
+        }
+
         public IOTAProject ActiveProject
         {
             get { return mainProjectGroup != null ? mainProjectGroup.ActiveProject : null; }
@@ -337,10 +347,11 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                 handler(this, EventArgs.Empty);
         }
 
-        /// <summary>Makes this the current module (the host shows no editor window).</summary>
+        /// <summary>Makes this the current module; the host shows the file.</summary>
         public void ShowFileName(string fileName)
         {
             ModuleServices.Instance.SetCurrent(this);
+            ModuleServices.Instance.Shown(fileName);
         }
 
         /// <summary>Renames the module's files on disk (the form or header follows the unit).</summary>

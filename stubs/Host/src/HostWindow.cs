@@ -92,6 +92,7 @@ namespace Elrevia.Studio.Host
 
             interop = new TogetherInterop2();
             interop.SetHost(this);
+            ((ModuleServices)ElreviaIDE.ModuleServices).FileShown += ShowInEditor;
             WireIdeItems();
             BuildMenuBar();
             ShowPluginWindow(MODEL_VIEW, "Model View", delegate { return interop.GetModelView(); });
@@ -354,6 +355,21 @@ namespace Elrevia.Studio.Host
             ShowDockable(new InteropWindow(box, true), Path.GetFileName(module.FileName), module.FileName);
         }
 
+        /// <summary>A source file the plug-in brings to the front shows in its editor tab, the caret at the edit view's cursor.</summary>
+        private void ShowInEditor(string fileName)
+        {
+            if (interop.IsDiagramFile(fileName))
+                return;
+            OpenEditor(fileName);
+            TextBox box = ActiveEditor;
+            if (box == null)
+                return;
+            IOTAEditView view = ((SourceEditor)box.Tag).GetEditView(0);
+            OTAEditPos cursor = view.CursorPos;
+            box.SelectionStart = view.CharPosToPos(new OTACharPos((short)(cursor.Col - 1), cursor.Line));
+            box.SelectionLength = 0;
+        }
+
         /// <summary>The editor tab showing, if any.</summary>
         private TextBox ActiveEditor
         {
@@ -419,7 +435,14 @@ namespace Elrevia.Studio.Host
                 interop.NotifyDiagramActivated(id);
             }
             else if (editors.ContainsKey(id))
+            {
+                // The buffer may have changed while the tab was left (a refactoring, a formatting).
+                TextBox box = editors[id];
+                string text = ((SourceEditor)box.Tag).Text;
+                if (box.Text != text)
+                    box.Text = text;
                 MakeCurrent(id);
+            }
         }
 
         private void Deactivated(string id)
@@ -428,6 +451,14 @@ namespace Elrevia.Studio.Host
                 interop.NotifyModelViewDeactivated();
             else if (interop.IsDiagramFile(id))
                 interop.NotifyDiagramDeactivated(id);
+            else if (editors.ContainsKey(id))
+            {
+                // What the user typed goes to the buffer when he leaves the tab.
+                TextBox box = editors[id];
+                SourceEditor editor = (SourceEditor)box.Tag;
+                if (box.Text != editor.Text)
+                    editor.SetText(box.Text);
+            }
         }
 
         /// <summary>The file of the tab is the current module (opened as a module when it exists on disk).</summary>
