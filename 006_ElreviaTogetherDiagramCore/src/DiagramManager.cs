@@ -632,6 +632,11 @@ namespace Elrevia.Together.Diagram.Core {
         /// updated. Any exception ends processing of the whole delta and is only traced.
         /// </summary>
         private void ProcessDelta() {
+            // A change committed while a diagram is being built from the model (a reference
+            // collection loading its references) is taken in by that build, not by a nested update
+            // that would end the build's delta.
+            if (Update.DiagramUpdater.Instance.UpdateDelta != null)
+                return;
             try {
                 ModelDelta pChangedElements = ModelAccess.getInstance().getModelDelta();
 

@@ -85,9 +85,15 @@ namespace Elrevia.Together.Diagram.Core.Tests
 
 	class ClassViewmap : IViewmap
 	{
+		// Run once when the next shape is made (as a reference collection loading its references commits a model transaction).
+		public static Action OnCreate;
 		public Reference resolveContainer(Reference reference, IDiagramDrawing diagram) { return diagram.DiagramReference; }
 		public IDiagramElement createDiagramElement(Reference reference, IDiagramElement parent, string type)
 		{
+			Action once = OnCreate;
+			OnCreate = null;
+			if (once != null)
+				once();
 			Mock<IDiagramNode> node = new Mock<IDiagramNode>();
 			node.SetupAllProperties();
 			node.Setup(n => n.ElementReference).Returns(reference);
@@ -169,6 +175,20 @@ namespace Elrevia.Together.Diagram.Core.Tests
 			Assert.Same(rb, node.ElementReference);
 			Assert.Equal(2, drawing.RootDiagramNode.ElementContainer.getDiagramElements().Count);
 			Assert.Equal(new object[] { node }, added);
+		}
+
+		[Fact]
+		public void AModelChangeCommittedWhileADiagramIsBuiltLeavesTheBuildWhole()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			Entity b = myModel.createChildEntity("Class", null);
+			ReferenceCollection diagram = NewDiagram("c:\\p\\sixth.txvpck", a);
+			ClassViewmap.OnCreate = () => myModel.getTransactionHelper().ExecuteBatchProcess(data => diagram.addReference(b, null));
+
+			Open("c:\\p\\sixth.txvpck");
+
+			IDiagramDrawing drawing = myHost.Manager.getDiagram(diagram);
+			Assert.NotNull(drawing.getDiagramElement(diagram.FindReferenceForOrigin(a).getUniqueName().getID()));
 		}
 
 		[Fact]
