@@ -25,7 +25,7 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             "\r\n" +
             "  TPoint = record\r\n" +
             "    X: Integer;\r\n" +
-            "    Y: Integer;\r\n" +
+            "    Y: string;\r\n" +
             "  end;\r\n" +
             "\r\n" +
             "  TShape = class(TObject, IInterface)\r\n" +
@@ -223,8 +223,8 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             SciElement area = shape.Methods.Cast<SciElement>().First(m => m.Name == "Area");
             var uses = new List<string>();
 
-            // as a rename or a search for usages walks the references of the class's members
-            foreach (SciMember member in shape.Members)
+            // as a rename or a search for usages walks the references of the classes' members
+            foreach (SciMember member in shape.Members.Cast<SciMember>().Concat(Class(project, "Unit1.TPoint").Members.Cast<SciMember>()))
                 member.VisitReferences(r =>
                 {
                     if (r != null && (r.ReferencedElement == color || r.ReferencedElement == area))

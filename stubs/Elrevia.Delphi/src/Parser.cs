@@ -1120,6 +1120,7 @@ namespace Elrevia.Delphi.Parser.Internals
 			if (t == Scanner.TK_STRING)
 			{
 				Node name = ParseIdent();
+				name.symbol = new Symbol(SymKind.Type, Node.NameOf(name), Symbol.SYMF.NONE);
 				if (Accept('['))
 				{
 					Node len = ParseExpression();
