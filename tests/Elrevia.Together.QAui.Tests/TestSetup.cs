@@ -86,6 +86,8 @@ namespace Elrevia.Together.QAui.Tests
 		internal static SciProject Open(string text)
 		{
 			SciModelImpl.Init();
+			// as the program does at start: the Delphi language plugin registered with the model
+			Elrevia.SCI.Impl.Delphi.Delphi.Init();
 			Mock<PlatformFile> file = new Mock<PlatformFile>();
 			file.SetupProperty(f => f.Text, text);
 			file.Setup(f => f.FullName).Returns("Unit1.pas");
