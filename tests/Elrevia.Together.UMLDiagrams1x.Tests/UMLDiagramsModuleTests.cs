@@ -7,6 +7,7 @@ using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider;
+using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
@@ -86,13 +87,23 @@ namespace Elrevia.Together.UMLDiagrams1x.Tests
 				if (provider is IActionExtensionProvider)
 					foreach (IAction action in ((IActionExtensionProvider)provider).Actions)
 						registry.AddAction(action);
+			foreach (IExtensionProvider provider in myLoaded)
+				if (provider is IActionExtensionProvider)
+					foreach (IActionInfo info in ((IActionExtensionProvider)provider).ActionInfos)
+						try { registry.AddActionInfo(info); } catch (ArgumentNullException) { } // skipped, as 034's ActionManager does
 			return registry;
 		}
 
-		private static List<string> Offered(ActionRegistry registry, ActionUseArea area)
+		// The actions collected for an area; for a diagram's context menu, on the diagram itself.
+		private static List<string> Offered(ActionRegistry registry, ActionUseArea area, string diagram)
 		{
 			ActionContext context = new ActionContext();
 			context.SetParameter("$usearea", area);
+			if (diagram != null)
+			{
+				context.SetParameter("$diagramRegistrationClass", diagram);
+				context.SetParameter("$subject", Mock.Of<ReferenceCollection>(d => d.getPropertyValue("$registrationClass") == diagram));
+			}
 			return registry.GetActions(context, false).ConvertAll(a => a.Id);
 		}
 
@@ -101,12 +112,14 @@ namespace Elrevia.Together.UMLDiagrams1x.Tests
 		{
 			ActionRegistry registry = RegisterActions();
 
-			List<string> dialog = Offered(registry, ActionUseArea.InNewDiagramDialog);
+			List<string> dialog = Offered(registry, ActionUseArea.InNewDiagramDialog, null);
 			foreach (string id in new string[] {"$create_class_diagram", "$create_activity_diagram", "$create_statechart_diagram", "$create_component_diagram", "$create_deployment_diagram"})
 				Assert.Contains(id, dialog);
-			List<string> menu = Offered(registry, ActionUseArea.InDiagramContextMenu);
-			foreach (string id in new string[] {"$do_full_layout", "$save_as_image", "$print", "$shortcuts", "$create_component", "$create_node"})
+			// the context menu of a component diagram, as 006's DiagramContextMenu asks for it
+			List<string> menu = Offered(registry, ActionUseArea.None | ActionUseArea.PopupMenu, "Component Diagram");
+			foreach (string id in new string[] {"$do_full_layout", "$save_as_image", "$print", "$shortcuts", "$create_component"})
 				Assert.Contains(id, menu);
+			Assert.Contains("$create_activity", Offered(registry, ActionUseArea.None | ActionUseArea.PopupMenu, "Activity Diagram"));
 		}
 
 		[Fact]
