@@ -85,6 +85,7 @@ namespace Elrevia.Together.QAui.Tests
 		internal static SciProject Open(string text)
 		{
 			SciModelImpl.Init();
+			Elrevia.SCI.Impl.Delphi.Delphi.Init();
 			Mock<PlatformFile> file = new Mock<PlatformFile>();
 			file.SetupProperty(f => f.Text, text);
 			file.Setup(f => f.FullName).Returns("Unit1.pas");
