@@ -52,6 +52,7 @@ namespace Elrevia.Together.ModelView {
 						case SUPPORT_EVENTS.PROJECT_OPENED:
 							NotificationDispatcher.Instance.SubscribeToCategory(EVENT_CATEGORY.MODEL_CATEGORY, this);
 							myModelViewService.ModelTree.LoadConfig();
+							myModelViewService.ModelTree.Rebuild();
 							break;
 						case SUPPORT_EVENTS.PRE_PROJECT_CLOSE:
 							// Unsubscribed by Id before the tree is cleared, so no model change
