@@ -86,7 +86,9 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
 
         public IOTAFileWriter CreateWriter()
         {
-            return new FileWriter(Encoding.UTF8.GetBytes(Text), delegate(byte[] bytes) { SetText(Encoding.UTF8.GetString(bytes)); });
+            // As in the IDE, the buffer's last line break stays: a delete up to the end leaves it.
+            int kept = Text.EndsWith("\r\n") ? 2 : Text.EndsWith("\n") ? 1 : 0;
+            return new FileWriter(Encoding.UTF8.GetBytes(Text), kept, delegate(byte[] bytes) { SetText(Encoding.UTF8.GetString(bytes)); });
         }
 
         public int SubViewCount { get { return 1; } }
@@ -258,26 +260,28 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
     }
 
     /// <summary>
-    /// Rewrites a text: DeleteTo skips the original up to a byte position, Insert adds bytes, and
-    /// Close keeps the rest of the original and stores the result.
+    /// Rewrites a text: DeleteTo skips the original up to a byte position (never into its last kept
+    /// bytes), Insert adds bytes, and Close keeps the rest of the original and stores the result.
     /// </summary>
     public class FileWriter : IOTAFileWriter
     {
         private readonly byte[] original;
+        private readonly int kept;
         private readonly Action<byte[]> store;
         private readonly MemoryStream result = new MemoryStream();
         private int current;
         private bool closed;
 
-        internal FileWriter(byte[] original, Action<byte[]> store)
+        internal FileWriter(byte[] original, int kept, Action<byte[]> store)
         {
             this.original = original;
+            this.kept = kept;
             this.store = store;
         }
 
         public void DeleteTo(int position)
         {
-            current = Math.Max(current, Math.Min(position, original.Length));
+            current = Math.Max(current, Math.Min(position, original.Length - kept));
         }
 
         public void Insert(string text)
@@ -339,7 +343,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                 return editor.CreateWriter();
             fileName = DiskName(fileName);
             byte[] original = File.Exists(fileName) ? Encoding.UTF8.GetBytes(File.ReadAllText(fileName)) : new byte[0];
-            return new FileWriter(original, delegate(byte[] bytes) { File.WriteAllBytes(fileName, bytes); });
+            return new FileWriter(original, 0, delegate(byte[] bytes) { File.WriteAllBytes(fileName, bytes); });
         }
     }
 }
