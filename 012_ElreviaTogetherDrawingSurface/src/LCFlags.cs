@@ -38,7 +38,13 @@ namespace Elrevia.Together.DrawingSurface
         DRAGGABLE = 0x40,
         MULTISELECTABLE = 0x80,
         LC_COMPACT_ITEMS = 0x100,
-        LC_ADJUST_SHIFT_MOVE = 0x200
+        LC_ADJUST_SHIFT_MOVE = 0x200,
+        CLIP_AFTER_LAYOUT = None,
+        EXCEED_BOUNDS_ALLOWED_ON_ADD = ObjectsOutsideOwner,
+        RESIZE_ON_ADD = EnforceLayout,
+        INSETS = None,
+        AUTO = None,
+        CAN_FREE = ContainerFree
         
     }
 }

@@ -15,5 +15,6 @@ namespace Elrevia.Together.DrawingSurface
         CHANGE = CHANGED,
         SHAPE_CHANGED = CHANGED,
         STYLE_CHANGED = CHANGED,
+        POSITION_CHANGED = CHANGED,
     }
 }

@@ -14,5 +14,6 @@ namespace Elrevia.Together.Diagram.Basics.Diagram
         STANDALONE_UPDATE = LAYOUT,
         SYNCHRONOUS_UPDATE = DEFAULT,
         NOTIFY_ALWAYS = LAYOUT | SAVE_BOUNDS | SAVE_PROPERTIES,
+        Silent = NOTHING,
     }
 }

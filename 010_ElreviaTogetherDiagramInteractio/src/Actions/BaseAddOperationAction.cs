@@ -6,7 +6,6 @@ using Elrevia.Together.UMLDiagrams1x.Common.Actions;
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.DiagramInteraction.Util;
-using Elrevia.Together.OpenAPI3.Model.Elements.Factories;
 using Elrevia.Together.DiagramInteraction.Signature;
 using Elrevia.Together.InternalAPI.Util;
 
@@ -268,9 +267,9 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 			{
 				MetaInfo metaInf = ModelAccess.getInstance().getMetaInfo(objClass);
 				// Modules get no visibility property; all other parents default to public.
-				if (metaInf.TheMetaType != MetaTypeConstants.MODULE)
+				if (metaInf.TheMetaType != Elrevia.Together.OpenAPI3.ModuleManager.Basics.Constants.MC_MODULE)
 				{
-					AddElementPropertyToContext(context, PropertyConstants.VISIBILITY, VisibilityKey.PUBLIC);
+					AddElementPropertyToContext(context, PropertyConstants.VISIBILITY, Elrevia.Together.OpenAPI3.Properties.PropertiesValue.VisibilityType.PUBLIC);
 				}
 			}
 		}
@@ -317,7 +316,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 				{
 					// Reference equality on strings works here because C# == on string compares
 					// values.
-					if (parentEntity.getPropertyValue(PropertyConstants.LANGUAGE) == LanguageKey.CSHARP)
+					if (parentEntity.getPropertyValue(PropertyConstants.LANGUAGE) == Elrevia.Together.OpenAPI3.Properties.PropertiesValue.Language.CSHARP)
 					{
 						isApplicable = true;
 					}

@@ -2,7 +2,6 @@ using System;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.OpenAPI3.Model.Elements.Factories;
 using Elrevia.Together.UMLDiagrams1x.Common.Actions;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.DiagramInteraction.Util;
@@ -104,7 +103,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 			return result;
 		}
 		
-		protected Entity GetParentForCreate(Element subject)
+		protected static Entity GetParentForCreate(Element subject)
 		{
 			Entity entity = null;
 			// Creates the element in the package above the message's parent; throws if the subject

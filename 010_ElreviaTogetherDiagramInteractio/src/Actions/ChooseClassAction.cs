@@ -32,7 +32,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 				// Read but never used after this point.
 				System.String currentObjectTypeName = subject.getPropertyValue("$Instantiates");
 				System.String dialogTitle = ResourcesAccess.ResManager.CallerResourceProvider().GetString(INSTANTIATES_TITLE);
-				Elrevia.Together.InternalAPI.UI.Choosers.ElementChooser chooser = new InstantiatesClassChooser(null, subject, dialogTitle, TypeOfEntity.USER_DEFINED_TYPES);
+				Elrevia.Together.InternalAPI.UI.Choosers.ElementChooser chooser = new InstantiatesClassChooser(null, subject, dialogTitle, 15038);
 				if (chooser.ShowDialog(IdeService.Instance.MainIDEWindow) == System.Windows.Forms.DialogResult.OK)
 				{
 					// Pressing Cancel or choosing nothing leaves the object unchanged.

@@ -9,13 +9,9 @@ using Elrevia.Together.InternalAPI.UI.Choosers;
 using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.DiagramInteraction.Util;
 using Elrevia.Together.InternalAPI.Util;
-using Elrevia.Together.OpenAPI3.UI.Choosers;
 using Elrevia.Together.InternalAPI.UI.Trees;
-using Elrevia.Together.InternalAPI.Resources;
-using Elrevia.Together.DiagramClass.UI;
 using Elrevia.Together.OpenAPI3.ModelView;
 using Elrevia.Together.DiagramInteraction.Signature;
-using Elrevia.Together.InternalAPI.UI.AppFrames;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Enums;
@@ -52,7 +48,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
         private void CustomInitializeComponent(Entity operation)
         {
 
-            ModelTree.SortType = Elrevia.Together.OpenAPI3.Config.ModelViewSortType.INSERT_ORDER;
+            ModelTree.SortType = Elrevia.Together.OpenAPI3.Config.ModelViewSortType.None;
 
             this.Text = ResourcesAccess.ResManager.CallerResourceProvider().GetString("chooseopertaion.dialog.title");
             HelpKeyword = 15038;

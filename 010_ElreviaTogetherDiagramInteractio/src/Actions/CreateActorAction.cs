@@ -1,6 +1,6 @@
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.OpenAPI3.Actions.ActionsAccess;
+using static Elrevia.Together.OpenAPI3.Actions.ActionsAccess;
 
 namespace Elrevia.Together.DiagramInteraction.Actions
 {

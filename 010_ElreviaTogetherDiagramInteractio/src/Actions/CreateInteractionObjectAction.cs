@@ -1,10 +1,9 @@
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.OpenAPI3.Actions;
-using Elrevia.Together.OpenAPI3.Actions.ActionsAccess;
+using static Elrevia.Together.OpenAPI3.Actions.ActionsAccess;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.Services;
 
 using Elrevia.Together.DiagramInteraction.Util;
 

@@ -2,15 +2,11 @@ using System;
 
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.OpenAPI3.Actions.ActionsAccess;
+using static Elrevia.Together.OpenAPI3.Actions.ActionsAccess;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.Common.API3;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.View.Elements;
-using Elrevia.Together.OpenAPI3.View.Relationships;
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.Diagram.Basics.Diagram;
-using Elrevia.Together.UMLDiagrams1x.Common.Modifiers;
 using Elrevia.Together.DiagramInteraction.Util;
 
 

@@ -2,11 +2,10 @@ using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.OpenAPI3.Actions;
-using Elrevia.Together.OpenAPI3.Common.API3;
+using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
-using Elrevia.Together.OpenAPI3.Services;
 
 using Elrevia.Together.DiagramInteraction.Util;
 

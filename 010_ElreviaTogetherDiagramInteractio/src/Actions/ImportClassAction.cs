@@ -5,10 +5,8 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 
     using Elrevia.Together.Diagram.Basics.Actions;
     using Elrevia.Together.DiagramInteraction.Util;
-    using Elrevia.Together.Model.Basics;
     using Elrevia.Together.OpenAPI3.Actions;
     using Elrevia.Together.OpenAPI3.Actions.Utils;
-    using Elrevia.Together.OpenAPI3.Diagram2.Shapes;
     using Elrevia.Together.OpenAPI3.Model.Elements;
 
     /// <summary>

@@ -382,7 +382,8 @@ namespace Elrevia.Together.DiagramInteraction.Actions
             return new CreateCollaborationDiagramAction(new AbstractAction.ActionInitializer("$create_collaboration_diagram", ActionKind.TRIGGER, actionUIDescriptor)
             {
                 UseAreas = {
-                    ActionUseArea.MODEL_TREE
+                    ActionUseArea.MODEL_TREE,
+                    ActionUseArea.NodesAndEdges
                 },
                 Subjects = {
                     "rc:Namespace",
@@ -402,7 +403,8 @@ namespace Elrevia.Together.DiagramInteraction.Actions
             return new CreateSequenceDiagramAction(new AbstractAction.ActionInitializer("$create_sequence_diagram", ActionKind.TRIGGER, actionUIDescriptor)
             {
                 UseAreas = {
-                    ActionUseArea.MODEL_TREE
+                    ActionUseArea.MODEL_TREE,
+                    ActionUseArea.NodesAndEdges
                 },
                 Subjects = {
                     "rc:Namespace",

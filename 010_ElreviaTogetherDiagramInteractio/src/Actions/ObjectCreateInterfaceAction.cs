@@ -21,7 +21,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 			bool result = false;
 			if (base.IsApplicable(context))
 			{
-				Element element = GetRealSubject(context);
+				Entity element = GetRealSubject(context);
 				// No enclosing project hides the action.
 				Entity prj = ModelSearchHelper.FindParentByMetaclass(element, new System.String[]{"Project"});
 				if (prj != null)

@@ -3,7 +3,6 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
-using Elrevia.Together.Diagram.Basics.Interfaces;
 
 namespace Elrevia.Together.DiagramInteraction.Actions
 {

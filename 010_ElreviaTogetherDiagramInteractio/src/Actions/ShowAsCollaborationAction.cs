@@ -5,7 +5,6 @@ using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.Diagram.Basics.Diagram;
-using Elrevia.Together.Diagram.Basics.Interfaces;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.InternalAPI.IDEInterop;
 

@@ -545,7 +545,7 @@ namespace Elrevia.Together.DiagramInteraction.Shapes
                 this.willChange();
                 mySynchronization = value;
                 this.setDecoration();
-                this.changed(ChangeFlags.RESIZED);
+                this.changed(EventCategory.SIZE);
             }
             get { return mySynchronization; }
         }

@@ -5,7 +5,6 @@ using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.DiagramExtensions.Layout;
 using Elrevia.Together.DrawingSurface.Util;
 using System.Collections.Generic;
-using Elrevia.Together.DiagramClass.Layout;
 
 namespace Elrevia.Together.DiagramInteraction.Layout
 {

@@ -243,7 +243,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
         this.convertBooleanProperty(message, "@Creation");
         this.convertBooleanProperty(message, "@Destruction");
         this.convertSynchronizationProperty(message);
-        Elrevia.Together.OpenAPI3.Model.Elements.Reference messageRef = refColl.FindReferenceForOrigin((Elrevia.Together.OpenAPI3.Model.Elements.Element)message);
+        Elrevia.Together.OpenAPI3.Model.Elements.Reference messageRef = refColl.FindReferenceForOrigin(message);
         // Link points move only when the message has a reference. The enum and boolean conversions
         // above apply either way.
         if (messageRef != null) {
@@ -260,18 +260,18 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
                 Elrevia.Together.OpenAPI3.Model.Elements.Entity activation = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
                 // This is a provisional number. recoverActivationOrderNumbers replaces it after
                 // all chains are walked.
-                int activationNumber = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetAvailableActivationOrder((Elrevia.Together.OpenAPI3.Model.Elements.Element)((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).getParent());
+                int activationNumber = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetAvailableActivationOrder(((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).getParent());
                 ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)activation).setPropertyValue("@OrderNumber", activationNumber.ToString());
-                Elrevia.Together.OpenAPI3.Model.Elements.Reference activationRef = refColl.FindReferenceForOrigin((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation);
+                Elrevia.Together.OpenAPI3.Model.Elements.Reference activationRef = refColl.FindReferenceForOrigin(activation);
                 this.convertNodeToNewFormat(activation, activationRef);
             } else {
                 ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).setPropertyValue("@ChainNumber", (string)null);
             }
 
             Elrevia.Together.OpenAPI3.Model.Elements.Entity ent = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
-            int number = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetAvailableActivationOrder((Elrevia.Together.OpenAPI3.Model.Elements.Element)((Elrevia.Together.OpenAPI3.Model.Elements.Element)ent).getParent());
+            int number = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetAvailableActivationOrder(((Elrevia.Together.OpenAPI3.Model.Elements.Element)ent).getParent());
             ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)ent).setPropertyValue("@OrderNumber", number.ToString());
-            Elrevia.Together.OpenAPI3.Model.Elements.Reference entRef = refColl.FindReferenceForOrigin((Elrevia.Together.OpenAPI3.Model.Elements.Element)ent);
+            Elrevia.Together.OpenAPI3.Model.Elements.Reference entRef = refColl.FindReferenceForOrigin(ent);
             this.convertNodeToNewFormat(ent, entRef);
             ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)ent).setPropertyValue("@PredecessorUin", ((Elrevia.Together.OpenAPI3.Model.Elements.Element)message).getUniqueName().getUin());
             // Messages starting from this activation are walked in sorted order, so nested calls

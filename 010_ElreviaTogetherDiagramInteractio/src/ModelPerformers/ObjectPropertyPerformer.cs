@@ -1,15 +1,12 @@
 using System;
 using Elrevia.Together.DesignModel.DSModel;
-using Elrevia.Together.DesignModel.DSModel.DSUtils;
-using Elrevia.Together.DesignModel.DSModel.Objects;
-using Elrevia.Together.DiagramClass.DiagramEditor.Actions;
+using static Elrevia.Together.DesignModel.DSModel.DSUtils;
 using Elrevia.Together.DiagramInteraction.Util;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.InternalAPI.Util.Persistence;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
-using Elrevia.Together.OpenAPI3.Model.Extension.Plugin;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Utils.Properties;
 using Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers;

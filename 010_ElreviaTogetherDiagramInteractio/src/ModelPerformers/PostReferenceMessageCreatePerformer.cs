@@ -4,7 +4,6 @@ using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.ModelBasics.BasicPerformers;
 using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Property;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 
 namespace Elrevia.Together.DiagramInteraction.ModelPerformers

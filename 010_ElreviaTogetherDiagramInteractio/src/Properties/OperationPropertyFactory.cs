@@ -1,12 +1,11 @@
 using Elrevia.Together.OpenAPI3.Inspector.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Utilities;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.DiagramInteraction.Util;
 using System;
 using System.Windows.Forms;
 using Elrevia.Together.OpenAPI3.Inspector;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 namespace Elrevia.Together.DiagramInteraction.Properties {
     /// <summary>

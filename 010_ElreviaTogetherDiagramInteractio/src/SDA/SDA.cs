@@ -4,9 +4,9 @@ using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Utils.Batch;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using Elrevia.Together.OpenAPI3.SCI;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.SCI;
-using Elrevia.SCI.JavaHelper;
 using Elrevia.Together.OpenAPI3.SDA;
 using Elrevia.Together.OpenAPI3.SDA.Events;
 

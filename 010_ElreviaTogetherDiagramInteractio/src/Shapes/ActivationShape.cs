@@ -189,7 +189,7 @@ namespace Elrevia.Together.DiagramInteraction.Shapes
             {
                 get
                 {
-                    return getOwner() as ActivationShape;
+                    return Owner as ActivationShape;
                 }
             }
 

@@ -13,7 +13,6 @@ using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.ShapeLayout;
 using Elrevia.Together.Diagram.Basics.Diagram.Tools;
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.Diagram.Basics.Diagram.Shapes.Anchor;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
 using Elrevia.Together.OpenAPI3.SDA;

@@ -2,13 +2,9 @@ using System.Collections;
 using System.Windows.Forms;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
-using Elrevia.Together.Diagram.Basics.Diagram.Factories;
 using Elrevia.Together.Diagram.Basics.Diagram.Tools;
-using Elrevia.Together.Diagram.Shared.Diagram;
 using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.DiagramClass.Diagram.Shapes;
-using Elrevia.Together.InternalAPI.Model.Elements;
-using Elrevia.Together.Diagram.OpenAPIExtensions;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 //-- UML 1.x ---
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;

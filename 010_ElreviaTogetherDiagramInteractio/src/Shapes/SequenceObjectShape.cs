@@ -24,6 +24,8 @@ namespace Elrevia.Together.DiagramInteraction.Shapes {
   /// SequenceObjectShape represents ObjectNodes and SMObjectNodes from Sequence diagrams in TogetherJ.
   /// </summary>
   public class SequenceObjectShape : LayoutableContainerTopShape {
+    // What a change of the object's state (active, constructed) repaints and lays out again.
+    private const int changeFlags = EventCategory.BOUNDS | EventCategory.STYLE;
 
     public const int headWidth = 50;
     public const int headHeight = 40;
@@ -251,7 +253,7 @@ namespace Elrevia.Together.DiagramInteraction.Shapes {
 
       // Whole-shape gradients copy the head's gradient settings onto every child except links;
       // otherwise the gradient state is cancelled on them.
-      if (myHead.Style.GradientOn && BackgroundAreaValue == ViewMapEntity.BG_WHOLESHAPE) {
+      if (myHead.Style.GradientOn && BackgroundAreaValue == Elrevia.Together.OpenAPI3.Properties.PropertiesValue.GradientArea.WHOLE_SHAPE) {
         foreach (IDiagramElement e in getDiagramElements()) {
           if (e is IDiagramLink)
             continue;
@@ -307,7 +309,7 @@ namespace Elrevia.Together.DiagramInteraction.Shapes {
           // tailTopInset (18) pixels below the head.
           Insets ins = isConstructed ? new Insets(0, 0, 0, 0) : new Insets(tailTopInset, 0, 0, 0);
           myTail.DefaultContainer.Insets = ins;
-          myTail.changed(ChangeFlags.GEOMETRY);
+          myTail.changed(EventCategory.BOUNDS);
           changed(changeFlags);
         }
       }
@@ -321,7 +323,7 @@ namespace Elrevia.Together.DiagramInteraction.Shapes {
         if (isDestructed != value) {
           isDestructed = value;
           myCross.Visible = isDestructed;
-          changed(ChangeFlags.GEOMETRY);
+          changed(EventCategory.BOUNDS);
         }
       }
     }
@@ -365,7 +367,7 @@ namespace Elrevia.Together.DiagramInteraction.Shapes {
           Rectangle inner = DisplayBox;
           // With caption backgrounds only the band down to the name label bottom plus LAYOUT_GAP
           // is filled, not the whole head.
-          if (myOwner.BackgroundAreaValue == BG_CAPTION || myOwner.BackgroundAreaValue == BG_CAPTIONANDCOMP) {
+          if (myOwner.BackgroundAreaValue == Elrevia.Together.OpenAPI3.Properties.PropertiesValue.GradientArea.CAPTION || myOwner.BackgroundAreaValue == Elrevia.Together.OpenAPI3.Properties.PropertiesValue.GradientArea.CAPTION_COMPARTMENTS) {
             inner = new Rectangle(inner.X, inner.Y, inner.Width, myOwner.NameLabelShape.DisplayBox.Bottom - inner.Y + TopShape.LAYOUT_GAP);
           }
           return inner;

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Collections;
 using System.Collections.Specialized;
 
+using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 

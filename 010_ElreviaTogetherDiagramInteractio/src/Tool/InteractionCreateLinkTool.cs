@@ -7,8 +7,6 @@ using Elrevia.Together.OpenAPI3.Commands;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.Diagram.Basics.Actions;
-using Elrevia.Together.OpenAPI3.Commands.Undoable.Basics;
-using Elrevia.Together.OpenAPI3.Model.Diagrams;
 using Elrevia.Together.DiagramInteraction.Util;
 using Elrevia.Together.OpenAPI3;
 using Elrevia.Together.DiagramInteraction.Actions;

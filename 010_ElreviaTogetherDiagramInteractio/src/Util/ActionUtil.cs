@@ -244,6 +244,14 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			}
 		}
 
+		/// <summary>
+		/// The signature of a source-code operation, as its language's helper makes it.
+		/// </summary>
+		private static string GetSciOperationSignature(Entity entity)
+		{
+			return SignatureProcessor.Instance.GetOperationSignature(entity, true, true);
+		}
+
 		public static bool IsValidTemplate(string template)
 		{
 			bool result = false;
@@ -342,7 +350,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		/// <param name="objectElement">  </param>
 		public static void RebindMessages(Entity objectElement, Entity clazz)
 		{
-			System.Collections.Generic.List<Entity> messages=(InteractionModelUtil.CollectMessagesToObject(objectElement));
+			System.Collections.IList messages=(InteractionModelUtil.CollectMessagesToObject(objectElement));
 			foreach(Entity message in messages) 
 			{
 				if (message != null && !((Element)message).isDeleted())
@@ -401,7 +409,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			bool presetForAll = false;
 			bool savetext = false;
 			bool cancel = false;
-			System.Collections.Generic.List<Entity> lst=InteractionModelUtil.CollectMessagesToObject(entity);
+			System.Collections.IList lst=InteractionModelUtil.CollectMessagesToObject(entity);
 			foreach(Entity message in lst)
 			{
 				if (message != null && !((Element)message).isDeleted())

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Drawing;
 using Elrevia.Together.Diagram.Basics.Diagram;
-using Elrevia.Together.DiagramExtensions.Util.Spatial;
 using Elrevia.Together.DiagramInteraction.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
 using Elrevia.Together.DrawingSurface.Shapes;

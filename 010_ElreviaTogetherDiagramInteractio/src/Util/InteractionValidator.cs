@@ -124,7 +124,7 @@ public class InteractionValidator
 		Elrevia.Together.OpenAPI3.Model.Elements.Entity anchor = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)branchedMessage).getModel().findElement(((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)branchedMessage).getPropertyValue("@branchingAnchorUid")) as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
 		if (anchor == null || !((object)interactionContainer).Equals(Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetInteractionContainer(anchor)))
 		{
-			Elrevia.Together.OpenAPI3.Model.Elements.Entity sourceObject = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)branchedMessage).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity)!, "Object", FindBranched: false);
+			Elrevia.Together.OpenAPI3.Model.Elements.Entity sourceObject = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)branchedMessage).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity)!, "Object", false);
 			global::System.Collections.IList messages = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.CollectMessagesFromParent(sourceObject);
 			foreach (Elrevia.Together.OpenAPI3.Model.Elements.Entity message in messages)
 			{
@@ -160,7 +160,7 @@ public class InteractionValidator
 		Elrevia.Together.OpenAPI3.Model.Elements.Entity source = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)branchedMessage).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
 		Elrevia.Together.OpenAPI3.Model.Elements.Entity anchor = Elrevia.Together.DiagramInteraction.Util.InteractionValidator.FindRealAnchorAndCorrectProperties(branchedMessage, interactionContainer, oldUinMessages);
 		Elrevia.Together.OpenAPI3.Model.Elements.Entity anchorSource = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)anchor).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
-		Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.BranchActivation(anchorSource, source, FolowOnto: false);
+		Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.BranchActivation(anchorSource, source, false);
 	}
 
 	public static void validateReferences(Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl)
@@ -555,10 +555,10 @@ public class InteractionValidator
 		/// </summary>
 		private int GetCommonParticipants(Elrevia.Together.OpenAPI3.Model.Elements.Reference ref1, Elrevia.Together.OpenAPI3.Model.Elements.Reference ref2)
 		{
-			Elrevia.Together.OpenAPI3.Model.Elements.Reference sourceObject1 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)ref1).Source as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", FindBranched: false);
-			Elrevia.Together.OpenAPI3.Model.Elements.Reference destinationObject1 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)ref1).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", FindBranched: false);
-			Elrevia.Together.OpenAPI3.Model.Elements.Reference sourceObject2 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)ref2).Source as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", FindBranched: false);
-			Elrevia.Together.OpenAPI3.Model.Elements.Reference destinationObject2 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)ref2).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", FindBranched: false);
+			Elrevia.Together.OpenAPI3.Model.Elements.Reference sourceObject1 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)ref1).Source as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", false);
+			Elrevia.Together.OpenAPI3.Model.Elements.Reference destinationObject1 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)ref1).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", false);
+			Elrevia.Together.OpenAPI3.Model.Elements.Reference sourceObject2 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)ref2).Source as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", false);
+			Elrevia.Together.OpenAPI3.Model.Elements.Reference destinationObject2 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)ref2).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", false);
 			if ((object)sourceObject1 == sourceObject2)
 			{
 				return S1S2;

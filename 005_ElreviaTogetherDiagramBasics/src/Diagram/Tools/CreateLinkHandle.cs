@@ -521,7 +521,8 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
             TOP = TOP_LEFT,
             LEFT = TOP_LEFT,
             ZERO = CENTER,
-            Dynamic = CENTER
+            Dynamic = CENTER,
+            ALONG_BORDER = CENTER
         }
         public enum Position {
             NONE,

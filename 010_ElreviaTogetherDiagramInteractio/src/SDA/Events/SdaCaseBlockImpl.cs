@@ -1,5 +1,4 @@
 using System;
-using Elrevia.Together.InternalAPI.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.SDA;
 using Elrevia.Together.OpenAPI3.SDA.Events;

@@ -66,6 +66,21 @@ namespace Elrevia.Together.DiagramInteraction.Signature
 			return helper != null && helper.IsValidSignature(signature, clazz);
 		}
 
+		/// <summary>
+		/// Asked by the in-place and property editors before they set a message's operation text:
+		/// empty text (unbinding) and a quoted template pass, any other text must be a signature
+		/// the element's helper accepts.
+		/// </summary>
+		public bool CanSetSignatureUI(Entity link, string signature)
+		{
+			string text = signature == null ? "" : signature.Trim();
+			if (text.Length == 0 || (text.Length > 2 && text.StartsWith("'") && text.EndsWith("'")))
+			{
+				return true;
+			}
+			return IsValidSignature(signature, link);
+		}
+
 		public Entity FindMethod(string originalSignature, Entity clazz)
 		{
 			ISignatureHelper helper = GetHelper(clazz);

@@ -1,0 +1,46 @@
+using System;
+using Elrevia.Together.OpenAPI3.Actions;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.Diagram.Basics.Actions;
+using Elrevia.Together.OpenAPI3.Actions.Utils;
+using Elrevia.Together.OpenAPI3.Model.Utils;
+using Elrevia.Together.DiagramInteraction.Util;
+
+namespace Elrevia.Together.DiagramInteraction.Actions
+{
+	/// <summary>
+	/// Unbinds a message from its operation; the message keeps the operation's signature as text.
+	/// </summary>
+	public class UnlinkOperationAction : BaseDiagramAction
+	{
+		public UnlinkOperationAction(ActionInitializer initializer)
+			: base(initializer)
+		{
+		}
+
+		public override bool CanApply(IActionContext context)
+		{
+			Entity link = base.GetRealSubject(context);
+			return link != null && !System.Boolean.TrueString.Equals(((PropertyMap)link).getPropertyValue("$ReadOnly"))
+				&& ActionUtil.FindBindedOperation(link) != null;
+		}
+
+		public override bool Apply(IActionContext context)
+		{
+			Entity link = base.GetRealSubject(context);
+			if (link != null)
+			{
+				// A template value drops the dependency link to the operation (MessagePropertyPerformer).
+				string template = ActionUtil.GetTemplate(((PropertyMap)link).getPropertyValue("@Operation"));
+				try
+				{
+					((PropertyMap)link).setPropertyValue("@Operation", template);
+				}
+				catch (VetoException)
+				{
+				}
+			}
+			return true;
+		}
+	}
+}
