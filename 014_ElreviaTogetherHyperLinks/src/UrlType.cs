@@ -32,5 +32,8 @@ namespace Elrevia.Together.HyperLinks
 		FILE = 3,
 		File = FILE,
 		Web = HTTP,
+		URLToElement = ELEMENT,
+		URLExternal = HTTP,
+		URLToFile = FILE,
 	}
 }

@@ -17,7 +17,7 @@ namespace Elrevia.Together.XMIExchange
 		{
 		}
 
-		public virtual void Install()
+		public override void OnInstall()
 		{
 			ExtensionManagerAccess.Manager.Load(new XMIActionsExtensionProvider(GROUP));
 		}
@@ -32,7 +32,7 @@ namespace Elrevia.Together.XMIExchange
 			// The XMIManager is created before any provider is loaded.
 			new XMIManager();
 
-			// Install loads the actions provider as well, so a host that calls both Install and
+			// OnInstall loads the actions provider as well, so a host that calls both OnInstall and
 			// OnLoad loads the actions twice.
 			ExtensionManagerAccess.Manager.Load(new XMIActionsExtensionProvider(GROUP));
 			ExtensionManagerAccess.Manager.Load(new XMIImportHandlersProvider(GROUP));

@@ -521,6 +521,7 @@ namespace Elrevia.SCI {
         Property_Let,
         Procedure,
         Property,
+        SEK_PROPERTY = Property,
         Indexer,
 
         Event_Add,

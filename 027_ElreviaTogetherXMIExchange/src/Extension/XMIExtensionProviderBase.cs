@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using ExtensionProvider = Elrevia.Together.OpenAPI3.ModuleManager.Basics.ExtensionProvider;
 using IRegistryItemDescriptor = Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider.IRegistryItemDescriptor;
-using Reader = Elrevia.Together.XMIExchange.util.XMIReader;
 namespace Elrevia.Together.XMIExchange.Extension
 {
 	

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using EntityItem = Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider.EntityItem;
 using IValueComparator = Elrevia.Together.InternalAPI.Registrator.IValueComparator;
 using Entity = Elrevia.Together.OpenAPI3.Model.Elements.Entity;
 using IRegistryItemDescriptor = Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider.IRegistryItemDescriptor;

@@ -2,12 +2,8 @@ using System;
 using System.Collections;
 using Elrevia.Together.OpenAPI3.Notify;
 using Elrevia.Together.OpenAPI3.ModuleManager;
-using Elrevia.Together.OpenAPI3.Editors;
-using Elrevia.Together.Util;
 using Elrevia.Together.XMIExchange.Extension;
-using Elrevia.Together.OpenAPI3.Utilities.Plugins;
 
-using Elrevia.Together.OpenAPI3.LogicalView;
 
 namespace Elrevia.Together.XMIExchange.Registry {
     /// <summary>
@@ -65,7 +61,7 @@ namespace Elrevia.Together.XMIExchange.Registry {
                 // any other type makes the cast throw and stops the load part-way.
                 IXMIExtensionProvider provider = ((IXMIExtensionProvider)(providers.Current));
                 if (provider != null) {
-                    XMIRegistryAccess.Instance.registerHandlers(provider.Items());
+                    XMIRegistryAccess.get_Instance().registerHandlers(provider.Items());
                 }
             }
             providers = ExtensionManagerAccess.Manager.GetLoadedExtensions("XMI.ExtType.Import.Creators");
@@ -75,7 +71,7 @@ namespace Elrevia.Together.XMIExchange.Registry {
             while (providers.MoveNext()) {
                 IXMIExtensionProvider provider = ((IXMIExtensionProvider)(providers.Current));
                 if (provider != null) {
-                    XMIRegistryAccess.Instance.registerCreators(provider.Items());
+                    XMIRegistryAccess.get_Instance().registerCreators(provider.Items());
                 }
             }
             providers = ExtensionManagerAccess.Manager.GetLoadedExtensions("XMI.ExtType.Import.Updaters");
@@ -85,7 +81,7 @@ namespace Elrevia.Together.XMIExchange.Registry {
             while (providers.MoveNext()) {
                 IXMIExtensionProvider provider = ((IXMIExtensionProvider)(providers.Current));
                 if (provider != null) {
-                    XMIRegistryAccess.Instance.registerUpdaters(provider.Items());
+                    XMIRegistryAccess.get_Instance().registerUpdaters(provider.Items());
                 }
             }
             providers = ExtensionManagerAccess.Manager.GetLoadedExtensions("XMI.ExtType.InfoProviders");
@@ -95,7 +91,7 @@ namespace Elrevia.Together.XMIExchange.Registry {
             while (providers.MoveNext()) {
                 IXMIExtensionProvider provider = ((IXMIExtensionProvider)(providers.Current));
                 if (provider != null) {
-                    XMIRegistryAccess.Instance.registerXMIElementInfo(provider.Items());
+                    XMIRegistryAccess.get_Instance().registerXMIElementInfo(provider.Items());
                 }
             }
             providers = ExtensionManagerAccess.Manager.GetLoadedExtensions("XMI.ExtType.Export.Elements");
@@ -105,7 +101,7 @@ namespace Elrevia.Together.XMIExchange.Registry {
             while (providers.MoveNext()) {
                 IXMIExtensionProvider provider = ((IXMIExtensionProvider)(providers.Current));
                 if (provider != null) {
-                    XMIRegistryAccess.Instance.registerXMIElement(provider.Items());
+                    XMIRegistryAccess.get_Instance().registerXMIElement(provider.Items());
                 }
             }
         }

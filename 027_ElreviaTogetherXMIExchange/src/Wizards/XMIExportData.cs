@@ -4,9 +4,7 @@ using Elrevia.Studio.ToolsAPI;
 
 
 using Elrevia.Together.XMIExchange.util;
-using Elrevia.Together.ApplicationLogic;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.UserInterface.Dialog;
 
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.IDECore;
@@ -19,6 +17,11 @@ namespace Elrevia.Together.XMIExchange.Wizards
 	/// </summary>
 	public class XMIExportData
 	{
+		// The export flavours the dialog remembers: plain UML 1.3, Rose, TCC.
+		public const int XMI_UML = 0;
+		public const int XMI_ROSE = 1;
+		public const int XMI_JSDT = 2;
+
 		private string m_FileName = "";
 		/// <summary>
 		/// The default is UTF-8's display name, not a web name; getEncoding converts it when read.

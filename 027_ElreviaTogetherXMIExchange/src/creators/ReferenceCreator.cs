@@ -20,7 +20,7 @@ namespace Elrevia.Together.XMIExchange.creators{
                 return;
 
             // The reference is always attached to the main view of the parent's diagram.
-            xmiDiagramElement.setDiagram(parent.getRwiElement(), xmiDiagramElement.getIdref(), DiagramView.Main);
+            xmiDiagramElement.setDiagram(parent.getRwiElement(), xmiDiagramElement.getIdref(), 2);
         }
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Relations;
 using Elrevia.Together.OpenAPI3.SCI;
 using Elrevia.Together.XMIExchange.elements;
 using Elrevia.Together.XMIExchange.util;

@@ -4,9 +4,7 @@ using System;
 using System.Collections;
 
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Management;
 using Elrevia.Together.XMIExchange.util;
-using Elrevia.Together.OpenAPI3.Model.Common;
 
 #endregion
 
@@ -17,6 +15,31 @@ namespace Elrevia.Together.XMIExchange.elements {
     /// myElement.
     /// </summary>
     public abstract class XMIAbstractElement : XMIElement {
+        #region XMI names
+
+        // Tag and attribute names the elements write and read, after XMINames.
+        protected internal const string UML_PREFIX = XMINames.NAMESPACE_UML;
+        protected internal const string NAMESPACE_OWNEDELEMENT = XMINames.NAMESPACE_OWNEDELEMENT;
+        protected internal const string MODELELEMENT = XMINames.MODELELEMENT;
+        protected internal const string COMPOSITESTATE = "CompositeState";
+        protected internal const string XMI_ID = XMINames.XMI_ID;
+        protected internal const string XMI_IDREF = XMINames.XMI_IDREF;
+        protected internal const string XMI_ID_REF = XMINames.XMI_IDREF;
+        protected internal const string XMI_NAME = XMINames.NAME;
+        protected internal const string XMI_ICON = XMINames.ICON;
+        protected internal const string XMI_BASECLASS = XMINames.BASECLASS;
+        protected internal const string EXTENDED_ELEMENT = XMINames.EXTENDEDELEMENT;
+        protected internal const string XMI_VISIB = XMINames.VISIBILITY;
+        protected internal const string XMI_VISIB_PUBLIC = "public";
+        protected internal const string XMI_VISIB_PROTECTED = "protected";
+        protected internal const string XMI_VISIB_PRIVATE = "private";
+        protected internal const string XMI_VISIB_PACKAGE = "package";
+        protected internal const string XMI_SPECIF = XMINames.IS_SPECIFICATION;
+        protected internal const string XMI_SPECIF_TRUE = "true";
+        protected internal const string XMI_SPECIF_FALSE = "false";
+
+        #endregion XMI names
+
         #region Protected Elements
 
         protected internal string myName;

@@ -1,7 +1,7 @@
 using System.Collections;
 
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using Elrevia.Together.XMIExchange.util;
 
 namespace Elrevia.Together.XMIExchange.elements

@@ -119,7 +119,7 @@ namespace Elrevia.Together.XMIExchange.elements
           participant = ((Element)participant).getParent();
         }
       
-        if (InterchangeUtils.isTemplate((Element)myElement)) {
+        if (InterchangeUtils.isTemplate(myElement)) {
           bindingValue = XMI11Export.addBinding((Link)myElement);
         }
       

@@ -3,8 +3,6 @@ using System.Collections;
 
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Internal.Impl;
-using Elrevia.Together.OpenAPI3.Model.Internal.VirtualFS;
 using Elrevia.Together.XMIExchange.util;
 
 namespace Elrevia.Together.XMIExchange.elements

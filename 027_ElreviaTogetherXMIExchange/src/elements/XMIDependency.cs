@@ -3,12 +3,9 @@ namespace Elrevia.Together.XMIExchange.elements
 using System;
 using System.Collections;
 
-using Elrevia.Together.XMIExchange.dialogs;
 using Elrevia.Together.XMIExchange.util;
-using Elrevia.Together.XMIExchange.diagram;
 
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.External;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 
 public class XMIDependency : XMIElementImpl

@@ -12,7 +12,6 @@ namespace Elrevia.Together.XMIExchange.elements
     using Reference = Elrevia.Together.OpenAPI3.Model.Elements.Reference;
     using Diagnostic = Elrevia.Together.XMIExchange.util.Diagnostic;
 	using Element = Elrevia.Together.OpenAPI3.Model.Elements.Element;
-	using SupportClass = Elrevia.Together.XMIExchange.SupportClass;
 
 	public class XMIDiagram : XMIAbstractElement
 	{

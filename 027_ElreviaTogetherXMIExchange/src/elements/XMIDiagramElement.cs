@@ -68,7 +68,7 @@ namespace Elrevia.Together.XMIExchange.elements
         /// getDiagramElementID receives this instance.
         /// </summary>
         public XMIDiagramElement(util.XMLWriter writer, Entity element, Entity rwiDiagram, string idref)
-            : base(writer, (Element)element)
+            : base(writer, element)
         {
             myIdref = idref;
             myRwiDiagram = rwiDiagram;
@@ -81,7 +81,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
         public XMIDiagramElement(util.XMLWriter writer, Entity element, Entity rwiDiagram,
             string idref, Reference reference)
-            : base(writer, (Element)element)
+            : base(writer, element)
         {
             myIdref = idref;
             myRwiDiagram = rwiDiagram;

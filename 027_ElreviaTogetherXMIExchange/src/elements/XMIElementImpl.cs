@@ -18,7 +18,7 @@ namespace Elrevia.Together.XMIExchange.elements
 	using Property		= Elrevia.Together.OpenAPI3.Model.Elements.Property;
 	using PropertyMap	= Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap;
 	using Reference		= Elrevia.Together.OpenAPI3.Model.Elements.Reference;
-	using UniqueName	= Elrevia.Together.OpenAPI3.Model.Support.UniqueName;
+	using UniqueName	= Elrevia.Together.OpenAPI3.Model.Elements.UniqueName;
 
 	using Diagnostic		= Elrevia.Together.XMIExchange.util.Diagnostic;
 	using InterchangeUtils	= Elrevia.Together.XMIExchange.util.InterchangeUtils;
@@ -42,6 +42,7 @@ namespace Elrevia.Together.XMIExchange.elements
 		public const string COMPONENT_TYPE_TCC		= "component_type";
 		public const string NODE_TYPE_TCC			= "node_type";
 		public const string INSTANCE_FORM			= "instanceForm";
+		public const string FOUNDATION_PREFIX		= "Foundation.Core.";
 
 		public const string REAL_NAME_PROPERTY_FOR_SAP	= "@XMIName";
 

@@ -3,7 +3,6 @@ namespace Elrevia.Together.XMIExchange.elements
 	using System;
 	using Elrevia.Together.XMIExchange.util;
 	using Elrevia.Together.OpenAPI3.Model.Elements;
-	using Elrevia.Together.OpenAPI3.Model.AspectObjects;
 
 
 	/// <summary> Class XMIGuard

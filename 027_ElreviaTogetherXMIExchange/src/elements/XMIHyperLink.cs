@@ -1,5 +1,4 @@
 using System;
-using Elrevia.Together.OpenAPI3.Model.Elements.Object_Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.HyperLinks;
 using Elrevia.Together.XMIExchange.util;

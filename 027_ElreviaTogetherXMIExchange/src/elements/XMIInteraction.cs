@@ -2,7 +2,6 @@ using System;
 
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Elements.Object_Model;
 
 using Elrevia.Together.XMIExchange;
 using Elrevia.Together.XMIExchange.util;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.XMIExchange.util;
 
 namespace Elrevia.Together.XMIExchange.elements {
@@ -72,7 +73,7 @@ namespace Elrevia.Together.XMIExchange.elements {
 				if("Dependency Link".Equals(child.getUniqueName().getMetaclass()))
 				{
 					// found dependency link for operation for this message
-					operation = ((Link)child).Destination;
+					operation = ModelSearchHelper.GetEntity(((Link)child).Destination);
 					break;
 				}
 			}				

@@ -1,23 +1,9 @@
 using System.Drawing.Text;
 
-using Elrevia.Together.OpenAPI3.Model.Operation;
 using Elrevia.Together.OpenAPI3;
-using Elrevia.Together.OpenAPI3.Modeling;
-using Elrevia.Together.OpenAPI3.Modeling.Util;
-using Elrevia.Together.OpenAPI3.VFS;
-using Elrevia.Together.OpenAPI3.VFS.Util;
 using Elrevia.Together.OpenAPI3.Model;
-using Elrevia.Together.OpenAPI3.Model.Attribute;
-using Elrevia.Together.OpenAPI3.Model.CompilationUnit;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Member;
-using Elrevia.Together.OpenAPI3.Model.Relation;
-using Elrevia.Together.OpenAPI3.Model.Type;
-using Elrevia.Together.OpenAPI3.Model.Generic;
-using Elrevia.Together.OpenAPI3.Model.Interaction;
-using Elrevia.Together.OpenAPI3.Option;
 using Elrevia.Together.XMIExchange.util;
-using Elrevia.Together.XMIExchange.plugin;
 
 namespace Elrevia.Together.XMIExchange.elements
 {

@@ -1,8 +1,6 @@
 using System;
 
-using Elrevia.Together.OpenAPI3.Model.Operation;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Type;
 
 
 namespace Elrevia.Together.XMIExchange.elements

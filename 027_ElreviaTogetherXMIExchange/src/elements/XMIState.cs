@@ -3,7 +3,6 @@ using System.Collections;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Toolkit.Commands;
 using Elrevia.Together.XMIExchange.util;
 namespace Elrevia.Together.XMIExchange.elements
 {

@@ -5,7 +5,6 @@ namespace Elrevia.Together.XMIExchange.elements
 
 	using Elrevia.Together.OpenAPI3.Model;
     using Elrevia.Together.OpenAPI3.Model.Elements;
-	using Elrevia.Together.OpenAPI3.Model.Relationships;
 
 	using Elrevia.Together.XMIExchange;
 	using Elrevia.Together.XMIExchange.util;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Elements.Diagrams;
 using Elrevia.Together.XMIExchange.elements;
 using Elrevia.Together.XMIExchange.util;
 

@@ -1,6 +1,5 @@
 using System;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Relationships;
 using Elrevia.Together.XMIExchange.elements;
 using Elrevia.Together.XMIExchange.util;
 

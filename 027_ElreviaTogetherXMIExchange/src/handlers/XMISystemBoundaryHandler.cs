@@ -1,5 +1,4 @@
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Elements.InformationFlowDiagram;
 using Elrevia.Together.XMIExchange.elements;
 using Elrevia.Together.XMIExchange.util;
 

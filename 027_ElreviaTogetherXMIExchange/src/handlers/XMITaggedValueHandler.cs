@@ -3,8 +3,6 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.XMIExchange.elements;
 using Elrevia.Together.XMIExchange.util;
-using Elrevia.Together.OpenAPI3.Model.Dependencies;
-using Elrevia.Together.OpenAPI3.Model.Relationships;
 
 namespace Elrevia.Together.XMIExchange.handlers
 {

@@ -1,10 +1,7 @@
 using System;
-using Elrevia.Together.OpenAPI3.Constants;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.XMIExchange.elements;
 using Elrevia.Together.XMIExchange.util;
-using Elrevia.Together.OpenAPI3.Model.Dependencies;
-using Elrevia.Together.OpenAPI3.Model.Relationships;
 
 namespace Elrevia.Together.XMIExchange.handlers
 {

@@ -14,14 +14,12 @@ namespace Elrevia.Together.XMIExchange.handlers {
 	using DefaultHandler = org.xml.sax.helpers.DefaultHandler;
 
 	using Model = Elrevia.Together.OpenAPI3.Model;
-	using Browser = Elrevia.Together.OpenAPI3.Browser;
 	using ModelElements = Elrevia.Together.OpenAPI3.Model.Elements;
 
 	using Diagnostic = Elrevia.Together.XMIExchange.util.Diagnostic;
 	using XMIException = Elrevia.Together.XMIExchange.util.XMIException;
 	using XMIInterchangeMessages = Elrevia.Together.XMIExchange.util.XMIInterchangeMessages;
 
-	using Progressable = Elrevia.Together.XMIExchange.util.Progressable;
 	using XMIProgressIndicator = Elrevia.Together.XMIExchange.util.XMIProgressIndicator;
 
 	using XMIElement = Elrevia.Together.XMIExchange.elements.XMIElement;

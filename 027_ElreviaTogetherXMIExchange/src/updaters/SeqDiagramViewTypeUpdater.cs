@@ -1,6 +1,5 @@
 using Elrevia.Together.XMIExchange.elements;
 using Elrevia.Together.XMIExchange.util;
-using Diagram=Elrevia.Together.OpenAPI3.Model.Elements.Diagram;
 using PropertyMap=Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap;
 using XMIPropertySet=Elrevia.Together.XMIExchange.util.XMIPropertySet;
 namespace Elrevia.Together.XMIExchange.updaters

@@ -4,7 +4,6 @@ namespace Elrevia.Together.XMIExchange.updaters {
     using Elrevia.Together.OpenAPI3.Model.Elements;
     using Elrevia.Together.XMIExchange.elements;
 
-    using Attribute = Elrevia.Together.OpenAPI3.Model.Elements.Attribute;
     using Diagnostic = Elrevia.Together.XMIExchange.util.Diagnostic;
     using XMIException = Elrevia.Together.XMIExchange.util.XMIException;
     /**

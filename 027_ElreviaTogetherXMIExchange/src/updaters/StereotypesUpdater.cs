@@ -5,7 +5,6 @@ namespace Elrevia.Together.XMIExchange.updaters {
     using Elrevia.Together.XMIExchange.elements;
     using Elrevia.Together.XMIExchange.util;
 
-    using Attribute = Elrevia.Together.OpenAPI3.Model.Elements.Attribute;
     /**
 	* Binds stereotypes with its element
 	*/

@@ -3,7 +3,6 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.XMIExchange.elements;
 using Elrevia.Together.XMIExchange.util;
 
-using Attribute = Elrevia.Together.OpenAPI3.Model.Elements.Attribute;
 
 namespace Elrevia.Together.XMIExchange.updaters {
     public class TemplateParamsCreator : XMIElementUpdaterBase {

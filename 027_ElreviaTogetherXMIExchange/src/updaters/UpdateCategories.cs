@@ -1,13 +1,10 @@
 using System;
 
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.References;
 
 using Elrevia.Together.XMIExchange.elements;
 using Elrevia.Together.XMIExchange.util;
 
-using TAccessModifier = Elrevia.Together.OpenAPI3.Model.Enums.AccessModifier;
-using Attribute = Elrevia.Together.OpenAPI3.Model.Elements.Attribute;
 
 namespace Elrevia.Together.XMIExchange.updaters {
     /// <summary>

@@ -4,7 +4,6 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.XMIExchange.elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 
-using Diagram = Elrevia.Together.OpenAPI3.Model.Elements.Diagram;
 
 namespace Elrevia.Together.XMIExchange.util {
     public class DiagramFactory {

@@ -1,6 +1,5 @@
 using System;
 
-using Elrevia.Together.OpenAPI3.ExternalInterfaces;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.XMIExchange.elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
@@ -15,6 +14,10 @@ namespace Elrevia.Together.XMIExchange.util {
         public const int PROGRESS_TOTAL = 100;
 
         internal protected static IIdeProgress progress;
+
+        public static XMIElement writeElement(XMLWriter writer, Entity element) {
+            return writeElement(writer, element, null);
+        }
 
         public static XMIElement writeElement(XMLWriter writer, Entity element, XMIDiagram diagram) {
             return writeElement(writer, element, diagram, true);

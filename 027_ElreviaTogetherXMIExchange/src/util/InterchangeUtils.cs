@@ -6,8 +6,6 @@ namespace Elrevia.Together.XMIExchange.util {
 	using Elrevia.Together.OpenAPI3.Model.Enums;
 	using Elrevia.Together.OpenAPI3.Model.Utils;
 	using Elrevia.Together.XMIExchange.elements;
-	using Elrevia.Together.OpenAPI3.Model.SourceCode;
-	using Elrevia.Together.OpenAPI3.Exceptions;
 	using Elrevia.Together.XMIExchange.Wizards;
 	
 	public class InterchangeUtils {

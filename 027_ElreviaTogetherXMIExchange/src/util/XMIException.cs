@@ -24,6 +24,9 @@ namespace Elrevia.Together.XMIExchange.util
 		/// <summary>
 		/// The array form does not replace null entries with empty strings.
 		/// </summary>
+		public XMIException(System.String keyValue, System.String param1, System.String param2, System.String param3, System.String param4, System.String param5, System.String param6):this(keyValue, new System.String[]{param1, param2, param3, param4, param5, param6})
+		{
+		}
 		public XMIException(System.String keyValue, System.String[] parameters):base(XMIInterchangeMessages.getFormattedString(keyValue, parameters))
 		{}
 	}

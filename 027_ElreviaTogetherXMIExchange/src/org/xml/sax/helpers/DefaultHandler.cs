@@ -4,10 +4,6 @@ namespace org.xml.sax.helpers {
 
   using System;
   using Attributes = org.xml.sax.Attributes;
-  using ContentHandler = org.xml.sax.ContentHandler;
-  using DTDHandler = org.xml.sax.DTDHandler;
-  using EntityResolver = org.xml.sax.EntityResolver;
-  using ErrorHandler = org.xml.sax.ErrorHandler;
   using Locator = org.xml.sax.Locator;
   using SAXParseException = org.xml.sax.SAXParseException;
   using XMLReader = org.xml.sax.XMLReader;

@@ -1,0 +1,3 @@
+using Elrevia.Together.OpenAPI3.ServiceProvider;
+
+[assembly: TogetherPlugin(typeof(Elrevia.Together.XMIExchange.XMIModule))]
