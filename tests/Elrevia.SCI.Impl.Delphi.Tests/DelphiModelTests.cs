@@ -25,7 +25,7 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             "\r\n" +
             "  TPoint = record\r\n" +
             "    X: Integer;\r\n" +
-            "    Y: Integer;\r\n" +
+            "    Y: string;\r\n" +
             "  end;\r\n" +
             "\r\n" +
             "  TShape = class(TObject, IInterface)\r\n" +
@@ -221,6 +221,29 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.Equal(new[] { SciStatementKind.skBlock, SciStatementKind.If, SciStatementKind.Expression, SciStatementKind.skWhile, SciStatementKind.Expression }, kinds.ToArray());
             Assert.Contains(SciExpressionKind.METHOD_INVOCATION + " Area", expressions);
             Assert.Contains(SciExpressionKind.akAssign + " FColor := clBlue", expressions);
+        }
+
+        [Fact]
+        public void NamesInMethodBodiesResolveToTheirDeclarations()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+            SciElement color = shape.Fields.Cast<SciElement>().First(f => f.Name == "FColor");
+            SciElement area = shape.Methods.Cast<SciElement>().First(m => m.Name == "Area");
+            var uses = new List<string>();
+
+            // as a rename or a search for usages walks the references of the classes' members
+            foreach (SciMember member in shape.Members.Cast<SciMember>().Concat(Class(project, "Unit1.TPoint").Members.Cast<SciMember>()))
+                member.VisitReferences(r =>
+                {
+                    if (r != null && (r.ReferencedElement == color || r.ReferencedElement == area))
+                        uses.Add(r.ReferencedElement.Name + "@" + ((SciObject)r).Positions.StartOffset);
+                });
+
+            Assert.Contains("FColor@" + Unit1.IndexOf("FColor = clRed"), uses);
+            Assert.Contains("FColor@" + Unit1.IndexOf("FColor := clBlue"), uses);
+            Assert.Contains("Area@" + Unit1.IndexOf("Area;"), uses);
+            Assert.Contains("Area@" + Unit1.IndexOf("Area < 1"), uses);
         }
 
         [Fact]
