@@ -48,6 +48,7 @@ namespace com.elrevia.refactoring.plugins.Tests
 			"\r\n" +
 			"procedure TShape.Draw;\r\n" +
 			"begin\r\n" +
+			"  FColor := clRed;\r\n" +
 			"end;\r\n" +
 			"\r\n" +
 			"function TShape.Area: Double;\r\n" +
@@ -210,11 +211,53 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Introduce Field on a local variable: the variable becomes a private field of the
+		/// class, its uses stay under the field's name and its declaration leaves the routine.
+		/// </summary>
+		[Fact]
+		public void IntroduceFieldMakesALocalVariableAField()
+		{
+			SciProject project = open(Unit1);
+			SciFile unit = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
+			int at = Unit1.IndexOf("Result := Scale") + "Result := ".Length;
+
+			IAction action = new com.elrevia.refactoring.plugins.introduce.IntroduceAttribute().getAction(new RefactoringInvocationContext(unit, at, at + "Scale".Length));
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.introduce.IntroduceAttributeParameters)p).Name = "FScale";
+			action.actionPerformed();
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("FScale: Double;", text);
+			Assert.InRange(text.IndexOf("FScale: Double;"), text.IndexOf("TShape = class"), text.IndexOf("TCircle = class"));
+			Assert.Contains("FScale := 2;", text);
+			Assert.Contains("Result := FScale * FScale;", text);
+			Assert.DoesNotContain("Scale: Double;\r\nbegin", text);
+		}
+
+		/// <summary>
+		/// A used field is refused: its usage in a routine body is counted for the dialog, the
+		/// user is told, and the unit stays as it was.
+		/// </summary>
+		[Fact]
+		public void SafeDeleteRefusesAUsedElement()
+		{
+			SciProject project = open(Unit1);
+			SciElement field = member(project, "TShape", "FColor");
+
+			run(new SafeDelete(), field);
+
+			Assert.Equal(1, ((DeleteParameters)dialogs.Parameters).getSearchResults().getElementUsageCount(field));
+			Assert.Equal(new[] { "SafeDelete.used Unit1.TShape.FColor 1" }, messages);
+			Assert.Equal(Unit1, file.Object.Text);
+		}
+
+		/// <summary>
 		/// Takes the parameters the refactoring hands to its dialog; the dialog is confirmed.
 		/// </summary>
 		private class Dialogs : RefactoringManager, RefactoringDialogFactory
 		{
 			internal RefactoringParameters Parameters;
+			internal Action<RefactoringParameters> Confirm;
 
 			public override IRefactoring[] getRefactoringList()
 			{
@@ -224,6 +267,8 @@ namespace com.elrevia.refactoring.plugins.Tests
 			public RefactoringDialog createRefactoringDialog(RefactoringParameters parameters)
 			{
 				Parameters = parameters;
+				if (Confirm != null)
+					Confirm(parameters);
 				var dialog = new Mock<RefactoringDialog>();
 				dialog.Setup(d => d.display()).Returns(true);
 				return dialog.Object;
