@@ -105,8 +105,9 @@ namespace Elrevia.Together.QAui.Tests
 		[Fact]
 		public void UnusedPrivateFieldIsReportedOnceAndPublicMethodsNot()
 		{
-			// A private field nothing reads, next to the public method of the class.
-			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FUnused: Integer;\r\n  public\r\n"));
+			// A private field nothing reads and one the body of the public method reads.
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FUnused: Integer;\r\n    FCount: Integer;\r\n  public\r\n")
+				.Replace("begin\r\n", "begin\r\n  FCount := FCount + 1;\r\n"));
 			IStaticAnalyzer engine = Engine(true);
 			AuditItem root = Root(engine, "Audit");
 			FactoryAuditModel factory = new FactoryAuditModel(root, true);
@@ -121,6 +122,25 @@ namespace Elrevia.Together.QAui.Tests
 			run.Start(new[] { (IAnalyzerDescriptor)unused.Tag });
 
 			Assert.Equal("FUnused", Assert.Single(Enumerable.Range(0, factory.Audits.Count).Select(i => factory.Audits[i].GetColumn(3))));
+		}
+
+		[Fact]
+		public void UnusedParameterIsReportedAndTheOneTheBodyPassesOnNot()
+		{
+			// Draw passes its A on to Clear; Clear's B is not read.
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("    procedure Draw;\r\n", "    procedure Draw(A: Integer);\r\n    procedure Clear(B: Integer);\r\n")
+				.Replace("procedure shape.Draw;\r\nbegin\r\n  Draw;\r\n", "procedure shape.Draw(A: Integer);\r\nbegin\r\n  Clear(A);\r\n")
+				.Replace("end.", "procedure shape.Clear(B: Integer);\r\nbegin\r\n  Draw(0);\r\nend;\r\n\r\nend."));
+			IStaticAnalyzer engine = Engine(true);
+			AuditItem root = Root(engine, "Audit");
+			FactoryAuditModel factory = new FactoryAuditModel(root, true);
+			AuditRunModel run = new AuditRunModel(engine, factory.Listener, root,
+				new List<object> { project.FindClass("Unit1.shape") }, "shape", "delphi", null);
+
+			Assert.True(run.init());
+			run.Start(new[] { Analyzer(root, "ULVFP") });
+
+			Assert.Equal("Clear", Assert.Single(Enumerable.Range(0, factory.Audits.Count).Select(i => factory.Audits[i].GetColumn(3))));
 		}
 
 		[Fact]
