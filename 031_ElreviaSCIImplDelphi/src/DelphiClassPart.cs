@@ -114,6 +114,9 @@ namespace Elrevia.SCI.Impl.Delphi
 			}
 			if (pasted is DelphiMethod)
 				((DelphiMethod)pasted).PasteImplementation((DelphiMethod)element);
+			// the members a property's accessors name come along into this class
+			if (pasted is DelphiProperty)
+				((DelphiProperty)pasted).PasteAccessors((DelphiProperty)element);
 			element.UpdateTagList(pasted);
 			return pasted;
 		}

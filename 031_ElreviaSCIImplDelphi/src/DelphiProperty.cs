@@ -157,7 +157,7 @@ namespace Elrevia.SCI.Impl.Delphi {
                 param = String.Empty;
 
             switch (a.Kind) {
-                case SciElementKind.FUNCTION:
+                case SciElementKind.ReadAccessor:
                     // Without parameters a getter becomes a field "FName : T;" unless
                     // getterIsMethod asks for a parameterless function.
                     if (param.Length > 0 || getterIsMethod) {
@@ -166,7 +166,7 @@ namespace Elrevia.SCI.Impl.Delphi {
                     }
                     else
                         return text + " : " + typename + ";";
-                case SciElementKind.PROCEDURE:
+                case SciElementKind.WriteAccessor:
                     if (param.Length > 0)
                         param += "; ";
                     // The setter value parameter always comes last, after any index parameters,
@@ -211,7 +211,7 @@ namespace Elrevia.SCI.Impl.Delphi {
                     else {
                         if (createAccessorRefMembers) {
                             string newMemberText = null;
-                            if ((srcAcc.Kind == SciElementKind.FUNCTION && src.skipGetter) || (srcAcc.Kind == SciElementKind.PROCEDURE && src.skipSetter))
+                            if ((srcAcc.Kind == SciElementKind.ReadAccessor && src.skipGetter) || (srcAcc.Kind == SciElementKind.WriteAccessor && src.skipSetter))
                                 newMemberText = null;
                             else {
                                 // Library files on both sides, or accessors in a parent
@@ -275,7 +275,7 @@ namespace Elrevia.SCI.Impl.Delphi {
                         // Method accessors follow the Get/Set prefix convention and field
                         // accessors the F prefix, e.g. renaming to Count gives GetCount, SetCount
                         // and FCount.
-                        string nm = ((da.Kind == SciElementKind.FUNCTION) ? "Get" : "Set") + name;
+                        string nm = ((da.Kind == SciElementKind.ReadAccessor) ? "Get" : "Set") + name;
                         // Names differing only by case are left alone, since identifiers compare
                         // case-insensitively here.
                         if (String.Compare(nm, m.Name, true, System.Globalization.CultureInfo.CurrentCulture) != 0 && m.CanSetName(nm))
@@ -506,7 +506,7 @@ namespace Elrevia.SCI.Impl.Delphi {
         internal void AdjustAccessorsParameters(Hashtable binding, string newText) {
             foreach (SourceMember m in binding.Keys) {
                 DelphiAccessor a = (DelphiAccessor) binding[m];
-                bool isSetter = (a.Kind == SciElementKind.PROCEDURE);
+                bool isSetter = (a.Kind == SciElementKind.WriteAccessor);
 
                 string acctext;
                 if (isSetter) {
@@ -547,7 +547,7 @@ namespace Elrevia.SCI.Impl.Delphi {
 
             foreach (SourceMember m in binding.Keys) {
                 DelphiAccessor a = (DelphiAccessor) binding[m];
-                bool isSetter = (a.Kind == SciElementKind.PROCEDURE);
+                bool isSetter = (a.Kind == SciElementKind.WriteAccessor);
                 AdjustParametersAndType(m, acctype, isSetter);
             }
         }
@@ -596,11 +596,11 @@ namespace Elrevia.SCI.Impl.Delphi {
                 }
 
                 switch (currAccessor.Kind) {
-                    case SciElementKind.FUNCTION:
+                    case SciElementKind.ReadAccessor:
                         yield return ((SciMethod)member).ReturnType;
 
                         break;
-                    case SciElementKind.PROCEDURE:
+                    case SciElementKind.WriteAccessor:
                         SciParameter param = (SciParameter)AlgUtil.Last(((SciMethod)member).ParameterList.Parameters);
                         yield return param.Type;
                         break;

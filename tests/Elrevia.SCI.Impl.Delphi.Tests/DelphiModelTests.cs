@@ -174,6 +174,31 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void PropertyFromTheClassBrowserAddsTheFieldItReads()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+            // the settings the class browser's New Property dialog hands the language helper
+            var settings = new Hashtable();
+            settings.Add("createGetter", "");
+            settings.Add("getterReference", "FWidth");
+            settings.Add("createSetter", "");
+            settings.Add("setterReference", "SetWidth");
+            settings.Add("name", "Width");
+            settings.Add("type", "Integer");
+            settings.Add("addfield", "FWidth");
+            settings.Add("createAssignment", "");
+
+            project.GetLanguageHelper().PasteNewMember(SciElementKind.SCI_PROPERTY, shape, settings);
+
+            string text = file.Object.Text;
+            Assert.Contains("property Width: Integer read FWidth write SetWidth;", text);
+            Assert.Contains("FWidth: Integer;", text);
+        }
+
+        [Fact]
         public void FieldAddedAndDeletedThroughTheModelChangesTheClass()
         {
             new Services();

@@ -210,8 +210,6 @@ namespace Elrevia.Delphi
 			Decl,
 			ProcedureType,
 			Strict,
-			Value,
-			ValueMbrRef,
 			Symbol,
 			ParamModifier,
 			RecordHelper,
@@ -292,8 +290,8 @@ namespace Elrevia.Delphi
 			constraint = Constraint, genericConstraint = Constraint,
 			decl = Decl,
 			strict = Strict,
-			value = Value,
-			valueMbrRef = ValueMbrRef,
+			value = Unresolved, // a property's read/write name
+			valueMbrRef = Dot, // a property's read/write record member (a.b)
 			sourceFile = SourceFile,
 			EMPTY = EmptyNode, noneNode = EmptyNode, nuNull = EmptyNode, nkNoParmList = EmptyNode, cParamSignature = EmptyNode, Empty = EmptyNode,
 			error = Error, ErrorOp = Error, Bad = Error
@@ -1248,7 +1246,15 @@ public override void VisitChildren (Visitor visitor)
 
 		abstract public bool forward { get; }
 		public bool forvard() { return forward; }
-		public int getUsefulBodyStartPosition() { return start_body_position; }
+		// as 031's AggregateNode_Helper.getUsefulBodyStartPosition: never before the first member
+		public int getUsefulBodyStartPosition() {
+			int location = start_body_position;
+			if (members != null && members.Count > 0 && location < members[0].startLoc)
+				location = members[0].startLoc;
+			if (members != null && members.Count >= 2 && members[0].kind == Kind.Item && members[1].kind == Kind.Section && members[0].startLoc == members[0].endLoc)
+				location = members[1].endLoc;
+			return location;
+		}
 
 		// This needs to be split up into member and type varieties because other records can be hooted onto the end, changing the paste target
 		virtual public int EndClassPastePosition { get { return end_kw_position; } }
