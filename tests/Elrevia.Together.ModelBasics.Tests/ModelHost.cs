@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.InternalAPI.IDEInterop;
@@ -32,14 +33,19 @@ namespace Elrevia.Together.ModelBasics.Tests
 		public readonly Dispatcher Notifications = new Dispatcher();
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "modelbasics-" + Guid.NewGuid().ToString("N"));
 
-		public ModelHost()
+		public ModelHost() : this(new string[0])
+		{
+		}
+
+		// more: further parts whose plugins load with the design model and the model basics
+		protected ModelHost(params string[] more)
 		{
 			Directory.CreateDirectory(Folder);
 			myServices[typeof(INotificationDispatcher)] = Notifications;
 			myServices[typeof(IExtensionProviderManager)] = new Extensions(Notifications);
 			myServices[typeof(ICommandProcessor)] = new Commands();
 			myServices[typeof(IIdeProjectManager)] = ProjectManager();
-			Mock<IResManager> resManager = new Mock<IResManager>();
+			Mock<IResManager> resManager = new Mock<IResManager> { DefaultValue = DefaultValue.Mock };
 			resManager.Setup(m => m.CoreResourceProvider()).Returns(new Mock<IResProvider>().Object);
 			myServices[typeof(IResManager)] = resManager.Object;
 			myServices[typeof(IIdeService)] = new Mock<IIdeService>().Object;
@@ -61,7 +67,7 @@ namespace Elrevia.Together.ModelBasics.Tests
 			SciHelperAccess.SciHelper = new Mock<SciHelper>().Object;
 
 			List<TogetherPlugin> plugins = new List<TogetherPlugin>();
-			foreach (string name in new[] { "Elrevia.Together.DesignModel.DSModel", "Elrevia.Together.ModelBasics" })
+			foreach (string name in new List<string> { "Elrevia.Together.DesignModel.DSModel", "Elrevia.Together.ModelBasics" }.Concat(more))
 				foreach (TogetherPluginAttribute plugin in Assembly.Load(name).GetCustomAttributes(typeof(TogetherPluginAttribute), false))
 					plugins.Add((TogetherPlugin)Activator.CreateInstance(plugin.Plugin));
 			foreach (TogetherPlugin plugin in plugins)
