@@ -4,6 +4,7 @@ using com.elrevia.refactoring.api;
 using com.elrevia.refactoring.plugins.delete;
 using com.elrevia.refactoring.plugins.inline;
 using com.elrevia.refactoring.plugins.introduce;
+using com.elrevia.refactoring.plugins.move;
 using com.elrevia.refactoring.plugins.movemem;
 using com.elrevia.refactoring.plugins.rename;
 using Elrevia.Together.Refactoring.Platform;
@@ -32,6 +33,7 @@ namespace Elrevia.Together.Refactoring.Manager
             registrator.Register(new ExtractSuperclass(), "7");
             registrator.Register(new PullUp(), "8");
             registrator.Register(new PushDown(), "9");
+            registrator.Register(new Move(), "91");
 
             Assembly dialogs = typeof(Elrevia.Together.Refactoring.Plugins.UI.InlineVariableDialog).Assembly;
             registrator.Register(typeof(RenameParameters), dialogs, dialogs.GetType(DIALOGS + "RenameDialog"));
@@ -43,6 +45,7 @@ namespace Elrevia.Together.Refactoring.Manager
             registrator.Register(typeof(IntroduceAttributeParameters), dialogs, dialogs.GetType(DIALOGS + "IntroduceAttributeDialog"));
             registrator.Register(typeof(PullUpParameters), dialogs, dialogs.GetType(DIALOGS + "PullUpDialog"));
             registrator.Register(typeof(PushDownParameters), dialogs, dialogs.GetType(DIALOGS + "PushDownDialog"));
+            registrator.Register(typeof(MoveMemberParameters), dialogs, dialogs.GetType(DIALOGS + "MoveMemberDialog"));
         }
     }
 }

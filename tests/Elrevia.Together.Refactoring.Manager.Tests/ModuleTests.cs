@@ -76,7 +76,7 @@ namespace Elrevia.Together.Refactoring.Manager.Tests
 			module.OnPreload();
 
 			IRefactoring[] refactorings = RefactoringManager.Instance.getRefactoringList();
-			Assert.Equal(new[] { typeof(Rename), typeof(IntroduceVariable), typeof(InlineVariable), typeof(SafeDelete), typeof(IntroduceAttribute), typeof(com.elrevia.refactoring.plugins.movemem.ExtractInterface), typeof(com.elrevia.refactoring.plugins.movemem.ExtractSuperclass), typeof(com.elrevia.refactoring.plugins.movemem.PullUp), typeof(com.elrevia.refactoring.plugins.movemem.PushDown) },
+			Assert.Equal(new[] { typeof(Rename), typeof(IntroduceVariable), typeof(InlineVariable), typeof(SafeDelete), typeof(IntroduceAttribute), typeof(com.elrevia.refactoring.plugins.movemem.ExtractInterface), typeof(com.elrevia.refactoring.plugins.movemem.ExtractSuperclass), typeof(com.elrevia.refactoring.plugins.movemem.PullUp), typeof(com.elrevia.refactoring.plugins.movemem.PushDown), typeof(com.elrevia.refactoring.plugins.move.Move) },
 				refactorings.Select(r => r.GetType()).ToArray());
 
 			var factory = (RefactoringDialogFactory)RefactoringManager.Instance;
@@ -92,12 +92,13 @@ namespace Elrevia.Together.Refactoring.Manager.Tests
 			cls.Setup(c => c.Members).Returns(new SciMember[0]);
 			cls.Setup(c => c.Inheritances).Returns(new SciInheritance[0]);
 			Assert.Equal("PullUpDialog", factory.createRefactoringDialog(new com.elrevia.refactoring.plugins.movemem.PullUpParameters(cls.Object, new SciMember[0])).GetType().Name);
+			Assert.Equal("MoveMemberDialog", factory.createRefactoringDialog(new com.elrevia.refactoring.plugins.move.MoveMemberParameters(cls.Object, new SciMember[0])).GetType().Name);
 			Assert.Equal("IntroduceAttributeDialog", factory.createRefactoringDialog(new IntroduceAttributeParameters(file.Object, 0, 0)).GetType().Name);
 			Assert.NotNull(SfuEngine.getInstance());
 			Assert.NotNull(UiFactoryAccess.Factory);
 
 			var menus = (ActionExtensionProvider)loaded.Single();
-			Assert.Equal(11, menus.Actions.Length);
+			Assert.Equal(12, menus.Actions.Length);
 			Assert.Contains(menus.Actions, a => a is Elrevia.Together.Refactoring.Manager.Sfu.SfuAction);
 		}
 	}

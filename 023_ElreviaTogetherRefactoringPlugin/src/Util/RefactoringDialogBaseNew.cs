@@ -57,7 +57,7 @@ namespace Elrevia.Together.Refactoring.Plugins.UI.Util
 		/// <summary>
 		/// OK is enabled while the worker accepts its parameters.
 		/// </summary>
-		protected void CheckState() {
+		protected virtual void CheckState() {
 			btnOk.Enabled = Worker.checkParameters();
 		}
 

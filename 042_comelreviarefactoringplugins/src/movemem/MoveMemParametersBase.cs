@@ -11,7 +11,7 @@ namespace com.elrevia.refactoring.plugins.movemem
 	public abstract class MoveMemParametersBase : RefactoringParameters
 	{
 		private List<MSInfo> infos = new List<MSInfo>();
-		private Dictionary<string, List<string>> dependencies = new Dictionary<string, List<string>>();
+		protected Dictionary<string, List<string>> dependencies = new Dictionary<string, List<string>>();
 
 		public virtual int MembersCount => infos.Count;
 
