@@ -118,6 +118,25 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Search for usages of a method called from two method bodies finds both calls.
+		/// </summary>
+		[Fact]
+		public void SearchForUsagesFindsBothCallsOfAMethod()
+		{
+			SciProject project = open(Unit1.Replace("  Result := 0;\r\n", "  Draw;\r\n  Result := 0;\r\n")
+				.Replace("procedure TCircle.Grow;\r\nbegin\r\n", "procedure TCircle.Grow;\r\nbegin\r\n  Draw;\r\n"));
+			var parameters = new com.elrevia.refactoring.service.sfu.SfuParameters();
+			SciElement draw = member(project, "TShape", "Draw");
+			parameters.addElement(draw, ((SciObject)draw).ContainingFile, project, SciModelAccess.Model);
+			parameters.setOptionUsages(true);
+			com.elrevia.refactoring.plugins.sfu.SfuEngineImpl.init();
+
+			var results = com.elrevia.refactoring.service.sfu.SfuEngine.getInstance().search(parameters, UiUtils.DummyProgressIndicator);
+
+			Assert.Equal(2, results.ReferenceSearchResults.Cast<object>().Count());
+		}
+
+		/// <summary>
 		/// Safe Delete of an unused method takes its declaration and its implementation out of
 		/// the unit; the dialog is given the worker with no usages found.
 		/// </summary>
