@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Elrevia.Studio.ToolsAPI;
 using Elrevia.Together.OpenAPI3.Notify;
@@ -107,6 +108,33 @@ namespace Elrevia.Studio.Together.Tests
             Assert.Contains("TShape = class", box.Text);
             Assert.True(Opened("EditMenu")["EditFormatSourceItem"].Available);
             start.Host.CloseDockable(start.Unit);
+        }
+
+        [Fact]
+        public void WhileAUnitIsEditedTheClassBrowserStaysBesideItAndExploreClassSelectsTheClassAtTheCaret()
+        {
+            TreeView browser = (TreeView)start.Host.Interop.GetClassBrowser().Control.Controls.Find("treeView1", true).Single();
+            // The project's source model loads in the background.
+            for (int i = 0; i < 200 && (browser.Nodes.Count == 0 || browser.Nodes[0].Nodes.Count == 0); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            start.Host.OpenEditor(start.Unit);
+            TextBox box = (TextBox)start.Host.Tabs.SelectedTab.Controls[0];
+            box.SelectionStart = box.Text.IndexOf("TShape = class") + 2;
+            try
+            {
+                ToolStripItem explore = Opened("SearchMenu")["SearchExploreClassItem"];
+                Assert.True(explore.Available);
+                explore.PerformClick();
+
+                Assert.StartsWith("TShape", browser.SelectedNode.Text);
+            }
+            finally
+            {
+                start.Host.CloseDockable(start.Unit);
+            }
         }
     }
 }

@@ -31,6 +31,8 @@ namespace Elrevia.Studio.Host
 
         private readonly MenuStrip menuBar = new MenuStrip();
         private readonly TabControl tabs = new TabControl();
+        private readonly Panel side = new Panel();
+        private readonly Splitter sideSplitter = new Splitter();
         private readonly StatusStrip status = new StatusStrip();
         private readonly ToolStripStatusLabel statusText = new ToolStripStatusLabel();
         private readonly Dictionary<string, TabPage> pages = new Dictionary<string, TabPage>(StringComparer.OrdinalIgnoreCase);
@@ -50,7 +52,13 @@ namespace Elrevia.Studio.Host
             tabs.Dock = DockStyle.Fill;
             tabs.SelectedIndexChanged += delegate { TabActivated(); };
             status.Items.Add(statusText);
+            // The class browser docks beside the editor, as in the IDE, so it stays visible while a unit is edited.
+            side.Dock = sideSplitter.Dock = DockStyle.Left;
+            side.Width = 260;
+            side.Visible = sideSplitter.Visible = false;
             Controls.Add(tabs);
+            Controls.Add(sideSplitter);
+            Controls.Add(side);
             Controls.Add(status);
             Controls.Add(menuBar);
             MainMenuStrip = menuBar;
@@ -149,6 +157,9 @@ namespace Elrevia.Studio.Host
 
         private void Report(string text)
         {
+            // The plug-in answers null where it has nothing to say (an import the user cancelled).
+            if (text == null)
+                return;
             statusText.Text = statusText.Text.Length > 0 ? statusText.Text + "; " + text : text;
         }
 
@@ -562,6 +573,14 @@ namespace Elrevia.Studio.Host
 
         public void ShowDockable(IInteropWindow control, string caption, string id)
         {
+            if (id == CLASS_BROWSER)
+            {
+                control.Control.Dock = DockStyle.Fill;
+                side.Controls.Clear();
+                side.Controls.Add(control.Control);
+                side.Visible = sideSplitter.Visible = true;
+                return;
+            }
             TabPage page;
             if (!pages.TryGetValue(id, out page))
             {
@@ -578,6 +597,8 @@ namespace Elrevia.Studio.Host
 
         public void ActivateDockable(string id)
         {
+            if (id == CLASS_BROWSER && side.Controls.Count > 0)
+                side.Visible = sideSplitter.Visible = true;
             TabPage page;
             if (pages.TryGetValue(id, out page))
             {
@@ -588,6 +609,8 @@ namespace Elrevia.Studio.Host
 
         public void CloseDockable(string id)
         {
+            if (id == CLASS_BROWSER)
+                side.Visible = sideSplitter.Visible = false;
             TabPage page;
             if (pages.TryGetValue(id, out page))
             {
@@ -611,14 +634,12 @@ namespace Elrevia.Studio.Host
 
         public bool IsClassBrowserVisible()
         {
-            return pages.ContainsKey(CLASS_BROWSER);
+            return side.Visible && side.Controls.Count > 0;
         }
 
         public void ForceUpdateClassBrowser()
         {
-            TabPage page;
-            if (pages.TryGetValue(CLASS_BROWSER, out page))
-                page.Refresh();
+            side.Refresh();
         }
 
         #endregion
