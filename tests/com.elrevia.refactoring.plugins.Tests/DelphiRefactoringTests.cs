@@ -48,6 +48,7 @@ namespace com.elrevia.refactoring.plugins.Tests
 			"\r\n" +
 			"procedure TShape.Draw;\r\n" +
 			"begin\r\n" +
+			"  FColor := clRed;\r\n" +
 			"end;\r\n" +
 			"\r\n" +
 			"function TShape.Area: Double;\r\n" +
@@ -184,11 +185,79 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Pull Up takes a method of a class into its ancestor (declaration and implementation);
+		/// Push Down takes it back into the class deriving from it.
+		/// </summary>
+		[Fact]
+		public void PullUpAndPushDownMoveAMethodThroughTheHierarchy()
+		{
+			SciProject project = open(Unit1);
+
+			run(new com.elrevia.refactoring.plugins.movemem.PullUp(), member(project, "TCircle", "Grow"));
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.InRange(text.IndexOf("procedure Grow;"), text.IndexOf("TShape = class"), text.IndexOf("TCircle = class"));
+			Assert.Contains("procedure TShape.Grow;", text);
+			Assert.DoesNotContain("TCircle.Grow", text);
+
+			run(new com.elrevia.refactoring.plugins.movemem.PushDown(), member(project, "TShape", "Grow"));
+
+			text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.InRange(text.IndexOf("procedure Grow;"), text.IndexOf("TCircle = class"), text.IndexOf("implementation"));
+			Assert.Contains("procedure TCircle.Grow;", text);
+			Assert.DoesNotContain("TShape.Grow", text);
+		}
+
+		/// <summary>
+		/// Introduce Field on a local variable: the variable becomes a private field of the
+		/// class, its uses stay under the field's name and its declaration leaves the routine.
+		/// </summary>
+		[Fact]
+		public void IntroduceFieldMakesALocalVariableAField()
+		{
+			SciProject project = open(Unit1);
+			SciFile unit = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
+			int at = Unit1.IndexOf("Result := Scale") + "Result := ".Length;
+
+			IAction action = new com.elrevia.refactoring.plugins.introduce.IntroduceAttribute().getAction(new RefactoringInvocationContext(unit, at, at + "Scale".Length));
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.introduce.IntroduceAttributeParameters)p).Name = "FScale";
+			action.actionPerformed();
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("FScale: Double;", text);
+			Assert.InRange(text.IndexOf("FScale: Double;"), text.IndexOf("TShape = class"), text.IndexOf("TCircle = class"));
+			Assert.Contains("FScale := 2;", text);
+			Assert.Contains("Result := FScale * FScale;", text);
+			Assert.DoesNotContain("Scale: Double;\r\nbegin", text);
+		}
+
+		/// <summary>
+		/// A used field is refused: its usage in a routine body is counted for the dialog, the
+		/// user is told, and the unit stays as it was.
+		/// </summary>
+		[Fact]
+		public void SafeDeleteRefusesAUsedElement()
+		{
+			SciProject project = open(Unit1);
+			SciElement field = member(project, "TShape", "FColor");
+
+			run(new SafeDelete(), field);
+
+			Assert.Equal(1, ((DeleteParameters)dialogs.Parameters).getSearchResults().getElementUsageCount(field));
+			Assert.Equal(new[] { "SafeDelete.used Unit1.TShape.FColor 1" }, messages);
+			Assert.Equal(Unit1, file.Object.Text);
+		}
+
+		/// <summary>
 		/// Takes the parameters the refactoring hands to its dialog; the dialog is confirmed.
 		/// </summary>
 		private class Dialogs : RefactoringManager, RefactoringDialogFactory
 		{
 			internal RefactoringParameters Parameters;
+			internal Action<RefactoringParameters> Confirm;
 
 			public override IRefactoring[] getRefactoringList()
 			{
@@ -198,6 +267,8 @@ namespace com.elrevia.refactoring.plugins.Tests
 			public RefactoringDialog createRefactoringDialog(RefactoringParameters parameters)
 			{
 				Parameters = parameters;
+				if (Confirm != null)
+					Confirm(parameters);
 				var dialog = new Mock<RefactoringDialog>();
 				dialog.Setup(d => d.display()).Returns(true);
 				return dialog.Object;
