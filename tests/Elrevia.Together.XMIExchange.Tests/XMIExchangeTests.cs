@@ -1,0 +1,209 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Resources;
+using System.Windows.Forms;
+using Moq;
+using Xunit;
+using Elrevia.Together.InternalAPI.IDEInterop;
+using Elrevia.Together.OpenAPI3.IDECore.Output;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.Resources;
+using Elrevia.Together.XMIExchange;
+using Elrevia.Together.XMIExchange.creators;
+using Elrevia.Together.XMIExchange.elements;
+using Elrevia.Together.XMIExchange.util;
+using Elrevia.Together.XMIExchange.Wizards;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Elrevia.Together.XMIExchange.Tests
+{
+	/// <summary>
+	/// The IDE's services as the exchange looks them up: an output pane, the part's own strings
+	/// (Strings.resx of the module), the IDE service the dialogs call.
+	/// </summary>
+	class Services : Elrevia.Together.OpenAPI3.ServiceProvider.ServiceProvider
+	{
+		readonly Dictionary<Type, object> myServices = new Dictionary<Type, object>();
+		public readonly Mock<IIdeOutputPane> Pane = new Mock<IIdeOutputPane>();
+		public static readonly ResourceManager Strings = new ResourceManager("Elrevia.Together.XMIExchange.Strings", typeof(XMIModule).Assembly);
+
+		public Services()
+		{
+			var output = new Mock<IIdeOutput>();
+			output.Setup(o => o.Add(It.IsAny<string>())).Returns(Pane.Object);
+			myServices[typeof(IIdeOutput)] = output.Object;
+			myServices[typeof(IIdeService)] = new Mock<IIdeService>().Object;
+			var provider = new Mock<IResProvider>();
+			provider.Setup(p => p.GetString(It.IsAny<string>())).Returns((string key) => Strings.GetString(key));
+			var resources = new Mock<IResManager>();
+			resources.Setup(r => r.CallerResourceProvider()).Returns(provider.Object);
+			resources.Setup(r => r.GetStringResource("MetaclassName", It.IsAny<object[]>())).Returns((string t, object[] data) => "" + data[0]);
+			myServices[typeof(IResManager)] = resources.Object;
+		}
+
+		public override object GetService(Type serviceType)
+		{
+			object service;
+			return myServices.TryGetValue(serviceType, out service) ? service : null;
+		}
+	}
+
+	/// <summary>
+	/// A model element held in memory: metaclass, name and properties, parent and children; it
+	/// creates the children asked for.
+	/// </summary>
+	class Node
+	{
+		public readonly Mock<Entity> Mock = new Mock<Entity>();
+		public readonly List<Node> Children = new List<Node>();
+		public readonly Dictionary<string, string> Properties = new Dictionary<string, string>();
+		public bool Deleted;
+
+		public Node(string metaclass, string name, Node parent)
+		{
+			Properties[XMIPropertySet.NAME] = name;
+			var uniqueName = new Mock<UniqueName>();
+			uniqueName.Setup(u => u.getMetaclass()).Returns(metaclass);
+			var metaInfo = new Mock<MetaInfo>();
+			metaInfo.Setup(m => m.TheMetaclass).Returns(metaclass);
+			metaInfo.Setup(m => m.TheRegistrationClass).Returns(metaclass);
+			Mock.Setup(e => e.getUniqueName()).Returns(uniqueName.Object);
+			Mock.Setup(e => e.getMetaInfo()).Returns(metaInfo.Object);
+			Mock.Setup(e => e.getParent()).Returns(parent == null ? null : parent.Object);
+			Mock.Setup(e => e.getPropertyValue(It.IsAny<string>())).Returns((string n) => Properties.ContainsKey(n) ? Properties[n] : null);
+			Mock.Setup(e => e.canSetPropertyValue(It.IsAny<string>(), It.IsAny<string>())).Returns(true);
+			Mock.Setup(e => e.setPropertyValue(It.IsAny<string>(), It.IsAny<string>())).Callback((string n, string v) => Properties[n] = v);
+			Mock.Setup(e => e.childEntities()).Returns(() => new Enumerator(Children.Where(c => !c.Deleted).Select(c => c.Object).ToList()));
+			Mock.Setup(e => e.isDeleted()).Returns(() => Deleted);
+			Mock.Setup(e => e.delete()).Callback(() => Deleted = true);
+			Mock.Setup(e => e.canCreateChildEntity(It.IsAny<string>(), It.IsAny<Entity>())).Returns(true);
+			Mock.Setup(e => e.createChildEntity(It.IsAny<string>(), It.IsAny<Entity>())).Returns((string m, Entity t) => Add(m, m + (Children.Count + 1)).Object);
+			if (parent != null)
+				parent.Children.Add(this);
+		}
+
+		public Entity Object { get { return Mock.Object; } }
+		public string Name { get { return Properties[XMIPropertySet.NAME]; } }
+
+		public Node Add(string metaclass, string name)
+		{
+			return new Node(metaclass, name, this);
+		}
+
+		class Enumerator : EntityEnumeration
+		{
+			readonly List<Entity> myList;
+			int myNext;
+			public Enumerator(List<Entity> list) { myList = list; }
+			public bool hasMoreElements() { return myNext < myList.Count; }
+			public Entity next() { return myList[myNext++]; }
+			public object nextElement() { return next(); }
+			public void Reset() { myNext = 0; }
+			public int getCount() { return myList.Count; }
+			public ICollection Collection { get { return myList; } }
+		}
+	}
+
+	public class XMIExchangeTests : IDisposable
+	{
+		readonly Services myServices = new Services();
+		readonly string myFolder = Path.Combine(Path.GetTempPath(), "xmi-" + Guid.NewGuid().ToString("N"));
+
+		public XMIExchangeTests()
+		{
+			Directory.CreateDirectory(myFolder);
+		}
+
+		public void Dispose()
+		{
+			Renamer.releaseRenames();
+			InterchangeUtils.setImportData(null);
+			Directory.Delete(myFolder, true);
+		}
+
+		[Fact]
+		public void ImportingAFileThatIsNotXmiStopsBeforeTheModelAndSaysWhy()
+		{
+			var project = new Node("Project", "Shapes", null);
+			string file = Path.Combine(myFolder, "page.xml");
+			File.WriteAllText(file, "<?xml version='1.0' encoding='UTF-8'?>\n<html>\n<body>no model</body>\n</html>\n");
+			var data = new XMIImportData();
+			data.setProject(project.Object);
+			data.setFileName(file);
+			InterchangeUtils.setImportData(data);
+
+			new XMIImportCommand().Execute();
+
+			myServices.Pane.Verify(p => p.OutputText(Services.Strings.GetString("xmi.import.error.xmiversion.unknown"), true));
+			myServices.Pane.Verify(p => p.OutputText(It.Is<string>(s => s.StartsWith("Import from")), It.IsAny<bool>()), Times.Never());
+			project.Mock.Verify(p => p.createChildEntity(It.IsAny<string>(), It.IsAny<Entity>()), Times.Never());
+		}
+
+		// A package read from the file, created and named the way the package creator does it.
+		static XMIPackage ImportPackage(Node project, string name)
+		{
+			var package = new XMIPackage();
+			package.createRwiElement(project.Object);
+			package.setProperties(new Hashtable { { "xmi.id", "S.2" }, { "name", name } });
+			new PackageCreator().createElement(new XMIModel(project.Object), package);
+			return package;
+		}
+
+		// Answers the question the import asks about an element already in the project.
+		static Timer Answer(string button, bool dontAskAgain)
+		{
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += (s, e) =>
+			{
+				Form dialog = Application.OpenForms.OfType<RenameDlg>().FirstOrDefault();
+				if (dialog == null) return;
+				timer.Stop();
+				((CheckBox)dialog.Controls.Find("dontShow", true)[0]).Checked = dontAskAgain;
+				((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
+			};
+			timer.Start();
+			return timer;
+		}
+
+		[Fact]
+		public void AnElementAlreadyInTheProjectIsImportedUnderANewNameWhenTheUserChoosesRename()
+		{
+			var project = new Node("Project", "Shapes", null);
+			Node existing = project.Add("Package", "Geometry");
+
+			using (Answer("renameBtn", false))
+			{
+				XMIPackage imported = ImportPackage(project, "Geometry");
+
+				Assert.NotSame(existing.Object, imported.getRwiElement());
+				Assert.Equal("Geometry1", imported.getRwiElement().getPropertyValue(XMIPropertySet.NAME));
+				Assert.Equal("Geometry", existing.Name);
+				// References by the name in the file now lead to the renamed package.
+				Assert.Equal(InterchangeUtils.getQualifiedName(imported.getRwiElement()), Renamer.getNewFqn(InterchangeUtils.getQualifiedName(existing.Object)));
+			}
+		}
+
+		[Fact]
+		public void AnElementAlreadyInTheProjectStandsForTheImportedOneWhenTheUserChoosesReplaceAndTheAnswerIsKept()
+		{
+			var project = new Node("Project", "Shapes", null);
+			Node existing = project.Add("Package", "Geometry");
+			Node other = project.Add("Package", "Drawing");
+
+			using (Answer("replaceBtn", true))
+			{
+				XMIPackage first = ImportPackage(project, "Geometry");
+				Assert.Same(existing.Object, first.getRwiElement());
+			}
+			// Asked once: the second clash takes the kept answer without a dialog.
+			XMIPackage second = ImportPackage(project, "Drawing");
+			Assert.Same(other.Object, second.getRwiElement());
+			Assert.Equal(new[] { "Geometry", "Drawing" }, project.Children.Where(c => !c.Deleted).Select(c => c.Name));
+		}
+	}
+}
