@@ -32,7 +32,9 @@ namespace Elrevia.Together.DrawingSurface
         ANY = Paint,
         FLAT = MousePointer,
         ONLY_VISIBLE = MousePointer,
-        VISIBLE_REQUEST = MousePointer
+        VISIBLE_REQUEST = MousePointer,
+        Design = MousePointer,
+        SelectHandleContains = MousePointer
     }
 
     /// <summary>

@@ -44,7 +44,11 @@ namespace Elrevia.Together.DrawingSurface
         RESIZE_ON_ADD = EnforceLayout,
         INSETS = None,
         AUTO = None,
-        CAN_FREE = ContainerFree
+        CAN_FREE = ContainerFree,
+        SHOW_AS_COLLECTION = None,
+        MOS_AS_COLLECTION = None,
+        LAYOUT_USE_MIN_SIZE = None,
+        LAYOUT_EMPTY = None
         
     }
 }

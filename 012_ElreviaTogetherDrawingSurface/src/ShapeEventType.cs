@@ -16,5 +16,6 @@ namespace Elrevia.Together.DrawingSurface
         SHAPE_CHANGED = CHANGED,
         STYLE_CHANGED = CHANGED,
         POSITION_CHANGED = CHANGED,
+        Move = CHANGED,
     }
 }

@@ -45,7 +45,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Actions
                 Entity subject = ModelSearchHelper.GetEntity(objContext.Subject);
                 // In the static element view a tie is accepted even when the frame is already tied
                 // to this participant.
-                if (objContext.UseArea == UseArea.StaticElementView)
+                if (objContext.UseArea == ActionUseArea.InModelViewContextMenu)
                 {
                     return true;
                 }

@@ -53,13 +53,13 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers {
 			
 			//SD20_Lifeline
 			addPerformer("CreateReference"			,"SD20_Lifeline",new LifelineReferenceCreatePerformer());
-			addPerformer("PasteElement"			,"SD20_Lifeline",new LifelinePastePerformer());
+			addPerformer("PasteElement"			,"SD20_Lifeline",new Utils.LifelinePastePerformer());
 			// "Paste" and "PasteElement" are separate keys. InteractionElementsPastePerformer
 			// handles "Paste" for lifelines, mounting regions, invocations and execution
 			// specifications.
 			addPerformer("Paste"			,"SD20_Lifeline",new InteractionElementsPastePerformer());
-			addPerformer("Delete"			,"SD20_Lifeline",new LifelineDeletePerformer());
-			addPerformer("CProperty"			,"decomposingInteraction"			,"SD20_Lifeline",new LifelineDecompositionPropertyPerformer());
+			addPerformer("Delete"			,"SD20_Lifeline",new Utils.LifelineDeletePerformer());
+			addPerformer("CProperty"			,"decomposingInteraction"			,"SD20_Lifeline",new Utils.LifelineDecompositionPropertyPerformer());
 			addPerformer("CProperty"			,"_represents"			,"SD20_Lifeline",new LifelineRepresentsPropertyPerformer());
 			addPerformer("CProperty"			,"_connectableElementType"			,"SD20_Lifeline",new LifelineTypePropertyPerformer());
 			addPerformer("CProperty"			,"connectableElementName"			,"SD20_Lifeline",new LifelinePartPropertyPerformer());
@@ -112,7 +112,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers {
 			addPerformer("Delete"			,"SD20_Int_InvocationSpecification",new InvocationDeletePerformer());
 			// The property name is passed to the constructor and must match the key on the same
 			// line.
-			addPerformer("CProperty"			,"sd20_reply_message_exists"			,"SD20_Int_InvocationSpecification",new BooleanPropertyPerformer("sd20_reply_message_exists"));
+			addPerformer("CProperty"			,"sd20_reply_message_exists"			,"SD20_Int_InvocationSpecification",new Elrevia.Together.ModelBasics.DesignPerformers.BooleanPropertyPerformer("sd20_reply_message_exists"));
 			addPerformer("CProperty"			,"receiveExecutionSpecificationPuin"			,"SD20_Int_InvocationSpecification",new InvocationReceiveExecutionUINPropertyPerformer());
 			// A PostProperty handler is registered in addition to the CProperty handler for the
 			// same property name.

@@ -223,7 +223,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 					{
 						if ("SD20_Message".Equals(element.getUniqueName().getMetaclass()))
 						{
-							ModelSearchHelper.GetEntity(element).ClearPropertyCache(null, true);
+							((PropertyCache)ModelSearchHelper.GetEntity(element)).ClearPropertyCache(null, true);
 						}
 					}
 				}
@@ -530,7 +530,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 				catch (VetoException)
 				{
 				}
-				toInvocation.ClearPropertyCache("messageSort", false);
+				((PropertyCache)toInvocation).ClearPropertyCache("messageSort", false);
 				template.setObjectPropertyValue("new_sort_value", null);
 				try
 				{

@@ -45,7 +45,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 
             string plainText = null;
 
-            IList statesRegions = StateInvariantStatesRegionsHelper.ParseStatesRegions(stateInvariant, propValue, out plainText);
+            IList statesRegions = StateInvariantStatesRegionsHelper.ParseStatesRegions(stateInvariant, propValue, ref plainText);
 
             //add only not added states/regions
             IList linkToStateOrRegionList = ModelSearchHelper.FindChildEntitiesByMetaclass(stateInvariant, "SD20_StateInvariant_LinkToStateOrRegion", false);

@@ -22,7 +22,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 
             // The title argument is a resource key, not display text.
             this.Text = ResourcesAccess.ResManager.CallerResourceProvider().GetString(title);
-            base.ModelTree.ViewType = ModelViewType.MVT_LOGICAL_VIEW;
+            base.ModelTree.ViewType = ModelViewType.ModelCentric;
             // The view type is set before Rebuild so the tree is built in the logical view.
             base.ModelTree.Rebuild();
             this.myRegClasses = visibleElements;

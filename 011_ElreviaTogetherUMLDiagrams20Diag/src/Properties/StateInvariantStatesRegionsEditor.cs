@@ -75,6 +75,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
         // filters Region20 and State20, every state or region can be used in a state invariant
         private class StatesRegionsChooser : AdvancedElementChooser
         {
+            internal StatesRegionsChooser(Entity project, IElementCollection selectedElements, string title, int helpKeyword)
+                : base(title, selectedElements, helpKeyword, project)
+            {
+            }
+
             /// <summary>
             /// Only Region20 and State20 elements may be added; a null element is always rejected.
             /// </summary>

@@ -560,6 +560,9 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes {
             return result;
         }
         
+        public const string CAPTION_BACKGROUND_AREA = "Caption";
+        public const string CAPTION_AND_COMPARTMENTS_BACKGROUND_AREA = "CaptionAndCompartments";
+
         protected string BackgroundAreaValue {
             get {
                 return myBackgroundArea;

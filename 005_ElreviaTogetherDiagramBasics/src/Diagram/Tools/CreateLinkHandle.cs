@@ -522,7 +522,10 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
             LEFT = TOP_LEFT,
             ZERO = CENTER,
             Dynamic = CENTER,
-            ALONG_BORDER = CENTER
+            ALONG_BORDER = CENTER,
+            PA_LEFT = TOP_LEFT,
+            BOTTOM_RIGHT = BOT_RIGHT,
+            SELF = CENTER
         }
         public enum Position {
             NONE,
