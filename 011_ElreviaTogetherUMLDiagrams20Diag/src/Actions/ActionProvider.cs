@@ -405,6 +405,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Actions
             AbstractAction.ActionInitializer cdi = new AbstractAction.ActionInitializer("$create_sequence_diagram_20", Elrevia.Together.OpenAPI3.Actions.ActionKind.USER, d);
 
             cdi.UseAreas.Add(ActionUseArea.NAVIGATION);
+            cdi.UseAreas.Add(ActionUseArea.InNewDiagramDialog);
 
             cdi.Subjects.Add("rc:design:Namespace20");
 

@@ -110,6 +110,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication
             ActionUIDescriptor descriptor = new ActionUIDescriptor("$diagram.basic.create_other_diagram", 111);
             AbstractAction.ActionInitializer initializer = new AbstractAction.ActionInitializer("$create_communication_diagram_20", ActionKind.CREATE, descriptor);
             initializer.UseAreas.Add(ActionUseArea.BROWSER_TREE);
+            initializer.UseAreas.Add(ActionUseArea.InNewDiagramDialog);
             initializer.Subjects.Add("rc:design:Namespace20");
             // Offered from the browser tree on a design namespace or on the project root.
             initializer.Subjects.Add("Project");
