@@ -127,9 +127,9 @@ namespace Elrevia.Together.QAui.Tests
 		[Fact]
 		public void UnusedParameterIsReportedAndTheOneTheBodyPassesOnNot()
 		{
-			// Draw passes its A on to Clear; Clear's B is not read.
-			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("    procedure Draw;\r\n", "    procedure Draw(A: Integer);\r\n    procedure Clear(B: Integer);\r\n")
-				.Replace("procedure shape.Draw;\r\nbegin\r\n  Draw;\r\n", "procedure shape.Draw(A: Integer);\r\nbegin\r\n  Clear(A);\r\n")
+			// Draw passes its A and C on to Clear; Clear's B is not read.
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("    procedure Draw;\r\n", "    procedure Draw(A: Integer; C: Integer);\r\n    procedure Clear(B: Integer);\r\n")
+				.Replace("procedure shape.Draw;\r\nbegin\r\n  Draw;\r\n", "procedure shape.Draw(A: Integer; C: Integer);\r\nbegin\r\n  Clear(A + C);\r\n")
 				.Replace("end.", "procedure shape.Clear(B: Integer);\r\nbegin\r\n  Draw(0);\r\nend;\r\n\r\nend."));
 			IStaticAnalyzer engine = Engine(true);
 			AuditItem root = Root(engine, "Audit");

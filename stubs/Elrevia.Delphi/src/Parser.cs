@@ -970,6 +970,8 @@ namespace Elrevia.Delphi.Parser.Internals
 			if (m.isOfObject)
 				flags |= ProcedureType.Flag.OfObject;
 			ProcedureType type = new ProcedureType(name, flags);
+			// the type's symbol is typed by it, so its signature lists the parameters
+			type.Symbol.SymType = type;
 			if (m.parms != null)
 				foreach (FormalParamNode p in m.parms)
 					foreach (Symbol s in p.paramSymbols)
