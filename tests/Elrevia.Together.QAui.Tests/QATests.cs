@@ -130,7 +130,7 @@ namespace Elrevia.Together.QAui.Tests
 			// Draw passes its A and C on to Clear; Clear's B is not read.
 			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("    procedure Draw;\r\n", "    procedure Draw(A: Integer; C: Integer);\r\n    procedure Clear(B: Integer);\r\n")
 				.Replace("procedure shape.Draw;\r\nbegin\r\n  Draw;\r\n", "procedure shape.Draw(A: Integer; C: Integer);\r\nbegin\r\n  Clear(A + C);\r\n")
-				.Replace("end.", "procedure shape.Clear(B: Integer);\r\nbegin\r\n  Draw(0);\r\nend;\r\n\r\nend."));
+				.Replace("end.", "procedure shape.Clear(B: Integer);\r\nbegin\r\n  Draw(0, 1);\r\nend;\r\n\r\nend."));
 			IStaticAnalyzer engine = Engine(true);
 			AuditItem root = Root(engine, "Audit");
 			FactoryAuditModel factory = new FactoryAuditModel(root, true);
