@@ -87,6 +87,19 @@ namespace Elrevia.Delphi.Tests
         }
 
         [Fact]
+        public void AUsesEntryWithItsFileIsAUsesItemNotTheInOperator()
+        {
+            IList directives;
+            UnitNode unit = (UnitNode)new ProjectParseManager().GetCompileUnitNode("U.pas",
+                "unit U;\ninterface\nuses Shapes in 'Shapes.pas';\nimplementation\nprocedure P(A: Integer);\nbegin\nif A in [1, 2] then P(1);\nend;\nend.", out directives);
+            BinaryOp entry = (BinaryOp)unit.interfaceSection.usesClause.usesList;
+            Assert.Equal(Node.Kind.usesItem, entry.kind);
+            Assert.Equal("Shapes", Node.NameOf(entry.left));
+
+            Assert.Equal(Node.Kind.In, ((If)Routine("", "begin\nif A in [1, 2] then P(1)\nend").body.statements.statementList).expression.kind);
+        }
+
+        [Fact]
         public void SelectorsChainOnTheirFactor()
         {
             Special s = (Special)First("inherited Create(X).Items[Y]^.Z");

@@ -218,6 +218,8 @@ namespace Elrevia.Delphi
 			Read,
 			Write,
 			typeList,
+			UsesItem, // a uses entry with its file: Name in 'file.pas'
+			array, // an array type of another form than ArrayNode; no node of this parser
 
 			// Spellings of the same kinds used across the code
 			ReturnSpec = ReturnType,
@@ -233,7 +235,7 @@ namespace Elrevia.Delphi
 			interfaceSection = InterfaceSection,
 			implementationSection = ImplementationSection,
 			uses = UsesClause, UsesList = UsesClause, USESSECTION = UsesClause,
-			usesItem = In,
+			usesItem = UsesItem,
 			VARSECTION = VarSection, varDeclSection = VarSection,
 			ThreadvarSection = ThreadVarSection,
 			TYPESECTION = TypeSection,
@@ -252,13 +254,12 @@ namespace Elrevia.Delphi
 			EnumType = Enum, enumType = Enum, ENUM = Enum, enumdecl = Enum, EnumList = Enum,
 			enumValue = EnumValue,
 			ArrayType = Array, arrayNode = Array,
-			array = Set,
 			guid = Guid,
 			ConstDeclaration = Const, variableConst = Const,
 			FieldDeclaration = Field, VarsDeclaration = Field, field = Field, fieldDecl = Field,
 			PropertyDeclaration = Property, property = Property, PROPERTY = Property,
 			MethodDeclaration = Method, method = Method, procdecl = Method, PROC = Method, ProcedureDeclaration = Method,
-			DELEGATE = Delegate, routine = Delegate,
+			DELEGATE = Delegate, routine = ProcedureType,
 			ConstructorDeclaration = Ctor, constructor = Ctor,
 			DestructorDeclaration = Dtor, destructor = Dtor,
 			VarDeclaration = Var, Variable = Var, VAR = Var, variableSpecified = Var,
@@ -916,7 +917,7 @@ namespace Elrevia.Delphi
 					ur.context = this;
 					break;
 				}
-				case Kind.In:
+				case Kind.UsesItem:
 				{
 					BinaryOp bo = (BinaryOp)n;
 					FillNames (bo.left);
@@ -995,7 +996,7 @@ namespace Elrevia.Delphi
 					return bo.left;
 				return bo;
 			}
-			Node unitName = list.kind == Kind.In ? ((BinaryOp)list).left : list;
+			Node unitName = list.kind == Kind.UsesItem ? ((BinaryOp)list).left : list;
 			return String.Compare (NameOf (unitName), own, true) == 0 ? null : list;
 		}
 

@@ -578,7 +578,7 @@ namespace Elrevia.Delphi.Parser.Internals
 					int litStart = Start;
 					Node file = At(new Literal(Scanner.StringValue, Literal.Type.String), litStart);
 					Expect(Scanner.TK_STRINGCONST);
-					item = At(new BinaryOp(Node.Kind.In, item, file), start);
+					item = At(new BinaryOp(Node.Kind.UsesItem, item, file), start);
 				}
 				list = list == null ? item : At(new CommaNode(list, item), list.startLoc);
 			}
