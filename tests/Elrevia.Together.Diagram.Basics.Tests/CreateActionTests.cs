@@ -55,6 +55,21 @@ namespace Elrevia.Together.Diagram.Basics.Tests
 		}
 
 		[Fact]
+		public void TheNewDiagramDialogOfADiagramOffersTheActionsOfItsPackage()
+		{
+			Mock<ReferenceCollection> diagram = new Mock<ReferenceCollection>();
+			diagram.Setup(d => d.getParent()).Returns(myPackage.Object);
+			myContext.Setup(c => c.Subject).Returns(diagram.Object);
+			IActionContext dialog = new Mock<IActionContext>().Object;
+			myServices.ContextCreator.Setup(c => c.CreateContext(ActionUseArea.InNewDiagramDialog, myPackage.Object)).Returns(dialog);
+			myServices.Registry.Setup(r => r.GetActions(dialog)).Returns(new System.Collections.Generic.List<IAction>());
+
+			new AddNewDiagramAction(Initializer("$add_new_diagram")).PostApply(myContext.Object);
+
+			myServices.Registry.Verify(r => r.GetActions(dialog), Times.Once());
+		}
+
+		[Fact]
 		public void ADiagramRefusedByTheModelIsNotCreatedNorOpened()
 		{
 			myPackage.Setup(p => p.canCreateChildReferenceCollection("Class Diagram", null)).Returns(false);

@@ -35,6 +35,7 @@ namespace Elrevia.Together.Diagram.Basics.Tests
 		public readonly Mock<ILicenseManager> Licence = new Mock<ILicenseManager>();
 		public readonly Mock<IResManager> Resources = new Mock<IResManager>();
 		public readonly Mock<IExtensionProviderManager> Extensions = new Mock<IExtensionProviderManager>();
+		public readonly Mock<IActionRegistry> Registry = new Mock<IActionRegistry>();
 		private readonly Dictionary<Type, object> myServices = new Dictionary<Type, object>();
 
 		private TestServices()
@@ -44,6 +45,7 @@ namespace Elrevia.Together.Diagram.Basics.Tests
 			myServices[typeof(IActionContextCreator)] = ContextCreator.Object;
 			myServices[typeof(IResManager)] = Resources.Object;
 			myServices[typeof(IExtensionProviderManager)] = Extensions.Object;
+			myServices[typeof(IActionRegistry)] = Registry.Object;
 			LicenseManagerAccess.LicenseManager = Licence.Object;
 		}
 
@@ -55,6 +57,7 @@ namespace Elrevia.Together.Diagram.Basics.Tests
 			Instance.Licence.Reset();
 			Instance.Resources.Reset();
 			Instance.Extensions.Reset();
+			Instance.Registry.Reset();
 			return Instance;
 		}
 

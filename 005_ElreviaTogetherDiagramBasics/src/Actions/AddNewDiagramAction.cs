@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Elrevia.Together.InternalAPI.Util;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
+using Elrevia.Together.OpenAPI3.Model.Elements;
 
 namespace Elrevia.Together.Diagram.Basics.Actions {
     /// <summary>
@@ -39,7 +40,9 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
         }
 
         private IActionContext CreateDiagramContext(IActionContext context) {
-            IActionContext diagramContext = ActionsAccess.ContextCreator.CreateContext(ActionUseArea.InNewDiagramDialog, context.Subject);
+            // A diagram stands for its owner, where the create-diagram actions are offered.
+            Element subject = context.Subject is ReferenceCollection ? context.Subject.getParent() : context.Subject;
+            IActionContext diagramContext = ActionsAccess.ContextCreator.CreateContext(ActionUseArea.InNewDiagramDialog, subject);
             Hashtable parameters = new Hashtable();
             parameters["$diagram"] = context.Diagram;
             parameters["$diagramRegistrationClass"] = context.DiagramRegistrationClass;
