@@ -128,7 +128,7 @@ namespace com.elrevia.refactoring.plugins.Tests
 		[Fact]
 		public void SearchForUsagesFindsBothCallsOfAMethod()
 		{
-			SciProject project = open(Unit1.Replace("  Result := 0;\r\n", "  Draw;\r\n  Result := 0;\r\n")
+			SciProject project = open(Unit1.Replace("  Result := Scale * Scale;\r\n", "  Draw;\r\n  Result := Scale * Scale;\r\n")
 				.Replace("procedure TCircle.Grow;\r\nbegin\r\n", "procedure TCircle.Grow;\r\nbegin\r\n  Draw;\r\n"));
 			var parameters = new com.elrevia.refactoring.service.sfu.SfuParameters();
 			SciElement draw = member(project, "TShape", "Draw");
