@@ -1206,8 +1206,8 @@ namespace Elrevia.SCI.Impl.Delphi
 
             }
 
-            // If we have nothing
-            text = DelphiStrings.GetPropertyText(new_visibility, true, false) + "\n" + text;
+            // If we have nothing; an interface has no visibility sections
+            text = ( into is InterfaceNode ? "" : DelphiStrings.GetPropertyText(new_visibility, true, false) ) + "\n" + text;
 
             fu.Replace(pos, pos, text);
 

@@ -204,6 +204,33 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Extract Interface from two methods of a class: the preview is shown and applied; the
+		/// unit gets the interface with both methods, the class implements it and keeps them.
+		/// </summary>
+		[Fact]
+		public void ExtractInterfaceMakesAnInterfaceTheClassImplements()
+		{
+			SciProject project = open(Unit1);
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			// as the program's pane: the preview tree is shown, then applied
+			pane.Setup(p => p.show()).Callback(() => { Assert.NotNull(previewed.PreviewRoot); com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed); });
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+
+			run(new com.elrevia.refactoring.plugins.movemem.ExtractInterface(), member(project, "TShape", "Draw"), member(project, "TShape", "Area"));
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("IShape = interface", text);
+			int iface = text.IndexOf("IShape = interface");
+			Assert.InRange(text.IndexOf("procedure Draw;", iface), iface, text.IndexOf("end;", iface));
+			Assert.InRange(text.IndexOf("function Area: Double;", iface), iface, text.IndexOf("end;", iface));
+			Assert.Contains("TShape = class(TObject, IShape)", text);
+			Assert.Contains("procedure TShape.Draw;", text);
+		}
+
+		/// <summary>
 		/// Pull Up takes a method of a class into its ancestor (declaration and implementation);
 		/// Push Down takes it back into the class deriving from it.
 		/// </summary>
