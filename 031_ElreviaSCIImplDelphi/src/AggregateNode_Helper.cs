@@ -70,9 +70,9 @@ namespace Elrevia.SCI.Impl.Delphi
         /// </summary>
         public static int inheritance_position(Elrevia.Delphi.AggregateNode thiss)
 		{
-			// -1 means an inheritance list already exists; otherwise the insertion point is the
-			// marked location in the members list.
-			return thiss.typeList != null ? -1 : thiss.members.markLoc;
+			// -1 means an inheritance list already exists; otherwise the insertion point the parser
+			// recorded on the node.
+			return thiss.typeList != null ? -1 : thiss.inheritance_position;
 		}
 
 		/// <summary>

@@ -231,6 +231,29 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Extract Superclass of a method: a new class holds it and becomes the class's
+		/// ancestor; the class keeps its other members.
+		/// </summary>
+		[Fact]
+		public void ExtractSuperclassMovesAMethodIntoANewAncestor()
+		{
+			SciProject project = open(Unit1);
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			// as the program's pane: the preview tree is shown, then applied
+			pane.Setup(p => p.show()).Callback(() => { Assert.NotNull(previewed.PreviewRoot); com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed); });
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+
+			run(new com.elrevia.refactoring.plugins.movemem.ExtractSuperclass(), member(project, "TShape", "Area"));
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("TShapeBase = class", text);
+			Assert.Contains("TShape = class(TShapeBase)", text);
+		}
+
+		/// <summary>
 		/// Pull Up takes a method of a class into its ancestor (declaration and implementation);
 		/// Push Down takes it back into the class deriving from it.
 		/// </summary>
