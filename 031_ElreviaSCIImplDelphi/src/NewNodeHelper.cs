@@ -723,6 +723,9 @@ namespace Elrevia.SCI.Impl.Delphi
                 case Modifiers.Overload:
                     p |= SciPropertiesAsFlags.Overload;
                     break;
+                case Modifiers.Class:
+                    p |= SciPropertiesAsFlags.ClassVar;
+                    break;
                 case Modifiers.Static:
                     p |= SciPropertiesAsFlags.Static;
                     break;

@@ -254,6 +254,27 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Move of a class method: it is offered as static and goes with its implementation
+		/// into the class the dialog names.
+		/// </summary>
+		[Fact]
+		public void MoveTakesAClassMethodToAnotherClass()
+		{
+			SciProject project = open(Unit1.Replace("    function Area: Double;\r\n", "    function Area: Double;\r\n    class procedure Make;\r\n")
+				.Replace("procedure TCircle.Grow;", "class procedure TShape.Make;\r\nbegin\r\nend;\r\n\r\nprocedure TCircle.Grow;"));
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.move.MoveMemberParameters)p).Destination = "Unit1.TCircle";
+			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
+
+			run(new com.elrevia.refactoring.plugins.move.Move(), member(project, "TShape", "Make"));
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.InRange(text.IndexOf("class procedure Make;"), text.IndexOf("TCircle = class"), text.IndexOf("implementation"));
+			Assert.Contains("class procedure TCircle.Make;", text);
+			Assert.DoesNotContain("TShape.Make", text);
+		}
+
+		/// <summary>
 		/// Pull Up takes a method of a class into its ancestor (declaration and implementation);
 		/// Push Down takes it back into the class deriving from it.
 		/// </summary>
