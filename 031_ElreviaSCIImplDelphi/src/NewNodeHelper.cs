@@ -723,6 +723,9 @@ namespace Elrevia.SCI.Impl.Delphi
                 case Modifiers.Overload:
                     p |= SciPropertiesAsFlags.Overload;
                     break;
+                case Modifiers.Class:
+                    p |= SciPropertiesAsFlags.ClassVar;
+                    break;
                 case Modifiers.Static:
                     p |= SciPropertiesAsFlags.Static;
                     break;
@@ -1206,8 +1209,8 @@ namespace Elrevia.SCI.Impl.Delphi
 
             }
 
-            // If we have nothing
-            text = DelphiStrings.GetPropertyText(new_visibility, true, false) + "\n" + text;
+            // If we have nothing; an interface has no visibility sections
+            text = ( into is InterfaceNode ? "" : DelphiStrings.GetPropertyText(new_visibility, true, false) ) + "\n" + text;
 
             fu.Replace(pos, pos, text);
 

@@ -204,6 +204,77 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Extract Interface from two methods of a class: the preview is shown and applied; the
+		/// unit gets the interface with both methods, the class implements it and keeps them.
+		/// </summary>
+		[Fact]
+		public void ExtractInterfaceMakesAnInterfaceTheClassImplements()
+		{
+			SciProject project = open(Unit1);
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			// as the program's pane: the preview tree is shown, then applied
+			pane.Setup(p => p.show()).Callback(() => { Assert.NotNull(previewed.PreviewRoot); com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed); });
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+
+			run(new com.elrevia.refactoring.plugins.movemem.ExtractInterface(), member(project, "TShape", "Draw"), member(project, "TShape", "Area"));
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("IShape = interface", text);
+			int iface = text.IndexOf("IShape = interface");
+			Assert.InRange(text.IndexOf("procedure Draw;", iface), iface, text.IndexOf("end;", iface));
+			Assert.InRange(text.IndexOf("function Area: Double;", iface), iface, text.IndexOf("end;", iface));
+			Assert.Contains("TShape = class(TObject, IShape)", text);
+			Assert.Contains("procedure TShape.Draw;", text);
+		}
+
+		/// <summary>
+		/// Extract Superclass of a method: a new class holds it and becomes the class's
+		/// ancestor; the class keeps its other members.
+		/// </summary>
+		[Fact]
+		public void ExtractSuperclassMovesAMethodIntoANewAncestor()
+		{
+			SciProject project = open(Unit1);
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			// as the program's pane: the preview tree is shown, then applied
+			pane.Setup(p => p.show()).Callback(() => { Assert.NotNull(previewed.PreviewRoot); com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed); });
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+
+			run(new com.elrevia.refactoring.plugins.movemem.ExtractSuperclass(), member(project, "TShape", "Area"));
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("TShapeBase = class", text);
+			Assert.Contains("TShape = class(TShapeBase)", text);
+		}
+
+		/// <summary>
+		/// Move of a class method: it is offered as static and goes with its implementation
+		/// into the class the dialog names.
+		/// </summary>
+		[Fact]
+		public void MoveTakesAClassMethodToAnotherClass()
+		{
+			SciProject project = open(Unit1.Replace("    function Area: Double;\r\n", "    function Area: Double;\r\n    class procedure Make;\r\n")
+				.Replace("procedure TCircle.Grow;", "class procedure TShape.Make;\r\nbegin\r\nend;\r\n\r\nprocedure TCircle.Grow;"));
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.move.MoveMemberParameters)p).Destination = "Unit1.TCircle";
+			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
+
+			run(new com.elrevia.refactoring.plugins.move.Move(), member(project, "TShape", "Make"));
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.InRange(text.IndexOf("class procedure Make;"), text.IndexOf("TCircle = class"), text.IndexOf("implementation"));
+			Assert.Contains("class procedure TCircle.Make;", text);
+			Assert.DoesNotContain("TShape.Make", text);
+		}
+
+		/// <summary>
 		/// Pull Up takes a method of a class into its ancestor (declaration and implementation);
 		/// Push Down takes it back into the class deriving from it.
 		/// </summary>
