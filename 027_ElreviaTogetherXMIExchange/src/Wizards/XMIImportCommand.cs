@@ -169,7 +169,8 @@ namespace Elrevia.Together.XMIExchange.Wizards {
 
     private string getFileEncoding(FileInfo file) {
       string encoding = null;
-      string encFromFile = readEncoding(file);
+      // A file without an encoding declaration is read as UTF-8, as XML reads it.
+      string encFromFile = readEncoding(file) ?? "UTF-8";
       // A nonstandard encoding goes to the user for a replacement, while a standard one is only
       // mapped to its Java name.
       if (!XMIExportData.isStandardEncoding(encFromFile)) {
