@@ -9,9 +9,13 @@ using Moq;
 using Xunit;
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.OpenAPI3.IDECore.Output;
+using Elrevia.Together.OpenAPI3.IDECore.Progress;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.Model.Utils.Batch;
 using Elrevia.Together.OpenAPI3.Resources;
+using Elrevia.Together.OpenAPI3.ModuleManager;
+using Elrevia.Together.OpenAPI3.Notify;
 using Elrevia.Together.XMIExchange;
 using Elrevia.Together.XMIExchange.creators;
 using Elrevia.Together.XMIExchange.elements;
@@ -38,6 +42,18 @@ namespace Elrevia.Together.XMIExchange.Tests
 			output.Setup(o => o.Add(It.IsAny<string>())).Returns(Pane.Object);
 			myServices[typeof(IIdeOutput)] = output.Object;
 			myServices[typeof(IIdeService)] = new Mock<IIdeService>().Object;
+			var progress = new Mock<IIdeProgressIndicator>();
+			progress.Setup(p => p.Start(It.IsAny<bool>(), It.IsAny<int>(), It.IsAny<string>())).Returns(new Mock<IIdeProgress>().Object);
+			myServices[typeof(IIdeProgressIndicator)] = progress.Object;
+			var transactions = new Mock<ModelTransactionHelper>();
+			transactions.Setup(t => t.ExecuteBatchProcess(It.IsAny<ModelBatchProcessor>(), It.IsAny<object[]>())).Returns((ModelBatchProcessor b, object[] d) => b.Process(d));
+			var model = new Mock<Model>();
+			model.Setup(m => m.getTransactionHelper()).Returns(transactions.Object);
+			var accessor = new Mock<IModelAccessor>();
+			accessor.Setup(a => a.Instance).Returns(model.Object);
+			myServices[typeof(IModelAccessor)] = accessor.Object;
+			myServices[typeof(IExtensionProviderManager)] = new Extensions();
+			myServices[typeof(INotificationDispatcher)] = new Elrevia.Together.Core.Notify.NotificationDispatcher();
 			var provider = new Mock<IResProvider>();
 			provider.Setup(p => p.GetString(It.IsAny<string>())).Returns((string key) => Strings.GetString(key));
 			var resources = new Mock<IResManager>();
@@ -51,6 +67,24 @@ namespace Elrevia.Together.XMIExchange.Tests
 			object service;
 			return myServices.TryGetValue(serviceType, out service) ? service : null;
 		}
+	}
+
+	/// <summary>
+	/// The extension manager as the core runs it: the providers a module loads are announced,
+	/// handed to whoever asks for their type, then dropped.
+	/// </summary>
+	class Extensions : IExtensionProviderManager
+	{
+		readonly List<IExtensionProvider> myLoaded = new List<IExtensionProvider>();
+		public void Load(params IExtensionProvider[] providers)
+		{
+			myLoaded.AddRange(providers);
+			NotificationDispatcher.Instance.SendNotification(new NotificationEventArgs(EVENT_CATEGORY.EXTENSIONS_CONFIG, EXTENSION_PROVIDER_EVENTS.REGISTRY, null));
+			myLoaded.Clear();
+		}
+		public void Load(IExtensionProvider provider) { Load(new[] { provider }); }
+		public void Unload(string groupName) { }
+		public IEnumerator GetLoadedExtensions(string type) { return myLoaded.Where(p => p.Type == type).ToList().GetEnumerator(); }
 	}
 
 	/// <summary>
@@ -142,6 +176,26 @@ namespace Elrevia.Together.XMIExchange.Tests
 			myServices.Pane.Verify(p => p.OutputText(Services.Strings.GetString("xmi.import.error.xmiversion.unknown"), true));
 			myServices.Pane.Verify(p => p.OutputText(It.Is<string>(s => s.StartsWith("Import from")), It.IsAny<bool>()), Times.Never());
 			project.Mock.Verify(p => p.createChildEntity(It.IsAny<string>(), It.IsAny<Entity>()), Times.Never());
+		}
+
+		[Fact]
+		public void AFileWithoutAnEncodingDeclarationIsImportedAsUtf8()
+		{
+			var project = new Node("Project", "Shapes", null);
+			string file = Path.Combine(myFolder, "model.xml");
+			File.WriteAllText(file, "<?xml version='1.0'?>\n<XMI xmi.version='1.2' xmlns:UML='//org.omg/UML/1.3'>\n<XMI.content>\n" +
+				"<UML:Model xmi.id='S.1' name='Project'>\n<UML:Namespace.ownedElement>\n" +
+				"<UML:Package xmi.id='S.2' name='Geometry'/>\n</UML:Namespace.ownedElement>\n</UML:Model>\n</XMI.content>\n</XMI>\n");
+			var data = new XMIImportData();
+			data.setProject(project.Object);
+			data.setFileName(file);
+			InterchangeUtils.setImportData(data);
+
+			new XMIModule().OnLoad();
+			new XMIImportCommand().Execute();
+
+			// The package of the file is created in the project (its name goes in the creation template).
+			Assert.Equal(new[] { "Package" }, project.Children.Select(c => c.Object.getUniqueName().getMetaclass()));
 		}
 
 		// A package read from the file, created and named the way the package creator does it.
