@@ -21,6 +21,7 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 		public readonly List<IExtensionProvider> Loaded = new List<IExtensionProvider>();
 		public readonly ActionRegistry Actions = new ActionRegistry();
 		IExtensionProviderManager myManager;
+		IActionContextCreator myContextCreator;
 
 		public InteractionHost() : base("Elrevia.Together.DiagramInteraction")
 		{
@@ -36,6 +37,9 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 		{
 			if (serviceType == typeof(IActionRegistry))
 				return Actions;
+			// the core's context creator (034), as its [assembly: TogetherService] line registers it
+			if (serviceType == typeof(IActionContextCreator))
+				return myContextCreator ?? (myContextCreator = (IActionContextCreator)Activator.CreateInstance(typeof(ActionRegistry).Assembly.GetType("Elrevia.Together.Actions.Context.ActionContextCreator"), true));
 			if (serviceType == typeof(IExtensionProviderManager))
 			{
 				if (myManager == null)
@@ -115,6 +119,31 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 
 			((PropertyMap)diagram).setPropertyValue("@ViewType", "Sequence");
 			Assert.Equal("rc:Sequence Diagram", RegistrationClass(diagram));
+		}
+
+		// The new-diagram actions put the view type on the template they create the diagram from; the
+		// collaboration diagram is a collaboration view from the start.
+		[Fact]
+		public void TheCreateDiagramActionsGiveTheirViewType()
+		{
+			Entity package = Package("views");
+			foreach (string[] kind in new string[][] { new string[] { "$create_collaboration_diagram", "Collaboration" }, new string[] { "$create_sequence_diagram", "Sequence" } })
+			{
+				ActionContext context = new ActionContext();
+				context.SetParameter("$subject", package);
+				// the name the new-diagram dialog gives it
+				Entity template = myModel.createEntityTemplate();
+				Hashtable properties = new Hashtable();
+				properties["$name"] = kind[1];
+				template.setObjectPropertyValue("ElementProperties", properties);
+				context.SetParameter("$template", template);
+				Elrevia.Together.Diagram.Basics.Actions.BaseCreateDiagramAction action = (Elrevia.Together.Diagram.Basics.Actions.BaseCreateDiagramAction)myHost.Actions.GetAction(kind[0]);
+				Assert.True(action.Apply(context));
+
+				ReferenceCollection diagram = (ReferenceCollection)action.CreatedEntity;
+				Assert.Equal(kind[1], ((PropertyMap)diagram).getPropertyValue("@ViewType"));
+				Assert.Equal("rc:" + kind[1] + " Diagram", RegistrationClass(diagram));
+			}
 		}
 	}
 }

@@ -360,7 +360,13 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
         data["$template"] = template;
         ActionsAccess.ContextCreator.AddContextParameters(context, data);
       }
-      template.setPropertyValue(propertyName, propertyValue);
+      // the create performers read the new element's values from the template's "ElementProperties"
+      System.Collections.Hashtable elementProperties = template.getObjectPropertyValue("ElementProperties") as System.Collections.Hashtable;
+      if (elementProperties == null) {
+        elementProperties = new System.Collections.Hashtable();
+        template.setObjectPropertyValue("ElementProperties", elementProperties);
+      }
+      elementProperties[propertyName] = propertyValue;
     }
 
     /// <summary>
