@@ -5,6 +5,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Attribute with optional arguments; target starts as None until set by the caller.
 	/// </summary>
+	[System.Serializable]
 	public class Attribute : Node
 	{
 		public AttributeKind	target;

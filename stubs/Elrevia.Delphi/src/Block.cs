@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Declaration sections followed by a compound statement.
 	/// </summary>
+	[System.Serializable]
 	public class Block : Statement
 	{
 		public CompoundStatement statements	= null;

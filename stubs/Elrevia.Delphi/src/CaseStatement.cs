@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Case statement; selectors are created lazily, so the list stays null when none were added.
 	/// </summary>
+	[System.Serializable]
 	public class CaseStatement : Statement
 	{
 		public Node expression;
@@ -42,6 +43,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// One case arm: its labels and the statement they select.
 	/// </summary>
+	[System.Serializable]
 	public class CaseSelector : Node
 	{
 		public NodeList	labels;

@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Begin/end block whose statementList is the head of a linked statement chain.
 	/// </summary>
+	[System.Serializable]
 	public class CompoundStatement : Statement
 	{
 		public Statement statementList;
@@ -39,6 +40,7 @@ namespace Elrevia.Delphi
     /// <summary>
     /// Main program block that may be preceded by attributes.
     /// </summary>
+    [System.Serializable]
     public class ProgramCompountStatement : CompoundStatement
     {
 		public Node attributes = null;
@@ -106,6 +108,7 @@ namespace Elrevia.Delphi
     /// <summary>
     /// Asm block; same layout as a compound statement with its own kind.
     /// </summary>
+    [System.Serializable]
     public class AsmCompoundStatement : CompoundStatement
 	{
 		public AsmCompoundStatement(Statement statementList)

@@ -4,6 +4,7 @@ namespace Elrevia.Delphi
 	/// Constant declaration node. The name, when present, gets this node as its context so later
 	/// lookups can reach the declaration.
 	/// </summary>
+	[System.Serializable]
 	public class ConstNode : ScopedNode
 	{
 		public Node typeName;

@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Constructor node; passes no return type and position zero, then overrides the kind.
 	/// </summary>
+	[System.Serializable]
 	public class CtorNode : MethodNode
 	{
 		public CtorNode(Node name, FormalParameters parms, NodeList attributes)

@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Node of kind Do holding an expression and a statement, visited in that order.
 	/// </summary>
+	[System.Serializable]
 	public class Do : Statement
 	{
 		public Node expression;

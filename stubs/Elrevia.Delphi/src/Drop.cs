@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Expression used as a statement; it takes the expression's source span.
 	/// </summary>
+	[System.Serializable]
 	public class Drop : Statement
 	{
 		public Node expression;

@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Destructor node; passes no return type and position zero, then overrides the kind.
 	/// </summary>
+	[System.Serializable]
 	public class DtorNode : MethodNode
 	{
 		public DtorNode(Node name, FormalParameters parms, NodeList attributes)

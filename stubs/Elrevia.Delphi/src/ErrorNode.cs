@@ -5,6 +5,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Placeholder for unparseable input that also carries nodes built during recovery.
 	/// </summary>
+	[System.Serializable]
 	public class ErrorNode : Node, IErrorNode
 	{
 		// List of nodes that were created and parsed during error recovery. They cannot

@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Exports clause entry; exportedName is set after construction and may stay null.
 	/// </summary>
+	[System.Serializable]
 	public class ExportNode : Node
 	{
 		public Node exportedName;

@@ -5,6 +5,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Constant value; its hash mixes in the value's own hash code.
 	/// </summary>
+	[System.Serializable]
 	public class Literal : Node
 	{
 		public object value;
@@ -32,6 +33,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Identifier not yet bound; context points back to the declaring node.
 	/// </summary>
+	[System.Serializable]
 	public class Unresolved : Node
 	{
 		public string name;
@@ -55,6 +57,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Binary operator node.
 	/// </summary>
+	[System.Serializable]
 	public class BinaryOp : Node
 	{
 		public Node left;
@@ -97,6 +100,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Comma list node; its visit skips the base and yields only the leaf items.
 	/// </summary>
+	[System.Serializable]
 	public class CommaNode : BinaryOp
 	{
 		public  CommaNode parent = null;
@@ -128,6 +132,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Bracketed set or array constructor.
 	/// </summary>
+	[System.Serializable]
 	public class SetOrArrayNode : Node
 	{
 		public Node elements;

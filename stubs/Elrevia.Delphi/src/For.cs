@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// For loop; forKind tells whether the to/downto bounds or the in expression are used.
 	/// </summary>
+	[System.Serializable]
 	public class For : Statement
 	{
 		public ForKind	forKind;

@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// A NodeList of FormalParamNODE
 	/// </summary>
+	[System.Serializable]
 	public class FormalParameters : NodeList
 	{
 	}
@@ -10,6 +11,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Describe a method formal parameter. Take care to use names of all identifiers(paramSymbols) in attributes section..
 	/// </summary>
+	[System.Serializable]
 	public class FormalParamNode : AttributableNode
 	{
 		public ParamModifier modifier;

@@ -10,6 +10,7 @@ namespace Elrevia.Studio
   // resource (e.g. as a Spartan resource) and call GlobalResources.GetString
   // instead.
   //
+  [System.Serializable]
   class GlobalResources
   {
     // cache off the rm

@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Goto statement holding its target label.
 	/// </summary>
+	[System.Serializable]
 	public class Goto : Statement
 	{
 		public Node label;

@@ -5,6 +5,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Interface identifier node holding the parsed Guid.
 	/// </summary>
+	[System.Serializable]
 	public class GuidNode : Node
 	{
 		public Guid guid;

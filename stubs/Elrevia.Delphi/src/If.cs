@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// The else part is null when no else is written.
 	/// </summary>
+	[System.Serializable]
 	public class If : Statement
 	{
 		public Node expression;

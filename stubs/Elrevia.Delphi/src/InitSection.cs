@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Unit initialization and finalization parts; either may be null.
 	/// </summary>
+	[System.Serializable]
 	public class InitSection : Node
 	{
 		public Statement init;

@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Statement with a preceding label.
 	/// </summary>
+	[System.Serializable]
 	public class Labeled : Statement
 	{
 		public Node label;

@@ -5,6 +5,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Procedure or function node; a null name makes it an anonymous method.
 	/// </summary>
+	[System.Serializable]
 	public class MethodNode : ScopedTypeNode
 	{
 		public ReturnTypeNode returnType = null;

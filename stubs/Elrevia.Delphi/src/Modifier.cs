@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Directive node; directives form a linked list through next.
 	/// </summary>
+	[System.Serializable]
 	public class Modifier : Node
 	{
 		public Node expression;

@@ -6,6 +6,7 @@ using Elrevia.Delphi.Parser.Internals;
 namespace Elrevia.Delphi
 {
 
+	[System.Serializable]
 	public class Node: Elrevia.Studio.Delphi.STAPI.IDelphiNode, IEnumerable
 	{
 		// ATTENTION!
@@ -402,6 +403,7 @@ namespace Elrevia.Delphi
 			return value;
 		}
 
+		[System.Serializable]
 		public class ForEachVisitor
 		{
 			public Visitor visitor;
@@ -442,6 +444,7 @@ namespace Elrevia.Delphi
 		/// enumerating does not change what is returned. Current is only valid after MoveNext has
 		/// returned true.
 		/// </summary>
+		[System.Serializable]
 		public class NodeEnumerator: IEnumerator 
 		{
 			protected Node       node;
@@ -484,6 +487,7 @@ namespace Elrevia.Delphi
 	}
 
 
+	[System.Serializable]
 	public class CommentNode: Node {
 		public CommentNode      next;
 		public CommentNode      last;
@@ -501,6 +505,7 @@ namespace Elrevia.Delphi
 	}
 
 
+	[System.Serializable]
 	public class ResourceNode: Node
 	{
 		public string fileName;
@@ -515,6 +520,7 @@ namespace Elrevia.Delphi
 		}
 	}
 
+	[System.Serializable]
 	public abstract class AttributableNode: Node 
 	{
 		public NodeList attributes;
@@ -535,6 +541,7 @@ namespace Elrevia.Delphi
 	}
   
 
+	[System.Serializable]
 	public abstract class NamedNode: AttributableNode 
 	{
 		public   Node           name;
@@ -625,6 +632,7 @@ namespace Elrevia.Delphi
   
 
 	// Scoped types and class members.
+	[System.Serializable]
 	public abstract class ScopedNode: NamedNode 
 	{
 		public ClassSectionNode sectionNode;
@@ -637,6 +645,7 @@ namespace Elrevia.Delphi
 	}
 
 
+	[System.Serializable]
 	public class SectionNode : ScopedNode
 	{
 		public   NodeList            nodes;
@@ -708,6 +717,7 @@ namespace Elrevia.Delphi
 		}
 	}
 
+	[System.Serializable]
 	public class NodeList : Node, IEnumerable, System.Collections.Generic.IEnumerable<Node>
 	{
 		#region Fields (1) 
@@ -841,6 +851,7 @@ namespace Elrevia.Delphi
 		#endregion Methods 
 	}
 
+	[System.Serializable]
 	public class UsesSectionNode: Node 
 	{
 		public UsesNode       usesClause;
@@ -882,6 +893,7 @@ namespace Elrevia.Delphi
 		}
 	}
 
+	[System.Serializable]
 	public class UsesNode: Node 
 	{
 		public Node usesList;
@@ -941,6 +953,7 @@ namespace Elrevia.Delphi
 		}
 	}
 
+	[System.Serializable]
 	public class CompiledNode : NamedNode 
 	{
 		public string filename;
@@ -1012,6 +1025,7 @@ public override void VisitChildren (Visitor visitor)
 		#endregion public override void VisitChildren (Visitor visitor) 
 	}
 
+	[System.Serializable]
 	public class UnitNode : CompiledNode 
 	{
 		public UsesSectionNode interfaceSection;
@@ -1049,6 +1063,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class PackageNode : CompiledNode 
 	{
 		public Node contains;	
@@ -1074,6 +1089,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class ProgramTitleNode: Node 
 	{
 		public Node title;
@@ -1100,6 +1116,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class ProgramNode : CompiledNode 
 	{
 		public ProgramTitleNode titleNode; //null is allowed
@@ -1129,6 +1146,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class LibraryNode : CompiledNode 
 	{
 		public ProgramBlock block;
@@ -1154,6 +1172,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class ProgramBlock: Node 
 	{
 		public UsesNode uses;
@@ -1186,6 +1205,7 @@ public override void VisitChildren (Visitor visitor)
 	}
 
 	// A section in a class or interface declaration.
+	[System.Serializable]
 	public class ClassSectionNode : NodeList 
 	{
 		public Visibility visibility;
@@ -1224,6 +1244,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class ScopedTypeNode : ScopedNode 
 	{
 		public SectionNode typeSection;
@@ -1236,6 +1257,7 @@ public override void VisitChildren (Visitor visitor)
 
 	// NOTE don't create anything derrived from AggregateNode, it is too fragile and only brings shame to the spot
 	// use composition instead. Used in VariablePack and possibly others
+	[System.Serializable]
 	public abstract class AggregateNode : ScopedTypeNode 
 	{
 		public Node typeList;
@@ -1311,6 +1333,7 @@ public override void VisitChildren (Visitor visitor)
 	}
 
 	// Only classes will end with an actual "forward" flag.
+	[System.Serializable]
 	public class ClassNode : AggregateNode 
 	{
 		// Put here to avoid creation of the additional "v-type" for class definition with modifiers.
@@ -1354,6 +1377,7 @@ public override void VisitChildren (Visitor visitor)
 
 	}
 
+	[System.Serializable]
 	public class InterfaceNode : AggregateNode 
 	{
 		public override bool forward { get { return (this.members == null); } }
@@ -1381,6 +1405,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class RecordNode : AggregateNode 
 	{
 		public NodeList variantSection; // one variant section per record
@@ -1425,6 +1450,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class ClassOfNode : ClassNode 
 	{
 		public Node typeName;
@@ -1453,6 +1479,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class BasicTypeNode : ScopedTypeNode 
 	{
 		public Node typeDecl;
@@ -1476,6 +1503,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class TypeTypeNode : ScopedTypeNode 
 	{
 		public Node typeDecl;
@@ -1496,6 +1524,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class RecordVariantSection : Node 
 	{
 		public Node constExpressions;
@@ -1536,6 +1565,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class RecordCaseSection : Node 
 	{
 		public Node caseTypeDecl;
@@ -1575,6 +1605,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class VariantRecordFieldDecl : NamedNode 
 	{
 		public Node typeDecl;
@@ -1597,6 +1628,7 @@ public override void VisitChildren (Visitor visitor)
 	}
 
 
+	[System.Serializable]
 	public class EnumNode : ScopedTypeNode 
 	{
 		public Node enums;
@@ -1653,6 +1685,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class SetNode : ScopedTypeNode 
 	{
 		public Node ordinalSetType;
@@ -1672,6 +1705,7 @@ public override void VisitChildren (Visitor visitor)
 
 	}
 
+	[System.Serializable]
 	public class ArrayRangeNode : Node 
 	{
 		public Node arrayIndex;
@@ -1699,6 +1733,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class ArrayNode : ScopedTypeNode {
 		public Node arrayType;
 		public ArrayNodeType arrayNodeType;
@@ -1719,6 +1754,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class FieldNode : ScopedNode 
 	{
 		public Node typeName;
@@ -1750,6 +1786,7 @@ public override void VisitChildren (Visitor visitor)
 		}
 	}
 
+	[System.Serializable]
 	public class ConstExprNode : Node 
 	{
 		public object value;

@@ -8,6 +8,7 @@ using Elrevia.Studio.Delphi.STAPI;
 
 namespace Elrevia.Studio.Delphi
 {
+	[System.Serializable]
 	public class NodesHelper : INodeHelper
 	{
 		/// <summary>Type name text of a symbol's type, as written in the declaration.</summary>

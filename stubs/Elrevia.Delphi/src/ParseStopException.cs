@@ -4,6 +4,7 @@ namespace Elrevia.Delphi
 {
 	/// <summary>Special exception to stop parse operation on request from parser
 	///     assigned compiler exception event handler.</summary>
+	[System.Serializable]
 	public class ParseStopException : Exception
 	{
 		/// <summary>

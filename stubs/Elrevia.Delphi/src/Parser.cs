@@ -2182,6 +2182,7 @@ namespace Elrevia.Delphi.Parser.Internals
 	/// to the class; a name in a routine body gets the symbol of the local, parameter, member or
 	/// unit declaration it names (looked up in that order), a name declared elsewhere one of its own.
 	/// </summary>
+	[System.Serializable]
 	class Binder
 	{
 		readonly Symbol unitSymbol;

@@ -10,6 +10,7 @@ using Elrevia.Delphi.Parser.Internals;
 
 namespace Elrevia.Studio.Delphi.STAPI
 {
+	[System.Serializable]
 	public class ProjectParseManager : IProjectParseManager
 	{
 		readonly Hashtable units = new Hashtable(StringComparer.OrdinalIgnoreCase);
@@ -20,6 +21,7 @@ namespace Elrevia.Studio.Delphi.STAPI
 			this.defines = defines ?? new string[0];
 		}
 
+		[System.Serializable]
 		class Recorder : IMessageReporter, ISourceRecorder, ISourceProviderCreator
 		{
 			public readonly ArrayList errors = new ArrayList();

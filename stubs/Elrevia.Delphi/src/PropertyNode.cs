@@ -4,6 +4,7 @@ namespace Elrevia.Delphi
 	/// Optional parts of a property declaration; null fields and false flags mean the specifier was
 	/// not written.
 	/// </summary>
+	[System.Serializable]
 	public class PropertySpecifiers : Node
 	{
 		public Node indexExpression = null;
@@ -55,6 +56,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Property declaration node whose code mixes in the declared type.
 	/// </summary>
+	[System.Serializable]
 	public class PropertyNode : ScopedNode
 	{
 		public Node typeName;

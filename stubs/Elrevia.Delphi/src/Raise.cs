@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Raise statement; both the exception and the at address are optional.
 	/// </summary>
+	[System.Serializable]
 	public class Raise : Statement
 	{
 		public Node expression;

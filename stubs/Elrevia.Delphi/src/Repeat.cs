@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Repeat loop: the body chain precedes the until condition, matching source order.
 	/// </summary>
+	[System.Serializable]
 	public class Repeat : Statement
 	{
 		public Node expression;

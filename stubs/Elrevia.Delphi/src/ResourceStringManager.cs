@@ -5,6 +5,7 @@ using System.Resources;
 
 namespace Elrevia.Globalization
 {
+	[System.Serializable]
 	public class ResourceStringManager : ResourceManager
 	{
 		public ResourceStringManager(string baseName, Assembly assembly) : base(baseName, assembly)

@@ -4,6 +4,7 @@ namespace Elrevia.Delphi
 	/// Resource string declaration; unlike variables it calls FillNames with no null check on the
 	/// identifier list.
 	/// </summary>
+	[System.Serializable]
 	public class ResourceStringNode : NamedNode
 	{
 		public Node value;

@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Wraps a method's return type so it can be hashed and visited as one node.
 	/// </summary>
+	[System.Serializable]
 	public class ReturnTypeNode : Node
 	{
 		public Node returnType = null;

@@ -7,6 +7,7 @@ using Elrevia.Studio;
 
 namespace Elrevia.Delphi.Parser.Internals
 {
+	[System.Serializable]
 	public class Scanner
 	{
 		public const char P_EOL = '\n';
@@ -226,6 +227,7 @@ namespace Elrevia.Delphi.Parser.Internals
 		/// so later $ELSE and $ELSEIF branches stay inactive. elseSeen records an $ELSE.
 		/// flavorStack is the closing directive expected.
 		/// </summary>
+		[System.Serializable]
 		public class ConditionalStackItem
 		{
 			public bool ignoreStack;
@@ -248,6 +250,7 @@ namespace Elrevia.Delphi.Parser.Internals
 		/// Everything needed to resume scanning. Each open source has one instance, and an include
 		/// gets a new one chained through stateBeforeInclude. BeginPeek saves clones of it.
 		/// </summary>
+		[System.Serializable]
 		private class ScannerState : ICloneable
 		{
 			// Deliberately not initialized because this is always set before the first call to

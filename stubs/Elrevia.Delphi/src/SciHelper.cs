@@ -9,6 +9,7 @@ namespace Elrevia.Studio.Delphi
 {
 	public static class SciHelper
 	{
+		[System.Serializable]
 		class Errors : IMessageReporter
 		{
 			public int Count;

@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Statement node whose kind is supplied by the caller, with optional expression.
 	/// </summary>
+	[System.Serializable]
 	public class Special : Statement
 	{
 		public Node expression;

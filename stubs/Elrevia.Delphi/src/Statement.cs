@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Statements form a singly linked list through next.
 	/// </summary>
+	[System.Serializable]
 	public class Statement : Node
 	{
 		public int precedingSemicolon;

@@ -4,6 +4,7 @@ using System.Text;
 
 namespace Elrevia.Delphi
 {
+  [System.Serializable]
   public class ParseError : Exception
   {
     public ParseError( string Message ) : base( Message )
@@ -32,6 +33,7 @@ namespace Elrevia.Delphi
    * input stream with values >= 128 to be treated as regular characters
    * (no special handling: e.g. utf-8 byte sequences don't stand for one character).
   */
+  [System.Serializable]
   public class StringPieces : ISourceProvider
   {
     private string text;

@@ -83,6 +83,7 @@ namespace Elrevia.Delphi
 		Strict = StrictPrivate
 	}
 
+	[System.Serializable]
 	public class Symbol : IDelphiSymbol
 	{
 		/// <summary>Flag names as the symbol spells them.</summary>
@@ -120,6 +121,7 @@ namespace Elrevia.Delphi
 		}
 	}
 
+	[System.Serializable]
 	public class SymType : IDelphiSymType
 	{
 		public TypeForm Form;
@@ -144,12 +146,14 @@ namespace Elrevia.Delphi
 namespace Elrevia.Delphi
 {
 	/// <summary>A unit the compiler knows of.</summary>
+	[System.Serializable]
 	public class Unit : IDelphiSymType
 	{
 		public string Name;
 	}
 
 	/// <summary>A unit compiled from source in the project.</summary>
+	[System.Serializable]
 	public class SourceUnitType : Unit
 	{
 	}
@@ -159,30 +163,35 @@ namespace Elrevia.Delphi
 {
 	using System.Collections;
 
+	[System.Serializable]
 	public class PointerType : SymType
 	{
 		public SymType BaseType;
 		public PointerType(string name, SymType baseType) : base(SymKind.Type, name) { Form = TypeForm.PointerType; BaseType = baseType; }
 	}
 
+	[System.Serializable]
 	public class BaseOrdType : SymType
 	{
 		public SymType BaseType;
 		public BaseOrdType(string name, SymType baseType) : base(SymKind.Type, name) { BaseType = baseType; }
 	}
 
+	[System.Serializable]
 	public class ArrayType : SymType
 	{
 		public SymType ElementType;
 		public ArrayType(string name, SymType elementType) : base(SymKind.Type, name) { Form = TypeForm.ArrayType; ElementType = elementType; }
 	}
 
+	[System.Serializable]
 	public class ParameterizedArrayType : ArrayType
 	{
 		public ArrayList TypeParams = new ArrayList();
 		public ParameterizedArrayType(string name, SymType elementType) : base(name, elementType) { }
 	}
 
+	[System.Serializable]
 	public class SetType : BaseOrdType
 	{
 		public SymType ElementType;
@@ -190,12 +199,14 @@ namespace Elrevia.Delphi
 	}
 
 	/// <summary>A record, class or interface type: its members by name.</summary>
+	[System.Serializable]
 	public class AggregateType : SymType
 	{
 		public Hashtable childSymbols = new Hashtable();
 		public AggregateType(string name) : base(SymKind.Type, name) { }
 	}
 
+	[System.Serializable]
 	public class CompilerObjectType : AggregateType
 	{
 		public ArrayList TypeParams = new ArrayList();
@@ -203,12 +214,14 @@ namespace Elrevia.Delphi
 	}
 
 	/// <summary>An instance of a generic type: the generic type's symbol and the type arguments.</summary>
+	[System.Serializable]
 	public class ParameterizedObjectType : CompilerObjectType
 	{
 		public ParameterizedObjectType(string name) : base(name) { }
 	}
 
 	/// <summary>The type of a routine: whether it returns a value, and its parameters.</summary>
+	[System.Serializable]
 	public class ProcedureType : SymType
 	{
 		[Flags]

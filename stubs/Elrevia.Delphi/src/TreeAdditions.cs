@@ -5,6 +5,7 @@ using System.Collections;
 namespace Elrevia.Delphi
 {
 	/// <summary>Generic parameter groups of a name: "&lt;T, U: class; V&gt;" holds one TypeParamNode per group.</summary>
+	[System.Serializable]
 	public class TypeParamsNodeList : NodeList
 	{
 		/// <summary>The number of generic parameters over all groups.</summary>
@@ -21,6 +22,7 @@ namespace Elrevia.Delphi
 	}
 
 	/// <summary>One group of generic parameters sharing constraints; its items are TypeParameterItemNodes.</summary>
+	[System.Serializable]
 	public class TypeParamNode : NodeList
 	{
 		public NodeList constraints;
@@ -38,6 +40,7 @@ namespace Elrevia.Delphi
 	}
 
 	/// <summary>A generic parameter, or a generic type instance used as a type ("TList&lt;Integer&gt;").</summary>
+	[System.Serializable]
 	public class TypeParameterItemNode : Node
 	{
 		public Node name;
@@ -56,6 +59,7 @@ namespace Elrevia.Delphi
 	}
 
 	/// <summary>The "var", "const", "out" word of a formal parameter.</summary>
+	[System.Serializable]
 	public class ParamModifierNode : Node
 	{
 		public ParamModifier modifier;
@@ -67,6 +71,7 @@ namespace Elrevia.Delphi
 	}
 
 	/// <summary>One member of an enumeration: its name, or "name = value" (an Initialization BinaryOp).</summary>
+	[System.Serializable]
 	public class EnumValueNode : Node
 	{
 		public Node child;

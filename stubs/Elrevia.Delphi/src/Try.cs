@@ -4,6 +4,7 @@ namespace Elrevia.Delphi
 	/// Try statement; either the except clause or the finally chain is used, the other staying
 	/// null.
 	/// </summary>
+	[System.Serializable]
 	public class Try : Statement
 	{
 		public Statement statements;
@@ -39,6 +40,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Exception handler arm pairing a declaration with its statement.
 	/// </summary>
+	[System.Serializable]
 	public class OnStatement : Node
 	{
 		public OnDeclaration declaration;
@@ -66,6 +68,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Handler declaration; the name may be absent when only a type is given.
 	/// </summary>
+	[System.Serializable]
 	public class OnDeclaration : NamedNode
 	{
 		public Node typeName;

@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Reference to a built-in type kind such as string, file or interface.
 	/// </summary>
+	[System.Serializable]
 	public class TypeRef : NamedNode
 	{
 		public Type reftype;
@@ -32,6 +33,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// "file of T": a file type reference with its element type.
 	/// </summary>
+	[System.Serializable]
 	public class FileTypeRef : TypeRef
 	{
 		public Node fileTypeOf;
@@ -45,6 +47,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Pointer type node holding the target type.
 	/// </summary>
+	[System.Serializable]
 	public class PointerTypeNode : Node
 	{
 		public Node targetType;

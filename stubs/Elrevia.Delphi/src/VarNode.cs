@@ -4,6 +4,7 @@ namespace Elrevia.Delphi
 	/// Shared base for variable-like declarations holding one or more names from an identifier
 	/// list.
 	/// </summary>
+	[System.Serializable]
 	public abstract class VariableNode : NamedNode
 	{
 		public Node varType;
@@ -35,6 +36,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// Ordinary variable declaration carrying its attributes.
 	/// </summary>
+	[System.Serializable]
 	public class VarNode : VariableNode
 	{
 		public VarNode(Node identList, Node type, NodeList attributes, bool impl_member)

@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// While loop: condition then body.
 	/// </summary>
+	[System.Serializable]
 	public class While : Statement
 	{
 		public Node expression;

@@ -3,6 +3,7 @@ namespace Elrevia.Delphi
 	/// <summary>
 	/// With statement; the expression list may be a comma chain.
 	/// </summary>
+	[System.Serializable]
 	public class With : Statement
 	{
 		public Node expressionList;
