@@ -280,7 +280,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		WORKSPACE = InMainMenu,
 		ANALYSIS_DIAG_MENU = InMainMenu,
 		PREFERENCES_ACTION_AREA = InMainMenu,
-		Popup = InModelViewContextMenu,
+		Popup = 1024, // a popup of its own (the diagram filter of ActionCache), so neither context menu is narrowed to actions that list its diagram
 		ContextMenu = InDiagramContextMenu,
 		POPUP_MENU = InDiagramContextMenu,
 		PopupMenu = InDiagramContextMenu,
