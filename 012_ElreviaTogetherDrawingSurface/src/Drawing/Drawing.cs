@@ -142,6 +142,8 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 				g.TranslateTransform(origin.X, origin.Y);
 			}
 			g.ScaleTransform(paintOptions.Zoom, paintOptions.Zoom);
+			if ((paintOptions.PaintMode & PaintOptions.INIT_CLIP) != 0 && !paintOptions.ClipBounds.IsEmpty)
+				g.SetClip(paintOptions.ClipBounds);
 
 			SimpleGraphics sg = new SimpleGraphics(g, control, paintOptions.PaintMode, paintOptions.UseVisibleClip);
 			sg.Zoom = paintOptions.Zoom;
