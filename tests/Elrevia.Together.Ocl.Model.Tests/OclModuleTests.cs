@@ -11,6 +11,7 @@ using Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
 using Elrevia.Together.Ocl.Model.Shapes;
+using Elrevia.Together.Tests;
 using Moq;
 using Xunit;
 
@@ -18,33 +19,9 @@ using Xunit;
 
 namespace Elrevia.Together.Ocl.Model.Tests
 {
-	// The core's part: a service provider with an extension manager that keeps what is loaded and
-	// the core resources (the constraint icons); the OCL module is created from its [assembly: TogetherPlugin]
-	// line and preloaded and loaded.
-	public class OclModuleTests : ServiceProvider
+	// The OCL module (the constraint icons come from the core resources), created and loaded as the core does it (ModuleHost).
+	public class OclModuleTests : ModuleHost
 	{
-		readonly List<IExtensionProvider> myLoaded = new List<IExtensionProvider>();
-		readonly Dictionary<Type, object> myServices = new Dictionary<Type, object>();
-
-		public OclModuleTests()
-		{
-			Mock<IExtensionProviderManager> manager = new Mock<IExtensionProviderManager>();
-			manager.Setup(m => m.Load(It.IsAny<IExtensionProvider>())).Callback<IExtensionProvider>(p => myLoaded.Add(p));
-			manager.Setup(m => m.Load(It.IsAny<IExtensionProvider[]>())).Callback<IExtensionProvider[]>(ps => myLoaded.AddRange(ps));
-			myServices[typeof(IExtensionProviderManager)] = manager.Object;
-			Mock<IResProvider> resources = new Mock<IResProvider>();
-			resources.Setup(r => r.GetBitmap(It.IsAny<string>())).Returns(() => new Bitmap(8, 8));
-			Mock<IResManager> resManager = new Mock<IResManager>();
-			resManager.Setup(m => m.CoreResourceProvider()).Returns(resources.Object);
-			myServices[typeof(IResManager)] = resManager.Object;
-		}
-
-		public override object GetService(Type serviceType)
-		{
-			object service;
-			return myServices.TryGetValue(serviceType, out service) ? service : null;
-		}
-
 		static object Find(IRegistryItemDescriptor[] items, params object[] descriptors)
 		{
 			foreach (IRegistryItemDescriptor item in items)
@@ -56,10 +33,7 @@ namespace Elrevia.Together.Ocl.Model.Tests
 		[Fact]
 		public void ModuleRegistersConstraintMetadataPerformersAndViewmaps()
 		{
-			object[] attributes = typeof(Shapes.ConstraintViewmap).Assembly.GetCustomAttributes(typeof(TogetherPluginAttribute), false);
-			TogetherPlugin module = (TogetherPlugin)Activator.CreateInstance(((TogetherPluginAttribute)Assert.Single(attributes)).Plugin, true);
-			module.OnPreload();
-			module.OnLoad();
+			Assert.Single(LoadModules(typeof(Shapes.ConstraintViewmap).Assembly));
 
 			Assert.Equal(3, myLoaded.Count);
 			MetaData constraint = Array.Find(((ModelExtensionProvider)myLoaded[0]).MetaDatas, d => d.TheMetaclass == "Constraint");
