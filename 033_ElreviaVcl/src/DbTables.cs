@@ -12,7 +12,7 @@ namespace Elrevia.Vcl
 	/// unsigned 32-bit (0 to 4294967295).
 	/// </summary>
 	[TUnitName("Elrevia.Vcl.Db")]
-	public class TUnsignedAutoIncField : TLongWordField
+	public partial class TUnsignedAutoIncField : TLongWordField
 	{
 		[System.CLSCompliant(false)]
 		[System.Runtime.InteropServices.ComVisible(false)]

@@ -361,6 +361,11 @@ namespace Elrevia.Vcl
         // same holds for the other two events below.
         set_OnStateChange(value);
       }
+      remove
+      {
+        if (Equals(FOnStateChange, value))
+          set_OnStateChange(null);
+      }
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -384,6 +389,11 @@ namespace Elrevia.Vcl
       {
         set_OnDataChange(value);
       }
+      remove
+      {
+        if (Equals(FOnDataChange, value))
+          set_OnDataChange(null);
+      }
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -406,6 +416,11 @@ namespace Elrevia.Vcl
       add
       {
         set_OnUpdateData(value);
+      }
+      remove
+      {
+        if (Equals(FOnUpdateData, value))
+          set_OnUpdateData(null);
       }
     }
 
@@ -788,7 +803,7 @@ namespace Elrevia.Vcl
     public __na21253d601aa31a4612b438b ClassType()
     {
       __na21253d601aa31a4612b438b Result = default(__na21253d601aa31a4612b438b);
-      Result = TObjectHelper.ClassType(this);
+      Result = (__na21253d601aa31a4612b438b)TObjectHelper.ClassType(this);
       return Result;
     }
 
@@ -813,7 +828,7 @@ namespace Elrevia.Vcl
     public static __na21253d601aa31a4612b438b ClassParent(av Self)
     {
       __na21253d601aa31a4612b438b Result = default(__na21253d601aa31a4612b438b);
-      Result = TObjectHelper.ClassParent(Self);
+      Result = (__na21253d601aa31a4612b438b)TObjectHelper.ClassParent(Self);
       return Result;
     }
 

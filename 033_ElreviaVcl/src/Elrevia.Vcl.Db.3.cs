@@ -497,7 +497,7 @@ public partial class TDataSetDesigner : IDisposable
 	public object FieldAddress( [ In ] String AName ) { return Elrevia.Delphi.TObjectHelper.FieldAddress(this, AName); }
 	public void Dispatch( ref object Message ) { Elrevia.Delphi.TObjectHelper.Dispatch(this, ref Message); }
 }
-public class TLookupList : TObjectList
+public partial class TLookupList : TObjectList
 {
     /// <summary>
     /// Each key and value pair is wrapped in a new entry; duplicate keys are kept and not merged.
@@ -655,7 +655,7 @@ public abstract partial class TFlatList : TStringList
         get { TDataSet result = FDataSet; return result; }
     }
 }
-public class TFieldList : TFlatList
+public partial class TFieldList : TFlatList
 {
     internal TField GetField(int Index)
     {

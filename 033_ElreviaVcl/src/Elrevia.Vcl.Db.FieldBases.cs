@@ -12,7 +12,6 @@ namespace Elrevia.Vcl
     [TUnitName("Elrevia.Vcl.Db")]
     public partial class TNumericField : TField
     {
-        internal string FDisplayFormat = "";
         internal string FEditFormat = "";
 
         public TNumericField(Component AOwner) : base(AOwner)
@@ -323,6 +322,8 @@ namespace Elrevia.Vcl
                 if (Value < 0)
                     Db.DatabaseError(DBConsts.SInvalidFieldSize, null);
             }
+
+            protected internal override bool IsBlob() { return true; }
 
             public override object __n44d8890f883820620ec58307(Component AOwner)
             {

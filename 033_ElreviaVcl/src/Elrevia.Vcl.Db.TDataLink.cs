@@ -657,12 +657,12 @@ namespace Elrevia.Vcl {
     #endregion Public
 
     #region Fields
-    bool Disposed_ = false;
+    protected internal bool Disposed_ = false;
     #region Non Pascal
     [return: TAliasType(typeof(_di_TClass))]
     public _di_TClass ClassType()
     {
-      _di_TClass result = TObjectHelper.ClassType(this);
+      _di_TClass result = (_di_TClass)TObjectHelper.ClassType(this);
 
       return result;
     }
@@ -684,7 +684,7 @@ namespace Elrevia.Vcl {
     [return: TAliasType(typeof(_di_TClass))]
     public static _di_TClass ClassParent(MetaTDataLink Self)
     {
-      _di_TClass result = TObjectHelper.ClassParent(Self);
+      _di_TClass result = (_di_TClass)TObjectHelper.ClassParent(Self);
 
       return result;
     }

@@ -42,7 +42,8 @@ namespace Elrevia.Vcl
         internal string FConstraintErrorMessage = "";
         internal string FImportedConstraint = "";
         internal string FEditMask = "";
-        internal int FProviderFlags;
+        internal string FDisplayFormat = "";
+        internal TProviderFlags FProviderFlags = TProviderFlags.pfInUpdate | TProviderFlags.pfInWhere;
         internal bool FTransliterate;
         internal TFieldNotifyEvent FOnChange;
         internal TFieldNotifyEvent FOnValidate;
@@ -444,10 +445,76 @@ namespace Elrevia.Vcl
         [Browsable(false)]
         public int Offset { get { return FOffset; } }
 
+        /// <summary>The field's place in its data set's fields; setting it moves the field there.</summary>
         [Browsable(false)]
         public int Index
         {
             get { return FDataSet == null ? -1 : FDataSet.FFields.IndexOf(this); }
+            set
+            {
+                if (FDataSet == null)
+                    return;
+                TList List = FDataSet.FFields.FList;
+                int Current = List.IndexOf(this);
+                if (Current < 0 || value == Current)
+                    return;
+                if (value < 0)
+                    value = 0;
+                if (value >= List.Count)
+                    value = List.Count - 1;
+                List.FList.RemoveAt(Current);
+                List.FList.Insert(value, this);
+                FDataSet.FFields.Changed();
+            }
+        }
+
+        /// <summary>The field's component name.</summary>
+        [Browsable(false)]
+        public string Name
+        {
+            get { return TComponentHelper.GetName(this); }
+            set { TComponentHelper.SetName(this, value); }
+        }
+
+        public TClass ClassType()
+        {
+            return TObjectHelper.ClassType(this);
+        }
+
+        /// <summary>Asks the data set's links to focus the control showing this field.</summary>
+        public void FocusControl()
+        {
+            if (FDataSet != null && FDataSet.Active)
+                FDataSet.DataEvent(TDataEvent.deFocusControl, this);
+        }
+
+        /// <summary>A lookup field's value: the result field of the lookup data set's record matching the key fields.</summary>
+        internal void CalcLookupValue()
+        {
+            object Value = null;
+            if (FLookupDataSet != null && FLookupDataSet.Active && FDataSet != null)
+                Value = FLookupDataSet.Lookup(FLookupKeyFields, FDataSet.get_FieldValues(FKeyFields), FLookupResultField);
+            SetAsVariant(Value);
+        }
+
+        /// <summary>Drops the value kept while validating.</summary>
+        internal virtual void FreeBuffers()
+        {
+            FValueBuffer = null;
+        }
+
+        /// <summary>The value as bytes (null when empty).</summary>
+        protected internal virtual object GetAsByteArray()
+        {
+            object Value;
+            if (!GetData(out Value, true))
+                return null;
+            return Value as byte[];
+        }
+
+        protected internal virtual void SetAsByteArray(object Value)
+        {
+            SetData(Value, true);
         }
 
         public bool ReadOnly { get { return FReadOnly; } set { FReadOnly = value; PropertyChanged(true); } }
@@ -471,7 +538,7 @@ namespace Elrevia.Vcl
 
         public string ImportedConstraint { get { return FImportedConstraint; } set { FImportedConstraint = value ?? ""; } }
 
-        public int ProviderFlags { get { return FProviderFlags; } set { FProviderFlags = value; } }
+        public TProviderFlags ProviderFlags { get { return FProviderFlags; } set { FProviderFlags = value; } }
 
 
         public bool Transliterate { get { return FTransliterate; } set { FTransliterate = value; } }
@@ -585,6 +652,9 @@ namespace Elrevia.Vcl
                 return __n44d8890f883820620ec58307(AOwner);
             }
 
+            /// <summary>Whether the class's fields keep their values out of the record (in the blob stream).</summary>
+            protected internal virtual bool IsBlob() { return false; }
+
             /// <summary>A field class without a size refuses any size but 0.</summary>
             protected internal virtual void CheckTypeSize(int Value)
             {
@@ -593,7 +663,7 @@ namespace Elrevia.Vcl
             }
         }
 
-        public class MetaTField : TFieldClass
+        public class MetaTField : ad
         {
             protected static readonly TField.MetaTField Instance;
 

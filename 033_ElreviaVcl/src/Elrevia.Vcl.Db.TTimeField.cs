@@ -153,7 +153,7 @@ namespace Elrevia.Vcl {
         }
     }
     [Elrevia.Delphi.TUnitName("Elrevia.Vcl.Db")]
-    public class TLargeintField : Elrevia.Vcl.TNumericField {
+    public partial class TLargeintField : Elrevia.Vcl.TNumericField {
         internal void CheckRange(long Value, long Min, long Max) {
             if (Value < Min || Value > Max) {
                 // The bounds are passed as doubles for the error message. Longs above 2^53 may
@@ -511,7 +511,7 @@ namespace Elrevia.Vcl {
         }
     }
     [Elrevia.Delphi.TUnitName("Elrevia.Vcl.Db")]
-    public class TReferenceField : Elrevia.Vcl.TDataSetField {
+    public partial class TReferenceField : Elrevia.Vcl.TDataSetField {
         [return: Variant]
         protected internal override object GetAsVariant()
         { return GetAsByteArray(); }

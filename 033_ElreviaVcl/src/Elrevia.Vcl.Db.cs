@@ -3625,7 +3625,7 @@ namespace Elrevia.Vcl {
         }
         [return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
         public __na21253d601aa31a4612b438b ClassType() {
-            __na21253d601aa31a4612b438b result = TObjectHelper.ClassType(this);
+            __na21253d601aa31a4612b438b result = (__na21253d601aa31a4612b438b)TObjectHelper.ClassType(this);
             return result;
         }
         [TMethod(4u)]
@@ -3641,7 +3641,7 @@ namespace Elrevia.Vcl {
         [TMethod(4u)]
         [return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
         public static __na21253d601aa31a4612b438b ClassParent(TDataSet.ae Self) {
-            __na21253d601aa31a4612b438b result = TObjectHelper.ClassParent(Self);
+            __na21253d601aa31a4612b438b result = (__na21253d601aa31a4612b438b)TObjectHelper.ClassParent(Self);
             return result;
         }
         [TMethod(4u)]
@@ -3727,7 +3727,7 @@ namespace Elrevia.Vcl {
                                 FieldDef.Precision = (F as TFMTBCDField).Precision;
                             }
                         if (F is TObjectField) {
-                            AddFieldDefs((F as TObjectField).Fields, FieldDef.ChildDefs);
+                            AddFieldDefs((F as TObjectField).Fields, FieldDef.get_ChildDefs());
                         }
                     }
                 }
@@ -3810,7 +3810,7 @@ namespace Elrevia.Vcl {
                                 Db.DatabaseErrorFmt(DBConsts.SFieldNotFound, new object[]{F.DisplayName}, Self);
                             }
                             if ((F.FieldKind == TFieldKind.fkInternalCalc)) {
-                                F.FFieldNo = FieldDef.FieldNo;
+                                F.FFieldNo = FieldDef.get_FieldNo();
                             }
                             else {
                                 F.FFieldNo = FieldNo + Self.FFieldNoOfs;

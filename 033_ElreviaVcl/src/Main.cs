@@ -634,7 +634,7 @@ namespace Elrevia.Vcl
             {
                 try
                 {
-                    DataSet.GetFieldList((TList) FFields, FFieldNames);
+                    DataSet.GetFieldList(FFields, FFieldNames);
                 }
                 catch (Exception Eh)
                 {

@@ -149,7 +149,7 @@ namespace Elrevia.Vcl
 
 		internal int PutConstBool([In, Variant] object Value)
 		{
-			return PutConstNode(TFieldType.ftBoolean, BitConverter.GetBytes(VariantHelper.op_Implicit(Value)), 2);
+			return PutConstNode(TFieldType.ftBoolean, BitConverter.GetBytes((short)VariantHelper.op_Implicit(Value)), 2);
 		}
 
 		internal int PutConstDate([In, Variant] object Value)
@@ -878,7 +878,7 @@ namespace Elrevia.Vcl
 		[return: Elrevia.Delphi.TAliasTypeAttribute(typeof(Elrevia.Delphi.__na21253d601aa31a4612b438b))]
 		public __na21253d601aa31a4612b438b ClassType()
 		{
-			return TObjectHelper.ClassType(this);
+			return (__na21253d601aa31a4612b438b)TObjectHelper.ClassType(this);
 		}
 
 		/// <summary>
@@ -906,7 +906,7 @@ namespace Elrevia.Vcl
 		[return: Elrevia.Delphi.TAliasTypeAttribute(typeof(Elrevia.Delphi.__na21253d601aa31a4612b438b))]
 		public static __na21253d601aa31a4612b438b ClassParent(cx Self)
 		{
-			return TObjectHelper.ClassParent(Self);
+			return (__na21253d601aa31a4612b438b)TObjectHelper.ClassParent(Self);
 		}
 
 		/// <summary>

@@ -118,6 +118,8 @@ namespace Elrevia.Vcl
 
         public virtual string GetNamePath() { return GetType().Name; }
 
+        public TClass ClassType() { return TObjectHelper.ClassType(this); }
+
         void IPersistentProtected.AssignTo(MarshalByRefObject Dest) { AssignTo(Dest); }
         void IPersistentProtected.DefineProperties(TFiler Filer) { DefineProperties(Filer); }
         MarshalByRefObject IPersistentProtected.GetOwner() { return GetOwner(); }
@@ -148,6 +150,18 @@ namespace Elrevia.Vcl
         public static IDesignerNotify GetRootDesigner(MarshalByRefObject Self)
         {
             return null;
+        }
+
+        public static void Create(MarshalByRefObject Self) { }
+
+        public static void DefineProperties(MarshalByRefObject Self, TFiler Filer) { }
+
+        public static MarshalByRefObject GetOwner(MarshalByRefObject Self) { return null; }
+
+        /// <summary>The owner's name path, then the class name.</summary>
+        public static string GetNamePath(MarshalByRefObject Self)
+        {
+            return Self.GetType().Name;
         }
     }
 
@@ -472,6 +486,8 @@ namespace Elrevia.Vcl
         public event TNotifyEvent OnExecute;
         public event TNotifyEvent OnUpdate;
         public virtual bool HandlesTarget(object Target) { return true; }
+        public virtual void ExecuteTarget(object Target) { Execute(); }
+        public virtual void UpdateTarget(object Target) { Update(); }
         public virtual bool Execute()
         {
             if (OnExecute == null)
@@ -489,7 +505,7 @@ namespace Elrevia.Vcl
     }
 
     /// <summary>TList: an ordered list of references.</summary>
-    public class TList
+    public class TList : IDisposable
     {
         protected internal readonly List<object> FList = new List<object>();
 
@@ -555,6 +571,12 @@ namespace Elrevia.Vcl
         }
 
         protected internal virtual void Notify(object Instance, TListNotification Action) { }
+
+        public object Last() { return Get(FList.Count - 1); }
+
+        public void Dispose() { Clear(); }
+
+        public void Free() { Dispose(); }
     }
 
     public enum TListNotification { lnAdded, lnExtracted, lnDeleted }
@@ -573,7 +595,7 @@ namespace Elrevia.Vcl
                 TObjectHelper.Free(Instance);
         }
 
-        public class __nbc038c68219c841419d8eb42 : TClass
+        public class __nbc038c68219c841419d8eb42 : __na21253d601aa31a4612b438b
         {
             public static __nbc038c68219c841419d8eb42 __nb235c1e93c71e7796b98d39c = new __nbc038c68219c841419d8eb42 { FInstanceTypeHandle = typeof(TObjectList).TypeHandle };
         }
@@ -597,7 +619,6 @@ namespace Elrevia.Vcl
         public int Count { get { return GetCount(); } }
         public object get_Objects(int Index) { return GetObject(Index); }
         public int Add(string S) { return AddObject(S, null); }
-        public string this[int Index] { get { return get_Strings(Index); } }
 
         public void BeginUpdate() { FUpdateCount++; }
 
@@ -651,11 +672,16 @@ namespace Elrevia.Vcl
         }
 
         /// <summary>Reads the stream's text from its position, a line per string.</summary>
-        public virtual void LoadFromStream(TStream Stream)
+        public void LoadFromStream(TStream Stream)
+        {
+            LoadFromStream(Stream, System.Text.Encoding.Default);
+        }
+
+        public virtual void LoadFromStream(TStream Stream, System.Text.Encoding Encoding)
         {
             byte[] Buffer = new byte[Stream.Size - Stream.Position];
             Stream.ReadBuffer(Buffer, Buffer.Length);
-            string Text = System.Text.Encoding.Default.GetString(Buffer).Replace("\r\n", "\n");
+            string Text = Encoding.GetString(Buffer).Replace("\r\n", "\n");
             if (Text.EndsWith("\n"))
                 Text = Text.Substring(0, Text.Length - 1);
             BeginUpdate();
@@ -706,7 +732,7 @@ namespace Elrevia.Vcl
             Changed();
         }
 
-        public class __nc06299aa81f37dc9f40982cd : TClass
+        public class __nc06299aa81f37dc9f40982cd : _di_TClass
         {
             public static __nc06299aa81f37dc9f40982cd __nb235c1e93c71e7796b98d39c = new __nc06299aa81f37dc9f40982cd { FInstanceTypeHandle = typeof(TStringList).TypeHandle };
         }
@@ -771,7 +797,7 @@ namespace Elrevia.Vcl
 
         public void Free() { Destroy(); }
 
-        public class __n60825413b35711fca7359582 : TClass
+        public class __n60825413b35711fca7359582 : _di_TClass
         {
             public static __n60825413b35711fca7359582 __nb235c1e93c71e7796b98d39c = new __n60825413b35711fca7359582 { FInstanceTypeHandle = typeof(TCollectionItem).TypeHandle };
 
@@ -900,7 +926,7 @@ namespace Elrevia.Vcl
 
         public void Free() { Destroy(); }
 
-        public class __n9b6f30f05d18bef4c68d63d9 : TClass
+        public class __n9b6f30f05d18bef4c68d63d9 : _di_TClass
         {
             public static __n9b6f30f05d18bef4c68d63d9 __nb235c1e93c71e7796b98d39c = new __n9b6f30f05d18bef4c68d63d9 { FInstanceTypeHandle = typeof(TCollection).TypeHandle };
 
@@ -928,6 +954,7 @@ namespace Elrevia.Vcl
         public long Position { get { return FStream.Position; } set { FStream.Position = value; } }
 
         public virtual int Read(byte[] Buffer, int Count) { return FStream.Read(Buffer, 0, Count); }
+        public int Read(ref byte[] Buffer, int Count) { return Read(Buffer, Count); }
         public virtual int Write(byte[] Buffer, int Count) { FStream.Write(Buffer, 0, Count); return Count; }
 
         public void ReadBuffer(byte[] Buffer, int Count)
@@ -1097,6 +1124,8 @@ namespace Elrevia.Vcl
                 FBits[Index] = value;
             }
         }
+
+        public void set_Bits(int Index, bool Value) { this[Index] = Value; }
 
         public void Free() { }
     }

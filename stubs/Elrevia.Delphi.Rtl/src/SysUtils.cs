@@ -35,6 +35,30 @@ namespace Elrevia.Vcl
 
         public static TSQLTimeStamp Empty() { return new TSQLTimeStamp(); }
 
+        public static explicit operator TDateTime(TSQLTimeStamp Value) { return Value.Year == 0 ? new TDateTime(0) : TDateTime.FromDateTime(Value.ToDateTime()); }
+        public static explicit operator TSQLTimeStamp(TDateTime Value) { return FromDateTime(Value.ToDateTime()); }
+
+        /// <summary>The 16 bytes of the stamp, field by field.</summary>
+        public static byte[] ToBytes(TSQLTimeStamp Value)
+        {
+            byte[] Result = new byte[16];
+            Array.Copy(BitConverter.GetBytes(Value.Year), 0, Result, 0, 2);
+            Array.Copy(BitConverter.GetBytes(Value.Month), 0, Result, 2, 2);
+            Array.Copy(BitConverter.GetBytes(Value.Day), 0, Result, 4, 2);
+            Array.Copy(BitConverter.GetBytes(Value.Hour), 0, Result, 6, 2);
+            Array.Copy(BitConverter.GetBytes(Value.Minute), 0, Result, 8, 2);
+            Array.Copy(BitConverter.GetBytes(Value.Second), 0, Result, 10, 2);
+            Array.Copy(BitConverter.GetBytes(Value.Fractions), 0, Result, 12, 4);
+            return Result;
+        }
+
+        public string ToString(string Format)
+        {
+            if (Year == 0)
+                return "";
+            return string.IsNullOrEmpty(Format) ? ToString() : ToDateTime().ToString(Format, CultureInfo.CurrentCulture);
+        }
+
         public static TSQLTimeStamp op_Implicit(object Value)
         {
             if (Value is TSQLTimeStamp)
@@ -86,6 +110,18 @@ namespace Elrevia.Vcl
 
         public static TSQLTimeStampOffset Empty() { return new TSQLTimeStampOffset(); }
 
+        DateTimeOffset ToDateTimeOffset() { return new DateTimeOffset(Year, Month, Day, Hour, Minute, Second, (int) Fractions, new TimeSpan(TimeZoneHour, TimeZoneMinute, 0)); }
+
+        public static explicit operator TDateTime(TSQLTimeStampOffset Value) { return Value.Year == 0 ? new TDateTime(0) : TDateTime.FromDateTime(Value.ToDateTimeOffset().DateTime); }
+        public static explicit operator TSQLTimeStampOffset(TDateTime Value) { return op_Implicit(new DateTimeOffset(Value.ToDateTime())); }
+
+        public string ToString(string Format)
+        {
+            if (Year == 0)
+                return "";
+            return string.IsNullOrEmpty(Format) ? ToString() : ToDateTimeOffset().ToString(Format, CultureInfo.CurrentCulture);
+        }
+
         public static TSQLTimeStampOffset op_Implicit(object Value)
         {
             if (Value is TSQLTimeStampOffset)
@@ -110,7 +146,7 @@ namespace Elrevia.Vcl
         {
             if (Year == 0)
                 return "";
-            return new DateTimeOffset(Year, Month, Day, Hour, Minute, Second, (int) Fractions, new TimeSpan(TimeZoneHour, TimeZoneMinute, 0)).ToString(CultureInfo.CurrentCulture);
+            return ToDateTimeOffset().ToString(CultureInfo.CurrentCulture);
         }
     }
 
@@ -120,6 +156,18 @@ namespace Elrevia.Vcl
         decimal FValue;
 
         public TBcd(decimal Value) { FValue = Value; }
+
+        /// <summary>Value with at most Precision digits, Scale of them decimals.</summary>
+        public TBcd(Currency Value, int Precision, int Scale) : this((decimal) Value) { this = Normalize(Precision, (ushort) Scale); }
+
+        public void __Initialize__() { FValue = 0m; }
+
+        public TBcd Normalize(int Precision, ushort Scale)
+        {
+            return new TBcd(decimal.Round(FValue, Math.Min((int) Scale, 28), MidpointRounding.AwayFromZero));
+        }
+
+        public static explicit operator Currency(TBcd Value) { return new Currency(Value.FValue); }
 
         /// <summary>Brings the value to its normal form (trailing zeros of the fraction dropped).</summary>
         public void ee() { FValue = FValue / 1.0000000000000000000000000000m; }
@@ -148,6 +196,9 @@ namespace Elrevia.Vcl
 
         public override string ToString() { return FValue.ToString(CultureInfo.CurrentCulture); }
     }
+
+    [Flags]
+    public enum TTypeKinds { tkUnknown = 0, tkInteger = 1, tkChar = 2, tkEnumeration = 4, tkFloat = 8, tkString = 16 }
 
     /// <summary>Marks a string that holds an edit mask.</summary>
     [AttributeUsage(AttributeTargets.All)]
@@ -188,6 +239,11 @@ namespace Elrevia.Vcl.Units
         public static bool TryStrToInt(string S, out int Value)
         {
             return int.TryParse((S ?? "").Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out Value);
+        }
+
+        public static bool TryStrToFloat(string S, out float Value)
+        {
+            return float.TryParse((S ?? "").Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out Value);
         }
 
         public static bool TryStrToFloat(string S, out double Value)
@@ -273,9 +329,9 @@ namespace Elrevia.Vcl.Units
             return new TDateTime(Days < 0 ? Days - Time : Days + Time);
         }
 
-        public static double TimeStampToMSecs(TTimeStamp TimeStamp)
+        public static long TimeStampToMSecs(TTimeStamp TimeStamp)
         {
-            return TimeStamp.Date * MSecsPerDay + TimeStamp.Time;
+            return TimeStamp.Date * 86400000L + TimeStamp.Time;
         }
 
         public static TTimeStamp MSecsToTimeStamp(long MSecs)
@@ -336,7 +392,32 @@ namespace Elrevia.Vcl.Units
             return TDateTime.FromDateTime(Convert.ToDateTime(V, CultureInfo.CurrentCulture));
         }
 
-        public static TypeCode VarType(object V) { return V == null ? TypeCode.Empty : V is DBNull ? TypeCode.DBNull : Type.GetTypeCode(V.GetType()); }
+        /// <summary>The Variant type code: 0 empty, 1 null, 2 smallint, 3 integer, 4 single, 5 double, 6 currency, 7 date, 8 string, 11 boolean, 17 byte, 19 longword, 20 int64.</summary>
+        public static int VarType(object V)
+        {
+            if (V == null)
+                return 0;
+            if (V is DBNull)
+                return 1;
+            if (V is TDateTime || V is DateTime)
+                return 7;
+            if (V is Currency)
+                return 6;
+            switch (Type.GetTypeCode(V.GetType()))
+            {
+                case TypeCode.Int16: return 2;
+                case TypeCode.Int32: return 3;
+                case TypeCode.Single: return 4;
+                case TypeCode.Double: return 5;
+                case TypeCode.Decimal: return 6;
+                case TypeCode.String: return 8;
+                case TypeCode.Boolean: return 11;
+                case TypeCode.Byte: return 17;
+                case TypeCode.UInt32: return 19;
+                case TypeCode.Int64: return 20;
+                default: return 12;
+            }
+        }
     }
 
     public sealed class SqlTimSt
@@ -360,8 +441,6 @@ namespace Elrevia.Vcl.Units
         }
     }
 
-    [Flags]
-    public enum TTypeKinds { tkUnknown = 0, tkInteger = 1, tkChar = 2, tkEnumeration = 4, tkFloat = 8, tkString = 16 }
 
     public sealed class RTLConsts
     {
@@ -382,6 +461,10 @@ namespace Elrevia.Delphi
             public static implicit operator double(TVariantValue V) { return Convert.ToDouble(V.FValue, CultureInfo.CurrentCulture); }
             public static implicit operator uint(TVariantValue V) { return Convert.ToUInt32(V.FValue, CultureInfo.CurrentCulture); }
             public static implicit operator int(TVariantValue V) { return Convert.ToInt32(V.FValue, CultureInfo.CurrentCulture); }
+            public static implicit operator long(TVariantValue V) { return Convert.ToInt64(V.FValue, CultureInfo.CurrentCulture); }
+            public static implicit operator short(TVariantValue V) { return Convert.ToInt16(V.FValue, CultureInfo.CurrentCulture); }
+            public static implicit operator bool(TVariantValue V) { return Convert.ToBoolean(V.FValue, CultureInfo.CurrentCulture); }
+            public static implicit operator TDateTime(TVariantValue V) { return Elrevia.Vcl.Units.Variants.VarToDateTime(V.FValue); }
             public static implicit operator string(TVariantValue V) { return Convert.ToString(V.FValue, CultureInfo.CurrentCulture); }
         }
 

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Elrevia.Vcl")]
+
 namespace Elrevia.Delphi
 {
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
@@ -68,9 +70,28 @@ namespace Elrevia.Delphi
         public TDateTime(double Value) { FValue = Value; }
         public static explicit operator TDateTime(double Value) { return new TDateTime(Value); }
         public static implicit operator double(TDateTime Value) { return Value.FValue; }
+        public static bool operator ==(TDateTime Left, TDateTime Right) { return Left.FValue == Right.FValue; }
+        public static bool operator !=(TDateTime Left, TDateTime Right) { return Left.FValue != Right.FValue; }
+        public override bool Equals(object Obj) { return Obj is TDateTime && ((TDateTime) Obj).FValue == FValue; }
+        public override int GetHashCode() { return FValue.GetHashCode(); }
+
+        /// <summary>The time-of-day part (the fraction).</summary>
+        public TDateTime Time() { return new TDateTime(Math.Abs(FValue - Math.Truncate(FValue))); }
         public static TDateTime FromDateTime(DateTime Value) { return new TDateTime(Value.ToOADate()); }
         public DateTime ToDateTime() { return DateTime.FromOADate(FValue); }
         public override string ToString() { return ToDateTime().ToString(); }
+    }
+
+    /// <summary>Delphi's Currency: a fixed-point number with 4 decimals, held as a decimal.</summary>
+    public struct Currency
+    {
+        readonly decimal FValue;
+        public Currency(decimal Value) { FValue = decimal.Round(Value, 4); }
+        public static Currency FromOACurrency(long Value) { return new Currency(decimal.FromOACurrency(Value)); }
+        public long ToOACurrency() { return decimal.ToOACurrency(FValue); }
+        public static implicit operator decimal(Currency Value) { return Value.FValue; }
+        public static explicit operator Currency(decimal Value) { return new Currency(Value); }
+        public override string ToString() { return FValue.ToString(); }
     }
 
     /// <summary>A class reference: the type of the instances it makes and its parent class reference.</summary>
@@ -106,32 +127,44 @@ namespace Elrevia.Delphi
     public class __na21253d601aa31a4612b438b : TClass
     {
         public __na21253d601aa31a4612b438b() { }
+        internal __na21253d601aa31a4612b438b(Type InstanceType) : base(InstanceType) { }
     }
 
     /// <summary>Class reference of the persistent classes.</summary>
-    public class _di_TClass : TClass
+    public class _di_TClass : __na21253d601aa31a4612b438b
     {
         public _di_TClass() { }
+        internal _di_TClass(Type InstanceType) : base(InstanceType) { }
     }
 
     /// <summary>The TObject members every class gets: class references, names, inheritance, Free.</summary>
     public static class TObjectHelper
     {
-        static readonly Dictionary<Type, TClass> ClassRefs = new Dictionary<Type, TClass>();
+        // Every class reference made, by the type it makes (a subclass's passes through its parent's type first).
+        static readonly Dictionary<Type, List<TClass>> ClassRefs = new Dictionary<Type, List<TClass>>();
 
         internal static void Register(TClass AClass)
         {
             lock (ClassRefs)
-                ClassRefs[AClass.InstanceType] = AClass;
+            {
+                List<TClass> List;
+                if (!ClassRefs.TryGetValue(AClass.InstanceType, out List))
+                    ClassRefs[AClass.InstanceType] = List = new List<TClass>();
+                List.Remove(AClass);
+                List.Add(AClass);
+            }
         }
 
         static TClass Registered(Type AType)
         {
             lock (ClassRefs)
             {
-                TClass Result;
-                ClassRefs.TryGetValue(AType, out Result);
-                return Result;
+                List<TClass> List;
+                if (ClassRefs.TryGetValue(AType, out List))
+                    for (int I = List.Count - 1; I >= 0; I--)
+                        if (List[I].InstanceType == AType)
+                            return List[I];
+                return null;
             }
         }
 
@@ -151,9 +184,11 @@ namespace Elrevia.Delphi
             Result = Registered(AType);
             if (Result == null)
             {
-                Result = new TClass(AType);
-                lock (ClassRefs)
-                    ClassRefs[AType] = Result;
+                if (typeof(MarshalByRefObject).IsAssignableFrom(AType) && !typeof(Component).IsAssignableFrom(AType))
+                    Result = new _di_TClass(AType);
+                else
+                    Result = new __na21253d601aa31a4612b438b(AType);
+                Register(Result);
             }
             return Result;
         }
