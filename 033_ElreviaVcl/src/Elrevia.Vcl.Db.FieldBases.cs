@@ -340,7 +340,6 @@ namespace Elrevia.Vcl
         internal TFields FFields;
         internal int FTotalSize;
         internal bool FUnNamed;
-        internal string FObjectType = "";
 
         public TObjectField(Component AOwner) : base(AOwner)
         {
@@ -356,8 +355,6 @@ namespace Elrevia.Vcl
         internal void SetUnNamed(bool Value) { FUnNamed = Value; }
 
         public bool UnNamed { get { return FUnNamed; } }
-
-        public string ObjectType { get { return FObjectType; } set { FObjectType = value ?? ""; } }
 
         protected internal override object GetAsVariant()
         {

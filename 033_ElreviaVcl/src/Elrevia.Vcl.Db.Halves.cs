@@ -159,8 +159,6 @@ namespace Elrevia.Vcl
             Changed(false);
         }
 
-        protected internal override string GetDisplayName() { return FName; }
-
         public partial class MetaTNamedItem
         {
             public static MetaTNamedItem fk;

@@ -17,38 +17,26 @@ namespace Elrevia.Vcl
     {
         internal TDataSet FDataSet;
         internal string FFieldName = "";
-        internal string FDisplayLabel = "";
         internal string FOrigin = "";
         internal int FSize;
         internal TFieldType FDataType;
         internal TFieldKind FFieldKind;
         internal int FFieldNo;
         internal int FOffset;
-        internal int FDisplayWidth;
         internal bool FReadOnly;
         internal bool FRequired;
         internal bool FVisible = true;
-        internal bool FValidating;
-        internal object FValueBuffer;
         internal TObjectField FParentField;
         internal string FKeyFields = "";
         internal string FLookupKeyFields = "";
         internal string FLookupResultField = "";
         internal TDataSet FLookupDataSet;
-        internal bool FLookupCache;
         internal TLookupList FLookupList;
-        internal string FDefaultExpression = "";
-        internal string FCustomConstraint = "";
-        internal string FConstraintErrorMessage = "";
-        internal string FImportedConstraint = "";
         internal string FEditMask = "";
         internal string FDisplayFormat = "";
         internal TProviderFlags FProviderFlags = TProviderFlags.pfInUpdate | TProviderFlags.pfInWhere;
         internal bool FTransliterate;
         internal TFieldNotifyEvent FOnChange;
-        internal TFieldNotifyEvent FOnValidate;
-        internal TFieldGetTextEvent FOnGetText;
-        internal TFieldSetTextEvent FOnSetText;
         protected internal bool Disposed_;
 
         public TField(Component AOwner)
@@ -99,11 +87,6 @@ namespace Elrevia.Vcl
         public virtual bool GetData(out object Buffer, bool NativeFormat)
         {
             CheckDataSet();
-            if (FValidating)
-            {
-                Buffer = FValueBuffer;
-                return Buffer != null && !(Buffer is DBNull);
-            }
             return FDataSet.GetFieldData(this, out Buffer, NativeFormat);
         }
 
@@ -115,14 +98,6 @@ namespace Elrevia.Vcl
         public virtual bool GetData(IntPtr Buffer, bool NativeFormat)
         {
             CheckDataSet();
-            if (FValidating)
-            {
-                if (FValueBuffer == null)
-                    return false;
-                if (Buffer != IntPtr.Zero)
-                    CopyData((IntPtr) FValueBuffer, Buffer);
-                return true;
-            }
             return FDataSet.GetFieldData(this, Buffer, NativeFormat);
         }
 
@@ -180,26 +155,6 @@ namespace Elrevia.Vcl
                     return !GetData(out Value, true);
                 }
                 return !GetData(IntPtr.Zero, true);
-            }
-        }
-
-        /// <summary>Runs OnValidate on the value about to be written (Buffer holds it meanwhile).</summary>
-        public virtual void Validate(object Buffer)
-        {
-            if (FOnValidate == null)
-                return;
-            bool Saved = FValidating;
-            object SavedBuffer = FValueBuffer;
-            FValidating = true;
-            FValueBuffer = Buffer;
-            try
-            {
-                FOnValidate(this);
-            }
-            finally
-            {
-                FValidating = Saved;
-                FValueBuffer = SavedBuffer;
             }
         }
 
@@ -383,22 +338,10 @@ namespace Elrevia.Vcl
             get { return FParentField == null ? FFieldName : FParentField.FullName + "." + FFieldName; }
         }
 
-        public string DisplayLabel
-        {
-            get { return FDisplayLabel == "" ? FFieldName : FDisplayLabel; }
-            set { FDisplayLabel = value == FFieldName ? "" : value ?? ""; PropertyChanged(true); }
-        }
-
         [Browsable(false)]
         public string DisplayName
         {
-            get { return FDisplayLabel != "" ? FDisplayLabel : FFieldName != "" ? FFieldName : TComponentHelper.GetName(this); }
-        }
-
-        public int DisplayWidth
-        {
-            get { return FDisplayWidth > 0 ? FDisplayWidth : GetDefaultWidth(); }
-            set { FDisplayWidth = value; PropertyChanged(true); }
+            get { return FFieldName != "" ? FFieldName : TComponentHelper.GetName(this); }
         }
 
         public TFieldType DataType { get { return FDataType; } }
@@ -433,17 +376,7 @@ namespace Elrevia.Vcl
         }
 
         [Browsable(false)]
-        public bool Lookup
-        {
-            get { return FFieldKind == TFieldKind.fkLookup; }
-            set { FieldKind = value ? TFieldKind.fkLookup : TFieldKind.fkData; }
-        }
-
-        [Browsable(false)]
         public int FieldNo { get { return FFieldNo; } }
-
-        [Browsable(false)]
-        public int Offset { get { return FOffset; } }
 
         /// <summary>The field's place in its data set's fields; setting it moves the field there.</summary>
         [Browsable(false)]
@@ -497,10 +430,9 @@ namespace Elrevia.Vcl
             SetAsVariant(Value);
         }
 
-        /// <summary>Drops the value kept while validating.</summary>
+        /// <summary>Frees what the field holds outside the record buffers (a plain field holds nothing there).</summary>
         internal virtual void FreeBuffers()
         {
-            FValueBuffer = null;
         }
 
         /// <summary>The value as bytes (null when empty).</summary>
@@ -530,14 +462,6 @@ namespace Elrevia.Vcl
 
         public string EditMask { get { return FEditMask; } set { FEditMask = value ?? ""; PropertyChanged(false); } }
 
-        public string DefaultExpression { get { return FDefaultExpression; } set { FDefaultExpression = value ?? ""; } }
-
-        public string CustomConstraint { get { return FCustomConstraint; } set { FCustomConstraint = value ?? ""; } }
-
-        public string ConstraintErrorMessage { get { return FConstraintErrorMessage; } set { FConstraintErrorMessage = value ?? ""; } }
-
-        public string ImportedConstraint { get { return FImportedConstraint; } set { FImportedConstraint = value ?? ""; } }
-
         public TProviderFlags ProviderFlags { get { return FProviderFlags; } set { FProviderFlags = value; } }
 
 
@@ -563,7 +487,6 @@ namespace Elrevia.Vcl
         public string LookupKeyFields { get { return FLookupKeyFields; } set { FLookupKeyFields = value ?? ""; } }
         public string LookupResultField { get { return FLookupResultField; } set { FLookupResultField = value ?? ""; } }
         public TDataSet LookupDataSet { get { return FLookupDataSet; } set { FLookupDataSet = value; } }
-        public bool LookupCache { get { return FLookupCache; } set { FLookupCache = value; } }
 
         [Browsable(false)]
         public bool AsBoolean { get { return GetAsBoolean(); } set { SetAsBoolean(value); } }
@@ -592,19 +515,10 @@ namespace Elrevia.Vcl
             get
             {
                 string Result = "";
-                if (FOnGetText != null)
-                    FOnGetText(this, ref Result, false);
-                else
-                    GetText(ref Result, false);
+                GetText(ref Result, false);
                 return Result;
             }
-            set
-            {
-                if (FOnSetText != null)
-                    FOnSetText(this, value);
-                else
-                    SetText(value);
-            }
+            set { SetText(value); }
         }
 
         [Browsable(false)]
@@ -613,18 +527,12 @@ namespace Elrevia.Vcl
             get
             {
                 string Result = "";
-                if (FOnGetText != null)
-                    FOnGetText(this, ref Result, true);
-                else
-                    GetText(ref Result, true);
+                GetText(ref Result, true);
                 return Result;
             }
         }
 
         public event TFieldNotifyEvent OnChange { add { FOnChange += value; } remove { FOnChange -= value; } }
-        public event TFieldNotifyEvent OnValidate { add { FOnValidate += value; } remove { FOnValidate -= value; } }
-        public event TFieldGetTextEvent OnGetText { add { FOnGetText += value; } remove { FOnGetText -= value; } }
-        public event TFieldSetTextEvent OnSetText { add { FOnSetText += value; } remove { FOnSetText -= value; } }
 
         /// <summary>
         /// The class reference of the field classes: makes a field of its class and checks a size for it.

@@ -62,8 +62,6 @@ namespace Elrevia.Vcl
     public delegate void TDataChangeEvent(object Sender, TField Field);
     public delegate void TDataOperation();
     public delegate void TFieldNotifyEvent(TField Sender);
-    public delegate void TFieldGetTextEvent(TField Sender, ref string Text, bool DisplayText);
-    public delegate void TFieldSetTextEvent(TField Sender, string Text);
     public delegate void TLoginEvent(object Sender, string Username, string Password);
     public delegate void TConnectChangeEvent(object Sender, bool Connecting);
 

@@ -17,23 +17,6 @@ namespace DBByteBuffer
         public TDBByteBuffer(byte[] Buffer) { FBuffer = Buffer ?? new byte[0]; FCount = FBuffer.Length; }
         public TDBByteBuffer(int Capacity) { FBuffer = new byte[Math.Max(Capacity, 0)]; }
 
-        public int Count { get { return FCount; } }
-
-        public void Append(byte[] Bytes)
-        {
-            if (FCount + Bytes.Length > FBuffer.Length)
-                Array.Resize(ref FBuffer, Math.Max(FBuffer.Length * 2, FCount + Bytes.Length));
-            Array.Copy(Bytes, 0, FBuffer, FCount, Bytes.Length);
-            FCount += Bytes.Length;
-        }
-
-        public byte[] ToArray()
-        {
-            byte[] Result = new byte[FCount];
-            Array.Copy(FBuffer, Result, FCount);
-            return Result;
-        }
-
         public void Dispose() { FBuffer = null; FCount = 0; }
 
         public partial class MetaTDBByteBuffer
@@ -104,11 +87,6 @@ namespace Elrevia.Vcl
         internal bool FFromDictionary;
 
         public TCheckConstraint(TCollection Collection) : base(Collection) { }
-
-        public string CustomConstraint { get { return FCustomConstraint; } set { FCustomConstraint = value ?? ""; Changed(false); } }
-        public string ErrorMessage { get { return FErrorMessage; } set { FErrorMessage = value ?? ""; Changed(false); } }
-        public string ImportedConstraint { get { return FImportedConstraint; } set { FImportedConstraint = value ?? ""; Changed(false); } }
-        public bool FromDictionary { get { return FFromDictionary; } set { FFromDictionary = value; } }
 
         public override void Assign(MarshalByRefObject Source)
         {
@@ -200,14 +178,6 @@ namespace Elrevia.Vcl
 
         public TParam this[int Index] { get { return (TParam) GetItem(Index); } }
 
-        public TParam FindParam(string Value)
-        {
-            foreach (TParam P in this)
-                if (SysUtils.SameText(P.Name, Value))
-                    return P;
-            return null;
-        }
-
         protected internal override MarshalByRefObject GetOwner() { return FOwner; }
     }
 
@@ -245,8 +215,6 @@ namespace Elrevia.Vcl
     public partial class TParamStreamObject
     {
         public TParamStreamObject(object AObject, TFieldType ADataType, bool AInstanceOwner) : base(AObject, ADataType, AInstanceOwner) { }
-
-        public TStream Stream { get { return FInstance as TStream; } }
 
         public partial class MetaTParamStreamObject
         {

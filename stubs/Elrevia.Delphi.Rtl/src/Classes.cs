@@ -511,11 +511,7 @@ namespace Elrevia.Vcl
 
         public int Count { get { return FList.Count; } }
 
-        public object this[int Index]
-        {
-            get { return Get(Index); }
-            set { Put(Index, value); }
-        }
+        public object this[int Index] { get { return Get(Index); } }
 
         public object get_Items(int Index) { return Get(Index); }
 
@@ -526,25 +522,11 @@ namespace Elrevia.Vcl
             return FList[Index];
         }
 
-        public void Put(int Index, object Item)
-        {
-            object Old = Get(Index);
-            FList[Index] = Item;
-            Notify(Old, TListNotification.lnDeleted);
-            Notify(Item, TListNotification.lnAdded);
-        }
-
         public int Add(object Item)
         {
             FList.Add(Item);
             Notify(Item, TListNotification.lnAdded);
             return FList.Count - 1;
-        }
-
-        public void Insert(int Index, object Item)
-        {
-            FList.Insert(Index, Item);
-            Notify(Item, TListNotification.lnAdded);
         }
 
         public int IndexOf(object Item) { return FList.IndexOf(Item); }
@@ -756,14 +738,6 @@ namespace Elrevia.Vcl
 
         public int Index { get { return FCollection == null ? -1 : FCollection.FItems.IndexOf(this); } }
 
-        public int ID { get; private set; }
-
-        public virtual string DisplayName { get { return GetDisplayName(); } set { SetDisplayName(value); } }
-
-        protected internal virtual string GetDisplayName() { return GetType().Name; }
-
-        protected internal virtual void SetDisplayName(string Value) { Changed(false); }
-
         protected internal virtual void SetCollection(TCollection Value)
         {
             if (FCollection == Value)
@@ -774,11 +748,9 @@ namespace Elrevia.Vcl
                 Value.InsertItem(this);
         }
 
-        internal void SetCollectionField(TCollection Value, int AID)
+        internal void SetCollectionField(TCollection Value)
         {
             FCollection = Value;
-            if (Value != null)
-                ID = AID;
         }
 
         /// <summary>Tells the collection that this item (or, with AllItems, every item) changed.</summary>
@@ -814,15 +786,12 @@ namespace Elrevia.Vcl
     {
         internal readonly List<TCollectionItem> FItems = new List<TCollectionItem>();
         internal int FUpdateCount;
-        int FNextID;
         readonly TCollectionItem.__n60825413b35711fca7359582 FItemClass;
 
         public TCollection(TCollectionItem.__n60825413b35711fca7359582 ItemClass)
         {
             FItemClass = ItemClass;
         }
-
-        public TCollectionItem.__n60825413b35711fca7359582 ItemClass { get { return FItemClass; } }
 
         public int Count { get { return FItems.Count; } }
 
@@ -832,14 +801,7 @@ namespace Elrevia.Vcl
 
         public TCollectionItem Add()
         {
-            TCollectionItem Result = (TCollectionItem) FItemClass.__n44d8890f883820620ec58307(this);
-            Added(Result);
-            return Result;
-        }
-
-        public void Delete(int Index)
-        {
-            FItems[Index].Destroy();
+            return (TCollectionItem) FItemClass.__n44d8890f883820620ec58307(this);
         }
 
         public virtual void Clear()
@@ -876,22 +838,16 @@ namespace Elrevia.Vcl
         internal void InsertItem(TCollectionItem Item)
         {
             FItems.Add(Item);
-            Item.SetCollectionField(this, FNextID++);
-            Notify(Item, TCollectionNotification.cnAdded);
+            Item.SetCollectionField(this);
             Changed();
         }
 
         internal void RemoveItem(TCollectionItem Item)
         {
-            Notify(Item, TCollectionNotification.cnExtracting);
             FItems.Remove(Item);
-            Item.SetCollectionField(null, 0);
+            Item.SetCollectionField(null);
             Changed();
         }
-
-        protected internal virtual void Added(TCollectionItem Item) { }
-
-        protected internal virtual void Notify(TCollectionItem Item, TCollectionNotification Action) { }
 
         protected internal virtual void Update(TCollectionItem Item) { }
 
@@ -938,8 +894,6 @@ namespace Elrevia.Vcl
         }
     }
 
-    public enum TCollectionNotification { cnAdded, cnExtracting, cnDeleting }
-
     public enum TSeekOrigin { soBeginning, soCurrent, soEnd }
 
     /// <summary>TStream on a .NET stream (in memory unless given one).</summary>
@@ -980,7 +934,7 @@ namespace Elrevia.Vcl
         public EReadError(string Message) : base(Message) { }
     }
 
-    public enum TValueType : byte { vaNull, vaFalse, vaTrue, vaInt32, vaString, vaDouble }
+    public enum TValueType : byte { vaNull, vaFalse, vaTrue, vaString }
 
     /// <summary>TFiler: the reader's and writer's common part; DefineProperty hands custom properties their procs.</summary>
     public abstract class TFiler
@@ -1000,7 +954,6 @@ namespace Elrevia.Vcl
         public TWriter(TStream Stream) : base(Stream) { FWriter = new BinaryWriter(Stream.FStream); }
 
         public void WriteBoolean(bool Value) { FWriter.Write((byte) (Value ? TValueType.vaTrue : TValueType.vaFalse)); FWriter.Flush(); }
-        public void WriteInteger(int Value) { FWriter.Write((byte) TValueType.vaInt32); FWriter.Write(Value); FWriter.Flush(); }
         public void WriteString(string Value) { FWriter.Write((byte) TValueType.vaString); FWriter.Write(Value ?? ""); FWriter.Flush(); }
 
         public override void DefineProperty(string Name, TReaderProc ReadData, TWriterProc WriteData, bool HasData)
@@ -1046,13 +999,6 @@ namespace Elrevia.Vcl
             return V == TValueType.vaTrue;
         }
 
-        public int ReadInteger()
-        {
-            if (ReadValue() != TValueType.vaInt32)
-                throw new EReadError("Invalid property value");
-            return FReader.ReadInt32();
-        }
-
         public string ReadString()
         {
             if (ReadValue() != TValueType.vaString)
@@ -1073,12 +1019,6 @@ namespace Elrevia.Vcl
         public void ReadProperties(Component Instance)
         {
             TComponentHelper.ChangeName(Instance, ReadString());
-            ReadPropertiesOf(Instance);
-        }
-
-        /// <summary>Reads each defined property (name, value) of Instance up to the null marker.</summary>
-        public void ReadPropertiesOf(object Instance)
-        {
             while (true)
             {
                 long Start = FStream.Position;
