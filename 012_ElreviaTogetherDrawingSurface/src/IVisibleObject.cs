@@ -34,7 +34,9 @@ namespace Elrevia.Together.DrawingSurface
         ONLY_VISIBLE = MousePointer,
         VISIBLE_REQUEST = MousePointer,
         Design = MousePointer,
-        SelectHandleContains = MousePointer
+        SelectHandleContains = MousePointer,
+        ALL = Paint,
+        OVERLAP = Paint
     }
 
     /// <summary>

@@ -48,7 +48,22 @@ namespace Elrevia.Together.DrawingSurface
         SHOW_AS_COLLECTION = None,
         MOS_AS_COLLECTION = None,
         LAYOUT_USE_MIN_SIZE = None,
-        LAYOUT_EMPTY = None
+        LAYOUT_EMPTY = None,
+        DND = DRAGGABLE,
+        LC_DND = DRAGGABLE,
+        DD = DRAGGABLE,
+        Selectable = MULTISELECTABLE,
+        Sizable = RESIZABLE,
+        HandleSCResize = RESIZABLE,
+        ALL = DRAGGABLE | RESIZABLE | MULTISELECTABLE,
+        Layoutable = None,
+        LC_LEADER = None,
+        KEEP_INSIDE_PARENT = None,
+        POSCHANGE = None,
+        DIMCHANGE = None,
+        VISCHANGE = None,
+        ADD = None,
+        REMOVE = None
         
     }
 }

@@ -2,6 +2,8 @@ using System.Reflection;
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.UMLDiagrams20.DiagramClass.Actions;
+using Elrevia.Together.UMLDiagrams20.DiagramClass.Properties;
+using Elrevia.Together.UMLDiagrams20.DiagramClass.Resources;
 using Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers;
 using Elrevia.Together.UMLDiagrams20.DiagramClass.Shapes;
 

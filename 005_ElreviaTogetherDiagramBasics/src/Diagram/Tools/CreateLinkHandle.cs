@@ -525,7 +525,10 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
             ALONG_BORDER = CENTER,
             PA_LEFT = TOP_LEFT,
             BOTTOM_RIGHT = BOT_RIGHT,
-            SELF = CENTER
+            SELF = CENTER,
+            Center = CENTER,
+            HORIZONTAL = CENTER,
+            RIGHT = BOT_RIGHT
         }
         public enum Position {
             NONE,

@@ -8,6 +8,7 @@ using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.Diagram.Basics;
 using Elrevia.Together.Diagram.Basics.Actions;
+using Elrevia.Together.UMLDiagrams20.DiagramCommon;
 using Elrevia.Together.UMLDiagrams20.DiagramCommon.Actions;
 using Elrevia.Together.UMLDiagrams1x.Common.Actions;
 

@@ -6,7 +6,7 @@ using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.DrawingSurface.Util;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using Elrevia.Together.OpenAPI3.Resources;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;

@@ -4,6 +4,7 @@ using Elrevia.Together.ModelBasics;
 using Elrevia.Together.UMLDiagrams1x.Common.Actions;
 using Elrevia.Together.UMLDiagrams1x.DiagramClass;
 using Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions;
+using Elrevia.Together.UMLDiagrams20.DiagramCommon;
 using Elrevia.Together.UMLDiagrams20.DiagramCommon.Actions;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.Diagram.Basics.Actions;

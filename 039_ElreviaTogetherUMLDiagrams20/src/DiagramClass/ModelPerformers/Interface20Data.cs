@@ -35,6 +35,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers
             addOutgoing("Generalization20", new string[] { "rc:design:Interface20" }); 
             addOutgoing("KernelAssociation20", Types20.ASSOCIATION_ENDS);
             addOutgoing("Dependency20", new string[] { "rc:design:Class20", "rc:design:Interface20", "rc:design:AssociationClass20" });
+            // On component diagrams an interface also starts delegation connectors.
+            addOutgoing("rc:delegationConnector20", new string[] { "Component20", "InstanceSpecification20", "rc:design:Interface20", "rc:design:Class20", "Port20" });
 
             // As with classes, only associations and dependencies may link an interface to itself.
             addSelfLink("KernelAssociation20");

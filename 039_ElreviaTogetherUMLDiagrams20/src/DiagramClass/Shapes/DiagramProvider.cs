@@ -4,6 +4,7 @@ using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes;
 using Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes;
+using Elrevia.Together.UMLDiagrams20.DiagramCommon.Shapes;
 
 namespace Elrevia.Together.UMLDiagrams20.DiagramClass.Shapes
 {

@@ -2,6 +2,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramComponent.ModelPerformers
 {
 	using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 	using Elrevia.Together.OpenAPI3.ModuleManager;
+	using Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers;
 
 	/// <summary>
 	/// This class provides the MetaData for model elements by object that implements

@@ -10,8 +10,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramComponent.ModelPerformers
         /// <summary>
         /// Component children include nested components, so components may nest to any depth.
         /// </summary>
-        public Component20Data() : base("Component20", "Component20",
-                                        null)
+        public Component20Data() : base("Component20", "Component20")
         {
             this.addChild("Component20");
             this.addChild("Port20");
@@ -41,21 +40,6 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramComponent.ModelPerformers
         }
     }
 
-    /// <summary>This class provides the metadata for Interface.</summary>
-    internal class Interface20Data : NodeMetaData
-    {
-        /// <summary>
-        /// Interfaces take no children; they only start note, image and delegation links.
-        /// </summary>
-        public Interface20Data() : base("mf:design:Classifier", "mt:design:Interface", "Interface20",
-                                        "rc:design:Interface20", null)
-        {
-            this.addOutgoing("Note Link", "Note");
-            this.addOutgoing("Image Link", "Image Point,Image Node");
-            this.addOutgoing("rc:delegationConnector20", "Component20,InstanceSpecification20,rc:design:Interface20,rc:design:Class20,Port20");
-        }
-    }
-
     /// <summary>This class provides the metadata for Port.</summary>
     internal class Port20Data : NodeMetaData
     {
@@ -64,7 +48,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramComponent.ModelPerformers
         /// children.
         /// </summary>
         public Port20Data()
-            : base("Port20", "Port20", null)
+            : base("Port20", "Port20")
         {
             this.addOutgoing("Note Link", "Note");
             this.addOutgoing("Image Link", "Image Point,Image Node");

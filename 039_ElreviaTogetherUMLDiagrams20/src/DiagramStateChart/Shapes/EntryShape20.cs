@@ -1,5 +1,6 @@
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
+using Elrevia.Together.DrawingSurface;
 using Elrevia.Together.DrawingSurface.Handles;
 using Elrevia.Together.DrawingSurface.Shapes.Figure;
 using Elrevia.Together.OpenAPI3.Model.Elements;
@@ -23,6 +24,34 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
         protected override AbstractFigure createFigure()
         {
             return new EllipseFigure();
+        }
+    }
+
+    /// <summary>
+    /// An exit point: the entry point's circle crossed by two diagonals.
+    /// </summary>
+    public class ExitShape20 : EntryShape20
+    {
+        public ExitShape20(Reference reference, IDiagramElement parent) : base(reference, parent)
+        {
+        }
+
+        protected override AbstractFigure createFigure()
+        {
+            return new ExitFigure();
+        }
+
+        private class ExitFigure : EllipseFigure
+        {
+            public override void paintBorder(IDrawingGraphics g, Pen pen)
+            {
+                base.paintBorder(g, pen);
+                Rectangle bounds = Bounds;
+                int d = (int)(bounds.Width * 0.146);
+                int e = (int)(bounds.Height * 0.146);
+                g.DrawLine(pen, bounds.Left + d, bounds.Top + e, bounds.Right - d, bounds.Bottom - e);
+                g.DrawLine(pen, bounds.Left + d, bounds.Bottom - e, bounds.Right - d, bounds.Top + e);
+            }
         }
     }
 }

@@ -1,0 +1,42 @@
+using Elrevia.Together.ModelBasics.DesignPerformers;
+using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
+using Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers.Create;
+using Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers.Delete;
+using Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers.Link;
+
+namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers
+{
+    /// <summary>
+    /// Performers of the UML 2.0 class diagram: the registration class of each design element,
+    /// and the rules of its generalization, implementation and instantiates links.
+    /// </summary>
+    internal class ModelProvider : ModelExtensionProvider
+    {
+        public ModelProvider(string group) : base(group)
+        {
+            addPerformer("GetRegistrationClass", "ClassDiagram20", new ClassDiagramRegistrationClassPerformer());
+            addPerformer("GetRegistrationClass", "Class20", new ClassRegPropertyPerformer());
+            addPerformer("GetRegistrationClass", "Interface20", new InterfaceRegPropertyPerformer());
+            addPerformer("GetRegistrationClass", "AssociationClass20", new AsociationClassRegPropertyPerformer());
+            addPerformer("GetRegistrationClass", "AssociationClassLinkAspect20", new AsociationClassLinkAspectRegPropertyPerformer());
+            addPerformer("GetRegistrationClass", "Attribute20", new AttributeRegPropertyPerformer());
+            addPerformer("GetRegistrationClass", "DataType", new DataTypeRegPropertyPerformer());
+            addPerformer("GetRegistrationClass", "Enumeration", new EnumerationRegPropertyPerformer());
+            addPerformer("GetRegistrationClass", "EnumerationLiteral", new EnumerationLiteralRegPropertyPerformer());
+
+            foreach (string link in new string[] { "Generalization20", "Implementation20" })
+            {
+                addPerformer("Create", link, new GeneralizationLinkCreatePerformer20());
+                addPerformer("PostCreate", link, new GeneralizationLinkPostCreatePerformer20());
+                addPerformer("Link", link, new GeneralizationLinkPerformer20());
+                addPerformer("PreDelete", link, new GeneralizationPreDeletePerformer20());
+            }
+
+            addPerformer("Create", "InstantiatesLink20", new InstantiatesLinkCreatePerformer());
+            addPerformer("PostCreate", "InstantiatesLink20", new InstantiatesLinkPostCreatePerformer());
+            addPerformer("Link", "InstantiatesLink20", new InstantiatesLinkPerformer());
+            addPerformer("PreDelete", "InstantiatesLink20", new InstantiatesLinkPreDeletePerformer());
+            addPerformer("ChildEntities", "InstantiatesLink20", new DMChildEntitiesPerformer());
+        }
+    }
+}
