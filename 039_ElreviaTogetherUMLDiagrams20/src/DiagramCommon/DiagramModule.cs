@@ -16,7 +16,10 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramCommon
             // and diagrams that refer to them load in OnLoad.
             ExtensionManagerAccess.Manager.Load(
                 // keep model provider, so it is loaded before actions etc
-                new MDModelProvider(GROUP) 
+                new MDModelProvider(GROUP),
+                // the state chart, which has providers but no module of its own
+                new DiagramStateChart.Resources.ResourceProvider(GROUP),
+                new DiagramStateChart.ModelPerformers.MDModelProvider(GROUP)
                 );
 
             base.OnPreload();
@@ -37,8 +40,15 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramCommon
                 new ModelProvider(GROUP),
                 new ActionProvider(GROUP),
                 new DiagramProvider(GROUP),
-                new PropertyProvider(GROUP)
-                
+                new PropertyProvider(GROUP),
+                // the diagram kinds that have providers but no module of their own
+                new DiagramStateChart.ModelPerformers.ModelProvider(GROUP),
+                new DiagramStateChart.Shapes.DiagramProvider(GROUP),
+                new DiagramStateChart.Actions.ActionProvider(GROUP),
+                new DiagramStateChart.Properties.PropertyProvider(GROUP),
+                new DiagramActivity.Actions.ActionProvider(GROUP),
+                new DiagramUseCase.Actions.ActionProvider(GROUP),
+                new DiagramCompositeStructure.Actions.ActionProvider(GROUP)
                 );
         }
 
