@@ -19,7 +19,10 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramCommon
                 new MDModelProvider(GROUP),
                 // the state chart, which has providers but no module of its own
                 new DiagramStateChart.Resources.ResourceProvider(GROUP),
-                new DiagramStateChart.ModelPerformers.MDModelProvider(GROUP)
+                new DiagramStateChart.ModelPerformers.MDModelProvider(GROUP),
+                new DiagramActivity.ModelPerformers.MDModelProvider(GROUP),
+                new DiagramUseCase.ModelPerformers.MDModelProvider(GROUP),
+                new DiagramCompositeStructure.ModelPerformers.MDModelProvider(GROUP)
                 );
 
             base.OnPreload();
@@ -46,8 +49,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramCommon
                 new DiagramStateChart.Shapes.DiagramProvider(GROUP),
                 new DiagramStateChart.Actions.ActionProvider(GROUP),
                 new DiagramStateChart.Properties.PropertyProvider(GROUP),
+                new DiagramActivity.Shapes.DiagramProvider(GROUP),
                 new DiagramActivity.Actions.ActionProvider(GROUP),
+                new DiagramUseCase.Shapes.DiagramProvider(GROUP),
                 new DiagramUseCase.Actions.ActionProvider(GROUP),
+                new DiagramCompositeStructure.Shapes.DiagramProvider(GROUP),
                 new DiagramCompositeStructure.Actions.ActionProvider(GROUP)
                 );
         }
