@@ -12,7 +12,7 @@ using System.Reflection;
 using Elrevia.Together.DesignPatterns.MetaInfo;
 using Elrevia.Together.InternalAPI.License;
 using Elrevia.Together.OpenAPI3.Resources;
-using Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
+using static Elrevia.Together.OpenAPI3.Resources.ResourcesAccess;
 
 #endregion
 

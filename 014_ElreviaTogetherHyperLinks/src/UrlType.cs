@@ -35,5 +35,6 @@ namespace Elrevia.Together.HyperLinks
 		URLToElement = ELEMENT,
 		URLExternal = HTTP,
 		URLToFile = FILE,
+		Url = HTTP, ModelElement = ELEMENT,
 	}
 }

@@ -161,7 +161,13 @@ namespace Elrevia.SCI
         Property_const = Parameter_Const, Property_optional = Parameter_Optional, Property_params = Parameter_Params,
         IsNotImplemented = spVarArgs + 1, MIXIN, NativeInterface,
         // Spellings of the class diagram (008)
-        OperatorOverload = Operator, PureAttribute = Pure
+        OperatorOverload = Operator, PureAttribute = Pure,
+        // Spellings of the design patterns (004)
+        IS_REFERENCE_PARAMETER = Parameter_ByRef, IS_PARAM_ARRAY_PARAMETER = Parameter_Params, IS_OUTPUT_PARAMETER = Parameter_Out, IS_CONSTANT_PARAMETER = Parameter_Const,
+        IS_OPTIONAL_PARAMETER = Parameter_Optional, InputParameter = Parameter_In, OutputParameter = Parameter_Out, OutDirection = Parameter_Out,
+        InputOutputParameter = Parameter_InOut, Optional = Parameter_Optional, ReadOnlyParameter = Parameter_Const, ParameterArray = Parameter_Params,
+        Keyword = Parameter_ByValue, ProtectedInt = Protected_Internal, Hidden = New, CompoundReadOnly = ReadOnly, IsProcedure = Procedure,
+        IsAttribute = Pure, INDEXER = Property_Default, trsciphIS_USER = NativeInterface + 1
     }
 
     /// <summary>

@@ -21,7 +21,8 @@ namespace Elrevia.SCI
         SciOrdinaryTypeKind = Ordinary, SciPointerTypeKind = Pointer, SciPrimitiveTypeKind = Unknown + 1, SciSetTypeKind = Set,
         Enumeration = Ordinary, Generic = ParametrizedType, RegularType = Ordinary, Simple = Ordinary, TypeArgument = ParametrizedType,
         TypedPointer = Pointer, UnsupportedType = Unknown, kArray = Array, kNull = TypeOfNull, kPointer = Pointer, kSet = Set,
-        kSimple = Ordinary, stArray = Array, stClass = Ordinary, stPointer = Pointer
+        kSimple = Ordinary, stArray = Array, stClass = Ordinary, stPointer = Pointer,
+        BUILT_IN = SciPrimitiveTypeKind, Delegate = SciPrimitiveTypeKind + 1
     }
 
 

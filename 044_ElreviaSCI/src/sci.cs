@@ -658,7 +658,11 @@ namespace Elrevia.SCI {
         IDL_INTERFACE = Interface, COM_DISP_INTERFACE = DispInterface,
         // Kinds that mean none of the kinds above, so none of them shares another's value.
         ABSTRACT_METHOD = ACTIONSCRIPT_FUNCTION + 1, ABSTRACT_OPERATION, REFINED_PROCESS, InterfaceMethod, eINSTVARIABLE, eMETHOD,
-        eMETHOD_INSTANTIATION, eINLINE_METHOD, eINLINE_FUNCTION, ClassPart, Brick, DelphiClass
+        eMETHOD_INSTANTIATION, eINLINE_METHOD, eINLINE_FUNCTION, ClassPart, Brick, DelphiClass,
+        // Spellings of the design patterns (004)
+        CppProperty = Property, CppFunctionProperty = Indexer, CppPropertyGetter = Property_Get, CppPropertySetter = Property_Set, CppField = Field,
+        sciekCLASS = Class, sciekINTERFACE = Interface, sciekSTRUCT = Struct, sekStructure = Struct, sekEnumType = Enum,
+        explicitImplStmt = ExplicitImplStatement, AddAccessor = Event_Add, RemoveAccessor = Event_Remove
     }
 
     public interface SciEventHandlingStatement :

@@ -69,13 +69,13 @@ namespace Elrevia.Together.DesignPatterns.Actions
 			
 			// Each diagram metaclass is added both as a diagram and as a subject, so the action
 			// applies to the diagram background as well as to container nodes.
-			foreach (string diagramType in PatternConstants.DiagramMetaclasses)
+			foreach (string diagramType in MetaInfo.MetaInfoConverter.DiagramMetaclasses)
 			{
 				initializer.Diagrams.Add(diagramType);
 				initializer.Subjects.Add(diagramType);
 			}
 
-			foreach (string subjectType in PatternConstants.ContainerNodeMetaclasses)
+			foreach (string subjectType in MetaInfo.MetaInfoConverter.ContainerNodeMetaclasses)
 			{
 				initializer.Subjects.Add(subjectType);
 			}
@@ -124,7 +124,7 @@ namespace Elrevia.Together.DesignPatterns.Actions
 
         private bool checkChild(Entity entity)
         {
-            MetaInfo info = ModelAccess.getInstance().getMetaInfo(entity);
+            OpenAPI3.Model.Elements.MetaInfo info = ModelAccess.getInstance().getMetaInfo(entity);
             if (info == null)
             {
                 // Without metainfo the node is treated as unable to hold participants.

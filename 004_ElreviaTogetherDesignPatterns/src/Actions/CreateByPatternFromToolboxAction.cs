@@ -42,13 +42,13 @@ namespace Elrevia.Together.DesignPatterns.Actions
             initializer = new AbstractAction.ActionInitializer("$create_by_pattern_toolbox", ActionKind.ActiveProperty, descriptor);
             initializer.UseAreas.Add(ActionUseArea.ElementsToolbox);
 
-            foreach (string diagramType in PatternConstants.DiagramMetaclasses)
+            foreach (string diagramType in MetaInfo.MetaInfoConverter.DiagramMetaclasses)
             {
                 initializer.Diagrams.Add(diagramType);
                 initializer.Subjects.Add(diagramType);
             }
 
-            foreach (string subjectType in PatternConstants.ContainerNodeMetaclasses)
+            foreach (string subjectType in MetaInfo.MetaInfoConverter.ContainerNodeMetaclasses)
             {
                 initializer.Subjects.Add(subjectType);
             }

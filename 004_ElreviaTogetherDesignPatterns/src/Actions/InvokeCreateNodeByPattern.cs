@@ -173,7 +173,7 @@ namespace Elrevia.Together.DesignPatterns.Actions
                   // empty box never appears.
                   if( sb.Length > 0 )
                   {
-                    caption = Resources.DPResources.GetString("$action_error");
+                    caption = DPResources.GetString("$action_error");
                     MessageBox.Show( sb.ToString(), caption, MessageBoxButtons.OK, MessageBoxIcon.Error );
                   }
                }

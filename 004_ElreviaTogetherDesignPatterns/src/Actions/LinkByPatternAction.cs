@@ -137,12 +137,12 @@ namespace Elrevia.Together.DesignPatterns.Actions
              = new AbstractAction.ActionInitializer( "$link_by_pattern", ActionKind.Other, actionUiDescriptor );
          retVal.UseAreas.Add( ActionUseArea.Toolbox );
 
-         foreach( string diagramType in PatternConstants.DiagramMetaclasses )
+         foreach( string diagramType in MetaInfo.MetaInfoConverter.DiagramMetaclasses )
          {
             retVal.Diagrams.Add( diagramType );
             retVal.Subjects.Add( diagramType );
          }
-         foreach ( string metaclass in PatternConstants.ContainerNodeMetaclasses )
+         foreach ( string metaclass in MetaInfo.MetaInfoConverter.ContainerNodeMetaclasses )
          {
             retVal.Subjects.Add( metaclass );
          }

@@ -3,7 +3,6 @@ using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.InternalAPI.License;
 using Elrevia.Together.OpenAPI3.DesignPatterns.Templet;
 using Elrevia.Together.DesignPatterns.MetaInfo;
-using Elrevia.Together.DesignPatterns.Resources;
 
 namespace Elrevia.Together.DesignPatterns.Actions
 {

@@ -1,12 +1,9 @@
-using Elrevia.Together.DesignPatterns.Wizards;
-using Elrevia.Together.InternalAPI.ParticipantAction;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.DesignPatterns.Templet;
 using Elrevia.Together.DesignPatterns.MetaInfo;
-using Elrevia.Together.DesignPatterns.Resources;
 
 namespace Elrevia.Together.DesignPatterns.Actions
 {

@@ -158,7 +158,7 @@ namespace Elrevia.Together.DesignPatterns.Actions
                 {
                     return false;
                 }
-	        if ( !PatternConstants.CreatedMetaclasses.Contains( registrationClass ) )
+	        if ( !MetaInfo.MetaInfoConverter.CreatedMetaclasses.Contains( registrationClass ) )
                 {
                     return false;
                 }

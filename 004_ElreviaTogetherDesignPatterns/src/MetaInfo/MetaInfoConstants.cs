@@ -5,7 +5,6 @@ using System.Reflection;
 using Elrevia.Together.OpenAPI3.DesignPatterns.Templet;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Properties;
-using Elrevia.Together.OpenAPI3.UI;
 using Elrevia.Together.UMLDiagrams20.DiagramInteraction.Persistence;
 
 namespace Elrevia.Together.DesignPatterns.MetaInfo

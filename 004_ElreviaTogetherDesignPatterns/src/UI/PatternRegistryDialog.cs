@@ -1037,7 +1037,7 @@ namespace Elrevia.Together.DesignPatterns.UI
 			cbxShapeType.Items.Clear();
 			cbxShapeType.Items.Add(DPResources.GetString("$pattern_shapetype_all"));
 			
-			IEnumerator itor = PatternConstants.ContainerNodeMetaclasses.GetEnumerator();
+			IEnumerator itor = MetaInfo.MetaInfoConverter.ContainerNodeMetaclasses.GetEnumerator();
 			Hashtable ht = new Hashtable();
 			while(itor.MoveNext())
 			{
@@ -1069,7 +1069,7 @@ namespace Elrevia.Together.DesignPatterns.UI
 			cbxDiagram.Items.Clear();
 			cbxDiagram.Items.Add(DPResources.GetString("$pattern_diagram_all"));
 			
-			IEnumerator itor = PatternConstants.DiagramMetaclasses.GetEnumerator();
+			IEnumerator itor = MetaInfo.MetaInfoConverter.DiagramMetaclasses.GetEnumerator();
 			Hashtable ht = new Hashtable();
 			while(itor.MoveNext())
 			{

@@ -20,7 +20,7 @@ namespace Elrevia.Together.DesignPatterns.UI
         public void UpdateSettings()   // Update icons and ForeColor of the node
         {
             // Category icons depend on IsExpanded, so call this again after expand or collapse.
-            if (m_objShortcutItem.Type != IPatternShortcutItemType.Category)
+            if (m_objShortcutItem.Type != PatternShortcutType.Category)
                 ImageIndex = 2;
             else
             {

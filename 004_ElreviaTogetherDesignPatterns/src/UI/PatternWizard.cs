@@ -94,7 +94,7 @@ namespace Elrevia.Together.DesignPatterns.UI
               Entity child = children.next();
               // String == compares values here, so this matches by registration class content;
               // only the first match is used.
-              if (child.getPropertyValue(MetaBasics.RegistrationClass)
+              if (child.getPropertyValue(CoreProperty.REGISTRATION_CLASS)
                   == "SD20_Interaction")
               {
                 SelectedElement = child;
@@ -112,10 +112,10 @@ namespace Elrevia.Together.DesignPatterns.UI
             while (children.hasMoreElements())
             {
               Entity child = children.next();
-              if (child.getPropertyValue(MetaBasics.RegistrationClass)
+              if (child.getPropertyValue(CoreProperty.REGISTRATION_CLASS)
                   == "Interaction Container Link"
                   && ((Link)child).Destination != null
-                  && ((Link)child).Destination.getPropertyValue(MetaBasics.RegistrationClass)
+                  && ((Link)child).Destination.getPropertyValue(CoreProperty.REGISTRATION_CLASS)
                   == "Interaction Container")
               {
                 SelectedElement = ((Link)child).Destination;
@@ -155,7 +155,7 @@ namespace Elrevia.Together.DesignPatterns.UI
         
         if (tgtModel != null)
         {
-          this.Language = tgtModel.getPropertyValue(MetaBasics.Language);
+          this.Language = tgtModel.getPropertyValue(CoreProperty.LANGUAGE);
         }
 
         // The diagram falls back to a lookup from the element when the action context carries
@@ -165,7 +165,7 @@ namespace Elrevia.Together.DesignPatterns.UI
         // diagram's parent; in every other case it is the selected element.
         Container       = (Diagram != null) 
                           && DereferenceEntity(SelectedElement).getUniqueName().getID() == Diagram.getUniqueName().getID()
-                          && SourceMetaclasses.IsAnyClassDiagram(Diagram.getPropertyValue(MetaBasics.RegistrationClass))
+                          && SourceMetaclasses.IsAnyClassDiagram(Diagram.getPropertyValue(CoreProperty.REGISTRATION_CLASS))
                              ? container : DereferenceEntity(SelectedElement);
       }
     }
@@ -674,9 +674,9 @@ namespace Elrevia.Together.DesignPatterns.UI
       String sTargetClass  = null;
       if (m_context.Diagram != null)
       {
-        sDiagramClass = m_context.Diagram.getPropertyValue(MetaBasics.RegistrationClass);
+        sDiagramClass = m_context.Diagram.getPropertyValue(CoreProperty.REGISTRATION_CLASS);
         // Container is assumed non-null whenever Diagram is set.
-        sTargetClass  = m_context.Container.getPropertyValue(MetaBasics.RegistrationClass);
+        sTargetClass  = m_context.Container.getPropertyValue(CoreProperty.REGISTRATION_CLASS);
       }
      
       IPatternCompositeShortcutRegistryFilter objCompositeFilter
@@ -724,7 +724,7 @@ namespace Elrevia.Together.DesignPatterns.UI
           {
             objCompositeFilter.RegistryFilter.SetCondition(RegistryFilter.DestinationShapeTypeCondition,
               new String [] { 
-                sTargetClass, m_context.Supplier.getPropertyValue(MetaBasics.RegistrationClass), m_context.Language
+                sTargetClass, m_context.Supplier.getPropertyValue(CoreProperty.REGISTRATION_CLASS), m_context.Language
               }
             );
           }
@@ -929,12 +929,12 @@ namespace Elrevia.Together.DesignPatterns.UI
       // Without a container no parameters are set at all, including client, supplier and bounds.
       if (objPattern != null && m_context.Container != null)
       {
-        objPattern.GetProperties()[PatternPropertyDefinitions.PropertyContainer] = m_context.Container.getUniqueName().getID();
+        objPattern.GetProperties()[PatternProperty.INPUT_CONTAINER] = m_context.Container.getUniqueName().getID();
         if (Tracer.Debug && Tracer.MIN_LEVEL >= Tracer.INFO)
-          Tracer.Trace(Tracer.INFO, "Container metaclass=" + m_context.Container.getPropertyValue(MetaBasics.RegistrationClass));
+          Tracer.Trace(Tracer.INFO, "Container metaclass=" + m_context.Container.getPropertyValue(CoreProperty.REGISTRATION_CLASS));
         if (m_context.Diagram != null)
         {
-          String sDiagramClass = m_context.Diagram.getPropertyValue(MetaBasics.RegistrationClass);
+          String sDiagramClass = m_context.Diagram.getPropertyValue(CoreProperty.REGISTRATION_CLASS);
           // The class diagram parameter is set for class diagrams and also for the sequence and
           // communication diagram kinds handled in Context.
           if (SourceMetaclasses.IsClassDiagram(sDiagramClass)
@@ -943,7 +943,7 @@ namespace Elrevia.Together.DesignPatterns.UI
             || "rc:Sequence Diagram".Equals(sDiagramClass)
             || "rc:Collaboration Diagram".Equals(sDiagramClass))
           {
-            objPattern.GetProperties()[PatternPropertyDefinitions.PropertyClass_diagram]
+            objPattern.GetProperties()[PatternProperty.INPUT_CLASS_DIAGRAM]
               = m_context.Diagram.getUniqueName().getID();
             if (Tracer.Debug && Tracer.MIN_LEVEL >= Tracer.INFO)
               Tracer.Trace(Tracer.INFO, "Class diagram metaclass=" + sDiagramClass);
@@ -951,21 +951,21 @@ namespace Elrevia.Together.DesignPatterns.UI
         }
         if (m_context.Client != null)
         {
-          objPattern.GetProperties()[PatternPropertyDefinitions.PropertyIn_linkclient] = 
+          objPattern.GetProperties()[PatternProperty.INPUT_LINKCLIENT] = 
             DereferenceEntity(m_context.Client).getUniqueName().getID();
           if (Tracer.Debug && Tracer.MIN_LEVEL >= Tracer.INFO)
-            Tracer.Trace(Tracer.INFO, "Client metaclass=" + m_context.Client.getPropertyValue(MetaBasics.RegistrationClass));
+            Tracer.Trace(Tracer.INFO, "Client metaclass=" + m_context.Client.getPropertyValue(CoreProperty.REGISTRATION_CLASS));
         }
         if (m_context.Supplier != null)
         {
-          objPattern.GetProperties()[PatternPropertyDefinitions.PropertyIn_linksupplier] =
+          objPattern.GetProperties()[PatternProperty.INPUT_LINKSUPPLIER] =
             DereferenceEntity(m_context.Supplier).getUniqueName().getID();
           if (Tracer.Debug && Tracer.MIN_LEVEL >= Tracer.INFO)
-            Tracer.Trace(Tracer.INFO, "Supplier metaclass=" + m_context.Supplier.getPropertyValue(MetaBasics.RegistrationClass));
+            Tracer.Trace(Tracer.INFO, "Supplier metaclass=" + m_context.Supplier.getPropertyValue(CoreProperty.REGISTRATION_CLASS));
         }
         if (!m_context.Bounds.Equals(System.Drawing.Rectangle.Empty))
         {
-          objPattern.GetProperties()[PatternPropertyDefinitions.PropertyInvocation_rectangle] = m_context.Bounds;
+          objPattern.GetProperties()[PatternProperty.INVOCATION_RECTANGLE] = m_context.Bounds;
         }
       }
     }
@@ -1126,8 +1126,8 @@ namespace Elrevia.Together.DesignPatterns.UI
             Entity linkTemplate = m_context.Container.getModel().createEntityTemplate();
             // Reads the client and supplier parameters set in SetPatternParameters; they must be
             // present when a supplier exists.
-            linkTemplate.setPropertyValue("Source", objPattern.GetProperties()[PatternPropertyDefinitions.PropertyIn_linkclient].ToString());
-            linkTemplate.setPropertyValue("Destination", objPattern.GetProperties()[PatternPropertyDefinitions.PropertyIn_linksupplier].ToString());
+            linkTemplate.setPropertyValue("Source", objPattern.GetProperties()[PatternProperty.INPUT_LINKCLIENT].ToString());
+            linkTemplate.setPropertyValue("Destination", objPattern.GetProperties()[PatternProperty.INPUT_LINKSUPPLIER].ToString());
             IPatternRegistryItem item = GetSelectedRegistryItem();
             String[] metaclasses = item.CreatedShapeType.Split(',');
             bool bLinkCanCreate = false;

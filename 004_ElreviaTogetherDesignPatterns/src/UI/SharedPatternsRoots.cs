@@ -6,7 +6,6 @@ namespace Elrevia.Together.DesignPatterns.UI
 	using System.ComponentModel;
 	using System.Windows.Forms;
 	using Elrevia.Together.DesignPatterns.Gate;
-	using Elrevia.Together.ModelIntegration.UI;
 
 	public class SharedPatternsRoots : Form
 	{

@@ -29,5 +29,7 @@ namespace Elrevia.Together.OpenAPI3.Config
 		// Spellings of the QA UI (021): its template folder and the user's data folder.
 		QA_ROOT = QA,
 		QA_USER_HOME = ApplicationUser,
+		// Spellings of the design patterns (004): the shipped patterns and the user's data folder.
+		PLUGIN_INTERNAL_DIR = Patterns, PLUGIN_USER_DIR = ApplicationUser,
 	};
 }

@@ -10,6 +10,9 @@ namespace Elrevia.Together.OpenAPI3.DesignPatterns
 		Preparing,
 		Checking,
 		Executing,
+		// Spellings of the design patterns (004)
+		Load = Loading, Prepare = Preparing, Check = Checking, Execute = Executing, Stage_Load = Loading, Stage_Prepare = Preparing,
+		Stage_Check = Checking, Stage_Execute = Executing, Compilation = Preparing, Validation = Checking, Execution = Executing,
 	}
 	
 	///<exclude/>

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Elrevia.Together.OpenAPI3.Model.Util;
+using System.Text;
+using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.DesignPatterns.Model.Helpers;
 using Elrevia.SCI;
 
 namespace Elrevia.Together.DesignPatterns.Core.Code

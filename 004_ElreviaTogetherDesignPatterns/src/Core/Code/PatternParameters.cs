@@ -1,6 +1,6 @@
 using System;
 
-using Elrevia.Together.OpenAPI3.Model.Util;
+using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
 namespace Elrevia.Together.DesignPatterns.Core.Code

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Util;
+using Elrevia.Together.OpenAPI3.Model.Utils;
 
 namespace Elrevia.Together.DesignPatterns.Core.Code
 {

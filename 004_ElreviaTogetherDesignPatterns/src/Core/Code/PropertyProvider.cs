@@ -1,7 +1,6 @@
 using System;
-using Elrevia.Together.OpenAPI3.Model.Util;
+using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.DesignPatterns.Model.Helpers;
 using Elrevia.SCI;
 
 namespace Elrevia.Together.DesignPatterns.Core.Code

@@ -2,7 +2,6 @@ using System;
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Model;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.DesignPatterns.Model.Helpers;
 
 namespace Elrevia.Together.DesignPatterns.Core.Code
 {

@@ -1,4 +1,3 @@
-using Elrevia.Together.DesignPatterns.Core.Checking;
 using Elrevia.Together.DesignPatterns.Core.Registry;
 using Elrevia.Together.DesignPatterns.Core.Registry.IO;
 using Elrevia.Together.DesignPatterns.Core.Templet;

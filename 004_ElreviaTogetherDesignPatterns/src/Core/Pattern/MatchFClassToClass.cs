@@ -5,7 +5,6 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Elrevia.SCI;
 using Elrevia.Together.DesignPatterns.Res;
-using SciVisibility = Elrevia.SCI.SciVisibility;
 
 
 namespace Elrevia.Together.DesignPatterns.Core.Pattern

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Elrevia.SCI;
 using Elrevia.Together.DesignPatterns.Res;
-using SciVisibility = Elrevia.SCI.SciVisibility;
 
 
 namespace Elrevia.Together.DesignPatterns.Core.Pattern
@@ -143,7 +142,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 										continuousSpecificationsFrame.MatchingScheme = MatchMemberScheme.PropertyToIndexer;
 										return result;
 									}
-									else if (SciStub.EnumerableToArray(continuousSpecificationsFrame.ForeignAsFunction.ParameterList.Parameters).Count > 0)
+									else if (SciStub.EnumerableToArray<object>(continuousSpecificationsFrame.ForeignAsFunction.ParameterList.Parameters).Count > 0)
 										return MatchFMemberToClass.CreateGetterSetterInstances(continuousSpecificationsFrame);
 									else
 										return result;
@@ -218,7 +217,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 				if (_arForeignClosedGenericParams == null)
 				{
 					if (ForeignAsTemplate != null)
-						_arForeignClosedGenericParams = SciStub.EnumerableToArray(ForeignAsTemplate.TemplateParameterList.Parameters);
+						_arForeignClosedGenericParams = SciStub.EnumerableToArray<SciTemplateNonSpecializedParameter>(ForeignAsTemplate.TemplateParameterList.Parameters);
 					else
 						_arForeignClosedGenericParams = new SciTemplateNonSpecializedParameter[0];
 				}
@@ -387,7 +386,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 					SciInterfaceMemberList sciMembersAbstracted = this.ForeignMember.Project.GetLanguageHelper().GetInterfaceMemberList(this.ForeignMember);
 					// A foreign member that already carries explicit interface specifiers cannot
 					// be matched, so it is rejected before the cache is searched.
-					if (sciMembersAbstracted != null && SciStub.EnumerableToArray(sciMembersAbstracted.InterfaceMemeberSpecifiers).Count > 0)
+					if (sciMembersAbstracted != null && SciStub.EnumerableToArray<object>(sciMembersAbstracted.InterfaceMemeberSpecifiers).Count > 0)
 						throw new SciStubException(SciStubException.Errors.IllegalAbstractAndExplicit);
 					// When no cached member has this name, an empty list is used, so the loop runs
 					// zero times and null is returned.

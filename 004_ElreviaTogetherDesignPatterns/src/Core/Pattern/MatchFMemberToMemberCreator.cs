@@ -179,9 +179,9 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern {
 
 			// Counted before any copying, so the loop at the end removes exactly the parameters
 			// the host had beforehand.
-			int nOldArgCount = SciStub.EnumerableToArray(HostAsFunction.ParameterList.Parameters).Count;
+			int nOldArgCount = SciStub.EnumerableToArray<object>(HostAsFunction.ParameterList.Parameters).Count;
 
-			IList<SciParameter> colForeignArgs = SciStub.EnumerableToArray(ForeignAsFunction.ParameterList.Parameters);
+			IList<SciParameter> colForeignArgs = SciStub.EnumerableToArray<SciParameter>(ForeignAsFunction.ParameterList.Parameters);
 			if(MatchingScheme == MatchFMemberToClass.MatchMemberScheme.SetterFunction) {
 				// check to see if there is a parameter already named value
 				int nMaxValX = 0;
@@ -225,7 +225,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern {
 			switch(HostAsCompound.Kind) {
 			case SciElementKind.CppProperty:
 			case SciElementKind.CppFunctionProperty: {
-				IList<SciAccessor> colHostAccessors = SciStub.EnumerableToArray(HostAsCompound.Accessors);
+				IList<SciAccessor> colHostAccessors = SciStub.EnumerableToArray<SciAccessor>(HostAsCompound.Accessors);
 				// A getter and a setter at most, and each kind may appear only once.
 				if(colHostAccessors.Count > 2) {
 					throw new System.InvalidOperationException(SciStubRes.TooManyAccessors);

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Text;
-using Elrevia.StudioModeler.ToolsAPI;
+using Elrevia.Studio.ToolsAPI;
 using Elrevia.Together.DesignPatterns.Core.Code;
 using Elrevia.Together.DesignPatterns.Core.Registry.IO;
 using Elrevia.Together.DesignPatterns.Core.Templet.Engine;

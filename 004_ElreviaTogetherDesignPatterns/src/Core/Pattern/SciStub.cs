@@ -366,7 +366,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 			// Each pushed class is followed by a null marker. When the marker is reached, that
 			// class is popped off the path stack, so the stack always holds the current path from
 			// the host.
-			lsqBfsQ.AddLast(null); // path marker
+			lsqBfsQ.AddLast((SCI.SciClass)null); // path marker
 
 			// For easy cycle detection we'll also need a marker pattern.
 			// The implementation of choice is a Depth First Search.
@@ -477,13 +477,13 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 						{
 							// AddAfter puts each item right after the current node, so the class
 							// is added last and lands ahead of its marker: [current, class, null].
-							lsqBfsQ.AddAfter(nodeBfsQCur, null);
+							lsqBfsQ.AddAfter(nodeBfsQCur, (SCI.SciClass)null);
 							lsqBfsQ.AddAfter(nodeBfsQCur, (SCI.SciClass)sciIfNotFolded.InstantiatedTemplate);
 						}
 						else if (sciIfNotFoldedCh != null &&
 							sciIfNotFoldedCh.InstantiatedObject is SCI.SciClass)
 						{
-							lsqBfsQ.AddAfter(nodeBfsQCur, null);
+							lsqBfsQ.AddAfter(nodeBfsQCur, (SCI.SciClass)null);
 							lsqBfsQ.AddAfter(nodeBfsQCur, (SCI.SciClass)sciIfNotFoldedCh.InstantiatedObject);
 						}
 						else
@@ -507,7 +507,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 									// The same ordering trick as above applies. Each target is
 									// queued immediately followed by its own null marker, and
 									// siblings end up in reverse declaration order.
-									lsqBfsQ.AddAfter(nodeBfsQCur, null);
+									lsqBfsQ.AddAfter(nodeBfsQCur, (SCI.SciClass)null);
 									lsqBfsQ.AddAfter(nodeBfsQCur, sciInheritanceTarget);
 								}
 							}

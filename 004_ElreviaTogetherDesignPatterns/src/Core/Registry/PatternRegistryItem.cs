@@ -292,7 +292,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry
 // 
 		public OtaPatterns.IPattern GetPattern()
 		{
-			OtaPatterns.IPattern objPattern = PatternManagerService.GetPatternFromRegistryItem( this );
+			OtaPatterns.IPattern objPattern = PatternManager.GetPatternFromRegistryItem( this );
 			return objPattern;
 		}
 

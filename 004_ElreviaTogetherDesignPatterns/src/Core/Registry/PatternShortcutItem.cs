@@ -13,7 +13,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry
 	/// Is able to insert a new node and remove an exsisting one.
 	///</summary> 	
 	internal class PatternShortcutItem
-		: GlobalizedObject, IPatternShortcutItem
+		: GlobalizedObject, IPatternShortcutItem, ICollection<IPatternShortcutItem>
 	{
 		#region Attributes
 

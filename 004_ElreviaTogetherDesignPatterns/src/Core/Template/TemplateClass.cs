@@ -27,7 +27,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Template {
             try {
                 SciContainer sciParent = SciModelBridge.FindSciElement(this.Container) as SciContainer;
                 if (sciParent != null) {
-                    SciGenericFactory sciFactory = sciParent.Project.GetGenericFactory();
+                    SciGenericFactory sciFactory = ((SciObject)sciParent).Project.GetGenericFactory();
                     // An empty result from NewClasses passes this loop and returns true, so a
                     // template that yields no classes is accepted here and rejected later by
                     // Apply.
@@ -77,7 +77,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Template {
                 string sTemplate = this.GetElementText();
                 SciContainer sciParent = SciModelBridge.FindSciElement(this.Container) as SciContainer;
                 if (sciParent != null) {
-                    SciGenericFactory sciFactory = sciParent.Project.GetGenericFactory();
+                    SciGenericFactory sciFactory = ((SciObject)sciParent).Project.GetGenericFactory();
                     foreach (SciClass sciClass in sciFactory.NewClasses(sTemplate)) {
                         SciObject sciPasted = sciParent.Paste(sciClass, null, false);
                         if (sciPasted == null) {

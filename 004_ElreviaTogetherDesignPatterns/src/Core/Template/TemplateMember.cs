@@ -91,7 +91,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Template {
                             // their type. Any failure here is swallowed so the member itself stays
                             // created.
                             if (pastedElement != null && "delphi".Equals(pastedElement.getPropertyValue("$language"))) {
-                                MetaInfo meta = pastedElement.getMetaInfo();
+                                OpenAPI3.Model.Elements.MetaInfo meta = pastedElement.getMetaInfo();
                                 if (meta.OutgoingLinks != null && meta.TheMetaclass == "Attribute") {
                                     SciDelphiHelper helper = SciModelAccess.Model.GetLanguageHelper("delphi") as SciDelphiHelper;
                                     string className = sciPasted.GetText();

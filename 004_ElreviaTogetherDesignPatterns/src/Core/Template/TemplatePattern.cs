@@ -561,7 +561,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Template
 			string metadata = Header.GetProperty("createdMetaclasses");
 			if(metadata == null || metadata.Length == 0)
 				return true;
-			EntityEnumeration elementsIt = ((Container)Container).childEntities();
+			EntityEnumeration elementsIt = ((OpenAPI3.Model.Elements.Container)Container).childEntities();
 
 			while (elementsIt.hasMoreElements())
 			{

@@ -8,6 +8,7 @@ namespace Elrevia.Together.DesignPatterns.InternalAPI.Registry
 		Unused,
 		Class,
 		Link,
-		Member
+		Member,
+		None = Unused
 	}
 }

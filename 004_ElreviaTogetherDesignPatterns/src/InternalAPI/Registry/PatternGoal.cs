@@ -3,6 +3,7 @@ namespace Elrevia.Together.DesignPatterns.InternalAPI.Registry
     public enum PatternGoal
     {
         SourceCode,
-        Design
+        Design,
+        USER = Design
     }
 }

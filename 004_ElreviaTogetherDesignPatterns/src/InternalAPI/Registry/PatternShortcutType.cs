@@ -3,6 +3,7 @@ namespace Elrevia.Together.DesignPatterns.InternalAPI.Registry
     public enum PatternShortcutType
     {
         Shortcut,
-        Folder
+        Folder,
+        Component = Shortcut, Link = Shortcut, Category = Folder
     }
 }

@@ -11,6 +11,7 @@ namespace Elrevia.Together.DesignPatterns.InternalAPI.Registry
         NonRegistered = 1,
         Registered = 2,
         New = 4,
-        Removed = 8
+        Removed = 8,
+        DISABLED = Removed
     }
 }

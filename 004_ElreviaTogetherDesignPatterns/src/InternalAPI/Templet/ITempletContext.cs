@@ -1,7 +1,6 @@
 using System.Drawing;
 
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.Model.Diagrams;
 
 namespace Elrevia.Together.DesignPatterns.InternalAPI.Templet
 {

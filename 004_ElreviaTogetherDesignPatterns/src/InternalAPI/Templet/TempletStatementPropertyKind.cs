@@ -6,6 +6,7 @@ namespace Elrevia.Together.DesignPatterns.InternalAPI.Templet
     internal enum TempletStatementPropertyKind
     {
         In,
-        Out
+        Out,
+        Variable = In, TSPK_NoSource = In
     }
 }

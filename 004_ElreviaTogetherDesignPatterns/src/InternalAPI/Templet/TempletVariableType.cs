@@ -7,6 +7,7 @@ namespace Elrevia.Together.DesignPatterns.InternalAPI.Templet
     {
         TVT_Unknown,
         TVT_String,
-        TVT_ModelElement
+        TVT_ModelElement,
+        TVT_Undefined = TVT_Unknown
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Text.RegularExpressions;
 using Elrevia.SCI;
-using Elrevia.Together.OpenAPI3.Environment;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.DesignPatterns.Res;
 

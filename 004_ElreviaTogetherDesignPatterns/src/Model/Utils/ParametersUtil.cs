@@ -1,7 +1,7 @@
 using System;
 using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Model.Elements;
-using Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
+using static Elrevia.Together.OpenAPI3.SCI.SciHelperAccess;
 using System.Text.RegularExpressions;
 
 namespace Elrevia.Together.DesignPatterns.Model.Utils {

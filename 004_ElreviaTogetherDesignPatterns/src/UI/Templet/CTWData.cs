@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Windows.Forms;
-using Elrevia.Together.DesignPatterns.Common;
 using Elrevia.Together.DesignPatterns.Core.Code;
 using Elrevia.Together.DesignPatterns.Gate;
 using Elrevia.Together.DesignPatterns.InternalAPI.Registry;
@@ -120,7 +119,7 @@ namespace Elrevia.Together.DesignPatterns.UI.Templet {
                     string strMetaclass3 = ((PropertyMap) ((Element) uiParameter.Entity).getParent ()).getPropertyValue ("$registrationClass");
                     if (strMetaclass3 != null) {
                         bool isDiagramMetaclass = false;
-                        foreach (string strDiagramMetaclass in PatternConstants.DiagramMetaclasses) {
+                        foreach (string strDiagramMetaclass in MetaInfo.MetaInfoConverter.DiagramMetaclasses) {
                             if (strMetaclass3.Equals(strDiagramMetaclass)) {
                                 isDiagramMetaclass = true;
                             }

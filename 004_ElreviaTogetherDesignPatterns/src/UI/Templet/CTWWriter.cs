@@ -5,6 +5,7 @@ using Elrevia.Together.DesignPatterns.Core.Templet.Compiler;
 using Elrevia.Together.DesignPatterns.Core.Templet.IO;
 using Elrevia.Together.DesignPatterns.Gate;
 using Elrevia.Together.InternalAPI.Util.XmlUtil;
+using Elrevia.Together.DesignPatterns.InternalAPI.Templet;
 
 namespace Elrevia.Together.DesignPatterns.UI.Templet
 {

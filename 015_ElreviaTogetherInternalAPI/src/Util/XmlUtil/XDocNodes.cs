@@ -85,6 +85,13 @@ namespace Elrevia.Together.InternalAPI.Util.XmlUtil {
            /// </summary>
            /// <param name="nIndex"></param>
            /// <returns></returns>
+           /// <summary>
+           /// Enumerates the index accessible list (foreach over the wrapped nodes).
+           /// </summary>
+           public IEnumerator GetEnumerator() {
+               return InternalList.GetEnumerator();
+           }
+
            public XDocNode this [int nIndex]{
             get{
               // An index at or past Count throws from the list; the cast yields null only if a

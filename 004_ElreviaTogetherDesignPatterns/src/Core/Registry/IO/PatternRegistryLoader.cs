@@ -6,7 +6,7 @@ using System.Collections;
 
 using Elrevia.Together.DesignPatterns.InternalAPI.Registry;
 
-using Elrevia.Together.DesignPatterns.InternalAPI.Util;
+using Elrevia.Together.DesignPatterns.InternalAPI.Utils;
 
 using Elrevia.Together.InternalAPI.Util.XmlUtil;
 

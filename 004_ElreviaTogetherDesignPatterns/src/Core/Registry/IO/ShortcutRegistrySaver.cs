@@ -17,6 +17,8 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry.IO
 	/// </summary>
 	internal class ShortcutRegistrySaver 
 	{
+		private PatternShortcutRegistry m_objRegistry;
+
 		#region constructors
 
 		public ShortcutRegistrySaver(

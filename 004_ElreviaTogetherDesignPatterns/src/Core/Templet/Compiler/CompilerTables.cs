@@ -98,7 +98,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler
 
                 #region Non Diagram Container Table Initialization
                 // non diagram container collection
-                foreach (string strContainerNode in PatternConstants.ContainerNodeMetaclasses)
+                foreach (string strContainerNode in MetaInfo.MetaInfoConverter.ContainerNodeMetaclasses)
                 {
                     // StringDictionary.Add throws on a duplicate key, which would abort the rest
                     // of the initialisation through the catch below.

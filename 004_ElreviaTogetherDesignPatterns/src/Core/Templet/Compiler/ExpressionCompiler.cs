@@ -59,7 +59,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler {
 		}
 		
 		private void ParseMacros() {
-			string [] arrCandidats = StringUtil.GetAllUserDefinedMacros(m_objExpression.SourceText);
+			System.Collections.Generic.List<string> arrCandidats = StringUtil.GetAllUserDefinedMacros(m_objExpression.SourceText);
 			
 			string strMacro;			
 			foreach (string strCandidat in arrCandidats) {

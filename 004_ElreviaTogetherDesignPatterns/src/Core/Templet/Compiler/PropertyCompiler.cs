@@ -48,7 +48,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler {
 			switch (m_objProperty.Owner.Action) {
 				case TempletStatementAction.Create:
 				case TempletStatementAction.Modify:
-					if (m_objProperty.Kind == TempletOperationKind.Input) {
+					if (m_objProperty.Kind == TempletStatementPropertyKind.In) {
 						enOperationType = TempletOperationType.CreateInput;
 					}
 					else {
@@ -57,7 +57,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler {
 					break;
 
 				case TempletStatementAction.Call:
-					if (m_objProperty.Kind == TempletOperationKind.Input) {
+					if (m_objProperty.Kind == TempletStatementPropertyKind.In) {
 						enOperationType = TempletOperationType.CallInput;
 					}
 					else {
@@ -66,7 +66,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler {
 					break;
 
 				case TempletStatementAction.Let:
-					if (m_objProperty.Kind == TempletOperationKind.Input) {
+					if (m_objProperty.Kind == TempletStatementPropertyKind.In) {
 						enOperationType = TempletOperationType.LetSource;
 					}
 					else {
@@ -75,7 +75,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler {
 					break;
 
 				case TempletStatementAction.Foreach:
-					if (m_objProperty.Kind == TempletOperationKind.Input) {
+					if (m_objProperty.Kind == TempletStatementPropertyKind.In) {
 						enOperationType = TempletOperationType.ForeachEnumeration;
 					}
 					else {
@@ -84,7 +84,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler {
 					break;
 
 				case TempletStatementAction.Ifdef:
-					if (m_objProperty.Kind == TempletOperationKind.Input) {
+					if (m_objProperty.Kind == TempletStatementPropertyKind.In) {
 						enOperationType = TempletOperationType.IfdefValue;
 					}
 					break;
@@ -200,7 +200,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler {
 							// The shape type must map to a known metaclass that patterns are
 							// allowed to create.
 							string sType = CompilerTables.GetElementMetaclass(sConstantValue);
-							bReturn = sType != null && PatternConstants.CreatedMetaclasses.Contains(sType);
+							bReturn = sType != null && MetaInfo.MetaInfoConverter.CreatedMetaclasses.Contains(sType);
 							if (!bReturn) {
 								m_objProperty.Context.Compiler.AddError(DPResources.GetString("$error_bad_shapetype", m_objProperty.Value), m_objProperty.Name, m_objProperty.Value);
 							}

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
-using Branetec.ObjectModel.Exceptions;
 using Elrevia.Together.DesignPatterns.InternalAPI.Registry;
 using Elrevia.Together.DesignPatterns.InternalAPI.Templet;
 using Elrevia.Together.DesignPatterns.Core.Registry;

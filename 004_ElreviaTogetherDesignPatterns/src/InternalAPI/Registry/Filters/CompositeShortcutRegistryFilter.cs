@@ -6,7 +6,7 @@ namespace Elrevia.Together.DesignPatterns.InternalAPI.Registry.Filters
 	/// Provides a combination of registry shortcuts and registry item filters
     /// as a composite filter in one single filter for commonly used combinations.
 	/// </summary>
-	internal class CompositeShortcutRegistryFilter : IPatternShortcutRegistryFilter
+	internal class CompositeShortcutRegistryFilter : IPatternCompositeShortcutRegistryFilter
 	{
         private PatternRegistryFilter m_objRegistryFilter;
         private ShortcutRegistryFilter m_objShortcutFilter;
@@ -36,7 +36,7 @@ namespace Elrevia.Together.DesignPatterns.InternalAPI.Registry.Filters
             {
                 // Non-link shortcuts skip the registry filter entirely, so registry conditions
                 // never reject them.
-                if (objItem.Type == ShortcutType.Link) 
+                if (objItem.Type == PatternShortcutType.Link) 
                 {
                     // use registry filter for all shortcuts with linked items
                     IPatternRegistryItem objRegistryItem = objItem.RegistryItem;

@@ -13,6 +13,10 @@ namespace Elrevia.Together.DesignPatterns.InternalAPI.Registry.Filters
         /// <summary>
         /// Constructor.
         /// </summary>
+        public const string ValidCondition = "valid";
+        public const string VisibleCondition = "visible";
+        public const string SubRootCondition = "subroot";
+
         public ShortcutRegistryFilter() { }
 
         #region IPatternShortcutFilter Members

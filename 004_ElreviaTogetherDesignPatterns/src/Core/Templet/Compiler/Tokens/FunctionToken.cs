@@ -5,9 +5,7 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.DesignPatterns.Core.Code;
 using Elrevia.Together.DesignPatterns.InternalAPI.Templet;
-using Elrevia.Together.OpenAPI3.Model.Utils.Extra;
 using Elrevia.Together.DesignPatterns.Model.Utils;
-using Elrevia.Together.OpenAPI3.Application.Builder;
 
 namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler.Tokens
 {

@@ -1,4 +1,3 @@
-using Branetec.ObjectModel.Exceptions;
 using Elrevia.Together.DesignPatterns.Core.Templet;
 using Elrevia.Together.DesignPatterns.Core.Templet.Engine;
 

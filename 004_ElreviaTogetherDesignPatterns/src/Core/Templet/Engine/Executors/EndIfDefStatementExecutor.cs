@@ -1,4 +1,3 @@
-using Branetec.ObjectModel.Exceptions;
 using Elrevia.Together.DesignPatterns.InternalAPI.Templet;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 
