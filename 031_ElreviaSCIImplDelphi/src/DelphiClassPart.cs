@@ -95,7 +95,7 @@ namespace Elrevia.SCI.Impl.Delphi
 				return base.Paste(obj, anchor, before);
 			SourceElement element = (SourceElement)obj.Copy();
 			element.resolveColision(this.GetCorrespondingClass());
-			string text = element.GetTextToPaste(kind);
+			string text = DelphiStrings.GetVisibilityPrefix(((SciElement)element).SciProperties, true) + element.GetTextToPaste(kind);
 			SciProperty visibility = DelphiStrings.ExtractVisibilityPrefix(ref text);
 			SourceElement pasted;
 			using (IFileUpdater updater = file.GetUpdater())

@@ -195,7 +195,10 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
 
             string text = file.Object.Text;
             Assert.Contains("property Width: Integer read FWidth write SetWidth;", text);
-            Assert.Contains("FWidth: Integer;", text);
+            // the field and the setter it names are private, the setter written with its body
+            Assert.InRange(text.IndexOf("FWidth: Integer;"), text.IndexOf("private"), text.IndexOf("public"));
+            Assert.InRange(text.IndexOf("procedure SetWidth(Val: Integer);"), text.IndexOf("private"), text.IndexOf("public"));
+            Assert.Contains("procedure TShape.SetWidth(Val: Integer);\nbegin\n  FWidth := Val;\nend;", text);
         }
 
         [Fact]

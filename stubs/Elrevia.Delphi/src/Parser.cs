@@ -1076,6 +1076,9 @@ namespace Elrevia.Delphi.Parser.Internals
 				{
 					u.symbol = new Symbol(modifier == ParamModifier.Var ? SymKind.VariableParameter : modifier == ParamModifier.Out ? SymKind.OutVariableParameter : modifier == ParamModifier.None ? SymKind.ValueParameter : SymKind.ConstParameter, u.name, Symbol.SYMF.NONE);
 					u.symbol.SymType = type == null ? null : new SymType(SymKind.Type, Node.NameOf(type));
+					// a named parameter type is listed in its routine's signature
+					if (type != null && u.symbol.SymType.Name != null)
+						u.symbol.SymType.Form = TypeForm.Named;
 					p.paramSymbols.Add(u.symbol);
 				}
 				parms.Add(At(p, pStart));

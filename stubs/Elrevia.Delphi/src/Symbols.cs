@@ -59,6 +59,8 @@ namespace Elrevia.Delphi
 		ObjectType,
 		ProcedureType,
 		GenericTypeParameter,
+		/// <summary>A type the parser knows by its name only (it does not compile the units it names).</summary>
+		Named,
 		tfEnum = EnumType,
 		tfPointer = PointerType,
 		tfArray = ArrayType
