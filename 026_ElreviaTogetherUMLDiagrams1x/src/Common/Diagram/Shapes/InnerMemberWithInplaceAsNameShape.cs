@@ -17,7 +17,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes
 
     protected override string getNameLabelText()
     {
-      return ((PropertyMap)ElementEntity).getPropertyValue("$inplace_string");
+      return ((PropertyMap)ElementReference).getPropertyValue("$inplace_string");
     }
   }
 }
