@@ -21,30 +21,28 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 	{
 		private readonly TestServices myServices = TestServices.Reset();
 
-		[Fact]
-		public void TheDiagramIsPrintedToThePrinterQueue()
+		private bool myPainted;
+		private string myFolder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+		private string[] myBefore;
+
+		// The current diagram (a black box), its configuration and the queue's folder as it was.
+		private void PrepareDiagram()
 		{
 			TestDiagram diagram = new TestDiagram(myServices, new Size(120, 80));
-			bool painted = false;
 			diagram.Drawing.Setup(d => d.getBounds()).Returns(new Rectangle(0, 0, 120, 80));
 			diagram.Drawing.Setup(d => d.paint(It.IsAny<Graphics>(), It.IsAny<Control>(), It.IsAny<PaintOptions>(), null))
-				.Callback<Graphics, Control, PaintOptions, ILayerUpdater>((g, c, o, l) => { painted = true; g.FillRectangle(Brushes.Black, 20, 20, 40, 30); });
+				.Callback<Graphics, Control, PaintOptions, ILayerUpdater>((g, c, o, l) => { myPainted = true; g.FillRectangle(Brushes.Black, 20, 20, 40, 30); });
 			myServices.DrawingManager.Setup(m => m.getDiagrams(0)).Returns(new IDiagramDrawing[] { diagram.Drawing.Object });
 			Mock<IDesignerConfig> config = new Mock<IDesignerConfig>();
 			config.Setup(c => c.Items).Returns(new Mock<IDesignerConfigItemCollection>().Object);
 			myServices.Config.Setup(m => m.GetConfigForDiagram(It.IsAny<string>())).Returns(config.Object);
 			myServices.Ide.Setup(i => i.GetSolutionName()).Returns("Shop");
-			string folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
-			string[] before = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf") : new string[0];
+			myBefore = Directory.Exists(myFolder) ? Directory.GetFiles(myFolder, "*.pdf") : new string[0];
+		}
 
-			using (TgPrintPreviewDialog dialog = new TgPrintPreviewDialog())
-			{
-				dialog.Show();
-				((Button) dialog.Controls.Find("printBt", true)[0]).PerformClick();
-			}
-
-			Assert.True(painted);
-			// the queue writes the job a while later; it is done when its size stays
+		// The queue writes the job a while later; it is done when its size stays.
+		private void AssertPrinted()
+		{
 			string pdf = null;
 			long size = -1;
 			for (int i = 0; i < 60 && (pdf == null || size != new FileInfo(pdf).Length); i++)
@@ -52,11 +50,63 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 				if (pdf != null)
 					size = new FileInfo(pdf).Length;
 				Thread.Sleep(500);
-				pdf = pdf ?? (Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf").Except(before).FirstOrDefault() : null);
+				pdf = pdf ?? (Directory.Exists(myFolder) ? Directory.GetFiles(myFolder, "*.pdf").Except(myBefore).FirstOrDefault() : null);
 			}
 			Assert.NotNull(pdf);
 			Assert.StartsWith("%PDF", File.ReadAllText(pdf).Substring(0, 4));
 			File.Delete(pdf);
+		}
+
+		[Fact]
+		public void TheDiagramIsPrintedToThePrinterQueue()
+		{
+			PrepareDiagram();
+
+			using (TgPrintPreviewDialog dialog = new TgPrintPreviewDialog())
+			{
+				dialog.Show();
+				((Button) dialog.Controls.Find("printBt", true)[0]).PerformClick();
+			}
+
+			Assert.True(myPainted);
+			AssertPrinted();
+		}
+
+		[Fact]
+		public void AfterThePreviewThePagesArePrintedToThePrinterQueue()
+		{
+			PrepareDiagram();
+			// an error the preview reports comes as a message box over the dialog: it is noted and closed
+			string error = null;
+			System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
+			answer.Tick += (s, e) =>
+			{
+				Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBox"));
+				if (box == null) return;
+				error = box.Text;
+				box.Close();
+			};
+			answer.Start();
+
+			using (TgPrintPreviewDialog dialog = new TgPrintPreviewDialog())
+			{
+				dialog.Show();
+				((Button) dialog.Controls.Find("showPrBt", true)[0]).PerformClick();
+				for (int i = 0; i < 20; i++)
+				{
+					Application.DoEvents();
+					Thread.Sleep(50);
+				}
+				Assert.True(myPainted);
+				Assert.Null(error);
+				Assert.True(dialog.Enabled);
+				myPainted = false;
+				((Button) dialog.Controls.Find("printBt", true)[0]).PerformClick();
+			}
+			answer.Stop();
+
+			Assert.True(myPainted);
+			AssertPrinted();
 		}
 	}
 }

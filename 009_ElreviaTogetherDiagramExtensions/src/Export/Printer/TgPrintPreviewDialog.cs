@@ -74,6 +74,7 @@ namespace Elrevia.Together.DiagramExtensions.Export.Printer
             IdeService.Instance.InitLocale();    // this method performs localization
 
             this.InitializeComponent();
+            changeScale();
 
             previewBox.Document = new PrintDocument();
             previewBox.Document.DocumentName = IdeService.Instance.GetSolutionName();
@@ -699,6 +700,7 @@ namespace Elrevia.Together.DiagramExtensions.Export.Printer
         {
             printing = true;
             dpo.LineZoom = LocalZoom;
+            previewBox.Document.PrintController = new StandardPrintController();
             previewBox.Document.Print();
             dpo.LineZoom = dpo.Zoom;
             this.Close();
@@ -828,6 +830,7 @@ namespace Elrevia.Together.DiagramExtensions.Export.Printer
         {
             printing = true;
             dpo.LineZoom = LocalZoom;
+            previewBox.Document.PrintController = new StandardPrintController();
             previewBox.Document.Print();
             dpo.LineZoom = dpo.Zoom;
             this.Close();
@@ -845,6 +848,7 @@ namespace Elrevia.Together.DiagramExtensions.Export.Printer
                 myOptionsHelper.updateFromPageSettings();
                 resetBreaker();
                 dpo.LineZoom = LocalZoom;
+                previewBox.Document.PrintController = new StandardPrintController();
                 previewBox.Document.Print();
                 dpo.LineZoom = dpo.Zoom;
                 this.Close();
