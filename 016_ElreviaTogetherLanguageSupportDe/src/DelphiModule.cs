@@ -201,8 +201,9 @@ namespace Elrevia.Together.LanguageSupport.Delphi
 			model.addPerformer(new object[] { "ChildEntities", "mt:Module", "delphi", new DelphiChildren.DelphiModuleChildLinksPerformer() });
 			model.addPerformer(new object[] { "ChildEntities", "mt:Project", "delphi", new DelphiChildren.DelphiProjectChildrenPerformer() });
 			model.addPerformer(new object[] { "ChildEntities", "mt:Namespace", "delphi", new DelphiChildren.DelphiPackageChildrenPerformer() });
-			// the design nodes a code package holds (interaction containers), as design packages list them
+			// the design nodes a code package or the project holds (interaction containers, interactions), as design packages list them
 			model.addPerformer(new object[] { "ChildEntities", "mt:Namespace", "delphi", new Elrevia.Together.ModelBasics.DesignPerformers.DMDiagramChildEntitiesPerformer() });
+			model.addPerformer(new object[] { "ChildEntities", "mt:Project", "delphi", new Elrevia.Together.ModelBasics.DesignPerformers.DMDiagramChildEntitiesPerformer() });
 			model.addPerformer(new object[] { "Link", "rc:design:AssociationLink", "mt:Module", new UmlPerformers.AssociationLinkPerformer() });
 			model.addPerformer(new object[] { "Link", "rc:sc:GeneralizationLink", "rc:ClassHelper", "delphi", new DelphiLink.ClassHelperGeneralizationLinkPerformer() });
 			model.addPerformer(new object[] { "PrePaste", null, "delphi", new DelphiPaste.PrePastePerformer() });
