@@ -127,7 +127,7 @@ namespace Elrevia.Together.ModelView
 		/// </summary>
 		internal void LoadToolbar() {
 			IActionContext actcontext = Elrevia.Together.OpenAPI3.Actions.ActionsAccess.ContextCreator.
-				CreateContext(ActionUseArea.TOOLBAR, true);
+				CreateContext(ActionUseArea.MODEL_VIEW_TOOLBAR, true);
 			myActionToolbar = Elrevia.Together.OpenAPI3.Actions.ActionsAccess.ToolbarBuilder.
 				BuildToolbar(actcontext);
 

@@ -190,7 +190,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		ImageName = MenuImage,
 		ImageNormal = MenuImage,
 		Image2 = MenuImage,
-		ICON = MenuImage,
+		ICON = LargeImage, // the model view's refresh action sets its toolbar icon under this name
 		LABEL = Label,
 		LabelText = Label,
 		DISPLAY_LABEL = MenuCaption,
@@ -271,7 +271,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		BIG_MENU = InNewDiagramDialog,
 		IDE = InMainMenu,
 		ACT_NORMAL = InMainMenu,
-		ACT_PROJECT = InModelViewToolBar,
+		ACT_PROJECT = 2048, // the project manager's menu, which finds its action by id; as the model view toolbar it put there an action with no toolbar icon
 		SYSTEM = InMainMenu,
 		ARCHITECT = InMainMenu,
 		INSTANCE = InMainMenu,
@@ -350,10 +350,10 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		TOOLBOX_LINKS_ACTION_AREA = InDiagramToolbox,
 		USEAREA_SH_TOOLBOX = InDiagramToolbox,
 		Toolbar = InDiagramToolbox,
-		TOOLBAR = InModelViewToolBar,
+		TOOLBAR = InDiagramToolbox,
 		TOOLBAR_ACTIONS = InDiagramToolbox,
 		TOOLBAR_CONTEXT = InDiagramToolbox,
-		TOOLBAR_SELECTION = InModelViewToolBar,
+		TOOLBAR_SELECTION = 4096, // open diagram's toolbar area, which no toolbar here builds; as the model view toolbar it put there an action with no toolbar icon
 		DRAW_TOOLBAR = InDiagramToolbox,
 		MAIN_TOOLBAR = InDiagramToolbox,
 		SubdiagramToolbar = InDiagramToolbox,
