@@ -284,7 +284,7 @@ namespace Elrevia.Studio.Host
             if (item.Children.Count > 0)
                 Fill(result, item);
             else
-                result.Click += delegate { Run(item.Execute); };
+                result.Click += delegate { Run(delegate { InEditor(item.Execute); }); };
             return result;
         }
 
@@ -305,7 +305,7 @@ namespace Elrevia.Studio.Host
                 result.Name = refactoring.Kind;
                 result.Tag = refactoring;
                 result.Enabled = refactoring.Enabled;
-                result.Click += delegate { Run(refactoring.Invoke); };
+                result.Click += delegate { Run(delegate { InEditor(refactoring.Invoke); }); };
                 target.DropDownItems.Add(result);
             }
         }
@@ -391,7 +391,7 @@ namespace Elrevia.Studio.Host
             }
         }
 
-        /// <summary>An editor command: the tab's text and cursor go to the buffer first, then the buffer comes back.</summary>
+        /// <summary>An editor command: the tab's text, selection and cursor go to the buffer first, then the buffer comes back.</summary>
         private void InEditor(Action command)
         {
             TextBox box = ActiveEditor;
@@ -405,6 +405,11 @@ namespace Elrevia.Studio.Host
                 editor.SetText(box.Text);
             IOTAEditView view = editor.GetEditView(0);
             OTACharPos at = view.PosToCharPos(box.SelectionStart);
+            OTACharPos last = view.PosToCharPos(box.SelectionStart + box.SelectionLength);
+            view.CursorPos = new OTAEditPos((short)(at.CharIndex + 1), at.Line);
+            view.Block.BeginBlock();
+            view.CursorPos = new OTAEditPos((short)(last.CharIndex + 1), last.Line);
+            view.Block.EndBlock();
             view.CursorPos = new OTAEditPos((short)(at.CharIndex + 1), at.Line);
             editor.Show();
             command();
