@@ -132,6 +132,7 @@ namespace Elrevia.SCI
         INLINE = Inline, INTERNAL = Internal, MESSAGE = DelphiMessage, OPERATOR = Operator, OVERLOAD = Overloads, OVERRIDDEN = Override, PUBLIC = Public,
         READONLY = ReadOnly, REINTRODUCE = New, SIDL_GLOBAL = Static, SIDL_OUT_PARAM = Parameter_Out, SIDL_REF_PAR_ = Parameter_ByRef,
         SIDL_VAR_PARAM = Parameter_InOut, UNSAFE = Unsafe, VALUED = Parameter_Optional, WRITEONLY = WriteOnly,
+        ANONYMOUSROUTINE = Anonymous,
         DLLIMPORT = 65, FORWARD = 66, FRIEND = 67, GENERATED_VAR = 68,
         // Delphi properties that have no bit among the first 64
         CanNotHaveTypeInDeclaration = 100, ClassVarSpecific, GroupName, Invalid, NonEmpty, None, SY_VISIBILITY,

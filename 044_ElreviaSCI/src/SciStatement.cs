@@ -65,6 +65,7 @@ namespace Elrevia.SCI
         Lock = 49,
         YieldReturn = 50,
         YieldBreak = 51,
+        SciLABELED_STATEMENT = Label,
         DEFAULT = Default, CASE = Case, RETURN = Return, IF = If, BREAK = Break,
         COMPOUND = Compound, skIf = If, skFor = For, skWhile = WhilePred, skDo = WhilePost, skSwitch = Switch, skCase = Case, skDefault = Default,
         skGoto = Goto, skBreak = Break, skContinue = Continue, skReturn = Return, skDeclaration = Declaration, skExpression = Expression,

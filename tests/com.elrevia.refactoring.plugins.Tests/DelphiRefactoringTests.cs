@@ -325,6 +325,50 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Extract Method of three statements: they go into a new method of the class, and the
+		/// routine calls it in their place.
+		/// </summary>
+		[Fact]
+		public void ExtractMethodMovesThreeStatementsIntoANewMethod()
+		{
+			string statements = "  FColor := clRed;\r\n  FColor := clGreen;\r\n  FColor := clRed;\r\n";
+			string unit = Unit1.Replace("procedure TShape.Draw;\r\nbegin\r\n  FColor := clRed;\r\n", "procedure TShape.Draw;\r\nbegin\r\n" + statements);
+			SciProject project = open(unit);
+			SciFile source = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
+			int at = unit.IndexOf(statements) + 2;
+
+			IAction action = new com.elrevia.refactoring.plugins.extractMethod.ExtractMethod().getAction(new RefactoringInvocationContext(source, at, at + statements.Length - 4));
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.extractMethod.ExtractMethodParameters)p).Name = "Paint";
+			action.actionPerformed();
+
+			string text = file.Object.Text.Replace("\r\n", "\n");
+			Assert.Empty(messages);
+			Assert.InRange(text.IndexOf("procedure Paint;"), text.IndexOf("TShape = class"), text.IndexOf("TCircle = class"));
+			Assert.Contains("procedure TShape.Draw;\nbegin\n  Paint;\nend;", text);
+			int paint = text.IndexOf("procedure TShape.Paint;");
+			Assert.True(paint > 0, text);
+			Assert.Contains("FColor := clGreen;", text.Substring(paint), StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>
+		/// Extract Method under the name and parameters of a method the class has: nothing is
+		/// extracted and the unit stays as it was.
+		/// </summary>
+		[Fact]
+		public void ExtractMethodRefusesTheSignatureOfAMethodTheClassHas()
+		{
+			SciProject project = open(Unit1);
+			SciFile source = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
+			int at = Unit1.IndexOf("FColor := clRed;");
+
+			IAction action = new com.elrevia.refactoring.plugins.extractMethod.ExtractMethod().getAction(new RefactoringInvocationContext(source, at, at + "FColor := clRed".Length));
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.extractMethod.ExtractMethodParameters)p).Name = "Draw";
+			action.actionPerformed();
+
+			Assert.Equal(Unit1, file.Object.Text);
+		}
+
+		/// <summary>
 		/// A used field is refused: its usage in a routine body is counted for the dialog, the
 		/// user is told, and the unit stays as it was.
 		/// </summary>

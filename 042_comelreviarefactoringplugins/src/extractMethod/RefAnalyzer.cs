@@ -73,7 +73,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 			return myLevel <= myMaxLvl;
 		}
 		
-		public virtual void  processStatement(SciStatement stmt)
+		public override void  processStatement(SciStatement stmt)
 		{
 			if (stmt == null)
 			{

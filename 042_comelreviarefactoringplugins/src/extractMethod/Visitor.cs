@@ -57,7 +57,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 		}
 		
 		/// <summary> Processes a statement </summary>
-		public virtual void  processStatement(SciStatement stmt)
+		public override void  processStatement(SciStatement stmt)
 		{
 			if (stmt == null)
 				return ;
@@ -99,7 +99,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 		}
 		
 		/// <summary> Processes a code block </summary>
-		public virtual void  processCodeBlock(SciCodeBlock cb)
+		public override void  processCodeBlock(SciCodeBlock cb)
 		{
 			try
 			{
@@ -111,7 +111,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 		}
 		
 		/// <summary> Processes for-each statements</summary>
-		public virtual void  processForeachStmt(SciForeachStatement stmt)
+		public override void  processForeachStmt(SciForeachStatement stmt)
 		{
 			base.processForeachStmt(stmt);
 			if (!isInsideSelection(stmt))
@@ -120,7 +120,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 		}
 		
 		/// <summary> Processes the if statements </summary>
-		public virtual void  processIfStmt(SciIfStatement is_Renamed)
+		public override void  processIfStmt(SciIfStatement is_Renamed)
 		{
 			// Once the selection lies wholly inside the then branch, the else branch cannot affect
 			// it and is skipped.
@@ -135,7 +135,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 		}
 		
 		/// <summary> Processes an expression </summary>
-		public virtual void  visitExpression(SciExpression expr)
+		public override void  visitExpression(SciExpression expr)
 		{
 			if (expr is SciReferenceExpression)
 			{
@@ -201,7 +201,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 			// block is visited, so throws there are not reported as escaping.
 			SupportClass.SetSupport throwSet = new SupportClass.TreeSetSupport();
 			
-			SciCollection blocks = ts.CatchBlocks;
+			IEnumerable blocks = ts.CatchBlocks;
 			System.Collections.IEnumerator iter = blocks.GetEnumerator();
 			while (iter.MoveNext())
 			{
@@ -278,7 +278,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 			base.processDeclStmt(stmt);
 			if (isInsideSelection(stmt))
 			{
-				SciCollection vars = stmt.Elements;
+				IEnumerable vars = stmt.Elements;
 				System.Collections.IEnumerator iter = vars.GetEnumerator();
 				while (iter.MoveNext())
 				{

@@ -32,6 +32,86 @@ namespace com.elrevia.refactoring.plugins.util
 			}
 		}
 
+		/// <summary>
+		/// text without its comments (Delphi: //, { } and (* *), compiler directives {$ } kept;
+		/// others: // and /* */); string literals are kept as they are. With trim the result is
+		/// trimmed.
+		/// </summary>
+		public static string stripComments(string text, bool trim, string language)
+		{
+			bool delphi = "delphi".Equals(language);
+			char quote = delphi ? '\'' : '"';
+			System.Text.StringBuilder result = new System.Text.StringBuilder();
+			int i = 0;
+			while (i < text.Length)
+			{
+				char c = text[i];
+				string rest = text.Substring(i);
+				if (c == quote)
+				{
+					int end = text.IndexOf(quote, i + 1);
+					end = end < 0 ? text.Length : end + 1;
+					result.Append(text, i, end - i);
+					i = end;
+				}
+				else if (rest.StartsWith("//"))
+				{
+					int end = text.IndexOf('\n', i);
+					i = end < 0 ? text.Length : end;
+				}
+				else if (delphi && c == '{' && !rest.StartsWith("{$"))
+				{
+					int end = text.IndexOf('}', i);
+					i = end < 0 ? text.Length : end + 1;
+				}
+				else if (delphi && rest.StartsWith("(*"))
+				{
+					int end = text.IndexOf("*)", i + 2);
+					i = end < 0 ? text.Length : end + 2;
+				}
+				else if (!delphi && rest.StartsWith("/*"))
+				{
+					int end = text.IndexOf("*/", i + 2);
+					i = end < 0 ? text.Length : end + 2;
+				}
+				else
+				{
+					result.Append(c);
+					i++;
+				}
+			}
+			return trim ? result.ToString().Trim() : result.ToString();
+		}
+
+		/// <summary>
+		/// text without its compiler directives: Delphi's {$ } and lines that begin with #. With
+		/// trim the result is trimmed.
+		/// </summary>
+		public static string stripDirectives(string text, bool trim)
+		{
+			System.Text.StringBuilder result = new System.Text.StringBuilder();
+			int i = 0;
+			while (i < text.Length)
+			{
+				if (string.CompareOrdinal(text, i, "{$", 0, 2) == 0)
+				{
+					int end = text.IndexOf('}', i);
+					i = end < 0 ? text.Length : end + 1;
+				}
+				else if (text[i] == '#' && text.Substring(0, i).TrimEnd(' ', '\t').EndsWith("\n") || text[i] == '#' && text.Substring(0, i).Trim().Length == 0)
+				{
+					int end = text.IndexOf('\n', i);
+					i = end < 0 ? text.Length : end;
+				}
+				else
+				{
+					result.Append(text[i]);
+					i++;
+				}
+			}
+			return trim ? result.ToString().Trim() : result.ToString();
+		}
+
 		private static bool isNameChar(char c)
 		{
 			return Char.IsLetterOrDigit(c) || c == '_' || c == '.';

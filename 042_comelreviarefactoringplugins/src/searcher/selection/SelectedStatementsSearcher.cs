@@ -137,11 +137,13 @@ namespace com.elrevia.refactoring.plugins.searcher.selection
 				selScope = selScope.ContainingScope;
 				owner = selScope is SciCodeBlock ? ((SciCodeBlock)selScope).Owner : null;
 			}
-			containingElement = (SciElement)owner;
+			// A routine body outside its declaration (Delphi's implementation section) stands for its member.
+			containingElement = owner is SciMemberDefinition ? (SciElement)((SciMemberDefinition)owner).Member : (SciElement)owner;
 			lastProcessedRoutine = (containingElement is SciRoutine) ? (SciRoutine)containingElement : null;
 			containingBlock = cb;
-			// find a class
-			selScope = cb;
+			// find a class: a member's own (a Delphi routine body lies in the unit's implementation,
+			// outside its class), else the scope the block lies in
+			selScope = containingElement is SciMember ? ((SciMember)containingElement).ContainingClass : (SciScope)cb;
 			// A class part stands for its class, so the loop stops there instead of climbing
 			// further.
 			while (!(selScope is SciClass))
