@@ -1,6 +1,7 @@
 using System.Reflection;
 
 using com.elrevia.refactoring.api;
+using com.elrevia.refactoring.plugins.changesign;
 using com.elrevia.refactoring.plugins.delete;
 using com.elrevia.refactoring.plugins.extractMethod;
 using com.elrevia.refactoring.plugins.inline;
@@ -35,7 +36,8 @@ namespace Elrevia.Together.Refactoring.Manager
             registrator.Register(new PullUp(), "8");
             registrator.Register(new PushDown(), "9");
             registrator.Register(new Move(), "91");
-            registrator.Register(new ExtractMethod(), "92");
+            registrator.Register(new ChangeParameters(), "92");
+            registrator.Register(new ExtractMethod(), "93");
 
             Assembly dialogs = typeof(Elrevia.Together.Refactoring.Plugins.UI.InlineVariableDialog).Assembly;
             registrator.Register(typeof(RenameParameters), dialogs, dialogs.GetType(DIALOGS + "RenameDialog"));

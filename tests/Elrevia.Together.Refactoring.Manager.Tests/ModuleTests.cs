@@ -76,7 +76,7 @@ namespace Elrevia.Together.Refactoring.Manager.Tests
 			module.OnPreload();
 
 			IRefactoring[] refactorings = RefactoringManager.Instance.getRefactoringList();
-			Assert.Equal(new[] { typeof(Rename), typeof(IntroduceVariable), typeof(InlineVariable), typeof(SafeDelete), typeof(IntroduceAttribute), typeof(com.elrevia.refactoring.plugins.movemem.ExtractInterface), typeof(com.elrevia.refactoring.plugins.movemem.ExtractSuperclass), typeof(com.elrevia.refactoring.plugins.movemem.PullUp), typeof(com.elrevia.refactoring.plugins.movemem.PushDown), typeof(com.elrevia.refactoring.plugins.move.Move), typeof(com.elrevia.refactoring.plugins.extractMethod.ExtractMethod) },
+			Assert.Equal(new[] { typeof(Rename), typeof(IntroduceVariable), typeof(InlineVariable), typeof(SafeDelete), typeof(IntroduceAttribute), typeof(com.elrevia.refactoring.plugins.movemem.ExtractInterface), typeof(com.elrevia.refactoring.plugins.movemem.ExtractSuperclass), typeof(com.elrevia.refactoring.plugins.movemem.PullUp), typeof(com.elrevia.refactoring.plugins.movemem.PushDown), typeof(com.elrevia.refactoring.plugins.move.Move), typeof(com.elrevia.refactoring.plugins.changesign.ChangeParameters), typeof(com.elrevia.refactoring.plugins.extractMethod.ExtractMethod) },
 				refactorings.Select(r => r.GetType()).ToArray());
 
 			var factory = (RefactoringDialogFactory)RefactoringManager.Instance;
@@ -98,7 +98,7 @@ namespace Elrevia.Together.Refactoring.Manager.Tests
 			Assert.NotNull(UiFactoryAccess.Factory);
 
 			var menus = (ActionExtensionProvider)loaded.Single();
-			Assert.Equal(13, menus.Actions.Length);
+			Assert.Equal(14, menus.Actions.Length);
 			Assert.Contains(menus.Actions, a => a is Elrevia.Together.Refactoring.Manager.Sfu.SfuAction);
 		}
 	}

@@ -369,6 +369,56 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Change Parameters adds a parameter to a method: its declaration and implementation
+		/// take it, and a call passes the value the dialog gives.
+		/// </summary>
+		[Fact]
+		public void ChangeParametersAddsAParameterAndPassesItsValue()
+		{
+			string unit = Unit1.Replace("procedure Draw;", "procedure Draw(Size: Integer);").Replace("procedure TShape.Draw;", "procedure TShape.Draw(Size: Integer);")
+				.Replace("procedure TCircle.Grow;\r\nbegin\r\n", "procedure TCircle.Grow;\r\nbegin\r\n  Draw(1);\r\n");
+			SciProject project = open(unit);
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.changesign.ChangeSignatureParameters)p).ParametersInfos.insert(1, "Integer", "Times", "2");
+
+			run(new com.elrevia.refactoring.plugins.changesign.ChangeParameters(), member(project, "TShape", "Draw"));
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("procedure Draw(Size: Integer; Times: Integer);", text);
+			Assert.Contains("procedure TShape.Draw(Size: Integer; Times: Integer);", text);
+			Assert.Contains("Draw(1, 2);", text);
+		}
+
+		/// <summary>
+		/// Change Parameters refuses a new parameter under the name of one the method has: the
+		/// worker reports it as fatal and the unit stays as it was.
+		/// </summary>
+		[Fact]
+		public void ChangeParametersRefusesAParameterNameTwice()
+		{
+			string unit = Unit1.Replace("procedure Draw;", "procedure Draw(Size: Integer);").Replace("procedure TShape.Draw;", "procedure TShape.Draw(Size: Integer);");
+			SciProject project = open(unit);
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.changesign.ChangeSignatureParameters)p).ParametersInfos.insert(1, "Integer", "Size", "2");
+
+			run(new com.elrevia.refactoring.plugins.changesign.ChangeParameters(), member(project, "TShape", "Draw"));
+
+			Assert.Equal(Problem.Severity.FATAL, previewed.Problems.MaxSeverity);
+			Assert.Equal(unit, file.Object.Text);
+		}
+
+		/// <summary>
 		/// A used field is refused: its usage in a routine body is counted for the dialog, the
 		/// user is told, and the unit stays as it was.
 		/// </summary>

@@ -157,6 +157,15 @@ namespace com.elrevia.refactoring.plugins.bases
             }
             
         }
+        /// <summary>The language of the project the refactoring changes.</summary>
+        protected internal virtual string Language
+        {
+            get
+            {
+                return Project.Language;
+            }
+        }
+
         /// <summary>  Returns LanguageHelper by current propject</summary>
         protected internal virtual LanguageHelper LanguageHelper
         {

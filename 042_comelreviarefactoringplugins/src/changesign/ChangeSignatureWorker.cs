@@ -15,6 +15,8 @@ using com.elrevia.refactoring.plugins.util.sci.collections;
 using com.elrevia.refactoring.service;
 using com.elrevia.refactoring.service.ui;
 using com.elrevia.refactoring.plugins.bases;
+using SetSupport = com.elrevia.refactoring.plugins.util.SupportClass.SetSupport;
+using HashSetSupport = com.elrevia.refactoring.plugins.util.SupportClass.HashSetSupport;
 
 namespace com.elrevia.refactoring.plugins.changesign {
 	public class ChangeSignatureWorker : RefactoringWorkerBase {
@@ -29,7 +31,7 @@ namespace com.elrevia.refactoring.plugins.changesign {
 		private BaseSet operationsToChange;
 
 		private IDictionary renamedParameters;
-		private SetSupport localVarNames = new HashSetSupport();
+		private ICollection<string> localVarNames = new List<string>();
 		private SetSupport usedShortNames;
 
 		// helper for resolving the type name of a newly added parameter
@@ -428,9 +430,9 @@ namespace com.elrevia.refactoring.plugins.changesign {
 				ChangesList.add(createSignatureChange(p));
 			}
 			IList fcallExpressionChanges = new System.Collections.ArrayList();
-			// Call sites are rewritten only when arguments must move, be dropped or be renamed.
-			// When parameters are only added at the end, no call site is rewritten.
-			bool cleanUp = parInfos.OldParameterDeleted;
+			// Call sites are rewritten when arguments must move, be dropped or be renamed, or a
+			// new parameter needs its value passed.
+			bool cleanUp = parInfos.OldParameterDeleted || parInfos.NewParameterInserted;
             renamedParameters = new System.Collections.Hashtable();
 			for (int i = 0; i < parInfos.size(); i++) {
 				ChangeSignatureParameters.ParamInfo pi = parInfos[i];

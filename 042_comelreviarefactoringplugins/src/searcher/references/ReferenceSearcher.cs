@@ -931,6 +931,11 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 					}
 					addSearchRoot(cs);
 				}
+				else if (element is SciParameter && ((SciParameter) element).Owner is SciRoutine)
+				{
+					// A routine's parameter is seen in the routine's body only.
+					addSearchRoot(((SciRoutine) ((SciParameter) element).Owner).Body);
+				}
 				else if (element.SciProperties[SciProperty.HAS_PRIVATE_VISIBILITY])
 				{
 					addSearchRoot(LanguageHelperAccess.getLanguageHelper(language).getPrivateVisibilityClass(element));

@@ -14,6 +14,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
 		private List<string> imports = new List<string>();
 		private string ownNamespace;
 		private bool ignoreCase;
+		private SciClass collectedClass;
 
 		/// <summary>
 		/// Collects the imports seen at obj, a class or an object in a body.
@@ -22,6 +23,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
 		{
 			ignoreCase = SciLanguage.Delphi.Equals(obj.Language);
 			SciClass cls = obj is SciClass ? (SciClass)obj : SciTools.getContainingClass(obj);
+			collectedClass = cls;
 			if (cls != null && cls.ContainingNamespace != null)
 				ownNamespace = cls.ContainingNamespace.QualifiedName;
 			SciScope scope = obj is SciScope ? (SciScope)obj : obj.ContainingScope;
@@ -118,6 +120,19 @@ namespace com.elrevia.refactoring.plugins.util.sci
 		/// Adds to the file of destination the imports of the namespaces collected by
 		/// collectUsages that it lacks.
 		/// </summary>
+		/// <summary>
+		/// The namespace of cls goes to the imports of the class collected, where it is missing.
+		/// </summary>
+		public virtual void addClassToImport(SciClass cls)
+		{
+			string name = cls.ContainingNamespace == null ? null : cls.ContainingNamespace.QualifiedName;
+			if (string.IsNullOrEmpty(name) || needed.Contains(name))
+				return;
+			needed.Add(name);
+			if (collectedClass != null)
+				addImports(collectedClass);
+		}
+
 		public virtual void addImports(SciClass destination)
 		{
 			ImportManager present = new ImportManager();
