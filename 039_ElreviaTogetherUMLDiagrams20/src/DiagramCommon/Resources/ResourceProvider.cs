@@ -33,6 +33,36 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramCommon.Resources
             addImageResource ("TransparentSmall", "Implementation20", "tran_link_implementation_20");
             addStringResource("MetaclassName", "Implementation20", "RegistrationClass.LINK_IMPLEMENTATION_20");
                     
+            // The icons and names of the kinds this module loads: activity, use case and composite
+            // structure (registration class, name key, image).
+            foreach (string[] kind in new string[][] {
+                new string[] { "ActivityDiagram20", "DIAGRAM_ACTIVITY_20", "activity_diagram20" },
+                new string[] { "Activity20", "ACTIVITY_20", "activity_20" },
+                new string[] { "Action20", "ACTION_20", "action_20" },
+                new string[] { "ActivityPartition", "ACTIVITY_PARTITION_20", "activity_partition_20" },
+                new string[] { "InitialNode20", "INITIAL_NODE_20", "initial_node_20" },
+                new string[] { "ActivityFinalNode20", "ACTIVITY_FINAL_NODE_20", "activity_final_node_20" },
+                new string[] { "DecisionNode20", "DECISION_NODE_20", "decision_node_20" },
+                new string[] { "ControlFlow20", "LINK_CONTROL_FLOW_20", "link_control_flow_20" },
+                new string[] { "ObjectFlow20", "LINK_OBJECT_FLOW_20", "link_object_flow_20" },
+                new string[] { "UseCaseDiagram20", "DIAGRAM_USECASE_20", "usecase_diagram20" },
+                new string[] { "UseCase20", "USECASE_20", "usecase_20" },
+                new string[] { "Actor20", "ACTOR_20", "actor_20" },
+                new string[] { "UseCaseClassifier20", "SUBJECT_20", "subject_20" },
+                new string[] { "Include20", "LINK_INCLUDE_20", "link_include_20" },
+                new string[] { "Extend20", "LINK_EXTEND_20", "link_extend_20" },
+                new string[] { "CompositeStructureDiagram20", "DIAGRAM_COMPOSITE_STRUCTURE_20", "composite_structure_diagram20" },
+                new string[] { "Collaboration20", "COLLABORATION_20", "collaboration_20" },
+                new string[] { "Part20", "PART_20", "part_20" },
+                new string[] { "CollaborationOccurrence20", "COLLABORATION_OCCURRENCE_20", "collaboration_occurrence_20" },
+                new string[] { "rc:connector20", "LINK_CONNECTOR_20", "link_connector_20" },
+            })
+            {
+                addImageResource("GreenSmall", kind[0], "tb_" + kind[2]);
+                addImageResource("TransparentSmall", kind[0], "tran_" + kind[2]);
+                addStringResource("MetaclassName", kind[0], "RegistrationClass." + kind[1]);
+            }
+
             // This overload takes extra arguments and registers a project icon under "uml20".
             addImageResource ("GreenSmall", "Project", "design", null, "uml20", "tb_uml_project20");
         }
