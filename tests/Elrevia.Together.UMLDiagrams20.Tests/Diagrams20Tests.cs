@@ -1,0 +1,254 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+using Elrevia.Together.Actions;
+using Elrevia.Together.Diagram.Basics.Actions;
+using Elrevia.Together.ModelBasics.Tests;
+using Elrevia.Together.OpenAPI3.Actions;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Utils;
+using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.ModuleManager;
+using Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider;
+using Moq;
+using Xunit;
+
+namespace Elrevia.Together.UMLDiagrams20.Tests
+{
+	// 048's model host on a UML 2.0 design project, with the UML 1.x diagrams (the notes, the shared
+	// performers) and this part loaded as the plugin manager loads them; their actions in the registry.
+	public class Diagrams20Host : ModelHost
+	{
+		public readonly List<IExtensionProvider> Loaded = new List<IExtensionProvider>();
+		public readonly ActionRegistry Actions = new ActionRegistry();
+		IExtensionProviderManager myManager;
+		IActionContextCreator myContextCreator;
+
+		public Diagrams20Host() : base("Elrevia.Together.UMLDiagrams20")
+		{
+			foreach (IExtensionProvider provider in Loaded)
+				if (provider is IActionExtensionProvider)
+					foreach (IAction action in ((IActionExtensionProvider)provider).Actions)
+						Actions.AddAction(action);
+			foreach (IExtensionProvider provider in Loaded)
+				if (provider is IActionExtensionProvider)
+					foreach (IActionInfo info in ((IActionExtensionProvider)provider).ActionInfos)
+						try { Actions.AddActionInfo(info); } catch (ArgumentNullException) { } // skipped, as 034's ActionManager does
+		}
+
+		public override object GetService(Type serviceType)
+		{
+			if (serviceType == typeof(IActionRegistry))
+				return Actions;
+			if (serviceType == typeof(IActionContextCreator))
+				return myContextCreator ?? (myContextCreator = (IActionContextCreator)Activator.CreateInstance(typeof(ActionRegistry).Assembly.GetType("Elrevia.Together.Actions.Context.ActionContextCreator"), true));
+			if (serviceType == typeof(IExtensionProviderManager))
+			{
+				if (myManager == null)
+				{
+					IExtensionProviderManager manager = (IExtensionProviderManager)base.GetService(serviceType);
+					Mock<IExtensionProviderManager> recording = new Mock<IExtensionProviderManager>();
+					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider>())).Callback<IExtensionProvider>(p => { Loaded.Add(p); manager.Load(p); });
+					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider[]>())).Callback<IExtensionProvider[]>(ps => { Loaded.AddRange(ps); manager.Load(ps); });
+					recording.Setup(m => m.GetLoadedExtensions(It.IsAny<string>())).Returns<string>(t => manager.GetLoadedExtensions(t));
+					myManager = recording.Object;
+				}
+				return myManager;
+			}
+			return base.GetService(serviceType);
+		}
+	}
+
+	// The UML 2.0 diagrams in a design project, as a user makes them: each kind created through the
+	// action the new-diagram dialog offers, its main element and one link created in the model
+	// (their metadata and performers decide what may be created and linked).
+	public class Diagrams20Tests : IClassFixture<Diagrams20Host>
+	{
+		readonly Model myModel = ModelAccess.getInstance();
+		readonly Diagrams20Host myHost;
+
+		public Diagrams20Tests(Diagrams20Host host)
+		{
+			myHost = host;
+		}
+
+		Entity Project()
+		{
+			return myModel.childEntities().next();
+		}
+
+		Entity Template(string name)
+		{
+			Entity template = myModel.createEntityTemplate();
+			Hashtable properties = new Hashtable();
+			properties["$name"] = name;
+			template.setObjectPropertyValue("ElementProperties", properties);
+			return template;
+		}
+
+		Entity Create(Entity parent, string regClass, string name)
+		{
+			Entity created = parent.createChildEntity(regClass, Template(name));
+			Assert.NotNull(created);
+			Assert.Equal(regClass, created.getPropertyValue("$registrationClass"));
+			return created;
+		}
+
+		bool CanLink(Entity source, string regClass, Entity destination)
+		{
+			return source.canCreateChildEntity(regClass, TemplateHelper.CreateTemplateForLink(source, destination));
+		}
+
+		Entity Link(Entity source, string regClass, Entity destination)
+		{
+			Assert.True(CanLink(source, regClass, destination), regClass + " refused");
+			Entity link = source.createChildEntity(regClass, TemplateHelper.CreateTemplateForLink(source, destination));
+			Assert.Equal(regClass, link.getPropertyValue("$registrationClass"));
+			Assert.Same(destination, ((Link)link).Destination);
+			return link;
+		}
+
+		// The new-diagram dialog's action for the kind, applied to the project with the name the
+		// dialog gives; the diagram's file is written in the project's model folder.
+		void CreateDiagram(string actionId, string regClass, string name, string extension)
+		{
+			ActionContext offered = new ActionContext();
+			offered.SetParameter("$usearea", ActionUseArea.InNewDiagramDialog);
+			offered.SetParameter("$subject", Project());
+			Assert.Contains(actionId, myHost.Actions.GetActions(offered, false).ConvertAll(a => a.Id));
+
+			ActionContext context = new ActionContext();
+			context.SetParameter("$subject", Project());
+			context.SetParameter("$template", Template(name));
+			BaseCreateDiagramAction action = (BaseCreateDiagramAction)myHost.Actions.GetAction(actionId);
+			Assert.True(action.Apply(context));
+			Assert.Equal(regClass, ((PropertyMap)action.CreatedEntity).getPropertyValue("$registrationClass"));
+			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(myHost.Folder, name + ".txv" + extension)));
+		}
+
+		[Fact]
+		public void AClassDiagramHoldsClassesWithADependency()
+		{
+			CreateDiagram("$create_class_diagram_20", "rc:Design Class Diagram 20", "Classes", "ClassDiagram20");
+			Entity order = Create(Project(), "rc:design:Class20", "Order");
+			Link(order, "Dependency20", Create(Project(), "rc:design:Class20", "Customer"));
+		}
+
+		[Fact]
+		public void AComponentDiagramHoldsComponentsWithADependency()
+		{
+			CreateDiagram("$create_component_diagram_20", "ComponentDiagram20", "Components", "ComponentDiagram20");
+			Entity shop = Create(Project(), "Component20", "Shop");
+			Link(shop, "Dependency20", Create(Project(), "Component20", "Billing"));
+		}
+
+		[Fact]
+		public void ADeploymentDiagramHoldsNodesWithACommunicationPath()
+		{
+			CreateDiagram("$create_deployment_diagram_20", "DeploymentDiagram20", "Deployment", "DeploymentDiagram20");
+			Entity client = Create(Project(), "Node20", "Client");
+			Link(client, "CommunicationPath20", Create(Project(), "Node20", "Server"));
+		}
+
+		[Fact]
+		public void AStateChartHoldsAStateMachineWithATransition()
+		{
+			CreateDiagram("$create_statechart_diagram_20", "StateDiagram20", "Door states", "StateDiagram20");
+			Entity region = Create(Create(Project(), "StateMachine", "Door"), "Region20", "main");
+			Entity open = Create(region, "State20", "Open");
+			Link(open, "TransitionLink20", Create(region, "State20", "Closed"));
+		}
+
+		[Fact]
+		public void AnActivityDiagramHoldsAnActivityWithAControlFlow()
+		{
+			CreateDiagram("$create_activity_diagram_20", "ActivityDiagram20", "Ordering", "ActivityDiagram20");
+			Entity activity = Create(Project(), "Activity20", "Order");
+			Entity pick = Create(activity, "Action20", "Pick");
+			Link(pick, "ControlFlow20", Create(activity, "Action20", "Ship"));
+		}
+
+		[Fact]
+		public void AUseCaseDiagramHoldsAnActorAssociatedWithAUseCase()
+		{
+			CreateDiagram("$create_usecase_diagram_20", "UseCaseDiagram20", "Selling", "UseCaseDiagram20");
+			Entity clerk = Create(Project(), "Actor20", "Clerk");
+			Link(clerk, "KernelAssociation20", Create(Project(), "UseCase20", "Sell"));
+		}
+
+		[Fact]
+		public void ACompositeStructureDiagramHoldsACollaborationWithConnectedParts()
+		{
+			CreateDiagram("$create_composite_structure_diagram_20", "CompositeStructureDiagram20", "Sale", "CompositeStructureDiagram20");
+			Entity sale = Create(Project(), "Collaboration20", "Sale");
+			Entity buyer = Create(sale, "Part20", "buyer");
+			Link(buyer, "rc:connector20", Create(sale, "Part20", "seller"));
+		}
+
+		// The rules the create and link performers check.
+		[Fact]
+		public void ATransitionNeitherEndsAtAnInitialStateNorLeavesAFinalState()
+		{
+			Entity region = Create(Create(Project(), "StateMachine", "Lamp"), "Region20", "main");
+			Entity initial = Create(region, "rc:pseudostate:initial", "start");
+			Entity on = Create(region, "State20", "On");
+			Entity final = Create(region, "FinalState20", "end");
+
+			Assert.True(CanLink(initial, "TransitionLink20", on));
+			Assert.False(CanLink(on, "TransitionLink20", initial));
+			Assert.True(CanLink(on, "TransitionLink20", final));
+			Assert.False(CanLink(final, "TransitionLink20", on));
+			Assert.True(CanLink(on, "TransitionLink20", on));
+		}
+
+		[Fact]
+		public void ARegionTakesOneInitialStateAndOneHistoryOfEachKind()
+		{
+			Entity region = Create(Create(Project(), "StateMachine", "Fan"), "Region20", "main");
+			Create(region, "rc:pseudostate:initial", "start");
+			Create(region, "rc:pseudostate:deephistory", "deep");
+			Create(region, "rc:pseudostate:shallowhistory", "shallow");
+
+			Assert.False(region.canCreateChildEntity("rc:pseudostate:initial", Template("again")));
+			Assert.False(region.canCreateChildEntity("rc:pseudostate:deephistory", Template("again")));
+			Assert.False(region.canCreateChildEntity("rc:pseudostate:shallowhistory", Template("again")));
+			Assert.True(region.canCreateChildEntity("State20", Template("Running")));
+		}
+
+		[Fact]
+		public void LinksTheirKindDoesNotAllowAreRefused()
+		{
+			Entity activity = Create(Project(), "Activity20", "Pay");
+			Entity start = Create(activity, "InitialNode20", "start");
+			Entity charge = Create(activity, "Action20", "Charge");
+			Assert.False(CanLink(charge, "ControlFlow20", start));
+			Assert.False(CanLink(Create(activity, "ActivityFinalNode20", "done"), "ControlFlow20", charge));
+
+			Entity clerk = Create(Project(), "Actor20", "Cashier");
+			Entity refund = Create(Project(), "UseCase20", "Refund");
+			Assert.False(CanLink(clerk, "Include20", refund));
+			Assert.True(CanLink(refund, "Include20", Create(Project(), "UseCase20", "Check receipt")));
+
+			Entity node = Create(Project(), "Node20", "Printer");
+			Assert.False(CanLink(node, "TransitionLink20", Create(Project(), "Node20", "Spooler")));
+		}
+
+		// A state machine created from the diagram's toolbox gets its first region, where its states go.
+		[Fact]
+		public void AStateMachineCreatedOnTheDiagramGetsItsRegion()
+		{
+			CreateDiagram("$create_statechart_diagram_20", "StateDiagram20", "Heater states", "StateDiagram20");
+			ActionContext context = new ActionContext();
+			context.SetParameter("$subject", Project());
+			context.SetParameter("$template", Template("Heater"));
+			BaseCreateNodeAction action = (BaseCreateNodeAction)myHost.Actions.GetAction("$create_state_machine_20_in_package");
+			Assert.True(action.Apply(context));
+			Entity machine = action.CreatedEntity;
+			Assert.Equal("StateMachine", machine.getPropertyValue("$registrationClass"));
+			EntityEnumeration children = machine.childEntities();
+			Assert.True(children.hasMoreElements());
+			Assert.Equal("Region20", children.next().getPropertyValue("$registrationClass"));
+		}
+	}
+}
