@@ -6,6 +6,8 @@ using Elrevia.Together.Actions;
 using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.ModelBasics.Tests;
 using Elrevia.Together.OpenAPI3.Actions;
+using Elrevia.Together.DesignModel.DSModel;
+using Elrevia.Together.InternalAPI.Util.Persistence;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Enums;
@@ -62,8 +64,8 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 
 	// The UML 2.0 diagrams in a design project, as a user makes them: each kind created through the
 	// action the new-diagram dialog offers, its main element and one link created in the model
-	// (their metadata and performers decide what may be created and linked).
-	public class Diagrams20Tests : IClassFixture<Diagrams20Host>
+	// (their metadata and performers decide what may be created and linked), saved and read back.
+	public partial class Diagrams20Tests : IClassFixture<Diagrams20Host>
 	{
 		readonly Model myModel = ModelAccess.getInstance();
 		readonly Diagrams20Host myHost;
@@ -111,7 +113,7 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 
 		// The new-diagram dialog's action for the kind, applied to the project with the name the
 		// dialog gives; the diagram's file is written in the project's model folder.
-		void CreateDiagram(string actionId, string regClass, string name, string extension)
+		string CreateDiagram(string actionId, string regClass, string name, string extension)
 		{
 			ActionContext offered = new ActionContext();
 			offered.SetParameter("$usearea", ActionUseArea.InNewDiagramDialog);
@@ -124,66 +126,149 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			BaseCreateDiagramAction action = (BaseCreateDiagramAction)myHost.Actions.GetAction(actionId);
 			Assert.True(action.Apply(context));
 			Assert.Equal(regClass, ((PropertyMap)action.CreatedEntity).getPropertyValue("$registrationClass"));
-			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(myHost.Folder, name + ".txv" + extension)));
+			string file = System.IO.Path.Combine(myHost.Folder, name + ".txv" + extension);
+			Assert.True(System.IO.File.Exists(file));
+			return file;
 		}
 
-		[Fact]
-		public void AClassDiagramHoldsClassesWithADependency()
+		static IDSElement Design(Element element)
 		{
-			CreateDiagram("$create_class_diagram_20", "rc:Design Class Diagram 20", "Classes", "ClassDiagram20");
+			return DesignModelAccess.Model.FindById(element.getUniqueName().getID());
+		}
+
+		static IDSElement Find(IDSElement parent, string uid)
+		{
+			foreach (IDSElement child in parent.GetChildElements())
+			{
+				if (child.Uid == uid)
+					return child;
+				IDSElement nested = Find(child, uid);
+				if (nested != null)
+					return nested;
+			}
+			return null;
+		}
+
+		// Saves the project and reads it back with a fresh design model, as on reopening: the
+		// diagram's file gives a diagram of its metaclass, the elements come back with their
+		// metaclasses and the link with its ends. The host's design model is put back afterwards.
+		void SaveAndLoad(string diagramFile, string diagramMetaclass, Entity link, params Entity[] elements)
+		{
+			DesignModelAccess.Model.SaveStorage((IDSStorage)Design(Project()));
+			Dictionary<string, string> metaclasses = new Dictionary<string, string>();
+			foreach (Entity element in elements)
+				metaclasses[Design(element).Uid] = element.getUniqueName().getMetaclass();
+			string linkUid = Design(link).Uid;
+			string sourceUid = Design((Entity)((Link)link).Source).Uid;
+			string destinationUid = Design((Entity)((Link)link).Destination).Uid;
+			string projectUin = Project().getUniqueName().getUin();
+
+			IDSModel live = DesignModelAccess.Model;
+			DSModelInitializer.Init();
+			try
+			{
+				// the project's package as the fresh model opens it
+				IDSPackage read = DesignModelAccess.Model.FindByUid(projectUin) as IDSPackage
+					?? DesignModelAccess.Model.CreatePackage(null, "P", UniqueNameUtil.buildProjectPUIN("P", false), "P", false);
+				string diagramUin = DesignModelAccess.Model.GetDiagramUin(diagramFile);
+				Assert.NotNull(diagramUin);
+				DesignModelAccess.Model.LoadDiagramBranch(diagramUin, false);
+				Assert.Equal(diagramMetaclass, DesignModelAccess.Model.FindByUid(DSUtils.UinHelper.getUid(diagramUin)).getProperty("$metaclass"));
+				foreach (KeyValuePair<string, string> element in metaclasses)
+				{
+					IDSElement readElement = Find(read, element.Key);
+					Assert.NotNull(readElement);
+					Assert.Equal(element.Value, readElement.getProperty("$metaclass"));
+				}
+				IDSDiagramElement readLink = (IDSDiagramElement)Find(read, linkUid);
+				Assert.Equal(link.getUniqueName().getMetaclass(), readLink.getProperty("$metaclass"));
+				Assert.EndsWith(sourceUid, Find(read, sourceUid).Uid);
+				Assert.Contains(destinationUid, readLink.getDestination());
+			}
+			finally
+			{
+				DesignModels.Set(live);
+			}
+		}
+	}
+
+	// Puts a design model back as the global one (the host's, after a test read its files with a fresh one).
+	class DesignModels : DesignModelAccess
+	{
+		public static void Set(IDSModel model)
+		{
+			setInstance(model);
+		}
+	}
+
+	public partial class Diagrams20Tests
+	{
+
+		[Fact]
+		public void AClassDiagramWithClassesAndADependencyIsSavedAndLoaded()
+		{
+			string file = CreateDiagram("$create_class_diagram_20", "rc:Design Class Diagram 20", "Classes", "ClassDiagram20");
 			Entity order = Create(Project(), "rc:design:Class20", "Order");
-			Link(order, "Dependency20", Create(Project(), "rc:design:Class20", "Customer"));
+			Entity customer = Create(Project(), "rc:design:Class20", "Customer");
+			SaveAndLoad(file, "ClassDiagram20", Link(order, "Dependency20", customer), order, customer);
 		}
 
 		[Fact]
-		public void AComponentDiagramHoldsComponentsWithADependency()
+		public void AComponentDiagramWithComponentsAndADependencyIsSavedAndLoaded()
 		{
-			CreateDiagram("$create_component_diagram_20", "ComponentDiagram20", "Components", "ComponentDiagram20");
+			string file = CreateDiagram("$create_component_diagram_20", "ComponentDiagram20", "Components", "ComponentDiagram20");
 			Entity shop = Create(Project(), "Component20", "Shop");
-			Link(shop, "Dependency20", Create(Project(), "Component20", "Billing"));
+			Entity billing = Create(Project(), "Component20", "Billing");
+			SaveAndLoad(file, "ComponentDiagram20", Link(shop, "Dependency20", billing), shop, billing);
 		}
 
 		[Fact]
-		public void ADeploymentDiagramHoldsNodesWithACommunicationPath()
+		public void ADeploymentDiagramWithNodesAndACommunicationPathIsSavedAndLoaded()
 		{
-			CreateDiagram("$create_deployment_diagram_20", "DeploymentDiagram20", "Deployment", "DeploymentDiagram20");
+			string file = CreateDiagram("$create_deployment_diagram_20", "DeploymentDiagram20", "Deployment", "DeploymentDiagram20");
 			Entity client = Create(Project(), "Node20", "Client");
-			Link(client, "CommunicationPath20", Create(Project(), "Node20", "Server"));
+			Entity server = Create(Project(), "Node20", "Server");
+			SaveAndLoad(file, "DeploymentDiagram20", Link(client, "CommunicationPath20", server), client, server);
 		}
 
 		[Fact]
-		public void AStateChartHoldsAStateMachineWithATransition()
+		public void AStateChartWithAStateMachineAndATransitionIsSavedAndLoaded()
 		{
-			CreateDiagram("$create_statechart_diagram_20", "StateDiagram20", "Door states", "StateDiagram20");
-			Entity region = Create(Create(Project(), "StateMachine", "Door"), "Region20", "main");
+			string file = CreateDiagram("$create_statechart_diagram_20", "StateDiagram20", "Door states", "StateDiagram20");
+			Entity machine = Create(Project(), "StateMachine", "Door");
+			Entity region = Create(machine, "Region20", "main");
 			Entity open = Create(region, "State20", "Open");
-			Link(open, "TransitionLink20", Create(region, "State20", "Closed"));
+			Entity closed = Create(region, "State20", "Closed");
+			SaveAndLoad(file, "StateDiagram20", Link(open, "TransitionLink20", closed), machine, region, open, closed);
 		}
 
 		[Fact]
-		public void AnActivityDiagramHoldsAnActivityWithAControlFlow()
+		public void AnActivityDiagramWithAControlFlowIsSavedAndLoaded()
 		{
-			CreateDiagram("$create_activity_diagram_20", "ActivityDiagram20", "Ordering", "ActivityDiagram20");
+			string file = CreateDiagram("$create_activity_diagram_20", "ActivityDiagram20", "Ordering", "ActivityDiagram20");
 			Entity activity = Create(Project(), "Activity20", "Order");
 			Entity pick = Create(activity, "Action20", "Pick");
-			Link(pick, "ControlFlow20", Create(activity, "Action20", "Ship"));
+			Entity ship = Create(activity, "Action20", "Ship");
+			SaveAndLoad(file, "ActivityDiagram20", Link(pick, "ControlFlow20", ship), activity, pick, ship);
 		}
 
 		[Fact]
-		public void AUseCaseDiagramHoldsAnActorAssociatedWithAUseCase()
+		public void AUseCaseDiagramWithAnActorAssociatedWithAUseCaseIsSavedAndLoaded()
 		{
-			CreateDiagram("$create_usecase_diagram_20", "UseCaseDiagram20", "Selling", "UseCaseDiagram20");
+			string file = CreateDiagram("$create_usecase_diagram_20", "UseCaseDiagram20", "Selling", "UseCaseDiagram20");
 			Entity clerk = Create(Project(), "Actor20", "Clerk");
-			Link(clerk, "KernelAssociation20", Create(Project(), "UseCase20", "Sell"));
+			Entity sell = Create(Project(), "UseCase20", "Sell");
+			SaveAndLoad(file, "UseCaseDiagram20", Link(clerk, "KernelAssociation20", sell), clerk, sell);
 		}
 
 		[Fact]
-		public void ACompositeStructureDiagramHoldsACollaborationWithConnectedParts()
+		public void ACompositeStructureDiagramWithConnectedPartsIsSavedAndLoaded()
 		{
-			CreateDiagram("$create_composite_structure_diagram_20", "CompositeStructureDiagram20", "Sale", "CompositeStructureDiagram20");
+			string file = CreateDiagram("$create_composite_structure_diagram_20", "CompositeStructureDiagram20", "Sale", "CompositeStructureDiagram20");
 			Entity sale = Create(Project(), "Collaboration20", "Sale");
 			Entity buyer = Create(sale, "Part20", "buyer");
-			Link(buyer, "rc:connector20", Create(sale, "Part20", "seller"));
+			Entity seller = Create(sale, "Part20", "seller");
+			SaveAndLoad(file, "CompositeStructureDiagram20", Link(buyer, "rc:connector20", seller), sale, buyer, seller);
 		}
 
 		// The rules the create and link performers check.
