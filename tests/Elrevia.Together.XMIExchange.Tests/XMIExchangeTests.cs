@@ -194,8 +194,9 @@ namespace Elrevia.Together.XMIExchange.Tests
 			new XMIModule().OnLoad();
 			new XMIImportCommand().Execute();
 
-			// The package of the file is created in the project (its name goes in the creation template).
+			// The package of the file is created in the project under its name in the file.
 			Assert.Equal(new[] { "Package" }, project.Children.Select(c => c.Object.getUniqueName().getMetaclass()));
+			Assert.Equal("Geometry", project.Children[0].Name);
 		}
 
 		// A package read from the file, created and named the way the package creator does it.

@@ -1,3 +1,4 @@
+using System.Collections;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.XMIExchange.elements;
 using Elrevia.Together.XMIExchange.util;
@@ -20,6 +21,16 @@ namespace Elrevia.Together.XMIExchange.handlers
         {
             base.init(parent, xmiElement);
             myRwiElement = myXMIElement.createRwiElement(parent);
+        }
+
+        /// <summary>
+        /// The package exists before its attributes are read, so no creator names it (an element
+        /// with a tool element is left out of creation): it takes its name and visibility here.
+        /// </summary>
+        public override void setAttrLIst(Hashtable table)
+        {
+            base.setAttrLIst(table);
+            myXMIElement.setEntityProperties();
         }
     }
 }

@@ -600,10 +600,10 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             MarkModified();
         }
 
-        /// <summary>Renames a unit of the project (with its open module and files on disk), or the project itself.</summary>
+        /// <summary>Renames a unit of the project (with its open module and files on disk), or the project itself; the new name may be written with the IDE's '\' separators.</summary>
         public void Rename(string oldFileName, string newFileName)
         {
-            newFileName = Path.GetFullPath(newFileName);
+            newFileName = Path.GetFullPath(newFileName.Replace('\\', Path.DirectorySeparatorChar));
             if (SameFile(oldFileName, FileName))
             {
                 base.Rename(newFileName);
@@ -615,7 +615,11 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             if (mi == null)
                 throw new ArgumentException("Not in the project: " + oldFileName, "oldFileName");
             string old = mi.FileName;
-            Module open = (Module)ElreviaIDE.ModuleServices.FindModule(old);
+            // the unit is opened and the listener told before its files move: it finds the module and its files by their old names
+            Module open = (Module)(ElreviaIDE.ModuleServices.FindModule(old) ?? ElreviaIDE.ModuleServices.OpenModule(old));
+            ModuleRenamedEventHandler handler = ModuleRenamed;
+            if (handler != null)
+                handler(this, new ModuleRenamedEventArgs(old, newFileName));
             if (open != null)
                 open.Rename(newFileName);
             else
@@ -628,9 +632,6 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             XmlElement item = XmlItem(old);
             if (item != null)
                 item.SetAttribute("Include", RelativePath(newFileName));
-            ModuleRenamedEventHandler handler = ModuleRenamed;
-            if (handler != null)
-                handler(this, new ModuleRenamedEventArgs(old, newFileName));
             MarkModified();
         }
 
