@@ -147,5 +147,32 @@ namespace Elrevia.Delphi.Tests
             Assert.Equal(SymKind.Namespace, inner.right.symbol.Container.Kind);
             Assert.Null(sum.right.symbol.Container);
         }
+
+        [Fact]
+        public void AFieldTypedByAClassOfTheUnitCarriesThatClassSymbol()
+        {
+            string text = "unit U;\ninterface\ntype\n  TCircle = class\n  public\n    Neighbour: TShape;\n    Count: Integer;\n  end;\n" +
+                "  TShape = class\n  end;\nimplementation\nend.";
+            IList directives;
+            UnitNode unit = (UnitNode)new ProjectParseManager().GetCompileUnitNode("U.pas", text, out directives);
+            AggregateNode circle = null, shape = null;
+            foreach (Node section in unit.interfaceSection.section)
+                if (section is SectionNode)
+                    foreach (Node n in ((SectionNode)section).nodes)
+                        if (n is AggregateNode)
+                            if (Node.NameOf(((AggregateNode)n).name) == "TCircle") circle = (AggregateNode)n; else shape = (AggregateNode)n;
+            FieldNode neighbour = null, count = null;
+            foreach (Node section in circle.members)
+                if (section is NodeList)
+                    foreach (Node n in (NodeList)section)
+                        if (n is FieldNode)
+                            if (Node.NameOf(((FieldNode)n).name) == "Neighbour") neighbour = (FieldNode)n; else count = (FieldNode)n;
+
+            // declared after the field, the class still binds it, with the unit as its container
+            Assert.Same(shape.name.symbol, neighbour.typeName.symbol);
+            Assert.Equal(SymKind.Namespace, neighbour.typeName.symbol.Container.Kind);
+            // a type of no known unit keeps a symbol of its own
+            Assert.Null(count.typeName.symbol.Container);
+        }
     }
 }

@@ -2189,6 +2189,7 @@ namespace Elrevia.Delphi.Parser.Internals
 		readonly Hashtable globals = new Hashtable(StringComparer.OrdinalIgnoreCase);
 		readonly Hashtable classes = new Hashtable(StringComparer.OrdinalIgnoreCase);	// class name -> members table
 		readonly Hashtable ancestors = new Hashtable(StringComparer.OrdinalIgnoreCase);	// class name -> ancestor name
+		readonly ArrayList typeRefs = new ArrayList();	// the type names of the classes' fields and properties
 
 		internal Binder(CompiledNode file)
 		{
@@ -2199,6 +2200,7 @@ namespace Elrevia.Delphi.Parser.Internals
 		{
 			BindGlobals(iface);
 			BindGlobals(impl);
+			BindTypeRefs();
 			BindBodies(iface);
 			BindBodies(impl);
 		}
@@ -2265,10 +2267,16 @@ namespace Elrevia.Delphi.Parser.Internals
 				foreach (Node n in list)
 				{
 					if (n is FieldNode)
+					{
 						foreach (Unresolved u in Parser.NamesOf(((FieldNode)n).name))
 							Declare(members, u, ts, ((FieldNode)n).typeName);
+						typeRefs.Add(((FieldNode)n).typeName);
+					}
 					else if (n is PropertyNode && ((PropertyNode)n).name is Unresolved)
+					{
 						Declare(members, (Unresolved)((PropertyNode)n).name, ts, ((PropertyNode)n).typeName);
+						typeRefs.Add(((PropertyNode)n).typeName);
+					}
 					else if (n is ConstNode)
 						Declare(members, (Unresolved)((ConstNode)n).name, ts, ((ConstNode)n).typeName);
 					else if (n is MethodNode && ((MethodNode)n).name != null)
@@ -2278,6 +2286,20 @@ namespace Elrevia.Delphi.Parser.Internals
 							members[r.Name] = r;
 					}
 				}
+			}
+		}
+
+		/// <summary>
+		/// A field's or property's type named by a type of the unit takes that type's symbol, as the
+		/// compiler binds it (the parser gives a type name a symbol of no known unit).
+		/// </summary>
+		void BindTypeRefs()
+		{
+			foreach (Node typeName in typeRefs)
+			{
+				Symbol declared = typeName is Unresolved ? globals[Node.NameOf(typeName)] as Symbol : null;
+				if (declared != null && declared.Kind == SymKind.Type)
+					typeName.symbol = declared;
 			}
 		}
 
