@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using Elrevia.Together.Core;
 using Elrevia.Together.Core.Actions;
 using Elrevia.Together.Core.Plugin;
@@ -60,6 +61,42 @@ namespace Elrevia.Together.Actions.Tests
             Assert.True(registry.AddActionGroup(new ActionGroup("$test_b", 1, "$test_a")));
             Assert.False(registry.AddActionGroup(new ActionGroup("$test_a", 1, "$test_b")));
             Assert.Null(registry.GetGroup("$test_a"));
+        }
+
+        private class ToolAction : AbstractAction
+        {
+            public ToolAction(string id, string diagram)
+                : base(Tool(id, diagram))
+            {
+            }
+
+            private static ActionInitializer Tool(string id, string diagram)
+            {
+                ActionInitializer initializer = new ActionInitializer(id, new ActionUIDescriptor("$test_tools", 1));
+                initializer.UseAreas.Add(ActionUseArea.PALETTE);
+                initializer.Diagrams.Add(diagram);
+                return initializer;
+            }
+
+            public override bool Apply(IActionContext context)
+            {
+                return true;
+            }
+        }
+
+        [Fact]
+        public void TheToolboxOfADiagramListsOnlyTheToolsRegisteredForItsKind()
+        {
+            IActionRegistry registry = ActionsAccess.ActionRegistry;
+            registry.AddActionGroup(new ActionGroup("$test_tools", 1));
+            Assert.True(registry.AddAction(new ToolAction("$test_class_tool", "Test Class Diagram")));
+            Assert.True(registry.AddAction(new ToolAction("$test_state_tool", "Test State Diagram")));
+            IActionContext context = ActionsAccess.ContextCreator.CreateContext(ActionUseArea.ToolBox, false);
+            ActionsAccess.ContextCreator.AddContextParameter(context, "$diagramRegistrationClass", "Test Class Diagram");
+
+            string[] tools = registry.GetActions(context).Select(a => a.Id).Where(id => id.StartsWith("$test_")).ToArray();
+
+            Assert.Equal(new[] { "$test_class_tool" }, tools);
         }
     }
 }

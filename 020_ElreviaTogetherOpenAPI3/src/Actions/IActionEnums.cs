@@ -137,7 +137,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		UndoText = MenuCaption,
 		PROPERTY = MenuCaption,
 		TOOLTIP = Hint,
-		TOOL_TIP = Hint,
+		TOOL_TIP = Label, // 026 sets its toolbox tools' texts (tb_text_*) under this name; the toolbox reads the label
 		ContextTooltip = Hint,
 		ToolbarToolTip = Hint,
 		TOOLBAR_TOOLTIP = Hint,
@@ -363,7 +363,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		View_Connection_Create_View = InDiagramToolbox,
 		NewDiagram = InNewDiagramDialog,
 		NewDiagramMenu = InNewDiagramDialog,
-		New = InNewDiagramDialog,
+		New = InDiagramToolbox, // the context of the toolbox tool a diagram click creates with (005 BaseEventHandler); its create tools and actions take the toolbox path on this area
 		CreateDiagram = InNewDiagramDialog,
 		ADD_DIAGRAM_DIALOG = InNewDiagramDialog,
 		ANALYSIS_DIAG_DIALOG = InNewDiagramDialog,

@@ -131,8 +131,9 @@ namespace Elrevia.Together.Actions.Cache
             // if we need to check for diagram and there is not such element
             // we can omit it
             string diagramRegistrationClass = context.DiagramRegistrationClass;
-            // The diagram filter applies only when the use area includes Popup.
-            if (diagramRegistrationClass != null && ((context.UseArea & ActionUseArea.Popup) == ActionUseArea.Popup))
+            // The diagram filter applies when the use area includes Popup, and in the toolbox, whose
+            // panes are made per diagram kind of the actions registered for it.
+            if (diagramRegistrationClass != null && ((context.UseArea & ActionUseArea.Popup) == ActionUseArea.Popup || (context.UseArea & ActionUseArea.InDiagramToolbox) != 0))
             {
                 collector.AddSource(myDiagrams.GetActionTable(diagramRegistrationClass));
             }

@@ -120,7 +120,6 @@ namespace Elrevia.Studio.Interop.StandIn
     public class ElreviaPaletteServices : IElreviaPaletteServices
     {
         private readonly List<IElreviaToolItem> items = new List<IElreviaToolItem>();
-        private IElreviaToolItem currentSelection;
         private int updating;
 
         /// <summary>Raised after a change, outside BeginUpdate/EndUpdate: the host redraws its palette.</summary>
@@ -156,11 +155,17 @@ namespace Elrevia.Studio.Interop.StandIn
                 handler(this, EventArgs.Empty);
         }
 
-        /// <summary>The tool the user picked in the host's palette (null: the pointer).</summary>
+        /// <summary>The tool the user picked in the host's palette (null: the pointer): the palette's one selection,
+        /// IOTAPaletteServices.SelectedTool, which the plug-in sets back to the pointer when a tool has been used.</summary>
         public IElreviaToolItem CurrentSelection
         {
-            get { return currentSelection; }
-            set { currentSelection = value; }
+            get { return Palette.SelectedTool as IElreviaToolItem; }
+            set { Palette.SelectedTool = value; }
+        }
+
+        private static IOTAPaletteServices Palette
+        {
+            get { return (IOTAPaletteServices)ElreviaIDE.GetService(typeof(IOTAPaletteServices)); }
         }
     }
 }

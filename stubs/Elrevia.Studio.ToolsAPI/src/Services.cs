@@ -304,7 +304,22 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         private readonly List<string> states = new List<string>();
         private object selectedTool;
 
-        public object SelectedTool { get { return selectedTool; } set { selectedTool = value; } }
+        /// <summary>Raised when the selected tool changes (the host's palette shows it).</summary>
+        public event EventHandler SelectedToolChanged;
+
+        public object SelectedTool
+        {
+            get { return selectedTool; }
+            set
+            {
+                if (selectedTool == value)
+                    return;
+                selectedTool = value;
+                EventHandler handler = SelectedToolChanged;
+                if (handler != null)
+                    handler(this, EventArgs.Empty);
+            }
+        }
 
         public bool ContainsPaletteState(string state)
         {

@@ -5,7 +5,8 @@
 // those the plug-in adds), its Refactor menu also lists the refactorings the plug-in registers, the
 // project tree's context menu comes from the project manager menu services, a unit opens in an
 // editor tab on the ToolsAPI stand-in's buffer, and the object inspector is a property grid. It tells
-// the plug-in which tab the user activates, as the IDE does.
+// the plug-in which tab the user activates, as the IDE does. While a diagram is active, its tool palette (a
+// plain list at the right) shows the tools the plug-in adds; the picked tool is the palette's selected tool.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -14,6 +15,7 @@ using System.Windows.Forms;
 using Branetec.Studio.Modeling.Interop;
 using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.Studio.Interop;
+using Elrevia.Studio.Interop.StandIn;
 using Elrevia.Studio.Refactoring;
 using Elrevia.Studio.ToolsAPI;
 using Elrevia.Studio.ToolsAPI.StandIn;
@@ -42,6 +44,8 @@ namespace Elrevia.Studio.Host
         private readonly ContextMenuStrip editorMenu = new ContextMenuStrip();
         private readonly RefactoringRegistrar registrar = new RefactoringRegistrar();
         private readonly ObjectInspector inspector = new ObjectInspector();
+        private readonly ListBox palette = new ListBox();
+        private readonly Splitter paletteSplitter = new Splitter();
         private TogetherInterop2 interop;
         private TabPage activePage;
 
@@ -56,7 +60,16 @@ namespace Elrevia.Studio.Host
             side.Dock = sideSplitter.Dock = DockStyle.Left;
             side.Width = 260;
             side.Visible = sideSplitter.Visible = false;
+            // The tool palette docks at the right, as in the IDE; it lists the tools the plug-in adds while a diagram is active.
+            palette.Dock = paletteSplitter.Dock = DockStyle.Right;
+            palette.Width = 200;
+            palette.IntegralHeight = false;
+            palette.Visible = paletteSplitter.Visible = false;
+            palette.SelectedIndexChanged += delegate { PickTool(); };
+            palette.DoubleClick += delegate { UseTool(); };
             Controls.Add(tabs);
+            Controls.Add(paletteSplitter);
+            Controls.Add(palette);
             Controls.Add(sideSplitter);
             Controls.Add(side);
             Controls.Add(status);
@@ -90,6 +103,7 @@ namespace Elrevia.Studio.Host
         {
             // Creating the host application registers the IDE's tool palette.
             User32.Register();
+            Gdi32.Register();
             IInteropHostApplication application = InteropHostApplication.HostApplication;
             ElreviaIDE.ProjectServiceProvider = (project, type) => type == typeof(IProjectParseManager) ? new ProjectParseManager() : null;
             ElreviaIDE.AddService(typeof(IRefactoringRegistrar), registrar);
@@ -101,6 +115,8 @@ namespace Elrevia.Studio.Host
             interop = new TogetherInterop2();
             interop.SetHost(this);
             ((ModuleServices)ElreviaIDE.ModuleServices).FileShown += ShowInEditor;
+            Tools.Changed += delegate { FillPalette(); };
+            ToolState.SelectedToolChanged += delegate { ShowPickedTool(); };
             WireIdeItems();
             BuildMenuBar();
             ShowPluginWindow(MODEL_VIEW, "Model View", delegate { return interop.GetModelView(); });
@@ -443,7 +459,9 @@ namespace Elrevia.Studio.Host
             else if (interop.IsDiagramFile(id))
             {
                 MakeCurrent(id);
+                ToolState.SetPaletteState(interop.GetPaletteStateName(), true);
                 interop.NotifyDiagramActivated(id);
+                FillPalette();
             }
             else if (editors.ContainsKey(id))
             {
@@ -461,7 +479,11 @@ namespace Elrevia.Studio.Host
             if (id == MODEL_VIEW)
                 interop.NotifyModelViewDeactivated();
             else if (interop.IsDiagramFile(id))
+            {
+                ToolState.SetPaletteState(interop.GetPaletteStateName(), false);
                 interop.NotifyDiagramDeactivated(id);
+                FillPalette();
+            }
             else if (editors.ContainsKey(id))
             {
                 // What the user typed goes to the buffer when he leaves the tab.
@@ -480,6 +502,90 @@ namespace Elrevia.Studio.Host
                 module = ElreviaIDE.ModuleServices.OpenModule(fileName);
             if (module != null)
                 module.ShowFileName(fileName);
+        }
+
+        #endregion
+
+        #region Tool palette
+
+        private static ElreviaPaletteServices Tools
+        {
+            get { return (ElreviaPaletteServices)ElreviaIDE.GetService(typeof(IElreviaPaletteServices)); }
+        }
+
+        private static PaletteServices ToolState
+        {
+            get { return (PaletteServices)ElreviaIDE.GetService(typeof(IOTAPaletteServices)); }
+        }
+
+        /// <summary>A line of the palette: a tool the plug-in added (null: the pointer).</summary>
+        private class PaletteEntry
+        {
+            public readonly IElreviaToolItem Tool;
+
+            public PaletteEntry(IElreviaToolItem tool)
+            {
+                Tool = tool;
+            }
+
+            public override string ToString()
+            {
+                return Tool == null ? "Pointer" : Tool.Category + ": " + Tool.Name;
+            }
+        }
+
+        /// <summary>The palette lists the pointer and the tools that are visible now (their own Visible decides).</summary>
+        public ListBox Palette { get { return palette; } }
+
+        private void FillPalette()
+        {
+            List<PaletteEntry> entries = new List<PaletteEntry>();
+            foreach (IElreviaToolItem tool in Tools.Items)
+            {
+                bool visible = false;
+                Run(delegate { visible = tool.Visible; });
+                if (visible)
+                    entries.Add(new PaletteEntry(tool));
+            }
+            palette.BeginUpdate();
+            palette.Items.Clear();
+            if (entries.Count > 0)
+                palette.Items.Add(new PaletteEntry(null));
+            foreach (PaletteEntry entry in entries)
+                palette.Items.Add(entry);
+            palette.EndUpdate();
+            palette.Visible = paletteSplitter.Visible = entries.Count > 0;
+            ShowPickedTool();
+        }
+
+        /// <summary>Picking a line selects its tool in the IDE's palette; the diagram reads it on its next click.</summary>
+        private void PickTool()
+        {
+            PaletteEntry entry = palette.SelectedItem as PaletteEntry;
+            if (entry != null)
+                ToolState.SelectedTool = entry.Tool;
+        }
+
+        /// <summary>A double click runs the tool on the active diagram.</summary>
+        private void UseTool()
+        {
+            PaletteEntry entry = palette.SelectedItem as PaletteEntry;
+            if (entry != null && entry.Tool != null)
+                Run(entry.Tool.Execute);
+        }
+
+        /// <summary>The line of the selected tool is selected (the pointer once the plug-in has reset the tool).</summary>
+        private void ShowPickedTool()
+        {
+            for (int i = 0; i < palette.Items.Count; i++)
+            {
+                if (((PaletteEntry)palette.Items[i]).Tool == ToolState.SelectedTool)
+                {
+                    if (palette.SelectedIndex != i)
+                        palette.SelectedIndex = i;
+                    return;
+                }
+            }
         }
 
         #endregion
