@@ -117,12 +117,12 @@ namespace Elrevia.Together.GenDoc
 					IIdeService viewer = ServiceProvider.Instance.GetService(typeof(IIdeService)) as IIdeService;
 					// The viewer is resolved from the service provider and used without a null
 					// check.
-					viewer.OpenURLInInternalBrowser(outputDir + "\\index.html");
+					viewer.OpenURLInInternalBrowser(Path.Combine(outputDir, "index.html"));
 				}
 				else
 				{
 					Process p = new Process();
-					p.StartInfo.FileName = outputDir + "\\index.html";
+					p.StartInfo.FileName = Path.Combine(outputDir, "index.html");
 					p.StartInfo.WindowStyle = ProcessWindowStyle.Maximized;
 					p.Start();
 				}
@@ -267,7 +267,7 @@ namespace Elrevia.Together.GenDoc
 				// Switches to the output folder.
 				Directory.SetCurrentDirectory(myOptioner.OutputFolder);
 				// Create the xml file containing the  processing instructions splitting the resulting output.
-				sw = new StreamWriter(myOptioner.OutputFolder + "\\gendoc.gdc", false, Encoding.Default);
+				sw = new StreamWriter(Path.Combine(myOptioner.OutputFolder, "gendoc.gdc"), false, Encoding.Default);
 				myExportText = myTracer.getByKey("starting_xsl_transformations");
 
 				// The writer gets this object as its listener, so progress updates and cancel
@@ -305,7 +305,7 @@ namespace Elrevia.Together.GenDoc
 				// Gets the gendoc plugin configuration object.
 				IPluginConfig gendocCfgObj = PluginConfigAccess.getInstance();
 				// Calculates the file path.
-				String msgpath = gendocCfgObj.getDirectory(PluginConfigDirectory.PluginConfigData) + "\\" + "messages." + langsuffix + ".xml";
+				String msgpath = Path.Combine(gendocCfgObj.getDirectory(PluginConfigDirectory.PluginConfigData), "messages." + langsuffix + ".xml");
 				// Proofs whether the language specific file exists. Sets the language to 'en', if not.
 				if (File.Exists(msgpath) == false) 
 				{ 
@@ -314,7 +314,7 @@ namespace Elrevia.Together.GenDoc
 					// If the language file for the current UI culture is missing, the code falls
 					// back to "en". The "lang" parameter is passed only when some messages file
 					// actually exists.
-					msgpath = gendocCfgObj.getDirectory(PluginConfigDirectory.PluginConfigData) + "\\" + "messages." + langsuffix + ".xml";
+					msgpath = Path.Combine(gendocCfgObj.getDirectory(PluginConfigDirectory.PluginConfigData), "messages." + langsuffix + ".xml");
 				}
 				// Proofs another time whether we got a language file.
 				if (File.Exists(msgpath) == true)
@@ -670,10 +670,10 @@ namespace Elrevia.Together.GenDoc
 			String bufStrDesDir = myOptioner.OutputFolder;
 			
 			myTracer.traceTabbedKey("save_css_file");
-			myTracer.traceString("\t" + bufStrDesDir + "\\stylesheet.css\n");
+			myTracer.traceString("\t" + Path.Combine(bufStrDesDir, "stylesheet.css") + "\n");
 
 			//The path of the destination stylesheet.css
-			String strDestination = bufStrDesDir + @"\stylesheet.css";
+			String strDestination = Path.Combine(bufStrDesDir, "stylesheet.css");
 			
 			try
 			{

@@ -95,7 +95,7 @@ namespace Elrevia.Together.GenDoc {
         
         // A null or empty stored folder falls back to "<project folder>\out\doc".
         if (null == myOptioner.OutputFolder || 0 >= myOptioner.OutputFolder.Length){
-          myOptioner.OutputFolder = fixDirectoryString(getRootFolder()) + @"\out\doc";
+          myOptioner.OutputFolder = Path.Combine(fixDirectoryString(getRootFolder()), "out", "doc");
         }
         outputDirTextBox.Text = myOptioner.OutputFolder;
       } catch (Exception){
@@ -333,12 +333,12 @@ namespace Elrevia.Together.GenDoc {
       IPluginConfig config = Elrevia.Together.OpenAPI3.Config.PluginConfigAccess.getInstance();
       // The XSL and CSS files are always taken from the plugin config directory, whatever output
       // folder is chosen.
-      string cfgPath = config.getDirectory(Elrevia.Together.OpenAPI3.Config.PluginConfigDirectory.CONFIG) + "\\uml.xsl";
+      string cfgPath = Path.Combine(config.getDirectory(Elrevia.Together.OpenAPI3.Config.PluginConfigDirectory.CONFIG), "uml.xsl");
       DebugMonitor.Trace(this, DebugMonitor.TraceCategory.Debug, "GenDoc config path: ", cfgPath);
 
       myOptioner.XSLTransformation = cfgPath;
       
-      string cssPath = config.getDirectory(Elrevia.Together.OpenAPI3.Config.PluginConfigDirectory.CONFIG) + "\\stylesheet.css";
+      string cssPath = Path.Combine(config.getDirectory(Elrevia.Together.OpenAPI3.Config.PluginConfigDirectory.CONFIG), "stylesheet.css");
       DebugMonitor.Trace(this, DebugMonitor.TraceCategory.Debug, "GenDoc css path: ", cssPath);
       
       myOptioner.CSSPath = cssPath;
@@ -436,7 +436,7 @@ namespace Elrevia.Together.GenDoc {
 			if (null != project){
 				folder = ((VFS.PlatformProject)project).Folder;
 			} else {
-				folder = IdeCoreAccess.ProjectManager.GetLibrariesModelSupportFolderPath() + @"\" + projectName;
+				folder = Path.Combine(IdeCoreAccess.ProjectManager.GetLibrariesModelSupportFolderPath(), projectName);
 			}
       return folder;
     }
@@ -444,7 +444,7 @@ namespace Elrevia.Together.GenDoc {
       FolderBrowserDialog dirDialog = new FolderBrowserDialog();
       if (DialogResult.OK == dirDialog.ShowDialog()){
         // A chosen folder "D:\work\" becomes "D:\work\out\doc".
-        outputDirTextBox.Text = fixDirectoryString(dirDialog.SelectedPath) + @"\out\doc";
+        outputDirTextBox.Text = Path.Combine(fixDirectoryString(dirDialog.SelectedPath), "out", "doc");
       } 
     }
     /// <summary>

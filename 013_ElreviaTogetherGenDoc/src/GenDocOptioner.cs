@@ -1,3 +1,4 @@
+using System.IO;
 using System;
 using System.Collections;
 using System.Xml.XPath;
@@ -45,14 +46,14 @@ namespace Elrevia.Together.GenDoc {
 		/// must be set first.
 		/// </summary>
 		public virtual String GetModelXmlFile() {
-			String outputFile = OutputFolder + "\\model.xml";
+			String outputFile = Path.Combine(OutputFolder, "model.xml");
 			XmlPlugin xmlPlugin = new XmlPlugin();
 			xmlPlugin.exportModel(myRootObject, outputFile, ExportOptions);
 			return outputFile;
 		}
 
 		public virtual String GetModelXmlFile(ExportListener listener) {
-			String outputFile = OutputFolder + "\\model.xml";
+			String outputFile = Path.Combine(OutputFolder, "model.xml");
 			XmlPlugin xmlPlugin = new XmlPlugin();
 			xmlPlugin.exportModel(myRootObject, outputFile, ExportOptions, listener);
 			return outputFile;

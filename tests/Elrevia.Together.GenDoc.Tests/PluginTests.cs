@@ -35,6 +35,8 @@ namespace Elrevia.Together.GenDoc.Tests
 
             IAction action = loaded.OfType<ActionExtensionProvider>().Single().Actions.Single();
             Assert.Equal("$generate_documentation", action.Id);
+            // The IDE's Tools menu (032 lists the action there) asks with the main menu's area.
+            Assert.NotEqual(0, action.UseAreas & (int)ActionUseArea.MenuAccess);
         }
     }
 }

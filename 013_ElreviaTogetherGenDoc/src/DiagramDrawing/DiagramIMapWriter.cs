@@ -38,7 +38,7 @@ namespace Elrevia.Together.GenDoc.DiagramDrawing
 			this.myDiagram = diagDrawing.DiagramReference;
 			this.myDiagramName = name;
 			this.myOutputFolder = outDir;
-			this.myDiagramMapFileName = outDir + "\\" + DocPathResolver.getFilename(myDiagram);
+			this.myDiagramMapFileName = Path.Combine(outDir, DocPathResolver.getFilename(myDiagram));
 			// Path relative to the output root, for example output "C:\doc", outDir
 			// "C:\doc\p\doc-files" gives "p\doc-files\<name>" before slashes are converted. outDir
 			// must start with OutputFolder plus one separator.

@@ -1,3 +1,4 @@
+using System.IO;
 using System;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
@@ -126,7 +127,7 @@ namespace Elrevia.Together.GenDoc.DiagramDrawing
 		{
 			string packageName = DocPathResolver.getPackageFolder(diagram.getParent());
 			packageName = StringUtility.processPackageName(packageName);
-			packageName = myOutputFolder + packageName + "\\doc-files";
+			packageName = Path.Combine(myOutputFolder + packageName, "doc-files");
 			
 			// CreateDirectory creates any missing parents and succeeds if the folder already
 			// exists.
@@ -145,7 +146,7 @@ namespace Elrevia.Together.GenDoc.DiagramDrawing
 			if (myListener != null)
 				myListener.exportMessage(name + ".gif");
 
-			string filePath = path + "\\" + name + ".gif";
+			string filePath = Path.Combine(path, name + ".gif");
 			myTracer.traceString(filePath);
 
 			try

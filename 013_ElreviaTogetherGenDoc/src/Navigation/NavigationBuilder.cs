@@ -38,7 +38,7 @@ namespace Elrevia.Together.GenDoc.Navigation
 		{
 			myOptioner = optioner;
 			myRecurseSubpackages = recurseSubpackages;
-			myWriter = new StreamWriter(optioner.OutputFolder + "\\" + NAVIGATION_FILE, false, Encoding.UTF8);
+			myWriter = new StreamWriter(Path.Combine(optioner.OutputFolder, NAVIGATION_FILE), false, Encoding.UTF8);
 			try
 			{
 				myWriter.WriteLine("<HTML>");

@@ -1,3 +1,4 @@
+using System.IO;
 using System;
 using System.Text;
 using Elrevia.Together.OpenAPI3.Resources;
@@ -127,19 +128,20 @@ namespace Elrevia.Together.GenDoc.Util
         }
 
         /// <summary>
-        /// Converts a dotted package name to a backslash folder path with one leading backslash,
-        /// for example "a.b" gives "\\a\\b". Null gives the empty string, which is the root.
+        /// Converts a dotted package name to a folder path with one leading separator,
+        /// for example "a.b" gives "\\a\\b" on Windows. Null gives the empty string, which is the root.
         /// </summary>
         public static String processPackageName(String packageName)
         {
             if (packageName == null) return "";
 
-            if (packageName.StartsWith("\\"))
+            string separator = Path.DirectorySeparatorChar.ToString();
+            if (packageName.StartsWith(separator))
             {
-                return packageName.Replace(".", "\\");
+                return packageName.Replace(".", separator);
             }
 
-            return "\\" + packageName.Replace(".", "\\");
+            return separator + packageName.Replace(".", separator);
         }
 
         /// <summary>

@@ -396,8 +396,8 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		DIAGRAMS_AREA = InDiagramShape,
 		DIAGRAM_WORKING_AREA = InDiagramShape,
 		DiagramArea = InDiagramShape,
-		DiagramActiveEditor = InDiagramShape,
-		DiagramInactiveEditor = InDiagramShape,
+		DiagramActiveEditor = InDiagramContextMenu, // (GenDoc only) offered on the diagram the active editor shows
+		DiagramInactiveEditor = InMainMenu, // (GenDoc only) offered with no diagram editor active: the IDE's Tools menu, where 032 lists the action
 		SELECTION = InDiagramShape,
 		GEOMETRICALLAY = InDiagramShape,
 		STRUCTURE = InDiagramShape,
