@@ -91,6 +91,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         public MainMenuService()
         {
             Add("FileMenu", "&File", "FileOpenItem", "&Open...");
+            Add("FileMenu", null, "FileSaveAllItem", "Save A&ll");
             Add("FileMenu", null, "FileCloseAllItem", "C&lose All");
             Add("FileMenu", null, "FileImportMDLItem", "Import Rational Rose (MDL) Model...");
             Add("FileMenu", null, "FileImportMDXItem", "Import XDE (MDX) Model...");

@@ -185,6 +185,7 @@ namespace Elrevia.Studio.Host
         private void WireIdeItems()
         {
             Wire("FileOpenItem", OpenFile, null);
+            Wire("FileSaveAllItem", SaveAll, null);
             Wire("FileImportMDLItem", delegate { Report(interop.RunMDLImport()); }, HasActiveProject);
             Wire("FileImportMDXItem", delegate { Report(interop.RunMDXImport()); }, HasActiveProject);
             Wire("EditFormatSourceItem", delegate { InEditor(interop.FormatSource); }, interop.IsFormatSourceVisible);
@@ -214,6 +215,14 @@ namespace Elrevia.Studio.Host
                 else
                     OpenEditor(file);
             }
+        }
+
+        /// <summary>File > Save All: every open module (units, projects, the project group) is written.</summary>
+        private static void SaveAll()
+        {
+            IOTAModuleServices modules = ElreviaIDE.ModuleServices;
+            for (int i = 0; i < modules.ModuleCount; i++)
+                modules.GetModule(i).Save(false, false);
         }
 
         private static bool HasActiveProject()
