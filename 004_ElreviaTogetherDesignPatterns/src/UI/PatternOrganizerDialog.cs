@@ -93,13 +93,13 @@ namespace Elrevia.Together.DesignPatterns.UI
 			switch (command)
 			{
 				case MenuCommands.AddSubfolder:
-					folder.CreateFolder(DPResources.GetString("$organizer_new_folder"), "");
+					folder.Paste(folder.CreateFolder(DPResources.GetString("$organizer_new_folder"), ""), null);
 					break;
 				case MenuCommands.AddPattern:
 					foreach (string upid in ChoosePatterns(null))
 					{
 						IPatternRegistryItem registryItem = PatternRegistryAccess.PatternRegistry.FindItem(upid);
-						folder.CreatePattern(registryItem == null ? upid : registryItem.Name, upid);
+						folder.Paste(folder.CreatePattern(registryItem == null ? upid : registryItem.Name, upid), null);
 					}
 					break;
 				case MenuCommands.CutItem:

@@ -98,8 +98,16 @@ namespace Elrevia.Together.DesignPatterns.UI.Templet
 				m_txtLog.Text = DPResources.GetString("$error_save_template_write", m_objHelper.FileName);
 				return false;
 			}
-			// The new templet joins the registry (and its shortcut tree) from the templets folder.
+			// The new templet joins the registry from the templets folder, and gets a shortcut at the
+			// top of the patterns tree so the pattern wizard offers it.
 			PatternRegistryAccess.PatternRegistry.Synchronize(false);
+			IPatternRegistryItem item = PatternRegistryAccess.PatternRegistry.FindItem(m_objHelper.GeneralData.UPID);
+			if (item != null && PatternRegistryAccess.ShortcutRegistry.Find(item.UPID) == null)
+			{
+				IPatternShortcutItem root = PatternRegistryAccess.ShortcutRegistry.Root;
+				root.Paste(root.CreatePattern(item.Name, item.UPID), null);
+				PatternRegistryAccess.ShortcutRegistry.Save();
+			}
 			return true;
 		}
 
