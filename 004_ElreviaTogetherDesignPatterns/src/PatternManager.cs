@@ -13,6 +13,7 @@ using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.DesignPatterns;
 using Elrevia.Together.OpenAPI3.DesignPatterns.Templet;
 using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Utils;
 
 namespace Elrevia.Together.DesignPatterns
 {
@@ -62,12 +63,13 @@ namespace Elrevia.Together.DesignPatterns
 
 		public bool CanCreateLinkByPattern(IPattern pattern, Element source, Element destination)
 		{
-			return CanApplyPatternToLink(pattern, source == null ? null : source.getParent(), source, destination);
+			// A link pattern is applied on its client: the link is made under the source element.
+			return CanApplyPatternToLink(pattern, ModelSearchHelper.GetEntity(source), source, destination);
 		}
 
 		public Element CreateLinkByPattern(IPattern pattern, Element source, Element destination)
 		{
-			return ApplyPatternToLink(pattern, source == null ? null : source.getParent(), source, destination);
+			return ApplyPatternToLink(pattern, ModelSearchHelper.GetEntity(source), source, destination);
 		}
 
 		public bool CanApplyPatternToNode(IPattern pattern, Entity container)
