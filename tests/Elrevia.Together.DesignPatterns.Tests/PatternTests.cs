@@ -1,0 +1,66 @@
+using System.Collections;
+using System.Linq;
+using System.Windows.Forms;
+using Elrevia.Together.DesignPatterns.Core.Pattern;
+using Elrevia.Together.DesignPatterns.Core.Templet;
+using Elrevia.Together.DesignPatterns.Model.Utils;
+using Elrevia.Together.DesignPatterns.UI;
+using Elrevia.Together.OpenAPI3.DesignPatterns;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Elrevia.Together.DesignPatterns.Tests
+{
+	public class PatternTests
+	{
+		private const string ClassWithSubclass = "{8E3B6C1A-4F2D-4B7E-9C1A-2D5F7E9A0B11}";
+
+		private readonly TestServices myServices = TestServices.Instance;
+
+		[Fact]
+		public void OrganizerListsTheShippedPatternsTree()
+		{
+			using (PatternOrganizerDialog dialog = new PatternOrganizerDialog())
+			{
+				TreeNode folder = dialog.Nodes.Cast<TreeNode>().Single(n => n.Text == "Patterns");
+				Assert.Equal(new[] { "Class with Subclass", "Inheritance", "Stub Implementation", "Create stub", "Create proxy" },
+					folder.Nodes.Cast<TreeNode>().Select(n => n.Text));
+			}
+		}
+
+		[Fact]
+		public void ManagerFindsTempletsThenSourceCodePatternsByTheirUpid()
+		{
+			IPatternManager manager = PatternManagerAccess.Manager;
+
+			Assert.IsType<TempletPattern>(manager.GetPattern(ClassWithSubclass));
+			Assert.IsType<CodeStub>(manager.GetPattern("Create stub"));
+			Assert.Null(manager.GetPattern("{00000000-0000-0000-0000-000000000000}"));
+		}
+
+		[Fact]
+		public void APatternIsRefusedOnAContainerItDoesNotApplyTo()
+		{
+			IPatternManager manager = PatternManagerAccess.Manager;
+			IPattern pattern = manager.GetPattern(ClassWithSubclass);
+			Entity iface = myServices.AddEntity("rc:Interface", "IShape");
+
+			Assert.False(manager.CanApplyPatternToNode(pattern, iface));
+			Assert.Null(manager.ApplyPatternToNode(pattern, iface));
+			IPatternError error = ((IEnumerable)pattern.GetProperties()[PatternProperty.OUTPUT_ERRORS]).Cast<IPatternError>().Single();
+			Assert.Contains("rc:Interface", error.Message);
+		}
+
+		[Fact]
+		public void SignaturesAreReadInUmlAndCFormAndMalformedOnesAreErrors()
+		{
+			Signature uml = new Signature(null, "Resize<T>(scale: Double): Boolean");
+			Assert.Equal(new[] { "Resize", "T", "scale: Double", "Boolean" }, new[] { uml.Name, uml.Template, uml.ParamsText, uml.Type });
+			Signature c = new Signature(null, "int Area(int side) where T : class");
+			Assert.Equal(new[] { "Area", "int", "T : class" }, new[] { c.Name, c.Type, c.Constraint });
+			Assert.True(new Signature(null, "Draw(").IsError);
+		}
+	}
+}

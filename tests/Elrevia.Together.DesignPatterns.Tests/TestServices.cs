@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Resources;
+using Elrevia.Together.DesignPatterns;
+using Elrevia.Together.InternalAPI.License;
+using Elrevia.Together.OpenAPI3.Config;
+using Elrevia.Together.OpenAPI3.DesignPatterns;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Resources;
+using Elrevia.Together.OpenAPI3.ServiceProvider;
+using Moq;
+
+namespace Elrevia.Together.DesignPatterns.Tests
+{
+	/// <summary>
+	/// The services the pattern code asks for: its strings, the pattern folders (the shipped
+	/// patterns beside the tests, a temporary user folder), the pattern manager as the plug-in
+	/// serves it, and a model that finds the elements the tests register.
+	/// </summary>
+	internal class TestServices : ServiceProvider
+	{
+		public static readonly TestServices Instance = new TestServices();
+
+		public readonly string UserFolder = Path.Combine(Path.GetTempPath(), "DesignPatternsTests" + Guid.NewGuid().ToString("N"));
+		private readonly Dictionary<Type, object> myServices = new Dictionary<Type, object>();
+		private readonly Dictionary<int, Element> myElements = new Dictionary<int, Element>();
+		private int myNextId = 1000;
+
+		private TestServices()
+		{
+			Directory.CreateDirectory(UserFolder);
+			ResourceManager strings = new ResourceManager("Elrevia.Together.DesignPatterns.Strings", typeof(PatternManager).Assembly);
+			Mock<IResProvider> provider = new Mock<IResProvider>();
+			provider.Setup(p => p.GetString(It.IsAny<string>())).Returns((string key) => strings.GetString(key));
+			Mock<IResManager> resManager = new Mock<IResManager>();
+			resManager.Setup(m => m.CallerResourceProvider()).Returns(provider.Object);
+			resManager.Setup(m => m.CoreResourceProvider()).Returns(provider.Object);
+			myServices[typeof(IResManager)] = resManager.Object;
+			Mock<IPluginConfig> config = new Mock<IPluginConfig>();
+			config.Setup(c => c.getDirectory(PluginConfigDirectory.PLUGIN_INTERNAL_DIR)).Returns(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "Patterns"));
+			config.Setup(c => c.getDirectory(PluginConfigDirectory.PLUGIN_USER_DIR)).Returns(UserFolder);
+			myServices[typeof(IPluginConfig)] = config.Object;
+			myServices[typeof(IPatternManager)] = new PatternManager();
+			Mock<OpenAPI3.Model.Elements.Model> model = new Mock<OpenAPI3.Model.Elements.Model>();
+			model.Setup(m => m.findElement(It.IsAny<int>())).Returns((int id) => myElements.ContainsKey(id) ? myElements[id] : null);
+			Mock<IModelAccessor> accessor = new Mock<IModelAccessor>();
+			accessor.Setup(a => a.Instance).Returns(model.Object);
+			myServices[typeof(IModelAccessor)] = accessor.Object;
+			// A licence manager that allows no feature, as the licence stand-in.
+			LicenseManagerAccess.LicenseManager = new Mock<ILicenseManager>().Object;
+		}
+
+		/// <summary>
+		/// An entity of the model with the registration class and name given.
+		/// </summary>
+		public Entity AddEntity(string registrationClass, string name)
+		{
+			int id = ++myNextId;
+			Mock<UniqueName> uniqueName = new Mock<UniqueName>();
+			uniqueName.Setup(n => n.getID()).Returns(id);
+			uniqueName.Setup(n => n.getMetaclass()).Returns(registrationClass);
+			Mock<Entity> entity = new Mock<Entity>();
+			entity.Setup(e => e.getUniqueName()).Returns(uniqueName.Object);
+			entity.Setup(e => e.getPropertyValue("$registrationClass")).Returns(registrationClass);
+			entity.Setup(e => e.getPropertyValue("$name")).Returns(name);
+			myElements[id] = entity.Object;
+			return entity.Object;
+		}
+
+		public override object GetService(Type serviceType)
+		{
+			object service;
+			if (myServices.TryGetValue(serviceType, out service))
+			{
+				return service;
+			}
+			if (!serviceType.IsInterface)
+			{
+				return null;
+			}
+			Mock mock = (Mock)Activator.CreateInstance(typeof(Mock<>).MakeGenericType(serviceType));
+			mock.DefaultValue = DefaultValue.Mock;
+			myServices[serviceType] = mock.Object;
+			return mock.Object;
+		}
+	}
+}
