@@ -1,12 +1,15 @@
 using System.Collections;
 using System.Linq;
 using System.Windows.Forms;
+using Elrevia.Together.DesignPatterns.Actions;
 using Elrevia.Together.DesignPatterns.Core.Pattern;
 using Elrevia.Together.DesignPatterns.Core.Templet;
 using Elrevia.Together.DesignPatterns.Model.Utils;
 using Elrevia.Together.DesignPatterns.UI;
+using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.DesignPatterns;
 using Elrevia.Together.OpenAPI3.Model.Elements;
+using Moq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -51,6 +54,18 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			Assert.Null(manager.ApplyPatternToNode(pattern, iface));
 			IPatternError error = ((IEnumerable)pattern.GetProperties()[PatternProperty.OUTPUT_ERRORS]).Cast<IPatternError>().Single();
 			Assert.Contains("rc:Interface", error.Message);
+		}
+
+		[Fact]
+		public void LinkByPatternStartsOnlyFromElementsALinkPatternAppliesTo()
+		{
+			LinkByPatternAction action = new LinkByPatternAction();
+			Mock<IActionContext> context = new Mock<IActionContext>();
+			context.Setup(c => c.DiagramRegistrationClass).Returns("Package Diagram");
+
+			Assert.True(action.CanAcceptSource(context.Object, myServices.AddEntity("rc:Class", "TShape")));
+			Assert.False(action.CanAcceptSource(context.Object, myServices.AddEntity("rc:Interface", "IShape")));
+			Assert.False(action.CanAcceptSource(context.Object, myServices.AddEntity("Pattern", "Observer")));
 		}
 
 		[Fact]

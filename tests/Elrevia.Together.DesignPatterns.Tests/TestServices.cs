@@ -30,6 +30,7 @@ namespace Elrevia.Together.DesignPatterns.Tests
 		private TestServices()
 		{
 			Directory.CreateDirectory(UserFolder);
+			AppDomain.CurrentDomain.ProcessExit += delegate { Directory.Delete(UserFolder, true); };
 			ResourceManager strings = new ResourceManager("Elrevia.Together.DesignPatterns.Strings", typeof(PatternManager).Assembly);
 			Mock<IResProvider> provider = new Mock<IResProvider>();
 			provider.Setup(p => p.GetString(It.IsAny<string>())).Returns((string key) => strings.GetString(key));
@@ -44,6 +45,10 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			myServices[typeof(IPatternManager)] = new PatternManager();
 			Mock<OpenAPI3.Model.Elements.Model> model = new Mock<OpenAPI3.Model.Elements.Model>();
 			model.Setup(m => m.findElement(It.IsAny<int>())).Returns((int id) => myElements.ContainsKey(id) ? myElements[id] : null);
+			// Every element can start a link, as a class's metadata says.
+			Mock<OpenAPI3.Model.Elements.MetaInfo> linking = new Mock<OpenAPI3.Model.Elements.MetaInfo>();
+			linking.Setup(m => m.OutgoingLinks).Returns(new[] { "rc:sc:GeneralizationLink" });
+			model.Setup(m => m.getMetaInfo(It.IsAny<Entity>())).Returns(linking.Object);
 			Mock<IModelAccessor> accessor = new Mock<IModelAccessor>();
 			accessor.Setup(a => a.Instance).Returns(model.Object);
 			myServices[typeof(IModelAccessor)] = accessor.Object;
@@ -54,7 +59,7 @@ namespace Elrevia.Together.DesignPatterns.Tests
 		/// <summary>
 		/// An entity of the model with the registration class and name given.
 		/// </summary>
-		public Entity AddEntity(string registrationClass, string name)
+		public Entity AddEntity(string registrationClass, string name, string language = "delphi")
 		{
 			int id = ++myNextId;
 			Mock<UniqueName> uniqueName = new Mock<UniqueName>();
@@ -64,6 +69,7 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			entity.Setup(e => e.getUniqueName()).Returns(uniqueName.Object);
 			entity.Setup(e => e.getPropertyValue("$registrationClass")).Returns(registrationClass);
 			entity.Setup(e => e.getPropertyValue("$name")).Returns(name);
+			entity.Setup(e => e.getPropertyValue("$language")).Returns(language);
 			myElements[id] = entity.Object;
 			return entity.Object;
 		}
