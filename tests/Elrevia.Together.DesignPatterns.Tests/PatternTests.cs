@@ -5,7 +5,10 @@ using Elrevia.Together.DesignPatterns.Actions;
 using Elrevia.Together.DesignPatterns.Core.Pattern;
 using Elrevia.Together.DesignPatterns.Core.Templet;
 using Elrevia.Together.DesignPatterns.Model.Utils;
+using Elrevia.Together.DesignPatterns.InternalAPI.Registry;
 using Elrevia.Together.DesignPatterns.UI;
+using Elrevia.Together.DesignPatterns.UI.Templet;
+using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.DesignPatterns;
 using Elrevia.Together.OpenAPI3.Model.Elements;
@@ -66,6 +69,33 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			Assert.True(action.CanAcceptSource(context.Object, myServices.AddEntity("rc:Class", "TShape")));
 			Assert.False(action.CanAcceptSource(context.Object, myServices.AddEntity("rc:Interface", "IShape")));
 			Assert.False(action.CanAcceptSource(context.Object, myServices.AddEntity("Pattern", "Observer")));
+		}
+
+		[Fact]
+		public void SaveAsTemplateWritesATempletThePatternWizardOffers()
+		{
+			Entity project = myServices.AddEntity("Project", "App");
+			Entity package = myServices.AddEntity("rc:Namespace", "Shapes", "delphi", project);
+			Entity shape = myServices.AddEntity("rc:Class", "TShape", "delphi", package);
+			Mock<ReferenceCollection> diagram = new Mock<ReferenceCollection> { DefaultValue = DefaultValue.Mock };
+			diagram.Setup(d => d.getPropertyValue("$registrationClass")).Returns("Package Diagram");
+			Mock<IElementEnumerator> subjects = new Mock<IElementEnumerator>();
+			subjects.SetupSequence(e => e.MoveNext()).Returns(true).Returns(false);
+			subjects.Setup(e => e.CurrentElement).Returns(shape);
+			Mock<IActionContext> context = new Mock<IActionContext> { DefaultValue = DefaultValue.Mock };
+			context.Setup(c => c.Diagram).Returns(diagram.Object);
+			context.Setup(c => c.GetSubjects()).Returns(subjects.Object);
+			context.Setup(c => c.SubjectCount).Returns(1);
+
+			using (CreateTempletWizard wizard = new CreateTempletWizard(context.Object))
+			{
+				Assert.True(wizard.Finish("Shape Copy", "ShapeCopy.xml", false));
+				Assert.Contains("@TShape", System.IO.File.ReadAllText(wizard.FileName));
+			}
+			IPatternShortcutItem shortcut = PatternRegistryAccess.ShortcutRegistry.Root.Items.Single(i => i.Name == "Shape Copy");
+			IPattern saved = PatternManagerAccess.Manager.GetPattern(shortcut.UPID);
+			Assert.IsType<TempletPattern>(saved);
+			Assert.True(PatternManagerAccess.Manager.CanApplyPatternToNode(saved, package));
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Resources;
@@ -7,6 +8,7 @@ using Elrevia.Together.InternalAPI.License;
 using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.OpenAPI3.DesignPatterns;
 using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Utils.Enums;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
 using Moq;
@@ -37,6 +39,7 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			Mock<IResManager> resManager = new Mock<IResManager>();
 			resManager.Setup(m => m.CallerResourceProvider()).Returns(provider.Object);
 			resManager.Setup(m => m.CoreResourceProvider()).Returns(provider.Object);
+			resManager.Setup(m => m.AssemblyResourceProvider(It.IsAny<System.Reflection.Assembly>())).Returns(provider.Object);
 			myServices[typeof(IResManager)] = resManager.Object;
 			Mock<IPluginConfig> config = new Mock<IPluginConfig>();
 			config.Setup(c => c.getDirectory(PluginConfigDirectory.PLUGIN_INTERNAL_DIR)).Returns(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "Patterns"));
@@ -52,6 +55,8 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			Mock<IModelAccessor> accessor = new Mock<IModelAccessor>();
 			accessor.Setup(a => a.Instance).Returns(model.Object);
 			myServices[typeof(IModelAccessor)] = accessor.Object;
+			// The hyperlink manager the templets' hyperlink statements use, as 014's module sets it.
+			new Elrevia.Together.HyperLinks.HyperlinkModule().OnLoad();
 			// A licence manager that allows no feature, as the licence stand-in.
 			LicenseManagerAccess.LicenseManager = new Mock<ILicenseManager>().Object;
 		}
@@ -61,11 +66,21 @@ namespace Elrevia.Together.DesignPatterns.Tests
 		/// </summary>
 		public Entity AddEntity(string registrationClass, string name, string language = "delphi")
 		{
+			return AddEntity(registrationClass, name, language, null);
+		}
+
+		/// <summary>
+		/// An entity under the parent given, as the model hands out a class of a package.
+		/// </summary>
+		public Entity AddEntity(string registrationClass, string name, string language, Entity parent)
+		{
 			int id = ++myNextId;
 			Mock<UniqueName> uniqueName = new Mock<UniqueName>();
 			uniqueName.Setup(n => n.getID()).Returns(id);
 			uniqueName.Setup(n => n.getMetaclass()).Returns(registrationClass);
-			Mock<Entity> entity = new Mock<Entity>();
+			Mock<Entity> entity = new Mock<Entity> { DefaultValue = DefaultValue.Mock };
+			entity.Setup(e => e.getParent()).Returns(parent);
+			entity.Setup(e => e.childEntities()).Returns(() => EnumerationConverter.CreateEntityEnumeration(new ArrayList()));
 			entity.Setup(e => e.getUniqueName()).Returns(uniqueName.Object);
 			entity.Setup(e => e.getPropertyValue("$registrationClass")).Returns(registrationClass);
 			entity.Setup(e => e.getPropertyValue("$name")).Returns(name);
