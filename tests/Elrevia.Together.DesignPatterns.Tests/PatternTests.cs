@@ -37,6 +37,50 @@ namespace Elrevia.Together.DesignPatterns.Tests
 		}
 
 		[Fact]
+		public void RegistryDialogListsTheRegisteredPatterns()
+		{
+			using (PatternRegistryDialog dialog = new PatternRegistryDialog(null))
+			{
+				dialog.Show();
+				Application.DoEvents();
+				ListView list = (ListView)dialog.Controls.Find("m_PatternListView", true).Single();
+				string[] names = list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+				Assert.Contains("Class with Subclass", names);
+				Assert.Contains("Inheritance", names);
+			}
+		}
+
+		[Fact]
+		public void SharedPatternRootsAddTheirPatternsAndTree()
+		{
+			string root = System.IO.Path.Combine(myServices.UserFolder, "shared");
+			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(root, "templets"));
+			string shipped = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Templates", "Patterns", "templets", "Design", "ClassWithSubclass.xml");
+			System.IO.File.WriteAllText(System.IO.Path.Combine(root, "templets", "Team.xml"),
+				System.IO.File.ReadAllText(shipped).Replace(ClassWithSubclass, "{6F1E0C22-9A4B-4C3D-8E5F-7A6B5C4D3E2F}").Replace("\"Class with Subclass\"", "\"Team Pattern\""));
+			System.IO.File.WriteAllText(System.IO.Path.Combine(root, "ShortcutRegistry.xml"),
+				"<shortcuts version=\"3.5\"><shortcut name=\"Team\" type=\"folder\" visible=\"y\">" +
+				"<shortcut name=\"Team Pattern\" type=\"shortcut\" upid=\"{6F1E0C22-9A4B-4C3D-8E5F-7A6B5C4D3E2F}\" visible=\"y\" /></shortcut></shortcuts>");
+			using (PatternOrganizerDialog organizer = new PatternOrganizerDialog())
+			{
+				try
+				{
+					organizer.SetSharedRoots(new[] { root });
+
+					using (SharedPatternsRoots roots = new SharedPatternsRoots())
+						Assert.Equal(new[] { root }, ((ListView)roots.Controls.Find("listRoots", true).Single()).Items.Cast<ListViewItem>().Select(i => i.Text));
+					TreeNode team = organizer.Nodes.Cast<TreeNode>().Single(n => n.Text == "Team");
+					Assert.Equal("Team Pattern", team.Nodes.Cast<TreeNode>().Single().Text);
+					Assert.IsType<TempletPattern>(PatternManagerAccess.Manager.GetPattern("{6F1E0C22-9A4B-4C3D-8E5F-7A6B5C4D3E2F}"));
+				}
+				finally
+				{
+					organizer.SetSharedRoots(new string[0]);
+				}
+			}
+		}
+
+		[Fact]
 		public void ManagerFindsTempletsThenSourceCodePatternsByTheirUpid()
 		{
 			IPatternManager manager = PatternManagerAccess.Manager;

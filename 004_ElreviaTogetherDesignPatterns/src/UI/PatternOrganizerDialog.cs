@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Elrevia.Together.DesignPatterns.Core.Registry;
+using Elrevia.Together.DesignPatterns.Gate;
 using Elrevia.Together.DesignPatterns.InternalAPI.Registry;
 
 namespace Elrevia.Together.DesignPatterns.UI
@@ -221,8 +222,23 @@ namespace Elrevia.Together.DesignPatterns.UI
 		{
 			using (SharedPatternsRoots dialog = new SharedPatternsRoots())
 			{
-				dialog.ShowDialog(this);
+				if (dialog.ShowDialog(this) == DialogResult.OK)
+				{
+					SetSharedRoots(dialog.Roots);
+				}
 			}
+		}
+
+		/// <summary>
+		/// Keeps the shared pattern roots and reads the patterns and the patterns tree again, so
+		/// the roots' templets and shortcuts join them.
+		/// </summary>
+		internal void SetSharedRoots(string[] roots)
+		{
+			FolderGate.GetInstance().SetSharedPatternHome(roots);
+			PatternRegistryAccess.PatternRegistry.Synchronize(true);
+			((PatternShortcutRegistry)Registry).Load();
+			FillTree();
 		}
 
 		private void OnExport(object sender, EventArgs e)
