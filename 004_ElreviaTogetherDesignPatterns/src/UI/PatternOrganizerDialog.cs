@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Elrevia.Together.DesignPatterns.Core.Registry;
+using Elrevia.Together.DesignPatterns.Gate;
 using Elrevia.Together.DesignPatterns.InternalAPI.Registry;
 
 namespace Elrevia.Together.DesignPatterns.UI
@@ -93,13 +94,13 @@ namespace Elrevia.Together.DesignPatterns.UI
 			switch (command)
 			{
 				case MenuCommands.AddSubfolder:
-					folder.CreateFolder(DPResources.GetString("$organizer_new_folder"), "");
+					folder.Paste(folder.CreateFolder(DPResources.GetString("$organizer_new_folder"), ""), null);
 					break;
 				case MenuCommands.AddPattern:
 					foreach (string upid in ChoosePatterns(null))
 					{
 						IPatternRegistryItem registryItem = PatternRegistryAccess.PatternRegistry.FindItem(upid);
-						folder.CreatePattern(registryItem == null ? upid : registryItem.Name, upid);
+						folder.Paste(folder.CreatePattern(registryItem == null ? upid : registryItem.Name, upid), null);
 					}
 					break;
 				case MenuCommands.CutItem:
@@ -221,8 +222,23 @@ namespace Elrevia.Together.DesignPatterns.UI
 		{
 			using (SharedPatternsRoots dialog = new SharedPatternsRoots())
 			{
-				dialog.ShowDialog(this);
+				if (dialog.ShowDialog(this) == DialogResult.OK)
+				{
+					SetSharedRoots(dialog.Roots);
+				}
 			}
+		}
+
+		/// <summary>
+		/// Keeps the shared pattern roots and reads the patterns and the patterns tree again, so
+		/// the roots' templets and shortcuts join them.
+		/// </summary>
+		internal void SetSharedRoots(string[] roots)
+		{
+			FolderGate.GetInstance().SetSharedPatternHome(roots);
+			PatternRegistryAccess.PatternRegistry.Synchronize(true);
+			((PatternShortcutRegistry)Registry).Load();
+			FillTree();
 		}
 
 		private void OnExport(object sender, EventArgs e)
