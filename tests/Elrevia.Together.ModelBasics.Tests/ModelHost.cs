@@ -92,6 +92,8 @@ namespace Elrevia.Together.ModelBasics.Tests
 			project.Setup(p => p.TGProject).Returns(tgProject.Object);
 			// a design project, as the IDE's project stand-in reports it
 			project.As<VFS.PlatformProject>().Setup(p => p.Language).Returns("design");
+			// the files of its model folder are the project's (a diagram file outside it is dropped)
+			project.As<VFS.PlatformProject>().Setup(p => p.Contains(It.IsAny<string>())).Returns(true);
 
 			Mock<IIdeProjectGroup> group = new Mock<IIdeProjectGroup>();
 			group.Setup(g => g.GetProject("P")).Returns(project.Object);

@@ -11,8 +11,6 @@ using Elrevia.Together.OpenAPI3.ServiceProvider;
 using Moq;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
 {
 	// The core's part: a service provider with an extension manager that keeps what is loaded; each

@@ -1,0 +1,199 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Elrevia.Together.Actions;
+using Elrevia.Together.Diagram.Basics.Actions;
+using Elrevia.Together.ModelBasics.Tests;
+using Elrevia.Together.OpenAPI3.Actions;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.ModuleManager;
+using Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider;
+using Elrevia.Together.OpenAPI3.Resources;
+using Moq;
+using Xunit;
+
+namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
+{
+	// 048's model host (a UML 2.0 design project) with this part's two modules loaded as the plugin
+	// manager loads them, and their actions in the action registry.
+	public class Interaction20Host : ModelHost
+	{
+		public readonly List<IExtensionProvider> Loaded = new List<IExtensionProvider>();
+		public readonly ActionRegistry Actions = new ActionRegistry();
+		IExtensionProviderManager myManager;
+		IActionContextCreator myContextCreator;
+		// the core's resources: an element's default name is its metaclass name
+		readonly IResManager myResources = Resources();
+
+		static IResManager Resources()
+		{
+			Mock<IResManager> resources = new Mock<IResManager> { DefaultValue = DefaultValue.Mock };
+			resources.Setup(m => m.GetStringResource("MetaclassName", It.IsAny<object[]>())).Returns<string, object[]>((kind, data) => (string)data[0]);
+			return resources.Object;
+		}
+
+		public Interaction20Host() : base("Elrevia.Together.UMLDiagrams20.DiagramInteraction")
+		{
+			Elrevia.Together.InternalAPI.License.LicenseManagerAccess.LicenseManager = new Mock<Elrevia.Together.InternalAPI.License.ILicenseManager>().Object;
+			foreach (IExtensionProvider provider in Loaded)
+				if (provider is IActionExtensionProvider)
+					foreach (IAction action in ((IActionExtensionProvider)provider).Actions)
+						Actions.AddAction(action);
+		}
+
+		public override object GetService(Type serviceType)
+		{
+			if (serviceType == typeof(IActionRegistry))
+				return Actions;
+			if (serviceType == typeof(IResManager))
+				return myResources;
+			if (serviceType == typeof(IActionContextCreator))
+				return myContextCreator ?? (myContextCreator = (IActionContextCreator)Activator.CreateInstance(typeof(ActionRegistry).Assembly.GetType("Elrevia.Together.Actions.Context.ActionContextCreator"), true));
+			if (serviceType == typeof(IExtensionProviderManager))
+			{
+				if (myManager == null)
+				{
+					IExtensionProviderManager manager = (IExtensionProviderManager)base.GetService(serviceType);
+					Mock<IExtensionProviderManager> recording = new Mock<IExtensionProviderManager>();
+					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider>())).Callback<IExtensionProvider>(p => { Loaded.Add(p); manager.Load(p); });
+					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider[]>())).Callback<IExtensionProvider[]>(ps => { Loaded.AddRange(ps); manager.Load(ps); });
+					recording.Setup(m => m.GetLoadedExtensions(It.IsAny<string>())).Returns<string>(t => manager.GetLoadedExtensions(t));
+					myManager = recording.Object;
+				}
+				return myManager;
+			}
+			return base.GetService(serviceType);
+		}
+	}
+
+	public class InteractionModelTests : IClassFixture<Interaction20Host>
+	{
+		readonly Model myModel = ModelAccess.getInstance();
+		readonly Interaction20Host myHost;
+
+		public InteractionModelTests(Interaction20Host host)
+		{
+			myHost = host;
+		}
+
+		Entity Project()
+		{
+			return myModel.childEntities().next();
+		}
+
+		ReferenceCollection CreateDiagram(string actionId, string name)
+		{
+			ActionContext context = new ActionContext();
+			context.SetParameter("$subject", Project());
+			Entity template = myModel.createEntityTemplate();
+			Hashtable properties = new Hashtable();
+			properties["$name"] = name;
+			template.setObjectPropertyValue("ElementProperties", properties);
+			context.SetParameter("$template", template);
+			BaseCreateDiagramAction action = (BaseCreateDiagramAction)myHost.Actions.GetAction(actionId);
+			Assert.True(action.IsApplicable(context));
+			Assert.True(action.Apply(context));
+			return (ReferenceCollection)action.CreatedEntity;
+		}
+
+		Reference CreateNode(string actionId, ReferenceCollection diagram, int x)
+		{
+			ActionContext context = new ActionContext();
+			context.SetParameter("$subject", diagram);
+			context.SetParameter("$diagram", diagram);
+			BaseCreateNodeAction action = (BaseCreateNodeAction)myHost.Actions.GetAction(actionId);
+			Assert.True(action.Apply(context));
+			return action.CreatedReference;
+		}
+
+		Reference CreateMessage(ReferenceCollection diagram, Reference source, Reference destination)
+		{
+			ActionContext context = new ActionContext();
+			context.SetParameter("$subject", diagram);
+			context.SetParameter("$diagram", diagram);
+			context.SetParameter("Source", source);
+			context.SetParameter("Destination", destination);
+			BaseCreateLinkAction action = (BaseCreateLinkAction)myHost.Actions.GetAction("$create_message");
+			Assert.True(action.CanApply(context));
+			action.Apply(context);
+			return action.CreatedReference;
+		}
+
+		static List<Entity> Children(Entity parent, string metaclass)
+		{
+			List<Entity> result = new List<Entity>();
+			EntityEnumeration children = parent.childEntities();
+			while (children.hasMoreElements())
+			{
+				Entity child = children.next();
+				if (metaclass.Equals(child.getUniqueName().getMetaclass()))
+					result.Add(child);
+			}
+			return result;
+		}
+
+		// A lifeline made on a new sequence diagram stands in the diagram's interaction and is shown
+		// on the diagram under the interaction's frame.
+		[Fact]
+		public void ALifelineIsMadeOnANewSequenceDiagram()
+		{
+			ReferenceCollection diagram = CreateDiagram("$create_sequence_diagram_20", "Orders");
+			Reference lifeline = CreateNode("$create_lifeline", diagram, 50);
+			Assert.NotNull(lifeline);
+			Assert.Equal("SD20_Lifeline", lifeline.getEntity().getUniqueName().getMetaclass());
+			Assert.Equal(Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils.InteractionModelHelper.GetInteraction(diagram), lifeline.getEntity().getParent());
+			Assert.Equal("SD20_Interaction", lifeline.getParentReference().getUniqueName().getMetaclass());
+		}
+
+		// A message between two lifelines is sent from an invocation on the sender and received by
+		// an execution on the receiver; each message has its own pair, numbered in its order.
+		[Fact]
+		public void MessagesBetweenTwoLifelinesGoFromInvocationsToExecutions()
+		{
+			ReferenceCollection diagram = CreateDiagram("$create_sequence_diagram_20", "Calls");
+			Reference client = CreateNode("$create_lifeline", diagram, 50);
+			Reference supplier = CreateNode("$create_lifeline", diagram, 250);
+			CreateMessage(diagram, client, supplier);
+			CreateMessage(diagram, client, supplier);
+
+			List<Entity> invocations = Children(client.getEntity(), "SD20_Int_InvocationSpecification");
+			Assert.Equal(2, invocations.Count);
+			Assert.Equal(2, Children(supplier.getEntity(), "SD20_ExecutionSpecification").Count);
+			for (int i = 0; i < 2; i++)
+			{
+				Link message = (Link)Children(invocations[i], "SD20_Message")[0];
+				Assert.Equal(invocations[i], message.Source);
+				Entity execution = (Entity)message.Destination;
+				Assert.Equal("SD20_ExecutionSpecification", execution.getUniqueName().getMetaclass());
+				Assert.Equal(supplier.getEntity(), execution.getParent());
+				Assert.Equal((i + 1).ToString(), ((PropertyMap)message).getPropertyValue("call_cachedSequenceNumber"));
+			}
+		}
+
+		// A message starts from a lifeline or an execution, not from an invocation; an execution
+		// receives only its own calls, so a message from another lifeline is refused there.
+		[Fact]
+		public void AMessageStartsOnALifelineAndAnExecutionTakesOnlyItsOwn()
+		{
+			ReferenceCollection diagram = CreateDiagram("$create_sequence_diagram_20", "Rules");
+			Reference client = CreateNode("$create_lifeline", diagram, 50);
+			Reference supplier = CreateNode("$create_lifeline", diagram, 250);
+			CreateMessage(diagram, client, supplier);
+			Entity invocation = Children(client.getEntity(), "SD20_Int_InvocationSpecification")[0];
+			Entity execution = Children(supplier.getEntity(), "SD20_ExecutionSpecification")[0];
+
+			ICreateElementAction message = (ICreateElementAction)myHost.Actions.GetAction("$create_message");
+			ActionContext context = new ActionContext();
+			context.SetParameter("$diagram", diagram);
+			Assert.True(message.CanAcceptSource(context, client.getEntity()));
+			Assert.False(message.CanAcceptSource(context, invocation));
+
+			context.SetParameter("Source", client.getEntity());
+			Assert.True(message.CanAcceptDestination(context, supplier.getEntity()));
+			Assert.False(message.CanAcceptDestination(context, execution));
+			context.SetParameter("Source", execution);
+			Assert.True(message.CanAcceptDestination(context, execution));
+		}
+	}
+}
