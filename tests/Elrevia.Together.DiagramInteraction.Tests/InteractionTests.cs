@@ -145,5 +145,107 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 				Assert.Equal("rc:" + kind[1] + " Diagram", RegistrationClass(diagram));
 			}
 		}
+			ReferenceCollection SequenceDiagram(string name)
+		{
+			ActionContext context = new ActionContext();
+			context.SetParameter("$subject", Project());
+			// the name the new-diagram dialog gives it
+			Entity template = myModel.createEntityTemplate();
+			Hashtable properties = new Hashtable();
+			properties["$name"] = name;
+			template.setObjectPropertyValue("ElementProperties", properties);
+			context.SetParameter("$template", template);
+			Elrevia.Together.Diagram.Basics.Actions.BaseCreateDiagramAction action = (Elrevia.Together.Diagram.Basics.Actions.BaseCreateDiagramAction)myHost.Actions.GetAction("$create_sequence_diagram");
+			Assert.True(action.Apply(context));
+			return (ReferenceCollection)action.CreatedEntity;
+		}
+
+		Reference CreateObject(ReferenceCollection diagram)
+		{
+			ActionContext context = new ActionContext();
+			context.SetParameter("$subject", diagram);
+			context.SetParameter("$diagram", diagram);
+			Elrevia.Together.Diagram.Basics.Actions.BaseCreateNodeAction action = (Elrevia.Together.Diagram.Basics.Actions.BaseCreateNodeAction)myHost.Actions.GetAction("&create_interaction_object");
+			Assert.True(action.Apply(context));
+			return action.CreatedReference;
+		}
+
+		ActionContext LinkContext(ReferenceCollection diagram, Reference source, Reference destination)
+		{
+			ActionContext context = new ActionContext();
+			context.SetParameter("$subject", diagram);
+			context.SetParameter("$diagram", diagram);
+			context.SetParameter("Source", source);
+			context.SetParameter("Destination", destination);
+			return context;
+		}
+
+		List<Entity> Messages(Entity obj)
+		{
+			List<Entity> messages = new List<Entity>();
+			EntityEnumeration activations = obj.childEntities();
+			while (activations.hasMoreElements())
+			{
+				EntityEnumeration children = activations.next().childEntities();
+				while (children.hasMoreElements())
+				{
+					Entity child = children.next();
+					if ("Message Link".Equals(child.getUniqueName().getMetaclass()))
+						messages.Add(child);
+				}
+			}
+			return messages;
+		}
+
+		// Two messages from one object to another are numbered in the order they are made; each
+		// starts an activation of its own on the sender and ends on an activation of the receiver.
+		[Fact]
+		public void MessagesBetweenTwoObjectsAreNumberedInTheirOrder()
+		{
+			ReferenceCollection diagram = SequenceDiagram("calls");
+			Reference client = CreateObject(diagram);
+			Reference supplier = CreateObject(diagram);
+			IAction message = myHost.Actions.GetAction("$diagram.interaction.tbx.create_message_link");
+			for (int i = 0; i < 2; i++)
+			{
+				ActionContext context = LinkContext(diagram, client, supplier);
+				Assert.True(message.CanApply(context));
+				message.Apply(context);
+			}
+
+			List<Entity> messages = Messages(client.getEntity());
+			Assert.Equal(2, messages.Count);
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.Equal((i + 1).ToString(), ((PropertyMap)messages[i]).getPropertyValue("@ChainNumber"));
+				Entity receiver = ((Link)messages[i]).Destination as Entity;
+				Assert.Equal("Activation", receiver.getUniqueName().getMetaclass());
+				Assert.Same(supplier.getEntity(), receiver.getParent());
+			}
+			Assert.NotSame(messages[0].getParent(), messages[1].getParent());
+		}
+
+		// A message from an object to itself calls a nested activation of that object; a return
+		// is refused where no message called the activation it would leave.
+		[Fact]
+		public void AMessageToItselfNestsAnActivationAndAReturnNeedsACall()
+		{
+			ReferenceCollection diagram = SequenceDiagram("self");
+			Reference client = CreateObject(diagram);
+			Reference supplier = CreateObject(diagram);
+
+			IAction self = myHost.Actions.GetAction("$diagram.interaction.tbx.create_self_message_link");
+			ActionContext context = LinkContext(diagram, client, client);
+			Assert.True(self.CanApply(context));
+			self.Apply(context);
+			Entity message = Messages(client.getEntity())[0];
+			Entity sender = ((Link)message).Source as Entity;
+			Entity receiver = ((Link)message).Destination as Entity;
+			Assert.Same(sender, receiver.getParent());
+			Assert.Same(client.getEntity(), sender.getParent());
+
+			IAction reply = myHost.Actions.GetAction("$diagram.interaction.tbx.create_return_message_link");
+			Assert.False(reply.CanApply(LinkContext(diagram, client, supplier)));
+		}
 	}
 }

@@ -142,7 +142,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
 			Reference lifeline = CreateNode("$create_lifeline", diagram, 50);
 			Assert.NotNull(lifeline);
 			Assert.Equal("SD20_Lifeline", lifeline.getEntity().getUniqueName().getMetaclass());
-			Assert.Equal(Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils.InteractionModelHelper.GetInteraction(diagram), lifeline.getEntity().getParent());
+			Assert.Same(Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils.InteractionModelHelper.GetInteraction(diagram), lifeline.getEntity().getParent());
 			Assert.Equal("SD20_Interaction", lifeline.getParentReference().getUniqueName().getMetaclass());
 		}
 
@@ -163,10 +163,10 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
 			for (int i = 0; i < 2; i++)
 			{
 				Link message = (Link)Children(invocations[i], "SD20_Message")[0];
-				Assert.Equal(invocations[i], message.Source);
+				Assert.Same(invocations[i], message.Source);
 				Entity execution = (Entity)message.Destination;
 				Assert.Equal("SD20_ExecutionSpecification", execution.getUniqueName().getMetaclass());
-				Assert.Equal(supplier.getEntity(), execution.getParent());
+				Assert.Same(supplier.getEntity(), execution.getParent());
 				Assert.Equal((i + 1).ToString(), ((PropertyMap)message).getPropertyValue("call_cachedSequenceNumber"));
 			}
 		}
