@@ -45,7 +45,7 @@ namespace Elrevia.Together.DrawingSurface
         INSETS = None,
         AUTO = None,
         CAN_FREE = ContainerFree,
-        SHOW_AS_COLLECTION = None,
+        SHOW_AS_COLLECTION = Virtual,
         MOS_AS_COLLECTION = None,
         LAYOUT_USE_MIN_SIZE = None,
         LAYOUT_EMPTY = None
