@@ -9,7 +9,11 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider;
+using Elrevia.Together.OpenAPI3.Notify;
 using Elrevia.Together.OpenAPI3.Resources;
+using Elrevia.Together.OpenAPI3.ServiceProvider;
+using Elrevia.Together.Diagram.Basics.Diagram;
+using Elrevia.Together.InternalAPI.Diagram;
 using Moq;
 using Xunit;
 
@@ -25,17 +29,34 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
 		IActionContextCreator myContextCreator;
 		// the core's resources: an element's default name is its metaclass name
 		readonly IResManager myResources = Resources();
+		readonly Dictionary<Type, object> myMore = new Dictionary<Type, object>();
 
 		static IResManager Resources()
 		{
 			Mock<IResManager> resources = new Mock<IResManager> { DefaultValue = DefaultValue.Mock };
 			resources.Setup(m => m.GetStringResource("MetaclassName", It.IsAny<object[]>())).Returns<string, object[]>((kind, data) => (string)data[0]);
+			// the core's images (blank), as the diagram's handles read them
+			Mock<IResProvider> core = new Mock<IResProvider> { DefaultValue = DefaultValue.Mock };
+			core.Setup(r => r.GetBitmap(It.IsAny<string>())).Returns(() => new System.Drawing.Bitmap(16, 16));
+			resources.Setup(m => m.CoreResourceProvider()).Returns(core.Object);
 			return resources.Object;
 		}
 
 		public Interaction20Host() : base("Elrevia.Together.UMLDiagrams20.DiagramInteraction")
 		{
 			Elrevia.Together.InternalAPI.License.LicenseManagerAccess.LicenseManager = new Mock<Elrevia.Together.InternalAPI.License.ILicenseManager>().Object;
+			// the diagram core's part (006), as its [assembly: TogetherService] line registers it, and
+			// the services it looks up; it reads the loaded diagram providers when the core says so
+			myMore[typeof(Elrevia.Together.InternalAPI.Undo.IUndoService)] = new Mock<Elrevia.Together.InternalAPI.Undo.IUndoService> { DefaultValue = DefaultValue.Mock }.Object;
+			myMore[typeof(Elrevia.Together.OpenAPI3.Selection.ISelectionManager)] = new Mock<Elrevia.Together.OpenAPI3.Selection.ISelectionManager>().Object;
+			myMore[typeof(Elrevia.Together.OpenAPI3.Actions.ToolBox.IToolboxManager)] = new Mock<Elrevia.Together.OpenAPI3.Actions.ToolBox.IToolboxManager>().Object;
+			foreach (TogetherServiceAttribute service in typeof(Elrevia.Together.Diagram.Core.DiagramManager).Assembly.GetCustomAttributes(typeof(TogetherServiceAttribute), false))
+			{
+				object implementer = Activator.CreateInstance(service.Description.ImplementerType);
+				foreach (Type t in service.Interfaces)
+					myMore[t] = implementer;
+			}
+			Send(EVENT_CATEGORY.EC_EXTENSIONPROVIDER, EXTENSION_PROVIDER_EVENTS.EP_EXTENSIONS_LOADED);
 			foreach (IExtensionProvider provider in Loaded)
 				if (provider is IActionExtensionProvider)
 					foreach (IAction action in ((IActionExtensionProvider)provider).Actions)
@@ -48,6 +69,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
 				return Actions;
 			if (serviceType == typeof(IResManager))
 				return myResources;
+			if (myMore.ContainsKey(serviceType))
+				return myMore[serviceType];
 			if (serviceType == typeof(IActionContextCreator))
 				return myContextCreator ?? (myContextCreator = (IActionContextCreator)Activator.CreateInstance(typeof(ActionRegistry).Assembly.GetType("Elrevia.Together.Actions.Context.ActionContextCreator"), true));
 			if (serviceType == typeof(IExtensionProviderManager))
@@ -58,7 +81,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
 					Mock<IExtensionProviderManager> recording = new Mock<IExtensionProviderManager>();
 					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider>())).Callback<IExtensionProvider>(p => { Loaded.Add(p); manager.Load(p); });
 					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider[]>())).Callback<IExtensionProvider[]>(ps => { Loaded.AddRange(ps); manager.Load(ps); });
-					recording.Setup(m => m.GetLoadedExtensions(It.IsAny<string>())).Returns<string>(t => manager.GetLoadedExtensions(t));
+					recording.Setup(m => m.GetLoadedExtensions(It.IsAny<string>())).Returns<string>(t => t == "Module.ExtType.Diagram" ? Loaded.FindAll(p => p.Type == t).GetEnumerator() : manager.GetLoadedExtensions(t));
 					myManager = recording.Object;
 				}
 				return myManager;
@@ -194,6 +217,58 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
 			Assert.False(message.CanAcceptDestination(context, execution));
 			context.SetParameter("Source", execution);
 			Assert.True(message.CanAcceptDestination(context, execution));
+		}
+	
+		// The diagram opened as the IDE opens its file: the document builds the drawing, whose
+		// sequence layout places what the actions add.
+		IDiagramDrawing Open(ReferenceCollection diagram)
+		{
+			string file = null;
+			foreach (string f in System.IO.Directory.GetFiles(myHost.Folder, "*.txvSequenceDiagram20", System.IO.SearchOption.AllDirectories))
+				if (diagram.getUniqueName().getUin() == Elrevia.Together.DesignModel.DSModel.DesignModelAccess.Model.GetDiagramUin(f))
+					file = f;
+			IDiagramDocumentManager documents = (IDiagramDocumentManager)ServiceProvider.Instance.GetService(typeof(IDiagramDocumentManager));
+			IDiagramDocument document = documents.getDocument(file, true);
+			document.GetControl();
+			document.GetType().GetMethod("OnGotFocus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(document, null);
+			return DiagramDrawingManagerAccess.Manager.getDiagram(diagram);
+		}
+
+		static System.Drawing.Rectangle Bounds(IDiagramDrawing drawing, Element element)
+		{
+			Reference reference = element as Reference;
+			Elrevia.Together.DrawingSurface.Shapes.Shape shape = (Elrevia.Together.DrawingSurface.Shapes.Shape)drawing.getDiagramElement(reference.getUniqueName().getID());
+			return new System.Drawing.Rectangle(shape.Location, shape.Size);
+		}
+
+		// On an open sequence diagram the layout places lifelines side by side and the messages
+		// between them top to bottom in their order, each from its invocation on the sender's line
+		// to its execution on the receiver's, at one height.
+		[Fact]
+		public void TheLayoutPlacesLifelinesSideBySideAndMessagesTopToBottom()
+		{
+			ReferenceCollection diagram = CreateDiagram("$create_sequence_diagram_20", "Layout");
+			IDiagramDrawing drawing = Open(diagram);
+			Reference client = CreateNode("$create_lifeline", diagram, 50);
+			Reference supplier = CreateNode("$create_lifeline", diagram, 250);
+			CreateMessage(diagram, client, supplier);
+			CreateMessage(diagram, supplier, client);
+
+			System.Drawing.Rectangle left = Bounds(drawing, client);
+			System.Drawing.Rectangle right = Bounds(drawing, supplier);
+			Assert.True(left.Right < right.Left);
+			List<Entity> invocations = Children(client.getEntity(), "SD20_Int_InvocationSpecification");
+			invocations.AddRange(Children(supplier.getEntity(), "SD20_Int_InvocationSpecification"));
+			int previous = 0;
+			foreach (Entity invocation in invocations)
+			{
+				Link message = (Link)Children(invocation, "SD20_Message")[0];
+				System.Drawing.Rectangle send = Bounds(drawing, diagram.FindReferenceForOrigin(invocation));
+				System.Drawing.Rectangle receive = Bounds(drawing, diagram.FindReferenceForOrigin((Entity)message.Destination));
+				Assert.True(send.Top > previous);
+				Assert.Equal(send.Top, receive.Top);
+				previous = send.Top;
+			}
 		}
 	}
 }
