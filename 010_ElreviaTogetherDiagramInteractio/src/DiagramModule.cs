@@ -277,7 +277,7 @@ namespace Elrevia.Together.DiagramInteraction
       dprov.addViewmap("Object", "rc:Sequence Diagram", new ObjectViewmap());
       // Same as the previous entry plus a further "rc:Sequence Diagram" qualifier, so this is the
       // narrower of the two registrations for an object in a sequence diagram.
-      dprov.addViewmap("Object", "rc:Sequence Diagram", "rc:Sequence Diagram", new SequenceObjectViewmap());
+      dprov.addViewmap("Object", "rc:Sequence Diagram", null, "rc:Sequence Diagram", new SequenceObjectViewmap());
       dprov.addViewmap("Object", "rc:Collaboration Diagram", new CollaborationObjectViewmap());
       dprov.addViewmap("Message Link", new MessageLinkViewmap());
       dprov.addViewmap("Collaboration Link", new CollaborationLinkViewmap());
