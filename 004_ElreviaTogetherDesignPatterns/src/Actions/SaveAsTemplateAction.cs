@@ -45,8 +45,6 @@ namespace Elrevia.Together.DesignPatterns.Actions
          retVal.Id = "$save_as_template";
          retVal.Kind = ActionKind.Create;
          retVal.UseAreas.Add( ActionUseArea.Popup );
-         // The diagram's context menu, where the selected elements are the subjects.
-         retVal.UseAreas.Add( ActionUseArea.ContextualMenu );
 
          // The diagrams and subject kinds come from pattern meta info, so supporting a new
          // metaclass needs no change here.

@@ -280,7 +280,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		WORKSPACE = InMainMenu,
 		ANALYSIS_DIAG_MENU = InMainMenu,
 		PREFERENCES_ACTION_AREA = InMainMenu,
-		Popup = 1024, // a popup of its own (the diagram filter of ActionCache), so neither context menu is narrowed to actions that list its diagram
+		Popup = InDiagramContextMenu | InModelViewContextMenu, // both context menus; no menu asks for both at once, so ActionCache's diagram filter narrows neither
 		ContextMenu = InDiagramContextMenu,
 		POPUP_MENU = InDiagramContextMenu,
 		PopupMenu = InDiagramContextMenu,

@@ -37,9 +37,6 @@ namespace Elrevia.Together.Refactoring.Manager.Actions
 			ret.Kind = ActionKind.Secondary;
 			ret.UIDescriptor = uiDescriptor;
 			ret.UseAreas.Add(ActionUseArea.Popup);
-			// the context menus of the model view and the diagram (Popup is an area of its own)
-			ret.UseAreas.Add(ActionUseArea.Treeview);
-			ret.UseAreas.Add(ActionUseArea.ContextMenu);
 			ret.UseAreas.Add(ActionUseArea.ActiveWindow);
 			ret.UseAreas.Add(ActionUseArea.MainMenu);
 			ret.Subjects.Add("rc:Class");
