@@ -342,8 +342,9 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             if (editor != null)
                 return editor.CreateWriter();
             fileName = DiskName(fileName);
-            byte[] original = File.Exists(fileName) ? Encoding.UTF8.GetBytes(File.ReadAllText(fileName)) : new byte[0];
-            return new FileWriter(original, 0, delegate(byte[] bytes) { File.WriteAllBytes(fileName, bytes); });
+            string text = File.Exists(fileName) ? File.ReadAllText(fileName) : string.Empty;
+            // a file not open in an editor is written through a buffer too: its last line break stays
+            return new FileWriter(Encoding.UTF8.GetBytes(text), text.EndsWith("\r\n") ? 2 : text.EndsWith("\n") ? 1 : 0, delegate(byte[] bytes) { File.WriteAllBytes(fileName, bytes); });
         }
     }
 }
