@@ -13,7 +13,7 @@ namespace Elrevia.SCI.Impl.Delphi
     class DelphiUnitClass : DelphiClassB, IUnitClass
     {
         internal DelphiUnitClass(SourceFile file, SourceObject owner)
-            : base(SciElementKind.CLASS, file, owner)
+            : base(SciElementKind.UnitClass, file, owner)
         {
         }
 

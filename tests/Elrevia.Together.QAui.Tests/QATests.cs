@@ -185,6 +185,28 @@ namespace Elrevia.Together.QAui.Tests
 		}
 
 		[Fact]
+		public void LinesOfCodeOfAUnitCountItsClassesOnce()
+		{
+			// The selection the dialog offers for a unit: its globals class and its classes.
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1);
+			SciClass shape = project.FindClass("Unit1.shape");
+			List<object> selection = shape.ContainingNamespace.Classes.Cast<object>().ToList();
+			IStaticAnalyzer engine = Engine(false);
+			AuditItem root = Root(engine, "Metric");
+			FactoryMetricModel factory = new FactoryMetricModel(root, true);
+			MetricRunModel run = new MetricRunModel(engine, factory.Listener, root, selection, "", "delphi", null);
+			Assert.True(run.init());
+			run.Start(new[] { Analyzer(root, "LOC") });
+			MetricViewTable view = new MetricViewTable(run);
+			view.OnExpandFilter(true);
+			string[] rows = Rows(view);
+
+			// The globals class holds no routine: the unit's lines are its class's, not the whole file again.
+			Func<string, string> value = name => rows.First(r => r.StartsWith(name + "=")).Substring(name.Length + 1);
+			Assert.Equal(value("Unit1.shape"), value("Unit1"));
+		}
+
+		[Fact]
 		public void RunWithoutAProjectInTheSelectionStopsAtInit()
 		{
 			IStaticAnalyzer engine = Engine(true);
