@@ -57,6 +57,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     break;
                 case SCI.SciElementKind.Function:
                 case SCI.SciElementKind.Constructor:
+                case SCI.SciElementKind.Destructor:
                     result = new DelphiMethod(kind, file, owner);
                     break;
                 case SCI.SciElementKind.UnitInitialization:
