@@ -734,7 +734,7 @@ namespace Elrevia.Together.ModelPerformers.Children
 			// don't continue creating model elements from generated code 
 			//Service methods for Cpp templates; Default constructors for MSIL classes, etc ...
 					|| ((member is SciCompoundMember)
-							&& (member.Kind == SciElementKind.ATTRIBUTE
+							&& (member.Kind == SciElementKind.PROPERTY
 							|| member.Kind == SciElementKind.CONSTRUCTOR
 							|| member.Kind == SciElementKind.ENUM_CONSTANT))
 
