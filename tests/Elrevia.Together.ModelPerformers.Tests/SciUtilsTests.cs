@@ -66,5 +66,22 @@ namespace Elrevia.Together.ModelPerformers.Tests
             Assert.Equal("Class", descriptor.getMetaclass());
             Assert.Equal("TShape", descriptor.getName());
         }
+
+        private class ClassMembers : Elrevia.Together.ModelPerformers.Children.ClassChildNodesPerformer
+        {
+            public bool Lists(SciMember member) { return !isSkipRequiredForMember(member); }
+        }
+
+        [Fact]
+        public void AClassListsItsFieldsMethodsAndPropertiesAsModelChildren()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("  public\r\n",
+                "  private\r\n    FTag: Integer;\r\n  public\r\n    property Tag: Integer read FTag;\r\n"));
+            ClassMembers children = new ClassMembers();
+
+            string[] listed = project.FindClass("Unit1.TShape").Members.Cast<SciMember>().Where(children.Lists).Select(m => m.Name).ToArray();
+
+            Assert.Equal(new[] { "Draw", "FTag", "Tag" }, listed.OrderBy(n => n, System.StringComparer.Ordinal).ToArray());
+        }
     }
 }
