@@ -197,7 +197,6 @@ namespace Elrevia.Delphi
 			ResourceSection,
 			Sequence,
 			StatementList,
-			SystemUnit,
 			TypeDeclaration,
 			Tuple,
 			TypeParameterItem,
@@ -225,7 +224,7 @@ namespace Elrevia.Delphi
 			// Spellings of the same kinds used across the code
 			ReturnSpec = ReturnType,
 			read = Read, write = Write, classStaticMethod = Method, librarySource = Library, sectionDeclaration = TypeSection,
-			UNIT = Unit, unit = Unit, UnitNode = Unit,
+			UNIT = Unit, unit = Unit, UnitNode = Unit, SystemUnit = Unit,
 			PROGRAM = Program, program = Program,
 			LIBRARY = Library, library = Library,
 			PACKAGE = Package,
