@@ -24,7 +24,7 @@ namespace Elrevia.SCI
         MODEL = 3,
         psI_PROJECT_KIND_VS_SOLUTION = 4,
         INetLibrary = Library,
-        SCI_PROJECT = Project, SciProjectKind_Source = Project, SciProjectKind_Library = Library, USED = Library, ExternalImports = Library
+        SCI_PROJECT = Library, SciProjectKind_Source = Project, SciProjectKind_Library = Library, USED = Library, ExternalImports = Library
     }
 
     /// <summary>
