@@ -81,6 +81,9 @@ namespace Elrevia.Together.ModelBasics.Tests
 			Send(EVENT_CATEGORY.ModelEvents, MODEL_EVENTS.PersistenceInitialized);
 		}
 
+		// the project's UML version (its profile)
+		protected virtual UMLVersion Version { get { return UMLVersion.UML20; } }
+
 		IIdeProjectManager ProjectManager()
 		{
 			Mock<IIdeProject> project = new Mock<IIdeProject>();
@@ -88,7 +91,7 @@ namespace Elrevia.Together.ModelBasics.Tests
 			project.Setup(p => p.ModelSupportPath).Returns(Folder);
 			project.Setup(p => p.Folder).Returns(Folder);
 			Mock<ITGProject> tgProject = new Mock<ITGProject>();
-			tgProject.Setup(p => p.UMLVersion).Returns(UMLVersion.UML20);
+			tgProject.Setup(p => p.UMLVersion).Returns(Version);
 			project.Setup(p => p.TGProject).Returns(tgProject.Object);
 			// a design project, as the IDE's project stand-in reports it
 			project.As<VFS.PlatformProject>().Setup(p => p.Language).Returns("design");

@@ -22,7 +22,6 @@ using Elrevia.Together.XMIExchange.elements;
 using Elrevia.Together.XMIExchange.util;
 using Elrevia.Together.XMIExchange.Wizards;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Elrevia.Together.XMIExchange.Tests
 {

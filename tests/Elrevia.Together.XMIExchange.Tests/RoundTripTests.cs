@@ -1,0 +1,163 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Resources;
+using Elrevia.Together.ModelBasics.Tests;
+using Elrevia.Together.OpenAPI3.IDECore.Output;
+using Elrevia.Together.OpenAPI3.IDECore.Progress;
+using Elrevia.Together.OpenAPI3.IDECore.Project;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Utils;
+using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.ModuleManager;
+using Elrevia.Together.OpenAPI3.Resources;
+using Elrevia.Together.XMIExchange.util;
+using Elrevia.Together.XMIExchange.Wizards;
+using Moq;
+using Xunit;
+
+namespace Elrevia.Together.XMIExchange.Tests
+{
+	// 048's model host on a UML 1.5 design project with the UML 1.x class diagram's elements (026), and this part
+	// loaded as the plugin manager loads it; the output pane and the part's strings as the IDE gives them.
+	public class XMIHost : ModelHost
+	{
+		public readonly Mock<IIdeOutputPane> Pane = new Mock<IIdeOutputPane>();
+		readonly Dictionary<Type, object> myServices = new Dictionary<Type, object>();
+
+		static XMIHost()
+		{
+			// The core sets the licence manager; this one allows nothing.
+			Elrevia.Together.InternalAPI.License.LicenseManagerAccess.LicenseManager = new Mock<Elrevia.Together.InternalAPI.License.ILicenseManager>().Object;
+		}
+
+		public XMIHost() : base("Elrevia.Together.DiagramClass", "Elrevia.Together.UMLDiagrams1x")
+		{
+			Mock<IIdeOutput> output = new Mock<IIdeOutput>();
+			output.Setup(o => o.Add(It.IsAny<string>())).Returns(Pane.Object);
+			myServices[typeof(IIdeOutput)] = output.Object;
+			Mock<IIdeProgressIndicator> progress = new Mock<IIdeProgressIndicator>();
+			progress.Setup(p => p.Start(It.IsAny<bool>(), It.IsAny<int>(), It.IsAny<string>())).Returns(new Mock<IIdeProgress>().Object);
+			myServices[typeof(IIdeProgressIndicator)] = progress.Object;
+			// this part's strings; other parts' texts read as their keys
+			Mock<IResProvider> provider = new Mock<IResProvider>();
+			provider.Setup(p => p.GetString(It.IsAny<string>())).Returns((string key) => Services.Strings.GetString(key) ?? key);
+			Mock<IResManager> resources = new Mock<IResManager> { DefaultValue = DefaultValue.Mock };
+			resources.Setup(r => r.CallerResourceProvider()).Returns(provider.Object);
+			resources.Setup(r => r.CoreResourceProvider()).Returns(new Mock<IResProvider>().Object);
+			resources.Setup(r => r.GetStringResource("MetaclassName", It.IsAny<object[]>())).Returns((string t, object[] data) => "" + data[0]);
+			myServices[typeof(IResManager)] = resources.Object;
+			// the exchange's providers are read when the extension manager announces its registry
+			myServices[typeof(IExtensionProviderManager)] = new Extensions();
+			new XMIModule().OnLoad();
+		}
+
+		protected override UMLVersion Version { get { return UMLVersion.UML15; } }
+
+		public override object GetService(Type serviceType)
+		{
+			object service;
+			return myServices.TryGetValue(serviceType, out service) ? service : base.GetService(serviceType);
+		}
+	}
+
+	// A project's classes and links exported to XMI through the export command and read back by the
+	// import command into the project emptied of them.
+	public class RoundTripTests : IDisposable
+	{
+		readonly XMIHost myHost = new XMIHost();
+		readonly Model myModel = ModelAccess.getInstance();
+
+		public void Dispose()
+		{
+			Renamer.releaseRenames();
+			InterchangeUtils.setImportData(null);
+			InterchangeUtils.setExportData(null);
+			myHost.Dispose();
+		}
+
+		Entity Project()
+		{
+			return myModel.childEntities().next();
+		}
+
+		Entity Create(Entity parent, string regClass, string name)
+		{
+			Entity created = parent.createChildEntity(regClass, myModel.createEntityTemplate());
+			created.setPropertyValue("$name", name);
+			return created;
+		}
+
+		static Entity Link(Entity source, string regClass, Entity destination)
+		{
+			return source.createChildEntity(regClass, TemplateHelper.CreateTemplateForLink(source, destination));
+		}
+
+		static List<Entity> Children(Entity parent)
+		{
+			List<Entity> children = new List<Entity>();
+			EntityEnumeration e = parent.childEntities();
+			while (e.hasMoreElements())
+				children.Add(e.next());
+			return children;
+		}
+
+		static Entity Named(Entity parent, string name)
+		{
+			return Children(parent).SingleOrDefault(c => c.getPropertyValue("$name") == name);
+		}
+
+		static Link LinkTo(Entity source, string metaclass, Entity destination)
+		{
+			return Children(source).SingleOrDefault(l => l.getUniqueName().getMetaclass() == metaclass && l is Link && ((Link)l).Destination == destination) as Link;
+		}
+
+		[Fact]
+		public void ClassesWithAnAssociationAndAGeneralizationComeBackFromTheirExport()
+		{
+			Entity project = Project();
+			Entity order = Create(project, "rc:design:Class", "Order");
+			Entity customer = Create(project, "rc:design:Class", "Customer");
+			Entity special = Create(project, "rc:design:Class", "SpecialOrder");
+			Link(order, "rc:design:AssociationLink", customer);
+			Link(special, "rc:design:GeneralizationLink", order);
+			// the classes drawn on the project's class diagram, as the ones created there
+			ReferenceCollection diagram = project.childReferenceCollections().next();
+			foreach (Entity c in new[] { order, customer, special })
+				diagram.addReference(c, myModel.createReferenceTemplate());
+			string file = Path.Combine(myHost.Folder, "model.xml");
+
+			XMIExportData export = new XMIExportData();
+			export.setProject(project);
+			export.setFileName(file);
+			InterchangeUtils.setExportData(export);
+			new XMIExportCommand().Execute();
+			InterchangeUtils.setExportData(null);
+
+			string text = File.ReadAllText(file);
+			foreach (string name in new[] { "Order", "Customer", "SpecialOrder" })
+				Assert.Contains("<UML:Class xmi.id = 'S.", text.Substring(text.IndexOf("name = '" + name + "'") - 40));
+			Assert.Contains("<UML:Association ", text);
+			Assert.Contains("<UML:Generalization ", text);
+
+			// the project emptied, the file read back into it
+			foreach (Entity c in new[] { order, customer, special })
+				c.delete();
+			Assert.Empty(Children(project));
+			XMIImportData import = new XMIImportData();
+			import.setProject(project);
+			import.setFileName(file);
+			InterchangeUtils.setImportData(import);
+			new XMIImportCommand().Execute();
+
+			Entity newOrder = Named(project, "Order");
+			Entity newCustomer = Named(project, "Customer");
+			Entity newSpecial = Named(project, "SpecialOrder");
+			Assert.All(new[] { newOrder, newCustomer, newSpecial }, c => Assert.Equal("Class", c.getUniqueName().getMetaclass()));
+			Assert.NotNull(LinkTo(newOrder, "Association Link", newCustomer));
+			Assert.NotNull(LinkTo(newSpecial, "Generalization Link", newOrder));
+		}
+	}
+}
