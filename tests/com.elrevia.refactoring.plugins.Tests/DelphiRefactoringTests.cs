@@ -301,6 +301,29 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Introduce Variable on a selected expression: a local variable of the expression's type
+		/// (a type of the unit) takes its value and the expression's place.
+		/// </summary>
+		[Fact]
+		public void IntroduceVariableTakesTheSelectedExpression()
+		{
+			string unit = Unit1.Replace("  Result := Scale * Scale;", "  Result := FColor * 2.5;");
+			SciProject project = open(unit);
+			SciFile source = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
+			int at = unit.IndexOf("FColor * 2.5");
+
+			IAction action = new com.elrevia.refactoring.plugins.introduce.IntroduceVariable().getAction(new RefactoringInvocationContext(source, at, at + "FColor * 2.5".Length));
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.introduce.IntroduceVariableParameters)p).Name = "Size";
+			action.actionPerformed();
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("Size: TColor;", text);
+			Assert.Contains("Size := FColor * 2.5;", text);
+			Assert.Contains("Result := Size;", text);
+		}
+
+		/// <summary>
 		/// Introduce Field on a local variable: the variable becomes a private field of the
 		/// class, its uses stay under the field's name and its declaration leaves the routine.
 		/// </summary>
