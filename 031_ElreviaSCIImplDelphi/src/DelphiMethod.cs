@@ -871,8 +871,8 @@ namespace Elrevia.SCI.Impl.Delphi
       MethodNode mn1 = (MethodNode)n;
 
       MethodNode mn2 = GetDefinitionNode();
-      // The list is replaced only when the declaration already has parentheses. A declaration
-      // without a parameter list is left unchanged.
+      // A declaration with parentheses has its list replaced; one without takes the list after
+      // its name, and so does its implementation.
       if (mn1.parms != null && mn1.parms.kind != Node.Kind.nkNoParmList)
       {
         fu.Replace(mn1.parms.startLoc, mn1.parms.endLoc, text);
@@ -880,6 +880,12 @@ namespace Elrevia.SCI.Impl.Delphi
         {
           fu.Replace(mn2.parms.startLoc, mn2.parms.endLoc, text);
         }
+      }
+      else
+      {
+        fu.Replace(mn1.name.endLoc, mn1.name.endLoc, text);
+        if (mn2 != null && mn2 != mn1 && mn2.parms == null)
+          fu.Replace(mn2.name.endLoc, mn2.name.endLoc, text);
       }
     }
 

@@ -419,6 +419,32 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Change Parameters on a method declared without parentheses: the declaration and the
+		/// implementation take a parameter list after the method's name.
+		/// </summary>
+		[Fact]
+		public void ChangeParametersGivesAMethodWithoutParenthesesAList()
+		{
+			string unit = Unit1.Replace("procedure TCircle.Grow;\r\nbegin\r\n", "procedure TCircle.Grow;\r\nbegin\r\n  Draw;\r\n");
+			SciProject project = open(unit);
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.changesign.ChangeSignatureParameters)p).ParametersInfos.insert(0, "Integer", "Times", "2");
+
+			run(new com.elrevia.refactoring.plugins.changesign.ChangeParameters(), member(project, "TShape", "Draw"));
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("procedure Draw(Times: Integer);", text);
+			Assert.Contains("procedure TShape.Draw(Times: Integer);", text);
+			Assert.True(text.Contains("  Draw(2);"), text);
+		}
+
+		/// <summary>
 		/// Change Parameters refuses a new parameter under the name of one the method has: the
 		/// worker reports it as fatal and the unit stays as it was.
 		/// </summary>
