@@ -282,10 +282,12 @@ namespace Elrevia.Together.ModelView
 				bool allowed = true;
 				foreach (IAction action in Elrevia.Together.OpenAPI3.Actions.ActionsAccess.ActionRegistry.GetActions((int)Keys.F2, ActionUseArea.Treeview))
 				{
-					// The context is created with its boolean argument set to true, unlike
-					// CreateContext, so it is built from the creator's current state rather than
-					// from an explicit list of subjects.
-					IActionContext context = Elrevia.Together.OpenAPI3.Actions.ActionsAccess.ContextCreator.CreateContext(ActionUseArea.Treeview, true);
+					// The subject is the node being edited: the edit box may have taken the focus,
+					// and with it the tree's selection context, before this runs.
+					IModelTreeNode edited = e.Node as IModelTreeNode;
+					IActionContext context = edited != null
+						? Elrevia.Together.OpenAPI3.Actions.ActionsAccess.ContextCreator.CreateContext(ActionUseArea.Treeview, edited.ModelElement)
+						: Elrevia.Together.OpenAPI3.Actions.ActionsAccess.ContextCreator.CreateContext(ActionUseArea.Treeview, true);
 					if (action.IsApplicable(context) && action.CanApply(context))
 					{
 						// A rename action that applies but has no subject stops the search and
