@@ -164,6 +164,43 @@ namespace Elrevia.Together.ModelView.Tests
 			}
 		}
 
+		/// <summary>
+		/// F2 on a node opens its in-place edit when the rename action applies to the node's
+		/// element, though the tree's selection context is gone (the edit box took the focus).
+		/// </summary>
+		[Fact]
+		public void InPlaceRenameOpensOnTheNodesElement()
+		{
+			TestModel model = new TestModel();
+			Entity project = model.Add("Project", "Shop", null, true);
+			Entity order = model.Add("Class", "Order", project, false);
+			new TestServices(typeof(ModelViewModule), model.Model);
+			Mock<IAction> rename = new Mock<IAction>();
+			rename.Setup(a => a.IsApplicable(It.Is<IActionContext>(c => c.Subject == order))).Returns(true);
+			rename.Setup(a => a.CanApply(It.IsAny<IActionContext>())).Returns(true);
+			Mock.Get(ActionsAccess.ActionRegistry).Setup(r => r.GetActions((int)Keys.F2, ActionUseArea.Treeview)).Returns(new[] { rename.Object });
+			Mock.Get(ActionsAccess.ContextCreator).Setup(c => c.CreateContext(ActionUseArea.Treeview, It.IsAny<Element>()))
+				.Returns((ActionUseArea area, Element subject) => Mock.Of<IActionContext>(c => c.Subject == subject));
+			Mock.Get(ActionsAccess.ContextCreator).Setup(c => c.CreateContext(ActionUseArea.Treeview, true)).Returns(Mock.Of<IActionContext>());
+
+			IModelViewService service = (IModelViewService)ServiceProvider.Instance.GetService(typeof(IModelViewService));
+			using (Form form = new Form())
+			{
+				Control view = service.GetControl();
+				form.Controls.Add(view);
+				form.Show();
+				TreeView tree = view.Controls.OfType<TreeView>().Single();
+				TreeNode node = Expanded(tree.Nodes[0]).Nodes.Cast<TreeNode>().Single();
+
+				node.BeginEdit();
+				Application.DoEvents();
+
+				Assert.True(node.IsEditing);
+				node.EndEdit(true);
+				form.Close();
+			}
+		}
+
 		[Fact]
 		public void EveryActionOfTheModelViewToolbarGivesTheToolbarItsLargeIcon()
 		{
