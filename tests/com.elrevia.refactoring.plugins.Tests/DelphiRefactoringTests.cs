@@ -301,6 +301,29 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Introduce Variable on a selected expression: a local variable of the expression's type
+		/// (a type of the unit) takes its value and the expression's place.
+		/// </summary>
+		[Fact]
+		public void IntroduceVariableTakesTheSelectedExpression()
+		{
+			string unit = Unit1.Replace("  Result := Scale * Scale;", "  Result := FColor * 2.5;");
+			SciProject project = open(unit);
+			SciFile source = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
+			int at = unit.IndexOf("FColor * 2.5");
+
+			IAction action = new com.elrevia.refactoring.plugins.introduce.IntroduceVariable().getAction(new RefactoringInvocationContext(source, at, at + "FColor * 2.5".Length));
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.introduce.IntroduceVariableParameters)p).Name = "Size";
+			action.actionPerformed();
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("Size: TColor;", text);
+			Assert.Contains("Size := FColor * 2.5;", text);
+			Assert.Contains("Result := Size;", text);
+		}
+
+		/// <summary>
 		/// Introduce Field on a local variable: the variable becomes a private field of the
 		/// class, its uses stay under the field's name and its declaration leaves the routine.
 		/// </summary>
@@ -393,6 +416,32 @@ namespace com.elrevia.refactoring.plugins.Tests
 			Assert.Contains("procedure Draw(Size: Integer; Times: Integer);", text);
 			Assert.Contains("procedure TShape.Draw(Size: Integer; Times: Integer);", text);
 			Assert.Contains("Draw(1, 2);", text);
+		}
+
+		/// <summary>
+		/// Change Parameters on a method declared without parentheses: the declaration and the
+		/// implementation take a parameter list after the method's name.
+		/// </summary>
+		[Fact]
+		public void ChangeParametersGivesAMethodWithoutParenthesesAList()
+		{
+			string unit = Unit1.Replace("procedure TCircle.Grow;\r\nbegin\r\n", "procedure TCircle.Grow;\r\nbegin\r\n  Draw;\r\n");
+			SciProject project = open(unit);
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.changesign.ChangeSignatureParameters)p).ParametersInfos.insert(0, "Integer", "Times", "2");
+
+			run(new com.elrevia.refactoring.plugins.changesign.ChangeParameters(), member(project, "TShape", "Draw"));
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("procedure Draw(Times: Integer);", text);
+			Assert.Contains("procedure TShape.Draw(Times: Integer);", text);
+			Assert.True(text.Contains("  Draw(2);"), text);
 		}
 
 		/// <summary>
