@@ -8,8 +8,8 @@ namespace Elrevia.SCI.Impl.MSIL
   /// <summary>
   /// Root namespace of a library project, with an empty qualified name. It is stored in the
   /// namespaces table under "" by Initialize. GetClassesNames recognizes it by type in order to
-  /// list types that have no namespace. The explicit interface members below all throw, so callers
-  /// must not rely on them through these interfaces.
+  /// list types that have no namespace. Its classes are those types; its namespaces are the
+  /// assembly's top-level namespaces.
   /// </summary>
   [Serializable()]
   class ClsProjectRootNamespaceLib : ClsNamespaceLib, SciNamespace, SciElement, SciObject, SciContainer
@@ -23,6 +23,10 @@ namespace Elrevia.SCI.Impl.MSIL
     {
     }
 
+    private ArrayList myClasses;
+    private ArrayList myNamespaces;
+    [NonSerialized] private UserDataImpl myUserData;
+
     #region SciNamespace Members
 
     /// <summary>
@@ -35,17 +39,51 @@ namespace Elrevia.SCI.Impl.MSIL
 
     IEnumerable SciNamespace.Classes
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get
+      {
+        if (null == myClasses)
+        {
+          myClasses = new ArrayList();
+          foreach (ClrQn className in Site.GetClassesNames(this))
+          {
+            SciElement e = Site.FindLibClass(className);
+            if (ClsLibImplState.Assert(null != e))
+            {
+              myClasses.Add(e);
+            }
+          }
+        }
+        return myClasses;
+      }
     }
 
     IEnumerable SciNamespace.Namespaces
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get
+      {
+        if (null == myNamespaces)
+        {
+          myNamespaces = new ArrayList();
+          foreach (string name in Site.GetSubNamespacesNames(QUALIFIED_NAME, WalkKind.Children))
+          {
+            SciNamespace subNamespace = Site.FindLibNamespace(name);
+            if (ClsLibImplState.Assert(null != subNamespace))
+            {
+              myNamespaces.Add(subNamespace);
+            }
+          }
+        }
+        return myNamespaces;
+      }
     }
 
     IEnumerable SciNamespace.NamespaceDeclarations
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get
+      {
+        ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.ReturnEmptyStubEnumerable);
+        return StubEmptyEnumerable.Instance;
+      }
     }
 
     #endregion
@@ -54,84 +92,93 @@ namespace Elrevia.SCI.Impl.MSIL
 
     string SciElement.QualifiedName
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get { return QUALIFIED_NAME; }
     }
 
     SciElementKind SciElement.Kind
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get { return SciElementKind.seNamespace; }
     }
 
     string SciElement.Name
     {
       get
       {
-        throw new Exception("The method or operation is not implemented.");
+        return QUALIFIED_NAME;
       }
       set
       {
-        throw new Exception("The method or operation is not implemented.");
+        // The root of an assembly is not renamed; the value is discarded.
+        ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.DoNothing);
       }
     }
 
     SciTagList SciElement.TagList
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get { return new ClsTagListLib(); }
     }
 
     SciProperties SciElement.SciProperties
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get
+      {
+        ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.ReturnNull);
+        return null;
+      }
     }
 
     string SciElement.DeclarationText
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get
+      {
+        ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.ReturnNull);
+        return null;
+      }
     }
 
     bool SciElement.Deleted
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get { return false; }
     }
 
     long SciElement.TimeStamp
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get { return 0; }
     }
 
     void SciElement.VisitReferences(SciReferenceVisitor visitor)
     {
-      throw new Exception("The method or operation is not implemented.");
+      ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.DoNothing);
     }
 
     void SciElement.VisitReferences(SciReferenceVisitor visitor, SciElement referencedElement)
     {
-      throw new Exception("The method or operation is not implemented.");
+      ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.DoNothing);
     }
 
     void SciElement.VisitReferences(SciReferenceVisitor visitor, bool inDelarationsOnly)
     {
-      throw new Exception("The method or operation is not implemented.");
+      ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.DoNothing);
     }
 
     bool SciElement.CanSetName(string name)
     {
-      throw new Exception("The method or operation is not implemented.");
+      return false;
     }
 
     bool SciElement.CanMoveTo(SciContainer targetContainer, SciObject anchor, bool before)
     {
-      throw new Exception("The method or operation is not implemented.");
+      return false;
     }
 
     SciElement SciElement.MoveTo(SciContainer targetContainer, SciObject anchor, bool before)
     {
-      throw new Exception("The method or operation is not implemented.");
+      return null;
     }
 
     bool SciElement.IsPersistent
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get { return true; }
     }
 
     #endregion
@@ -140,77 +187,90 @@ namespace Elrevia.SCI.Impl.MSIL
 
     string SciObject.Language
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get { return "msil"; }
     }
 
     SciProject SciObject.Project
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get { return Site.SciProject; }
     }
 
     SciFile SciObject.ContainingFile
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get
+      {
+        ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.ReturnNull);
+        return null;
+      }
     }
 
     SciScope SciObject.ContainingScope
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      // The root is the outermost scope.
+      get { return null; }
     }
 
     SciTextPositions SciObject.Positions
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get { return new SciTextPositions { StartOffset = 0, EndOffset = 0 }; }
     }
 
     string SciObject.GetText()
     {
-      throw new Exception("The method or operation is not implemented.");
+      ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.ReturnNull);
+      return null;
     }
 
     bool SciObject.ReadOnly
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get { return true; }
     }
 
     SciUserData SciObject.UserData
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get
+      {
+        if (myUserData == null)
+        {
+          myUserData = new UserDataImpl();
+        }
+        return myUserData;
+      }
     }
 
     SciObject SciObject.Copy()
     {
-      throw new Exception("The method or operation is not implemented.");
+      ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.ReturnNull);
+      return null;
     }
 
     SciObject SciObject.Cut()
     {
-      throw new Exception("The method or operation is not implemented.");
+      return null;
     }
 
     bool SciObject.CanCut()
     {
-      throw new Exception("The method or operation is not implemented.");
+      return false;
     }
 
     void SciObject.Delete()
     {
-      throw new Exception("The method or operation is not implemented.");
     }
 
     bool SciObject.CanDelete()
     {
-      throw new Exception("The method or operation is not implemented.");
+      return false;
     }
 
     SciObject SciObject.Replace(SciObject newObj)
     {
-      throw new Exception("The method or operation is not implemented.");
+      return null;
     }
 
     bool SciObject.CanReplace(SciObject newObj)
     {
-      throw new Exception("The method or operation is not implemented.");
+      return false;
     }
 
     #endregion
@@ -219,17 +279,30 @@ namespace Elrevia.SCI.Impl.MSIL
 
     IEnumerable SciContainer.Objects
     {
-      get { throw new Exception("The method or operation is not implemented."); }
+      get
+      {
+        SciNamespace root = this;
+        ArrayList results = new ArrayList();
+        foreach (SciObject theClass in root.Classes)
+        {
+          results.Add(theClass);
+        }
+        foreach (SciObject theNamespace in root.Namespaces)
+        {
+          results.Add(theNamespace);
+        }
+        return results;
+      }
     }
 
     SciObject SciContainer.Paste(SciObject obj, SciObject anchor, bool before)
     {
-      throw new Exception("The method or operation is not implemented.");
+      return null;
     }
 
     bool SciContainer.CanPaste(SciObject obj, SciObject anchor, bool before)
     {
-      throw new Exception("The method or operation is not implemented.");
+      return false;
     }
 
     #endregion

@@ -31,3 +31,8 @@ namespace Fixture.Shapes
         public List<TValue> Rest;
     }
 }
+
+// A type in no namespace: the assembly's root namespace lists it.
+public class Globe
+{
+}

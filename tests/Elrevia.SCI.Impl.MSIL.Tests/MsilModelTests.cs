@@ -69,6 +69,19 @@ namespace Elrevia.SCI.Impl.MSIL.Tests
         }
 
         [Fact]
+        public void TheRootListsTopLevelNamespacesAndTypesOfNoNamespace()
+        {
+            SciNamespace root = LoadFixture().RootNamespace;
+
+            // what the model view asks before it lists a referenced assembly under References
+            Assert.False(root.Deleted);
+            Assert.Equal("", root.QualifiedName);
+            Assert.Equal(new[] { "Elrevia", "Fixture" }, Names(root.Namespaces));
+            Assert.Equal(new[] { "Globe" }, Names(root.Classes));
+            Assert.Equal(3, ((SciContainer)root).Objects.Cast<SciObject>().Count());
+        }
+
+        [Fact]
         public void ReadsAClassWithFieldsAndMethods()
         {
             SciProject project = LoadFixture();
