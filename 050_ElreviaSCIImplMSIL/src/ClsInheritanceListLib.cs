@@ -58,7 +58,9 @@ namespace Elrevia.SCI.Impl.MSIL
 								if (!ClsProjectLibrary.IsVisibleOutsideAssembly(ifs[i])) 
 								{  continue;  }
 							}
-							if (!t.IsInterface)
+							// An abstract class maps every interface it lists to itself; Mono's runtime crashes
+							// mapping one whose methods it leaves abstract (mscorlib's Type : _Type).
+							if (!t.IsInterface && !t.IsAbstract)
 							{
 								InterfaceMapping iMap = t.GetInterfaceMap(ifs[i]);
 								// Interfaces whose mapping targets a different type are skipped,
