@@ -112,6 +112,16 @@ namespace Elrevia.SCI.Impl.MSIL.Tests
         }
 
         [Fact]
+        public void ListsTheInterfacesOfAnAbstractClass()
+        {
+            SciProject core = Load("Core", typeof(object).Assembly.Location);
+            SciClass type = core.FindClass("System.Type");
+
+            Assert.Contains("IReflect", type.ImplementsList.Inheritences.Cast<SciInheritance>()
+                .Select(i => i.ReferencedElement.Name));
+        }
+
+        [Fact]
         public void ReadsAPropertyWithItsAccessors()
         {
             SciCompoundMember width = Member<SciCompoundMember>(LoadFixture().FindClass("Fixture.Shapes.Box"), "Width");
