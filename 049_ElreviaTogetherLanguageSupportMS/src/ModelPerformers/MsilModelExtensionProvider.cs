@@ -28,14 +28,15 @@ namespace Elrevia.Together.LanguageSupport.MSIL.ModelPerformers
         /// </summary>
         private void registerPerformers()
         {
-            // Each registration binds a performer to an extension kind, a metatype and the "msil"
-            // language level, so it applies only to elements of this language.
-            addPerformer("CProperty"/*ext type*/,"mt:Operation" /*meta type*/,
+            // Each registration binds a performer to an extension kind, every property (null) of a
+            // metatype under any parent (null) and the "msil" language level, so it applies only
+            // to elements of this language.
+            addPerformer("CProperty"/*ext type*/, null, "mt:Operation" /*meta type*/, null,
                 "msil"/*languageLevel*/,new OperationPropertyPerformer());
-            addPerformer("CProperty"/*ext type*/,
-                "mt:Constructor" /*meta type*/,
+            addPerformer("CProperty"/*ext type*/, null,
+                "mt:Constructor" /*meta type*/, null,
                 "msil"/*languageLevel*/,new ConstructorPropertyPerformer());
-            addPerformer("CProperty"/*ext type*/, "mt:Property" /*meta type*/,
+            addPerformer("CProperty"/*ext type*/, null, "mt:Property" /*meta type*/, null,
                 "msil"/*languageLevel*/,new PropertyPropertyPerformer());
             addPerformer("ChildEntities", "mt:Project", "msil",
                 new ProjectChildNodesPerformer());
