@@ -44,29 +44,29 @@ namespace Elrevia.Together.LanguageSupport.MSIL.ModelPerformers
                 new NamespaceChildEntitiesPerformer());
             // The same shared instance serves operations and constructors, so in-place editing
             // behaves alike for both.
-            addPerformer("ReferenceProperty", "$inplace_string", "mt:Operation", "msil", OperationInplacePropertyPerformer.Instance);
-            addPerformer("CProperty", "$UmlTextParams", "mt:Operation", "msil", new OperationUmlParamsPropertyPerformer());
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Operation", null, null, "msil", OperationInplacePropertyPerformer.Instance);
+            addPerformer("CProperty", "$UmlTextParams", "mt:Operation", null, "msil", new OperationUmlParamsPropertyPerformer());
 
-            addPerformer("ReferenceProperty", "$inplace_string", "mt:Constructor", "msil", OperationInplacePropertyPerformer.Instance);
-            addPerformer("CProperty", "$UmlTextParams", "mt:Constructor", "msil", new OperationUmlParamsPropertyPerformer());
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Constructor", null, null, "msil", OperationInplacePropertyPerformer.Instance);
+            addPerformer("CProperty", "$UmlTextParams", "mt:Constructor", null, "msil", new OperationUmlParamsPropertyPerformer());
 
-            addPerformer("ReferenceProperty", "$inplace_string", "mt:Delegate", "msil", DelegateInplacePropertyPerformer.Instance);
-            addPerformer("CProperty", "$UmlTextParams", "mt:Delegate", "msil", new DelegateUmlParamsPropertyPerformer());
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Delegate", null, null, "msil", DelegateInplacePropertyPerformer.Instance);
+            addPerformer("CProperty", "$UmlTextParams", "mt:Delegate", null, "msil", new DelegateUmlParamsPropertyPerformer());
 
-            addPerformer("ReferenceProperty", "$inplace_string", "mt:Attribute", "msil", AttributeInplacePropertyPerformer.Instance);
-            addPerformer("ReferenceProperty", "$inplace_string", "mt:Property", "msil", PropertyInplacePropertyPerformer.Instance);
-            addPerformer("ReferenceProperty", "$inplace_string", "mt:Indexer", "msil", IndexerInplacePropertyPerformer.Instance);
-            addPerformer("CProperty", "$UmlTextParams", "mt:Indexer", "msil", new OperationUmlParamsPropertyPerformer());
-            addPerformer("ReferenceProperty", "$inplace_string", "mt:Event", "msil", EventInplacePropertyPerformer.Instance);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Attribute", null, null, "msil", AttributeInplacePropertyPerformer.Instance);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Property", null, null, "msil", PropertyInplacePropertyPerformer.Instance);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Indexer", null, null, "msil", IndexerInplacePropertyPerformer.Instance);
+            addPerformer("CProperty", "$UmlTextParams", "mt:Indexer", null, "msil", new OperationUmlParamsPropertyPerformer());
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Event", null, null, "msil", EventInplacePropertyPerformer.Instance);
 
             // Classes, interfaces, structs and enums share one in-place performer, so a change in
             // it affects all four.
             ClassInplacePropertyPerformer classPerformer = ClassInplacePropertyPerformer.Instance;
-            addPerformer("ReferenceProperty", "$inplace_string", "mt:Class", "msil", classPerformer);
-            addPerformer("ReferenceProperty", "$inplace_string", "mt:Interface", "msil", classPerformer);
-            addPerformer("ReferenceProperty", "$inplace_string", "mt:Struct", "msil", classPerformer);
-            addPerformer("ReferenceProperty", "$inplace_string", "mt:Enum", "msil", classPerformer);
-            addPerformer("ReferenceProperty", "$inplace_string", "mt:EnumValue", "msil", EnumValueInplacePropertyPerformer.Instance);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Class", null, null, "msil", classPerformer);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Interface", null, null, "msil", classPerformer);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Struct", null, null, "msil", classPerformer);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:Enum", null, null, "msil", classPerformer);
+            addPerformer("ReferenceProperty", "$inplace_string", "mt:EnumValue", null, null, "msil", EnumValueInplacePropertyPerformer.Instance);
         }
     }
 }
