@@ -69,6 +69,19 @@ namespace Elrevia.SCI.Impl.MSIL.Tests
         }
 
         [Fact]
+        public void TheRootListsTopLevelNamespacesAndTypesOfNoNamespace()
+        {
+            SciNamespace root = LoadFixture().RootNamespace;
+
+            // what the model view asks before it lists a referenced assembly under References
+            Assert.False(root.Deleted);
+            Assert.Equal("", root.QualifiedName);
+            Assert.Equal(new[] { "Elrevia", "Fixture" }, Names(root.Namespaces));
+            Assert.Equal(new[] { "Globe" }, Names(root.Classes));
+            Assert.Equal(3, ((SciContainer)root).Objects.Cast<SciObject>().Count());
+        }
+
+        [Fact]
         public void ReadsAClassWithFieldsAndMethods()
         {
             SciProject project = LoadFixture();
@@ -96,6 +109,16 @@ namespace Elrevia.SCI.Impl.MSIL.Tests
             SciInheritance implemented = project.FindClass("Fixture.Shapes.Square").ImplementsList
                 .Inheritences.Cast<SciInheritance>().Single();
             Assert.Same(shape, implemented.ReferencedElement);
+        }
+
+        [Fact]
+        public void ListsTheInterfacesOfAnAbstractClass()
+        {
+            SciProject core = Load("Core", typeof(object).Assembly.Location);
+            SciClass type = core.FindClass("System.Type");
+
+            Assert.Contains("IReflect", type.ImplementsList.Inheritences.Cast<SciInheritance>()
+                .Select(i => i.ReferencedElement.Name));
         }
 
         [Fact]
