@@ -63,6 +63,41 @@ namespace Elrevia.Studio.Together.Tests
             Assert.Equal(start.ProjectFile, manager.CurrentSelectionProject.FileName);
         }
 
+        [Fact]
+        public void FormatProjectSourcesFormatsTheProjectsUnitOnceTheQuestionIsAnsweredOk()
+        {
+            string text = File.ReadAllText(start.Unit);
+            // The visibility section out of its indentation, which the Delphi formatter gives back.
+            File.WriteAllText(start.Unit, text.Replace("  public\n", "public\n"));
+            // The host's window is up, as the IDE's: the progress window is parented to it.
+            start.Host.Show();
+            string question = null;
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBox"));
+                if (box == null) return;
+                question = box.Text;
+                box.DialogResult = DialogResult.OK;
+                box.Close();
+            };
+            answer.Start();
+            string written;
+            try
+            {
+                ProjectMenu().Cast<ToolStripItem>().Single().PerformClick();
+                written = File.ReadAllText(start.Unit).Replace("\r\n", "\n");
+            }
+            finally
+            {
+                answer.Stop();
+                File.WriteAllText(start.Unit, text);
+            }
+
+            Assert.Equal("Project sources formatting", question);
+            Assert.Contains("  TShape = class\n  public\n", written);
+        }
+
         private class Listener : INotificationListener
         {
             public readonly List<string> Seen = new List<string>();
