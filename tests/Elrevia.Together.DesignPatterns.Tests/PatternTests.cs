@@ -15,8 +15,6 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Moq;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Elrevia.Together.DesignPatterns.Tests
 {
 	public class PatternTests

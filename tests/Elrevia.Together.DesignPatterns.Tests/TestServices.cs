@@ -89,6 +89,29 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			return entity.Object;
 		}
 
+		/// <summary>
+		/// Makes these services the program's again, after a test with a real model.
+		/// </summary>
+		public void Install()
+		{
+			new Forward(this);
+		}
+
+		private class Forward : ServiceProvider
+		{
+			private readonly TestServices myServices;
+
+			public Forward(TestServices services)
+			{
+				myServices = services;
+			}
+
+			public override object GetService(Type serviceType)
+			{
+				return myServices.GetService(serviceType);
+			}
+		}
+
 		public override object GetService(Type serviceType)
 		{
 			object service;
