@@ -9,6 +9,10 @@ using Elrevia.Together.OpenAPI3.DesignPatterns;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Resources;
+using Elrevia.Together.DesignPatterns.InternalAPI.Registry;
+using Elrevia.Together.DesignPatterns.UI.Templet;
+using Elrevia.Together.OpenAPI3.Actions;
+using Moq;
 using Xunit;
 
 namespace Elrevia.Together.DesignPatterns.Tests
@@ -102,6 +106,37 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			string saved = string.Join("\n", Directory.GetFiles(myHost.Folder, "*", SearchOption.AllDirectories).Select(File.ReadAllText));
 			Assert.Contains("Base", saved);
 			Assert.Contains("Derived", saved);
+		}
+
+		[Fact]
+		public void ATemplateSavedFromAClassIsAppliedAgain()
+		{
+			Entity order = Project().createChildEntity("rc:design:Class20", Template("Order"));
+			Mock<ReferenceCollection> diagram = new Mock<ReferenceCollection> { DefaultValue = DefaultValue.Mock };
+			diagram.Setup(d => d.getPropertyValue("$registrationClass")).Returns("rc:Design Package Diagram 20");
+			Mock<IElementEnumerator> subjects = new Mock<IElementEnumerator>();
+			subjects.SetupSequence(e => e.MoveNext()).Returns(true).Returns(false);
+			subjects.Setup(e => e.CurrentElement).Returns(order);
+			Mock<IActionContext> context = new Mock<IActionContext> { DefaultValue = DefaultValue.Mock };
+			context.Setup(c => c.Diagram).Returns(diagram.Object);
+			context.Setup(c => c.GetSubjects()).Returns(subjects.Object);
+			context.Setup(c => c.SubjectCount).Returns(1);
+			using (CreateTempletWizard wizard = new CreateTempletWizard(context.Object))
+			{
+				// the class's name parameter given another value in the wizard's grid
+				System.Data.DataTable grid = (System.Data.DataTable)wizard.Controls.OfType<System.Windows.Forms.DataGridView>().Single().DataSource;
+				grid.Rows[0][TemplateUIParameterTable.DEFAULT_VALUE] = "Invoice";
+				grid.Rows[0][TemplateUIParameterTable.DISPLAY_NAME] = "Invoice class";
+				Assert.True(wizard.Finish("Order Copy", "OrderCopy.xml", false));
+			}
+			IPatternShortcutItem shortcut = PatternRegistryAccess.ShortcutRegistry.Root.Items.Single(i => i.Name == "Order Copy");
+			IPattern pattern = PatternManagerAccess.Manager.GetPattern(shortcut.UPID);
+
+			Element created = PatternManagerAccess.Manager.ApplyPatternToNode(pattern, Project());
+			Assert.True(created != null, string.Join("; ", ((IEnumerable)pattern.GetProperties()[PatternProperty.OUTPUT_ERRORS]).Cast<IPatternError>().Select(e => e.Message)));
+			Entity invoice = Child(Project(), "rc:design:Class20", "Invoice");
+			Assert.NotNull(invoice);
+			Assert.Same(invoice, created);
 		}
 	}
 }
