@@ -20,7 +20,7 @@ namespace Elrevia.Together.DesignPatterns.Tests
 	// 048's model host on a UML 2.0 design project with the UML 2.0 diagrams loaded, serving what the
 	// pattern code asks for as TestServices does (its strings, the pattern folders, the pattern manager; the
 	// source policy 037 serves, which a design project does not use).
-	public class PatternModelHost : ModelHost
+	public class PatternModelHost : ModelHost, IDisposable
 	{
 		private static readonly TestServices ourServices = TestServices.Instance;
 
