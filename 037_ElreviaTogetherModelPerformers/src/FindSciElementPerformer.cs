@@ -29,6 +29,7 @@ namespace Elrevia.Together.ModelPerformers
       ourProfile2KindData["uml15"] = uml15table;
 
       uml15table.Add(SciElementKind.CLASS            , "Class");
+      uml15table.Add(SciElementKind.UnitClass        , "Class");
       uml15table.Add(SciElementKind.INTERFACE        , "Interface");
       uml15table.Add(SciElementKind.PROTOINTERFACE   , "Interface");
       uml15table.Add(SciElementKind.METHOD           , "Operation");

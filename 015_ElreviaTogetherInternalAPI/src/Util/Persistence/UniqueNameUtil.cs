@@ -581,6 +581,7 @@ namespace Elrevia.Together.InternalAPI.Util.Persistence
             {
                 case SciElementKind.SciElementKindAnnotationType: 
                 case SciElementKind.SciElementKindClass:
+                case SciElementKind.UnitClass:
                 case SciElementKind.SciElementKindEnum:
                 case SciElementKind.SciElementKindInterface:
                 case SciElementKind.SciElementKindReference:
