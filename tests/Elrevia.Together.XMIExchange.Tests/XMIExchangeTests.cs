@@ -115,6 +115,13 @@ namespace Elrevia.Together.XMIExchange.Tests
 			Mock.Setup(e => e.isDeleted()).Returns(() => Deleted);
 			Mock.Setup(e => e.delete()).Callback(() => Deleted = true);
 			Mock.Setup(e => e.canCreateChildEntity(It.IsAny<string>(), It.IsAny<Entity>())).Returns(true);
+			// templates as the model gives them: they keep the object properties set on them
+			var objects = new Hashtable();
+			Mock.Setup(e => e.getObjectPropertyValue(It.IsAny<string>())).Returns((string n) => objects[n]);
+			Mock.Setup(e => e.setObjectPropertyValue(It.IsAny<string>(), It.IsAny<object>())).Callback((string n, object v) => objects[n] = v);
+			var model = new Mock<Model>();
+			model.Setup(m => m.createEntityTemplate()).Returns(() => new Node("Template", null, null).Object);
+			Mock.Setup(e => e.getModel()).Returns(model.Object);
 			Mock.Setup(e => e.createChildEntity(It.IsAny<string>(), It.IsAny<Entity>())).Returns((string m, Entity t) => Add(m, m + (Children.Count + 1)).Object);
 			if (parent != null)
 				parent.Children.Add(this);
@@ -196,6 +203,30 @@ namespace Elrevia.Together.XMIExchange.Tests
 			// The package of the file is created in the project under its name in the file.
 			Assert.Equal(new[] { "Package" }, project.Children.Select(c => c.Object.getUniqueName().getMetaclass()));
 			Assert.Equal("Geometry", project.Children[0].Name);
+		}
+
+		[Fact]
+		public void EachPackageIsCreatedUnderItsOwnName()
+		{
+			var project = new Node("Project", "Shapes", null);
+			string file = Path.Combine(myFolder, "model.xml");
+			File.WriteAllText(file, "<?xml version='1.0' encoding='UTF-8'?>\n<XMI xmi.version='1.2' xmlns:UML='//org.omg/UML/1.3'>\n<XMI.content>\n" +
+				"<UML:Model xmi.id='S.1' name='Project'>\n<UML:Namespace.ownedElement>\n" +
+				"<UML:Package xmi.id='S.2' name='Orders'/>\n<UML:Package xmi.id='S.3' name='Shapes'/>\n" +
+				"</UML:Namespace.ownedElement>\n</UML:Model>\n</XMI.content>\n</XMI>\n");
+			var data = new XMIImportData();
+			data.setProject(project.Object);
+			data.setFileName(file);
+			InterchangeUtils.setImportData(data);
+
+			new XMIModule().OnLoad();
+			new XMIImportCommand().Execute();
+
+			// A Delphi package created under the default name and renamed afterwards shared one unit
+			// with the next package created under that name: each is created under its own name.
+			foreach (string name in new[] { "Orders", "Shapes" })
+				project.Mock.Verify(p => p.createChildEntity("Package", It.Is<Entity>(t => t != null
+					&& name.Equals(((Hashtable)t.getObjectPropertyValue("ElementProperties"))[XMIPropertySet.NAME]))), Times.Once());
 		}
 
 		// A package read from the file, created and named the way the package creator does it.

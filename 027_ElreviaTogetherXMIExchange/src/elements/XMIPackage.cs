@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.XMIExchange.util;
@@ -76,7 +77,7 @@ namespace Elrevia.Together.XMIExchange.elements
 		}
 
 		/// <summary>
-		/// The handler creates the package as soon as its tag opens, so that its children have a
+		/// The handler creates the package as soon as its tag's attributes are read, so that its children have a
 		/// parent; the package creator's later call returns that same package.
 		/// </summary>
 		public override Entity createRwiElement(Entity parent)
@@ -86,7 +87,17 @@ namespace Elrevia.Together.XMIExchange.elements
 			if (parent == null)
 				throw new XMIException("xmi.import.error.cannot.create", PACKAGE);
 			myParent = parent;
-			myElement = XMIImportUtils.createChildThrow(PACKAGE, null, parent);
+			// created under its name, as the node creators do
+			Entity template = null;
+			string name = getAttributeValue("name");
+			if (name != null)
+			{
+				template = parent.getModel().createEntityTemplate();
+				Hashtable properties = new Hashtable();
+				properties[XMIPropertySet.NAME] = name;
+				template.setObjectPropertyValue("ElementProperties", properties);
+			}
+			myElement = XMIImportUtils.createChildThrow(PACKAGE, template, parent);
 			Diagnostic.print(PACKAGE + " created: " + myElement);
 			return myElement;
 		}

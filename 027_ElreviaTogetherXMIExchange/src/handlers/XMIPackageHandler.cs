@@ -17,19 +17,17 @@ namespace Elrevia.Together.XMIExchange.handlers
             return new XMIPackage();
         }
 
-        protected internal override void init(Entity parent, XMIElement xmiElement)
-        {
-            base.init(parent, xmiElement);
-            myRwiElement = myXMIElement.createRwiElement(parent);
-        }
-
         /// <summary>
-        /// The package exists before its attributes are read, so no creator names it (an element
-        /// with a tool element is left out of creation): it takes its name and visibility here.
+        /// The package is created once its attributes are read, before its children, so it is
+        /// created under its own name: a Delphi package created under the default name and renamed
+        /// afterwards shared its unit with the next package created under that default name. No
+        /// creator names it (an element with a tool element is left out of creation): it takes its
+        /// visibility here.
         /// </summary>
         public override void setAttrLIst(Hashtable table)
         {
             base.setAttrLIst(table);
+            myRwiElement = myXMIElement.createRwiElement(myRwiElement);
             myXMIElement.setEntityProperties();
         }
     }
