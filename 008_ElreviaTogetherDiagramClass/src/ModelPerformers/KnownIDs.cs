@@ -57,7 +57,7 @@ namespace Elrevia.Together.DiagramClass.ModelPerformers
 		public const string RC_ASSOCIATION_CLASS = "rc:AssociationClass";
 		public const string RC_ASSOCIATION_CLASS_LINK_ASPECT = "rc:AssociationClassLinkAspect";
 		public const string RC_ASSOCIATION_END_LINK = "rc:AssociationEndLink";
-		public const string RC_ASSOCIATION_LINK = "rc:AssociationLink";
+		public const string RC_ASSOCIATION_LINK = "rc:sc:AssociationLink";
 		public const string RC_ASSOC_CLASS_CONNECTOR_LINK_ASPECT = "rc:sc:AssociationClassConnectorAspect";
 		public const string RC_ATTRIBUTE = "rc:Attribute";
 		public const string RC_CLASS = "rc:Class";

@@ -123,7 +123,7 @@ namespace Elrevia.Together.ModelPerformers.Create
 					SciClass newElement = SciUtils.MakeNewType(parentElement, GetElementKind(template), template);
 					
 					SciContainer container = parentElement as SciContainer;
-					retVal = container.CanPaste(newElement, null, false);
+					retVal = newElement != null && container.CanPaste(newElement, null, false);
 				}
 			}
 
