@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
@@ -38,6 +39,18 @@ namespace Elrevia.Together.DiagramClass.Tests
 					classViewmap = item.RegistryItem;
 			Assert.Equal("SCClassViewmap", classViewmap.GetType().Name);
 			Assert.NotNull(Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper);
+		}
+
+		[Fact]
+		public void AClassMayBeTheSourceOfAnAssociationLinkToAClass()
+		{
+			TogetherPlugin module = Assert.Single(LoadModules(typeof(DiagramModule).Assembly));
+			module.OnLoad();
+
+			MetaData[] metas = myLoaded.FindAll(p => p is IModelExtensionProvider).SelectMany(p => ((IModelExtensionProvider)p).MetaDatas).ToArray();
+			MetaData association = Array.Find(metas, m => m.TheMetaclass == "Association Link");
+			MetaData clazz = Array.Find(metas, m => m.TheRegistrationClass == "rc:Class");
+			Assert.True(((System.Collections.IList)clazz.OutgoingLinks[association.TheRegistrationClass]).Contains("rc:Class"));
 		}
 	}
 }

@@ -627,8 +627,8 @@ namespace Elrevia.Together.DiagramClass.ModelPerformers
   }
 
   /// <summary>
-  /// Member kinds use the source-code association link (RC_SCASSOCIATION_LINK), not the diagram
-  /// association link used between classifiers.
+  /// Member kinds are sources of the source-code association link (RC_SCASSOCIATION_LINK, the
+  /// same registration class as the classifiers' RC_ASSOCIATION_LINK).
   /// </summary>
   public class OperationData : NodeMetaData
   {
