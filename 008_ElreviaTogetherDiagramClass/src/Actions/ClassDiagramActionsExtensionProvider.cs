@@ -580,6 +580,7 @@ namespace Elrevia.Together.DiagramClass.Actions
         {
             // ActionKind.Link marks this as a link-drawing tool rather than an element creator.
             ActionUIDescriptor toolboxUI = new ActionUIDescriptor("$create", 42);
+            toolboxUI.SetUIResourceText(ActionUIResource.TOOL_TIP, "menu_text_create_association_end_link", ActionExtensionProvider.ResProvider);
             // This id is also the action group registered in RegisterActionGroups and the last
             // LINK_TOOL_GROUPS entry.
             AbstractAction.ActionInitializer i = new AbstractAction.ActionInitializer(

@@ -623,6 +623,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions
             ActionUIDescriptor ui =
                 new ActionUIDescriptor("$create", 990);
             ui.SetUIResourceText(ActionUIResource.DiagramMenu, "RegistrationClass.CONSTRAINT", ResProvider);
+            ui.SetUIResourceText(ActionUIResource.TOOL_TIP, "tb_text_create_constraint", ResProvider);
             ui.SetUIResourceImage(ActionUIResource.Image, "tb_constraint", ResProvider);
             ui.SetUIResourceText(ActionUIResource.Description, "description_create_constraint", ResProvider);
 
@@ -641,6 +642,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions
         {
             ActionUIDescriptor ui =
                 new ActionUIDescriptor("$create", 991);
+            ui.SetUIResourceText(ActionUIResource.TOOL_TIP, "tb_text_create_constraint_link", ResProvider);
             // TransientLink marks this as a link-drawing tool, in contrast to the Transient node
             // tools above.
             AbstractAction.ActionInitializer init =
@@ -652,6 +654,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions
         private IAction CreateAddAssociationEndLinkAction()
         {
             ActionUIDescriptor ui = new ActionUIDescriptor("$create", 42);
+            ui.SetUIResourceText(ActionUIResource.TOOL_TIP, "menu_text_create_association_end_link", ResProvider);
 
             AbstractAction.ActionInitializer init =
                 new AbstractAction.ActionInitializer(ActionCreateAssociationEndLink, ActionKind.TransientLink, ui);
