@@ -304,7 +304,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		DRAWING_SURFACE_LOCAL = InDiagramContextMenu,
 		ShortcutsPopup = InDiagramContextMenu,
 		Shortcuts = InDiagramContextMenu,
-		Hyperlink = InDiagramContextMenu,
+		Hyperlink = InDiagramShape, // 008 SCShapeDoubleClickTool runs the Hyperlink actions (go to definition) in a shape context; no menu asks for them
 		VisualActions = InDiagramContextMenu,
 		REPORT_VIEW = InDiagramContextMenu,
 		OVERVIEW_ACTION_AREA = InDiagramContextMenu,
