@@ -70,6 +70,11 @@ namespace Elrevia.Together.Actions.Tests
             {
             }
 
+            public ToolAction(string id, ActionUseArea area)
+                : base(new ActionInitializer(id, new ActionUIDescriptor("$test_tools", 1)) { UseAreas = { area } })
+            {
+            }
+
             private static ActionInitializer Tool(string id, string diagram)
             {
                 ActionInitializer initializer = new ActionInitializer(id, new ActionUIDescriptor("$test_tools", 1));
@@ -97,6 +102,20 @@ namespace Elrevia.Together.Actions.Tests
             string[] tools = registry.GetActions(context).Select(a => a.Id).Where(id => id.StartsWith("$test_")).ToArray();
 
             Assert.Equal(new[] { "$test_class_tool" }, tools);
+        }
+
+        [Fact]
+        public void AHyperlinkActionIsOfferedToTheShapeDoubleClickAndInNoContextMenu()
+        {
+            IActionRegistry registry = ActionsAccess.ActionRegistry;
+            registry.AddActionGroup(new ActionGroup("$test_tools", 1));
+            ToolAction action = new ToolAction("$test_hyperlink", ActionUseArea.Hyperlink);
+            Assert.True(registry.AddAction(action));
+            // as 006's DiagramContextMenu makes its context; 008's SCShapeDoubleClickTool takes the action by id
+            IActionContext menu = ActionsAccess.ContextCreator.CreateContext(ActionUseArea.None | ActionUseArea.PopupMenu, false);
+
+            Assert.DoesNotContain(registry.GetActions(menu), a => a.Id == "$test_hyperlink");
+            Assert.NotEqual(0, action.UseAreas & (int)ActionUseArea.DIAGRAM_ELEMENT);
         }
     }
 }
