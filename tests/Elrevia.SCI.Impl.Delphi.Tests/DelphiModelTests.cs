@@ -113,6 +113,15 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void AClassOfTheInterfaceSectionIsPublicAndOneOfTheImplementationPrivate()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("implementation\r\n", "implementation\r\n\r\ntype\r\n  THidden = class\r\n  end;\r\n"));
+
+            Assert.True(Class(project, "Unit1.TShape").SciProperties[SciProperty.Public]);
+            Assert.True(Class(project, "Unit1.THidden").SciProperties[SciProperty.Private]);
+        }
+
+        [Fact]
         public void ABaseClassOfTheUnitIsTheReferencedElementOfItsInheritance()
         {
             SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("implementation", "  TCircle = class(TShape)\r\n  end;\r\n\r\nimplementation"));

@@ -2194,6 +2194,8 @@ namespace Elrevia.Delphi.Parser.Internals
 		readonly Hashtable ancestors = new Hashtable(StringComparer.OrdinalIgnoreCase);	// class name -> ancestor name
 		readonly ArrayList typeRefs = new ArrayList();	// the type names of the classes' fields and properties
 
+		bool inImplementation;	// a type declared in the implementation section is private to the unit
+
 		internal Binder(CompiledNode file)
 		{
 			unitSymbol = new Symbol(SymKind.Namespace, Node.NameOf(file.name), SymFlags.None);
@@ -2202,6 +2204,7 @@ namespace Elrevia.Delphi.Parser.Internals
 		internal void Bind(NodeList iface, NodeList impl)
 		{
 			BindGlobals(iface);
+			inImplementation = true;
 			BindGlobals(impl);
 			BindTypeRefs();
 			BindBodies(iface);
@@ -2242,8 +2245,10 @@ namespace Elrevia.Delphi.Parser.Internals
 			string name = Node.NameOf(type.name);
 			Symbol ts = new Symbol(SymKind.Type, name, SymFlags.None);
 			ts.Container = unitSymbol;
+			ts.Visibility = inImplementation ? SymbolVisibility.Private : SymbolVisibility.Default;
 			SymType tt = new SymType(SymKind.Type, name);
 			tt.Symbol = ts;
+			type.type = tt;
 			tt.Form = type is RecordNode ? TypeForm.RecordType : type is EnumNode ? TypeForm.EnumType : type is AggregateNode ? TypeForm.ObjectType : TypeForm.Unknown;
 			ts.SymType = tt;
 			Node last = type.name.kind == Node.Kind.Dot ? ((BinaryOp)type.name).right : type.name;
