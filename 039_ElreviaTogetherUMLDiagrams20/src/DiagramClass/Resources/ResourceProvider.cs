@@ -19,6 +19,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.Resources
             Add("rc:design:Namespace20", "package_20", "PACKAGE_20");
             Add("Enumeration", "enumeration_20", "ENUMERATION_20");
             Add("DataType", "datatype_20", "DATA_TYPE_20");
+            Add("InstanceSpecification20", "instance_specification_20", "INSTANCE_SPECIFICATION_20");
         }
 
         private void Add(string regClass, string image, string name)
