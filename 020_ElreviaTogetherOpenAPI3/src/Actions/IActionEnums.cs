@@ -15,7 +15,6 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		/// Action which is oriented on links.
 		/// </summary>
 		LinkOriented = 2,
-		ACTIONKIND_NORMAL = Universal,
 		ACTION = Universal,
 		PopupAction = Universal,
 		HELPER = Universal,
@@ -27,7 +26,6 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		Dragndrop = Universal,
 		BUTTON = Universal,
 		ACTIVE_ELEMENT = Universal,
-		ACTIONKIND_CONTAINER = Universal,
 		ToggleAction = Universal,
 		Normal = Universal,
 		Fake = Universal,
@@ -37,6 +35,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		ACT_PALETTE = NodeOriented,
 		CREATE = NodeOriented,
 		CREATE_NODE = NodeOriented,
+		ACTIONKIND_NORMAL = NodeOriented, // the activity diagram's node create actions
 		Create = NodeOriented,
 		CreateNode = NodeOriented,
 		MODEL_ELEMENT_INSTANCE = NodeOriented,
@@ -50,6 +49,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		Transient = NodeOriented,
 		ACT_LINK = LinkOriented,
 		CREATE_LINK = LinkOriented,
+		ACTIONKIND_CONTAINER = LinkOriented, // the activity diagram's flow link create actions
 		CreateLink = LinkOriented,
 		LinkCreate = LinkOriented,
 		Link = LinkOriented,
