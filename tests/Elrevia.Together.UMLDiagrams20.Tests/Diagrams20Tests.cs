@@ -69,6 +69,7 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 	{
 		readonly Model myModel = ModelAccess.getInstance();
 		readonly Diagrams20Host myHost;
+		Entity myDiagram;
 
 		public Diagrams20Tests(Diagrams20Host host)
 		{
@@ -126,9 +127,25 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			BaseCreateDiagramAction action = (BaseCreateDiagramAction)myHost.Actions.GetAction(actionId);
 			Assert.True(action.Apply(context));
 			Assert.Equal(regClass, ((PropertyMap)action.CreatedEntity).getPropertyValue("$registrationClass"));
+			myDiagram = (Entity)action.CreatedEntity;
 			string file = System.IO.Path.Combine(myHost.Folder, name + ".txv" + extension);
 			Assert.True(System.IO.File.Exists(file));
 			return file;
+		}
+
+		// The element as the diagram's New menu makes it: the diagram's create action puts it in the
+		// project and shows it on the diagram.
+		Entity CreateOnDiagram(string actionId, string regClass, string name)
+		{
+			ActionContext context = new ActionContext();
+			context.SetParameter("$subject", myDiagram);
+			context.SetParameter("$diagram", myDiagram);
+			context.SetParameter("$template", Template(name));
+			BaseCreateNodeAction action = (BaseCreateNodeAction)myHost.Actions.GetAction(actionId);
+			Assert.True(action.Apply(context));
+			Assert.NotNull(action.CreatedReference);
+			Assert.Equal(regClass, ((PropertyMap)action.CreatedEntity).getPropertyValue("$registrationClass"));
+			return (Entity)action.CreatedEntity;
 		}
 
 		static IDSElement Design(Element element)
@@ -155,6 +172,7 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 		void SaveAndLoad(string diagramFile, string diagramMetaclass, Entity link, params Entity[] elements)
 		{
 			DesignModelAccess.Model.SaveStorage((IDSStorage)Design(Project()));
+			Assert.Contains(Design(elements[0]).Uid, System.IO.File.ReadAllText(diagramFile));
 			Dictionary<string, string> metaclasses = new Dictionary<string, string>();
 			foreach (Entity element in elements)
 				metaclasses[Design(element).Uid] = element.getUniqueName().getMetaclass();
@@ -208,7 +226,7 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 		public void AClassDiagramWithClassesAndADependencyIsSavedAndLoaded()
 		{
 			string file = CreateDiagram("$create_class_diagram_20", "rc:Design Class Diagram 20", "Classes", "ClassDiagram20");
-			Entity order = Create(Project(), "rc:design:Class20", "Order");
+			Entity order = CreateOnDiagram("$create_class_20", "rc:design:Class20", "Order");
 			Entity customer = Create(Project(), "rc:design:Class20", "Customer");
 			SaveAndLoad(file, "ClassDiagram20", Link(order, "Dependency20", customer), order, customer);
 		}
@@ -217,7 +235,7 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 		public void AComponentDiagramWithComponentsAndADependencyIsSavedAndLoaded()
 		{
 			string file = CreateDiagram("$create_component_diagram_20", "ComponentDiagram20", "Components", "ComponentDiagram20");
-			Entity shop = Create(Project(), "Component20", "Shop");
+			Entity shop = CreateOnDiagram("$create_component_20", "Component20", "Shop");
 			Entity billing = Create(Project(), "Component20", "Billing");
 			SaveAndLoad(file, "ComponentDiagram20", Link(shop, "Dependency20", billing), shop, billing);
 		}
@@ -226,7 +244,7 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 		public void ADeploymentDiagramWithNodesAndACommunicationPathIsSavedAndLoaded()
 		{
 			string file = CreateDiagram("$create_deployment_diagram_20", "DeploymentDiagram20", "Deployment", "DeploymentDiagram20");
-			Entity client = Create(Project(), "Node20", "Client");
+			Entity client = CreateOnDiagram("$create_node_20", "Node20", "Client");
 			Entity server = Create(Project(), "Node20", "Server");
 			SaveAndLoad(file, "DeploymentDiagram20", Link(client, "CommunicationPath20", server), client, server);
 		}
@@ -235,7 +253,7 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 		public void AStateChartWithAStateMachineAndATransitionIsSavedAndLoaded()
 		{
 			string file = CreateDiagram("$create_statechart_diagram_20", "StateDiagram20", "Door states", "StateDiagram20");
-			Entity machine = Create(Project(), "StateMachine", "Door");
+			Entity machine = CreateOnDiagram("$create_state_machine_20", "StateMachine", "Door");
 			Entity region = Create(machine, "Region20", "main");
 			Entity open = Create(region, "State20", "Open");
 			Entity closed = Create(region, "State20", "Closed");
@@ -246,7 +264,7 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 		public void AnActivityDiagramWithAControlFlowIsSavedAndLoaded()
 		{
 			string file = CreateDiagram("$create_activity_diagram_20", "ActivityDiagram20", "Ordering", "ActivityDiagram20");
-			Entity activity = Create(Project(), "Activity20", "Order");
+			Entity activity = CreateOnDiagram("$create_activity_20", "Activity20", "Order");
 			Entity pick = Create(activity, "Action20", "Pick");
 			Entity ship = Create(activity, "Action20", "Ship");
 			SaveAndLoad(file, "ActivityDiagram20", Link(pick, "ControlFlow20", ship), activity, pick, ship);
@@ -256,7 +274,7 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 		public void AUseCaseDiagramWithAnActorAssociatedWithAUseCaseIsSavedAndLoaded()
 		{
 			string file = CreateDiagram("$create_usecase_diagram_20", "UseCaseDiagram20", "Selling", "UseCaseDiagram20");
-			Entity clerk = Create(Project(), "Actor20", "Clerk");
+			Entity clerk = CreateOnDiagram("$create_actor_20", "Actor20", "Clerk");
 			Entity sell = Create(Project(), "UseCase20", "Sell");
 			SaveAndLoad(file, "UseCaseDiagram20", Link(clerk, "KernelAssociation20", sell), clerk, sell);
 		}
@@ -265,7 +283,7 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 		public void ACompositeStructureDiagramWithConnectedPartsIsSavedAndLoaded()
 		{
 			string file = CreateDiagram("$create_composite_structure_diagram_20", "CompositeStructureDiagram20", "Sale", "CompositeStructureDiagram20");
-			Entity sale = Create(Project(), "Collaboration20", "Sale");
+			Entity sale = CreateOnDiagram("$create_collaboration_20", "Collaboration20", "Sale");
 			Entity buyer = Create(sale, "Part20", "buyer");
 			Entity seller = Create(sale, "Part20", "seller");
 			SaveAndLoad(file, "CompositeStructureDiagram20", Link(buyer, "rc:connector20", seller), sale, buyer, seller);
