@@ -341,9 +341,9 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		PALETTE_TOOLBAR = InDiagramToolbox,
 		PALETTE_TOOLBAR_EXLICIT = InDiagramToolbox,
 		PALETTE_TOOLBAR_TOOLBOX = InDiagramToolbox,
-		DIAGRAM_PALETTE = InDiagramToolbox,
 		DIAGRAM_PALETTE_TOOLBOX = InDiagramToolbox,
 		DIAGRAM_TOOLBOX = InDiagramToolbox,
+		DIAGRAM_WORKING_AREA = InDiagramToolbox, // 005: a node drawn with a toolbox tool is shown and edited in place
 		DiagramElementsPalette = InDiagramToolbox,
 		ElementsToolbox = InDiagramToolbox,
 		TOOLBOX_ACTION_AREA = InDiagramToolbox,
@@ -380,6 +380,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		IN_LINK = InDiagramHandleMenu,
 		ASSOCIATION_LINK = InDiagramHandleMenu,
 		CreateTreeOfFloating = InDiagramHandleMenu,
+		DIAGRAM_PALETTE = InDiagramHandleMenu, // 005: the palette at a drawn link's free end, whose node actions need a link action
 		SubCreate = InDiagramHandleMenu,
 		SUBJECT_AREA = InDiagramHandleMenu,
 		NavigationMenu = InDiagramHandleMenu,
@@ -394,7 +395,6 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		DIAGRAM_UA = InDiagramShape,
 		DIAGRAM_ELEMENT = InDiagramShape,
 		DIAGRAMS_AREA = InDiagramShape,
-		DIAGRAM_WORKING_AREA = InDiagramShape,
 		DiagramArea = InDiagramShape,
 		DiagramActiveEditor = InDiagramContextMenu, // (GenDoc only) offered on the diagram the active editor shows
 		DiagramInactiveEditor = InMainMenu, // (GenDoc only) offered with no diagram editor active: the IDE's Tools menu, where 032 lists the action
