@@ -10,7 +10,7 @@ namespace Elrevia.Together.Diagram.Basics
     public static class IDConstants
     {
         public const string UI_PATH_DIAGRAM_BASIC_CREATE_NEW = DiagramActionGroup.CREATE;
-        public const string UI_PATH_DIAGRAM_CREATE = DiagramActionGroup.CREATE;
+        public const string UI_PATH_DIAGRAM_CREATE = "$create"; // the diagram toolbox's group, as the other diagrams file their tools
         public const string UI_PATH_DIAGRAM_BASIC_CREATE_OTHER_DIAGRAM = DiagramActionGroup.OTHER_DIAGRAM;
 
         public const string ACTIONID_CREATE_NOTE = "$create_note";
