@@ -15,7 +15,6 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		/// Action which is oriented on links.
 		/// </summary>
 		LinkOriented = 2,
-		ACTIONKIND_NORMAL = Universal,
 		ACTION = Universal,
 		PopupAction = Universal,
 		HELPER = Universal,
@@ -27,7 +26,6 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		Dragndrop = Universal,
 		BUTTON = Universal,
 		ACTIVE_ELEMENT = Universal,
-		ACTIONKIND_CONTAINER = Universal,
 		ToggleAction = Universal,
 		Normal = Universal,
 		Fake = Universal,
@@ -37,6 +35,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		ACT_PALETTE = NodeOriented,
 		CREATE = NodeOriented,
 		CREATE_NODE = NodeOriented,
+		ACTIONKIND_NORMAL = NodeOriented, // the activity diagram's node create actions
 		Create = NodeOriented,
 		CreateNode = NodeOriented,
 		MODEL_ELEMENT_INSTANCE = NodeOriented,
@@ -50,6 +49,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		Transient = NodeOriented,
 		ACT_LINK = LinkOriented,
 		CREATE_LINK = LinkOriented,
+		ACTIONKIND_CONTAINER = LinkOriented, // the activity diagram's flow link create actions
 		CreateLink = LinkOriented,
 		LinkCreate = LinkOriented,
 		Link = LinkOriented,
@@ -341,9 +341,9 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		PALETTE_TOOLBAR = InDiagramToolbox,
 		PALETTE_TOOLBAR_EXLICIT = InDiagramToolbox,
 		PALETTE_TOOLBAR_TOOLBOX = InDiagramToolbox,
-		DIAGRAM_PALETTE = InDiagramToolbox,
 		DIAGRAM_PALETTE_TOOLBOX = InDiagramToolbox,
 		DIAGRAM_TOOLBOX = InDiagramToolbox,
+		DIAGRAM_WORKING_AREA = InDiagramToolbox, // 005: a node drawn with a toolbox tool is shown and edited in place
 		DiagramElementsPalette = InDiagramToolbox,
 		ElementsToolbox = InDiagramToolbox,
 		TOOLBOX_ACTION_AREA = InDiagramToolbox,
@@ -380,6 +380,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		IN_LINK = InDiagramHandleMenu,
 		ASSOCIATION_LINK = InDiagramHandleMenu,
 		CreateTreeOfFloating = InDiagramHandleMenu,
+		DIAGRAM_PALETTE = InDiagramHandleMenu, // 005: the palette at a drawn link's free end, whose node actions need a link action
 		SubCreate = InDiagramHandleMenu,
 		SUBJECT_AREA = InDiagramHandleMenu,
 		NavigationMenu = InDiagramHandleMenu,
@@ -394,7 +395,6 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		DIAGRAM_UA = InDiagramShape,
 		DIAGRAM_ELEMENT = InDiagramShape,
 		DIAGRAMS_AREA = InDiagramShape,
-		DIAGRAM_WORKING_AREA = InDiagramShape,
 		DiagramArea = InDiagramShape,
 		DiagramActiveEditor = InDiagramContextMenu, // (GenDoc only) offered on the diagram the active editor shows
 		DiagramInactiveEditor = InMainMenu, // (GenDoc only) offered with no diagram editor active: the IDE's Tools menu, where 032 lists the action
