@@ -455,7 +455,37 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes
 
     protected override ILayoutableShapeContainer createDefaultContainer()
     {
-      return new SimpleLayoutableShapeContainer(this as ContainerNodeShape, null, LCFlags.LAYOUT_EMPTY);
+      return new SimpleLayoutableShapeContainer(this as ContainerNodeShape, new HeadAndLineLayout(), LCFlags.LAYOUT_EMPTY);
+    }
+
+    /// <summary>
+    /// Places the head (first shape) at the top, as tall as the sequence layout takes a head
+    /// (GeometryConstants.LifeLine.HEIGHT), and the line (second shape) below it through the
+    /// lifeline's centre, down to its bottom: the line is painted and hit at its X. Sizes come from
+    /// the lifeline itself.
+    /// </summary>
+    private class HeadAndLineLayout : Elrevia.Together.DrawingSurface.ShapeLayout.IShapeLayout
+    {
+      public Size getMinimumLayoutSize(IShapeCollection container, Size size) { return Size.Empty; }
+
+      public Size getMaximumLayoutSize(IShapeCollection container, Size size) { return Size.Empty; }
+
+      public Size getPreferredLayoutSize(IShapeCollection container, Size size) { return Size.Empty; }
+
+      public void layout(IShapeCollection container)
+      {
+        ArrayList shapes = new ArrayList(container.Shapes);
+        if (shapes.Count < 2)
+          return;
+        Rectangle r = container.getBounds();
+        int headHeight = Math.Min(Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.GeometryConstants.LifeLine.HEIGHT, r.Height);
+        INodeShape head = (INodeShape)shapes[0];
+        INodeShape line = (INodeShape)shapes[1];
+        head.Location = r.Location;
+        head.Size = new Size(r.Width, headHeight);
+        line.Location = new Point(r.X + r.Width / 2, r.Y + headHeight);
+        line.Size = new Size(0, r.Height - headHeight);
+      }
     }
 
     #endregion

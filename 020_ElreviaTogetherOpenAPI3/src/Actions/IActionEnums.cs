@@ -139,7 +139,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		TOOLTIP = Hint,
 		TOOL_TIP = Label, // 026 sets its toolbox tools' texts (tb_text_*) under this name; the toolbox reads the label
 		ContextTooltip = Hint,
-		ToolbarToolTip = Hint,
+		ToolbarToolTip = Label, // 005 BaseCreateAction gives a create tool its default text (the metaclass name) under this name; the toolbox reads the label
 		TOOLBAR_TOOLTIP = Hint,
 		HintInfo = Hint,
 		TOOLBAR_BUTTON_TEXT = ButtonText,
@@ -341,7 +341,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		PALETTE_TOOLBAR = InDiagramToolbox,
 		PALETTE_TOOLBAR_EXLICIT = InDiagramToolbox,
 		PALETTE_TOOLBAR_TOOLBOX = InDiagramToolbox,
-		DIAGRAM_PALETTE = InDiagramToolbox,
+		DIAGRAM_PALETTE = InDiagramHandleMenu, // the palette at a link's free end (005 BaseCreateNodeAction offers only link-and-node tools there); as the toolbox no node tool applied
 		DIAGRAM_PALETTE_TOOLBOX = InDiagramToolbox,
 		DIAGRAM_TOOLBOX = InDiagramToolbox,
 		DiagramElementsPalette = InDiagramToolbox,
