@@ -460,8 +460,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes
 
     /// <summary>
     /// Places the head (first shape) at the top, as tall as the sequence layout takes a head
-    /// (GeometryConstants.LifeLine.HEIGHT), and the line (second shape) below it through the
-    /// lifeline's centre, down to its bottom: the line is painted and hit at its X. Sizes come from
+    /// (GeometryConstants.LifeLine.HEIGHT), and the line (second shape, one unit wide) below it through
+    /// the lifeline's centre, down to its bottom: the line is painted and hit at its X. Sizes come from
     /// the lifeline itself.
     /// </summary>
     private class HeadAndLineLayout : Elrevia.Together.DrawingSurface.ShapeLayout.IShapeLayout
@@ -484,7 +484,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes
         head.Location = r.Location;
         head.Size = new Size(r.Width, headHeight);
         line.Location = new Point(r.X + r.Width / 2, r.Y + headHeight);
-        line.Size = new Size(0, r.Height - headHeight);
+        line.Size = new Size(1, r.Height - headHeight);
       }
     }
 
