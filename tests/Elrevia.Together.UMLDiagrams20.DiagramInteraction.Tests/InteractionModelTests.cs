@@ -270,5 +270,24 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
 				previous = send.Top;
 			}
 		}
+
+		// A lifeline on an open sequence diagram shows its head at the top and its line below it
+		// through its centre, where the message tool finds the lifeline.
+		[Fact]
+		public void ALifelineShowsItsHeadAndItsLineWhereTheMessageToolFindsIt()
+		{
+			ReferenceCollection diagram = CreateDiagram("$create_sequence_diagram_20", "Heads");
+			IDiagramDrawing drawing = Open(diagram);
+			Reference lifeline = CreateNode("$create_lifeline", diagram, 50);
+			Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes.LifelineShape shape = (Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes.LifelineShape)drawing.getDiagramElement(lifeline.getUniqueName().getID());
+			System.Drawing.Rectangle bounds = new System.Drawing.Rectangle(shape.Location, shape.Size);
+			System.Drawing.Rectangle head = new System.Drawing.Rectangle(shape.getHeadElement().Location, shape.getHeadElement().Size);
+			System.Drawing.Rectangle line = new System.Drawing.Rectangle(shape.getLineElement().Location, shape.getLineElement().Size);
+			Assert.Equal(new System.Drawing.Rectangle(bounds.X, bounds.Y, bounds.Width, Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.GeometryConstants.LifeLine.HEIGHT), head);
+			Assert.Equal(bounds.X + bounds.Width / 2, line.X);
+			Assert.Equal(head.Bottom, line.Top);
+			Assert.Equal(bounds.Bottom, line.Bottom);
+			Assert.Same(shape, drawing.findElement(line.X, line.Top + 20));
+		}
 	}
 }
