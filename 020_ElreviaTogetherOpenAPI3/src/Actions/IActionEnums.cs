@@ -139,7 +139,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		TOOLTIP = Hint,
 		TOOL_TIP = Label, // 026 sets its toolbox tools' texts (tb_text_*) under this name; the toolbox reads the label
 		ContextTooltip = Hint,
-		ToolbarToolTip = Hint,
+		ToolbarToolTip = Label, // 005 BaseCreateAction gives a create tool its default text (the metaclass name) under this name; the toolbox reads the label
 		TOOLBAR_TOOLTIP = Hint,
 		HintInfo = Hint,
 		TOOLBAR_BUTTON_TEXT = ButtonText,
