@@ -15,6 +15,10 @@ namespace Elrevia.Together.Transformations.TransformToSource
 		{
 			ProvidersPool pool = ProvidersPool.Instance;
 
+			// a Delphi class stands in a unit, never at the project's root: the design project, the
+			// root package of its elements, becomes a unit of its name, as its namespaces do
+			pool.add(DELPHI, new EntityFilter("Project"), new IgnoreExistanceEntityProvider("rc:Namespace", false, false));
+
 			// attribute types
 			IEntityFilter enumValueFilter = new ParentCheckEntityFilter(new EntityFilter("mt:design:Attribute"),
 					new EntityFilter(new String[] { "mt:design:Class" }, "@stereotype", "enumeration", false));

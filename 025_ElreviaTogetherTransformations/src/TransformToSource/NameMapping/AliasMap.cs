@@ -92,7 +92,8 @@ namespace Elrevia.Together.Transformations.TransformToSource.NameMapping
             {
                 packageEntity = packageEntity.getParent();
             }
-            AliasMap map = (AliasMap)ourMappings[packageEntity];
+            // the project, enclosed by none, names itself in its own map
+            AliasMap map = (AliasMap)ourMappings[packageEntity != null ? packageEntity : entity];
             if (map.hasAlias(metaclass, name)) 
             {
                 return  map.getAlias(metaclass, name);
