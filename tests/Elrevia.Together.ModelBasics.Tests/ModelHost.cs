@@ -84,6 +84,9 @@ namespace Elrevia.Together.ModelBasics.Tests
 		// the project's UML version (its profile)
 		protected virtual UMLVersion Version { get { return UMLVersion.UML20; } }
 
+		// further projects of the group, after "P"
+		protected virtual IIdeProject[] MoreProjects() { return new IIdeProject[0]; }
+
 		IIdeProjectManager ProjectManager()
 		{
 			Mock<IIdeProject> project = new Mock<IIdeProject>();
@@ -99,11 +102,15 @@ namespace Elrevia.Together.ModelBasics.Tests
 			project.As<VFS.PlatformProject>().Setup(p => p.Contains(It.IsAny<string>())).Returns(true);
 
 			Mock<IIdeProjectGroup> group = new Mock<IIdeProjectGroup>();
-			group.Setup(g => g.GetProject("P")).Returns(project.Object);
-			group.Setup(g => g.ProjectEnumerator).Returns(() => new Projects(project.Object));
+			IIdeProject[] projects = new[] { project.Object }.Concat(MoreProjects()).ToArray();
+			foreach (IIdeProject more in projects)
+				group.Setup(g => g.GetProject(more.Name)).Returns(more);
+			group.Setup(g => g.ProjectEnumerator).Returns(() => new Projects(projects));
 			Mock<IIdeProjectManager> manager = new Mock<IIdeProjectManager>();
 			manager.Setup(m => m.IdeGroup).Returns(group.Object);
 			manager.Setup(m => m.SupportedGroup).Returns(group.Object);
+			// every project of the group has model support
+			manager.Setup(m => m.IsSupported(It.IsIn(projects.Select(p => p.Name)))).Returns(true);
 			manager.Setup(m => m.GetLibrariesModelSupportFolderPath()).Returns(Path.Combine(Folder, "libraries") + Path.DirectorySeparatorChar);
 			return manager.Object;
 		}

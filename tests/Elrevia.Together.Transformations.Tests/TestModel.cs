@@ -207,7 +207,7 @@ namespace Elrevia.Together.Transformations.Tests
 			return true;
 		}
 
-		class Subjects : IElementEnumerator
+		internal class Subjects : IElementEnumerator
 		{
 			readonly IEnumerator<Element> myElements;
 			public Subjects(IList<Element> elements) { myElements = elements.GetEnumerator(); }

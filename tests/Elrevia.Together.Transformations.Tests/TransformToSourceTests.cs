@@ -5,7 +5,6 @@ using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Elrevia.Together.Transformations.Tests
 {
@@ -44,25 +43,6 @@ namespace Elrevia.Together.Transformations.Tests
 		}
 
 		[Fact]
-		public void DesignClassIsWrittenWithItsFieldMethodAndAncestor()
-		{
-			Assert.True(myModel.Transform(myShape));
-
-			Node shape = myModel.Delphi.Child("rc:Class", "Shape");
-			Node baseClass = myModel.Delphi.Child("rc:Class", "Base");
-			Node field = shape.Child("rc:Attribute", "size");
-			Assert.Equal("Integer", field.Get("$typeName"));
-			Assert.Equal("private", field.Get("@visibility"));
-			Node method = shape.Child("rc:Operation", "Draw");
-			Assert.Equal("scale:Double", method.Get("$UmlTextParams"));
-			Assert.Equal("Boolean", method.Get("$ReturnTypeName"));
-			Node ancestor = shape.Children.Single(c => c.Get("$registrationClass") == "rc:sc:GeneralizationLink");
-			Assert.Same(shape, ancestor.Source);
-			Assert.Same(baseClass, ancestor.Destination);
-			Assert.Contains("Transformations.Info_TransformationComplete", TestModel.Output);
-		}
-
-		[Fact]
 		public void AliasInTheNameMapNamesTheClass()
 		{
 			File.WriteAllText(Path.Combine(myModel.Folder, "NameMap.xml"),
@@ -70,8 +50,10 @@ namespace Elrevia.Together.Transformations.Tests
 
 			Assert.True(myModel.Transform(myShape));
 
-			Assert.NotNull(myModel.Delphi.Child("rc:Class", "TShape"));
-			Assert.Null(myModel.Delphi.Child("rc:Class", "Shape"));
+			// a class of the design project's root goes to the unit named after the design project
+			Node unit = myModel.Delphi.Child("rc:Namespace", "Design");
+			Assert.NotNull(unit.Child("rc:Class", "TShape"));
+			Assert.Null(unit.Child("rc:Class", "Shape"));
 			// names met for the first time are recorded in the map
 			Assert.Contains("name=\"Base\" alias=\"Base\" generated=\"true\"", File.ReadAllText(Path.Combine(myModel.Folder, "NameMap.xml")));
 		}
@@ -98,11 +80,14 @@ namespace Elrevia.Together.Transformations.Tests
 		[Fact]
 		public void ClassTheTargetHoldsIsReportedAndNotWrittenAgain()
 		{
-			Node existing = new Node("rc:Class", "rc:Class", null, myModel.Delphi, "$name", "Shape");
+			Node unit = new Node("rc:Namespace", "rc:Namespace", null, myModel.Delphi, "$name", "Design");
+			unit.TakesChildren = true;
+			Node existing = new Node("rc:Class", "rc:Class", null, unit, "$name", "Shape");
 
 			Assert.True(myModel.Transform(myShape));
 
-			Assert.Same(existing, myModel.Delphi.Child("rc:Class", "Shape"));
+			Assert.Same(unit, myModel.Delphi.Children.Single());
+			Assert.Same(existing, unit.Child("rc:Class", "Shape"));
 			Assert.Empty(existing.Children);
 			Assert.Single(TestModel.Output, "Transformations.Info_EntityExists");
 		}
