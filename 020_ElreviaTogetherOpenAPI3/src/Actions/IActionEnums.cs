@@ -143,7 +143,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		TOOLBAR_TOOLTIP = Hint,
 		HintInfo = Hint,
 		TOOLBAR_BUTTON_TEXT = ButtonText,
-		ShortText = ButtonText,
+		ShortText = Label, // 004 sets its toolbox Create by Pattern tool's text under this name; the toolbox reads the label
 		SHORT_TEXT = ButtonText,
 		TOOLBAR_CONDENSED_BUTTON = ButtonText,
 		SMALLICON = SmallImage,
