@@ -134,7 +134,7 @@ namespace Elrevia.Together.DesignPatterns.Actions
          actionUiDescriptor.SetUIResourceText( ActionUIResource.Description, "action_description_link_by_pattern", ResProvider );
 
          AbstractAction.ActionInitializer retVal
-             = new AbstractAction.ActionInitializer( "$link_by_pattern", ActionKind.Other, actionUiDescriptor );
+             = new AbstractAction.ActionInitializer( "$link_by_pattern", ActionKind.Link, actionUiDescriptor );
          retVal.UseAreas.Add( ActionUseArea.Toolbox );
 
          foreach( string diagramType in MetaInfo.MetaInfoConverter.DiagramMetaclasses )
