@@ -64,6 +64,20 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			Assert.Equal(new[] { "Registry...", "Shared Roots...", "Export...", "OK", "Cancel" }, buttons);
 		}
 
+		[Fact]
+		public void ThePatternRegistryActionOpensTheRegistryDialog()
+		{
+			PatternRegistryAction action = new PatternRegistryAction();
+			string[] patterns = null;
+			WhileModal(dialog => patterns = ((ListView)dialog.Controls.Find("m_PatternListView", true).Single()).Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+
+			// 032's Tools menu finds it by this id
+			Assert.Equal("$pattern_registry", action.Id);
+			Assert.True(action.Apply(new Mock<IActionContext> { DefaultValue = DefaultValue.Mock }.Object));
+
+			Assert.Contains("Inheritance", patterns);
+		}
+
 		private class Palette : ToolboxManager
 		{
 			protected override void updateToolbox(IToolboxPane newPane)

@@ -51,6 +51,7 @@ namespace Elrevia.Together.DesignPatterns.Actions
 			AddActionInfo( new ActionInfo( "$hyperlink_to_new_diagram", "Pattern" ) );
 
 			AddAction( new SaveAsTemplateAction() );
+			AddAction( new PatternRegistryAction() );
 			AddAction( new DeletePatternAction() );
 			AddAction( new HideParticipantsAction() );
 			AddAction( new ShowParticipantsAction() );
