@@ -643,10 +643,15 @@ namespace Elrevia.Together.Model3.Elements
 			}
 
 			// An existing registry child with the same descriptor is deleted first, so the new
-			// item does not collide with it.
+			// item does not collide with it. One already deleted (a reload inside an outer
+			// transaction) keeps its registry item until the outermost commit: it only gives up its
+			// place, as deleting it again would delete the design element the descriptor names.
 			IUINRegistryItem prevItem = parentRef.RegistryItem.getChildItem (descr);
 			if (prevItem != null) {
-				prevItem.getModelElement ().delete ();
+				if (prevItem.getModelElement ().isDeleted ())
+					parentRef.RegistryItem.RemoveChildItem (prevItem);
+				else
+					prevItem.getModelElement ().delete ();
 			}
 
 			IUINRegistryItem regItem = ModelRef.Registry.Create (parentRef.RegistryItem, new UniqueNameDescriptor [] { descr }, null, null, false);
