@@ -57,12 +57,13 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 		}
 	}
 
-	public class InteractionTests : IClassFixture<InteractionHost>
+	[Collection("interaction host")]
+	public class InteractionTests
 	{
 		readonly Model myModel = ModelAccess.getInstance();
 		readonly InteractionHost myHost;
 
-		public InteractionTests(InteractionHost host)
+		public InteractionTests(LayoutHost host)
 		{
 			myHost = host;
 		}
