@@ -185,15 +185,15 @@ namespace Elrevia.Together.DiagramInteraction
       // Each reference property keeps its own performer instance, built with the property name it
       // handles. Colours use a colour-specific class, and the message numbering properties use a
       // message-specific class.
-      provider.addPerformer("ReferenceProperty", "UserSize", "mt:DiagramInteraction", new InteractionRefPropertyPerformer("UserSize"));
-      provider.addPerformer("ReferenceProperty", "background_color", "mt:DiagramInteraction", new InteractionColorPropertyPerformer("background_color"));
-      provider.addPerformer("ReferenceProperty", "foreground_color", "mt:DiagramInteraction", new InteractionColorPropertyPerformer("foreground_color"));
-      provider.addPerformer("ReferenceProperty", "bounds", "mt:DiagramInteraction", new InteractionRefPropertyPerformer("bounds"));
-      provider.addPerformer("ReferenceProperty", "3Dlook", "mt:DiagramInteraction", new InteractionRefPropertyPerformer("3Dlook"));
-      provider.addPerformer("ReferenceProperty", "$hidden", "mt:DiagramInteraction", new InteractionRefPropertyPerformer("$hidden"));
-      provider.addPerformer("ReferenceProperty", "LinkPoints", "mt:DiagramInteraction", new InteractionRefPropertyPerformer("LinkPoints"));
-      provider.addPerformer("ReferenceProperty", "@SequenceNumber", "mt:DiagramInteraction", new MessageRefPropertyPerformer("@SequenceNumber"));
-      provider.addPerformer("ReferenceProperty", "@ChainNumber", "mt:DiagramInteraction", new MessageRefPropertyPerformer("@ChainNumber"));
+      provider.addPerformer("ReferenceProperty", "UserSize", null, null, "mt:DiagramInteraction", new InteractionRefPropertyPerformer("UserSize"));
+      provider.addPerformer("ReferenceProperty", "background_color", null, null, "mt:DiagramInteraction", new InteractionColorPropertyPerformer("background_color"));
+      provider.addPerformer("ReferenceProperty", "foreground_color", null, null, "mt:DiagramInteraction", new InteractionColorPropertyPerformer("foreground_color"));
+      provider.addPerformer("ReferenceProperty", "bounds", null, null, "mt:DiagramInteraction", new InteractionRefPropertyPerformer("bounds"));
+      provider.addPerformer("ReferenceProperty", "3Dlook", null, null, "mt:DiagramInteraction", new InteractionRefPropertyPerformer("3Dlook"));
+      provider.addPerformer("ReferenceProperty", "$hidden", null, null, "mt:DiagramInteraction", new InteractionRefPropertyPerformer("$hidden"));
+      provider.addPerformer("ReferenceProperty", "LinkPoints", null, null, "mt:DiagramInteraction", new InteractionRefPropertyPerformer("LinkPoints"));
+      provider.addPerformer("ReferenceProperty", "@SequenceNumber", null, null, "mt:DiagramInteraction", new MessageRefPropertyPerformer("@SequenceNumber"));
+      provider.addPerformer("ReferenceProperty", "@ChainNumber", null, null, "mt:DiagramInteraction", new MessageRefPropertyPerformer("@ChainNumber"));
       provider.addPerformer("ChildEntities", "Message Link", new DMChildEntitiesPerformer());
       // A null property name registers the message performer for message properties in general.
       // The entries that follow name specific properties.

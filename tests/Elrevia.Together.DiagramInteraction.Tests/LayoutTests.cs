@@ -195,7 +195,7 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 		}
 
 		// Laid out, the sequence view puts the objects side by side and the messages top to bottom
-		// in their order, each going across from the sender's line to the receiver's.
+		// in their order, each going across from the sender's activation to the receiver's.
 		[Fact]
 		public void TheSequenceLayoutPlacesMessagesTopToBottomInTheirOrder()
 		{
@@ -216,6 +216,9 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 				Assert.True(shape.SourcePoint.Y > previous);
 				Assert.Equal(shape.SourcePoint.Y, shape.DestinationPoint.Y);
 				Assert.True(shape.SourcePoint.X < shape.DestinationPoint.X);
+				// the sender's and the receiver's activations start at the message
+				Assert.Equal(shape.SourcePoint.Y, drawing.getDiagramElement(((Reference)((Link)message).Source).getUniqueName().getID()).DisplayBox.Top);
+				Assert.Equal(shape.SourcePoint.Y, drawing.getDiagramElement(((Reference)((Link)message).Destination).getUniqueName().getID()).DisplayBox.Top);
 				previous = shape.SourcePoint.Y;
 			}
 		}
