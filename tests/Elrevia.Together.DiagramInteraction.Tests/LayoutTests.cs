@@ -223,6 +223,35 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 			}
 		}
 
+		// A message to itself is laid out on the sender's lifeline: the called activation stands
+		// inside the calling one, a little to its right, and the object keeps its width.
+		[Fact]
+		public void AMessageToItselfNestsItsActivationOnTheLifeline()
+		{
+			ReferenceCollection diagram = SequenceDiagram("nested");
+			IDiagramDrawing drawing = Open(diagram);
+			Run("&create_interaction_object", diagram, new Hashtable { { "$bounds", new Rectangle(40, 20, 0, 0) } });
+			Reference obj = Objects(diagram)[0];
+			int width = drawing.getDiagramElement(obj.getUniqueName().getID()).DisplayBox.Width;
+			for (int i = 0; i < 2; i++)
+				Run("$diagram.interaction.tbx.create_self_message_link", diagram, new Hashtable { { "Source", obj }, { "Destination", obj } });
+			drawing.layout(false);
+
+			Rectangle lifeline = drawing.getDiagramElement(obj.getUniqueName().getID()).DisplayBox;
+			Assert.Equal(width, lifeline.Width);
+			List<Reference> messages = new List<Reference>();
+			Collect(obj, messages);
+			Assert.Equal(2, messages.Count);
+			foreach (Reference message in messages)
+			{
+				Rectangle caller = drawing.getDiagramElement(((Reference)((Link)message).Source).getUniqueName().getID()).DisplayBox;
+				Rectangle called = drawing.getDiagramElement(((Reference)((Link)message).Destination).getUniqueName().getID()).DisplayBox;
+				Assert.True(caller.Left < called.Left && called.Right <= caller.Right);
+				Assert.True(caller.Top < called.Top && called.Bottom <= caller.Bottom);
+				Assert.True(lifeline.Left < caller.Left && caller.Right < lifeline.Right);
+			}
+		}
+
 		// Shown as a collaboration, the diagram keeps its objects, joined by a collaboration link
 		// that carries the messages; shown as a sequence again, the messages stand in their order
 		// on the objects' activations and the layout places them as before.

@@ -96,7 +96,9 @@ namespace Elrevia.Together.DiagramInteraction.Shapes
                 // Null entries are skipped, so they add neither width nor height.
                 if (activation == null) continue;
 
-                Size shapeSize = getSize(activation, size);
+                // A bar is measured from its own size: given the container's, a nested bar would
+                // take the lifeline's width and widen it on every pass.
+                Size shapeSize = getSize(activation, activation.Size);
 
                 if (myForObject)
                 {
