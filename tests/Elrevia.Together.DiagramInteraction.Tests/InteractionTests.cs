@@ -98,6 +98,18 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 			}
 		}
 
+		// The toolbox offers statement blocks as one tool, whose chooser asks the block's type; the
+		// per-type entries belong to the context menu.
+		[Fact]
+		public void TheToolboxOffersOneStatementBlockTool()
+		{
+			ActionContext context = new ActionContext();
+			context.SetParameter("$usearea", ActionUseArea.InDiagramToolbox);
+			List<string> offered = myHost.Actions.GetActions(context, false).ConvertAll(a => a.Id);
+			Assert.Contains("$create_statement_block", offered);
+			Assert.DoesNotContain("$create_statement_blockif", offered);
+		}
+
 		string RegistrationClass(Entity element)
 		{
 			return myModel.getMetaInfo(element).TheRegistrationClass;

@@ -354,7 +354,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		TOOLBAR_ACTIONS = InDiagramToolbox,
 		TOOLBAR_CONTEXT = InDiagramToolbox,
 		TOOLBAR_SELECTION = 4096, // open diagram's toolbar area, which no toolbar here builds; as the model view toolbar it put there an action with no toolbar icon
-		DRAW_TOOLBAR = InDiagramToolbox,
+		DRAW_TOOLBAR = InDiagramContextMenu, // 010 adds it beside POPUP_MENU on element entries (an object's classes, a block type, a message's operation); the toolbox gets its own tools
 		MAIN_TOOLBAR = InDiagramToolbox,
 		SubdiagramToolbar = InDiagramToolbox,
 		MODEL_VIEW_TOOLBAR = InModelViewToolBar,
