@@ -87,10 +87,13 @@ namespace Elrevia.SCI.Impl.Delphi
 
 		/// <summary>
 		/// A member goes into the section of its visibility (near the anchor when one is given), a
-		/// method also gets its implementation; other objects take the common path.
+		/// method also gets its implementation; a class goes into the class's type section as a
+		/// nested type; other objects take the common path.
 		/// </summary>
 		protected override SourceObject Paste(SciObject obj, SciObject anchor, bool before)
 		{
+			if (obj is DelphiClassPart)
+				return PasteNestedType((DelphiClassPart)obj);
 			if (!(obj is SourceMember))
 				return base.Paste(obj, anchor, before);
 			SourceElement element = (SourceElement)obj.Copy();
@@ -118,6 +121,25 @@ namespace Elrevia.SCI.Impl.Delphi
 			if (pasted is DelphiProperty)
 				((DelphiProperty)pasted).PasteAccessors((DelphiProperty)element);
 			element.UpdateTagList(pasted);
+			return pasted;
+		}
+
+		/// <summary>
+		/// The declaration goes into the class's first type section, or a new one at the start of
+		/// its body (Delphi nested types).
+		/// </summary>
+		private SourceObject PasteNestedType(DelphiClassPart source)
+		{
+			DelphiClassPart pasted;
+			using (IFileUpdater updater = file.GetUpdater())
+			{
+				pasted = (DelphiClassPart)source.CloneTo(file, this);
+				AggregateNode into = NewParserHelper.Convert(updater.Get(this)) as AggregateNode;
+				int pos = NewNodeHelper.InsertMember("type\n" + source.GetTextToPaste(kind), into, SciProperty.Public, updater, null, false, 0, pasted);
+				childs.InsertAtPos(pos, pasted);
+				updater.AddToAdjustList(pasted);
+			}
+			pasted.PasteImplementations(source);
 			return pasted;
 		}
 

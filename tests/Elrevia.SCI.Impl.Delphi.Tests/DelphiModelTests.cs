@@ -231,6 +231,23 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void ClassMovedIntoAClassIsDeclaredInItsTypeSection()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1.Replace("implementation", "  TSquare = class(TShape)\r\n  end;\r\n\r\nimplementation"));
+            SciClass shape = Class(project, "Unit1.TShape");
+
+            // as 037's paste performer moves a class dropped on a class in a diagram
+            ((SciElement)Class(project, "Unit1.TSquare")).MoveTo((SciContainer)shape, null, false);
+
+            string text = file.Object.Text;
+            Assert.StartsWith("unit Unit1;", text);
+            Assert.InRange(text.IndexOf("TSquare = class(TShape)"), text.IndexOf("TShape = class"), text.IndexOf("private"));
+            Assert.Contains("type", text.Substring(text.IndexOf("TShape = class"), text.IndexOf("TSquare") - text.IndexOf("TShape = class")));
+        }
+
+        [Fact]
         public void MemberRenamedChangesTheText()
         {
             new Services();
