@@ -139,7 +139,6 @@ namespace Elrevia.SCI.Impl.Delphi
 				childs.InsertAtPos(pos, pasted);
 				updater.AddToAdjustList(pasted);
 			}
-			pasted.PasteImplementations(source);
 			return pasted;
 		}
 

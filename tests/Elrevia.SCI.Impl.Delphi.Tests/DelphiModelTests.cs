@@ -248,6 +248,21 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void ClassMovedIntoAClassWhoseFieldsHaveNoVisibilityKeepsThemFields()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1.Replace("implementation", "  TForm1 = class\r\n    Button1: TPoint;\r\n  end;\r\n\r\n  TSquare = class\r\n    FSide: Integer;\r\n  end;\r\n\r\nimplementation"));
+
+            ((SciElement)Class(project, "Unit1.TSquare")).MoveTo((SciContainer)Class(project, "Unit1.TForm1"), null, false);
+
+            // the nested type section that now opens the class is closed before the field
+            string text = file.Object.Text;
+            Assert.InRange(text.IndexOf("var", text.IndexOf("TSquare")), 0, text.IndexOf("Button1: TPoint;"));
+            Assert.Equal(new[] { "Button1" }, Names(Class(project, "Unit1.TForm1").Fields));
+        }
+
+        [Fact]
         public void MemberRenamedChangesTheText()
         {
             new Services();

@@ -146,7 +146,6 @@ namespace Elrevia.Delphi
 			FunctionDeclaration,
 			ClassMethResolution,
 			EnumValue,
-			Aggregate,
 			ArrayForward,
 			AttributeSet,
 			Brackets,
@@ -248,6 +247,7 @@ namespace Elrevia.Delphi
 			ObjectType = Object, objectType = Object,
 			RecordType = Record, recordType = Record, RECORD = Record, recdecl = Record,
 			recorddecl = RecordDecl,
+			Aggregate = ClassSection, // a class body's visibility section, as NewNodeHelper reads it
 			CaseElement = RecordCaseSection, RecordCase = RecordCaseSection,
 			InterfaceType = Interface, interfaceType = Interface,
 			DispInterfaceType = DispInterface, dispinterfaceType = DispInterface,
