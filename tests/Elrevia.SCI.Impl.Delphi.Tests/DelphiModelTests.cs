@@ -231,6 +231,38 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void ClassMovedIntoAClassIsDeclaredInItsTypeSection()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1.Replace("implementation", "  TSquare = class(TShape)\r\n  end;\r\n\r\nimplementation"));
+            SciClass shape = Class(project, "Unit1.TShape");
+
+            // as 037's paste performer moves a class dropped on a class in a diagram
+            ((SciElement)Class(project, "Unit1.TSquare")).MoveTo((SciContainer)shape, null, false);
+
+            string text = file.Object.Text;
+            Assert.StartsWith("unit Unit1;", text);
+            Assert.InRange(text.IndexOf("TSquare = class(TShape)"), text.IndexOf("TShape = class"), text.IndexOf("private"));
+            Assert.Contains("type", text.Substring(text.IndexOf("TShape = class"), text.IndexOf("TSquare") - text.IndexOf("TShape = class")));
+        }
+
+        [Fact]
+        public void ClassMovedIntoAClassWhoseFieldsHaveNoVisibilityKeepsThemFields()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1.Replace("implementation", "  TForm1 = class\r\n    Button1: TPoint;\r\n  end;\r\n\r\n  TSquare = class\r\n    FSide: Integer;\r\n  end;\r\n\r\nimplementation"));
+
+            ((SciElement)Class(project, "Unit1.TSquare")).MoveTo((SciContainer)Class(project, "Unit1.TForm1"), null, false);
+
+            // the nested type section that now opens the class is closed before the field
+            string text = file.Object.Text;
+            Assert.InRange(text.IndexOf("var", text.IndexOf("TSquare")), 0, text.IndexOf("Button1: TPoint;"));
+            Assert.Equal(new[] { "Button1" }, Names(Class(project, "Unit1.TForm1").Fields));
+        }
+
+        [Fact]
         public void MemberRenamedChangesTheText()
         {
             new Services();
