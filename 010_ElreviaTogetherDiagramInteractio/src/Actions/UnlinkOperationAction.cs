@@ -9,7 +9,8 @@ using Elrevia.Together.DiagramInteraction.Util;
 namespace Elrevia.Together.DiagramInteraction.Actions
 {
 	/// <summary>
-	/// Unbinds a message from its operation; the message keeps the operation's signature as text.
+	/// Unbinds a message from its operation and clears its operation text: a template naming an
+	/// operation of the receiver's class would be bound again when read (MessagePropertyPerformer).
 	/// </summary>
 	public class UnlinkOperationAction : BaseDiagramAction
 	{
@@ -30,11 +31,10 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 			Entity link = base.GetRealSubject(context);
 			if (link != null)
 			{
-				// A template value drops the dependency link to the operation (MessagePropertyPerformer).
-				string template = ActionUtil.GetTemplate(((PropertyMap)link).getPropertyValue("@Operation"));
+				// A null value drops the dependency link to the operation (MessagePropertyPerformer).
 				try
 				{
-					((PropertyMap)link).setPropertyValue("@Operation", template);
+					((PropertyMap)link).setPropertyValue("@Operation", null);
 				}
 				catch (VetoException)
 				{
