@@ -15,7 +15,7 @@ using Xunit;
 namespace Elrevia.Together.DiagramInteraction.Tests
 {
 	// 048's model host with this part's module loaded as the plugin manager loads it.
-	public class InteractionHost : ModelHost
+	public partial class InteractionHost : ModelHost
 	{
 		// the extension providers the modules load, kept as the core's extension manager keeps them
 		public readonly List<IExtensionProvider> Loaded = new List<IExtensionProvider>();
@@ -46,8 +46,8 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 				{
 					IExtensionProviderManager manager = (IExtensionProviderManager)base.GetService(serviceType);
 					Mock<IExtensionProviderManager> recording = new Mock<IExtensionProviderManager>();
-					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider>())).Callback<IExtensionProvider>(p => { Loaded.Add(p); manager.Load(p); });
-					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider[]>())).Callback<IExtensionProvider[]>(ps => { Loaded.AddRange(ps); manager.Load(ps); });
+					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider>())).Callback<IExtensionProvider>(p => { ClassesFirst(); Loaded.Add(p); manager.Load(p); });
+					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider[]>())).Callback<IExtensionProvider[]>(ps => { ClassesFirst(); Loaded.AddRange(ps); manager.Load(ps); });
 					recording.Setup(m => m.GetLoadedExtensions(It.IsAny<string>())).Returns<string>(t => manager.GetLoadedExtensions(t));
 					myManager = recording.Object;
 				}
@@ -57,7 +57,8 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 		}
 	}
 
-	public class InteractionTests : IClassFixture<InteractionHost>
+	[Collection("Interaction")]
+	public class InteractionTests
 	{
 		readonly Model myModel = ModelAccess.getInstance();
 		readonly InteractionHost myHost;
@@ -145,7 +146,7 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 				Assert.Equal("rc:" + kind[1] + " Diagram", RegistrationClass(diagram));
 			}
 		}
-			ReferenceCollection SequenceDiagram(string name)
+		internal ReferenceCollection SequenceDiagram(string name)
 		{
 			ActionContext context = new ActionContext();
 			context.SetParameter("$subject", Project());
@@ -160,7 +161,7 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 			return (ReferenceCollection)action.CreatedEntity;
 		}
 
-		Reference CreateObject(ReferenceCollection diagram)
+		internal Reference CreateObject(ReferenceCollection diagram)
 		{
 			ActionContext context = new ActionContext();
 			context.SetParameter("$subject", diagram);
@@ -170,7 +171,7 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 			return action.CreatedReference;
 		}
 
-		ActionContext LinkContext(ReferenceCollection diagram, Reference source, Reference destination)
+		internal ActionContext LinkContext(ReferenceCollection diagram, Reference source, Reference destination)
 		{
 			ActionContext context = new ActionContext();
 			context.SetParameter("$subject", diagram);
@@ -180,7 +181,7 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 			return context;
 		}
 
-		List<Entity> Messages(Entity obj)
+		internal List<Entity> Messages(Entity obj)
 		{
 			List<Entity> messages = new List<Entity>();
 			EntityEnumeration activations = obj.childEntities();
