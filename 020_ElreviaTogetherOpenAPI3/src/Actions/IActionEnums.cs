@@ -278,7 +278,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		ActiveWindow = InMainMenu,
 		Project = InModelViewToolBar,
 		WORKSPACE = InMainMenu,
-		ANALYSIS_DIAG_MENU = InMainMenu,
+		ANALYSIS_DIAG_MENU = InDiagramContextMenu, // the entries 010 adds to a diagram element's context submenu (an object's classes to choose)
 		PREFERENCES_ACTION_AREA = InMainMenu,
 		Popup = InDiagramContextMenu | InModelViewContextMenu, // both context menus; no menu asks for both at once, so ActionCache's diagram filter narrows neither
 		ContextMenu = InDiagramContextMenu,
