@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using Elrevia.Together.Actions;
 using Elrevia.Together.DiagramInteraction.Signature;
@@ -9,6 +8,8 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.ModuleManager;
+using Elrevia.Together.OpenAPI3.Resources;
+using Moq;
 using Xunit;
 
 namespace Elrevia.Together.DiagramInteraction.Tests
@@ -34,6 +35,10 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 				if (method.Name == "OnPreload" && !myClassesPreloaded)
 				{
 					myClassesPreloaded = true;
+					// the parts' own strings read as their keys (026's in-place parser keys a table by them)
+					Mock<IResProvider> strings = new Mock<IResProvider> { DefaultValue = DefaultValue.Mock };
+					strings.Setup(r => r.GetString(It.IsAny<string>())).Returns<string>(key => key);
+					Mock.Get((IResManager)GetService(typeof(IResManager))).Setup(m => m.CallerResourceProvider()).Returns(strings.Object);
 					foreach (TogetherPlugin classes in myClasses)
 						classes.OnPreload();
 				}
@@ -66,17 +71,18 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 			myDiagrams = new InteractionTests(host);
 		}
 
-		Entity Create(Entity parent, string regClass)
+		Entity Create(Entity parent, string regClass, string name)
 		{
 			Entity created = parent.createChildEntity(regClass, null);
 			Assert.NotNull(created);
+			((PropertyMap)created).setPropertyValue("$name", name);
 			return created;
 		}
 
-		ActionContext MessageContext(ReferenceCollection diagram, Entity message)
+		ActionContext Context(ReferenceCollection diagram, Entity subject)
 		{
 			ActionContext context = new ActionContext();
-			context.SetParameter("$subject", message);
+			context.SetParameter("$subject", subject);
 			context.SetParameter("$diagram", diagram);
 			return context;
 		}
@@ -85,7 +91,7 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 		IAction[] Offered(ReferenceCollection diagram, Entity message)
 		{
 			IDynamicAction choose = (IDynamicAction)myHost.Actions.GetAction("$diagram.interaction.choose_operation_dynamic");
-			return choose.Actions(MessageContext(diagram, message));
+			return choose.Actions(Context(diagram, message));
 		}
 
 		static string Text(IAction entry)
@@ -105,20 +111,34 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 			return myDiagrams.Messages(client.getEntity())[0];
 		}
 
+		// An object's context menu offers the classes of its package to instantiate (choosing one
+		// sets the object's class by its qualified name, which this model without code cannot look up).
+		[Fact]
+		public void AnObjectsContextMenuOffersTheClassesOfItsPackage()
+		{
+			Create(myModel.childEntities().next(), "rc:design:Class", "Customer");
+			ReferenceCollection diagram = myDiagrams.SequenceDiagram("classes");
+			ActionContext context = Context(diagram, myDiagrams.CreateObject(diagram).getEntity());
+			context.SetParameter("$usearea", ActionUseArea.InDiagramContextMenu);
+			IDynamicAction choose = (IDynamicAction)myHost.Actions.GetAction("$diagram.interaction.choose_class_dynamic");
+			IAction entry = Array.Find(choose.Actions(context), a => Text(a) == "Customer");
+			Assert.True(entry.IsApplicable(context));
+		}
+
 		// The message's context menu offers the operations of the receiver's class; the one chosen
 		// is the message's operation (its signature is the message's text) until "Unlink operation".
 		[Fact]
 		public void AMessageLinkedToAnOperationOfTheReceiversClassHoldsItUntilUnlinked()
 		{
-			Entity order = Create(myModel.childEntities().next(), "rc:design:Class");
-			Entity total = Create(order, "rc:design:Operation");
+			Entity order = Create(myModel.childEntities().next(), "rc:design:Class", "Order");
+			Entity total = Create(order, "rc:design:Operation", "total");
 			ReferenceCollection diagram = myDiagrams.SequenceDiagram("linked");
 			Entity message = Message(diagram, order);
 
 			string signature = SignatureProcessor.Instance.GetOperationSignature(total, true, true);
 			IAction[] offered = Offered(diagram, message);
 			Assert.Equal(signature, Text(Assert.Single(offered)));
-			offered[0].Apply(MessageContext(diagram, message));
+			offered[0].Apply(Context(diagram, message));
 
 			PropertyMap properties = (PropertyMap)message;
 			Assert.Same(total, ActionUtil.FindBindedOperation(message));
@@ -127,13 +147,13 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 			Assert.Equal(((PropertyMap)order).getPropertyValue("$qualified_name"), properties.getPropertyValue("@OperationClass"));
 
 			IAction unlink = myHost.Actions.GetAction("$diagram.interaction.unlink_operation");
-			Assert.True(unlink.CanApply(MessageContext(diagram, message)));
-			unlink.Apply(MessageContext(diagram, message));
-			// read twice: the first read must not bind the message again
+			Assert.True(unlink.CanApply(Context(diagram, message)));
+			unlink.Apply(Context(diagram, message));
+			// reading the text must not bind the message again
 			Assert.True(String.IsNullOrEmpty(properties.getPropertyValue("@Operation")));
 			Assert.Null(ActionUtil.FindBindedOperation(message));
 			Assert.Equal("-1", properties.getPropertyValue("@OperationId"));
-			Assert.False(unlink.CanApply(MessageContext(diagram, message)));
+			Assert.False(unlink.CanApply(Context(diagram, message)));
 		}
 
 		// Operations are offered only for a receiver that instantiates a class, and of that class
@@ -143,16 +163,16 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 		{
 			ReferenceCollection diagram = myDiagrams.SequenceDiagram("offered");
 			Entity anonymous = Message(diagram, null);
-			Assert.False(myHost.Actions.GetAction("$diagram.interaction.choose_operation").IsApplicable(MessageContext(diagram, anonymous)));
+			Assert.False(myHost.Actions.GetAction("$diagram.interaction.choose_operation").IsApplicable(Context(diagram, anonymous)));
 			Assert.Empty(Offered(diagram, anonymous));
 
-			Entity order = Create(myModel.childEntities().next(), "rc:design:Class");
-			Entity open = Create(order, "rc:design:Operation");
-			Entity hidden = Create(order, "rc:design:Operation");
+			Entity order = Create(myModel.childEntities().next(), "rc:design:Class", "Invoice");
+			Entity open = Create(order, "rc:design:Operation", "total");
+			Entity hidden = Create(order, "rc:design:Operation", "recount");
 			((PropertyMap)open).setPropertyValue("@visibility", "public");
 			((PropertyMap)hidden).setPropertyValue("@visibility", "private");
 			Entity message = Message(diagram, order);
-			Assert.True(myHost.Actions.GetAction("$diagram.interaction.choose_operation").IsApplicable(MessageContext(diagram, message)));
+			Assert.True(myHost.Actions.GetAction("$diagram.interaction.choose_operation").IsApplicable(Context(diagram, message)));
 			Assert.Equal(SignatureProcessor.Instance.GetOperationSignature(open, true, true), Text(Assert.Single(Offered(diagram, message))));
 		}
 	}
