@@ -156,6 +156,45 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 			Assert.False(unlink.CanApply(Context(diagram, message)));
 		}
 
+		// Unlinking the receiver's class asks what becomes of each linked message's text
+		// (UnlinkClassDialog): kept, it stays on the message as text bound to nothing; cleared, the
+		// message calls nothing.
+		[Fact]
+		public void UnlinkingTheReceiversClassKeepsOrClearsTheLinkedMessagesText()
+		{
+			foreach (bool keep in new bool[] { true, false })
+			{
+				Entity cart = Create(myModel.childEntities().next(), "rc:design:Class", keep ? "Cart" : "Basket");
+				Entity total = Create(cart, "rc:design:Operation", "total");
+				ReferenceCollection diagram = myDiagrams.SequenceDiagram(keep ? "kept" : "cleared");
+				Entity message = Message(diagram, cart);
+				Offered(diagram, message)[0].Apply(Context(diagram, message));
+				Entity receiver = ActionUtil.GetObjectElementForLink(message);
+
+				System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 200 };
+				answer.Tick += delegate
+				{
+					foreach (System.Windows.Forms.Form dialog in System.Windows.Forms.Application.OpenForms)
+						if (dialog is UnlinkClassDialog)
+						{
+							answer.Stop();
+							foreach (System.Windows.Forms.Control option in dialog.Controls)
+								if (option is System.Windows.Forms.RadioButton && option.Text.StartsWith(keep ? "Keep" : "Clear"))
+									((System.Windows.Forms.RadioButton)option).Checked = true;
+							((System.Windows.Forms.Button)dialog.AcceptButton).PerformClick();
+							return;
+						}
+				};
+				answer.Start();
+				myHost.Actions.GetAction("$unlink_class").Apply(Context(diagram, receiver));
+				answer.Stop();
+
+				Assert.Null(ActionUtil.GetInstantiatedClass(receiver));
+				Assert.Equal(keep ? "'" + SignatureProcessor.Instance.GetOperationSignature(total, true, true) + "'" : "", ((PropertyMap)message).getPropertyValue("@Operation") ?? "");
+				Assert.Null(ActionUtil.FindBindedOperation(message));
+			}
+		}
+
 		// Operations are offered only for a receiver that instantiates a class, and of that class
 		// only those the sender may call: a sender of no class sees the public ones.
 		[Fact]

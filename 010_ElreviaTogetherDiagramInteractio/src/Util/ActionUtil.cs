@@ -463,7 +463,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				{
 					try
 					{
-						((PropertyMap)message).setPropertyValue("@Operation", "");
+						((PropertyMap)message).setPropertyValue("@Operation", null);
 					}
 					catch (VetoException)
 					{
