@@ -156,6 +156,21 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 			Assert.False(unlink.CanApply(Context(diagram, message)));
 		}
 
+		// The signature of an operation of the receiver's class, typed in the message's Operation row
+		// or in place, links the message to that operation once the text is read.
+		[Fact]
+		public void ATypedSignatureLinksTheOperationOfTheReceiversClassItNames()
+		{
+			Entity ledger = Create(myModel.childEntities().next(), "rc:design:Class", "Ledger");
+			Entity balance = Create(ledger, "rc:design:Operation", "balance");
+			Entity message = Message(myDiagrams.SequenceDiagram("typed"), ledger);
+
+			Assert.True(SignatureProcessor.Instance.CanSetSignatureUI(message, "balance()"));
+			((PropertyMap)message).setPropertyValue("@Operation", "balance()");
+			Assert.Equal("balance()", ((PropertyMap)message).getPropertyValue("@Operation"));
+			Assert.Same(balance, ActionUtil.FindBindedOperation(message));
+		}
+
 		// Unlinking the receiver's class asks what becomes of each linked message's text
 		// (UnlinkClassDialog): kept, it stays on the message as text bound to nothing; cleared, the
 		// message calls nothing.
