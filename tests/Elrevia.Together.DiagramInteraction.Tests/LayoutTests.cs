@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using Elrevia.Together.Actions;
-using Elrevia.Together.Diagram.Basics.Actions;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
@@ -43,14 +42,14 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 		{
 			myMore[typeof(ICommandProcessor)] = new BatchCommands();
 			myMore[typeof(Elrevia.Together.InternalAPI.Undo.IUndoService)] = new Mock<Elrevia.Together.InternalAPI.Undo.IUndoService> { DefaultValue = DefaultValue.Mock }.Object;
-			// the core's resources: an element's default name is its metaclass name; the core's
-			// images (blank), as the shapes' handles read them
-			Mock<IResManager> resources = new Mock<IResManager> { DefaultValue = DefaultValue.Mock };
+			// the core's resources, on the one resource manager the modules loaded with (it reads the
+			// parts' strings as their keys): an element's default name is its metaclass name; the
+			// core's images (blank), as the shapes' handles read them
+			Mock<IResManager> resources = Mock.Get((IResManager)base.GetService(typeof(IResManager)));
 			resources.Setup(m => m.GetStringResource("MetaclassName", It.IsAny<object[]>())).Returns<string, object[]>((kind, data) => (string)data[0]);
 			Mock<IResProvider> core = new Mock<IResProvider> { DefaultValue = DefaultValue.Mock };
 			core.Setup(r => r.GetBitmap(It.IsAny<string>())).Returns(() => new Bitmap(16, 16));
 			resources.Setup(m => m.CoreResourceProvider()).Returns(core.Object);
-			myMore[typeof(IResManager)] = resources.Object;
 			// the core's property editors (an object shape reads its persistence editor's converter)
 			myMore[typeof(Elrevia.Together.OpenAPI3.Inspector.IPropertyManager)] = new Mock<Elrevia.Together.OpenAPI3.Inspector.IPropertyManager> { DefaultValue = DefaultValue.Mock }.Object;
 			myMore[typeof(Elrevia.Together.OpenAPI3.Selection.ISelectionManager)] = new Mock<Elrevia.Together.OpenAPI3.Selection.ISelectionManager>().Object;
@@ -97,24 +96,12 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 	{
 		readonly Model myModel = ModelAccess.getInstance();
 		readonly LayoutHost myHost;
+		readonly InteractionTests myDiagrams;
 
 		public LayoutTests(LayoutHost host)
 		{
 			myHost = host;
-		}
-
-		ReferenceCollection SequenceDiagram(string name)
-		{
-			ActionContext context = new ActionContext();
-			context.SetParameter("$subject", myModel.childEntities().next());
-			Entity template = myModel.createEntityTemplate();
-			Hashtable properties = new Hashtable();
-			properties["$name"] = name;
-			template.setObjectPropertyValue("ElementProperties", properties);
-			context.SetParameter("$template", template);
-			BaseCreateDiagramAction action = (BaseCreateDiagramAction)myHost.Actions.GetAction("$create_sequence_diagram");
-			Assert.True(action.Apply(context));
-			return (ReferenceCollection)action.CreatedEntity;
+			myDiagrams = new InteractionTests(host);
 		}
 
 		// The diagram opened as the IDE opens its file: the document builds the drawing.
@@ -183,7 +170,7 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 
 		ReferenceCollection DiagramWithTwoMessages(string name, out IDiagramDrawing drawing)
 		{
-			ReferenceCollection diagram = SequenceDiagram(name);
+			ReferenceCollection diagram = myDiagrams.SequenceDiagram(name);
 			drawing = Open(diagram);
 			for (int i = 0; i < 2; i++)
 				Run("&create_interaction_object", diagram, new Hashtable { { "$bounds", new Rectangle(40 + 200 * i, 20, 0, 0) } });
@@ -228,7 +215,7 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 		[Fact]
 		public void AMessageToItselfNestsItsActivationOnTheLifeline()
 		{
-			ReferenceCollection diagram = SequenceDiagram("nested");
+			ReferenceCollection diagram = myDiagrams.SequenceDiagram("nested");
 			IDiagramDrawing drawing = Open(diagram);
 			Run("&create_interaction_object", diagram, new Hashtable { { "$bounds", new Rectangle(40, 20, 0, 0) } });
 			Reference obj = Objects(diagram)[0];
