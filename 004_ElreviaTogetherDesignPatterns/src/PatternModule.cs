@@ -32,6 +32,7 @@ namespace Elrevia.Together.DesignPatterns
 			(
 				new IExtensionProvider[]
 				{
+					new PatternMDModelExtensionProvider(GROUP),
 					new PatternModelExtensionProvider(GROUP),
 					new PatternDiagramExtensionProvider(GROUP),
 					new PatternActionExtensionProvider(GROUP),

@@ -54,6 +54,9 @@ namespace Elrevia.Together.DesignPatterns.Actions
 			AddAction( new DeletePatternAction() );
 			AddAction( new HideParticipantsAction() );
 			AddAction( new ShowParticipantsAction() );
+			// The pattern object's own actions name no diagram: they are offered on the diagrams patterns are created on.
+			foreach ( string id in new string[] { "$add_participant.dynamic", "$hide_participants", "$show_participants", "$adelete_pattern" } )
+				AddActionInfo( new ActionInfo( id, new string[] { "Pattern" }, MetaInfoConverter.DiagramMetaclasses ) );
 
 			// Pattern nodes accept delete, cut, copy and rename. Pattern links only accept delete,
 			// hide and select in model view.
