@@ -17,14 +17,15 @@ using Xunit;
 
 namespace Elrevia.Together.DesignPatterns.Tests
 {
-	// 048's model host on a UML 2.0 design project with the UML 2.0 diagrams loaded, serving what the
+	// 048's model host on a UML 2.0 design project with the UML 2.0 diagrams and the design patterns module
+	// loaded (its metadata lets the model hold pattern objects), serving what the
 	// pattern code asks for as TestServices does (its strings, the pattern folders, the pattern manager; the
 	// source policy 037 serves, which a design project does not use).
 	public class PatternModelHost : ModelHost, IDisposable
 	{
 		private static readonly TestServices ourServices = TestServices.Instance;
 
-		public PatternModelHost() : base("Elrevia.Together.UMLDiagrams20")
+		public PatternModelHost() : base("Elrevia.Together.UMLDiagrams20", "Elrevia.Together.DesignPatterns")
 		{
 		}
 
