@@ -46,7 +46,8 @@ namespace Elrevia.Together.DesignPatterns.Tests
 
 	// A pattern applied in a real model: its participants are created as the model's performers create
 	// elements, and written to the project's design files.
-	public class ModelPatternTests : IClassFixture<PatternModelHost>
+	[Collection("Pattern model")]
+	public class ModelPatternTests
 	{
 		private const string ClassWithSubclass = "{8E3B6C1A-4F2D-4B7E-9C1A-2D5F7E9A0B11}";
 		private readonly PatternModelHost myHost;

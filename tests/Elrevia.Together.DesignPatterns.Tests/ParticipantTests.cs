@@ -14,9 +14,17 @@ using Xunit;
 
 namespace Elrevia.Together.DesignPatterns.Tests
 {
+	// One model host for the tests on the real model: the model and the design model it starts are the
+	// process's own, so a second host would not get them.
+	[CollectionDefinition("Pattern model")]
+	public class PatternModelCollection : ICollectionFixture<PatternModelHost>
+	{
+	}
+
 	// The pattern object's jobs: a participant added, the participants hidden and shown on the
 	// diagram, the pattern deleted with its participants; Create Stub's checks.
-	public class ParticipantTests : IClassFixture<PatternModelHost>
+	[Collection("Pattern model")]
+	public class ParticipantTests
 	{
 		private const string ClassWithSubclass = "{8E3B6C1A-4F2D-4B7E-9C1A-2D5F7E9A0B11}";
 		private const string Inheritance = "{4A7D2E90-3B1C-4F6A-8D25-6E0B9C3F1A42}";
@@ -30,6 +38,7 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			return ModelAccess.getInstance().childEntities().next();
 		}
 
+		// the project's default diagram, where the pattern's elements are drawn
 		private static ReferenceCollection Diagram()
 		{
 			return Project().childReferenceCollections().next();
@@ -68,12 +77,13 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			return template;
 		}
 
-		// Class with Subclass applied on the project; its pattern object
+		// Class with Subclass applied on the project (other tests' classes there take other names); its
+		// pattern object
 		private static Entity ApplyClassWithSubclass()
 		{
 			IPattern pattern = PatternManagerAccess.Manager.GetPattern(ClassWithSubclass);
 			Element created = PatternManagerAccess.Manager.ApplyPatternToNode(pattern, Project());
-			Entity patternObject = Children(Project()).Last(c => c.getPropertyValue("$registrationClass") == "Pattern");
+			Entity patternObject = ((Entity)created).getParent();
 			Assert.Contains(created as Entity, Participants(patternObject));
 			return patternObject;
 		}
@@ -109,6 +119,7 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			Entity pattern = ApplyClassWithSubclass();
 			Assert.Equal(new[] { "Base", "Subclass" }, Participants(pattern).Select(l => l.getPropertyValue("@supplierRole")));
 			IActionContext context = Context(pattern, null);
+			Entity[] before = Participants(pattern);
 
 			// the submenu offers the participant patterns whose parent is this pattern
 			IAction[] items = new AddParticipantSubmenu().Actions(context);
@@ -131,11 +142,11 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			items[0].Apply(context);
 			timer.Stop();
 
-			Entity added = Child(Project(), "rc:design:Class20", "Derived2");
-			Assert.NotNull(added);
+			Entity participant = Participants(pattern).Except(before).Single();
+			Entity added = Destination(participant);
+			Assert.Equal("rc:design:Class20", added.getPropertyValue("$registrationClass"));
 			Entity baseClass = Destination(Participants(pattern).Single(l => l.getPropertyValue("@supplierRole") == "Base"));
 			Assert.Same(baseClass, ((Link)Child(added, "Generalization20", null)).Destination);
-			Entity participant = Participants(pattern).Single(l => Destination(l) == added);
 			Assert.Equal("Subclass", participant.getPropertyValue("@supplierRole"));
 		}
 
