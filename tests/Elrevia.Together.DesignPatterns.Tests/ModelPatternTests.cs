@@ -17,14 +17,15 @@ using Xunit;
 
 namespace Elrevia.Together.DesignPatterns.Tests
 {
-	// 048's model host on a UML 2.0 design project with the UML 2.0 diagrams loaded, serving what the
+	// 048's model host on a UML 2.0 design project with the UML 2.0 diagrams and the design patterns module
+	// loaded (its metadata lets the model hold pattern objects), serving what the
 	// pattern code asks for as TestServices does (its strings, the pattern folders, the pattern manager; the
 	// source policy 037 serves, which a design project does not use).
 	public class PatternModelHost : ModelHost, IDisposable
 	{
 		private static readonly TestServices ourServices = TestServices.Instance;
 
-		public PatternModelHost() : base("Elrevia.Together.UMLDiagrams20")
+		public PatternModelHost() : base("Elrevia.Together.UMLDiagrams20", "Elrevia.Together.DesignPatterns")
 		{
 		}
 
@@ -45,7 +46,8 @@ namespace Elrevia.Together.DesignPatterns.Tests
 
 	// A pattern applied in a real model: its participants are created as the model's performers create
 	// elements, and written to the project's design files.
-	public class ModelPatternTests : IClassFixture<PatternModelHost>
+	[Collection("Pattern model")]
+	public class ModelPatternTests
 	{
 		private const string ClassWithSubclass = "{8E3B6C1A-4F2D-4B7E-9C1A-2D5F7E9A0B11}";
 		private readonly PatternModelHost myHost;
