@@ -1210,7 +1210,7 @@ namespace Elrevia.SCI.Impl.Delphi
             }
 
             // If we have nothing; an interface has no visibility sections
-            text = ( into is InterfaceNode ? "" : DelphiStrings.GetPropertyText(new_visibility, true, false) ) + "\n" + text;
+            text = "\n" + ( into is InterfaceNode ? "" : DelphiStrings.GetPropertyText(new_visibility, true, false) ) + "\n" + text;
 
             fu.Replace(pos, pos, text);
 

@@ -352,5 +352,27 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
 
             Assert.Null(project.FindClass("Broken.TX"));
         }
+
+        [Fact]
+        public void FieldOfAnAssociationOpensAPrivateSectionThatEndsBeforeTheClassEnd()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1.Replace("implementation", "  TCircle = class(TShape)\r\n  public\r\n    procedure Grow;\r\n  end;\r\n\r\n  TSquare = class\r\n  end;\r\n\r\nimplementation"));
+            SciClass shape = Class(project, "Unit1.TShape");
+
+            // as an association drawn from each class to TShape: a field typed by the target
+            foreach (string name in new[] { "Unit1.TCircle", "Unit1.TSquare" })
+            {
+                SciField field = (SciField)project.GetFactory().NewMember(SciElementKind.Field);
+                field.Name = "FShape";
+                ((SciField)Class(project, name).Paste(field, null, false)).Type.ReferencedElement = shape;
+            }
+
+            string[] lines = file.Object.Text.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+            int circle = Array.IndexOf(lines, "  TCircle = class(TShape)");
+            Assert.Equal(new[] { "  public", "    procedure Grow;", "  private", "    FShape: TShape;", "  end;", "", "  TSquare = class", "  private", "    FShape: TShape;", "  end;" },
+                lines.Skip(circle + 1).Take(10).ToArray());
+        }
     }
 }

@@ -1279,7 +1279,8 @@ public override void VisitChildren (Visitor visitor)
 		}
 
 		// This needs to be split up into member and type varieties because other records can be hooted onto the end, changing the paste target
-		virtual public int EndClassPastePosition { get { return end_kw_position; } }
+		// as 031's AggregateNode_Helper.EndClassPastePosition: the end of the member list, before the class's "end"
+		virtual public int EndClassPastePosition { get { return members != null ? members.endLoc : end_kw_position; } }
 
 		public AggregateNode (Kind kind, Node name, Node typeList, NodeList members, bool from_implementation) 
 			: base (kind, name) 
