@@ -172,12 +172,16 @@ namespace Elrevia.SCI.Impl.Delphi
 		}
 
 		/// <summary>
-		/// The declaration's text is removed; a type section left with nothing else goes with it.
+		/// The declaration's text is removed with its methods' implementations; a type section left
+		/// with nothing else goes with it.
 		/// </summary>
 		protected override void doDelete()
 		{
 			using (IFileUpdater updater = file.GetUpdater())
 			{
+				foreach (SciObject o in ((SciContainer)this).Objects)
+					if (o is DelphiMethod)
+						((DelphiMethod)o).RemoveImplementation();
 				Node n = NewParserHelper.Convert(updater.Get(this));
 				SectionNode section = n is ScopedTypeNode ? ((ScopedTypeNode)n).typeSection : null;
 				if (section != null && section.nodes != null && section.nodes.Count <= 1)

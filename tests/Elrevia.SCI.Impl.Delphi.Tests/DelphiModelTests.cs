@@ -231,6 +231,21 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void ClassDeletedTakesItsMethodImplementations()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+
+            ((SciElement)Class(project, "Unit1.TShape")).Delete();
+
+            string text = file.Object.Text;
+            Assert.DoesNotContain("TShape", text);
+            Assert.DoesNotContain("begin", text);
+            Assert.Contains("TPoint = record", text);
+        }
+
+        [Fact]
         public void ClassMovedIntoAClassIsDeclaredInItsTypeSection()
         {
             new Services();
