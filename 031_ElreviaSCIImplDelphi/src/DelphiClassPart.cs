@@ -126,7 +126,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
 		/// <summary>
 		/// The declaration goes into the class's first type section, or a new one at the start of
-		/// its body (Delphi nested types).
+		/// its body (Delphi nested types); its methods' implementations follow under the qualified name.
 		/// </summary>
 		private SourceObject PasteNestedType(DelphiClassPart source)
 		{
@@ -138,8 +138,30 @@ namespace Elrevia.SCI.Impl.Delphi
 				int pos = NewNodeHelper.InsertMember("type\n" + source.GetTextToPaste(kind), into, SciProperty.Public, updater, null, false, 0, pasted);
 				childs.InsertAtPos(pos, pasted);
 				updater.AddToAdjustList(pasted);
+				// the implementations of source's methods come along, qualified with this class's name
+				string bodies = String.Empty;
+				using (IFileUpdater from = source.file.GetUpdater())
+					foreach (SciObject o in ((SciContainer)source).Objects)
+					{
+						MethodNode dn = o is DelphiMethod ? ((DelphiMethod)o).GetDefinitionNode() : null;
+						if (dn != null)
+							bodies += from.FileText.Substring(dn.startLoc, dn.name.startLoc - dn.startLoc) + ImplementationClassPrefix + "." + from.FileText.Substring(dn.name.startLoc, dn.endLoc - dn.name.startLoc) + "\n";
+					}
+				int implPos = NewNodeHelper.GetPositionForNewImpl((CompiledNode)NewParserHelper.Convert(updater.CompilationUnitNode));
+				updater.Replace(implPos, implPos, bodies);
+				updater.AddToAdjustList((SciNamespaceDeclaration)AlgUtil.Nth(file.childs, 0));
 			}
 			return pasted;
+		}
+
+		/// <summary>
+		/// The copy's methods get implementations built from this part's method bodies.
+		/// </summary>
+		protected override SourceClassPart CopyElement()
+		{
+			DelphiClassPart copy = (DelphiClassPart)base.CopyElement();
+			copy.PasteImplementations(this);
+			return copy;
 		}
 
 		public override SourceObject CloneTo(SourceFile file, SourceObject owner)

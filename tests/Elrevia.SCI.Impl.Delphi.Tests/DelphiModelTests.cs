@@ -263,6 +263,20 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void ClassMovedIntoAClassKeepsItsMethodBodiesUnderTheNestedName()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1.Replace("implementation\r\n", "  TSquare = class(TShape)\r\n    procedure Grow;\r\n  end;\r\n\r\nimplementation\r\n\r\nprocedure TSquare.Grow;\r\nbegin\r\n  Draw;\r\nend;\r\n"));
+
+            ((SciElement)Class(project, "Unit1.TSquare")).MoveTo((SciContainer)Class(project, "Unit1.TShape"), null, false);
+
+            string text = file.Object.Text;
+            Assert.DoesNotContain("TSquare.Grow", text.Replace("TShape.TSquare.Grow", ""));
+            Assert.Matches(@"procedure TShape\.TSquare\.Grow;\s*begin\s*Draw;\s*end;", text);
+        }
+
+        [Fact]
         public void ClassMovedIntoAClassWhoseFieldsHaveNoVisibilityKeepsThemFields()
         {
             new Services();
