@@ -194,7 +194,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		}
 
 		/// <summary>
-		/// The declaration's text is removed with its methods' implementations; a type section left
+		/// The declaration's text is removed with its and its nested types' method implementations; a type section left
 		/// with nothing else goes with it.
 		/// </summary>
 		protected override void doDelete()
@@ -204,6 +204,8 @@ namespace Elrevia.SCI.Impl.Delphi
 				foreach (SciObject o in ((SciContainer)this).Objects)
 					if (o is DelphiMethod)
 						((DelphiMethod)o).RemoveImplementation();
+					else if (o is DelphiClassPart)
+						((DelphiClassPart)o).doDelete();
 				Node n = NewParserHelper.Convert(updater.Get(this));
 				SectionNode section = n is ScopedTypeNode ? ((ScopedTypeNode)n).typeSection : null;
 				if (section != null && section.nodes != null && section.nodes.Count <= 1)

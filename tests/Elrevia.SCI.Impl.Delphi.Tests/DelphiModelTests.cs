@@ -231,11 +231,12 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
-        public void ClassDeletedTakesItsMethodImplementations()
+        public void ClassDeletedTakesItsAndItsNestedTypesMethodImplementations()
         {
             new Services();
             var file = new Mock<PlatformFile>();
-            SciProject project = Open(file, Unit1);
+            SciProject project = Open(file, Unit1.Replace("  private\r\n", "  type\r\n    TInner = class\r\n      procedure Grow;\r\n    end;\r\n  private\r\n")
+                .Replace("end.", "procedure TShape.TInner.Grow;\r\nbegin\r\nend;\r\n\r\nend."));
 
             ((SciElement)Class(project, "Unit1.TShape")).Delete();
 
