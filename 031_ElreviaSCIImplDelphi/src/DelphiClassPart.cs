@@ -194,8 +194,8 @@ namespace Elrevia.SCI.Impl.Delphi
 		}
 
 		/// <summary>
-		/// The declaration's text is removed with its and its nested types' method implementations; a type section left
-		/// with nothing else goes with it.
+		/// The declaration's text is removed with the method implementations of it and its nested
+		/// types; a type section left with nothing else goes with it.
 		/// </summary>
 		protected override void doDelete()
 		{
