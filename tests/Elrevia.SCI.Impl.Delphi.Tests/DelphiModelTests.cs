@@ -231,6 +231,22 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void ClassDeletedTakesItsAndItsNestedTypesMethodImplementations()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1.Replace("  private\r\n", "  type\r\n    TInner = class\r\n      procedure Grow;\r\n    end;\r\n  private\r\n")
+                .Replace("end.", "procedure TShape.TInner.Grow;\r\nbegin\r\nend;\r\n\r\nend."));
+
+            ((SciElement)Class(project, "Unit1.TShape")).Delete();
+
+            string text = file.Object.Text;
+            Assert.DoesNotContain("TShape", text);
+            Assert.DoesNotContain("begin", text);
+            Assert.Contains("TPoint = record", text);
+        }
+
+        [Fact]
         public void ClassMovedIntoAClassIsDeclaredInItsTypeSection()
         {
             new Services();
@@ -245,6 +261,20 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.StartsWith("unit Unit1;", text);
             Assert.InRange(text.IndexOf("TSquare = class(TShape)"), text.IndexOf("TShape = class"), text.IndexOf("private"));
             Assert.Contains("type", text.Substring(text.IndexOf("TShape = class"), text.IndexOf("TSquare") - text.IndexOf("TShape = class")));
+        }
+
+        [Fact]
+        public void ClassMovedIntoAClassKeepsItsMethodBodiesUnderTheNestedName()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1.Replace("implementation\r\n", "  TSquare = class(TShape)\r\n    procedure Grow;\r\n  end;\r\n\r\nimplementation\r\n\r\nprocedure TSquare.Grow;\r\nbegin\r\n  Draw;\r\nend;\r\n"));
+
+            ((SciElement)Class(project, "Unit1.TSquare")).MoveTo((SciContainer)Class(project, "Unit1.TShape"), null, false);
+
+            string text = file.Object.Text;
+            Assert.DoesNotContain("TSquare.Grow", text.Replace("TShape.TSquare.Grow", ""));
+            Assert.Matches(@"procedure TShape\.TSquare\.Grow;\s*begin\s*Draw;\s*end;", text);
         }
 
         [Fact]
