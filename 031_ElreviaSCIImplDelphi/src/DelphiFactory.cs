@@ -284,7 +284,7 @@ end;
             string text;
             switch (kind)
             {
-                case SciDirectiveKind.Using:
+                case SciDirectiveKind.Uses:
                     text = "uses System;\n";
                     break;
                 default:

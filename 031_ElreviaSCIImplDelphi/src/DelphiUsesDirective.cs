@@ -275,7 +275,7 @@ namespace Elrevia.SCI.Impl.Delphi
         }
         public SciDirectiveKind Kind
         {
-            get { return SciDirectiveKind.IMPORT; }
+            get { return SciDirectiveKind.Uses; }
         }
         public SciElement ReferencedElement
         {
