@@ -330,6 +330,23 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void AUsesEntryFromTheFactoryIsWrittenIntoTheUnitAndReadBackByItsUnitName()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1.Replace("interface\r\n", "interface\r\n\r\nuses Classes;\r\n"));
+            SciFile unit = Class(project, "Unit1.TShape").ContainingFile;
+
+            // as 037's SciUtils.AddUsing adds the unit a stub's body needs
+            SciUsesDirective uses = (SciUsesDirective)project.GetFactory().NewDirective(SciDirectiveKind.Uses);
+            uses.Text = "SysUtils";
+            unit.Paste(uses, null, false);
+
+            Assert.Contains("uses SysUtils, Classes;", file.Object.Text);
+            Assert.Equal(new[] { "SysUtils", "Classes" }, unit.Objects.OfType<SciUsesDirective>().Where(d => d.Kind == SciDirectiveKind.Uses).Select(d => d.Text).ToArray());
+        }
+
+        [Fact]
         public void GenericFactoryMakesElementsFromText()
         {
             SciProject project = Open(new Mock<PlatformFile>(), Unit1);
