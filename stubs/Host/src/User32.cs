@@ -89,6 +89,9 @@ namespace Elrevia.Studio.Host
                     else if (control != null)
                         control.Parent = parent;
                     return old;
+                case 11: // GetKeyState: the high bit is set while Shift, Control or Alt is down
+                    Keys modifier = a.ToInt32() == 0x10 ? Keys.Shift : a.ToInt32() == 0x11 ? Keys.Control : a.ToInt32() == 0x12 ? Keys.Alt : Keys.None;
+                    return new IntPtr(modifier != Keys.None && (Control.ModifierKeys & modifier) != 0 ? unchecked((short)0x8000) : 0);
             }
             return IntPtr.Zero;
         }
