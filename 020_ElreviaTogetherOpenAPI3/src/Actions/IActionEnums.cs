@@ -361,7 +361,7 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		Menu_Model_View_Toolbox_Item = InDiagramToolbox,
 		DIAGRAM_ACTION_ELEMENT = InDiagramToolbox,
 		View_Connection_Create_View = InDiagramToolbox,
-		NewDiagram = InNewDiagramDialog,
+		NewDiagram = InDiagramContextMenu, // 005: the diagram view's shortcut keys and Insert run actions of the diagram's context menu
 		NewDiagramMenu = InNewDiagramDialog,
 		New = InDiagramToolbox, // the context of the toolbox tool a diagram click creates with (005 BaseEventHandler); its create tools and actions take the toolbox path on this area
 		CreateDiagram = InNewDiagramDialog,
