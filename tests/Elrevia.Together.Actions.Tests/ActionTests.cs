@@ -70,6 +70,11 @@ namespace Elrevia.Together.Actions.Tests
             {
             }
 
+            public ToolAction(ActionInitializer initializer)
+                : base(initializer)
+            {
+            }
+
             public ToolAction(string id, ActionUseArea area)
                 : base(new ActionInitializer(id, new ActionUIDescriptor("$test_tools", 1)) { UseAreas = { area } })
             {
@@ -116,6 +121,19 @@ namespace Elrevia.Together.Actions.Tests
 
             Assert.DoesNotContain(registry.GetActions(menu), a => a.Id == "$test_hyperlink");
             Assert.NotEqual(0, action.UseAreas & (int)ActionUseArea.DIAGRAM_ELEMENT);
+        }
+
+        [Fact]
+        public void ADiagramShortcutKeyFindsTheActionItsContextMenuOffers()
+        {
+            IActionRegistry registry = ActionsAccess.ActionRegistry;
+            registry.AddActionGroup(new ActionGroup("$test_edit", 1));
+            // as 005 registers Delete (Del, 46) for the diagram's editor
+            ToolAction delete = new ToolAction(new AbstractAction.ActionInitializer("$test_delete", new ActionUIDescriptor("$test_edit", 40, 46)) { UseAreas = { ActionUseArea.EDITOR } });
+            Assert.True(registry.AddAction(delete));
+
+            // as 005's BaseEventHandler looks a pressed key up
+            Assert.Contains(registry.GetActions(46, ActionUseArea.NewDiagram), a => a.Id == "$test_delete");
         }
     }
 }
