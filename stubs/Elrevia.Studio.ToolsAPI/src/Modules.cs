@@ -11,7 +11,7 @@
 // - any other file opens as a source module; a unit's form or header beside it (same name,
 //   .dfm/.nfm/.h/.hpp) belongs to it. A file named in another case opens as the file on disk
 //   (the IDE's file system ignores case).
-// A .NET project (a .csproj, or a project file naming its <Borland.Personality>) serves IOTADotNetProject: its
+// A .NET project (a .csproj, or a project file naming its <Personality>) serves IOTADotNetProject: its
 // <Reference> and <ProjectReference> items.
 // PropertyGroup values of an XML project are its project options. Opening, closing and saving
 // raise the IDE's file notifications and events.
@@ -436,7 +436,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                         moduleInfos.Add(new ModuleInfo(ModuleServices.FullPath(dir, e.GetAttribute("Include"))));
                     else if ((e.LocalName == "Reference" || e.LocalName == "ProjectReference") && e.HasAttribute("Include"))
                         references.Add(new Reference(dir, e));
-                    else if (e.LocalName == "Borland.Personality")
+                    else if (e.LocalName == "Personality")
                         personality = e.InnerText.Trim();
                     else if (e.LocalName == "MainSource")
                     {
@@ -473,7 +473,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         }
 
         /// <summary>
-        /// The project file's own (&lt;Borland.Personality&gt;); else C# for a .csproj, C++Builder for a
+        /// The project file's own (&lt;Personality&gt;); else C# for a .csproj, C++Builder for a
         /// .cbproj/.bpr or a list of C/C++ sources, Delphi otherwise.
         /// </summary>
         public string Personality
