@@ -9,7 +9,8 @@ namespace Elrevia.SCI.Impl.MSIL
   /// Root namespace of a library project, with an empty qualified name. It is stored in the
   /// namespaces table under "" by Initialize. GetClassesNames recognizes it by type in order to
   /// list types that have no namespace. Its classes are those types; its namespaces are the
-  /// assembly's top-level namespaces.
+  /// assembly's top-level namespaces. The explicit interface members below that the References listing does
+  /// not read throw, so callers must not rely on them through these interfaces.
   /// </summary>
   [Serializable()]
   class ClsProjectRootNamespaceLib : ClsNamespaceLib, SciNamespace, SciElement, SciObject, SciContainer
@@ -79,11 +80,7 @@ namespace Elrevia.SCI.Impl.MSIL
 
     IEnumerable SciNamespace.NamespaceDeclarations
     {
-      get
-      {
-        ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.ReturnEmptyStubEnumerable);
-        return StubEmptyEnumerable.Instance;
-      }
+      get { throw new Exception("The method or operation is not implemented."); }
     }
 
     #endregion
@@ -97,43 +94,34 @@ namespace Elrevia.SCI.Impl.MSIL
 
     SciElementKind SciElement.Kind
     {
-      get { return SciElementKind.seNamespace; }
+      get { throw new Exception("The method or operation is not implemented."); }
     }
 
     string SciElement.Name
     {
       get
       {
-        return QUALIFIED_NAME;
+        throw new Exception("The method or operation is not implemented.");
       }
       set
       {
-        // The root of an assembly is not renamed; the value is discarded.
-        ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.DoNothing);
+        throw new Exception("The method or operation is not implemented.");
       }
     }
 
     SciTagList SciElement.TagList
     {
-      get { return new ClsTagListLib(); }
+      get { throw new Exception("The method or operation is not implemented."); }
     }
 
     SciProperties SciElement.SciProperties
     {
-      get
-      {
-        ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.ReturnNull);
-        return null;
-      }
+      get { throw new Exception("The method or operation is not implemented."); }
     }
 
     string SciElement.DeclarationText
     {
-      get
-      {
-        ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.ReturnNull);
-        return null;
-      }
+      get { throw new Exception("The method or operation is not implemented."); }
     }
 
     bool SciElement.Deleted
@@ -143,42 +131,42 @@ namespace Elrevia.SCI.Impl.MSIL
 
     long SciElement.TimeStamp
     {
-      get { return 0; }
+      get { throw new Exception("The method or operation is not implemented."); }
     }
 
     void SciElement.VisitReferences(SciReferenceVisitor visitor)
     {
-      ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.DoNothing);
+      throw new Exception("The method or operation is not implemented.");
     }
 
     void SciElement.VisitReferences(SciReferenceVisitor visitor, SciElement referencedElement)
     {
-      ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.DoNothing);
+      throw new Exception("The method or operation is not implemented.");
     }
 
     void SciElement.VisitReferences(SciReferenceVisitor visitor, bool inDelarationsOnly)
     {
-      ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.DoNothing);
+      throw new Exception("The method or operation is not implemented.");
     }
 
     bool SciElement.CanSetName(string name)
     {
-      return false;
+      throw new Exception("The method or operation is not implemented.");
     }
 
     bool SciElement.CanMoveTo(SciContainer targetContainer, SciObject anchor, bool before)
     {
-      return false;
+      throw new Exception("The method or operation is not implemented.");
     }
 
     SciElement SciElement.MoveTo(SciContainer targetContainer, SciObject anchor, bool before)
     {
-      return null;
+      throw new Exception("The method or operation is not implemented.");
     }
 
     bool SciElement.IsPersistent
     {
-      get { return true; }
+      get { throw new Exception("The method or operation is not implemented."); }
     }
 
     #endregion
@@ -187,7 +175,7 @@ namespace Elrevia.SCI.Impl.MSIL
 
     string SciObject.Language
     {
-      get { return "msil"; }
+      get { throw new Exception("The method or operation is not implemented."); }
     }
 
     SciProject SciObject.Project
@@ -197,33 +185,27 @@ namespace Elrevia.SCI.Impl.MSIL
 
     SciFile SciObject.ContainingFile
     {
-      get
-      {
-        ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.ReturnNull);
-        return null;
-      }
+      get { throw new Exception("The method or operation is not implemented."); }
     }
 
     SciScope SciObject.ContainingScope
     {
-      // The root is the outermost scope.
-      get { return null; }
+      get { throw new Exception("The method or operation is not implemented."); }
     }
 
     SciTextPositions SciObject.Positions
     {
-      get { return new SciTextPositions { StartOffset = 0, EndOffset = 0 }; }
+      get { throw new Exception("The method or operation is not implemented."); }
     }
 
     string SciObject.GetText()
     {
-      ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.ReturnNull);
-      return null;
+      throw new Exception("The method or operation is not implemented.");
     }
 
     bool SciObject.ReadOnly
     {
-      get { return true; }
+      get { throw new Exception("The method or operation is not implemented."); }
     }
 
     SciUserData SciObject.UserData
@@ -240,37 +222,37 @@ namespace Elrevia.SCI.Impl.MSIL
 
     SciObject SciObject.Copy()
     {
-      ClsLibImplState.IndicateState(ImplState.NotSupported, ImplAction.ReturnNull);
-      return null;
+      throw new Exception("The method or operation is not implemented.");
     }
 
     SciObject SciObject.Cut()
     {
-      return null;
+      throw new Exception("The method or operation is not implemented.");
     }
 
     bool SciObject.CanCut()
     {
-      return false;
+      throw new Exception("The method or operation is not implemented.");
     }
 
     void SciObject.Delete()
     {
+      throw new Exception("The method or operation is not implemented.");
     }
 
     bool SciObject.CanDelete()
     {
-      return false;
+      throw new Exception("The method or operation is not implemented.");
     }
 
     SciObject SciObject.Replace(SciObject newObj)
     {
-      return null;
+      throw new Exception("The method or operation is not implemented.");
     }
 
     bool SciObject.CanReplace(SciObject newObj)
     {
-      return false;
+      throw new Exception("The method or operation is not implemented.");
     }
 
     #endregion
@@ -297,12 +279,12 @@ namespace Elrevia.SCI.Impl.MSIL
 
     SciObject SciContainer.Paste(SciObject obj, SciObject anchor, bool before)
     {
-      return null;
+      throw new Exception("The method or operation is not implemented.");
     }
 
     bool SciContainer.CanPaste(SciObject obj, SciObject anchor, bool before)
     {
-      return false;
+      throw new Exception("The method or operation is not implemented.");
     }
 
     #endregion
