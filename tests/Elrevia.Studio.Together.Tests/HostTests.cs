@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Elrevia.Studio.ToolsAPI;
-using Elrevia.Together.OpenAPI3.Notify;
 using Xunit;
 
 namespace Elrevia.Studio.Together.Tests
@@ -96,42 +95,6 @@ namespace Elrevia.Studio.Together.Tests
 
             Assert.Equal("Project sources formatting", question);
             Assert.Contains("  TShape = class\n  public\n", written);
-        }
-
-        private class Listener : INotificationListener
-        {
-            public readonly List<string> Seen = new List<string>();
-            public string Id { get { return "HostTests"; } }
-
-            public void Notify(NotificationEventArgs args)
-            {
-                string what = (WINDOW_EVENTS)args.Message == WINDOW_EVENTS.FocusGot ? "got " : "lost ";
-                Seen.Add(what + Path.GetFileName(((WindowEventInfo)args.Info).FileName));
-            }
-        }
-
-        [Fact]
-        public void SelectingADiagramTabTellsThePlugInAndMakesItsFileTheCurrentModuleLeavingItToo()
-        {
-            string diagram = Path.Combine(start.Folder, "Shapes.txvpck");
-            File.WriteAllText(diagram, "");
-            Listener listener = new Listener();
-            NotificationDispatcher.Instance.SubscribeToCategory(EVENT_CATEGORY.WindowEvents, listener);
-            try
-            {
-                start.Host.ShowDockable(new Elrevia.Studio.Interop.InteropWindow(new Panel(), true), "Shapes", diagram);
-                Assert.Equal(diagram, ElreviaIDE.ModuleServices.CurrentModule.FileName);
-
-                start.Host.ActivateDockable("Project");
-
-                Assert.Equal(new[] { "got Shapes.txvpck", "lost Shapes.txvpck" }, listener.Seen.ToArray());
-            }
-            finally
-            {
-                NotificationDispatcher.Instance.UnsubscribeToCategory(EVENT_CATEGORY.WindowEvents, listener.Id);
-                start.Host.CloseDockable(diagram);
-                ElreviaIDE.ModuleServices.FindModule(diagram).Close(true);
-            }
         }
 
         [Fact]

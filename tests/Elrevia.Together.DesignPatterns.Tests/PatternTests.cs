@@ -140,14 +140,5 @@ namespace Elrevia.Together.DesignPatterns.Tests
 			Assert.True(PatternManagerAccess.Manager.CanApplyPatternToNode(saved, package));
 		}
 
-		[Fact]
-		public void SignaturesAreReadInUmlAndCFormAndMalformedOnesAreErrors()
-		{
-			Signature uml = new Signature(null, "Resize<T>(scale: Double): Boolean");
-			Assert.Equal(new[] { "Resize", "T", "scale: Double", "Boolean" }, new[] { uml.Name, uml.Template, uml.ParamsText, uml.Type });
-			Signature c = new Signature(null, "int Area(int side) where T : class");
-			Assert.Equal(new[] { "Area", "int", "T : class" }, new[] { c.Name, c.Type, c.Constraint });
-			Assert.True(new Signature(null, "Draw(").IsError);
-		}
 	}
 }

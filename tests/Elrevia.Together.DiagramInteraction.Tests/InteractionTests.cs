@@ -15,45 +15,18 @@ using Xunit;
 namespace Elrevia.Together.DiagramInteraction.Tests
 {
 	// 048's model host with this part's module loaded as the plugin manager loads it.
-	public partial class InteractionHost : ModelHost
+	public partial class InteractionHost : ActionModelHost
 	{
-		// the extension providers the modules load, kept as the core's extension manager keeps them
-		public readonly List<IExtensionProvider> Loaded = new List<IExtensionProvider>();
-		public readonly ActionRegistry Actions = new ActionRegistry();
-		IExtensionProviderManager myManager;
-		IActionContextCreator myContextCreator;
-
 		public InteractionHost() : base("Elrevia.Together.DiagramInteraction")
 		{
 			// what the plugin manager does after loading: the module hands the design signature helper over
 			new DiagramModule().OnPostload();
-			foreach (IExtensionProvider provider in Loaded)
-				if (provider is IActionExtensionProvider)
-					foreach (IAction action in ((IActionExtensionProvider)provider).Actions)
-						Actions.AddAction(action);
+			RegisterActions();
 		}
 
-		public override object GetService(Type serviceType)
+		protected override void Loading()
 		{
-			if (serviceType == typeof(IActionRegistry))
-				return Actions;
-			// the core's context creator (034), as its [assembly: TogetherService] line registers it
-			if (serviceType == typeof(IActionContextCreator))
-				return myContextCreator ?? (myContextCreator = (IActionContextCreator)Activator.CreateInstance(typeof(ActionRegistry).Assembly.GetType("Elrevia.Together.Actions.Context.ActionContextCreator"), true));
-			if (serviceType == typeof(IExtensionProviderManager))
-			{
-				if (myManager == null)
-				{
-					IExtensionProviderManager manager = (IExtensionProviderManager)base.GetService(serviceType);
-					Mock<IExtensionProviderManager> recording = new Mock<IExtensionProviderManager>();
-					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider>())).Callback<IExtensionProvider>(p => { ClassesFirst(); Loaded.Add(p); manager.Load(p); });
-					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider[]>())).Callback<IExtensionProvider[]>(ps => { ClassesFirst(); Loaded.AddRange(ps); manager.Load(ps); });
-					recording.Setup(m => m.GetLoadedExtensions(It.IsAny<string>())).Returns<string>(t => manager.GetLoadedExtensions(t));
-					myManager = recording.Object;
-				}
-				return myManager;
-			}
-			return base.GetService(serviceType);
+			ClassesFirst();
 		}
 	}
 

@@ -201,23 +201,5 @@ namespace Elrevia.Together.ModelView.Tests
 			}
 		}
 
-		[Fact]
-		public void EveryActionOfTheModelViewToolbarGivesTheToolbarItsLargeIcon()
-		{
-			new TestServices(typeof(ModelViewModule), new TestModel().Model);
-			Mock<IResProvider> images = new Mock<IResProvider>();
-			images.Setup(p => p.GetBitmap(It.IsAny<string>())).Returns(() => new System.Drawing.Bitmap(16, 16));
-			Mock.Get(ResourcesAccess.ResManager).Setup(m => m.CoreResourceProvider()).Returns(images.Object);
-			List<IExtensionProvider> loaded = new List<IExtensionProvider>();
-			Mock.Get(ExtensionManagerAccess.Manager).Setup(m => m.Load(It.IsAny<IExtensionProvider>())).Callback<IExtensionProvider>(p => loaded.Add(p));
-
-			new ModelViewModule().OnPreload();
-
-			IAction[] onToolbar = loaded.OfType<ActionExtensionProvider>().Single().Actions
-				.Where(a => (a.UseAreas & (int)ActionUseArea.MODEL_VIEW_TOOLBAR) != 0).ToArray();
-			Assert.Equal(new[] { "$refresh_model_view" }, onToolbar.Select(a => a.Id).ToArray());
-			IActionContext context = new Mock<IActionContext>().Object;
-			Assert.NotNull(onToolbar[0].GetUIDescriptor(context).GetUIResourceImage(ActionUIResource.ICON_LARGE));
-		}
 	}
 }

@@ -21,12 +21,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
 {
 	// 048's model host (a UML 2.0 design project) with this part's two modules loaded as the plugin
 	// manager loads them, and their actions in the action registry.
-	public class Interaction20Host : ModelHost
+	public class Interaction20Host : ActionModelHost
 	{
-		public readonly List<IExtensionProvider> Loaded = new List<IExtensionProvider>();
-		public readonly ActionRegistry Actions = new ActionRegistry();
-		IExtensionProviderManager myManager;
-		IActionContextCreator myContextCreator;
 		// the core's resources: an element's default name is its metaclass name
 		readonly IResManager myResources = Resources();
 		readonly Dictionary<Type, object> myMore = new Dictionary<Type, object>();
@@ -57,36 +53,21 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
 					myMore[t] = implementer;
 			}
 			Send(EVENT_CATEGORY.EC_EXTENSIONPROVIDER, EXTENSION_PROVIDER_EVENTS.EP_EXTENSIONS_LOADED);
-			foreach (IExtensionProvider provider in Loaded)
-				if (provider is IActionExtensionProvider)
-					foreach (IAction action in ((IActionExtensionProvider)provider).Actions)
-						Actions.AddAction(action);
+			RegisterActions();
 		}
 
 		public override object GetService(Type serviceType)
 		{
-			if (serviceType == typeof(IActionRegistry))
-				return Actions;
 			if (serviceType == typeof(IResManager))
 				return myResources;
 			if (myMore.ContainsKey(serviceType))
 				return myMore[serviceType];
-			if (serviceType == typeof(IActionContextCreator))
-				return myContextCreator ?? (myContextCreator = (IActionContextCreator)Activator.CreateInstance(typeof(ActionRegistry).Assembly.GetType("Elrevia.Together.Actions.Context.ActionContextCreator"), true));
-			if (serviceType == typeof(IExtensionProviderManager))
-			{
-				if (myManager == null)
-				{
-					IExtensionProviderManager manager = (IExtensionProviderManager)base.GetService(serviceType);
-					Mock<IExtensionProviderManager> recording = new Mock<IExtensionProviderManager>();
-					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider>())).Callback<IExtensionProvider>(p => { Loaded.Add(p); manager.Load(p); });
-					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider[]>())).Callback<IExtensionProvider[]>(ps => { Loaded.AddRange(ps); manager.Load(ps); });
-					recording.Setup(m => m.GetLoadedExtensions(It.IsAny<string>())).Returns<string>(t => t == "Module.ExtType.Diagram" ? Loaded.FindAll(p => p.Type == t).GetEnumerator() : manager.GetLoadedExtensions(t));
-					myManager = recording.Object;
-				}
-				return myManager;
-			}
 			return base.GetService(serviceType);
+		}
+
+		protected override IEnumerator LoadedExtensions(IExtensionProviderManager manager, string type)
+		{
+			return type == "Module.ExtType.Diagram" ? Loaded.FindAll(p => p.Type == type).GetEnumerator() : manager.GetLoadedExtensions(type);
 		}
 	}
 

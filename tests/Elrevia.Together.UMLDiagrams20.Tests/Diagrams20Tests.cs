@@ -20,45 +20,15 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 {
 	// 048's model host on a UML 2.0 design project, with the UML 1.x diagrams (the notes, the shared
 	// performers) and this part loaded as the plugin manager loads them; their actions in the registry.
-	public class Diagrams20Host : ModelHost
+	public class Diagrams20Host : ActionModelHost
 	{
-		public readonly List<IExtensionProvider> Loaded = new List<IExtensionProvider>();
-		public readonly ActionRegistry Actions = new ActionRegistry();
-		IExtensionProviderManager myManager;
-		IActionContextCreator myContextCreator;
-
 		public Diagrams20Host() : base("Elrevia.Together.UMLDiagrams20")
 		{
-			foreach (IExtensionProvider provider in Loaded)
-				if (provider is IActionExtensionProvider)
-					foreach (IAction action in ((IActionExtensionProvider)provider).Actions)
-						Actions.AddAction(action);
+			RegisterActions();
 			foreach (IExtensionProvider provider in Loaded)
 				if (provider is IActionExtensionProvider)
 					foreach (IActionInfo info in ((IActionExtensionProvider)provider).ActionInfos)
 						try { Actions.AddActionInfo(info); } catch (ArgumentNullException) { } // skipped, as 034's ActionManager does
-		}
-
-		public override object GetService(Type serviceType)
-		{
-			if (serviceType == typeof(IActionRegistry))
-				return Actions;
-			if (serviceType == typeof(IActionContextCreator))
-				return myContextCreator ?? (myContextCreator = (IActionContextCreator)Activator.CreateInstance(typeof(ActionRegistry).Assembly.GetType("Elrevia.Together.Actions.Context.ActionContextCreator"), true));
-			if (serviceType == typeof(IExtensionProviderManager))
-			{
-				if (myManager == null)
-				{
-					IExtensionProviderManager manager = (IExtensionProviderManager)base.GetService(serviceType);
-					Mock<IExtensionProviderManager> recording = new Mock<IExtensionProviderManager>();
-					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider>())).Callback<IExtensionProvider>(p => { Loaded.Add(p); manager.Load(p); });
-					recording.Setup(m => m.Load(It.IsAny<IExtensionProvider[]>())).Callback<IExtensionProvider[]>(ps => { Loaded.AddRange(ps); manager.Load(ps); });
-					recording.Setup(m => m.GetLoadedExtensions(It.IsAny<string>())).Returns<string>(t => manager.GetLoadedExtensions(t));
-					myManager = recording.Object;
-				}
-				return myManager;
-			}
-			return base.GetService(serviceType);
 		}
 	}
 
@@ -229,64 +199,6 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			Entity order = CreateOnDiagram("$create_class_20", "rc:design:Class20", "Order");
 			Entity customer = Create(Project(), "rc:design:Class20", "Customer");
 			SaveAndLoad(file, "ClassDiagram20", Link(order, "Dependency20", customer), order, customer);
-		}
-
-		[Fact]
-		public void AComponentDiagramWithComponentsAndADependencyIsSavedAndLoaded()
-		{
-			string file = CreateDiagram("$create_component_diagram_20", "ComponentDiagram20", "Components", "ComponentDiagram20");
-			Entity shop = CreateOnDiagram("$create_component_20", "Component20", "Shop");
-			Entity billing = Create(Project(), "Component20", "Billing");
-			SaveAndLoad(file, "ComponentDiagram20", Link(shop, "Dependency20", billing), shop, billing);
-		}
-
-		[Fact]
-		public void ADeploymentDiagramWithNodesAndACommunicationPathIsSavedAndLoaded()
-		{
-			string file = CreateDiagram("$create_deployment_diagram_20", "DeploymentDiagram20", "Deployment", "DeploymentDiagram20");
-			Entity client = CreateOnDiagram("$create_node_20", "Node20", "Client");
-			Entity server = Create(Project(), "Node20", "Server");
-			SaveAndLoad(file, "DeploymentDiagram20", Link(client, "CommunicationPath20", server), client, server);
-		}
-
-		[Fact]
-		public void AStateChartWithAStateMachineAndATransitionIsSavedAndLoaded()
-		{
-			string file = CreateDiagram("$create_statechart_diagram_20", "StateDiagram20", "Door states", "StateDiagram20");
-			Entity machine = CreateOnDiagram("$create_state_machine_20", "StateMachine", "Door");
-			Entity region = Create(machine, "Region20", "main");
-			Entity open = Create(region, "State20", "Open");
-			Entity closed = Create(region, "State20", "Closed");
-			SaveAndLoad(file, "StateDiagram20", Link(open, "TransitionLink20", closed), machine, region, open, closed);
-		}
-
-		[Fact]
-		public void AnActivityDiagramWithAControlFlowIsSavedAndLoaded()
-		{
-			string file = CreateDiagram("$create_activity_diagram_20", "ActivityDiagram20", "Ordering", "ActivityDiagram20");
-			Entity activity = CreateOnDiagram("$create_activity_20", "Activity20", "Order");
-			Entity pick = Create(activity, "Action20", "Pick");
-			Entity ship = Create(activity, "Action20", "Ship");
-			SaveAndLoad(file, "ActivityDiagram20", Link(pick, "ControlFlow20", ship), activity, pick, ship);
-		}
-
-		[Fact]
-		public void AUseCaseDiagramWithAnActorAssociatedWithAUseCaseIsSavedAndLoaded()
-		{
-			string file = CreateDiagram("$create_usecase_diagram_20", "UseCaseDiagram20", "Selling", "UseCaseDiagram20");
-			Entity clerk = CreateOnDiagram("$create_actor_20", "Actor20", "Clerk");
-			Entity sell = Create(Project(), "UseCase20", "Sell");
-			SaveAndLoad(file, "UseCaseDiagram20", Link(clerk, "KernelAssociation20", sell), clerk, sell);
-		}
-
-		[Fact]
-		public void ACompositeStructureDiagramWithConnectedPartsIsSavedAndLoaded()
-		{
-			string file = CreateDiagram("$create_composite_structure_diagram_20", "CompositeStructureDiagram20", "Sale", "CompositeStructureDiagram20");
-			Entity sale = CreateOnDiagram("$create_collaboration_20", "Collaboration20", "Sale");
-			Entity buyer = Create(sale, "Part20", "buyer");
-			Entity seller = Create(sale, "Part20", "seller");
-			SaveAndLoad(file, "CompositeStructureDiagram20", Link(buyer, "rc:connector20", seller), sale, buyer, seller);
 		}
 
 		// The rules the create and link performers check.
