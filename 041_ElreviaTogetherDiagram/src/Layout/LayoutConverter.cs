@@ -239,21 +239,6 @@ namespace Elrevia.Together.Diagram.Layout {
             lRequest.AlgorithmHandler = propManager.CurrentAlgorithm;
             InfoStore replyingInfoStore = layoutManager.doLayout(lRequest);
             applyResponseInfoStore(replyingInfoStore, null, false);
-            // The layout's reply leaves out the links of inner elements (a sub-block's connector);
-            // their ends have moved with their nodes, so they are sent again to be routed anew.
-            if (replyingInfoStore != null) {
-                Hashtable routed = new Hashtable();
-                foreach (EdgeInfo einfo in replyingInfoStore.edgeInfos())
-                    routed[einfo.Id] = einfo;
-                ArrayList unrouted = new ArrayList();
-                foreach (IDElement delem in Diagram.Elements) {
-                    EdgeInfo edge = graphElements[delem] as EdgeInfo;
-                    if (edge != null && !routed.ContainsKey(edge.Id))
-                        unrouted.Add(delem);
-                }
-                if (unrouted.Count > 0)
-                    routeLinks(unrouted);
-            }
             // After layout, vertices that can be modified are set to fully ordered placement, so
             // later partial updates keep their order.
             forceLayouting(graphElements.Values.GetEnumerator());
@@ -776,24 +761,13 @@ namespace Elrevia.Together.Diagram.Layout {
                         diaLink.SourceBoxLocation = pathSegment.getBoundsTo(Rectangle.Empty).Location;
                     defPos++;
                 }
-                // A layout that routes the body anew may leave out the decorations' boxes; a box is
-                // then attached to the end line here, as the engine attaches it.
-                EdgeSegmentRotatedBox startBox = edge.Body[defPos] as EdgeSegmentRotatedBox;
-                if (startBox == null && lShape.LinkStyle.AutomaticStartDecoration != null && edge.Body[defPos] is EdgeSegmentLine) {
-                    EdgeSegmentLine line = (EdgeSegmentLine) edge.Body[defPos];
-                    startBox = LayoutFactoryManager.GraphElementFactory.createEdgeSegmentRotatedBox();
-                    startBox.setSize(lShape.LinkStyle.AutomaticStartDecoration.getOriginalSize().ToSize());
-                    startBox.Affixment = START_AFFIXMENT;
-                    startBox.attachToLineSegment(line.OutPoint, line.InPoint);
-                }
-                if (startBox != null) {
-                    EdgeSegmentRotatedBox pathSegment = startBox;
+                if (edge.Body[defPos] is EdgeSegmentRotatedBox) {
+                    EdgeSegmentRotatedBox pathSegment = (EdgeSegmentRotatedBox) edge.Body[defPos];
                     if(lShape.LinkStyle.AutomaticStartDecoration != null) { 
                         lShape.LinkStyle.AutomaticStartDecoration.setCenter(pathSegment.CenterX, pathSegment.CenterY);
                         lShape.LinkStyle.AutomaticStartDecoration.setRotationAngle((float) Util.getAngleDegrees(pathSegment.SinRA, pathSegment.CosRA));
                     }
-                    if (startBox == edge.Body[defPos])
-                        defPos++;
+                    defPos++;
                 }
                 // The same entry can be checked from both ends, so a very short body may be
                 // treated as both a start box and an end box.
@@ -803,22 +777,13 @@ namespace Elrevia.Together.Diagram.Layout {
                         diaLink.DestinationBoxLocation = pathSegment.getBoundsTo(Rectangle.Empty).Location;
                     defMax--;
                 }  
-                EdgeSegmentRotatedBox endBox = edge.Body[defMax] as EdgeSegmentRotatedBox;
-                if (endBox == null && lShape.LinkStyle.AutomaticEndDecoration != null && edge.Body[defMax] is EdgeSegmentLine) {
-                    EdgeSegmentLine line = (EdgeSegmentLine) edge.Body[defMax];
-                    endBox = LayoutFactoryManager.GraphElementFactory.createEdgeSegmentRotatedBox();
-                    endBox.setSize(lShape.LinkStyle.AutomaticEndDecoration.getOriginalSize().ToSize());
-                    endBox.Affixment = END_AFFIXMENT;
-                    endBox.attachToLineSegment(line.OutPoint, line.InPoint);
-                }
-                if (endBox != null) {
-                    EdgeSegmentRotatedBox pathSegment = endBox;
+                if (edge.Body[defMax] is EdgeSegmentRotatedBox) {
+                    EdgeSegmentRotatedBox pathSegment = (EdgeSegmentRotatedBox) edge.Body[defMax];
                     if(lShape.LinkStyle.AutomaticEndDecoration != null) { 
                         lShape.LinkStyle.AutomaticEndDecoration.setCenter(pathSegment.CenterX, pathSegment.CenterY);
                         lShape.LinkStyle.AutomaticEndDecoration.setRotationAngle((float) Util.getAngleDegrees(pathSegment.SinRA, pathSegment.CosRA));
                     }
-                    if (endBox == edge.Body[defMax])
-                        defMax--;
+                    defMax--;
                 }
 
                 ArrayList points = new ArrayList();

@@ -128,6 +128,16 @@ public class LARecursiveLayouter : LayoutActionCenter.Action
 			Point shift = saved.getPositionTo(Point.Empty);
 			moveUpdated(savedPosition.X - shift.X, savedPosition.Y - shift.Y);
 		}
+		// An edge the copies left out (one from a vertex's content to outside it) whose end has
+		// moved is routed anew.
+		foreach (Edge edge in new ArrayList(myGraph.edges()))
+		{
+			if (!myUpdated.contains(edge.Id, GraphSubset.EDGE) && (myUpdated.contains(edge.getStart().Id, GraphSubset.VERTEX) || myUpdated.contains(edge.getEnd().Id, GraphSubset.VERTEX)))
+			{
+				edge.calculateDefaultBody();
+				myUpdated.addTo(edge, GraphSubset.EDGE);
+			}
+		}
 		myResponse = new InfoStoreImpl();
 		LMAssistant.scanGraphElementsToInfos(myUpdated.getCollection(GraphSubset.VERTEX), myUpdated.getCollection(GraphSubset.EDGE), myResponse);
 		myUpdated = null;
@@ -185,7 +195,11 @@ public class LARecursiveLayouter : LayoutActionCenter.Action
 			}
 			else
 			{
+				// The copy's body is routed anew without the boxes around its ends (decorations,
+				// end boxes): they are put back around the new route, as the vertices arranger does.
+				IList template = ((Edge) original).Body.getTemplateTo(null);
 				original.scanCoordinates(laidOut);
+				((Edge) original).Body.completeBody(template);
 				myUpdated.addTo(original, GraphSubset.EDGE);
 			}
 		}
