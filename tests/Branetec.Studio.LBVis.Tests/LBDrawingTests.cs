@@ -210,6 +210,40 @@ namespace Branetec.Studio.LBVis.Tests
         }
 
         [Fact]
+        public void ABlockHiddenAndShownAgainTakesItsLinksAlongWhenDragged()
+        {
+            TestModel model = new TestModel();
+            model.addNodeWithId(1, "Start");
+            model.addNodeWithId(2, "End");
+            model.addLinkWithId(10, 1, 2);
+            LBDrawing drawing = new LBDrawing();
+            using (Form form = new Form())
+            {
+                Control control = drawing.GetControl();
+                form.Size = new Size(800, 600);
+                form.Controls.Add(control);
+                form.Show();
+                drawing.setLBModel(model);
+                drawing.Layout();
+
+                drawing.HideElement(1);
+                drawing.ShowElement(1);
+                Rectangle start = boundsOf(model, 1);
+                ITool tool = ((DrawingView)control).Tool;
+                Point from = new Point(start.X + start.Width / 2, start.Y + start.Height / 2);
+                tool.MouseDown(new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+                tool.MouseDrag(new MouseEventArgs(MouseButtons.Left, 0, from.X + 30, from.Y + 100, 0));
+                tool.MouseDrag(new MouseEventArgs(MouseButtons.Left, 0, from.X + 60, from.Y + 200, 0));
+                tool.MouseUp(new MouseEventArgs(MouseButtons.Left, 1, from.X + 60, from.Y + 200, 0));
+
+                Rectangle moved = boundsOf(model, 1);
+                Assert.NotEqual(start, moved);
+                Point[] points = pointsOf(model, 10);
+                Assert.True(onBorder(moved, points[0]), "the link starts at its moved block: " + model.getProperty(10, LBModelProperties.Coordinates));
+            }
+        }
+
+        [Fact]
         public void ModelChangedAddsTheLinkTheModelReportsAdded()
         {
             TestModel model = new TestModel();

@@ -434,6 +434,10 @@ namespace Elrevia.Together.Diagram.Shapes
                 this.updateEventCategory(512);
             }
             this.checkVisibilityCategories(category);
+            // An end hidden or shown takes the link out of the layout or back in at once, as a
+            // parent's change does; else it is told only with the link's next change.
+            if (this.checkCategory(category, 196608))
+                this.changed();
         }
 
         /// <summary>
