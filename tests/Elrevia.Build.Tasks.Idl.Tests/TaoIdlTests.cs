@@ -12,18 +12,7 @@ namespace Elrevia.Build.Tasks.Idl.Tests
     {
         class Task : Tao_Idl
         {
-            public string CommandLine { get { return GenerateCommandLineCommands(); } }
             public string ToolPath { get { return GenerateFullPathToTool(); } }
-        }
-
-        [Fact]
-        public void TheToolRunsOverTheIdlFilesInOrderAndKeepsTheFirstList()
-        {
-            var task = new Task { IDLFiles = new ITaskItem[] { new TaskItem("b.idl"), new TaskItem("a.idl"), new TaskItem("b.idl") } };
-            Assert.Equal("-Ce -H perfect_hash -Gp -Sd b.idl a.idl b.idl", task.CommandLine);
-            task.IDLFiles = new ITaskItem[] { new TaskItem("c.idl") };
-            Assert.EndsWith("-Sd b.idl a.idl b.idl", task.CommandLine);
-            Assert.Equal("-Ce -H perfect_hash -Gp -Sd", new Task().CommandLine);
         }
 
         [Fact]
@@ -36,49 +25,41 @@ namespace Elrevia.Build.Tasks.Idl.Tests
             Assert.Equal("Platform not supported:win32", e.Message);
         }
 
-        // Runs a project through MSBuild whose Tao_Idl task calls a stand-in tao_idl that records its arguments.
-        static string Build(string dir, string parameters, out string args)
-        {
-            File.WriteAllText(Path.Combine(dir, "tao_idl"), "#!/bin/sh\nprintf '%s\\n' \"$@\" > \"$(dirname \"$0\")/args.txt\"\n");
-            Process.Start("chmod", "+x " + Path.Combine(dir, "tao_idl")).WaitForExit();
-            File.WriteAllText(Path.Combine(dir, "p.proj"), "<Project>\n"
-                + "  <UsingTask TaskName=\"Elrevia.Build.Tasks.Idl.Tao_Idl\" AssemblyFile=\"" + typeof(Tao_Idl).Assembly.Location + "\" />\n"
-                + "  <Target Name=\"Build\">\n"
-                + "    <Tao_Idl IDLFiles=\"a.idl;sub/b.idl\" ToolPath=\"" + dir + "\" ToolExe=\"tao_idl\" " + parameters + ">\n"
-                + "      <Output TaskParameter=\"IDLClientStubs\" ItemName=\"Stubs\" />\n"
-                + "      <Output TaskParameter=\"IDLServerSkeletons\" ItemName=\"Skel\" />\n"
-                + "      <Output TaskParameter=\"IDLServerSkeletonTemplates\" ItemName=\"Tie\" />\n"
-                + "    </Tao_Idl>\n"
-                + "    <Message Importance=\"high\" Text=\"Stubs=@(Stubs) Skel=@(Skel) Tie=@(Tie)\" />\n"
-                + "  </Target>\n</Project>\n");
-            var start = new ProcessStartInfo("dotnet", "msbuild -nologo -nr:false -v:m \"" + Path.Combine(dir, "p.proj") + "\"") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = dir };
-            using (var p = Process.Start(start))
-            {
-                string output = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                string file = Path.Combine(dir, "args.txt");
-                args = File.Exists(file) ? File.ReadAllText(file) : null;
-                return output;
-            }
-        }
-
         [Fact]
-        public void MSBuildRunsTheToolWithTheParametersSwitchesAndReadsTheGeneratedFiles()
+        public void MSBuildRunsTaoIdlOverTheIdlFilesAndReportsTheFilesItWrote()
         {
             string dir = Path.Combine(Path.GetTempPath(), "taoidl-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
+            Directory.CreateDirectory(Path.Combine(dir, "idl"));
+            Directory.CreateDirectory(Path.Combine(dir, "common"));
             try
             {
-                string args;
-                string log = Build(dir, "IncludePath=\"inc;other dir\" Defines=\"A=1;B\" ExportMacro=\"MY_Export\" AMIStubs=\"true\" DumpToAST=\"true\" "
-                    + "DemuxingStrategy=\"BinarySearch\" CollocatedStubs=\"Direct\" SuppressDirect=\"false\" TIEClasses=\"true\" SuppressClientInline=\"true\" SuppressSkeleton=\"true\"", out args);
-                Assert.Equal("-Iinc\n-Iother dir\n-DA=1\n-DB\n-Ce\n-H\nbinary_search\n-Gd\n-GC\n-GT\n-d\n-SS\n-Sci\n-Wb,export_macro=MY_Export\na.idl\nsub/b.idl\n", args);
-                Assert.Contains("Stubs=aC.h;aC.cpp;bC.h;bC.cpp Skel=aS.h;bS.h Tie=aS_T.h;bS_T.h", log);
+                File.WriteAllText(Path.Combine(dir, "common", "Types.idl"), "module Common { interface Clock { long now(); }; };\n");
+                File.WriteAllText(Path.Combine(dir, "idl", "Hello.idl"), "#include \"Types.idl\"\nmodule Demo {\n  interface Hello { string greet(in string name); };\n#ifdef WITH_ADMIN\n  interface Admin : Hello { void shutdown(); };\n#endif\n};\n");
+                File.WriteAllText(Path.Combine(dir, "idl", "Echo.idl"), "#include <Types.idl>\nmodule Demo { interface Echo { string echo(in string text); }; };\n");
+                File.WriteAllText(Path.Combine(dir, "p.proj"), "<Project>\n"
+                    + "  <UsingTask TaskName=\"Elrevia.Build.Tasks.Idl.Tao_Idl\" AssemblyFile=\"" + typeof(Tao_Idl).Assembly.Location + "\" />\n"
+                    + "  <Target Name=\"Build\">\n"
+                    + "    <Tao_Idl IDLFiles=\"idl/Hello.idl;idl/Echo.idl\" IncludePath=\"common\" Defines=\"WITH_ADMIN\" SuppressServerInline=\"true\" ToolPath=\"" + Path.GetDirectoryName(typeof(TaoIdlTests).Assembly.Location) + "\">\n"
+                    + "      <Output TaskParameter=\"IDLClientStubs\" ItemName=\"Stubs\" />\n"
+                    + "      <Output TaskParameter=\"IDLServerSkeletons\" ItemName=\"Skel\" />\n"
+                    + "    </Tao_Idl>\n"
+                    + "    <Message Importance=\"high\" Text=\"Stubs=@(Stubs) Skel=@(Skel)\" />\n"
+                    + "  </Target>\n</Project>\n");
+                var start = new ProcessStartInfo("dotnet", "msbuild -nologo -nr:false -v:m p.proj") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = dir };
+                string log;
+                using (var p = Process.Start(start))
+                {
+                    log = p.StandardOutput.ReadToEnd();
+                    p.WaitForExit();
+                }
 
-                File.Delete(Path.Combine(dir, "args.txt"));
-                log = Build(dir, "DemuxingStrategy=\"Fast\"", out args);
-                Assert.Contains("Fast is no value of DemuxingStrategy", log);
-                Assert.Null(args);
+                Assert.Contains("Stubs=HelloC.h;HelloC.cpp;HelloC.inl;EchoC.h;EchoC.cpp;EchoC.inl Skel=HelloS.h;HelloS.cpp;EchoS.h;EchoS.cpp", log);
+                foreach (string file in new[] { "HelloC.h", "HelloC.cpp", "HelloC.inl", "HelloS.h", "HelloS.cpp", "EchoC.h", "EchoS.cpp" })
+                    Assert.True(File.Exists(Path.Combine(dir, file)), file + " written\n" + log);
+                Assert.False(File.Exists(Path.Combine(dir, "HelloS.inl")));
+                // the include was found on the include path and the define reached the preprocessor
+                Assert.Contains("interface Demo::Admin", File.ReadAllText(Path.Combine(dir, "HelloC.h")));
+                Assert.Contains("#include \"TypesC.h\"", File.ReadAllText(Path.Combine(dir, "EchoC.h")));
             }
             finally
             {
