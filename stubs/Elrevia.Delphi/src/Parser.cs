@@ -776,6 +776,10 @@ namespace Elrevia.Delphi.Parser.Internals
 				Fail("begin");
 			Expect(';');
 			m.body = At(new Block(decls, statements), start);
+			// an implementation, a constructor's or destructor's too, is a method declaration to 031
+			// (NewNodeHelper.CollectImplementations); the declaration in the class keeps its kind
+			if (m.kind == Node.Kind.Ctor || m.kind == Node.Kind.Dtor)
+				m.kind = Node.Kind.Method;
 		}
 
 		static SectionNode NewSection(Node.Kind kind, int start)
