@@ -38,7 +38,8 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
             // constructor. Instances made through the other constructors rely on an earlier fill.
             if (logicalToBitwiseTable.Count == 0)
             {
-                // The values are the compound-assignment kinds of the same operators.
+                // The values are the bitwise kinds of the same operators (044: AssignAnd, AssignOr), and no
+                // value is a key, so a second read keeps the kind.
                 logicalToBitwiseTable.Add(SciExpressionKind.And, SciExpressionKind.AssignAnd);
                 logicalToBitwiseTable.Add(SciExpressionKind.Or, SciExpressionKind.AssignOr);
                 logicalToBitwiseTable.Add(SciExpressionKind.BitAnd, SciExpressionKind.AssignBitAnd);
