@@ -87,8 +87,15 @@ namespace com.elrevia.sapient.metric.plugin
             }
             if (cls.Language == 16 || cls.Language == 32)
             {
-                AptMethod[] methods = cls.Methods;
-                for (int i = 0; i < methods.Length; i++)
+                // Constructors and the destructor are not among Methods; their bodies are out of
+                // line too.
+                System.Collections.Generic.List<AptMethod> methods = new System.Collections.Generic.List<AptMethod>(cls.Methods);
+                methods.AddRange(cls.Constructors);
+                if (cls.Destructor != null)
+                {
+                    methods.Add(cls.Destructor);
+                }
+                for (int i = 0; i < methods.Count; i++)
                 {
                     // Methods whose definition lives elsewhere contribute those lines too; a null
                     // definition adds nothing.
