@@ -279,7 +279,7 @@ namespace Elrevia.Together.QAui.MetricView
 
 		private void ShowBar(object sender, EventArgs e)
 		{
-			IMetricResult[] results = ColumnResults(contextColumn - 1);
+			IMetricResult[] results = ColumnResults(contextColumn - 1, contextItem);
 			string fileName = chartFileName(list.Columns[contextColumn].Text, Elrevia.Together.InternalAPI.QA.QADocumentExtension.BAR_CHART);
 			if (new BarChartSaver(results).CreateDocument(fileName, true))
 			{
@@ -288,15 +288,17 @@ namespace Elrevia.Together.QAui.MetricView
 		}
 
 		/// <summary>
-		/// The results of metric i for the rows shown, in their order on screen.
+		/// The results of metric i for the rows shown, in their order on screen but the clicked
+		/// row's first: the bar chart charts the rows of its first result's kind.
 		/// </summary>
-		internal IMetricResult[] ColumnResults(int i)
+		internal IMetricResult[] ColumnResults(int i, MetricTreeItem clicked)
 		{
 			ArrayList rows = CurrentListView;
 			IMetricResult[] results = new IMetricResult[rows.Count];
+			int c = clicked != null && clicked.getMetricResult(i) != null ? rows.IndexOf(clicked) : -1;
 			for (int r = 0; r < rows.Count; r++)
 			{
-				results[r] = ((MetricTreeItem)rows[r]).getMetricResult(i);
+				results[r < c ? r + 1 : r == c ? 0 : r] = ((MetricTreeItem)rows[r]).getMetricResult(i);
 			}
 			return results;
 		}
