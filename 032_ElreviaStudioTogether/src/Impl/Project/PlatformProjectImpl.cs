@@ -1645,8 +1645,9 @@ namespace Elrevia.Studio.Together.Impl.Project
         internal PlatformFileImpl GetFile(string fileName)
         {
             // Keys in fileCashe are always lower-cased paths, so every lookup, insert and removal
-            // must lower-case first; a mixed-case key would never be found again. The lower-cased
-            // name is also what PlatformFileImpl receives.
+            // must lower-case first; a mixed-case key would never be found again. PlatformFileImpl
+            // keeps the name as given, so the file's path (audit results, exports) keeps its case.
+            string name = fileName;
             fileName = fileName.ToLower();
             PlatformFileImpl pf = this.GetCashedFile(fileName);
             if (pf == null)
@@ -1657,7 +1658,7 @@ namespace Elrevia.Studio.Together.Impl.Project
                 pf = Cashe.GetCashedExternalFile(fileName);
                 if (pf == null)
                 {
-                    pf = new PlatformFileImpl(fileName);
+                    pf = new PlatformFileImpl(name);
                 }
                 else
                 {
