@@ -99,7 +99,26 @@ namespace Elrevia.Together.QAui.Tests
 
 			Assert.True(((IAnalyzerDescriptor)naming.Tag).Enabled);
 			// The naming rule, switched on in the dialog's tree, finds the lower-case class name.
-			Assert.Contains("NC (pascal)|shape|Unit1.pas", Enumerable.Range(0, factory.Audits.Count).Select(i => factory.Audits[i].GetColumn(1) + "|" + factory.Audits[i].GetColumn(3) + "|" + factory.Audits[i].GetColumn(4)));
+			Assert.Contains("The name of class shape should begin with an upper-case letter|shape|Unit1.pas", Enumerable.Range(0, factory.Audits.Count).Select(i => factory.Audits[i].GetColumn(1) + "|" + factory.Audits[i].GetColumn(3) + "|" + factory.Audits[i].GetColumn(4)));
+		}
+
+		[Fact]
+		public void NamingAuditWithItsShippedSettingsTakesOrdinaryDelphiNames()
+		{
+			// A prefixed field, a prefixed parameter and a one-letter loop variable; only the class name is lower case.
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FBalance: Integer;\r\n  public\r\n")
+				.Replace("procedure Draw;", "procedure Draw(AOwner: TObject);")
+				.Replace("begin\r\n  Draw;\r\n", "var\r\n  I: Integer;\r\nbegin\r\n  for I := 0 to FBalance do\r\n    Draw(AOwner);\r\n"));
+			IStaticAnalyzer engine = Engine(true);
+			AuditItem root = Root(engine, "Audit");
+			FactoryAuditModel factory = new FactoryAuditModel(root, true);
+			AuditRunModel run = new AuditRunModel(engine, factory.Listener, root,
+				new List<object> { project.FindClass("Unit1.shape") }, "shape", "delphi", null);
+
+			Assert.True(run.init());
+			run.Start(new[] { Analyzer(root, "NC") });
+
+			Assert.Equal("The name of class shape should begin with an upper-case letter", Assert.Single(Enumerable.Range(0, factory.Audits.Count).Select(i => factory.Audits[i].GetColumn(1))));
 		}
 
 		[Fact]
@@ -140,7 +159,8 @@ namespace Elrevia.Together.QAui.Tests
 			Assert.True(run.init());
 			run.Start(new[] { Analyzer(root, "ULVFP") });
 
-			Assert.Equal("Clear", Assert.Single(Enumerable.Range(0, factory.Audits.Count).Select(i => factory.Audits[i].GetColumn(3))));
+			// The row names the parameter in its text, and the member it belongs to as its resource.
+			Assert.Equal("Parameter B is never used|Clear", Assert.Single(Enumerable.Range(0, factory.Audits.Count).Select(i => factory.Audits[i].GetColumn(1) + "|" + factory.Audits[i].GetColumn(3))));
 		}
 
 		[Fact]
@@ -162,7 +182,8 @@ namespace Elrevia.Together.QAui.Tests
 			Assert.Contains("Unit1.shape=2", Rows(view));
 		}
 
-		private static int MethodLines(string unitText)
+		// The value of one metric in a row of the metrics view, over the class shape of the unit.
+		private static string Value(string unitText, string metric, string row)
 		{
 			SciProject project = DelphiSource.Open(unitText);
 			IStaticAnalyzer engine = Engine(false);
@@ -171,10 +192,15 @@ namespace Elrevia.Together.QAui.Tests
 			MetricRunModel run = new MetricRunModel(engine, factory.Listener, root,
 				new List<object> { project.FindClass("Unit1.shape") }, "shape", "delphi", null);
 			Assert.True(run.init());
-			run.Start(new[] { Analyzer(root, "LOC") });
+			run.Start(new[] { Analyzer(root, metric) });
 			MetricViewTable view = new MetricViewTable(run);
 			view.OnExpandFilter(true);
-			return int.Parse(Rows(view).Single(r => r.StartsWith("Unit1.shape.Draw=")).Substring("Unit1.shape.Draw=".Length));
+			return Rows(view).Single(r => r.StartsWith(row + "=")).Substring(row.Length + 1);
+		}
+
+		private static int MethodLines(string unitText)
+		{
+			return int.Parse(Value(unitText, "LOC", "Unit1.shape.Draw"));
 		}
 
 		[Fact]
@@ -182,6 +208,26 @@ namespace Elrevia.Together.QAui.Tests
 		{
 			// Two more lines in the implementation section's body of Draw give two more lines of code.
 			Assert.Equal(MethodLines(DelphiSource.Unit1) + 2, MethodLines(DelphiSource.Unit1.Replace("  Draw;\r\n", "  Draw;\r\n  Draw;\r\n  Draw;\r\n")));
+		}
+
+		[Fact]
+		public void LinesOfCodeOfAClassCountItsConstructorsBody()
+		{
+			string unit = DelphiSource.Unit1.Replace("    procedure Draw;\r\n", "    constructor Create;\r\n    procedure Draw;\r\n")
+				.Replace("end.", "constructor shape.Create;\r\nbegin\r\nend;\r\n\r\nend.");
+			string longer = unit.Replace("constructor shape.Create;\r\nbegin\r\n", "constructor shape.Create;\r\nbegin\r\n  Draw;\r\n  Draw;\r\n");
+
+			Assert.Equal(int.Parse(Value(unit, "LOC", "Unit1.shape")) + 2, int.Parse(Value(longer, "LOC", "Unit1.shape")));
+		}
+
+		[Fact]
+		public void CyclomaticComplexityOfAMethodWithABitwiseAndCountsItsBranch()
+		{
+			// An and of integers is a bitwise and, no branch of its own.
+			string unit = DelphiSource.Unit1.Replace("    procedure Draw;\r\n", "    procedure Draw(A: Integer; B: Integer);\r\n")
+				.Replace("procedure shape.Draw;\r\nbegin\r\n  Draw;\r\n", "procedure shape.Draw(A: Integer; B: Integer);\r\nbegin\r\n  if (A and B) > 0 then\r\n    Draw(A, B);\r\n");
+
+			Assert.Equal("2", Value(unit, "CC", "Unit1.shape.Draw"));
 		}
 
 		[Fact]
@@ -238,7 +284,7 @@ namespace Elrevia.Together.QAui.Tests
 			AuditListItem row = view.CurrentListView[0];
 			Assert.Equal("NC", row.GetColumn(0));
 			Assert.Equal("Error", row.GetColumn(2));
-			Assert.Equal("NC (pascal)", row.GetColumn(1));
+			Assert.Equal("The name of class sample should begin with an upper-case letter", row.GetColumn(1));
 		}
 
 		[Fact]
@@ -271,7 +317,7 @@ namespace Elrevia.Together.QAui.Tests
 				Assert.Contains("audit-id=\"NC\"", File.ReadAllText(Path.Combine(folder, "report.xml")));
 				// simple_report.xsl from the QA home's transform folder: one table row per finding.
 				string html = File.ReadAllText(Path.Combine(folder, "report.html"));
-				Assert.Contains("<td>NC</td><td>Error</td><td>NC (pascal)</td><td>shape</td>", html);
+				Assert.Contains("<td>NC</td><td>Error</td><td>The name of class shape should begin with an upper-case letter</td><td>shape</td>", html);
 			}
 			finally
 			{
@@ -318,27 +364,44 @@ namespace Elrevia.Together.QAui.Tests
 			IStaticAnalyzer engine;
 			MetricViewTable view = MetricView(out engine);
 			view.OnExpandFilter(true);
-			view.OnSetFilter("Class", false);
 			// The saver makes the folder of a new file.
 			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "CC.mtsbar");
 
 			// Saved as a kept file: mono has no temporary file attribute.
-			Assert.True(new BarChartSaver(view.ColumnResults(0)).CreateDocument(file, false));
+			Assert.True(new BarChartSaver(view.ColumnResults(0, view.CurrentListView.Cast<MetricTreeItem>().Single(r => r.Text == "Shape.Draw"))).CreateDocument(file, false));
 			BarChartDocument chart = (BarChartDocument)new QADocumentManager().getDocument(file);
 			chart.Open();
 			BarGraphEx graph = (BarGraphEx)chart.GetControl();
 			Assert.NotNull(graph);
 
-			// The bars are the column's results of the kind of the first measured row (the project, a
-			// namespace): the project and its unit, not the methods shown below them.
-			Assert.Equal(new[] { "", "Sample" }, Enumerable.Range(0, graph.Model.NumPoints).Select(i => graph.Model.getPointLabel(i)).OrderBy(l => l));
-			Assert.Equal(new[] { 2.0, 2.0 }, Enumerable.Range(0, graph.Model.NumPoints).Select(i => graph.Model.getValue(i)));
+			// Clicked on a method's cell: the bars are the column's results of the methods, not of the
+			// project, unit and class rows above them.
+			Assert.Equal(new[] { "Shape.Clear", "Shape.Draw" }, Enumerable.Range(0, graph.Model.NumPoints).Select(i => graph.Model.getPointLabel(i)).OrderBy(l => l));
+			Assert.Equal(new[] { 1.0, 1.0 }, Enumerable.Range(0, graph.Model.NumPoints).Select(i => graph.Model.getValue(i)));
 			using (Bitmap image = new Bitmap(300, 260))
 			using (Graphics g = Graphics.FromImage(image))
 			{
 				graph.Size = image.Size;
 				graph.update(g);
 			}
+			chart.Close(false);
+			Directory.Delete(Path.GetDirectoryName(file), true);
+		}
+
+		[Fact]
+		public void KiviatChartOfARowHasAnAxisPerMetric()
+		{
+			IStaticAnalyzer engine;
+			MetricViewTable view = MetricView(out engine);
+			view.OnExpandFilter(true);
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Shape.mtskiviat");
+
+			// The shipped metrics' upper limits let each of the class's metrics become an axis.
+			Assert.True(new KiviatChartSaver(view.CurrentListView.Cast<MetricTreeItem>().Single(r => r.Text == "Shape")).CreateDocument(file, false));
+			KiviatChartDocument chart = (KiviatChartDocument)new QADocumentManager().getDocument(file);
+			chart.Open();
+
+			Assert.Equal(2, ((KiviatChart)chart.GetControl()).Model.NumPoints);
 			chart.Close(false);
 			Directory.Delete(Path.GetDirectoryName(file), true);
 		}
