@@ -1,13 +1,11 @@
 using System.Collections;
-using System.Text;
 using Elrevia.SCI;
-using com.elrevia.refactoring.plugins.util.sci;
 
 namespace com.elrevia.refactoring.plugins.changesign
 {
 	/// <summary>
-	/// The Change Parameters helper of each language the refactorings have a language helper for
-	/// with a source model: Delphi.
+	/// The Change Parameters helper of each language that has one: none, as the refactoring is
+	/// offered for C# only and no part holds a C# source model.
 	/// </summary>
 	internal class ChangeSignatureLanguageHelperAccess
 	{
@@ -15,9 +13,7 @@ namespace com.elrevia.refactoring.plugins.changesign
 
 		private static IDictionary createHelpers()
 		{
-			Hashtable table = new Hashtable();
-			table[SciLanguage.Delphi] = new DelphiChangeSignatureLanguageHelper();
-			return table;
+			return new Hashtable();
 		}
 
 		/// <summary>
@@ -31,65 +27,6 @@ namespace com.elrevia.refactoring.plugins.changesign
 		public static ChangeSignatureLanguageHelper getHelper(SciObject obj)
 		{
 			return getHelper(obj.Language);
-		}
-	}
-
-	/// <summary>
-	/// Delphi parameters: "var Name: Type", "const Name: Type", "out Name: Type" or
-	/// "Name: Type"; a call passes its arguments without modifiers.
-	/// </summary>
-	internal class DelphiChangeSignatureLanguageHelper : ChangeSignatureLanguageHelper
-	{
-		public string createMethodParameter(string type, string name, SciProperty modifier)
-		{
-			string prefix = "";
-			switch (modifier)
-			{
-				case SciProperty.Parameter_ByRef:
-				case SciProperty.Parameter_InOut:
-					prefix = "var ";
-					break;
-				case SciProperty.Parameter_Const:
-					prefix = "const ";
-					break;
-				case SciProperty.Parameter_Out:
-					prefix = "out ";
-					break;
-			}
-			return prefix + name + ": " + type;
-		}
-
-		public SciProperty getModifierFromParameter(SciParameter parameter)
-		{
-			SciProperties props = parameter.SciProperties;
-			foreach (SciProperty p in new SciProperty[] { SciProperty.Parameter_ByRef, SciProperty.Parameter_InOut, SciProperty.Parameter_Const, SciProperty.Parameter_Out })
-			{
-				if (props.Readable(p) && props[p])
-					return p;
-			}
-			return SciProperty.Parameter_ByValue;
-		}
-
-		/// <summary>
-		/// A Delphi modifier stands before the name, so the type text stays as it is.
-		/// </summary>
-		public string applyModifiers(string type, SciProperty[] modifier)
-		{
-			return type;
-		}
-
-		public string getCanonicalType(SciType type)
-		{
-			return type.GetText().Trim();
-		}
-
-		public void applyModifierToParameterExpression(SciExpression expr, StringBuilder sb)
-		{
-		}
-
-		public string stripArrayCharsFromType(string type)
-		{
-			return LanguageHelperAccess.getLanguageHelper(SciLanguage.Delphi).stripArrayChars(type);
 		}
 	}
 }

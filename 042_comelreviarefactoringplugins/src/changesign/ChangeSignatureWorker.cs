@@ -430,9 +430,9 @@ namespace com.elrevia.refactoring.plugins.changesign {
 				ChangesList.add(createSignatureChange(p));
 			}
 			IList fcallExpressionChanges = new System.Collections.ArrayList();
-			// Call sites are rewritten when arguments must move, be dropped or be renamed, or a
-			// new parameter needs its value passed.
-			bool cleanUp = parInfos.OldParameterDeleted || parInfos.NewParameterInserted;
+			// Call sites are rewritten only when arguments must move, be dropped or be renamed.
+			// When parameters are only added at the end, no call site is rewritten.
+			bool cleanUp = parInfos.OldParameterDeleted;
             renamedParameters = new System.Collections.Hashtable();
 			for (int i = 0; i < parInfos.size(); i++) {
 				ChangeSignatureParameters.ParamInfo pi = parInfos[i];

@@ -27,10 +27,6 @@ namespace com.elrevia.refactoring.plugins.util.sci
 		/// </returns>
 		public virtual SciClass resolveName(System.String name)
 		{
-			// The Delphi helper resolves a type by its name in the scope, not from a type object.
-			SciDelphiHelper delphi = sciClass.Project.GetLanguageHelper() as SciDelphiHelper;
-			if (delphi != null)
-				return delphi.ResolveType(name, sciClass) as SciClass;
 			SciType type = constructSciType(name);
 			if (type == null)
 				return null;
