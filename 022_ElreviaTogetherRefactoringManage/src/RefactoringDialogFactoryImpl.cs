@@ -47,6 +47,7 @@ namespace Elrevia.Together.Refactoring.Manager
             registrator.Register(typeof(InlineVariableParameters), dialogs, dialogs.GetType(DIALOGS + "InlineVariableDialog"));
             registrator.Register(typeof(DeleteParameters), dialogs, dialogs.GetType(DIALOGS + "SafeDeleteDialog"));
             registrator.Register(typeof(IntroduceAttributeParameters), dialogs, dialogs.GetType(DIALOGS + "IntroduceAttributeDialog"));
+            registrator.Register(typeof(ExtractParameters), dialogs, dialogs.GetType(DIALOGS + "ExtractDialog"));
             registrator.Register(typeof(PullUpParameters), dialogs, dialogs.GetType(DIALOGS + "PullUpDialog"));
             registrator.Register(typeof(PushDownParameters), dialogs, dialogs.GetType(DIALOGS + "PushDownDialog"));
             registrator.Register(typeof(MoveMemberParameters), dialogs, dialogs.GetType(DIALOGS + "MoveMemberDialog"));

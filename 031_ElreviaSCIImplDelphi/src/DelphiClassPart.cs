@@ -53,6 +53,19 @@ namespace Elrevia.SCI.Impl.Delphi
 		}
 
 		/// <summary>
+		/// A class or interface of this unit that the declaration now inherits is declared above
+		/// it, as DelphiInheritance does when an ancestor is set (Delphi reads a unit top down).
+		/// </summary>
+		protected override SciInheritance PasteInheritance(SciObject obj, SciObject anchor, bool before, bool isImplements)
+		{
+			SciInheritance pasted = base.PasteInheritance(obj, anchor, before, isImplements);
+			SciClass used = pasted == null ? null : ((SciReference)pasted).ReferencedElement as SciClass;
+			if (used != null && used.Project == file.project && !used.IsSingleParted && used.Parts[0].ContainingFile == file)
+				ForwardHelper.EnsureDeclarationBeneath_2(used, this, this);
+			return pasted;
+		}
+
+		/// <summary>
 		/// An accessor goes in front of the property it serves.
 		/// </summary>
 		internal SciMember PasteAccessor(SciMember accessor, DelphiProperty property)

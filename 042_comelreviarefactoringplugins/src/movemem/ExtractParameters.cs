@@ -20,9 +20,17 @@ namespace com.elrevia.refactoring.plugins.movemem
 			this.namespaceName = classes[0].ContainingNamespace == null ? "" : classes[0].ContainingNamespace.QualifiedName ?? "";
 			foreach (SciMember member in classes[0].Members)
 			{
-				if (member.Kind != SciElementKind.Constructor && member.Kind != SciElementKind.Destructor)
+				if (offers(member))
 					addMember(member, System.Array.IndexOf(selected, member) >= 0);
 			}
+		}
+
+		/// <summary>
+		/// Whether the member can go to the new class: any but a constructor or a destructor.
+		/// </summary>
+		protected virtual bool offers(SciMember member)
+		{
+			return member.Kind != SciElementKind.Constructor && member.Kind != SciElementKind.Destructor;
 		}
 
 		public override SciProject Project => classes[0].Project;
@@ -52,6 +60,14 @@ namespace com.elrevia.refactoring.plugins.movemem
 		{
 			for (int i = 0; i < MembersCount; i++)
 				getMemberInfo(i).Abstract = true;
+		}
+
+		/// <summary>
+		/// An interface holds no fields.
+		/// </summary>
+		protected override bool offers(SciMember member)
+		{
+			return base.offers(member) && !(member is SciField);
 		}
 	}
 }

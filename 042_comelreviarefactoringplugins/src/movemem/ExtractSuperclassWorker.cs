@@ -46,6 +46,35 @@ namespace com.elrevia.refactoring.plugins.movemem
 		}
 
 		/// <summary>
+		/// A member that moves up takes the members of the class it uses, and what those use:
+		/// left in the class, they would be out of the new ancestor's reach. (What stays behind
+		/// still reaches a moved private member, which becomes protected.)
+		/// </summary>
+		public override void prepare()
+		{
+			ExtractParameters par = ExtractParameters;
+			CrossRef crossRef = new CrossRef();
+			crossRef.processClass(par.Classes[0]);
+			for (int i = 0; i < par.MembersCount; i++)
+			{
+				MSInfo info = par.getMemberInfo(i);
+				if (!info.Selected)
+					continue;
+				foreach (SciMember used in crossRef.getServers(info.getMember(par.Classes[0]), true).elements())
+				{
+					MSInfo usedInfo = par.getMemberInfo(used);
+					// a member chosen here is checked again when the loop reaches it
+					if (usedInfo != null && !usedInfo.Selected)
+					{
+						usedInfo.Selected = true;
+						i = -1;
+					}
+				}
+			}
+			base.prepare();
+		}
+
+		/// <summary>
 		/// A private member moved up must stay reachable from the class it came from.
 		/// </summary>
 		protected internal override void adjustVisibility(MSInfo info)
