@@ -582,15 +582,19 @@ namespace Elrevia.SCI {
         None = Other, Unknown = Other, SourceFile = Module, seForwardClassDeclaration = Other,
         FUNCTION = Function, PROPERTY = Property, KIND_PROPERTY = Property, TYPEDEF = TypeDef,
         NAMESPACE = Namespace, seNamespace = Namespace, ekNamespaceRef = Namespace,
-        Operator = SCI_KIND_ENUM_CONSTANT + 1, EnumState, StateMachine, State, Function, Variable, Constant, NamespaceDeclaration, Import, CompoundField,
+        Operator = SCI_KIND_ENUM_CONSTANT + 1, EnumState, StateMachine, State, Function, Vary, Constant, NamespaceDeclaration, Import, CompoundField,
+        // 031 reports a field, a unit variable and an enum value as Variable (DelphiHelper.GetKind), which 036 and
+        // 031's members read as Field; 042's Rename takes a field as a member (enum_Function) and Inline Variable a
+        // Delphi local variable (SciVARIABLE). Vary (022's usages action leaves it out) is none of them.
+        Variable = Field,
         TIP_CLASS = Class, METHOD_KIND = Method, EVENT_KIND = Event, CONSTRUCTOR = Constructor, SCI_OPERATOR = Operator, SCI_METHOD = Method,
         SCI_PROPERTY = Property, SCI_INTERFACE = Interface, PARAMETER = Parameter, FILE = Module, EVENT = Event, DTOR_KIND = Destructor,
         DESTRUCTOR = Destructor, COMPOUND_MEMBER_PROPERTY = Indexer, COMPOUND_MEMBER_FIELD = CompoundField, CONSTANT = Constant,
         enum_Class = Class, enum_Enum = Enum, enum_EnumState = EnumState, enum_GenericParameter = GenericParameter, enum_Interface = Interface,
-        enum_StateMachine = StateMachine, enum_State = State, enum_Namespace = Namespace, enum_Event = Event, enum_Function = Function,
+        enum_StateMachine = StateMachine, enum_State = State, enum_Namespace = Namespace, enum_Event = Event, enum_Function = Field,
         enum_Procedure = Procedure, enum_Method = Method, enum_LocalVariable = LocalVariable, enum_FormalParameter = Parameter,
         enum_Exception = Exception, enum_Operation = Operator, constructorKind = Constructor, TemplateParameter = GenericParameter,
-        TIP_VARIABLE = Field, TIP_PARAMETER = Parameter, TEMPLATE_PARAMETER = GenericParameter, Structure = Struct, SciVARIABLE = Variable,
+        TIP_VARIABLE = Field, TIP_PARAMETER = Parameter, TEMPLATE_PARAMETER = GenericParameter, Structure = Struct, SciVARIABLE = LocalVariable,
         SciFUNCTION = Function, SciCONST = Constant, SCI_INDEXER = Indexer, SCI_DELEGATE = Delegate, SCI_CONSTRUCTOR = Constructor,
         NAMESPACE_DECLARATION = NamespaceDeclaration, LOCAL_VARIABLE = LocalVariable, InterfaceElementKind = Interface, INTERFACE_KIND = Interface,
         INITIALIZER = Initialized, INDEXER = Indexer, IMPORT = Import, FIELD_KIND = Field, CONSTRUCTOR_METHOD = Constructor, CLASS_KIND = Class,
@@ -631,7 +635,7 @@ namespace Elrevia.SCI {
         eskRecord = Struct, eskTemplateParameter = GenericParameter, kElKindLocalVariable = LocalVariable, kElKindStructure = Struct,
         nskEnum = Enum, nskIface = Interface, nskInstIface = DispInterface, nskOverload = UnitClass,
         otClassClass = Class, otClassInterface = Interface, otUnitClass = UnitClass, otUnitFinalization = Finalized, otUnitInitialization = Initialized,
-        Vary = Variable, psI_PROPERTY = Property, psI_FUNCTION = Method,
+        psI_PROPERTY = Property, psI_FUNCTION = Method,
         // Spellings of the sequence diagram generation (024)
         STORAGE_GLOBAL = Module, MemberPackage = Namespace, Package = Namespace, CompoundMemberGroup = Indexer,
         PROPERTY_OR_INDEXER = Property, MemberSubroutine = Procedure, StaticInitializer = Initialized, EnumerationMember = SCI_KIND_ENUM_CONSTANT,

@@ -210,6 +210,26 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.Contains("procedure TShape.SetWidth(Val: Integer);\nbegin\n  FWidth := Val;\nend;", text);
         }
 
+        /// <summary>
+        /// A method typed into a class that has fields, as in the editor: the model reads the
+        /// unit again and the class keeps its members and gains the method (a field had no
+        /// signature and the update threw, leaving the class with none).
+        /// </summary>
+        [Fact]
+        public void MethodTypedIntoAClassWithFieldsJoinsItsMembers()
+        {
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            SciClass shape = Class(project, "Unit1.TShape");
+            Assert.Equal(new[] { "FColor", "FOrigin", "Draw", "Area", "Color" }, Names(shape.Members));
+
+            file.Object.Text = Unit1.Replace("    procedure Draw;\r\n", "    procedure Draw;\r\n    procedure Clear;\r\n");
+            ((Elrevia.SCI.Impl.Common.Source.SourceFile)((SciObject)shape.Parts[0]).ContainingFile).MarkChanged();
+            ((SciProjectExt)project).SynchronizeSource();
+
+            Assert.Equal(new[] { "FColor", "FOrigin", "Draw", "Clear", "Area", "Color" }, Names(Class(project, "Unit1.TShape").Members));
+        }
+
         [Fact]
         public void FieldAddedAndDeletedThroughTheModelChangesTheClass()
         {

@@ -203,7 +203,9 @@ namespace com.elrevia.refactoring.plugins.inline
 				return ;
 			}
 			SciReferenceExpression leftReference = (SciReferenceExpression) left;
-			if (leftReference.ReferencedElement != Variable)
+			// By qualified name, as the reference searcher found the variable's references: the
+			// Delphi model reads a routine's body (and its locals) anew for each reader.
+			if (leftReference.ReferencedElement == null || leftReference.ReferencedElement.QualifiedName != Variable.QualifiedName)
 			{
 				return ;
 			}

@@ -7,7 +7,7 @@ using com.elrevia.refactoring.service;
 namespace com.elrevia.refactoring.plugins.rename
 {
 	/// <summary>
-	/// Renames a method, function, procedure or event, and, when asked, the ancestor members
+	/// Renames a method, function, procedure, event or field, and, when asked, the ancestor members
 	/// it overrides. No other member of its class may have the new name.
 	/// </summary>
 	internal class RenameMemberWorker : RenameWorkerBase
@@ -36,7 +36,7 @@ namespace com.elrevia.refactoring.plugins.rename
 		{
 			get
 			{
-				return I18n.getInstance().loadString(Member.Kind == SciElementKind.Event ? "rename.element.kind.event" : "rename.element.kind.method");
+				return I18n.getInstance().loadString(Member.Kind == SciElementKind.Event ? "rename.element.kind.event" : Member is SciField ? "rename.element.kind.field" : "rename.element.kind.method");
 			}
 		}
 
