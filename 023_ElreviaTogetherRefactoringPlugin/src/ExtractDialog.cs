@@ -23,6 +23,7 @@ namespace Elrevia.Together.Refactoring.Plugins.UI
 			lblName.Location = new Point(12, 12);
 			lblName.Size = new Size(363, 16);
 			lblName.Text = "Name:";
+			txtName.Name = "txtName";
 			txtName.Location = new Point(12, 30);
 			txtName.Size = new Size(363, 21);
 			txtName.TabIndex = 1;
@@ -30,6 +31,7 @@ namespace Elrevia.Together.Refactoring.Plugins.UI
 			lblMembers.Location = new Point(12, 60);
 			lblMembers.Size = new Size(363, 16);
 			lblMembers.Text = "Members:";
+			lstMembers.Name = "lstMembers";
 			lstMembers.Location = new Point(12, 78);
 			lstMembers.Size = new Size(363, 140);
 			lstMembers.CheckOnClick = true;

@@ -4,6 +4,7 @@ using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.Delphi;
+using Tuples = Elrevia.SCI.Impl.Common.Tuples;
 
 namespace Elrevia.SCI.Impl.Delphi
 {
@@ -53,15 +54,34 @@ namespace Elrevia.SCI.Impl.Delphi
 		}
 
 		/// <summary>
-		/// A class or interface of this unit that the declaration now inherits is declared above
-		/// it, as DelphiInheritance does when an ancestor is set (Delphi reads a unit top down).
+		/// A type of the unit that the declaration now inherits, declared further down among its
+		/// siblings, is moved just above it (Delphi reads a unit top down; the new type of Extract
+		/// Interface/Superclass is written at the end).
 		/// </summary>
 		protected override SciInheritance PasteInheritance(SciObject obj, SciObject anchor, bool before, bool isImplements)
 		{
 			SciInheritance pasted = base.PasteInheritance(obj, anchor, before, isImplements);
 			SciClass used = pasted == null ? null : ((SciReference)pasted).ReferencedElement as SciClass;
-			if (used != null && used.Project == file.project && !used.IsSingleParted && used.Parts[0].ContainingFile == file)
-				ForwardHelper.EnsureDeclarationBeneath_2(used, this, this);
+			DelphiClassPart usedPart = used == null || used.IsSingleParted ? null : used.Parts[0] as DelphiClassPart;
+			if (usedPart != null && usedPart.file == file && usedPart.Owner == Owner && usedPart.DeclarationPosition > DeclarationPosition)
+			{
+				using (IFileUpdater fu = file.GetUpdater())
+				{
+					// at the start of the declaration's line, in its indentation
+					int to = DeclarationPosition;
+					while (to > 0 && (fu.FileText[to - 1] == ' ' || fu.FileText[to - 1] == '\t'))
+						to--;
+					string indent = fu.FileText.Substring(to, DeclarationPosition - to);
+					SciTextPositions at = usedPart.GetPositions();
+					Tuples.T<int, int> comment = file.Helper.Characteristics.GetComentPos(fu.Get(usedPart), fu);
+					string text = fu.FileText.Substring(comment.t1, comment.t2 - comment.t1) + usedPart.GetTextToPaste(SciElementKind.Unknown);
+					fu.Replace(comment.t1, comment.t2, string.Empty);
+					fu.Replace(at.StartOffset, at.EndOffset, string.Empty);
+					fu.Replace(to, to, indent + text.TrimStart(' ', '\t') + "\n\n");
+					// the children follow the text's order, as ForwardHelper keeps them
+					((ChildsHolder)Owner).GetChilds().MoveToPos(to, usedPart);
+				}
+			}
 			return pasted;
 		}
 

@@ -124,6 +124,51 @@ namespace Elrevia.Together.Refactoring.Plugins.UI.Tests
 		}
 
 		/// <summary>
+		/// Extract Interface/Superclass's dialog: the name and the members checked go to the
+		/// parameters, and OK follows the worker's check (no name, no member: refused).
+		/// </summary>
+		[Fact]
+		public void ExtractDialogWritesTheNameAndTheMembersToTheParameters()
+		{
+			var props = new Mock<SciProperties>();
+			var cls = new Mock<SciClass>();
+			var members = new ArrayList();
+			cls.Setup( c => c.Members ).Returns( members );
+			foreach ( string sig in new[] { "Area()", "Grow(Double)" } )
+			{
+				var m = new Mock<SciMethod>();
+				m.Setup( x => x.Kind ).Returns( SciElementKind.Method );
+				m.Setup( x => x.Signature ).Returns( sig );
+				m.Setup( x => x.SciProperties ).Returns( props.Object );
+				members.Add( m.Object );
+			}
+			var parameters = new com.elrevia.refactoring.plugins.movemem.ExtractParameters( new[] { cls.Object }, new SciMember[] { (SciMember)members[0] }, "TCircleBase" );
+			var worker = new Mock<RefactoringWorker>();
+			worker.Setup( w => w.Parameters ).Returns( parameters );
+			worker.Setup( w => w.checkParameters() ).Returns( () => parameters.ClassName.Length > 0 && parameters.hasSelectedMembers() );
+			var dialog = new ExtractDialog();
+			dialog.Worker = worker.Object;
+			dialog.Shown += delegate { dialog.Close(); };
+			dialog.display();
+			var name = (TextBox)dialog.Controls.Find( "txtName", false )[0];
+			var list = (CheckedListBox)dialog.Controls.Find( "lstMembers", false )[0];
+			var ok = (Button)dialog.Controls.Find( "btnOk", false )[0];
+
+			Assert.Equal( "TCircleBase", name.Text );
+			name.Text = "";
+			Assert.False( ok.Enabled );
+			name.Text = "TRound";
+			list.SetItemChecked( 1, true );
+			list.SetItemChecked( 0, false );
+			Assert.Equal( "TRound", parameters.ClassName );
+			Assert.False( parameters.getMemberInfo( 0 ).Selected );
+			Assert.True( parameters.getMemberInfo( 1 ).Selected );
+			Assert.True( ok.Enabled );
+			list.SetItemChecked( 1, false );
+			Assert.False( ok.Enabled );
+		}
+
+		/// <summary>
 		/// Rename of an operation opens the operation dialog, which fills the name, the
 		/// ancestors box of a member rename and the overloads box (enabled as the class has
 		/// another method of that name), and cancelling it reports false.

@@ -204,13 +204,15 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
-		/// Extract Interface from two methods of a class: the preview is shown and applied; the
-		/// unit gets the interface with both methods, the class implements it and keeps them.
+		/// Extract Interface from a class (its methods, one of them virtual): the preview is shown
+		/// and applied; the unit gets the interface with both methods, declared above the class,
+		/// which implements it and keeps them.
 		/// </summary>
 		[Fact]
 		public void ExtractInterfaceMakesAnInterfaceTheClassImplements()
 		{
-			SciProject project = open(Unit1);
+			string unit = Unit1.Replace("    procedure Draw;\r\n", "    procedure Draw; virtual;\r\n");
+			SciProject project = open(unit);
 			var pane = new Mock<RefactoringPreviewPane>();
 			RefactoringWorker previewed = null;
 			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
@@ -218,7 +220,7 @@ namespace com.elrevia.refactoring.plugins.Tests
 			pane.Setup(p => p.show()).Callback(() => { Assert.NotNull(previewed.PreviewRoot); com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed); });
 			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
 
-			run(new com.elrevia.refactoring.plugins.movemem.ExtractInterface(), member(project, "TShape", "Draw"), member(project, "TShape", "Area"));
+			run(new com.elrevia.refactoring.plugins.movemem.ExtractInterface(), project.FindClass("Unit1.TShape"));
 
 			string text = file.Object.Text;
 			Assert.Empty(messages);
@@ -227,12 +229,14 @@ namespace com.elrevia.refactoring.plugins.Tests
 			Assert.InRange(text.IndexOf("procedure Draw;", iface), iface, text.IndexOf("end;", iface));
 			Assert.InRange(text.IndexOf("function Area: Double;", iface), iface, text.IndexOf("end;", iface));
 			Assert.Contains("TShape = class(TObject, IShape)", text);
+			Assert.True(iface < text.IndexOf("TShape = class"), text);
+			Assert.Contains("procedure Draw; virtual;", text);
 			Assert.Contains("procedure TShape.Draw;", text);
 		}
 
 		/// <summary>
-		/// Extract Superclass of a method: a new class holds it and becomes the class's
-		/// ancestor; the class keeps its other members.
+		/// Extract Superclass of a method: a new class, declared above the class, holds it and the
+		/// field it uses and becomes the class's ancestor; the class keeps its other members.
 		/// </summary>
 		[Fact]
 		public void ExtractSuperclassMovesAMethodIntoANewAncestor()
@@ -245,12 +249,17 @@ namespace com.elrevia.refactoring.plugins.Tests
 			pane.Setup(p => p.show()).Callback(() => { Assert.NotNull(previewed.PreviewRoot); com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed); });
 			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
 
-			run(new com.elrevia.refactoring.plugins.movemem.ExtractSuperclass(), member(project, "TShape", "Area"));
+			run(new com.elrevia.refactoring.plugins.movemem.ExtractSuperclass(), member(project, "TShape", "Draw"));
 
 			string text = file.Object.Text;
 			Assert.Empty(messages);
-			Assert.Contains("TShapeBase = class", text);
-			Assert.Contains("TShape = class(TShapeBase)", text);
+			int superclass = text.IndexOf("TShapeBase = class");
+			int shape = text.IndexOf("TShape = class(TShapeBase)");
+			Assert.True(superclass >= 0 && superclass < shape, text);
+			Assert.InRange(text.IndexOf("FColor: TColor;"), superclass, shape);
+			Assert.InRange(text.IndexOf("procedure Draw;"), superclass, shape);
+			Assert.InRange(text.IndexOf("function Area: Double;"), shape, text.IndexOf("TCircle = class"));
+			Assert.Contains("procedure TShapeBase.Draw;", text);
 		}
 
 		/// <summary>
@@ -345,6 +354,52 @@ namespace com.elrevia.refactoring.plugins.Tests
 			Assert.Contains("FScale := 2;", text);
 			Assert.Contains("Result := FScale * FScale;", text);
 			Assert.DoesNotContain("Scale: Double;\r\nbegin", text);
+		}
+
+		/// <summary>
+		/// Inline Variable on a use of a local variable (031 reports it as a local variable): its
+		/// value takes the place of each use and the variable is gone.
+		/// </summary>
+		[Fact]
+		public void InlineVariableReplacesALocalByItsValue()
+		{
+			SciProject project = open(Unit1);
+			SciFile unit = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
+			int at = Unit1.IndexOf("Result := Scale") + "Result := ".Length;
+
+			IAction action = new com.elrevia.refactoring.plugins.inline.InlineVariable().getAction(new RefactoringInvocationContext(unit, at, at));
+			Assert.True(action.Enabled);
+			action.actionPerformed();
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("Result := 2 * 2;", text);
+			Assert.DoesNotContain("Scale", text);
+		}
+
+		/// <summary>
+		/// Rename of a field (031 reports it as a field) is offered and renames its declaration and
+		/// its uses.
+		/// </summary>
+		[Fact]
+		public void RenameOfAFieldRenamesItsUses()
+		{
+			SciProject project = open(Unit1);
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.rename.RenameParameters)p).NewName = "FShade";
+
+			run(new com.elrevia.refactoring.plugins.rename.Rename(), member(project, "TShape", "FColor"));
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("FShade: TColor;", text);
+			Assert.Contains("FShade := ", text);
+			Assert.DoesNotContain("FColor", text);
 		}
 
 		/// <summary>

@@ -1030,8 +1030,10 @@ namespace Elrevia.Delphi.Parser.Internals
 							ParseExpression();
 					}
 				}
-				m.AddDirective(At(directive, start));
+				// a directive spans its semicolon, as 031 deletes a directive by its span
+				// (NewNodeHelper.ClearProperty: 'virtual;' goes, not just 'virtual')
 				Accept(';');
+				m.AddDirective(At(directive, start));
 			}
 		}
 
