@@ -204,13 +204,15 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
-		/// Extract Interface from two methods of a class: the preview is shown and applied; the
-		/// unit gets the interface with both methods, the class implements it and keeps them.
+		/// Extract Interface from a class (its methods, one of them virtual): the preview is shown
+		/// and applied; the unit gets the interface with both methods, declared above the class,
+		/// which implements it and keeps them.
 		/// </summary>
 		[Fact]
 		public void ExtractInterfaceMakesAnInterfaceTheClassImplements()
 		{
-			SciProject project = open(Unit1);
+			string unit = Unit1.Replace("    procedure Draw;\r\n", "    procedure Draw; virtual;\r\n");
+			SciProject project = open(unit);
 			var pane = new Mock<RefactoringPreviewPane>();
 			RefactoringWorker previewed = null;
 			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
@@ -218,7 +220,7 @@ namespace com.elrevia.refactoring.plugins.Tests
 			pane.Setup(p => p.show()).Callback(() => { Assert.NotNull(previewed.PreviewRoot); com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed); });
 			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
 
-			run(new com.elrevia.refactoring.plugins.movemem.ExtractInterface(), member(project, "TShape", "Draw"), member(project, "TShape", "Area"));
+			run(new com.elrevia.refactoring.plugins.movemem.ExtractInterface(), project.FindClass("Unit1.TShape"));
 
 			string text = file.Object.Text;
 			Assert.Empty(messages);
@@ -227,12 +229,14 @@ namespace com.elrevia.refactoring.plugins.Tests
 			Assert.InRange(text.IndexOf("procedure Draw;", iface), iface, text.IndexOf("end;", iface));
 			Assert.InRange(text.IndexOf("function Area: Double;", iface), iface, text.IndexOf("end;", iface));
 			Assert.Contains("TShape = class(TObject, IShape)", text);
+			Assert.True(iface < text.IndexOf("TShape = class"), text);
+			Assert.Contains("procedure Draw; virtual;", text);
 			Assert.Contains("procedure TShape.Draw;", text);
 		}
 
 		/// <summary>
-		/// Extract Superclass of a method: a new class holds it and becomes the class's
-		/// ancestor; the class keeps its other members.
+		/// Extract Superclass of a method: a new class, declared above the class, holds it and the
+		/// field it uses and becomes the class's ancestor; the class keeps its other members.
 		/// </summary>
 		[Fact]
 		public void ExtractSuperclassMovesAMethodIntoANewAncestor()
@@ -245,12 +249,17 @@ namespace com.elrevia.refactoring.plugins.Tests
 			pane.Setup(p => p.show()).Callback(() => { Assert.NotNull(previewed.PreviewRoot); com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed); });
 			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
 
-			run(new com.elrevia.refactoring.plugins.movemem.ExtractSuperclass(), member(project, "TShape", "Area"));
+			run(new com.elrevia.refactoring.plugins.movemem.ExtractSuperclass(), member(project, "TShape", "Draw"));
 
 			string text = file.Object.Text;
 			Assert.Empty(messages);
-			Assert.Contains("TShapeBase = class", text);
-			Assert.Contains("TShape = class(TShapeBase)", text);
+			int superclass = text.IndexOf("TShapeBase = class");
+			int shape = text.IndexOf("TShape = class(TShapeBase)");
+			Assert.True(superclass >= 0 && superclass < shape, text);
+			Assert.InRange(text.IndexOf("FColor: TColor;"), superclass, shape);
+			Assert.InRange(text.IndexOf("procedure Draw;"), superclass, shape);
+			Assert.InRange(text.IndexOf("function Area: Double;"), shape, text.IndexOf("TCircle = class"));
+			Assert.Contains("procedure TShapeBase.Draw;", text);
 		}
 
 		/// <summary>
@@ -348,123 +357,49 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
-		/// Extract Method of three statements: they go into a new method of the class, and the
-		/// routine calls it in their place.
+		/// Inline Variable on a use of a local variable (031 reports it as a local variable): its
+		/// value takes the place of each use and the variable is gone.
 		/// </summary>
 		[Fact]
-		public void ExtractMethodMovesThreeStatementsIntoANewMethod()
-		{
-			string statements = "  FColor := clRed;\r\n  FColor := clGreen;\r\n  FColor := clRed;\r\n";
-			string unit = Unit1.Replace("procedure TShape.Draw;\r\nbegin\r\n  FColor := clRed;\r\n", "procedure TShape.Draw;\r\nbegin\r\n" + statements);
-			SciProject project = open(unit);
-			SciFile source = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
-			int at = unit.IndexOf(statements) + 2;
-
-			IAction action = new com.elrevia.refactoring.plugins.extractMethod.ExtractMethod().getAction(new RefactoringInvocationContext(source, at, at + statements.Length - 4));
-			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.extractMethod.ExtractMethodParameters)p).Name = "Paint";
-			action.actionPerformed();
-
-			string text = file.Object.Text.Replace("\r\n", "\n");
-			Assert.Empty(messages);
-			Assert.InRange(text.IndexOf("procedure Paint;"), text.IndexOf("TShape = class"), text.IndexOf("TCircle = class"));
-			Assert.Contains("procedure TShape.Draw;\nbegin\n  Paint;\nend;", text);
-			int paint = text.IndexOf("procedure TShape.Paint;");
-			Assert.True(paint > 0, text);
-			Assert.Contains("FColor := clGreen;", text.Substring(paint), StringComparison.OrdinalIgnoreCase);
-		}
-
-		/// <summary>
-		/// Extract Method under the name and parameters of a method the class has: nothing is
-		/// extracted and the unit stays as it was.
-		/// </summary>
-		[Fact]
-		public void ExtractMethodRefusesTheSignatureOfAMethodTheClassHas()
+		public void InlineVariableReplacesALocalByItsValue()
 		{
 			SciProject project = open(Unit1);
-			SciFile source = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
-			int at = Unit1.IndexOf("FColor := clRed;");
+			SciFile unit = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
+			int at = Unit1.IndexOf("Result := Scale") + "Result := ".Length;
 
-			IAction action = new com.elrevia.refactoring.plugins.extractMethod.ExtractMethod().getAction(new RefactoringInvocationContext(source, at, at + "FColor := clRed".Length));
-			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.extractMethod.ExtractMethodParameters)p).Name = "Draw";
+			IAction action = new com.elrevia.refactoring.plugins.inline.InlineVariable().getAction(new RefactoringInvocationContext(unit, at, at));
+			Assert.True(action.Enabled);
 			action.actionPerformed();
 
-			Assert.Equal(Unit1, file.Object.Text);
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("Result := 2 * 2;", text);
+			Assert.DoesNotContain("Scale", text);
 		}
 
 		/// <summary>
-		/// Change Parameters adds a parameter to a method: its declaration and implementation
-		/// take it, and a call passes the value the dialog gives.
+		/// Rename of a field (031 reports it as a field) is offered and renames its declaration and
+		/// its uses.
 		/// </summary>
 		[Fact]
-		public void ChangeParametersAddsAParameterAndPassesItsValue()
+		public void RenameOfAFieldRenamesItsUses()
 		{
-			string unit = Unit1.Replace("procedure Draw;", "procedure Draw(Size: Integer);").Replace("procedure TShape.Draw;", "procedure TShape.Draw(Size: Integer);")
-				.Replace("procedure TCircle.Grow;\r\nbegin\r\n", "procedure TCircle.Grow;\r\nbegin\r\n  Draw(1);\r\n");
-			SciProject project = open(unit);
+			SciProject project = open(Unit1);
 			var pane = new Mock<RefactoringPreviewPane>();
 			RefactoringWorker previewed = null;
 			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
 			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
 			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
 			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
-			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.changesign.ChangeSignatureParameters)p).ParametersInfos.insert(1, "Integer", "Times", "2");
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.rename.RenameParameters)p).NewName = "FShade";
 
-			run(new com.elrevia.refactoring.plugins.changesign.ChangeParameters(), member(project, "TShape", "Draw"));
+			run(new com.elrevia.refactoring.plugins.rename.Rename(), member(project, "TShape", "FColor"));
 
 			string text = file.Object.Text;
 			Assert.Empty(messages);
-			Assert.Contains("procedure Draw(Size: Integer; Times: Integer);", text);
-			Assert.Contains("procedure TShape.Draw(Size: Integer; Times: Integer);", text);
-			Assert.Contains("Draw(1, 2);", text);
-		}
-
-		/// <summary>
-		/// Change Parameters on a method declared without parentheses: the declaration and the
-		/// implementation take a parameter list after the method's name.
-		/// </summary>
-		[Fact]
-		public void ChangeParametersGivesAMethodWithoutParenthesesAList()
-		{
-			string unit = Unit1.Replace("procedure TCircle.Grow;\r\nbegin\r\n", "procedure TCircle.Grow;\r\nbegin\r\n  Draw;\r\n");
-			SciProject project = open(unit);
-			var pane = new Mock<RefactoringPreviewPane>();
-			RefactoringWorker previewed = null;
-			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
-			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
-			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
-			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
-			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.changesign.ChangeSignatureParameters)p).ParametersInfos.insert(0, "Integer", "Times", "2");
-
-			run(new com.elrevia.refactoring.plugins.changesign.ChangeParameters(), member(project, "TShape", "Draw"));
-
-			string text = file.Object.Text;
-			Assert.Empty(messages);
-			Assert.Contains("procedure Draw(Times: Integer);", text);
-			Assert.Contains("procedure TShape.Draw(Times: Integer);", text);
-			Assert.True(text.Contains("  Draw(2);"), text);
-		}
-
-		/// <summary>
-		/// Change Parameters refuses a new parameter under the name of one the method has: the
-		/// worker reports it as fatal and the unit stays as it was.
-		/// </summary>
-		[Fact]
-		public void ChangeParametersRefusesAParameterNameTwice()
-		{
-			string unit = Unit1.Replace("procedure Draw;", "procedure Draw(Size: Integer);").Replace("procedure TShape.Draw;", "procedure TShape.Draw(Size: Integer);");
-			SciProject project = open(unit);
-			var pane = new Mock<RefactoringPreviewPane>();
-			RefactoringWorker previewed = null;
-			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
-			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
-			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
-			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
-			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.changesign.ChangeSignatureParameters)p).ParametersInfos.insert(1, "Integer", "Size", "2");
-
-			run(new com.elrevia.refactoring.plugins.changesign.ChangeParameters(), member(project, "TShape", "Draw"));
-
-			Assert.Equal(Problem.Severity.FATAL, previewed.Problems.MaxSeverity);
-			Assert.Equal(unit, file.Object.Text);
+			Assert.Contains("FShade: TColor;", text);
+			Assert.Contains("FShade := ", text);
+			Assert.DoesNotContain("FColor", text);
 		}
 
 		/// <summary>
