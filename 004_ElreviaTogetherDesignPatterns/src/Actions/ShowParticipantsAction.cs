@@ -128,7 +128,7 @@ namespace Elrevia.Together.DesignPatterns.Actions
             initializer.UIDescriptor = descriptor;
             initializer.Id = "$show_participants";
             initializer.Kind = ActionKind.ActionReleased;
-            initializer.UseAreas.Add(ActionUseArea.ContextualMenu);
+            initializer.UseAreas.Add(ActionUseArea.Designing);
             initializer.Subjects.Add("Pattern");
             return initializer;
         }

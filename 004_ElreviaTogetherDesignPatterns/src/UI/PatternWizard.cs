@@ -71,7 +71,7 @@ namespace Elrevia.Together.DesignPatterns.UI
 
         SelectedElement = null;
         // Determine the selected element
-        if (ActionContext.UseArea == ActionUseArea.ArchitectureModel || ActionContext.UseArea == ActionUseArea.Diagram || ActionContext.UseArea == ActionUseArea.Menu || ActionContext.UseArea == ActionUseArea.Toolbox)
+        if (ActionContext.UseArea == ActionUseArea.ArchitectureModel || ActionContext.UseArea == ActionUseArea.Diagram || ActionContext.UseArea == ActionUseArea.Menu)
         {
           SelectedElement = ActionContext.Subject;
           if (SelectedElement == null)

@@ -36,7 +36,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
                 if (entity is ReferenceCollection) {
                     if (context.UseArea == ActionUseArea.TREE)
                         isApplicable = true;
-                    else if (context.UseArea == ActionUseArea.EDITOR)
+                    else if (context.UseArea == ActionUseArea.DIAGRAM)
                         isApplicable = !(context.Subject is ReferenceCollection);
                 } else
                     isApplicable = true;
@@ -77,7 +77,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
                     if (null != modelVeiw)
                         modelVeiw.ModelViewTree.EditNode(element.getUniqueName().getID(), getEditNodeHandler(element));
                 }
-                else if (context.UseArea == ActionUseArea.EDITOR)
+                else if (context.UseArea == ActionUseArea.DIAGRAM)
                     DiagramDrawingManagerAccess.Manager.InplaceEditorManager.ShowInplaceEditor(element as Reference, getShapeInplaceAdapter(element));
             }
         }

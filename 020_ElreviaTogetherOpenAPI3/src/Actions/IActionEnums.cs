@@ -15,8 +15,6 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		/// Action which is oriented on links.
 		/// </summary>
 		LinkOriented = 2,
-		ACTION = Universal,
-		PopupAction = Universal,
 		HELPER = Universal,
 		Diagram = Universal,
 		ActiveProperty = Universal,
@@ -33,9 +31,20 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		ActionReleased = Universal,
 		ACTION_KIND_PERFORMING = Universal,
 		ACT_PALETTE = NodeOriented,
+		/// <summary>
+		/// 026's deployment node tools.
+		/// </summary>
+		ACTION = NodeOriented,
+		/// <summary>
+		/// 039's class diagram node create actions and tools.
+		/// </summary>
+		PopupAction = NodeOriented,
 		CREATE = NodeOriented,
 		CREATE_NODE = NodeOriented,
-		ACTIONKIND_NORMAL = NodeOriented, // the activity diagram's node create actions
+		/// <summary>
+		/// The activity diagram's node create actions.
+		/// </summary>
+		ACTIONKIND_NORMAL = NodeOriented,
 		Create = NodeOriented,
 		CreateNode = NodeOriented,
 		MODEL_ELEMENT_INSTANCE = NodeOriented,
@@ -49,7 +58,10 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		Transient = NodeOriented,
 		ACT_LINK = LinkOriented,
 		CREATE_LINK = LinkOriented,
-		ACTIONKIND_CONTAINER = LinkOriented, // the activity diagram's flow link create actions
+		/// <summary>
+		/// The activity diagram's flow link create actions.
+		/// </summary>
+		ACTIONKIND_CONTAINER = LinkOriented,
 		CreateLink = LinkOriented,
 		LinkCreate = LinkOriented,
 		Link = LinkOriented,
@@ -137,13 +149,23 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		UndoText = MenuCaption,
 		PROPERTY = MenuCaption,
 		TOOLTIP = Hint,
-		TOOL_TIP = Label, // 026 sets its toolbox tools' texts (tb_text_*) under this name; the toolbox reads the label
+		/// <summary>
+		/// 026 sets its toolbox tools' texts (tb_text_*) under this name; the toolbox reads the label.
+		/// </summary>
+		TOOL_TIP = Label,
 		ContextTooltip = Hint,
-		ToolbarToolTip = Label, // 005 BaseCreateAction gives a create tool its default text (the metaclass name) under this name; the toolbox reads the label
+		/// <summary>
+		/// 005 BaseCreateAction gives a create tool its default text (the metaclass name) under this name; the
+		/// toolbox reads the label.
+		/// </summary>
+		ToolbarToolTip = Label,
 		TOOLBAR_TOOLTIP = Hint,
 		HintInfo = Hint,
 		TOOLBAR_BUTTON_TEXT = ButtonText,
-		ShortText = Label, // 004 sets its toolbox Create by Pattern tool's text under this name; the toolbox reads the label
+		/// <summary>
+		/// 004 sets its toolbox Create by Pattern tool's text under this name; the toolbox reads the label.
+		/// </summary>
+		ShortText = Label,
 		SHORT_TEXT = ButtonText,
 		TOOLBAR_CONDENSED_BUTTON = ButtonText,
 		SMALLICON = SmallImage,
@@ -190,7 +212,10 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		ImageName = MenuImage,
 		ImageNormal = MenuImage,
 		Image2 = MenuImage,
-		ICON = LargeImage, // the model view's refresh action sets its toolbar icon under this name
+		/// <summary>
+		/// The model view's refresh action sets its toolbar icon under this name.
+		/// </summary>
+		ICON = LargeImage,
 		LABEL = Label,
 		LabelText = Label,
 		DISPLAY_LABEL = MenuCaption,
@@ -271,16 +296,26 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		BIG_MENU = InNewDiagramDialog,
 		IDE = InMainMenu,
 		ACT_NORMAL = InMainMenu,
-		ACT_PROJECT = 2048, // the project manager's menu, which finds its action by id; as the model view toolbar it put there an action with no toolbar icon
+		/// <summary>
+		/// The project manager's menu: 032 finds its action by id and asks for the main menu's area
+		/// (MenuItemAdapter).
+		/// </summary>
+		ACT_PROJECT = InMainMenu,
 		SYSTEM = InMainMenu,
 		ARCHITECT = InMainMenu,
 		INSTANCE = InMainMenu,
 		ActiveWindow = InMainMenu,
 		Project = InModelViewToolBar,
 		WORKSPACE = InMainMenu,
-		ANALYSIS_DIAG_MENU = InDiagramContextMenu, // the entries 010 adds to a diagram element's context submenu (an object's classes to choose)
+		/// <summary>
+		/// The entries 010 adds to a diagram element's context submenu (an object's classes to choose).
+		/// </summary>
+		ANALYSIS_DIAG_MENU = InDiagramContextMenu,
 		PREFERENCES_ACTION_AREA = InMainMenu,
-		Popup = InDiagramContextMenu | InModelViewContextMenu, // both context menus; no menu asks for both at once, so ActionCache's diagram filter narrows neither
+		/// <summary>
+		/// Both context menus; no menu asks for both at once, so ActionCache's diagram filter narrows neither.
+		/// </summary>
+		Popup = InDiagramContextMenu | InModelViewContextMenu,
 		ContextMenu = InDiagramContextMenu,
 		POPUP_MENU = InDiagramContextMenu,
 		PopupMenu = InDiagramContextMenu,
@@ -304,7 +339,11 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		DRAWING_SURFACE_LOCAL = InDiagramContextMenu,
 		ShortcutsPopup = InDiagramContextMenu,
 		Shortcuts = InDiagramContextMenu,
-		Hyperlink = InDiagramShape, // 008 SCShapeDoubleClickTool runs the Hyperlink actions (go to definition) in a shape context; no menu asks for them
+		/// <summary>
+		/// 008 SCShapeDoubleClickTool runs the Hyperlink actions (go to definition) in a shape context; no menu
+		/// asks for them.
+		/// </summary>
+		Hyperlink = InDiagramShape,
 		VisualActions = InDiagramContextMenu,
 		REPORT_VIEW = InDiagramContextMenu,
 		OVERVIEW_ACTION_AREA = InDiagramContextMenu,
@@ -320,7 +359,10 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		MODEL_VIEW = InModelViewContextMenu,
 		ModelView = InModelViewContextMenu,
 		MODEL_VIEW_MENUS = InModelViewContextMenu,
-		ModelTreeArea = InModelViewContextMenu,
+		/// <summary>
+		/// 027's XMI export and import: the model view's context menu and the File menu items 032 lists.
+		/// </summary>
+		ModelTreeArea = InModelViewContextMenu | InMainMenu,
 		BROWSER = InModelViewContextMenu,
 		Browser = InModelViewContextMenu,
 		BROWSER_TREE = InModelViewContextMenu,
@@ -330,20 +372,37 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		DIAGRAMS_TREE = InModelViewContextMenu,
 		USE_AREA_SUBJECT_BROWSER = InModelViewContextMenu,
 		ModelSearch = InModelViewContextMenu,
-		ArchitectureModel = InModelViewContextMenu,
-		TreeShortcut = InModelViewContextMenu,
+		/// <summary>
+		/// 004's pattern wizard takes the selection of the toolbox context it runs in (Create by Pattern, Link
+		/// by Pattern).
+		/// </summary>
+		ArchitectureModel = InDiagramToolbox,
+		/// <summary>
+		/// 014's hyperlink actions: the model view's and the diagram's context menus.
+		/// </summary>
+		TreeShortcut = InModelViewContextMenu | InDiagramContextMenu,
 		Toolbox = InDiagramToolbox,
 		TOOLBOX = InDiagramToolbox,
 		ToolBox = InDiagramToolbox,
 		TOOL_BOX = InDiagramToolbox,
 		Palette = InDiagramToolbox,
 		PALETTE = InDiagramToolbox,
-		PALETTE_TOOLBAR = InDiagramToolbox,
-		PALETTE_TOOLBAR_EXLICIT = InDiagramToolbox,
+		/// <summary>
+		/// A toolbar no window here builds: 026's state chart menu and in-package create actions carry it beside the
+		/// context menu (as the toolbox it listed them in the palette under no caption).
+		/// </summary>
+		PALETTE_TOOLBAR = Invisible,
+		/// <summary>
+		/// The palette at a drawn link's free end: 026's state chart tools and its node-with-link create actions.
+		/// </summary>
+		PALETTE_TOOLBAR_EXLICIT = InDiagramHandleMenu,
 		PALETTE_TOOLBAR_TOOLBOX = InDiagramToolbox,
 		DIAGRAM_PALETTE_TOOLBOX = InDiagramToolbox,
 		DIAGRAM_TOOLBOX = InDiagramToolbox,
-		DIAGRAM_WORKING_AREA = InDiagramToolbox, // 005: a node drawn with a toolbox tool is shown and edited in place
+		/// <summary>
+		/// 005: a node drawn with a toolbox tool is shown and edited in place.
+		/// </summary>
+		DIAGRAM_WORKING_AREA = InDiagramToolbox,
 		DiagramElementsPalette = InDiagramToolbox,
 		ElementsToolbox = InDiagramToolbox,
 		TOOLBOX_ACTION_AREA = InDiagramToolbox,
@@ -353,17 +412,39 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		TOOLBAR = InDiagramToolbox,
 		TOOLBAR_ACTIONS = InDiagramToolbox,
 		TOOLBAR_CONTEXT = InDiagramToolbox,
-		TOOLBAR_SELECTION = 4096, // open diagram's toolbar area, which no toolbar here builds; as the model view toolbar it put there an action with no toolbar icon
-		DRAW_TOOLBAR = InDiagramContextMenu, // 010 adds it beside POPUP_MENU on element entries (an object's classes, a block type, a message's operation); the toolbox gets its own tools
-		MAIN_TOOLBAR = InDiagramToolbox,
-		SubdiagramToolbar = InDiagramToolbox,
+		/// <summary>
+		/// The open diagram action's selection toolbar, which no window here builds.
+		/// </summary>
+		TOOLBAR_SELECTION = Invisible,
+		/// <summary>
+		/// 010 adds it beside POPUP_MENU on element entries (an object's classes, a block type, a message's
+		/// operation); the toolbox gets its own tools.
+		/// </summary>
+		DRAW_TOOLBAR = InDiagramContextMenu,
+		/// <summary>
+		/// A toolbar no window here builds: 039's component menu and in-package create actions carry it beside the
+		/// main menu (as the toolbox it listed them in the palette under no caption).
+		/// </summary>
+		MAIN_TOOLBAR = Invisible,
+		/// <summary>
+		/// A toolbar no window here builds: 039's state chart menu and in-package create actions carry it beside the
+		/// context menu (as the toolbox it listed them in the palette under no caption).
+		/// </summary>
+		SubdiagramToolbar = Invisible,
 		MODEL_VIEW_TOOLBAR = InModelViewToolBar,
 		Menu_Model_View_Toolbox_Item = InDiagramToolbox,
 		DIAGRAM_ACTION_ELEMENT = InDiagramToolbox,
 		View_Connection_Create_View = InDiagramToolbox,
-		NewDiagram = InDiagramContextMenu, // 005: the diagram view's shortcut keys and Insert run actions of the diagram's context menu
+		/// <summary>
+		/// 005: the diagram view's shortcut keys and Insert run actions of the diagram's context menu.
+		/// </summary>
+		NewDiagram = InDiagramContextMenu,
 		NewDiagramMenu = InNewDiagramDialog,
-		New = InDiagramToolbox, // the context of the toolbox tool a diagram click creates with (005 BaseEventHandler); its create tools and actions take the toolbox path on this area
+		/// <summary>
+		/// The context of the toolbox tool a diagram click creates with (005 BaseEventHandler); its create
+		/// tools and actions take the toolbox path on this area.
+		/// </summary>
+		New = InDiagramToolbox,
 		CreateDiagram = InNewDiagramDialog,
 		ADD_DIAGRAM_DIALOG = InNewDiagramDialog,
 		ANALYSIS_DIAG_DIALOG = InNewDiagramDialog,
@@ -380,7 +461,10 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		IN_LINK = InDiagramHandleMenu,
 		ASSOCIATION_LINK = InDiagramHandleMenu,
 		CreateTreeOfFloating = InDiagramHandleMenu,
-		DIAGRAM_PALETTE = InDiagramHandleMenu, // 005: the palette at a drawn link's free end, whose node actions need a link action
+		/// <summary>
+		/// 005: the palette at a drawn link's free end, whose node actions need a link action.
+		/// </summary>
+		DIAGRAM_PALETTE = InDiagramHandleMenu,
 		SubCreate = InDiagramHandleMenu,
 		SUBJECT_AREA = InDiagramHandleMenu,
 		NavigationMenu = InDiagramHandleMenu,
@@ -390,19 +474,34 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		SAND = InNewDiagramDialog,
 		DELETE = InDiagramHandleMenu,
 		Diagram = InDiagramContextMenu,
-		DIAGRAM = InDiagramShape,
+		/// <summary>
+		/// 005's rename, delete and create actions tell the diagram's context menu by this name.
+		/// </summary>
+		DIAGRAM = InDiagramContextMenu,
 		USE_AREA_DIAGRAM = InDiagramShape,
 		DIAGRAM_UA = InDiagramShape,
 		DIAGRAM_ELEMENT = InDiagramShape,
 		DIAGRAMS_AREA = InDiagramShape,
-		DiagramArea = InDiagramShape,
-		DiagramActiveEditor = InDiagramContextMenu, // (GenDoc only) offered on the diagram the active editor shows
-		DiagramInactiveEditor = InMainMenu, // (GenDoc only) offered with no diagram editor active: the IDE's Tools menu, where 032 lists the action
+		/// <summary>
+		/// 026's note rename reads as Edit Text on the diagram's context menu.
+		/// </summary>
+		DiagramArea = InDiagramContextMenu,
+		/// <summary>
+		/// (GenDoc only) offered on the diagram the active editor shows.
+		/// </summary>
+		DiagramActiveEditor = InDiagramContextMenu,
+		/// <summary>
+		/// (GenDoc only) offered with no diagram editor active: the IDE's Tools menu, where 032 lists the action.
+		/// </summary>
+		DiagramInactiveEditor = InMainMenu,
 		SELECTION = InDiagramShape,
 		GEOMETRICALLAY = InDiagramShape,
 		STRUCTURE = InDiagramShape,
 		Structure = InDiagramShape,
-		Designing = InDiagramShape,
+		/// <summary>
+		/// 004's Show Participants on a pattern object's context menu.
+		/// </summary>
+		Designing = InDiagramContextMenu,
 	}
 
 	/// <summary>
