@@ -135,5 +135,33 @@ namespace Elrevia.Together.Actions.Tests
             // as 005's BaseEventHandler looks a pressed key up
             Assert.Contains(registry.GetActions(46, ActionUseArea.NewDiagram), a => a.Id == "$test_delete");
         }
+
+        [Fact]
+        public void HyperlinksAreOfferedOnADiagramShapesContextMenuAndTheModelViews()
+        {
+            IActionRegistry registry = ActionsAccess.ActionRegistry;
+            registry.AddActionGroup(new ActionGroup("$test_tools", 1));
+            // as 014 registers its hyperlink actions
+            Assert.True(registry.AddAction(new ToolAction(new AbstractAction.ActionInitializer("$test_hyperlinks", new ActionUIDescriptor("$test_tools", 1)) { UseAreas = { ActionUseArea.MainMenu, ActionUseArea.TreeShortcut } })));
+
+            // as 006's DiagramContextMenu and 019's model tree make their contexts
+            Assert.Contains(registry.GetActions(ActionsAccess.ContextCreator.CreateContext(ActionUseArea.None | ActionUseArea.PopupMenu, false)), a => a.Id == "$test_hyperlinks");
+            Assert.Contains(registry.GetActions(ActionsAccess.ContextCreator.CreateContext(ActionUseArea.Treeview, false)), a => a.Id == "$test_hyperlinks");
+        }
+
+        [Fact]
+        public void AMenuCreateActionCarryingAToolbarAreaIsNotATool()
+        {
+            IActionRegistry registry = ActionsAccess.ActionRegistry;
+            registry.AddActionGroup(new ActionGroup("$test_tools", 1));
+            // as 026's and 039's state chart menu actions register beside their context menu
+            ActionUseArea[] toolbars = { ActionUseArea.PALETTE_TOOLBAR, ActionUseArea.SubdiagramToolbar, ActionUseArea.MAIN_TOOLBAR };
+            for (int i = 0; i < toolbars.Length; i++)
+                Assert.True(registry.AddAction(new ToolAction(new AbstractAction.ActionInitializer("$test_menu_create_" + i, new ActionUIDescriptor("$test_tools", 1)) { UseAreas = { ActionUseArea.CONTEXT_MENU_ITEM, toolbars[i] }, Diagrams = { "Test Chart Diagram" } })));
+            IActionContext toolbox = ActionsAccess.ContextCreator.CreateContext(ActionUseArea.ToolBox, false);
+            ActionsAccess.ContextCreator.AddContextParameter(toolbox, "$diagramRegistrationClass", "Test Chart Diagram");
+
+            Assert.DoesNotContain(registry.GetActions(toolbox), a => a.Id.StartsWith("$test_menu_create_"));
+        }
     }
 }

@@ -353,5 +353,13 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			Assert.True(children.hasMoreElements());
 			Assert.Equal("Region20", children.next().getPropertyValue("$registrationClass"));
 		}
+
+		// 005's BaseEventHandler arms a node creation tool on the diagram for a palette tool of the
+		// node kind only, so a click with the class tool creates a class.
+		[Fact]
+		public void TheClassToolOfThePaletteIsANodeCreationTool()
+		{
+			Assert.Equal(ActionKind.CreateNode, myHost.Actions.GetAction("$create_class_20_toolbox").Kind);
+		}
 	}
 }
