@@ -63,6 +63,34 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramCommon.Resources
                 addStringResource("MetaclassName", kind[0], "RegistrationClass." + kind[1]);
             }
 
+            // The names of the kinds whose palette tools and New menu entries take their text from
+            // the metaclass name and that have no icon here (registration class, name key).
+            foreach (string[] kind in new string[][] {
+                new string[] { "ActivityParameterNode20", "ACTIVITY_PARAMETER_NODE_20" },
+                new string[] { "MergeNode20", "MERGE_NODE_20" },
+                new string[] { "ForkNode20", "FORK_NODE_20" },
+                new string[] { "JoinNode20", "JOIN_NODE_20" },
+                new string[] { "FlowFinalNode20", "FLOW_FINAL_NODE_20" },
+                new string[] { "InputPin20", "INPUT_PIN_20" },
+                new string[] { "OutputPin20", "OUTPUT_PIN_20" },
+                new string[] { "ValuePin20", "VALUE_PIN_20" },
+                new string[] { "AnonymousObjectNode20", "OBJECT_NODE_20" },
+                new string[] { "CentralBufferNode20", "CENTRAL_BUFFER_NODE_20" },
+                new string[] { "DataStoreNode20", "DATA_STORE_NODE_20" },
+                new string[] { "AcceptEventAction20", "ACCEPT_EVENT_ACTION_20" },
+                new string[] { "AcceptTimeEventAction20", "ACCEPT_TIME_EVENT_ACTION_20" },
+                new string[] { "SendSignalAction20", "SEND_SIGNAL_ACTION_20" },
+                new string[] { "Port20", "PORT_20" },
+                new string[] { "ProvidedInterface20", "LINK_PROVIDED_INTERFACE_20" },
+                new string[] { "RequiredInterface20", "LINK_REQUIRED_INTERFACE_20" },
+                new string[] { "rc:design:association_end_20", "ASSOCIATION_END_20" },
+                new string[] { "CollaborationRoleLink20", "LINK_COLLABORATION_ROLE_20" },
+                new string[] { "RoleBindingLink20", "LINK_ROLE_BINDING_20" },
+            })
+            {
+                addStringResource("MetaclassName", kind[0], "RegistrationClass." + kind[1]);
+            }
+
             // This overload takes extra arguments and registers a project icon under "uml20".
             addImageResource ("GreenSmall", "Project", "design", null, "uml20", "tb_uml_project20");
         }
