@@ -420,8 +420,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 
 		/// <summary>
 		/// Resolution failures of any kind are swallowed and return null, so callers fall back to
-		/// the written text. Where the parse gives the reference no symbol, the written name is
-		/// resolved from the class, as a pasted inheritance is.
+		/// the written text.
 		/// </summary>
 		protected internal virtual SciElement GetReferencedElement()
 		{
@@ -429,12 +428,12 @@ namespace Elrevia.SCI.Impl.Common.Source
 				return null;
 			try 
 			{
-				return Owner.file.Helper.ResolveInheritance(this, ContainingScope) ?? Owner.file.Helper.ResolveInheritance(typeName, (SciScope)Owner);
+				return Owner.file.Helper.ResolveInheritance(this, ContainingScope);
 
 			}
 			catch 
 			{
-				try { return Owner.file.Helper.ResolveInheritance(typeName, (SciScope)Owner); } catch { return null; }
+				return null;
 			}
 		}
 

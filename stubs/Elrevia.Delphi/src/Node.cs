@@ -956,6 +956,7 @@ namespace Elrevia.Delphi
 		public string filename;
 		public Hashtable enumConstants;
 		public NodeList assemblyAttributes;
+		[System.NonSerialized] internal Elrevia.Delphi.Parser.Internals.Binder binder;	// its names, for the units that use it
 
 		protected CompiledNode (Kind kind, Node name, string filename) :
 			base (kind, name)

@@ -151,7 +151,7 @@ namespace Elrevia.Delphi.Parser.Internals
 			Accept('.');
 			At(unit, start);
 			LinkImplementations(unit);
-			new Binder(unit).Bind(iface.section, unit.implementationSection == null ? null : unit.implementationSection.section);
+			(unit.binder = new Binder(unit)).Bind(iface.section, unit.implementationSection == null ? null : unit.implementationSection.section);
 			return unit;
 		}
 
@@ -2183,7 +2183,9 @@ namespace Elrevia.Delphi.Parser.Internals
 	/// Names bound as the compiler binds them, for the resolver: the unit is a namespace symbol; its
 	/// types, routines and variables belong to it; a class's fields, methods and properties belong
 	/// to the class; a name in a routine body gets the symbol of the local, parameter, member or
-	/// unit declaration it names (looked up in that order), a name declared elsewhere one of its own.
+	/// unit declaration it names (looked up in that order), then of the interface of the units its
+	/// uses clauses name (the last named first) and of the System unit; a name declared elsewhere
+	/// one of its own.
 	/// </summary>
 	[System.Serializable]
 	class Binder
@@ -2192,18 +2194,66 @@ namespace Elrevia.Delphi.Parser.Internals
 		readonly Hashtable globals = new Hashtable(StringComparer.OrdinalIgnoreCase);
 		readonly Hashtable classes = new Hashtable(StringComparer.OrdinalIgnoreCase);	// class name -> members table
 		readonly Hashtable ancestors = new Hashtable(StringComparer.OrdinalIgnoreCase);	// class name -> ancestor name
-		readonly ArrayList typeRefs = new ArrayList();	// the type names of the classes' fields and properties
+		readonly ArrayList typeRefs = new ArrayList();	// the type names of the classes' fields, properties and ancestors
+		readonly ArrayList used = new ArrayList();	// the binders of the used units, in uses order
+		Hashtable exported;	// the names of the interface section
+
+		/// <summary>The binder of the unit a uses entry names (the file of "Name in 'file'" or null); set by the parse manager.</summary>
+		internal static Func<string, string, Binder> UnitOf;
 
 		bool inImplementation;	// a type declared in the implementation section is private to the unit
 
 		internal Binder(CompiledNode file)
 		{
 			unitSymbol = new Symbol(SymKind.Namespace, Node.NameOf(file.name), SymFlags.None);
+			UnitNode unit = file as UnitNode;
+			ProgramBlock block = file is ProgramNode ? ((ProgramNode)file).block : file is LibraryNode ? ((LibraryNode)file).block : null;
+			UsesNode uses = unit != null ? unit.interfaceSection.usesClause : block != null ? block.uses : null;
+			Use(uses == null ? null : uses.usesList);
+			uses = unit != null && unit.implementationSection != null ? unit.implementationSection.usesClause : null;
+			Use(uses == null ? null : uses.usesList);
+		}
+
+		void Use(Node item)
+		{
+			if (item == null || UnitOf == null)
+				return;
+			if (item.kind == Node.Kind.Comma)
+			{
+				Use(((BinaryOp)item).left);
+				Use(((BinaryOp)item).right);
+				return;
+			}
+			BinaryOp inFile = item.kind == Node.Kind.UsesItem ? (BinaryOp)item : null;
+			Binder b = UnitOf(Node.NameOf(inFile == null ? item : inFile.left), inFile == null ? null : ((Literal)inFile.right).value as string);
+			if (b != null && b.exported != null)
+				used.Add(b);
+		}
+
+		/// <summary>A name of the unit, else of the interface of a used unit, the last named first.</summary>
+		Symbol Global(string name)
+		{
+			Symbol s = globals[name] as Symbol;
+			for (int i = used.Count - 1; s == null && i >= 0; i--)
+				s = ((Binder)used[i]).exported[name] as Symbol;
+			return s;
+		}
+
+		/// <summary>The binder that declares the class (this unit's, else a used unit's), as Global finds it.</summary>
+		Binder Declaring(string className)
+		{
+			if (classes[className] != null)
+				return this;
+			for (int i = used.Count - 1; i >= 0; i--)
+				if (((Binder)used[i]).exported[className] != null)
+					return ((Binder)used[i]).Declaring(className);
+			return null;
 		}
 
 		internal void Bind(NodeList iface, NodeList impl)
 		{
 			BindGlobals(iface);
+			exported = (Hashtable)globals.Clone();
 			inImplementation = true;
 			BindGlobals(impl);
 			BindTypeRefs();
@@ -2264,6 +2314,8 @@ namespace Elrevia.Delphi.Parser.Internals
 				while (first != null && first.kind == Node.Kind.Comma)
 					first = ((BinaryOp)first).left;
 				ancestors[name] = Node.NameOf(first);
+				foreach (Node t in Parser.NamesOf(((BinaryOp)agg.typeList).left))
+					typeRefs.Add(t);
 			}
 			Hashtable members = new Hashtable(StringComparer.OrdinalIgnoreCase);
 			classes[name] = members;
@@ -2305,7 +2357,7 @@ namespace Elrevia.Delphi.Parser.Internals
 		{
 			foreach (Node typeName in typeRefs)
 			{
-				Symbol declared = typeName is Unresolved ? globals[Node.NameOf(typeName)] as Symbol : null;
+				Symbol declared = typeName is Unresolved ? Global(Node.NameOf(typeName)) : null;
 				if (declared != null && declared.Kind == SymKind.Type)
 					typeName.symbol = declared;
 			}
@@ -2406,15 +2458,24 @@ namespace Elrevia.Delphi.Parser.Internals
 		Hashtable MembersWithAncestors(string className)
 		{
 			Hashtable all = new Hashtable(StringComparer.OrdinalIgnoreCase);
-			for (string c = className; c != null && classes[c] != null && all.Count < 10000; c = ancestors[c] as string)
+			Binder b = this;
+			for (string c = className; c != null && (b = b.Declaring(c)) != null && all.Count < 10000; c = b.ancestors[c] as string)
 			{
-				foreach (DictionaryEntry e in (Hashtable)classes[c])
+				foreach (DictionaryEntry e in (Hashtable)b.classes[c])
 					if (!all.ContainsKey(e.Key))
 						all[e.Key] = e.Value;
-				if (String.Compare(c, ancestors[c] as string, true) == 0)
+				if (String.Compare(c, b.ancestors[c] as string, true) == 0)
 					break;
 			}
 			return all;
+		}
+
+		/// <summary>The members of the class a name is (a type) or is typed by (a field, variable, parameter or property).</summary>
+		Hashtable MembersOf(Node qualifier)
+		{
+			Symbol s = qualifier.kind == Node.Kind.Dot ? ((BinaryOp)qualifier).right.symbol : qualifier.symbol;
+			string type = s == null ? null : s.Kind == SymKind.Type ? s.Name : s.SymType != null && !(s.SymType is ProcedureType) ? s.SymType.Name : null;
+			return type == null ? null : MembersWithAncestors(type);
 		}
 
 		internal void BindBody(Node body, Hashtable locals, Hashtable members)
@@ -2430,18 +2491,28 @@ namespace Elrevia.Delphi.Parser.Internals
 				if (u != null)
 				{
 					if (u.symbol == null)
-						u.symbol = (locals[u.name] ?? (members == null ? null : members[u.name]) ?? globals[u.name]) as Symbol
+						u.symbol = (locals[u.name] ?? (members == null ? null : members[u.name]) ?? Global(u.name)) as Symbol
 							?? new Symbol(SymKind.identifier_, u.name, SymFlags.None);
+					return;
+				}
+				BinaryOp op = n as BinaryOp;
+				if (op != null && n.kind != Node.Kind.Dot)
+				{
+					// an operator's own visit passes over the operators nested in it
+					bind(op.left);
+					bind(op.right);
 					return;
 				}
 				if (n.kind == Node.Kind.Dot)
 				{
 					BinaryOp dot = (BinaryOp)n;
 					bind(dot.left);
-					// a member named after "Self." is the class's; one of another object is bound by its own name
+					// a member named after "Self." is the class's; one after a type, or an object of a named
+					// type, that type's; else it is bound by its own name
 					Unresolved right = dot.right as Unresolved;
+					Hashtable of = String.Compare(Node.NameOf(dot.left), "Self", true) == 0 ? members : MembersOf(dot.left);
 					if (right != null && right.symbol == null)
-						right.symbol = (String.Compare(Node.NameOf(dot.left), "Self", true) == 0 && members != null ? members[right.name] as Symbol : null)
+						right.symbol = (of != null ? of[right.name] as Symbol : null)
 							?? new Symbol(SymKind.identifier_, right.name, SymFlags.None);
 					return;
 				}

@@ -14,6 +14,11 @@ namespace Elrevia.Studio.Delphi.STAPI
 	public class ProjectParseManager : IProjectParseManager
 	{
 		readonly Hashtable units = new Hashtable(StringComparer.OrdinalIgnoreCase);
+		readonly Hashtable bound = new Hashtable(StringComparer.OrdinalIgnoreCase);	// file name -> the unit last parsed from its text
+		readonly Hashtable parsing = new Hashtable(StringComparer.OrdinalIgnoreCase);	// the file names being parsed
+
+		/// <summary>The folders a used unit's file is looked up in when it has not been parsed yet (the IDE's project folder and search path).</summary>
+		public string[] SearchPath = new string[0];
 		readonly string[] defines;
 
 		public ProjectParseManager(params string[] defines)
@@ -60,7 +65,34 @@ namespace Elrevia.Studio.Delphi.STAPI
 		public IDelphiNode GetCompileUnitNode(string fileName, string text, out IList directives)
 		{
 			directives = new ArrayList(defines);
+			CompiledNode root = Parse(fileName, text);
+			if (fileName != null)
+				units[fileName] = root;
+			return root;
+		}
+
+		/// <summary>
+		/// The names of the unit a uses entry names ("Name in 'path'", else Name.pas): of the text last
+		/// parsed for its file, else of the file read from the search path; null for a unit not found
+		/// or still being parsed (units that use each other).
+		/// </summary>
+		Binder UsedUnit(string name, string path)
+		{
+			string file = path ?? name + ".pas";
+			if (parsing.Contains(Path.GetFileName(file)))
+				return null;
+			CompiledNode unit = bound[Path.GetFileName(file)] as CompiledNode;
+			foreach (string folder in SearchPath)
+				if (unit == null && File.Exists(Path.Combine(folder, file)))
+					unit = Parse(Path.Combine(folder, file), File.ReadAllText(Path.Combine(folder, file), Encoding.UTF8));
+			return unit == null ? null : unit.binder;
+		}
+
+		CompiledNode Parse(string fileName, string text)
+		{
 			CompiledNode root;
+			string key = fileName == null ? null : Path.GetFileName(fileName);
+			Func<string, string, Binder> unitOf = Binder.UnitOf;
 			Recorder recorder = new Recorder(fileName);
 			if (text == null || text.Trim().Length == 0)
 				root = new CompiledNode(fileName);
@@ -71,6 +103,11 @@ namespace Elrevia.Studio.Delphi.STAPI
 					table[d] = String.Empty;
 				try
 				{
+					if (key != null)
+					{
+						parsing[key] = key;
+						Binder.UnitOf = UsedUnit;
+					}
 					Scanner.PushState(new StringPieces(fileName, text), recorder, recorder, recorder, table);
 					Scanner.Next();
 					root = (CompiledNode)Parser.Parse(ParseLevel.File);
@@ -82,11 +119,14 @@ namespace Elrevia.Studio.Delphi.STAPI
 				finally
 				{
 					Scanner.PopState();
+					Binder.UnitOf = unitOf;
+					if (key != null)
+						parsing.Remove(key);
 				}
 				ToUtf8Offsets(root, text);
 			}
-			if (fileName != null)
-				units[fileName] = root;
+			if (key != null)
+				bound[key] = root;
 			return root;
 		}
 

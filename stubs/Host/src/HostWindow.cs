@@ -105,7 +105,7 @@ namespace Elrevia.Studio.Host
             User32.Register();
             Gdi32.Register();
             IInteropHostApplication application = InteropHostApplication.HostApplication;
-            ElreviaIDE.ProjectServiceProvider = (project, type) => type == typeof(IProjectParseManager) ? new ProjectParseManager() : null;
+            ElreviaIDE.ProjectServiceProvider = (project, type) => type == typeof(IProjectParseManager) ? new ProjectParseManager { SearchPath = new[] { Path.GetDirectoryName(Path.GetFullPath(project.FileName)) } } : null;
             ElreviaIDE.AddService(typeof(IRefactoringRegistrar), registrar);
             ElreviaIDE.AddService(typeof(IOTADotNetObjectInspectorService), inspector);
 
