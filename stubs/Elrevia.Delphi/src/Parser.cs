@@ -2280,6 +2280,8 @@ namespace Elrevia.Delphi.Parser.Internals
 					}
 				}
 				MethodNode m = d as MethodNode;
+				if (m != null)
+					SignatureTypeRefs(m);
 				if (m != null && m.name is Unresolved)
 				{
 					Symbol r = RoutineSymbol(m, unitSymbol, null);
@@ -2341,6 +2343,7 @@ namespace Elrevia.Delphi.Parser.Internals
 						Declare(members, (Unresolved)((ConstNode)n).name, ts, ((ConstNode)n).typeName);
 					else if (n is MethodNode && ((MethodNode)n).name != null)
 					{
+						SignatureTypeRefs((MethodNode)n);
 						Symbol r = RoutineSymbol((MethodNode)n, ts, tt);
 						if (!members.ContainsKey(r.Name))
 							members[r.Name] = r;
@@ -2349,9 +2352,22 @@ namespace Elrevia.Delphi.Parser.Internals
 			}
 		}
 
+		/// <summary>The type names of a routine's parameters and result, and the class its heading names (TFoo.Run).</summary>
+		void SignatureTypeRefs(MethodNode m)
+		{
+			if (m.returnType != null)
+				typeRefs.Add(m.returnType.returnType);
+			if (m.parms != null)
+				foreach (FormalParamNode p in m.parms)
+					typeRefs.Add(p.typeName);
+			if (m.name != null && m.name.kind == Node.Kind.Dot)
+				typeRefs.Add(((BinaryOp)m.name).left);
+		}
+
 		/// <summary>
-		/// A field's or property's type named by a type of the unit takes that type's symbol, as the
-		/// compiler binds it (the parser gives a type name a symbol of no known unit).
+		/// A type name of a field, property, ancestor or routine heading that names a type of the unit
+		/// or of a used unit takes that type's symbol, as the compiler binds it (the parser gives a
+		/// type name a symbol of no known unit).
 		/// </summary>
 		void BindTypeRefs()
 		{
