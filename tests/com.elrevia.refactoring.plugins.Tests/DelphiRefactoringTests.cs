@@ -115,6 +115,122 @@ namespace com.elrevia.refactoring.plugins.Tests
 			return project.FindClass("Unit1." + cls).Members.Cast<SciElement>().Single(m => m.Name == name);
 		}
 
+		private const string Geometry = "unit Geometry;\r\n\r\ninterface\r\n\r\ntype\r\n  TVector = class\r\n  public\r\n    X, Y: Double;\r\n" +
+			"    class function Zero: TVector;\r\n    function Length: Double;\r\n  end;\r\n\r\nimplementation\r\n\r\n" +
+			"class function TVector.Zero: TVector;\r\nbegin\r\n  Result := TVector.Create;\r\nend;\r\n\r\n" +
+			"function TVector.Length: Double;\r\nbegin\r\n  Result := X * X + Y * Y;\r\nend;\r\n\r\nend.\r\n";
+		private const string Shapes = "unit Shapes;\r\n\r\ninterface\r\n\r\nuses Geometry;\r\n\r\ntype\r\n  TShape = class\r\n  protected\r\n    FOrigin: TVector;\r\n" +
+			"  public\r\n    function Area: Double; virtual;\r\n  end;\r\n\r\n  TCircle = class(TShape)\r\n  private\r\n    FRadius: Integer;\r\n  public\r\n" +
+			"    constructor Create(ARadius: Integer);\r\n    function Scaled(Factor: Integer): TCircle;\r\n    function Area: Double; override;\r\n  end;\r\n\r\n" +
+			"implementation\r\n\r\nfunction TShape.Area: Double;\r\nbegin\r\n  Result := FOrigin.Length;\r\nend;\r\n\r\n" +
+			"constructor TCircle.Create(ARadius: Integer);\r\nbegin\r\n  FRadius := ARadius;\r\nend;\r\n\r\n" +
+			"function TCircle.Scaled(Factor: Integer): TCircle;\r\nbegin\r\n  Result := TCircle.Create(FRadius * Factor);\r\nend;\r\n\r\n" +
+			"function TCircle.Area: Double;\r\nbegin\r\n  Result := FRadius * FRadius * 3;\r\nend;\r\n\r\nend.\r\n";
+		private const string Drawing = "unit Drawing;\r\n\r\ninterface\r\n\r\nuses Geometry, Shapes;\r\n\r\ntype\r\n  TDrawing = class\r\n  private\r\n" +
+			"    FCircle: TCircle;\r\n    FOrigin: TVector;\r\n  public\r\n    procedure Paint;\r\n  end;\r\n\r\nimplementation\r\n\r\n" +
+			"procedure TDrawing.Paint;\r\nbegin\r\n  FCircle := TCircle.Create(1);\r\n  FCircle := FCircle.Scaled(2);\r\n  FOrigin := TVector.Zero;\r\nend;\r\n\r\nend.\r\n";
+
+		/// <summary>
+		/// The three units of a project that use each other, written to a folder of their own (the
+		/// parser reads a used unit it has not been given from there, as from the project's folder).
+		/// </summary>
+		private Dictionary<string, PlatformFile> openUnits(out SciProject project)
+		{
+			SciModelImpl.Init();
+			Elrevia.SCI.Impl.Delphi.Delphi.Init();
+			string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(dir);
+			var pp = new Mock<PlatformProject>();
+			var files = new Dictionary<string, PlatformFile>();
+			foreach (string text in new[] { Geometry, Shapes, Drawing })
+			{
+				string name = text.Substring(5, text.IndexOf(';') - 5);
+				System.IO.File.WriteAllText(System.IO.Path.Combine(dir, name + ".pas"), text);
+				var f = new Mock<PlatformFile>();
+				f.SetupProperty(x => x.Text, text);
+				f.Setup(x => x.FullName).Returns(System.IO.Path.Combine(dir, name + ".pas"));
+				f.Setup(x => x.Name).Returns(name + ".pas");
+				f.Setup(x => x.IsSource).Returns(true);
+				f.Setup(x => x.Project).Returns(pp.Object);
+				files[name] = f.Object;
+			}
+			pp.Setup(p => p.Files).Returns(files.Values.ToArray());
+			pp.Setup(p => p.AllFileNames).Returns(files.Values.Select(f => f.FullName).ToArray());
+			pp.Setup(p => p.Defines).Returns(new string[0]);
+			pp.Setup(p => p.DefaultNamespace).Returns("");
+			pp.Setup(p => p.Language).Returns("delphi");
+			pp.Setup(p => p.Name).Returns("Project1");
+			pp.Setup(p => p.References).Returns(new List<PlatformReference>());
+			pp.Setup(p => p.GetService(typeof(IProjectParseManager))).Returns(new ProjectParseManager { SearchPath = new[] { dir } });
+			pp.Setup(p => p.NotifyRename(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(),
+				It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>())).Returns(true);
+			project = new DelphiProject(pp.Object);
+			((DelphiProject)project).EnsureProjectLoaded();
+			return files;
+		}
+
+		/// <summary>
+		/// Rename of a class of one unit: its declaration, the headers of its methods and its uses
+		/// in the unit that uses it take the new name.
+		/// </summary>
+		[Fact]
+		public void RenameOfAClassRewritesItsHeadersAndItsUsesInAnotherUnit()
+		{
+			SciProject project;
+			var files = openUnits(out project);
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.rename.RenameParameters)p).NewName = "TRound";
+
+			run(new com.elrevia.refactoring.plugins.rename.Rename(), project.FindClass("Shapes.TCircle"));
+
+			Assert.Empty(messages);
+			Assert.Contains("TRound = class(TShape)", files["Shapes"].Text);
+			Assert.Contains("function TRound.Scaled(Factor: Integer): TRound;", files["Shapes"].Text);
+			Assert.Contains("function TRound.Area: Double;", files["Shapes"].Text);
+			Assert.Contains("FCircle: TRound;", files["Drawing"].Text);
+			Assert.Contains("FCircle := TRound.Create(1);", files["Drawing"].Text);
+		}
+
+		/// <summary>
+		/// Search for usages of a method finds its one call, in another unit, on an object of its class.
+		/// </summary>
+		[Fact]
+		public void SearchForUsagesFindsACallInAnotherUnit()
+		{
+			SciProject project;
+			openUnits(out project);
+			var parameters = new com.elrevia.refactoring.service.sfu.SfuParameters();
+			SciElement scaled = project.FindClass("Shapes.TCircle").Members.Cast<SciElement>().Single(m => m.Name == "Scaled");
+			parameters.addElement(scaled, ((SciObject)scaled).ContainingFile, project, SciModelAccess.Model);
+			parameters.setOptionUsages(true);
+			com.elrevia.refactoring.plugins.sfu.SfuEngineImpl.init();
+
+			var results = com.elrevia.refactoring.service.sfu.SfuEngine.getInstance().search(parameters, UiUtils.DummyProgressIndicator);
+
+			Assert.Single(results.ReferenceSearchResults.Cast<object>());
+		}
+
+		/// <summary>
+		/// Safe Delete of a method called from another unit is refused and the unit stays as it was.
+		/// </summary>
+		[Fact]
+		public void SafeDeleteRefusesAMethodUsedInAnotherUnit()
+		{
+			SciProject project;
+			var files = openUnits(out project);
+			SciElement zero = project.FindClass("Geometry.TVector").Members.Cast<SciElement>().Single(m => m.Name == "Zero");
+
+			run(new SafeDelete(), zero);
+
+			Assert.Equal(1, ((DeleteParameters)dialogs.Parameters).getSearchResults().getElementUsageCount(zero));
+			Assert.Equal(Geometry, files["Geometry"].Text);
+		}
+
 		private static void run(IRefactoring refactoring, params SciObject[] selected)
 		{
 			IAction action = refactoring.getAction(new RefactoringInvocationContext(selected));
