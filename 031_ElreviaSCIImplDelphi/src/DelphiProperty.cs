@@ -147,6 +147,9 @@ namespace Elrevia.SCI.Impl.Delphi {
 
             string text = a.ReferenceText;
             string typename = h.GetQualifiedTypeText(type, null);
+            // a unit uses the System unit without naming it: its types are written by their own names
+            if (typename != null && !((DelphiProject)file.project).IsDelphiDotNet && typename.StartsWith("System.") && typename.IndexOf('.', 7) < 0)
+                typename = typename.Substring(7);
             // Null here means no member can be built, so the caller pastes nothing for that
             // accessor.
             if (text.Length == 0 || typename == null || typename.Length == 0)

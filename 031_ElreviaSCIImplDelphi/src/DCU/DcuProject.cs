@@ -57,6 +57,8 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
     //
     internal void AddDependantProject(DelphiProject project) {
       myProjects.Add(project);
+      // the precompiled units (System first) are a dependency of the project, where its lookups find them
+      ((Elrevia.SCI.Ext.SciModelExt)SciModelAccess.Model).DependencyAddedInternally(project, this);
       // If units were already loaded, this project's units are merged in now. Otherwise they are
       // loaded later on first demand.
       if (unitsLoaded)
@@ -65,6 +67,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 
     internal bool RemoveDependantProject(DelphiProject project) {
       myProjects.Remove(project);
+      ((Elrevia.SCI.Ext.SciModelExt)SciModelAccess.Model).DependencyRemovedInternally(project, this);
       UnloadUnits(project);
       bool noDependants=myProjects.Count==0;
       // Once the last dependant is gone, all state is reset to a fresh, empty root.

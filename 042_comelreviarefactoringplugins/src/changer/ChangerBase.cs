@@ -371,7 +371,7 @@ namespace com.elrevia.refactoring.plugins.changer
         /// </summary>
         public virtual void changeAncestor(SciClass descendant, SciClass ancestor)
         {
-            SciInheritance inh = createInheritance(ancestor);
+            SciInheritance inh = createInheritance(ancestor, descendant.Project);
 
             SciInheritanceList il = descendant.ExtendsList;
             IEnumerable inIl = il.Inheritences;
@@ -395,9 +395,10 @@ namespace com.elrevia.refactoring.plugins.changer
             pasteInheritance(il, inh, descendant);
         }
 
-        protected internal virtual SciInheritance createInheritance(SciClass ancestor)
+        protected internal virtual SciInheritance createInheritance(SciClass ancestor, SciProject project)
         {
-            SciInheritance inh = ancestor.Project.GetFactory().NewInheritance();
+            // made by the descendant's project: an ancestor of a compiled unit's has no factory
+            SciInheritance inh = project.GetFactory().NewInheritance();
             if (!inh.CanSetReferencedElement(ancestor))
             {
                 throw new RefactoringException(

@@ -1,6 +1,6 @@
 // Stand-in for the host IDE's node helper (Elrevia.Studio.Delphi.NodesHelper): reads nodes and symbols
 // of the Elrevia.Delphi tree for the STAPI view, and hands the statements and expressions of a body to
-// the caller's factories. The parser stand-in knows no compiled units, so compiled-unit queries find nothing.
+// the caller's factories. The only compiled unit is the stand-in's System unit (its types, no members).
 using System;
 using System.Collections;
 using Elrevia.Delphi;
@@ -352,9 +352,10 @@ namespace Elrevia.Studio.Delphi
 			return s.SymType == null ? s.Name : s.Name + ": " + s.SymType.Name;
 		}
 
+		/// <summary>The symbols of a compiled unit (the System unit's types); the stand-in lists no members of its types.</summary>
 		public IEnumerable EnumerateAggregateChilds(IDelphiSymType type)
 		{
-			return null;
+			return type == SystemUnit.Unit ? SystemUnit.Types : null;
 		}
 
 		public IEnumerable GetInheritances(IDelphiSymType type)
@@ -370,12 +371,22 @@ namespace Elrevia.Studio.Delphi
 
 		public DelphiTypeForm GetTypeForm(IDelphiSymType type)
 		{
+			SymType t = type as SymType;
+			switch (t == null ? TypeForm.Unknown : t.Form)
+			{
+				case TypeForm.ObjectType: return DelphiTypeForm.dtfClass;
+				case TypeForm.RecordType:
+				case TypeForm.Char: return DelphiTypeForm.dtfRecord;	// the System unit's value types, as records
+				case TypeForm.EnumType: return DelphiTypeForm.dtfEnumeration;
+				case TypeForm.PointerType: return DelphiTypeForm.tfPointer;
+				case TypeForm.ArrayType: return DelphiTypeForm.tfArray;
+			}
 			return DelphiTypeForm.dtfAny;
 		}
 
 		public IDelphiSymType GetInteger()
 		{
-			return new SymType(SymKind.Type, "Integer");
+			return SystemUnit.Type("Integer");
 		}
 
 		public void GetCompilerSymbolInfo(IDelphiSymbol symbol, out IDelphiSymType type, out string name, out DelphiSymbolKind kind, out DelphiTypeForm form)
@@ -410,10 +421,12 @@ namespace Elrevia.Studio.Delphi
 			canRead = canWrite = false;
 		}
 
-		/// <summary>Compiled units known to the compiler, by qualified name; the stand-in has none.</summary>
+		/// <summary>Compiled units known to the compiler, by qualified name: the stand-in's System unit.</summary>
 		public Hashtable GetUnitList()
 		{
-			return new Hashtable();
+			Hashtable units = new Hashtable();
+			units[SystemUnit.Unit.Name] = SystemUnit.Unit;
+			return units;
 		}
 	}
 }

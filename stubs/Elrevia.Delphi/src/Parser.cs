@@ -1075,9 +1075,9 @@ namespace Elrevia.Delphi.Parser.Internals
 				foreach (Unresolved u in NamesOf(names))
 				{
 					u.symbol = new Symbol(modifier == ParamModifier.Var ? SymKind.VariableParameter : modifier == ParamModifier.Out ? SymKind.OutVariableParameter : modifier == ParamModifier.None ? SymKind.ValueParameter : SymKind.ConstParameter, u.name, Symbol.SYMF.NONE);
-					u.symbol.SymType = type == null ? null : new SymType(SymKind.Type, Node.NameOf(type));
-					// a named parameter type is listed in its routine's signature
-					if (type != null && u.symbol.SymType.Name != null)
+					// a System type is the System unit's; another named type is listed in its routine's signature by name
+					u.symbol.SymType = type == null ? null : type.symbol != null && type.symbol.Container == SystemUnit.Namespace ? type.symbol.SymType : new SymType(SymKind.Type, Node.NameOf(type));
+					if (type != null && u.symbol.SymType.Name != null && u.symbol.SymType.Symbol.Container != SystemUnit.Namespace)
 						u.symbol.SymType.Form = TypeForm.Named;
 					p.paramSymbols.Add(u.symbol);
 				}
@@ -1125,7 +1125,7 @@ namespace Elrevia.Delphi.Parser.Internals
 			if (t == Scanner.TK_STRING)
 			{
 				Node name = ParseIdent();
-				name.symbol = new Symbol(SymKind.Type, Node.NameOf(name), Symbol.SYMF.NONE);
+				name.symbol = SystemType("string");
 				if (Accept('['))
 				{
 					Node len = ParseExpression();
@@ -1178,6 +1178,12 @@ namespace Elrevia.Delphi.Parser.Internals
 			return left;
 		}
 
+		static Symbol SystemType(string name)
+		{
+			Symbol s = SystemUnit.Names[name] as Symbol;
+			return s != null && s.Kind == SymKind.Type ? s : null;
+		}
+
 		/// <summary>A type name: dotted, possibly generic ("TList&lt;Integer&gt;" is a GenericType item).</summary>
 		static Node ParseTypeName()
 		{
@@ -1198,8 +1204,9 @@ namespace Elrevia.Delphi.Parser.Internals
 				name = At(new BinaryOp(Node.Kind.Dot, name, right), start);
 			}
 			Node last = name.kind == Node.Kind.Dot ? ((BinaryOp)name).right : name;
-			// As the compiler does, a type name carries a type symbol (one of no known unit here).
-			last.symbol = new Symbol(SymKind.Type, Node.NameOf(last), Symbol.SYMF.NONE);
+			// As the compiler does, a type name carries a type symbol: the System unit's type it names,
+			// else one of no known unit here (the binder gives it the unit's or a used unit's type).
+			last.symbol = (name == last ? SystemType(Node.NameOf(last)) : null) ?? new Symbol(SymKind.Type, Node.NameOf(last), Symbol.SYMF.NONE);
 			if (last.GenericParms != null)
 				return At(new TypeParameterItemNode(Node.Kind.GenericType, name), start);
 			return name;
@@ -1889,6 +1896,7 @@ namespace Elrevia.Delphi.Parser.Internals
 				}
 				Next();
 				left = At(new BinaryOp(kind, left, ParseSimpleExpression()), start);
+				left.type = SystemUnit.Type("Boolean");	// a comparison, "in" and "is" are Boolean
 			}
 		}
 
@@ -2032,6 +2040,8 @@ namespace Elrevia.Delphi.Parser.Internals
 			Literal literal = n as Literal;
 			if (literal != null)
 				((Node)literal).type = LiteralType(literal.type);
+			else if (n is Unresolved && (String.Compare(((Unresolved)n).name, "True", true) == 0 || String.Compare(((Unresolved)n).name, "False", true) == 0))
+				n.type = SystemUnit.Type("Boolean");
 			// selectors
 			for (; ; )
 			{
@@ -2073,12 +2083,12 @@ namespace Elrevia.Delphi.Parser.Internals
 		{
 			switch (kind)
 			{
-				case Literal.Type.Char: return new SymType(SymKind.Type, "Char") { Form = TypeForm.Char };
-				case Literal.Type.String: return new SymType(SymKind.Type, "string");
-				case Literal.Type.Real: return new SymType(SymKind.Type, "Extended");
-				case Literal.Type.Pointer: return new SymType(SymKind.Type, "Pointer") { Form = TypeForm.PointerType };
+				case Literal.Type.Char: return SystemUnit.Type("Char");
+				case Literal.Type.String: return SystemUnit.Type("string");
+				case Literal.Type.Real: return SystemUnit.Type("Extended");
+				case Literal.Type.Pointer: return SystemUnit.Type("Pointer");
 			}
-			return new SymType(SymKind.Type, "Integer");
+			return SystemUnit.Type("Integer");
 		}
 
 		internal static IEnumerable NamesOf(Node names)
@@ -2200,12 +2210,20 @@ namespace Elrevia.Delphi.Parser.Internals
 
 		/// <summary>The binder of the unit a uses entry names (the file of "Name in 'file'" or null); set by the parse manager.</summary>
 		internal static Func<string, string, Binder> UnitOf;
+		static readonly Binder systemUnit = new Binder(SystemUnit.Namespace, SystemUnit.Names);
+
+		Binder(Symbol unit, Hashtable names)
+		{
+			unitSymbol = unit;
+			exported = names;
+		}
 
 		bool inImplementation;	// a type declared in the implementation section is private to the unit
 
 		internal Binder(CompiledNode file)
 		{
 			unitSymbol = new Symbol(SymKind.Namespace, Node.NameOf(file.name), SymFlags.None);
+			used.Add(systemUnit);
 			UnitNode unit = file as UnitNode;
 			ProgramBlock block = file is ProgramNode ? ((ProgramNode)file).block : file is LibraryNode ? ((LibraryNode)file).block : null;
 			UsesNode uses = unit != null ? unit.interfaceSection.usesClause : block != null ? block.uses : null;

@@ -22,6 +22,8 @@ namespace com.elrevia.refactoring.plugins.util.sci
 		public virtual void collectImports(SciObject obj)
 		{
 			ignoreCase = SciLanguage.Delphi.Equals(obj.Language);
+			if (ignoreCase)
+				addImport("System");	// a Delphi unit uses the System unit without naming it
 			SciClass cls = obj is SciClass ? (SciClass)obj : SciTools.getContainingClass(obj);
 			collectedClass = cls;
 			if (cls != null && cls.ContainingNamespace != null)
