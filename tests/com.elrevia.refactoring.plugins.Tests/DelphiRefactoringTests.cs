@@ -440,6 +440,28 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Introduce Variable on an expression of an Integer field: the variable takes the System
+		/// unit's Integer as its type, written by its name.
+		/// </summary>
+		[Fact]
+		public void IntroduceVariableTypesAnIntegerExpression()
+		{
+			string unit = Unit1.Replace("  Scale := 2;", "  Scale := FSize * 3;").Replace("FColor: TColor;", "FColor: TColor;\r\n    FSize: Integer;");
+			SciProject project = open(unit);
+			SciFile source = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
+			int at = unit.IndexOf("FSize * 3");
+
+			IAction action = new com.elrevia.refactoring.plugins.introduce.IntroduceVariable().getAction(new RefactoringInvocationContext(source, at, at + "FSize * 3".Length));
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.introduce.IntroduceVariableParameters)p).Name = "Factor";
+			action.actionPerformed();
+
+			string text = file.Object.Text;
+			Assert.Empty(messages);
+			Assert.Contains("Factor: Integer;", text);
+			Assert.Contains("Scale := Factor;", text);
+		}
+
+		/// <summary>
 		/// Introduce Field on a local variable: the variable becomes a private field of the
 		/// class, its uses stay under the field's name and its declaration leaves the routine.
 		/// </summary>
