@@ -171,8 +171,8 @@ namespace Elrevia.Delphi.Tests
             // declared after the field, the class still binds it, with the unit as its container
             Assert.Same(shape.name.symbol, neighbour.typeName.symbol);
             Assert.Equal(SymKind.Namespace, neighbour.typeName.symbol.Container.Kind);
-            // a type of no known unit keeps a symbol of its own
-            Assert.Null(count.typeName.symbol.Container);
+            // a type the unit does not declare is the System unit's
+            Assert.Equal("System", count.typeName.symbol.Container.Name);
         }
     }
 }
