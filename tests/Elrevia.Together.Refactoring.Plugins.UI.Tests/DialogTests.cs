@@ -124,6 +124,30 @@ namespace Elrevia.Together.Refactoring.Plugins.UI.Tests
 		}
 
 		/// <summary>
+		/// Safe Delete's dialog for a used element names it with its count of usages.
+		/// </summary>
+		[Fact]
+		public void SafeDeleteDialogNamesTheUsagesOfAUsedElement()
+		{
+			var run = new Mock<SciMethod>();
+			run.Setup( m => m.QualifiedName ).Returns( "U.TFoo.Run" );
+			var parameters = new com.elrevia.refactoring.plugins.delete.DeleteParameters( new SciElement[] { run.Object } );
+			var results = new com.elrevia.refactoring.plugins.delete.DeleteSearchResults();
+			results.addReference( new Mock<SciReference>().Object, run.Object );
+			// as the worker sets them from its search
+			parameters.GetType().GetMethod( "setSearchResults", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( parameters, new object[] { results } );
+			var worker = new Mock<RefactoringWorker>();
+			worker.Setup( w => w.Parameters ).Returns( parameters );
+			var dialog = new SafeDeleteDialog();
+			dialog.Worker = worker.Object;
+			dialog.Shown += delegate { dialog.Close(); };
+
+			dialog.display();
+
+			Assert.Contains( "U.TFoo.Run: 1 usage", ( (RichTextBox)dialog.Controls.Find( "txtUsages", true )[0] ).Text );
+		}
+
+		/// <summary>
 		/// Rename of an operation opens the operation dialog, which fills the name, the
 		/// ancestors box of a member rename and the overloads box (enabled as the class has
 		/// another method of that name), and cancelling it reports false.
