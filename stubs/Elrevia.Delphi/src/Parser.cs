@@ -2204,7 +2204,7 @@ namespace Elrevia.Delphi.Parser.Internals
 		readonly Hashtable globals = new Hashtable(StringComparer.OrdinalIgnoreCase);
 		readonly Hashtable classes = new Hashtable(StringComparer.OrdinalIgnoreCase);	// class name -> members table
 		readonly Hashtable ancestors = new Hashtable(StringComparer.OrdinalIgnoreCase);	// class name -> ancestor name
-		readonly ArrayList typeRefs = new ArrayList();	// the type names of the classes' fields, properties and ancestors
+		readonly ArrayList typeRefs = new ArrayList();	// the type names of fields, properties, ancestors and routine headings
 		readonly ArrayList used = new ArrayList();	// the binders of the used units, in uses order
 		Hashtable exported;	// the names of the interface section
 
