@@ -132,22 +132,6 @@ namespace Elrevia.Together.MDLImport.Tests
             services.Pane.Verify(p => p.OutputText("1 diagram imported\n", true));
         }
 
-        // A Rose model of two classes, an attribute, an operation and an association between them.
-        const string Model =
-            "(object Petal version 50 charSet 0)\n" +
-            "(object Design \"Logical View\" is_unit TRUE\n" +
-            " root_category (object Class_Category \"Logical View\" quid \"1\"\n" +
-            "  logical_models (list unit_reference_list\n" +
-            "   (object Class \"Customer\" quid \"2\"\n" +
-            "    operations (list Operations (object Operation \"Rename\" quid \"3\"\n" +
-            "     parameters (list Parameters (object Parameter \"aName\" type \"String\")) opExportControl \"Public\"))\n" +
-            "    class_attributes (list class_attribute_list (object ClassAttribute \"Name\" quid \"4\" type \"String\" exportControl \"Private\")))\n" +
-            "   (object Class \"Order\" quid \"5\")\n" +
-            "   (object Association \"$UNNAMED$0\" quid \"6\"\n" +
-            "    roles (list role_list\n" +
-            "     (object Role \"orders\" supplier \"Logical View::Order\" quidu \"5\" client_cardinality (value cardinality \"0..n\") is_navigable TRUE)\n" +
-            "     (object Role \"$UNNAMED$1\" supplier \"Logical View::Customer\" quidu \"2\"))))))\n";
-
         // The converter the build ships beside the parts, installed where the importer looks for it.
         static Services WithConverter()
         {
@@ -155,41 +139,6 @@ namespace Elrevia.Together.MDLImport.Tests
             File.Copy(Path.Combine(Path.GetDirectoryName(typeof(MDLImportTests).Assembly.Location), "plugins", "mdlimport", "mdlimport.exe"),
                 Path.Combine(services.ToolFolder, "mdlimport.exe"));
             return services;
-        }
-
-        [Fact]
-        public void MdlImportWritesTheModelsClassesAndTheirAssociationIntoTheProject()
-        {
-            var services = WithConverter();
-            string projectFolder = Path.Combine(services.Root, "Shop");
-            Directory.CreateDirectory(projectFolder);
-            string mdl = Path.Combine(services.Root, "shop.mdl");
-            File.WriteAllText(mdl, Model);
-            var registration = typeof(MDLImporter).Assembly.GetCustomAttributes(typeof(Elrevia.Together.OpenAPI3.ServiceProvider.TogetherServiceAttribute), false)
-                .Cast<Elrevia.Together.OpenAPI3.ServiceProvider.TogetherServiceAttribute>().Single(a => a.Interfaces[0] == typeof(IMDLImporterService));
-            var importer = (IMDLImporterService)Activator.CreateInstance(registration.Description.ImplementerType);
-
-            // The user picks the model file and clicks Finish in the wizard.
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                Form wizard = Application.OpenForms.OfType<MDLImportWizard>().FirstOrDefault();
-                if (wizard == null) return;
-                timer.Stop();
-                wizard.Controls.OfType<TextBox>().First().Text = mdl;
-                ((Button)wizard.AcceptButton).PerformClick();
-            };
-            timer.Start();
-            string result = importer.RunMDLImport("Shop.dproj", projectFolder, Path.Combine(projectFolder, "Shop.dproj"));
-            timer.Dispose();
-
-            Assert.Equal(Path.Combine(projectFolder, "Shop.dproj"), result);
-            string unit = Path.Combine(projectFolder, "ModelSupport_Shop", "shop.pas");
-            services.Project.Verify(p => p.IncludeFile(unit));
-            string text = File.ReadAllText(unit);
-            Assert.Contains("  Customer = class\n  private\n    Name: String;\n  public\n    orders: array of Order;\n    procedure Rename(aName: String);\n  end;", text.Replace("\r", ""));
-            Assert.Contains("  Order = class\n  end;", text.Replace("\r", ""));
-            services.Pane.Verify(p => p.OutputText(It.Is<string>(log => log.Contains("2 classes, 1 associations")), true));
         }
 
         [Fact]

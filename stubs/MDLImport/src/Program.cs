@@ -1,7 +1,8 @@
 // Stands in for the MDL import converter that 017's MDLImporter runs as <install>/plugins/mdlimport/mdlimport.exe.
 // It reads a Rose model (.mdl petal file, and the controlled units (.cat) it names through $ALIAS paths): the
 // classes with their attributes, operations and superclasses, and the associations between them; and writes them
-// as one Delphi unit into <-d>/<-model>/, the folder the importer then adds to the project.
+// as one Delphi unit into <-d>/<-model>/, the folder the importer then adds to the project. An XDE model (.mdx, the
+// MDX wizard's run) is read by XdeModel into the same classes and associations and written the same way.
 // Options: -d folder, -model folder name, -project name, -modelfile file, -logfile file, -A"ALIAS=path".
 // -p, -scale, -bounds and -log:* are accepted and have no effect: no diagrams are written.
 // An alias the model needs and no -A gives is written to aliases.tmp in the working folder and the run ends,
@@ -204,6 +205,11 @@ namespace MDLImport
         public readonly List<string> MissingAliases = new List<string>();
         readonly Dictionary<string, string> aliases;
         readonly string folder;
+
+        // for a reader of another model format that fills Classes and Associations itself (XdeModel)
+        protected RoseModel()
+        {
+        }
 
         public RoseModel(string file, Dictionary<string, string> aliases)
         {
@@ -437,15 +443,16 @@ namespace MDLImport
             }
             if (!options.TryGetValue("-model", out modelFolder))
                 modelFolder = "ModelSupport";
-            if (!string.Equals(Path.GetExtension(modelFile), ".mdl", StringComparison.OrdinalIgnoreCase))
+            bool xde = string.Equals(Path.GetExtension(modelFile), ".mdx", StringComparison.OrdinalIgnoreCase);
+            if (!xde && !string.Equals(Path.GetExtension(modelFile), ".mdl", StringComparison.OrdinalIgnoreCase))
             {
-                log.AppendLine("Error: " + modelFile + ": only Rose .mdl models are read");
+                log.AppendLine("Error: " + modelFile + ": only Rose .mdl and XDE .mdx models are read");
                 return 1;
             }
             RoseModel model;
             try
             {
-                model = new RoseModel(modelFile, aliases);
+                model = xde ? new XdeModel(modelFile) : new RoseModel(modelFile, aliases);
             }
             catch (Exception e)
             {
