@@ -841,14 +841,14 @@ namespace Elrevia.Together.XMIExchange.elements
 			{
 				if (!skipReturnTypeDelphi())
 				{
-					setReturnType();
+					setReturnTypeDelphi();
 				}
 			}
 			else
 			{
-				// The Delphi text has the form "name : Type", so the search key contains the name
-				// followed by " : ".
-				replaceParamDelphi(myParamName + " : ");
+				// The Delphi model gives a parameter's text as "name: Type", so the search key
+				// contains the name followed by ": ".
+				replaceParamDelphi(myParamName + ": ");
 			}
 		}
 		

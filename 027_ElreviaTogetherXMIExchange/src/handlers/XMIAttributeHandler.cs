@@ -7,6 +7,8 @@ namespace Elrevia.Together.XMIExchange.handlers {
 	/// Reads an attribute, taking the type and initial value only inside their wrapper tags.
 	/// </summary>
 	public class XMIAttributeHandler : SimpleHandler {
+		private bool inType;
+
 		protected internal override XMIElement createXMIElement() {
 			added = false;
 			return new XMIAttribute();
@@ -19,10 +21,12 @@ namespace Elrevia.Together.XMIExchange.handlers {
 					// The flags keep nested references from being read as the type or the value
 					// outside their wrapper.
 					if ("StructuralFeature.type".Equals(localName))
-						((XMIAttribute) myXMIElement).setAllowType(true);
+						((XMIAttribute) myXMIElement).setAllowType(inType = true);
 					else if ("Attribute.initialValue".Equals(localName))
 						((XMIAttribute) myXMIElement).setAllowValue(true);
-					else
+					// The type written as Classifier > Namespace.ownedElement > DataType xmi.idref
+					// is a reference: its tags stay here, so the idref reaches the attribute.
+					else if (!inType)
 						return base.startElement(uri, localName, qName);
 				} else
 					return base.startElement(uri, localName, qName);
@@ -42,7 +46,7 @@ namespace Elrevia.Together.XMIExchange.handlers {
 				String ns = XMI11Import.getNamespace(qName);
 				if (myNamespaceUml.Equals(ns)) {
 					if ("StructuralFeature.type".Equals(localName))
-						((XMIAttribute) myXMIElement).setAllowType(false);
+						((XMIAttribute) myXMIElement).setAllowType(inType = false);
 					else if ("Attribute.initialValue".Equals(localName))
 						((XMIAttribute) myXMIElement).setAllowValue(false);
 				}
