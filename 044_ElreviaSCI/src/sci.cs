@@ -920,7 +920,7 @@ namespace Elrevia.SCI {
         AssignmentAdd = AssignPlus, AssignmentSub = AssignMinus, AssignmentMultiply = AssignMultiply,
         AssignmentDivide = AssignDivide, AssignmentModulo = AssignRemainder, AssignmentBitAnd = AssignBitAnd, AssignmentBitOr = AssignBitOr,
         AssignmentBitXor = AssignBitXor, AssignmentShiftLeft = AssignShiftL, AssignmentShiftRight = AssignShiftR, AssignmentUnsignedShiftRight = AssignShiftUr,
-        PostfixIncr = PostIncrement, PostfixDecr = PostDecrement, MemberAccess = Access, MEMBER_ACCESS = Access, SpecialIndexerClause = ArrayAccess,
+        PostfixIncr = Reference, PostfixDecr = ResultReference, MemberAccess = Access, MEMBER_ACCESS = Access, SpecialIndexerClause = ArrayAccess,
         Parenthesis = Paranthesis, CAPSULED = Paranthesis, This = SelfReferenceExpression, Base = SuperReferenceExpression, Cast = TypeCast, TYPE_CAST = TypeCast,
         DelegateAnonymousMethod = AnonymousMethod, ASSIGNMENT = Assign, REFERENCE = Reference, INITIALIZATION = DirectInitVariable,
         METHOD_CALL = FunctionCall, CREATION = NewInstance, NEW = NewExp,

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
+using System.Windows.Forms;
+using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Extensibility;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
@@ -27,6 +29,15 @@ namespace Elrevia.Together.Sdr.Tests
 			ActionExtensionProvider actions = (ActionExtensionProvider)Assert.Single(myLoaded);
 			Assert.Equal("$generate_sd", Assert.Single(actions.Actions).Id);
 			Assert.Equal("$generate_sd_action_group", Assert.Single(actions.ActionGroups).Name);
+		}
+
+		[Fact]
+		public void TheClassFilterDialogOpensWithItsCheckColumns()
+		{
+			// Mono hands a column no grid when it joins a table style not yet in a grid
+			Type expert = typeof(SdrModule).Assembly.GetType("Elrevia.Together.Sdr.Gsd.Ui.GsdExpert");
+			using (Form dialog = (Form)Activator.CreateInstance(expert, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { new List<SciClass>(), null }, null))
+				Assert.Equal(3, ((DataGrid)dialog.Controls[0]).TableStyles[0].GridColumnStyles.Count);
 		}
 	}
 }

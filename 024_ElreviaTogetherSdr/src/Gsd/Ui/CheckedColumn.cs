@@ -130,8 +130,9 @@ namespace Elrevia.Together.Sdr.Gsd.Ui {
 
         protected override void SetDataGridInColumn(DataGrid dg) {
             // The DataView is cached here because Edit and canBeShown index it by row number. A
-            // grid bound to anything else leaves it null.
-            dv = dg.DataSource as DataView;
+            // grid bound to anything else leaves it null, and so does no grid: Mono passes none
+            // when the column joins a table style that is not in a grid yet.
+            dv = dg?.DataSource as DataView;
             base.SetDataGridInColumn(dg);
         }
     }
