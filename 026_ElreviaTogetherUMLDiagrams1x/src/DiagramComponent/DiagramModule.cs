@@ -192,6 +192,10 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent
                 "Subsystem" ,
                 new SubsystemViewmap() );
 
+            // Dependency and supports links are design dependency links drawn on this diagram.
+            diagramExtProv.addViewmap( "rc:design:DependencyLink", "Component Diagram", new SupportsLinkViewmap() );
+            Elrevia.Together.Diagram.Basics.Diagram.Util.ViewmapRegistrationUtil.addSatelliteViewmaps( diagramExtProv, "rc:design:DependencyLink", SupportsLinkViewmap.getSatelliteViewmaps() );
+
 
             // Draws $name as a satellite label next to a Component shape.
             diagramExtProv.addSatelliteViewmap( "$name",

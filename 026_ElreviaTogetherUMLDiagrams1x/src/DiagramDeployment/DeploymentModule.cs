@@ -75,6 +75,8 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramDeployment
       var topis_diags = new DiagramExtensionProvider(GROUP);
       topis_diags.addViewmap("Deployment Diagram", new DiagramViewmap());
       topis_diags.addViewmap("Node", new DeployNodeViewmap());
+      topis_diags.addViewmap("rc:design:DependencyLink", "Deployment Diagram", new DiagramComponent.Shapes.SupportsLinkViewmap());
+      Elrevia.Together.Diagram.Basics.Diagram.Util.ViewmapRegistrationUtil.addSatelliteViewmaps(topis_diags, "rc:design:DependencyLink", DiagramComponent.Shapes.SupportsLinkViewmap.getSatelliteViewmaps());
         // All providers built in OnLoad are handed to the manager in one call; the resource
         // provider is loaded separately in LoadResources.
         ExtensionManagerAccess.Manager.Load(

@@ -198,11 +198,14 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase
          diagramProvider.addViewmap(new Object[] {"System Boundary",new SystemBoundaryViewmap()});
          diagramProvider.addViewmap(new Object[] {"Extends Link",new ExtendsLinkViewmap()});
          diagramProvider.addViewmap(new Object[] {"Includes Link",new IncludesLinkViewmap()});
+         // The communicates link is a design association link drawn on this diagram.
+         diagramProvider.addViewmap(new Object[] {"rc:design:AssociationLink", "Use Case Diagram", new CommunicatesLinkViewmap()});
 
          // Satellite viewmaps draw the parts attached to a link, such as its label, and must be
          // registered for each link kind.
          ViewmapRegistrationUtil.addSatelliteViewmaps(diagramProvider, "Extends Link", ExtendsLinkViewmap.getSatelliteViewmaps());
          ViewmapRegistrationUtil.addSatelliteViewmaps(diagramProvider, "Includes Link", IncludesLinkViewmap.getSatelliteViewmaps());
+         ViewmapRegistrationUtil.addSatelliteViewmaps(diagramProvider, "rc:design:AssociationLink", CommunicatesLinkViewmap.getSatelliteViewmaps());
 
          // Adds a shortcut icon decorator to use case shapes.
          diagramProvider.addDecorator(new Object[] {"ShortcutIcon", "Use Case", new UseCaseShortcutDecorator()});
