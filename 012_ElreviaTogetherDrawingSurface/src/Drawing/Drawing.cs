@@ -136,14 +136,15 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 			{
 				paintOptions = new PaintOptions();
 			}
+			// The clip bounds are in the page's own coordinates: set before the origin and zoom.
+			if ((paintOptions.PaintMode & PaintOptions.INIT_CLIP) != 0 && !paintOptions.ClipBounds.IsEmpty)
+				g.SetClip(paintOptions.ClipBounds);
 			Point origin = paintOptions.GraphicsOrigin;
 			if (origin != PaintOptions.DEFAULT_ORIGIN)
 			{
 				g.TranslateTransform(origin.X, origin.Y);
 			}
 			g.ScaleTransform(paintOptions.Zoom, paintOptions.Zoom);
-			if ((paintOptions.PaintMode & PaintOptions.INIT_CLIP) != 0 && !paintOptions.ClipBounds.IsEmpty)
-				g.SetClip(paintOptions.ClipBounds);
 
 			SimpleGraphics sg = new SimpleGraphics(g, control, paintOptions.PaintMode, paintOptions.UseVisibleClip);
 			sg.Zoom = paintOptions.Zoom;
