@@ -20,6 +20,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers
             addPerformer("GetRegistrationClass", "AssociationClass20", new AsociationClassRegPropertyPerformer());
             addPerformer("GetRegistrationClass", "AssociationClassLinkAspect20", new AsociationClassLinkAspectRegPropertyPerformer());
             addPerformer("GetRegistrationClass", "Attribute20", new AttributeRegPropertyPerformer());
+            addPerformer("GetRegistrationClass", "Operation20", new Operation20RegPropertyPerformer());
+            // A constructor is an Operation20 with the "constructor" stereotype, as a design constructor of UML 1.x.
+            addPerformer("Create", "rc:design:Constructor20", new Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Create.CreateDesignConstructorPerformer());
             addPerformer("GetRegistrationClass", "DataType", new DataTypeRegPropertyPerformer());
             addPerformer("GetRegistrationClass", "Enumeration", new EnumerationRegPropertyPerformer());
             addPerformer("GetRegistrationClass", "EnumerationLiteral", new EnumerationLiteralRegPropertyPerformer());
