@@ -1106,7 +1106,8 @@ namespace Branetec.Modeling.Formatter.Delphi
 				if (isVisibility(c))
 				{
 					c.directiveUse = true;
-					if (Peek(1) != null)
+					// only "strict" has a second visibility word; the word after any other is a member's name
+					if (isKw(c, Token.STRICT) && Peek(1) != null)
 						Peek(1).directiveUse = true;
 					Mark(c, LF_FORCE, vis);
 					if (!first)
