@@ -26,7 +26,7 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 		private string[] myBefore;
 
 		// The current diagram (a black box), its configuration and the queue's folder as it was.
-		private void PrepareDiagram()
+		private TestDiagram PrepareDiagram()
 		{
 			TestDiagram diagram = new TestDiagram(myServices, new Size(120, 80));
 			diagram.Drawing.Setup(d => d.getBounds()).Returns(new Rectangle(0, 0, 120, 80));
@@ -38,6 +38,7 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 			myServices.Config.Setup(m => m.GetConfigForDiagram(It.IsAny<string>())).Returns(config.Object);
 			myServices.Ide.Setup(i => i.GetSolutionName()).Returns("Shop");
 			myBefore = Directory.Exists(myFolder) ? Directory.GetFiles(myFolder, "*.pdf") : new string[0];
+			return diagram;
 		}
 
 		// The queue writes the job a while later; it is done when its size stays.
@@ -69,6 +70,27 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 			}
 
 			Assert.True(myPainted);
+			AssertPrinted();
+		}
+
+		[Fact]
+		public void EveryPrintedPageStartsWithoutTheOriginThePreviousPageDrewAt()
+		{
+			// a diagram pages wide whose paint moves the origin, as the drawing does (Mono prints every page on one Graphics)
+			Mock<IDiagramDrawing> wide = PrepareDiagram().Drawing;
+			wide.Setup(d => d.getBounds()).Returns(new Rectangle(0, 0, 2000, 80));
+			int pages = 0, moved = 0;
+			wide.Setup(d => d.paint(It.IsAny<Graphics>(), It.IsAny<Control>(), It.IsAny<PaintOptions>(), null))
+				.Callback<Graphics, Control, PaintOptions, ILayerUpdater>((g, c, o, l) => { pages++; if (!g.Transform.IsIdentity) moved++; g.TranslateTransform(100, 100); });
+
+			using (TgPrintPreviewDialog dialog = new TgPrintPreviewDialog())
+			{
+				dialog.Show();
+				((Button) dialog.Controls.Find("printBt", true)[0]).PerformClick();
+			}
+
+			Assert.True(pages > 1);
+			Assert.Equal(0, moved);
 			AssertPrinted();
 		}
 

@@ -150,7 +150,7 @@ namespace Elrevia.Together.Transformations.Tests
 			Entity shape = design.createChildEntity("rc:design:Class", model.createEntityTemplate());
 			shape.setPropertyValue("$name", "TShape");
 			Entity size = shape.createChildEntity("rc:design:Attribute", model.createEntityTemplate());
-			size.setPropertyValue("$name", "Size");
+			size.setPropertyValue("$name", "Name");
 			size.setPropertyValue("$typeName", "Integer");
 			Entity draw = shape.createChildEntity("rc:design:Operation", model.createEntityTemplate());
 			draw.setPropertyValue("$name", "Draw");
@@ -169,7 +169,7 @@ namespace Elrevia.Together.Transformations.Tests
 			string unit = myHost.Files[Path.Combine(myHost.Folder, "App", "P.pas")].Object.Text;
 			Assert.StartsWith("unit P;", unit);
 			Assert.Contains("TShape = class(TBase)", unit);
-			Assert.Contains("Size: Integer;", unit);
+			Assert.Contains("Name: Integer;", unit);
 			Assert.Contains("function Draw: Boolean;", unit);
 		}
 	}

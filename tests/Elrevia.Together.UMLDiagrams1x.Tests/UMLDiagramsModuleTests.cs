@@ -70,6 +70,31 @@ namespace Elrevia.Together.UMLDiagrams1x.Tests
 			Assert.Equal("ClassViewmap", classViewmap.GetType().Name);
 		}
 
+		[Fact]
+		public void LinksOfTheUseCaseComponentAndDeploymentDiagramsHaveTheirViewmaps()
+		{
+			foreach (TogetherPluginAttribute attribute in typeof(DependencyCache).Assembly.GetCustomAttributes(typeof(TogetherPluginAttribute), false))
+			{
+				TogetherPlugin module = (TogetherPlugin)Activator.CreateInstance(attribute.Plugin, true);
+				module.OnPreload();
+				module.OnLoad();
+			}
+
+			// the link's registration class and the diagram it is drawn on, as 006's registry looks them up
+			Func<string, string, string> viewmap = (link, diagram) =>
+			{
+				foreach (IExtensionProvider provider in myLoaded)
+					if (provider is DiagramExtensionProvider)
+						foreach (IRegistryItemDescriptor item in ((DiagramExtensionProvider)provider).Viewmaps)
+							if (link.Equals(item.getDescriptor(0)) && Array.IndexOf(item.getDescriptors(1), diagram) >= 0)
+								return item.RegistryItem.GetType().Name;
+				return null;
+			};
+			Assert.Equal("CommunicatesLinkViewmap", viewmap("rc:design:AssociationLink", "Use Case Diagram"));
+			Assert.Equal("SupportsLinkViewmap", viewmap("rc:design:DependencyLink", "Component Diagram"));
+			Assert.Equal("SupportsLinkViewmap", viewmap("rc:design:DependencyLink", "Deployment Diagram"));
+		}
+
 		// The modules of 005, 009 and this part, loaded; their actions in the action registry (034).
 		private ActionRegistry RegisterActions()
 		{

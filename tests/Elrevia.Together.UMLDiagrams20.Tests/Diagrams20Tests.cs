@@ -232,6 +232,14 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 		}
 
 		[Fact]
+		public void AClassOperationIsReadAsAnOperationAndAConstructorAsAConstructor()
+		{
+			Entity order = Create(Project(), "rc:design:Class20", "Order");
+			Assert.Equal("Total", Create(order, "rc:design:Operation20", "Total").getPropertyValue("$name"));
+			Create(order, "rc:design:Constructor20", "Create");
+		}
+
+		[Fact]
 		public void AComponentDiagramWithComponentsAndADependencyIsSavedAndLoaded()
 		{
 			string file = CreateDiagram("$create_component_diagram_20", "ComponentDiagram20", "Components", "ComponentDiagram20");
