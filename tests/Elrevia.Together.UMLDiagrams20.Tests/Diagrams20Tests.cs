@@ -201,6 +201,14 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			SaveAndLoad(file, "ClassDiagram20", Link(order, "Dependency20", customer), order, customer);
 		}
 
+		[Fact]
+		public void AClassOperationIsReadAsAnOperationAndAConstructorAsAConstructor()
+		{
+			Entity order = Create(Project(), "rc:design:Class20", "Order");
+			Assert.Equal("Total", Create(order, "rc:design:Operation20", "Total").getPropertyValue("$name"));
+			Create(order, "rc:design:Constructor20", "Create");
+		}
+
 		// The rules the create and link performers check.
 		[Fact]
 		public void ATransitionNeitherEndsAtAnInitialStateNorLeavesAFinalState()
