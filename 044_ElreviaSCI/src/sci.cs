@@ -868,7 +868,7 @@ namespace Elrevia.SCI {
         ASN = Assign, ADD = AssignPlus, SUB = AssignMinus, MUL = AssignMultiply, DIV = AssignDivide, MOD = AssignRemainder, SHL = AssignShiftL,
         SHR = AssignShiftR, USR = AssignShiftUr, AND = AssignBitAnd, OR = AssignBitOr, XOR = AssignBitXor, UNARY_ASN = PreIncrement,
         POSTFIX_ASN = PostIncrement, B_ASN = PreDecrement, A_ASN = PostDecrement, N_ASN = AssignPower, X_ASN = AssignIntegerDivide,
-        ARRAY_ACCESS = ArrayAccess, TIP_CONSTEXPR = Constant, SciFUNCTION_CALL = FunctionCall, SciASSIGN = Assign, SCI_MEMBER_SELECT = Access,
+        ARRAY_ACCESS = ArrayAccess, TIP_CONSTEXPR = Constant, SciFUNCTION_CALL = FunctionCall, SciASSIGN = Assign, SCI_MEMBER_SELECT = PointerToMember,
         METHOD_INVOCATION = FunctionCall, FIELD_ACCESS = Access, CAMPOUND_LITERAL_EXPRESSION = StructInitializer,
         ConstantExpression = Constant,
         SciREFERENCE = Reference,

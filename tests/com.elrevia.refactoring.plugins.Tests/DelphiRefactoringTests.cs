@@ -231,6 +231,23 @@ namespace com.elrevia.refactoring.plugins.Tests
 			Assert.Equal(Geometry, files["Geometry"].Text);
 		}
 
+		/// <summary>
+		/// Move of a class method into a class of another unit rewrites its call in a third unit.
+		/// </summary>
+		[Fact]
+		public void MoveOfAClassMethodRewritesItsCallInAnotherUnit()
+		{
+			SciProject project;
+			var files = openUnits(out project);
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.move.MoveMemberParameters)p).Destination = "Shapes.TShape";
+			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
+
+			run(new com.elrevia.refactoring.plugins.move.Move(), project.FindClass("Geometry.TVector").Members.Cast<SciElement>().Single(m => m.Name == "Zero"));
+
+			Assert.Contains("class function TShape.Zero: TVector;", files["Shapes"].Text);
+			Assert.Contains("FOrigin := TShape.Zero;", files["Drawing"].Text);
+		}
+
 		private static void run(IRefactoring refactoring, params SciObject[] selected)
 		{
 			IAction action = refactoring.getAction(new RefactoringInvocationContext(selected));

@@ -1,6 +1,7 @@
 using Elrevia.SCI;
 using com.elrevia.refactoring.plugins.movemem;
 using com.elrevia.refactoring.plugins.util.sci;
+using com.elrevia.refactoring.plugins.util.sci.collections;
 using com.elrevia.refactoring.service;
 
 namespace com.elrevia.refactoring.plugins.move
@@ -57,6 +58,22 @@ namespace com.elrevia.refactoring.plugins.move
 			if (destination == null)
 				throw new RefactoringException(I18n.getInstance().loadString("MoveMembers.noDestination", MoveParameters.Destination));
 			prepareMovingStatics(MoveParameters.Source, SciTools.getFullClassName(destination), destination.ContainingNamespace == null ? "" : destination.ContainingNamespace.QualifiedName);
+		}
+
+		/// <summary>
+		/// The statics whose usages are pointed at the destination: the members Move is offered on,
+		/// a Delphi class method too (the base takes only those marked static and class variables).
+		/// </summary>
+		protected internal override BaseList<SciMember> getStaticMembers(SciClass sourceClass)
+		{
+			BaseList<SciMember> ret = new BaseList<SciMember>();
+			for (int i = 0; i < MoveParameters.MembersCount; i++)
+			{
+				SciMember member = MoveParameters.getMemberInfo(i).getMember(sourceClass);
+				if (Move.isStatic(member))
+					ret.add(member);
+			}
+			return ret;
 		}
 
 		public override bool canPreview()
