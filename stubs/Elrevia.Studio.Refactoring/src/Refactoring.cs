@@ -1,8 +1,8 @@
 // Stand-in for the host IDE's refactoring API (namespace Elrevia.Studio.Refactoring): the IDE's
 // refactoring list (registrar, items), its refactoring engine and the refactoring result pane
 // (user interface and its nodes). Only the members the plug-in calls or implements are here.
-// The host serves the registrar (RefactoringRegistrar.cs), not the engine or the pane; the plug-in's
-// callers check for null.
+// The host serves the registrar (RefactoringRegistrar.cs) and the engine (RefactoringEngine.cs), not the
+// pane; the plug-in's callers check for null.
 using System;
 using System.Xml;
 
@@ -135,5 +135,8 @@ namespace Elrevia.Studio.Refactoring
             this.fileName = fileName;
             this.description = description;
         }
+
+        /// <summary>The buffer's file, as the engine reads it.</summary>
+        public string FileName { get { return fileName; } }
     }
 }

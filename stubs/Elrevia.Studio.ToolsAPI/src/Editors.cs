@@ -1,6 +1,7 @@
 // Stand-in for the host IDE's source editors and virtual file service (namespace
 // Elrevia.Studio.ToolsAPI; classes in .StandIn). An editor holds the text of one real file in memory (read from disk
-// when first used, written back when its module is saved); the virtual file service reads and
+// when first used, written back when its module is saved, read again when the file changed on disk and the host's
+// window is activated again); the virtual file service reads and
 // writes that buffer for an open file and the file on disk otherwise. Readers and writers work on
 // UTF-8 bytes; edit-view positions are character offsets into the text, lines are 1-based.
 using System;
@@ -16,6 +17,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         private string fileName;
         private string text;
         private bool modified;
+        private DateTime diskTime;
         private readonly EditView view;
 
         internal SourceEditor(Module module, string fileName)
@@ -38,7 +40,10 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             get
             {
                 if (text == null)
+                {
                     text = File.Exists(fileName) ? File.ReadAllText(fileName) : string.Empty;
+                    diskTime = File.GetLastWriteTimeUtc(fileName);
+                }
                 return text;
             }
         }
@@ -64,7 +69,24 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         {
             if (modified || !File.Exists(fileName))
                 File.WriteAllText(fileName, Text, new UTF8Encoding(false));
+            diskTime = File.GetLastWriteTimeUtc(fileName);
             modified = false;
+        }
+
+        /// <summary>
+        /// Reads the file again when it changed on disk since the buffer read or wrote it (another editor, a
+        /// version control update); a buffer with unsaved changes only when reloadModified says so (else it
+        /// stays, and this change is not asked about again).
+        /// </summary>
+        internal bool ReloadIfChanged(Func<string, bool> reloadModified)
+        {
+            if (text == null || !File.Exists(fileName) || File.GetLastWriteTimeUtc(fileName) == diskTime)
+                return false;
+            diskTime = File.GetLastWriteTimeUtc(fileName);
+            if (modified && !reloadModified(fileName))
+                return false;
+            Reload();
+            return true;
         }
 
         public void Show()

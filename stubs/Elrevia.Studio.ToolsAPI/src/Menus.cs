@@ -1,7 +1,7 @@
 // Stand-in for the host IDE's menus (Elrevia.Studio.ToolsAPI; classes in .StandIn): the main menu with the
 // IDE's items the plug-in anchors its own to, and the project manager's context menu notifiers.
 // The host program builds its window menus from MainMenuService.Items and calls Update/Execute; the
-// IDE's own items (open, import, format source, explore class, model view, options) are wired by the host.
+// IDE's own items (open, import, undo and redo, format source, explore class, model view, options) are wired by the host.
 using System;
 using System.Collections.Generic;
 
@@ -95,7 +95,9 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             Add("FileMenu", null, "FileCloseAllItem", "C&lose All");
             Add("FileMenu", null, "FileImportMDLItem", "Import Rational Rose (MDL) Model...");
             Add("FileMenu", null, "FileImportMDXItem", "Import XDE (MDX) Model...");
-            Add("EditMenu", "&Edit", "EditFormatSourceItem", "&Format Source");
+            Add("EditMenu", "&Edit", "EditUndoItem", "&Undo");
+            Add("EditMenu", null, "EditRedoItem", "&Redo");
+            Add("EditMenu", null, "EditFormatSourceItem", "&Format Source");
             Add("SearchMenu", "&Search", "SearchGotoAddressItem", "&Go to Address...");
             Add("SearchMenu", null, "SearchExploreClassItem", "E&xplore Class");
             Add("ViewMenu", "&View", "ViewModelViewItem", "&Model View");

@@ -205,6 +205,28 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             return project;
         }
 
+        /// <summary>
+        /// What the IDE does when its window is activated again: an open file changed on disk since its buffer
+        /// read it is read again (one with unsaved changes when reloadModified says so), and its module tells
+        /// its listeners (Modified). Returns the files read again.
+        /// </summary>
+        public List<string> ReloadChangedFiles(Func<string, bool> reloadModified)
+        {
+            List<string> reloaded = new List<string>();
+            foreach (Module m in Modules)
+            {
+                if (m is Project || m is ProjectGroup)
+                    continue;
+                int before = reloaded.Count;
+                foreach (SourceEditor e in m.Editors)
+                    if (e.ReloadIfChanged(reloadModified))
+                        reloaded.Add(e.FileName);
+                if (reloaded.Count > before)
+                    m.MarkModified();
+            }
+            return reloaded;
+        }
+
         internal void Closed(Module module)
         {
             lock (modules)

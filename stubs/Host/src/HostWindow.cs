@@ -17,8 +17,10 @@ using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.Studio.Interop;
 using Elrevia.Studio.Interop.StandIn;
 using Elrevia.Studio.Refactoring;
+using Elrevia.Studio.Together.Document;
 using Elrevia.Studio.ToolsAPI;
 using Elrevia.Studio.ToolsAPI.StandIn;
+using Elrevia.Together.InternalAPI.License;
 using MenuItem = Elrevia.Studio.ToolsAPI.StandIn.MenuItem;
 
 namespace Elrevia.Studio.Host
@@ -39,6 +41,7 @@ namespace Elrevia.Studio.Host
         private readonly ToolStripStatusLabel statusText = new ToolStripStatusLabel();
         private readonly Dictionary<string, TabPage> pages = new Dictionary<string, TabPage>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, TextBox> editors = new Dictionary<string, TextBox>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, IBDSDiagramDocument> diagrams = new Dictionary<string, IBDSDiagramDocument>(StringComparer.OrdinalIgnoreCase);
         private readonly TreeView projectTree = new TreeView();
         private readonly ContextMenuStrip projectMenu = new ContextMenuStrip();
         private readonly ContextMenuStrip editorMenu = new ContextMenuStrip();
@@ -107,6 +110,7 @@ namespace Elrevia.Studio.Host
             IInteropHostApplication application = InteropHostApplication.HostApplication;
             ElreviaIDE.ProjectServiceProvider = (project, type) => type == typeof(IProjectParseManager) ? new ProjectParseManager { SearchPath = new[] { Path.GetDirectoryName(Path.GetFullPath(project.FileName)) } } : null;
             ElreviaIDE.AddService(typeof(IRefactoringRegistrar), registrar);
+            ElreviaIDE.AddService(typeof(IRefactoringEngine), new RefactoringEngine());
             ElreviaIDE.AddService(typeof(IOTADotNetObjectInspectorService), inspector);
 
             Elrevia.Studio.Together.Register.IDERegister();
@@ -188,14 +192,18 @@ namespace Elrevia.Studio.Host
             Wire("FileSaveAllItem", SaveAll, null);
             Wire("FileImportMDLItem", delegate { Report(interop.RunMDLImport()); }, HasActiveProject);
             Wire("FileImportMDXItem", delegate { Report(interop.RunMDXImport()); }, HasActiveProject);
+            Wire("EditUndoItem", delegate { Undo(true); }, delegate { return CanUndo(true); }, false);
+            Wire("EditRedoItem", delegate { Undo(false); }, delegate { return CanUndo(false); }, false);
             Wire("EditFormatSourceItem", delegate { InEditor(interop.FormatSource); }, interop.IsFormatSourceVisible);
             Wire("SearchExploreClassItem", delegate { InEditor(interop.ExploreClass); }, interop.IsExploreClassVisible);
             Wire("ViewModelViewItem", ForceShowModelView, delegate { return interop.GetModelView() != null; });
             Wire("ViewSynchronizeModelViewItem", interop.SynchronizeModelView, interop.IsSynchronizeModelViewVisible);
+            // Offered only where modelling is licensed, as the plug-in's own menus ask.
             Wire("ProjectAddModelingSupportItem", AddModelingSupport, delegate
             {
                 IOTAProject project = ElreviaIDE.ModuleServices.ActiveProject;
-                return project != null && !interop.IsModelingEnabled(Path.GetFileNameWithoutExtension(project.FileName));
+                return project != null && LicenseManagerAccess.LicenseManager.IsModelingEnabled()
+                    && !interop.IsModelingEnabled(Path.GetFileNameWithoutExtension(project.FileName));
             });
             Wire("ToolsOptionsItem", ShowOptions, null);
         }
@@ -232,6 +240,12 @@ namespace Elrevia.Studio.Host
 
         private void Wire(string name, Action execute, Func<bool> visible)
         {
+            Wire(name, execute, visible, true);
+        }
+
+        /// <summary>An IDE item: a click executes it; visible says when it is offered (hidden: else it is hidden, not only disabled).</summary>
+        private void Wire(string name, Action execute, Func<bool> visible, bool hidden)
+        {
             MenuItem item = (MenuItem)MainMenu.GetMenuItem(name);
             item.Executed += delegate { Run(execute); };
             if (visible != null)
@@ -239,12 +253,14 @@ namespace Elrevia.Studio.Host
                 {
                     try
                     {
-                        item.Visible = item.Enabled = visible();
+                        item.Enabled = visible();
+                        item.Visible = item.Enabled || !hidden;
                     }
                     catch (Exception e)
                     {
                         Console.Error.WriteLine(name + ": " + e);
-                        item.Visible = item.Enabled = false;
+                        item.Enabled = false;
+                        item.Visible = !hidden;
                     }
                 };
         }
@@ -260,6 +276,34 @@ namespace Elrevia.Studio.Host
                 Console.Error.WriteLine(e);
                 Report(e.Message);
             }
+        }
+
+        /// <summary>Edit > Undo / Redo act on the active window, as the IDE's do: the model view's undo, or the diagram's document's.</summary>
+        private bool CanUndo(bool undo)
+        {
+            string id = tabs.SelectedTab != null ? (string)tabs.SelectedTab.Tag : null;
+            IBDSDiagramDocument document;
+            if (id == MODEL_VIEW)
+                return interop.ModelViewService != null && (undo ? interop.ModelViewService.CanUndo() : interop.ModelViewService.CanRedo());
+            if (id != null && diagrams.TryGetValue(id, out document))
+                return undo ? document.CanUndo() : document.CanRedo();
+            return false;
+        }
+
+        private void Undo(bool undo)
+        {
+            if (!CanUndo(undo))
+                return;
+            string id = (string)tabs.SelectedTab.Tag;
+            IBDSDiagramDocument document;
+            if (id == MODEL_VIEW && undo)
+                interop.ModelViewService.Undo(1);
+            else if (id == MODEL_VIEW)
+                interop.ModelViewService.Redo(1);
+            else if (diagrams.TryGetValue(id, out document) && undo)
+                document.Undo();
+            else if (document != null)
+                document.Redo();
         }
 
         private void AddModelingSupport()
@@ -508,6 +552,29 @@ namespace Elrevia.Studio.Host
             }
         }
 
+        /// <summary>Back in the host's window, the open files changed on disk meanwhile are read again, as the IDE does (their modules tell their listeners).</summary>
+        protected override void OnActivated(EventArgs e)
+        {
+            base.OnActivated(e);
+            if (interop == null)
+                return;
+            // What the user typed in the editor tab is the buffer's first, so the question below knows of it.
+            TextBox box = ActiveEditor;
+            if (box != null && box.Text != ((SourceEditor)box.Tag).Text)
+                ((SourceEditor)box.Tag).SetText(box.Text);
+            Run(delegate
+            {
+                foreach (string file in ((ModuleServices)ElreviaIDE.ModuleServices).ReloadChangedFiles(AskReload))
+                    if (editors.TryGetValue(file, out box))
+                        box.Text = ((SourceEditor)box.Tag).Text;
+            });
+        }
+
+        private bool AskReload(string fileName)
+        {
+            return MessageBox.Show(this, fileName + " has changed on disk. Reload it and lose your changes?", "Host", MessageBoxButtons.YesNo) == DialogResult.Yes;
+        }
+
         /// <summary>The file of the tab is the current module (opened as a module when it exists on disk).</summary>
         private static void MakeCurrent(string fileName)
         {
@@ -661,13 +728,15 @@ namespace Elrevia.Studio.Host
 
         public void OpenDiagram(string fileName, bool show)
         {
-            Elrevia.Studio.Together.Document.IBDSDiagramDocument document = interop.GetDiagramDocument(fileName);
+            IBDSDiagramDocument document = interop.GetDiagramDocument(fileName);
             IInteropWindow window = document != null ? document.GetInteropWindow() : null;
             if (window == null)
             {
                 Report(Path.GetFileName(fileName) + ": no diagram");
                 return;
             }
+            // The diagram's document is kept for its view, as the IDE's is: Edit > Undo / Redo run on it.
+            diagrams[fileName] = document;
             if (show)
                 ShowDockable(window, Path.GetFileName(fileName), fileName);
         }
@@ -737,6 +806,7 @@ namespace Elrevia.Studio.Host
                 tabs.TabPages.Remove(page);
                 pages.Remove(id);
                 editors.Remove(id);
+                diagrams.Remove(id);
                 TabActivated();
             }
         }

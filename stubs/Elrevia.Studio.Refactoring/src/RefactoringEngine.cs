@@ -1,0 +1,179 @@
+// Stand-in for the host IDE's refactoring engine (Elrevia.Studio.Refactoring): told of a rename a plug-in has made
+// (032 PlatformProjectImpl.NotifyRename, once the declaration carries its new name), it renames the symbol's uses in
+// the project's units, as the IDE's engine does. A use is a name that the project's Delphi parser (the parser
+// stand-in's IProjectParseManager) binds to the symbol: same name, same kind, same owners (enclosing classes, unit).
+// Since the declaration already has its new name, the declaring unit is read as it was (the names bound to the new
+// symbol set back to the old name) so that its uses bind; it is parsed first, then the other units. The units are
+// read from and written to their editor buffers (the ToolsAPI stand-in's), which tell their listeners.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Xml;
+using Elrevia.Delphi;
+using Elrevia.Studio.Delphi.STAPI;
+using Elrevia.Studio.ToolsAPI;
+using Elrevia.Studio.ToolsAPI.StandIn;
+
+namespace Elrevia.Studio.Refactoring
+{
+    public class RefactoringEngine : IRefactoringEngine
+    {
+        /// <summary>The units' new texts, found at setup and written after the refactoring.</summary>
+        private readonly Dictionary<string, string> pending = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private IProjectParseManager parser;
+        private string declaringFile;
+
+        public void OnAfterRefactoringSetup(IRefactoring refactoring, XmlNode refactoringNode, IRefactoringUserInterface ui, object module, object[] bufferInfos)
+        {
+            pending.Clear();
+            XmlElement symbol = refactoringNode["Symbol"];
+            if (((XmlElement)refactoringNode).GetAttribute("Kind") != "RenameRefactoringKind" || symbol == null || bufferInfos == null || bufferInfos.Length == 0)
+                return;
+            declaringFile = ((BufferPositions)bufferInfos[0]).FileName;
+            Rename rename = new Rename(symbol);
+            IOTAProject project = ElreviaIDE.ModuleServices.FindProjectFromFileNameEntry(declaringFile);
+            parser = (project == null ? null : project.GetService(typeof(IProjectParseManager)) as IProjectParseManager) ?? new ProjectParseManager();
+
+            // The declaring unit as it was, then with every use of the old name renamed.
+            byte[] after = Encoding.UTF8.GetBytes(Buffer(declaringFile).Text);
+            List<int> renamed = rename.Uses(Parse(declaringFile, after), after, rename.NewName);
+            List<int> restored;
+            byte[] before = Replace(after, renamed, rename.NewName, rename.OldName, out restored);
+            List<int> uses = rename.Uses(Parse(declaringFile, before), before, rename.OldName);
+            foreach (int at in restored)
+                if (!uses.Contains(at))
+                    uses.Add(at);
+            pending[declaringFile] = Encoding.UTF8.GetString(Replace(before, uses, rename.OldName, rename.NewName, out restored));
+
+            List<string> units = new List<string>();
+            if (project != null)
+            {
+                for (int i = 0; i < project.ModuleCount; i++)
+                    units.Add(project.GetModuleFileName(i));
+                // the main source (.dpr), the project's other editor
+                for (int i = 1; project.ModuleFileEditors(i) != null; i++)
+                    units.Add(project.ModuleFileEditors(i).FileName);
+            }
+            foreach (string unit in units)
+            {
+                string ext = Path.GetExtension(unit).ToLowerInvariant();
+                if (pending.ContainsKey(unit) || (ext != ".pas" && ext != ".dpr" && ext != ".dpk") || !File.Exists(unit))
+                    continue;
+                byte[] text = Encoding.UTF8.GetBytes(Buffer(unit).Text);
+                uses = rename.Uses(Parse(unit, text), text, rename.OldName);
+                if (uses.Count > 0)
+                    pending[unit] = Encoding.UTF8.GetString(Replace(text, uses, rename.OldName, rename.NewName, out restored));
+            }
+        }
+
+        public void OnAfterRefactoring(IRefactoring refactoring, XmlNode refactoringNode, IRefactoringUserInterface ui, object module, object[] bufferInfos)
+        {
+            foreach (KeyValuePair<string, string> unit in pending)
+            {
+                SourceEditor buffer = Buffer(unit.Key);
+                if (buffer.Text != unit.Value)
+                    buffer.SetText(unit.Value);
+            }
+            // The parser holds the declaring unit as it is now, not as it was read above.
+            if (pending.ContainsKey(declaringFile))
+                Parse(declaringFile, Encoding.UTF8.GetBytes(pending[declaringFile]));
+            pending.Clear();
+        }
+
+        private static SourceEditor Buffer(string fileName)
+        {
+            return (SourceEditor)ElreviaIDE.ModuleServices.OpenModule(fileName).CurrentEditor;
+        }
+
+        private Node Parse(string fileName, byte[] text)
+        {
+            IList directives;
+            return (Node)parser.GetCompileUnitNode(fileName, Encoding.UTF8.GetString(text), out directives);
+        }
+
+        /// <summary>The text with the name at each offset (UTF-8 bytes) replaced; replaced: where the new names stand.</summary>
+        private static byte[] Replace(byte[] text, List<int> offsets, string oldName, string newName, out List<int> replaced)
+        {
+            byte[] from = Encoding.UTF8.GetBytes(oldName);
+            byte[] to = Encoding.UTF8.GetBytes(newName);
+            offsets.Sort();
+            replaced = new List<int>();
+            MemoryStream result = new MemoryStream();
+            int done = 0;
+            foreach (int at in offsets)
+            {
+                result.Write(text, done, at - done);
+                replaced.Add((int)result.Length);
+                result.Write(to, 0, to.Length);
+                done = at + from.Length;
+            }
+            result.Write(text, done, text.Length - done);
+            return result.ToArray();
+        }
+
+        /// <summary>The renamed symbol as 032 describes it (each value XML-encoded).</summary>
+        private class Rename
+        {
+            public readonly string OldName;
+            public readonly string NewName;
+            private readonly string kind;
+            private readonly string unit;
+            private readonly string parentClass;
+
+            public Rename(XmlElement symbol)
+            {
+                OldName = XmlConvert.DecodeName(symbol.GetAttribute("OldName"));
+                NewName = XmlConvert.DecodeName(symbol.GetAttribute("NewName"));
+                kind = symbol.GetAttribute("Kind");
+                unit = XmlConvert.DecodeName(symbol.GetAttribute("Namespace"));
+                parentClass = XmlConvert.DecodeName(symbol.GetAttribute("ParentClass"));
+            }
+
+            /// <summary>The offsets of the names in the tree that the parser binds to the symbol named name.</summary>
+            public List<int> Uses(Node tree, byte[] text, string name)
+            {
+                List<int> offsets = new List<int>();
+                int length = Encoding.UTF8.GetByteCount(name);
+                tree.ForEach(delegate(Node n)
+                {
+                    Unresolved u = n as Unresolved;
+                    if (u != null && Is(u.symbol, name) && !offsets.Contains(u.startLoc) && u.startLoc >= 0 && u.startLoc + length <= text.Length
+                        && String.Compare(Encoding.UTF8.GetString(text, u.startLoc, length), name, StringComparison.OrdinalIgnoreCase) == 0)
+                        offsets.Add(u.startLoc);
+                });
+                return offsets;
+            }
+
+            private bool Is(Symbol symbol, string name)
+            {
+                if (symbol == null || String.Compare(symbol.Name, name, StringComparison.OrdinalIgnoreCase) != 0 || !IsKind(symbol.Kind))
+                    return false;
+                string owners = string.Empty;
+                Symbol c = symbol.Container;
+                for (; c != null && c.Kind != SymKind.Namespace; c = c.Container)
+                    owners = owners.Length == 0 ? c.Name : c.Name + "." + owners;
+                // Namespace is the unit's name, followed by '.' and the module's intermediate name when it has one
+                return c != null && String.Compare(owners, parentClass, StringComparison.OrdinalIgnoreCase) == 0
+                    && (unit.Length == 0 || String.Compare(unit, c.Name, StringComparison.OrdinalIgnoreCase) == 0
+                        || unit.StartsWith(c.Name + ".", StringComparison.OrdinalIgnoreCase));
+            }
+
+            private bool IsKind(SymKind k)
+            {
+                switch (kind)
+                {
+                    case "SY_TYPE":
+                        return k == SymKind.Type || k == SymKind.NestedType || k == SymKind.GenericType;
+                    case "SY_METHOD":
+                        return k == SymKind.Procedure || k == SymKind.Function || k == SymKind.Method || k == SymKind.OverloadedProc
+                            || k == SymKind.Operator || k == SymKind.Constructor || k == SymKind.Destructor;
+                    default:    // SY_FIELD, SY_VAR
+                        return k == SymKind.Variable || k == SymKind.ThreadVariable || k == SymKind.Field || k == SymKind.Property
+                            || k == SymKind.Constant || k == SymKind.TypedConstant;
+                }
+            }
+        }
+    }
+}
