@@ -7,6 +7,8 @@
 // editor tab on the ToolsAPI stand-in's buffer, and the object inspector is a property grid. It tells
 // the plug-in which tab the user activates, as the IDE does. While a diagram is active, its tool palette (a
 // plain list at the right) shows the tools the plug-in adds; the picked tool is the palette's selected tool.
+// Edit > Undo / Redo act on the model view or the diagram showing; when the window is activated again, files
+// changed on disk are read again; the IDE's refactoring engine (RefactoringEngine) is served to the plug-in.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
