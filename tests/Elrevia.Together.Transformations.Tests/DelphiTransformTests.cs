@@ -145,8 +145,10 @@ namespace Elrevia.Together.Transformations.Tests
 		{
 			Model model = ModelAccess.getInstance();
 			Entity design = model.childEntities().next();
+			// the ancestor bears the name of the class the Delphi factory builds each new inheritance in (Class1), so the
+			// inheritance names it by its unit (P.Class1) until it is pasted into P
 			Entity baseClass = design.createChildEntity("rc:design:Class", model.createEntityTemplate());
-			baseClass.setPropertyValue("$name", "TBase");
+			baseClass.setPropertyValue("$name", "Class1");
 			Entity shape = design.createChildEntity("rc:design:Class", model.createEntityTemplate());
 			shape.setPropertyValue("$name", "TShape");
 			Entity size = shape.createChildEntity("rc:design:Attribute", model.createEntityTemplate());
@@ -168,7 +170,7 @@ namespace Elrevia.Together.Transformations.Tests
 			// the design project "P" is the unit the root class goes to, in the Delphi project's folder
 			string unit = myHost.Files[Path.Combine(myHost.Folder, "App", "P.pas")].Object.Text;
 			Assert.StartsWith("unit P;", unit);
-			Assert.Contains("TShape = class(TBase)", unit);
+			Assert.Contains("TShape = class(Class1)", unit);
 			Assert.Contains("Name: Integer;", unit);
 			Assert.Contains("function Draw: Boolean;", unit);
 		}

@@ -2340,8 +2340,8 @@ namespace Elrevia.Delphi.Parser.Internals
 				while (first != null && first.kind == Node.Kind.Comma)
 					first = ((BinaryOp)first).left;
 				ancestors[name] = Node.NameOf(first);
-				foreach (Node t in Parser.NamesOf(((BinaryOp)agg.typeList).left))
-					typeRefs.Add(t);
+				for (Node t = ((BinaryOp)agg.typeList).left; t != null; t = t.kind == Node.Kind.Comma ? ((BinaryOp)t).left : null)
+					typeRefs.Add(t.kind == Node.Kind.Comma ? ((BinaryOp)t).right : t);	// qualified names (Shapes.TShape) too
 			}
 			Hashtable members = new Hashtable(StringComparer.OrdinalIgnoreCase);
 			classes[name] = members;
@@ -2391,16 +2391,34 @@ namespace Elrevia.Delphi.Parser.Internals
 		/// <summary>
 		/// A type name of a field, property, ancestor or routine heading that names a type of the unit
 		/// or of a used unit takes that type's symbol, as the compiler binds it (the parser gives a
-		/// type name a symbol of no known unit).
+		/// type name a symbol of no known unit); in a name qualified by the unit's or a used unit's
+		/// name (Shapes.TShape) the qualifier takes the unit's symbol and the type is that unit's.
 		/// </summary>
 		void BindTypeRefs()
 		{
-			foreach (Node typeName in typeRefs)
+			foreach (Node name in typeRefs)
 			{
-				Symbol declared = typeName is Unresolved ? Global(Node.NameOf(typeName)) : null;
+				Node typeName = name;
+				Binder unit = name != null && name.kind == Node.Kind.Dot ? UnitNamed(Node.NameOf(((BinaryOp)name).left)) : null;
+				if (unit != null)
+				{
+					((BinaryOp)name).left.symbol = unit.unitSymbol;
+					typeName = ((BinaryOp)name).right;
+				}
+				Symbol declared = !(typeName is Unresolved) ? null : unit == null ? Global(Node.NameOf(typeName))
+					: (unit == this ? globals : unit.exported)[Node.NameOf(typeName)] as Symbol;
 				if (declared != null && declared.Kind == SymKind.Type)
 					typeName.symbol = declared;
 			}
+		}
+
+		/// <summary>This unit or the used unit of that name, else null.</summary>
+		Binder UnitNamed(string name)
+		{
+			foreach (Binder b in used)
+				if (String.Compare(b.unitSymbol.Name, name, true) == 0)
+					return b;
+			return String.Compare(unitSymbol.Name, name, true) == 0 ? this : null;
 		}
 
 		/// <summary>A declared name's symbol gets its owner; its type belongs to the owner's type, as the resolver reads it.</summary>
