@@ -2,6 +2,8 @@ using System.Collections;
 using System.Drawing;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.DiagramExtensions.Layout;
+using Elrevia.Together.DrawingSurface.Shapes.Figure;
+using Elrevia.Together.DrawingSurface.Shapes.Link;
 using Elrevia.Together.OpenAPI3.Config;
 using Moq;
 using Xunit;
@@ -90,6 +92,41 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 			layout.doLayout(false);
 
 			Assert.Equal(before, bounds());
+		}
+	
+		[Fact]
+		public void ALinkDrawnBetweenTwoEllipsesEndsAtItsTarget()
+		{
+			// two use cases (ellipse outlines) and a link drawn from the first one's middle to the other's, announced as added
+			IDiagramLayout layout = new DiagramLayoutFactory().createDiagramLayout(myDiagram.Drawing.Object);
+			IDiagramNode source = myDiagram.AddNode(new LayoutItemAdapterClone(new EllipseFigure(), new Rectangle(100, 100, 86, 30)));
+			IDiagramNode target = myDiagram.AddNode(new LayoutItemAdapterClone(new EllipseFigure(), new Rectangle(493, 393, 86, 30)));
+			Mock<ILinkShape> shape = new Mock<ILinkShape> { DefaultValue = DefaultValue.Mock };
+			Point[] drawn = { new Point(143, 115), new Point(536, 408) };
+			shape.Setup(l => l.PointCount).Returns(() => drawn.Length);
+			shape.Setup(l => l.getPointAt(It.IsAny<int>())).Returns<int>(i => drawn[i]);
+			shape.Setup(l => l.setPoints(It.IsAny<ICollection>())).Callback<ICollection>(p => drawn = new ArrayList(p).ToArray(typeof(Point)) as Point[]).Returns(true);
+			Mock<IDiagramLink> link = new Mock<IDiagramLink> { DefaultValue = DefaultValue.Mock };
+			link.Setup(l => l.Source).Returns(source);
+			link.Setup(l => l.Destination).Returns(target);
+			link.Setup(l => l.LinkShape).Returns(shape.Object);
+			link.Setup(l => l.Parent).Returns(source.Parent);
+			ArrayList items = new ArrayList();
+			foreach (IDiagramElement element in new IDiagramElement[] { source, target, link.Object })
+			{
+				Mock<IDiagramEventItem> item = new Mock<IDiagramEventItem>();
+				item.Setup(e => e.DiagramElement).Returns(element);
+				item.Setup(e => e.Category).Returns(EXT_ADDED);
+				items.Add(item.Object);
+			}
+			Mock<IDiagramEvent> added = new Mock<IDiagramEvent>();
+			added.Setup(e => e.getEventItemsCollection()).Returns(items);
+
+			layout.elementsChanged(added.Object);
+
+			// the link ends on the target's outline, not past it
+			Point end = drawn[drawn.Length - 1];
+			Assert.True(new Rectangle(490, 390, 92, 36).Contains(end), "the link ends at " + end);
 		}
 	}
 }

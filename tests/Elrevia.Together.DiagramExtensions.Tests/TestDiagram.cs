@@ -36,6 +36,11 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 
 		public IDiagramNode AddNode(Rectangle bounds)
 		{
+			return AddNode(new LayoutBox(bounds));
+		}
+
+		public IDiagramNode AddNode(ILayoutItem layoutItem)
+		{
 			Mock<Reference> reference = new Mock<Reference>();
 			Mock<IDiagramNode> node = new Mock<IDiagramNode>();
 			node.Setup(n => n.ElementReference).Returns(reference.Object);
@@ -43,7 +48,7 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 			node.Setup(n => n.Diagram).Returns(Drawing.Object);
 			node.Setup(n => n.getMetaclass()).Returns("Class");
 			node.Setup(n => n.getRegistrationClass()).Returns("rc:sc:Class");
-			node.Setup(n => n.LayoutItem).Returns(new LayoutBox(bounds));
+			node.Setup(n => n.LayoutItem).Returns(layoutItem);
 			Nodes.Add(node.Object);
 			return node.Object;
 		}
