@@ -174,7 +174,7 @@ namespace Elrevia.Studio.Together.Impl {
             int offset = sciObject.Positions.StartOffset;
             // The start offset is handed on as a UTF-8 byte count of the text before the element,
             // with line -1 so the offset branch in openSourceFile is used.
-            openSourceFile(file.QualifiedName, System.Text.Encoding.UTF8.GetByteCount(file.GetText().Substring(0, offset) + 1), -1);
+            openSourceFile(file.QualifiedName, System.Text.Encoding.UTF8.GetByteCount(file.GetText().Substring(0, offset)), -1);
         }
         public void OpenSourceFile(string qualifiedName, int offset) {
             if(qualifiedName == null) {
