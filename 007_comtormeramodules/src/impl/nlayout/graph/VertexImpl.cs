@@ -264,7 +264,15 @@ namespace com.tormera.modules.impl.nlayout.graph
 				}
 				set
 				{
+					// The area is in graph coordinates and places the vertex: the position is its
+					// box's corner, so a later setPosition moves the area only by a real move.
 					myArea = value;
+					if (myArea != null)
+					{
+						Rectangle box = myArea.getBounds();
+						myX = box.X;
+						myY = box.Y;
+					}
 				}
 			}
 
