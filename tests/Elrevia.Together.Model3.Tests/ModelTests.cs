@@ -128,5 +128,19 @@ namespace Elrevia.Together.Model3.Tests
 			Assert.Equal(new[] { "test:Class1", "test:Class1Copy" }, ChildUins(myModel));
 			Assert.Equal(new[] { a }, clipboard.GetContent());
 		}
+
+		// A child created in an element whose children were never listed is kept: the first listing
+		// asks the launcher, which may not report it yet (a Delphi project's packages come from its
+		// units), and dropped every child the launcher left out.
+		[Fact]
+		public void AChildCreatedBeforeTheFirstListingIsKept()
+		{
+			Entity parent = myModel.createChildEntity("Class", null);
+
+			Entity child = parent.createChildEntity("Class", null);
+
+			Assert.NotNull(child);
+			Assert.Equal(new[] { child.getUniqueName().getUin() }, ChildUins(parent));
+		}
 	}
 }

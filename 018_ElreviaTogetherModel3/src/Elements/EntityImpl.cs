@@ -112,6 +112,9 @@ namespace Elrevia.Together.Model3.Elements
 		public Entity createChildEntity(string shapeType, Entity template)
 		{
 			Entity createdEntity = null;
+			// The children are fetched first: the first fetch drops every child the launcher does
+			// not report yet, and a child created before it would be one of them.
+			fetch(true);
 
 			try
 			{
