@@ -37,7 +37,6 @@ namespace Elrevia.Together.Actions.Cache
             ourEnumUseAreas.Add(ActionUseArea.Undo);
             ourEnumUseAreas.Add(ActionUseArea.InModelViewToolBar);
             ourEnumUseAreas.Add(ActionUseArea.InNewDiagramDialog);
-            ourEnumUseAreas.Add(ActionUseArea.InTextEditor);
         }
     }
 }
