@@ -1103,12 +1103,11 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
         private void copyGeomData(IDiagramNode srcNode, VertexInfo dstInfo, bool setDefaultPositionPrescription)
         {
             ILayoutItem layoutItem = srcNode.LayoutItem;
+            // A non-rectangular outline is passed as a cloned shape so the info does not share the
+            // diagram's layout item. A rectangular item leaves Area null.
+            dstInfo.Area = layoutItem.isRectangular()? null: new ShapeImpl(layoutItem.clone() );
             System.Drawing.Rectangle bounds = layoutItem.getBounds();
             dstInfo.setPosition(bounds.Location);
-            // A non-rectangular outline is passed as a cloned shape so the info does not share the
-            // diagram's layout item. A rectangular item leaves Area null. The outline is where the
-            // node is, so it is set after the position (setting the position moves an area there).
-            dstInfo.Area = layoutItem.isRectangular()? null: new ShapeImpl(layoutItem.clone() );
             dstInfo.Width = bounds.Width;
             dstInfo.Height = bounds.Height;
             ConstraintSet newConstraints = dstInfo.Constraints;
