@@ -65,6 +65,19 @@ namespace Elrevia.Together.QAui.Tests
 			return (IAnalyzerDescriptor)Find(root, id).Tag;
 		}
 
+		// The rows of an audit run of one rule on Unit1's class, as the dialog starts it: the columns given, joined by '|'.
+		private static string[] AuditRows(SciProject project, string rule, params int[] columns)
+		{
+			IStaticAnalyzer engine = Engine(true);
+			AuditItem root = Root(engine, "Audit");
+			FactoryAuditModel factory = new FactoryAuditModel(root, true);
+			AuditRunModel run = new AuditRunModel(engine, factory.Listener, root,
+				new List<object> { project.FindClass("Unit1.shape") }, "shape", "delphi", null);
+			Assert.True(run.init());
+			run.Start(new[] { Analyzer(root, rule) });
+			return Enumerable.Range(0, factory.Audits.Count).Select(i => string.Join("|", columns.Select(c => factory.Audits[i].GetColumn(c)))).ToArray();
+		}
+
 		[Fact]
 		public void AuditRunConvertsTheSelectedDelphiClassIntoTheEngineProject()
 		{
@@ -109,16 +122,7 @@ namespace Elrevia.Together.QAui.Tests
 			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FBalance: Integer;\r\n  public\r\n")
 				.Replace("procedure Draw;", "procedure Draw(AOwner: TObject);")
 				.Replace("begin\r\n  Draw;\r\n", "var\r\n  I: Integer;\r\nbegin\r\n  for I := 0 to FBalance do\r\n    Draw(AOwner);\r\n"));
-			IStaticAnalyzer engine = Engine(true);
-			AuditItem root = Root(engine, "Audit");
-			FactoryAuditModel factory = new FactoryAuditModel(root, true);
-			AuditRunModel run = new AuditRunModel(engine, factory.Listener, root,
-				new List<object> { project.FindClass("Unit1.shape") }, "shape", "delphi", null);
-
-			Assert.True(run.init());
-			run.Start(new[] { Analyzer(root, "NC") });
-
-			Assert.Equal("The name of class shape should begin with an upper-case letter", Assert.Single(Enumerable.Range(0, factory.Audits.Count).Select(i => factory.Audits[i].GetColumn(1))));
+			Assert.Equal("The name of class shape should begin with an upper-case letter", Assert.Single(AuditRows(project, "NC", 1)));
 		}
 
 		[Fact]
@@ -150,17 +154,8 @@ namespace Elrevia.Together.QAui.Tests
 			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("    procedure Draw;\r\n", "    procedure Draw(A: Integer; C: Integer);\r\n    procedure Clear(B: Integer);\r\n")
 				.Replace("procedure shape.Draw;\r\nbegin\r\n  Draw;\r\n", "procedure shape.Draw(A: Integer; C: Integer);\r\nbegin\r\n  Clear(A + C);\r\n")
 				.Replace("end.", "procedure shape.Clear(B: Integer);\r\nbegin\r\n  Draw(0, 1);\r\nend;\r\n\r\nend."));
-			IStaticAnalyzer engine = Engine(true);
-			AuditItem root = Root(engine, "Audit");
-			FactoryAuditModel factory = new FactoryAuditModel(root, true);
-			AuditRunModel run = new AuditRunModel(engine, factory.Listener, root,
-				new List<object> { project.FindClass("Unit1.shape") }, "shape", "delphi", null);
-
-			Assert.True(run.init());
-			run.Start(new[] { Analyzer(root, "ULVFP") });
-
 			// The row names the parameter in its text, and the member it belongs to as its resource.
-			Assert.Equal("Parameter B is never used|Clear", Assert.Single(Enumerable.Range(0, factory.Audits.Count).Select(i => factory.Audits[i].GetColumn(1) + "|" + factory.Audits[i].GetColumn(3))));
+			Assert.Equal("Parameter B is never used|Clear", Assert.Single(AuditRows(project, "ULVFP", 1, 3)));
 		}
 
 		[Fact]
