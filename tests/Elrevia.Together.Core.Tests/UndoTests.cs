@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.InternalAPI.Undo;
 using Elrevia.Together.OpenAPI3.Commands;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
@@ -79,6 +80,8 @@ namespace Elrevia.Together.Core.Tests
             Assert.True(manager.CanUndo());
             manager.Undo();
             Assert.Equal("old", File.ReadAllText(path));
+            // The file the undo wrote joins the project (as a diagram file does): Redo is kept.
+            IdeClientService.Instance.ProjectItemAdded(null, "Shapes", path, path);
             Assert.True(manager.CanRedo());
             manager.Redo();
             Assert.Equal("new", File.ReadAllText(path));

@@ -30,7 +30,7 @@ namespace Elrevia.Together.OpenAPI3.Notify{
   Project = EVTCTG_Project,
   PROJECT = EVTCTG_Project,
   PROJECT_EVENT = EVTCTG_Project,
-  PROJECT_EVENTS = EVTCTG_Project,
+  PROJECT_EVENTS = EVTCTG_Support,
   PROJECT_ACCESS = EVTCTG_Project,
   Window = EVTCTG_Window,
   WindowEvents = EVTCTG_Window,

@@ -8,7 +8,9 @@
 // the plug-in which tab the user activates, as the IDE does. While a diagram is active, its tool palette (a
 // plain list at the right) shows the tools the plug-in adds; the picked tool is the palette's selected tool.
 // Edit > Undo / Redo act on the model view or the diagram showing; when the window is activated again, files
-// changed on disk are read again; the IDE's refactoring engine (RefactoringEngine) is served to the plug-in.
+// changed on disk are read again; when idle, the editor tab's text goes to its buffer and the plug-in's Update
+// runs (ITogetherInterop2.Update), as the IDE calls it; the IDE's refactoring engine (RefactoringEngine) is served
+// to the plug-in.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -43,6 +45,8 @@ namespace Elrevia.Studio.Host
         private readonly ToolStripStatusLabel statusText = new ToolStripStatusLabel();
         private readonly Dictionary<string, TabPage> pages = new Dictionary<string, TabPage>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, TextBox> editors = new Dictionary<string, TextBox>(StringComparer.OrdinalIgnoreCase);
+        // The text each editor tab and its buffer last held alike (at idle time).
+        private readonly Dictionary<string, string> inStep = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, IBDSDiagramDocument> diagrams = new Dictionary<string, IBDSDiagramDocument>(StringComparer.OrdinalIgnoreCase);
         private readonly TreeView projectTree = new TreeView();
         private readonly ContextMenuStrip projectMenu = new ContextMenuStrip();
@@ -120,6 +124,9 @@ namespace Elrevia.Studio.Host
 
             interop = new TogetherInterop2();
             interop.SetHost(this);
+            // The IDE lets the plug-in synchronize its model whenever it is idle.
+            Application.Idle += OnIdle;
+            Disposed += delegate { Application.Idle -= OnIdle; };
             ((ModuleServices)ElreviaIDE.ModuleServices).FileShown += ShowInEditor;
             Tools.Changed += delegate { FillPalette(); };
             ToolState.SelectedToolChanged += delegate { ShowPickedTool(); };
@@ -570,6 +577,26 @@ namespace Elrevia.Studio.Host
                     if (editors.TryGetValue(file, out box))
                         box.Text = ((SourceEditor)box.Tag).Text;
             });
+        }
+
+        /// <summary>
+        /// The IDE's idle time: its editor buffer holds what was typed (the tab's text goes to it; a buffer the plug-in
+        /// wrote meanwhile comes to the tab instead), then the plug-in's Update follows the changed files.
+        /// </summary>
+        private void OnIdle(object sender, EventArgs e)
+        {
+            TextBox box = ActiveEditor;
+            if (box != null)
+            {
+                SourceEditor editor = (SourceEditor)box.Tag;
+                string last;
+                if (box.Text != editor.Text && inStep.TryGetValue(editor.FileName, out last) && last == editor.Text)
+                    editor.SetText(box.Text);
+                else if (box.Text != editor.Text)
+                    box.Text = editor.Text;
+                inStep[editor.FileName] = editor.Text;
+            }
+            Run(interop.Update);
         }
 
         private bool AskReload(string fileName)
