@@ -985,7 +985,7 @@ namespace Elrevia.SCI.Impl.Delphi
       }
 
       if (containingscope is DelphiNamespaceDeclaration)
-        ns = ((SciElement)containingscope).Name + ((DelphiNamespaceDeclaration)containingscope).NamespaceDeclPostfix;
+        ns = ((SciNamespaceDeclaration)containingscope).Name + ((DelphiNamespaceDeclaration)containingscope).NamespaceDeclPostfix;
 
       string parameters = ParametersSignature;
       // A generic method's signature starts with "<n>", not "(", so in that case an empty
@@ -1027,6 +1027,15 @@ namespace Elrevia.SCI.Impl.Delphi
       // avoid acessor corruption
       foreach (SciReference sr in rev_refs)
         sr.ReferenceText = newName;
+
+      // As a field does: the platform renames the calls; if it refuses, the old name comes back.
+      if (DelphiGenericFactory.isTemporary(this.file))
+        return;
+      string oldName = NewNodeHelper.GetLastId(oldQN.IndexOf('(') >= 0 ? oldQN.Substring(0, oldQN.IndexOf('(')) : oldQN);
+      bool notificationResult = sendRenameNotification(newName, oldName);
+      ((SciProjectExt)file.project).SynchronizeSource();
+      if (!notificationResult)
+        base.SetName(oldName, this.GetQualifiedName(), renameReferences);
     }
 
     protected override void doSetName(string name, string oldQN)

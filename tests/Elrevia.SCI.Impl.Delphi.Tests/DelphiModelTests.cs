@@ -326,6 +326,22 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.DoesNotContain("FColor:", file.Object.Text);
         }
 
+        /// <summary>
+        /// A method renamed in place tells the platform, whose refactoring engine renames its calls.
+        /// </summary>
+        [Fact]
+        public void MethodRenamedTellsThePlatform()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+
+            Class(project, "Unit1.TShape").Methods.Cast<SciElement>().First(m => m.Name == "Area").Name = "Size";
+
+            Assert.Contains("function TShape.Size: Double;", file.Object.Text);
+            Mock.Get(file.Object.Project).Verify(p => p.NotifyRename("Unit1.pas", "Unit1", "Area", "Size", "SY_METHOD", "method", "TShape", "", ""));
+        }
+
         [Fact]
         public void MethodStatementsReachTheModel()
         {
