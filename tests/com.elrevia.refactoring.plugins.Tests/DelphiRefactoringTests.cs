@@ -443,6 +443,26 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Pull Up of a method that uses a field of its class: the field would stay behind, and the
+		/// worker warns of it when the dialog's OK asks.
+		/// </summary>
+		[Fact]
+		public void PullUpWarnsOfAFieldItsMethodUsesThatStays()
+		{
+			string unit = Unit1.Replace("    procedure Grow;\r\n", "    FSize: Integer;\r\n    procedure Grow;\r\n")
+				.Replace("procedure TCircle.Grow;\r\nbegin\r\n", "procedure TCircle.Grow;\r\nbegin\r\n  FSize := 1;\r\n");
+			SciProject project = open(unit);
+			Problem[] problems = null;
+			dialogs.Display = w => { problems = w.Problems.Cast<Problem>().ToArray(); return false; };
+
+			run(new com.elrevia.refactoring.plugins.movemem.PullUp(), member(project, "TCircle", "Grow"));
+
+			Assert.Equal(Problem.Severity.WARNING, problems.Single().getSeverity());
+			Assert.Equal("UpDown.dependency.brief FSize Unit1.TCircle", problems.Single().Brief);
+			Assert.Equal(unit, file.Object.Text);
+		}
+
+		/// <summary>
 		/// Introduce Variable on a selected expression: a local variable of the expression's type
 		/// (a type of the unit) takes its value and the expression's place.
 		/// </summary>
@@ -581,6 +601,8 @@ namespace com.elrevia.refactoring.plugins.Tests
 		{
 			internal RefactoringParameters Parameters;
 			internal Action<RefactoringParameters> Confirm;
+			/// <summary>The dialog's answer, given its worker (as its OK button reads the worker's problems).</summary>
+			internal Func<RefactoringWorker, bool> Display;
 
 			public override IRefactoring[] getRefactoringList()
 			{
@@ -593,7 +615,9 @@ namespace com.elrevia.refactoring.plugins.Tests
 				if (Confirm != null)
 					Confirm(parameters);
 				var dialog = new Mock<RefactoringDialog>();
-				dialog.Setup(d => d.display()).Returns(true);
+				RefactoringWorker worker = null;
+				dialog.SetupSet(d => d.Worker = It.IsAny<RefactoringWorker>()).Callback((RefactoringWorker w) => worker = w);
+				dialog.Setup(d => d.display()).Returns(() => Display == null || Display(worker));
 				return dialog.Object;
 			}
 		}

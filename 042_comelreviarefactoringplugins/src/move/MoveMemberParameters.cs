@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Elrevia.SCI;
 using com.elrevia.refactoring.plugins.movemem;
 
@@ -49,21 +48,6 @@ namespace com.elrevia.refactoring.plugins.move
 		{
 			SciMember member = info.getMember(source);
 			return member == null ? info.Signature : member.Name + " (" + info.Signature + ")";
-		}
-
-		/// <summary>
-		/// True when a selected member needs the member of this signature.
-		/// </summary>
-		public virtual bool shouldBeSelected(string signature)
-		{
-			for (int i = 0; i < MembersCount; i++)
-			{
-				MSInfo info = getMemberInfo(i);
-				List<string> needed;
-				if (info.Selected && dependencies.TryGetValue(info.Signature, out needed) && needed.Contains(signature))
-					return true;
-			}
-			return false;
 		}
 	}
 }

@@ -54,6 +54,21 @@ namespace com.elrevia.refactoring.plugins.movemem
 			infos = sorted;
 		}
 
+		/// <summary>
+		/// True when a selected member needs the member of this signature.
+		/// </summary>
+		public virtual bool shouldBeSelected(string signature)
+		{
+			for (int i = 0; i < MembersCount; i++)
+			{
+				MSInfo info = getMemberInfo(i);
+				List<string> needed;
+				if (info.Selected && dependencies.TryGetValue(info.Signature, out needed) && needed.Contains(signature))
+					return true;
+			}
+			return false;
+		}
+
 		public virtual bool hasSelectedMembers()
 		{
 			return infos.Exists(info => info.Selected);

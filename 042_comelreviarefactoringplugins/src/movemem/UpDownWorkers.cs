@@ -6,7 +6,8 @@ namespace com.elrevia.refactoring.plugins.movemem
 {
 	/// <summary>
 	/// Moves the selected members of a class to other classes of its hierarchy; a member the
-	/// destination already has is a fatal problem.
+	/// destination already has is a fatal problem; a member of the class left behind that goes with
+	/// a moved one (addDependents: one it uses for Pull Up, one using it for Push Down) a warning.
 	/// </summary>
 	internal abstract class UpDownWorker : MoveMemWorkerBase
 	{
@@ -21,12 +22,29 @@ namespace com.elrevia.refactoring.plugins.movemem
 		/// </summary>
 		protected abstract SciClass[] Destinations { get; }
 
+		/// <summary>
+		/// Which members of the class go with which, before the dialog shows them.
+		/// </summary>
+		public override void init()
+		{
+			addDependents(UpDownParameters.Source, UpDownParameters is PullUpParameters);
+		}
+
 		public override ProblemList Problems
 		{
 			get
 			{
 				ProblemList problems = base.Problems;
 				UpDownParameters par = UpDownParameters;
+				for (int i = 0; i < par.MembersCount; i++)
+				{
+					MSInfo info = par.getMemberInfo(i);
+					if (!info.Selected && par.shouldBeSelected(info.Signature))
+					{
+						string clsName = par.Source.QualifiedName;
+						problems.add(new Problem(Problem.Severity.WARNING, I18n.getInstance().loadString("UpDown.dependency.brief", info.Signature, clsName), I18n.getInstance().loadString("UpDown.dependency.full", info.Signature, clsName)));
+					}
+				}
 				foreach (SciClass destination in Destinations)
 				{
 					for (int i = 0; i < par.MembersCount; i++)
