@@ -463,6 +463,27 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Search for usages of a constructor finds the "inherited Create" of its subclass's
+		/// constructor, which names it.
+		/// </summary>
+		[Fact]
+		public void SearchForUsagesOfAConstructorFindsTheInheritedCall()
+		{
+			SciProject project = open(Unit1.Replace("    procedure Draw;\r\n", "    constructor Create;\r\n    procedure Draw;\r\n")
+				.Replace("    procedure Grow;\r\n", "    constructor Create;\r\n    procedure Grow;\r\n")
+				.Replace("procedure TCircle.Grow;", "constructor TShape.Create;\r\nbegin\r\nend;\r\n\r\nconstructor TCircle.Create;\r\nbegin\r\n  inherited Create;\r\nend;\r\n\r\nprocedure TCircle.Grow;"));
+			var parameters = new com.elrevia.refactoring.service.sfu.SfuParameters();
+			SciElement create = member(project, "TShape", "Create");
+			parameters.addElement(create, ((SciObject)create).ContainingFile, project, SciModelAccess.Model);
+			parameters.setOptionUsages(true);
+			com.elrevia.refactoring.plugins.sfu.SfuEngineImpl.init();
+
+			var results = com.elrevia.refactoring.service.sfu.SfuEngine.getInstance().search(parameters, UiUtils.DummyProgressIndicator);
+
+			Assert.Single(results.ReferenceSearchResults.Cast<object>());
+		}
+
+		/// <summary>
 		/// Introduce Variable on a selected expression: a local variable of the expression's type
 		/// (a type of the unit) takes its value and the expression's place.
 		/// </summary>

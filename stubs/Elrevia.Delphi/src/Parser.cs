@@ -2200,8 +2200,8 @@ namespace Elrevia.Delphi.Parser.Internals
 	/// types, routines and variables belong to it; a class's fields, methods and properties belong
 	/// to the class; a name in a routine body gets the symbol of the local, parameter, member or
 	/// unit declaration it names (looked up in that order), then of the interface of the units its
-	/// uses clauses name (the last named first) and of the System unit; a name declared elsewhere
-	/// one of its own.
+	/// uses clauses name (the last named first) and of the System unit (the name after "inherited":
+	/// of the ancestor's members); a name declared elsewhere one of its own.
 	/// </summary>
 	[System.Serializable]
 	class Binder
@@ -2466,7 +2466,7 @@ namespace Elrevia.Delphi.Parser.Internals
 					continue;
 				// the declaration's symbol stands for its implementation
 				MethodNode decl = m.forwardnode as MethodNode ?? m;
-				Hashtable members = null;
+				Hashtable members = null, inherited = null;
 				Symbol routine;
 				if (m.name.kind == Node.Kind.Dot)
 				{
@@ -2478,6 +2478,8 @@ namespace Elrevia.Delphi.Parser.Internals
 					Node last = ((BinaryOp)m.name).right;
 					last.symbol = routine;
 					members = MembersWithAncestors(owner);
+					Binder declaring = Declaring(owner);
+					inherited = MembersWithAncestors(declaring == null ? null : declaring.ancestors[owner] as string);
 				}
 				else
 					routine = RoutineSymbol(m, unitSymbol, null);
@@ -2509,7 +2511,7 @@ namespace Elrevia.Delphi.Parser.Internals
 								if (n is VariableNode || n is ConstNode)
 									foreach (Unresolved u in Parser.NamesOf(((NamedNode)n).name))
 										Declare(locals, u, routine, null);
-				BindBody(m.body.statements, locals, members);
+				BindBody(m.body.statements, locals, members, inherited);
 			}
 		}
 
@@ -2536,7 +2538,8 @@ namespace Elrevia.Delphi.Parser.Internals
 			return type == null ? null : MembersWithAncestors(type);
 		}
 
-		internal void BindBody(Node body, Hashtable locals, Hashtable members)
+		/// <param name="inherited">the members of the class's ancestor, where "inherited Name" looks Name up</param>
+		internal void BindBody(Node body, Hashtable locals, Hashtable members, Hashtable inherited = null)
 		{
 			if (body == null)
 				return;
@@ -2554,6 +2557,13 @@ namespace Elrevia.Delphi.Parser.Internals
 					return;
 				}
 				BinaryOp op = n as BinaryOp;
+				if (op != null && n.kind == Node.Kind.Inherited && inherited != null)
+				{
+					// "inherited Create(X)" calls the ancestor's Create, not the class's own
+					Unresolved called = (op.left != null && op.left.kind == Node.Kind.CastOrCall ? ((BinaryOp)op.left).left : op.left) as Unresolved;
+					if (called != null && called.symbol == null)
+						called.symbol = inherited[called.name] as Symbol ?? new Symbol(SymKind.identifier_, called.name, SymFlags.None);
+				}
 				if (op != null && n.kind != Node.Kind.Dot)
 				{
 					// an operator's own visit passes over the operators nested in it
