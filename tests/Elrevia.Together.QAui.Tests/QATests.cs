@@ -159,6 +159,14 @@ namespace Elrevia.Together.QAui.Tests
 		}
 
 		[Fact]
+		public void FieldAfterTheMethodsIsReportedWithItsNameInTheText()
+		{
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  end;\r\n\r\nimpl", "  private\r\n    FLate: Integer;\r\n  end;\r\n\r\nimpl"));
+			// The text is written from the declaration the rule passes, not the rule's summary.
+			Assert.Equal("field FLate breaks the declaration order: fields, constructors, methods, each by access|FLate", Assert.Single(AuditRows(project, "ODCM", 1, 3)));
+		}
+
+		[Fact]
 		public void ClassInterfaceWeightCountsThePublicMembersOfADelphiClass()
 		{
 			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FCount: Integer;\r\n  public\r\n    procedure Clear;\r\n"));
@@ -378,6 +386,9 @@ namespace Elrevia.Together.QAui.Tests
 			{
 				graph.Size = image.Size;
 				graph.update(g);
+				// Each bar is named under the axis (at 180), its label turned to run downwards from the bar's left edge.
+				Func<int, bool> named = x0 => Enumerable.Range(x0, 20).Any(x => Enumerable.Range(182, 78).Any(y => image.GetPixel(x, y).GetBrightness() < 0.5f));
+				Assert.True(named(42) && named(162));
 			}
 			chart.Close(false);
 			Directory.Delete(Path.GetDirectoryName(file), true);

@@ -92,7 +92,6 @@ namespace Elrevia.Together.QAui.Chart.ui
 			g.DrawString("0", font, Brushes.Black, 2, bottom - font.Height / 2);
 
 			float step = points == 0 ? BAR_STEP : Math.Max(4f, (float)(Width - MARGIN * 3 / 2) / points);
-			using (StringFormat vertical = new StringFormat(StringFormatFlags.DirectionVertical))
 			{
 				for (int i = 0; i < points; i++)
 				{
@@ -109,7 +108,12 @@ namespace Elrevia.Together.QAui.Chart.ui
 						brush = Brushes.Red;
 					}
 					g.FillRectangle(brush, x, bottom - barHeight, Math.Max(1f, step - 4), barHeight);
-					g.DrawString(myModel.getPointLabel(i), font, Brushes.Black, x, bottom + 2, vertical);
+					// The label runs downwards below its bar, turned a quarter to the right.
+					System.Drawing.Drawing2D.GraphicsState state = g.Save();
+					g.TranslateTransform(x + font.Height, bottom + 2);
+					g.RotateTransform(90);
+					g.DrawString(myModel.getPointLabel(i), font, Brushes.Black, 0, 0);
+					g.Restore(state);
 				}
 			}
 			drawLimit(g, low, max, top, plotHeight, Color.Blue);
