@@ -92,29 +92,27 @@ namespace Elrevia.Together.QAui.Chart.ui
 			g.DrawString("0", font, Brushes.Black, 2, bottom - font.Height / 2);
 
 			float step = points == 0 ? BAR_STEP : Math.Max(4f, (float)(Width - MARGIN * 3 / 2) / points);
+			for (int i = 0; i < points; i++)
 			{
-				for (int i = 0; i < points; i++)
+				double value = myModel.getValue(i);
+				int barHeight = (int)(plotHeight * value / max);
+				float x = MARGIN + i * step + 2;
+				Brush brush = Brushes.SteelBlue;
+				if (value < low)
 				{
-					double value = myModel.getValue(i);
-					int barHeight = (int)(plotHeight * value / max);
-					float x = MARGIN + i * step + 2;
-					Brush brush = Brushes.SteelBlue;
-					if (value < low)
-					{
-						brush = Brushes.Blue;
-					}
-					if (up > 0 && value > up)
-					{
-						brush = Brushes.Red;
-					}
-					g.FillRectangle(brush, x, bottom - barHeight, Math.Max(1f, step - 4), barHeight);
-					// The label runs downwards below its bar, turned a quarter to the right.
-					System.Drawing.Drawing2D.GraphicsState state = g.Save();
-					g.TranslateTransform(x + font.Height, bottom + 2);
-					g.RotateTransform(90);
-					g.DrawString(myModel.getPointLabel(i), font, Brushes.Black, 0, 0);
-					g.Restore(state);
+					brush = Brushes.Blue;
 				}
+				if (up > 0 && value > up)
+				{
+					brush = Brushes.Red;
+				}
+				g.FillRectangle(brush, x, bottom - barHeight, Math.Max(1f, step - 4), barHeight);
+				// The label runs downwards below its bar, turned a quarter to the right.
+				System.Drawing.Drawing2D.GraphicsState state = g.Save();
+				g.TranslateTransform(x + font.Height, bottom + 2);
+				g.RotateTransform(90);
+				g.DrawString(myModel.getPointLabel(i), font, Brushes.Black, 0, 0);
+				g.Restore(state);
 			}
 			drawLimit(g, low, max, top, plotHeight, Color.Blue);
 			if (up > 0)
