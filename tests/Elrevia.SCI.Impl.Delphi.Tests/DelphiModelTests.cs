@@ -251,6 +251,21 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void ATagOfTheClassesDocCommentIsReadAndDeletedFromTheUnit()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1.Replace("  TShape = class", "  /// <url>http://example.com</url>\r\n  TShape = class"));
+            SciTag link = Class(project, "Unit1.TShape").TagList.GetTag("url");
+
+            Assert.Equal("http://example.com", link.Value);
+            link.Delete();
+
+            Assert.DoesNotContain("<url>", file.Object.Text);
+            Assert.Contains("  TShape = class", file.Object.Text);
+        }
+
+        [Fact]
         public void ClassDeletedTakesItsAndItsNestedTypesMethodImplementations()
         {
             new Services();

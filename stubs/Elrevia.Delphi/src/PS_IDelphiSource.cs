@@ -8,7 +8,8 @@ namespace Elrevia.Delphi
 		Squiggly,
 		ParenStar,
 		None,
-		TRaditional = Squiggly
+		/// <summary>031's doc comment (DelphiHelper.GetComentPos): the `///` lines it writes and reads back.</summary>
+		TRaditional = DocComment
 	}
 	#endregion
 
