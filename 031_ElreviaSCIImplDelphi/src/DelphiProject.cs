@@ -163,6 +163,30 @@ namespace Elrevia.SCI.Impl.Delphi
 			DCU_PROJECT.LoadUnits(this);
 		}
 
+		protected override SourceNamespace CreateRootNamespace()
+		{
+			return platformProject.DefaultNamespace.Length == 0 ? new RootNamespace(this) : base.CreateRootNamespace();
+		}
+
+		/// <summary>
+		/// A Delphi type stands in a unit (031 names a new file after its namespace and writes the unit
+		/// header of that name), and the project's root namespace has no name: 036 would write a type
+		/// pasted there into a file of no name with no unit header. It goes into a new namespace of the
+		/// root instead, which becomes a unit of its own as a package made on the diagram does.
+		/// </summary>
+		private class RootNamespace : SourceRootNamespace
+		{
+			internal RootNamespace(SourceProject project) : base(String.Empty, null, project) { }
+
+			protected override SciObject Paste(SciObject obj, SciObject anchor, bool before)
+			{
+				if (obj is SourceNamespace || obj is SourceNamespaceCopy)
+					return base.Paste(obj, anchor, before);
+				SciNamespace unit = ((SciProject)project).GetFactory().NewNamesapce();
+				return ((SciContainer)base.Paste(unit, null, false)).Paste(obj, anchor, before);
+			}
+		}
+
 		protected override void OnDeleteSpecific()
 		{
 			using (Stream s = platformProject.GetWriteStream())

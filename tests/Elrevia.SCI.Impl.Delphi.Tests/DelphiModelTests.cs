@@ -266,6 +266,30 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void ClassPastedIntoTheProjectsRootIsWrittenIntoANewUnit()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            var unit = new Mock<PlatformFile>();
+            unit.SetupProperty(f => f.Text, "");
+            unit.Setup(f => f.FullName).Returns("Namespace1.pas");
+            unit.Setup(f => f.Name).Returns("Namespace1.pas");
+            unit.Setup(f => f.IsSource).Returns(true);
+            unit.Setup(f => f.Project).Returns(file.Object.Project);
+            Mock<PlatformProject> pp = Mock.Get(file.Object.Project);
+            pp.Setup(p => p.Folder).Returns(System.IO.Path.GetTempPath());
+            pp.Setup(p => p.CreateFile(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Namespace1"))).Returns(unit.Object);
+            ((DelphiProject)project).EnsureProjectLoaded();
+
+            SciClass pasted = (SciClass)((SciContainer)project.RootNamespace).Paste(project.GetFactory().NewClass(SciElementKind.Class), null, false);
+
+            Assert.Equal("Namespace1.Class1", pasted.QualifiedName);
+            Assert.StartsWith("unit Namespace1;", unit.Object.Text);
+            Assert.InRange(unit.Object.Text.IndexOf("Class1 = class"), unit.Object.Text.IndexOf("interface"), unit.Object.Text.IndexOf("implementation"));
+        }
+
+        [Fact]
         public void ClassDeletedTakesItsAndItsNestedTypesMethodImplementations()
         {
             new Services();
