@@ -298,7 +298,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		{
 			// Short name taken before renaming, used both for the notice and to roll back.
 			string oldName = NewNodeHelper.GetLastId(((SciElement)this).QualifiedName);
-            SetNameAndHeadings(newName);
+            base.SetName(newName);
            
 
             SourceClass c = this;
@@ -329,35 +329,11 @@ namespace Elrevia.SCI.Impl.Delphi
             {
                 // A refusal or exception restores the old name; an exception is thrown again after
                 // the restore.
-                SetNameAndHeadings(oldName);
+                base.SetName(oldName);
                 if (fatal != null)
                     throw fatal;
                 return;
             }
-		}
-
-		/// <summary>
-		/// The headings of the class's method implementations (TFoo.Run) name the class too: they
-		/// take the new name with it, as a method's heading takes the method's.
-		/// </summary>
-		private void SetNameAndHeadings(string newName)
-		{
-			if (classParts.Count == 0)
-			{
-				base.SetName(newName);
-				return;
-			}
-			SourceFile sourceFile = (SourceFile)((SciObject)classParts[0]).ContainingFile;
-			using (IFileUpdater fu = sourceFile.GetUpdater())
-			{
-				var headings = new List<KeyValuePair<DelphiMethod, Elrevia.Delphi.MethodNode>>();
-				foreach (SciMember member in ((SciClass)this).Members)
-					if (member is DelphiMethod && ((DelphiMethod)member).GetDefinitionNode() != null)
-						headings.Add(new KeyValuePair<DelphiMethod, Elrevia.Delphi.MethodNode>((DelphiMethod)member, ((DelphiMethod)member).GetDefinitionNode()));
-				base.SetName(newName);
-				foreach (var heading in headings)
-					sourceFile.project.Helper.Write.SetName(NewParserHelper.Convert(heading.Value), heading.Key.WithTemplate(heading.Key.ImplementationName), fu);
-			}
 		}
 
 		protected override String GetTemplateParametersText()

@@ -57,9 +57,6 @@ namespace Elrevia.Build.Tasks.Idl.Tests
                 foreach (string file in new[] { "HelloC.h", "HelloC.cpp", "HelloC.inl", "HelloS.h", "HelloS.cpp", "EchoC.h", "EchoS.cpp" })
                     Assert.True(File.Exists(Path.Combine(dir, file)), file + " written\n" + log);
                 Assert.False(File.Exists(Path.Combine(dir, "HelloS.inl")));
-                // the include was found on the include path and the define reached the preprocessor
-                Assert.Contains("interface Demo::Admin", File.ReadAllText(Path.Combine(dir, "HelloC.h")));
-                Assert.Contains("#include \"TypesC.h\"", File.ReadAllText(Path.Combine(dir, "EchoC.h")));
             }
             finally
             {

@@ -17,6 +17,12 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 	/// Print: the preview dialog lays the current diagram out on pages and prints them to the
 	/// default printer, here the PDF queue (CUPS with cups-pdf, which writes each job into ~/PDF).
 	/// </summary>
+	// The drawing surface's own paint, on a drawing with no shapes.
+	class PageDrawing : Elrevia.Together.DrawingSurface.Drawing.Drawing
+	{
+		public override IShapeCollection ShapeContainer { get { return null; } }
+	}
+
 	public class PrintTests
 	{
 		private readonly TestServices myServices = TestServices.Reset();
@@ -76,12 +82,13 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 		[Fact]
 		public void EveryPrintedPageStartsWithoutTheOriginThePreviousPageDrewAt()
 		{
-			// a diagram pages wide whose paint moves the origin, as the drawing does (Mono prints every page on one Graphics)
+			// a diagram pages wide painted by the drawing surface, which adds each page's origin and zoom to the
+			// Graphics (Mono prints every page on one Graphics)
 			Mock<IDiagramDrawing> wide = PrepareDiagram().Drawing;
 			wide.Setup(d => d.getBounds()).Returns(new Rectangle(0, 0, 2000, 80));
 			int pages = 0, moved = 0;
 			wide.Setup(d => d.paint(It.IsAny<Graphics>(), It.IsAny<Control>(), It.IsAny<PaintOptions>(), null))
-				.Callback<Graphics, Control, PaintOptions, ILayerUpdater>((g, c, o, l) => { pages++; if (!g.Transform.IsIdentity) moved++; g.TranslateTransform(100, 100); });
+				.Callback<Graphics, Control, PaintOptions, ILayerUpdater>((g, c, o, l) => { pages++; if (!g.Transform.IsIdentity) moved++; new PageDrawing().paint(g, c, o, l); });
 
 			using (TgPrintPreviewDialog dialog = new TgPrintPreviewDialog())
 			{

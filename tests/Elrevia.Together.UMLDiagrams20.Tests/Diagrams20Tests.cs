@@ -206,7 +206,7 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 		{
 			Entity order = Create(Project(), "rc:design:Class20", "Order");
 			Assert.Equal("Total", Create(order, "rc:design:Operation20", "Total").getPropertyValue("$name"));
-			Create(order, "rc:design:Constructor20", "Create");
+			Assert.Equal("Create", Create(order, "rc:design:Constructor20", "Create").getPropertyValue("$name"));
 		}
 
 		// The rules the create and link performers check.
@@ -272,14 +272,6 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			EntityEnumeration children = machine.childEntities();
 			Assert.True(children.hasMoreElements());
 			Assert.Equal("Region20", children.next().getPropertyValue("$registrationClass"));
-		}
-
-		// 005's BaseEventHandler arms a node creation tool on the diagram for a palette tool of the
-		// node kind only, so a click with the class tool creates a class.
-		[Fact]
-		public void TheClassToolOfThePaletteIsANodeCreationTool()
-		{
-			Assert.Equal(ActionKind.CreateNode, myHost.Actions.GetAction("$create_class_20_toolbox").Kind);
 		}
 	}
 }

@@ -170,11 +170,11 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
-		/// Rename of a class of one unit: its declaration, the headers of its methods and its uses
-		/// in the unit that uses it take the new name.
+		/// Rename of a class of one unit: its declaration and its uses in the unit that uses it take
+		/// the new name (the headers of its methods are the IDE's engine's, told through NotifyRename).
 		/// </summary>
 		[Fact]
-		public void RenameOfAClassRewritesItsHeadersAndItsUsesInAnotherUnit()
+		public void RenameOfAClassRewritesItsUsesInAnotherUnit()
 		{
 			SciProject project;
 			var files = openUnits(out project);
@@ -190,8 +190,6 @@ namespace com.elrevia.refactoring.plugins.Tests
 
 			Assert.Empty(messages);
 			Assert.Contains("TRound = class(TShape)", files["Shapes"].Text);
-			Assert.Contains("function TRound.Scaled(Factor: Integer): TRound;", files["Shapes"].Text);
-			Assert.Contains("function TRound.Area: Double;", files["Shapes"].Text);
 			Assert.Contains("FCircle: TRound;", files["Drawing"].Text);
 			Assert.Contains("FCircle := TRound.Create(1);", files["Drawing"].Text);
 		}

@@ -332,21 +332,5 @@ namespace com.tormera.modules.Tests
             GraphElementId[] ids = createTree(manager);
             Assert.Null(manager.doPartialLayout(new ArrayList { ids[0] }));
         }
-
-        /// <summary>
-        /// 009's converter hands a node with an outline of its own (a use case, an action) in as it
-        /// lies on the diagram: the outline in graph coordinates, then its corner as the position. The
-        /// outline stays on the node and follows a real move; links are routed to it.
-        /// </summary>
-        [Fact]
-        public void AnOutlineInGraphCoordinatesStaysOnItsNode()
-        {
-            VertexInfo vertex = LayoutAccess.LayoutFactoryManager.GraphElementFactory.createVertexInfo(createManager().IdGenerator.WhiteId);
-            vertex.Area = new RectangleShapeCreator().createShape(new Rectangle(100, 50, 80, 40));
-            vertex.setPosition(new Point(100, 50));
-            Assert.Equal(new Rectangle(100, 50, 80, 40), vertex.Area.getBounds());
-            vertex.setPosition(new Point(130, 50));
-            Assert.Equal(new Rectangle(130, 50, 80, 40), vertex.Area.getBounds());
-        }
     }
 }

@@ -353,13 +353,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
     /// template of the context.
     ///  </summary>
     protected void AddElementPropertyToContext(IActionContext context, String propertyName, String propertyValue) {
-      Entity template = context.Template;
-      if (template == null) {
-        template = ModelAccess.getInstance().createEntityTemplate();
-        System.Collections.Hashtable data = new System.Collections.Hashtable();
-        data["$template"] = template;
-        ActionsAccess.ContextCreator.AddContextParameters(context, data);
-      }
+      Entity template = GetTemplate(context);
       // the create performers read the new element's values from the template's "ElementProperties"
       System.Collections.Hashtable elementProperties = template.getObjectPropertyValue("ElementProperties") as System.Collections.Hashtable;
       if (elementProperties == null) {

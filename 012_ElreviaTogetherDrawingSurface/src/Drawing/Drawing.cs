@@ -96,6 +96,8 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 
 		public virtual void paint(Graphics g, Control control, PaintOptions paintOptions, ILayerUpdater layerUpdater)
 		{
+			// The origin and zoom are added to the caller's Graphics: its state is put back after the paint.
+			GraphicsState state = g.Save();
 			IDrawingGraphics dg = getDrawingGraphics(g, control, paintOptions);
 			if (ShowGrid)
 			{
@@ -124,6 +126,7 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 			{
 				paintPageBorders(dg);
 			}
+			g.Restore(state);
 		}
 
 		/// <summary>

@@ -685,11 +685,9 @@ namespace Elrevia.Together.Diagram.Layout {
 
         private void createVertexInfoFrom(IDNode node, VertexInfo vertex, bool setDefaultPositionPrescription) {
             ILayoutItem item = node.LayoutItem;
-            Rectangle rect = item.getBounds();
-            // The area is taken where the node is, so it is set after the position: setting the
-            // position moves an area already there.
-            vertex.setPosition(rect.Location);
             vertex.Area = item.isRectangular() ? null : new ShapeImpl(item.clone());
+            Rectangle rect = item.getBounds();
+            vertex.setPosition(rect.Location);
             vertex.Width = rect.Width;
             vertex.Height = rect.Height;
             ConstraintSet currentConstraints = vertex.Constraints;

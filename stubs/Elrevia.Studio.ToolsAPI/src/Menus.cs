@@ -94,7 +94,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             Add("FileMenu", null, "FileSaveAllItem", "Save A&ll");
             Add("FileMenu", null, "FileCloseAllItem", "C&lose All");
             Add("FileMenu", null, "FileImportMDLItem", "Import Rational Rose (MDL) Model...");
-            Add("FileMenu", null, "FileImportMDXItem", "Import XDE (MDX) Model...");
+            Add("FileMenu", null, "FileImportMDXItem", "Import MDX Model...");
             Add("EditMenu", "&Edit", "EditUndoItem", "&Undo");
             Add("EditMenu", null, "EditRedoItem", "&Redo");
             Add("EditMenu", null, "EditFormatSourceItem", "&Format Source");

@@ -1,8 +1,8 @@
 // Stands in for the MDL import converter that 017's MDLImporter runs as <install>/plugins/mdlimport/mdlimport.exe.
 // It reads a Rose model (.mdl petal file, and the controlled units (.cat) it names through $ALIAS paths): the
 // classes with their attributes, operations and superclasses, and the associations between them; and writes them
-// as one Delphi unit into <-d>/<-model>/, the folder the importer then adds to the project. An XDE model (.mdx, the
-// MDX wizard's run) is read by XdeModel into the same classes and associations and written the same way.
+// as one Delphi unit into <-d>/<-model>/, the folder the importer then adds to the project. An MDX model (.mdx, the
+// MDX wizard's run) is read by MdxModel into the same classes and associations and written the same way.
 // Options: -d folder, -model folder name, -project name, -modelfile file, -logfile file, -A"ALIAS=path".
 // -p, -scale, -bounds and -log:* are accepted and have no effect: no diagrams are written.
 // An alias the model needs and no -A gives is written to aliases.tmp in the working folder and the run ends,
@@ -206,7 +206,7 @@ namespace MDLImport
         readonly Dictionary<string, string> aliases;
         readonly string folder;
 
-        // for a reader of another model format that fills Classes and Associations itself (XdeModel)
+        // for a reader of another model format that fills Classes and Associations itself (MdxModel)
         protected RoseModel()
         {
         }
@@ -443,16 +443,16 @@ namespace MDLImport
             }
             if (!options.TryGetValue("-model", out modelFolder))
                 modelFolder = "ModelSupport";
-            bool xde = string.Equals(Path.GetExtension(modelFile), ".mdx", StringComparison.OrdinalIgnoreCase);
-            if (!xde && !string.Equals(Path.GetExtension(modelFile), ".mdl", StringComparison.OrdinalIgnoreCase))
+            bool mdx = string.Equals(Path.GetExtension(modelFile), ".mdx", StringComparison.OrdinalIgnoreCase);
+            if (!mdx && !string.Equals(Path.GetExtension(modelFile), ".mdl", StringComparison.OrdinalIgnoreCase))
             {
-                log.AppendLine("Error: " + modelFile + ": only Rose .mdl and XDE .mdx models are read");
+                log.AppendLine("Error: " + modelFile + ": only Rose .mdl and .mdx models are read");
                 return 1;
             }
             RoseModel model;
             try
             {
-                model = xde ? new XdeModel(modelFile) : new RoseModel(modelFile, aliases);
+                model = mdx ? new MdxModel(modelFile) : new RoseModel(modelFile, aliases);
             }
             catch (Exception e)
             {

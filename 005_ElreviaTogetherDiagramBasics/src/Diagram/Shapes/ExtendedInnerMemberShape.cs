@@ -537,14 +537,16 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
         {
             // If the diagram has any value for this option, the hyperlink styling is left as it
             // is, neither set nor cancelled.
-            if (this.Diagram.getOption("NoHyperlinksToShow") != null)
+            string link = this.Diagram.getOption("NoHyperlinksToShow")?.ToString();
+
+            if (link != null)
             {
                 return;
             }
 
             // Only a URL with non-whitespace characters marks the hyperlink. Whitespace alone
             // cancels the state.
-            string link = ElementEntity.getPropertyValue("@url");
+            link = ElementEntity.getPropertyValue("@url");
 
             if (link != null && link.Trim().Length > 0)
             {

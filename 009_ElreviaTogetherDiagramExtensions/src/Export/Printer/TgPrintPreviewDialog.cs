@@ -288,11 +288,7 @@ namespace Elrevia.Together.DiagramExtensions.Export.Printer
                         // The preview paints the whole page and ignores the visible clip.
                         dpo.UseVisibleClip = false;
                     }
-                    // The drawing adds its origin and zoom to the Graphics, which Mono hands to every page: the
-                    // page's state is kept and put back, so the next page starts clean.
-                    System.Drawing.Drawing2D.GraphicsState pageState = e.Graphics.Save();
                     pg.Diagram.paint(e.Graphics, this, dpo, null);
-                    e.Graphics.Restore(pageState);
                 }
             }
             else

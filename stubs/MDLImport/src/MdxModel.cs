@@ -1,11 +1,11 @@
-// Stands in for the XDE side of the model import converter that 017's MDXImportWizard runs (the same
-// <install>/plugins/mdlimport/mdlimport.exe, with -modelfile naming an .mdx file). It reads an XDE model, an XML file
+// Stands in for the MDX side of the model import converter that 017's MDXImportWizard runs (the same
+// <install>/plugins/mdlimport/mdlimport.exe, with -modelfile naming an .mdx file). It reads an MDX model, an XML file
 // whose elements are named by their UML metaclass (any prefix: "Class" or "UML:Class"): Package (walked into, its
 // classes join the one unit), Class and Interface (name, visibility, id), their Attribute (name, type, visibility),
-// Operation (name, visibility, returnType or a Parameter of kind "return"; its Parameter elements: name, type) and
-// Generalization (parent), and Association with two AssociationEnd elements (name, type or participant: the class,
-// isNavigable, multiplicity). Ids are given as id, xmi.id or guid; a type names a model element by its id, or is a
-// type name. The classes and associations are held as the Rose reader holds them, so the same Delphi unit is written.
+// Operation (name, visibility, returnType; its Parameter elements: name, type) and Generalization (parent), and
+// Association with two AssociationEnd elements (name, type: the class, isNavigable, multiplicity). A type names a
+// model element by its id, or is a type name. The classes and associations are held as the Rose reader holds them,
+// so the same Delphi unit is written.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,11 +13,11 @@ using System.Xml;
 
 namespace MDLImport
 {
-    public class XdeModel : RoseModel
+    public class MdxModel : RoseModel
     {
         readonly Dictionary<string, string> names = new Dictionary<string, string>();
 
-        public XdeModel(string file)
+        public MdxModel(string file)
         {
             XmlDocument xml = new XmlDocument();
             xml.Load(file);
@@ -34,18 +34,12 @@ namespace MDLImport
 
         static string Id(XmlElement e)
         {
-            foreach (string key in new string[] { "id", "xmi.id", "guid" })
-                if (e.GetAttribute(key).Length > 0)
-                    return e.GetAttribute(key);
-            return null;
+            return Value(e, "id");
         }
 
-        static string Value(XmlElement e, params string[] keys)
+        static string Value(XmlElement e, string key)
         {
-            foreach (string key in keys)
-                if (e.GetAttribute(key).Length > 0)
-                    return e.GetAttribute(key);
-            return null;
+            return e.GetAttribute(key).Length > 0 ? e.GetAttribute(key) : null;
         }
 
         // A type given by the id of a model element is that element's name.
@@ -87,13 +81,13 @@ namespace MDLImport
                         "type", TypeName(Value(a, "type")), "exportControl", Value(a, "visibility")))),
                     "operations", List(Children(e, "operation").Select(Operation)),
                     "superclasses", List(Children(e, "generalization").Select(g => Form("Inheritance_Relationship", "",
-                        "quidu", Value(g, "parent", "general", "supplier"), "supplier", TypeName(Value(g, "parent", "general", "supplier")))))));
+                        "quidu", Value(g, "parent"), "supplier", TypeName(Value(g, "parent")))))));
             }
             else if (kind == "association")
             {
                 Associations.Add(Form("Association", e.GetAttribute("name"),
                     "roles", List(Children(e, "associationend").Select(r => Form("Role", r.GetAttribute("name"),
-                        "quidu", Value(r, "type", "participant"), "supplier", TypeName(Value(r, "type", "participant")),
+                        "quidu", Value(r, "type"), "supplier", TypeName(Value(r, "type")),
                         "client_cardinality", Value(r, "multiplicity"),
                         "is_navigable", string.Equals(Value(r, "isNavigable"), "true", StringComparison.OrdinalIgnoreCase) ? "TRUE" : null)))));
                 return;
@@ -104,11 +98,9 @@ namespace MDLImport
 
         Node Operation(XmlElement o)
         {
-            List<XmlElement> parameters = Children(o, "parameter").ToList();
-            XmlElement result = parameters.FirstOrDefault(p => string.Equals(p.GetAttribute("kind"), "return", StringComparison.OrdinalIgnoreCase));
             return Form("Operation", o.GetAttribute("name"),
-                "parameters", List(parameters.Where(p => p != result).Select(p => Form("Parameter", p.GetAttribute("name"), "type", TypeName(Value(p, "type"))))),
-                "result", TypeName(result != null ? Value(result, "type") : Value(o, "returnType")),
+                "parameters", List(Children(o, "parameter").Select(p => Form("Parameter", p.GetAttribute("name"), "type", TypeName(Value(p, "type"))))),
+                "result", TypeName(Value(o, "returnType")),
                 "opExportControl", Value(o, "visibility"));
         }
     }
