@@ -33,6 +33,7 @@ namespace Elrevia.Together.XMIExchange.Tests
 	{
 		readonly Dictionary<Type, object> myServices = new Dictionary<Type, object>();
 		public readonly Mock<IIdeOutputPane> Pane = new Mock<IIdeOutputPane>();
+		public readonly Mock<Model> ModelMock = new Mock<Model>();
 		public static readonly ResourceManager Strings = new ResourceManager("Elrevia.Together.XMIExchange.Strings", typeof(XMIModule).Assembly);
 
 		public Services()
@@ -46,10 +47,9 @@ namespace Elrevia.Together.XMIExchange.Tests
 			myServices[typeof(IIdeProgressIndicator)] = progress.Object;
 			var transactions = new Mock<ModelTransactionHelper>();
 			transactions.Setup(t => t.ExecuteBatchProcess(It.IsAny<ModelBatchProcessor>(), It.IsAny<object[]>())).Returns((ModelBatchProcessor b, object[] d) => b.Process(d));
-			var model = new Mock<Model>();
-			model.Setup(m => m.getTransactionHelper()).Returns(transactions.Object);
+			ModelMock.Setup(m => m.getTransactionHelper()).Returns(transactions.Object);
 			var accessor = new Mock<IModelAccessor>();
-			accessor.Setup(a => a.Instance).Returns(model.Object);
+			accessor.Setup(a => a.Instance).Returns(ModelMock.Object);
 			myServices[typeof(IModelAccessor)] = accessor.Object;
 			myServices[typeof(IExtensionProviderManager)] = new Extensions();
 			myServices[typeof(INotificationDispatcher)] = new Elrevia.Together.Core.Notify.NotificationDispatcher();
@@ -163,6 +163,8 @@ namespace Elrevia.Together.XMIExchange.Tests
 		{
 			Renamer.releaseRenames();
 			InterchangeUtils.setImportData(null);
+			ElementsStorage.instance().clear();
+			Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper = null;
 			Directory.Delete(myFolder, true);
 		}
 
@@ -289,6 +291,69 @@ namespace Elrevia.Together.XMIExchange.Tests
 			XMIPackage second = ImportPackage(project, "Drawing");
 			Assert.Same(other.Object, second.getRwiElement());
 			Assert.Equal(new[] { "Geometry", "Drawing" }, project.Children.Where(c => !c.Deleted).Select(c => c.Name));
+		}
+
+		[Fact]
+		public void AnAssociationFromAnImportedFieldIsTheLinkItsClassListsOnceRefreshed()
+		{
+			var project = new Node("Project", "Shop", null);
+			Node basket = project.Add("Class", "TBasket");
+			Node item = project.Add("Class", "TItem");
+			Node first = basket.Add("Attribute", "FFirst");
+			Mock.Get(first.Object.getUniqueName()).Setup(u => u.getID()).Returns(16);
+			foreach (var imported in new[] { Tuple.Create("S.10", basket), Tuple.Create("S.13", item), Tuple.Create("S.24", first) })
+				ElementsStorage.instance().addRwi(imported.Item1, imported.Item2.Object);
+			// In a source project a class-typed field is an association link of its class; the class
+			// lists it when the model refreshes the class (the field was typed during the import).
+			var link = new Node("Association Link", "FFirst", null);
+			link.Mock.As<Link>().Setup(l => l.Source).Returns(first.Object);
+			myServices.ModelMock.Setup(m => m.updateEntity(basket.Object)).Callback(() => basket.Children.Add(link));
+			var association = new XMIAssociation();
+			association.setAttributeID("S.24");
+			foreach (string end in new[] { "S.10", "S.13" })
+			{
+				var associationEnd = new XMIAssociationEnd(association);
+				associationEnd.setAllowReference(true);
+				associationEnd.setReference(end);
+				association.setAssociationEnd(associationEnd);
+			}
+
+			Assert.Same(link.Object, association.createRwiElement());
+			// no second link, which in a Delphi class writes a second field
+			basket.Mock.Verify(c => c.createChildEntity(It.IsAny<string>(), It.IsAny<Entity>()), Times.Never());
+		}
+
+		[Fact]
+		public void AnImportedDelphiPropertyIsTheOnePastedIntoItsClassAndTakesItsVisibility()
+		{
+			var project = new Node("Project", "Shop", null);
+			project.Properties[XMIPropertySet.LANGUAGE] = "delphi";
+			var data = new XMIImportData();
+			data.setProject(project.Object);
+			InterchangeUtils.setImportData(data);
+			Node owner = project.Add("Class", "TItem");
+			owner.Properties[XMIPropertySet.LANGUAGE] = "delphi";
+			// the class's unit pastes the property with its accessors; the model node of the pasted member
+			var sciClass = new Mock<Elrevia.SCI.SciClass> { DefaultValue = DefaultValue.Mock };
+			var member = new Mock<Elrevia.SCI.SciMember>();
+			var helper = new Mock<Elrevia.SCI.SciDelphiHelper>();
+			Mock.Get(sciClass.Object.Project).Setup(p => p.GetLanguageHelper()).Returns(helper.Object);
+			helper.Setup(h => h.PasteNewMember(Elrevia.SCI.SciElementKind.SEK_PROPERTY, sciClass.Object, It.IsAny<Hashtable>())).Returns(member.Object);
+			Node pasted = new Node("Property", "Name", owner);
+			var sci = new Mock<Elrevia.Together.OpenAPI3.SCI.SciHelper>();
+			sci.Setup(h => h.FindSciElement(owner.Object)).Returns(sciClass.Object);
+			sci.Setup(h => h.FindModelNode(member.Object)).Returns(pasted.Object);
+			Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper = sci.Object;
+			var ownerElement = new XMIClass();
+			ownerElement.setRwiElement(owner.Object);
+			var property = new XMIAttribute();
+			property.setProperties(new Hashtable { { "xmi.id", "S.17" }, { "name", "Name" }, { "visibility", "public" },
+				{ "AttributeIsProperty", "true" }, { "getterReference", "FName" }, { "setterReference", "FName" } });
+
+			new AttributesCreatorSC().createElement(ownerElement, property);
+
+			Assert.Same(pasted.Object, property.getRwiElement());
+			Assert.Equal("public", pasted.Properties[XMIPropertySet.VISIBILTY]);
 		}
 	}
 }

@@ -90,9 +90,7 @@ namespace Elrevia.Together.XMIExchange.creators
                             properties["setterReference"] = seterRef;
                         }
 
-                        // This result is discarded, so iChild stays null and the "Error by
-                        // creating child" message is logged even when the property was created.
-                        createDelphiProperty(iParent, template);
+                        iChild = createDelphiProperty(iParent, template);
                     }
                     else
                     {

@@ -335,6 +335,12 @@ namespace Elrevia.Together.XMIExchange.elements
 				{
 					int attrID = attr.getUniqueName().getID();
 					OpenAPI3.Model.Elements.Entity foundAssoc = findAssociation(parent1, attrID);
+					if (foundAssoc == null)
+					{
+						// The link of a field typed during this import is listed once its class is refreshed.
+						ModelAccess.getInstance().updateEntity(parent1);
+						foundAssoc = findAssociation(parent1, attrID);
+					}
 					if (foundAssoc != null)
 					{
 						Diagnostic.print("Found association from " + clientValue +" to "+  supplierValue + ": new link will be not created.");

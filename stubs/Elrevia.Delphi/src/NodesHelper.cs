@@ -101,6 +101,12 @@ namespace Elrevia.Studio.Delphi
 		/// </summary>
 		public object ConvertExpressionNode(IDelphiNode node, IDelphiExpressionFactory factory, object data)
 		{
+			return ConvertExpressionNode(node, factory, data, false);
+		}
+
+		/// <summary>called: the node is the routine of a call already (a statement's, or one with arguments).</summary>
+		object ConvertExpressionNode(IDelphiNode node, IDelphiExpressionFactory factory, object data, bool called)
+		{
 			Node n = node as Node;
 			if (n == null)
 				return null;
@@ -110,9 +116,14 @@ namespace Elrevia.Studio.Delphi
 				Node e = st.expression;
 				// A statement is an assignment or a call: a routine named alone is called without arguments.
 				if (e != null && e.kind != Node.Kind.Assign && e.kind != Node.Kind.CastOrCall && e.kind != Node.Kind.Inherited)
-					return factory.CreateFunctionCallExpression(e, ConvertExpressionNode(e, factory, data), null, data);
+					return factory.CreateFunctionCallExpression(e, ConvertExpressionNode(e, factory, data, true), null, data);
 				return ConvertExpressionNode(e, factory, data);
 			}
+			// So is a routine named without parentheses inside an expression (if FStock.Available then); a
+			// member after a dot is called with its access, not apart from it.
+			Node named = n.kind == Node.Kind.Dot ? ((BinaryOp)n).right : n;
+			if (!called && (n.kind == Node.Kind.Dot || n is Unresolved && ((Unresolved)n).context == null) && GetSymbolKind(named.symbol) == DelphiSymbolKind.Procedure)
+				return factory.CreateFunctionCallExpression(n, ConvertExpressionNode(n, factory, data, true), null, data);
 			BinaryOp op = n as BinaryOp;
 			switch (n.kind)
 			{
@@ -134,9 +145,12 @@ namespace Elrevia.Studio.Delphi
 						return factory.createExpressionReferenceVar(n, name, data);
 					}
 				case Node.Kind.Dot:
+					// the member's context is its access
+					if (op.right is Unresolved)
+						((Unresolved)op.right).context = n;
 					return factory.CreateMemberAccessExpression(n, op.left, op.right, Node.NameOf(op.right), data);
 				case Node.Kind.CastOrCall:
-					return factory.CreateFunctionCallExpression(n, ConvertExpressionNode(op.left, factory, data), op.right, data);
+					return factory.CreateFunctionCallExpression(n, ConvertExpressionNode(op.left, factory, data, true), op.right, data);
 				case Node.Kind.Index:
 					return factory.CreateExpressionIndexer(n, op.left, op.right, false, data);
 				case Node.Kind.Paren:
