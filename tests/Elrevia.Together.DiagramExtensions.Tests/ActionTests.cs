@@ -1,6 +1,7 @@
 using System.Linq;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Moq;
 using Xunit;
@@ -48,6 +49,24 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 
 			Assert.True(action("$print").CanApply(context));
 			Assert.True(action("$save_as_image").CanApply(context));
+		}
+
+		[Fact]
+		public void PrintAndSaveAsImageApplyInTheAreaTheDiagramDocumentAsksIn()
+		{
+			// as 006's DiagramDocument asks for File > Save as Image and Print, here with a project as subject
+			Mock<Entity> project = new Mock<Entity>();
+			project.Setup(p => p.getPropertyValue("$registrationClass")).Returns("Project");
+			Mock<IElementEnumerator> subjects = new Mock<IElementEnumerator>();
+			subjects.SetupSequence(e => e.MoveNext()).Returns(true).Returns(false);
+			subjects.Setup(e => e.CurrentElement).Returns(project.Object);
+			Mock<IActionContext> context = new Mock<IActionContext>();
+			context.Setup(c => c.UseArea).Returns(ActionUseArea.SELECTION);
+			context.Setup(c => c.SubjectCount).Returns(1);
+			context.Setup(c => c.GetSubjects()).Returns(subjects.Object);
+
+			Assert.True(action("$save_as_image").IsApplicable(context.Object));
+			Assert.True(action("$print").IsApplicable(context.Object));
 		}
 
 		[Fact]

@@ -4,12 +4,15 @@ using System.Drawing;
 using System.Reflection;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Extensibility;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
 using Elrevia.Together.Tests;
+using Moq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -36,6 +39,30 @@ namespace Elrevia.Together.HyperLinks.Tests
 				Array.ConvertAll(actions.Actions, a => a.Id));
 			Assert.Equal(6, actions.ActionGroups.Length);
 			Assert.NotNull(HyperlinkManagerAccess.HyperlinkManager);
+		}
+
+		[Fact]
+		public void AShapesLinksAreOfferedOnItsContextMenu()
+		{
+			LoadModule();
+			IDynamicAction goTo = (IDynamicAction)Array.Find(((ActionExtensionProvider)myLoaded[1]).Actions, a => a.Id == "$hyperlinks.dynamic");
+			Mock<Property> url = new Mock<Property>();
+			url.Setup(p => p.getValue()).Returns("http://www.example.com");
+			Mock<PropertyEnumeration> urls = new Mock<PropertyEnumeration>();
+			urls.SetupSequence(e => e.hasMoreElements()).Returns(true).Returns(false);
+			urls.Setup(e => e.next()).Returns(url.Object);
+			Mock<Entity> shape = new Mock<Entity>();
+			shape.Setup(e => e.properties("@url")).Returns(urls.Object);
+			// the context 006's DiagramContextMenu makes for a shape's menu
+			Mock<IActionContext> menu = new Mock<IActionContext>();
+			menu.Setup(c => c.UseArea).Returns(ActionUseArea.None | ActionUseArea.PopupMenu);
+			menu.Setup(c => c.Subject).Returns(shape.Object);
+
+			IAction[] entries = goTo.Actions(menu.Object);
+
+			Assert.NotEmpty(entries);
+			foreach (IAction entry in entries)
+				Assert.NotEqual(0, entry.UseAreas & (int)menu.Object.UseArea);
 		}
 
 		[Fact]

@@ -95,6 +95,27 @@ namespace Elrevia.Together.UMLDiagrams1x.Tests
 			Assert.Equal("SupportsLinkViewmap", viewmap("rc:design:DependencyLink", "Deployment Diagram"));
 		}
 
+		[Fact]
+		public void AComponentDiagramsDependencyIsDashedWithAnArrowAndASupportsLinkIsASolidLine()
+		{
+			foreach (string stereotype in new string[] { null, "supports" })
+			{
+				Mock<Entity> link = new Mock<Entity>();
+				link.Setup(l => l.getPropertyValue("@stereotype")).Returns(stereotype);
+				Mock<Reference> reference = new Mock<Reference>();
+				reference.Setup(r => r.getEntity()).Returns(link.Object);
+				Mock<Elrevia.Together.Diagram.Basics.Diagram.IDiagramElement> parent = new Mock<Elrevia.Together.Diagram.Basics.Diagram.IDiagramElement> { DefaultValue = DefaultValue.Mock };
+				parent.Setup(p => p.Diagram.Style).Returns(Elrevia.Together.DrawingSurface.Shapes.StyleFactory.Instance.createInnerNodeStyle());
+				// as 026's viewmap draws a design dependency link on component and deployment diagrams
+				Elrevia.Together.UMLDiagrams1x.DiagramComponent.Shapes.SupportsLinkShape shape = new Elrevia.Together.UMLDiagrams1x.DiagramComponent.Shapes.SupportsLinkShape(reference.Object, parent.Object, Mock.Of<Elrevia.Together.Diagram.Basics.Diagram.IDiagramElement>(), Mock.Of<Elrevia.Together.Diagram.Basics.Diagram.IDiagramElement>());
+
+				shape.updateView();
+
+				Assert.Equal(stereotype == null ? System.Drawing.Drawing2D.DashStyle.Custom : System.Drawing.Drawing2D.DashStyle.Solid, shape.Style.LineStyle);
+				Assert.Equal(stereotype == null, shape.LinkStyle.AutomaticEndDecoration != null);
+			}
+		}
+
 		// The modules of 005, 009 and this part, loaded; their actions in the action registry (034).
 		private ActionRegistry RegisterActions()
 		{

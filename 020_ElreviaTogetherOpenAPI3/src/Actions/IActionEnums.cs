@@ -478,7 +478,10 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		/// 005's rename, delete and create actions tell the diagram's context menu by this name.
 		/// </summary>
 		DIAGRAM = InDiagramContextMenu,
-		USE_AREA_DIAGRAM = InDiagramShape,
+		/// <summary>
+		/// 014's hyperlink go-to entries on a diagram shape's context menu (Hyperlinks submenu).
+		/// </summary>
+		USE_AREA_DIAGRAM = InDiagramContextMenu,
 		DIAGRAM_UA = InDiagramShape,
 		DIAGRAM_ELEMENT = InDiagramShape,
 		DIAGRAMS_AREA = InDiagramShape,
@@ -494,7 +497,11 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		/// (GenDoc only) offered with no diagram editor active: the IDE's Tools menu, where 032 lists the action.
 		/// </summary>
 		DiagramInactiveEditor = InMainMenu,
-		SELECTION = InDiagramShape,
+		/// <summary>
+		/// 006's diagram document (File > Save as Image, Print, the Edit commands): the area 009's and 005's
+		/// actions register for it (DIAGRAM, EDITOR, DIAGRAM_UPDATER).
+		/// </summary>
+		SELECTION = InDiagramContextMenu,
 		GEOMETRICALLAY = InDiagramShape,
 		STRUCTURE = InDiagramShape,
 		Structure = InDiagramShape,
