@@ -108,7 +108,9 @@ namespace Elrevia.SCI
         IS_REF = Parameter_ByRef, IS_OUT = Parameter_Out,
         spManaged = 54,
         Clr_Ref = Parameter_ByRef, Clr_Out = Parameter_Out, Ref = Parameter_ByRef, Out = Parameter_Out,
-        Clr_Constructor = Default_Constructor, Constructor = Default_Constructor,
+        // 001's class browser labels a Delphi routine that reports no result (031: procedure, constructor, destructor)
+        // without a return type
+        Clr_Constructor = Default_Constructor, Constructor = Procedure,
         EXTENDED = ClassHelper, STATIC = Static, IS_DEFAULT = Property_Default, SCI_PROPERTY_KIND_VALUE_TYPE = Sealed,
         spPublic = Public, spPrivate = Private, spProtected = Protected, spInternal = Internal, spProtectedInternal = Protected_Internal,
         spEntryPoint = Published, spAbstract = Abstract, spDefault = Property_Default, spFinal = Sealed, spHidden = New,

@@ -16,19 +16,18 @@ namespace Elrevia.Studio.Together.Tests
             this.start = start;
         }
 
-        private static IEnumerable<string> Expanded(TreeNodeCollection nodes)
+        private static IEnumerable<TreeNode> Expanded(TreeNodeCollection nodes)
         {
             foreach (TreeNode node in nodes)
             {
                 node.Expand();
-                yield return node.Text;
-                foreach (string text in Expanded(node.Nodes))
-                    yield return text;
+                yield return node;
+                foreach (TreeNode child in Expanded(node.Nodes))
+                    yield return child;
             }
         }
 
-        [Fact]
-        public void TheClassBrowserTheHostShowsListsTheClassesOfTheOpenedProjectsUnit()
+        private TreeView Tree()
         {
             Control browser = start.Host.Interop.GetClassBrowser().Control;
             TreeView tree = (TreeView)browser.Controls.Find("treeView1", true).Single();
@@ -39,8 +38,29 @@ namespace Elrevia.Studio.Together.Tests
                 Application.DoEvents();
                 Thread.Sleep(50);
             }
+            return tree;
+        }
 
-            Assert.Contains("TShape", Expanded(tree.Nodes).ToList());
+        [Fact]
+        public void TheClassBrowserTheHostShowsListsTheClassesOfTheOpenedProjectsUnit()
+        {
+            Assert.Contains("TShape", Expanded(Tree().Nodes).Select(node => node.Text).ToList());
+        }
+
+        [Fact]
+        public void OnlyAFunctionsLabelInTheMemberListEndsWithItsReturnType()
+        {
+            TreeView tree = Tree();
+            tree.SelectedNode = Expanded(tree.Nodes).First(node => node.Text == "TShape");
+            ListView members = (ListView)start.Host.Interop.GetClassBrowser().Control.Controls.Find("listViewMembers", true).Single();
+            for (int i = 0; i < 100 && members.Items.Count == 0; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+
+            Assert.Equal(new[] { "Create(ARadius: Double)", "Grow", "Area:Double" },
+                members.Items.Cast<ListViewItem>().Select(item => item.SubItems[2].Text).ToArray());
         }
     }
 }

@@ -28,7 +28,8 @@ namespace Elrevia.Studio.Together.Tests
                 "  <ItemGroup><DCCReference Include=\"Shapes.pas\" /></ItemGroup>\n" +
                 "</Project>\n");
             File.WriteAllText(Path.Combine(Folder, "Shapes.dpr"), "program Shapes;\nuses Shapes in 'Shapes.pas';\nbegin\nend.\n");
-            File.WriteAllText(Unit, "unit Shapes;\ninterface\ntype\n  TShape = class\n  public\n    function Area: Double;\n  end;\nimplementation\nfunction TShape.Area: Double;\nbegin\n  Result := 0;\nend;\nend.\n");
+            File.WriteAllText(Unit, "unit Shapes;\ninterface\ntype\n  TShape = class\n  public\n    constructor Create(ARadius: Double);\n    procedure Grow;\n    function Area: Double;\n  end;\nimplementation\n" +
+                "constructor TShape.Create(ARadius: Double);\nbegin\nend;\nprocedure TShape.Grow;\nbegin\nend;\nfunction TShape.Area: Double;\nbegin\n  Result := 0;\nend;\nend.\n");
             Host.Start(ProjectFile);
         }
 

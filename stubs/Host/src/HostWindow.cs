@@ -127,7 +127,8 @@ namespace Elrevia.Studio.Host
             // The IDE lets the plug-in synchronize its model whenever it is idle.
             Application.Idle += OnIdle;
             Disposed += delegate { Application.Idle -= OnIdle; };
-            ((ModuleServices)ElreviaIDE.ModuleServices).FileShown += ShowInEditor;
+            // Shown once the plug-in's call is done, so the caret and block it sets after showing the file show too.
+            ((ModuleServices)ElreviaIDE.ModuleServices).FileShown += delegate(string file) { if (IsHandleCreated) BeginInvoke((Action<string>)ShowInEditor, file); else ShowInEditor(file); };
             Tools.Changed += delegate { FillPalette(); };
             ToolState.SelectedToolChanged += delegate { ShowPickedTool(); };
             WireIdeItems();
@@ -439,6 +440,7 @@ namespace Elrevia.Studio.Host
                 box.Text = editor.Text;
                 box.Tag = editor;
                 box.ContextMenuStrip = editorMenu;
+                box.KeyDown += EditorKeyDown;
                 editors[module.FileName] = box;
             }
             ShowDockable(new InteropWindow(box, true), Path.GetFileName(module.FileName), module.FileName);
@@ -457,6 +459,35 @@ namespace Elrevia.Studio.Host
             OTAEditPos cursor = view.CursorPos;
             box.SelectionStart = view.CharPosToPos(new OTACharPos((short)(cursor.Col - 1), cursor.Line));
             box.SelectionLength = 0;
+            // A block marked up to the cursor (the plug-in's SelectElement) shows as the selection.
+            IOTAEditBlock block = view.Block;
+            if (block.IsValid && block.EndingRow == cursor.Line && block.EndingColumn == cursor.Col)
+            {
+                int start = view.CharPosToPos(new OTACharPos((short)(block.StartingColumn - 1), block.StartingRow));
+                box.Select(start, box.SelectionStart - start);
+            }
+        }
+
+        /// <summary>The IDE's bookmark keys: Ctrl+Shift+digit toggles that bookmark at the caret, Ctrl+digit moves the caret to it.</summary>
+        private void EditorKeyDown(object sender, KeyEventArgs e)
+        {
+            if (!e.Control || e.KeyCode < Keys.D0 || e.KeyCode > Keys.D9)
+                return;
+            TextBox box = (TextBox)sender;
+            IOTAEditView view = ((SourceEditor)box.Tag).GetEditView(0);
+            int index = e.KeyCode - Keys.D0, caret = box.SelectionStart;
+            OTACharPos mark = view.GetBookmarkPos(index);
+            if (e.Shift)
+            {
+                InEditor(delegate { view.BookmarkToggle(index); });
+                box.SelectionStart = caret;
+            }
+            else if (mark.Line > 0)
+            {
+                view.CursorPos = new OTAEditPos((short)(mark.CharIndex + 1), mark.Line);
+                view.MoveViewToCursor();
+            }
+            e.SuppressKeyPress = true;
         }
 
         /// <summary>The editor tab showing, if any.</summary>
