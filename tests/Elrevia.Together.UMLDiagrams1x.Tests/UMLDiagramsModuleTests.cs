@@ -93,6 +93,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Tests
 			Assert.Equal("CommunicatesLinkViewmap", viewmap("rc:design:AssociationLink", "Use Case Diagram"));
 			Assert.Equal("SupportsLinkViewmap", viewmap("rc:design:DependencyLink", "Component Diagram"));
 			Assert.Equal("SupportsLinkViewmap", viewmap("rc:design:DependencyLink", "Deployment Diagram"));
+			Assert.Equal("CommunicatesLinkViewmap", viewmap("rc:design:AssociationLink", "Deployment Diagram"));
 		}
 
 		[Fact]
@@ -165,6 +166,13 @@ namespace Elrevia.Together.UMLDiagrams1x.Tests
 			foreach (string id in new string[] {"$do_full_layout", "$save_as_image", "$print", "$shortcuts", "$create_component"})
 				Assert.Contains(id, menu);
 			Assert.Contains("$create_activity", Offered(registry, ActionUseArea.None | ActionUseArea.PopupMenu, "Activity Diagram"));
+		}
+
+		[Fact]
+		public void TheComponentDiagramsSupportsToolArmsTheLinkTool()
+		{
+			// 005's BaseEventHandler arms Create_Link for the palette's action of this kind, Create_Node for a node's
+			Assert.Equal(ActionKind.CreateLink, RegisterActions().GetAction("$create_supports_link").Kind);
 		}
 
 		[Fact]

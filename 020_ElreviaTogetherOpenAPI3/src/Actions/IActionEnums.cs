@@ -54,10 +54,13 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		Other = NodeOriented,
 		DISPLAY = NodeOriented,
 		TOGGLE = NodeOriented,
-		TOGGLE_PAIR = NodeOriented,
 		Transient = NodeOriented,
 		ACT_LINK = LinkOriented,
 		CREATE_LINK = LinkOriented,
+		/// <summary>
+		/// 026's component diagram supports-link tool.
+		/// </summary>
+		TOGGLE_PAIR = LinkOriented,
 		/// <summary>
 		/// The activity diagram's flow link create actions.
 		/// </summary>
