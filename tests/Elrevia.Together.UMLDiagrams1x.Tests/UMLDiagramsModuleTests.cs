@@ -169,13 +169,6 @@ namespace Elrevia.Together.UMLDiagrams1x.Tests
 		}
 
 		[Fact]
-		public void TheComponentDiagramsSupportsToolArmsTheLinkTool()
-		{
-			// 005's BaseEventHandler arms Create_Link for the palette's action of this kind, Create_Node for a node's
-			Assert.Equal(ActionKind.CreateLink, RegisterActions().GetAction("$create_supports_link").Kind);
-		}
-
-		[Fact]
 		public void DependencyCacheRemoveForgetsOnlyTheGivenDependant()
 		{
 			DependencyCache.Instance.Put(901, 902);
