@@ -33,6 +33,7 @@ namespace Elrevia.Together.ModelPerformers
       uml15table.Add(SciElementKind.INTERFACE        , "Interface");
       uml15table.Add(SciElementKind.PROTOINTERFACE   , "Interface");
       uml15table.Add(SciElementKind.METHOD           , "Operation");
+      uml15table.Add(SciElementKind.CONSTRUCTOR      , "Operation");
       uml15table.Add(SciElementKind.FIELD            , "Attribute");
       uml15table.Add(SciElementKind.PROPERTY         , "Attribute");
       uml15table.Add(SciElementKind.ACCESSORFUNCTION , "Operation");

@@ -174,5 +174,19 @@ namespace Elrevia.Together.Transformations.Tests
 			Assert.Contains("Name: Integer;", unit);
 			Assert.Contains("function Draw: Boolean;", unit);
 		}
+
+		[Fact]
+		public void AConstructorIsFoundByItsUniqueNameAsAnOperation()
+		{
+			// as Generate Sequence Diagram finds the node of a called constructor whose class the model view has not listed
+			myHost.Files[Path.Combine(myHost.Folder, "App", "Main.pas")].Object.Text = "unit Main;\r\n\r\ninterface\r\n\r\ntype\r\n  TStock = class\r\n" +
+				"  public\r\n    constructor Create;\r\n  end;\r\n\r\nimplementation\r\n\r\nconstructor TStock.Create;\r\nbegin\r\nend;\r\n\r\nend.\r\n";
+			Elrevia.SCI.SciProject app = ((Elrevia.SCI.SciModel)SciModelImpl.Instance).Projects().Cast<Elrevia.SCI.SciProject>().Single(p => p.Name == "App");
+			Elrevia.SCI.SciElement create = app.FindClass("Main.TStock").Members.Cast<Elrevia.SCI.SciElement>().Single(m => m.Name == "Create");
+
+			Element node = ModelAccess.getInstance().findElement(Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper.getUin(create));
+
+			Assert.Equal("Operation", node.getUniqueName().getMetaclass());
+		}
 	}
 }
