@@ -159,6 +159,14 @@ namespace Elrevia.Together.QAui.Tests
 		}
 
 		[Fact]
+		public void NumberLiteralIsReportedAsANumberAndStringsZeroAndOneNot()
+		{
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FTag: Integer;\r\n    FName: string;\r\n  public\r\n")
+				.Replace("  Draw;\r\n", "  FTag := 0;\r\n  FTag := FTag + 1;\r\n  FName := 'plain';\r\n  FTag := FTag * 42;\r\n"));
+			Assert.Equal("Numeric literal in code|Draw", Assert.Single(AuditRows(project, "NLC", 1, 3)));
+		}
+
+		[Fact]
 		public void FieldAfterTheMethodsIsReportedWithItsNameInTheText()
 		{
 			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  end;\r\n\r\nimpl", "  private\r\n    FLate: Integer;\r\n  end;\r\n\r\nimpl"));
