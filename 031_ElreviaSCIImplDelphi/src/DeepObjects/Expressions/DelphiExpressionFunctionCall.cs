@@ -153,9 +153,10 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
     {
       get
       {
-        // ParameterList relies on rightPartExpression being set, so Function must have been read
-        // first or the bare-inherited path is taken.
+        // ParameterList relies on rightPartExpression being set, so Function is read first (024
+        // reads the arguments before the function); else the bare-inherited path is taken.
         if (parametersList == null) {
+          SciExpression function = ((SciFunctionCallExpression)this).Function;
           // Arguments come from the explicit call when present; otherwise the containing
           // function's own parameters are forwarded, as a bare inherited call passes them.
           if(rightPartExpression != null && rightPartExpression is SciFunctionCallExpression) {
