@@ -13,6 +13,7 @@
 //   (the IDE's file system ignores case).
 // A .NET project (a .csproj, or a project file naming its <Personality>) serves IOTADotNetProject: its
 // <Reference> and <ProjectReference> items.
+// A unit (.pas) added to or removed from a program's project is listed in or taken out of the .dpr's uses clause.
 // PropertyGroup values of an XML project are its project options. Opening, closing and saving
 // raise the IDE's file notifications and events.
 using System;
@@ -22,6 +23,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 
 namespace Elrevia.Studio.ToolsAPI.StandIn
@@ -581,6 +583,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                 XmlNode group = groups.Count > 0 ? groups[0] : xml.DocumentElement.AppendChild(xml.CreateElement("ItemGroup", xml.DocumentElement.NamespaceURI));
                 group.AppendChild(item);
             }
+            ProgramUses(fileName, true);
             ModuleAddedRemovedEventHandler handler = ModuleAdded;
             if (handler != null)
                 handler(this, new ModuleAddedRemovedEventArgs(fileName));
@@ -608,6 +611,46 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             XmlElement item = XmlItem(mi.FileName);
             if (item != null)
                 item.ParentNode.RemoveChild(item);
+            ProgramUses(mi.FileName, false);
+        }
+
+        /// <summary>
+        /// A unit added to a Delphi program is listed in its main source's (.dpr) uses clause as
+        /// <c>Name in 'relative\path.pas'</c> (a clause is made after the program heading when there is none),
+        /// and taken out of it when the unit is removed, as the IDE does; the .dpr buffer is written when the
+        /// project is saved. Comments and strings are skipped when the clause is looked for.
+        /// </summary>
+        private void ProgramUses(string fileName, bool add)
+        {
+            if (mainSource == null || !mainSource.EndsWith(".dpr", StringComparison.OrdinalIgnoreCase) || !fileName.EndsWith(".pas", StringComparison.OrdinalIgnoreCase))
+                return;
+            SourceEditor program = editors[1];
+            string text = program.Text;
+            string code = Regex.Replace(text, @"\{[^}]*\}|\(\*[\s\S]*?\*\)|//[^\n]*|'[^']*'", m => new string(' ', m.Length));
+            string name = Path.GetFileNameWithoutExtension(fileName), nl = text.Contains("\r\n") ? "\r\n" : "\n";
+            Match uses = Regex.Match(code, @"\buses\b([^;]*);", RegexOptions.IgnoreCase);
+            int list = uses.Groups[1].Index;
+            List<Match> entries = Regex.Matches(uses.Groups[1].Value, "[^,]+").Cast<Match>().ToList();
+            int k = entries.FindIndex(e => string.Equals(Regex.Match(e.Value, @"[\w.]+").Value, name, StringComparison.OrdinalIgnoreCase));
+            if (add && k < 0)
+            {
+                string entry = name + " in '" + RelativePath(fileName).Replace('/', '\\') + "'";
+                Match heading = Regex.Match(code, @"\bprogram\b[^;]*;", RegexOptions.IgnoreCase);
+                if (uses.Success)
+                    program.SetText(text.Insert(list + uses.Groups[1].Length, "," + nl + "  " + entry));
+                else if (heading.Success)
+                    program.SetText(text.Insert(heading.Index + heading.Length, nl + nl + "uses" + nl + "  " + entry + ";"));
+            }
+            else if (!add && k >= 0)
+            {
+                Func<Match, int> first = e => list + e.Index + e.Length - e.Value.TrimStart().Length;
+                if (entries.Count == 1)
+                    program.SetText(text.Remove(uses.Index, uses.Length));
+                else if (k > 0)
+                    program.SetText(text.Remove(list + entries[k].Index - 1, entries[k].Length + 1));
+                else
+                    program.SetText(text.Remove(first(entries[0]), first(entries[1]) - first(entries[0])));
+            }
         }
 
         public void RemoveFile(string fileName)
