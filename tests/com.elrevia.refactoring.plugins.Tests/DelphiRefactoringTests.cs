@@ -261,15 +261,18 @@ namespace com.elrevia.refactoring.plugins.Tests
 		{
 			SciProject project = open(Unit1.Replace("  Result := Scale * Scale;\r\n", "  Draw;\r\n  Result := Scale * Scale;\r\n")
 				.Replace("procedure TCircle.Grow;\r\nbegin\r\n", "procedure TCircle.Grow;\r\nbegin\r\n  Draw;\r\n"));
+			Assert.Equal(2, usages(project, "TShape", "Draw"));
+		}
+
+		static int usages(SciProject project, string className, string memberName)
+		{
 			var parameters = new com.elrevia.refactoring.service.sfu.SfuParameters();
-			SciElement draw = member(project, "TShape", "Draw");
-			parameters.addElement(draw, ((SciObject)draw).ContainingFile, project, SciModelAccess.Model);
+			SciElement element = member(project, className, memberName);
+			parameters.addElement(element, ((SciObject)element).ContainingFile, project, SciModelAccess.Model);
 			parameters.setOptionUsages(true);
 			com.elrevia.refactoring.plugins.sfu.SfuEngineImpl.init();
-
 			var results = com.elrevia.refactoring.service.sfu.SfuEngine.getInstance().search(parameters, UiUtils.DummyProgressIndicator);
-
-			Assert.Equal(2, results.ReferenceSearchResults.Cast<object>().Count());
+			return results.ReferenceSearchResults.Cast<object>().Count();
 		}
 
 		/// <summary>
@@ -470,15 +473,7 @@ namespace com.elrevia.refactoring.plugins.Tests
 			SciProject project = open(Unit1.Replace("    procedure Draw;\r\n", "    constructor Create;\r\n    procedure Draw;\r\n")
 				.Replace("    procedure Grow;\r\n", "    constructor Create;\r\n    procedure Grow;\r\n")
 				.Replace("procedure TCircle.Grow;", "constructor TShape.Create;\r\nbegin\r\nend;\r\n\r\nconstructor TCircle.Create;\r\nbegin\r\n  inherited Create;\r\nend;\r\n\r\nprocedure TCircle.Grow;"));
-			var parameters = new com.elrevia.refactoring.service.sfu.SfuParameters();
-			SciElement create = member(project, "TShape", "Create");
-			parameters.addElement(create, ((SciObject)create).ContainingFile, project, SciModelAccess.Model);
-			parameters.setOptionUsages(true);
-			com.elrevia.refactoring.plugins.sfu.SfuEngineImpl.init();
-
-			var results = com.elrevia.refactoring.service.sfu.SfuEngine.getInstance().search(parameters, UiUtils.DummyProgressIndicator);
-
-			Assert.Single(results.ReferenceSearchResults.Cast<object>());
+			Assert.Equal(1, usages(project, "TShape", "Create"));
 		}
 
 		/// <summary>
