@@ -93,7 +93,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             Add("FileMenu", "&File", "FileOpenItem", "&Open...");
             Add("FileMenu", null, "FileSaveAllItem", "Save A&ll");
             Add("FileMenu", null, "FileCloseAllItem", "C&lose All");
-            Add("FileMenu", null, "FileImportMDLItem", "Import Rational Rose (MDL) Model...");
+            Add("FileMenu", null, "FileImportMDLItem", "Import MDL Model...");
             Add("FileMenu", null, "FileImportMDXItem", "Import MDX Model...");
             Add("EditMenu", "&Edit", "EditUndoItem", "&Undo");
             Add("EditMenu", null, "EditRedoItem", "&Redo");

@@ -4,7 +4,7 @@
 // classes join the one unit), Class and Interface (name, visibility, id), their Attribute (name, type, visibility),
 // Operation (name, visibility, returnType; its Parameter elements: name, type) and Generalization (parent), and
 // Association with two AssociationEnd elements (name, type: the class, isNavigable, multiplicity). A type names a
-// model element by its id, or is a type name. The classes and associations are held as the Rose reader holds them,
+// model element by its id, or is a type name. The classes and associations are held as the MDL reader holds them,
 // so the same Delphi unit is written.
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,7 @@ using System.Xml;
 
 namespace MDLImport
 {
-    public class MdxModel : RoseModel
+    public class MdxModel : MdlModel
     {
         readonly Dictionary<string, string> names = new Dictionary<string, string>();
 

@@ -1,5 +1,5 @@
 // Stands in for the MDL import converter that 017's MDLImporter runs as <install>/plugins/mdlimport/mdlimport.exe.
-// It reads a Rose model (.mdl petal file, and the controlled units (.cat) it names through $ALIAS paths): the
+// It reads an MDL model (.mdl petal file, and the controlled units (.cat) it names through $ALIAS paths): the
 // classes with their attributes, operations and superclasses, and the associations between them; and writes them
 // as one Delphi unit into <-d>/<-model>/, the folder the importer then adds to the project. An MDX model (.mdx, the
 // MDX wizard's run) is read by MdxModel into the same classes and associations and written the same way.
@@ -197,8 +197,8 @@ namespace MDLImport
         }
     }
 
-    /// <summary>The classes and associations of a Rose model, with its controlled units read in.</summary>
-    public class RoseModel
+    /// <summary>The classes and associations of an MDL model, with its controlled units read in.</summary>
+    public class MdlModel
     {
         public readonly List<Node> Classes = new List<Node>();
         public readonly List<Node> Associations = new List<Node>();
@@ -207,11 +207,11 @@ namespace MDLImport
         readonly string folder;
 
         // for a reader of another model format that fills Classes and Associations itself (MdxModel)
-        protected RoseModel()
+        protected MdlModel()
         {
         }
 
-        public RoseModel(string file, Dictionary<string, string> aliases)
+        public MdlModel(string file, Dictionary<string, string> aliases)
         {
             this.aliases = aliases;
             folder = Path.GetDirectoryName(Path.GetFullPath(file));
@@ -258,7 +258,7 @@ namespace MDLImport
         }
     }
 
-    /// <summary>Writes a Rose model's classes as a Delphi unit.</summary>
+    /// <summary>Writes an MDL model's classes as a Delphi unit.</summary>
     public static class DelphiUnit
     {
         public static string Identifier(string name)
@@ -296,7 +296,7 @@ namespace MDLImport
             return string.IsNullOrEmpty(result) ? "procedure " + name + ";" : "function " + name + ": " + TypeOf(result) + ";";
         }
 
-        public static string Write(string unitName, RoseModel model, out int associations)
+        public static string Write(string unitName, MdlModel model, out int associations)
         {
             Dictionary<string, Node> byQuid = new Dictionary<string, Node>();
             Dictionary<string, Node> byName = new Dictionary<string, Node>();
@@ -446,13 +446,13 @@ namespace MDLImport
             bool mdx = string.Equals(Path.GetExtension(modelFile), ".mdx", StringComparison.OrdinalIgnoreCase);
             if (!mdx && !string.Equals(Path.GetExtension(modelFile), ".mdl", StringComparison.OrdinalIgnoreCase))
             {
-                log.AppendLine("Error: " + modelFile + ": only Rose .mdl and .mdx models are read");
+                log.AppendLine("Error: " + modelFile + ": only .mdl and .mdx models are read");
                 return 1;
             }
-            RoseModel model;
+            MdlModel model;
             try
             {
-                model = mdx ? new MdxModel(modelFile) : new RoseModel(modelFile, aliases);
+                model = mdx ? new MdxModel(modelFile) : new MdlModel(modelFile, aliases);
             }
             catch (Exception e)
             {
