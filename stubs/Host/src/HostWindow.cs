@@ -510,8 +510,7 @@ namespace Elrevia.Studio.Host
                 return;
             }
             SourceEditor editor = (SourceEditor)box.Tag;
-            if (box.Text != editor.Text)
-                editor.SetText(box.Text);
+            ToBuffer(box);
             IOTAEditView view = editor.GetEditView(0);
             OTACharPos at = view.PosToCharPos(box.SelectionStart);
             OTACharPos last = view.PosToCharPos(box.SelectionStart + box.SelectionLength);
@@ -585,10 +584,7 @@ namespace Elrevia.Studio.Host
             else if (editors.ContainsKey(id))
             {
                 // What the user typed goes to the buffer when he leaves the tab.
-                TextBox box = editors[id];
-                SourceEditor editor = (SourceEditor)box.Tag;
-                if (box.Text != editor.Text)
-                    editor.SetText(box.Text);
+                ToBuffer(editors[id]);
             }
         }
 
@@ -600,8 +596,8 @@ namespace Elrevia.Studio.Host
                 return;
             // What the user typed in the editor tab is the buffer's first, so the question below knows of it.
             TextBox box = ActiveEditor;
-            if (box != null && box.Text != ((SourceEditor)box.Tag).Text)
-                ((SourceEditor)box.Tag).SetText(box.Text);
+            if (box != null)
+                ToBuffer(box);
             Run(delegate
             {
                 foreach (string file in ((ModuleServices)ElreviaIDE.ModuleServices).ReloadChangedFiles(AskReload))
@@ -621,13 +617,21 @@ namespace Elrevia.Studio.Host
             {
                 SourceEditor editor = (SourceEditor)box.Tag;
                 string last;
-                if (box.Text != editor.Text && inStep.TryGetValue(editor.FileName, out last) && last == editor.Text)
-                    editor.SetText(box.Text);
+                if (inStep.TryGetValue(editor.FileName, out last) && last == editor.Text)
+                    ToBuffer(box);
                 else if (box.Text != editor.Text)
                     box.Text = editor.Text;
                 inStep[editor.FileName] = editor.Text;
             }
             Run(interop.Update);
+        }
+
+        /// <summary>What the user typed in the editor tab goes to its buffer.</summary>
+        private static void ToBuffer(TextBox box)
+        {
+            SourceEditor editor = (SourceEditor)box.Tag;
+            if (box.Text != editor.Text)
+                editor.SetText(box.Text);
         }
 
         private bool AskReload(string fileName)
