@@ -392,7 +392,6 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             draw.Body.VisitStatements(s => kinds.Add(s.Kind));
             draw.Body.VisitExpressions(e => expressions.Add(e.Kind + " " + Unit1.Substring(e.Positions.StartOffset, e.Positions.EndOffset - e.Positions.StartOffset)));
 
-            System.Console.WriteLine("EXPR\n" + string.Join("\n", expressions));
             Assert.Equal(new[] { SciStatementKind.skBlock, SciStatementKind.If, SciStatementKind.Expression, SciStatementKind.skWhile, SciStatementKind.Expression }, kinds.ToArray());
             Assert.Contains(SciExpressionKind.METHOD_INVOCATION + " Area", expressions);
             // named without parentheses in the loop's condition, Area is called there too

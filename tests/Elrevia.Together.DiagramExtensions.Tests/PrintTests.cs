@@ -17,12 +17,6 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 	/// Print: the preview dialog lays the current diagram out on pages and prints them to the
 	/// default printer, here the PDF queue (CUPS with cups-pdf, which writes each job into ~/PDF).
 	/// </summary>
-	// The drawing surface's own paint, on a drawing with no shapes.
-	class PageDrawing : Elrevia.Together.DrawingSurface.Drawing.Drawing
-	{
-		public override IShapeCollection ShapeContainer { get { return null; } }
-	}
-
 	public class PrintTests
 	{
 		private readonly TestServices myServices = TestServices.Reset();
@@ -137,5 +131,11 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 			Assert.True(myPainted);
 			AssertPrinted();
 		}
+	}
+
+	// The drawing surface's own paint, on a drawing with no shapes.
+	class PageDrawing : Elrevia.Together.DrawingSurface.Drawing.Drawing
+	{
+		public override IShapeCollection ShapeContainer { get { return null; } }
 	}
 }

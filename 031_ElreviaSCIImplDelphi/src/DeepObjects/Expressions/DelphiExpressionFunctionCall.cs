@@ -156,7 +156,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
         // ParameterList relies on rightPartExpression being set, so Function is read first (024
         // reads the arguments before the function); else the bare-inherited path is taken.
         if (parametersList == null) {
-          SciExpression function = ((SciFunctionCallExpression)this).Function;
+          _ = ((SciFunctionCallExpression)this).Function;
           // Arguments come from the explicit call when present; otherwise the containing
           // function's own parameters are forwarded, as a bare inherited call passes them.
           if(rightPartExpression != null && rightPartExpression is SciFunctionCallExpression) {
