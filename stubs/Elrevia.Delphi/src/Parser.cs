@@ -2362,6 +2362,7 @@ namespace Elrevia.Delphi.Parser.Internals
 					{
 						Declare(members, (Unresolved)((PropertyNode)n).name, ts, ((PropertyNode)n).typeName);
 						typeRefs.Add(((PropertyNode)n).typeName);
+						BindAccessors(((PropertyNode)n).specifiers, members, ancestors[name] as string);
 					}
 					else if (n is ConstNode)
 						Declare(members, (Unresolved)((ConstNode)n).name, ts, ((ConstNode)n).typeName);
@@ -2373,6 +2374,17 @@ namespace Elrevia.Delphi.Parser.Internals
 							members[r.Name] = r;
 					}
 				}
+			}
+		}
+
+		/// <summary>A property's read and write accessors name a field or method of the class (declared above) or of an ancestor.</summary>
+		void BindAccessors(PropertySpecifiers specs, Hashtable members, string ancestor)
+		{
+			foreach (Node accessor in specs == null ? new Node[0] : new[] { specs.readIdent, specs.writeIdent })
+			{
+				Unresolved u = accessor as Unresolved;
+				if (u != null && u.symbol == null)
+					u.symbol = (members[u.name] ?? MembersWithAncestors(ancestor)[u.name]) as Symbol;
 			}
 		}
 

@@ -1,7 +1,8 @@
 // Stand-in for the host IDE's refactoring engine (Elrevia.Studio.Refactoring): told of a rename a plug-in has made
 // (032 PlatformProjectImpl.NotifyRename, once the declaration carries its new name), it renames the symbol's uses in
 // the project's units, as the IDE's engine does. A use is a name that the project's Delphi parser (the parser
-// stand-in's IProjectParseManager) binds to the symbol: same name, same kind, same owners (enclosing classes, unit).
+// stand-in's IProjectParseManager) binds to the symbol: same name, same kind, same owners (enclosing classes, unit),
+// or to a method overriding it in a class descending from its class, as the IDE's engine renames the overrides too.
 // Since the declaration already has its new name, the declaring unit is read as it was (the names bound to the new
 // symbol set back to the old name) so that its uses bind; it is parsed first, then the other units. The units are
 // read from and written to their editor buffers (the ToolsAPI stand-in's), which tell their listeners.
@@ -56,15 +57,22 @@ namespace Elrevia.Studio.Refactoring
                 for (int i = 1; project.ModuleFileEditors(i) != null; i++)
                     units.Add(project.ModuleFileEditors(i).FileName);
             }
+            // All are read before their uses are looked up: an override's class may descend through a class of any unit.
+            Dictionary<string, byte[]> texts = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+            Dictionary<string, Node> trees = new Dictionary<string, Node>(StringComparer.OrdinalIgnoreCase);
             foreach (string unit in units)
             {
                 string ext = Path.GetExtension(unit).ToLowerInvariant();
-                if (pending.ContainsKey(unit) || (ext != ".pas" && ext != ".dpr" && ext != ".dpk") || !File.Exists(unit))
+                if (pending.ContainsKey(unit) || trees.ContainsKey(unit) || (ext != ".pas" && ext != ".dpr" && ext != ".dpk") || !File.Exists(unit))
                     continue;
-                byte[] text = Encoding.UTF8.GetBytes(Buffer(unit).Text);
-                uses = rename.Uses(Parse(unit, text), text, rename.OldName);
+                texts[unit] = Encoding.UTF8.GetBytes(Buffer(unit).Text);
+                rename.Classes(trees[unit] = Parse(unit, texts[unit]));
+            }
+            foreach (string unit in trees.Keys)
+            {
+                uses = rename.Uses(trees[unit], texts[unit], rename.OldName);
                 if (uses.Count > 0)
-                    pending[unit] = Encoding.UTF8.GetString(Replace(text, uses, rename.OldName, rename.NewName, out restored));
+                    pending[unit] = Encoding.UTF8.GetString(Replace(texts[unit], uses, rename.OldName, rename.NewName, out restored));
             }
         }
 
@@ -131,9 +139,26 @@ namespace Elrevia.Studio.Refactoring
                 parentClass = XmlConvert.DecodeName(symbol.GetAttribute("ParentClass"));
             }
 
-            /// <summary>The offsets of the names in the tree that the parser binds to the symbol named name.</summary>
+            /// <summary>The ancestor of each class of the tree, by the class's full name (Unit.TFoo).</summary>
+            private readonly Dictionary<string, Symbol> ancestors = new Dictionary<string, Symbol>(StringComparer.OrdinalIgnoreCase);
+
+            public void Classes(Node tree)
+            {
+                tree.ForEach(delegate(Node n)
+                {
+                    AggregateNode c = n as AggregateNode;
+                    Node first = c == null || c.type == null || c.typeList == null || c.typeList.kind != Node.Kind.typeList ? null : ((BinaryOp)c.typeList).left;
+                    while (first != null && (first.kind == Node.Kind.Comma || first.kind == Node.Kind.Dot))
+                        first = first.kind == Node.Kind.Comma ? ((BinaryOp)first).left : ((BinaryOp)first).right;
+                    if (first != null && first.symbol != null && c.type.Symbol != null)
+                        ancestors[c.type.Symbol.FullName] = first.symbol;
+                });
+            }
+
+            /// <summary>The offsets of the names in the tree that the parser binds to the symbol named name (or to a method overriding it).</summary>
             public List<int> Uses(Node tree, byte[] text, string name)
             {
+                Classes(tree);
                 List<int> offsets = new List<int>();
                 int length = Encoding.UTF8.GetByteCount(name);
                 tree.ForEach(delegate(Node n)
@@ -150,8 +175,22 @@ namespace Elrevia.Studio.Refactoring
             {
                 if (symbol == null || String.Compare(symbol.Name, name, StringComparison.OrdinalIgnoreCase) != 0 || !IsKind(symbol.Kind))
                     return false;
+                if (In(symbol.Container))
+                    return true;
+                // a method that overrides it, in a class descending from its class
+                MethodNode m = symbol.Data as MethodNode;
+                Symbol a = m == null || !m.ContainsDirective(Modifiers.Override) || symbol.Container == null ? null : symbol.Container;
+                for (int i = 0; a != null && i < 1000; i++)
+                    if (ancestors.TryGetValue(a.FullName, out a) && In(a))
+                        return true;
+                return false;
+            }
+
+            /// <summary>Whether the class (or unit) is the renamed symbol's.</summary>
+            private bool In(Symbol container)
+            {
                 string owners = string.Empty;
-                Symbol c = symbol.Container;
+                Symbol c = container;
                 for (; c != null && c.Kind != SymKind.Namespace; c = c.Container)
                     owners = owners.Length == 0 ? c.Name : c.Name + "." + owners;
                 // Namespace is the unit's name, followed by '.' and the module's intermediate name when it has one

@@ -1,0 +1,78 @@
+using System.IO;
+using Elrevia.Studio.ToolsAPI;
+using Elrevia.Studio.ToolsAPI.StandIn;
+using Elrevia.Together.OpenAPI3.IDECore;
+using Xunit;
+
+namespace Elrevia.Studio.Together.Tests
+{
+    /// <summary>
+    /// A member renamed in place by the model (031 writes its declaration and heading, then tells the platform),
+    /// told to the IDE through the project's NotifyRename: the IDE's engine renames the rest of the project.
+    /// </summary>
+    [Collection("Start")]
+    public class RenameTests
+    {
+        private const string Farm = "unit Farm;\ninterface\ntype\n  TAnimal = class\n  private\n    FName: string;\n  public\n" +
+            "    function Speak: string; virtual;\n    property Name: string read FName write FName;\n  end;\n" +
+            "  TDog = class(TAnimal)\n  public\n    function Speak: string; override;\n    property Title: string read FName;\n  end;\n" +
+            "implementation\nfunction TAnimal.Speak: string;\nbegin\n  Result := FName;\nend;\n" +
+            "function TDog.Speak: string;\nbegin\n  Result := inherited Speak + '!';\nend;\nend.\n";
+        private const string Kennel = "unit Kennel;\ninterface\nuses Farm;\ntype\n  TPuppy = class(TDog)\n  public\n" +
+            "    function Speak: string; override;\n  end;\n  TKennel = class\n    FPuppy: TPuppy;\n    function Noise: string;\n  end;\n" +
+            "implementation\nfunction TPuppy.Speak: string;\nbegin\n  Result := inherited Speak;\nend;\n" +
+            "function TKennel.Noise: string;\nbegin\n  Result := FPuppy.Speak;\nend;\nend.\n";
+
+        private readonly Start start;
+
+        public RenameTests(Start start)
+        {
+            this.start = start;
+        }
+
+        /// <summary>Farm.pas as the model left it (written), then told; the texts of Farm.pas and Kennel.pas after.</summary>
+        private string[] Told(string written, string oldName, string newName, string kind)
+        {
+            string folder = Path.Combine(start.Folder, kind + newName);
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "Farm.pas"), written);
+            File.WriteAllText(Path.Combine(folder, "Kennel.pas"), Kennel);
+            File.WriteAllText(Path.Combine(folder, "Farm.dproj"), "<Project xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">\n" +
+                "  <ItemGroup><DCCReference Include=\"Farm.pas\" /><DCCReference Include=\"Kennel.pas\" /></ItemGroup>\n</Project>\n");
+            IOTAModule project = ElreviaIDE.ModuleServices.OpenModule(Path.Combine(folder, "Farm.dproj"));
+            try
+            {
+                ((VFS.PlatformProject)IdeCoreAccess.ProjectManager.IdeGroup.GetProject("Farm")).NotifyRename(
+                    Path.Combine(folder, "Farm.pas"), "Farm", oldName, newName, kind, kind == "SY_METHOD" ? "method" : "field", "TAnimal", "", "");
+                return new[] { Text(Path.Combine(folder, "Farm.pas")), Text(Path.Combine(folder, "Kennel.pas")) };
+            }
+            finally
+            {
+                project.Close(true);
+            }
+        }
+
+        private static string Text(string unit)
+        {
+            return ((SourceEditor)ElreviaIDE.ModuleServices.OpenModule(unit).CurrentEditor).Text;
+        }
+
+        [Fact]
+        public void AVirtualMethodsOverridesInDescendantsAreRenamedWithTheirHeadingsAndCalls()
+        {
+            string[] after = Told(Farm.Replace("function Speak: string; virtual;", "function Talk: string; virtual;")
+                .Replace("TAnimal.Speak", "TAnimal.Talk"), "Speak", "Talk", "SY_METHOD");
+
+            Assert.Equal(Farm.Replace("Speak", "Talk"), after[0]);
+            Assert.Equal(Kennel.Replace("Speak", "Talk"), after[1]);
+        }
+
+        [Fact]
+        public void AFieldsPropertyAccessorsInItsClassAndADescendantTakeItsNewName()
+        {
+            string[] after = Told(Farm.Replace("    FName: string;", "    FTitle: string;"), "FName", "FTitle", "SY_FIELD");
+
+            Assert.Equal(Farm.Replace("FName", "FTitle"), after[0]);
+        }
+    }
+}
