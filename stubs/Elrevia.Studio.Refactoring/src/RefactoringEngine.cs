@@ -139,9 +139,10 @@ namespace Elrevia.Studio.Refactoring
                 parentClass = XmlConvert.DecodeName(symbol.GetAttribute("ParentClass"));
             }
 
-            /// <summary>The ancestor of each class of the tree, by the class's full name (Unit.TFoo).</summary>
+            /// <summary>The ancestor of each class read so far, by the class's full name (Unit.TFoo).</summary>
             private readonly Dictionary<string, Symbol> ancestors = new Dictionary<string, Symbol>(StringComparer.OrdinalIgnoreCase);
 
+            /// <summary>Notes the ancestor of each class of the tree.</summary>
             public void Classes(Node tree)
             {
                 tree.ForEach(delegate(Node n)
