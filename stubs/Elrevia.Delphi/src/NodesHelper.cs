@@ -119,15 +119,25 @@ namespace Elrevia.Studio.Delphi
 					return factory.CreateFunctionCallExpression(e, ConvertExpressionNode(e, factory, data, true), null, data);
 				return ConvertExpressionNode(e, factory, data);
 			}
-			// So is a routine named without parentheses inside an expression (if FStock.Available then); a
-			// member after a dot is called with its access, not apart from it.
-			Node named = n.kind == Node.Kind.Dot ? ((BinaryOp)n).right : n;
-			if (!called && (n.kind == Node.Kind.Dot || n is Unresolved && ((Unresolved)n).context == null) && GetSymbolKind(named.symbol) == DelphiSymbolKind.Procedure)
-				return factory.CreateFunctionCallExpression(n, ConvertExpressionNode(n, factory, data, true), null, data);
+			// A constructor named after its class makes an object (TLedger.Create(ANote), TLedger.Create).
 			BinaryOp op = n as BinaryOp;
+			Node access = n.kind == Node.Kind.CastOrCall ? op.left : called ? null : n;
+			if (Constructs(access))
+			{
+				((Unresolved)((BinaryOp)access).right).context = access;
+				return factory.CreateObjectCreationExpression(n, access, ((BinaryOp)access).left, ((BinaryOp)access).right, access == n ? null : op.right, data);
+			}
+			// So is a routine named without parentheses inside an expression (if FStock.Available then); a
+			// member after a dot is called with its access, not apart from it, and a name assigned to or
+			// after @ is no call (Total := 5, Sort(@Compare)).
+			Node named = n.kind == Node.Kind.Dot ? ((BinaryOp)n).right : n;
+			Node.Kind? by = named is Unresolved && ((Unresolved)named).context != null ? ((Unresolved)named).context.kind : (Node.Kind?)null;
+			if (!called && (n.kind == Node.Kind.Dot ? by != Node.Kind.Assign && by != Node.Kind.AddressOf : by == null) && GetSymbolKind(named.symbol) == DelphiSymbolKind.Procedure)
+				return factory.CreateFunctionCallExpression(n, ConvertExpressionNode(n, factory, data, true), null, data);
 			switch (n.kind)
 			{
 				case Node.Kind.Assign:
+					Refers(op.left, n);
 					return factory.CreateExpressionAssign(n, op.left, op.right, data);
 				case Node.Kind.Literal:
 					return factory.CreateExpressionLiteral(n, ((Literal)n).value, data);
@@ -145,8 +155,8 @@ namespace Elrevia.Studio.Delphi
 						return factory.createExpressionReferenceVar(n, name, data);
 					}
 				case Node.Kind.Dot:
-					// the member's context is its access
-					if (op.right is Unresolved)
+					// the member's context is its access (unless assigned to or after @)
+					if (op.right is Unresolved && by == null)
 						((Unresolved)op.right).context = n;
 					return factory.CreateMemberAccessExpression(n, op.left, op.right, Node.NameOf(op.right), data);
 				case Node.Kind.CastOrCall:
@@ -165,10 +175,12 @@ namespace Elrevia.Studio.Delphi
 						EnumerateCommaSeparatedNodesLR(((SetOrArrayNode)n).elements, delegate(IDelphiNode item) { items.Add(item); });
 						return factory.CreateExpressionSetOrArray(n, items, data);
 					}
+				case Node.Kind.AddressOf:
+					Refers(op.left, n);
+					return factory.CreateExpressionUnary(n, GetNodeKind(n), op.left, data);
 				case Node.Kind.Not:
 				case Node.Kind.NegativeOf:
 				case Node.Kind.PositiveOf:
-				case Node.Kind.AddressOf:
 				case Node.Kind.Deref:
 					return factory.CreateExpressionUnary(n, GetNodeKind(n), op.left, data);
 				case Node.Kind.Add:
@@ -194,6 +206,23 @@ namespace Elrevia.Studio.Delphi
 					return factory.CreateExpressionBinaryOperator(n, op.left, op.right, data);
 			}
 			return null;
+		}
+
+		/// <summary>A constructor of a class named after the class (TLedger.Create, Shops.TLedger.Create).</summary>
+		static bool Constructs(Node access)
+		{
+			BinaryOp dot = access != null && access.kind == Node.Kind.Dot ? (BinaryOp)access : null;
+			Node type = dot == null ? null : dot.left.kind == Node.Kind.Dot ? ((BinaryOp)dot.left).right : dot.left;
+			return type != null && type.symbol != null && type.symbol.Kind == SymKind.Type && dot.right is Unresolved
+				&& dot.right.symbol != null && dot.right.symbol.Kind == SymKind.Constructor;
+		}
+
+		/// <summary>The name (or member after a dot) assigned to or taken the address of is referred to by that node, not called.</summary>
+		static void Refers(Node target, Node by)
+		{
+			Node named = target != null && target.kind == Node.Kind.Dot ? ((BinaryOp)target).right : target;
+			if (named is Unresolved)
+				((Unresolved)named).context = by;
 		}
 
 		/// <summary>The caller's statement for a statement node; labels in front of it are handed on with it.</summary>

@@ -2298,7 +2298,7 @@ namespace Elrevia.Delphi.Parser.Internals
 					{
 						if (n is VariableNode || n is ConstNode)
 							foreach (Unresolved u in Parser.NamesOf(((NamedNode)n).name))
-								Declare(globals, u, unitSymbol, null);
+								Declare(globals, u, unitSymbol, n is VariableNode ? ((VariableNode)n).varType : ((ConstNode)n).typeName);
 						else if (section.kind == Node.Kind.TypeSection && n is ScopedNode && ((ScopedNode)n).name != null)
 							BindType((ScopedNode)n);
 					}
@@ -2510,7 +2510,7 @@ namespace Elrevia.Delphi.Parser.Internals
 							foreach (Node n in ((SectionNode)section).nodes)
 								if (n is VariableNode || n is ConstNode)
 									foreach (Unresolved u in Parser.NamesOf(((NamedNode)n).name))
-										Declare(locals, u, routine, null);
+										Declare(locals, u, routine, n is VariableNode ? ((VariableNode)n).varType : ((ConstNode)n).typeName);
 				BindBody(m.body.statements, locals, members, inherited);
 			}
 		}
@@ -2569,6 +2569,8 @@ namespace Elrevia.Delphi.Parser.Internals
 					// an operator's own visit passes over the operators nested in it
 					bind(op.left);
 					bind(op.right);
+					if (n.kind == Node.Kind.CastOrCall && op.left.kind == Node.Kind.Dot)
+						n.type = op.left.type;	// a constructor's call, as its access (below)
 					return;
 				}
 				if (n.kind == Node.Kind.Dot)
@@ -2582,6 +2584,10 @@ namespace Elrevia.Delphi.Parser.Internals
 					if (right != null && right.symbol == null)
 						right.symbol = (of != null ? of[right.name] as Symbol : null)
 							?? new Symbol(SymKind.identifier_, right.name, SymFlags.None);
+					// a constructor called on its class (TLedger.Create) makes an object of the class
+					Symbol type = dot.left.kind == Node.Kind.Dot ? ((BinaryOp)dot.left).right.symbol : dot.left.symbol;
+					if (right != null && right.symbol.Kind == SymKind.Constructor && type != null && type.Kind == SymKind.Type)
+						n.type = type.SymType;
 					return;
 				}
 				n.VisitChildren(bind);

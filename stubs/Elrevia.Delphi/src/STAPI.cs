@@ -26,6 +26,7 @@ namespace Elrevia.Studio.Delphi.STAPI
 	{
 		object CreateExpressionAssign(IDelphiNode node, IDelphiNode leftOp, IDelphiNode rightOp, object data);
 		object CreateFunctionCallExpression(IDelphiNode node, object functionExpression, IDelphiNode parametersNode, object data);
+		object CreateObjectCreationExpression(IDelphiNode node, IDelphiNode accessNode, IDelphiNode typeNode, IDelphiNode ctorNode, IDelphiNode paramNode, object data);
 		object CreateExpressionSetOrArray(IDelphiNode node, IEnumerable initlist, object data);
 		object CreateRangeExpression(IDelphiNode node, IDelphiNode left, IDelphiNode right, object data);
 		object CreateExpressionParenthesis(IDelphiNode node, IDelphiNode innerExpression, object data);

@@ -266,6 +266,7 @@ namespace Elrevia.Together.Sdr.Gsd.Dsp
                     break;
 
                 case SciElementKind.Variable:
+                case SciElementKind.LocalVariable:
                 case SciElementKind.Parameter:
                 case SciElementKind.Constant:
                     msg = this.createFakeMessageForVariable(exp, elem);
