@@ -87,13 +87,14 @@ namespace Elrevia.SCI.Impl.Delphi
             get
             {
                 Node n = ForwardNode;
-                // Class references get a full signature. Other forward kinds give only their bare
-                // name, and any other kind gives null.
+                // Class references get a full signature. Other forward kinds, and a class, interface
+                // or record forward (the parser's aggregate node with forward set), give only their
+                // bare name, as the forward helper compares it; any other kind gives null.
                 if( n.kind == Node.Kind.ClassRef )
                     return NodeUtil.GetSignature(NewParserHelper.Convert(n), Owner, file.project.Helper);
                 else if( n.kind == Node.Kind.RecordForward || n.kind == Node.Kind.TypedefForward ||
                     n.kind == Node.Kind.SetForward || n.kind == Node.Kind.EnumForward ||
-                    n.kind == Node.Kind.ArrayForward)
+                    n.kind == Node.Kind.ArrayForward || n is AggregateNode)
                     return Node.NameOf(((NamedNode)n).name);
                 else
                     return null;

@@ -251,6 +251,26 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void FieldsTypedWithAClassDeclaredBelowTakeOneForwardOfIt()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1.Replace("implementation", "  TBarn = class\r\n  end;\r\n\r\nimplementation"));
+            SciClass shape = Class(project, "Unit1.TShape");
+
+            foreach (string name in new[] { "FBarn", "FOther" })
+            {
+                SciField field = (SciField)project.GetFactory().NewMember(SciElementKind.Field);
+                field.Name = name;
+                ((SciField)shape.Paste(field, null, false)).Type.ReferencedElement = Class(project, "Unit1.TBarn");
+            }
+
+            string text = file.Object.Text;
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(text, "TBarn = class;"));
+            Assert.InRange(text.IndexOf("TBarn = class;"), 0, text.IndexOf("TShape = class"));
+        }
+
+        [Fact]
         public void ATagOfTheClassesDocCommentIsReadAndDeletedFromTheUnit()
         {
             new Services();
