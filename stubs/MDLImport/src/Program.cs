@@ -6,7 +6,8 @@
 // Options: -d folder, -model folder name, -project name, -modelfile file, -logfile file, -A"ALIAS=path".
 // -p, -scale, -bounds and -log:* are accepted and have no effect: no diagrams are written.
 // An alias the model needs and no -A gives is written to aliases.tmp in the working folder and the run ends,
-// so the importer asks for it and runs again. Exit code 0: written (or aliases asked for); 1: not (the log says why).
+// so the importer asks for it and runs again. Exit code 0: written (or aliases asked for); 1: not (the log says why:
+// a file that does not parse, or an .mdl with no (object Petal ...) form, as an empty one).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -215,7 +216,10 @@ namespace MDLImport
         {
             this.aliases = aliases;
             folder = Path.GetDirectoryName(Path.GetFullPath(file));
-            foreach (Node node in Petal.Parse(File.ReadAllText(file, Encoding.Default)))
+            List<Node> forms = Petal.Parse(File.ReadAllText(file, Encoding.Default));
+            if (!forms.Any(n => n.Kind == "object" && n.Type == "Petal"))
+                throw new FormatException("no Petal model in the file");
+            foreach (Node node in forms)
                 Visit(node);
         }
 
