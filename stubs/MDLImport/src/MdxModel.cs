@@ -22,19 +22,14 @@ namespace MDLImport
             XmlDocument xml = new XmlDocument();
             xml.Load(file);
             foreach (XmlElement e in xml.DocumentElement.SelectNodes("descendant-or-self::*").OfType<XmlElement>())
-                if (Id(e) != null && e.GetAttribute("name").Length > 0)
-                    names[Id(e)] = e.GetAttribute("name");
+                if (Value(e, "id") != null && e.GetAttribute("name").Length > 0)
+                    names[Value(e, "id")] = e.GetAttribute("name");
             Visit(xml.DocumentElement);
         }
 
         static string Kind(XmlElement e)
         {
             return e.LocalName.ToLowerInvariant();
-        }
-
-        static string Id(XmlElement e)
-        {
-            return Value(e, "id");
         }
 
         static string Value(XmlElement e, string key)
@@ -76,7 +71,7 @@ namespace MDLImport
             string kind = Kind(e);
             if (kind == "class" || kind == "interface")
             {
-                Classes.Add(Form("Class", e.GetAttribute("name"), "quid", Id(e),
+                Classes.Add(Form("Class", e.GetAttribute("name"), "quid", Value(e, "id"),
                     "class_attributes", List(Children(e, "attribute").Select(a => Form("ClassAttribute", a.GetAttribute("name"),
                         "type", TypeName(Value(a, "type")), "exportControl", Value(a, "visibility")))),
                     "operations", List(Children(e, "operation").Select(Operation)),
