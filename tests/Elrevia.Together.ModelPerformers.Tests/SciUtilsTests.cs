@@ -83,5 +83,33 @@ namespace Elrevia.Together.ModelPerformers.Tests
 
             Assert.Equal(new[] { "Draw", "FTag", "Tag" }, listed.OrderBy(n => n, System.StringComparer.Ordinal).ToArray());
         }
+
+        private class ClassCreate : Elrevia.Together.ModelPerformers.Create.CreateClassPerformer
+        {
+            public UniqueNameDescriptor Create(SciElement parent) { return CreateUNDescriptor(parent, null); }
+        }
+
+        [Fact]
+        public void AClassMadeAtTheProjectsRootIsTheNewUnitItWentIntoForTheModel()
+        {
+            new Elrevia.SCI.Impl.Delphi.Tests.Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            var unit = new Mock<PlatformFile>();
+            unit.SetupProperty(f => f.Text, "");
+            unit.Setup(f => f.FullName).Returns("Namespace1.pas");
+            unit.Setup(f => f.Name).Returns("Namespace1.pas");
+            unit.Setup(f => f.IsSource).Returns(true);
+            unit.Setup(f => f.Project).Returns(file.Object.Project);
+            Mock<PlatformProject> pp = Mock.Get(file.Object.Project);
+            pp.Setup(p => p.Folder).Returns(System.IO.Path.GetTempPath());
+            pp.Setup(p => p.CreateFile(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Namespace1"))).Returns(unit.Object);
+            ((DelphiProject)project).EnsureProjectLoaded();
+
+            UniqueNameDescriptor made = new ClassCreate().Create((SciElement)project.RootNamespace);
+
+            Assert.Equal("Package", made.getMetaclass());
+            Assert.Equal("Namespace1", made.getName());
+        }
     }
 }

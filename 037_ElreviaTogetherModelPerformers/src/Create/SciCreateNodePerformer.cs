@@ -67,7 +67,10 @@ namespace Elrevia.Together.ModelPerformers.Create
 			if (element != null)
 			{
 				afterCreateSciElement(element, template);
-				retVal = SciUtils.CreateUNDescriptor(element);
+				// The model makes the descriptor the parent's child: a namespace that put the type into
+				// a new namespace of its own (031's project root) made that namespace.
+				SciNamespace made = element is SciClass ? ((SciClass)element).ContainingNamespace : null;
+				retVal = SciUtils.CreateUNDescriptor(made != null && made != parentClass && made.ParentNamespace() == parentClass ? made : element);
 			}
 			return retVal;
 		}
