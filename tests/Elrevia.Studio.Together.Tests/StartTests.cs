@@ -51,8 +51,8 @@ namespace Elrevia.Studio.Together.Tests
 
             Assert.Equal("Shapes", project.Name);
             Assert.True(project.Contains(start.Unit));
-            // The project keeps its files by their names in lower case.
-            Assert.Contains(start.Unit.ToLowerInvariant(), project.AllFileNames.Cast<string>());
+            // The project lists its files by their names as given (a case-sensitive file system finds them).
+            Assert.Contains(start.Unit, project.AllFileNames.Cast<string>());
         }
 
         [Fact]

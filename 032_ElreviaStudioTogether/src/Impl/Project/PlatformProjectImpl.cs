@@ -1292,7 +1292,12 @@ namespace Elrevia.Studio.Together.Impl.Project
         {
             get
             {
-                return fileCashe.Keys;
+                // The files' names as given: the cache's keys are lower-cased, and a case-sensitive
+                // file system finds no file by them (003's uid index read none of the diagrams).
+                ArrayList names = new ArrayList();
+                foreach (PlatformFileImpl file in fileCashe.Values)
+                    names.Add(file.FullName);
+                return names;
             }
         }
 
