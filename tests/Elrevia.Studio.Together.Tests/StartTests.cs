@@ -65,6 +65,18 @@ namespace Elrevia.Studio.Together.Tests
             Assert.Null(start.Host.Interop.GetModelView());
         }
 
+        [Fact]
+        public void AUnitReadFromDiskIsStampedSoThatOnlyALaterWriteOnDiskOutdatesIt()
+        {
+            VFS.PlatformFile unit = Elrevia.Studio.Together.Impl.Project.Cashe.GetProject((IOTAProject)ElreviaIDE.ModuleServices.FindModule(start.ProjectFile)).GetFile(start.Unit);
+
+            Assert.Contains("TShape", unit.Text);
+            // 031's offline cache keeps a unit's tree while its file on disk is not newer than this stamp.
+            Assert.True(unit.TimeStamp >= File.GetLastWriteTimeUtc(start.Unit).ToFileTime());
+            File.SetLastWriteTimeUtc(start.Unit, System.DateTime.UtcNow.AddMinutes(1));
+            Assert.True(File.GetLastWriteTimeUtc(start.Unit).ToFileTime() > unit.TimeStamp);
+        }
+
         private static bool Seen(string name)
         {
             return IdeCoreAccess.ProjectManager.IdeGroup.ContainsProject(name);

@@ -402,6 +402,7 @@ namespace Elrevia.Studio.Together.Impl.Project
                         byte[] bytes = GetText(reader);
                         filesize = bytes.Length;
                         content = Encoding.UTF8.GetString(bytes);
+                        timestamp = DateTime.Now.ToFileTime();
 
                         //bytes.Length == content.Length if there are no multi-byte symbols
                         SingleByteEncoding = bytes.Length == content.Length;
