@@ -110,17 +110,20 @@ namespace Elrevia.Together.Actions.Tests
         }
 
         [Fact]
-        public void AHyperlinkActionIsOfferedToTheShapeDoubleClickAndInNoContextMenu()
+        public void AHyperlinkActionIsOfferedToTheShapeAndModelViewDoubleClickAndInNoContextMenu()
         {
             IActionRegistry registry = ActionsAccess.ActionRegistry;
             registry.AddActionGroup(new ActionGroup("$test_tools", 1));
             ToolAction action = new ToolAction("$test_hyperlink", ActionUseArea.Hyperlink);
             Assert.True(registry.AddAction(action));
-            // as 006's DiagramContextMenu makes its context; 008's SCShapeDoubleClickTool takes the action by id
+            // as 006's DiagramContextMenu and 019's model tree make their menus' contexts; 008's
+            // SCShapeDoubleClickTool and 019's double click take the action by id
             IActionContext menu = ActionsAccess.ContextCreator.CreateContext(ActionUseArea.None | ActionUseArea.PopupMenu, false);
 
             Assert.DoesNotContain(registry.GetActions(menu), a => a.Id == "$test_hyperlink");
+            Assert.DoesNotContain(registry.GetActions(ActionsAccess.ContextCreator.CreateContext(ActionUseArea.Treeview, false)), a => a.Id == "$test_hyperlink");
             Assert.NotEqual(0, action.UseAreas & (int)ActionUseArea.DIAGRAM_ELEMENT);
+            Assert.NotEqual(0, action.UseAreas & (int)(ActionUseArea.Menu | ActionUseArea.Treeview));
         }
 
         [Fact]

@@ -343,10 +343,10 @@ namespace Elrevia.Together.OpenAPI3.Actions {
 		ShortcutsPopup = InDiagramContextMenu,
 		Shortcuts = InDiagramContextMenu,
 		/// <summary>
-		/// 008 SCShapeDoubleClickTool runs the Hyperlink actions (go to definition) in a shape context; no menu
-		/// asks for them.
+		/// 008 SCShapeDoubleClickTool runs the Hyperlink actions (go to definition) in a shape context, 019
+		/// ModelTree's double click and Enter in the model view's Menu | Treeview context; no menu asks for them.
 		/// </summary>
-		Hyperlink = InDiagramShape,
+		Hyperlink = InDiagramShape | InMainMenu,
 		VisualActions = InDiagramContextMenu,
 		REPORT_VIEW = InDiagramContextMenu,
 		OVERVIEW_ACTION_AREA = InDiagramContextMenu,
