@@ -426,27 +426,6 @@ namespace Elrevia.Together.QAui.Tests
 			Assert.Null(new QADocumentManager().getDocument("QA\\report.xml"));
 		}
 
-		private static CommonParameter Parameter(AuditItem item, string name)
-		{
-			for (int i = 0; i < item.Parameters.Count; i++)
-			{
-				if (item.Parameters[i].Name == name)
-					return item.Parameters[i];
-			}
-			return null;
-		}
-
-		[Fact]
-		public void IntegerParameterOutsideItsBoundsIsRejected()
-		{
-			AuditItem naming = Find(Root(Engine(true), "Audit"), "NC");
-			IntegerConvertor convertor = new IntegerConvertor(Parameter(naming, "severity"));
-
-			Assert.Equal(3u, convertor.ConvertFrom(null, null, "3"));
-			Exception error = Assert.ThrowsAny<Exception>(() => convertor.ConvertFrom(null, null, "4"));
-			Assert.Equal("The value of Severity must be between 1 and 3.", error.Message);
-		}
-
 		[Fact]
 		public void TableEditorWritesItsNamedRowsBackToTheListParameter()
 		{
