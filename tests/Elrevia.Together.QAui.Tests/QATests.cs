@@ -167,6 +167,47 @@ namespace Elrevia.Together.QAui.Tests
 		}
 
 		[Fact]
+		public void FieldsDeclaredTogetherAreReportedEach()
+		{
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FLow, FHigh: Integer;\r\n    FTag: Integer;\r\n  public\r\n"));
+			Assert.Equal(new[] { "FHigh", "FLow" }, AuditRows(project, "MVDOS", 3).OrderBy(r => r));
+		}
+
+		[Fact]
+		public void ForLoopHeaderIsOneStatementAndTwoOnALineAreReported()
+		{
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("begin\r\n  Draw;\r\n", "var\r\n  I: Integer;\r\nbegin\r\n  for I := 0 to 3 do\r\n    Draw;\r\n  Draw; Draw;\r\n"));
+			// Line 19 holds the two calls; the for header on line 17 is no second statement.
+			Assert.Equal("More than one statement on the line|19", Assert.Single(AuditRows(project, "MSOL", 1, 5)));
+		}
+
+		[Fact]
+		public void DoubleFieldComparedForEqualityIsReported()
+		{
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FRate: Double;\r\n  public\r\n    function IsStandard: Boolean;\r\n")
+				.Replace("end.", "function shape.IsStandard: Boolean;\r\nbegin\r\n  Result := FRate = 2.5;\r\nend;\r\n\r\nend."));
+			Assert.Equal("Floating-point values compared for equality|IsStandard", Assert.Single(AuditRows(project, "CFPV", 1, 3)));
+		}
+
+		[Fact]
+		public void IgnoredFunctionResultIsReportedOnTheFunction()
+		{
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("    procedure Draw;\r\n", "    procedure Draw;\r\n    function Read: Integer;\r\n")
+				.Replace("  Draw;\r\n", "  Read;\r\n  Read();\r\n")
+				.Replace("end.", "function shape.Read: Integer;\r\nbegin\r\n  Result := 1;\r\nend;\r\n\r\nend."));
+			Assert.Equal("Return value of method Read is ignored|Read", Assert.Single(AuditRows(project, "RVNC", 1, 3)));
+		}
+
+		[Fact]
+		public void LoopThatNeverRunsIsReportedInAFunctionAddingToResult()
+		{
+			// The function's Result and its addition go through the data-flow graph the rule reads.
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("    procedure Draw;\r\n", "    procedure Draw;\r\n    function Count: Integer;\r\n")
+				.Replace("end.", "function shape.Count: Integer;\r\nbegin\r\n  Result := 0;\r\n  while False do\r\n    Result := Result + 1;\r\nend;\r\n\r\nend."));
+			Assert.Equal("Loop body is never executed|Count", Assert.Single(AuditRows(project, "LBNE", 1, 3)));
+		}
+
+		[Fact]
 		public void FieldAfterTheMethodsIsReportedWithItsNameInTheText()
 		{
 			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  end;\r\n\r\nimpl", "  private\r\n    FLate: Integer;\r\n  end;\r\n\r\nimpl"));

@@ -53,10 +53,13 @@ public class AptExpression_Fields : AptObject_Fields
   public new const int TODO_RESERVED = BAD_EXPRESSION;
   public new const int TYPE_ACCESS_EXPRESSION = TYPEOF_EXPRESSION;
   public new const int TYPE_EXPRESSION = TYPEOF_EXPRESSION;
-  public new const int UNARY_MINUS = MINUS_EXPRESSION;
+  public new const int UNARY_MINUS = AptObject_Fields.MINUS_EXPRESSION;
   public new const int VARIABLE_ACCESS_EXPRESSION = FIELD_ACCESS_EXPRESSION;
   public new const int WRITE_ACCESS_EXPRESSION = SET_PROPERTY_EXPRESSION;
   public new const int ADD = ADD_EXPRESSION;
+  // binary + and - (the converter's spellings); the unary kinds are UNARY_MINUS and AptObject_Fields.PLUS_EXPRESSION
+  public new const int PLUS_EXPRESSION = ADD_EXPRESSION;
+  public new const int MINUS_EXPRESSION = SUB_EXPRESSION;
   public new const int ASSIGNMENT = ASSIGNMENT_EXPRESSION;
   public new const int FIELD_ACCESS = FIELD_ACCESS_EXPRESSION;
   public new const int GE = GE_EXPRESSION;
@@ -137,7 +140,7 @@ public class AptDeclaration_Fields : AptObject_Fields
   public new const int CATCH_PARAMETER = CATCH_CLAUSE;
   public new const int CONST_MOD = AptModifier_Fields.CONST;
   public new const int LOCAL_VARIABLE = DECLARATION_STATEMENT;
-  public new const int VARIABLE = LOCAL_VARIABLE_DECLARATION;
+  public new const int VARIABLE = FIELD_DECLARATION;
   public new const int CLASS = CLASS_DECLARATION;
   public new const int CLASS_TEMPLATE = CLASS_DECLARATION;
   public new const int CONSTRUCTOR = CONSTRUCTOR_DECLARATION;
@@ -326,7 +329,7 @@ public class AptObjectConstants : AptObject_Fields
   public new const int EXPR_INT = INT_LITERAL_EXPRESSION;
   public new const int EXPR_INVOKE_CONSTRUCTOR = CONSTRUCTOR_INVOCATION_EXPRESSION;
   public new const int EXPR_INVOKE_DIRECT = DELEGATE_EXPRESSION;
-  public new const int EXPR_INVOKE_STATIC = BAD_EXPRESSION;
+  public new const int EXPR_INVOKE_STATIC = -1; // a kind no node takes: every call is METHOD_CALL_EXPRESSION, and BAD_EXPRESSION is no call
   public new const int EXPR_INVOKE_VIRTUAL = METHOD_CALL_EXPRESSION;
   public new const int EXPR_LEQ = LE_EXPRESSION;
   public new const int EXPR_LONG = LONG_LITERAL_EXPRESSION;
@@ -435,7 +438,7 @@ public class AstConstants : AptObject_Fields
   public new const int KIND_LABEL_STATEMENT = LABEL;
   public new const int KIND_LOGICAL_AND = LAND_EXPRESSION;
   public new const int KIND_LOGICAL_OR = LOR_EXPRESSION;
-  public new const int KIND_LOOP_STATEMENT = WHILE_STATEMENT;
+  public new const int KIND_LOOP_STATEMENT = FOR_STATEMENT;
   public new const int KIND_METHOD = METHOD_DECLARATION;
   public new const int KIND_SHIFT_LEFT = SL_EXPRESSION;
   public new const int KIND_SHIFT_LEFT_ASSIGN = ASSIGNMENT_SL_EXPRESSION;

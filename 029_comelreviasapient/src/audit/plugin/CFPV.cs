@@ -1,5 +1,5 @@
 namespace com.elrevia.sapient.audit.plugin {
-    using TypeKind = com.elrevia.sapient.dataflow.values.AptDomainType_Fields;
+    using TypeKind = com.elrevia.sapient.apt.AptType_Fields;
     using com.elrevia.sapient.apt;
     using com.elrevia.sapient.core.plugin.audit;
 
