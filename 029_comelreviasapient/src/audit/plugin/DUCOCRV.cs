@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class DUCOCRV : AuditRuleImpl
 	{
 		/// <summary> Creates an instance of DUCOCRV.</summary>
-		public DUCOCRV() : base(EXPRESSION_GRP)
+		public DUCOCRV() : base(AuditRuleConstraint.PERSISTENT_SCOPE)
 		{
 		}
 		

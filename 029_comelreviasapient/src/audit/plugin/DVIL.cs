@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class DVIL : AuditRuleImpl
 	{
 		/// <summary>Constructor.</summary>
-		public DVIL() : base(DECLARATION_GRP)
+		public DVIL() : base(AuditRuleConstraint.DECLARATION_SCOPE)
 		{
 		}
 		

@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class ECF : AuditRuleImpl
 	{
 		/// <summary>Contructor.</summary>
-		public ECF() : base(EXPRESSION_GRP)
+		public ECF() : base(AuditRuleConstraint.PERSISTENT_SCOPE)
 		{
 		}
 		

@@ -8,7 +8,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class EIAV : AuditRuleImpl
 	{
 		/// <summary>Constructor.</summary>
-		public EIAV() : base(DECLARATION_GRP)
+		public EIAV() : base(AuditRuleConstraint.DECLARATION_SCOPE)
 		{
 		}
 		

@@ -130,7 +130,7 @@ namespace com.elrevia.sapient.audit.plugin
 	    /// </summary>
 	    private Bundle bundleList;
 
-	    public RNFIB() : base(EXPRESSION_GRP | DECLARATION_GRP)
+	    public RNFIB() : base(AST_MODEL.Value)
 	    {
 	    }
 

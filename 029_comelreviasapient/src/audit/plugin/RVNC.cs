@@ -59,7 +59,7 @@ namespace com.elrevia.sapient.audit.plugin
 	        }
 	    }
 		
-		public RVNC() : base(EXPRESSION_GRP | DECLARATION_GRP)
+		public RVNC() : base(AST_MODEL.Value)
 		{
 		}
 		

@@ -23,7 +23,7 @@ namespace com.elrevia.sapient.audit.plugin
 	    {
 	    }
 	    
-	    public SANN():base(EXPRESSION_GRP | DECLARATION_GRP)
+	    public SANN():base(AST_MODEL.Value)
 	    {
 	    }
 		

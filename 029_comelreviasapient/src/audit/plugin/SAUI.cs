@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
 	public class SAUI:AuditRuleImpl
 	{
-	    public SAUI() : base(DECLARATION_GRP)
+	    public SAUI() : base(AST_MODEL.DECL)
 	    {
 	    }
 

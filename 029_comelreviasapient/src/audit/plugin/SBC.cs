@@ -32,7 +32,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class SBC:AuditRuleImpl 
     {
 	    public SBC()
-            : base(STATEMENT_GRP)
+            : base(AST_MODEL.STMT)
         {
 	    }
 

@@ -15,7 +15,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class SCD:AuditRuleImpl
 	{
 		
-		public SCD():base(DECLARATION_GRP)
+		public SCD():base(AST_MODEL.DECL)
 		{
 		}
 		

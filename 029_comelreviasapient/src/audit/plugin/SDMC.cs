@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
 	public class SDMC:AuditRuleImpl
 	{
-		public SDMC():base(DECLARATION_GRP)
+		public SDMC():base(AST_MODEL.DECL)
 		{
 		}
 		

@@ -21,7 +21,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private bool loopBodies;
 		private bool methodBodies;
 		
-		public SEB():base(STATEMENT_GRP)
+		public SEB():base(AST_MODEL.STMT)
 		{
 		}
 		

@@ -50,7 +50,7 @@ namespace com.elrevia.sapient.audit.plugin
 		
 		private bool checkCondition;
 		
-		public SFS():base(STATEMENT_GRP)
+		public SFS():base(AST_MODEL.STMT)
 		{
 		}
 		

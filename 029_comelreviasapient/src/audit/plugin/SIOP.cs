@@ -29,7 +29,7 @@ namespace com.elrevia.sapient.audit.plugin
 		/// </summary>
 		private AptMethodCallExpression socketInstantiation;
 
-		public SIOP():base(EXPRESSION_GRP | DECLARATION_GRP)
+		public SIOP():base(AST_MODEL.Value)
 		{
 		}
 		
