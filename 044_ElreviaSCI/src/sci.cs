@@ -623,7 +623,9 @@ namespace Elrevia.SCI {
         Argument = Parameter, ArrayProperty = Indexer, CLASS_TEMPLATE = Template, ClassEvent = Event, DELEGATE_METHOD_MAPPING = ExplicitImplStatement,
         Element = Other, Enumeration = Enum, FIELD_VARIABLE = Field, GUID = Guid, GuidType = Guid, Initialization = Initialized,
         InterfaceDisp = DispInterface, InterfaceMemberSpecifier = Guid, PROCEDURE = Procedure, ParameterVar = Parameter,
-        Program = SciElementKindProgram, ROUTINE = Method, ReadAccessor = Property_Get, WriteAccessor = Property_Set, Record = Struct,
+        // 031's NewResolver.FindInProgram looks for unit-level routines and variables in the namespace's class of kind
+        // Program: 031 makes it (DelphiUnitClass, for a unit and a program alike) as UnitClass.
+        Program = UnitClass, ROUTINE = Method, ReadAccessor = Property_Get, WriteAccessor = Property_Set, Record = Struct,
         Type = TypeDef, TypeDefinition = TypeDef, Unit = UnitClass, UnitDeclaration = UnitClass, UnitFinal = Finalized,
         UnitInitialization = Initialized, UnknownKind = Other, VARIABLE = Field,
         afConstructor = Constructor, afDestructor = Destructor, afFunction = Method, afProperty = Property,

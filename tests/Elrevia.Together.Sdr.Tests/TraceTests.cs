@@ -25,7 +25,7 @@ namespace Elrevia.Together.Sdr.Tests
 			"  TShop = class(TStore)\r\n  private\r\n    FLedger: TLedger;\r\n    FItem: TItem;\r\n" +
 			"    function Compare(A, B: Integer): Integer;\r\n    procedure Sort(ACompare: Pointer);\r\n  public\r\n" +
 			"    procedure Open(ADay: Integer; const ANote: string); override;\r\n    procedure Keep(const ANote: string);\r\n" +
-			"    function Total: Integer;\r\n  end;\r\n\r\nimplementation\r\n\r\n" +
+			"    function Total: Integer;\r\n    procedure Reopen(const ANote: string);\r\n  end;\r\n\r\nvar\r\n  Main: TLedger;\r\n\r\nimplementation\r\n\r\n" +
 			"constructor TLedger.Create(const ANote: string);\r\nbegin\r\nend;\r\n\r\n" +
 			"function TLedger.Ready: Boolean;\r\nbegin\r\n  Result := True;\r\nend;\r\n\r\n" +
 			"procedure TLedger.Post(ADay: Integer; const ANote: string);\r\nbegin\r\nend;\r\n\r\n" +
@@ -38,7 +38,8 @@ namespace Elrevia.Together.Sdr.Tests
 			"  inherited Open(N, ANote);\r\n  FLedger := TLedger.Create(ANote);\r\n  if FLedger.Ready then FLedger.Post(ADay, ANote);\r\n" +
 			"  for I := 1 to N do FItem.Count(I);\r\n  FLedger.Close;\r\nend;\r\n\r\n" +
 			"procedure TShop.Keep(const ANote: string);\r\nvar L: TLedger;\r\nbegin\r\n  L := TLedger.Create(ANote);\r\n  L.Close;\r\n  Sort(@Compare);\r\nend;\r\n\r\n" +
-			"function TShop.Total: Integer;\r\nbegin\r\n  Total := 5;\r\nend;\r\n\r\nend.\r\n";
+			"function TShop.Total: Integer;\r\nbegin\r\n  Total := 5;\r\nend;\r\n\r\n" +
+			"procedure TShop.Reopen(const ANote: string);\r\nbegin\r\n  Main := TLedger.Create(ANote);\r\n  Main.Close;\r\nend;\r\n\r\nend.\r\n";
 
 		static SciClass Shop()
 		{
@@ -107,6 +108,13 @@ namespace Elrevia.Together.Sdr.Tests
 
 			Assert.Equal(new[] { "Create(string ANote) -> b1", "Close() -> b1", "Sort(Pointer ACompare) -> initial" }, Trace(shop, "Keep"));
 			Assert.Empty(Trace(shop, "Total"));
+		}
+
+		[Fact]
+		public void AUnitVariableOfAClassIsCalledOnTheObjectItHolds()
+		{
+			// Main is found in the unit's class (031 NewResolver.FindInProgram), so Close goes to the object Create made
+			Assert.Equal(new[] { "Create(string ANote) -> b1", "Close() -> b1" }, Trace(Shop(), "Reopen"));
 		}
 	}
 }
