@@ -3,7 +3,8 @@
 // when first used, written back when its module is saved, read again when the file changed on disk and the host's
 // window is activated again); the virtual file service reads and
 // writes that buffer for an open file and the file on disk otherwise. Readers and writers work on
-// UTF-8 bytes; edit-view positions are character offsets into the text, lines are 1-based.
+// UTF-8 bytes. As in the IDE, an edit view's linear positions and a character position's index in its line count
+// UTF-8 bytes (zero-based), an edit position's column counts characters (one-based); lines are 1-based.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -121,14 +122,14 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             return index == 0 ? "Elrevia.SourceView" : null;
         }
 
-        /// <summary>Offset of the first character of a 1-based line (clamped to the text).</summary>
+        /// <summary>UTF-8 byte offset of the first character of a 1-based line (clamped to the text).</summary>
         internal int LineStart(int line)
         {
-            string t = Text;
+            byte[] t = Encoding.UTF8.GetBytes(Text);
             int pos = 0;
             for (int l = 1; l < line; l++)
             {
-                int nl = t.IndexOf('\n', pos);
+                int nl = Array.IndexOf(t, (byte)'\n', pos);
                 if (nl < 0)
                     return t.Length;
                 pos = nl + 1;
@@ -136,17 +137,26 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             return pos;
         }
 
+        /// <summary>The line and the byte index in it of a UTF-8 byte offset (clamped to the text).</summary>
         internal OTACharPos CharPos(int pos)
         {
-            string t = Text;
+            byte[] t = Encoding.UTF8.GetBytes(Text);
             pos = Math.Max(0, Math.Min(pos, t.Length));
             int line = 1, start = 0;
-            for (int nl = t.IndexOf('\n'); nl >= 0 && nl < pos; nl = t.IndexOf('\n', nl + 1))
+            for (int nl = Array.IndexOf(t, (byte)'\n'); nl >= 0 && nl < pos; nl = Array.IndexOf(t, (byte)'\n', nl + 1))
             {
                 line++;
                 start = nl + 1;
             }
             return new OTACharPos((short)(pos - start), line);
+        }
+
+        /// <summary>The text of a 1-based line, without its line break.</summary>
+        internal string LineText(int line)
+        {
+            byte[] t = Encoding.UTF8.GetBytes(Text);
+            int start = LineStart(line), end = Array.IndexOf(t, (byte)'\n', start);
+            return Encoding.UTF8.GetString(t, start, (end < 0 ? t.Length : end) - start);
         }
     }
 
@@ -177,7 +187,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
 
         public int CharPosToPos(OTACharPos charPos)
         {
-            return Math.Min(editor.LineStart(charPos.Line) + Math.Max(0, (int)charPos.CharIndex), editor.Text.Length);
+            return Math.Min(editor.LineStart(charPos.Line) + Math.Max(0, (int)charPos.CharIndex), Encoding.UTF8.GetByteCount(editor.Text));
         }
 
         public OTACharPos PosToCharPos(int pos)
@@ -185,12 +195,21 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             return editor.CharPos(pos);
         }
 
+        /// <summary>A column counts the line's characters, a character index its UTF-8 bytes; past the line's end, one a column.</summary>
         public void ConvertPos(bool editPosToCharPos, ref OTAEditPos editPos, ref OTACharPos charPos)
         {
             if (editPosToCharPos)
-                charPos = new OTACharPos((short)Math.Max(0, editPos.Col - 1), editPos.Line);
+            {
+                string line = editor.LineText(editPos.Line);
+                int col = Math.Max(0, editPos.Col - 1), inLine = Math.Min(col, line.Length);
+                charPos = new OTACharPos((short)(Encoding.UTF8.GetByteCount(line.Substring(0, inLine)) + col - inLine), editPos.Line);
+            }
             else
-                editPos = new OTAEditPos((short)(charPos.CharIndex + 1), charPos.Line);
+            {
+                byte[] line = Encoding.UTF8.GetBytes(editor.LineText(charPos.Line));
+                int index = Math.Max(0, (int)charPos.CharIndex), inLine = Math.Min(index, line.Length);
+                editPos = new OTAEditPos((short)(Encoding.UTF8.GetCharCount(line, 0, inLine) + index - inLine + 1), charPos.Line);
+            }
         }
 
         /// <summary>The host's editor tab shows the file with its caret at the cursor.</summary>
@@ -210,7 +229,9 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
 
         public void BookmarkToggle(int index)
         {
-            OTACharPos at = new OTACharPos((short)(cursorPos.Col - 1), cursorPos.Line);
+            OTAEditPos cursor = cursorPos;
+            OTACharPos at = new OTACharPos();
+            ConvertPos(true, ref cursor, ref at);
             bookmarks[index] = bookmarks[index].Line == at.Line ? new OTACharPos() : at;
         }
 

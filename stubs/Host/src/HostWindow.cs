@@ -15,6 +15,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Text;
 using System.Windows.Forms;
 using Branetec.Studio.Modeling.Interop;
 using Elrevia.Studio.Delphi.STAPI;
@@ -455,15 +456,16 @@ namespace Elrevia.Studio.Host
             TextBox box = ActiveEditor;
             if (box == null)
                 return;
-            IOTAEditView view = ((SourceEditor)box.Tag).GetEditView(0);
+            SourceEditor editor = (SourceEditor)box.Tag;
+            IOTAEditView view = editor.GetEditView(0);
             OTAEditPos cursor = view.CursorPos;
-            box.SelectionStart = view.CharPosToPos(new OTACharPos((short)(cursor.Col - 1), cursor.Line));
+            box.SelectionStart = TabIndex(editor, cursor);
             box.SelectionLength = 0;
             // A block marked up to the cursor (the plug-in's SelectElement) shows as the selection.
             IOTAEditBlock block = view.Block;
             if (block.IsValid && block.EndingRow == cursor.Line && block.EndingColumn == cursor.Col)
             {
-                int start = view.CharPosToPos(new OTACharPos((short)(block.StartingColumn - 1), block.StartingRow));
+                int start = TabIndex(editor, new OTAEditPos((short)block.StartingColumn, block.StartingRow));
                 box.Select(start, box.SelectionStart - start);
             }
         }
@@ -484,7 +486,9 @@ namespace Elrevia.Studio.Host
             }
             else if (mark.Line > 0)
             {
-                view.CursorPos = new OTAEditPos((short)(mark.CharIndex + 1), mark.Line);
+                OTAEditPos at = new OTAEditPos();
+                view.ConvertPos(false, ref at, ref mark);
+                view.CursorPos = at;
                 view.MoveViewToCursor();
             }
             e.SuppressKeyPress = true;
@@ -512,16 +516,34 @@ namespace Elrevia.Studio.Host
             SourceEditor editor = (SourceEditor)box.Tag;
             ToBuffer(box);
             IOTAEditView view = editor.GetEditView(0);
-            OTACharPos at = view.PosToCharPos(box.SelectionStart);
-            OTACharPos last = view.PosToCharPos(box.SelectionStart + box.SelectionLength);
-            view.CursorPos = new OTAEditPos((short)(at.CharIndex + 1), at.Line);
+            OTAEditPos at = EditPos(editor, box.SelectionStart);
+            view.CursorPos = at;
             view.Block.BeginBlock();
-            view.CursorPos = new OTAEditPos((short)(last.CharIndex + 1), last.Line);
+            view.CursorPos = EditPos(editor, box.SelectionStart + box.SelectionLength);
             view.Block.EndBlock();
-            view.CursorPos = new OTAEditPos((short)(at.CharIndex + 1), at.Line);
+            view.CursorPos = at;
             editor.Show();
             command();
             box.Text = editor.Text;
+        }
+
+        /// <summary>The tab's character index of an edit position; the view's linear positions count the buffer's UTF-8 bytes.</summary>
+        private static int TabIndex(SourceEditor editor, OTAEditPos pos)
+        {
+            IOTAEditView view = editor.GetEditView(0);
+            OTACharPos at = new OTACharPos();
+            view.ConvertPos(true, ref pos, ref at);
+            return Encoding.UTF8.GetCharCount(Encoding.UTF8.GetBytes(editor.Text), 0, view.CharPosToPos(at));
+        }
+
+        /// <summary>The edit position of a character index of the tab.</summary>
+        private static OTAEditPos EditPos(SourceEditor editor, int index)
+        {
+            IOTAEditView view = editor.GetEditView(0);
+            OTACharPos at = view.PosToCharPos(Encoding.UTF8.GetByteCount(editor.Text.Substring(0, Math.Min(index, editor.Text.Length))));
+            OTAEditPos pos = new OTAEditPos();
+            view.ConvertPos(false, ref pos, ref at);
+            return pos;
         }
 
         private void FillEditorMenu()
