@@ -109,6 +109,43 @@ namespace Elrevia.Studio.Together.Tests
         }
 
         [Fact]
+        public void FormatSourceLeavesABookmarkExactlyOnTheTextItWasSetOn()
+        {
+            // What the plug-in asked the host to show before is shown first.
+            Application.DoEvents();
+            start.Host.OpenEditor(start.SecondUnit);
+            TextBox box = (TextBox)start.Host.Tabs.SelectedTab.Controls[0];
+            // A statement out of its indentation, below non-ASCII text, which the formatter moves two columns left.
+            box.Text = box.Text.Replace("  FSize := 0;", "    FSize := 0;");
+            int line = box.Text.Substring(0, box.Text.IndexOf("FSize := 0;")).Split('\n').Length;
+            IOTAEditView view = ((IOTASourceEditor)ElreviaIDE.ModuleServices.CurrentModule.CurrentEditor).GetEditView(0);
+            view.CursorPos = new OTAEditPos(5, line);
+            view.BookmarkToggle(2);
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "ConfirmDialog");
+                if (dialog != null)
+                    dialog.Controls.OfType<Button>().Single(b => b.Text == "Yes").PerformClick();
+            };
+            answer.Start();
+            try
+            {
+                Opened("EditMenu")["EditFormatSourceItem"].PerformClick();
+
+                OTACharPos mark = view.GetBookmarkPos(2);
+                Assert.Equal("  FSize := 0;", box.Text.Split('\n')[mark.Line - 1].TrimEnd('\r'));
+                Assert.Equal(2, mark.CharIndex);
+            }
+            finally
+            {
+                answer.Stop();
+                view.ClearAllBookmarks();
+                start.Host.CloseDockable(start.SecondUnit);
+            }
+        }
+
+        [Fact]
         public void WhileAUnitIsEditedTheClassBrowserStaysBesideItAndExploreClassSelectsTheClassAtTheCaret()
         {
             TreeView browser = (TreeView)start.Host.Interop.GetClassBrowser().Control.Controls.Find("treeView1", true).Single();
