@@ -33,6 +33,10 @@ namespace Elrevia.Studio.Together.Tests
                 "constructor TShape.Create(ARadius: Double);\nbegin\nend;\nprocedure TShape.Grow;\nbegin\nend;\nfunction TShape.Area: Double;\nbegin\n  Result := 0;\nend;\nend.\n");
             File.WriteAllText(SecondUnit, "unit Labels;\ninterface\n{ Größe, café }\ntype\n  TLabel = class\n  private\n    FSize: Integer;\n  public\n    procedure Grow;\n  end;\nimplementation\n" +
                 "procedure TLabel.Grow;\nbegin\n  FSize := 0;\nend;\nend.\n");
+            // The user's copies of the shipped configs are made afresh, as on a first start.
+            string userFolder = ElreviaIDE.OTAService.ApplicationDataDirectory;
+            foreach (string config in Directory.GetFiles(userFolder, "*.config"))
+                File.Delete(config);
             Host.Start(ProjectFile);
         }
 
