@@ -93,7 +93,6 @@ namespace Elrevia.Together.UMLDiagrams1x.Tests
 			Assert.Equal("CommunicatesLinkViewmap", viewmap("rc:design:AssociationLink", "Use Case Diagram"));
 			Assert.Equal("SupportsLinkViewmap", viewmap("rc:design:DependencyLink", "Component Diagram"));
 			Assert.Equal("SupportsLinkViewmap", viewmap("rc:design:DependencyLink", "Deployment Diagram"));
-			Assert.Equal("CommunicatesLinkViewmap", viewmap("rc:design:AssociationLink", "Deployment Diagram"));
 		}
 
 		[Fact]

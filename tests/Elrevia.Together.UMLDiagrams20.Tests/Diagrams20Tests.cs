@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.Text;
 using Elrevia.Together.Actions;
 using Elrevia.Together.Diagram.Basics.Actions;
+using Elrevia.Together.Diagram.Basics.Diagram;
+using Elrevia.Together.DrawingSurface.Shapes;
+using Elrevia.Together.DrawingSurface.Shapes.Link;
 using Elrevia.Together.ModelBasics.Tests;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.DesignModel.DSModel;
@@ -12,6 +15,7 @@ using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Utils;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.ModuleManager;
+using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider;
 using Moq;
 using Xunit;
@@ -255,6 +259,33 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 
 			Entity node = Create(Project(), "Node20", "Printer");
 			Assert.False(CanLink(node, "TransitionLink20", Create(Project(), "Node20", "Spooler")));
+		}
+
+		// A UML 1.x association (026's link) made a composition (Link Type > Composition) on a class or deployment
+		// diagram: the one viewmap the modules register for it there draws the filled rhomb.
+		[Fact]
+		public void AUml1xCompositionIsDrawnWithAFilledRhomb()
+		{
+			List<IViewmap> viewmaps = new List<IViewmap>();
+			foreach (IExtensionProvider provider in myHost.Loaded)
+				if (provider is DiagramExtensionProvider)
+					foreach (IRegistryItemDescriptor item in ((DiagramExtensionProvider)provider).Viewmaps)
+						if ("rc:design:AssociationLink".Equals(item.getDescriptor(0)) && (item.getDescriptors(1).Length == 0 || Array.IndexOf(item.getDescriptors(1), "Deployment Diagram") >= 0))
+							viewmaps.Add((IViewmap)item.RegistryItem);
+			Mock<Entity> link = new Mock<Entity>();
+			link.Setup(l => l.getPropertyValue("@link")).Returns("aggregationByValue");
+			Mock<Reference> reference = new Mock<Reference> { DefaultValue = DefaultValue.Mock };
+			reference.Setup(r => r.getEntity()).Returns(link.Object);
+			Mock<IDiagramElement> end = new Mock<IDiagramElement> { DefaultValue = DefaultValue.Mock };
+			end.Setup(e => e.Connectable).Returns(true);
+			Mock<IDiagramElement> parent = new Mock<IDiagramElement> { DefaultValue = DefaultValue.Mock };
+			parent.Setup(p => p.Diagram.Style).Returns(StyleFactory.Instance.createInnerNodeStyle());
+			parent.Setup(p => p.Diagram.getDiagramElement(It.IsAny<int>())).Returns(end.Object);
+
+			LinkShape shape = (LinkShape)Assert.Single(viewmaps).createDiagramElement(reference.Object, parent.Object, "Top");
+			((IDiagramElement)shape).updateView();
+
+			Assert.Equal(LinkShapeStyle.POINTER_FILLEDRHOMB, shape.LinkStyle.AutomaticStartDecoration.Id);
 		}
 
 		// A state machine created from the diagram's toolbox gets its first region, where its states go.

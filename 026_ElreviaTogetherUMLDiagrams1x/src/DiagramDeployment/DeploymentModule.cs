@@ -77,8 +77,6 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramDeployment
       topis_diags.addViewmap("Node", new DeployNodeViewmap());
       topis_diags.addViewmap("rc:design:DependencyLink", "Deployment Diagram", new DiagramComponent.Shapes.SupportsLinkViewmap());
       Elrevia.Together.Diagram.Basics.Diagram.Util.ViewmapRegistrationUtil.addSatelliteViewmaps(topis_diags, "rc:design:DependencyLink", DiagramComponent.Shapes.SupportsLinkViewmap.getSatelliteViewmaps());
-      // associations (the association and aggregates tools) are drawn as the use case diagram's: a solid line, its satellites registered there
-      topis_diags.addViewmap("rc:design:AssociationLink", "Deployment Diagram", new DiagramUseCase.Shapes.CommunicatesLinkViewmap());
         // All providers built in OnLoad are handed to the manager in one call; the resource
         // provider is loaded separately in LoadResources.
         ExtensionManagerAccess.Manager.Load(

@@ -29,6 +29,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramCommon.Shapes
             addViewmap("Slot20", new SlotViewmap());
 
             addViewmap("KernelAssociation20", new AssociationLinkViewmap20());
+            // the UML 1.x association (026's model serves this viewmap's satellites, @link and @directed)
+            addViewmap("rc:design:AssociationLink", new AssociationLinkViewmap20());
             addViewmap("Dependency20", new DependencyLinkViewmap());
             addViewmap("Implementation20", new ImplementationLinkViewmap());
             addViewmap("rc:connector20", new ConnectorLinkViewmap());
@@ -42,6 +44,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramCommon.Shapes
             // Each call passes the shared static list from that viewmap. The same instances are
             // therefore used for this registration.
             ViewmapRegistrationUtil.addSatelliteViewmaps(this, "KernelAssociation20", AssociationLinkViewmap20.getSatelliteViewmaps());
+            ViewmapRegistrationUtil.addSatelliteViewmaps(this, "rc:design:AssociationLink", AssociationLinkViewmap20.getSatelliteViewmaps());
             ViewmapRegistrationUtil.addSatelliteViewmaps(this, "Dependency20", DependencyLinkViewmap.getSatelliteViewmaps());
             ViewmapRegistrationUtil.addSatelliteViewmaps(this, "Implementation20", ImplementationLinkViewmap.getSatelliteViewmaps());
             ViewmapRegistrationUtil.addSatelliteViewmaps(this, "rc:connector20", ConnectorLinkViewmap.getSatelliteViewmaps());
