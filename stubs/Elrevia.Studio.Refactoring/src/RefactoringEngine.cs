@@ -39,10 +39,13 @@ namespace Elrevia.Studio.Refactoring
 
             // The declaring unit as it was, then with every use of the old name renamed.
             byte[] after = Encoding.UTF8.GetBytes(Buffer(declaringFile).Text);
-            List<int> renamed = rename.Uses(Parse(declaringFile, after), after, rename.NewName);
+            Node tree = Parse(declaringFile, after);
+            rename.Classes(tree);
+            List<int> renamed = rename.Uses(tree, after, rename.NewName);
             List<int> restored;
             byte[] before = Replace(after, renamed, rename.NewName, rename.OldName, out restored);
-            List<int> uses = rename.Uses(Parse(declaringFile, before), before, rename.OldName);
+            rename.Classes(tree = Parse(declaringFile, before));
+            List<int> uses = rename.Uses(tree, before, rename.OldName);
             foreach (int at in restored)
                 if (!uses.Contains(at))
                     uses.Add(at);
@@ -156,10 +159,10 @@ namespace Elrevia.Studio.Refactoring
                 });
             }
 
-            /// <summary>The offsets of the names in the tree that the parser binds to the symbol named name (or to a method overriding it).</summary>
+            /// <summary>The offsets of the names in the tree that the parser binds to the symbol named name (or to a method
+            /// overriding it, in a class whose ancestors Classes has noted).</summary>
             public List<int> Uses(Node tree, byte[] text, string name)
             {
-                Classes(tree);
                 List<int> offsets = new List<int>();
                 int length = Encoding.UTF8.GetByteCount(name);
                 tree.ForEach(delegate(Node n)
