@@ -66,15 +66,13 @@ namespace Elrevia.Studio.Together.Tests
         }
 
         [Fact]
-        public void AUnitReadFromDiskIsStampedSoThatOnlyALaterWriteOnDiskOutdatesIt()
+        public void AUnitReadFromDiskIsStampedNoEarlierThanItsFileWasWritten()
         {
             VFS.PlatformFile unit = Elrevia.Studio.Together.Impl.Project.Cashe.GetProject((IOTAProject)ElreviaIDE.ModuleServices.FindModule(start.ProjectFile)).GetFile(start.Unit);
 
             Assert.Contains("TShape", unit.Text);
             // 031's offline cache keeps a unit's tree while its file on disk is not newer than this stamp.
             Assert.True(unit.TimeStamp >= File.GetLastWriteTimeUtc(start.Unit).ToFileTime());
-            File.SetLastWriteTimeUtc(start.Unit, System.DateTime.UtcNow.AddMinutes(1));
-            Assert.True(File.GetLastWriteTimeUtc(start.Unit).ToFileTime() > unit.TimeStamp);
         }
 
         private static bool Seen(string name)

@@ -1292,8 +1292,7 @@ namespace Elrevia.Studio.Together.Impl.Project
         {
             get
             {
-                // The files' names as given: the cache's keys are lower-cased, and a case-sensitive
-                // file system finds no file by them (003's uid index read none of the diagrams).
+                // The files' names as given, not the cache's lower-cased keys.
                 ArrayList names = new ArrayList();
                 foreach (PlatformFileImpl file in fileCashe.Values)
                     names.Add(file.FullName);
