@@ -31,7 +31,7 @@ namespace Elrevia.Studio.Together.Tests
         }
 
         /// <summary>Farm.pas as the model left it (written), then told; the texts of Farm.pas and Kennel.pas after.</summary>
-        private string[] Told(string written, string oldName, string newName, string kind)
+        private string[] Told(string written, string oldName, string newName, string kind, string parentClass = "TAnimal")
         {
             string folder = Path.Combine(start.Folder, kind + newName);
             Directory.CreateDirectory(folder);
@@ -43,7 +43,7 @@ namespace Elrevia.Studio.Together.Tests
             try
             {
                 ((VFS.PlatformProject)IdeCoreAccess.ProjectManager.IdeGroup.GetProject("Farm")).NotifyRename(
-                    Path.Combine(folder, "Farm.pas"), "Farm", oldName, newName, kind, kind == "SY_METHOD" ? "method" : "field", "TAnimal", "", "");
+                    Path.Combine(folder, "Farm.pas"), "Farm", oldName, newName, kind, kind == "SY_METHOD" ? "method" : "field", parentClass, "", "");
                 return new[] { Text(Path.Combine(folder, "Farm.pas")), Text(Path.Combine(folder, "Kennel.pas")) };
             }
             finally
@@ -65,6 +65,28 @@ namespace Elrevia.Studio.Together.Tests
 
             Assert.Equal(Farm.Replace("Speak", "Talk"), after[0]);
             Assert.Equal(Kennel.Replace("Speak", "Talk"), after[1]);
+        }
+
+        [Fact]
+        public void AnOverrideRenamedRenamesTheMethodItOverridesAndItsOtherOverrides()
+        {
+            string[] after = Told(Farm.Replace("function Speak: string; override;", "function Bark: string; override;")
+                .Replace("TDog.Speak", "TDog.Bark"), "Speak", "Bark", "SY_METHOD", "TDog");
+
+            Assert.Equal(Farm.Replace("Speak", "Bark"), after[0]);
+            Assert.Equal(Kennel.Replace("Speak", "Bark"), after[1]);
+        }
+
+        [Fact]
+        public void TheFamilyStopsAtAClassRedeclaringTheMethodWithoutOverride()
+        {
+            string farm = Farm.Replace("function Speak: string; override;", "function Speak: string; virtual;");
+            string[] after = Told(farm.Replace("function Speak: string; virtual;\n    property Name", "function Say: string; virtual;\n    property Name")
+                .Replace("TAnimal.Speak", "TAnimal.Say"), "Speak", "Say", "SY_METHOD");
+
+            Assert.Equal(farm.Replace("function Speak: string; virtual;\n    property Name", "function Say: string; virtual;\n    property Name")
+                .Replace("TAnimal.Speak", "TAnimal.Say").Replace("inherited Speak + ", "inherited Say + "), after[0]);
+            Assert.Equal(Kennel, after[1]);
         }
 
         [Fact]

@@ -2,7 +2,9 @@
 // (032 PlatformProjectImpl.NotifyRename, once the declaration carries its new name), it renames the symbol's uses in
 // the project's units, as the IDE's engine does. A use is a name that the project's Delphi parser (the parser
 // stand-in's IProjectParseManager) binds to the symbol: same name, same kind, same owners (enclosing classes, unit),
-// or to a method overriding it in a class descending from its class, as the IDE's engine renames the overrides too.
+// or, for a method, to a member of its family, as the IDE's engine renames a virtual method's family as one: the
+// method that introduces it (up the overrides from the renamed one) and every method overriding it down to a class
+// that redeclares the name without `override`, whichever member was renamed.
 // Since the declaration already has its new name, the declaring unit is read as it was (the names bound to the new
 // symbol set back to the old name) so that its uses bind; it is parsed first, then the other units. The units are
 // read from and written to their editor buffers (the ToolsAPI stand-in's), which tell their listeners.
@@ -44,12 +46,12 @@ namespace Elrevia.Studio.Refactoring
             List<int> renamed = rename.Uses(tree, after, rename.NewName);
             List<int> restored;
             byte[] before = Replace(after, renamed, rename.NewName, rename.OldName, out restored);
-            rename.Classes(tree = Parse(declaringFile, before));
-            List<int> uses = rename.Uses(tree, before, rename.OldName);
-            foreach (int at in restored)
-                if (!uses.Contains(at))
-                    uses.Add(at);
-            pending[declaringFile] = Encoding.UTF8.GetString(Replace(before, uses, rename.OldName, rename.NewName, out restored));
+            List<int> back = restored;
+            // All are read before their uses are looked up: a family member's class may descend through a class of any unit.
+            Dictionary<string, byte[]> texts = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+            Dictionary<string, Node> trees = new Dictionary<string, Node>(StringComparer.OrdinalIgnoreCase);
+            texts[declaringFile] = before;
+            rename.Classes(trees[declaringFile] = Parse(declaringFile, before));
 
             List<string> units = new List<string>();
             if (project != null)
@@ -60,21 +62,23 @@ namespace Elrevia.Studio.Refactoring
                 for (int i = 1; project.ModuleFileEditors(i) != null; i++)
                     units.Add(project.ModuleFileEditors(i).FileName);
             }
-            // All are read before their uses are looked up: an override's class may descend through a class of any unit.
-            Dictionary<string, byte[]> texts = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
-            Dictionary<string, Node> trees = new Dictionary<string, Node>(StringComparer.OrdinalIgnoreCase);
             foreach (string unit in units)
             {
                 string ext = Path.GetExtension(unit).ToLowerInvariant();
-                if (pending.ContainsKey(unit) || trees.ContainsKey(unit) || (ext != ".pas" && ext != ".dpr" && ext != ".dpk") || !File.Exists(unit))
+                if (trees.ContainsKey(unit) || (ext != ".pas" && ext != ".dpr" && ext != ".dpk") || !File.Exists(unit))
                     continue;
                 texts[unit] = Encoding.UTF8.GetBytes(Buffer(unit).Text);
                 rename.Classes(trees[unit] = Parse(unit, texts[unit]));
             }
+            rename.Family();
             foreach (string unit in trees.Keys)
             {
-                uses = rename.Uses(trees[unit], texts[unit], rename.OldName);
-                if (uses.Count > 0)
+                List<int> uses = rename.Uses(trees[unit], texts[unit], rename.OldName);
+                if (unit == declaringFile)
+                    foreach (int at in back)
+                        if (!uses.Contains(at))
+                            uses.Add(at);
+                if (uses.Count > 0 || unit == declaringFile)
                     pending[unit] = Encoding.UTF8.GetString(Replace(texts[unit], uses, rename.OldName, rename.NewName, out restored));
             }
         }
@@ -145,11 +149,21 @@ namespace Elrevia.Studio.Refactoring
             /// <summary>The ancestor of each class read so far, by the class's full name (Unit.TFoo).</summary>
             private readonly Dictionary<string, Symbol> ancestors = new Dictionary<string, Symbol>(StringComparer.OrdinalIgnoreCase);
 
-            /// <summary>Notes the ancestor of each class of the tree.</summary>
+            /// <summary>The method of each class read so far that bears the old name, by the class's full name.</summary>
+            private readonly Dictionary<string, Symbol> methods = new Dictionary<string, Symbol>(StringComparer.OrdinalIgnoreCase);
+
+            /// <summary>The full names of the classes whose method of the old name is of the renamed method's family.</summary>
+            private readonly HashSet<string> family = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+            /// <summary>Notes the ancestor of each class of the tree, and the method of the old name a class declares.</summary>
             public void Classes(Node tree)
             {
                 tree.ForEach(delegate(Node n)
                 {
+                    Symbol s = n is Unresolved ? n.symbol : null;
+                    if (s != null && s.Data is MethodNode && IsKind(s.Kind) && s.Container != null && s.Container.Kind != SymKind.Namespace
+                        && String.Compare(s.Name, OldName, StringComparison.OrdinalIgnoreCase) == 0)
+                        methods[s.Container.FullName] = s;
                     AggregateNode c = n as AggregateNode;
                     Node first = c == null || c.type == null || c.typeList == null || c.typeList.kind != Node.Kind.typeList ? null : ((BinaryOp)c.typeList).left;
                     while (first != null && (first.kind == Node.Kind.Comma || first.kind == Node.Kind.Dot))
@@ -159,8 +173,44 @@ namespace Elrevia.Studio.Refactoring
                 });
             }
 
-            /// <summary>The offsets of the names in the tree that the parser binds to the symbol named name (or to a method
-            /// overriding it, in a class whose ancestors Classes has noted).</summary>
+            /// <summary>Finds the family from the classes noted: up the overrides from the renamed method to the one that
+            /// introduces it, then every class whose method overrides, through overrides only, that one.</summary>
+            public void Family()
+            {
+                string root = null;
+                foreach (KeyValuePair<string, Symbol> m in methods)
+                    if (In(m.Value.Container))
+                        root = m.Key;
+                for (string up = root; up != null && family.Add(up); up = Overridden(up))
+                    root = up;
+                family.Clear();
+                foreach (string c in methods.Keys)
+                {
+                    string up = c;
+                    for (int i = 0; up != null && !String.Equals(up, root, StringComparison.OrdinalIgnoreCase) && i < 1000; i++)
+                        up = Overridden(up);
+                    if (root != null && String.Equals(up, root, StringComparison.OrdinalIgnoreCase))
+                        family.Add(c);
+                }
+            }
+
+            /// <summary>The nearest ancestor declaring the method that the class's method overrides; null when it does not override.</summary>
+            private string Overridden(string c)
+            {
+                Symbol a;
+                if (!((MethodNode)methods[c].Data).ContainsDirective(Modifiers.Override) || !ancestors.TryGetValue(c, out a))
+                    return null;
+                for (int i = 0; a != null && i < 1000; i++)
+                {
+                    if (methods.ContainsKey(a.FullName))
+                        return a.FullName;
+                    ancestors.TryGetValue(a.FullName, out a);
+                }
+                return null;
+            }
+
+            /// <summary>The offsets of the names in the tree that the parser binds to the symbol named name (or to a member of
+            /// its family, once Family has found it).</summary>
             public List<int> Uses(Node tree, byte[] text, string name)
             {
                 List<int> offsets = new List<int>();
@@ -179,15 +229,7 @@ namespace Elrevia.Studio.Refactoring
             {
                 if (symbol == null || String.Compare(symbol.Name, name, StringComparison.OrdinalIgnoreCase) != 0 || !IsKind(symbol.Kind))
                     return false;
-                if (In(symbol.Container))
-                    return true;
-                // a method that overrides it, in a class descending from its class
-                MethodNode m = symbol.Data as MethodNode;
-                Symbol a = m == null || !m.ContainsDirective(Modifiers.Override) || symbol.Container == null ? null : symbol.Container;
-                for (int i = 0; a != null && i < 1000; i++)
-                    if (ancestors.TryGetValue(a.FullName, out a) && In(a))
-                        return true;
-                return false;
+                return In(symbol.Container) || (symbol.Container != null && family.Contains(symbol.Container.FullName));
             }
 
             /// <summary>Whether the class (or unit) is the renamed symbol's.</summary>
