@@ -443,6 +443,33 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void ARoutineDeclaredInTheInterfaceIsInTheUnitClassAndItsCallsReferToIt()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("    Area;\r\n", "    Rate(3);\r\n")
+                .Replace("implementation\r\n", "function Rate(N: Integer): Integer;\r\n\r\nimplementation\r\n\r\nfunction Rate(N: Integer): Integer;\r\nbegin\r\n  Result := N;\r\nend;\r\n"));
+            SciMember draw = Class(project, "Unit1.TShape").Methods.Cast<SciMember>().First(m => m.Name == "Draw");
+            SciMember rate = null;
+
+            draw.VisitReferences(r => { if (r != null && r.ReferencedElement != null && r.ReferencedElement.Name == "Rate") rate = (SciMember)r.ReferencedElement; });
+
+            Assert.NotNull(rate);
+            Assert.Single(rate.ContainingClass.Methods.Cast<SciElement>().Where(m => m.Name == "Rate"));
+        }
+
+        [Fact]
+        public void AConstructorQualifiedByItsUnitMakesAnObject()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("    procedure Draw;\r\n", "    constructor Create;\r\n    procedure Draw;\r\n")
+                .Replace("    Area;\r\n", "    FCopy := Unit1.TShape.Create;\r\n").Replace("    FOrigin: TPoint;\r\n", "    FOrigin: TPoint;\r\n    FCopy: TShape;\r\n").Replace("procedure TShape.Draw;", "constructor TShape.Create;\r\nbegin\r\nend;\r\n\r\nprocedure TShape.Draw;"));
+            SciMethod draw = (SciMethod)Class(project, "Unit1.TShape").Methods.Cast<SciElement>().First(m => m.Name == "Draw");
+            var kinds = new List<SciExpressionKind>();
+
+            draw.Body.VisitExpressions(e => kinds.Add(e.Kind));
+
+            Assert.Contains(SciExpressionKind.ClassCreationExp, kinds);
+        }
+
+        [Fact]
         public void ObjectAtPositionFindsTheMemberOrRoutineBodyUnderTheOffset()
         {
             SciProject project = Open(new Mock<PlatformFile>(), Unit1);

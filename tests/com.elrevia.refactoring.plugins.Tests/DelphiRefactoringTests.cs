@@ -522,6 +522,79 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Introduce Variable on a function of an object of another unit's class, called without
+		/// parentheses: the variable takes the function's result type.
+		/// </summary>
+		[Fact]
+		public void IntroduceVariableTypesAFunctionCallByItsResult()
+		{
+			SciProject project;
+			var files = openUnits(out project);
+			SciFile source = ((SciObject)project.FindClass("Shapes.TShape").Parts[0]).ContainingFile;
+			int at = Shapes.IndexOf("FOrigin.Length");
+
+			IAction action = new com.elrevia.refactoring.plugins.introduce.IntroduceVariable().getAction(new RefactoringInvocationContext(source, at, at + "FOrigin.Length".Length));
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.introduce.IntroduceVariableParameters)p).Name = "Len";
+			action.actionPerformed();
+
+			Assert.Empty(messages);
+			Assert.Contains("Len: Double;", files["Shapes"].Text);
+			Assert.Contains("Result := Len;", files["Shapes"].Text);
+		}
+
+		/// <summary>
+		/// Introduce Variable on a property of an object: the variable takes the property's type.
+		/// </summary>
+		[Fact]
+		public void IntroduceVariableTypesAPropertyAccessByThePropertysType()
+		{
+			string unit = Unit1.Replace("    FColor: TColor;\r\n", "    FColor: TColor;\r\n    FNext: TShape;\r\n")
+				.Replace("    function Area: Double;\r\n", "    function Area: Double;\r\n    property Color: TColor read FColor;\r\n")
+				.Replace("  FColor := clRed;", "  FColor := FNext.Color;");
+			SciProject project = open(unit);
+			SciFile source = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
+			int at = unit.IndexOf("FNext.Color");
+
+			IAction action = new com.elrevia.refactoring.plugins.introduce.IntroduceVariable().getAction(new RefactoringInvocationContext(source, at, at + "FNext.Color".Length));
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.introduce.IntroduceVariableParameters)p).Name = "Tint";
+			action.actionPerformed();
+
+			Assert.Empty(messages);
+			Assert.Contains("Tint: TColor;", file.Object.Text);
+			Assert.Contains("FColor := Tint;", file.Object.Text);
+		}
+
+		/// <summary>
+		/// Introduce Variable on a procedure's call run as the platform runs it (its command logs
+		/// what the run throws): the refactoring tells the user it can't type the expression.
+		/// </summary>
+		[Fact]
+		public void IntroduceVariableRunByThePlatformReportsAnExpressionItCantType()
+		{
+			string unit = Unit1.Replace("procedure TCircle.Grow;\r\nbegin\r\n", "procedure TCircle.Grow;\r\nbegin\r\n  Self.Draw;\r\n");
+			SciProject project = open(unit);
+			SciFile source = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
+			int at = unit.IndexOf("Self.Draw");
+			var gate = new Mock<com.elrevia.refactoring.gate.PlatformGate>();
+			gate.Setup(g => g.wrapIntoUndoableCommand(It.IsAny<IThreadRunnable>(), It.IsAny<string>()))
+				.Callback((IThreadRunnable run, string description) => { try { run.Run(); } catch (Exception) { } });
+			com.elrevia.refactoring.gate.PlatformGateAccess.Gate = gate.Object;
+			try
+			{
+				IAction action = new com.elrevia.refactoring.plugins.introduce.IntroduceVariable().getAction(new RefactoringInvocationContext(source, at, at + "Self.Draw".Length));
+				dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.introduce.IntroduceVariableParameters)p).Name = "Drawn";
+				action.actionPerformed();
+			}
+			finally
+			{
+				com.elrevia.refactoring.gate.PlatformGateAccess.Gate = null;
+			}
+
+			Assert.Equal(new[] { "Expression.type.isnt.class Self.Draw" }, messages);
+			Assert.Equal(unit, file.Object.Text);
+		}
+
+		/// <summary>
 		/// Introduce Field on a local variable: the variable becomes a private field of the
 		/// class, its uses stay under the field's name and its declaration leaves the routine.
 		/// </summary>

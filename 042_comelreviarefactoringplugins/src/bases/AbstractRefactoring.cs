@@ -108,9 +108,21 @@ namespace com.elrevia.refactoring.bases
 				this.worker = worker;
 			}
 
+			/// <summary>
+			/// The platform's command logs what the run throws and keeps it from the caller, so a
+			/// RefactoringException (an expression it can't type) is reported to the user here.
+			/// </summary>
 			public void Run()
 			{
-				worker.refactor();
+				try
+				{
+					worker.refactor();
+				}
+				catch (RefactoringException e)
+				{
+					report(e, worker.Name);
+					throw;
+				}
 			}
 		}
 

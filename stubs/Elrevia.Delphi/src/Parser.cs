@@ -2125,7 +2125,8 @@ namespace Elrevia.Delphi.Parser.Internals
 
 		/// <summary>
 		/// Points each declaration (class member, or interface-section routine) at its
-		/// implementation, matched by qualified name and parameter list.
+		/// implementation, matched by qualified name and parameter list; an interface-section
+		/// routine's heading takes its implementation's body (derivedBody).
 		/// </summary>
 		static void LinkImplementations(CompiledNode file)
 		{
@@ -2156,6 +2157,12 @@ namespace Elrevia.Delphi.Parser.Internals
 					{
 						decl.implNode = impl;
 						impl.forwardnode = decl;
+						if (decl.sectionNode == null)
+						{
+							// a unit routine's heading in the interface has its implementation's body
+							decl.body = impl.body;
+							decl.derivedBody = true;
+						}
 						break;
 					}
 				}
@@ -2474,7 +2481,7 @@ namespace Elrevia.Delphi.Parser.Internals
 			foreach (Node d in decls)
 			{
 				MethodNode m = d as MethodNode;
-				if (m == null || m.body == null || m.name == null)
+				if (m == null || m.body == null || m.name == null || m.derivedBody)
 					continue;
 				// the declaration's symbol stands for its implementation
 				MethodNode decl = m.forwardnode as MethodNode ?? m;
@@ -2550,6 +2557,17 @@ namespace Elrevia.Delphi.Parser.Internals
 			return type == null ? null : MembersWithAncestors(type);
 		}
 
+		/// <summary>A property's type, a function's result type, as the unit that declares its class names them; else null.</summary>
+		SymType ValueType(Symbol member)
+		{
+			MethodNode m = member.Data as MethodNode;
+			string typeName = member.Kind == SymKind.Property && member.SymType != null ? member.SymType.Name
+				: member.Kind == SymKind.Function && m != null && m.returnType != null ? Node.NameOf(m.returnType.returnType) : null;
+			Binder declaring = typeName == null || member.Container == null ? null : Declaring(member.Container.Name);
+			Symbol type = declaring == null ? null : declaring.Global(typeName);
+			return type != null && type.Kind == SymKind.Type ? type.SymType : null;
+		}
+
 		/// <param name="inherited">the members of the class's ancestor, where "inherited Name" looks Name up</param>
 		internal void BindBody(Node body, Hashtable locals, Hashtable members, Hashtable inherited = null)
 		{
@@ -2589,17 +2607,26 @@ namespace Elrevia.Delphi.Parser.Internals
 				{
 					BinaryOp dot = (BinaryOp)n;
 					bind(dot.left);
+					// a name that names no declaration but a unit (Shop.TLedger) is that unit, and the
+					// name after it is one of that unit's (as for type names, BindTypeRefs)
+					Binder unit = dot.left is Unresolved && dot.left.symbol.Kind == SymKind.identifier_ ? UnitNamed(Node.NameOf(dot.left)) : null;
+					if (unit != null)
+						dot.left.symbol = unit.unitSymbol;
 					// a member named after "Self." is the class's; one after a type, or an object of a named
 					// type, that type's; else it is bound by its own name
 					Unresolved right = dot.right as Unresolved;
-					Hashtable of = String.Compare(Node.NameOf(dot.left), "Self", true) == 0 ? members : MembersOf(dot.left);
+					Hashtable of = unit != null ? (unit == this ? globals : unit.exported)
+						: String.Compare(Node.NameOf(dot.left), "Self", true) == 0 ? members : MembersOf(dot.left);
 					if (right != null && right.symbol == null)
 						right.symbol = (of != null ? of[right.name] as Symbol : null)
 							?? new Symbol(SymKind.identifier_, right.name, SymFlags.None);
-					// a constructor called on its class (TLedger.Create) makes an object of the class
+					// a constructor called on its class (TLedger.Create) makes an object of the class; a
+					// property access has the property's type, a function's call its result's (FCat.Age, FCat.Speak)
 					Symbol type = dot.left.kind == Node.Kind.Dot ? ((BinaryOp)dot.left).right.symbol : dot.left.symbol;
 					if (right != null && right.symbol.Kind == SymKind.Constructor && type != null && type.Kind == SymKind.Type)
 						n.type = type.SymType;
+					else if (right != null)
+						n.type = right.type = ValueType(right.symbol);
 					return;
 				}
 				n.VisitChildren(bind);
