@@ -443,6 +443,29 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void PropertyAccessorsAreUsesOfTheFieldAndMethodTheyName()
+        {
+            string text = Unit1.Replace("    function Area: Double;\r\n", "    function Area: Double;\r\n    property Size: Double read Area;\r\n");
+            SciProject project = Open(new Mock<PlatformFile>(), text);
+            SciClass shape = Class(project, "Unit1.TShape");
+            SciElement color = shape.Fields.Cast<SciElement>().First(f => f.Name == "FColor");
+            SciElement area = shape.Methods.Cast<SciElement>().First(m => m.Name == "Area");
+            var uses = new List<string>();
+
+            // as a search for usages or Safe Delete walks the references of the class's members
+            foreach (SciMember member in shape.Members)
+                member.VisitReferences(r =>
+                {
+                    if (r != null && (r.ReferencedElement == color || r.ReferencedElement == area))
+                        uses.Add(r.ReferencedElement.Name + "@" + ((SciObject)r).Positions.StartOffset);
+                });
+
+            Assert.Contains("FColor@" + (text.IndexOf("read FColor") + 5), uses);
+            Assert.Contains("FColor@" + (text.IndexOf("write FColor") + 6), uses);
+            Assert.Contains("Area@" + (text.IndexOf("read Area") + 5), uses);
+        }
+
+        [Fact]
         public void ObjectAtPositionFindsTheMemberOrRoutineBodyUnderTheOffset()
         {
             SciProject project = Open(new Mock<PlatformFile>(), Unit1);

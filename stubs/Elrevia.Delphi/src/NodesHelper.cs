@@ -108,6 +108,9 @@ namespace Elrevia.Studio.Delphi
 		object ConvertExpressionNode(IDelphiNode node, IDelphiExpressionFactory factory, object data, bool called)
 		{
 			Node n = node as Node;
+			// a property's accessor name is converted as its deep node, bound to the field or method it names
+			if (n is Unresolved && n.symbol != null && n.symbol.Kind == SymKind.identifier_ && n.symbol.Data is Node)
+				n = (Node)n.symbol.Data;
 			if (n == null)
 				return null;
 			Special st = n as Special;

@@ -2377,14 +2377,22 @@ namespace Elrevia.Delphi.Parser.Internals
 			}
 		}
 
-		/// <summary>A property's read and write accessors name a field or method of the class (declared above) or of an ancestor.</summary>
+		/// <summary>
+		/// A property's read and write accessors name a field or method of the class (declared above) or of an
+		/// ancestor. As the IDE's parser gives it, the accessor's name is an identifier (identifier_) that stands
+		/// for its deep node (the symbol's Data, visited with the specifiers): the same name bound to that member.
+		/// </summary>
 		void BindAccessors(PropertySpecifiers specs, Hashtable members, string ancestor)
 		{
 			foreach (Node accessor in specs == null ? new Node[0] : new[] { specs.readIdent, specs.writeIdent })
 			{
 				Unresolved u = accessor as Unresolved;
-				if (u != null && u.symbol == null)
-					u.symbol = (members[u.name] ?? MembersWithAncestors(ancestor)[u.name]) as Symbol;
+				Symbol member = u == null || u.symbol != null ? null : (members[u.name] ?? MembersWithAncestors(ancestor)[u.name]) as Symbol;
+				if (member == null)
+					continue;
+				// its context, the specifiers, refer to a method named there rather than call it
+				Unresolved deep = new Unresolved(u.name) { startLoc = u.startLoc, endLoc = u.endLoc, markLoc = u.markLoc, symbol = member, context = specs };
+				u.symbol = new Symbol(SymKind.identifier_, u.name, SymFlags.None) { Data = deep };
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace Elrevia.Delphi
 
 		/// <summary>
 		/// Visits present specifiers in a fixed order; index, read, write, stored, default, dispid,
-		/// add, remove, implements.
+		/// add, remove, implements (a read or write name, then the deep node it stands for).
 		/// </summary>
 		public override void VisitChildren(Visitor visitor)
 		{
@@ -35,8 +35,12 @@ namespace Elrevia.Delphi
 				visitor(indexExpression);
 			if (readIdent != null)
 				visitor(readIdent);
+			if (readIdent != null && readIdent.symbol != null && readIdent.symbol.Data is Node)
+				visitor((Node)readIdent.symbol.Data);	// its deep node (Parser.BindAccessors)
 			if (writeIdent != null)
 				visitor(writeIdent);
+			if (writeIdent != null && writeIdent.symbol != null && writeIdent.symbol.Data is Node)
+				visitor((Node)writeIdent.symbol.Data);
 			if (storedExpression != null)
 				visitor(storedExpression);
 			if (defaultExpression != null)
