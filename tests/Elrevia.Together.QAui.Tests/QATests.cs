@@ -208,6 +208,23 @@ namespace Elrevia.Together.QAui.Tests
 		}
 
 		[Fact]
+		public void ReadsOfParametersFieldsAndLocalsAreNoUnusedValues()
+		{
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FA, FB: Integer;\r\n  public\r\n    procedure Run(P: Integer);\r\n")
+				.Replace("end.", "procedure shape.Run(P: Integer);\r\nvar\r\n  X: Integer;\r\nbegin\r\n  X := P;\r\n  FB := X + FA;\r\n  if FB > 7 then\r\n    Draw;\r\nend;\r\n\r\nend."));
+			Assert.Empty(AuditRows(project, "EVNU", 1, 5));
+		}
+
+		[Fact]
+		public void CaseWithoutElseOverAnIntegerIsReportedWithItsSelector()
+		{
+			string pick = "(AKind: Integer);\r\nbegin\r\n  case AKind of\r\n    1: Draw;\r\n    2: Draw;\r\n";
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("    procedure Draw;\r\n", "    procedure Draw;\r\n    procedure Pick(AKind: Integer);\r\n    procedure Sure(AKind: Integer);\r\n")
+				.Replace("end.", "procedure shape.Pick" + pick + "  end;\r\nend;\r\n\r\nprocedure shape.Sure" + pick + "  else\r\n    Draw;\r\n  end;\r\nend;\r\n\r\nend."));
+			Assert.Equal("Selector parameter AKind can take values outside the cases 1 to 2|Pick", Assert.Single(AuditRows(project, "MMCSS", 1, 3)));
+		}
+
+		[Fact]
 		public void FieldAfterTheMethodsIsReportedWithItsNameInTheText()
 		{
 			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  end;\r\n\r\nimpl", "  private\r\n    FLate: Integer;\r\n  end;\r\n\r\nimpl"));

@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
     public class MMCSS : AuditRuleImpl
     {
-        public MMCSS() : base(4098)
+        public MMCSS() : base(4097)
         {
         }
 
@@ -59,7 +59,7 @@ namespace com.elrevia.sapient.audit.plugin
             // highest case.
             if (selStart < minCase || selEnd > maxCase)
             {
-                message(stmt, "AuditMMCSS.1", sel, minCase, maxCase);
+                message(stmt, "AuditMMCSS.1", sel.ReferencedDeclaration, minCase, maxCase);
             }
         }
     }

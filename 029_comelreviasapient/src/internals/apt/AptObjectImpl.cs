@@ -53,10 +53,10 @@ namespace com.elrevia.sapient.internals.apt
 		public const int MULTIVAR_DECL = (1 << 18);
 		public const int LOCAL_CLASS = (1 << 19); //part of two-bit representation of Declaration.
 		public const int ANONYMOUS_CLASS = (1 << 20);
-		//set by the dataflow translator on the expressions it has resolved
-		public const int RESOLVED_VALUE_USED = (1 << 21);
-		public const int ARGUMENTS_CLEANED = (1 << 22);
-		public const int ARGUMENTS_RESOLVED = (1 << 23);
+		//the dataflow translator's marks on the expressions whose value is read: they mean USED
+		public const int RESOLVED_VALUE_USED = USED;
+		public const int ARGUMENTS_CLEANED = USED;
+		public const int ARGUMENTS_RESOLVED = USED;
 		//set on methods and variables by the data flow graph
 		public const int NO_SIDE_EFFECTS = (1 << 24);
 		public const int VALUE_PROPAGATION_FAILED = (1 << 25);
