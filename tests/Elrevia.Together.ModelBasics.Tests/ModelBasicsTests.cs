@@ -100,6 +100,17 @@ namespace Elrevia.Together.ModelBasics.Tests
 		}
 
 		[Fact]
+		public void APackageRenamedBeforeItsFolderIsWrittenTakesTheNewNameAndFolder()
+		{
+			Entity package = Project().createChildEntity("Package", Template("$name", "draft"));
+
+			Assert.NotNull(package.setPropertyValue("$name", "final"));
+
+			Assert.Equal("final", package.getPropertyValue("$name"));
+			Assert.Equal(Path.Combine(myHost.Folder, "final"), ((IDSPackage)Design(package)).Path);
+		}
+
+		[Fact]
 		public void ADeletedPackageLeavesTheDesignModel()
 		{
 			Entity project = Project();

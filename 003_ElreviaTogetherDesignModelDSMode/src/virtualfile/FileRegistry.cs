@@ -55,9 +55,19 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 			return proxy;
 		}
 
+		/// <summary>
+		/// Returns the proxy registered for the folder, or registers a new one (which makes the
+		/// folder), as the package rename and folder exclusion read it without a check.
+		/// </summary>
 		internal FileProxy getDirectoryProxy(string path)
 		{
-			return path == null ? null : myDirectories[path] as FileProxy;
+			FileProxy proxy = path == null ? null : myDirectories[path] as FileProxy;
+			if (proxy == null && path != null)
+			{
+				proxy = new FileProxy(path, true);
+				myDirectories[path] = proxy;
+			}
+			return proxy;
 		}
 
 		internal FileProxy createDirectoryProxy(string path)

@@ -13,7 +13,8 @@
 //   (the IDE's file system ignores case).
 // A .NET project (a .csproj, or a project file naming its <Personality>) serves IOTADotNetProject: its
 // <Reference> and <ProjectReference> items.
-// A unit (.pas) added to or removed from a program's project is listed in or taken out of the .dpr's uses clause.
+// A unit (.pas) added to or removed from a program's project is listed in or taken out of the .dpr's uses clause;
+// a unit renamed through the project gets the new name in its `unit` heading and its .dpr entry.
 // PropertyGroup values of an XML project are its project options. Opening, closing and saving
 // raise the IDE's file notifications and events.
 using System;
@@ -622,6 +623,12 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         /// </summary>
         private void ProgramUses(string fileName, bool add)
         {
+            ProgramUses(fileName, add, null);
+        }
+
+        /// <summary>With renamedTo, the unit's entry is written for its new file in its place (the IDE's rename).</summary>
+        private void ProgramUses(string fileName, bool add, string renamedTo)
+        {
             if (mainSource == null || !mainSource.EndsWith(".dpr", StringComparison.OrdinalIgnoreCase) || !fileName.EndsWith(".pas", StringComparison.OrdinalIgnoreCase))
                 return;
             SourceEditor program = editors[1];
@@ -632,7 +639,13 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             int list = uses.Groups[1].Index;
             List<Match> entries = Regex.Matches(uses.Groups[1].Value, "[^,]+").Cast<Match>().ToList();
             int k = entries.FindIndex(e => string.Equals(Regex.Match(e.Value, @"[\w.]+").Value, name, StringComparison.OrdinalIgnoreCase));
-            if (add && k < 0)
+            if (renamedTo != null && k >= 0)
+            {
+                string old = text.Substring(list + entries[k].Index, entries[k].Length);
+                int at = list + entries[k].Index + old.Length - old.TrimStart().Length;
+                program.SetText(text.Remove(at, old.Trim().Length).Insert(at, Path.GetFileNameWithoutExtension(renamedTo) + " in '" + RelativePath(renamedTo).Replace('/', '\\') + "'"));
+            }
+            else if (add && k < 0)
             {
                 string entry = name + " in '" + RelativePath(fileName).Replace('/', '\\') + "'";
                 Match heading = Regex.Match(code, @"\bprogram\b[^;]*;", RegexOptions.IgnoreCase);
@@ -694,6 +707,15 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                 File.Move(old, newFileName);
             }
             mi.Rename(newFileName);
+            // as the IDE does, a Delphi unit's heading and the program's uses entry take its new name
+            if (open != null && newFileName.EndsWith(".pas", StringComparison.OrdinalIgnoreCase))
+            {
+                SourceEditor unit = open.Editors[0];
+                Group name = Regex.Match(Regex.Replace(unit.Text, @"\{[^}]*\}|\(\*[\s\S]*?\*\)|//[^\n]*", m => new string(' ', m.Length)), @"\bunit\s+([\w.]+)", RegexOptions.IgnoreCase).Groups[1];
+                if (name.Success)
+                    unit.SetText(unit.Text.Remove(name.Index, name.Length).Insert(name.Index, Path.GetFileNameWithoutExtension(newFileName)));
+            }
+            ProgramUses(old, false, newFileName);
             XmlElement item = XmlItem(old);
             if (item != null)
                 item.SetAttribute("Include", RelativePath(newFileName));
