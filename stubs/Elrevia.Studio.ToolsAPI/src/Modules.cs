@@ -601,7 +601,10 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             AddFile(fileName);
         }
 
-        /// <summary>Drops the file from the unit list; no event, no question.</summary>
+        /// <summary>
+        /// Drops the file from the unit list without a question; the project's ModuleRemoved is raised as for
+        /// any removal (032 drops the file from its cache there, and its callers lock or mute what it fires).
+        /// </summary>
         public void SilentRemoveFile(string fileName)
         {
             ModuleInfo mi = Find(fileName);
@@ -613,6 +616,9 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             if (item != null)
                 item.ParentNode.RemoveChild(item);
             ProgramUses(mi.FileName, false);
+            ModuleAddedRemovedEventHandler handler = ModuleRemoved;
+            if (handler != null)
+                handler(this, new ModuleAddedRemovedEventArgs(mi.FileName));
         }
 
         /// <summary>
@@ -672,9 +678,6 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             if (mi == null)
                 return;
             SilentRemoveFile(fileName);
-            ModuleAddedRemovedEventHandler handler = ModuleRemoved;
-            if (handler != null)
-                handler(this, new ModuleAddedRemovedEventArgs(mi.FileName));
             MarkModified();
         }
 

@@ -352,7 +352,7 @@ namespace Elrevia.Studio.ToolsAPI
         event ModuleRenamedEventHandler ModuleRenamed;
     }
 
-    /// <summary>A project that can drop a file without asking or notifying.</summary>
+    /// <summary>A project that can drop a file without asking.</summary>
     public interface ISilentProjectFileRemove
     {
         void SilentRemoveFile(string fileName);
