@@ -565,6 +565,26 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Introduce Variable with the name of a local of the routine's var section: the dialog's
+		/// OK stays disabled (the worker refuses the name) and the unit is unchanged.
+		/// </summary>
+		[Fact]
+		public void IntroduceVariableRefusesTheNameOfALocal()
+		{
+			SciProject project = open(Unit1);
+			SciFile source = ((SciObject)project.FindClass("Unit1.TShape").Parts[0]).ContainingFile;
+			int at = Unit1.IndexOf("Scale * Scale");
+
+			IAction action = new com.elrevia.refactoring.plugins.introduce.IntroduceVariable().getAction(new RefactoringInvocationContext(source, at, at + "Scale * Scale".Length));
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.introduce.IntroduceVariableParameters)p).Name = "scale";
+			dialogs.Display = w => w.checkParameters();
+			action.actionPerformed();
+
+			Assert.Empty(messages);
+			Assert.Equal(Unit1, file.Object.Text);
+		}
+
+		/// <summary>
 		/// Introduce Variable on a procedure's call run as the platform runs it (its command logs
 		/// what the run throws): the refactoring tells the user it can't type the expression.
 		/// </summary>

@@ -7,8 +7,8 @@ namespace com.elrevia.refactoring.plugins.searcher
 {
 	/// <summary>
 	/// Tells whether a new local variable put before an anchor statement would take a name
-	/// already declared in the routine holding it: by its parameters or by any declaration of
-	/// its body. Delphi names are compared without case.
+	/// already declared in the routine holding it: by its parameters, by its body's declared
+	/// elements or by any declaration of its body. Delphi names are compared without case.
 	/// </summary>
 	public class NameDupChecker
 	{
@@ -24,6 +24,10 @@ namespace com.elrevia.refactoring.plugins.searcher
 			if (body == null)
 				return;
 			names.AddRange(new DeclarationStatementsSearcher().search(body));
+			// A Delphi routine declares its locals in its var section, not by statements: its
+			// body block lists them.
+			foreach (SciElement local in body.DeclaredElements)
+				names.Add(local.Name);
 			SciObject owner = body.Owner;
 			if (owner is SciMemberDefinition)
 				owner = ((SciMemberDefinition)owner).Member;
