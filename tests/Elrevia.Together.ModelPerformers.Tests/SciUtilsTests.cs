@@ -67,6 +67,18 @@ namespace Elrevia.Together.ModelPerformers.Tests
             Assert.Equal("TShape", descriptor.getName());
         }
 
+        [Fact]
+        public void TheUnitsGlobalsClassGetsAClassDescriptor()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+            SciElement globals = project.FindNamespace("Unit1").Objects.OfType<SciElement>().Single(e => e.Kind == SciElementKind.UnitClass);
+
+            UniqueNameDescriptor descriptor = SciUtils.CreateUNDescriptor(globals);
+
+            Assert.Equal("Class", descriptor.getMetaclass());
+            Assert.Equal("globals Unit1", descriptor.getName());
+        }
+
         private class ClassMembers : Elrevia.Together.ModelPerformers.Children.ClassChildNodesPerformer
         {
             public bool Lists(SciMember member) { return !isSkipRequiredForMember(member); }

@@ -1991,6 +1991,7 @@ namespace Elrevia.Together.ModelPerformers.Basics
                     case SciElementKind.PRIMITIVE:
                     case SciElementKind.DELEGATE:
                     case SciElementKind.THUNK:
+                    case SciElementKind.UnitClass:
                         result = SciUinDescriptorAdapter.CreateNodeUNDescriptor( "Class", sciElement.Name, sciElement );
                         break;
                     case SciElementKind.TYPEDEF:
