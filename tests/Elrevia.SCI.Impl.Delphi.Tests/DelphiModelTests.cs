@@ -310,6 +310,22 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void ATagAddedToAMethodIsWrittenAboveItsDeclarationWhichKeepsItsIndent()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            SciTagList tags = Class(project, "Unit1.TShape").Methods.Cast<SciMethod>().First(m => m.Name == "Draw").TagList;
+
+            // as 037's performer adds a hyperlink's "@url" property to the method
+            SciTag link = (SciTag)tags.Paste(project.GetFactory().NewTag(), null, false);
+            link.Name = "url";
+            link.Value = "http://example.com";
+
+            Assert.Contains("  public\n    /// <url>http://example.com</url>\n    procedure Draw;\n", file.Object.Text.Replace("\r\n", "\n"));
+        }
+
+        [Fact]
         public void ClassDeletedTakesItsAndItsNestedTypesMethodImplementations()
         {
             new Services();

@@ -1852,7 +1852,8 @@ namespace Branetec.Modeling.Formatter.Delphi
 				{
 					it.nl = srcNl && i > 0;
 					it.blanks = userBlanks;
-					it.indent = it.ws;
+					// a line begun by an edit's line break (a doc comment inserted before a declaration) is indented
+					it.indent = srcNl && inModification(it.tok.pos - 1) ? indentFor(it) : it.ws;
 				}
 				else if (it.nl)
 				{
