@@ -627,19 +627,14 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         /// and taken out of it when the unit is removed, as the IDE does; the .dpr buffer is written when the
         /// project is saved. Comments and strings are skipped when the clause is looked for.
         /// </summary>
-        private void ProgramUses(string fileName, bool add)
-        {
-            ProgramUses(fileName, add, null);
-        }
-
-        /// <summary>With renamedTo, the unit's entry is written for its new file in its place (the IDE's rename).</summary>
-        private void ProgramUses(string fileName, bool add, string renamedTo)
+        /// <param name="renamedTo">when given, the unit's entry is written for its new file in its place (the IDE's rename)</param>
+        private void ProgramUses(string fileName, bool add, string renamedTo = null)
         {
             if (mainSource == null || !mainSource.EndsWith(".dpr", StringComparison.OrdinalIgnoreCase) || !fileName.EndsWith(".pas", StringComparison.OrdinalIgnoreCase))
                 return;
             SourceEditor program = editors[1];
             string text = program.Text;
-            string code = Regex.Replace(text, @"\{[^}]*\}|\(\*[\s\S]*?\*\)|//[^\n]*|'[^']*'", m => new string(' ', m.Length));
+            string code = CodeOnly(text);
             string name = Path.GetFileNameWithoutExtension(fileName), nl = text.Contains("\r\n") ? "\r\n" : "\n";
             Match uses = Regex.Match(code, @"\buses\b([^;]*);", RegexOptions.IgnoreCase);
             int list = uses.Groups[1].Index;
@@ -649,11 +644,11 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             {
                 string old = text.Substring(list + entries[k].Index, entries[k].Length);
                 int at = list + entries[k].Index + old.Length - old.TrimStart().Length;
-                program.SetText(text.Remove(at, old.Trim().Length).Insert(at, Path.GetFileNameWithoutExtension(renamedTo) + " in '" + RelativePath(renamedTo).Replace('/', '\\') + "'"));
+                program.SetText(text.Remove(at, old.Trim().Length).Insert(at, UsesEntry(renamedTo)));
             }
             else if (add && k < 0)
             {
-                string entry = name + " in '" + RelativePath(fileName).Replace('/', '\\') + "'";
+                string entry = UsesEntry(fileName);
                 Match heading = Regex.Match(code, @"\bprogram\b[^;]*;", RegexOptions.IgnoreCase);
                 if (uses.Success)
                     program.SetText(text.Insert(list + uses.Groups[1].Length, "," + nl + "  " + entry));
@@ -670,6 +665,18 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                 else
                     program.SetText(text.Remove(first(entries[0]), first(entries[1]) - first(entries[0])));
             }
+        }
+
+        /// <summary>The text with its comments and strings blanked out (positions kept).</summary>
+        private static string CodeOnly(string text)
+        {
+            return Regex.Replace(text, @"\{[^}]*\}|\(\*[\s\S]*?\*\)|//[^\n]*|'[^']*'", m => new string(' ', m.Length));
+        }
+
+        /// <summary>A unit's entry in the program's uses clause: <c>Name in 'relative\path.pas'</c>.</summary>
+        private string UsesEntry(string fileName)
+        {
+            return Path.GetFileNameWithoutExtension(fileName) + " in '" + RelativePath(fileName).Replace('/', '\\') + "'";
         }
 
         public void RemoveFile(string fileName)
@@ -714,7 +721,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             if (open != null && newFileName.EndsWith(".pas", StringComparison.OrdinalIgnoreCase))
             {
                 SourceEditor unit = open.Editors[0];
-                Group name = Regex.Match(Regex.Replace(unit.Text, @"\{[^}]*\}|\(\*[\s\S]*?\*\)|//[^\n]*", m => new string(' ', m.Length)), @"\bunit\s+([\w.]+)", RegexOptions.IgnoreCase).Groups[1];
+                Group name = Regex.Match(CodeOnly(unit.Text), @"\bunit\s+([\w.]+)", RegexOptions.IgnoreCase).Groups[1];
                 if (name.Success)
                     unit.SetText(unit.Text.Remove(name.Index, name.Length).Insert(name.Index, Path.GetFileNameWithoutExtension(newFileName)));
             }
