@@ -627,7 +627,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         /// and taken out of it when the unit is removed, as the IDE does; the .dpr buffer is written when the
         /// project is saved. Comments and strings are skipped when the clause is looked for.
         /// </summary>
-        /// <param name="renamedTo">when given, the unit's entry is written for its new file in its place (the IDE's rename)</param>
+        /// <param name="renamedTo">when given, the unit's name and path in its entry are written for its new file (the IDE's rename)</param>
         private void ProgramUses(string fileName, bool add, string renamedTo = null)
         {
             if (mainSource == null || !mainSource.EndsWith(".dpr", StringComparison.OrdinalIgnoreCase) || !fileName.EndsWith(".pas", StringComparison.OrdinalIgnoreCase))
@@ -642,9 +642,9 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             int k = entries.FindIndex(e => string.Equals(Regex.Match(e.Value, @"[\w.]+").Value, name, StringComparison.OrdinalIgnoreCase));
             if (renamedTo != null && k >= 0)
             {
-                string old = text.Substring(list + entries[k].Index, entries[k].Length);
-                int at = list + entries[k].Index + old.Length - old.TrimStart().Length;
-                program.SetText(text.Remove(at, old.Trim().Length).Insert(at, UsesEntry(renamedTo)));
+                int at = list + entries[k].Index + Regex.Match(entries[k].Value, @"[\w.]+").Index;
+                Match unit = new Regex(@"\G[\w.]+(\s+in\s+'[^']*')?", RegexOptions.IgnoreCase).Match(text, at);
+                program.SetText(text.Remove(at, unit.Length).Insert(at, UsesEntry(renamedTo)));
             }
             else if (add && k < 0)
             {
