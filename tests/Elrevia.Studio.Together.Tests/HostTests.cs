@@ -146,6 +146,46 @@ namespace Elrevia.Studio.Together.Tests
         }
 
         [Fact]
+        public void FormatProjectSourcesLeavesTheOpenUnitsBookmarkOnTheTextItWasSetOn()
+        {
+            string text = File.ReadAllText(start.Unit);
+            // The unit formatted before the open one changes too: its edits are no edits of the open unit.
+            File.WriteAllText(start.Unit, text.Replace("  public\n", "public\n"));
+            Application.DoEvents();
+            start.Host.OpenEditor(start.SecondUnit);
+            TextBox box = (TextBox)start.Host.Tabs.SelectedTab.Controls[0];
+            box.Text = box.Text.Replace("  FSize := 0;", "    FSize := 0;");
+            int line = box.Text.Substring(0, box.Text.IndexOf("FSize := 0;")).Split('\n').Length;
+            IOTAEditView view = ((IOTASourceEditor)ElreviaIDE.ModuleServices.CurrentModule.CurrentEditor).GetEditView(0);
+            view.CursorPos = new OTAEditPos(5, line);
+            view.BookmarkToggle(2);
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBox"));
+                if (dialog == null) return;
+                dialog.DialogResult = DialogResult.OK;
+                dialog.Close();
+            };
+            answer.Start();
+            try
+            {
+                Opened("ProjectMenu")["mnuFormatProjectSources"].PerformClick();
+
+                OTACharPos mark = view.GetBookmarkPos(2);
+                Assert.Equal("  FSize := 0;", box.Text.Split('\n')[mark.Line - 1].TrimEnd('\r'));
+                Assert.Equal(2, mark.CharIndex);
+            }
+            finally
+            {
+                answer.Stop();
+                File.WriteAllText(start.Unit, text);
+                view.ClearAllBookmarks();
+                start.Host.CloseDockable(start.SecondUnit);
+            }
+        }
+
+        [Fact]
         public void WhileAUnitIsEditedTheClassBrowserStaysBesideItAndExploreClassSelectsTheClassAtTheCaret()
         {
             TreeView browser = (TreeView)start.Host.Interop.GetClassBrowser().Control.Controls.Find("treeView1", true).Single();

@@ -204,8 +204,8 @@ namespace Elrevia.Studio.Together.Impl.Project
 		    							{
 		            						if (isCppProject)
 		            						{
-		    									formatEditorSource(formatter, fileName, true, iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
-		    								} else formatSource(formatter, fileName, true);
+		    									formatEditorSource(formatter, fileName, isOpenFile(fileName), iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
+		    								} else formatSource(formatter, fileName, isOpenFile(fileName));
 		    							}
 		    							m_list.Add(fileName);
 									}
@@ -252,8 +252,8 @@ namespace Elrevia.Studio.Together.Impl.Project
 												if (isCppProject)
 												{
 	                                                iotaEditor = getEditorByFilename(fileName1);
-													formatEditorSource(formatter, fileName1, true, iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
-												} else formatSource(formatter, fileName1, true);
+													formatEditorSource(formatter, fileName1, isOpenFile(fileName1), iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
+												} else formatSource(formatter, fileName1, isOpenFile(fileName1));
 											}
 											m_list.Add(fileName1);
 										}
@@ -300,8 +300,8 @@ namespace Elrevia.Studio.Together.Impl.Project
 		                                            if (isCppProject)
 		                                            {
 		                                            	iotaEditor = getEditorByFilename(additionalFile);
-	                                                	formatEditorSource(formatter, additionalFile, true, iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
-	                                            	} else formatSource(formatter, additionalFile, true);
+	                                                	formatEditorSource(formatter, additionalFile, isOpenFile(additionalFile), iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
+	                                            	} else formatSource(formatter, additionalFile, isOpenFile(additionalFile));
 													// In this loop the file is recorded only while
 													// formatting. In the counting pass a repeated
 													// additional file is therefore counted again.
@@ -577,6 +577,16 @@ namespace Elrevia.Studio.Together.Impl.Project
 	                return formatterService.getFormatter( "default");
 	        }
 	    }
+	    
+		/// <summary>
+		/// True for the file of the editor the user has open. The formatter saves and restores the
+		/// bookmarks of that editor (ModuleServices.CurrentModule), so only this file's edits move them.
+		/// </summary>
+		private bool isOpenFile(string fileName)
+		{
+			Elrevia.Studio.ToolsAPI.IOTAModule module = Elrevia.Studio.ToolsAPI.ElreviaIDE.ModuleServices.CurrentModule;
+			return module != null && module.CurrentEditor != null && string.Equals(module.CurrentEditor.FileName, fileName, System.StringComparison.OrdinalIgnoreCase);
+		}
 	    
 		/// <summary>
 		/// Finds the editor whose file name matches exactly. If the module is not loaded it is
