@@ -157,8 +157,8 @@ namespace Elrevia.SCI.Impl.Delphi
         {
           MethodNode mn = (MethodNode)NewParserHelper.Convert(fu.Get(this));
           // For a unit routine, only the heading is copied: from the node start up to the body, or
-          // the whole node when it has no body.
-          source = fu.FileText.Substring(mn.startLoc, (mn.body != null ? mn.body.startLoc : mn.endLoc) - mn.startLoc);
+          // the whole node when it has no body of its own (an interface heading's is its implementation's).
+          source = fu.FileText.Substring(mn.startLoc, (mn.body != null && !mn.derivedBody ? mn.body.startLoc : mn.endLoc) - mn.startLoc);
         }
       }
       else

@@ -473,6 +473,21 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         [Fact]
+        public void ARoutineDeclaredInTheInterfacePastedIntoItsUnitIsWrittenAsACopyWithItsBody()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1.Replace("implementation\r\n", "function Rate(N: Integer): Integer;\r\n\r\nimplementation\r\n\r\nfunction Rate(N: Integer): Integer;\r\nbegin\r\n  Result := N;\r\nend;\r\n"));
+            SciClass globals = Class(project, "Unit1.@unitclass");
+
+            // as the model view's Copy and Paste of the routine onto its unit's globals node
+            globals.Paste(globals.Methods.Cast<SciElement>().Single(m => m.Name == "Rate"), null, false);
+
+            string text = file.Object.Text;
+            Assert.Matches(@"function Rate1\(N: Integer\): Integer;\s+begin\s+Result := N;\s+end;", text.Substring(text.IndexOf("implementation")));
+        }
+
+        [Fact]
         public void AConstructorQualifiedByItsUnitMakesAnObject()
         {
             SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("    procedure Draw;\r\n", "    constructor Create;\r\n    procedure Draw;\r\n")
