@@ -25,6 +25,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 	internal class TestServices : Elrevia.Together.OpenAPI3.ServiceProvider.ServiceProvider
 	{
 		private readonly Dictionary<Type, object> myServices = new Dictionary<Type, object>();
+		internal readonly Mock<IIdeProjectGroup> SupportedGroup = new Mock<IIdeProjectGroup>();
+		internal readonly IIdeProject Project;
 
 		public TestServices(string modelFolder)
 		{
@@ -38,7 +40,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 
 			Mock<IIdeProjectGroup> ideGroup = new Mock<IIdeProjectGroup>();
 			ideGroup.Setup(g => g.GetProject("P")).Returns(project.Object);
-			Mock<IIdeProjectGroup> supportedGroup = new Mock<IIdeProjectGroup>();
+			// The IDE renames a folder on disk.
+			project.Setup(p => p.RenameFolder(It.IsAny<string>(), It.IsAny<string>()))
+				.Callback<string, string>((folder, name) => Directory.Move(folder, Path.Combine(Path.GetDirectoryName(folder), name)));
+			Project = project.Object;
+			Mock<IIdeProjectGroup> supportedGroup = SupportedGroup;
 			supportedGroup.Setup(g => g.ProjectEnumerator).Returns(() => new Mock<IIdeProjectEnumerator>().Object);
 
 			Mock<IIdeProjectManager> manager = new Mock<IIdeProjectManager>();
@@ -65,13 +71,14 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 	public class DSModelTests : IDisposable
 	{
 		private readonly string myFolder;
+		private readonly TestServices myServices;
 		private DSModelImpl myModel;
 
 		public DSModelTests()
 		{
 			myFolder = Path.Combine(Path.GetTempPath(), "dsmodel-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(myFolder);
-			new TestServices(myFolder);
+			myServices = new TestServices(myFolder);
 			openModel();
 		}
 
@@ -184,6 +191,23 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			package = openProject();
 			Assert.Equal("blue", childWithUid(package, node.Uid).getProperty("color"));
 			Assert.NotNull(childWithUid(package, other.Uid));
+		}
+
+		[Fact]
+		public void APackageMadeWithTheNameAnotherWasRenamedFromGetsItsFolderAndFile()
+		{
+			// The project is served, so the rename moves its folder through it.
+			myServices.SupportedGroup.Setup(g => g.GetProject("P")).Returns(myServices.Project);
+			IDSPackage project = openProject();
+			string uid = UniqueNameUtil.buildPackagePUIN("P", "Namespace1", "src");
+			IDSPackage renamed = DesignModelAccess.Model.CreatePackage(project, "Namespace1", uid, "P", false);
+			renamed.Id = 1; // the model's id for it
+			renamed.setProperty("$name", "UZoo");
+			Assert.True(File.Exists(Path.Combine(myFolder, "UZoo", "default.txaPackage")));
+
+			DesignModelAccess.Model.CreatePackage(project, "Namespace1", uid, "P", false);
+
+			Assert.True(File.Exists(Path.Combine(myFolder, "Namespace1", "default.txaPackage")));
 		}
 
 		[Fact]

@@ -42,12 +42,13 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 		}
 
 		/// <summary>
-		/// Returns the proxy already registered for the path, or a new one.
+		/// Returns the proxy already registered for the path, or a new one (also in place of a
+		/// deleted one, which would not write its file).
 		/// </summary>
 		internal FileProxy createFileProxy(string path)
 		{
 			FileProxy proxy = getFileProxy(path);
-			if (proxy == null && path != null)
+			if ((proxy == null || proxy.isDeleted()) && path != null)
 			{
 				proxy = new FileProxy(path, false);
 				myFiles[path] = proxy;
@@ -61,18 +62,12 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 		/// </summary>
 		internal FileProxy getDirectoryProxy(string path)
 		{
-			FileProxy proxy = path == null ? null : myDirectories[path] as FileProxy;
-			if (proxy == null && path != null)
-			{
-				proxy = new FileProxy(path, true);
-				myDirectories[path] = proxy;
-			}
-			return proxy;
+			return createDirectoryProxy(path);
 		}
 
 		internal FileProxy createDirectoryProxy(string path)
 		{
-			FileProxy proxy = getDirectoryProxy(path);
+			FileProxy proxy = path == null ? null : myDirectories[path] as FileProxy;
 			if (proxy == null && path != null)
 			{
 				proxy = new FileProxy(path, true);
