@@ -639,7 +639,7 @@ namespace Elrevia.SCI {
         otClassClass = Class, otClassInterface = Interface, otUnitClass = UnitClass, otUnitFinalization = Finalized, otUnitInitialization = Initialized,
         psI_PROPERTY = Property, psI_FUNCTION = Method,
         // Spellings of the sequence diagram generation (024)
-        STORAGE_GLOBAL = Module, MemberPackage = Namespace, Package = Namespace, CompoundMemberGroup = Indexer,
+        STORAGE_GLOBAL = UnitClass, MemberPackage = Namespace, Package = Namespace, CompoundMemberGroup = Indexer,
         PROPERTY_OR_INDEXER = Property, MemberSubroutine = Procedure, StaticInitializer = Initialized, EnumerationMember = SCI_KIND_ENUM_CONSTANT,
         // The kind of a class without a name (021 skips it when looking for the scope of an offset).
         ANONYMOUS_CLASS = LibraryObject + 1,

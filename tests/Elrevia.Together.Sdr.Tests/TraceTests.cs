@@ -25,7 +25,11 @@ namespace Elrevia.Together.Sdr.Tests
 			"  TShop = class(TStore)\r\n  private\r\n    FLedger: TLedger;\r\n    FItem: TItem;\r\n" +
 			"    function Compare(A, B: Integer): Integer;\r\n    procedure Sort(ACompare: Pointer);\r\n  public\r\n" +
 			"    procedure Open(ADay: Integer; const ANote: string); override;\r\n    procedure Keep(const ANote: string);\r\n" +
-			"    function Total: Integer;\r\n    procedure Reopen(const ANote: string);\r\n  end;\r\n\r\nvar\r\n  Main: TLedger;\r\n\r\nimplementation\r\n\r\n" +
+			"    function Total: Integer;\r\n    procedure Reopen(const ANote: string);\r\n    procedure Price(const ANote: string);\r\n  end;\r\n\r\nvar\r\n  Main: TLedger;\r\n\r\n" +
+			"function Rate(N: Integer): Integer;\r\nfunction Twice(N: Integer): Integer;\r\n\r\nimplementation\r\n\r\n" +
+			"function Half(N: Integer): Integer;\r\nbegin\r\n  Result := N div 2;\r\nend;\r\n\r\n" +
+			"function Rate(N: Integer): Integer;\r\nbegin\r\n  Result := Half(N);\r\nend;\r\n\r\n" +
+			"function Twice(N: Integer): Integer;\r\nbegin\r\n  Result := N * 2;\r\nend;\r\n\r\n" +
 			"constructor TLedger.Create(const ANote: string);\r\nbegin\r\nend;\r\n\r\n" +
 			"function TLedger.Ready: Boolean;\r\nbegin\r\n  Result := True;\r\nend;\r\n\r\n" +
 			"procedure TLedger.Post(ADay: Integer; const ANote: string);\r\nbegin\r\nend;\r\n\r\n" +
@@ -39,7 +43,9 @@ namespace Elrevia.Together.Sdr.Tests
 			"  for I := 1 to N do FItem.Count(I);\r\n  FLedger.Close;\r\nend;\r\n\r\n" +
 			"procedure TShop.Keep(const ANote: string);\r\nvar L: TLedger;\r\nbegin\r\n  L := TLedger.Create(ANote);\r\n  L.Close;\r\n  Sort(@Compare);\r\nend;\r\n\r\n" +
 			"function TShop.Total: Integer;\r\nbegin\r\n  Total := 5;\r\nend;\r\n\r\n" +
-			"procedure TShop.Reopen(const ANote: string);\r\nbegin\r\n  Main := TLedger.Create(ANote);\r\n  Main.Close;\r\nend;\r\n\r\nend.\r\n";
+			"procedure TShop.Reopen(const ANote: string);\r\nbegin\r\n  Main := TLedger.Create(ANote);\r\n  Main.Close;\r\nend;\r\n\r\n" +
+			"procedure TShop.Price(const ANote: string);\r\nvar K, M: Integer;\r\nbegin\r\n  K := Shops.Rate(5);\r\n  M := Twice(K);\r\n" +
+			"  FLedger := Shops.TLedger.Create(ANote);\r\n  FLedger.Post(M, ANote);\r\nend;\r\n\r\nend.\r\n";
 
 		static SciClass Shop()
 		{
@@ -115,6 +121,14 @@ namespace Elrevia.Together.Sdr.Tests
 		{
 			// Main is found in the unit's class (031 NewResolver.FindInProgram), so Close goes to the object Create made
 			Assert.Equal(new[] { "Create(string ANote) -> b1", "Close() -> b1" }, Trace(Shop(), "Reopen"));
+		}
+
+		[Fact]
+		public void TheUnitsRoutinesAreCalledOnTheUnitsOneLifeline()
+		{
+			// Rate and Twice go to the unit's one static context, not to a new context of its globals class each
+			Assert.Equal(new[] { "Rate(5) -> static", "Twice(i1) -> static", "Create(string ANote) -> c1", "Post(i2; string ANote) -> c1" },
+				Trace(Shop(), "Price"));
 		}
 	}
 }
