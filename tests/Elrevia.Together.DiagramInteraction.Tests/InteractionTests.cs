@@ -107,6 +107,19 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 			Assert.Equal("rc:Sequence Diagram", RegistrationClass(diagram));
 		}
 
+		// Generated a second time for one method, the diagram takes the next free name instead of the first
+		// one's name and file.
+		[Fact]
+		public void ASecondDiagramSetUpUnderOneNameTakesTheNextFreeName()
+		{
+			Entity package = Package("till");
+			SdaModelAccess.Instance.setupModel(package, "TShop.Swap");
+
+			ReferenceCollection second = SdaModelAccess.Instance.setupModel(package, "TShop.Swap").CorrespondingDiagram;
+
+			Assert.Equal("TShop.Swap(1)", ((PropertyMap)second).getPropertyValue("$name"));
+		}
+
 		// The new-diagram actions put the view type on the template they create the diagram from; the
 		// collaboration diagram is a collaboration view from the start.
 		[Fact]

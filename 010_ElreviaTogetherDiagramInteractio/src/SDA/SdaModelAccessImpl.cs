@@ -35,9 +35,9 @@ namespace Elrevia.Together.DiagramInteraction.SDA
                 {
                     // make sure we have a free diagram name
                     string nameToCheck = (string)elementProperties["$name"];
-                    // The loop relies on the name read back from the properties table differing
-                    // from the candidate. Since both are the same string, it normally exits at
-                    // once.
+                    // The model's check writes the name it would give into the template's $name
+                    // (048's CreateRefCollectionPerformer numbers a name whose file is there), so a
+                    // name read back that differs means the candidate is taken.
                     while (nextDiagramName != nameToCheck)
                     {
                         nextDiagramName = getNextDiagramNumber(baseName, ref suffix);

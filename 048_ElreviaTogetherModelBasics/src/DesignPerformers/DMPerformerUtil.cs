@@ -141,9 +141,10 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
         }
 
         /// <summary>
-        /// Joins the names of the enclosing package and project entities with "\". For project P
-        /// containing package a with package b, the result is "P\a\b". Any other metaclass yields
-        /// null and ends the chain.
+        /// Joins the names of the enclosing package and project entities with the directory
+        /// separator, which 003's relativeSolutionPathToAbsoluteModelPath splits it by. For project
+        /// P containing package a with package b, the result is "P\a\b" ("P/a/b" under Mono). Any
+        /// other metaclass yields null and ends the chain.
         /// </summary>
         public static string GetProjectPackagePath(Entity entity)
         {
@@ -159,7 +160,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                 {
                     string parentPackagePath = GetProjectPackagePath(entity.getParent());
                     if (parentPackagePath != null)
-                        result = parentPackagePath + "\\" + result;
+                        result = parentPackagePath + Path.DirectorySeparatorChar + result;
                 }
             }
             return result;
