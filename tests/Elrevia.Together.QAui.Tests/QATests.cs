@@ -182,6 +182,14 @@ namespace Elrevia.Together.QAui.Tests
 		}
 
 		[Fact]
+		public void BodyOpeningOnItsHeadersLineIsNoSecondStatement()
+		{
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("begin\r\n  Draw;\r\n", "var\r\n  I: Integer;\r\nbegin\r\n  if I > 0 then begin\r\n    for I := 0 to 3 do begin\r\n      Draw;\r\n    end;\r\n  end;\r\n  Draw; Draw;\r\n"));
+			// Only line 22's two calls; the if and the for open their bodies on their header lines.
+			Assert.Equal("More than one statement on the line|22", Assert.Single(AuditRows(project, "MSOL", 1, 5)));
+		}
+
+		[Fact]
 		public void DoubleFieldComparedForEqualityIsReported()
 		{
 			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FRate: Double;\r\n  public\r\n    function IsStandard: Boolean;\r\n")
@@ -213,6 +221,23 @@ namespace Elrevia.Together.QAui.Tests
 			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FA, FB: Integer;\r\n  public\r\n    procedure Run(P: Integer);\r\n")
 				.Replace("end.", "procedure shape.Run(P: Integer);\r\nvar\r\n  X: Integer;\r\nbegin\r\n  X := P;\r\n  FB := X + FA;\r\n  if FB > 7 then\r\n    Draw;\r\nend;\r\n\r\nend."));
 			Assert.Empty(AuditRows(project, "EVNU", 1, 5));
+		}
+
+		[Fact]
+		public void ValuesOfLocalsThatAreNeverReadAreReported()
+		{
+			// Sum's X and Y are never read; Over's first X is overwritten before X is read.
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("    procedure Draw;\r\n", "    procedure Draw;\r\n    procedure Sum(A, B: Integer);\r\n    procedure Over(A: Integer);\r\n")
+				.Replace("end.", "procedure shape.Sum(A, B: Integer);\r\nvar\r\n  X, Y: Integer;\r\nbegin\r\n  X := A + B;\r\n  Y := 7;\r\nend;\r\n\r\nprocedure shape.Over(A: Integer);\r\nvar\r\n  X: Integer;\r\nbegin\r\n  X := A * 3;\r\n  X := A;\r\n  if X > 0 then\r\n    Draw;\r\nend;\r\n\r\nend."));
+			Assert.Equal(new[] { "Over|32", "Sum|24", "Sum|25" }, AuditRows(project, "EVNU", 3, 5).OrderBy(r => r));
+		}
+
+		[Fact]
+		public void AssignmentToAValueParameterIsReportedAndToVarOutParametersLocalsAndFieldsNot()
+		{
+			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("  public\r\n", "  private\r\n    FTag: Integer;\r\n  public\r\n    procedure Run(A: Integer; var V: Integer; out O: Integer);\r\n")
+				.Replace("end.", "procedure shape.Run(A: Integer; var V: Integer; out O: Integer);\r\nvar\r\n  L: Integer;\r\nbegin\r\n  L := A;\r\n  FTag := L;\r\n  V := L;\r\n  O := V;\r\n  A := 0;\r\nend;\r\n\r\nend."));
+			Assert.Equal("Assignment to parameter A|Run", Assert.Single(AuditRows(project, "AFP", 1, 3)));
 		}
 
 		[Fact]

@@ -23,7 +23,7 @@ public class AptExpression_Fields : AptObject_Fields
   public new const int EQUALS = EQ_EXPRESSION;
   public new const int EXTENDED_ASSIGNMENT_EXPRESSION = ASSIGNMENT_ADD_EXPRESSION;
   public new const int FLOAT_LITERAL = FLOAT_LITERAL_EXPRESSION;
-  public new const int IDENTIFIER_EXPRESSION = FIELD_ACCESS_EXPRESSION;
+  public new const int IDENTIFIER_EXPRESSION = FORMAL_PARAMETER_ACCESS_EXPRESSION;
   public new const int INDIRECTION = INDIRECT_EXPRESSION;
   public new const int INEGER64_LITERAL = LONG_LITERAL_EXPRESSION;
   public new const int INSTANCEOF_EXPRESSION = IS_EXPRESSION;
@@ -183,9 +183,9 @@ public class AptLoopStatement_Fields : AptObject_Fields
 /// </summary>
 public class AptVariable_Fields : AptObject_Fields
 {
-  public new const int FIELD = FIELD_ACCESS_EXPRESSION;
-  public new const int LOCAL_VARIABLE = LOCAL_VARIABLE_ACCESS_EXPRESSION;
-  public new const int PARAMETER = FORMAL_PARAMETER_ACCESS_EXPRESSION;
+  public new const int FIELD = FIELD_DECLARATION;
+  public new const int LOCAL_VARIABLE = LOCAL_VARIABLE_DECLARATION;
+  public new const int PARAMETER = FORMAL_PARAMETER_DECLARATION;
 }
 
 /// <summary>

@@ -44,8 +44,8 @@ namespace com.elrevia.sapient.audit.plugin
         }
 
         /// <summary>
-        /// The body of a loop or using statement is allowed to share a line with its header, so
-        /// those bodies are exempt.
+        /// The body of a loop or using statement, and a branch of an if, is allowed to share a line
+        /// with its header, so those bodies are exempt.
         /// </summary>
         private static bool check(AptStatement stmt)
         {
@@ -53,10 +53,10 @@ namespace com.elrevia.sapient.audit.plugin
             {
                 return false; // skip label and empty statements
             }
-            // Any other child of a loop, such as its header parts, is not checked.
-            if (stmt.getParent().Kind == AstConstants.KIND_LOOP_STATEMENT)
+            // No child of a loop (its header parts, its body) or branch of an if is checked.
+            if (stmt.getParent() is AptLoopStatement || stmt.getParent() is AptIfStatement)
             {
-                return stmt == ((AptLoopStatement)stmt.getParent()).getBody();
+                return false;
             }
             if (stmt.getParent().Kind == AstConstants.KIND_USING_STATEMENT)
             {

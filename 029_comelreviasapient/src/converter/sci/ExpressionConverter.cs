@@ -1645,7 +1645,7 @@ namespace com.elrevia.sapient.converter.sci
 						}
 						else
 						{
-							ast = AptExpression_Fields.VARIABLE_ACCESS_EXPRESSION;
+							ast = AptExpression_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION;
 							kind = AptVariable_Fields.LOCAL_VARIABLE;
 						}
 						AptVariable aptVar = converter.convertVariable(kind, var);
@@ -1672,7 +1672,7 @@ namespace com.elrevia.sapient.converter.sci
 					}
 					else
 					{
-						ast = AptExpression_Fields.VARIABLE_ACCESS_EXPRESSION;
+						ast = AptExpression_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION;
 						kind = AptVariable_Fields.LOCAL_VARIABLE;
 					}
 					AptVariable aptVar = converter.convertVariable(kind, var);
@@ -2276,7 +2276,7 @@ namespace com.elrevia.sapient.converter.sci
 						return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.variableReferenceFactory(sciVar));
 					}
 
-					ast = AptExpression_Fields.VARIABLE_ACCESS_EXPRESSION;
+					ast = AptExpression_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION;
 					converter.error("Cannot find local variable   declaration '" + converter.sciObjectToString(sciExpr) + "' (" + ((SciObject)sciVar).GetHashCode() + ")");
 				}
 			}
@@ -2288,7 +2288,7 @@ namespace com.elrevia.sapient.converter.sci
 				}
 				else
 				{
-					ast = AptExpression_Fields.VARIABLE_ACCESS_EXPRESSION;
+					ast = AptExpression_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION;
 				}
 			}
 			AptVariableAccessExpression retValue = new AptVariableAccessExpressionImpl(ast, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.localVariableReferenceFactory(aptVar));

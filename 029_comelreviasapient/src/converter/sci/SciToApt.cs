@@ -1714,6 +1714,16 @@ namespace com.elrevia.sapient.converter.sci
 				{
 					tesModifiers |= 1073741824;
 				}
+				// A parameter passed by reference (Delphi var) or out carries the bits RefParameter and
+				// OutParameter read.
+				if (element is SciParameter && element.SciProperties[SciProperty.Parameter_ByRef])
+				{
+					tesModifiers |= 524288;
+				}
+				if (element is SciParameter && element.SciProperties[SciProperty.Parameter_Out])
+				{
+					tesModifiers |= 262144;
+				}
 			}
 				// LANGUAGE-SPECIFIC MODIFIERS => VB.NET
 			else if ("vbnet".Equals(language))

@@ -1056,7 +1056,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 
 			((ValueDomain) c).setSymbolicValue(expr);
 			AptExpressionImpl aexpr = (AptExpressionImpl) expr;
-			// The expression is marked used and given its constant, so later passes can read
+			// The expression is marked resolved and given its constant, so later passes can read
 			// the value directly.
 			aexpr.Bits = AptObjectImpl.RESOLVED_VALUE_USED;
 			aexpr.ValueDomain = (AptValueDomain) c;
