@@ -111,6 +111,41 @@ namespace Elrevia.Studio.Together.Tests
         [Fact]
         public void FormatSourceLeavesABookmarkExactlyOnTheTextItWasSetOn()
         {
+            AssertBookmarkStaysOnItsText("EditMenu", "EditFormatSourceItem", dialog =>
+            {
+                if (dialog.GetType().Name == "ConfirmDialog")
+                    dialog.Controls.OfType<Button>().Single(b => b.Text == "Yes").PerformClick();
+            });
+        }
+
+        [Fact]
+        public void FormatProjectSourcesLeavesTheOpenUnitsBookmarkOnTheTextItWasSetOn()
+        {
+            string text = File.ReadAllText(start.Unit);
+            // The unit formatted before the open one changes too: its edits are no edits of the open unit.
+            File.WriteAllText(start.Unit, text.Replace("  public\n", "public\n"));
+            try
+            {
+                AssertBookmarkStaysOnItsText("ProjectMenu", "mnuFormatProjectSources", dialog =>
+                {
+                    if (!dialog.GetType().Name.Contains("MessageBox"))
+                        return;
+                    dialog.DialogResult = DialogResult.OK;
+                    dialog.Close();
+                });
+            }
+            finally
+            {
+                File.WriteAllText(start.Unit, text);
+            }
+        }
+
+        /// <summary>
+        /// Sets bookmark 2 on a statement of the second unit moved out of its indentation, clicks the menu item (the
+        /// question it asks answered) and asserts that the mark is on the re-indented statement.
+        /// </summary>
+        private void AssertBookmarkStaysOnItsText(string menu, string item, System.Action<Form> answerQuestion)
+        {
             // What the plug-in asked the host to show before is shown first.
             Application.DoEvents();
             start.Host.OpenEditor(start.SecondUnit);
@@ -124,14 +159,13 @@ namespace Elrevia.Studio.Together.Tests
             System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
             answer.Tick += (s, e) =>
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "ConfirmDialog");
-                if (dialog != null)
-                    dialog.Controls.OfType<Button>().Single(b => b.Text == "Yes").PerformClick();
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().ToArray())
+                    answerQuestion(dialog);
             };
             answer.Start();
             try
             {
-                Opened("EditMenu")["EditFormatSourceItem"].PerformClick();
+                Opened(menu)[item].PerformClick();
 
                 OTACharPos mark = view.GetBookmarkPos(2);
                 Assert.Equal("  FSize := 0;", box.Text.Split('\n')[mark.Line - 1].TrimEnd('\r'));
@@ -140,46 +174,6 @@ namespace Elrevia.Studio.Together.Tests
             finally
             {
                 answer.Stop();
-                view.ClearAllBookmarks();
-                start.Host.CloseDockable(start.SecondUnit);
-            }
-        }
-
-        [Fact]
-        public void FormatProjectSourcesLeavesTheOpenUnitsBookmarkOnTheTextItWasSetOn()
-        {
-            string text = File.ReadAllText(start.Unit);
-            // The unit formatted before the open one changes too: its edits are no edits of the open unit.
-            File.WriteAllText(start.Unit, text.Replace("  public\n", "public\n"));
-            Application.DoEvents();
-            start.Host.OpenEditor(start.SecondUnit);
-            TextBox box = (TextBox)start.Host.Tabs.SelectedTab.Controls[0];
-            box.Text = box.Text.Replace("  FSize := 0;", "    FSize := 0;");
-            int line = box.Text.Substring(0, box.Text.IndexOf("FSize := 0;")).Split('\n').Length;
-            IOTAEditView view = ((IOTASourceEditor)ElreviaIDE.ModuleServices.CurrentModule.CurrentEditor).GetEditView(0);
-            view.CursorPos = new OTAEditPos(5, line);
-            view.BookmarkToggle(2);
-            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
-            answer.Tick += (s, e) =>
-            {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBox"));
-                if (dialog == null) return;
-                dialog.DialogResult = DialogResult.OK;
-                dialog.Close();
-            };
-            answer.Start();
-            try
-            {
-                Opened("ProjectMenu")["mnuFormatProjectSources"].PerformClick();
-
-                OTACharPos mark = view.GetBookmarkPos(2);
-                Assert.Equal("  FSize := 0;", box.Text.Split('\n')[mark.Line - 1].TrimEnd('\r'));
-                Assert.Equal(2, mark.CharIndex);
-            }
-            finally
-            {
-                answer.Stop();
-                File.WriteAllText(start.Unit, text);
                 view.ClearAllBookmarks();
                 start.Host.CloseDockable(start.SecondUnit);
             }
