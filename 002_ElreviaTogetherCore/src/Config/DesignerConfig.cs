@@ -29,7 +29,7 @@ namespace Elrevia.Together.Core.Config
         private DesignerConfig m_ParentConfig;
         private String[] BaseAssemblies = new String[] {
             "System.Drawing, Version=1.0.3300.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", // to load a TgBaseConfig
-            "Branetec.Modeling.OpenAPI3, Culture=neutral" // to load a TvsConfig
+            "Elrevia.Together.OpenAPI3, Culture=neutral" // to load a TvsConfig
         };
 
         internal const string sConfigFileVersion = "Config.FileVersion";

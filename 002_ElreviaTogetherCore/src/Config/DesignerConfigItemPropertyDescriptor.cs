@@ -30,7 +30,9 @@ namespace Elrevia.Together.Core.Config
         }
 
         public override TypeConverter Converter {
-            get { return m_ConfigItem.Converter; }
+            // Only bool and enum items carry a converter of their own; the others take their type's,
+            // as SetValue does.
+            get { return m_ConfigItem.Converter != null ? m_ConfigItem.Converter : TypeResolver.GetTypeConverter(m_ConfigItem.Type); }
         }
 
         public override Object GetEditor(Type editorBaseType) {
