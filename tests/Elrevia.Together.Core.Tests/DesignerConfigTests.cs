@@ -23,12 +23,15 @@ namespace Elrevia.Together.Core.Tests
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config");
             IDesignerConfig config = Configs.CreateConfig(file, null, "project");
             config.CreateItem("Diagram.GridSize", typeof(int), 8, "Diagram");
+            // A project config writes an option's type without its assembly: an enum of OpenAPI3 is found again.
+            config.CreateItem("Gendoc.NavigationViewType", typeof(NavigationViewType), NavigationViewType.Diagram, "Generate Documentation");
             config.Save();
             Configs.DeleteConfig(file);
 
             IDesignerConfig reread = Configs.CreateConfig(file, null, "project");
 
             Assert.Equal(8, reread.Items["Diagram.GridSize"].Value);
+            Assert.Equal(NavigationViewType.Diagram, reread.Items["Gendoc.NavigationViewType"].Value);
             Configs.DeleteConfig(file);
             File.Delete(file);
         }
@@ -45,22 +48,6 @@ namespace Elrevia.Together.Core.Tests
                 PropertyGrid grid = page.Controls.OfType<PropertyGrid>().Single();
                 Assert.Equal("General", TypeDescriptor.GetProperties(grid.SelectedObject)[0].Category);
             }
-            Configs.DeleteConfig(file);
-            File.Delete(file);
-        }
-
-        [Fact]
-        public void AnEnumOptionWrittenByAProjectConfigIsReadBack()
-        {
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config");
-            IDesignerConfig config = Configs.CreateConfig(file, null, "project");
-            config.CreateItem("Gendoc.NavigationViewType", typeof(NavigationViewType), NavigationViewType.Diagram, "Generate Documentation");
-            config.Save();
-            Configs.DeleteConfig(file);
-
-            IDesignerConfig reread = Configs.CreateConfig(file, null, "project");
-
-            Assert.Equal(NavigationViewType.Diagram, reread.Items["Gendoc.NavigationViewType"].Value);
             Configs.DeleteConfig(file);
             File.Delete(file);
         }
