@@ -204,8 +204,8 @@ namespace Elrevia.Studio.Together.Impl.Project
 		    							{
 		            						if (isCppProject)
 		            						{
-		    									formatEditorSource(formatter, fileName, isOpenFile(fileName), iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
-		    								} else formatSource(formatter, fileName, isOpenFile(fileName));
+		    									formatEditorSource(formatter, fileName, true, iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
+		    								} else formatSource(formatter, fileName, true);
 		    							}
 		    							m_list.Add(fileName);
 									}
@@ -252,8 +252,8 @@ namespace Elrevia.Studio.Together.Impl.Project
 												if (isCppProject)
 												{
 	                                                iotaEditor = getEditorByFilename(fileName1);
-													formatEditorSource(formatter, fileName1, isOpenFile(fileName1), iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
-												} else formatSource(formatter, fileName1, isOpenFile(fileName1));
+													formatEditorSource(formatter, fileName1, true, iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
+												} else formatSource(formatter, fileName1, true);
 											}
 											m_list.Add(fileName1);
 										}
@@ -300,8 +300,8 @@ namespace Elrevia.Studio.Together.Impl.Project
 		                                            if (isCppProject)
 		                                            {
 		                                            	iotaEditor = getEditorByFilename(additionalFile);
-	                                                	formatEditorSource(formatter, additionalFile, isOpenFile(additionalFile), iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
-	                                            	} else formatSource(formatter, additionalFile, isOpenFile(additionalFile));
+	                                                	formatEditorSource(formatter, additionalFile, true, iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
+	                                            	} else formatSource(formatter, additionalFile, true);
 													// In this loop the file is recorded only while
 													// formatting. In the counting pass a repeated
 													// additional file is therefore counted again.
@@ -359,6 +359,8 @@ namespace Elrevia.Studio.Together.Impl.Project
 			// Cancel is checked before and after each file, so a cancel never interrupts a file
 			// halfway through its rewrite.
 			checkCanceled();
+			// The formatter keeps the open editor's bookmarks: only that file's edits move them.
+			withBookMarks = withBookMarks && isOpenFile(fileName);
 			if(withBookMarks)
 				formatter.saveBookMarks(false);
 	        
@@ -396,6 +398,8 @@ namespace Elrevia.Studio.Together.Impl.Project
 	        	return;
 			}
 			checkCanceled();
+			// The formatter keeps the open editor's bookmarks: only that file's edits move them.
+			withBookMarks = withBookMarks && isOpenFile(fileName);
 			if(withBookMarks)
 				formatter.saveBookMarks(false);
 	        
@@ -579,8 +583,8 @@ namespace Elrevia.Studio.Together.Impl.Project
 	    }
 	    
 		/// <summary>
-		/// True for the file of the editor the user has open. The formatter saves and restores the
-		/// bookmarks of that editor (ModuleServices.CurrentModule), so only this file's edits move them.
+		/// True for the file of the editor the user has open, whose bookmarks the formatter saves and
+		/// restores (ModuleServices.CurrentModule).
 		/// </summary>
 		private bool isOpenFile(string fileName)
 		{
