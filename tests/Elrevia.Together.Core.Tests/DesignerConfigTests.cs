@@ -37,22 +37,6 @@ namespace Elrevia.Together.Core.Tests
         }
 
         [Fact]
-        public void AnOptionThatNamesNoSubcategoryIsShownUnderGeneral()
-        {
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config");
-            File.WriteAllText(file, "<TgConfig Version=\"3\"><Option Name=\"General.DeleteConfirmation\" Type=\"System.Boolean\" Value=\"True\" Category=\"General\" /></TgConfig>");
-            IDesignerConfig config = Configs.CreateConfig(file, null, "default");
-
-            using (DesignerConfigPropetySheetControl page = new DesignerConfigPropetySheetControl(config, "General", "Default"))
-            {
-                PropertyGrid grid = page.Controls.OfType<PropertyGrid>().Single();
-                Assert.Equal("General", TypeDescriptor.GetProperties(grid.SelectedObject)[0].Category);
-            }
-            Configs.DeleteConfig(file);
-            File.Delete(file);
-        }
-
-        [Fact]
         public void AStringOptionTypedInItsGridIsSet()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config");
@@ -88,6 +72,7 @@ namespace Elrevia.Together.Core.Tests
                 PropertyDescriptor option = TypeDescriptor.GetProperties(options)[0];
                 TypeConverter shown = option.Converter;
 
+                Assert.Equal("General", option.Category);
                 Assert.Equal("Package", shown.ConvertToString(option.GetValue(options)));
                 Assert.Equal(new[] { "Package", "Diagram" }, shown.GetStandardValues().Cast<object>().Select(v => shown.ConvertToString(v)));
             }

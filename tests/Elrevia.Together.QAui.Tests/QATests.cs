@@ -174,18 +174,10 @@ namespace Elrevia.Together.QAui.Tests
 		}
 
 		[Fact]
-		public void ForLoopHeaderIsOneStatementAndTwoOnALineAreReported()
-		{
-			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("begin\r\n  Draw;\r\n", "var\r\n  I: Integer;\r\nbegin\r\n  for I := 0 to 3 do\r\n    Draw;\r\n  Draw; Draw;\r\n"));
-			// Line 19 holds the two calls; the for header on line 17 is no second statement.
-			Assert.Equal("More than one statement on the line|19", Assert.Single(AuditRows(project, "MSOL", 1, 5)));
-		}
-
-		[Fact]
-		public void BodyOpeningOnItsHeadersLineIsNoSecondStatement()
+		public void HeadersOpeningTheirBodiesAreOneStatementAndTwoOnALineAreReported()
 		{
 			SciProject project = DelphiSource.Open(DelphiSource.Unit1.Replace("begin\r\n  Draw;\r\n", "var\r\n  I: Integer;\r\nbegin\r\n  if I > 0 then begin\r\n    for I := 0 to 3 do begin\r\n      Draw;\r\n    end;\r\n  end;\r\n  Draw; Draw;\r\n"));
-			// Only line 22's two calls; the if and the for open their bodies on their header lines.
+			// Only line 22's two calls; the if and the for header (its parts, its body's begin) are one statement each.
 			Assert.Equal("More than one statement on the line|22", Assert.Single(AuditRows(project, "MSOL", 1, 5)));
 		}
 

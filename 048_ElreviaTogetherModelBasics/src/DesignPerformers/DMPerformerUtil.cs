@@ -143,7 +143,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
         /// <summary>
         /// Joins the names of the enclosing package and project entities with the directory
         /// separator, which 003's relativeSolutionPathToAbsoluteModelPath splits it by. For project
-        /// P containing package a with package b, the result is "P\a\b" ("P/a/b" under Mono). Any
+        /// P containing package a with package b, the result is "P\a\b" on Windows, "P/a/b" on Linux. Any
         /// other metaclass yields null and ends the chain.
         /// </summary>
         public static string GetProjectPackagePath(Entity entity)
