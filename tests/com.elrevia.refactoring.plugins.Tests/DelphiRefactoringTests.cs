@@ -195,6 +195,30 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Rename namespace of a unit, from its menu action: the unit's file is renamed through the
+		/// project (the IDE then renames its heading and its entries, as for a unit renamed on a
+		/// diagram).
+		/// </summary>
+		[Fact]
+		public void RenameNamespaceOfAUnitRenamesItsFile()
+		{
+			SciProject project;
+			var files = openUnits(out project);
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.rename.RenameParameters)p).NewName = "Figures";
+
+			run(new com.elrevia.refactoring.plugins.rename.Rename(), project.FindNamespace("Shapes"));
+
+			Assert.Empty(messages);
+			Mock.Get(files["Shapes"]).VerifySet(f => f.Name = "Figures");
+		}
+
+		/// <summary>
 		/// Search for usages of a method finds its one call, in another unit, on an object of its class.
 		/// </summary>
 		[Fact]

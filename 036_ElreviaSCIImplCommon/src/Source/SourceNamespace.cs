@@ -81,6 +81,13 @@ namespace Elrevia.SCI.Impl.Common.Source {
 
 		#region Implementation of SciObject
 
+		/// <summary>
+		/// Only a namespace declared once (a Delphi unit) has a single file; otherwise there is none.
+		/// </summary>
+		protected override SciFile GetContainingFile() {
+			return namespaceDeclarations.Count == 1 ? namespaceDeclarations[0].file : null;
+		}
+
 		public override SciProperties GetProperties() {
 			return new SourcePropertiesEmpty();
 		}

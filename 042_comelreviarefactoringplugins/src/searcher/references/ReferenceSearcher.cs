@@ -914,7 +914,14 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 				SciElement element = searchElements[i];
 				if (element.Kind == SciElementKind.Namespace)
 				{
-					addSearchRoot(element.ContainingScope);
+					SciObject cs = element.ContainingScope;
+					if (cs == null)
+					{
+						// A namespace with no scope is searched through its parent namespace, which
+						// holds every unit that can use it, or else through the project's root.
+						cs = ((SciNamespace) element).ParentNamespace() ?? element.Project.RootNamespace;
+					}
+					addSearchRoot(cs);
 				}
 				else if (element.Kind == SciElementKind.TemplateParameter)
 				{
