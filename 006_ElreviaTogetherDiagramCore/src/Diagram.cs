@@ -1569,32 +1569,32 @@ namespace Elrevia.Together.Diagram.Core
         /// Brings the element tree in step with the reference collection as one batch: by the
         /// model delta of this collection, or (byDelta false, as when the diagram is built) by
         /// walking the whole collection. Post-diagram updaters and DiagramUpdated listeners get the
-        /// delta; the deleted elements are disposed afterwards.
+        /// delta; the deleted elements are disposed once the batch's changes have reached the
+        /// layout and the DiagramChanged observers.
         /// </summary>
         internal void update(bool byDelta, DiagramNotifyMode notifyMode)
         {
-            execute(notifyMode, new DiagramBatch(updateFromModel), !byDelta);
+            try
+            {
+                execute(notifyMode, new DiagramBatch(updateFromModel), !byDelta);
+            }
+            finally
+            {
+                DiagramUpdater.Instance.reset();
+            }
         }
 
         private void updateFromModel(params Object[] data)
         {
-            DiagramUpdater updater = DiagramUpdater.Instance;
-            try
+            DiagramUpdateDelta delta = DiagramUpdater.Instance.update(this, (bool)data[0]);
+            updateVisibility();
+            foreach (IPostDiagramUpdater postUpdater in Registry.getPostDiagramUpdaters())
             {
-                DiagramUpdateDelta delta = updater.update(this, (bool)data[0]);
-                updateVisibility();
-                foreach (IPostDiagramUpdater postUpdater in Registry.getPostDiagramUpdaters())
-                {
-                    postUpdater.handleDiagram(this, delta);
-                }
-                if (myDiagramUpdated != null)
-                {
-                    myDiagramUpdated(delta);
-                }
+                postUpdater.handleDiagram(this, delta);
             }
-            finally
+            if (myDiagramUpdated != null)
             {
-                updater.reset();
+                myDiagramUpdated(delta);
             }
         }
 

@@ -634,7 +634,8 @@ namespace Elrevia.Together.Diagram.Core {
         private void ProcessDelta() {
             // A change committed while a diagram is being built from the model (a reference
             // collection loading its references) is taken in by that build, not by a nested update
-            // that would end the build's delta.
+            // that would end the build's delta. The bounds the document saves while the build's
+            // changes are sent need no update: they come from the diagram.
             if (Update.DiagramUpdater.Instance.UpdateDelta != null)
                 return;
             try {

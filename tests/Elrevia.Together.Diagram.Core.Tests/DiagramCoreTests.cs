@@ -80,6 +80,19 @@ namespace Elrevia.Together.Diagram.Core.Tests
 		public TestDiagramExtensions() : base("TestDiagram")
 		{
 			addViewmap("Class", new ClassViewmap());
+			addLayoutFactory(new LayoutFactory());
+		}
+	}
+
+	// Every diagram's layout hands its change events to Changed, as the layout manager (009) reads them.
+	class LayoutFactory : IDiagramLayoutFactory
+	{
+		public static Action<IDiagramEvent> Changed;
+		public IDiagramLayout createDiagramLayout(IDiagramDrawing diagram)
+		{
+			Mock<IDiagramLayout> layout = new Mock<IDiagramLayout>();
+			layout.Setup(l => l.elementsChanged(It.IsAny<IDiagramEvent>())).Callback((IDiagramEvent e) => { if (Changed != null) Changed(e); });
+			return layout.Object;
 		}
 	}
 
@@ -98,7 +111,10 @@ namespace Elrevia.Together.Diagram.Core.Tests
 			node.SetupAllProperties();
 			node.Setup(n => n.ElementReference).Returns(reference);
 			node.Setup(n => n.Id).Returns(reference.getUniqueName().getID());
-			node.Setup(n => n.Parent).Returns(parent);
+			// a disposed shape has no parent any more (005 TopShape.Dispose)
+			bool disposed = false;
+			node.Setup(n => n.Parent).Returns(() => disposed ? null : parent);
+			node.Setup(n => n.Dispose()).Callback(() => disposed = true);
 			node.Setup(n => n.Diagram).Returns(parent.Diagram);
 			node.Setup(n => n.Visible).Returns(true);
 			node.Setup(n => n.Selectable).Returns(true);
@@ -236,6 +252,33 @@ namespace Elrevia.Together.Diagram.Core.Tests
 			Assert.Equal(1, heard);
 			Assert.Equal(new[] { id }, Ids(context.SelectedElementIds));
 			Assert.True(drawing.getDiagramElement(id).Selected);
+		}
+
+		[Fact]
+		public void AClassTakenOffTheDiagramReachesTheLayoutAsRemovedWhileItStillHasItsParent()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			Entity b = myModel.createChildEntity("Class", null);
+			ReferenceCollection diagram = NewDiagram("c:\\p\\seventh.txvpck", a, b);
+			Reference rb = diagram.FindReferenceForOrigin(b);
+			int id = rb.getUniqueName().getID();
+			Open("c:\\p\\seventh.txvpck");
+			IDiagramDrawing drawing = myHost.Manager.getDiagram(diagram);
+			IDiagramElement node = drawing.getDiagramElement(id);
+			List<object> parents = new List<object>();
+			LayoutFactory.Changed = e => parents.AddRange(e.getEventItemsCollection().Cast<IDiagramEventItem>()
+				.Where(i => i.DiagramElement == node && (i.Category & 16384) != 0).Select(i => (object)i.DiagramElement.Parent));
+			try
+			{
+				myModel.getTransactionHelper().ExecuteBatchProcess(data => { rb.delete(); return null; });
+			}
+			finally
+			{
+				LayoutFactory.Changed = null;
+			}
+
+			Assert.Null(drawing.getDiagramElement(id));
+			Assert.Equal(new object[] { drawing.RootDiagramNode }, parents);
 		}
 
 		static int[] Ids(Elrevia.Together.OpenAPI3.Model.Enums.IIdCollection ids)

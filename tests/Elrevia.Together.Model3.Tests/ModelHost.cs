@@ -141,6 +141,7 @@ namespace Elrevia.Together.Model3.Tests
 			addPerformer(PerformerCategory.CHILD_REFCOLLECTIONS, "Model", new ChildrenPerformer(Store));
 			addPerformer(PerformerCategory.CREATE_REFERENCE_COLLECTION, "Diagram", new CreatePerformer(Store));
 			addPerformer(PerformerCategory.CREATE_REFERENCE, "Class", new CreateReferencePerformer(Store));
+			addPerformer(PerformerCategory.DELETE_REFERENCE, new DeleteReferencePerformer(Store));
 			addNodeReferenceUpdater(new DiagramUpdater(Store));
 			addReferenceCollectionUpdater(new DiagramUpdater(Store));
 			addPerformer(PerformerCategory.CREATE, "Class", new CreatePerformer(Store));
@@ -252,6 +253,17 @@ namespace Elrevia.Together.Model3.Tests
 					return new ReferenceDescriptor(originUin, diagramUin);
 			}
 			return null;
+		}
+	}
+
+	// Takes a class off a diagram.
+	class DeleteReferencePerformer : IPerformer
+	{
+		readonly Store myStore;
+		public DeleteReferencePerformer(Store store) { myStore = store; }
+		public object Perform(PerformerAction action, params object[] data)
+		{
+			return myStore.Shown[((ReferenceCollection)data[1]).getUniqueName().getUin()].Remove(((Reference)data[0]).getEntity().getUniqueName().getUin());
 		}
 	}
 
