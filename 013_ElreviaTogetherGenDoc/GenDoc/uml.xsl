@@ -28,6 +28,8 @@
   <xsl:param name="footer_param" select="''"/>
   <xsl:param name="bottom_param" select="''"/>
 
+  <xsl:key name="element" match="*[@name]" use="@id"/>
+
   <xsl:variable name="messages" select="document(concat('messages.', $lang, '.xml'))/messages"/>
 
   <xsl:variable name="title">
@@ -169,6 +171,15 @@
         <body>
           <xsl:call-template name="header"/>
           <h1><xsl:value-of select="$messages/diagram"/><xsl:text> </xsl:text><xsl:value-of select="@name"/></h1>
+          <!-- The diagram view links an element with no page of its own to its anchor here (before the image frame,
+               which a browser reads up to its end tag). -->
+          <xsl:if test="$viewType = 'diagram'">
+            <ul>
+              <xsl:for-each select=".//DiagramReference">
+                <li><a name="Ref{@element}"><xsl:value-of select="key('element', @element)/@name"/></a></li>
+              </xsl:for-each>
+            </ul>
+          </xsl:if>
           <xsl:if test="$images">
             <iframe src="doc-files/{@file}" name="imageFrame" width="100%" height="80%"/>
           </xsl:if>

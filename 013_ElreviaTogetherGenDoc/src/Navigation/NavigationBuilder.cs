@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using Elrevia.Together.OpenAPI3.Config;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.GenDoc.Util;
@@ -71,7 +72,7 @@ namespace Elrevia.Together.GenDoc.Navigation
 			if (!root && !myOptioner.isSatisfy(element))
 				return;
 			myWriter.WriteLine("<UL>");
-			writeEntry(element);
+			writeEntry(element, null);
 
 			ReferenceCollectionEnumeration diagrams = element.childReferenceCollections();
 			while (diagrams.hasMoreElements())
@@ -91,6 +92,9 @@ namespace Elrevia.Together.GenDoc.Navigation
 					continue;
 				if (MetaInfoResolver.isNamespace(child) && !myRecurseSubpackages)
 					continue;
+				// In the diagram view a node that is neither source code nor a classifier is an anchor on its diagram's page, listed under that diagram's entry.
+				if (myOptioner.NavViewType == NavigationViewType.Diagram && MetaInfoResolver.isNode(child) && !MetaInfoResolver.isNamespace(child) && !MetaInfoResolver.isClassifier(child) && !child.hasProperty("$isSourceCode"))
+					continue;
 				writeTree(child, false);
 			}
 			myWriter.WriteLine("</UL>");
@@ -99,7 +103,7 @@ namespace Elrevia.Together.GenDoc.Navigation
 		private void writeDiagram(ReferenceCollection diagram)
 		{
 			myWriter.WriteLine("<UL>");
-			writeEntry(diagram);
+			writeEntry(diagram, diagram);
 			ReferenceEnumeration references = diagram.references();
 			while (references.hasMoreElements())
 			{
@@ -108,20 +112,20 @@ namespace Elrevia.Together.GenDoc.Navigation
 				if (entity != null && myOptioner.isSatisfy(entity) && !MetaInfoResolver.isLink(entity) && !MetaInfoResolver.isSpecial(entity))
 				{
 					myWriter.WriteLine("<UL>");
-					writeEntry(entity);
+					writeEntry(entity, diagram);
 					myWriter.WriteLine("</UL>");
 				}
 			}
 			myWriter.WriteLine("</UL>");
 		}
 
-		private void writeEntry(Entity element)
+		private void writeEntry(Entity element, Entity diagram)
 		{
 			if (myListener != null)
 			{
 				myListener.exportEntity(element);
 			}
-			DocPathResolver resolver = new DocPathResolver(element, myOptioner.OutputFolder, null, myOptioner.NavViewType);
+			DocPathResolver resolver = new DocPathResolver(element, myOptioner.OutputFolder, diagram, myOptioner.NavViewType);
 			myWriter.WriteLine("<LI><A HREF=\"" + resolver.getElementDocPath() + "\">" + element.getPropertyValue("$name") + "</A></LI>");
 		}
 	}
