@@ -92,6 +92,7 @@
         </html>
       </exsl:document>
       <xsl:apply-templates select="//Package"/>
+      <xsl:apply-templates select="Model/Diagram"/>
     </gendoc>
   </xsl:template>
 

@@ -162,19 +162,19 @@ namespace Elrevia.Together.GenDoc.Tests
         }
 
         [Fact]
-        public void InTheDiagramViewAnActorIsListedUnderItsDiagramAndOpensItsAnchorOnTheDiagramsPage()
+        public void InTheDiagramViewAnActorIsListedUnderItsProjectDiagramAndOpensItsAnchorOnTheDiagramsPage()
         {
             Directory.CreateDirectory(myDir);
             myConfig[ConfigOptionName.GENDOC_NAVVIEWTYPE] = NavigationViewType.Diagram;
-            Node clerk = myModel.Add(myOrders, "Actor", null, "Clerk", "Category_Node");
-            myModel.Add(myOrders, "Use Case Diagram", null, "sales", "Category_Diagram").Set("$file", "C:\\docs\\sales").Show(clerk);
+            Node clerk = myModel.Add(myProject, "Actor", null, "Clerk", "Category_Node");
+            myModel.Add(myProject, "Use Case Diagram", null, "sales", "Category_Diagram").Set("$file", "C:\\docs\\sales").Show(clerk);
 
             Generate(myDir);
 
             Assert.Contains("Documentation generation finished.", myPane.ToString());
             string anchor = "RefID=" + clerk.Object.getUniqueName().getID();
-            Assert.Contains("<LI><A HREF=\"orders/sales.html#" + anchor + "\">Clerk</A></LI>", Read("navigation.html"));
-            Assert.Contains("name='" + anchor + "'", Read("orders/sales.html"));
+            Assert.Contains("<LI><A HREF=\"sales.html#" + anchor + "\">Clerk</A></LI>", Read("navigation.html"));
+            Assert.Contains("name='" + anchor + "'", Read("sales.html"));
         }
 
         [Fact]
