@@ -170,6 +170,21 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Runs Rename on the element with the new name; its preview pane performs the refactoring.
+		/// </summary>
+		void rename(SciElement element, string newName)
+		{
+			var pane = new Mock<RefactoringPreviewPane>();
+			RefactoringWorker previewed = null;
+			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
+			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
+			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
+			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
+			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.rename.RenameParameters)p).NewName = newName;
+			run(new com.elrevia.refactoring.plugins.rename.Rename(), element);
+		}
+
+		/// <summary>
 		/// Rename of a class of one unit: its declaration and its uses in the unit that uses it take
 		/// the new name (the headers of its methods are the IDE's engine's, told through NotifyRename).
 		/// </summary>
@@ -178,15 +193,7 @@ namespace com.elrevia.refactoring.plugins.Tests
 		{
 			SciProject project;
 			var files = openUnits(out project);
-			var pane = new Mock<RefactoringPreviewPane>();
-			RefactoringWorker previewed = null;
-			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
-			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
-			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
-			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
-			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.rename.RenameParameters)p).NewName = "TRound";
-
-			run(new com.elrevia.refactoring.plugins.rename.Rename(), project.FindClass("Shapes.TCircle"));
+			rename(project.FindClass("Shapes.TCircle"), "TRound");
 
 			Assert.Empty(messages);
 			Assert.Contains("TRound = class(TShape)", files["Shapes"].Text);
@@ -204,15 +211,7 @@ namespace com.elrevia.refactoring.plugins.Tests
 		{
 			SciProject project;
 			var files = openUnits(out project);
-			var pane = new Mock<RefactoringPreviewPane>();
-			RefactoringWorker previewed = null;
-			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
-			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
-			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
-			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
-			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.rename.RenameParameters)p).NewName = "Figures";
-
-			run(new com.elrevia.refactoring.plugins.rename.Rename(), project.FindNamespace("Shapes"));
+			rename(project.FindNamespace("Shapes"), "Figures");
 
 			Assert.Empty(messages);
 			Mock.Get(files["Shapes"]).VerifySet(f => f.Name = "Figures");
