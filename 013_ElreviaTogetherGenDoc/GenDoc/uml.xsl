@@ -91,12 +91,12 @@
           </body>
         </html>
       </exsl:document>
-      <xsl:apply-templates select="//Package"/>
-      <xsl:apply-templates select="Model/Diagram"/>
+      <xsl:apply-templates select="Model | //Package"/>
     </gendoc>
   </xsl:template>
 
-  <xsl:template match="Package">
+  <!-- The model's own page is the package-summary.html at the output root. -->
+  <xsl:template match="Model | Package">
     <xsl:variable name="path"><xsl:call-template name="package-path"/></xsl:variable>
     <xsl:variable name="root"><xsl:call-template name="root-path"/></xsl:variable>
     <exsl:document href="{concat($outdir, '/', $path, '/package-summary.html')}">
@@ -118,6 +118,14 @@
             <ul>
               <xsl:for-each select="Diagram">
                 <li><a href="{@file}"><xsl:value-of select="@name"/></a></li>
+              </xsl:for-each>
+            </ul>
+          </xsl:if>
+          <!-- The package view links an element with no page of its own to its anchor here. -->
+          <xsl:if test="$viewType = 'model'">
+            <ul>
+              <xsl:for-each select="DesignElement/descendant-or-self::DesignElement">
+                <li><a name="Ref{@id}"><xsl:value-of select="@name"/></a></li>
               </xsl:for-each>
             </ul>
           </xsl:if>
@@ -153,7 +161,8 @@
             <h2><xsl:value-of select="$messages/methods"/></h2>
             <ul>
               <xsl:for-each select="Method">
-                <li><a name="{@name}"/><xsl:value-of select="@visibility"/><xsl:text> </xsl:text><xsl:value-of select="ReturnType/@type"/><xsl:text> </xsl:text><xsl:value-of select="@name"/>(<xsl:for-each select="Parameter"><xsl:if test="position() &gt; 1">, </xsl:if><xsl:value-of select="@type"/><xsl:text> </xsl:text><xsl:value-of select="@elementName"/></xsl:for-each>)</li>
+                <!-- The anchor is the name and the parameters' types joined by "/" (a library type by its own name). -->
+                <li><a><xsl:attribute name="name"><xsl:value-of select="@name"/>(<xsl:for-each select="Parameter"><xsl:if test="position() &gt; 1">/</xsl:if><xsl:value-of select="@systemType | @type[not(../@systemType)]"/></xsl:for-each>)</xsl:attribute></a><xsl:value-of select="@visibility"/><xsl:text> </xsl:text><xsl:value-of select="ReturnType/@type"/><xsl:text> </xsl:text><xsl:value-of select="@name"/>(<xsl:for-each select="Parameter"><xsl:if test="position() &gt; 1">, </xsl:if><xsl:value-of select="@type"/><xsl:text> </xsl:text><xsl:value-of select="@elementName"/></xsl:for-each>)</li>
               </xsl:for-each>
             </ul>
           </xsl:if>

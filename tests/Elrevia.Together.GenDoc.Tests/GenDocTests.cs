@@ -130,6 +130,7 @@ namespace Elrevia.Together.GenDoc.Tests
         public void DocumentationWritesTheModelXmlThePagesAndTheDiagramImage()
         {
             Directory.CreateDirectory(myDir);
+            Node clerk = myModel.Add(myProject, "Actor", null, "Clerk", "Category_Node");
 
             Generate(myDir);
 
@@ -141,6 +142,13 @@ namespace Elrevia.Together.GenDoc.Tests
             Assert.Contains("orders/Order.html", Read("navigation.html"));
             Assert.Contains("public bool Submit()", Read("orders/Order.html"));
             Assert.DoesNotContain("total", Read("orders/Order.html"));
+            // In the (default) Package view an operation's entry opens its anchor on its class's page, and
+            // an actor on the project its anchor on the package summary at the output root.
+            string actor = "RefID=" + clerk.Object.getUniqueName().getID();
+            Assert.Contains("HREF=\"orders/Order.html#Submit()\"", Read("navigation.html"));
+            Assert.Contains("name='Submit()'", Read("orders/Order.html"));
+            Assert.Contains("HREF=\"package-summary.html#" + actor + "\"", Read("navigation.html"));
+            Assert.Contains("name='" + actor + "'", Read("package-summary.html"));
             Assert.Contains("doc-files/orders_diagram.html", Read("orders/orders_diagram.html"));
             Assert.True(File.Exists(Path.Combine(myDir, "stylesheet.css")));
             using (var image = Image.FromFile(Path.Combine(myDir, "orders/doc-files/orders_diagram.html.gif")))
