@@ -399,7 +399,10 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       }
     }
 
-    private void reloadStorage(FileStorage storage) {
+    /// <summary>
+    /// An undo's reload is not frozen: its changes reach the delta, and the storage stays to be saved.
+    /// </summary>
+    private void reloadStorage(FileStorage storage, bool undo = false) {
       string puin = DSUtils.UinHelper.getUin(storage);
       UnifiedDiagramDataLoader loader = CacheManager.LoaderCache.getLoader(puin);
       if (loader == null) {
@@ -408,11 +411,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       }
       loader.DSStorage = storage;
       bool frozen = isDeltaFrozen();
-      freezeDelta();
+      if (!undo) freezeDelta();
       try {
         loader.reset(storage.Uid);
         loader.Load();
-        storage.setDirty(false, false);
+        if (!undo) storage.setDirty(false, false);
       } finally {
         if (!frozen) {
           unfreezeDelta();
@@ -430,7 +433,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       UnifiedDiagramDataLoader loader = CacheManager.LoaderCache.getLoaderByPath(proxy.FilePath);
       FileStorage storage = loader == null ? null : FindByUid(loader.getUid()) as FileStorage;
       if (storage != null) {
-        reloadStorage(storage);
+        reloadStorage(storage, true);
       }
     }
 

@@ -27,6 +27,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		private readonly Dictionary<Type, object> myServices = new Dictionary<Type, object>();
 		internal readonly Mock<IIdeProjectGroup> SupportedGroup = new Mock<IIdeProjectGroup>();
 		internal readonly IIdeProject Project;
+		// One for the run: the file registry follows the first undo service it is given.
+		internal static readonly Mock<IUndoService> Undo = new Mock<IUndoService>();
 
 		public TestServices(string modelFolder)
 		{
@@ -59,6 +61,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			myServices[typeof(INotificationDispatcher)] = new Mock<INotificationDispatcher>().Object;
 			myServices[typeof(IIdeService)] = new Mock<IIdeService>().Object;
 			myServices[typeof(ITogetherConfigManager)] = new Mock<ITogetherConfigManager>().Object;
+			myServices[typeof(IUndoService)] = Undo.Object;
 		}
 
 		public override object GetService(Type serviceType)
@@ -191,6 +194,32 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			package = openProject();
 			Assert.Equal("blue", childWithUid(package, node.Uid).getProperty("color"));
 			Assert.NotNull(childWithUid(package, other.Uid));
+		}
+
+		[Fact]
+		public void UndoOfADeleteBringsTheElementBackToTheDeltaAndLeavesItsStorageToBeSaved()
+		{
+			IDSPackage package = openProject();
+			IDSDiagramElement node = package.CreateNode("Class", package);
+			DesignModelAccess.Model.SaveStorage(package);
+			FileProxy proxy = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			string before = proxy.GetContent();
+			node.Delete();
+			DesignModelAccess.Model.SaveStorage(package);
+			DesignModelAccess.Model.FireChangeEvent();
+			ArrayList created = new ArrayList();
+			DesignModelAccess.Model.Changed += delta => {
+				foreach (string uin in delta.getCreatedElements()) created.Add(uin);
+			};
+
+			// The undo puts the file's text from before the Delete back.
+			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
+			proxy.SetContent(before);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+			DesignModelAccess.Model.FireChangeEvent();
+
+			Assert.Contains(created.Cast<string>(), uin => uin.Contains(node.Uid));
+			Assert.True(DesignModelAccess.Model.IsDirty(package));
 		}
 
 		[Fact]
