@@ -104,7 +104,7 @@
         <xsl:call-template name="head"><xsl:with-param name="root" select="$root"/></xsl:call-template>
         <body>
           <xsl:call-template name="header"/>
-          <h1><xsl:value-of select="$messages/package"/><xsl:text> </xsl:text><xsl:call-template name="package-name"/></h1>
+          <h1><xsl:value-of select="$messages/package"/><xsl:text> </xsl:text><xsl:value-of select="self::Model/@name"/><xsl:call-template name="package-name"/></h1>
           <xsl:if test="Classifier">
             <h2><xsl:value-of select="$messages/classifiers"/></h2>
             <ul>
@@ -161,8 +161,9 @@
             <h2><xsl:value-of select="$messages/methods"/></h2>
             <ul>
               <xsl:for-each select="Method">
-                <!-- The anchor is the name and the parameters' types joined by "/" (a library type by its own name). -->
-                <li><a><xsl:attribute name="name"><xsl:value-of select="@name"/>(<xsl:for-each select="Parameter"><xsl:if test="position() &gt; 1">/</xsl:if><xsl:value-of select="@systemType | @type[not(../@systemType)]"/></xsl:for-each>)</xsl:attribute></a><xsl:value-of select="@visibility"/><xsl:text> </xsl:text><xsl:value-of select="ReturnType/@type"/><xsl:text> </xsl:text><xsl:value-of select="@name"/>(<xsl:for-each select="Parameter"><xsl:if test="position() &gt; 1">, </xsl:if><xsl:value-of select="@type"/><xsl:text> </xsl:text><xsl:value-of select="@elementName"/></xsl:for-each>)</li>
+                <!-- The anchor is the name and the parameters' types joined by "/" (a library type by its own name; a type
+                     that names no element as written, an array's "[]" too). -->
+                <li><a><xsl:attribute name="name"><xsl:value-of select="@name"/>(<xsl:for-each select="Parameter"><xsl:if test="position() &gt; 1">/</xsl:if><xsl:value-of select="@systemType | @type[not(../@systemType)]"/><xsl:if test="@isArray = 'true' and not(@typeref | @systemType)">[]</xsl:if></xsl:for-each>)</xsl:attribute></a><xsl:value-of select="@visibility"/><xsl:text> </xsl:text><xsl:value-of select="ReturnType/@type"/><xsl:text> </xsl:text><xsl:value-of select="@name"/>(<xsl:for-each select="Parameter"><xsl:if test="position() &gt; 1">, </xsl:if><xsl:value-of select="@type"/><xsl:text> </xsl:text><xsl:value-of select="@elementName"/></xsl:for-each>)</li>
               </xsl:for-each>
             </ul>
           </xsl:if>
@@ -181,8 +182,7 @@
         <body>
           <xsl:call-template name="header"/>
           <h1><xsl:value-of select="$messages/diagram"/><xsl:text> </xsl:text><xsl:value-of select="@name"/></h1>
-          <!-- The diagram view links an element with no page of its own to its anchor here (before the image frame,
-               which a browser reads up to its end tag). -->
+          <!-- The diagram view links an element with no page of its own to its anchor here. -->
           <xsl:if test="$viewType = 'diagram'">
             <ul>
               <xsl:for-each select=".//DiagramReference">
@@ -191,7 +191,8 @@
             </ul>
           </xsl:if>
           <xsl:if test="$images">
-            <iframe src="doc-files/{@file}" name="imageFrame" width="100%" height="80%"/>
+            <!-- Content (a no-break space) keeps the frame's end tag: the writer closes an empty element as <iframe/>. -->
+            <iframe src="doc-files/{@file}" name="imageFrame" width="100%" height="80%"><xsl:text>&#160;</xsl:text></iframe>
           </xsl:if>
           <xsl:call-template name="footer"/>
         </body>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Resources;
@@ -131,6 +132,8 @@ namespace Elrevia.Together.GenDoc.Tests
         {
             Directory.CreateDirectory(myDir);
             Node clerk = myModel.Add(myProject, "Actor", null, "Clerk", "Category_Node");
+            myModel.Add(myOrder, "Operation", "mt:Operation", "Sum").Set("@visibility", "0")
+                .Add("$Parameters", TestModel.NewProperty("$Parameters", null, new Dictionary<string, string> { { "$name", "values" }, { "$shortType", "int[]" } }));
 
             Generate(myDir);
 
@@ -147,8 +150,11 @@ namespace Elrevia.Together.GenDoc.Tests
             string actor = "RefID=" + clerk.Object.getUniqueName().getID();
             Assert.Contains("HREF=\"orders/Order.html#Submit()\"", Read("navigation.html"));
             Assert.Contains("name='Submit()'", Read("orders/Order.html"));
+            Assert.Contains("HREF=\"orders/Order.html#Sum(int[])\"", Read("navigation.html"));
+            Assert.Contains("name='Sum(int[])'", Read("orders/Order.html"));
             Assert.Contains("HREF=\"package-summary.html#" + actor + "\"", Read("navigation.html"));
             Assert.Contains("name='" + actor + "'", Read("package-summary.html"));
+            Assert.Contains(">Package Shop</h1>", Read("package-summary.html"));
             Assert.Contains("doc-files/orders_diagram.html", Read("orders/orders_diagram.html"));
             Assert.True(File.Exists(Path.Combine(myDir, "stylesheet.css")));
             using (var image = Image.FromFile(Path.Combine(myDir, "orders/doc-files/orders_diagram.html.gif")))
@@ -174,6 +180,7 @@ namespace Elrevia.Together.GenDoc.Tests
         {
             Directory.CreateDirectory(myDir);
             myConfig[ConfigOptionName.GENDOC_NAVVIEWTYPE] = NavigationViewType.Diagram;
+            myConfig[ConfigOptionName.GENDOC_FOOTER] = "Shop footer";
             Node clerk = myModel.Add(myProject, "Actor", null, "Clerk", "Category_Node");
             myModel.Add(myProject, "Use Case Diagram", null, "sales", "Category_Diagram").Set("$file", "C:\\docs\\sales").Show(clerk);
 
@@ -183,6 +190,8 @@ namespace Elrevia.Together.GenDoc.Tests
             string anchor = "RefID=" + clerk.Object.getUniqueName().getID();
             Assert.Contains("<LI><A HREF=\"sales.html#" + anchor + "\">Clerk</A></LI>", Read("navigation.html"));
             Assert.Contains("name='" + anchor + "'", Read("sales.html"));
+            // The image frame has its end tag, so a browser shows the footer after it.
+            Assert.Contains("</iframe><div  class='footer'>Shop footer</div>", Read("sales.html"));
         }
 
         [Fact]
