@@ -17,6 +17,7 @@ using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.ModuleManager;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
 using Elrevia.Together.OpenAPI3.ModuleManager.ExtensionProvider;
+using Elrevia.Together.OpenAPI3.Resources;
 using Moq;
 using Xunit;
 
@@ -26,13 +27,37 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 	// performers) and this part loaded as the plugin manager loads them; their actions in the registry.
 	public class Diagrams20Host : ActionModelHost
 	{
-		public Diagrams20Host() : base("Elrevia.Together.UMLDiagrams20")
+		static Diagrams20Host()
+		{
+			// The core sets the licence manager; this one allows nothing.
+			Elrevia.Together.InternalAPI.License.LicenseManagerAccess.LicenseManager = new Mock<Elrevia.Together.InternalAPI.License.ILicenseManager>().Object;
+		}
+
+		public Diagrams20Host() : base("Elrevia.Together.UMLDiagrams1x", "Elrevia.Together.UMLDiagrams20")
 		{
 			RegisterActions();
 			foreach (IExtensionProvider provider in Loaded)
 				if (provider is IActionExtensionProvider)
 					foreach (IActionInfo info in ((IActionExtensionProvider)provider).ActionInfos)
 						try { Actions.AddActionInfo(info); } catch (ArgumentNullException) { } // skipped, as 034's ActionManager does
+		}
+
+		// the parts' texts read as their keys (026's in-place parser builds its patterns from them)
+		readonly IResManager myResources = Keys();
+
+		static IResManager Keys()
+		{
+			Mock<IResProvider> keys = new Mock<IResProvider>();
+			keys.Setup(r => r.GetString(It.IsAny<string>())).Returns<string>(k => k);
+			Mock<IResManager> resources = new Mock<IResManager> { DefaultValue = DefaultValue.Mock };
+			resources.Setup(r => r.CallerResourceProvider()).Returns(keys.Object);
+			resources.Setup(r => r.CoreResourceProvider()).Returns(keys.Object);
+			return resources.Object;
+		}
+
+		public override object GetService(Type serviceType)
+		{
+			return serviceType == typeof(IResManager) ? myResources : base.GetService(serviceType);
 		}
 	}
 
@@ -209,7 +234,11 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 		public void AClassOperationIsReadAsAnOperationAndAConstructorAsAConstructor()
 		{
 			Entity order = Create(Project(), "rc:design:Class20", "Order");
-			Assert.Equal("Total", Create(order, "rc:design:Operation20", "Total").getPropertyValue("$name"));
+			Entity total = Create(order, "rc:design:Operation20", "Total");
+			Assert.Equal("Total", total.getPropertyValue("$name"));
+			// its parameters, as the in-place editor and the Parameters row set them
+			total.setPropertyValue("$Params", "values:int");
+			Assert.Equal("values:int", total.getPropertyValue("$Params"));
 			Assert.Equal("Create", Create(order, "rc:design:Constructor20", "Create").getPropertyValue("$name"));
 		}
 

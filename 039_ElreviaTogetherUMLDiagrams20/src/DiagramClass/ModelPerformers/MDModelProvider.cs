@@ -44,6 +44,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers
     {
         public Operation20Data() : base("mf::design:Operation", "mt:design:Operation", "Operation20", "rc:design:Operation20")
         {
+            addChild("Parameter");
         }
     }
 
@@ -51,6 +52,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers
     {
         public Constructor20Data() : base("mf::design:Operation", "mt:design:Operation", "Operation20", "rc:design:Constructor20")
         {
+            addChild("Parameter");
         }
     }
 
