@@ -21,7 +21,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.Properties
                 "$property.common.name", CommonProperties20.TYPE, CommonProperties20.VISIBILITY, CommonProperties20.MULTIPLICITY,
                 CommonProperties20.STEREOTYPE, "$property.common.description" }, "rc:design:Attribute20");
             string[] operation = new string[] {
-                "$property.common.name", CommonProperties20.TYPE2, CommonProperties20.VISIBILITY, CommonProperties20.ABSTRACT,
+                "$property.common.name", CommonProperties20.TYPE2, "$property.design.class.parameters", CommonProperties20.VISIBILITY, CommonProperties20.ABSTRACT,
                 CommonProperties20.STEREOTYPE, "$property.common.description" };
             AddPropertyInfo(operation, "rc:design:Operation20");
             AddPropertyInfo(operation, "rc:design:Constructor20");
