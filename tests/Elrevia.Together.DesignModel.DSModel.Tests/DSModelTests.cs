@@ -169,6 +169,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			DesignModelAccess.Model.SaveStorage(package);
 			DesignModelAccess.Model.FireChangeEvent();
 			IFileChanges fileChanges = FileRegistry.Instance.StartSavingChanges();
+			// The package file loaded and saved before is no change of the command starting now.
+			Assert.Empty(fileChanges.GetNewFiles());
 			fileChanges.Clear();
 			ArrayList created = new ArrayList();
 			ArrayList changed = new ArrayList();

@@ -177,6 +177,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 
 		public IFileChanges StartSavingChanges()
 		{
+			// Only the command's own changes: what loading registered before it is no change to undo.
+			myChanges.Clear();
 			return myChanges;
 		}
 
