@@ -78,6 +78,7 @@
           <body>
             <xsl:call-template name="header"/>
             <h1><xsl:value-of select="$doctitle_param"/></h1>
+            <xsl:if test="//Package">
             <h2><xsl:value-of select="$messages/packages"/></h2>
             <ul>
               <xsl:for-each select="//Package">
@@ -87,6 +88,7 @@
                 </a></li>
               </xsl:for-each>
             </ul>
+            </xsl:if>
             <xsl:call-template name="footer"/>
           </body>
         </html>
@@ -122,7 +124,7 @@
             </ul>
           </xsl:if>
           <!-- The package view links an element with no page of its own to its anchor here. -->
-          <xsl:if test="$viewType = 'model'">
+          <xsl:if test="$viewType = 'model' and DesignElement">
             <ul>
               <xsl:for-each select="DesignElement/descendant-or-self::DesignElement">
                 <li><a name="Ref{@id}"><xsl:value-of select="@name"/></a></li>

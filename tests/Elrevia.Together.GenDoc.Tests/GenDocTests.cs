@@ -155,6 +155,7 @@ namespace Elrevia.Together.GenDoc.Tests
             Assert.Contains("HREF=\"package-summary.html#" + actor + "\"", Read("navigation.html"));
             Assert.Contains("name='" + actor + "'", Read("package-summary.html"));
             Assert.Contains(">Package Shop</h1>", Read("package-summary.html"));
+            Assert.DoesNotContain("<ul />", Read("orders/package-summary.html")); // an empty list a browser leaves open
             Assert.Contains("doc-files/orders_diagram.html", Read("orders/orders_diagram.html"));
             Assert.True(File.Exists(Path.Combine(myDir, "stylesheet.css")));
             using (var image = Image.FromFile(Path.Combine(myDir, "orders/doc-files/orders_diagram.html.gif")))
