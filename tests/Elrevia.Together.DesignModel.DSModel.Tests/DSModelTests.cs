@@ -171,7 +171,6 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			IFileChanges fileChanges = FileRegistry.Instance.StartSavingChanges();
 			// The package file loaded and saved before is no change of the command starting now.
 			Assert.Empty(fileChanges.GetNewFiles());
-			fileChanges.Clear();
 			ArrayList created = new ArrayList();
 			ArrayList changed = new ArrayList();
 			DesignModelAccess.Model.Changed += delta => {
