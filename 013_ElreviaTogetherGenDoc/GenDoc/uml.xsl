@@ -185,7 +185,7 @@
           <xsl:call-template name="header"/>
           <h1><xsl:value-of select="$messages/diagram"/><xsl:text> </xsl:text><xsl:value-of select="@name"/></h1>
           <!-- The diagram view links an element with no page of its own to its anchor here. -->
-          <xsl:if test="$viewType = 'diagram'">
+          <xsl:if test="$viewType = 'diagram' and .//DiagramReference">
             <ul>
               <xsl:for-each select=".//DiagramReference">
                 <li><a name="Ref{@element}"><xsl:value-of select="key('element', @element)/@name"/></a></li>

@@ -184,6 +184,7 @@ namespace Elrevia.Together.GenDoc.Tests
             myConfig[ConfigOptionName.GENDOC_FOOTER] = "Shop footer";
             Node clerk = myModel.Add(myProject, "Actor", null, "Clerk", "Category_Node");
             myModel.Add(myProject, "Use Case Diagram", null, "sales", "Category_Diagram").Set("$file", "C:\\docs\\sales").Show(clerk);
+            myModel.Add(myProject, "Use Case Diagram", null, "empty", "Category_Diagram").Set("$file", "C:\\docs\\empty");
 
             Generate(myDir);
 
@@ -193,6 +194,7 @@ namespace Elrevia.Together.GenDoc.Tests
             Assert.Contains("name='" + anchor + "'", Read("sales.html"));
             // The image frame has its end tag, so a browser shows the footer after it.
             Assert.Contains("</iframe><div  class='footer'>Shop footer</div>", Read("sales.html"));
+            Assert.DoesNotContain("<ul />", Read("empty.html")); // an empty list a browser leaves open
         }
 
         [Fact]
