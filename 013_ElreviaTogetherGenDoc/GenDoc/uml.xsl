@@ -155,7 +155,7 @@
             <h2><xsl:value-of select="$messages/fields"/></h2>
             <ul>
               <xsl:for-each select="Field">
-                <li><a name="{@elementName}"/><xsl:value-of select="@visibility"/><xsl:text> </xsl:text><xsl:value-of select="@type"/><xsl:text> </xsl:text><xsl:value-of select="@elementName"/></li>
+                <li><a name="{@elementName}"/><xsl:value-of select="@visibility"/><xsl:text> </xsl:text><xsl:value-of select="@type"/><xsl:if test="@isArray = 'true'">[]</xsl:if><xsl:text> </xsl:text><xsl:value-of select="@elementName"/></li>
               </xsl:for-each>
             </ul>
           </xsl:if>
@@ -165,7 +165,7 @@
               <xsl:for-each select="Method">
                 <!-- The anchor is the name and the parameters' types joined by "/" (a library type by its own name; a type
                      that names no element as written, an array's "[]" too). -->
-                <li><a><xsl:attribute name="name"><xsl:value-of select="@name"/>(<xsl:for-each select="Parameter"><xsl:if test="position() &gt; 1">/</xsl:if><xsl:value-of select="@systemType | @type[not(../@systemType)]"/><xsl:if test="@isArray = 'true' and not(@typeref | @systemType)">[]</xsl:if></xsl:for-each>)</xsl:attribute></a><xsl:value-of select="@visibility"/><xsl:text> </xsl:text><xsl:value-of select="ReturnType/@type"/><xsl:text> </xsl:text><xsl:value-of select="@name"/>(<xsl:for-each select="Parameter"><xsl:if test="position() &gt; 1">, </xsl:if><xsl:value-of select="@type"/><xsl:text> </xsl:text><xsl:value-of select="@elementName"/></xsl:for-each>)</li>
+                <li><a><xsl:attribute name="name"><xsl:value-of select="@name"/>(<xsl:for-each select="Parameter"><xsl:if test="position() &gt; 1">/</xsl:if><xsl:value-of select="@systemType | @type[not(../@systemType)]"/><xsl:if test="@isArray = 'true' and not(@typeref | @systemType)">[]</xsl:if></xsl:for-each>)</xsl:attribute></a><xsl:value-of select="@visibility"/><xsl:text> </xsl:text><xsl:value-of select="ReturnType/@type"/><xsl:text> </xsl:text><xsl:value-of select="@name"/>(<xsl:for-each select="Parameter"><xsl:if test="position() &gt; 1">, </xsl:if><xsl:value-of select="@type"/><xsl:if test="@isArray = 'true'">[]</xsl:if><xsl:text> </xsl:text><xsl:value-of select="@elementName"/></xsl:for-each>)</li>
               </xsl:for-each>
             </ul>
           </xsl:if>

@@ -134,6 +134,7 @@ namespace Elrevia.Together.GenDoc.Tests
             Node clerk = myModel.Add(myProject, "Actor", null, "Clerk", "Category_Node");
             myModel.Add(myOrder, "Operation", "mt:Operation", "Sum").Set("@visibility", "0")
                 .Add("$Parameters", TestModel.NewProperty("$Parameters", null, new Dictionary<string, string> { { "$name", "values" }, { "$shortType", "int[]" } }));
+            myModel.Add(myOrder, "Attribute", "mt:Attribute", "lines").Set("@visibility", "0").Set("$typeName", "int[]");
 
             Generate(myDir);
 
@@ -152,6 +153,8 @@ namespace Elrevia.Together.GenDoc.Tests
             Assert.Contains("name='Submit()'", Read("orders/Order.html"));
             Assert.Contains("HREF=\"orders/Order.html#Sum(int[])\"", Read("navigation.html"));
             Assert.Contains("name='Sum(int[])'", Read("orders/Order.html"));
+            Assert.Contains("Sum(int[] values)", Read("orders/Order.html"));
+            Assert.Contains("public int[] lines", Read("orders/Order.html"));
             Assert.Contains("HREF=\"package-summary.html#" + actor + "\"", Read("navigation.html"));
             Assert.Contains("name='" + actor + "'", Read("package-summary.html"));
             Assert.Contains(">Package Shop</h1>", Read("package-summary.html"));
