@@ -273,6 +273,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     /// </summary>
     public IDSPackage CreatePackage(IDSPackage parent, string name, string uin, string projectName, bool isLibrary) {
       DSPackage package = CacheManager.DSModelCache.CreatePackage(parent, name, uin, projectName, isLibrary);
+      if (parent != null) {
+        ((DSPackage)parent).AddChild(package, null, false);
+      }
       package.initializeStorage();
       return package;
     }
