@@ -241,6 +241,17 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void APackageMadeInTheProjectIsAmongItsChildren()
+		{
+			IDSPackage project = openProject();
+
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
+
+			// The next command re-reads the project's children and deletes a package they do not hold.
+			Assert.Same(package, childWithUid(project, package.Uid));
+		}
+
+		[Fact]
 		public void MissingPackageFileIsCreatedEmpty()
 		{
 			string packageFile = Path.Combine(myFolder, "default.txaPackage");
