@@ -16,15 +16,14 @@ namespace Elrevia.Studio.Together.Impl.Undo
 	internal class PlatformFileProxy : IFileProxy
 	{
 		private VFS.PlatformProject myProject;
-		private string myFullFileName; //always lower case
+		private string myFullFileName; //as the project names it
 
 		private SciUndoProvider myProvider;
 
 		public PlatformFileProxy(SciUndoProvider provider, string fileName, VFS.PlatformProject project)
 		{
 			this.myProject = project;
-			// Stored lower-cased, so every lookup and creation uses the lower-case path.
-			this.myFullFileName = fileName.ToLower();
+			this.myFullFileName = fileName;
 			myProvider = provider;
 		}
 
@@ -44,7 +43,7 @@ namespace Elrevia.Studio.Together.Impl.Undo
 		{
 			get
 			{
-				return this.myFullFileName;
+				return this.myFullFileName.ToLower();
 			}
 		}
 

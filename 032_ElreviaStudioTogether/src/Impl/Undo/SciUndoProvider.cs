@@ -314,7 +314,7 @@ namespace Elrevia.Studio.Together.Impl.Undo
 				// Lowercasing makes paths that differ only in case count as the same file.
 				string fileName = file.FullName.ToLower();
 						
-				IFileProxy proxy = new PlatformFileProxy(myUndoProvider, fileName, file.Project);
+				IFileProxy proxy = new PlatformFileProxy(myUndoProvider, file.FullName, file.Project);
 				// Deleting and then re-adding a file means it existed before, so the net effect is
 				// a modification.
 				if (myDeleted.Contains(fileName)) {
@@ -340,10 +340,10 @@ namespace Elrevia.Studio.Together.Impl.Undo
 				}
 				else if (myChanged.Contains(fileName)) {
 					myChanged.Remove(fileName);
-					myDeleted[fileName] = new PlatformFileProxy(myUndoProvider, fileName, file.Project);
+					myDeleted[fileName] = new PlatformFileProxy(myUndoProvider, file.FullName, file.Project);
 				}
 				else {
-					myDeleted[fileName] = new PlatformFileProxy(myUndoProvider, fileName, file.Project);
+					myDeleted[fileName] = new PlatformFileProxy(myUndoProvider, file.FullName, file.Project);
 				}
 
 				// Only the first recorded content is kept, so repeated events never overwrite the
@@ -368,7 +368,7 @@ namespace Elrevia.Studio.Together.Impl.Undo
 						return;
 					// A .dpr file whose text equals its old content is not recorded, even when a
 					// change event arrives.
-					myChanged[fileName] = new PlatformFileProxy(myUndoProvider, fileName, file.Project);
+					myChanged[fileName] = new PlatformFileProxy(myUndoProvider, file.FullName, file.Project);
 					if (!myUndoProvider.myOriginalContext.Contains(fileName))
 					{
 						myUndoProvider.myOriginalContext[fileName] = file.OldContent;
@@ -380,7 +380,8 @@ namespace Elrevia.Studio.Together.Impl.Undo
 				string fileName = file.FullName.ToLower();
 				
 				// The old name is rebuilt in the new file's directory. For example, new
-				// "C:\Src\B.cs" with old "A.cs" gives "c:\src\a.cs".
+				// "C:\Src\B.cs" with old "A.cs" gives "c:\src\a.cs", and "C:\Src\A.cs" to write.
+				string oldPath = Path.Combine(Path.GetDirectoryName(file.FullName), Path.GetFileName(oldName));
 				string dir = Path.GetDirectoryName(fileName);
 				string name = Path.GetFileName(oldName).ToLower();
 				oldName = Path.Combine(dir, name).ToLower();
@@ -394,10 +395,10 @@ namespace Elrevia.Studio.Together.Impl.Undo
 				}
 				else if (myChanged.Contains(oldName)) {
 					myChanged.Remove(oldName);
-					myDeleted[oldName] = new PlatformFileProxy(myUndoProvider, oldName, file.Project);
+					myDeleted[oldName] = new PlatformFileProxy(myUndoProvider, oldPath, file.Project);
 				}
 				else {
-					myDeleted[oldName] = new PlatformFileProxy(myUndoProvider, oldName, file.Project);
+					myDeleted[oldName] = new PlatformFileProxy(myUndoProvider, oldPath, file.Project);
 				}
 				if (!myUndoProvider.myOriginalContext.Contains(oldName))
 				{
