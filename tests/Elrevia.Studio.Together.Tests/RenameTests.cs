@@ -1,7 +1,12 @@
 using System.IO;
+using System.Linq;
 using Elrevia.Studio.ToolsAPI;
 using Elrevia.Studio.ToolsAPI.StandIn;
+using Elrevia.Studio.Together.Impl.Undo;
+using Elrevia.Together.InternalAPI.Undo;
 using Elrevia.Together.OpenAPI3.IDECore;
+using Elrevia.Together.OpenAPI3.IDECore.Project;
+using Elrevia.Together.OpenAPI3.Notify;
 using Xunit;
 
 namespace Elrevia.Studio.Together.Tests
@@ -95,6 +100,43 @@ namespace Elrevia.Studio.Together.Tests
             string[] after = Told(Farm.Replace("    FName: string;", "    FTitle: string;"), "FName", "FTitle", "SY_FIELD");
 
             Assert.Equal(Farm.Replace("FName", "FTitle"), after[0]);
+        }
+
+        /// <summary>A unit's file renamed as Rename namespace does, then undone, in a folder whose path has capitals.</summary>
+        [Fact]
+        public void UndoOfAUnitsRenameWritesItBackUnderItsOwnName()
+        {
+            string folder = Path.Combine(start.Folder, "Undo");
+            Directory.CreateDirectory(folder);
+            string unit = Path.Combine(folder, "Farm.pas");
+            File.WriteAllText(unit, Farm);
+            File.WriteAllText(Path.Combine(folder, "Farm.dproj"), "<Project xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">\n" +
+                "  <ItemGroup><DCCReference Include=\"Farm.pas\" /></ItemGroup>\n</Project>\n");
+            IOTAModule project = ElreviaIDE.ModuleServices.OpenModule(Path.Combine(folder, "Farm.dproj"));
+            // The recorder listens to a project once model support is added to it.
+            SciUndoProvider recorder = new SciUndoProvider();
+            try
+            {
+                IIdeProject farm = IdeCoreAccess.ProjectManager.IdeGroup.GetProject("Farm");
+                recorder.Notify(new NotificationEventArgs(EVENT_CATEGORY.SUPPORT, SUPPORT_EVENTS.PROJECT_OPENED, new SupportEventInfo(farm)));
+                IFileChanges changes = recorder.StartSavingChanges();
+                ((VFS.PlatformProject)farm).GetPlatformFile(unit).Name = "Animals";
+                recorder.FinishSavingChanges(changes);
+                Assert.False(File.Exists(unit));
+
+                // Undo brings a file back as the undo service does: created, then given the text it had.
+                IFileProxy old = changes.GetDeletedFiles().Single();
+                old.Create();
+                old.SetContent(recorder.GetOriginalContentForFile(old.FilePath));
+
+                // Written as the program writes a unit (Util.ConvertText): CRLF line breaks, the last one dropped.
+                Assert.Equal(Farm.TrimEnd(), File.ReadAllText(unit).Replace("\r\n", "\n"));
+            }
+            finally
+            {
+                recorder.Dispose();
+                project.Close(true);
+            }
         }
     }
 }
