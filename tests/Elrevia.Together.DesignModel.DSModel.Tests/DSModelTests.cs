@@ -169,7 +169,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			DesignModelAccess.Model.SaveStorage(package);
 			DesignModelAccess.Model.FireChangeEvent();
 			IFileChanges fileChanges = FileRegistry.Instance.StartSavingChanges();
-			// The package file loaded and saved before is no change of the command starting now.
+			// The package file the load created is no new file of the command starting now, for its undo to delete.
 			Assert.Empty(fileChanges.GetNewFiles());
 			ArrayList created = new ArrayList();
 			ArrayList changed = new ArrayList();
@@ -183,6 +183,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			string packageFile = package.GetDataFile();
 			Assert.True(DesignModelAccess.Model.IsDirty(package));
 			Assert.Contains(FileRegistry.Instance.getFileProxy(packageFile), fileChanges.GetModifiedFiles());
+			// A file modified before a command starts (a diagram's first layout) is the command's to undo from its text before.
+			Assert.Contains(FileRegistry.Instance.getFileProxy(packageFile), FileRegistry.Instance.StartSavingChanges().GetModifiedFiles());
 			DesignModelAccess.Model.FireChangeEvent();
 
 			Assert.Single(created);

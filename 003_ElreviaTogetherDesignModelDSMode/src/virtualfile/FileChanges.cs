@@ -24,6 +24,10 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile {
          this.purge();
          myResetSet.Clear();
       }
+      internal void clearNew() {
+         myNewSet.Clear();
+         myNewFoldersSet.Clear();
+      }
       public IFileProxy[] GetNewFiles() {
          // Folders come before files, so folders can be created before their contents.
          IFileProxy[] retVal = new IFileProxy[myNewFoldersSet.Count + myNewSet.Count];

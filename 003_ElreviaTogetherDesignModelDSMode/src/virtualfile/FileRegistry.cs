@@ -177,8 +177,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 
 		public IFileChanges StartSavingChanges()
 		{
-			// Only the command's own changes: what loading registered before it is no change to undo.
-			myChanges.Clear();
+			// What loading registered as new is no change of the command to undo; files modified
+			// before it (a diagram's first layout) are, so their text before is kept as the undo's.
+			myChanges.clearNew();
 			return myChanges;
 		}
 
