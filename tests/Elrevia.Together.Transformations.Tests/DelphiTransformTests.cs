@@ -70,7 +70,7 @@ namespace Elrevia.Together.Transformations.Tests
 			Elrevia.Together.InternalAPI.License.LicenseManagerAccess.LicenseManager = new Mock<Elrevia.Together.InternalAPI.License.ILicenseManager>().Object;
 		}
 
-		public DelphiHost() : base("Elrevia.Together.DiagramClass", "Elrevia.Together.UMLDiagrams1x", "Elrevia.Together.LanguageSupport.Delphi", "Elrevia.Together.Transformations")
+		public DelphiHost() : base("Elrevia.Together.DiagramClass", "Elrevia.Together.UMLDiagrams1x", "Elrevia.Together.UMLDiagrams20", "Elrevia.Together.LanguageSupport.Delphi", "Elrevia.Together.Transformations")
 		{
 			new Elrevia.Together.ModelPerformers.scihelper.SciHelperImpl();
 		}
@@ -158,6 +158,8 @@ namespace Elrevia.Together.Transformations.Tests
 			draw.setPropertyValue("$name", "Draw");
 			draw.setPropertyValue("$ReturnTypeName", "Boolean");
 			shape.createChildEntity("rc:design:GeneralizationLink", TemplateHelper.CreateTemplateForLink(shape, baseClass));
+			// an association class of the UML 1.5 class diagram's New menu beside them
+			Assert.NotNull(((Element)design.createChildEntity("rc:design:AssociationClass", model.createEntityTemplate())).getMetaInfo());
 
 			// the user picks "Transform to Source" on the class in the model view
 			IAction action = new TransformationsActionExtensionProvider("Module.Transformations").Actions.Cast<IAction>().Single();

@@ -19,6 +19,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers
             addPerformer("GetRegistrationClass", "Interface20", new InterfaceRegPropertyPerformer());
             addPerformer("GetRegistrationClass", "AssociationClass20", new AsociationClassRegPropertyPerformer());
             addPerformer("GetRegistrationClass", "AssociationClassLinkAspect20", new AsociationClassLinkAspectRegPropertyPerformer());
+            addPerformer("GetRegistrationClass", "AssociationClass", new AsociationClassRegPropertyPerformer());
+            addPerformer("GetRegistrationClass", "AssociationClassLinkAspect", new AsociationClassLinkAspectRegPropertyPerformer());
             addPerformer("GetRegistrationClass", "Attribute20", new AttributeRegPropertyPerformer());
             addPerformer("GetRegistrationClass", "Operation20", new Operation20RegPropertyPerformer());
             // A constructor is an Operation20 with the "constructor" stereotype, as a design constructor of UML 1.x.
