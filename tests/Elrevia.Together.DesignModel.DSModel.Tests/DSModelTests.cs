@@ -226,6 +226,18 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void UndoOfTheFirstClassOfANewProjectPutsBackItsPackageFileAsItWas()
+		{
+			IDSPackage package = openProject();
+			FileRegistry.Instance.StartSavingChanges();
+			package.CreateNode("Class", package);
+			DesignModelAccess.Model.SaveStorage(package);
+
+			// The command's undo puts back the text from before it: the empty file the load made.
+			Assert.Equal("", FileRegistry.Instance.GetOriginalContentForFile(package.GetDataFile()));
+		}
+
+		[Fact]
 		public void APackageMadeWithTheNameAnotherWasRenamedFromGetsItsFolderAndFile()
 		{
 			// The project is served, so the rename moves its folder through it.

@@ -25,6 +25,10 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile {
          myResetSet.Clear();
       }
       internal void clearNew() {
+         // Their text now (an empty file the load made) is what the next command's undo puts back.
+         foreach(FileProxy proxy in myNewSet){
+            proxy.GetContent();
+         }
          myNewSet.Clear();
          myNewFoldersSet.Clear();
       }
