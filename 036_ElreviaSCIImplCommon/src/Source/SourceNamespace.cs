@@ -47,7 +47,12 @@ namespace Elrevia.SCI.Impl.Common.Source {
 		}
 
 		internal void RemoveNamespaceDeclaration(SourceNamespaceDeclaration nd) {
-			namespaceDeclarations.Remove(nd);
+			// As a class goes with its last part (SourceClass.RemoveClassDeclaration), a namespace
+			// goes with its last declaration when nothing else stands in it: a unit removed.
+			if (namespaceDeclarations.Remove(nd) && namespaceDeclarations.Count == 0 && ChildVirtualElements.Count == 0) {
+				project.CurrentProjectChange.FixDeleted(this);
+				parent.RemoveChild(this);
+			}
 		}
 
 		/// <summary>
