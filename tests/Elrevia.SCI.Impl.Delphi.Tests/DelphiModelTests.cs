@@ -341,6 +341,23 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.Contains("TPoint = record", text);
         }
 
+        /// <summary>
+        /// A unit removed from the project, as Undo of Rename namespace... removes the renamed one:
+        /// its namespace goes with it (it stayed with no declaration, so the model kept its package).
+        /// </summary>
+        [Fact]
+        public void UnitRemovedFromTheProjectTakesItsNamespace()
+        {
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            Assert.NotNull(project.FindNamespace("Unit1"));
+
+            var listener = (EntityListener)Mock.Get(file.Object.Project).Invocations.Single(i => i.Method.Name == "AddEntityListener").Arguments[0];
+            listener.EntityRemoved(file.Object);
+
+            Assert.Null(project.FindNamespace("Unit1"));
+        }
+
         [Fact]
         public void ClassMovedIntoAClassIsDeclaredInItsTypeSection()
         {
