@@ -358,6 +358,21 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.Null(project.FindNamespace("Unit1"));
         }
 
+        /// <summary>
+        /// A unit of routines only deleted from the model view leaves no empty namespace of its name
+        /// behind, which Undo's unit would join unseen by the model view.
+        /// </summary>
+        [Fact]
+        public void UnitOfRoutinesDeletedLeavesNoNamespaceOfItsName()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), "unit Unit1;\r\n\r\ninterface\r\n\r\nfunction Twice(X: Integer): Integer;\r\n\r\n" +
+                "implementation\r\n\r\nfunction Twice(X: Integer): Integer;\r\nbegin\r\n  Result := X * 2;\r\nend;\r\n\r\nend.\r\n");
+
+            ((SciElement)project.FindNamespace("Unit1")).Delete();
+
+            Assert.Null(project.FindNamespace("Unit1"));
+        }
+
         [Fact]
         public void ClassMovedIntoAClassIsDeclaredInItsTypeSection()
         {
