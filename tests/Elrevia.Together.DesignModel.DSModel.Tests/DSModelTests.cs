@@ -183,8 +183,10 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			string packageFile = package.GetDataFile();
 			Assert.True(DesignModelAccess.Model.IsDirty(package));
 			Assert.Contains(FileRegistry.Instance.getFileProxy(packageFile), fileChanges.GetModifiedFiles());
-			// A file modified before a command starts (a diagram's first layout) is the command's to undo from its text before.
-			Assert.Contains(FileRegistry.Instance.getFileProxy(packageFile), FileRegistry.Instance.StartSavingChanges().GetModifiedFiles());
+			// A file modified before a command starts (a diagram's first layout) is no change of it, for the
+			// Synchronization run at each activation to file; its text now is what the command's undo puts back.
+			Assert.Empty(FileRegistry.Instance.StartSavingChanges().GetModifiedFiles());
+			Assert.Equal(FileRegistry.Instance.getFileProxy(packageFile).GetContent(), FileRegistry.Instance.GetOriginalContentForFile(packageFile));
 			DesignModelAccess.Model.FireChangeEvent();
 
 			Assert.Single(created);
@@ -235,6 +237,20 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 
 			// The command's undo puts back the text from before it: the empty file the load made.
 			Assert.Equal("", FileRegistry.Instance.GetOriginalContentForFile(package.GetDataFile()));
+		}
+
+		[Fact]
+		public void UndoOfTheFirstCommandPutsBackANewFileAsTheLoadLeftIt()
+		{
+			// The load makes the file and writes it, then fills it (a project's diagram laid out).
+			IDSPackage package = openProject();
+			package.CreateNode("Class", package);
+			DesignModelAccess.Model.SaveStorage(package);
+			package.CreateNode("Class", package);
+			DesignModelAccess.Model.SaveStorage(package);
+
+			FileRegistry.Instance.StartSavingChanges();
+			Assert.Equal(FileRegistry.Instance.getFileProxy(package.GetDataFile()).GetContent(), FileRegistry.Instance.GetOriginalContentForFile(package.GetDataFile()));
 		}
 
 		[Fact]

@@ -24,13 +24,15 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile {
          this.purge();
          myResetSet.Clear();
       }
-      internal void clearNew() {
-         // Their text now (an empty file the load made) is what the next command's undo puts back.
+      internal void keepContentBefore() {
+         // Their text now (an empty file the load made, a diagram's first layout, what an undo
+         // wrote) is what the next command's undo puts back.
          foreach(FileProxy proxy in myNewSet){
-            proxy.GetContent();
+            proxy.keepContentAsOriginal();
          }
-         myNewSet.Clear();
-         myNewFoldersSet.Clear();
+         foreach(FileProxy proxy in myModifiedSet){
+            proxy.keepContentAsOriginal();
+         }
       }
       public IFileProxy[] GetNewFiles() {
          // Folders come before files, so folders can be created before their contents.

@@ -521,6 +521,16 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 			}
 		}
 
+		/// <summary>
+		/// Takes the text now as the original, for the next command's undo to put back.
+		/// </summary>
+		internal void keepContentAsOriginal()
+		{
+			string content = GetContent();
+			myContentReservoir = new OriginalContentContainer(FilePath);
+			myContentReservoir.set(content);
+		}
+
 		internal void disposeOriginalContent()
 		{
 			myContentReservoir.dispose();

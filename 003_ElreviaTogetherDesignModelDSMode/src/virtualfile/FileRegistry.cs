@@ -177,9 +177,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 
 		public IFileChanges StartSavingChanges()
 		{
-			// What loading registered as new is no change of the command to undo; files modified
-			// before it (a diagram's first layout) are, so their text before is kept as the undo's.
-			myChanges.clearNew();
+			// Only the command's own changes: what was registered before it (loading's new files, a
+			// diagram's first layout, an undo's own writes) is no change to undo, and its text now is
+			// what the command's undo puts back.
+			myChanges.keepContentBefore();
+			myChanges.Clear();
 			return myChanges;
 		}
 
