@@ -238,6 +238,24 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void UndoOfTheFirstClassEmptiesThePackageAlsoWhenItsSavedTextWasCollected()
+		{
+			IDSPackage package = openProject();
+			FileRegistry.Instance.StartSavingChanges();
+			IDSDiagramElement node = package.CreateNode("Class", package);
+			DesignModelAccess.Model.SaveStorage(package);
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+
+			// The undo history keeps no text for the empty file: the undo puts back null.
+			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
+			FileRegistry.Instance.getFileProxy(package.GetDataFile()).SetContent(null);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.Null(childWithUid(package, node.Uid));
+		}
+
+		[Fact]
 		public void APackageMadeWithTheNameAnotherWasRenamedFromGetsItsFolderAndFile()
 		{
 			// The project is served, so the rename moves its folder through it.

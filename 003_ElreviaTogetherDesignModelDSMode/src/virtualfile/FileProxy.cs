@@ -777,9 +777,10 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 		internal void setContentSilent(string content)
 		{
 			// This is a reference comparison on strings, so equal text in a different instance
-			// still counts as a change; a real change saves the prior text for undo before
-			// replacing it.
-			if (myContent.Data != content)
+			// still counts as a change, as does any text once the clean text's weak copy is
+			// collected (an undo's null, the empty text, must not leave the disk's text to be read);
+			// a real change saves the prior text for undo before replacing it.
+			if (myContent.Data != content || myContent.isFreed())
 			{
 				if (!myContentReservoir.isDisposed())
 				{
