@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using Elrevia.Together.Actions;
 using Elrevia.Together.Diagram.Basics.Actions;
@@ -9,6 +10,7 @@ using Elrevia.Together.DrawingSurface.Shapes;
 using Elrevia.Together.DrawingSurface.Shapes.Link;
 using Elrevia.Together.ModelBasics.Tests;
 using Elrevia.Together.OpenAPI3.Actions;
+using Elrevia.Together.OpenAPI3.Inspector;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.InternalAPI.Util.Persistence;
 using Elrevia.Together.OpenAPI3.Model.Elements;
@@ -240,6 +242,26 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			total.setPropertyValue("$Params", "values:int");
 			Assert.Equal("values:int", total.getPropertyValue("$Params"));
 			Assert.Equal("Create", Create(order, "rc:design:Constructor20", "Create").getPropertyValue("$name"));
+		}
+
+		// The object inspector's Type row of a UML 2.0 attribute (the rows the modules list for it, each made by the
+		// factory of its id) sets the type the model gives, as Generate Documentation and Transform to Source read it.
+		[Fact]
+		public void AnAttributesTypeRowSetsTheTypeTheModelGives()
+		{
+			Entity lines = Create(Create(Project(), "rc:design:Class20", "Order"), "rc:design:Attribute20", "lines");
+			List<IPropertyInfo> rows = new List<IPropertyInfo>();
+			Dictionary<string, IPropertyFactory> factories = new Dictionary<string, IPropertyFactory>();
+			foreach (IPropertyExtensionProvider provider in myHost.Loaded.OfType<IPropertyExtensionProvider>())
+			{
+				rows.AddRange(provider.PropertyInfos.Where(i => i.GetMetaclasses().Contains("rc:design:Attribute20")));
+				foreach (IPropertyFactory factory in provider.PropertyFactories)
+					factories[factory.Id] = factory;
+			}
+			IProperty type = rows.Select(i => factories[i.Id].CreateProperty(lines)).Single(p => p.DisplayName == "Property.Type.DisplayName");
+			// what the inspector's set command does with the value typed
+			lines.setPropertyValue(type.PropertyName, "int[]");
+			Assert.Equal("int[]", lines.getPropertyValue("$typeName"));
 		}
 
 		// The rules the create and link performers check.

@@ -18,7 +18,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.Properties
                 "$property.common.name", CommonProperties20.QNAME, "$property.common.description", CommonProperties20.VISIBILITY,
                 CommonProperties20.STEREOTYPE, "$property.common.custom_property" }, "rc:design:Interface20");
             AddPropertyInfo(new string[] {
-                "$property.common.name", CommonProperties20.TYPE, CommonProperties20.VISIBILITY, CommonProperties20.MULTIPLICITY,
+                "$property.common.name", "$property.design.class.typeName", CommonProperties20.VISIBILITY, CommonProperties20.MULTIPLICITY,
                 CommonProperties20.STEREOTYPE, "$property.common.description" }, "rc:design:Attribute20");
             string[] operation = new string[] {
                 "$property.common.name", CommonProperties20.TYPE2, "$property.design.class.parameters", CommonProperties20.VISIBILITY, CommonProperties20.ABSTRACT,
