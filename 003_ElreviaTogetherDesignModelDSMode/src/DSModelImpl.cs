@@ -427,15 +427,23 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     }
 
     /// <summary>
-    /// After an undo has put back a file's text, the storage read from that file is read again.
+    /// After an undo has put back a file's text, the storage read from that file is read again; a
+    /// package whose file an undo deletes leaves the model, and comes back with its file.
     /// </summary>
     private void HandleFileContentChanged(FileProxy proxy, FileChangeKind kind) {
-      if (kind != FileChangeKind.Changed || !FileRegistry.Instance.isUndoMode()) {
+      if (!FileRegistry.Instance.isUndoMode()) {
         return;
       }
       UnifiedDiagramDataLoader loader = CacheManager.LoaderCache.getLoaderByPath(proxy.FilePath);
       FileStorage storage = loader == null ? null : FindByUid(loader.getUid()) as FileStorage;
-      if (storage != null) {
+      if (kind == FileChangeKind.Deleted && storage is DSPackage && storage.Parent != null) {
+        // As the notification listener removes a storage whose file left the project.
+        storage.Unlink();
+        CacheManager.LoaderCache.unregisterLoader(storage);
+      } else if (kind == FileChangeKind.Added && storage == null) {
+        // The parent's folder scan reads the folder back as its package.
+        LoadPackageBranch(Path.GetDirectoryName(proxy.FilePath));
+      } else if (kind == FileChangeKind.Changed && storage != null) {
         reloadStorage(storage, true);
       }
     }

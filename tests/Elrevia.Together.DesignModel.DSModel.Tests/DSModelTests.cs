@@ -273,6 +273,44 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void UndoOfANewPackageTakesItOutOfTheModelAndRedoBringsItBackWithItsText()
+		{
+			// The project is served and holds the files on disk.
+			myServices.SupportedGroup.Setup(g => g.GetProject("P")).Returns(myServices.Project);
+			myServices.SupportedGroup.Setup(g => g.ProjectEnumerator).Returns(() => {
+				Mock<IIdeProjectEnumerator> projects = new Mock<IIdeProjectEnumerator>();
+				projects.SetupSequence(e => e.MoveNext()).Returns(true).Returns(false);
+				projects.Setup(e => e.Current).Returns(myServices.Project);
+				return projects.Object;
+			});
+			Mock.Get(myServices.Project).Setup(p => p.Contains(It.IsAny<string>())).Returns<string>(File.Exists);
+			IDSPackage project = openProject();
+			FileRegistry.Instance.StartSavingChanges();
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
+			IDSDiagramElement node = package.CreateNode("Class", package);
+			DesignModelAccess.Model.SaveStorage(package);
+			FileProxy folder = FileRegistry.Instance.getDirectoryProxy(package.Path);
+			FileProxy file = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			string text = file.GetContent();
+
+			// The undo deletes the package's new folder and file, the redo makes them again with the text.
+			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
+			folder.Delete();
+			file.Delete();
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+			Assert.Null(DesignModelAccess.Model.FindByUid(package.Uid));
+			Assert.Null(childWithUid(project, package.Uid));
+
+			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
+			folder.Create();
+			file.Create();
+			file.SetContent(text);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+			IDSElement back = DesignModelAccess.Model.FindByUid(package.Uid);
+			Assert.NotNull(childWithUid(back, node.Uid));
+		}
+
+		[Fact]
 		public void APackageMadeInTheProjectIsAmongItsChildren()
 		{
 			IDSPackage project = openProject();
