@@ -428,11 +428,20 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
 
     /// <summary>
     /// After an undo has put back a file's text, the storage read from that file is read again; a
-    /// package whose file an undo deletes leaves the model, and comes back with its file.
+    /// package whose file an undo deletes leaves the model, and comes back with its file's text.
     /// </summary>
     private void HandleFileContentChanged(FileProxy proxy, FileChangeKind kind) {
       if (!FileRegistry.Instance.isUndoMode()) {
         return;
+      }
+      string folder = Path.GetDirectoryName(proxy.FilePath);
+      if (kind == FileChangeKind.Changed && DSUtils.PathConversion.getPackageByPath(folder) == null) {
+        // A package's folder whose files an undo brought back is read again by its parent's folder
+        // scan, and is registered created as a folder added is (FilesAndDiagrams.HandleFolderAdded).
+        IDSPackage package = LoadPackageBranch(folder);
+        if (package != null) {
+          registerCreated(package);
+        }
       }
       UnifiedDiagramDataLoader loader = CacheManager.LoaderCache.getLoaderByPath(proxy.FilePath);
       FileStorage storage = loader == null ? null : FindByUid(loader.getUid()) as FileStorage;
@@ -440,9 +449,6 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
         // As the notification listener removes a storage whose file left the project.
         storage.Unlink();
         CacheManager.LoaderCache.unregisterLoader(storage);
-      } else if (kind == FileChangeKind.Added && storage == null) {
-        // The parent's folder scan reads the folder back as its package.
-        LoadPackageBranch(Path.GetDirectoryName(proxy.FilePath));
       } else if (kind == FileChangeKind.Changed && storage != null) {
         reloadStorage(storage, true);
       }

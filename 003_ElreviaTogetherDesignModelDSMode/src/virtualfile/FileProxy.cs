@@ -261,7 +261,6 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 		{
 			setContentSilent(content);
 			FileRegistry.Instance.getFileChanges().registerModifiedFile(this);
-			FileRegistry.Instance.fireContentChanged(this, FileChangeKind.Changed);
 			
 			try
 			{
@@ -279,6 +278,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 			{
 				NotificationListener.Instance.enableNotifications(FilePath);
 			}
+			// Fired once the file is in the project, so a package folder an undo brought back is read.
+			FileRegistry.Instance.fireContentChanged(this, FileChangeKind.Changed);
 		}
 
 		internal bool isIncludedInProject()
