@@ -428,7 +428,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
 
     /// <summary>
     /// After an undo has put back a file's text, the storage read from that file is read again; a
-    /// package whose file an undo deletes leaves the model, and comes back with its file's text.
+    /// package or diagram whose file an undo deletes leaves the model with its loader, and comes
+    /// back with its file's text.
     /// </summary>
     private void HandleFileContentChanged(FileProxy proxy, FileChangeKind kind) {
       if (!FileRegistry.Instance.isUndoMode()) {
@@ -445,7 +446,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       }
       UnifiedDiagramDataLoader loader = CacheManager.LoaderCache.getLoaderByPath(proxy.FilePath);
       FileStorage storage = loader == null ? null : FindByUid(loader.getUid()) as FileStorage;
-      if (kind == FileChangeKind.Deleted && storage is DSPackage && storage.Parent != null) {
+      if (kind == FileChangeKind.Deleted && storage != null && storage.Parent != null) {
         // As the notification listener removes a storage whose file left the project.
         storage.Unlink();
         CacheManager.LoaderCache.unregisterLoader(storage);

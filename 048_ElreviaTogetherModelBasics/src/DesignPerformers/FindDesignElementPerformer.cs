@@ -228,6 +228,12 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
             else
             {
                 metaclass = dsElement.getProperty( "$metaclass" );
+                // A package read from its folder holds no metaclass until its parent's children
+                // are listed (ChildPackagesPerformer names it "Package"), as after a Redo of New.
+                if ( metaclass == null && dsElement is IDSPackage )
+                {
+                    metaclass = "Package";
+                }
             }
             return metaclass;
         }
