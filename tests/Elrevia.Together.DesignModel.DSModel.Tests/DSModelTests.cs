@@ -304,13 +304,18 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			FileRegistry.Instance.StartSavingChanges();
 			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
 			IDSDiagramElement node = package.CreateNode("Class", package);
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(package, null, "default", "Class Diagram");
+			diagram.setProperty("$defaultDiagram", "True");
 			DesignModelAccess.Model.SaveStorage(package);
+			DesignModelAccess.Model.SaveStorage(diagram);
 			FileProxy folder = FileRegistry.Instance.getDirectoryProxy(package.Path);
 			FileProxy file = FileRegistry.Instance.getFileProxy(package.GetDataFile());
-			string text = file.GetContent();
+			FileProxy view = FileRegistry.Instance.getFileProxy(diagram.GetDataFile());
+			string text = file.GetContent(), viewText = view.GetContent();
 
-			// The undo deletes the package's new folder and file, the redo makes them again with the text.
+			// The undo deletes the package's new folder and files, the redo makes them again with the text.
 			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
+			view.Delete();
 			folder.Delete();
 			file.Delete();
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
@@ -319,11 +324,14 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 
 			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
 			folder.Create();
+			view.Create();
+			view.SetContent(viewText);
 			file.Create();
 			file.SetContent(text);
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
 			IDSElement back = DesignModelAccess.Model.FindByUid(package.Uid);
 			Assert.NotNull(childWithUid(back, node.Uid));
+			Assert.Equal("True", childWithUid(back, diagram.Uid).getProperty("$defaultDiagram"));
 		}
 
 		[Fact]

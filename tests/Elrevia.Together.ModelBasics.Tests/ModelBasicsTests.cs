@@ -111,6 +111,16 @@ namespace Elrevia.Together.ModelBasics.Tests
 		}
 
 		[Fact]
+		public void APackageReadFromItsFolderIsFoundByItsUinAsAPackage()
+		{
+			IDSPackage design = DesignModelAccess.Model.CreatePackage((IDSPackage)Design(Project()), "read", null, null, false);
+
+			Entity package = (Entity)myModel.findElement(design.Uid);
+
+			Assert.Equal("Package", package.getPropertyValue("$registrationClass"));
+		}
+
+		[Fact]
 		public void ADeletedPackageLeavesTheDesignModel()
 		{
 			Entity project = Project();
