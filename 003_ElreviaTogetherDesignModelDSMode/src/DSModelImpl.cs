@@ -427,15 +427,30 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     }
 
     /// <summary>
-    /// After an undo has put back a file's text, the storage read from that file is read again.
+    /// After an undo has put back a file's text, the storage read from that file is read again; a
+    /// package or diagram whose file an undo deletes leaves the model with its loader, and comes
+    /// back with its file's text.
     /// </summary>
     private void HandleFileContentChanged(FileProxy proxy, FileChangeKind kind) {
-      if (kind != FileChangeKind.Changed || !FileRegistry.Instance.isUndoMode()) {
+      if (!FileRegistry.Instance.isUndoMode()) {
         return;
+      }
+      string folder = Path.GetDirectoryName(proxy.FilePath);
+      if (kind == FileChangeKind.Changed && DSUtils.PathConversion.getPackageByPath(folder) == null) {
+        // A package's folder whose files an undo brought back is read again by its parent's folder
+        // scan, and is registered created as a folder added is (FilesAndDiagrams.HandleFolderAdded).
+        IDSPackage package = LoadPackageBranch(folder);
+        if (package != null) {
+          registerCreated(package);
+        }
       }
       UnifiedDiagramDataLoader loader = CacheManager.LoaderCache.getLoaderByPath(proxy.FilePath);
       FileStorage storage = loader == null ? null : FindByUid(loader.getUid()) as FileStorage;
-      if (storage != null) {
+      if (kind == FileChangeKind.Deleted && storage != null && storage.Parent != null) {
+        // As the notification listener removes a storage whose file left the project.
+        storage.Unlink();
+        CacheManager.LoaderCache.unregisterLoader(storage);
+      } else if (kind == FileChangeKind.Changed && storage != null) {
         reloadStorage(storage, true);
       }
     }
