@@ -64,8 +64,7 @@ namespace Elrevia.SCI.Impl.Delphi {
     }
 
     protected override void Delete() {
-      // file.Delete() takes the declaration out of its namespace (FileCleaner), after its children;
-      // a removal here first left the namespace gone and the cleaner's lookup made an empty one anew.
+      // file.Delete() takes the declaration out of its namespace (FileCleaner), after its children.
       file.Delete();
     }
 
