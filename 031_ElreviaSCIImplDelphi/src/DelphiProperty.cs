@@ -270,7 +270,12 @@ namespace Elrevia.SCI.Impl.Delphi {
             return pasted;
         }
 
-        protected override void doSetName(string name, string oldQN) {
+        /// <summary>
+        /// The accessor members are renamed first, each by its own rename, which the platform carries to its uses in
+        /// the unit's text; the property's own updater opens over that text only afterwards.
+        /// </summary>
+        public override void SetName(string name, string oldQN, bool renameReferences) {
+            string oldName = GetName();
             if (copyAccessors) {
                 foreach (DelphiAccessor da in accessors) {
                     SciMember m = da.GetReferencedMember();
@@ -296,7 +301,22 @@ namespace Elrevia.SCI.Impl.Delphi {
             }
 
             // Accessor members are renamed before the property itself.
-            base.doSetName(name, oldQN);
+            base.SetName(name, oldQN, renameReferences);
+
+            // As a field does: the platform renames the property's uses; if it refuses, the old name comes back.
+            if (DelphiGenericFactory.isTemporary(this.file))
+                return;
+            string scopeText = ContainingClass.Name;
+            for (SciClass c = ContainingClass.ContainingClass; c != null && !(c is DelphiUnitClass); c = c.ContainingClass)
+                scopeText = c.Name + "." + scopeText;
+            SciScope ns = ContainingScope;
+            while (ns != null && !(ns is SciNamespaceDeclaration))
+                ns = ns.ContainingScope;
+            string scopeName = ns is DelphiNamespaceDeclaration ? ((SciNamespaceDeclaration)ns).Name + ((DelphiNamespaceDeclaration)ns).NamespaceDeclPostfix : "";
+            bool notificationResult = file.project.platformProject.NotifyRename(file.platformFile.FullName, scopeName, oldName, name, "SY_FIELD", "property", scopeText, "", "");
+            ((SciProjectExt)file.project).SynchronizeSource();
+            if (!notificationResult)
+                base.SetName(oldName, GetQualifiedName(), renameReferences);
         }
 
         protected override bool CanSetName(string newName) {

@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using Elrevia.SCI;
 using Elrevia.Studio.ToolsAPI;
 using Elrevia.Studio.ToolsAPI.StandIn;
 using Elrevia.Studio.Together.Impl.Undo;
@@ -35,8 +37,8 @@ namespace Elrevia.Studio.Together.Tests
             this.start = start;
         }
 
-        /// <summary>Farm.pas as the model left it (written), then told; the texts of Farm.pas and Kennel.pas after.</summary>
-        private string[] Told(string written, string oldName, string newName, string kind, string parentClass = "TAnimal")
+        /// <summary>Farm.pas as the model left it (written), then told (or renamed in the model by rename); the texts of Farm.pas and Kennel.pas after.</summary>
+        private string[] Told(string written, string oldName, string newName, string kind, string parentClass = "TAnimal", Action<IIdeProject> rename = null)
         {
             string folder = Path.Combine(start.Folder, kind + newName);
             Directory.CreateDirectory(folder);
@@ -47,8 +49,11 @@ namespace Elrevia.Studio.Together.Tests
             IOTAModule project = ElreviaIDE.ModuleServices.OpenModule(Path.Combine(folder, "Farm.dproj"));
             try
             {
-                ((VFS.PlatformProject)IdeCoreAccess.ProjectManager.IdeGroup.GetProject("Farm")).NotifyRename(
-                    Path.Combine(folder, "Farm.pas"), "Farm", oldName, newName, kind, kind == "SY_METHOD" ? "method" : "field", parentClass, "", "");
+                IIdeProject farm = IdeCoreAccess.ProjectManager.IdeGroup.GetProject("Farm");
+                if (rename != null)
+                    rename(farm);
+                else
+                    ((VFS.PlatformProject)farm).NotifyRename(Path.Combine(folder, "Farm.pas"), "Farm", oldName, newName, kind, kind == "SY_METHOD" ? "method" : "field", parentClass, "", "");
                 return new[] { Text(Path.Combine(folder, "Farm.pas")), Text(Path.Combine(folder, "Kennel.pas")) };
             }
             finally
@@ -109,6 +114,17 @@ namespace Elrevia.Studio.Together.Tests
             string[] after = Told(Farm.Replace("    FName: string;", "    FTitle: string;"), "FName", "ftitle", "SY_FIELD");
 
             Assert.Equal(Farm.Replace("    FName: string;", "    FTitle: string;").Replace("FName", "ftitle"), after[0]);
+        }
+
+        /// <summary>A property renamed in the model (F2 in the model view): its field takes the name with F before it, then the property.</summary>
+        [Fact]
+        public void APropertyRenamedInTheModelRenamesItsFieldItselfAndTheirUses()
+        {
+            string farm = Farm.Replace("Result := FName;", "Result := Name;");
+            string[] after = Told(farm, null, "Nick", "Property", rename: project =>
+                project.GetSciProject(true).FindClass("Farm.TAnimal").Members.Cast<SciElement>().Single(m => m.Name == "Name").Name = "Nick");
+
+            Assert.Equal(farm.Replace("FName", "FNick").Replace("Name", "Nick"), after[0].Replace("\r\n", "\n"));
         }
 
         /// <summary>A unit's file renamed as Rename namespace does, then undone, in a folder whose path has capitals.</summary>
