@@ -2217,7 +2217,7 @@ namespace Elrevia.Delphi.Parser.Internals
 		readonly Hashtable globals = new Hashtable(StringComparer.OrdinalIgnoreCase);
 		readonly Hashtable classes = new Hashtable(StringComparer.OrdinalIgnoreCase);	// class name -> members table
 		readonly Hashtable ancestors = new Hashtable(StringComparer.OrdinalIgnoreCase);	// class name -> ancestor name
-		readonly ArrayList typeRefs = new ArrayList();	// the type names of fields, properties, ancestors and routine headings
+		readonly ArrayList typeRefs = new ArrayList();	// the type names of fields, properties, ancestors, routine headings and variables
 		readonly ArrayList used = new ArrayList();	// the binders of the used units, in uses order
 		Hashtable exported;	// the names of the interface section
 
@@ -2287,9 +2287,9 @@ namespace Elrevia.Delphi.Parser.Internals
 			exported = (Hashtable)globals.Clone();
 			inImplementation = true;
 			BindGlobals(impl);
-			BindTypeRefs();
 			BindBodies(iface);
 			BindBodies(impl);
+			BindTypeRefs();
 		}
 
 		internal Binder BindGlobals(NodeList decls)
@@ -2303,6 +2303,8 @@ namespace Elrevia.Delphi.Parser.Internals
 				{
 					foreach (Node n in section.nodes)
 					{
+						if (n is VariableNode)
+							typeRefs.Add(((VariableNode)n).varType);
 						if (n is VariableNode || n is ConstNode)
 							foreach (Unresolved u in Parser.NamesOf(((NamedNode)n).name))
 								Declare(globals, u, unitSymbol, n is VariableNode ? ((VariableNode)n).varType : ((ConstNode)n).typeName);
@@ -2416,7 +2418,7 @@ namespace Elrevia.Delphi.Parser.Internals
 		}
 
 		/// <summary>
-		/// A type name of a field, property, ancestor or routine heading that names a type of the unit
+		/// A type name of a field, property, ancestor, routine heading or variable that names a type of the unit
 		/// or of a used unit takes that type's symbol, as the compiler binds it (the parser gives a
 		/// type name a symbol of no known unit); in a name qualified by the unit's or a used unit's
 		/// name (Shapes.TShape) the qualifier takes the unit's symbol and the type is that unit's.
@@ -2535,9 +2537,13 @@ namespace Elrevia.Delphi.Parser.Internals
 					foreach (Node section in m.body.declSections)
 						if (section is SectionNode)
 							foreach (Node n in ((SectionNode)section).nodes)
+							{
+								if (n is VariableNode)
+									typeRefs.Add(((VariableNode)n).varType);
 								if (n is VariableNode || n is ConstNode)
 									foreach (Unresolved u in Parser.NamesOf(((NamedNode)n).name))
 										Declare(locals, u, routine, n is VariableNode ? ((VariableNode)n).varType : ((ConstNode)n).typeName);
+							}
 				BindBody(m.body.statements, locals, members, inherited);
 			}
 		}
