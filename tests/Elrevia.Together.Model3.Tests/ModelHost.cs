@@ -149,6 +149,8 @@ namespace Elrevia.Together.Model3.Tests
 			addPerformer(PerformerCategory.PASTE_TO_CLIPBOARD, "Class", new ClipboardPerformer());
 			addPerformer(PerformerCategory.PASTE, "Model", new ClipboardPerformer());
 			addPerformer(PerformerCategory.PASTE_ELEMENT, "Class", new ClipboardPerformer());
+			addPerformer(PerformerCategory.FIND_ELEMENT, "test", new FindPerformer(Store));
+			addPerformer(PerformerCategory.POST_UNIQUENAME_CHANGE, "Class", new FindPerformer(Store));
 		}
 	}
 
@@ -158,6 +160,8 @@ namespace Elrevia.Together.Model3.Tests
 		public readonly Dictionary<string, string> Names = new Dictionary<string, string>();
 		// the classes shown on each diagram, by the diagram's uin
 		public readonly Dictionary<string, List<string>> Shown = new Dictionary<string, List<string>>();
+		// the changes of unique names told to the performers, as "old -> new"
+		public readonly List<string> UinChanges = new List<string>();
 		public string Veto;
 		int myNext;
 
@@ -230,6 +234,19 @@ namespace Elrevia.Together.Model3.Tests
 					return myStore.Add((string)data[1], ((Entity)data[0]).getUniqueName().getUin());
 			}
 			return null;
+		}
+	}
+
+	// Finds an element by its uin; notes the changes of unique names it is told.
+	class FindPerformer : IPerformer
+	{
+		readonly Store myStore;
+		public FindPerformer(Store store) { myStore = store; }
+		public object Perform(PerformerAction action, params object[] data)
+		{
+			if (action == PerformerAction.POST_UNIQUE_NAME_CHANGE)
+				myStore.UinChanges.Add(data[2] + " -> " + data[1]);
+			return action == PerformerAction.FIND_ELEMENT_BY_UIN ? myStore.Elements.Find(d => d.getUin() == (string)data[0]) : null;
 		}
 	}
 

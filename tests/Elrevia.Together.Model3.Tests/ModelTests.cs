@@ -103,6 +103,19 @@ namespace Elrevia.Together.Model3.Tests
 			Assert.Equal(id, a.getUniqueName().getID());
 		}
 
+		// A class renamed in its source is found under its new unique name before the model merged the rename (a
+		// fetch following a link to it): the change is told as a merged one's is, so the design model moves the
+		// folder of a renamed unit's package (048 PostPackageUinChangePerformer).
+		[Fact]
+		public void AnElementFoundUnderItsNewUniqueNameHasTheChangeTold()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			myHost.Provider.Store.Names["1"] = "Renamed";
+
+			Assert.Same(a, myModel.findElement("test:Renamed"));
+			Assert.Equal(new[] { "test:Class1 -> test:Renamed" }, myHost.Provider.Store.UinChanges);
+		}
+
 		[Fact]
 		public void AnInvalidNameIsRefusedAndChangesNothing()
 		{

@@ -167,6 +167,9 @@ namespace Elrevia.Together.Model3.Elements
 				if (existingEntityDescriptor != null && existingEntityDescriptor.getModelElement() != null)
                 {
 					createdEntity = existingEntityDescriptor.getModelElement() as Entity;
+					// A child still registered by its former uin was renamed and the change not yet merged (a fetch
+					// following a link to it): its performers are told of the change, as of a merged one.
+					((ElementImpl)createdEntity).ProcessUinChanges(ModelRef.Registry.getUin(existingEntityDescriptor.getID()));
 					ModelRef.TransactionHelper.EntityModified(createdEntity);
 				}
 				else

@@ -10,6 +10,7 @@ namespace Elrevia.Together.Model3.Uniquename
 		/// </summary>
 		IUINRegistryItem Find(int Id);
 		IUINRegistryItem Find(String uin);
+		String getUin(int id);
 		/// <summary>
 		/// Creates an item under the parent, placed before or after the anchor when one is given.
 		/// </summary>

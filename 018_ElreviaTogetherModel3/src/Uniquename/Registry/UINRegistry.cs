@@ -60,6 +60,14 @@ namespace Elrevia.Together.Model3.Uniquename.Registry
 
 		#endregion FindByUin
 
+		/// <summary>
+		/// The uin the item of the id is registered by: its former uin while a change of its uin is not yet rehashed.
+		/// </summary>
+		public string getUin( int id )
+		{
+			return myBinderTable.getUin( id );
+		}
+
 		#endregion Public find methods
 
 		#region Create
