@@ -102,15 +102,6 @@ namespace Elrevia.Studio.Together.Tests
             Assert.Equal(Farm.Replace("FName", "FTitle"), after[0]);
         }
 
-        [Fact]
-        public void TheDeclarationTheModelWroteKeepsItsSpelling()
-        {
-            // as Transform to Source makes a field: the model's formatter capitalizes the name it is told
-            string[] after = Told(Farm.Replace("    FName: string;", "    FTitle: string;"), "FName", "ftitle", "SY_FIELD");
-
-            Assert.Equal(Farm.Replace("    FName: string;", "    FTitle: string;").Replace("FName", "ftitle"), after[0]);
-        }
-
         /// <summary>A unit's file renamed as Rename namespace does, then undone, in a folder whose path has capitals.</summary>
         [Fact]
         public void UndoOfAUnitsRenameWritesItBackUnderItsOwnName()

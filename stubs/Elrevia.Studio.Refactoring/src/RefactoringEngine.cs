@@ -6,8 +6,7 @@
 // method that introduces it (up the overrides from the renamed one) and every method overriding it down to a class
 // that redeclares the name without `override`, whichever member was renamed.
 // Since the declaration already has its new name, the declaring unit is read as it was (the names bound to the new
-// symbol set back to the old name) so that its uses bind; it is parsed first, then the other units. There the names
-// the model wrote keep their spelling (its formatter may have changed their case). The units are
+// symbol set back to the old name) so that its uses bind; it is parsed first, then the other units. The units are
 // read from and written to their editor buffers (the ToolsAPI stand-in's), which tell their listeners.
 using System;
 using System.Collections;
@@ -48,13 +47,6 @@ namespace Elrevia.Studio.Refactoring
             List<int> restored;
             byte[] before = Replace(after, renamed, rename.NewName, rename.OldName, out restored);
             List<int> back = restored;
-            Dictionary<int, byte[]> written = new Dictionary<int, byte[]>();
-            for (int i = 0; i < back.Count; i++)
-            {
-                byte[] spelling = new byte[Encoding.UTF8.GetByteCount(rename.NewName)];
-                Array.Copy(after, renamed[i], spelling, 0, spelling.Length);
-                written[back[i]] = spelling;
-            }
             // All are read before their uses are looked up: a family member's class may descend through a class of any unit.
             Dictionary<string, byte[]> texts = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
             Dictionary<string, Node> trees = new Dictionary<string, Node>(StringComparer.OrdinalIgnoreCase);
@@ -87,8 +79,7 @@ namespace Elrevia.Studio.Refactoring
                         if (!uses.Contains(at))
                             uses.Add(at);
                 if (uses.Count > 0 || unit == declaringFile)
-                    pending[unit] = Encoding.UTF8.GetString(Replace(texts[unit], uses, rename.OldName, rename.NewName, out restored,
-                        unit == declaringFile ? written : null));
+                    pending[unit] = Encoding.UTF8.GetString(Replace(texts[unit], uses, rename.OldName, rename.NewName, out restored));
             }
         }
 
@@ -117,10 +108,8 @@ namespace Elrevia.Studio.Refactoring
             return (Node)parser.GetCompileUnitNode(fileName, Encoding.UTF8.GetString(text), out directives);
         }
 
-        /// <summary>The text with the name at each offset (UTF-8 bytes) replaced, by its spelling in spellings where it has
-        /// one; replaced: where the new names stand.</summary>
-        private static byte[] Replace(byte[] text, List<int> offsets, string oldName, string newName, out List<int> replaced,
-            Dictionary<int, byte[]> spellings = null)
+        /// <summary>The text with the name at each offset (UTF-8 bytes) replaced; replaced: where the new names stand.</summary>
+        private static byte[] Replace(byte[] text, List<int> offsets, string oldName, string newName, out List<int> replaced)
         {
             byte[] from = Encoding.UTF8.GetBytes(oldName);
             byte[] to = Encoding.UTF8.GetBytes(newName);
@@ -132,10 +121,7 @@ namespace Elrevia.Studio.Refactoring
             {
                 result.Write(text, done, at - done);
                 replaced.Add((int)result.Length);
-                byte[] name;
-                if (spellings == null || !spellings.TryGetValue(at, out name))
-                    name = to;
-                result.Write(name, 0, name.Length);
+                result.Write(to, 0, to.Length);
                 done = at + from.Length;
             }
             result.Write(text, done, text.Length - done);
