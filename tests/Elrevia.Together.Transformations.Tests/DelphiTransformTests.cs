@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Elrevia.SCI.Impl;
 using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.Together.ModelBasics.Tests;
@@ -119,9 +120,16 @@ namespace Elrevia.Together.Transformations.Tests
 			pp.Setup(p => p.Name).Returns("App");
 			pp.Setup(p => p.Folder).Returns(folder);
 			pp.Setup(p => p.References).Returns(new List<PlatformReference>());
-			// as the program's project does when the IDE has no refactoring engine: a rename is accepted
+			EntityListener listener = null;
+			pp.Setup(p => p.AddEntityListener(It.IsAny<EntityListener>())).Callback<EntityListener>(l => listener = l);
+			// as the IDE's refactoring engine does: the unit's buffer gets the name told, and the model hears the unit changed
 			pp.Setup(p => p.NotifyRename(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(),
-				It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>())).Returns(true);
+				It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>())).Returns(true)
+				.Callback(new Action<string, string, string, string, string, string, string, string, string>((f, n, o, name, k, t, c, ps, rs) =>
+				{
+					Files[f].Object.Text = Regex.Replace(Files[f].Object.Text, @"\b" + name + @"\b", name, RegexOptions.IgnoreCase);
+					listener.EntityChangedExternaly(Files[f].Object);
+				}));
 			pp.Setup(p => p.GetService(typeof(IProjectParseManager))).Returns(new ProjectParseManager());
 			// a new unit gets the language's extension, as the IDE's project does
 			pp.Setup(p => p.CreateFile(It.IsAny<string>())).Returns((string n) => File(pp.Object, n + ".pas", "").Object);
@@ -138,6 +146,17 @@ namespace Elrevia.Together.Transformations.Tests
 		public void Dispose()
 		{
 			myHost.Dispose();
+		}
+
+		// the user picks "Transform to Source" on the class in the model view
+		static void Transform(Element subject)
+		{
+			IAction action = new TransformationsActionExtensionProvider("Module.Transformations").Actions.Cast<IAction>().Single();
+			Mock<IActionContext> context = new Mock<IActionContext>();
+			context.Setup(c => c.UseArea).Returns(ActionUseArea.InModelViewContextMenu);
+			context.Setup(c => c.GetSubjects()).Returns(() => new TestModel.Subjects(new List<Element> { subject }));
+			Assert.True(action.CanApply(context.Object) && action.Apply(context.Object));
+			action.PostApply(context.Object);
 		}
 
 		[Fact]
@@ -161,13 +180,7 @@ namespace Elrevia.Together.Transformations.Tests
 			// an association class of the UML 1.5 class diagram's New menu beside them
 			Assert.NotNull(((Element)design.createChildEntity("rc:design:AssociationClass", model.createEntityTemplate())).getMetaInfo());
 
-			// the user picks "Transform to Source" on the class in the model view
-			IAction action = new TransformationsActionExtensionProvider("Module.Transformations").Actions.Cast<IAction>().Single();
-			Mock<IActionContext> context = new Mock<IActionContext>();
-			context.Setup(c => c.UseArea).Returns(ActionUseArea.InModelViewContextMenu);
-			context.Setup(c => c.GetSubjects()).Returns(() => new TestModel.Subjects(new List<Element> { shape }));
-			Assert.True(action.CanApply(context.Object) && action.Apply(context.Object));
-			action.PostApply(context.Object);
+			Transform(shape);
 
 			// the design project "P" is the unit the root class goes to, in the Delphi project's folder
 			string unit = myHost.Files[Path.Combine(myHost.Folder, "App", "P.pas")].Object.Text;
@@ -175,6 +188,22 @@ namespace Elrevia.Together.Transformations.Tests
 			Assert.Contains("TShape = class(Class1)", unit);
 			Assert.Contains("Name: Integer;", unit);
 			Assert.Contains("function Draw: Boolean;", unit);
+		}
+
+		[Fact]
+		public void AnAttributeIsWrittenWithItsNameAndType()
+		{
+			Model model = ModelAccess.getInstance();
+			Entity order = model.childEntities().next().createChildEntity("rc:design:Class", model.createEntityTemplate());
+			order.setPropertyValue("$name", "TOrder");
+			Entity lines = order.createChildEntity("rc:design:Attribute", model.createEntityTemplate());
+			lines.setPropertyValue("$name", "lines0");
+			lines.setPropertyValue("$typeName", "String");
+
+			Transform(order);
+
+			Assert.Contains("    lines0: string;", myHost.Files[Path.Combine(myHost.Folder, "App", "P.pas")].Object.Text);
+			Assert.DoesNotContain("Transformations.Info_CantCreateEntity", TestModel.Output);
 		}
 
 		[Fact]
