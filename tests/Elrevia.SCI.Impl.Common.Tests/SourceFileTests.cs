@@ -52,14 +52,14 @@ namespace Elrevia.SCI.Impl.Common.Tests
                 using (IFileUpdater inner = file.GetUpdater())
                 {
                     inner.Replace(20, 20, "  type  T = class end;\r\n");
-                    inner.Replace(5, 6, "Unit1");
+                    inner.Replace(5, 6, "Unit1");      // a name for a name: left as written, not decorated
                     inner.Replace(5, 7, "B");          // overlaps the edit before it, so it is dropped
                 }
                 Assert.Equal("unit A;\r\ninterface\r\nend.", platformFile.Object.Text);
             }
 
             Assert.Equal("unit Unit1;\r\ninterface\r\n type T = class end;\r\nend.", platformFile.Object.Text);
-            Assert.Equal(new[] { new[] { 5, 10 }, new[] { 24, 48 } }, modified);
+            Assert.Equal(new[] { new[] { 24, 48 } }, modified);
             decorator.Verify(d => d.Init(It.IsAny<SourceProject>()), Times.Once());
         }
     }

@@ -202,6 +202,19 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Rename of a class writes the name as typed, and the rest of the unit it rewrites stays as it was.
+		/// </summary>
+		[Fact]
+		public void RenameOfAClassWritesTheNameAsTypedAndNothingElse()
+		{
+			SciProject project;
+			var files = openUnits(out project);
+			rename(project.FindClass("Shapes.TCircle"), "tround");
+
+			Assert.Equal(Drawing.Replace("TCircle", "tround"), files["Drawing"].Text);
+		}
+
+		/// <summary>
 		/// Rename namespace of a unit, from its menu action: the unit's file is renamed through the
 		/// project (the IDE then renames its heading and its entries, as for a unit renamed on a
 		/// diagram).

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using Elrevia.SCI.Impl.Common.Tuples;
 using VFS;
 
@@ -203,14 +204,19 @@ namespace Elrevia.SCI.Impl.Common.Source
 				StringBuilder s=new StringBuilder ();
 				int op=0;
 				string text=Text;
+				bool decorate=false;
 				foreach (Modification m in upd.modifications){
 					// An edit that starts before the end of the previous one is dropped. For
 					// example, after replacing 5..10, an edit at 8..12 is skipped.
 					if (op <= m.start){
 						string s1=text.Substring (op,m.start - op);
 						s.Append (s1);
-						if (cd != null)
+						// An edit that only puts other words where words stood (a rename) is left as
+						// written; only the others are decorated.
+						if (cd != null && Regex.Replace (text.Substring (m.start,m.end - m.start),@"\w+","w") != Regex.Replace (m.text,@"\w+","w")){
 							cd.SetModified (s.Length,s.Length + m.text.Length);
+							decorate=true;
+						}
 						s.Append (m.text);
 						op=m.end;
 					}
@@ -218,8 +224,8 @@ namespace Elrevia.SCI.Impl.Common.Source
 				s.Append (text.Substring (op));
 				string text1=s.ToString ();
 				string newText;
-				// Decorates only when the edits actually changed the text.
-				if (cd != null && !text.Equals (text1))
+				// Decorates only when an edit to decorate changed the text.
+				if (decorate && !text.Equals (text1))
 					newText=cd.Decorate (text1, true);
 				else
 					newText=text1;
