@@ -202,7 +202,7 @@ namespace Elrevia.Together.Transformations.Tests
 
 			Transform(order);
 
-			Assert.Contains("    lines0: string;", myHost.Files[Path.Combine(myHost.Folder, "App", "P.pas")].Object.Text);
+			Assert.Contains("    lines0: String;", myHost.Files[Path.Combine(myHost.Folder, "App", "P.pas")].Object.Text);
 			Assert.DoesNotContain("Transformations.Info_CantCreateEntity", TestModel.Output);
 		}
 
