@@ -288,10 +288,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			Assert.True(File.Exists(Path.Combine(myFolder, "Namespace1", "default.txaPackage")));
 		}
 
-		[Fact]
-		public void UndoOfANewPackageTakesItOutOfTheModelAndRedoBringsItBackWithItsText()
+		/// <summary>
+		/// The project is served and holds the files included in it and not deleted from it.
+		/// </summary>
+		private IDSPackage openServedProject()
 		{
-			// The project is served and holds the files on disk.
 			myServices.SupportedGroup.Setup(g => g.GetProject("P")).Returns(myServices.Project);
 			myServices.SupportedGroup.Setup(g => g.ProjectEnumerator).Returns(() => {
 				Mock<IIdeProjectEnumerator> projects = new Mock<IIdeProjectEnumerator>();
@@ -299,8 +300,18 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 				projects.Setup(e => e.Current).Returns(myServices.Project);
 				return projects.Object;
 			});
-			Mock.Get(myServices.Project).Setup(p => p.Contains(It.IsAny<string>())).Returns<string>(File.Exists);
-			IDSPackage project = openProject();
+			HashSet<string> files = new HashSet<string>();
+			Mock<IIdeProject> project = Mock.Get(myServices.Project);
+			project.Setup(p => p.IncludeFile(It.IsAny<string>())).Callback<string>(f => files.Add(f));
+			project.Setup(p => p.DeleteFile(It.IsAny<string>())).Callback<string>(f => files.Remove(f));
+			project.Setup(p => p.Contains(It.IsAny<string>())).Returns<string>(files.Contains);
+			return openProject();
+		}
+
+		[Fact]
+		public void UndoOfANewPackageTakesItOutOfTheModelAndRedoBringsItBackWithItsText()
+		{
+			IDSPackage project = openServedProject();
 			FileRegistry.Instance.StartSavingChanges();
 			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
 			IDSDiagramElement node = package.CreateNode("Class", package);
