@@ -428,8 +428,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
 
     /// <summary>
     /// After an undo has put back a file's text, the storage read from that file is read again; a
-    /// package or diagram whose file an undo deletes leaves the model with its loader, and comes
-    /// back with its file's text.
+    /// package or diagram whose file an undo deletes leaves the model with its loader (a package
+    /// with its diagrams' loaders), and comes back with its file's text.
     /// </summary>
     private void HandleFileContentChanged(FileProxy proxy, FileChangeKind kind) {
       if (!FileRegistry.Instance.isUndoMode()) {
@@ -448,6 +448,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       FileStorage storage = loader == null ? null : FindByUid(loader.getUid()) as FileStorage;
       if (kind == FileChangeKind.Deleted && storage != null && storage.Parent != null) {
         // As the notification listener removes a storage whose file left the project.
+        if (storage is DSPackage) {
+          RemoveDiagramsFromFolder(folder + Path.DirectorySeparatorChar);
+        }
         storage.Unlink();
         CacheManager.LoaderCache.unregisterLoader(storage);
       } else if (kind == FileChangeKind.Changed && storage != null) {

@@ -308,8 +308,10 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			return openProject();
 		}
 
-		[Fact]
-		public void UndoOfANewPackageTakesItOutOfTheModelAndRedoBringsItBackWithItsText()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void UndoOfANewPackageTakesItOutOfTheModelAndRedoBringsItBackWithItsText(bool packageFileFirst)
 		{
 			IDSPackage project = openServedProject();
 			FileRegistry.Instance.StartSavingChanges();
@@ -324,11 +326,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			FileProxy view = FileRegistry.Instance.getFileProxy(diagram.GetDataFile());
 			string text = file.GetContent(), viewText = view.GetContent();
 
-			// The undo deletes the package's new folder and files, the redo makes them again with the text.
+			// The undo deletes the package's new folder and files in either order, the redo makes them again with the text.
 			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
-			view.Delete();
+			(packageFileFirst ? file : view).Delete();
 			folder.Delete();
-			file.Delete();
+			(packageFileFirst ? view : file).Delete();
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
 			Assert.Null(DesignModelAccess.Model.FindByUid(package.Uid));
 			Assert.Null(childWithUid(project, package.Uid));
