@@ -34,6 +34,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     private bool myDisableSave;
     private string myNoDirtyRoot;
     private bool myLibraryPersistenceEnabled;
+    private static Hashset ourRenamedFolders = new Hashset();
 
     public event DSChangeHandler Changed;
     public event FolderEvent OnFolderChanged;
@@ -427,16 +428,27 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     }
 
     /// <summary>
+    /// Notes the folders a package was renamed from and to.
+    /// </summary>
+    internal void registerRenamed(string oldFolder, string newFolder) {
+      ourRenamedFolders.Add(oldFolder);
+      ourRenamedFolders.Add(newFolder);
+    }
+
+    /// <summary>
     /// After an undo has put back a file's text, the storage read from that file is read again; a
     /// package or diagram whose file an undo deletes leaves the model with its loader (a package
-    /// with its diagrams' loaders), and comes back with its file's text.
+    /// with its diagrams' loaders), and comes back with its file's text. In a folder a package was
+    /// renamed from or to, the files of the rename's undo or redo take no package off and read
+    /// none: the model follows the rename itself.
     /// </summary>
     private void HandleFileContentChanged(FileProxy proxy, FileChangeKind kind) {
       if (!FileRegistry.Instance.isUndoMode()) {
         return;
       }
       string folder = Path.GetDirectoryName(proxy.FilePath);
-      if (kind == FileChangeKind.Changed && DSUtils.PathConversion.getPackageByPath(folder) == null) {
+      bool renamed = ourRenamedFolders.Contains(folder);
+      if (kind == FileChangeKind.Changed && !renamed && DSUtils.PathConversion.getPackageByPath(folder) == null) {
         // A package's folder whose files an undo brought back is read again by its parent's folder
         // scan, and is registered created as a folder added is (FilesAndDiagrams.HandleFolderAdded).
         IDSPackage package = LoadPackageBranch(folder);
@@ -446,7 +458,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       }
       UnifiedDiagramDataLoader loader = CacheManager.LoaderCache.getLoaderByPath(proxy.FilePath);
       FileStorage storage = loader == null ? null : FindByUid(loader.getUid()) as FileStorage;
-      if (kind == FileChangeKind.Deleted && storage != null && storage.Parent != null) {
+      if (kind == FileChangeKind.Deleted && !renamed && storage != null && storage.Parent != null) {
         // As the notification listener removes a storage whose file left the project.
         if (storage is DSPackage) {
           RemoveDiagramsFromFolder(folder + Path.DirectorySeparatorChar);
@@ -628,6 +640,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       CacheManager.Instance.totalReset();
       myDelta.reset();
       myProjectToRODiagramsFlag.Clear();
+      ourRenamedFolders.Clear();
     }
     #endregion
 

@@ -489,6 +489,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
           Uid = buildNewUid(Project, getQualifiedName(), getLocation());
           CacheManager.DoubleCache.rehash(Id);
           if (setName(propertyValue)) {
+            DSModelImpl.Instance.registerRenamed(myPreservedCurrentPath, Path);
             base.setProperty(propertyName, propertyValue);
             srcName = propertyValue;
             DSDiagramElement affectedElement;

@@ -348,6 +348,29 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void UndoOfAPackagesRenameLeavesThePackageToTheModelsRenameBack()
+		{
+			IDSPackage project = openServedProject();
+			string uid = UniqueNameUtil.buildPackagePUIN("P", "Namespace1", "src");
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "Namespace1", uid, "P", false);
+			package.Id = 1; // the model's id for it
+			FileProxy old = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			string text = old.GetContent();
+			FileRegistry.Instance.StartSavingChanges();
+			package.setProperty("$name", "UZoo");
+
+			// The undo deletes the renamed package's file and brings back the old folder's.
+			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
+			FileRegistry.Instance.getFileProxy(package.GetDataFile()).Delete();
+			old.Create();
+			old.SetContent(text);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.Same(package, DesignModelAccess.Model.FindByUid(package.Uid));
+			Assert.Null(DesignModelAccess.Model.FindByUid(uid));
+		}
+
+		[Fact]
 		public void APackageMadeInTheProjectIsAmongItsChildren()
 		{
 			IDSPackage project = openProject();
