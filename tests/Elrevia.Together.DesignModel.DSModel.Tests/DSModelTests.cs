@@ -288,10 +288,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			Assert.True(File.Exists(Path.Combine(myFolder, "Namespace1", "default.txaPackage")));
 		}
 
-		[Fact]
-		public void UndoOfANewPackageTakesItOutOfTheModelAndRedoBringsItBackWithItsText()
+		/// <summary>
+		/// The project is served and holds the files included in it and not deleted from it.
+		/// </summary>
+		private IDSPackage openServedProject()
 		{
-			// The project is served and holds the files on disk.
 			myServices.SupportedGroup.Setup(g => g.GetProject("P")).Returns(myServices.Project);
 			myServices.SupportedGroup.Setup(g => g.ProjectEnumerator).Returns(() => {
 				Mock<IIdeProjectEnumerator> projects = new Mock<IIdeProjectEnumerator>();
@@ -299,8 +300,20 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 				projects.Setup(e => e.Current).Returns(myServices.Project);
 				return projects.Object;
 			});
-			Mock.Get(myServices.Project).Setup(p => p.Contains(It.IsAny<string>())).Returns<string>(File.Exists);
-			IDSPackage project = openProject();
+			HashSet<string> files = new HashSet<string>();
+			Mock<IIdeProject> project = Mock.Get(myServices.Project);
+			project.Setup(p => p.IncludeFile(It.IsAny<string>())).Callback<string>(f => files.Add(f));
+			project.Setup(p => p.DeleteFile(It.IsAny<string>())).Callback<string>(f => files.Remove(f));
+			project.Setup(p => p.Contains(It.IsAny<string>())).Returns<string>(files.Contains);
+			return openProject();
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void UndoOfANewPackageTakesItOutOfTheModelAndRedoBringsItBackWithItsText(bool packageFileFirst)
+		{
+			IDSPackage project = openServedProject();
 			FileRegistry.Instance.StartSavingChanges();
 			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
 			IDSDiagramElement node = package.CreateNode("Class", package);
@@ -313,11 +326,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			FileProxy view = FileRegistry.Instance.getFileProxy(diagram.GetDataFile());
 			string text = file.GetContent(), viewText = view.GetContent();
 
-			// The undo deletes the package's new folder and files, the redo makes them again with the text.
+			// The undo deletes the package's new folder and files in either order, the redo makes them again with the text.
 			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
-			view.Delete();
+			(packageFileFirst ? file : view).Delete();
 			folder.Delete();
-			file.Delete();
+			(packageFileFirst ? view : file).Delete();
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
 			Assert.Null(DesignModelAccess.Model.FindByUid(package.Uid));
 			Assert.Null(childWithUid(project, package.Uid));
@@ -332,6 +345,29 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			IDSElement back = DesignModelAccess.Model.FindByUid(package.Uid);
 			Assert.NotNull(childWithUid(back, node.Uid));
 			Assert.Equal("True", childWithUid(back, diagram.Uid).getProperty("$defaultDiagram"));
+		}
+
+		[Fact]
+		public void UndoOfAPackagesRenameLeavesThePackageToTheModelsRenameBack()
+		{
+			IDSPackage project = openServedProject();
+			string uid = UniqueNameUtil.buildPackagePUIN("P", "Namespace1", "src");
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "Namespace1", uid, "P", false);
+			package.Id = 1; // the model's id for it
+			FileProxy old = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			string text = old.GetContent();
+			FileRegistry.Instance.StartSavingChanges();
+			package.setProperty("$name", "UZoo");
+
+			// The undo deletes the renamed package's file and brings back the old folder's.
+			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
+			FileRegistry.Instance.getFileProxy(package.GetDataFile()).Delete();
+			old.Create();
+			old.SetContent(text);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.Same(package, DesignModelAccess.Model.FindByUid(package.Uid));
+			Assert.Null(DesignModelAccess.Model.FindByUid(uid));
 		}
 
 		[Fact]
