@@ -442,6 +442,13 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
         IDSPackage package = LoadPackageBranch(folder);
         if (package != null) {
           registerCreated(package);
+        } else if (CacheManager.LoaderCache.getLoaderByPath(proxy.FilePath) == null) {
+          // Until the package is read, its diagram's loader lets a reference to the diagram be
+          // mapped to the package (UnifiedDiagramDataLoader.getPackageUinByDefaultDiagram).
+          UnifiedDiagramDataLoader diagramLoader = PersistenceFactory.createDiagramLoader(proxy.FilePath);
+          if (diagramLoader.getUid() != null) {
+            CacheManager.LoaderCache.registerLoader(DSUtils.UinHelper.getUin(diagramLoader.getUid(), DSUtils.ENTITY_TYPE_VIEW), diagramLoader);
+          }
         }
       }
       UnifiedDiagramDataLoader loader = CacheManager.LoaderCache.getLoaderByPath(proxy.FilePath);

@@ -301,6 +301,10 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			});
 			Mock.Get(myServices.Project).Setup(p => p.Contains(It.IsAny<string>())).Returns<string>(File.Exists);
 			IDSPackage project = openProject();
+			IDSDiagram projectDiagram = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Class Diagram");
+			DesignModelAccess.Model.SaveStorage(projectDiagram);
+			FileProxy projectView = FileRegistry.Instance.getFileProxy(projectDiagram.GetDataFile());
+			string projectText = projectView.GetContent();
 			FileRegistry.Instance.StartSavingChanges();
 			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
 			IDSDiagramElement node = package.CreateNode("Class", package);
@@ -308,6 +312,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			diagram.setProperty("$defaultDiagram", "True");
 			DesignModelAccess.Model.SaveStorage(package);
 			DesignModelAccess.Model.SaveStorage(diagram);
+			projectDiagram.CreateReference(projectDiagram, null, package.Uid, DSUtils.ENTITY_TYPE_NODE);
+			DesignModelAccess.Model.SaveStorage(projectDiagram);
+			string projectRedoText = projectView.GetContent();
 			FileProxy folder = FileRegistry.Instance.getDirectoryProxy(package.Path);
 			FileProxy file = FileRegistry.Instance.getFileProxy(package.GetDataFile());
 			FileProxy view = FileRegistry.Instance.getFileProxy(diagram.GetDataFile());
@@ -318,6 +325,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			view.Delete();
 			folder.Delete();
 			file.Delete();
+			projectView.SetContent(projectText);
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
 			Assert.Null(DesignModelAccess.Model.FindByUid(package.Uid));
 			Assert.Null(childWithUid(project, package.Uid));
@@ -326,12 +334,15 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			folder.Create();
 			view.Create();
 			view.SetContent(viewText);
+			// The project's diagram is read again before the package's own file is back.
+			projectView.SetContent(projectRedoText);
 			file.Create();
 			file.SetContent(text);
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
 			IDSElement back = DesignModelAccess.Model.FindByUid(package.Uid);
 			Assert.NotNull(childWithUid(back, node.Uid));
 			Assert.Equal("True", childWithUid(back, diagram.Uid).getProperty("$defaultDiagram"));
+			Assert.Equal(package.Uid, ((IDSDiagramElement)Assert.Single(projectDiagram.GetChildElements())).OriginUid);
 		}
 
 		[Fact]
