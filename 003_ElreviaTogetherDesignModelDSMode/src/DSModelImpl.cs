@@ -452,6 +452,14 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
         CacheManager.LoaderCache.unregisterLoader(storage);
       } else if (kind == FileChangeKind.Changed && storage != null) {
         reloadStorage(storage, true);
+      } else if (kind == FileChangeKind.Changed && loader == null && ModelSupportFiles.Instance.isModelDiagramFile(proxy.FilePath)) {
+        // A diagram not read yet (its package may come back after it) gets its loader cached, as
+        // a package caches its folders' diagrams (DSPackage.preloadDirectoryDiagrams): a diagram
+        // read again that shows this default diagram then shows its package.
+        loader = PersistenceFactory.createDiagramLoader(proxy.FilePath);
+        if (loader.getUid() != null) {
+          CacheManager.LoaderCache.registerLoader(DSUtils.UinHelper.getUin(loader.getUid(), "view"), loader);
+        }
       }
     }
 

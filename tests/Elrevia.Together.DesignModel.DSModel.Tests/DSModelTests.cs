@@ -105,6 +105,20 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			return DesignModelAccess.Model.CreatePackage(null, "P", UniqueNameUtil.buildProjectPUIN("P", false), "P", false);
 		}
 
+		/// <summary>The project opened, served and holding the files on disk.</summary>
+		private IDSPackage serveProject()
+		{
+			myServices.SupportedGroup.Setup(g => g.GetProject("P")).Returns(myServices.Project);
+			myServices.SupportedGroup.Setup(g => g.ProjectEnumerator).Returns(() => {
+				Mock<IIdeProjectEnumerator> projects = new Mock<IIdeProjectEnumerator>();
+				projects.SetupSequence(e => e.MoveNext()).Returns(true).Returns(false);
+				projects.Setup(e => e.Current).Returns(myServices.Project);
+				return projects.Object;
+			});
+			Mock.Get(myServices.Project).Setup(p => p.Contains(It.IsAny<string>())).Returns<string>(File.Exists);
+			return openProject();
+		}
+
 		private static IDSElement childWithUid(IDSElement parent, string uid)
 		{
 			foreach (IDSElement child in parent.GetChildElements())
@@ -291,16 +305,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		[Fact]
 		public void UndoOfANewPackageTakesItOutOfTheModelAndRedoBringsItBackWithItsText()
 		{
-			// The project is served and holds the files on disk.
-			myServices.SupportedGroup.Setup(g => g.GetProject("P")).Returns(myServices.Project);
-			myServices.SupportedGroup.Setup(g => g.ProjectEnumerator).Returns(() => {
-				Mock<IIdeProjectEnumerator> projects = new Mock<IIdeProjectEnumerator>();
-				projects.SetupSequence(e => e.MoveNext()).Returns(true).Returns(false);
-				projects.Setup(e => e.Current).Returns(myServices.Project);
-				return projects.Object;
-			});
-			Mock.Get(myServices.Project).Setup(p => p.Contains(It.IsAny<string>())).Returns<string>(File.Exists);
-			IDSPackage project = openProject();
+			IDSPackage project = serveProject();
 			FileRegistry.Instance.StartSavingChanges();
 			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
 			IDSDiagramElement node = package.CreateNode("Class", package);
@@ -332,6 +337,45 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			IDSElement back = DesignModelAccess.Model.FindByUid(package.Uid);
 			Assert.NotNull(childWithUid(back, node.Uid));
 			Assert.Equal("True", childWithUid(back, diagram.Uid).getProperty("$defaultDiagram"));
+		}
+
+		[Fact]
+		public void UndoThatBringsAPackagesDiagramBackBeforeItsPackageLeavesTheProjectDiagramShowingThePackage()
+		{
+			IDSPackage project = serveProject();
+			// A unit's package (Kinds), drawn on the project's diagram through its own default diagram.
+			string kinds = UniqueNameUtil.buildPackagePUIN("P", "Kinds", "src");
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "Kinds", kinds, "P", false);
+			IDSDiagram own = DesignModelAccess.Model.CreateDiagram(package, null, "default", "Package Diagram");
+			own.setProperty("$defaultDiagram", "True");
+			IDSDiagram main = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Package Diagram");
+			main.CreateReference(main, null, own.Uid, DSUtils.ENTITY_TYPE_VIEW);
+			DesignModelAccess.Model.SaveStorage(package);
+			DesignModelAccess.Model.SaveStorage(own);
+			DesignModelAccess.Model.SaveStorage(main);
+			FileProxy folder = FileRegistry.Instance.getDirectoryProxy(package.Path);
+			FileProxy file = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			FileProxy view = FileRegistry.Instance.getFileProxy(own.GetDataFile());
+			FileProxy mainView = FileRegistry.Instance.getFileProxy(main.GetDataFile());
+			string text = file.GetContent(), viewText = view.GetContent(), mainText = mainView.GetContent();
+			// The Delete takes the package's files away.
+			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
+			view.Delete();
+			file.Delete();
+			folder.Delete();
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			// Its Undo puts the package's diagram back first, then the project's diagram, then the package.
+			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
+			view.Create();
+			view.SetContent(viewText);
+			mainView.SetContent(mainText);
+			file.Create();
+			file.SetContent(text);
+			folder.Create();
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.Equal(kinds, Assert.Single(main.GetChildElements().Cast<IDSDiagramElement>()).OriginUid);
 		}
 
 		[Fact]
