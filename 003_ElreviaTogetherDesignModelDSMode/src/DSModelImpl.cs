@@ -278,6 +278,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
         ((DSPackage)parent).AddChild(package, null, false);
       }
       package.initializeStorage();
+      // A package made where another was renamed from is the folder's own again.
+      ourRenamedFolders.Remove(package.Path);
       return package;
     }
 
