@@ -11,7 +11,9 @@ using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.IDECore.Output;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
+using Elrevia.Together.OpenAPI3.Notify;
 using Elrevia.Together.OpenAPI3.Resources;
 using Elrevia.Together.OpenAPI3.ServiceProvider;
 using Elrevia.Together.Transformations.Actions;
@@ -102,11 +104,14 @@ namespace Elrevia.Together.Transformations.Tests
 			return file;
 		}
 
+		// the Delphi project's folder, beside the design project's model folder (a folder in it is one of its packages)
+		public string AppFolder { get { return Folder + "App"; } }
+
 		protected override IIdeProject[] MoreProjects()
 		{
 			SciModelImpl.Init();
 			Elrevia.SCI.Impl.Delphi.Delphi.Init();
-			string folder = Path.Combine(Folder, "App");
+			string folder = AppFolder;
 			Mock<IIdeProject> project = new Mock<IIdeProject>();
 			project.Setup(p => p.Name).Returns("App");
 			project.Setup(p => p.Folder).Returns(folder);
@@ -145,7 +150,11 @@ namespace Elrevia.Together.Transformations.Tests
 
 		public void Dispose()
 		{
+			// the group closes, as the core tells the model: the design model's cache, which outlives the host, forgets P's elements
+			myHost.Send(EVENT_CATEGORY.MODEL, MODEL_EVENTS.BEFORE_CLOSE);
 			myHost.Dispose();
+			if (Directory.Exists(myHost.AppFolder))
+				Directory.Delete(myHost.AppFolder, true);
 		}
 
 		// the user picks "Transform to Source" on the class in the model view
@@ -183,11 +192,43 @@ namespace Elrevia.Together.Transformations.Tests
 			Transform(shape);
 
 			// the design project "P" is the unit the root class goes to, in the Delphi project's folder
-			string unit = myHost.Files[Path.Combine(myHost.Folder, "App", "P.pas")].Object.Text;
+			string unit = myHost.Files[Path.Combine(myHost.AppFolder, "P.pas")].Object.Text;
 			Assert.StartsWith("unit P;", unit);
 			Assert.Contains("TShape = class(Class1)", unit);
 			Assert.Contains("Name: Integer;", unit);
 			Assert.Contains("function Draw: Boolean;", unit);
+		}
+
+		static Entity Child(EntityEnumeration children, string name)
+		{
+			while (children.hasMoreElements())
+			{
+				Entity child = children.next();
+				if (child.getPropertyValue("$name") == name)
+					return child;
+			}
+			return null;
+		}
+
+		// Transform to Source on the design project: empty, it makes no unit and no package in the Delphi project
+		[Fact]
+		public void AnEmptyDesignProjectIsWrittenAsNothingAndOneWithAClassAsItsUnit()
+		{
+			Model model = ModelAccess.getInstance();
+			Entity design = model.childEntities().next();
+			Entity app = Child(model.childEntities(), "App");
+
+			Transform(design);
+
+			Assert.Null(Child(app.childEntities(), "P"));
+			Assert.False(myHost.Files.ContainsKey(Path.Combine(myHost.AppFolder, "P.pas")));
+
+			design.createChildEntity("rc:design:Class", model.createEntityTemplate()).setPropertyValue("$name", "TShape");
+
+			Transform(design);
+
+			Assert.NotNull(Child(app.childEntities(), "P"));
+			Assert.Contains("TShape = class", myHost.Files[Path.Combine(myHost.AppFolder, "P.pas")].Object.Text);
 		}
 
 		[Fact]
@@ -202,7 +243,7 @@ namespace Elrevia.Together.Transformations.Tests
 
 			Transform(order);
 
-			Assert.Contains("    lines0: String;", myHost.Files[Path.Combine(myHost.Folder, "App", "P.pas")].Object.Text);
+			Assert.Contains("    lines0: String;", myHost.Files[Path.Combine(myHost.AppFolder, "P.pas")].Object.Text);
 			Assert.DoesNotContain("Transformations.Info_CantCreateEntity", TestModel.Output);
 		}
 
@@ -210,7 +251,7 @@ namespace Elrevia.Together.Transformations.Tests
 		public void AConstructorIsFoundByItsUniqueNameAsAnOperation()
 		{
 			// as Generate Sequence Diagram finds the node of a called constructor whose class the model view has not listed
-			myHost.Files[Path.Combine(myHost.Folder, "App", "Main.pas")].Object.Text = "unit Main;\r\n\r\ninterface\r\n\r\ntype\r\n  TStock = class\r\n" +
+			myHost.Files[Path.Combine(myHost.AppFolder, "Main.pas")].Object.Text = "unit Main;\r\n\r\ninterface\r\n\r\ntype\r\n  TStock = class\r\n" +
 				"  public\r\n    constructor Create;\r\n  end;\r\n\r\nimplementation\r\n\r\nconstructor TStock.Create;\r\nbegin\r\nend;\r\n\r\nend.\r\n";
 			Elrevia.SCI.SciProject app = ((Elrevia.SCI.SciModel)SciModelImpl.Instance).Projects().Cast<Elrevia.SCI.SciProject>().Single(p => p.Name == "App");
 			Elrevia.SCI.SciElement create = app.FindClass("Main.TStock").Members.Cast<Elrevia.SCI.SciElement>().Single(m => m.Name == "Create");

@@ -1,4 +1,5 @@
 using System;
+using Elrevia.Together.OpenAPI3.Model.Elements;
 
 namespace Elrevia.Together.Transformations.TransformToSource
 {
@@ -16,8 +17,9 @@ namespace Elrevia.Together.Transformations.TransformToSource
 			ProvidersPool pool = ProvidersPool.Instance;
 
 			// a Delphi class stands in a unit, never at the project's root: the design project, the
-			// root package of its elements, becomes a unit of its name, as its namespaces do
-			pool.add(DELPHI, new EntityFilter("Project"), new IgnoreExistanceEntityProvider("rc:Namespace", false, false));
+			// root package of its elements, becomes a unit of its name, as its namespaces do, when it
+			// holds elements
+			pool.add(DELPHI, new ProjectWithElementsFilter(), new IgnoreExistanceEntityProvider("rc:Namespace", false, false));
 
 			// attribute types
 			IEntityFilter enumValueFilter = new ParentCheckEntityFilter(new EntityFilter("mt:design:Attribute"),
@@ -48,6 +50,19 @@ namespace Elrevia.Together.Transformations.TransformToSource
 			IEntityFilter methodFilter = new EntityFilter(new String[] { "mt:design:Operation",
 					"rc:design:Constructor", "rc:design:Constructor20" });
 			pool.add(DELPHI, new PropertyFilter(methodFilter, "@visibility"), new VisibilityPropertyProvider());
+		}
+
+		/// <summary>
+		/// A project that holds elements: an empty one has nothing to write.
+		/// </summary>
+		private class ProjectWithElementsFilter : IEntityFilter
+		{
+			private IEntityFilter myProjectFilter = new EntityFilter("Project");
+
+			public bool test(Entity entity)
+			{
+				return myProjectFilter.test(entity) && entity.childEntities().hasMoreElements();
+			}
 		}
 	}
 }
