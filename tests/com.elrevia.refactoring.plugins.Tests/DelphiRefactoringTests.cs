@@ -697,27 +697,21 @@ namespace com.elrevia.refactoring.plugins.Tests
 
 		/// <summary>
 		/// Rename of a field (031 reports it as a field) is offered and renames its declaration and
-		/// its uses.
+		/// its uses as typed, and nothing else, in a unit with CRLF or LF line ends.
 		/// </summary>
-		[Fact]
-		public void RenameOfAFieldRenamesItsUses()
+		[Theory]
+		[InlineData("\r\n")]
+		[InlineData("\n")]
+		public void RenameOfAFieldRenamesItsUses(string lineEnd)
 		{
-			SciProject project = open(Unit1);
-			var pane = new Mock<RefactoringPreviewPane>();
-			RefactoringWorker previewed = null;
-			pane.Setup(p => p.init(It.IsAny<RefactoringWorker>())).Callback((RefactoringWorker w) => previewed = w);
-			pane.Setup(p => p.show()).Callback(() => com.elrevia.refactoring.bases.AbstractRefactoring.performRefactoring(previewed));
-			ui.Setup(u => u.createPreviewPane()).Returns(pane.Object);
-			ui.Setup(u => u.createProgressIndicator(It.IsAny<string>())).Returns(UiUtils.DummyProgressIndicator);
-			dialogs.Confirm = p => ((com.elrevia.refactoring.plugins.rename.RenameParameters)p).NewName = "FShade";
+			string unit = Unit1.Replace("  Scale := 2;\r\n", "  Scale := 2;\r\n  FColor := clGreen;\r\n");
+			SciProject project = open(unit.Replace("\r\n", lineEnd));
+			// the unit is written as the IDE's file writes it (032 Util.ConvertText): with CRLF line ends
+			file.SetupSet(f => f.Text = It.IsAny<string>()).Callback((string text) => file.SetupGet(f => f.Text).Returns(text.Replace("\r\n", "\n").Replace("\n", "\r\n")));
+			rename(member(project, "TShape", "FColor"), "fShade");
 
-			run(new com.elrevia.refactoring.plugins.rename.Rename(), member(project, "TShape", "FColor"));
-
-			string text = file.Object.Text;
 			Assert.Empty(messages);
-			Assert.Contains("FShade: TColor;", text);
-			Assert.Contains("FShade := ", text);
-			Assert.DoesNotContain("FColor", text);
+			Assert.Equal(unit.Replace("FColor", "fShade"), file.Object.Text);
 		}
 
 		/// <summary>

@@ -211,9 +211,9 @@ namespace Elrevia.SCI.Impl.Common.Source
 					if (op <= m.start){
 						string s1=text.Substring (op,m.start - op);
 						s.Append (s1);
-						// An edit that only puts other words where words stood (a rename) is left as
-						// written; only the others are decorated.
-						if (cd != null && Regex.Replace (text.Substring (m.start,m.end - m.start),@"\w+","w") != Regex.Replace (m.text,@"\w+","w")){
+						// An edit that only puts other words where words stood (a rename), whatever its
+						// line ends, is left as written; only the others are decorated.
+						if (cd != null && Regex.Replace (text.Substring (m.start,m.end - m.start).Replace ("\r",""),@"\w+","w") != Regex.Replace (m.text.Replace ("\r",""),@"\w+","w")){
 							cd.SetModified (s.Length,s.Length + m.text.Length);
 							decorate=true;
 						}
