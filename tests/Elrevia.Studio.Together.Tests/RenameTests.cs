@@ -118,16 +118,6 @@ namespace Elrevia.Studio.Together.Tests
             Assert.Equal(farm.Replace("FName", "FNick").Replace("Name", "Nick"), after[0].Replace("\r\n", "\n"));
         }
 
-        [Fact]
-        public void AClassRenamedRenamesTheTypesOfItsUnitsAndRoutinesVariables()
-        {
-            string farm = Farm.Replace("implementation\n", "var\n  Pet: TAnimal;\nimplementation\n" +
-                "function Adopt: TAnimal;\nvar\n  LPet: TAnimal;\nbegin\n  LPet := TAnimal.Create;\n  Result := LPet;\nend;\n");
-            string[] after = Told(farm.Replace("TAnimal = class", "TBeast = class"), "TAnimal", "TBeast", "SY_TYPE", "");
-
-            Assert.Equal(farm.Replace("TAnimal", "TBeast"), after[0]);
-        }
-
         /// <summary>A unit's file renamed as Rename namespace does, then undone, in a folder whose path has capitals.</summary>
         [Fact]
         public void UndoOfAUnitsRenameWritesItBackUnderItsOwnName()

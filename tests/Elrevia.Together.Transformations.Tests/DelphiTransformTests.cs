@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using Elrevia.SCI.Impl;
 using Elrevia.Studio.Delphi.STAPI;
 using Elrevia.Together.ModelBasics.Tests;
@@ -120,16 +119,9 @@ namespace Elrevia.Together.Transformations.Tests
 			pp.Setup(p => p.Name).Returns("App");
 			pp.Setup(p => p.Folder).Returns(folder);
 			pp.Setup(p => p.References).Returns(new List<PlatformReference>());
-			EntityListener listener = null;
-			pp.Setup(p => p.AddEntityListener(It.IsAny<EntityListener>())).Callback<EntityListener>(l => listener = l);
-			// as the IDE's refactoring engine does: the unit's buffer gets the name told, and the model hears the unit changed
+			// as the program's project does when the IDE has no refactoring engine: a rename is accepted
 			pp.Setup(p => p.NotifyRename(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(),
-				It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>())).Returns(true)
-				.Callback(new Action<string, string, string, string, string, string, string, string, string>((f, n, o, name, k, t, c, ps, rs) =>
-				{
-					Files[f].Object.Text = Regex.Replace(Files[f].Object.Text, @"\b" + name + @"\b", name, RegexOptions.IgnoreCase);
-					listener.EntityChangedExternaly(Files[f].Object);
-				}));
+				It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>())).Returns(true);
 			pp.Setup(p => p.GetService(typeof(IProjectParseManager))).Returns(new ProjectParseManager());
 			// a new unit gets the language's extension, as the IDE's project does
 			pp.Setup(p => p.CreateFile(It.IsAny<string>())).Returns((string n) => File(pp.Object, n + ".pas", "").Object);

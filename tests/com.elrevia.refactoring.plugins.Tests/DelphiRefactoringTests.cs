@@ -127,8 +127,9 @@ namespace com.elrevia.refactoring.plugins.Tests
 			"function TCircle.Scaled(Factor: Integer): TCircle;\r\nbegin\r\n  Result := TCircle.Create(FRadius * Factor);\r\nend;\r\n\r\n" +
 			"function TCircle.Area: Double;\r\nbegin\r\n  Result := FRadius * FRadius * 3;\r\nend;\r\n\r\nend.\r\n";
 		private const string Drawing = "unit Drawing;\r\n\r\ninterface\r\n\r\nuses Geometry, Shapes;\r\n\r\ntype\r\n  TDrawing = class\r\n  private\r\n" +
-			"    FCircle: TCircle;\r\n    FOrigin: TVector;\r\n  public\r\n    procedure Paint;\r\n  end;\r\n\r\nimplementation\r\n\r\n" +
-			"procedure TDrawing.Paint;\r\nbegin\r\n  FCircle := TCircle.Create(1);\r\n  FCircle := FCircle.Scaled(2);\r\n  FOrigin := TVector.Zero;\r\nend;\r\n\r\nend.\r\n";
+			"    FCircle: TCircle;\r\n    FOrigin: TVector;\r\n  public\r\n    procedure Paint;\r\n  end;\r\n\r\nfunction Spare: Double;\r\n\r\nimplementation\r\n\r\n" +
+			"procedure TDrawing.Paint;\r\nbegin\r\n  FCircle := TCircle.Create(1);\r\n  FCircle := FCircle.Scaled(2);\r\n  FOrigin := TVector.Zero;\r\nend;\r\n\r\n" +
+			"function Spare: Double;\r\nvar\r\n  C: TCircle;\r\nbegin\r\n  C := TCircle.Create(1);\r\n  Result := C.Area;\r\nend;\r\n\r\nend.\r\n";
 
 		/// <summary>
 		/// The three units of a project that use each other, written to a folder of their own (the
@@ -185,32 +186,20 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
-		/// Rename of a class of one unit: its declaration and its uses in the unit that uses it take
-		/// the new name (the headers of its methods are the IDE's engine's, told through NotifyRename).
+		/// Rename of a class of one unit: its declaration and its uses in the unit that uses it (a
+		/// field's type, a routine's local's type, a constructor call) take the new name as typed, and
+		/// the rest of that unit stays as it was (the headers of its methods are the IDE's engine's,
+		/// told through NotifyRename).
 		/// </summary>
 		[Fact]
 		public void RenameOfAClassRewritesItsUsesInAnotherUnit()
 		{
 			SciProject project;
 			var files = openUnits(out project);
-			rename(project.FindClass("Shapes.TCircle"), "TRound");
-
-			Assert.Empty(messages);
-			Assert.Contains("TRound = class(TShape)", files["Shapes"].Text);
-			Assert.Contains("FCircle: TRound;", files["Drawing"].Text);
-			Assert.Contains("FCircle := TRound.Create(1);", files["Drawing"].Text);
-		}
-
-		/// <summary>
-		/// Rename of a class writes the name as typed, and the rest of the unit it rewrites stays as it was.
-		/// </summary>
-		[Fact]
-		public void RenameOfAClassWritesTheNameAsTypedAndNothingElse()
-		{
-			SciProject project;
-			var files = openUnits(out project);
 			rename(project.FindClass("Shapes.TCircle"), "tround");
 
+			Assert.Empty(messages);
+			Assert.Contains("tround = class(TShape)", files["Shapes"].Text);
 			Assert.Equal(Drawing.Replace("TCircle", "tround"), files["Drawing"].Text);
 		}
 

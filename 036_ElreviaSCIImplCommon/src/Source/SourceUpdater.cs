@@ -2,7 +2,6 @@ using Elrevia.SCI;
 using Elrevia.SCI.Impl.Common;
 using Elrevia.SCI.Impl.Common.Source;
 using Elrevia.SCI.Impl.Common.Tuples;
-using Elrevia.SCI.Impl.Common.Util;
 using System;
 using System.Collections;
 
@@ -72,7 +71,7 @@ public class SourceUpdater :
         // so that inserts keep the new node's child order.
         if (str != null)
         {
-          Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> tt = this.Find(list, str, file.project.NameComparator);
+          Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> tt = this.Find(list, str);
           if (tt != null)
           {
             // Removing the match stops a duplicate signature from binding two new nodes to the
@@ -232,7 +231,7 @@ public class SourceUpdater :
     foreach (Elrevia.SCI.Impl.Common.Tuples.T<INode, string> t in list1)
     {
       string str = t.t2;
-      Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> tt = this.Find(oldChilds, str, file.project.NameComparator);
+      Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> tt = this.Find(oldChilds, str);
       // A name match of a different kind, such as a class renamed to a same-named namespace, is
       // treated as a remove plus an add.
       if (tt != null && this.TestKind(tt.t1, t.t1, file.Helper.Identification))
@@ -291,12 +290,12 @@ public class SourceUpdater :
     return id.GetKind(n) == ((Elrevia.SCI.SciElement) o).Kind;
   }
 
-  private Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> Find(IList list, string name, NameEqual equal)
+  private Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> Find(IList list, string name)
   {
     foreach (Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> t in (IEnumerable) list)
     {
       string obj = t.t2;
-      if (obj != null && equal(obj, name))
+      if (obj != null && obj.Equals(name))
         return t;
     }
     return null;
