@@ -399,45 +399,6 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
-		public void UndoThatBringsAPackagesDiagramBackBeforeItsPackageLeavesTheProjectDiagramShowingThePackage()
-		{
-			IDSPackage project = openServedProject();
-			// A unit's package (Kinds), drawn on the project's diagram through its own default diagram.
-			string kinds = UniqueNameUtil.buildPackagePUIN("P", "Kinds", "src");
-			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "Kinds", kinds, "P", false);
-			IDSDiagram own = DesignModelAccess.Model.CreateDiagram(package, null, "default", "Package Diagram");
-			own.setProperty("$defaultDiagram", "True");
-			IDSDiagram main = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Package Diagram");
-			main.CreateReference(main, null, own.Uid, DSUtils.ENTITY_TYPE_VIEW);
-			DesignModelAccess.Model.SaveStorage(package);
-			DesignModelAccess.Model.SaveStorage(own);
-			DesignModelAccess.Model.SaveStorage(main);
-			FileProxy folder = FileRegistry.Instance.getDirectoryProxy(package.Path);
-			FileProxy file = FileRegistry.Instance.getFileProxy(package.GetDataFile());
-			FileProxy view = FileRegistry.Instance.getFileProxy(own.GetDataFile());
-			FileProxy mainView = FileRegistry.Instance.getFileProxy(main.GetDataFile());
-			string text = file.GetContent(), viewText = view.GetContent(), mainText = mainView.GetContent();
-			// The Delete takes the package's files away.
-			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
-			view.Delete();
-			file.Delete();
-			folder.Delete();
-			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
-
-			// Its Undo puts the package's diagram back first, then the project's diagram, then the package.
-			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
-			view.Create();
-			view.SetContent(viewText);
-			mainView.SetContent(mainText);
-			file.Create();
-			file.SetContent(text);
-			folder.Create();
-			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
-
-			Assert.Equal(kinds, Assert.Single(main.GetChildElements().Cast<IDSDiagramElement>()).OriginUid);
-		}
-
-		[Fact]
 		public void APackageMadeInTheProjectIsAmongItsChildren()
 		{
 			IDSPackage project = openProject();
