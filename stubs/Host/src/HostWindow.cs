@@ -823,6 +823,9 @@ namespace Elrevia.Studio.Host
             }
             // The diagram's document is kept for its view, as the IDE's is: Edit > Undo / Redo run on it.
             diagrams[fileName] = document;
+            // Its tab shows the diagram file's module, as the IDE's does: closing the module (032's CloseDiagram) closes the tab.
+            if (show && !pages.ContainsKey(fileName) && File.Exists(fileName))
+                ElreviaIDE.ModuleServices.OpenModule(fileName).Closed += delegate { CloseDockable(fileName); };
             if (show)
                 ShowDockable(window, Path.GetFileName(fileName), fileName);
         }
