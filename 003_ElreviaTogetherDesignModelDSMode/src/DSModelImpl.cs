@@ -34,7 +34,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     private bool myDisableSave;
     private string myNoDirtyRoot;
     private bool myLibraryPersistenceEnabled;
-    private static Hashset ourRenamedFolders = new Hashset();
+    private static Hashtable ourRenamedFolders = new Hashtable();
 
     public event DSChangeHandler Changed;
     public event FolderEvent OnFolderChanged;
@@ -278,8 +278,6 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
         ((DSPackage)parent).AddChild(package, null, false);
       }
       package.initializeStorage();
-      // A package made where another was renamed from is the folder's own again.
-      ourRenamedFolders.Remove(package.Path);
       return package;
     }
 
@@ -430,26 +428,50 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     }
 
     /// <summary>
-    /// Notes the folders a package was renamed from and to.
+    /// Notes the folders a package whose rename the source model follows was renamed from and to.
     /// </summary>
     internal void registerRenamed(string oldFolder, string newFolder) {
-      ourRenamedFolders.Add(oldFolder);
-      ourRenamedFolders.Add(newFolder);
+      addRenamed(oldFolder, newFolder);
+      addRenamed(newFolder, oldFolder);
+    }
+
+    private static void addRenamed(string folder, string other) {
+      Hashset others = ourRenamedFolders[folder] as Hashset;
+      if (others == null) {
+        ourRenamedFolders[folder] = others = new Hashset();
+      }
+      others.Add(other);
+    }
+
+    /// <summary>
+    /// Whether the undo or redo running has files in the folder and in one it was renamed from or to.
+    /// </summary>
+    private static bool isRenameUndone(string folder) {
+      Hashset others = ourRenamedFolders[folder] as Hashset;
+      if (others == null || !FileRegistry.Instance.isUndoFolder(folder)) {
+        return false;
+      }
+      foreach (string other in others) {
+        if (FileRegistry.Instance.isUndoFolder(other)) {
+          return true;
+        }
+      }
+      return false;
     }
 
     /// <summary>
     /// After an undo has put back a file's text, the storage read from that file is read again; a
     /// package or diagram whose file an undo deletes leaves the model with its loader (a package
-    /// with its diagrams' loaders), and comes back with its file's text. In a folder a package was
-    /// renamed from or to, the files of the rename's undo or redo take no package off and read
-    /// none: the model follows the rename itself.
+    /// with its diagrams' loaders), and comes back with its file's text. The files of an undo or
+    /// redo of a rename the source model follows (in the folders it was renamed from and to) take
+    /// no package off and read none: the model follows the rename itself.
     /// </summary>
     private void HandleFileContentChanged(FileProxy proxy, FileChangeKind kind) {
       if (!FileRegistry.Instance.isUndoMode()) {
         return;
       }
       string folder = Path.GetDirectoryName(proxy.FilePath);
-      bool renamed = ourRenamedFolders.Contains(folder);
+      bool renamed = isRenameUndone(folder);
       if (kind == FileChangeKind.Changed && !renamed && DSUtils.PathConversion.getPackageByPath(folder) == null) {
         // A package's folder whose files an undo brought back is read again by its parent's folder
         // scan, and is registered created as a folder added is (FilesAndDiagrams.HandleFolderAdded).

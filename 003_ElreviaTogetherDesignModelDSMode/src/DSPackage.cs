@@ -489,7 +489,10 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
           Uid = buildNewUid(Project, getQualifiedName(), getLocation());
           CacheManager.DoubleCache.rehash(Id);
           if (setName(propertyValue)) {
-            DSModelImpl.Instance.registerRenamed(myPreservedCurrentPath, Path);
+            // A design project's package has no source model to follow its rename.
+            if (IdeProject.Language != "design") {
+              DSModelImpl.Instance.registerRenamed(myPreservedCurrentPath, Path);
+            }
             base.setProperty(propertyName, propertyValue);
             srcName = propertyValue;
             DSDiagramElement affectedElement;

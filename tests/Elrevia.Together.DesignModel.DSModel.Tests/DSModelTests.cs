@@ -371,14 +371,102 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			package.setProperty("$name", "UZoo");
 
 			// The undo deletes the renamed package's file and brings back the old folder's.
-			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
-			FileRegistry.Instance.getFileProxy(package.GetDataFile()).Delete();
+			FileProxy renamed = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			undoStarting(renamed, old);
+			renamed.Delete();
 			old.Create();
 			old.SetContent(text);
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
 
 			Assert.Same(package, DesignModelAccess.Model.FindByUid(package.Uid));
 			Assert.Null(DesignModelAccess.Model.FindByUid(uid));
+		}
+
+		/// <summary>
+		/// An undo or redo starts, and prepares its files before it puts any back, as the undo unit does.
+		/// </summary>
+		private static void undoStarting(params FileProxy[] files)
+		{
+			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
+			foreach (FileProxy file in files)
+				file.PrepareForUndo();
+		}
+
+		[Fact]
+		public void UndoOfADesignPackagesRenameTakesTheRenamedPackageOutAndReadsTheOldBack()
+		{
+			IDSPackage project = openServedProject();
+			// No source model follows a design project's rename.
+			Mock.Get(myServices.Project).Setup(p => p.Language).Returns("design");
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
+			package.Id = 1;
+			string uid = package.Uid;
+			FileProxy old = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			string text = old.GetContent();
+			FileRegistry.Instance.StartSavingChanges();
+			package.setProperty("$name", "pkgA");
+
+			FileProxy renamed = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			undoStarting(renamed, old);
+			renamed.Delete();
+			old.Create();
+			old.SetContent(text);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.Null(DesignModelAccess.Model.FindByUid(package.Uid));
+			Assert.NotNull(DesignModelAccess.Model.FindByUid(uid));
+		}
+
+		[Fact]
+		public void UndoOfALaterCommandInAUnitsRenamedFolderTakesItsDiagramOut()
+		{
+			IDSPackage project = openServedProject();
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "Kinds", UniqueNameUtil.buildPackagePUIN("P", "Kinds", "src"), "P", false);
+			package.Id = 1;
+			FileRegistry.Instance.StartSavingChanges();
+			package.setProperty("$name", "Kinds2");
+			// A new diagram in the renamed folder, a command of its own.
+			FileRegistry.Instance.StartSavingChanges();
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(package, null, "Usecase diagram", "Use Case Diagram");
+			DesignModelAccess.Model.SaveStorage(diagram);
+			FileProxy view = FileRegistry.Instance.getFileProxy(diagram.GetDataFile());
+
+			undoStarting(view);
+			view.Delete();
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.Null(DesignModelAccess.Model.FindByUid(diagram.Uid));
+		}
+
+		[Fact]
+		public void RedoOfAUnitsRenameAfterItsUndoLeavesThePackageToTheModelsRename()
+		{
+			IDSPackage project = openServedProject();
+			string uid = UniqueNameUtil.buildPackagePUIN("P", "Calc", "src");
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "Calc", uid, "P", false);
+			package.Id = 1;
+			FileProxy old = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			string text = old.GetContent();
+			FileRegistry.Instance.StartSavingChanges();
+			package.setProperty("$name", "Calc3");
+			FileProxy renamed = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			string renamedText = renamed.GetContent();
+
+			// The undo puts the old folder's file back; the source model makes its package again.
+			undoStarting(renamed, old);
+			renamed.Delete();
+			old.Create();
+			old.SetContent(text);
+			IDSPackage back = DesignModelAccess.Model.CreatePackage(project, "Calc", uid, "P", false);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+			// The redo deletes it again and brings the renamed one's back.
+			undoStarting(old, renamed);
+			old.Delete();
+			renamed.Create();
+			renamed.SetContent(renamedText);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.Same(back, DesignModelAccess.Model.FindByUid(uid));
 		}
 
 		[Fact]

@@ -377,6 +377,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
     public void PrepareForUndo()
     {
       this.myDeletedFlag = false;
+      FileRegistry.Instance.prepareForUndo(this);
     }
 		public void DeleteInternal()
 		{

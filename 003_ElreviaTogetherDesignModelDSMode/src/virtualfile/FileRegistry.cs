@@ -22,6 +22,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 		private Hashset myLocks = new Hashset();
 		private FileChanges myChanges = new FileChanges();
 		private bool myUndoMode;
+		private Hashset myUndoFolders = new Hashset();
 		private IUndoService myUndoService;
 
 		internal event FileContentChangedHandler ContentChanged;
@@ -168,11 +169,26 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 		private void undoStarting(object sender)
 		{
 			myUndoMode = true;
+			myUndoFolders.Clear();
 		}
 
 		private void undoFinished(object sender)
 		{
 			myUndoMode = false;
+			myUndoFolders.Clear();
+		}
+
+		/// <summary>
+		/// Notes the folder of a file or folder the undo or redo running puts back, before it starts.
+		/// </summary>
+		internal void prepareForUndo(FileProxy proxy)
+		{
+			myUndoFolders.Add(proxy.IsDirectory ? proxy.FilePath : Path.GetDirectoryName(proxy.FilePath));
+		}
+
+		internal bool isUndoFolder(string folder)
+		{
+			return myUndoFolders.Contains(folder);
 		}
 
 		public IFileChanges StartSavingChanges()
