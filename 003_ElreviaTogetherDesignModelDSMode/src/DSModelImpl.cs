@@ -476,6 +476,14 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
         CacheManager.LoaderCache.unregisterLoader(storage);
       } else if (kind == FileChangeKind.Changed && storage != null) {
         reloadStorage(storage, true);
+      } else if (kind == FileChangeKind.Changed && loader == null && !renamed) {
+        // A diagram file put back in its package's folder is read as a new diagram file is
+        // (NotificationListener.ProjectItemAdded), and stays to be saved as a reloaded one.
+        IDSStorage diagram = LoadDiagram(proxy.FilePath, (DSPackage)DSUtils.PathConversion.getPackageByPath(folder), false, false);
+        if (diagram != null) {
+          diagram.setDirty(true, false);
+          registerCreated(diagram);
+        }
       }
     }
 

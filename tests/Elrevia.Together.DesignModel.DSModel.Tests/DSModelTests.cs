@@ -359,6 +359,47 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void RedoOfANewDiagramInAPackageBringsItBackWithItsText()
+		{
+			IDSPackage project = openServedProject();
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
+			DesignModelAccess.Model.SaveStorage(package);
+			FileRegistry.Instance.StartSavingChanges();
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(package, null, "Usecase diagram", "Use Case Diagram");
+			IDSDiagramElement actor = package.CreateNode("Actor", package);
+			diagram.CreateReference(diagram, null, actor.Uid, DSUtils.ENTITY_TYPE_NODE);
+			DesignModelAccess.Model.SaveStorage(package);
+			DesignModelAccess.Model.SaveStorage(diagram);
+			FileProxy view = FileRegistry.Instance.getFileProxy(diagram.GetDataFile());
+			string viewText = view.GetContent();
+
+			// The undo deletes the new diagram's file, the redo makes it again with the text.
+			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
+			view.Delete();
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+			Assert.Null(DesignModelAccess.Model.FindByUid(diagram.Uid));
+			DesignModelAccess.Model.FireChangeEvent();
+			ArrayList created = new ArrayList();
+			DesignModelAccess.Model.Changed += delta => {
+				foreach (string uin in delta.getCreatedElements()) created.Add(uin);
+			};
+
+			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
+			view.Create();
+			view.SetContent(viewText);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+			DesignModelAccess.Model.FireChangeEvent();
+
+			// Read back at once, told to the model view as a new diagram, and left to be saved.
+			IDSStorage back = DesignModelAccess.Model.FindByUid(diagram.Uid) as IDSStorage;
+			Assert.NotNull(back);
+			Assert.Same(package, back.Parent);
+			Assert.True(DesignModelAccess.Model.IsDirty(back));
+			Assert.Equal(actor.Uid, ((IDSDiagramElement)Assert.Single(back.GetChildElements())).OriginUid);
+			Assert.Contains(created.Cast<string>(), uin => uin.StartsWith(DSUtils.UinHelper.getUin(back)));
+		}
+
+		[Fact]
 		public void UndoOfAPackagesRenameLeavesThePackageToTheModelsRenameBack()
 		{
 			IDSPackage project = openServedProject();
