@@ -75,7 +75,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 	{
 		private readonly string myFolder;
 		private readonly TestServices myServices;
-		private DSModelImpl myModel;
+		// One for the run: each model made listens to the file registry's changes for good.
+		private static DSModelImpl ourModel;
 
 		public DSModelTests()
 		{
@@ -95,9 +96,12 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		/// </summary>
 		private void openModel()
 		{
-			DSModelInitializer.Init();
-			myModel = (DSModelImpl)DesignModelAccess.Model;
-			myModel.TotalReset();
+			if (ourModel == null)
+			{
+				DSModelInitializer.Init();
+				ourModel = (DSModelImpl)DesignModelAccess.Model;
+			}
+			ourModel.TotalReset();
 		}
 
 		private IDSPackage openProject()
