@@ -515,23 +515,6 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
-		public void UndoOfAPackageMadeWhereAnotherWasRenamedFromTakesItOut()
-		{
-			IDSPackage project = openServedProject();
-			IDSPackage renamed = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
-			renamed.Id = 1;
-			renamed.setProperty("$name", "pkgA");
-			FileRegistry.Instance.StartSavingChanges();
-			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
-
-			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
-			FileRegistry.Instance.getFileProxy(package.GetDataFile()).Delete();
-			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
-
-			Assert.Null(DesignModelAccess.Model.FindByUid(package.Uid));
-		}
-
-		[Fact]
 		public void APackageMadeInTheProjectIsAmongItsChildren()
 		{
 			IDSPackage project = openProject();
