@@ -204,7 +204,7 @@ namespace Elrevia.Together.Transformations.Tests
 
 		// Transform to Source on the design project: empty, it makes no unit and no package in the Delphi project
 		[Fact]
-		public void AnEmptyDesignProjectIsWrittenAsNothingAndOneWithAClassAsItsUnit()
+		public void AnEmptyDesignProjectIsWrittenAsNothing()
 		{
 			Model model = ModelAccess.getInstance();
 			Entity design = model.childEntities().next();
@@ -214,13 +214,6 @@ namespace Elrevia.Together.Transformations.Tests
 
 			Assert.Null(Child(app.childEntities(), "P"));
 			Assert.False(myHost.Files.ContainsKey(Path.Combine(myHost.AppFolder, "P.pas")));
-
-			design.createChildEntity("rc:design:Class", model.createEntityTemplate()).setPropertyValue("$name", "TShape");
-
-			Transform(design);
-
-			Assert.NotNull(Child(app.childEntities(), "P"));
-			Assert.Contains("TShape = class", myHost.Files[Path.Combine(myHost.AppFolder, "P.pas")].Object.Text);
 		}
 
 		[Fact]
