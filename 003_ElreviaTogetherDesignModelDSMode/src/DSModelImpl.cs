@@ -34,7 +34,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     private bool myDisableSave;
     private string myNoDirtyRoot;
     private bool myLibraryPersistenceEnabled;
-    private static Hashtable ourRenamedFolders = new Hashtable();
+    private Hashtable myRenamedFolders = new Hashtable();
 
     public event DSChangeHandler Changed;
     public event FolderEvent OnFolderChanged;
@@ -435,10 +435,10 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       addRenamed(newFolder, oldFolder);
     }
 
-    private static void addRenamed(string folder, string other) {
-      Hashset others = ourRenamedFolders[folder] as Hashset;
+    private void addRenamed(string folder, string other) {
+      Hashset others = myRenamedFolders[folder] as Hashset;
       if (others == null) {
-        ourRenamedFolders[folder] = others = new Hashset();
+        myRenamedFolders[folder] = others = new Hashset();
       }
       others.Add(other);
     }
@@ -446,8 +446,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     /// <summary>
     /// Whether the undo or redo running has files in the folder and in one it was renamed from or to.
     /// </summary>
-    private static bool isRenameUndone(string folder) {
-      Hashset others = ourRenamedFolders[folder] as Hashset;
+    private bool isRenameUndone(string folder) {
+      Hashset others = myRenamedFolders[folder] as Hashset;
       if (others == null || !FileRegistry.Instance.isUndoFolder(folder)) {
         return false;
       }
@@ -679,7 +679,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       CacheManager.Instance.totalReset();
       myDelta.reset();
       myProjectToRODiagramsFlag.Clear();
-      ourRenamedFolders.Clear();
+      myRenamedFolders.Clear();
     }
     #endregion
 
