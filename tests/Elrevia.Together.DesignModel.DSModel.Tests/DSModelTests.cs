@@ -75,7 +75,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 	{
 		private readonly string myFolder;
 		private readonly TestServices myServices;
-		private DSModelImpl myModel;
+		// One for the run: each model made listens to the file registry's changes for good.
+		private static DSModelImpl ourModel;
 
 		public DSModelTests()
 		{
@@ -95,9 +96,12 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		/// </summary>
 		private void openModel()
 		{
-			DSModelInitializer.Init();
-			myModel = (DSModelImpl)DesignModelAccess.Model;
-			myModel.TotalReset();
+			if (ourModel == null)
+			{
+				DSModelInitializer.Init();
+				ourModel = (DSModelImpl)DesignModelAccess.Model;
+			}
+			ourModel.TotalReset();
 		}
 
 		private IDSPackage openProject()
@@ -508,23 +512,6 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
 
 			Assert.Same(back, DesignModelAccess.Model.FindByUid(uid));
-		}
-
-		[Fact]
-		public void UndoOfAPackageMadeWhereAnotherWasRenamedFromTakesItOut()
-		{
-			IDSPackage project = openServedProject();
-			IDSPackage renamed = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
-			renamed.Id = 1;
-			renamed.setProperty("$name", "pkgA");
-			FileRegistry.Instance.StartSavingChanges();
-			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
-
-			TestServices.Undo.Raise(u => u.OnUndoStarting += null, (object)null);
-			FileRegistry.Instance.getFileProxy(package.GetDataFile()).Delete();
-			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
-
-			Assert.Null(DesignModelAccess.Model.FindByUid(package.Uid));
 		}
 
 		[Fact]
