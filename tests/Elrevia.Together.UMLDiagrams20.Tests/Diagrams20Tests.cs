@@ -244,24 +244,39 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			Assert.Equal("Create", Create(order, "rc:design:Constructor20", "Create").getPropertyValue("$name"));
 		}
 
-		// The object inspector's Type row of a UML 2.0 attribute (the rows the modules list for it, each made by the
-		// factory of its id) sets the type the model gives, as Generate Documentation and Transform to Source read it.
-		[Fact]
-		public void AnAttributesTypeRowSetsTheTypeTheModelGives()
+		// The object inspector's row of an element: the rows the modules list for its registration class, each made
+		// by the factory of its id.
+		IProperty Row(Entity element, string regClass, string displayName)
 		{
-			Entity lines = Create(Create(Project(), "rc:design:Class20", "Order"), "rc:design:Attribute20", "lines");
 			List<IPropertyInfo> rows = new List<IPropertyInfo>();
 			Dictionary<string, IPropertyFactory> factories = new Dictionary<string, IPropertyFactory>();
 			foreach (IPropertyExtensionProvider provider in myHost.Loaded.OfType<IPropertyExtensionProvider>())
 			{
-				rows.AddRange(provider.PropertyInfos.Where(i => i.GetMetaclasses().Contains("rc:design:Attribute20")));
+				rows.AddRange(provider.PropertyInfos.Where(i => i.GetMetaclasses().Contains(regClass)));
 				foreach (IPropertyFactory factory in provider.PropertyFactories)
 					factories[factory.Id] = factory;
 			}
-			IProperty type = rows.Select(i => factories[i.Id].CreateProperty(lines)).Single(p => p.DisplayName == "Property.Type.DisplayName");
+			return rows.Select(i => factories[i.Id].CreateProperty(element)).Single(p => p != null && p.DisplayName == displayName);
+		}
+
+		// The object inspector's Type row of a UML 2.0 attribute sets the type the model gives, as Generate
+		// Documentation and Transform to Source read it.
+		[Fact]
+		public void AnAttributesTypeRowSetsTheTypeTheModelGives()
+		{
+			Entity lines = Create(Create(Project(), "rc:design:Class20", "Order"), "rc:design:Attribute20", "lines");
 			// what the inspector's set command does with the value typed
-			lines.setPropertyValue(type.PropertyName, "int[]");
+			lines.setPropertyValue(Row(lines, "rc:design:Attribute20", "Property.Type.DisplayName").PropertyName, "int[]");
 			Assert.Equal("int[]", lines.getPropertyValue("$typeName"));
+		}
+
+		// A UML 2.0 package has its Name row, which renames it (its registration class is 037's, which this host lacks).
+		[Fact]
+		public void APackagesNameRowRenamesIt()
+		{
+			Entity package = Project().createChildEntity("rc:design:Namespace20", Template("Shapes"));
+			package.setPropertyValue(Row(package, "rc:design:Namespace20", "Property.Common.Name.DisplayName").PropertyName, "Figures");
+			Assert.Equal("Figures", package.getPropertyValue("$name"));
 		}
 
 		// The rules the create and link performers check.

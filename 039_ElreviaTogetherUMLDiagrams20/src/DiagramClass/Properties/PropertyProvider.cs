@@ -18,6 +18,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.Properties
                 "$property.common.name", CommonProperties20.QNAME, "$property.common.description", CommonProperties20.VISIBILITY,
                 CommonProperties20.STEREOTYPE, "$property.common.custom_property" }, "rc:design:Interface20");
             AddPropertyInfo(new string[] {
+                "$property.common.name", CommonProperties20.QNAME, "$property.common.description",
+                CommonProperties20.STEREOTYPE, "$property.common.custom_property" }, "rc:design:Namespace20");
+            AddPropertyInfo(new string[] {
                 "$property.common.name", "$property.design.class.typeName", CommonProperties20.VISIBILITY, CommonProperties20.MULTIPLICITY,
                 CommonProperties20.STEREOTYPE, "$property.common.description" }, "rc:design:Attribute20");
             string[] operation = new string[] {
