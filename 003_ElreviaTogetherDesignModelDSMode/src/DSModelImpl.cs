@@ -464,7 +464,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     /// package or diagram whose file an undo deletes leaves the model with its loader (a package
     /// with its diagrams' loaders), and comes back with its file's text. The files of an undo or
     /// redo of a rename the source model follows (in the folders it was renamed from and to) take
-    /// no package off and read none: the model follows the rename itself.
+    /// no package off and read none: the model follows the rename itself, and their text is
+    /// written as put back (no storage read from it is saved).
     /// </summary>
     private void HandleFileContentChanged(FileProxy proxy, FileChangeKind kind) {
       if (!FileRegistry.Instance.isUndoMode()) {
@@ -506,6 +507,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
           diagram.setDirty(true, false);
           registerCreated(diagram);
         }
+      } else if (kind == FileChangeKind.Changed && renamed) {
+        proxy.flush();
       }
     }
 
