@@ -511,6 +511,30 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void UndoOfAUnitsRenameWritesItsDiagramsTextBackToTheFile()
+		{
+			IDSPackage project = openServedProject();
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "Kinds", UniqueNameUtil.buildPackagePUIN("P", "Kinds", "src"), "P", false);
+			package.Id = 1;
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(package, null, "default", "Class Diagram");
+			DesignModelAccess.Model.SaveStorage(diagram);
+			FileProxy old = FileRegistry.Instance.getFileProxy(diagram.GetDataFile());
+			string text = old.GetContent();
+			FileRegistry.Instance.StartSavingChanges();
+			package.setProperty("$name", "Kinds2");
+
+			// The undo deletes the renamed diagram's file and makes the old one again (empty on disk) with its text.
+			FileProxy renamed = FileRegistry.Instance.getFileProxy(Path.Combine(myFolder, "Kinds2", Path.GetFileName(old.FilePath)));
+			undoStarting(renamed, old);
+			renamed.Delete();
+			old.Create();
+			old.SetContent(text);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.Equal(text, File.ReadAllText(old.FilePath));
+		}
+
+		[Fact]
 		public void UndoOfAPackageMadeWhereAnotherWasRenamedFromTakesItOut()
 		{
 			IDSPackage project = openServedProject();
