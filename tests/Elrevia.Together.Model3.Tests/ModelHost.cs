@@ -139,6 +139,8 @@ namespace Elrevia.Together.Model3.Tests
 			addMetaData(new DiagramData("Diagram"));
 			addPerformer(PerformerCategory.CHILD_ENTITIES, "Model", new ChildrenPerformer(Store));
 			addPerformer(PerformerCategory.CHILD_REFCOLLECTIONS, "Model", new ChildrenPerformer(Store));
+			addPerformer(PerformerCategory.CHILD_REFCOLLECTIONS, "Class", new ChildrenPerformer(Store));
+			addPerformer(PerformerCategory.DELETE, "Class", new DeletePerformer());
 			addPerformer(PerformerCategory.CREATE_REFERENCE_COLLECTION, "Diagram", new CreatePerformer(Store));
 			addPerformer(PerformerCategory.CREATE_REFERENCE, "Class", new CreateReferencePerformer(Store));
 			addPerformer(PerformerCategory.DELETE_REFERENCE, new DeleteReferencePerformer(Store));
@@ -184,11 +186,12 @@ namespace Elrevia.Together.Model3.Tests
 	class Descriptor : UniqueNameDescriptor
 	{
 		readonly Store myStore;
-		readonly string myMetaclass, myParentUin, myKind;
+		readonly string myMetaclass, myKind;
 		public readonly string Key;
+		public string ParentUin;
 		public Descriptor(Store store, string key, string metaclass, string parentUin, string kind)
 		{
-			myStore = store; Key = key; myMetaclass = metaclass; myParentUin = parentUin; myKind = kind;
+			myStore = store; Key = key; myMetaclass = metaclass; ParentUin = parentUin; myKind = kind;
 		}
 		public string getUin() { return "test:" + myStore.Names[Key]; }
 		public string getMetaclass() { return myMetaclass; }
@@ -202,7 +205,7 @@ namespace Elrevia.Together.Model3.Tests
 		public bool isCompatibleWith(UniqueNameDescriptor other) { return true; }
 		public object getIdentityObject() { return null; }
 		public object getIdentityObjectKey() { return null; }
-		public string getParentUin() { return myParentUin; }
+		public string getParentUin() { return ParentUin; }
 		public string getElementKind() { return myKind; }
 		public override bool Equals(object obj) { Descriptor d = obj as Descriptor; return d != null && d.Key == Key; }
 		public override int GetHashCode() { return Key.GetHashCode(); }
@@ -248,6 +251,12 @@ namespace Elrevia.Together.Model3.Tests
 				myStore.UinChanges.Add(data[2] + " -> " + data[1]);
 			return action == PerformerAction.FIND_ELEMENT_BY_UIN ? myStore.Elements.Find(d => d.getUin() == (string)data[0]) : null;
 		}
+	}
+
+	// Any class may be deleted.
+	class DeletePerformer : IPerformer
+	{
+		public object Perform(PerformerAction action, params object[] data) { return true; }
 	}
 
 	// Puts a class on a diagram.

@@ -116,6 +116,25 @@ namespace Elrevia.Together.Model3.Tests
 			Assert.Equal(new[] { "test:Class1 -> test:Renamed" }, myHost.Provider.Store.UinChanges);
 		}
 
+		// A diagram listed under an element made in the step its parent is deleted in (a unit's package deleted and
+		// made again, as the Undo of Rename namespace... does) is that element's child: the model view shows it there.
+		[Fact]
+		public void ADiagramOfADeletedElementListedUnderAnotherIsItsChild()
+		{
+			Entity old = myModel.createChildEntity("Class", null);
+			ReferenceCollection diagram = old.createChildReferenceCollection("Diagram", null);
+			Entity made = myModel.createChildEntity("Class", null);
+
+			myModel.getTransactionHelper().ExecuteBatchProcess(data => {
+				old.delete();
+				myHost.Provider.Store.Elements.Find(d => d.getMetaclass() == "Diagram").ParentUin = made.getUniqueName().getUin();
+				return made.childReferenceCollections();
+			});
+
+			Assert.Same(made, diagram.getParent());
+			Assert.False(diagram.isDeleted());
+		}
+
 		[Fact]
 		public void AnInvalidNameIsRefusedAndChangesNothing()
 		{

@@ -1146,6 +1146,14 @@ namespace Elrevia.Together.Model3.Elements
 								newbie = false;
 								thisIsNotStaleNoMatterWhat.Add(refCol);
 							}
+							// One still under a deleted entity (a unit's package deleted and made again in one step, as
+							// the Undo of Rename namespace... does) is this entity's child now, as its diagram is.
+							if (refCol != null && refCol.getParent() != null && refCol.getParent().isDeleted())
+							{
+								regColItem.getParent().RemoveChildItem(regColItem);
+								RegistryItem.AddChildItem(regColItem);
+								ModelRef.TransactionHelper.EntityMovedInternally((Entity)refCol);
+							}
 						}
 					}
 				}
