@@ -325,9 +325,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 				OpenAPI3.IDECore.Project.IIdeProject project = getProject();
 				if (project != null)
 				{
+					// A file joins the project only as IncludeFolder lists a folder's files: a diagram's
+					// view settings file (.tvsconfig) an undo or redo puts back stays out of it.
 					if (IsDirectory)
 						project.IncludeFolder(FilePath);
-					else
+					else if (InternalAPI.Util.Persistence.ModelSupportFiles.Instance.isModelSupportFile(FilePath))
 						project.IncludeFile(FilePath);
 				}
 			}
