@@ -539,6 +539,26 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void UndoOfAUnitsRenamePutsItsDiagramBackInTheProjectAndItsViewSettingsFileNot()
+		{
+			openServedProject();
+			FileProxy diagram = FileRegistry.Instance.createFileProxy(Path.Combine(myFolder, "Kinds", "default.txvpck"));
+			FileProxy settings = FileRegistry.Instance.createFileProxy(Path.Combine(myFolder, "Kinds", "default_diagram.tvsconfig"));
+
+			// The undo makes the old folder's files again with their text.
+			undoStarting(diagram, settings);
+			foreach (FileProxy file in new[] { diagram, settings })
+			{
+				file.Create();
+				file.SetContent("<x/>");
+			}
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.True(myServices.Project.Contains(diagram.FilePath));
+			Assert.False(myServices.Project.Contains(settings.FilePath));
+		}
+
+		[Fact]
 		public void APackageMadeInTheProjectIsAmongItsChildren()
 		{
 			IDSPackage project = openProject();
