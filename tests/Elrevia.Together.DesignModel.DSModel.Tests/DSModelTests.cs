@@ -10,6 +10,8 @@ using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.InternalAPI.Util.Persistence;
 using Elrevia.Together.InternalAPI.Undo;
 using Elrevia.Together.OpenAPI3.Config;
+using Elrevia.Together.OpenAPI3.Model.Elements;
+using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.IDECore.Project;
 using Elrevia.Together.OpenAPI3.Notify;
 using Elrevia.Together.OpenAPI3.Resources;
@@ -62,6 +64,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			myServices[typeof(IIdeService)] = new Mock<IIdeService>().Object;
 			myServices[typeof(ITogetherConfigManager)] = new Mock<ITogetherConfigManager>().Object;
 			myServices[typeof(IUndoService)] = Undo.Object;
+		}
+
+		internal void Add(Type serviceType, object service)
+		{
+			myServices[serviceType] = service;
 		}
 
 		public override object GetService(Type serviceType)
@@ -536,6 +543,36 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
 
 			Assert.Equal(text, File.ReadAllText(old.FilePath));
+		}
+
+		[Fact]
+		public void TheModelsSaveAfterAUnitsRenameWritesItsDiagramReadAgainFromTheMovedFolder()
+		{
+			IDSPackage project = openServedProject();
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "Kinds", UniqueNameUtil.buildPackagePUIN("P", "Kinds", "src"), "P", false);
+			package.Id = 1;
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(package, null, "default", "Class Diagram");
+			diagram.setProperty("$defaultDiagram", "True");
+			diagram.Id = 2; // the model's id for it
+			DesignModelAccess.Model.SaveStorage(diagram);
+			package.setProperty("$name", "Kinds2");
+			// The class's reference follows the rename in the diagram read from the moved folder.
+			IDSDiagram moved = (IDSDiagram)DesignModelAccess.Model.FindByUid(diagram.Uid);
+			moved.CreateReference(moved, null, "delphi:e_class:src:P:Kinds2.TKind", DSUtils.ENTITY_TYPE_NODE);
+
+			// The model's save tells that its diagram (id 2) changed.
+			Mock<ReferenceCollection> view = new Mock<ReferenceCollection> { DefaultValue = DefaultValue.Mock };
+			view.Setup(v => v.getUniqueName().getUin()).Returns(DSUtils.UinHelper.getUin(moved));
+			Mock<IIdEnumerator> ids = new Mock<IIdEnumerator>();
+			ids.SetupSequence(e => e.MoveNext()).Returns(true).Returns(false);
+			ids.Setup(e => e.CurrentId).Returns(2);
+			Mock<Model> model = new Mock<Model> { DefaultValue = DefaultValue.Mock };
+			model.Setup(m => m.getModelDelta().getModifiedReferenceCollections()).Returns(ids.Object);
+			model.Setup(m => m.findElement(2)).Returns(view.Object);
+			myServices.Add(typeof(IModelAccessor), Mock.Of<IModelAccessor>(a => a.Instance == model.Object));
+			NotificationListener.Instance.Notify(new NotificationEventArgs(EVENT_CATEGORY.MODEL, MODEL_EVENTS.AFTER_SAVE, null));
+
+			Assert.Contains("Kinds2.TKind", File.ReadAllText(moved.GetDataFile()));
 		}
 
 		[Fact]
