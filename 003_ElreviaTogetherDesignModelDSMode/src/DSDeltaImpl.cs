@@ -81,10 +81,12 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
             }
 
             // File registration and dirty marking happen even while frozen; freezing suppresses
-            // only the element tables.
+            // only the element tables. A storage made while frozen is read from its file (a diagram
+            // loaded, also in a command: Rename namespace... reads every package's diagrams), so its
+            // file is registered modified, not new for the command's undo to delete.
             Elrevia.Together.DesignModel.DSModel.Impl.virtualfile.FileProxy file = DSModelImpl.Instance.getFileProxy(dsElement);
 
-            if(dsElement is IDSStorage)
+            if(dsElement is IDSStorage && !isFrozen())
             {
                 Elrevia.Together.DesignModel.DSModel.Impl.virtualfile.FileRegistry.Instance.getFileChanges().registerNewFile(file);
                 

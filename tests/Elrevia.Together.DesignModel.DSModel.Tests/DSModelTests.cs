@@ -258,6 +258,21 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void ADiagramReadInACommandIsNoNewFileForItsUndoToDelete()
+		{
+			IDSPackage package = openProject();
+			DesignModelAccess.Model.SaveStorage(DesignModelAccess.Model.CreateDiagram(package, null, "Main", "Class Diagram"));
+			openModel();
+			package = openProject();
+			IFileChanges changes = FileRegistry.Instance.StartSavingChanges();
+
+			// A command reads the package's diagrams (Rename namespace... visits the whole model).
+			package.GetChildElements();
+
+			Assert.Empty(changes.GetNewFiles());
+		}
+
+		[Fact]
 		public void UndoOfTheFirstClassEmptiesThePackageAlsoWhenItsSavedTextWasCollected()
 		{
 			IDSPackage package = openProject();
