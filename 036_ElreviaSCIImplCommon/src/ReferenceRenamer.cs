@@ -30,7 +30,8 @@ namespace Elrevia.SCI.Impl.Common
     {
       foreach ( Tuples.T<SciReference, SciElement> p in res )
       {
-        p.t1.ReferencedElement = p.t2;
+        if ( p.t1.ReferencedElement != p.t2 )
+          p.t1.ReferencedElement = p.t2;
       }
     }
 

@@ -135,7 +135,7 @@ namespace com.elrevia.refactoring.plugins.Tests
 		/// The three units of a project that use each other, written to a folder of their own (the
 		/// parser reads a used unit it has not been given from there, as from the project's folder).
 		/// </summary>
-		private Dictionary<string, PlatformFile> openUnits(out SciProject project)
+		private Dictionary<string, PlatformFile> openUnits(out SciProject project, params string[] texts)
 		{
 			SciModelImpl.Init();
 			Elrevia.SCI.Impl.Delphi.Delphi.Init();
@@ -143,7 +143,7 @@ namespace com.elrevia.refactoring.plugins.Tests
 			System.IO.Directory.CreateDirectory(dir);
 			var pp = new Mock<PlatformProject>();
 			var files = new Dictionary<string, PlatformFile>();
-			foreach (string text in new[] { Geometry, Shapes, Drawing })
+			foreach (string text in texts.Length > 0 ? texts : new[] { Geometry, Shapes, Drawing })
 			{
 				string name = text.Substring(5, text.IndexOf(';') - 5);
 				System.IO.File.WriteAllText(System.IO.Path.Combine(dir, name + ".pas"), text);
@@ -217,6 +217,25 @@ namespace com.elrevia.refactoring.plugins.Tests
 
 			Assert.Empty(messages);
 			Mock.Get(files["Shapes"]).VerifySet(f => f.Name = "Figures");
+		}
+
+		/// <summary>
+		/// Rename namespace of a unit leaves its class's name as it is spelled in the declarations of its own and
+		/// the other units (the unit's heading and uses entries are the IDE's, as above).
+		/// </summary>
+		[Fact]
+		public void RenameNamespaceOfAUnitKeepsItsClassNameAsSpelledInDeclarations()
+		{
+			SciProject project;
+			string geometry = Geometry.Replace("class function Zero: TVector;", "class function Zero: tvector;");
+			string shapes = Shapes.Replace("FOrigin: TVector;", "FOrigin: TVECTOR;");
+			string drawing = Drawing.Replace("FOrigin: TVector;", "FOrigin: tvector;");
+			var files = openUnits(out project, geometry, shapes, drawing);
+			rename(project.FindNamespace("Geometry"), "Vectors");
+
+			Assert.Equal(geometry, files["Geometry"].Text);
+			Assert.Equal(shapes, files["Shapes"].Text);
+			Assert.Equal(drawing, files["Drawing"].Text);
 		}
 
 		/// <summary>
