@@ -464,8 +464,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     /// package or diagram whose file an undo deletes leaves the model with its loader (a package
     /// with its diagrams' loaders), and comes back with its file's text. The files of an undo or
     /// redo of a rename the source model follows (in the folders it was renamed from and to) take
-    /// no package off and read none: the model follows the rename itself, and their text is
-    /// written as put back (no storage read from it is saved).
+    /// no package off and read none: the model follows the rename itself, and the text of such a
+    /// file on disk is written as put back (no storage read from it is saved); one the step knew
+    /// only in the registry stays off the disk.
     /// </summary>
     private void HandleFileContentChanged(FileProxy proxy, FileChangeKind kind) {
       if (!FileRegistry.Instance.isUndoMode()) {
@@ -507,7 +508,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
           diagram.setDirty(true, false);
           registerCreated(diagram);
         }
-      } else if (kind == FileChangeKind.Changed && renamed) {
+      } else if (kind == FileChangeKind.Changed && renamed && File.Exists(proxy.FilePath)) {
         proxy.flush();
       }
     }

@@ -561,6 +561,31 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void UndoOfAUnitsRenameWritesNoFileTheStepKnewOnlyInTheRegistry()
+		{
+			IDSPackage project = openServedProject();
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "Kinds", UniqueNameUtil.buildPackagePUIN("P", "Kinds", "src"), "P", false);
+			package.Id = 1;
+			FileRegistry.Instance.StartSavingChanges();
+			package.setProperty("$name", "Kinds2");
+			FileProxy renamed = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			FileProxy settings = FileRegistry.Instance.createFileProxy(Path.Combine(myFolder, "Kinds", "default_diagram.tvsconfig"));
+			FileProxy unsaved = FileRegistry.Instance.createFileProxy(Path.Combine(myFolder, "Kinds", "diagram1_diagram.tvsconfig"));
+
+			// The undo makes the view settings file that moved with the folder again (empty on disk) with its text,
+			// and puts back the text of one that was never on disk.
+			undoStarting(renamed, settings, unsaved);
+			renamed.Delete();
+			settings.Create();
+			settings.SetContent("<TgConfig />");
+			unsaved.SetContent("<TgConfig />");
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.Equal("<TgConfig />", File.ReadAllText(settings.FilePath));
+			Assert.False(File.Exists(unsaved.FilePath));
+		}
+
+		[Fact]
 		public void UndoOfAUnitsRenamePutsItsDiagramBackInTheProjectAndItsViewSettingsFileNot()
 		{
 			openServedProject();
