@@ -586,7 +586,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
-		public void UndoOfAUnitsRenamePutsItsDiagramBackInTheProjectAndItsViewSettingsFileNot()
+		public void AFileAnUndoPutsBackJoinsTheProjectOnlyIfItIsAModelSupportFile()
 		{
 			openServedProject();
 			FileProxy diagram = FileRegistry.Instance.createFileProxy(Path.Combine(myFolder, "Kinds", "default.txvpck"));

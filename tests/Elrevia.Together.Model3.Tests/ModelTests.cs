@@ -116,8 +116,8 @@ namespace Elrevia.Together.Model3.Tests
 			Assert.Equal(new[] { "test:Class1 -> test:Renamed" }, myHost.Provider.Store.UinChanges);
 		}
 
-		// A diagram listed under an element made in the step its parent is deleted in (a unit's package deleted and
-		// made again, as the Undo of Rename namespace... does) is that element's child: the model view shows it there.
+		// A diagram is the child of an element that lists it while its parent is deleted in the step (a unit's package
+		// deleted and made again, as the Undo of Rename namespace... does): the model view shows it there.
 		[Fact]
 		public void ADiagramOfADeletedElementListedUnderAnotherIsItsChild()
 		{

@@ -1147,7 +1147,8 @@ namespace Elrevia.Together.Model3.Elements
 								thisIsNotStaleNoMatterWhat.Add(refCol);
 							}
 							// One still under a deleted entity (a unit's package deleted and made again in one step, as
-							// the Undo of Rename namespace... does) is this entity's child now, as its diagram is.
+							// the Undo of Rename namespace... does) moves under the entity whose child reference
+							// collections list it (048 ChildRefCollectionsPerformer): this one.
 							if (refCol != null && refCol.getParent() != null && refCol.getParent().isDeleted())
 							{
 								regColItem.getParent().RemoveChildItem(regColItem);
