@@ -91,6 +91,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         public MainMenuService()
         {
             Add("FileMenu", "&File", "FileOpenItem", "&Open...");
+            Add("FileMenu", null, "FileSaveItem", "&Save");
             Add("FileMenu", null, "FileSaveAllItem", "Save A&ll");
             Add("FileMenu", null, "FileCloseAllItem", "C&lose All");
             Add("FileMenu", null, "FileImportMDLItem", "Import MDL Model...");

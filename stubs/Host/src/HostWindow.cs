@@ -200,6 +200,7 @@ namespace Elrevia.Studio.Host
         private void WireIdeItems()
         {
             Wire("FileOpenItem", OpenFile, null);
+            Wire("FileSaveItem", Save, null);
             Wire("FileSaveAllItem", SaveAll, null);
             Wire("FileImportMDLItem", delegate { Report(interop.RunMDLImport()); }, HasActiveProject);
             Wire("FileImportMDXItem", delegate { Report(interop.RunMDXImport()); }, HasActiveProject);
@@ -234,6 +235,17 @@ namespace Elrevia.Studio.Host
                 else
                     OpenEditor(file);
             }
+        }
+
+        /// <summary>File > Save: the file of the tab showing is written: a diagram by its document, as the IDE's is, a unit by its module.</summary>
+        private void Save()
+        {
+            string id = tabs.SelectedTab != null ? (string)tabs.SelectedTab.Tag : null;
+            IBDSDiagramDocument document;
+            if (id != null && diagrams.TryGetValue(id, out document))
+                document.Save();
+            else if (id != null && editors.ContainsKey(id))
+                ElreviaIDE.ModuleServices.FindModule(id).Save(false, false);
         }
 
         /// <summary>File > Save All: every open module (units, projects, the project group) is written.</summary>
