@@ -22,7 +22,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 {
 	/// <summary>
 	/// The services the design model looks up: one project whose model folder is a temporary
-	/// folder, the notification dispatcher and the resource manager.
+	/// folder, the notification dispatcher, the resource manager and the model.
 	/// </summary>
 	internal class TestServices : Elrevia.Together.OpenAPI3.ServiceProvider.ServiceProvider
 	{
@@ -64,6 +64,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			myServices[typeof(IIdeService)] = new Mock<IIdeService>().Object;
 			myServices[typeof(ITogetherConfigManager)] = new Mock<ITogetherConfigManager>().Object;
 			myServices[typeof(IUndoService)] = Undo.Object;
+			// The model, which holds nothing here unless a test gives it something.
+			myServices[typeof(IModelAccessor)] = Mock.Of<IModelAccessor>(a => a.Instance == new Mock<Model>().Object);
 		}
 
 		internal void Add(Type serviceType, object service)
@@ -580,8 +582,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			Assert.False(myServices.Project.Contains(settings.FilePath));
 		}
 
-		[Fact]
-		public void TheModelsSaveAfterAUnitsRenameWritesItsDiagramReadAgainFromTheMovedFolder()
+		/// <summary>
+		/// A unit's package (Kinds) renamed to Kinds2 while the model, as served, keeps its diagram (id 2) under
+		/// its uin; the class's reference follows the rename in the diagram read again from the moved folder.
+		/// </summary>
+		private IDSDiagram renamedUnitsDiagram(Mock<Model> model)
 		{
 			IDSPackage project = openServedProject();
 			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "Kinds", UniqueNameUtil.buildPackagePUIN("P", "Kinds", "src"), "P", false);
@@ -590,22 +595,39 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			diagram.setProperty("$defaultDiagram", "True");
 			diagram.Id = 2; // the model's id for it
 			DesignModelAccess.Model.SaveStorage(diagram);
+			Mock<ReferenceCollection> view = new Mock<ReferenceCollection> { DefaultValue = DefaultValue.Mock };
+			view.Setup(v => v.getUniqueName().getID()).Returns(2);
+			model.Setup(m => m.findElement(2)).Returns(view.Object);
+			model.Setup(m => m.findElement(DSUtils.UinHelper.getUin(diagram))).Returns(view.Object);
+			myServices.Add(typeof(IModelAccessor), Mock.Of<IModelAccessor>(a => a.Instance == model.Object));
 			package.setProperty("$name", "Kinds2");
 			// The class's reference follows the rename in the diagram read from the moved folder.
 			IDSDiagram moved = (IDSDiagram)DesignModelAccess.Model.FindByUid(diagram.Uid);
 			moved.CreateReference(moved, null, "delphi:e_class:src:P:Kinds2.TKind", DSUtils.ENTITY_TYPE_NODE);
+			return moved;
+		}
 
+		[Fact]
+		public void TheModelsSaveAfterAUnitsRenameWritesItsDiagramReadAgainFromTheMovedFolder()
+		{
 			// The model's save tells that its diagram (id 2) changed.
-			Mock<ReferenceCollection> view = new Mock<ReferenceCollection> { DefaultValue = DefaultValue.Mock };
-			view.Setup(v => v.getUniqueName().getUin()).Returns(DSUtils.UinHelper.getUin(moved));
 			Mock<IIdEnumerator> ids = new Mock<IIdEnumerator>();
 			ids.SetupSequence(e => e.MoveNext()).Returns(true).Returns(false);
 			ids.Setup(e => e.CurrentId).Returns(2);
 			Mock<Model> model = new Mock<Model> { DefaultValue = DefaultValue.Mock };
 			model.Setup(m => m.getModelDelta().getModifiedReferenceCollections()).Returns(ids.Object);
-			model.Setup(m => m.findElement(2)).Returns(view.Object);
-			myServices.Add(typeof(IModelAccessor), Mock.Of<IModelAccessor>(a => a.Instance == model.Object));
+			IDSDiagram moved = renamedUnitsDiagram(model);
 			NotificationListener.Instance.Notify(new NotificationEventArgs(EVENT_CATEGORY.MODEL, MODEL_EVENTS.AFTER_SAVE, null));
+
+			Assert.Contains("Kinds2.TKind", File.ReadAllText(moved.GetDataFile()));
+		}
+
+		[Fact]
+		public void TheDiagramTabsOwnSaveAfterAUnitsRenameWritesItsDiagramReadAgainFromTheMovedFolder()
+		{
+			IDSDiagram moved = renamedUnitsDiagram(new Mock<Model> { DefaultValue = DefaultValue.Mock });
+			// File > Save on the diagram's tab saves by the id its document has from the model.
+			DesignModelAccess.Model.SaveStorageFile(2);
 
 			Assert.Contains("Kinds2.TKind", File.ReadAllText(moved.GetDataFile()));
 		}

@@ -625,6 +625,11 @@ namespace Elrevia.Together.DesignModel.DSModel {
 					if (diagram != null) {
 						((DSDiagram)diagram).CachedFullPath = DSUtils.FilesAndDiagrams.GetDiagramDataFile(diagram);
 						DSModelImpl.Instance.registerCreated(diagram);
+						// The model keeps its diagram (a moved folder's): the one read again takes its id.
+						Element view = ModelAccess.getInstance().findElement(Uin);
+						if (view != null) {
+							diagram.Id = view.getUniqueName().getID();
+						}
 					}
 				}
 			}
