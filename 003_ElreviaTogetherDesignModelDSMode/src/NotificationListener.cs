@@ -281,9 +281,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
 				// skipped.
 				if (refElemColl != null && (!refElemColl.isDeleted() 
 											&& !refElemColl.getParent().isDeleted())){
-					// A diagram read again from its package's moved folder (a unit's rename) has no id
-					// until the model binds it again, so it is found by its uid too.
-					DSDiagram dsDiagram = (myDSModel.FindById(System.Convert.ToInt32(id)) ?? myDSModel.FindByUid(DSUtils.UinHelper.getUid(refElemColl.getUniqueName().getUin()))) as DSDiagram;
+					DSDiagram dsDiagram = myDSModel.FindById(System.Convert.ToInt32(id)) as DSDiagram;
 					if (dsDiagram != null && dsDiagram.isDirty()){
 						set.Add(new SaveChangesEntry(dsDiagram, false));
 						list.Add(dsDiagram);
