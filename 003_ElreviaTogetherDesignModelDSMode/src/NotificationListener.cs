@@ -185,6 +185,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
 							// Cleared before a save so the read-only flags are read again on
 							// demand.
 							myDSModel.ProjectToRODiagramsFlag.Clear();
+							// A project's support goes: the synchronization that follows drops its
+							// elements but keeps their files, until the model's change or close.
+							DSModelImpl.Instance.DeleteDisabled = true;
 							break;
 						case SUPPORT_EVENTS.PROJECT_ADDED:
 							ProjectAdded(supportInfo.Project);

@@ -322,7 +322,8 @@ namespace Elrevia.Together.Core.Project
 			{
 				RemoveModelSupport();
 				myFireChangeEventCommand = null;
-				NotificationDispatcher.Instance.SendNotification(new NotificationEventArgs(EVENT_CATEGORY.ProjectSupport, SUPPORT_EVENTS.SupportRemoved, null));
+				// Its listeners read the last project from the event.
+				NotificationDispatcher.Instance.SendNotification(new NotificationEventArgs(EVENT_CATEGORY.ProjectSupport, SUPPORT_EVENTS.SupportRemoved, eventInfo));
 				IdeService.Instance.SolutionSpecific.OnRemoveSupport();
 			}
 		}
