@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Elrevia.SCI.Impl;
+using Elrevia.Together.Core.Project;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.DesignModel.DSModel.Impl;
 using Elrevia.Together.DesignModel.DSModel.Impl.virtualfile;
@@ -31,6 +33,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		internal readonly IIdeProject Project;
 		// One for the run: the file registry follows the first undo service it is given.
 		internal static readonly Mock<IUndoService> Undo = new Mock<IUndoService>();
+		// One for the run, as the model's listener subscribes once.
+		internal static readonly Dispatcher Notifications = new Dispatcher();
 
 		public TestServices(string modelFolder)
 		{
@@ -60,7 +64,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			Mock<IResManager> resManager = new Mock<IResManager>();
 			resManager.Setup(m => m.CoreResourceProvider()).Returns(new Mock<IResProvider>().Object);
 			myServices[typeof(IResManager)] = resManager.Object;
-			myServices[typeof(INotificationDispatcher)] = new Mock<INotificationDispatcher>().Object;
+			myServices[typeof(INotificationDispatcher)] = Notifications;
 			myServices[typeof(IIdeService)] = new Mock<IIdeService>().Object;
 			myServices[typeof(ITogetherConfigManager)] = new Mock<ITogetherConfigManager>().Object;
 			myServices[typeof(IUndoService)] = Undo.Object;
@@ -75,6 +79,37 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		{
 			object service;
 			return myServices.TryGetValue(serviceType, out service) ? service : null;
+		}
+	}
+
+	/// <summary>
+	/// Hands each notification to the listeners of its category; what a listener throws is not caught.
+	/// </summary>
+	internal class Dispatcher : INotificationDispatcher
+	{
+		private readonly List<KeyValuePair<EVENT_CATEGORY, INotificationListener>> myListeners = new List<KeyValuePair<EVENT_CATEGORY, INotificationListener>>();
+
+		public void SubscribeToCategory(EVENT_CATEGORY category, INotificationListener listener)
+		{
+			UnsubscribeToCategory(category, listener.Id);
+			myListeners.Add(new KeyValuePair<EVENT_CATEGORY, INotificationListener>(category, listener));
+		}
+
+		public void UnsubscribeToCategory(EVENT_CATEGORY category, INotificationListener listener)
+		{
+			UnsubscribeToCategory(category, listener.Id);
+		}
+
+		public void UnsubscribeToCategory(EVENT_CATEGORY category, string id)
+		{
+			myListeners.RemoveAll(l => l.Key == category && l.Value.Id == id);
+		}
+
+		public void SendNotification(NotificationEventArgs args)
+		{
+			foreach (KeyValuePair<EVENT_CATEGORY, INotificationListener> l in myListeners.ToList())
+				if (l.Key == args.Category)
+					l.Value.Notify(args);
 		}
 	}
 
@@ -608,6 +643,43 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			NotificationListener.Instance.Notify(new NotificationEventArgs(EVENT_CATEGORY.MODEL, MODEL_EVENTS.AFTER_SAVE, null));
 
 			Assert.Contains("Kinds2.TKind", File.ReadAllText(moved.GetDataFile()));
+		}
+
+		[Fact]
+		public void ReloadingAProjectKeepsItsDiagramFiles()
+		{
+			// The core's project manager, the project open in the IDE; the model's synchronization deletes the elements
+			// of a project without support, whose delete performers delete their diagrams.
+			ProjectManager manager = new ProjectManager();
+			myServices.Add(typeof(IIdeProjectManager), manager);
+			Mock<IIdeService> ide = new Mock<IIdeService> { DefaultValue = DefaultValue.Mock };
+			ide.Setup(i => i.SolutionSpecific.CanBeSupportAdded(myServices.Project)).Returns(true);
+			ide.Setup(i => i.GetSolutionFolder()).Returns(myFolder);
+			myServices.Add(typeof(IIdeService), ide.Object);
+			Mock.Get(myServices.Project).Setup(p => p.FullName).Returns(Path.Combine(myFolder, "P.dproj"));
+			SciModelImpl.Init();
+			IDSDiagram diagram = null;
+			Mock<Model> model = new Mock<Model>();
+			model.Setup(m => m.synchronizeExternalChanges()).Callback(() => {
+				if (diagram != null && !manager.IsSupported("P"))
+					diagram.Delete();
+			});
+			myServices.Add(typeof(IModelAccessor), Mock.Of<IModelAccessor>(a => a.Instance == model.Object));
+			manager.ProjectAdded(myServices.Project);
+			manager.AddProjectSupport(myServices.Project);
+			IDSPackage project = (IDSPackage)DesignModelAccess.Model.FindByUid(UniqueNameUtil.buildProjectPUIN("P", false));
+			diagram = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Class Diagram");
+			diagram.setProperty("$defaultDiagram", "True");
+			DesignModelAccess.Model.SaveStorage(diagram);
+			string file = diagram.GetDataFile(), text = File.ReadAllText(file);
+
+			// The model view's Reload on the project.
+			manager.ReloadProject(myServices.Project);
+
+			Assert.Equal(text, File.ReadAllText(file));
+			project = (IDSPackage)DesignModelAccess.Model.FindByUid(UniqueNameUtil.buildProjectPUIN("P", false));
+			Assert.NotNull(childWithUid(project, diagram.Uid));
+			Assert.False(ourModel.DeleteDisabled);
 		}
 
 		[Fact]
