@@ -112,8 +112,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
 		/// <param name="fileName">Diagram file to be corrected.</param>
 		/// <param name="oldtext">Old text to replace.</param>
 		/// <param name="newtext">New text to put.</param>
+		/// <param name="pattern">Where not null, what of the text to replace instead of oldtext.</param>
 		/// <returns>Success flag: true if the method completed properly.</returns>
-		public static bool replaceTextInDiagram (string fileName, string oldtext, string newtext){
+		public static bool replaceTextInDiagram (string fileName, string oldtext, string newtext, Regex pattern = null){
 			bool bRes = false;
 
 			StringBuilder dest = new StringBuilder();
@@ -136,7 +137,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
 				if (strbuf != null) {
 					StringBuilder sb = new StringBuilder(strbuf);
 					sb.Replace(oldtext, newtext);
-					fileProxy.SetContent(sb.ToString());					
+					fileProxy.SetContent(pattern == null ? sb.ToString() : pattern.Replace(strbuf, m => newtext));
 				}
 				// Returns true even when the file had no content and nothing was replaced.
 				bRes = true;

@@ -657,6 +657,27 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			Assert.Contains("Kinds2.TKind", File.ReadAllText(moved.GetDataFile()));
 		}
 
+		/// <summary>
+		/// Rename class... TFoo to tfoo2 with the diagram read but its references not bound to the model: a link's
+		/// UIN ends with its target's qualified name, with no project, and the class's members have their own kinds.
+		/// </summary>
+		[Fact]
+		public void AClassesRenameRewritesTheTargetPartOfALinkToItAndItsMembersReferences()
+		{
+			IDSPackage project = openProject();
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Class Diagram");
+			IDSDiagramElement bar = diagram.CreateReference(diagram, null, "delphi:e_class:src:P:Counters.TBar", DSUtils.ENTITY_TYPE_NODE);
+			IDSDiagramElement link = diagram.CreateReference(bar, null, "delphi:l_gnt:src:P:Counters.TBar:Counters.TFoo", DSUtils.ENTITY_TYPE_LINK);
+			IDSDiagramElement foo = diagram.CreateReference(diagram, null, "delphi:e_class:src:P:Counters.TFoo", DSUtils.ENTITY_TYPE_NODE);
+			IDSDiagramElement tick = diagram.CreateReference(foo, null, "delphi:e_method:src:P:Counters.TFoo.Tick()", DSUtils.ENTITY_TYPE_NODE);
+			DesignModelAccess.Model.SaveStorage(diagram);
+
+			DSUtils.ReplaceReferences("delphi:e_class:src:P:Counters.TFoo", "delphi:e_class:src:P:Counters.tfoo2");
+
+			Assert.Equal("delphi:l_gnt:src:P:Counters.TBar:Counters.tfoo2", link.OriginUid);
+			Assert.Equal("delphi:e_method:src:P:Counters.tfoo2.Tick()", tick.OriginUid);
+		}
+
 		[Fact]
 		public void APackageMadeInTheProjectIsAmongItsChildren()
 		{

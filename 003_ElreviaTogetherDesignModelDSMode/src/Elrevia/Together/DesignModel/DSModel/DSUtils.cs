@@ -224,6 +224,9 @@ namespace Elrevia.Together.DesignModel.DSModel {
 				DSModelImpl.Instance.RenameProjectReferences(oldProjectName, newProjectName);
 				return;
 			}
+			String project, projectNew;
+			String qname = UniqueNameUtil.convertUin2Qualified(oldPuin, out project);
+			String qnameNew = UniqueNameUtil.convertUin2Qualified(newPuin, out projectNew);
 			if (UniqueNameUtil.isUmlPackagePUIN(oldPuin)) {        // regular package
 				String projectName;
 				String pkgUmlName = UniqueNameUtil.convertUin2Qualified(oldPuin, out projectName);
@@ -262,9 +265,11 @@ namespace Elrevia.Together.DesignModel.DSModel {
 				}
 			} else {
 				// For non-package UINs the dot likewise restricts matches to nested names and
-				// excludes bare prefix matches.
-				searchString += '.';
-				replacement += '.';
+				// excludes bare prefix matches. A source code element's nested names are those of
+				// its members of any kind, so for it the pattern begins at the project, as a
+				// package's does.
+				searchString = qname == null ? searchString + '.' : ":" + UniqueNameUtil.getExternalProjectName(project) + ":" + qname + ".";
+				replacement = qname == null ? replacement + '.' : ":" + UniqueNameUtil.getExternalProjectName(projectNew) + ":" + qnameNew + ".";
 			}
 			ReplaceReferencesDry(searchString, replacement);
 			// The package search string is a reformatted name rather than the raw UIN, so UINs
@@ -274,10 +279,17 @@ namespace Elrevia.Together.DesignModel.DSModel {
 				// ok, though allowed in properties, references cannot contain " (double quote)
 				ReplaceReferencesDry(oldPuin + "\"", newPuin + "\"");	// replace uml refs in properties with quotes after
 			}
+			// A link's UIN ends with its target's qualified name, after its source's and with no
+			// project (UniqueNameUtil.buildLinkPUIN), so the patterns above miss it: that last part
+			// is rewritten where it names the element or one in it.
+			if (qname != null) {
+				ReplaceReferencesDry(":" + qname, qnameNew, new System.Text.RegularExpressions.Regex(
+					"(?<=:l_\\w+:\\w+:[^:\"]+:[^:\"]+:)" + System.Text.RegularExpressions.Regex.Escape(qname) + "(?=[.\"]|$)"));
+			}
 
 		}
 
-		private static void ReplaceReferencesDry(String searchString, String replacement) {
+		private static void ReplaceReferencesDry(String searchString, String replacement, System.Text.RegularExpressions.Regex pattern = null) {
 			// allReferringFiles !can! be null
 			ICollection allReferringFiles;
 			IEnumerable allReferringDiagrams = DSModelImpl.Instance.FindDiagramsWithString(searchString, out allReferringFiles);
@@ -304,8 +316,11 @@ namespace Elrevia.Together.DesignModel.DSModel {
 			while (iter.MoveNext()) {
 				IDSDiagramElement element = iter.Key as IDSDiagramElement;
 				// Only reference elements carry an OriginUid that points elsewhere, so only they
-				// are rewritten.
-				if (element == null || !element.IsReference) {
+				// are rewritten. A link's target part is not, where the reference is bound: it is
+				// written under its model element's name (UinHelper.getReferencedUin), and found
+				// under the new name before the model makes the renamed link it would be taken for
+				// a stale one and deleted with its layout (048 ReferenceCreatePerformer.Create).
+				if (element == null || !element.IsReference || pattern != null && IsResolved(element)) {
 					continue;
 				}
 				String originUid = element.OriginUid;
@@ -317,7 +332,7 @@ namespace Elrevia.Together.DesignModel.DSModel {
 				if (originUid != null && index != -1 &&
 					(originUid != replacement) && (originUid.IndexOf(replacement) != originUid.IndexOf(searchString))) {
 					// replace it
-					String newOriginUid = originUid.Replace(searchString, replacement);
+					String newOriginUid = pattern == null ? originUid.Replace(searchString, replacement) : pattern.Replace(originUid, m => replacement);
 
 					element.OriginUid = newOriginUid;
 				}
@@ -329,7 +344,7 @@ namespace Elrevia.Together.DesignModel.DSModel {
 				// A diagram with no loader, or whose loader's diagram was not handled in memory,
 				// is patched as plain text in its file.
 				if (loader == null || !collectedByID.Contains(loader.getUid())) {
-					TextReplacer.replaceTextInDiagram(fileName, searchString, replacement);
+					TextReplacer.replaceTextInDiagram(fileName, searchString, replacement, pattern);
 				}
 			}
 		}
