@@ -658,6 +658,16 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void AUnitsRenameHasTheModelReadItsDiagramsReferencesAgainFromTheMovedFolder()
+		{
+			Mock<Model> model = new Mock<Model> { DefaultValue = DefaultValue.Mock };
+			renamedUnitsDiagram(model);
+
+			// The references the model read before the rename are of the diagram that went: it reads them anew.
+			Mock.Get((ReferenceCollection)model.Object.findElement(2)).Verify(v => v.Unload(), Times.Once());
+		}
+
+		[Fact]
 		public void APackageMadeInTheProjectIsAmongItsChildren()
 		{
 			IDSPackage project = openProject();

@@ -625,10 +625,12 @@ namespace Elrevia.Together.DesignModel.DSModel {
 					if (diagram != null) {
 						((DSDiagram)diagram).CachedFullPath = DSUtils.FilesAndDiagrams.GetDiagramDataFile(diagram);
 						DSModelImpl.Instance.registerCreated(diagram);
-						// The model keeps its diagram (a moved folder's): the one read again takes its id.
+						// The model keeps its diagram (a moved folder's): the one read again takes its id, and the
+						// references the model read from the one that went are read again from it.
 						Element view = ModelAccess.getInstance().findElement(Uin);
 						if (view != null) {
 							diagram.Id = view.getUniqueName().getID();
+							((ReferenceCollection)view).Unload();
 						}
 					}
 				}
