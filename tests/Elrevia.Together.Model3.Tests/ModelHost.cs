@@ -164,6 +164,8 @@ namespace Elrevia.Together.Model3.Tests
 		public readonly Dictionary<string, List<string>> Shown = new Dictionary<string, List<string>>();
 		// the changes of unique names told to the performers, as "old -> new"
 		public readonly List<string> UinChanges = new List<string>();
+		// the elements whose children the model asked for, by uin
+		public readonly List<string> Listed = new List<string>();
 		public string Veto;
 		int myNext;
 
@@ -219,6 +221,7 @@ namespace Elrevia.Together.Model3.Tests
 		{
 			string kind = action == PerformerAction.GetChildNodes ? "entity" : action == PerformerAction.GetChildRefCollections ? "refcol" : null;
 			string parentUin = ((Entity)data[0]).getUniqueName().getUin();
+			myStore.Listed.Add(parentUin);
 			return kind == null ? null : new UniqueNameDescriptorEnumerator(myStore.Elements.FindAll(d => d.getParentUin() == parentUin && d.getElementKind() == kind));
 		}
 	}

@@ -174,5 +174,18 @@ namespace Elrevia.Together.Model3.Tests
 			Assert.NotNull(child);
 			Assert.Equal(new[] { child.getUniqueName().getUin() }, ChildUins(parent));
 		}
+
+		// An update of an element whose children were never listed (a class whose unit the Undo of Rename namespace...
+		// writes back) leaves them to their first listing: listing a class's links made its unit's default diagram
+		// file (048 ChildRefCollectionsPerformer), which the unit did not have before the rename.
+		[Fact]
+		public void AnUpdateListsNoChildrenOfAnElementWhoseChildrenWereNeverListed()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+
+			myModel.updateElement(a);
+
+			Assert.DoesNotContain(a.getUniqueName().getUin(), myHost.Provider.Store.Listed);
+		}
 	}
 }

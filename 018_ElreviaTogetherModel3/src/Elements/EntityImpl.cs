@@ -716,12 +716,16 @@ namespace Elrevia.Together.Model3.Elements
 
 		/// <summary>
 		/// Clearing isInitialized and rehashing forces fetch to query the launcher again instead of
-		/// returning early.
+		/// returning early. An entity whose children were never fetched is rehashed and no more
+		/// fetched than a reference collection not loaded is (ReferenceCollectionImpl.DoUpdate): its
+		/// first fetch reads them, so an update makes none that nobody asked for.
 		/// </summary>
 		protected override void DoUpdate()
 		{
+            bool fetched = isInitialized;
             isInitialized = false;
             ModelRef.Registry.Rehash(RegistryItem);
+			if (!fetched) { ClearPropertyCache(); return; }
 			fetch(false);
 
 			ClearPropertyCache();
