@@ -512,6 +512,13 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
 			string projectName = name.Replace(':', '|');
 			string uid = UniqueNameUtil.buildProjectPUIN(name, false);
 			
+			// A package left by the project's earlier support goes first. Removing the support of one
+			// of several projects keeps it: only the last one's removal unlinks it (MODEL_SUPPORT_DISABLED),
+			// and the project's own removal events come too early, before the synchronization that
+			// closes its open diagrams, whose documents read their files from the package's diagrams.
+			if (DesignModelAccess.Model.FindByUid(uid) != null)
+				RemoveProjectDiagramSupport(ideProject);
+			
 			// The delta is frozen while the package and its children load, so the loading is not
 			// seen as a change; only registerCreated marks it new.
 			DSModelImpl.Instance.freezeDelta();

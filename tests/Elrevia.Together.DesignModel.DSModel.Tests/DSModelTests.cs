@@ -683,6 +683,35 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void ReloadingOneOfTwoProjectsFindsItsPackageAgain()
+		{
+			// The core's project manager with two projects supported, as in a project group.
+			ProjectManager manager = new ProjectManager();
+			myServices.Add(typeof(IIdeProjectManager), manager);
+			Mock<IIdeService> ide = new Mock<IIdeService> { DefaultValue = DefaultValue.Mock };
+			ide.Setup(i => i.SolutionSpecific.CanBeSupportAdded(It.IsAny<IIdeProject>())).Returns(true);
+			ide.Setup(i => i.GetSolutionFolder()).Returns(myFolder);
+			myServices.Add(typeof(IIdeService), ide.Object);
+			Mock.Get(myServices.Project).Setup(p => p.FullName).Returns(Path.Combine(myFolder, "P.dproj"));
+			string folder = Path.Combine(myFolder, "Q");
+			IIdeProject other = Mock.Of<IIdeProject>(p => p.Name == "Q" && p.FullName == Path.Combine(folder, "Q.dproj") && p.Folder == folder && p.ModelSupportPath == folder);
+			SciModelImpl.Init();
+			myServices.Add(typeof(IModelAccessor), Mock.Of<IModelAccessor>(a => a.Instance == new Mock<Model>().Object));
+			manager.ProjectAdded(myServices.Project);
+			manager.ProjectAdded(other);
+			manager.AddProjectSupport(myServices.Project);
+			manager.AddProjectSupport(other);
+			IDSElement project = DesignModelAccess.Model.FindByUid(UniqueNameUtil.buildProjectPUIN("P", false));
+
+			// The model view's Reload on one of them.
+			manager.ReloadProject(myServices.Project);
+
+			IDSElement reloaded = DesignModelAccess.Model.FindByUid(UniqueNameUtil.buildProjectPUIN("P", false));
+			Assert.NotNull(reloaded);
+			Assert.NotSame(project, reloaded);
+		}
+
+		[Fact]
 		public void APackageMadeInTheProjectIsAmongItsChildren()
 		{
 			IDSPackage project = openProject();
