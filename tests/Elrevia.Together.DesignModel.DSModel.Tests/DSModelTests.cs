@@ -693,7 +693,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		/// <summary>
-		/// Rename class... TFoo to tfoo2 with the diagram read but its references not bound to the model: a link's
+		/// Rename class... TFoo to tfoo2 with the diagram read and the link's reference bound to the model: a link's
 		/// UIN ends with its target's qualified name, with no project, and the class's members have their own kinds.
 		/// </summary>
 		[Fact]
@@ -703,6 +703,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Class Diagram");
 			IDSDiagramElement bar = diagram.CreateReference(diagram, null, "delphi:e_class:src:P:Counters.TBar", DSUtils.ENTITY_TYPE_NODE);
 			IDSDiagramElement link = diagram.CreateReference(bar, null, "delphi:l_gnt:src:P:Counters.TBar:Counters.TFoo", DSUtils.ENTITY_TYPE_LINK);
+			link.Id = 1; // the model's id for it
 			IDSDiagramElement foo = diagram.CreateReference(diagram, null, "delphi:e_class:src:P:Counters.TFoo", DSUtils.ENTITY_TYPE_NODE);
 			IDSDiagramElement tick = diagram.CreateReference(foo, null, "delphi:e_method:src:P:Counters.TFoo.Tick()", DSUtils.ENTITY_TYPE_NODE);
 			DesignModelAccess.Model.SaveStorage(diagram);

@@ -152,6 +152,28 @@ namespace Elrevia.Together.ModelBasics.Tests
 			Assert.Equal("0, 0, 0", reference.getPropertyValue("foreground_color"));
 		}
 
+		/// <summary>
+		/// A reference a rename re-pointed at an element (003 DSUtils.ReplaceReferences) while it is still bound to
+		/// the element it showed, as a link to a renamed class is when the model makes the link anew: the model's
+		/// reference to the new element takes its place and its look (a link's anchors and bends).
+		/// </summary>
+		[Fact]
+		public void AReferenceRePointedAtAnElementGivesItsLookToTheOneTheModelMakesForIt()
+		{
+			Entity shapes = Project().createChildEntity("Package", Template("$name", "outline"));
+			Entity before = Project().createChildEntity("Package", Template("$name", "before"));
+			Entity after = Project().createChildEntity("Package", Template("$name", "after"));
+			ReferenceCollection diagram = shapes.childReferenceCollections().next();
+			IDSElement stale = Design(diagram.addReference(before, null));
+			stale.setProperty("bounds", "10,20,30,40");
+			stale.OriginUid = after.getUniqueName().getUin();
+
+			Reference reference = diagram.addReference(after, null);
+
+			Assert.Equal("10,20,30,40", Design(reference).getProperty("bounds"));
+			Assert.Equal(1, diagram.references().getCount());
+		}
+
 		[Fact]
 		public void AColourIsStoredInTheDesignModelAndWhatIsNoColourIsRefused()
 		{

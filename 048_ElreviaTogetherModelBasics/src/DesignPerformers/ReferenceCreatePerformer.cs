@@ -115,6 +115,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
             }
 
             IDSDiagramElement reference = null;
+            IDSDiagramElement replaced = null;
             System.Collections.IEnumerable uids = DesignModelAccess.Model.FindReferencesByOrigin(uid);
             ArrayList existingReferences = new ArrayList();
             foreach (string s in uids)
@@ -190,8 +191,12 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                         }
 
                         // A resolved reference in this container whose target has changed is
-                        // deleted, and a fresh reference is created in its place.
+                        // deleted, and a fresh reference is created in its place and takes its look:
+                        // a link that a rename of its target re-pointed here (003
+                        // DSUtils.ReplaceReferences) keeps its anchors and bends, as the model makes
+                        // the renamed link anew.
                         existingRef.Delete();
+                        replaced = existingRef;
                         reference = null;
                         break;
                     }
@@ -210,6 +215,11 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
             {
                 IDSDiagram dsDiagram = DSUtils.getDiagram(refContainerDS);
                 reference = dsDiagram.CreateReference(refContainerDS, null, uid, referenceType);
+                IDictionaryEnumerator look = replaced == null ? null : replaced.getProperties();
+                while (look != null && look.MoveNext())
+                {
+                    reference.setProperty((string)look.Key, (string)look.Value);
+                }
             }
             #endregion
 

@@ -316,11 +316,8 @@ namespace Elrevia.Together.DesignModel.DSModel {
 			while (iter.MoveNext()) {
 				IDSDiagramElement element = iter.Key as IDSDiagramElement;
 				// Only reference elements carry an OriginUid that points elsewhere, so only they
-				// are rewritten. A link's target part is not, where the reference is bound: it is
-				// written under its model element's name (UinHelper.getReferencedUin), and found
-				// under the new name before the model makes the renamed link it would be taken for
-				// a stale one and deleted with its layout (048 ReferenceCreatePerformer.Create).
-				if (element == null || !element.IsReference || pattern != null && IsResolved(element)) {
+				// are rewritten.
+				if (element == null || !element.IsReference) {
 					continue;
 				}
 				String originUid = element.OriginUid;
