@@ -190,8 +190,16 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       foreach (object storage in CacheManager.DSModelCache.GetDiagrams()) {
         storages.Add(storage);
       }
-      foreach (FileStorage storage in storages) {
-        string file = storage.GetDataFile();
+      // A diagram the model has not read (its package's folder not listed since the start) has no
+      // storage: its file is searched in its package's folder, after the storages read.
+      foreach (DSPackage package in CacheManager.DSModelCache.GetPackages()) {
+        if (Directory.Exists(package.Path)) {
+          storages.AddRange(Array.FindAll(Directory.GetFiles(package.Path), ModelSupportFiles.Instance.isModelDiagramFile));
+        }
+      }
+      foreach (object item in storages) {
+        FileStorage storage = item as FileStorage;
+        string file = storage != null ? storage.GetDataFile() : (string)item;
         if (file == null || found.Contains(file)) {
           continue;
         }

@@ -138,6 +138,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
 					StringBuilder sb = new StringBuilder(strbuf);
 					sb.Replace(oldtext, newtext);
 					fileProxy.SetContent(pattern == null ? sb.ToString() : pattern.Replace(strbuf, m => newtext));
+					fileProxy.flush();
 				}
 				// Returns true even when the file had no content and nothing was replaced.
 				bRes = true;

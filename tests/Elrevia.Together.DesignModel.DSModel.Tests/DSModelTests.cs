@@ -713,6 +713,30 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			Assert.Equal("delphi:e_method:src:P:Counters.tfoo2.Tick()", tick.OriginUid);
 		}
 
+		/// <summary>
+		/// Rename namespace... Counters to Tally with another diagram saved and not read since the start: its
+		/// shortcut to a class of the unit and its link to that class are rewritten in its file.
+		/// </summary>
+		[Fact]
+		public void ANamespacesRenameRewritesTheReferencesOfADiagramNotRead()
+		{
+			IDSPackage project = openProject();
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Class Diagram");
+			IDSDiagramElement baz = diagram.CreateReference(diagram, null, "delphi:e_class:src:P:Users.TBaz", DSUtils.ENTITY_TYPE_NODE);
+			diagram.CreateReference(baz, null, "delphi:l_gnt:src:P:Users.TBaz:Counters.TFoo", DSUtils.ENTITY_TYPE_LINK);
+			diagram.CreateReference(diagram, null, "delphi:e_class:src:P:Counters.TFoo", DSUtils.ENTITY_TYPE_NODE);
+			DesignModelAccess.Model.SaveStorage(diagram);
+			string file = diagram.GetDataFile();
+			openModel();
+			openProject();
+
+			DSUtils.ReplaceReferences(UniqueNameUtil.buildPackagePUIN("P", "Counters", "src"), UniqueNameUtil.buildPackagePUIN("P", "Tally", "src"));
+
+			string text = File.ReadAllText(file);
+			Assert.Contains("\"delphi:l_gnt:src:P:Users.TBaz:Tally.TFoo\"", text);
+			Assert.Contains("\"delphi:e_class:src:P:Tally.TFoo\"", text);
+		}
+
 		[Fact]
 		public void ReloadingAProjectKeepsItsDiagramFiles()
 		{
