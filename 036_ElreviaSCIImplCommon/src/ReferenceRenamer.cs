@@ -32,6 +32,10 @@ namespace Elrevia.SCI.Impl.Common
       {
         if ( p.t1.ReferencedElement != p.t2 )
           p.t1.ReferencedElement = p.t2;
+        // One that still resolves keeps its text, but the name of an element that is a reference (an
+        // inheritance's link) ends with the renamed one's: it is told changed, as a rewritten one is.
+        else if ( p.t1 is SciElement )
+          ( ( Source.SourceProject ) p.t1.Project ).CurrentProjectChange.FixChanged( ( SciElement ) p.t1 );
       }
     }
 

@@ -239,6 +239,28 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Rename namespace of a unit tells the model of an inheritance from its class in another unit, whose text
+		/// stays: the name of its link ends with the class's qualified name.
+		/// </summary>
+		[Fact]
+		public void RenameNamespaceOfAUnitReportsAnInheritanceFromItsClassInAnotherUnitChanged()
+		{
+			SciProject project;
+			var files = openUnits(out project, Geometry, Shapes.Replace("TShape = class\r\n", "TShape = class(TVector)\r\n"), Drawing);
+			// the IDE renames the unit's file and heading, so the other units' uses entries find it under its new name
+			var geometry = Mock.Get(files["Geometry"]);
+			geometry.SetupSet(f => f.Name = It.IsAny<string>()).Callback((string name) =>
+			{
+				geometry.Setup(f => f.Name).Returns(name + ".pas");
+				files["Geometry"].Text = files["Geometry"].Text.Replace("unit Geometry;", "unit " + name + ";");
+			});
+			object inheritance = project.FindClass("Shapes.TShape").Inheritances.Cast<object>().Single();
+			rename(project.FindNamespace("Geometry"), "Vectors");
+
+			Assert.Contains(inheritance, ((SciProjectExt)project).RealeseProjectChange().Delta.Changed(SciDeltaObjectKind.Any).Cast<object>());
+		}
+
+		/// <summary>
 		/// Search for usages of a method finds its one call, in another unit, on an object of its class.
 		/// </summary>
 		[Fact]
