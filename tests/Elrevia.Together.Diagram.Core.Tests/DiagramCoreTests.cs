@@ -7,6 +7,7 @@ using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Core;
 using Elrevia.Together.InternalAPI.Diagram;
+using Elrevia.Together.InternalAPI.License;
 using Elrevia.Together.InternalAPI.Undo;
 using Elrevia.Together.Model3.Tests;
 using Elrevia.Together.OpenAPI3.Actions;
@@ -27,7 +28,7 @@ namespace Elrevia.Together.Diagram.Core.Tests
 {
 	/// <summary>
 	/// The real model (018's test host) plus the services the diagram core looks up: the diagram
-	/// manager as 006 registers it, and mocks for undo, selection, actions and the design-model
+	/// manager as 006 registers it, the core's selection manager, and mocks for undo, actions and the design-model
 	/// storage (which file holds which diagram). One host for all tests, as the access classes cache.
 	/// </summary>
 	class DiagramHost : ModelHost
@@ -41,7 +42,10 @@ namespace Elrevia.Together.Diagram.Core.Tests
 		DiagramHost()
 		{
 			myMore[typeof(IUndoService)] = new Mock<IUndoService> { DefaultValue = DefaultValue.Mock }.Object;
-			myMore[typeof(ISelectionManager)] = new Mock<ISelectionManager>().Object;
+			// 002's, as its [assembly: TogetherService] line makes it; it keeps contexts only where modelling is licensed
+			LicenseManagerAccess.LicenseManager = Mock.Of<ILicenseManager>(l => l.IsModelingEnabled());
+			myMore[typeof(ISelectionManager)] = Activator.CreateInstance(typeof(Elrevia.Together.Core.TogetherCore).Assembly.GetCustomAttributes(typeof(TogetherServiceAttribute), false)
+				.Cast<TogetherServiceAttribute>().First(s => s.Interfaces.Contains(typeof(ISelectionManager))).Description.ImplementerType);
 			myMore[typeof(IActionContextCreator)] = new Mock<IActionContextCreator>().Object;
 			myMore[typeof(IToolboxManager)] = new Mock<IToolboxManager>().Object;
 			Mock<IIdeProjectManager> projects = new Mock<IIdeProjectManager>();
@@ -222,6 +226,24 @@ namespace Elrevia.Together.Diagram.Core.Tests
 			Assert.Null(myHost.Manager.getDocument("c:\\p\\third.txvpck", false));
 			Assert.Null(myHost.Manager.getDiagram(diagram));
 			Assert.DoesNotContain(doc, myHost.Manager.ActivatedDocuments);
+		}
+
+		[Fact]
+		public void ClosingTheDiagramWhoseSelectionIsActiveLeavesTheSelectionEmptyAndTellsItsListeners()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			ReferenceCollection diagram = NewDiagram("c:\\p\\ninth.txvpck", a);
+			int id = diagram.FindReferenceForOrigin(a).getUniqueName().getID();
+			IDiagramDocument doc = Open("c:\\p\\ninth.txvpck");
+			myHost.Manager.getDiagram(diagram).DiagramSelection.setSelection(id);
+			Assert.Equal(new[] { id }, Ids(SelectionManagerAccess.Manager.Selection.SelectedElementIds));
+			int sent = myHost.Notifications.Sent.Count;
+
+			doc.Close(false);
+
+			// the object inspector's listener (032) reads the selection again and shows nothing of the closed diagram
+			Assert.Empty(Ids(SelectionManagerAccess.Manager.Selection.SelectedElementIds));
+			Assert.Contains(myHost.Notifications.Sent.Skip(sent), n => n.Category == EVENT_CATEGORY.SELECTION);
 		}
 
 		[Fact]

@@ -101,6 +101,10 @@ namespace Elrevia.Together.Core.Selection
 				context.ContextDeactivated -= myContextDeactivatedHandler;
 				OnContextDeactivated ( context );
 				myRegistredContexts.Remove ( context );
+				// An active context that goes (its diagram closed) leaves the default context standing in,
+				// so its selection is no longer reported and the selection listeners are told.
+				if ( ReferenceEquals ( ActiveContext, context ) )
+					OnContextActivated ( myDefaultContext );
 			}
 		}
 
