@@ -7,6 +7,7 @@ using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.Diagram.Basics.Diagram;
 using Elrevia.Together.Diagram.Core;
 using Elrevia.Together.InternalAPI.Diagram;
+using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.InternalAPI.Undo;
 using Elrevia.Together.Model3.Tests;
 using Elrevia.Together.OpenAPI3.Actions;
@@ -37,6 +38,7 @@ namespace Elrevia.Together.Diagram.Core.Tests
 		readonly Dictionary<Type, object> myMore = new Dictionary<Type, object>();
 		public readonly Dictionary<string, string> Files = new Dictionary<string, string>();
 		public readonly DiagramManager Manager;
+		public readonly Mock<IIdeService> Ide = new Mock<IIdeService>();
 
 		DiagramHost()
 		{
@@ -48,6 +50,7 @@ namespace Elrevia.Together.Diagram.Core.Tests
 			projects.Setup(m => m.GetLibrariesModelSupportFolderPath()).Returns("c:\\libraries\\");
 			myMore[typeof(IIdeProjectManager)] = projects.Object;
 			myMore[typeof(IResManager)] = new Mock<IResManager> { DefaultValue = DefaultValue.Mock }.Object;
+			myMore[typeof(IIdeService)] = Ide.Object;
 			foreach (TogetherServiceAttribute service in typeof(DiagramManager).Assembly.GetCustomAttributes(typeof(TogetherServiceAttribute), false))
 			{
 				object implementer = Activator.CreateInstance(service.Description.ImplementerType);
@@ -279,6 +282,20 @@ namespace Elrevia.Together.Diagram.Core.Tests
 
 			Assert.Null(drawing.getDiagramElement(id));
 			Assert.Equal(new object[] { drawing.RootDiagramNode }, parents);
+		}
+
+		[Fact]
+		public void UntickingAProjectInModelSupportClosesItsOpenDiagrams()
+		{
+			ReferenceCollection diagram = NewDiagram("c:\\q\\ModelSupport_Q\\default.txvpck");
+			myHost.Provider.Store.Files[diagram.getUniqueName().getUin()] = "c:\\q\\ModelSupport_Q\\default.txvpck";
+			Open("c:\\q\\ModelSupport_Q\\default.txvpck");
+			IIdeProject project = Mock.Of<IIdeProject>(p => p.Folder == "c:\\q");
+
+			// 002's RemoveProjectSupport(project, true), as Project > Model Support... with the project unticked sends it.
+			myHost.Notifications.SendNotification(new NotificationEventArgs(EVENT_CATEGORY.ProjectSupport, SUPPORT_EVENTS.ProjectSupportRemoved, new SupportEventInfo(project, false)));
+
+			myHost.Ide.Verify(i => i.CloseDiagram("c:\\q\\ModelSupport_Q\\default.txvpck", SaveChanges.IDE_SAVE));
 		}
 
 		static int[] Ids(Elrevia.Together.OpenAPI3.Model.Enums.IIdCollection ids)

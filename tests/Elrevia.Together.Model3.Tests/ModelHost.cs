@@ -148,6 +148,7 @@ namespace Elrevia.Together.Model3.Tests
 			addReferenceCollectionUpdater(new DiagramUpdater(Store));
 			addPerformer(PerformerCategory.CREATE, "Class", new CreatePerformer(Store));
 			addPerformer(PerformerCategory.PROPERTY, "name", "Class", new NamePerformer(Store));
+			addPerformer(PerformerCategory.PROPERTY, "$file", "Diagram", new FilePerformer(Store));
 			addPerformer(PerformerCategory.PASTE_TO_CLIPBOARD, "Class", new ClipboardPerformer());
 			addPerformer(PerformerCategory.PASTE, "Model", new ClipboardPerformer());
 			addPerformer(PerformerCategory.PASTE_ELEMENT, "Class", new ClipboardPerformer());
@@ -164,6 +165,8 @@ namespace Elrevia.Together.Model3.Tests
 		public readonly Dictionary<string, List<string>> Shown = new Dictionary<string, List<string>>();
 		// the changes of unique names told to the performers, as "old -> new"
 		public readonly List<string> UinChanges = new List<string>();
+		// the files of the diagrams given one, by the diagram's uin (the design model's "$file")
+		public readonly Dictionary<string, string> Files = new Dictionary<string, string>();
 		public string Veto;
 		int myNext;
 
@@ -360,6 +363,29 @@ namespace Elrevia.Together.Model3.Tests
 					return new PropertyAdapter((string)data[1], (string)data[2], element);
 				case PerformerAction.PropertyNames:
 					return new string[] { "name" };
+				case PerformerAction.InternalPropertyNames:
+					return new string[0];
+			}
+			return null;
+		}
+	}
+
+	// A diagram's "$file", read only.
+	class FilePerformer : IPerformer
+	{
+		readonly Store myStore;
+		public FilePerformer(Store store) { myStore = store; }
+		public object Perform(PerformerAction action, params object[] data)
+		{
+			string file;
+			myStore.Files.TryGetValue(((Element)data[0]).getUniqueName().getUin(), out file);
+			switch (action)
+			{
+				case PerformerAction.HasProperty:
+					return file != null;
+				case PerformerAction.GetValue:
+					return file;
+				case PerformerAction.PropertyNames:
 				case PerformerAction.InternalPropertyNames:
 					return new string[0];
 			}
