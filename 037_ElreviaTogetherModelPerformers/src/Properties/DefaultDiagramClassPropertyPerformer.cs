@@ -54,6 +54,14 @@ namespace Elrevia.Together.ModelPerformers.Properties
 			return result;
 		}
 		
+		/// <summary>
+		/// The name is read from the owner, so a write of it would only rename the file.
+		/// </summary>
+		protected override bool CanSetValue(Element element, String propName, String propValue, Element template)
+		{
+			return !"$name".Equals(propName) && base.CanSetValue(element, propName, propValue, template);
+		}
+
 		protected override PropertyEnumeration Properties(Element element, String propertyName)
 		{
 			IList res = new ArrayList();
