@@ -62,5 +62,17 @@ namespace Elrevia.SCI.Impl.Common.Tests
             Assert.Equal(new[] { new[] { 24, 48 } }, modified);
             decorator.Verify(d => d.Init(It.IsAny<SourceProject>()), Times.Once());
         }
+
+        [Fact]
+        public void AProjectsLoadStartedUnderTheModelsMonitorIsDoneBeforeTheCallerLetsItGo()
+        {
+            // As 002 ProjectManager.AddProjectSupport: it holds the monitor while its notice has the class browser wait for the load.
+            var loaded = new System.Threading.ManualResetEventSlim();
+            lock (SciModelAccess.Model)
+            {
+                file.project.StartLoading(p => loaded.Set());
+                Assert.True(loaded.Wait(5000));
+            }
+        }
     }
 }

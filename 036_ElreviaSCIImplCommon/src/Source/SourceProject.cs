@@ -278,8 +278,9 @@ namespace Elrevia.SCI.Impl.Common.Source
 			if (!isProjectLoaded) {
 
 				// Lock followed at once by Release only tests whether the model can be locked now.
-				// If so, loading runs on a new thread; otherwise it runs on the calling thread.
-				if (SciModelAccess.Model.Lock ()) {
+				// If so, and the caller does not hold the model's monitor (the new thread would wait
+				// for it), loading runs on a new thread; otherwise it runs on the calling thread.
+				if (!Monitor.IsEntered (SciModelAccess.Model) && SciModelAccess.Model.Lock ()) {
 					SciModelAccess.Model.Release ();
 
 					loaderThread = new Thread (() => {
