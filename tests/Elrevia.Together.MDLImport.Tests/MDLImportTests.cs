@@ -84,7 +84,9 @@ namespace Elrevia.Together.MDLImport.Tests
         {
             var services = new Services(Tool);
             string projectFolder = Path.Combine(services.Root, "Shop");
-            Directory.CreateDirectory(projectFolder);
+            // An earlier import with a diagram opened left its view settings file in the model folder.
+            Directory.CreateDirectory(Path.Combine(projectFolder, "ModelSupport_Shop"));
+            File.WriteAllText(Path.Combine(projectFolder, "ModelSupport_Shop", "default_diagram.tvsconfig"), "");
             // The service as the plug-in manager makes it: from the assembly's registration.
             var registration = typeof(MDLImporter).Assembly.GetCustomAttributes(typeof(Elrevia.Together.OpenAPI3.ServiceProvider.TogetherServiceAttribute), false)
                 .Cast<Elrevia.Together.OpenAPI3.ServiceProvider.TogetherServiceAttribute>().Single(a => a.Interfaces[0] == typeof(IMDLImporterService));
@@ -111,6 +113,7 @@ namespace Elrevia.Together.MDLImport.Tests
             Assert.Contains("-modelfile /models/shop.mdx", args);
             services.Pane.Verify(p => p.OutputText("1 diagram imported\n", true));
             services.Project.Verify(p => p.IncludeFile(Path.Combine(projectFolder, "ModelSupport_Shop", "default.txvpck")));
+            services.Project.Verify(p => p.IncludeFile(It.Is<string>(f => f.EndsWith(".tvsconfig"))), Times.Never());
             services.Projects.Verify(p => p.AddProjectSupport(services.Project.Object), Times.Exactly(3));
         }
 

@@ -129,6 +129,9 @@ namespace Elrevia.Together.MDLImport
                     foreach (System.IO.FileInfo file in files)
                     {
                         string fileName = file.FullName;
+                        // A view settings file (.tvsconfig) stays out of the project, as everywhere else.
+                        if (fileName.EndsWith(".tvsconfig", StringComparison.OrdinalIgnoreCase))
+                            continue;
                         project.IncludeFile(fileName);
                         IdeClientService.Instance.ProjectItemAdded(null, project.Name, System.IO.Path.GetFileNameWithoutExtension(fileName), fileName);
                     }
