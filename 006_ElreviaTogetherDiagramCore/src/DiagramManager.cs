@@ -796,7 +796,7 @@ namespace Elrevia.Together.Diagram.Core {
                                 // project; the cast assumes every project here is a
                                 // PlatformProject.
                                 if (bundbependence || project == null) break;
-                                closeDocuments(((PlatformProject)project).Folder);
+                                closeDocuments(((PlatformProject)project).Folder + System.IO.Path.DirectorySeparatorChar);
                             }
                             break;
                     }
@@ -848,9 +848,9 @@ namespace Elrevia.Together.Diagram.Core {
             ArrayList cloneDiagrams = new ArrayList(myDiagrams.Values);
             foreach (IDiagramDocument refColl in cloneDiagrams) {
                 try {
-                    // A case-insensitive prefix test, so a folder path without a trailing
-                    // separator also matches sibling folders that share the prefix. A document
-                    // without a file name throws and is only traced.
+                    // A case-insensitive prefix test; a folder path without a trailing separator
+                    // would also match sibling folders that share the prefix, so the support-removed
+                    // case hands it one. A document without a file name throws and is only traced.
                     if (refColl.FileName.ToLower().StartsWith(folderPath.ToLower())) {
                         closeDiagram(refColl, SaveChanges.IDE_SAVE);
                     }

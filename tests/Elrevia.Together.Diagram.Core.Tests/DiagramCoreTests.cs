@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Elrevia.Together.DesignModel.DSModel;
@@ -307,17 +308,22 @@ namespace Elrevia.Together.Diagram.Core.Tests
 		}
 
 		[Fact]
-		public void UntickingAProjectInModelSupportClosesItsOpenDiagrams()
+		public void UntickingAProjectInModelSupportClosesItsOpenDiagramsButNotThoseOfASiblingWhoseFolderNameBeginsTheSame()
 		{
-			ReferenceCollection diagram = NewDiagram("c:\\q\\ModelSupport_Q\\default.txvpck");
-			myHost.Provider.Store.Files[diagram.getUniqueName().getUin()] = "c:\\q\\ModelSupport_Q\\default.txvpck";
-			Open("c:\\q\\ModelSupport_Q\\default.txvpck");
-			IIdeProject project = Mock.Of<IIdeProject>(p => p.Folder == "c:\\q");
+			string q = Path.Combine(Path.GetTempPath(), "q"), own = Path.Combine(q, "ModelSupport_Q", "default.txvpck");
+			string sibling = Path.Combine(q + "b", "ModelSupport_Qb", "default.txvpck");
+			foreach (string file in new[] { own, sibling })
+			{
+				myHost.Provider.Store.Files[NewDiagram(file).getUniqueName().getUin()] = file;
+				Open(file);
+			}
+			IIdeProject project = Mock.Of<IIdeProject>(p => p.Folder == q);
 
 			// 002's RemoveProjectSupport(project, true), as Project > Model Support... with the project unticked sends it.
 			myHost.Notifications.SendNotification(new NotificationEventArgs(EVENT_CATEGORY.ProjectSupport, SUPPORT_EVENTS.ProjectSupportRemoved, new SupportEventInfo(project, false)));
 
-			myHost.Ide.Verify(i => i.CloseDiagram("c:\\q\\ModelSupport_Q\\default.txvpck", SaveChanges.IDE_SAVE));
+			myHost.Ide.Verify(i => i.CloseDiagram(own, SaveChanges.IDE_SAVE));
+			myHost.Ide.Verify(i => i.CloseDiagram(sibling, It.IsAny<SaveChanges>()), Times.Never());
 		}
 
 		static int[] Ids(Elrevia.Together.OpenAPI3.Model.Enums.IIdCollection ids)
