@@ -227,12 +227,17 @@ namespace Elrevia.Together.DesignModel.DSModel {
 			String project, projectNew;
 			String qname = UniqueNameUtil.convertUin2Qualified(oldPuin, out project);
 			String qnameNew = UniqueNameUtil.convertUin2Qualified(newPuin, out projectNew);
-			// The pattern is ":<externalProject>:<qualifiedName>.", so the trailing dot matches only
-			// members of the element: a package's, or a source code element's of any kind. Without it,
-			// a package "a.b" would also match "a.bc". A UIN with no qualified name gets the dot too.
-			searchString = qname == null ? searchString + '.' : ":" + UniqueNameUtil.getExternalProjectName(project) + ":" + qname + ".";
-			replacement = qname == null ? replacement + '.' : ":" + UniqueNameUtil.getExternalProjectName(projectNew) + ":" + qnameNew + ".";
 			if (UniqueNameUtil.isUmlPackagePUIN(oldPuin)) {        // regular package
+				String projectName;
+				String pkgUmlName = UniqueNameUtil.convertUin2Qualified(oldPuin, out projectName);
+				// The pattern is ":<externalProject>:<qualifiedName>.", so the trailing dot
+				// matches only members of the package. Without it, a package "a.b" would also
+				// match "a.bc".
+				searchString = ":" + UniqueNameUtil.getExternalProjectName(projectName) + ":" + pkgUmlName + ".";
+				String pkgUmlNameNew = UniqueNameUtil.convertUin2Qualified(newPuin, out projectName);
+				replacement = ":" + UniqueNameUtil.getExternalProjectName(projectName) + ":" + pkgUmlNameNew + ".";
+
+
 				foreach (String dsUid in CacheManager.ReferenceCache.allReferences()) {
 					IDSElement dsElement = DSModelImpl.Instance.FindByUid(dsUid);
 					if (dsElement == null) {
@@ -258,6 +263,13 @@ namespace Elrevia.Together.DesignModel.DSModel {
 						}
 					}
 				}
+			} else {
+				// For non-package UINs the dot likewise restricts matches to nested names and
+				// excludes bare prefix matches. A source code element's nested names are those of
+				// its members of any kind, so for it the pattern begins at the project, as a
+				// package's does.
+				searchString = qname == null ? searchString + '.' : ":" + UniqueNameUtil.getExternalProjectName(project) + ":" + qname + ".";
+				replacement = qname == null ? replacement + '.' : ":" + UniqueNameUtil.getExternalProjectName(projectNew) + ":" + qnameNew + ".";
 			}
 			ReplaceReferencesDry(searchString, replacement);
 			// The package search string is a reformatted name rather than the raw UIN, so UINs
