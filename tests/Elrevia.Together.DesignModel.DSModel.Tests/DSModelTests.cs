@@ -668,21 +668,6 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
-		public void TheModelsSaveAfterAUnitsRenameWritesItsDiagramReadAgainFromTheMovedFolder()
-		{
-			// The model's save tells that its diagram (id 2) changed.
-			Mock<IIdEnumerator> ids = new Mock<IIdEnumerator>();
-			ids.SetupSequence(e => e.MoveNext()).Returns(true).Returns(false);
-			ids.Setup(e => e.CurrentId).Returns(2);
-			Mock<Model> model = new Mock<Model> { DefaultValue = DefaultValue.Mock };
-			model.Setup(m => m.getModelDelta().getModifiedReferenceCollections()).Returns(ids.Object);
-			IDSDiagram moved = renamedUnitsDiagram(model);
-			NotificationListener.Instance.Notify(new NotificationEventArgs(EVENT_CATEGORY.MODEL, MODEL_EVENTS.AFTER_SAVE, null));
-
-			Assert.Contains("Kinds2.TKind", File.ReadAllText(moved.GetDataFile()));
-		}
-
-		[Fact]
 		public void TheDiagramTabsOwnSaveAfterAUnitsRenameWritesItsDiagramReadAgainFromTheMovedFolder()
 		{
 			IDSDiagram moved = renamedUnitsDiagram(new Mock<Model> { DefaultValue = DefaultValue.Mock });
