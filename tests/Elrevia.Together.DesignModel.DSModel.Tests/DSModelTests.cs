@@ -723,6 +723,26 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			Assert.Contains("\"delphi:e_class:src:P:Tally.TFoo\"", text);
 		}
 
+		/// <summary>
+		/// Rename class... TFoo to tfoo2 with another diagram that the model view's browsing read and no tab shows:
+		/// its references are rewritten in memory, and its file is written with them.
+		/// </summary>
+		[Fact]
+		public void AClassesRenameWritesTheReferencesOfADiagramReadAndNotOpen()
+		{
+			IDSPackage project = openProject();
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Class Diagram");
+			IDSDiagramElement baz = diagram.CreateReference(diagram, null, "delphi:e_class:src:P:Users.TBaz", DSUtils.ENTITY_TYPE_NODE);
+			diagram.CreateReference(baz, null, "delphi:l_gnt:src:P:Users.TBaz:Counters.TFoo", DSUtils.ENTITY_TYPE_LINK);
+			DesignModelAccess.Model.SaveStorage(diagram);
+			openModel();
+			childWithUid(openProject(), diagram.Uid);
+
+			DSUtils.ReplaceReferences("delphi:e_class:src:P:Counters.TFoo", "delphi:e_class:src:P:Counters.tfoo2");
+
+			Assert.Contains("\"delphi:l_gnt:src:P:Users.TBaz:Counters.tfoo2\"", File.ReadAllText(diagram.GetDataFile()));
+		}
+
 		[Fact]
 		public void ReloadingAProjectKeepsItsDiagramFiles()
 		{

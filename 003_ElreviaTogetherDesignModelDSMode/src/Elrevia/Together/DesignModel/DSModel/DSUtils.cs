@@ -299,8 +299,8 @@ namespace Elrevia.Together.DesignModel.DSModel {
 				return;
 			}
 			// This records the Uids of diagrams that are loaded and processed in memory; the files
-			// of those diagrams are skipped in the on-disk pass below, so they are not rewritten
-			// twice.
+			// of those diagrams are written from memory in the on-disk pass below, not patched as
+			// text.
 			Elrevia.Together.InternalAPI.Util.Hashset collectedByID = new Elrevia.Together.InternalAPI.Util.Hashset();
 
 			Hashtable collected = new Hashtable();  // key: DSElement; value: parent IDSElement
@@ -342,6 +342,8 @@ namespace Elrevia.Together.DesignModel.DSModel {
 				// is patched as plain text in its file.
 				if (loader == null || !collectedByID.Contains(loader.getUid())) {
 					TextReplacer.replaceTextInDiagram(fileName, searchString, replacement, pattern);
+				} else {
+					DSModelImpl.Instance.SaveStorageFile(DSModelImpl.Instance.FindByUid(loader.getUid()) as IDSStorage);
 				}
 			}
 		}
