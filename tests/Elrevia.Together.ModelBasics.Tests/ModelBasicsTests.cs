@@ -5,6 +5,7 @@ using System.IO;
 using Elrevia.Together.DesignModel.DSModel;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.Model.Utils;
 using Xunit;
 
 namespace Elrevia.Together.ModelBasics.Tests
@@ -172,6 +173,32 @@ namespace Elrevia.Together.ModelBasics.Tests
 
 			Assert.Equal("10,20,30,40", Design(reference).getProperty("bounds"));
 			Assert.Equal(1, diagram.references().getCount());
+		}
+
+		/// <summary>
+		/// A link that lives on and now ends at another element, on a diagram read again that no longer holds
+		/// its old end, as an association (its uin names only its field) after a rename's Undo made its class
+		/// anew: the model drops the link's reference, then makes it again where the new end shows, with its
+		/// look (anchors and bends).
+		/// </summary>
+		[Fact]
+		public void ALinkThatNowEndsAtAnotherElementKeepsItsLookWhereItsOldEndLeftTheDiagram()
+		{
+			Entity shapes = Project().createChildEntity("Package", Template("$name", "routes"));
+			Entity from = Project().createChildEntity("Package", Template("$name", "from"));
+			Entity old = Project().createChildEntity("Package", Template("$name", "old"));
+			Entity renewed = Project().createChildEntity("Package", Template("$name", "renewed"));
+			ReferenceCollection diagram = shapes.childReferenceCollections().next();
+			diagram.addReference(from, null);
+			Reference oldEnd = diagram.addReference(old, null);
+			Entity link = from.createChildEntity("Dependency", TemplateHelper.CreateTemplateForLink(from, old));
+			Design(diagram.FindReferenceForOrigin(link)).setProperty("LinkPoints", "1,2,3,4");
+			Design(oldEnd).Delete();
+
+			((Link)link).setParticipants(from, renewed);
+			diagram.addReference(renewed, null);
+
+			Assert.Equal("1,2,3,4", Design(diagram.FindReferenceForOrigin(link)).getProperty("LinkPoints"));
 		}
 
 		[Fact]

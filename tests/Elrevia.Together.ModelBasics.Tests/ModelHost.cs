@@ -62,6 +62,7 @@ namespace Elrevia.Together.ModelBasics.Tests
 			metadata.addMetaData(new ProjectData());
 			metadata.addMetaData(new PackageData());
 			metadata.addMetaData(new ClassDiagramData());
+			metadata.addMetaData(new DependencyData());
 			ExtensionManagerAccess.Manager.Load(metadata);
 			// The code model's part (037): a design project has no code.
 			SciHelperAccess.SciHelper = new Mock<SciHelper>().Object;
@@ -156,7 +157,14 @@ namespace Elrevia.Together.ModelBasics.Tests
 		public PackageData() : base("mf:design:Namespace", "mt:design:Namespace", "Package", "Package")
 		{
 			addChild("Package");
+			addOutgoing("Dependency", new[] { "Package" });
 		}
+	}
+
+	// A link between packages, as the UML diagrams' dependency is.
+	class DependencyData : LinkMetaData
+	{
+		public DependencyData() : base("Dependency") { }
 	}
 
 	// The default diagram the design model gives each package of a UML 2.0 project.

@@ -40,6 +40,20 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
         protected virtual bool Delete(Reference reference, ReferenceCollection refCollection)
         {
             IDSElement dsreference = DMPerformerUtil.FindDSElement(reference);
+            Reference end = ((Link)reference).Destination as Reference;
+            if (dsreference != null && end != null && DMPerformerUtil.FindDSElement(end) == null && !reference.getEntity().isDeleted()
+                && end.getEntity() != ((Link)reference.getEntity()).Destination)
+            {
+                // A link that lives on and now ends at another element, on a diagram read again
+                // that no longer holds the reference it ended at (a rename's Undo or Redo puts back
+                // the file; an association's uin names only its field, so its class made anew is
+                // its new end): the model drops the link's reference while the new end has none
+                // yet (018 ReferenceCollectionImpl.updateLinkReferenceParticipants). Unbound, not
+                // deleted, it is the one the model's next reference to the link takes
+                // (ReferenceCreatePerformer.Create), with its anchors and bends.
+                dsreference.Id = -1;
+                return true;
+            }
             if (dsreference != null)
             {
                 // Only the design element is deleted here; the outcome of Delete() is returned as
