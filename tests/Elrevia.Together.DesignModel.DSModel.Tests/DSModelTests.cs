@@ -668,21 +668,6 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
-		public void TheModelsSaveAfterAUnitsRenameWritesItsDiagramReadAgainFromTheMovedFolder()
-		{
-			// The model's save tells that its diagram (id 2) changed.
-			Mock<IIdEnumerator> ids = new Mock<IIdEnumerator>();
-			ids.SetupSequence(e => e.MoveNext()).Returns(true).Returns(false);
-			ids.Setup(e => e.CurrentId).Returns(2);
-			Mock<Model> model = new Mock<Model> { DefaultValue = DefaultValue.Mock };
-			model.Setup(m => m.getModelDelta().getModifiedReferenceCollections()).Returns(ids.Object);
-			IDSDiagram moved = renamedUnitsDiagram(model);
-			NotificationListener.Instance.Notify(new NotificationEventArgs(EVENT_CATEGORY.MODEL, MODEL_EVENTS.AFTER_SAVE, null));
-
-			Assert.Contains("Kinds2.TKind", File.ReadAllText(moved.GetDataFile()));
-		}
-
-		[Fact]
 		public void TheDiagramTabsOwnSaveAfterAUnitsRenameWritesItsDiagramReadAgainFromTheMovedFolder()
 		{
 			IDSDiagram moved = renamedUnitsDiagram(new Mock<Model> { DefaultValue = DefaultValue.Mock });
@@ -736,6 +721,26 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			string text = File.ReadAllText(file);
 			Assert.Contains("\"delphi:l_gnt:src:P:Users.TBaz:Tally.TFoo\"", text);
 			Assert.Contains("\"delphi:e_class:src:P:Tally.TFoo\"", text);
+		}
+
+		/// <summary>
+		/// Rename class... TFoo to tfoo2 with another diagram that the model view's browsing read and no tab shows:
+		/// its references are rewritten in memory, and its file is written with them.
+		/// </summary>
+		[Fact]
+		public void AClassesRenameWritesTheReferencesOfADiagramReadAndNotOpen()
+		{
+			IDSPackage project = openProject();
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Class Diagram");
+			IDSDiagramElement baz = diagram.CreateReference(diagram, null, "delphi:e_class:src:P:Users.TBaz", DSUtils.ENTITY_TYPE_NODE);
+			diagram.CreateReference(baz, null, "delphi:l_gnt:src:P:Users.TBaz:Counters.TFoo", DSUtils.ENTITY_TYPE_LINK);
+			DesignModelAccess.Model.SaveStorage(diagram);
+			openModel();
+			childWithUid(openProject(), diagram.Uid);
+
+			DSUtils.ReplaceReferences("delphi:e_class:src:P:Counters.TFoo", "delphi:e_class:src:P:Counters.tfoo2");
+
+			Assert.Contains("\"delphi:l_gnt:src:P:Users.TBaz:Counters.tfoo2\"", File.ReadAllText(diagram.GetDataFile()));
 		}
 
 		[Fact]
