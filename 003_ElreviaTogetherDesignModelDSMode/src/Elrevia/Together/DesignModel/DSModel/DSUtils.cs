@@ -343,7 +343,7 @@ namespace Elrevia.Together.DesignModel.DSModel {
 				if (loader == null || !collectedByID.Contains(loader.getUid())) {
 					TextReplacer.replaceTextInDiagram(fileName, searchString, replacement, pattern);
 				} else {
-					DSModelImpl.Instance.SaveStorageFile(DSModelImpl.Instance.FindByUid(loader.getUid()) as IDSStorage);
+					DSModelImpl.Instance.SaveStorage(DSModelImpl.Instance.FindByUid(loader.getUid()) as IDSStorage);
 				}
 			}
 		}
