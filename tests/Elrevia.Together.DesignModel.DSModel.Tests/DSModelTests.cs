@@ -743,6 +743,28 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			Assert.Contains("\"delphi:l_gnt:src:P:Users.TBaz:Counters.tfoo2\"", File.ReadAllText(diagram.GetDataFile()));
 		}
 
+		/// <summary>
+		/// Rename class... TFoo to tfoo2 in P of a group whose project Q holds the same units: the link of Q's diagram to
+		/// Q's TFoo keeps its name.
+		/// </summary>
+		[Fact]
+		public void AClassesRenameLeavesTheLinksOfAnotherProjectsDiagram()
+		{
+			string folder = Path.Combine(myFolder, "Q");
+			Mock.Get(((IIdeProjectManager)myServices.GetService(typeof(IIdeProjectManager))).IdeGroup)
+				.Setup(g => g.GetProject("Q")).Returns(Mock.Of<IIdeProject>(p => p.Name == "Q" && p.ModelSupportPath == folder && p.Folder == folder));
+			openProject();
+			IDSPackage other = DesignModelAccess.Model.CreatePackage(null, "Q", UniqueNameUtil.buildProjectPUIN("Q", false), "Q", false);
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(other, null, "default", "Class Diagram");
+			IDSDiagramElement baz = diagram.CreateReference(diagram, null, "delphi:e_class:src:Q:Users.TBaz", DSUtils.ENTITY_TYPE_NODE);
+			IDSDiagramElement link = diagram.CreateReference(baz, null, "delphi:l_gnt:src:Q:Users.TBaz:Counters.TFoo", DSUtils.ENTITY_TYPE_LINK);
+			DesignModelAccess.Model.SaveStorage(diagram);
+
+			DSUtils.ReplaceReferences("delphi:e_class:src:P:Counters.TFoo", "delphi:e_class:src:P:Counters.tfoo2");
+
+			Assert.Equal("delphi:l_gnt:src:Q:Users.TBaz:Counters.TFoo", link.OriginUid);
+		}
+
 		[Fact]
 		public void ReloadingAProjectKeepsItsDiagramFiles()
 		{

@@ -281,10 +281,10 @@ namespace Elrevia.Together.DesignModel.DSModel {
 			}
 			// A link's UIN ends with its target's qualified name, after its source's and with no
 			// project (UniqueNameUtil.buildLinkPUIN), so the patterns above miss it: that last part
-			// is rewritten where it names the element or one in it.
+			// is rewritten where it names the element or one in it, in a link of the element's project.
 			if (qname != null) {
 				ReplaceReferencesDry(":" + qname, qnameNew, new System.Text.RegularExpressions.Regex(
-					"(?<=:l_\\w+:\\w+:[^:\"]+:[^:\"]+:)" + System.Text.RegularExpressions.Regex.Escape(qname) + "(?=[.\"]|$)"));
+					"(?<=:l_\\w+:\\w+:" + System.Text.RegularExpressions.Regex.Escape(UniqueNameUtil.getExternalProjectName(project)) + ":[^:\"]+:)" + System.Text.RegularExpressions.Regex.Escape(qname) + "(?=[.\"]|$)"));
 			}
 
 		}
