@@ -547,7 +547,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       UnifiedDiagramDataSaver saver = PersistenceFactory.createDiagramSaver(storage.getProperty("$metaclass"), storage, file);
       saver.SaveDiagram();
       FileProxy proxy = FileRegistry.Instance.getFileProxy(file);
-      if (proxy != null && proxy.flush()) {
+      if (proxy != null && (proxy.flush() || !proxy.isDirty())) {
         ((FileStorage)storage).setDirty(false, false);
       }
     }

@@ -765,6 +765,24 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			Assert.Equal("delphi:l_gnt:src:Q:Users.TBaz:Counters.TFoo", link.OriginUid);
 		}
 
+		/// <summary>
+		/// Save All after a rename that wrote a diagram open in a tab and then marked it changed again with the same
+		/// references: its file holds its text, and it is no longer marked modified.
+		/// </summary>
+		[Fact]
+		public void SaveAllClearsTheModifiedMarkOfADiagramWhoseFileHoldsItsText()
+		{
+			IDSPackage project = openProject();
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Class Diagram");
+			IDSDiagramElement baz = diagram.CreateReference(diagram, null, "delphi:e_class:src:P:Users.TBaz", DSUtils.ENTITY_TYPE_NODE);
+			DesignModelAccess.Model.SaveStorage(diagram);
+			DSUtils.PutElementToChanged(baz);
+
+			DesignModelAccess.Model.SaveStorageFile(diagram);
+
+			Assert.False(DesignModelAccess.Model.IsDirty(diagram));
+		}
+
 		[Fact]
 		public void ReloadingAProjectKeepsItsDiagramFiles()
 		{
