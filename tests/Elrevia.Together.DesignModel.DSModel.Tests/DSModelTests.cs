@@ -724,6 +724,27 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		/// <summary>
+		/// Rename class... TDog to TPup with its unit's diagram saved and not read since the start: the generalization
+		/// from the class names it as its source part, after the project, and is rewritten in the file with it.
+		/// </summary>
+		[Fact]
+		public void AClassesRenameRewritesTheSourcePartOfALinkFromItInADiagramNotRead()
+		{
+			IDSPackage project = openProject();
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Class Diagram");
+			IDSDiagramElement dog = diagram.CreateReference(diagram, null, "delphi:e_class:src:P:uZoo.TDog", DSUtils.ENTITY_TYPE_NODE);
+			diagram.CreateReference(dog, null, "delphi:l_gnt:src:P:uZoo.TDog:uZoo.TAnimal", DSUtils.ENTITY_TYPE_LINK);
+			DesignModelAccess.Model.SaveStorage(diagram);
+			string file = diagram.GetDataFile();
+			openModel();
+			openProject();
+
+			DSUtils.ReplaceReferences("delphi:e_class:src:P:uZoo.TDog", "delphi:e_class:src:P:uZoo.TPup");
+
+			Assert.Contains("\"delphi:l_gnt:src:P:uZoo.TPup:uZoo.TAnimal\"", File.ReadAllText(file));
+		}
+
+		/// <summary>
 		/// Rename class... TFoo to tfoo2 with another diagram that the model view's browsing read and no tab shows:
 		/// its references are rewritten in memory, and its file is written with them.
 		/// </summary>

@@ -285,6 +285,8 @@ namespace Elrevia.Together.DesignModel.DSModel {
 			if (qname != null) {
 				ReplaceReferencesDry(":" + qname, qnameNew, new System.Text.RegularExpressions.Regex(
 					"(?<=:l_\\w+:\\w+:[^:\"]+:[^:\"]+:)" + System.Text.RegularExpressions.Regex.Escape(qname) + "(?=[.\"]|$)"));
+				// A link from the element names it as its source part, after its project and before a colon.
+				ReplaceReferencesDry(":" + UniqueNameUtil.getExternalProjectName(project) + ":" + qname + ":", ":" + UniqueNameUtil.getExternalProjectName(projectNew) + ":" + qnameNew + ":");
 			}
 
 		}
