@@ -52,5 +52,23 @@ namespace Elrevia.Together.DiagramClass.Tests
 			MetaData clazz = Array.Find(metas, m => m.TheRegistrationClass == "rc:Class");
 			Assert.True(((System.Collections.IList)clazz.OutgoingLinks[association.TheRegistrationClass]).Contains("rc:Class"));
 		}
+
+		// The dependency, generalization and implementation the tools make on a UML 1.5 design project's class
+		// diagrams (a package's default one, one made with New) have a viewmap there, by their registration class and
+		// the diagram's, as 006's registry looks them up.
+		[Fact]
+		public void TheDesignLinksOfAUml15ClassDiagramHaveTheirViewmaps()
+		{
+			LoadModules(typeof(DiagramModule).Assembly);
+
+			foreach (string diagram in new string[] { "rc:Design Package Diagram", "rc:Design Class Diagram" })
+			{
+				Func<string, string> viewmap = link => myLoaded.OfType<DiagramExtensionProvider>().SelectMany(p => p.Viewmaps.Cast<IRegistryItemDescriptor>())
+					.Where(i => link.Equals(i.getDescriptor(0)) && Array.IndexOf(i.getDescriptors(1), diagram) >= 0).Select(i => i.RegistryItem.GetType().Name).FirstOrDefault();
+				Assert.Equal("DependencyLinkViewmap", viewmap("rc:design:DependencyLink"));
+				Assert.Equal("GeneralizationLinkViewmap", viewmap("rc:design:GeneralizationLink"));
+				Assert.Equal("ImplementationLinkViewmap", viewmap("rc:design:ImplementationLink"));
+			}
+		}
 	}
 }

@@ -33,6 +33,14 @@ namespace Elrevia.Together.DiagramClass.Diagram
 			addViewmap("rc:sc:ImplementationLink", new ImplementationLinkViewmap());
 			addViewmap("rc:sc:GeneralizationLink", new GeneralizationLinkViewmap());
 			addViewmap("rc:sc:AssociationLink", new AssociationLinkViewmap());
+			// A UML 1.5 design project's links (the registration performers give them their rc:design: classes)
+			// are drawn alike on its class diagrams: a package's default one and one made with New.
+			addViewmap("rc:design:DependencyLink", "rc:Design Class Diagram", new DependencyLinkViewmap());
+			addViewmap("rc:design:DependencyLink", "rc:Design Package Diagram", new DependencyLinkViewmap());
+			addViewmap("rc:design:ImplementationLink", "rc:Design Class Diagram", new ImplementationLinkViewmap());
+			addViewmap("rc:design:ImplementationLink", "rc:Design Package Diagram", new ImplementationLinkViewmap());
+			addViewmap("rc:design:GeneralizationLink", "rc:Design Class Diagram", new GeneralizationLinkViewmap());
+			addViewmap("rc:design:GeneralizationLink", "rc:Design Package Diagram", new GeneralizationLinkViewmap());
 			// The connector aspect between an association class and its link is drawn with the
 			// note-link viewmap.
 			addViewmap("rc:sc:AssociationClassConnectorAspect", new NoteLinkViewmap());
