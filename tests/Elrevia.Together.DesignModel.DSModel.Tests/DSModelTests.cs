@@ -724,6 +724,27 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		/// <summary>
+		/// Rename class... TDog to TPup with its unit's diagram saved and not read since the start: the generalization
+		/// from the class names it as its source part, after the project, and is rewritten in the file with it.
+		/// </summary>
+		[Fact]
+		public void AClassesRenameRewritesTheSourcePartOfALinkFromItInADiagramNotRead()
+		{
+			IDSPackage project = openProject();
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Class Diagram");
+			IDSDiagramElement dog = diagram.CreateReference(diagram, null, "delphi:e_class:src:P:uZoo.TDog", DSUtils.ENTITY_TYPE_NODE);
+			diagram.CreateReference(dog, null, "delphi:l_gnt:src:P:uZoo.TDog:uZoo.TAnimal", DSUtils.ENTITY_TYPE_LINK);
+			DesignModelAccess.Model.SaveStorage(diagram);
+			string file = diagram.GetDataFile();
+			openModel();
+			openProject();
+
+			DSUtils.ReplaceReferences("delphi:e_class:src:P:uZoo.TDog", "delphi:e_class:src:P:uZoo.TPup");
+
+			Assert.Contains("\"delphi:l_gnt:src:P:uZoo.TPup:uZoo.TAnimal\"", File.ReadAllText(file));
+		}
+
+		/// <summary>
 		/// Rename class... TFoo to tfoo2 with another diagram that the model view's browsing read and no tab shows:
 		/// its references are rewritten in memory, and its file is written with them.
 		/// </summary>
@@ -741,6 +762,46 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			DSUtils.ReplaceReferences("delphi:e_class:src:P:Counters.TFoo", "delphi:e_class:src:P:Counters.tfoo2");
 
 			Assert.Contains("\"delphi:l_gnt:src:P:Users.TBaz:Counters.tfoo2\"", File.ReadAllText(diagram.GetDataFile()));
+		}
+
+		/// <summary>
+		/// Rename class... TFoo to tfoo2 in P of a group whose project Q holds the same units: the link of Q's diagram to
+		/// Q's TFoo keeps its name.
+		/// </summary>
+		[Fact]
+		public void AClassesRenameLeavesTheLinksOfAnotherProjectsDiagram()
+		{
+			string folder = Path.Combine(myFolder, "Q");
+			Mock.Get(((IIdeProjectManager)myServices.GetService(typeof(IIdeProjectManager))).IdeGroup)
+				.Setup(g => g.GetProject("Q")).Returns(Mock.Of<IIdeProject>(p => p.Name == "Q" && p.ModelSupportPath == folder && p.Folder == folder));
+			openProject();
+			IDSPackage other = DesignModelAccess.Model.CreatePackage(null, "Q", UniqueNameUtil.buildProjectPUIN("Q", false), "Q", false);
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(other, null, "default", "Class Diagram");
+			IDSDiagramElement baz = diagram.CreateReference(diagram, null, "delphi:e_class:src:Q:Users.TBaz", DSUtils.ENTITY_TYPE_NODE);
+			IDSDiagramElement link = diagram.CreateReference(baz, null, "delphi:l_gnt:src:Q:Users.TBaz:Counters.TFoo", DSUtils.ENTITY_TYPE_LINK);
+			DesignModelAccess.Model.SaveStorage(diagram);
+
+			DSUtils.ReplaceReferences("delphi:e_class:src:P:Counters.TFoo", "delphi:e_class:src:P:Counters.tfoo2");
+
+			Assert.Equal("delphi:l_gnt:src:Q:Users.TBaz:Counters.TFoo", link.OriginUid);
+		}
+
+		/// <summary>
+		/// Save All after a rename that wrote a diagram open in a tab and then marked it changed again with the same
+		/// references: its file holds its text, and it is no longer marked modified.
+		/// </summary>
+		[Fact]
+		public void SaveAllClearsTheModifiedMarkOfADiagramWhoseFileHoldsItsText()
+		{
+			IDSPackage project = openProject();
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Class Diagram");
+			IDSDiagramElement baz = diagram.CreateReference(diagram, null, "delphi:e_class:src:P:Users.TBaz", DSUtils.ENTITY_TYPE_NODE);
+			DesignModelAccess.Model.SaveStorage(diagram);
+			DSUtils.PutElementToChanged(baz);
+
+			DesignModelAccess.Model.SaveStorageFile(diagram);
+
+			Assert.False(DesignModelAccess.Model.IsDirty(diagram));
 		}
 
 		[Fact]
