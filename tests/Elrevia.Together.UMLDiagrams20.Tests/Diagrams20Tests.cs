@@ -46,6 +46,8 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 
 		// the parts' texts read as their keys (026's in-place parser builds its patterns from them)
 		readonly IResManager myResources = Keys();
+		// the core's property manager (a link's stereotype label asks it for its editor's converter)
+		readonly IPropertyManager myProperties = new Mock<IPropertyManager> { DefaultValue = DefaultValue.Mock }.Object;
 
 		static IResManager Keys()
 		{
@@ -59,6 +61,8 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 
 		public override object GetService(Type serviceType)
 		{
+			if (serviceType == typeof(IPropertyManager))
+				return myProperties;
 			return serviceType == typeof(IResManager) ? myResources : base.GetService(serviceType);
 		}
 	}
@@ -230,6 +234,30 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			Entity order = CreateOnDiagram("$create_class_20", "rc:design:Class20", "Order");
 			Entity customer = Create(Project(), "rc:design:Class20", "Customer");
 			SaveAndLoad(file, "ClassDiagram20", Link(order, "Dependency20", customer), order, customer);
+		}
+
+		// Delete of a class on its diagram: the model only marks the links ending at it deleted (018
+		// TransactionHelper.DoEntityDeleted); their design elements, kept in the other class's node, and the
+		// generalization's extends entry there go too, so the package file keeps no link to it and names it no more.
+		[Fact]
+		public void AClassDeletedTakesTheLinksEndingAtItOutOfThePackageFile()
+		{
+			CreateDiagram("$create_class_diagram_20", "rc:Design Class Diagram 20", "Bases", "ClassDiagram20");
+			Entity basis = CreateOnDiagram("$create_class_20", "rc:design:Class20", "Basis");
+			Entity derived = CreateOnDiagram("$create_class_20", "rc:design:Class20", "Derived");
+			foreach (string link in new[] { "Generalization20", "KernelAssociation20", "Dependency20" })
+				Link(derived, link, basis);
+			// selected on the diagram, the Object Inspector shows the class's qualified name
+			Assert.Equal("Basis", basis.getPropertyValue("$qualified_name"));
+
+			basis.delete();
+			DesignModelAccess.Model.SaveStorage((IDSStorage)Design(Project()));
+
+			System.Xml.XmlDocument package = new System.Xml.XmlDocument();
+			package.Load(System.IO.Path.Combine(myHost.Folder, "default.txaPackage"));
+			System.Xml.XmlNode node = package.SelectSingleNode("//node[property[@name='$name' and @value='Derived']]");
+			Assert.Null(node.SelectSingleNode("link"));
+			Assert.DoesNotContain("Basis", package.OuterXml);
 		}
 
 		[Fact]
