@@ -295,10 +295,12 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers {
             addPerformer("PostDelete", "ConstraintLink", new ConsraintLinkPostDeletePerformer());
             // A link ending at a deleted class is only marked deleted with it (018 TransactionHelper.DoEntityDeleted):
             // its design element, kept in the other class's node, goes after the delete, as a dependency's does (010
-            // PostDeleteDependencyPerformer), and a generalization's entry in that class with it. 2.0 links share these types.
+            // PostDeleteDependencyPerformer), and a generalization's or implementation's entry in that class with it. 2.0 links share these types.
             addPerformer("PostDelete", "mt:design:AssociationLink", new DMDeletePerformer());
             addPerformer("PostDelete", "mt:design:GeneralizationLink", new DMDeletePerformer());
             addPerformer("PostDelete", "rc:design:GeneralizationLink", generalizationPreDeletePerformer);
+            addPerformer("PostDelete", "mt:design:ImplementationLink", new DMDeletePerformer());
+            addPerformer("PostDelete", "rc:design:ImplementationLink", generalizationPreDeletePerformer);
 
             #endregion
 
