@@ -210,6 +210,21 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void AUml15DesignInterfaceIsReadBackAsAnInterface()
+		{
+			Mock.Get(myServices.Project.TGProject).Setup(p => p.UMLVersion).Returns(UMLVersion.UML15);
+			IDSPackage package = openProject();
+			// New > Design interface marks the design class so.
+			IDSDiagramElement node = package.CreateNode("Class", package);
+			node.setProperty("mod__interface", "True");
+			DesignModelAccess.Model.SaveStorage(package);
+
+			openModel();
+
+			Assert.Equal("True", childWithUid(openProject(), node.Uid).getProperty("mod__interface"));
+		}
+
+		[Fact]
 		public void ChangeIsRecordedAsDeltaAndAppliedToTheFile()
 		{
 			IDSPackage package = openProject();

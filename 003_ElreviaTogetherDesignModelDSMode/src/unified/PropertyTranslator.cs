@@ -58,6 +58,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified
       ourExternal2internal.Add("@supplierDerived", new object[] { "@supplierIsDerived", null });
       ourExternal2internal.Add("@showCircle", new object[] { "showCircle", null });
       ourExternal2internal.Add("@mod__interface", new object[] { "mod__interface", null });
+      ourExternal2internal.Add("mod__interface", new object[] { "mod__interface", null }); // the saver writes this name; the reserved-property loop below would read it as "@mod__interface" on UML 1
 
       // Metaclass wraps
       ourExternal2internal.Add("$metaclass", new object[] { "$metaclass", Metaclassizer.newInternalizer() });
