@@ -10,6 +10,9 @@ using System.Xml;
 using Moq;
 using Xunit;
 using Elrevia.Together.Diagram.Basics.Diagram;
+using Elrevia.Together.DrawingSurface;
+using Elrevia.Together.DrawingSurface.Shapes;
+using Elrevia.Together.DrawingSurface.Shapes.Node;
 using Elrevia.Together.OpenAPI3.Commands;
 using Elrevia.Together.InternalAPI.IDEInterop;
 using Elrevia.Together.OpenAPI3.Config;
@@ -45,6 +48,8 @@ namespace Elrevia.Together.GenDoc.Tests
         readonly StringBuilder myPane = new StringBuilder();
         readonly Hashtable myConfig = new Hashtable();
         readonly Node myProject, myOrders, myOrder;
+        readonly Mock<IDiagramNode> myRoot = new Mock<IDiagramNode>();
+        readonly ReferenceCollection myDiagram;
 
         public GenDocTests()
         {
@@ -91,13 +96,13 @@ namespace Elrevia.Together.GenDoc.Tests
             node.Setup(n => n.ElementEntity).Returns(myOrder.Object);
             node.Setup(n => n.Visible).Returns(true);
             node.Setup(n => n.DisplayBox).Returns(new Rectangle(20, 10, 80, 40));
-            var root = new Mock<IDiagramNode>();
-            root.Setup(r => r.ElementContainer.getDiagramElements()).Returns(new ArrayList { node.Object });
+            myRoot.Setup(r => r.ElementContainer.getDiagramElements()).Returns(new ArrayList { node.Object });
+            myDiagram = diagram.Diagram.Object;
             var drawing = new Mock<IDiagramDrawing>();
             drawing.Setup(d => d.DiagramReference).Returns(diagram.Diagram.Object);
             drawing.Setup(d => d.getSize()).Returns(new Size(200, 100));
             drawing.Setup(d => d.getBounds()).Returns(new Rectangle(0, 0, 200, 100));
-            drawing.Setup(d => d.RootDiagramNode).Returns(root.Object);
+            drawing.Setup(d => d.RootDiagramNode).Returns(myRoot.Object);
             ourDrawing = drawing.Object;
             myModel.myServices[typeof(IDiagramDrawingManager)] = Drawings.Object;
         }
@@ -164,6 +169,38 @@ namespace Elrevia.Together.GenDoc.Tests
             using (var image = Image.FromFile(Path.Combine(myDir, "orders/doc-files/orders_diagram.html.gif")))
                 Assert.Equal(new Size(210, 110), image.Size);
             Assert.Contains("<AREA SHAPE = \"RECT\" COORDS=\"20,10,100,50\" HREF = \"../../orders/Order.html\">", Read("orders/doc-files/orders_diagram.html"));
+        }
+
+        [Fact]
+        public void TheDiagramImageStartsAtTheDiagramsBoundsSoTheNodeLiesUnderItsArea()
+        {
+            Directory.CreateDirectory(myDir);
+            // The drawing surface paints the diagram: the Order node at 20,10, filled black, on a drawing
+            // whose bounds do not start at the surface's origin.
+            var box = new NodeShape();
+            box.Style = StyleFactory.Instance.createSimpleStyle();
+            box.Style.BackgroundColor = Color.Black;
+            box.Style.BackOpacity = 1f;
+            box.Style.fixState("Colors");
+            box.DisplayBox = new Rectangle(20, 10, 80, 40);
+            var shapes = new SimpleLayoutableShapeContainer(null, null, LCFlags.None);
+            shapes.add(box);
+            var surface = new Mock<Elrevia.Together.DrawingSurface.Drawing.Drawing> { CallBase = true };
+            surface.Setup(d => d.ShapeContainer).Returns(shapes);
+            surface.As<IDiagramDrawing>().Setup(d => d.DiagramReference).Returns(myDiagram);
+            surface.As<IDiagramDrawing>().Setup(d => d.RootDiagramNode).Returns(myRoot.Object);
+            ourDrawing = surface.As<IDiagramDrawing>().Object;
+            Rectangle bounds = ourDrawing.getBounds();
+
+            Generate(myDir);
+
+            string area = (20 - bounds.X) + "," + (10 - bounds.Y) + "," + (100 - bounds.X) + "," + (50 - bounds.Y);
+            Assert.Contains("COORDS=\"" + area + "\" HREF = \"../../orders/Order.html\"", Read("orders/doc-files/orders_diagram.html"));
+            using (var image = new Bitmap(Path.Combine(myDir, "orders/doc-files/orders_diagram.html.gif")))
+            {
+                Assert.Equal(bounds.Size + new Size(10, 10), image.Size);
+                Assert.Equal(Color.Black.ToArgb(), image.GetPixel(25 - bounds.X, 15 - bounds.Y).ToArgb());
+            }
         }
 
         [Fact]

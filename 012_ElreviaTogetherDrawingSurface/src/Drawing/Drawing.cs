@@ -131,13 +131,13 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 
 		/// <summary>
 		/// Moves the origin to the options' graphics origin and scales by the zoom, so shapes paint
-		/// in drawing coordinates.
+		/// in drawing coordinates. With no options the drawing's bounds start at the graphics' origin.
 		/// </summary>
 		public virtual IDrawingGraphics getDrawingGraphics(Graphics g, Control control, PaintOptions paintOptions)
 		{
 			if (paintOptions == null)
 			{
-				paintOptions = new PaintOptions();
+				paintOptions = new PaintOptions(1.0f, 0, Rectangle.Empty, new Point(-getBounds().X, -getBounds().Y));
 			}
 			// The clip bounds are in the page's own coordinates: set before the origin and zoom.
 			if ((paintOptions.PaintMode & PaintOptions.INIT_CLIP) != 0 && !paintOptions.ClipBounds.IsEmpty)
