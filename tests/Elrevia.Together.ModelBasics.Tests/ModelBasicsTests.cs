@@ -176,6 +176,50 @@ namespace Elrevia.Together.ModelBasics.Tests
 		}
 
 		/// <summary>
+		/// A link's reference whose design element ReferenceCreatePerformer.Create deleted when it gave its look to
+		/// the reference of the link made anew (TBaz -> TFoo, Rename class... TFoo to tfoo2 by F2 or the Object
+		/// Inspector with Users's diagram open): the model's delete of it that follows takes it off the diagram.
+		/// </summary>
+		[Fact]
+		public void ALinkReferenceWhoseDesignElementWentWithItsLookLeavesTheDiagram()
+		{
+			Entity shapes = Project().createChildEntity("Package", Template("$name", "sketch"));
+			Entity from = Project().createChildEntity("Package", Template("$name", "baz"));
+			Entity to = Project().createChildEntity("Package", Template("$name", "foo"));
+			ReferenceCollection diagram = shapes.childReferenceCollections().next();
+			diagram.addReference(from, null);
+			diagram.addReference(to, null);
+			Reference old = diagram.FindReferenceForOrigin(from.createChildEntity("Dependency", TemplateHelper.CreateTemplateForLink(from, to)));
+			Design(old).Delete();
+
+			old.delete();
+
+			Assert.True(old.isDeleted());
+		}
+
+		/// <summary>
+		/// A link the model makes anew while a rename of its source has not reached the diagram's references, as
+		/// Rename class... TDog to TPup by F2 or the Object Inspector makes TPup -> TAnimal before it drops
+		/// TDog -> TAnimal: the new link's reference takes the look (anchors and bends) of the one it replaces.
+		/// </summary>
+		[Fact]
+		public void ALinkMadeAnewBeforeARenameReachesTheDiagramTakesTheLookOfTheOneItReplaces()
+		{
+			Entity shapes = Project().createChildEntity("Package", Template("$name", "zoo"));
+			Entity from = Project().createChildEntity("Package", Template("$name", "dog"));
+			Entity to = Project().createChildEntity("Package", Template("$name", "animal"));
+			ReferenceCollection diagram = shapes.childReferenceCollections().next();
+			Design(diagram.addReference(from, null)).OriginUid = "uml:package:P:src:pup";
+			diagram.addReference(to, null);
+			Entity link = from.createChildEntity("Dependency", TemplateHelper.CreateTemplateForLink(from, to));
+			Design(diagram.FindReferenceForOrigin(link)).setProperty("LinkPoints", "1,2,3,4");
+
+			Entity anew = from.createChildEntity("Dependency", TemplateHelper.CreateTemplateForLink(from, to));
+
+			Assert.Equal("1,2,3,4", Design(diagram.FindReferenceForOrigin(anew)).getProperty("LinkPoints"));
+		}
+
+		/// <summary>
 		/// A link that lives on and now ends at another element, on a diagram read again that no longer holds
 		/// its old end, as an association (its uin names only its field) after a rename's Undo made its class
 		/// anew: the model drops the link's reference, then makes it again where the new end shows, with its

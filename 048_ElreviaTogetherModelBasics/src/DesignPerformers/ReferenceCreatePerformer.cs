@@ -207,6 +207,20 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                     }
                 }
             }
+            // A link the model makes anew while the rename of an end has not reached the diagram's
+            // references yet (by F2 or the Object Inspector, 026 PostUniqueNameChangePerformer runs after
+            // the model has made the link again): the source's reference to the link of its kind at the
+            // same destination, which the model drops next, gives its look.
+            bool renamed = isLink && (source.OriginUid != DSUtils.UinHelper.getUid(((Link)origin).Source.getUniqueName().getUin())
+                || destination.OriginUid != DSUtils.UinHelper.getUid(((Link)origin).Destination.getUniqueName().getUin()));
+            foreach (IDSDiagramElement old in renamed && reference == null && replaced == null ? source.GetChildElements() : new ArrayList())
+            {
+                Entity link = old.getDestination() == destination.Uid && ModelAccess.getInstance().findElement(old.Id) is Reference oldRef ? oldRef.getEntity() : null;
+                if (link != null && link != origin && link.getUniqueName().getMetaclass() == origin.getUniqueName().getMetaclass())
+                {
+                    replaced = old;
+                }
+            }
             #endregion
 
             #region Create new reference

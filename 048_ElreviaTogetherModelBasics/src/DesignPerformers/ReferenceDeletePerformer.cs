@@ -61,8 +61,9 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                 bool result = dsreference.Delete();
                 return result;
             }
-            // A reference that has no design element counts as a failed delete.
-            return false;
+            // A reference that has no design element has nothing left to delete (ReferenceCreatePerformer.Create
+            // deletes the one whose look it gives to the link's new reference), so the delete succeeds.
+            return true;
         }
     }
 }
