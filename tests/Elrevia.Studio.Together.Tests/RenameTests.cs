@@ -118,6 +118,36 @@ namespace Elrevia.Studio.Together.Tests
             Assert.Equal(farm.Replace("FName", "FNick").Replace("Name", "Nick"), after[0].Replace("\r\n", "\n"));
         }
 
+        /// <summary>A class renamed in the model, as Rename class does: the program's .dpr as the undo recorder takes it
+        /// (what Redo writes back) has the use in its main block that the IDE's engine renamed.</summary>
+        [Fact]
+        public void AClassRenamedIsRecordedWithItsUseInTheProgramsMainBlockRenamed()
+        {
+            string folder = Path.Combine(start.Folder, "Zoo");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "uZoo.pas"), "unit uZoo;\ninterface\ntype\n  TDog = class\n  end;\nimplementation\nend.\n");
+            File.WriteAllText(Path.Combine(folder, "Zoo.dpr"), "program Zoo;\nuses uZoo in 'uZoo.pas';\nvar\n  D: TDog;\nbegin\n  D := TDog.Create;\nend.\n");
+            File.WriteAllText(Path.Combine(folder, "Zoo.dproj"), "<Project xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">\n" +
+                "  <PropertyGroup><MainSource>Zoo.dpr</MainSource></PropertyGroup>\n  <ItemGroup><DCCReference Include=\"uZoo.pas\" /></ItemGroup>\n</Project>\n");
+            IOTAModule project = ElreviaIDE.ModuleServices.OpenModule(Path.Combine(folder, "Zoo.dproj"));
+            SciUndoProvider recorder = new SciUndoProvider();
+            try
+            {
+                IIdeProject zoo = IdeCoreAccess.ProjectManager.IdeGroup.GetProject("Zoo");
+                recorder.Notify(new NotificationEventArgs(EVENT_CATEGORY.SUPPORT, SUPPORT_EVENTS.PROJECT_OPENED, new SupportEventInfo(zoo)));
+                IFileChanges changes = recorder.StartSavingChanges();
+                zoo.GetSciProject(true).FindClass("uZoo.TDog").Name = "TPup";
+                recorder.FinishSavingChanges(changes);
+
+                Assert.Contains("D := TPup.Create;", changes.GetModifiedFiles().Single(f => f.FilePath.EndsWith(".dpr")).GetContent());
+            }
+            finally
+            {
+                recorder.Dispose();
+                project.Close(true);
+            }
+        }
+
         /// <summary>A unit's file renamed as Rename namespace does, then undone, in a folder whose path has capitals.</summary>
         [Fact]
         public void UndoOfAUnitsRenameWritesItBackUnderItsOwnName()

@@ -97,9 +97,16 @@ namespace Elrevia.Studio.Refactoring
             pending.Clear();
         }
 
+        /// <summary>The file's one buffer, as in the IDE: the editor an open module has for it (a program's .dpr is its
+        /// project's), else that of the module it opens as.</summary>
         private static SourceEditor Buffer(string fileName)
         {
-            return (SourceEditor)ElreviaIDE.ModuleServices.OpenModule(fileName).CurrentEditor;
+            IOTAModuleServices modules = ElreviaIDE.ModuleServices;
+            for (int i = 0; i < modules.ModuleCount; i++)
+                for (int j = 0; modules.GetModule(i).ModuleFileEditors(j) != null; j++)
+                    if (string.Equals(Path.GetFullPath(modules.GetModule(i).ModuleFileEditors(j).FileName), Path.GetFullPath(fileName), StringComparison.OrdinalIgnoreCase))
+                        return (SourceEditor)modules.GetModule(i).ModuleFileEditors(j);
+            return (SourceEditor)modules.OpenModule(fileName).CurrentEditor;
         }
 
         private Node Parse(string fileName, byte[] text)
