@@ -260,6 +260,41 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			Assert.DoesNotContain("Basis", package.OuterXml);
 		}
 
+		// An interface deleted on its diagram takes the implementations ending at it and their implements entry out of the
+		// package file too (Implementation20 has no type of 026's PostDelete performers).
+		[Fact]
+		public void AnInterfaceDeletedTakesTheImplementationsEndingAtItOutOfThePackageFile()
+		{
+			CreateDiagram("$create_class_diagram_20", "rc:Design Class Diagram 20", "Figures", "ClassDiagram20");
+			Entity shape = CreateOnDiagram("$create_interface_20", "rc:design:Interface20", "Shape");
+			Link(CreateOnDiagram("$create_class_20", "rc:design:Class20", "Circle"), "Implementation20", shape);
+			Assert.Equal("Shape", shape.getPropertyValue("$qualified_name"));
+
+			shape.delete();
+			DesignModelAccess.Model.SaveStorage((IDSStorage)Design(Project()));
+			Assert.DoesNotContain("Shape", System.IO.File.ReadAllText(System.IO.Path.Combine(myHost.Folder, "default.txaPackage")));
+		}
+
+		// Redo of a class delete puts the package file back as the delete left it: the design model drops the class and the
+		// links ending at it, and the model merges these deletes (018 ModelTransaction.mergeSavingChanges) in the order of their
+		// uins; where it deletes a class before its generalization, the link's destination is gone. Each class goes with all its
+		// links (eight classes, so that some class comes before its generalization but once in 256 runs).
+		[Fact]
+		public void AClassDeleteMergedFromTheDesignModelDeletesTheClassWithAllItsLinks()
+		{
+			CreateDiagram("$create_class_diagram_20", "rc:Design Class Diagram 20", "Tops", "ClassDiagram20");
+			List<Entity> elements = new List<Entity>();
+			for (int i = 0; i < 8; i++)
+			{
+				Entity top = CreateOnDiagram("$create_class_20", "rc:design:Class20", "Top" + i);
+				Entity sub = CreateOnDiagram("$create_class_20", "rc:design:Class20", "Sub" + i);
+				elements.AddRange(new[] { Link(sub, "Generalization20", top), Link(sub, "Dependency20", top), top });
+			}
+
+			myModel.getTransactionHelper().ExecuteBatchProcess(data => { elements.ForEach(e => Design(e).Delete()); return null; });
+			Assert.All(elements, e => Assert.True(e.isDeleted()));
+		}
+
 		[Fact]
 		public void AClassOperationIsReadAsAnOperationAndAConstructorAsAConstructor()
 		{

@@ -295,7 +295,8 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers {
             addPerformer("PostDelete", "ConstraintLink", new ConsraintLinkPostDeletePerformer());
             // A link ending at a deleted class is only marked deleted with it (018 TransactionHelper.DoEntityDeleted):
             // its design element, kept in the other class's node, goes after the delete, as a dependency's does (010
-            // PostDeleteDependencyPerformer), and a generalization's or implementation's entry in that class with it. 2.0 links share these types.
+            // PostDeleteDependencyPerformer), and a generalization's or implementation's entry in that class with it. The 2.0 association and generalization
+            // share the two mt: types; 039's ModelProvider registers the other 2.0 links.
             addPerformer("PostDelete", "mt:design:AssociationLink", new DMDeletePerformer());
             addPerformer("PostDelete", "mt:design:GeneralizationLink", new DMDeletePerformer());
             addPerformer("PostDelete", "rc:design:GeneralizationLink", generalizationPreDeletePerformer);

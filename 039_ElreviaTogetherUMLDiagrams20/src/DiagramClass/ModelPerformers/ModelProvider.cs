@@ -36,9 +36,12 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers
                 addPerformer("Link", link, new GeneralizationLinkPerformer20());
                 addPerformer("PreDelete", link, new GeneralizationPreDeletePerformer20());
             }
-            // after a deleted class, as 026's ModelProvider has it: the entry of a generalization ending at it, a dependency's design element
+            // after a deleted class or interface, as 026's ModelProvider has it: the entry of a generalization or implementation
+            // ending at it, a dependency's or implementation's design element (Implementation20 has no type of 026's)
             addPerformer("PostDelete", "Generalization20", new GeneralizationPreDeletePerformer20());
+            addPerformer("PostDelete", "Implementation20", new GeneralizationPreDeletePerformer20());
             addPerformer("PostDelete", "Dependency20", new DMDeletePerformer());
+            addPerformer("PostDelete", "Implementation20", new DMDeletePerformer());
 
             addPerformer("Create", "InstantiatesLink20", new InstantiatesLinkCreatePerformer());
             addPerformer("PostCreate", "InstantiatesLink20", new InstantiatesLinkPostCreatePerformer());

@@ -29,9 +29,10 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Delete
         protected override void PreDelete(Entity link)
         {
             IDSElement diagram = DMPerformerUtil.FindDSElement(((Element)((Element)link).getParent()));
-            if (diagram == null)
+            if (diagram == null || ((Link)link).Destination == null)
             {
-                // A link with no design element for its parent leaves nothing to clean up.
+                // A link with no design element for its parent leaves nothing to clean up, nor does one whose destination is
+                // gone (run after a class delete that a Redo merges: the package file put back holds no entry of it).
                 return;
             }
             string linkMetaType = ((Element)link).getUniqueName().getMetaclass();
