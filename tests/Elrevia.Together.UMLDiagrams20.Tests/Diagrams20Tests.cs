@@ -260,6 +260,27 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			Assert.DoesNotContain("Basis", package.OuterXml);
 		}
 
+		// Delete from the Model View, no diagram showing the class: the links ending at it that the model has not read
+		// yet go too (018 TransactionHelper.DoEntityDeleted finds only the links it has read).
+		[Fact]
+		public void AClassDeletedTakesTheLinksEndingAtItThatTheModelHasNotReadOutOfThePackageFile()
+		{
+			// a package as read at the start: its classes and a link kept in the other class's node, told before the delete
+			IDSPackage figures = DesignModelAccess.Model.CreatePackage((IDSPackage)Design(Project()), "figures", null, null, false);
+			IDSDiagramElement shape = figures.CreateNode("Class20", figures);
+			IDSDiagramElement circle = figures.CreateNode("Class20", figures);
+			IDSDiagramElement dependency = figures.CreateLink("Dependency20", circle);
+			dependency.setSource(circle.Uid);
+			dependency.setDestination(shape.Uid);
+			DesignModelAccess.Model.FireChangeEvent();
+
+			// the Model View lists the package's classes, not their links; the first is the link's end
+			((Entity)myModel.findElement(figures.Uid)).childEntities().next().delete();
+			DesignModelAccess.Model.SaveStorage(figures);
+
+			Assert.DoesNotContain(dependency.Uid, System.IO.File.ReadAllText(System.IO.Path.Combine(figures.Path, "default.txaPackage")));
+		}
+
 		[Fact]
 		public void AClassOperationIsReadAsAnOperationAndAConstructorAsAConstructor()
 		{

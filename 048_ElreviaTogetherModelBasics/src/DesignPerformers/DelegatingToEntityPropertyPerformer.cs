@@ -94,6 +94,9 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
             // entity's own id; otherwise nothing is deleted and false is returned.
             if (element != null && element.Id == entity.getUniqueName().getID())
             {
+                // the links of the elements beside it are read first: the model deletes those ending at it only when it has read them (018 TransactionHelper.DoEntityDeleted)
+                for (EntityEnumeration siblings = entity.getParent().childEntities(); siblings.hasMoreElements(); )
+                    siblings.next().childEntities();
                 result = element.Delete();
 
             }

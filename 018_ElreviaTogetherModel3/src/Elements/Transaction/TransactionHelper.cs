@@ -288,7 +288,7 @@ namespace Elrevia.Together.Model3.Elements.Transaction
 			foreach( EntityImpl link in myModel.LinkBooster.GetIncomingLinks( entity ) )
 			{
 				link.ClearParticipantsCache( true );
-				if( entity.Equals( link.StaticDestination ) )
+				if( entity.Equals( link.GetDestinationWithoutBooster() ) )
 				{
 					link.MarkAsDeleted();
 					EntityDeleted( link, deleteIncomingLinks );
