@@ -211,8 +211,8 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
             // references yet (by F2 or the Object Inspector, 026 PostUniqueNameChangePerformer runs after
             // the model has made the link again): the source's reference to the link of its kind at the
             // same destination, which the model drops next, gives its look.
-            bool renamed = isLink && (source.OriginUid != DSUtils.UinHelper.getUid(((Link)origin).Source.getUniqueName().getUin())
-                || destination.OriginUid != DSUtils.UinHelper.getUid(((Link)origin).Destination.getUniqueName().getUin()));
+            bool renamed = isLink && (source.OriginUid != DSUtils.UinHelper.getUid(DSUtils.UinHelper.getReferencedUin(source))
+                || destination.OriginUid != DSUtils.UinHelper.getUid(DSUtils.UinHelper.getReferencedUin(destination)));
             foreach (IDSDiagramElement old in renamed && reference == null && replaced == null ? source.GetChildElements() : new ArrayList())
             {
                 Entity link = old.getDestination() == destination.Uid && ModelAccess.getInstance().findElement(old.Id) is Reference oldRef ? oldRef.getEntity() : null;
