@@ -316,6 +316,23 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			Assert.DoesNotContain(dependency.Uid, System.IO.File.ReadAllText(System.IO.Path.Combine(figures.Path, "default.txaPackage")));
 		}
 
+		// Delete from the Model View, the package's diagram not read by the model: the diagram's reference to the class goes too
+		// (018 DeltaHelper.FindReferencesOnAllDiagrams searches only the diagrams the model has read).
+		[Fact]
+		public void AClassDeletedTakesItsReferenceOutOfADiagramTheModelHasNotRead()
+		{
+			IDSPackage shapes = DesignModelAccess.Model.CreatePackage((IDSPackage)Design(Project()), "shapes", null, null, false);
+			IDSDiagramElement square = shapes.CreateNode("Class20", shapes);
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(shapes, null, "default", "ClassDiagram20");
+			diagram.CreateReference(diagram, null, square.Uid, "node");
+			DesignModelAccess.Model.FireChangeEvent();
+
+			((Entity)myModel.findElement(shapes.Uid)).childEntities().next().delete();
+			DesignModelAccess.Model.SaveStorage(diagram);
+
+			Assert.DoesNotContain(square.Uid, System.IO.File.ReadAllText(diagram.GetDataFile()));
+		}
+
 		[Fact]
 		public void AClassOperationIsReadAsAnOperationAndAConstructorAsAConstructor()
 		{

@@ -97,6 +97,9 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                 // the links of the elements beside it are read first: the model deletes those ending at it only when it has read them (018 TransactionHelper.DoEntityDeleted)
                 for (EntityEnumeration siblings = entity.getParent().childEntities(); siblings.hasMoreElements(); )
                     siblings.next().childEntities();
+                // and so are the diagrams beside it: the model deletes the references to it only on the diagrams it has read (018 DeltaHelper.FindReferencesOnAllDiagrams)
+                for (ReferenceCollectionEnumeration diagrams = entity.getParent().childReferenceCollections(); diagrams.hasMoreElements(); )
+                    diagrams.next().initialize(null);
                 result = element.Delete();
 
             }
