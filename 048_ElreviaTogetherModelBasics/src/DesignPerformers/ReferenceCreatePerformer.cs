@@ -211,14 +211,17 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
             // references yet (by F2 or the Object Inspector, 026 PostUniqueNameChangePerformer runs after
             // the model has made the link again): the source's reference to the link of its kind at the
             // same destination, which the model drops next, gives its look.
-            bool renamed = isLink && (source.OriginUid != DSUtils.UinHelper.getUid(DSUtils.UinHelper.getReferencedUin(source))
-                || destination.OriginUid != DSUtils.UinHelper.getUid(DSUtils.UinHelper.getReferencedUin(destination)));
-            foreach (IDSDiagramElement old in renamed && reference == null && replaced == null ? source.GetChildElements() : new ArrayList())
+            if (isLink && reference == null && replaced == null
+                && (source.OriginUid != DSUtils.UinHelper.getUid(DSUtils.UinHelper.getReferencedUin(source))
+                    || destination.OriginUid != DSUtils.UinHelper.getUid(DSUtils.UinHelper.getReferencedUin(destination))))
             {
-                Entity link = old.getDestination() == destination.Uid && ModelAccess.getInstance().findElement(old.Id) is Reference oldRef ? oldRef.getEntity() : null;
-                if (link != null && link != origin && link.getUniqueName().getMetaclass() == origin.getUniqueName().getMetaclass())
+                foreach (IDSDiagramElement old in source.GetChildElements())
                 {
-                    replaced = old;
+                    Entity link = old.getDestination() == destination.Uid && ModelAccess.getInstance().findElement(old.Id) is Reference oldRef ? oldRef.getEntity() : null;
+                    if (link != null && link != origin && link.getUniqueName().getMetaclass() == origin.getUniqueName().getMetaclass())
+                    {
+                        replaced = old;
+                    }
                 }
             }
             #endregion

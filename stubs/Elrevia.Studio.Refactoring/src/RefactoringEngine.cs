@@ -101,12 +101,7 @@ namespace Elrevia.Studio.Refactoring
         /// project's), else that of the module it opens as.</summary>
         private static SourceEditor Buffer(string fileName)
         {
-            IOTAModuleServices modules = ElreviaIDE.ModuleServices;
-            for (int i = 0; i < modules.ModuleCount; i++)
-                for (int j = 0; modules.GetModule(i).ModuleFileEditors(j) != null; j++)
-                    if (string.Equals(Path.GetFullPath(modules.GetModule(i).ModuleFileEditors(j).FileName), Path.GetFullPath(fileName), StringComparison.OrdinalIgnoreCase))
-                        return (SourceEditor)modules.GetModule(i).ModuleFileEditors(j);
-            return (SourceEditor)modules.OpenModule(fileName).CurrentEditor;
+            return ((ModuleServices)ElreviaIDE.ModuleServices).FindEditor(fileName) ?? (SourceEditor)ElreviaIDE.ModuleServices.OpenModule(fileName).CurrentEditor;
         }
 
         private Node Parse(string fileName, byte[] text)

@@ -127,7 +127,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             return null;
         }
 
-        internal SourceEditor FindEditor(string fileName)
+        public SourceEditor FindEditor(string fileName)
         {
             foreach (Module m in Modules)
                 foreach (SourceEditor e in m.Editors)
