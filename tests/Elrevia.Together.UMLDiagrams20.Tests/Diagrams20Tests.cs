@@ -455,6 +455,19 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			Assert.Equal(LinkShapeStyle.POINTER_FILLEDRHOMB, shape.LinkStyle.AutomaticStartDecoration.Id);
 		}
 
+		// A UML 2.0 interface is drawn as a circle without its own name (026 InterfaceShape): its name is the label under it,
+		// the property reference that DiagramProvider's $name satellite viewmap draws.
+		[Fact]
+		public void AnInterfaceOnItsDiagramHasItsNameUnderItsCircle()
+		{
+			CreateDiagram("$create_class_diagram_20", "rc:Design Class Diagram 20", "Outlines", "ClassDiagram20");
+			CreateOnDiagram("$create_interface_20", "rc:design:Interface20", "IOutline");
+			Reference circle = ((BaseCreateNodeAction)myHost.Actions.GetAction("$create_interface_20")).CreatedReference;
+			ReferenceEnumeration labels = circle.propertyReferences();
+			Assert.True(labels.hasMoreElements());
+			Assert.Equal("$name", labels.next().getPropertyValue("referenced_property"));
+		}
+
 		// A state machine created from the diagram's toolbox gets its first region, where its states go.
 		[Fact]
 		public void AStateMachineCreatedOnTheDiagramGetsItsRegion()

@@ -17,6 +17,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers
             addPerformer("GetRegistrationClass", "ClassDiagram20", new ClassDiagramRegistrationClassPerformer());
             addPerformer("GetRegistrationClass", "Class20", new ClassRegPropertyPerformer());
             addPerformer("GetRegistrationClass", "Interface20", new InterfaceRegPropertyPerformer());
+            // the name under the circle (DiagramProvider's $name satellite viewmap), as 026's ModelProvider has it for rc:design:Interface
+            addPerformer("ReferenceProperty", "$name", "rc:design:Interface20", new Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers.NameOrAliasPropertyPerformer());
+            addPerformer("ChildReferences", "rc:design:Interface20", new Elrevia.Together.ModelBasics.DesignPerformers.PropertyReference.ChildPropertyReferencesPerformer("$name"));
             addPerformer("GetRegistrationClass", "AssociationClass20", new AsociationClassRegPropertyPerformer());
             addPerformer("GetRegistrationClass", "AssociationClassLinkAspect20", new AsociationClassLinkAspectRegPropertyPerformer());
             addPerformer("GetRegistrationClass", "AssociationClass", new AsociationClassRegPropertyPerformer());
