@@ -169,6 +169,15 @@
               </xsl:for-each>
             </ul>
           </xsl:if>
+          <xsl:if test="Link">
+            <h2><xsl:value-of select="$messages/links"/></h2>
+            <ul>
+              <xsl:for-each select="Link">
+                <!-- The target's name opens its page where the target is a classifier that has one. -->
+                <li><xsl:value-of select="@metaclass"/><xsl:text> </xsl:text><a><xsl:for-each select="key('element', @idref)[self::Classifier][parent::Package | parent::Model]"><xsl:attribute name="href"><xsl:value-of select="$root"/><xsl:call-template name="package-path"/><xsl:if test="parent::Package">/</xsl:if><xsl:value-of select="@name"/>.html</xsl:attribute></xsl:for-each><xsl:value-of select="@targetName"/></a></li>
+              </xsl:for-each>
+            </ul>
+          </xsl:if>
           <xsl:call-template name="footer"/>
         </body>
       </html>

@@ -172,6 +172,22 @@ namespace Elrevia.Together.GenDoc.Tests
         }
 
         [Fact]
+        public void AClassPageListsItsLinksEachOpeningItsTargetsPage()
+        {
+            Directory.CreateDirectory(myDir);
+            // A link to a class on the project and one to a class in the link's own package.
+            Node entity = myModel.Add(myProject, "Class", "mt:Class", "Entity", "Category_Node").Set("@visibility", "0");
+            Node invoice = myModel.Add(myOrders, "Class", "mt:Class", "Invoice", "Category_Node").Set("@visibility", "0");
+            myModel.Add(myOrder, "Generalization Link", null, "generalization1", "Category_Link").Destination = entity.Object;
+            myModel.Add(myOrder, "Dependency Link", null, "dependency1", "Category_Link").Destination = invoice.Object;
+
+            Generate(myDir);
+
+            Assert.Contains("rc:Generalization Link <a  href='../Entity.html'>Entity</a>", Read("orders/Order.html"));
+            Assert.Contains("rc:Dependency Link <a  href='../orders/Invoice.html'>Invoice</a>", Read("orders/Order.html"));
+        }
+
+        [Fact]
         public void TheDiagramImageStartsAtTheDiagramsBoundsSoTheNodeLiesUnderItsArea()
         {
             Directory.CreateDirectory(myDir);
