@@ -15,10 +15,14 @@ namespace Elrevia.Studio.Delphi.STAPI
 	{
 		readonly Hashtable units = new Hashtable(StringComparer.OrdinalIgnoreCase);
 		readonly Hashtable bound = new Hashtable(StringComparer.OrdinalIgnoreCase);	// file name -> the unit last parsed from its text
+		readonly Hashtable texts = new Hashtable(StringComparer.OrdinalIgnoreCase);	// file name -> the text last parsed for it
 		readonly Hashtable parsing = new Hashtable(StringComparer.OrdinalIgnoreCase);	// the file names being parsed
 
 		/// <summary>The folders a used unit's file is looked up in when it has not been parsed yet (the IDE's project folder and search path).</summary>
 		public string[] SearchPath = new string[0];
+
+		/// <summary>The IDE's current text of a file (its editor buffer, else the file): a used unit last parsed from other text is parsed again; unset, the text last parsed stands.</summary>
+		public Func<string, string> CurrentText;
 		readonly string[] defines;
 
 		public ProjectParseManager(params string[] defines)
@@ -73,8 +77,8 @@ namespace Elrevia.Studio.Delphi.STAPI
 
 		/// <summary>
 		/// The names of the unit a uses entry names ("Name in 'path'", else Name.pas): of the text last
-		/// parsed for its file, else of the file read from the search path; null for a unit not found
-		/// or still being parsed (units that use each other).
+		/// parsed for its file, else of the file read from the search path (of its current text where
+		/// that differs); null for a unit not found or still being parsed (units that use each other).
 		/// </summary>
 		Binder UsedUnit(string name, string path)
 		{
@@ -83,8 +87,13 @@ namespace Elrevia.Studio.Delphi.STAPI
 				return null;
 			CompiledNode unit = bound[Path.GetFileName(file)] as CompiledNode;
 			foreach (string folder in SearchPath)
-				if (unit == null && File.Exists(Path.Combine(folder, file)))
-					unit = Parse(Path.Combine(folder, file), File.ReadAllText(Path.Combine(folder, file), Encoding.UTF8));
+				if (File.Exists(Path.Combine(folder, file)))
+				{
+					string text = CurrentText != null ? CurrentText(Path.Combine(folder, file)) : unit == null ? File.ReadAllText(Path.Combine(folder, file), Encoding.UTF8) : null;
+					if (text != null && text != (string)texts[Path.GetFileName(file)])
+						unit = Parse(Path.Combine(folder, file), text);
+					break;
+				}
 			return unit == null ? null : unit.binder;
 		}
 
@@ -126,7 +135,10 @@ namespace Elrevia.Studio.Delphi.STAPI
 				ToUtf8Offsets(root, text);
 			}
 			if (key != null)
+			{
 				bound[key] = root;
+				texts[key] = text;
+			}
 			return root;
 		}
 

@@ -1,7 +1,7 @@
 // Stand-in for the host IDE's refactoring engine (Elrevia.Studio.Refactoring): told of a rename a plug-in has made
 // (032 PlatformProjectImpl.NotifyRename, once the declaration carries its new name), it renames the symbol's uses in
-// the project's units, as the IDE's engine does. A use is a name that the project's Delphi parser (the parser
-// stand-in's IProjectParseManager) binds to the symbol: same name, same kind, same owners (enclosing classes, unit),
+// the project's units, as the IDE's engine does. A use is a name that its own Delphi parser (the parser
+// stand-in's ProjectParseManager) binds to the symbol: same name, same kind, same owners (enclosing classes, unit),
 // or, for a method, to a member of its family, as the IDE's engine renames a virtual method's family as one: the
 // method that introduces it (up the overrides from the renamed one) and every method overriding it down to a class
 // that redeclares the name without `override`, whichever member was renamed.
@@ -37,7 +37,9 @@ namespace Elrevia.Studio.Refactoring
             declaringFile = ((BufferPositions)bufferInfos[0]).FileName;
             Rename rename = new Rename(symbol);
             IOTAProject project = ElreviaIDE.ModuleServices.FindProjectFromFileNameEntry(declaringFile);
-            parser = (project == null ? null : project.GetService(typeof(IProjectParseManager)) as IProjectParseManager) ?? new ProjectParseManager();
+            // A parser of its own: the project's would bind the uses to the declaring unit's current text, not to the text read below.
+            ProjectParseManager projectParser = project == null ? null : project.GetService(typeof(IProjectParseManager)) as ProjectParseManager;
+            parser = new ProjectParseManager { SearchPath = projectParser != null ? projectParser.SearchPath : new string[0] };
 
             // The declaring unit as it was, then with every use of the old name renamed.
             byte[] after = Encoding.UTF8.GetBytes(Buffer(declaringFile).Text);
@@ -91,9 +93,6 @@ namespace Elrevia.Studio.Refactoring
                 if (buffer.Text != unit.Value)
                     buffer.SetText(unit.Value);
             }
-            // The parser holds the declaring unit as it is now, not as it was read above.
-            if (pending.ContainsKey(declaringFile))
-                Parse(declaringFile, Encoding.UTF8.GetBytes(pending[declaringFile]));
             pending.Clear();
         }
 

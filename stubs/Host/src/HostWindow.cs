@@ -115,7 +115,7 @@ namespace Elrevia.Studio.Host
             User32.Register();
             Gdi32.Register();
             IInteropHostApplication application = InteropHostApplication.HostApplication;
-            ElreviaIDE.ProjectServiceProvider = (project, type) => type == typeof(IProjectParseManager) ? new ProjectParseManager { SearchPath = new[] { Path.GetDirectoryName(Path.GetFullPath(project.FileName)) } } : null;
+            ElreviaIDE.ProjectServiceProvider = (project, type) => type == typeof(IProjectParseManager) ? new ProjectParseManager { SearchPath = new[] { Path.GetDirectoryName(Path.GetFullPath(project.FileName)) }, CurrentText = CurrentText } : null;
             ElreviaIDE.AddService(typeof(IRefactoringRegistrar), registrar);
             ElreviaIDE.AddService(typeof(IRefactoringEngine), new RefactoringEngine());
             ElreviaIDE.AddService(typeof(IOTADotNetObjectInspectorService), inspector);
@@ -457,6 +457,13 @@ namespace Elrevia.Studio.Host
                 editors[module.FileName] = box;
             }
             ShowDockable(new InteropWindow(box, true), Path.GetFileName(module.FileName), module.FileName);
+        }
+
+        /// <summary>A file's text as the IDE has it now, which its Delphi parser binds a used unit to: its editor buffer, else the file.</summary>
+        private static string CurrentText(string fileName)
+        {
+            SourceEditor editor = ((ModuleServices)ElreviaIDE.ModuleServices).FindEditor(fileName);
+            return editor != null ? editor.Text : File.ReadAllText(fileName, Encoding.UTF8);
         }
 
         /// <summary>A source file the plug-in brings to the front shows in its editor tab, the caret at the edit view's cursor.</summary>
