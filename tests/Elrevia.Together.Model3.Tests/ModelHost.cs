@@ -125,6 +125,11 @@ namespace Elrevia.Together.Model3.Tests
 		public DiagramData(string metaclass) : base(metaclass) { }
 	}
 
+	class LinkData : LinkMetaData
+	{
+		public LinkData(string metaclass) : base(metaclass) { }
+	}
+
 	// The element store a language module would keep (its source code): classes under their parent
 	// with a name, the name making the uin. Its performers are registered the way the modules
 	// register theirs.
@@ -137,6 +142,7 @@ namespace Elrevia.Together.Model3.Tests
 			addMetaData(new ClassMetaData("Model"));
 			addMetaData(new ClassMetaData("Class"));
 			addMetaData(new DiagramData("Diagram"));
+			addMetaData(new LinkData("Link"));
 			addPerformer(PerformerCategory.CHILD_ENTITIES, "Model", new ChildrenPerformer(Store));
 			addPerformer(PerformerCategory.CHILD_REFCOLLECTIONS, "Model", new ChildrenPerformer(Store));
 			addPerformer(PerformerCategory.CHILD_REFCOLLECTIONS, "Class", new ChildrenPerformer(Store));
@@ -147,6 +153,9 @@ namespace Elrevia.Together.Model3.Tests
 			addNodeReferenceUpdater(new DiagramUpdater(Store));
 			addReferenceCollectionUpdater(new DiagramUpdater(Store));
 			addPerformer(PerformerCategory.CREATE, "Class", new CreatePerformer(Store));
+			addPerformer(PerformerCategory.CREATE, "Link", new CreatePerformer(Store));
+			addPerformer(PerformerCategory.DELETE, "Link", new DeletePerformer());
+			addPerformer(PerformerCategory.LINK, "Link", new LinkPerformer(Store));
 			addPerformer(PerformerCategory.PROPERTY, "name", "Class", new NamePerformer(Store));
 			addPerformer(PerformerCategory.PROPERTY, "$file", "Diagram", new FilePerformer(Store));
 			addPerformer(PerformerCategory.PASTE_TO_CLIPBOARD, "Class", new ClipboardPerformer());
@@ -169,6 +178,10 @@ namespace Elrevia.Together.Model3.Tests
 		public readonly List<string> Listed = new List<string>();
 		// the files of the diagrams given one, by the diagram's uin (the design model's "$file")
 		public readonly Dictionary<string, string> Files = new Dictionary<string, string>();
+		// the class each link ends at, by the link's uin
+		public readonly Dictionary<string, string> Ends = new Dictionary<string, string>();
+		// set, a link's end is no longer found: asking it throws
+		public bool SourcesGone;
 		public string Veto;
 		int myNext;
 
@@ -256,6 +269,30 @@ namespace Elrevia.Together.Model3.Tests
 			if (action == PerformerAction.POST_UNIQUE_NAME_CHANGE)
 				myStore.UinChanges.Add(data[2] + " -> " + data[1]);
 			return action == PerformerAction.FIND_ELEMENT_BY_UIN ? myStore.Elements.Find(d => d.getUin() == (string)data[0]) : null;
+		}
+	}
+
+	// A link runs from its parent to the class Store.Ends names. With Store.SourcesGone its destination is
+	// not found again: asking it throws, as 037 AssociationLinkPerformer.GetDestination does for a Delphi field
+	// that has left the source model (036 SourceMember.GetQualifiedName).
+	class LinkPerformer : IPerformer
+	{
+		readonly Store myStore;
+		public LinkPerformer(Store store) { myStore = store; }
+		public object Perform(PerformerAction action, params object[] data)
+		{
+			Element link = (Element)data[0];
+			switch (action)
+			{
+				case PerformerAction.GetSourceID:
+					return link.getParent().getUniqueName().getUin();
+				case PerformerAction.GetDestinationID:
+					if (myStore.SourcesGone)
+						throw new NullReferenceException();
+					string end;
+					return myStore.Ends.TryGetValue(link.getUniqueName().getUin(), out end) ? end : null;
+			}
+			return null;
 		}
 	}
 

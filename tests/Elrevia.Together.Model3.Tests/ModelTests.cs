@@ -187,5 +187,23 @@ namespace Elrevia.Together.Model3.Tests
 
 			Assert.DoesNotContain(a.getUniqueName().getUin(), myHost.Provider.Store.Listed);
 		}
+
+		// A class deleted takes the links ending at it by the destination they were read with: a link whose source
+		// has left (a Delphi field on a Reload or a second Rose import) throws when its destination is asked again,
+		// which lost the rest of the step.
+		[Fact]
+		public void AClassDeletedTakesTheLinksEndingAtItWithoutAskingTheirDestinationAgain()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			Entity b = myModel.createChildEntity("Class", null);
+			myHost.Provider.Store.Ends["test:Link3"] = b.getUniqueName().getUin();
+			Entity link = a.createChildEntity("Link", null);
+			myHost.Provider.Store.SourcesGone = true;
+
+			b.delete();
+
+			Assert.True(b.isDeleted());
+			Assert.True(link.isDeleted());
+		}
 	}
 }

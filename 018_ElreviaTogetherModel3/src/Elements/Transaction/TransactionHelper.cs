@@ -287,8 +287,9 @@ namespace Elrevia.Together.Model3.Elements.Transaction
 			// their participant cache cleared.
 			foreach( EntityImpl link in myModel.LinkBooster.GetIncomingLinks( entity ) )
 			{
+				Element destination = link.StaticDestination;
 				link.ClearParticipantsCache( true );
-				if( entity.Equals( link.GetDestinationWithoutBooster() ) )
+				if( entity.Equals( destination ) )
 				{
 					link.MarkAsDeleted();
 					EntityDeleted( link, deleteIncomingLinks );
