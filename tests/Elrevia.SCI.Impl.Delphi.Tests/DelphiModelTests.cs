@@ -359,6 +359,34 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         /// <summary>
+        /// One Delphi project of two leaving the model, as Reload of a group's project does first: the
+        /// precompiled units the other still depends on are not told removed (the model dropped DelphiWin32).
+        /// </summary>
+        [Fact]
+        public void AProjectOfTwoRemovedLeavesThePrecompiledUnitsInTheModel()
+        {
+            SciModelImpl.Init();
+            Elrevia.SCI.Impl.Delphi.Delphi.Init();
+            var pps = new[] { new Mock<PlatformProject>(), new Mock<PlatformProject>() };
+            foreach (var pp in pps)
+            {
+                pp.Setup(p => p.Language).Returns("delphi");
+                pp.Setup(p => p.DefaultNamespace).Returns("");
+                pp.Setup(p => p.Files).Returns(new PlatformFile[0]);
+                pp.Setup(p => p.References).Returns(new List<PlatformReference>());
+                SciModelImpl.Instance.AddProject(pp.Object);
+            }
+            SciProject units = SciModelAccess.Model.GetDependencies(SciModelImpl.Instance.FindProject(pps[1].Object)).Cast<SciProject>().Single();
+            var changes = new List<SciProjectChange>();
+            SciModelAccess.Model.Changed += delegate(IEnumerable c) { changes.AddRange(c.Cast<SciProjectChange>()); };
+
+            SciModelImpl.Instance.RemoveProject(pps[0].Object);
+            SciModelAccess.Model.CommitChanges();
+
+            Assert.DoesNotContain(changes, c => c.Project == units && c.Kind == SciChangeKind.Removed);
+        }
+
+        /// <summary>
         /// A unit of routines only deleted from the model view leaves no empty namespace of its name
         /// behind, which Undo's unit would join unseen by the model view.
         /// </summary>

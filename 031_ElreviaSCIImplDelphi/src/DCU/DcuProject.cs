@@ -67,7 +67,9 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 
     internal bool RemoveDependantProject(DelphiProject project) {
       myProjects.Remove(project);
-      ((Elrevia.SCI.Ext.SciModelExt)SciModelAccess.Model).DependencyRemovedInternally(project, this);
+      // the precompiled units leave the model with their last dependant only: the other projects still list them
+      if (myProjects.Count==0)
+        ((Elrevia.SCI.Ext.SciModelExt)SciModelAccess.Model).DependencyRemovedInternally(project, this);
       UnloadUnits(project);
       bool noDependants=myProjects.Count==0;
       // Once the last dependant is gone, all state is reset to a fresh, empty root.
