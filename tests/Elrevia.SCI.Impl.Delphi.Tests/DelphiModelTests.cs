@@ -387,6 +387,25 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         /// <summary>
+        /// The precompiled System unit leaving with the project that read it first, after a uses entry
+        /// no compiled unit answers (GetDCU read the unit list again): the other project keeps it.
+        /// </summary>
+        [Fact]
+        public void TheSystemUnitStaysForTheOtherProjectWhenTheProjectThatReadItLeaves()
+        {
+            SciProject first = Open(new Mock<PlatformFile>(), Unit1.Replace("interface\r\n", "interface\r\n\r\nuses Classes;\r\n"));
+            SciProject second = Open(new Mock<PlatformFile>(), Unit1);
+            SciFile unit = Class(first, "Unit1.TShape").ContainingFile;
+            SciProject units = SciModelAccess.Model.GetDependencies(second).Cast<SciProject>().Single();
+            Assert.NotNull(units.FindNamespace("System"));
+            Assert.Null(unit.Objects.OfType<SciUsesDirective>().Single(d => d.Text == "Classes").ReferencedFile);
+
+            ((SciProjectExt)first).OnDelete();
+
+            Assert.NotNull(units.FindNamespace("System"));
+        }
+
+        /// <summary>
         /// A unit of routines only deleted from the model view leaves no empty namespace of its name
         /// behind, which Undo's unit would join unseen by the model view.
         /// </summary>

@@ -122,6 +122,8 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
         return ;
 
       SciFile file=myUnitToFile[unitName];
+      // asked while the unit is still listed: after a GetDCU miss the lookup reads the unit list again and would list it anew
+      SciNamespace namesp=(file is DcuFile) ? ((SciNamespaceDeclaration)((DcuFile)file).declaration).Namespace : null;
       myUnitToFile.Remove(unitName);
       myFileToUnit.Remove(file.QualifiedName);
       myUnitToProjects.Remove(unitName);
@@ -129,7 +131,6 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
       // outright.
       if (file is DcuFile) {
         ((DcuFile)file).isDeleted=true;
-        SciNamespace namesp=((SciNamespaceDeclaration)((DcuFile)file).declaration).Namespace;
         if (namesp!=null) {
           CurrentProjectChange.FixDeleted(namesp);
           myRootNamespace.RemoveChild(namesp);
