@@ -239,18 +239,23 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 		// Delete of a class on its diagram: the model only marks the links ending at it deleted (018
 		// TransactionHelper.DoEntityDeleted); their design elements, kept in the other class's node, and the
 		// generalization's extends entry there go too, so the package file keeps no link to it and names it no more.
+		// So does an interface with the implementation ending at it (Implementation20 has no type of 026's PostDelete performers).
 		[Fact]
 		public void AClassDeletedTakesTheLinksEndingAtItOutOfThePackageFile()
 		{
 			CreateDiagram("$create_class_diagram_20", "rc:Design Class Diagram 20", "Bases", "ClassDiagram20");
 			Entity basis = CreateOnDiagram("$create_class_20", "rc:design:Class20", "Basis");
+			Entity shape = CreateOnDiagram("$create_interface_20", "rc:design:Interface20", "Shape");
 			Entity derived = CreateOnDiagram("$create_class_20", "rc:design:Class20", "Derived");
 			foreach (string link in new[] { "Generalization20", "KernelAssociation20", "Dependency20" })
 				Link(derived, link, basis);
-			// selected on the diagram, the Object Inspector shows the class's qualified name
+			Link(derived, "Implementation20", shape);
+			// selected on the diagram, the Object Inspector shows each one's qualified name
 			Assert.Equal("Basis", basis.getPropertyValue("$qualified_name"));
+			Assert.Equal("Shape", shape.getPropertyValue("$qualified_name"));
 
 			basis.delete();
+			shape.delete();
 			DesignModelAccess.Model.SaveStorage((IDSStorage)Design(Project()));
 
 			System.Xml.XmlDocument package = new System.Xml.XmlDocument();
@@ -258,21 +263,7 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			System.Xml.XmlNode node = package.SelectSingleNode("//node[property[@name='$name' and @value='Derived']]");
 			Assert.Null(node.SelectSingleNode("link"));
 			Assert.DoesNotContain("Basis", package.OuterXml);
-		}
-
-		// An interface deleted on its diagram takes the implementations ending at it and their implements entry out of the
-		// package file too (Implementation20 has no type of 026's PostDelete performers).
-		[Fact]
-		public void AnInterfaceDeletedTakesTheImplementationsEndingAtItOutOfThePackageFile()
-		{
-			CreateDiagram("$create_class_diagram_20", "rc:Design Class Diagram 20", "Figures", "ClassDiagram20");
-			Entity shape = CreateOnDiagram("$create_interface_20", "rc:design:Interface20", "Shape");
-			Link(CreateOnDiagram("$create_class_20", "rc:design:Class20", "Circle"), "Implementation20", shape);
-			Assert.Equal("Shape", shape.getPropertyValue("$qualified_name"));
-
-			shape.delete();
-			DesignModelAccess.Model.SaveStorage((IDSStorage)Design(Project()));
-			Assert.DoesNotContain("Shape", System.IO.File.ReadAllText(System.IO.Path.Combine(myHost.Folder, "default.txaPackage")));
+			Assert.DoesNotContain("Shape", package.OuterXml);
 		}
 
 		// Redo of a class delete puts the package file back as the delete left it: the design model drops the class and the
@@ -295,42 +286,32 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 			Assert.All(elements, e => Assert.True(e.isDeleted()));
 		}
 
-		// Delete from the Model View, no diagram showing the class: the links ending at it that the model has not read
-		// yet go too (018 TransactionHelper.DoEntityDeleted finds only the links it has read).
+		// Delete from the Model View, no diagram open: the link ending at it from a class of another package and its shortcut
+		// on that package's diagram go too, though the model has read neither (018 TransactionHelper.DoEntityDeleted and
+		// DeltaHelper.FindReferencesOnAllDiagrams find only the links and diagrams it has read).
 		[Fact]
-		public void AClassDeletedTakesTheLinksEndingAtItThatTheModelHasNotReadOutOfThePackageFile()
+		public void AClassDeletedTakesTheLinksAndReferencesToItThatTheModelHasNotReadOutOfTheFiles()
 		{
-			// a package as read at the start: its classes and a link kept in the other class's node, told before the delete
-			IDSPackage figures = DesignModelAccess.Model.CreatePackage((IDSPackage)Design(Project()), "figures", null, null, false);
-			IDSDiagramElement shape = figures.CreateNode("Class20", figures);
-			IDSDiagramElement circle = figures.CreateNode("Class20", figures);
-			IDSDiagramElement dependency = figures.CreateLink("Dependency20", circle);
-			dependency.setSource(circle.Uid);
-			dependency.setDestination(shape.Uid);
+			// two packages as read at the start, told before the delete: a class in one; in the other a class with a link
+			// to it, kept in that class's node, and a diagram showing it
+			IDSPackage package1 = DesignModelAccess.Model.CreatePackage((IDSPackage)Design(Project()), "package1", null, null, false);
+			IDSDiagramElement ta = package1.CreateNode("Class20", package1);
+			IDSPackage package2 = DesignModelAccess.Model.CreatePackage((IDSPackage)Design(Project()), "package2", null, null, false);
+			IDSDiagramElement tb = package2.CreateNode("Class20", package2);
+			IDSDiagramElement dependency = package2.CreateLink("Dependency20", tb);
+			dependency.setSource(tb.Uid);
+			dependency.setDestination(ta.Uid);
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(package2, null, "default", "ClassDiagram20");
+			diagram.CreateReference(diagram, null, ta.Uid, "node");
 			DesignModelAccess.Model.FireChangeEvent();
-
-			// the Model View lists the package's classes, not their links; the first is the link's end
-			((Entity)myModel.findElement(figures.Uid)).childEntities().next().delete();
-			DesignModelAccess.Model.SaveStorage(figures);
-
-			Assert.DoesNotContain(dependency.Uid, System.IO.File.ReadAllText(System.IO.Path.Combine(figures.Path, "default.txaPackage")));
-		}
-
-		// Delete from the Model View, the package's diagram not read by the model: the diagram's reference to the class goes too
-		// (018 DeltaHelper.FindReferencesOnAllDiagrams searches only the diagrams the model has read).
-		[Fact]
-		public void AClassDeletedTakesItsReferenceOutOfADiagramTheModelHasNotRead()
-		{
-			IDSPackage shapes = DesignModelAccess.Model.CreatePackage((IDSPackage)Design(Project()), "shapes", null, null, false);
-			IDSDiagramElement square = shapes.CreateNode("Class20", shapes);
-			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(shapes, null, "default", "ClassDiagram20");
-			diagram.CreateReference(diagram, null, square.Uid, "node");
-			DesignModelAccess.Model.FireChangeEvent();
-
-			((Entity)myModel.findElement(shapes.Uid)).childEntities().next().delete();
 			DesignModelAccess.Model.SaveStorage(diagram);
 
-			Assert.DoesNotContain(square.Uid, System.IO.File.ReadAllText(diagram.GetDataFile()));
+			((Entity)myModel.findElement(package1.Uid)).childEntities().next().delete();
+			DesignModelAccess.Model.SaveStorage(package2);
+			DesignModelAccess.Model.SaveStorage(diagram);
+
+			Assert.DoesNotContain(dependency.Uid, System.IO.File.ReadAllText(System.IO.Path.Combine(package2.Path, "default.txaPackage")));
+			Assert.DoesNotContain(ta.Uid, System.IO.File.ReadAllText(diagram.GetDataFile()));
 		}
 
 		[Fact]

@@ -94,12 +94,9 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
             // entity's own id; otherwise nothing is deleted and false is returned.
             if (element != null && element.Id == entity.getUniqueName().getID())
             {
-                // the links of the elements beside it are read first: the model deletes those ending at it only when it has read them (018 TransactionHelper.DoEntityDeleted)
-                for (EntityEnumeration siblings = entity.getParent().childEntities(); siblings.hasMoreElements(); )
-                    siblings.next().childEntities();
-                // and so are the diagrams beside it: the model deletes the references to it only on the diagrams it has read (018 DeltaHelper.FindReferencesOnAllDiagrams)
-                for (ReferenceCollectionEnumeration diagrams = entity.getParent().childReferenceCollections(); diagrams.hasMoreElements(); )
-                    diagrams.next().initialize(null);
+                // the links ending at it and the diagrams showing it, in every package, are read first: the model deletes only the links and references it has read (018 TransactionHelper.DoEntityDeleted, DeltaHelper.FindReferencesOnAllDiagrams)
+                LinkHelper.FindLinksWithParticipant(ModelAccess.getInstance(), entity.getUniqueName().getUin(), null);
+                ModelSearchHelper.GetReferencesByOrigin(entity);
                 result = element.Delete();
 
             }

@@ -31,8 +31,8 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Delete
             IDSElement diagram = DMPerformerUtil.FindDSElement(((Element)((Element)link).getParent()));
             if (diagram == null || ((Link)link).Destination == null)
             {
-                // A link with no design element for its parent leaves nothing to clean up, nor does one whose destination is
-                // gone (run after a class delete that a Redo merges: the package file put back holds no entry of it).
+                // A link with no design element for its parent leaves nothing to clean up, nor can one whose destination is
+                // gone (run after a class delete that a Redo merges: the package file put back is as that delete left it).
                 return;
             }
             string linkMetaType = ((Element)link).getUniqueName().getMetaclass();
