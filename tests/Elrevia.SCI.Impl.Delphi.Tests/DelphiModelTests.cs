@@ -359,6 +359,53 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         /// <summary>
+        /// One Delphi project of two leaving the model, as Reload of a group's project does first: the
+        /// precompiled units the other still depends on are not told removed (the model dropped DelphiWin32).
+        /// </summary>
+        [Fact]
+        public void AProjectOfTwoRemovedLeavesThePrecompiledUnitsInTheModel()
+        {
+            SciModelImpl.Init();
+            Elrevia.SCI.Impl.Delphi.Delphi.Init();
+            var pps = new[] { new Mock<PlatformProject>(), new Mock<PlatformProject>() };
+            foreach (var pp in pps)
+            {
+                pp.Setup(p => p.Language).Returns("delphi");
+                pp.Setup(p => p.DefaultNamespace).Returns("");
+                pp.Setup(p => p.Files).Returns(new PlatformFile[0]);
+                pp.Setup(p => p.References).Returns(new List<PlatformReference>());
+                SciModelImpl.Instance.AddProject(pp.Object);
+            }
+            SciProject units = SciModelAccess.Model.GetDependencies(SciModelImpl.Instance.FindProject(pps[1].Object)).Cast<SciProject>().Single();
+            var changes = new List<SciProjectChange>();
+            SciModelAccess.Model.Changed += delegate(IEnumerable c) { changes.AddRange(c.Cast<SciProjectChange>()); };
+
+            SciModelImpl.Instance.RemoveProject(pps[0].Object);
+            SciModelAccess.Model.CommitChanges();
+
+            Assert.DoesNotContain(changes, c => c.Project == units && c.Kind == SciChangeKind.Removed);
+        }
+
+        /// <summary>
+        /// The precompiled System unit leaving with the project that read it first, after a uses entry
+        /// no compiled unit answers (GetDCU read the unit list again): the other project keeps it.
+        /// </summary>
+        [Fact]
+        public void TheSystemUnitStaysForTheOtherProjectWhenTheProjectThatReadItLeaves()
+        {
+            SciProject first = Open(new Mock<PlatformFile>(), Unit1.Replace("interface\r\n", "interface\r\n\r\nuses Classes;\r\n"));
+            SciProject second = Open(new Mock<PlatformFile>(), Unit1);
+            SciFile unit = Class(first, "Unit1.TShape").ContainingFile;
+            SciProject units = SciModelAccess.Model.GetDependencies(second).Cast<SciProject>().Single();
+            Assert.NotNull(units.FindNamespace("System"));
+            Assert.Null(unit.Objects.OfType<SciUsesDirective>().Single(d => d.Text == "Classes").ReferencedFile);
+
+            ((SciProjectExt)first).OnDelete();
+
+            Assert.NotNull(units.FindNamespace("System"));
+        }
+
+        /// <summary>
         /// A unit of routines only deleted from the model view leaves no empty namespace of its name
         /// behind, which Undo's unit would join unseen by the model view.
         /// </summary>

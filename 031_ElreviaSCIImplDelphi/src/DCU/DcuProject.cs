@@ -67,7 +67,9 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 
     internal bool RemoveDependantProject(DelphiProject project) {
       myProjects.Remove(project);
-      ((Elrevia.SCI.Ext.SciModelExt)SciModelAccess.Model).DependencyRemovedInternally(project, this);
+      // the precompiled units leave the model with their last dependant only: the other projects still list them
+      if (myProjects.Count==0)
+        ((Elrevia.SCI.Ext.SciModelExt)SciModelAccess.Model).DependencyRemovedInternally(project, this);
       UnloadUnits(project);
       bool noDependants=myProjects.Count==0;
       // Once the last dependant is gone, all state is reset to a fresh, empty root.
@@ -120,6 +122,8 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
         return ;
 
       SciFile file=myUnitToFile[unitName];
+      // asked while the unit is still listed: after a GetDCU miss the lookup reads the unit list again and would list it anew
+      SciNamespace namesp=(file is DcuFile) ? ((SciNamespaceDeclaration)((DcuFile)file).declaration).Namespace : null;
       myUnitToFile.Remove(unitName);
       myFileToUnit.Remove(file.QualifiedName);
       myUnitToProjects.Remove(unitName);
@@ -127,7 +131,6 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
       // outright.
       if (file is DcuFile) {
         ((DcuFile)file).isDeleted=true;
-        SciNamespace namesp=((SciNamespaceDeclaration)((DcuFile)file).declaration).Namespace;
         if (namesp!=null) {
           CurrentProjectChange.FixDeleted(namesp);
           myRootNamespace.RemoveChild(namesp);
