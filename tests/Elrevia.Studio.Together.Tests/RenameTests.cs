@@ -148,6 +148,39 @@ namespace Elrevia.Studio.Together.Tests
             }
         }
 
+        /// <summary>A method renamed in the model, as Rename method does: the undo recorder holds the program's .dpr, whose
+        /// call only the IDE's engine renamed in the project's buffer, with its text before (what Undo writes back) and after.</summary>
+        [Fact]
+        public void AMethodRenamedIsRecordedWithTheProgramWhoseCallTheEngineRenamed()
+        {
+            string folder = Path.Combine(start.Folder, "Yard");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "uYard.pas"), "unit uYard;\ninterface\ntype\n  TDog = class\n  public\n    procedure Bark;\n  end;\n" +
+                "implementation\nprocedure TDog.Bark;\nbegin\nend;\nend.\n");
+            File.WriteAllText(Path.Combine(folder, "Yard.dpr"), "program Yard;\nuses uYard in 'uYard.pas';\nvar\n  D: TDog;\nbegin\n  D := TDog.Create;\n  D.Bark;\nend.\n");
+            File.WriteAllText(Path.Combine(folder, "Yard.dproj"), "<Project xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">\n" +
+                "  <PropertyGroup><MainSource>Yard.dpr</MainSource></PropertyGroup>\n  <ItemGroup><DCCReference Include=\"uYard.pas\" /></ItemGroup>\n</Project>\n");
+            IOTAModule project = ElreviaIDE.ModuleServices.OpenModule(Path.Combine(folder, "Yard.dproj"));
+            SciUndoProvider recorder = new SciUndoProvider();
+            try
+            {
+                IIdeProject yard = IdeCoreAccess.ProjectManager.IdeGroup.GetProject("Yard");
+                recorder.Notify(new NotificationEventArgs(EVENT_CATEGORY.SUPPORT, SUPPORT_EVENTS.PROJECT_OPENED, new SupportEventInfo(yard)));
+                IFileChanges changes = recorder.StartSavingChanges();
+                yard.GetSciProject(true).FindClass("uYard.TDog").Members.Cast<SciElement>().Single(m => m.Name == "Bark").Name = "Yap";
+                recorder.FinishSavingChanges(changes);
+
+                IFileProxy dpr = changes.GetModifiedFiles().Single(f => f.FilePath.EndsWith(".dpr"));
+                Assert.Contains("D.Bark;", recorder.GetOriginalContentForFile(dpr.FilePath));
+                Assert.Contains("D.Yap;", dpr.GetContent());
+            }
+            finally
+            {
+                recorder.Dispose();
+                project.Close(true);
+            }
+        }
+
         /// <summary>A unit's file renamed as Rename namespace does, then undone, in a folder whose path has capitals.</summary>
         [Fact]
         public void UndoOfAUnitsRenameWritesItBackUnderItsOwnName()

@@ -119,10 +119,11 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             get { lock (modules) return modules.ToArray(); }
         }
 
+        /// <summary>The open module of the file; a program's main source (.dpr) is its project's, as in the IDE.</summary>
         public IOTAModule FindModule(string fileName)
         {
             foreach (Module m in Modules)
-                if (SameFile(m.FileName, fileName))
+                if (SameFile(m.FileName, fileName) || (m is Project && m.Editors.Exists(e => SameFile(e.FileName, fileName))))
                     return m;
             return null;
         }
@@ -286,7 +287,10 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
 
         internal List<SourceEditor> Editors { get { return editors; } }
 
-        public IOTAEditor CurrentEditor { get { return editors.Count > 0 ? editors[0] : null; } }
+        /// <summary>The editor of the file last shown (a project's .dpr once shown), else the first.</summary>
+        public IOTAEditor CurrentEditor { get { return shown ?? (editors.Count > 0 ? editors[0] : null); } }
+
+        private SourceEditor shown;
 
         public int ModuleFileCount { get { return editors.Count; } }
 
@@ -376,6 +380,7 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
         /// <summary>Makes this the current module; the host shows the file.</summary>
         public void ShowFileName(string fileName)
         {
+            shown = editors.Find(e => ModuleServices.SameFile(e.FileName, fileName)) ?? shown;
             ModuleServices.Instance.SetCurrent(this);
             ModuleServices.Instance.Shown(fileName);
         }

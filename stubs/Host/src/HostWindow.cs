@@ -435,15 +435,14 @@ namespace Elrevia.Studio.Host
 
         #region Editor
 
-        /// <summary>Opens a file in an editor tab on its editor buffer (the module's first editor); the file becomes the current module.</summary>
+        /// <summary>Opens a file in an editor tab on its editor buffer (a program's .dpr its project's, else the first editor of the module it opens as); the file becomes the current module.</summary>
         public void OpenEditor(string fileName)
         {
             if (fileName == null)
                 return;
-            IOTAModule module = ElreviaIDE.ModuleServices.OpenModule(fileName);
-            SourceEditor editor = (SourceEditor)module.CurrentEditor;
+            SourceEditor editor = ((ModuleServices)ElreviaIDE.ModuleServices).FindEditor(fileName) ?? (SourceEditor)ElreviaIDE.ModuleServices.OpenModule(fileName).CurrentEditor;
             TextBox box;
-            if (!editors.TryGetValue(module.FileName, out box))
+            if (!editors.TryGetValue(editor.FileName, out box))
             {
                 box = new TextBox();
                 box.Multiline = true;
@@ -454,9 +453,9 @@ namespace Elrevia.Studio.Host
                 box.Tag = editor;
                 box.ContextMenuStrip = editorMenu;
                 box.KeyDown += EditorKeyDown;
-                editors[module.FileName] = box;
+                editors[editor.FileName] = box;
             }
-            ShowDockable(new InteropWindow(box, true), Path.GetFileName(module.FileName), module.FileName);
+            ShowDockable(new InteropWindow(box, true), Path.GetFileName(editor.FileName), editor.FileName);
         }
 
         /// <summary>A file's text as the IDE has it now, which its Delphi parser binds a used unit to: its editor buffer, else the file.</summary>
