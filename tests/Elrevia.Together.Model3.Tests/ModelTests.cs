@@ -205,5 +205,22 @@ namespace Elrevia.Together.Model3.Tests
 			Assert.True(b.isDeleted());
 			Assert.True(link.isDeleted());
 		}
+
+		// The Undo of a class's rename deletes the class under its new name while the field's link, asked again,
+		// names the class under its restored name: the link stays.
+		[Fact]
+		public void AClassDeletedKeepsALinkWhoseSourceNowNamesAnotherClass()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			Entity b = myModel.createChildEntity("Class", null);
+			Entity c = myModel.createChildEntity("Class", null);
+			myHost.Provider.Store.Ends["test:Link4"] = b.getUniqueName().getUin();
+			Entity link = a.createChildEntity("Link", null);
+			myHost.Provider.Store.Ends["test:Link4"] = c.getUniqueName().getUin();
+
+			b.delete();
+
+			Assert.False(link.isDeleted());
+		}
 	}
 }

@@ -289,6 +289,10 @@ namespace Elrevia.Together.Model3.Elements.Transaction
 			{
 				Element destination = link.StaticDestination;
 				link.ClearParticipantsCache( true );
+				// asked again, a link whose source now names another class stays (a rename's Undo); a Delphi
+				// field that has left the source model throws (036 SourceMember.GetQualifiedName) and its link goes
+				if( entity.Equals( destination ) )
+					try { destination = link.GetDestinationWithoutBooster(); } catch( Exception ) {}
 				if( entity.Equals( destination ) )
 				{
 					link.MarkAsDeleted();
