@@ -188,11 +188,10 @@ namespace Elrevia.Together.Model3.Tests
 			Assert.DoesNotContain(a.getUniqueName().getUin(), myHost.Provider.Store.Listed);
 		}
 
-		// A class deleted takes the links ending at it by the destination they were read with: a link whose source
-		// has left (a Delphi field on a Reload or a second Rose import) throws when its destination is asked again,
-		// which lost the rest of the step.
+		// A class deleted takes the links read as ending at it whose source has left (a Delphi field on a Reload or a
+		// second Rose import): asked again, their destination throws, which lost the rest of the step.
 		[Fact]
-		public void AClassDeletedTakesTheLinksEndingAtItWithoutAskingTheirDestinationAgain()
+		public void AClassDeletedTakesTheLinksEndingAtItWhoseSourceHasLeft()
 		{
 			Entity a = myModel.createChildEntity("Class", null);
 			Entity b = myModel.createChildEntity("Class", null);
