@@ -96,11 +96,9 @@ namespace Elrevia.Studio.Refactoring
             pending.Clear();
         }
 
-        /// <summary>The file's one buffer, as in the IDE: the editor an open module has for it (a program's .dpr is its
-        /// project's), else that of the module it opens as.</summary>
         private static SourceEditor Buffer(string fileName)
         {
-            return ((ModuleServices)ElreviaIDE.ModuleServices).FindEditor(fileName) ?? (SourceEditor)ElreviaIDE.ModuleServices.OpenModule(fileName).CurrentEditor;
+            return ((ModuleServices)ElreviaIDE.ModuleServices).Buffer(fileName);
         }
 
         private Node Parse(string fileName, byte[] text)

@@ -137,6 +137,13 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
             return null;
         }
 
+        /// <summary>The file's one buffer, as in the IDE: the editor an open module has for it (a program's .dpr is its
+        /// project's), else that of the module it opens as.</summary>
+        public SourceEditor Buffer(string fileName)
+        {
+            return FindEditor(fileName) ?? (SourceEditor)OpenModule(fileName).CurrentEditor;
+        }
+
         public IOTAProject FindProjectFromFileNameEntry(string fileName)
         {
             foreach (Module m in Modules)

@@ -440,7 +440,7 @@ namespace Elrevia.Studio.Host
         {
             if (fileName == null)
                 return;
-            SourceEditor editor = ((ModuleServices)ElreviaIDE.ModuleServices).FindEditor(fileName) ?? (SourceEditor)ElreviaIDE.ModuleServices.OpenModule(fileName).CurrentEditor;
+            SourceEditor editor = ((ModuleServices)ElreviaIDE.ModuleServices).Buffer(fileName);
             TextBox box;
             if (!editors.TryGetValue(editor.FileName, out box))
             {
