@@ -188,6 +188,23 @@ namespace Elrevia.Together.GenDoc.Tests
         }
 
         [Fact]
+        public void ASourceClassPageListsItsAncestorAndItsInterfacesEachOpeningItsPage()
+        {
+            Directory.CreateDirectory(myDir);
+            // A source class names them in its $Extends and $Implements, with no link.
+            Node entity = myModel.Add(myProject, "Class", "mt:Class", "Entity", "Category_Node").Set("@visibility", "0");
+            Node payable = myModel.Add(myOrders, "Interface", "mt:Interface", "IPayable", "Category_Node").Set("@visibility", "0");
+            myOrder.Set("$Extends", "Entity").Set("$Implements", "IPayable");
+            myModel.myModel.Setup(m => m.findElement("Entity")).Returns(entity.Object);
+            myModel.myModel.Setup(m => m.findElement("IPayable")).Returns(payable.Object);
+
+            Generate(myDir);
+
+            Assert.Contains("generalization <a  href='../Entity.html'>Entity</a>", Read("orders/Order.html"));
+            Assert.Contains("implementation <a  href='../orders/IPayable.html'>IPayable</a>", Read("orders/Order.html"));
+        }
+
+        [Fact]
         public void TheDiagramImageStartsAtTheDiagramsBoundsSoTheNodeLiesUnderItsArea()
         {
             Directory.CreateDirectory(myDir);
