@@ -384,9 +384,11 @@ namespace Elrevia.Studio.ToolsAPI.StandIn
                 handler(this, EventArgs.Empty);
         }
 
-        /// <summary>Makes this the current module; the host shows the file.</summary>
+        /// <summary>Makes this the current module; the host shows the file (a project asked for its own file shows its main source, as in the IDE).</summary>
         public void ShowFileName(string fileName)
         {
+            if (this is Project && editors.Count > 1 && ModuleServices.SameFile(fileName, this.fileName))
+                fileName = editors[1].FileName;
             shown = editors.Find(e => ModuleServices.SameFile(e.FileName, fileName)) ?? shown;
             ModuleServices.Instance.SetCurrent(this);
             ModuleServices.Instance.Shown(fileName);
