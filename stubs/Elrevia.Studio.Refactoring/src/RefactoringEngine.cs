@@ -37,9 +37,9 @@ namespace Elrevia.Studio.Refactoring
             declaringFile = ((BufferPositions)bufferInfos[0]).FileName;
             Rename rename = new Rename(symbol);
             IOTAProject project = ElreviaIDE.ModuleServices.FindProjectFromFileNameEntry(declaringFile);
-            // A parser of its own: the project's would bind the uses to the declaring unit's current text, not to the text read below.
+            // A parser of its own: the project's would bind the uses to the declaring unit's current text, not to the text read below; it reads the other units from their buffers.
             ProjectParseManager projectParser = project == null ? null : project.GetService(typeof(IProjectParseManager)) as ProjectParseManager;
-            parser = new ProjectParseManager { SearchPath = projectParser != null ? projectParser.SearchPath : new string[0] };
+            parser = new ProjectParseManager { SearchPath = projectParser != null ? projectParser.SearchPath : new string[0], CurrentText = file => Buffer(file) == Buffer(declaringFile) ? null : Buffer(file).Text };
 
             // The declaring unit as it was, then with every use of the old name renamed.
             byte[] after = Encoding.UTF8.GetBytes(Buffer(declaringFile).Text);
