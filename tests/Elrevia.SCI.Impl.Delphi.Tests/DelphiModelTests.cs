@@ -55,6 +55,9 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             "\r\n" +
             "end.\r\n";
 
+        // every project opened, which the precompiled units' singleton keeps as its dependants
+        static readonly List<SciProject> Opened = new List<SciProject>();
+
         internal static SciProject Open(Mock<PlatformFile> file, string text)
         {
             SciModelImpl.Init();
@@ -78,7 +81,8 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             var manager = new ProjectParseManager();
             pp.Setup(p => p.GetService(typeof(IProjectParseManager))).Returns(manager);
             file.Setup(f => f.Project).Returns(pp.Object);
-            return new DelphiProject(pp.Object);
+            Opened.Add(new DelphiProject(pp.Object));
+            return Opened[Opened.Count - 1];
         }
 
         static SciClass Class(SciProject project, string name)
@@ -393,6 +397,8 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         [Fact]
         public void TheSystemUnitStaysForTheOtherProjectWhenTheProjectThatReadItLeaves()
         {
+            // the other tests' projects leave first, so the first project here is the one that reads System
+            Opened.ForEach(p => ((SciProjectExt)p).OnDelete());
             SciProject first = Open(new Mock<PlatformFile>(), Unit1.Replace("interface\r\n", "interface\r\n\r\nuses Classes;\r\n"));
             SciProject second = Open(new Mock<PlatformFile>(), Unit1);
             SciFile unit = Class(first, "Unit1.TShape").ContainingFile;
