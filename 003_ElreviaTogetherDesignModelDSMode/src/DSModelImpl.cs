@@ -472,9 +472,10 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     /// package or diagram whose file an undo deletes leaves the model with its loader (a package
     /// with its diagrams' loaders), and comes back with its file's text. The files of an undo or
     /// redo of a rename the source model follows (in the folders it was renamed from and to) take
-    /// no package off and read none: the model follows the rename itself, and the text of such a
-    /// file on disk is written as put back (no storage read from it is saved); one the step knew
-    /// only in the registry stays off the disk.
+    /// no package off and read none: the model follows the rename itself. The text of a file on
+    /// disk that no storage was read from is written as put back (a rename's, a view settings
+    /// file's, a diagram's put back before its package's file, which the package then reads as
+    /// saved); one the step knew only in the registry stays off the disk.
     /// </summary>
     private void HandleFileContentChanged(FileProxy proxy, FileChangeKind kind) {
       if (!FileRegistry.Instance.isUndoMode()) {
@@ -516,7 +517,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
           diagram.setDirty(true, false);
           registerCreated(diagram);
         }
-      } else if (kind == FileChangeKind.Changed && renamed && File.Exists(proxy.FilePath)) {
+      }
+      if (kind == FileChangeKind.Changed && storage == null && File.Exists(proxy.FilePath)) {
         proxy.flush();
       }
     }

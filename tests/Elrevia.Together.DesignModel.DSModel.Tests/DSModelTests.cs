@@ -367,7 +367,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		/// <summary>
-		/// The project is served and holds the files included in it and not deleted from it.
+		/// The project is served and holds the files included in it and not deleted or excluded from it.
 		/// </summary>
 		private IDSPackage openServedProject()
 		{
@@ -382,6 +382,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			Mock<IIdeProject> project = Mock.Get(myServices.Project);
 			project.Setup(p => p.IncludeFile(It.IsAny<string>())).Callback<string>(f => files.Add(f));
 			project.Setup(p => p.DeleteFile(It.IsAny<string>())).Callback<string>(f => files.Remove(f));
+			project.Setup(p => p.ExcludeFolder(It.IsAny<string>())).Callback<string>(d => files.RemoveWhere(f => f.StartsWith(d)));
 			project.Setup(p => p.Contains(It.IsAny<string>())).Returns<string>(files.Contains);
 			return openProject();
 		}
@@ -610,6 +611,34 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
 
 			Assert.Equal(text, File.ReadAllText(old.FilePath));
+		}
+
+		[Fact]
+		public void UndoOfAPackagesDeleteWritesItsDiagramsTextBackToTheFile()
+		{
+			IDSPackage project = openServedProject();
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
+			package.CreateNode("Class", package);
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(package, null, "default", "Class Diagram");
+			DesignModelAccess.Model.SaveStorage(package);
+			DesignModelAccess.Model.SaveStorage(diagram);
+			FileProxy folder = FileRegistry.Instance.getDirectoryProxy(package.Path);
+			FileProxy file = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			FileProxy view = FileRegistry.Instance.getFileProxy(diagram.GetDataFile());
+			string text = file.GetContent(), viewText = view.GetContent();
+			FileRegistry.Instance.StartSavingChanges();
+			package.Delete();
+
+			// The undo makes the diagram's file again (empty on disk) with its text before the package's file and folder.
+			undoStarting(view, file, folder);
+			view.Create();
+			view.SetContent(viewText);
+			file.Create();
+			file.SetContent(text);
+			folder.Create();
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.Equal(viewText, File.ReadAllText(view.FilePath));
 		}
 
 		[Fact]
