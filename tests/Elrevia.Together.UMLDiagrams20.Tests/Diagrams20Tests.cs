@@ -288,29 +288,39 @@ namespace Elrevia.Together.UMLDiagrams20.Tests
 
 		// Delete from the Model View, no diagram open: the link ending at it from a class of another package and its shortcut
 		// on that package's diagram go too, though the model has read neither (018 TransactionHelper.DoEntityDeleted and
-		// DeltaHelper.FindReferencesOnAllDiagrams find only the links and diagrams it has read).
-		[Fact]
-		public void AClassDeletedTakesTheLinksAndReferencesToItThatTheModelHasNotReadOutOfTheFiles()
+		// DeltaHelper.FindReferencesOnAllDiagrams find only the links and diagrams it has read); so do they where its package is deleted.
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void AClassDeletedTakesTheLinksAndReferencesToItThatTheModelHasNotReadOutOfTheFiles(bool itsPackage)
 		{
 			// two packages as read at the start, told before the delete: a class in one; in the other a class with a link
 			// to it, kept in that class's node, and a diagram showing it
-			IDSPackage package1 = DesignModelAccess.Model.CreatePackage((IDSPackage)Design(Project()), "package1", null, null, false);
+			IDSPackage package1 = DesignModelAccess.Model.CreatePackage((IDSPackage)Design(Project()), itsPackage ? "package3" : "package1", null, null, false);
 			IDSDiagramElement ta = package1.CreateNode("Class20", package1);
-			IDSPackage package2 = DesignModelAccess.Model.CreatePackage((IDSPackage)Design(Project()), "package2", null, null, false);
+			ta.setProperty("$name", "TA");
+			IDSPackage package2 = DesignModelAccess.Model.CreatePackage((IDSPackage)Design(Project()), itsPackage ? "package4" : "package2", null, null, false);
 			IDSDiagramElement tb = package2.CreateNode("Class20", package2);
 			IDSDiagramElement dependency = package2.CreateLink("Dependency20", tb);
 			dependency.setSource(tb.Uid);
 			dependency.setDestination(ta.Uid);
+			IDSDiagramElement generalization = package2.CreateLink("Generalization20", tb);
+			generalization.setSource(tb.Uid);
+			generalization.setDestination(ta.Uid);
+			generalization.setProperty("@mod__cachedBaseName", package1.getProperty("$name") + ".TA");
+			tb.addProperty("@mod__extends", package1.getProperty("$name") + ".TA");
 			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(package2, null, "default", "ClassDiagram20");
 			diagram.CreateReference(diagram, null, ta.Uid, "node");
 			DesignModelAccess.Model.FireChangeEvent();
 			DesignModelAccess.Model.SaveStorage(diagram);
 
-			((Entity)myModel.findElement(package1.Uid)).childEntities().next().delete();
+			Entity package = (Entity)myModel.findElement(package1.Uid);
+			(itsPackage ? package : package.childEntities().next()).delete();
 			DesignModelAccess.Model.SaveStorage(package2);
 			DesignModelAccess.Model.SaveStorage(diagram);
 
 			Assert.DoesNotContain(dependency.Uid, System.IO.File.ReadAllText(System.IO.Path.Combine(package2.Path, "default.txaPackage")));
+			Assert.DoesNotContain(".TA", System.IO.File.ReadAllText(System.IO.Path.Combine(package2.Path, "default.txaPackage")));
 			Assert.DoesNotContain(ta.Uid, System.IO.File.ReadAllText(diagram.GetDataFile()));
 		}
 

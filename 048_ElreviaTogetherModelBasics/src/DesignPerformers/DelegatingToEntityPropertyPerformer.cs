@@ -94,18 +94,25 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
             // entity's own id; otherwise nothing is deleted and false is returned.
             if (element != null && element.Id == entity.getUniqueName().getID())
             {
-                // the links ending at it and the diagrams showing it, in every package, are read first: the model deletes only the links and references it has read (018 TransactionHelper.DoEntityDeleted, DeltaHelper.FindReferencesOnAllDiagrams),
+                // the links ending at it or at an element under it (a package's classes) and the diagrams showing them, in every package, are read first: the model deletes only the links and references it has read (018 TransactionHelper.DoEntityDeleted, DeltaHelper.FindReferencesOnAllDiagrams),
                 // but not where it goes with its whole project (a Reload, an import): the project's code elements are disposed by then
                 Entity project = ModelSearchHelper.FindParentByMetaclass(entity, "Project");
-                if (project == null || !((Element)project).isDeleted())
+                if ((project == null || !((Element)project).isDeleted()) && !(element is Elrevia.Together.DesignModel.DSModel.IDSDiagram))
                 {
-                    LinkHelper.FindLinksWithParticipant(ModelAccess.getInstance(), entity.getUniqueName().getUin(), null);
-                    ModelSearchHelper.GetReferencesByOrigin(entity);
+                    Read(entity);
                 }
                 result = element.Delete();
 
             }
             return result;
+        }
+
+        private static void Read(Entity entity)
+        {
+            LinkHelper.FindLinksWithParticipant(ModelAccess.getInstance(), entity.getUniqueName().getUin(), null);
+            ModelSearchHelper.GetReferencesByOrigin(entity);
+            for (EntityEnumeration children = entity.children(); children.hasMoreElements(); )
+                Read(children.next());
         }
     }
 

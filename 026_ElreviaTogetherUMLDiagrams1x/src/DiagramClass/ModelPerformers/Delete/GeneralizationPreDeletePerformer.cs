@@ -29,14 +29,17 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Delete
         protected override void PreDelete(Entity link)
         {
             IDSElement diagram = DMPerformerUtil.FindDSElement(((Element)((Element)link).getParent()));
-            if (diagram == null || ((Link)link).Destination == null)
+            IDSElement dsLink = DMPerformerUtil.FindDSElement(link);
+            if (diagram == null || ((Link)link).Destination == null && dsLink == null)
             {
-                // A link with no design element for its parent leaves nothing to clean up, nor can one whose destination is
-                // gone (run after a class delete that a Redo merges: the package file put back is as that delete left it).
+                // A link with no design element for its parent leaves nothing to clean up, nor can one whose destination and
+                // design element are gone (run after a class delete that a Redo merges: the package file put back is as that delete left it).
                 return;
             }
             string linkMetaType = ((Element)link).getUniqueName().getMetaclass();
-            string destinationQName = ((PropertyMap)((Link)link).Destination).getPropertyValue("$qualified_name");
+            // a destination gone with its package, or whose qualified name is not cached, is named by the link's cached base name
+            string destinationQName = (((Link)link).Destination == null ? null : ((PropertyMap)((Link)link).Destination).getPropertyValue("$qualified_name"))
+                ?? dsLink?.getProperty("@mod__cachedBaseName");
             // The property name depends on the link metaclass, so generalization and
             // implementation links are recorded under different names.
             string propertyName = LinkHelper.GetDSPropertyName(linkMetaType);
