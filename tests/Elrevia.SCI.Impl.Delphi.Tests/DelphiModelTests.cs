@@ -359,6 +359,44 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
         }
 
         /// <summary>
+        /// Rename namespace... of a unit the program declares a variable of: the IDE rewrites the .dpr's uses entry
+        /// when the file is renamed; the variable's type is written where it now stands (it was written at its offset
+        /// before that rewrite, "STShapepe;").
+        /// </summary>
+        [Fact]
+        public void UnitRenamedKeepsTheProgramsVariableOfItsClass()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            var dpr = new Mock<PlatformFile>();
+            dpr.SetupProperty(f => f.Text, "program Project1;\r\n\r\nuses\r\n  Unit1 in 'Unit1.pas';\r\n\r\nvar\r\n  S: TShape;\r\nbegin\r\nend.\r\n");
+            dpr.Setup(f => f.FullName).Returns("Project1.dpr");
+            dpr.Setup(f => f.Name).Returns("Project1.dpr");
+            dpr.Setup(f => f.IsSource).Returns(true);
+            dpr.Setup(f => f.Project).Returns(file.Object.Project);
+            Mock<PlatformProject> pp = Mock.Get(file.Object.Project);
+            pp.Setup(p => p.Files).Returns(new[] { file.Object, dpr.Object });
+            ((DelphiProject)project).EnsureProjectLoaded();
+            var listener = (EntityListener)pp.Invocations.Single(i => i.Method.Name == "AddEntityListener").Arguments[0];
+            // as the IDE does when 032 renames the file: the .dpr's uses entry takes the new name, and 032 tells the change
+            file.SetupSet(f => f.Name = It.IsAny<string>()).Callback<string>(name =>
+            {
+                dpr.Object.Text = dpr.Object.Text.Replace("Unit1 in 'Unit1.pas'", name + " in '" + name + ".pas'");
+                listener.EntityChangedExternaly(dpr.Object);
+            });
+
+            // as the rename's search for references reads the program's variables first; the file's parse is held
+            // weakly, so a collection is made before, not in between
+            GC.Collect();
+            Assert.Equal(new[] { "S" }, Names(project.FindNamespace("Project1").Classes.Cast<SciClass>().Single().Members));
+
+            ((SciElement)project.FindNamespace("Unit1")).Name = "Shapes";
+
+            Assert.Equal("program Project1;\r\n\r\nuses\r\n  Shapes in 'Shapes.pas';\r\n\r\nvar\r\n  S: TShape;\r\nbegin\r\nend.\r\n", dpr.Object.Text);
+        }
+
+        /// <summary>
         /// One Delphi project of two leaving the model, as Reload of a group's project does first: the
         /// precompiled units the other still depends on are not told removed (the model dropped DelphiWin32).
         /// </summary>

@@ -170,8 +170,11 @@ namespace Elrevia.SCI.Impl.Common.Source
 				PlatformFile file = entity as PlatformFile;
 				if (file != null && file.IsSource) {
 					SourceFile sourceFile = project.Find (file);
-					if (sourceFile != null && !sourceFile.IsChanging)
+					if (sourceFile != null && !sourceFile.IsChanging) {
 						sourceFile.MarkChanged ();
+						// its parse is of the old text: an edit before the next parse (a .dpr the IDE rewrote) would land at old offsets
+						sourceFile.ReleaseNode ();
+					}
 				}
 
 				if (entity is PlatformProject)
