@@ -489,6 +489,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
         IDSPackage package = LoadPackageBranch(folder);
         if (package != null) {
           registerCreated(package);
+          package.GetChildElements();   // reads its diagrams put back before it, so a shortcut to it that the undo's model step saves names its default diagram
         } else if (CacheManager.LoaderCache.getLoaderByPath(proxy.FilePath) == null) {
           // Until the package is read, its diagram's loader lets a reference to the diagram be
           // mapped to the package (UnifiedDiagramDataLoader.getPackageUinByDefaultDiagram).

@@ -620,6 +620,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
 			package.CreateNode("Class", package);
 			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(package, null, "default", "Class Diagram");
+			diagram.setProperty("$defaultDiagram", "True");
+			IDSDiagram projectDiagram = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Class Diagram");
 			DesignModelAccess.Model.SaveStorage(package);
 			DesignModelAccess.Model.SaveStorage(diagram);
 			FileProxy folder = FileRegistry.Instance.getDirectoryProxy(package.Path);
@@ -639,6 +641,10 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
 
 			Assert.Equal(viewText, File.ReadAllText(view.FilePath));
+			// and reads it as the package's default diagram: a shortcut to the package saved then (the undo's model step) names the diagram
+			projectDiagram.CreateReference(projectDiagram, null, package.Uid, DSUtils.ENTITY_TYPE_NODE);
+			DesignModelAccess.Model.SaveStorage(projectDiagram);
+			Assert.Contains("design:view:::" + diagram.Uid, File.ReadAllText(projectDiagram.GetDataFile()));
 		}
 
 		[Fact]
