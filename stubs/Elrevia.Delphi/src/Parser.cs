@@ -1563,12 +1563,13 @@ namespace Elrevia.Delphi.Parser.Internals
 				{
 					int s = Start;
 					Visibility v = Visibility.None;
+					Node strict = null;	// 031 reads 'strict' from a keyword node; the visibility stays private/protected
 					if (IsWord("strict"))
 					{
 						Next();
-						v = IsWord("private") ? Visibility.StrictPrivate : Visibility.StrictProtected;
+						strict = At(new Node(Node.Kind.Strict), s);
 					}
-					else if (IsWord("private")) v = Visibility.Private;
+					if (IsWord("private")) v = Visibility.Private;
 					else if (IsWord("protected")) v = Visibility.Protected;
 					else if (IsWord("public")) v = Visibility.Public;
 					else if (IsWord("published")) v = Visibility.Published;
@@ -1577,6 +1578,7 @@ namespace Elrevia.Delphi.Parser.Internals
 					CloseSection(sections, section);
 					section = new ClassSectionNode(v, prevEnd);
 					section.keywords = new NodeList();
+					if (strict != null) section.keywords.Add(strict);
 					section.visibilityStart = section.startLoc = section.markLoc = s;
 					section.visibilityEnd = section.endLoc = prevEnd;
 					sectionType = SectionType.Normal;
