@@ -172,8 +172,9 @@
           <xsl:if test="Link | Extends[key('element', @idref)] | Implements[key('element', @idref)]">
             <h2><xsl:value-of select="$messages/links"/></h2>
             <ul>
-              <xsl:for-each select="Link | Extends[key('element', @idref)] | Implements[key('element', @idref)]">
-                <!-- The target's name opens its page where the target is a classifier that has one. -->
+              <xsl:for-each select="Link | Extends[key('element', @idref)][not(../Link[@metaclass = 'generalization']/@idref = @idref)] | Implements[key('element', @idref)][not(../Link[@metaclass = 'implementation']/@idref = @idref)]">
+                <!-- The target's name opens its page where the target is a classifier that has one; an ancestor or interface
+                     whose link is exported too (with private members) is listed once. -->
                 <li><xsl:value-of select="@metaclass"/><xsl:if test="self::Extends">generalization</xsl:if><xsl:if test="self::Implements">implementation</xsl:if><xsl:text> </xsl:text><a><xsl:for-each select="key('element', @idref)[self::Classifier][parent::Package | parent::Model]"><xsl:attribute name="href"><xsl:value-of select="$root"/><xsl:call-template name="package-path"/><xsl:if test="parent::Package">/</xsl:if><xsl:value-of select="@name"/>.html</xsl:attribute></xsl:for-each><xsl:value-of select="@targetName | key('element', @idref[not(parent::Link)])/@name"/></a></li>
               </xsl:for-each>
             </ul>

@@ -202,6 +202,15 @@ namespace Elrevia.Together.GenDoc.Tests
 
             Assert.Contains("generalization <a  href='../Entity.html'>Entity</a>", Read("orders/Order.html"));
             Assert.Contains("implementation <a  href='../orders/IPayable.html'>IPayable</a>", Read("orders/Order.html"));
+
+            // With private members documented, the class's own (private) links to them are exported too: each is listed once.
+            myModel.Add(myOrder, "Generalization Link", null, "generalization1", "Category_Link").Destination = entity.Object;
+            myModel.Add(myOrder, "Implementation Link", null, "implementation1", "Category_Link").Destination = payable.Object;
+            myModel.Resources.Setup(r => r.GetStringResource("MetaclassName", "rc:Generalization Link")).Returns("generalization");
+            myModel.Resources.Setup(r => r.GetStringResource("MetaclassName", "rc:Implementation Link")).Returns("implementation");
+            Generate(myDir);
+            Assert.Equal(2, Read("orders/Order.html").Split(new[] { "generalization <a  href='../Entity.html'>Entity</a>" }, StringSplitOptions.None).Length);
+            Assert.Equal(2, Read("orders/Order.html").Split(new[] { "implementation <a  href='../orders/IPayable.html'>IPayable</a>" }, StringSplitOptions.None).Length);
         }
 
         [Fact]
