@@ -454,7 +454,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     /// <summary>
     /// Whether the undo or redo running has files in the folder and in one it was renamed from or to.
     /// </summary>
-    private bool isRenameUndone(string folder) {
+    internal bool isRenameUndone(string folder) {
       Hashset others = myRenamedFolders[folder] as Hashset;
       if (others == null || !FileRegistry.Instance.isUndoFolder(folder)) {
         return false;

@@ -648,6 +648,36 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void UndoOfAUnitsRenameKeepsTheProjectsShortcutToItsDiagram()
+		{
+			IDSPackage project = openServedProject();
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "Kinds", UniqueNameUtil.buildPackagePUIN("P", "Kinds", "src"), "P", false);
+			package.Id = 1;
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(package, null, "default", "Class Diagram");
+			diagram.setProperty("$defaultDiagram", "True");
+			DesignModelAccess.Model.SaveStorage(diagram);
+			IDSDiagram projectDiagram = DesignModelAccess.Model.CreateDiagram(project, null, "default", "Class Diagram");
+			projectDiagram.CreateReference(projectDiagram, null, diagram.Uid, DSUtils.ENTITY_TYPE_VIEW);
+			DesignModelAccess.Model.SaveStorage(projectDiagram);
+			FileProxy old = FileRegistry.Instance.getFileProxy(diagram.GetDataFile());
+			FileProxy shortcuts = FileRegistry.Instance.getFileProxy(projectDiagram.GetDataFile());
+			string shortcutsText = shortcuts.GetContent();
+			FileRegistry.Instance.StartSavingChanges();
+			package.setProperty("$name", "Kinds2");
+			DesignModelAccess.Model.SaveStorage(projectDiagram);
+
+			// The undo puts the project's diagram back while the renamed package stands; its step then deletes that package.
+			FileProxy renamed = FileRegistry.Instance.getFileProxy(Path.Combine(myFolder, "Kinds2", Path.GetFileName(old.FilePath)));
+			undoStarting(renamed, old, shortcuts);
+			shortcuts.SetContent(shortcutsText);
+			package.Delete();
+			DesignModelAccess.Model.SaveStorage(projectDiagram);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.Contains("design:view:::" + diagram.Uid, File.ReadAllText(projectDiagram.GetDataFile()));
+		}
+
+		[Fact]
 		public void UndoOfAUnitsRenameWritesNoFileTheStepKnewOnlyInTheRegistry()
 		{
 			IDSPackage project = openServedProject();

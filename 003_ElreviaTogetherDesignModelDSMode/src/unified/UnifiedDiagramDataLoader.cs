@@ -312,7 +312,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
 
         /// <summary>
         /// Maps a reference to a default diagram onto its package uin, so references to a default
-        /// diagram and to its package resolve the same way; other uins are returned unchanged.
+        /// diagram and to its package resolve the same way; other uins are returned unchanged. A
+        /// default diagram in a folder the undo or redo running renames keeps its uin: the step
+        /// replaces the package it lies in (DSModelImpl.isRenameUndone).
         /// </summary>
         private string getPackageUinByDefaultDiagram(string refUin) {
             string refUid = Elrevia.Together.InternalAPI.Util.Persistence.UniqueNameUtil.convertOldUin(refUin);
@@ -323,7 +325,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
             if (refType == "view") {
                 IDSDiagram refElement = DSModelImpl.Instance.FindByUid(origUid) as IDSDiagram;
                 if (refElement != null) {
-                    if (refElement.getProperty("$defaultDiagram") != null) {
+                    if (refElement.getProperty("$defaultDiagram") != null && !DSModelImpl.Instance.isRenameUndone(((IDSPackage)refElement.Parent).Path)) {
                         // Uin is changed from diagramUID to packageUIN if is default diagram.
                         Elrevia.Together.OpenAPI3.Model.Elements.Element elem = Elrevia.Together.OpenAPI3.Model.Elements.ModelAccess.getInstance().findElement(refElement.Parent.Id);
                         // If package has PUIN uin then origUid is changed.
