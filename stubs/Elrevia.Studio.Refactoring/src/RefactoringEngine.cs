@@ -39,10 +39,11 @@ namespace Elrevia.Studio.Refactoring
             IOTAProject project = ElreviaIDE.ModuleServices.FindProjectFromFileNameEntry(declaringFile);
             // A parser of its own: the project's would bind the uses to the declaring unit's current text, not to the text read below; it reads the other units from their buffers.
             ProjectParseManager projectParser = project == null ? null : project.GetService(typeof(IProjectParseManager)) as ProjectParseManager;
-            parser = new ProjectParseManager { SearchPath = projectParser != null ? projectParser.SearchPath : new string[0], CurrentText = file => Buffer(file) == Buffer(declaringFile) ? null : Buffer(file).Text };
+            SourceEditor declaring = Buffer(declaringFile);
+            parser = new ProjectParseManager { SearchPath = projectParser != null ? projectParser.SearchPath : new string[0], CurrentText = file => { SourceEditor buffer = Buffer(file); return buffer == declaring ? null : buffer.Text; } };
 
             // The declaring unit as it was, then with every use of the old name renamed.
-            byte[] after = Encoding.UTF8.GetBytes(Buffer(declaringFile).Text);
+            byte[] after = Encoding.UTF8.GetBytes(declaring.Text);
             Node tree = Parse(declaringFile, after);
             rename.Classes(tree);
             List<int> renamed = rename.Uses(tree, after, rename.NewName);
