@@ -69,6 +69,10 @@ namespace ClassBrowser.impl.view {
                 coopTimer.Start();
             }
 
+            public void Stop() {
+                coopTimer.Stop();
+            }
+
             private void tock(object sender, EventArgs e) {
                 DateTime start = System.DateTime.Now;
 
@@ -241,6 +245,10 @@ namespace ClassBrowser.impl.view {
 
 
 		protected void lookupNodesByText_coop(string text) {
+            if (coopLookup != null) {
+                coopLookup.Stop();
+                coopLookup = null;
+            }
             // Same order as in lookupNodesByText: reset the colors, then clear.
             decorateHighlight(foundSelection, 0);
             foundSelection.clear();
@@ -255,7 +263,7 @@ namespace ClassBrowser.impl.view {
             if(Facade.SciProject!=null)
             {
                 IEnumerable<SciElement> enumerable = cooperativeFindSciElements(Facade.SciProject.RootNamespace, text);
-                new CoopLookup(enumerable, foundSelection, Updater,
+                coopLookup = new CoopLookup(enumerable, foundSelection, Updater,
                     delegate { 	
                         treeView1.BeginUpdate();
                         decorateHighlight(foundSelection, 1);
@@ -316,6 +324,7 @@ namespace ClassBrowser.impl.view {
         #endregion
 
         private FoundSelection foundSelection=new FoundSelection();
+        private CoopLookup coopLookup;
 
         private System.ComponentModel.IContainer components;
         private SplitContainer splitContainer;
