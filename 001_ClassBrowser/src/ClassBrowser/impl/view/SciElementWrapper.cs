@@ -138,8 +138,9 @@ namespace ClassBrowser.impl.view {
 						SciNamespace nwrapee = AsSciNamespace;
 						return wrap(nwrapee.ParentNamespace());
                     case Kind.TYPEDEF:
-						// This cast throws if a typedef's OriginalType is not a SciReference.
-						SciElement aliasee = ((SciReference)AsSciTypeDef.OriginalType).ReferencedElement;
+						// A typedef whose OriginalType is not a SciReference has no aliasee.
+						SciReference aliasRef = AsSciTypeDef.OriginalType as SciReference;
+						SciElement aliasee = aliasRef != null ? aliasRef.ReferencedElement : null;
 						if (aliasee is SciClass) 
 							return wrap(((SciClass)aliasee).ContainingNamespace);
 
@@ -165,7 +166,8 @@ namespace ClassBrowser.impl.view {
                     case Kind.NAMESPACE:
 						return null;
                     case Kind.TYPEDEF:
-						SciElement aliasee = ((SciReference)AsSciTypeDef.OriginalType).ReferencedElement;
+						SciReference aliasRef = AsSciTypeDef.OriginalType as SciReference;
+						SciElement aliasee = aliasRef != null ? aliasRef.ReferencedElement : null;
 						if (aliasee is SciClass) 
 							return wrap(((SciClass)aliasee).ContainingClass);							
 						break;
