@@ -286,27 +286,39 @@ namespace Elrevia.Together.ClassBrowser.Impl.razorsharp
         {
             if (this.dumpedFlag)
                 return this.lastMetricsString;
-            this.dumpedFlag = true;
-            StreamWriter writer = new StreamWriter(filename);
-            writer.WriteLine("Gruuuu...");
-
-            metrics = new MetricsCounter();
-
-            // Namespaces are copied into a list under the pool lock before dumping, so the pool
-            // dictionary is not enumerated directly while dump runs.
-            lock (NanoPool.Instance)
+            try
             {
-                List<NanoNamespace> nl = new List<NanoNamespace>();
-                foreach (NanoNamespace c in NanoPool.Instance.Namespaces)
+                using (StreamWriter writer = new StreamWriter(filename))
                 {
-                    nl.Add(c);
-                }
-                foreach (NanoNamespace n in nl)
-                {
-                    this.dump(writer, n);
+                    writer.WriteLine("Gruuuu...");
+
+                    metrics = new MetricsCounter();
+
+                    // Namespaces are copied into a list under the pool lock before dumping, so the pool
+                    // dictionary is not enumerated directly while dump runs.
+                    lock (NanoPool.Instance)
+                    {
+                        List<NanoNamespace> nl = new List<NanoNamespace>();
+                        foreach (NanoNamespace c in NanoPool.Instance.Namespaces)
+                        {
+                            nl.Add(c);
+                        }
+                        foreach (NanoNamespace n in nl)
+                        {
+                            this.dump(writer, n);
+                        }
+                    }
                 }
             }
-            writer.Close();
+            catch (IOException)
+            {
+                return this.lastMetricsString;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return this.lastMetricsString;
+            }
+            this.dumpedFlag = true;
 
             return lastMetricsString = String.Format("{0} namespaces; {1} classes; {2} members", metrics.namespaces, metrics.classes, metrics.members);
         }
