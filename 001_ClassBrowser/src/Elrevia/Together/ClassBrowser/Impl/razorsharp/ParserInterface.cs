@@ -69,7 +69,15 @@ namespace Elrevia.Together.ClassBrowser.Impl.razorsharp
                         // The timestamp is recorded before parsing, so a file whose parse throws
                         // is not retried until it changes.
                         this.timestamps[file] = fi_last_write_f;
-                        SymbolManager sm = ParserInterface.parseFile(file);
+                        SymbolManager sm;
+                        try
+                        {
+                            sm = ParserInterface.parseFile(file);
+                        }
+                        catch (Exception)
+                        {
+                            continue;
+                        }
                         if (null != this.OnFileParsed)
                             this.OnFileParsed(sm);
                     }
