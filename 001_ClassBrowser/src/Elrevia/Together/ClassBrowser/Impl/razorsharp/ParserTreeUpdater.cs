@@ -32,6 +32,15 @@ namespace Elrevia.Together.ClassBrowser.Impl.razorsharp
             for (int i = 0; i < count; ++i)
             {
                 NanoDelta delta = NanoPool.Instance.processDeclarations(parserTree);
+                foreach (NanoContainer nc in delta.Changed)
+                {
+                    TreeNode[] fnd = this.tv.Nodes.Find(nc.Id, true);
+                    if (0 < fnd.Length)
+                    {
+                        ((ParserTreeNode)fnd[0]).NanoContainer = nc;
+                        ((ParserTreeNode)fnd[0]).Update();
+                    }
+                }
                 foreach (NanoContainer nc in delta.Added)
                 {
                     TreeNode[] fnd = this.tv.Nodes.Find(nc.Id, true);
