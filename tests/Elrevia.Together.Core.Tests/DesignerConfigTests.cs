@@ -37,6 +37,25 @@ namespace Elrevia.Together.Core.Tests
         }
 
         [Fact]
+        public void ASettingDeletedAndCreatedAgainIsSaved()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config");
+            IDesignerConfig config = Configs.CreateConfig(file, null, "project");
+            config.CreateItem("Diagram.GridSize", typeof(int), 8, "Diagram");
+            config.Save();
+            config.DeleteItem("Diagram.GridSize");
+            config.CreateItem("Diagram.GridSize", typeof(int), 16, "Diagram");
+            config.Save();
+            Configs.DeleteConfig(file);
+
+            IDesignerConfig reread = Configs.CreateConfig(file, null, "project");
+
+            Assert.Equal(16, reread.Items["Diagram.GridSize"].Value);
+            Configs.DeleteConfig(file);
+            File.Delete(file);
+        }
+
+        [Fact]
         public void AStringOptionTypedInItsGridIsSet()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config");

@@ -125,9 +125,11 @@ namespace Elrevia.Together.Core.Config
                     HasKey = CreateItem(key, typeof(string), value, sInternalCategory);
                     // CreateItem already queued the item in m_ChangedItems. Adding it to m_Items
                     // as well makes it visible right away. CreateItem returns null when QueryEdit
-                    // fails, and Add then throws, because the key is already in m_Items or the
-                    // cast value is null.
-                    m_Items.Add(key, (DesignerConfigItem)HasKey);
+                    // fails, and nothing is added then.
+                    if (HasKey != null)
+                    {
+                        m_Items.Add(key, (DesignerConfigItem)HasKey);
+                    }
                 }
                 return true;
             }
@@ -414,6 +416,18 @@ namespace Elrevia.Together.Core.Config
                         IsChildrenBlockAttribute.Value = BooleanTypeConverter.ConvertToInvariantString(m_IsChildrenBlocked);
                     }
                     StringCollection ChangedItemNames = new StringCollection();
+                    // Deletions run before the updates, so a name that is deleted and created
+                    // again is written as a fresh node.
+                    foreach (String DeletedItem in m_DeletedItems)
+                    {
+                        string XPath = string.Format("//{0}[@{1}=\"{2}\"]", XmlOptionNodeName, XmlOptionNodeNameAttributeName, DeletedItem);
+                        XmlNode Node = XmlDocument.SelectSingleNode(XPath);
+                        if (Node != null)
+                        {
+                            ConfigNode.RemoveChild(Node);
+                        }
+                    }
+                    m_DeletedItems.Clear();
                     if (m_ChangedItems.Count > 0)
                     {
                         foreach (DesignerConfigItem ChangedItem in m_ChangedItems.Values)
@@ -428,18 +442,6 @@ namespace Elrevia.Together.Core.Config
                         }
                         m_ChangedItems.Clear();
                     }
-                    // Deletions run after the updates, so a name that is both changed and deleted
-                    // ends up removed from the file.
-                    foreach (String DeletedItem in m_DeletedItems)
-                    {
-                        string XPath = string.Format("//{0}[@{1}=\"{2}\"]", XmlOptionNodeName, XmlOptionNodeNameAttributeName, DeletedItem);
-                        XmlNode Node = XmlDocument.SelectSingleNode(XPath);
-                        if (Node != null)
-                        {
-                            ConfigNode.RemoveChild(Node);
-                        }
-                    }
-                    m_DeletedItems.Clear();
                     // The watch is removed around the write so that this config's own save does
                     // not trigger OnFileChanged and a full reload.
                     IdeService.Instance.IdeFileChageMonitor.Unadvise(m_FileFullPath, m_FileChangedHandler);
