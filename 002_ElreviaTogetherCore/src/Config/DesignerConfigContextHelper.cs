@@ -82,7 +82,11 @@ namespace Elrevia.Together.Core.Config {
         internal bool ShowDiagramChooser() {
             bool updated = false;
             // Requires a project info; the chooser lists diagrams under that project.
-            Entity parentProject = GetProjectInfo().ContextElement;
+            DesignerConfigContextInfo projectInfo = GetProjectInfo();
+            if (null == projectInfo) {
+                return updated;
+            }
+            Entity parentProject = projectInfo.ContextElement;
             DiagramChooser chooser = new DiagramChooser(parentProject);
             if (DialogResult.OK == chooser.ShowDialog()) {
                 if (chooser.SelectedElement is Entity) {
@@ -118,9 +122,8 @@ namespace Elrevia.Together.Core.Config {
                                 diagramEntity = (Entity)elem;
                             } else if (elem is Reference) {
                                 diagramEntity = ((Reference)elem).getReferenceCollection();
-                            } else {
-                                // Any other element is cast to Entity and its enclosing Project is
-                                // looked up.
+                            } else if (elem is Entity) {
+                                // Any other Entity has its enclosing Project looked up.
                                 projectEntity = ModelSearchHelper.FindParentByMetaclass((Entity)elem, "Project", true);
                             }
                         }
