@@ -210,10 +210,16 @@ namespace Elrevia.Together.Core.Project
 					// to its earlier value.
 					EnableNotifications(false);
 
+					try
+					{
 					Supported_Group.RenameProject(oldName, project);
                     NotificationDispatcher.Instance.SendNotification(new NotificationEventArgs(EVENT_CATEGORY.ProjectSupport, SUPPORT_EVENTS.SupportRenamed, new ProjectEventInfo(project, project.Name, project.Name, project.FullName, oldName, oldFileName)));
+					}
+					finally
+					{
 					
 					EnableNotifications(true);
+					}
 				}
 				NotificationDispatcher.Instance.SendNotification(new NotificationEventArgs(EVENT_CATEGORY.Solution, SOLUTION_EVENTS.ProjectRenamed, new SolutionProjectEventInfo(project, project.Name, oldFileName)));
 			}
@@ -269,18 +275,24 @@ namespace Elrevia.Together.Core.Project
 					bool notifyEnabled = NotifyEnabled;
 					EnableNotifications(false);
 	
+					SupportEventInfo eventInfo = new SupportEventInfo(project);
+					try
+					{
 					// An the project to the supported list
 					CreateSupportFolder(project);
 					Supported_Group.AddProject(project);
 	
-					SupportEventInfo eventInfo = new SupportEventInfo(project);
 					NotificationDispatcher.Instance.SendNotification(new NotificationEventArgs(EVENT_CATEGORY.ProjectSupport, SUPPORT_EVENTS.BeforeProjectSupportAdded, eventInfo));
 					// BeforeProjectSupportAdded is sent while notifications are off.
 					// ProjectSupportAdded is sent after they are restored, so listeners see the
 					// finished state.
 					IdeService.Instance.SolutionSpecific.OnAddProjectSupport(project);
+					}
+					finally
+					{
 					
 					EnableNotifications(notifyEnabled);
+					}
 					// Inform core product about the new project
 					NotificationDispatcher.Instance.SendNotification(new NotificationEventArgs(EVENT_CATEGORY.ProjectSupport, SUPPORT_EVENTS.ProjectSupportAdded, eventInfo));
 				}
@@ -306,6 +318,8 @@ namespace Elrevia.Together.Core.Project
 
 			// The second argument is the opposite of markAsRemoved.
 			SupportEventInfo eventInfo = new SupportEventInfo(project, !markAsRemoved);
+			try
+			{
 			NotificationDispatcher.Instance.SendNotification(new NotificationEventArgs(EVENT_CATEGORY.ProjectSupport, SUPPORT_EVENTS.BeforeProjectSupportRemoved, eventInfo));
 
 			IdeService.Instance.SolutionSpecific.OnRemoveProjectSupport(project, markAsRemoved);
@@ -313,8 +327,12 @@ namespace Elrevia.Together.Core.Project
 			this.Supported_Group.RemoveProject(project);
 
 			NotificationDispatcher.Instance.SendNotification(new NotificationEventArgs(EVENT_CATEGORY.ProjectSupport, SUPPORT_EVENTS.ProjectSupportRemoved, eventInfo));
+			}
+			finally
+			{
 
 			EnableNotifications(notifyEnabled);
+			}
 
 			// When the last supported project is removed, persistence is disposed and the cached
 			// synchronization command is dropped. The next first add sets both up again.
@@ -468,6 +486,8 @@ namespace Elrevia.Together.Core.Project
 			// add restores its saved state, so they stay off for the whole batch.
 			EnableNotifications(false);
 			// actually add and remove support
+			try
+			{
 
 			// add projects
 			foreach (IIdeProject p in addSupport)
@@ -476,8 +496,12 @@ namespace Elrevia.Together.Core.Project
 			// remove projects
 			foreach (IIdeProject p in removeSupport)
 				RemoveProjectSupport(p, true);
+			}
+			finally
+			{
 
 			EnableNotifications(true);
+			}
 		}
 
 		#endregion
@@ -741,10 +765,16 @@ namespace Elrevia.Together.Core.Project
 					if (model != null)
 					{
 						// The model's own Lock/Release pair is taken on top of the monitor. If
-						// synchronizeExternalChanges throws, Release is skipped.
+						// synchronizeExternalChanges throws, Release still runs.
 						SciModelAccess.Model.Lock();
-						model.synchronizeExternalChanges();
-						SciModelAccess.Model.Release();
+						try
+						{
+							model.synchronizeExternalChanges();
+						}
+						finally
+						{
+							SciModelAccess.Model.Release();
+						}
 					}
 				}
 			}
