@@ -58,6 +58,7 @@ namespace Elrevia.Together.Core.Selection
 				Init();
 				Elrevia.Together.OpenAPI3.Notify.NotificationDispatcher.Instance.SubscribeToCategory ( EVENT_CATEGORY.SUPPORT, this );
 				NotificationDispatcher.Instance.SubscribeToCategory ( EVENT_CATEGORY.SOLUTION, this );
+				NotificationDispatcher.Instance.SubscribeToCategory ( EVENT_CATEGORY.MODEL, this );
 			}
 		}
 
@@ -116,8 +117,8 @@ namespace Elrevia.Together.Core.Selection
 		{
 			switch ( Args.Category )
 			{
-				// The constructor subscribes only to SUPPORT and SOLUTION, so this branch runs
-				// only if MODEL events reach this listener another way.
+				// The constructor subscribes to MODEL events, so this branch runs on every
+				// model change.
 				case EVENT_CATEGORY.MODEL:
 				{
 					IIdCollection delta=null;
