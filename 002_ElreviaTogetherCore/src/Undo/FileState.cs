@@ -54,11 +54,11 @@ namespace Elrevia.Together.Core.Undo
 				{
 					return myContent;
 				}
-				// Target can still become null after IsAlive is checked, so a null result is
-				// possible in this branch.
-				if(myWeakContent!=null && myWeakContent.IsAlive)
+				// Target is read once, so text that has been collected is read back below.
+				string target=myWeakContent!=null ? myWeakContent.Target as string : null;
+				if(target!=null)
 				{
-					return myWeakContent.Target as string;
+					return target;
 				}
 				else if(myLength>0)
 				{
