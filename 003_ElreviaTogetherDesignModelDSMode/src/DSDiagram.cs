@@ -266,9 +266,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
             // if the new file already exists, bail out
             if (File.Exists(newFileName))
             {
-                // An existing target file marks the rename as failed. The move below still runs,
-                // and the old name is restored at the end.
+                // An existing target file marks the rename as failed. The old name is restored
+                // and nothing is moved.
                 allright = false;
+                FileName = oldName;
+                return allright;
             }
 
             try

@@ -479,6 +479,28 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
+		public void RenamingADiagramToTheNameOfAnotherLeavesBothDiagramsAndTheirFiles()
+		{
+			IDSPackage project = openServedProject();
+			IDSDiagram first = DesignModelAccess.Model.CreateDiagram(project, null, "first", "Class Diagram");
+			first.Id = 1; // the model's id for it
+			IDSDiagram second = DesignModelAccess.Model.CreateDiagram(project, null, "second", "Class Diagram");
+			second.CreateReference(second, null, project.CreateNode("Class", project).Uid, DSUtils.ENTITY_TYPE_NODE);
+			DesignModelAccess.Model.SaveStorage(first);
+			DesignModelAccess.Model.SaveStorage(second);
+			string firstFile = first.GetDataFile(), secondFile = second.GetDataFile();
+			string secondText = FileRegistry.Instance.getFileProxy(secondFile).GetContent();
+			Assert.True(File.Exists(secondFile));
+
+			first.setProperty("$name", "second");
+
+			Assert.Equal("first", first.getProperty("$name"));
+			Assert.Equal(firstFile, first.GetDataFile());
+			Assert.NotNull(FileRegistry.Instance.getFileProxy(firstFile));
+			Assert.Equal(secondText, FileRegistry.Instance.getFileProxy(secondFile).GetContent());
+		}
+
+		[Fact]
 		public void UndoOfAPackagesRenameLeavesThePackageToTheModelsRenameBack()
 		{
 			IDSPackage project = openServedProject();
