@@ -278,6 +278,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
         CacheManager.LoaderCache.unregisterLoader(this);
         Clear();
         Children.Clear();
+        // cache the path while the parent is still set
+        myPath = Path;
         ((DSBaseElement)Parent).RemoveChild(this);
         setParent(null);
         myParent = null;
@@ -1069,6 +1071,13 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
         result = true;
       }
       catch (IOException) {
+        IIdeProject project = ProjectManagerAccess.Instance.IdeGroup.GetProject(Project);
+        if (project != null && Directory.Exists(directory)) {
+          project.IncludeFolder(directory);
+        }
+      }
+      finally {
+        DSModelImpl.Instance.enableNotificationListener();
       }
       return result;
     }
