@@ -1148,7 +1148,7 @@ namespace Elrevia.Together.DesignModel.DSModel {
 				// For "lib.x.y" the result is "lib", and with fewer than two dots the result is
 				// "".
 				int rightparIndex = result.LastIndexOf('.');
-				rightparIndex = result.LastIndexOf('.', rightparIndex - 1, rightparIndex);
+				rightparIndex = rightparIndex > 0 ? result.LastIndexOf('.', rightparIndex - 1, rightparIndex) : -1;
 				if (rightparIndex == -1) {
 					rightparIndex = 0;
 				}
@@ -1375,7 +1375,9 @@ namespace Elrevia.Together.DesignModel.DSModel {
 						CacheManager.Uin2fileCache.buildMergeIndex(parentPackage.Project, oldPath);
 						FilesAndDiagrams.HandleFolderAdded(oldPath, true);
 						result = false;
-					} catch (Exception) {
+					} catch (Exception e) {
+						GlobalLog.Instance.TraceException("DSModel", "DSUtils.MovePackage", e);
+						result = false;
 					} finally {
 						DSModelImpl.Instance.enableNotificationListener();
 					}
