@@ -192,7 +192,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       }
       // Only the storage keeps its children in its own list; a nested element is attached to its
       // parent element and replaces the existing one there.
-      if (parent is FileStorage) {
+      if (parent == null || parent is FileStorage) {
         if (pos > -1) {
           Children.Insert(pos, newElement);
         }
