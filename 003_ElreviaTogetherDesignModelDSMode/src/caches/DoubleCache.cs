@@ -116,9 +116,10 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.caches
           myUid2item.Remove(item.uid);
         }
         item.uid = el.Uid;
-        // If the element's uid is now null, Hashtable throws ArgumentNullException on this null
-        // key.
-        myUid2item[item.uid] = item;
+        // A null uid cannot be a Hashtable key, so the item is then reachable by id only.
+        if (item.uid != null) {
+          myUid2item[item.uid] = item;
+        }
       }
     }
 
@@ -138,9 +139,13 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.caches
     public void remove(int id) {
       Item item = myId2item[id] as Item;
       if (item != null) {
-        // An item with a null uid makes Hashtable.Remove throw ArgumentNullException here.
+        // An item with a null uid was either not put in the uid map or was put there under "".
         string key = item.uid;
-        myUid2item.Remove(key);
+        if (key != null) {
+          myUid2item.Remove(key);
+        } else if (myUid2item[""] == item) {
+          myUid2item.Remove("");
+        }
       }
       myId2item.Remove(id);
     }
