@@ -44,10 +44,13 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.persistence
 			DiagramInfo diag = (DiagramInfo) storage.getData(this);
 			if (diag == null){
 				diag = resolveDiagram(storage);
+				if (diag == null){
+					return;
+				}
 				storage.registerData(this, diag);
 			}				
-			// If resolveDiagram returned null (a loose package with no default diagram), this
-			// dereference throws.
+			// If resolveDiagram returned null (a loose package with no default diagram), the save
+			// is skipped after the error is logged.
 			diag.myDiagramPersistence.save();			
 		}
 
@@ -59,6 +62,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.persistence
 			DiagramInfo diag = (DiagramInfo) storage.getData(this);
 			if (diag == null){
 				diag = resolveDiagram(storage);
+				if (diag == null){
+					return;
+				}
 			}							
 			diag.myDiagramPersistence.delete();											
 		}
@@ -84,6 +90,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.persistence
 			if (parentDiag == null){
 				// Possible virtual package of a virtual package
 				parentDiag = resolveDiagram(parentStorage);
+				if (parentDiag == null){
+					return null;
+				}
 				parentStorage.registerData(this, parentDiag);
 			}
 			// The path nests under the parent, e.g. parent "lib/A" and name "B" give "lib/A/B".
@@ -118,14 +127,15 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.persistence
 			ModelSupportFiles modelSupportFiles = 
 				ModelSupportFiles.Instance;
 
-			// The cache lookup is keyed by the parent diagram ID, not the child's, so a cached
-			// loader for the parent is returned as is.
-			LibraryDiagramDataLoader pers = (LibraryDiagramDataLoader) PersistenceFactory.getLoaderFromCache(parentDiagID);
+			string diagramId = modelSupportFiles.convertToLibDiagramID(diagramName, parentDiagID);
+
+			// The cache lookup is keyed by the child's own diagram ID, so a cached
+			// loader for the child is returned as is.
+			LibraryDiagramDataLoader pers = (LibraryDiagramDataLoader) PersistenceFactory.getLoaderFromCache(diagramId);
 			if (pers != null) {
 				return pers;
 			}
 
-			string diagramId = modelSupportFiles.convertToLibDiagramID(diagramName, parentDiagID);
 			LibraryDiagramDataLoader loader = (LibraryDiagramDataLoader) PersistenceFactory.createDiagramLoader(diagramId);
 			// Marks the new loader as a library file; a loader taken from the cache above skips
 			// this call.
