@@ -172,15 +172,19 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
                 return;
             }
             this.setError(false);
+            bool loaded = false;
             try {
                 myLoadedNodes = new Hashset();
                 this.LoadDiagramProperties();
                 if (NoError) {
                     this.LoadDiagramNodes();
                     this.LoadDiagramView(this.getViewNode());
+                    loaded = true;
                 }
             } finally {
-                this.removeStaleNodes();
+                if (loaded) {
+                    this.removeStaleNodes();
+                }
                 releaseDocument();
                 myLoadedNodes = null;
             }
