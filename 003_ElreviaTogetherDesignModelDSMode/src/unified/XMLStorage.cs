@@ -153,12 +153,15 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         }
         /// <summary>
         /// Writes the current document as indented XML through the proxy registered for this file
-        /// name. Returns false only when the proxy gives no writer. Any exception is swallowed, so
-        /// true does not prove that the write succeeded. EndWrite runs even when BeginWrite
+        /// name. Returns false when there is no document, when the proxy gives no writer, or when
+        /// the write throws. EndWrite runs even when BeginWrite
         /// returned null.
         /// </summary>
         public bool Save() {
             bool bRet = true;
+            if ((this.m_XmlDocument == null)) {
+                return false;
+            }
             try {
                 Elrevia.Together.DesignModel.DSModel.Impl.virtualfile.FileProxy proxy = Elrevia.Together.DesignModel.DSModel.Impl.virtualfile.FileRegistry.Instance.getFileProxy(this.m_sXMLFile);
                 System.IO.TextWriter writer = null;
@@ -174,7 +177,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
                 }finally {
                     proxy.EndWrite(writer);
                 }
-            }catch (System.Exception) {
+            }catch (System.Exception e) {
+                Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.TraceException("DSModel", this, e);
+                bRet = false;
             }
             return bRet;
         }
