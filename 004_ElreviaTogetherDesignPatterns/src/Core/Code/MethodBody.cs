@@ -206,7 +206,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Code
         /// <summary>
         /// Takes the lines between a line starting with the keyword and the next "End
         /// &lt;keyword&gt;" line, matched case-insensitively. For "Get\n  Return x\nEnd Get" it
-        /// returns "  Return x\n". Returns "" when no pair is found.
+        /// returns "  Return x\n". Returns null when no pair is found.
         /// </summary>
         private String getVBAccessor(string body, string type)
         {
@@ -247,7 +247,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Code
 
             }
 
-            return "";
+            return null;
         }
 
         /// <summary>
