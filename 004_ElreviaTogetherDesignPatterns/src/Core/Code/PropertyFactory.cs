@@ -89,8 +89,8 @@ namespace Elrevia.Together.DesignPatterns.Core.Code
                         Property p = entity.setPropertyValue(property, val);
                         if (p != null)
                         {
-                            // A null val passing canSetPropertyValue would throw here.
-                            return val.Equals(p.getValue()) ? 1 : -1;
+                            // A null val is compared without dereferencing it.
+                            return object.Equals(val, p.getValue()) ? 1 : -1;
                         }
                     }
                     else
@@ -111,8 +111,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Code
 
         private static void init()
         {
-            // Built-in providers register on first use. Calling AddProvider before any lookup
-            // throws, because the dictionary is still null.
+            // Built-in providers register on first use, including a first call to AddProvider.
             if (providers == null)
             {
                 providers = new Dictionary<String, PropertyProvider>();
@@ -127,6 +126,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Code
         /// <param name="provider"></param>  
         public static void AddProvider(PropertyProvider provider)
         {
+            init();
             foreach (String metaclass in provider.Metaclasses)
             {
                 // A later provider for the same metaclass and property replaces the earlier one.
