@@ -103,7 +103,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Code
                 String fqn3 = Elrevia.Together.DesignPatterns.Model.Utils.SciNames.LookupTypeByLocalName(fqn, _container.Project);
                 // Retries only when the lookup produced a different name, which avoids repeating
                 // the failed search.
-                if (fqn3 != fqn)
+                if (fqn3 != fqn2)
                 {
                     sciClass = _container.Project.FindKnownClass(fqn3);
                     if (sciClass != null)
