@@ -590,7 +590,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 							}
 							// A child matches either through an explicit qualified name such as
 							// "Ns.IFoo.Bar" or through the plain member name.
-							if (childName.IndexOf('.') > 0 && (childName.Equals(qualifiedMethod) || qualifiedMethod.EndsWith("." + childName)) || childName.Equals(sIName))
+							if (childName.IndexOf('.') > 0 && (childName.Equals(qualifiedMethod) || (qualifiedMethod != null && qualifiedMethod.EndsWith("." + childName))) || childName.Equals(sIName))
 							{
 								string types1 = ParametersUtil.ParametersTypeList(Container, sIParam, true);
 								string types2 = ParametersUtil.ParametersTypeList(Container, childParams, true);
