@@ -356,7 +356,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 		///   <para>Try to find proper host member for given foreign member.</para>
 		/// </summary>
 		/// <returns>
-		///   <para>Host member identical to the foreign member, preferring one with another name; null if none is found.</para>
+		///   <para>Host member identical to the foreign member, preferring one with the same name; null if none is found.</para>
 		/// </returns>
 		/// <exception cref="InvalidOperationException">If could not create member of such kind.</exception>
 		/// <exception cref="InvalidOperationException">should not even happen, it indicates failure at some place.</exception>
@@ -418,9 +418,9 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 							}
 						}
 					}
-				// A suggestion wins over an exact-name result, as the returns documentation
+				// An exact-name result wins over a suggestion, as the returns documentation
 				// states; null only if no identical member was found.
-				return suggested==null? result: suggested;
+				return result==null? suggested: result;
 			}
 		}
 
@@ -470,7 +470,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 					// in the kind the host expects.
 					SciMember member = ClassToClassMatcher.SciStub.Host.Project.GetFactory().NewMember(HostExpectedKind);
 					SciDelphiHelper delphiHelper = ClassToClassMatcher.SciStub.Host.Project.GetLanguageHelper() as SciDelphiHelper;
-					delphiHelper.SetAccessorsPastePolicy((SciCompoundMember)member, "policyCopyAccessors", false);
+					if (delphiHelper != null && member is SciCompoundMember) delphiHelper.SetAccessorsPastePolicy((SciCompoundMember)member, "policyCopyAccessors", false);
 					return new MatchFMemberToMemberCreator(member, this);
 				case SciElementKind.METHOD:
 					if (this.ForeignAsFunction == null)
