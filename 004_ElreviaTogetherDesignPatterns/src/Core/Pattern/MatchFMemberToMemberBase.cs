@@ -175,9 +175,9 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 					if (sciForeignAsRef == null && ((SciReference)sciForeignType).ReferenceText != null && HostMember.Project.Language == "cpp")
 						return sciForeignType;
 
-					// The foreign void is compared against the host project's System.Void. A match
+					// The foreign void is compared against the foreign project's System.Void. A match
 					// is sent to the Delegate case, which builds the host's own void return type.
-					SciClass sciHostVoid = SciStub.Host.Project.FindKnownClass("System.Void");
+					SciClass sciHostVoid = ForeignMember.Project.FindKnownClass("System.Void");
 					//	VBNET and C++/CLI are non-conforming in the dotNET language set. 
 					//	Their type pools have separate representations of void. We need to
 					//	map those onto whatever void (if any) the host represents.
