@@ -161,7 +161,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
         /// <summary>
         /// find reference for given element
         /// </summary>
-        private Reference findReferenceOnDiagram(Reference rc, Entity result)
+        private Reference findReferenceOnDiagram(ReferenceCollection rc, Entity result)
         {
             ReferenceEnumeration references = rc.references();
             while (references.hasMoreElements())
