@@ -79,6 +79,19 @@ namespace Elrevia.Together.DesignPatterns.Tests
 		}
 
 		[Fact]
+		public void AnOldClassDiagramTempletGetsItsContainersInTheCurrentFormat()
+		{
+			string file = System.IO.Path.Combine(myServices.UserFolder, "OldTeam.xml");
+			System.IO.File.WriteAllText(file, "<tgroot version=\"2.0\"><patternheader><upid value=\"OldTeam\" />" +
+				"<diagrams value=\"Class Diagram\" /></patternheader></tgroot>");
+			Elrevia.Together.DesignPatterns.Core.Registry.IO.HeaderLoader header = new Elrevia.Together.DesignPatterns.Core.Registry.IO.HeaderLoader();
+
+			Assert.True(header.Load(file));
+			Assert.Equal("Project," + Elrevia.Together.DesignPatterns.Core.Registry.DataConverter.ModelMetaList2Template("Project,rc:design:Namespace,rc:design:Namespace20"),
+				header.GetProperty("containerMetaclasses"));
+		}
+
+		[Fact]
 		public void ManagerFindsTempletsThenSourceCodePatternsByTheirUpid()
 		{
 			IPatternManager manager = PatternManagerAccess.Manager;

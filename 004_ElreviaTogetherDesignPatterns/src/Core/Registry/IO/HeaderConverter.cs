@@ -88,7 +88,9 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry.IO
                     }
                     else
                     {
-                        headerNode.AddNode("containerMetaclasses").SetAttribute("value", "Project,Package");
+                        n = headerNode.AddNode("containerMetaclasses");
+                        n.SetAttribute("value", "Project,Package");
+                        headerNodes["containerMetaclasses"] = n;
                     }
                 }
             }
@@ -112,19 +114,28 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry.IO
             if(n != null)
             {
                 m = n.GetAttribute("value");
-                n.SetAttribute("value", transformMetaclass(m));
+                if(m != null)
+                {
+                    n.SetAttribute("value", transformMetaclass(m));
+                }
             }
             n = headerNodes["containerMetaclasses"] as XDocNode;
             if(n != null)
             {
                 m = n.GetAttribute("value");
-                n.SetAttribute("value", transformMetaclass(m));
+                if(m != null)
+                {
+                    n.SetAttribute("value", transformMetaclass(m));
+                }
             }
             n = headerNodes["createdMetaclasses"] as XDocNode;
             if(n != null)
             {
                 m = n.GetAttribute("value");
-                n.SetAttribute("value", transformMetaclass(m));
+                if(m != null)
+                {
+                    n.SetAttribute("value", transformMetaclass(m));
+                }
             }
             n = headerNodes["parent-upid"] as XDocNode;
             // A pattern with a parent is disabled by default unless it states "enabled" itself.
