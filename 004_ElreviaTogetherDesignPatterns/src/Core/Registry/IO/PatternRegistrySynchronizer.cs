@@ -191,7 +191,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry.IO
 
 		/// <summary>
 		/// Only an xml file with a non-empty "upid" is kept, and for a duplicate upid the highest
-		/// version is kept; a bad file ends the loop for the files after it in this folder.
+		/// version is kept; a bad file is traced and skipped, and the loop goes on with the next file.
 		/// </summary>
 		private void LoadTemplets(String sTempletFolderPath)
 		{
@@ -203,6 +203,8 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry.IO
                                                                      
                 foreach (String sFilePath in aFilePaths)
 				{
+					try
+					{
 					// create and load header
 					HeaderLoader objLoader = new HeaderLoader();
 					objLoader.Load(sFilePath);
@@ -231,6 +233,14 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry.IO
 						else
 						{
 							m_htHeaders[sID] = objInfo;
+						}
+					}
+					}
+					catch(Exception exFile)
+					{
+						if (Tracer.Debug && Tracer.MIN_LEVEL >= Tracer.ERROR)
+						{
+							Tracer.Trace(Tracer.ERROR, exFile);
 						}
 					}
 				}
