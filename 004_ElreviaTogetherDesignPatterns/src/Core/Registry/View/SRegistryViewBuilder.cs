@@ -47,10 +47,30 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry.View
 		public void ProcessAddedShortcut(IPatternShortcutItem objNewShortcut, IPatternShortcutItem objAnchorShortcut)
 		{
 			// A shortcut or folder the filter rejects is not shown. Its parent is located by id,
-			// and the new node is placed before its anchor or at the end.
+			// missing ancestor folders are added with it, and the new node is placed before its
+			// anchor or at the end.
 			if (HasApplicablePatterns(objNewShortcut))
 			{
-				SRegistryViewNode objThatViewNode = FindViewNode(m_objView.Root as SRegistryViewNode, objNewShortcut.Parent);
+				IPatternShortcutItem objItemToAdd = objNewShortcut;
+				SRegistryViewNode objThatViewNode = FindViewNode(m_objView.Root as SRegistryViewNode, objItemToAdd.Parent);
+				while (objThatViewNode==null && objItemToAdd.Parent!=null && HasApplicablePatterns(objItemToAdd.Parent))
+				{
+					objItemToAdd = objItemToAdd.Parent;
+					objThatViewNode = FindViewNode(m_objView.Root as SRegistryViewNode, objItemToAdd.Parent);
+				}
+				if (objThatViewNode!=null && objItemToAdd!=objNewShortcut)
+				{
+					objAnchorShortcut = null;
+					IPatternShortcutItem objRegistryParent = objItemToAdd.Parent;
+					bool blnAfter = false;
+					for (int i=0; i<objRegistryParent.Count && objAnchorShortcut==null; i++)
+					{
+						if (blnAfter && FindViewNode(objThatViewNode, objRegistryParent[i])!=null)
+							objAnchorShortcut = objRegistryParent[i];
+						if (objRegistryParent[i].Id==objItemToAdd.Id)
+							blnAfter = true;
+					}
+				}
 				if (objThatViewNode!=null)
 				{
 					int nNewNodeIndex = objThatViewNode.Count;
@@ -66,8 +86,10 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry.View
 							}
 						}
 					}
-					SRegistryViewNode objNewViewNode = new SRegistryViewNode(objThatViewNode, objNewShortcut as PatternShortcutItem);
+					SRegistryViewNode objNewViewNode = new SRegistryViewNode(objThatViewNode, objItemToAdd as PatternShortcutItem);
 					objThatViewNode.InternalInsert(objNewViewNode, nNewNodeIndex);
+					for (int i=0; i<objItemToAdd.Count; i++)
+						BuildShortcut(objNewViewNode, objItemToAdd[i]);
 					m_objView.InternalNotification(SRegistryView.RegistryViewNotification.NodeAdded, objNewViewNode);
 				}
 			}
