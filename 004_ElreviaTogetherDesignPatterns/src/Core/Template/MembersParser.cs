@@ -75,6 +75,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Template
 									b.Append (c);
 									list.Add (b.ToString ());
 									b.Length = 0;
+									state = BEG;
 									continue;
 								}
 							}
