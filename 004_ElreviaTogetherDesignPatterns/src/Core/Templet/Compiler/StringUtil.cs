@@ -33,13 +33,13 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler
 			}
 
 			// Each digit 0 to 9 in the sample marks a captured field, searched in ascending order;
-			// a missing digit, or a digit at position 0, ends parsing.
+			// a missing digit ends parsing.
 			int nStart = 0;
 			for (int i=0; i<10; i++)
 			{
 				string sChar = i + "";
 				int nIndex = sample.IndexOf(sChar);
-				if (nIndex <= 0)
+				if (nIndex < 0)
 				{
 					break;
 				}
