@@ -193,9 +193,9 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler
 		{
 			get
 			{
-				// Only single-token expressions expose their multiple values; others wrap the
-				// single computed value.
-				return TokenCount == 1 ? 
+				// Only plain (non-macro) single-token expressions expose their multiple values;
+				// others wrap the single computed value.
+				return !m_bMacro && TokenCount == 1 ? 
 					FirstToken.Values : 
 					new object[] {Value};
 			}
