@@ -182,7 +182,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler.Tokens
 					// PatternParameters is stored as "name=value;name=value".
 					string sPatternParameters = objContainer.getPropertyValue("PatternParameters");					
 					
-					if(sPatternParameters.Length>0)
+					if(sPatternParameters!=null && sPatternParameters.Length>0)
 					{
 						// Splitting on both ';' and '=' gives alternating names and values, so
 						// "a=1;b=2" becomes [a,1,b,2]; a name at even index i has its value at
