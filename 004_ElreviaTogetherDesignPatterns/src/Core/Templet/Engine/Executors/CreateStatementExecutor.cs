@@ -168,7 +168,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
             // one, are not rewritten.
             if (pp != null) {
               string s = pp.getValue();
-              if (s == null || !s.EndsWith(sVal)) {
+              if (s == null || sVal == null || !s.EndsWith(sVal)) {
                 setElementProperty(sKey, sVal);
               }
             }
@@ -388,11 +388,11 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
           refProps["$imported"] = true.ToString();
           try {
             m_objCreatedReference = ((OpenAPI3.Model.Elements.ReferenceCollection)Statement.Context.ClassDiagram).addReference(m_objCreatedElement, refTemplate);
-            isRefCreated = false;
+            isRefCreated = true;
           } catch (OpenAPI3.Model.Elements.VetoException) {
           }
         } else {
-          isRefCreated = true;
+          isRefCreated = false;
         }
         return isRefCreated;
       }
