@@ -38,7 +38,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors
                 else
                 {
                     string sText = objCollectionProperty.Operation.Value.Value as string;
-                    if (sText.Trim().Length > 0)
+                    if (sText != null && sText.Trim().Length > 0)
                     {
                         string[] strArr = null;
                         // With a '(' after the first character, only ';' separates items, so
