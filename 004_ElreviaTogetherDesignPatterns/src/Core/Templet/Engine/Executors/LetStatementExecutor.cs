@@ -47,7 +47,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors
                         // empty.
                         if (sText.Length > 0) sText += ",";
 
-                        sText += objInProperty.Operation.Value.Value.ToString();
+                        sText += objInProperty.Operation.Value.Value;
                         objOutProperty.Operation.Value.Value = sText;
                     }
                 }
