@@ -11,15 +11,22 @@ namespace Elrevia.Together.DesignPatterns.InternalAPI.Registry
 		public const char UPID_BRACKET_RIGHT = '}';
 		public const char UPID_DELIMITER = '-';
 
+		private static readonly Random s_objRandom = new Random();
+		private static readonly object s_objRandomLock = new object();
+
 		public static string Generate()
 		{
 			DateTime dtNow = DateTime.Now;
-			// A fresh Random on every call is seeded from the clock, so calls close in time can
-			// draw the same random part.
-			Random objRandom = new Random();
+			// One shared Random serves every call, so calls close in time draw successive values
+			// from the same sequence.
+			Random objRandom = s_objRandom;
 			int iSecondsOfDay = dtNow.Hour * 3600 + dtNow.Minute * 60 + dtNow.Second;
 			// Next(n) returns 0 to n-1; at 00:00:00 n is 0 and the random part is always 0.
-			int iRandom = objRandom.Next(iSecondsOfDay);
+			int iRandom;
+			lock (s_objRandomLock)
+			{
+				iRandom = objRandom.Next(iSecondsOfDay);
+			}
 
 			// Parts are not zero-padded, for example "{2024-3-5-9-7-2-45-1234}" (year, month, day,
 			// hour, minute, second, millisecond, random).
