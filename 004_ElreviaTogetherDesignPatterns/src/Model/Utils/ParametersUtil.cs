@@ -46,7 +46,7 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
           if (parameter.SciProperties[SciProperty.IS_OPTIONAL_PARAMETER] && "vbnet".Equals(lang)) {
             prefix += "Optional ";
             if (parameter.InitialValue != null)
-              extpost = " " + parameter.InitialValue.GetText();
+              extpost = " = " + parameter.InitialValue.GetText();
           }
           if (parameter.SciProperties[SciProperty.IS_PARAM_ARRAY_PARAMETER]) {
             if ("vbnet".Equals(lang))
