@@ -539,7 +539,7 @@ namespace Elrevia.Together.DesignPatterns.UI
 		/// </summary>
 		private IPattern GetSelectedPattern()
 		{
-			if (m_objCurrentPattern == null)
+			if (m_objCurrentPattern == null && m_objSelectedElement != null)
 			{
 				m_objCurrentPattern = PatternManagerAccess.Manager.GetPattern(m_Item.UPID);
 				m_objCurrentPattern.GetProperties()["$container"] = m_objSelectedElement.getUniqueName().getID();
