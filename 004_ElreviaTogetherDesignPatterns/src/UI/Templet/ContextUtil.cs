@@ -881,7 +881,7 @@ namespace Elrevia.Together.DesignPatterns.UI.Templet
 					string strOrigMeta = source.getPropertyValue ("$registrationClass");
 					IPatternMetaMetaclass pmmOrig = getPatternMetaInfo (strOrigMeta);
 					
-					foreach (IPatternMetaProperty pmp in pmmOrig) {
+					if (pmmOrig != null) foreach (IPatternMetaProperty pmp in pmmOrig) {
 						
 						if ("$name".Equals (pmp.Name)) {
 							
