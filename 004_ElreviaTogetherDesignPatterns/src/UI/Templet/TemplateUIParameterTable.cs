@@ -121,8 +121,14 @@ namespace Elrevia.Together.DesignPatterns.UI.Templet
 				return;
 			}
 
-			// The element is cast to Container; an entity of another kind throws here.
-			EntityEnumeration children = ((Container)parentEntity).children();
+			// Only a Container has children; an entity of another kind has none to search.
+			Container container = parentEntity as Container;
+			if (container == null)
+			{
+				return;
+			}
+
+			EntityEnumeration children = container.children();
 
 			while (children.hasMoreElements())
 			{
