@@ -156,5 +156,29 @@ namespace Elrevia.Together.Diagram.Basics.Tests
 			Assert.Null(action.CreatedEntity);
 			diagram.Verify(d => d.addReference(It.IsAny<Entity>(), It.IsAny<Reference>()), Times.Never());
 		}
+
+		[Fact]
+		public void CreateLinkActionWithoutADiagramCreatesTheLinkInTheModelOnly()
+		{
+			// The link is owned by the source's entity; with no diagram no reference is drawn.
+			Mock<Entity> sourceEntity = new Mock<Entity> { DefaultValue = DefaultValue.Mock };
+			Mock<Reference> source = new Mock<Reference> { DefaultValue = DefaultValue.Mock };
+			source.Setup(r => r.getEntity()).Returns(sourceEntity.Object);
+			Mock<Reference> destination = new Mock<Reference> { DefaultValue = DefaultValue.Mock };
+			Entity template = new Mock<Entity>().Object;
+			Entity created = new Mock<Entity>().Object;
+			sourceEntity.Setup(e => e.createChildEntity("rc:design:DependencyLink", template)).Returns(created);
+			myModel.Setup(m => m.createReferenceTemplate()).Returns(new Mock<Reference>().Object);
+			myContext.Setup(c => c.GetParameter("Source")).Returns(source.Object);
+			myContext.Setup(c => c.GetParameter("Destination")).Returns(destination.Object);
+			myContext.Setup(c => c.Template).Returns(template);
+			BaseCreateLinkAction action = new BaseCreateLinkAction(Initializer("$create_dependency"), "rc:design:DependencyLink");
+
+			Assert.True(action.Apply(myContext.Object));
+			action.PostApply(myContext.Object);
+
+			Assert.Same(created, action.CreatedEntity);
+			Assert.Null(action.CreatedReference);
+		}
 	}
 }

@@ -135,8 +135,8 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
         } else {
           // With no diagram, the link is created in the model only and no reference is drawn.
           try {
-            Entity createdEntity = parent.createChildEntity(ElementRegistrationClass, template);
-            result = (createdEntity != null);
+            CreatedEntity = parent.createChildEntity(ElementRegistrationClass, template);
+            result = (CreatedEntity != null);
           } catch (VetoException e) {
           }
         }
@@ -148,8 +148,8 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
     public override void PostApply(IActionContext context) {
       base.PostApply(context);
       ReferenceCollection diagram = context.Diagram;
-      if (CreatedReference == null) {
-        // Assumes a diagram is present here; Apply may have created only the entity, so its
+      if (CreatedReference == null && diagram != null) {
+        // When a diagram is present, Apply may have created only the entity, so its
         // reference is looked up afterwards.
         CreatedReference = diagram.FindReferenceForOrigin(CreatedEntity);
       }
@@ -242,10 +242,10 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
         // must match whatever wrote them.
         String destinationClass = (String)context.GetParameter("DestinationRegClass");
         if (sourceClass != null && destinationClass != null) {
-          // Source is always null on this branch, so the destination entity is used and must be
-          // present.
+          // Source is always null on this branch, so the destination entity is used; without it
+          // the link is not accepted.
           Entity target = source != null ? source : GetEntity(context.GetParameter("Destination") as Element);
-          canAccept = ModelAccess.getInstance().getMetaInfo(sourceClass, target.getPropertyValue("$language")).canBeLinked(adjustRegistrationClass(target, ElementRegistrationClass), destinationClass);
+          canAccept = target != null && ModelAccess.getInstance().getMetaInfo(sourceClass, target.getPropertyValue("$language")).canBeLinked(adjustRegistrationClass(target, ElementRegistrationClass), destinationClass);
         }
       }
 
@@ -286,7 +286,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
 
         if (sourceClass != null && destinationClass != null) {
           Entity target = source != null ? source : destination;
-          canAccept = ModelAccess.getInstance().getMetaInfo(sourceClass, target.getPropertyValue("$language")).canBeLinked(adjustRegistrationClass(target, ElementRegistrationClass), destinationClass);
+          canAccept = target != null && ModelAccess.getInstance().getMetaInfo(sourceClass, target.getPropertyValue("$language")).canBeLinked(adjustRegistrationClass(target, ElementRegistrationClass), destinationClass);
         }
       }
       return canAccept;
