@@ -29,7 +29,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
                 Entity parent = subject.getParent();
                 try
                 {
-                    result = parent.canCreateChildEntity(this.ElementRegistrationClass, null);
+                    result = parent != null && parent.canCreateChildEntity(this.ElementRegistrationClass, null);
                 }
                 catch(VetoException)
                 {
