@@ -43,14 +43,21 @@ namespace Elrevia.Together.Diagram.Basics.Actions
                 // The presence of $briefView, not its value, means brief; setting null removes it
                 // and sets full view.
                 string value = reff.hasProperty("$briefView") ? null : "true";
+                setBriefView(reff, value);
+            }
+        }
+
+        private void setBriefView(Reference reff, string value)
+        {
+            if (reff != null)
+            {
                 reff.setPropertyValue("$briefView", value);
 
                 ModelEnums.ReferenceEnumeration enumeration = reff.references();
                 while (enumeration.hasMoreElements())
                 {
-                    // Nested references are toggled independently, so a child whose state differed
-                    // from its parent stays opposite to it.
-                    processElement(enumeration.next());
+                    // Nested references take the same state as their parent.
+                    setBriefView(enumeration.next(), value);
                 }
             }
         }
