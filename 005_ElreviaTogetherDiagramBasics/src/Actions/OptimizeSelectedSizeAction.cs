@@ -90,9 +90,13 @@ namespace Elrevia.Together.Diagram.Basics.Actions
 
                // Clearing "$briefView" on each selected node comes before the resize, so the new
                // sizes are computed with that property unset.
-               foreach (IDiagramNode de in diagram.DiagramSelection.SelectedDiagramElements)
+               foreach (object selected in diagram.DiagramSelection.SelectedDiagramElements)
                {
-                  de.ElementReference.setPropertyValue("$briefView", (string)null);
+                  IDiagramNode de = selected as IDiagramNode;
+                  if (de != null)
+                  {
+                     de.ElementReference.setPropertyValue("$briefView", (string)null);
+                  }
                }
                diagram.optimizeSelectedShapeSizes();
 
