@@ -85,8 +85,10 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Find {
 				IDiagramDocument nextDoc = null;
 				// If curDoc is not in the list, i is -1, so a forward search starts at index 0.
 				int i = docs.IndexOf(curDoc);
+				int visited = 0;
 				bool backward = FindState.testOption(myOptions, VSFindOptions.FR_Backwards);
-				while (retValue == (int)VSFindPrompt.vsFindPromptRetryNotFound && curDoc != nextDoc) {
+				while (retValue == (int)VSFindPrompt.vsFindPromptRetryNotFound && curDoc != nextDoc && visited < docs.Count) {
+					visited++;
 					if (backward) {
 						i--;
 						if (i < 0) {
@@ -106,7 +108,9 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Find {
 						retValue = nextDoc.Find(myTextToFind, opt);
 					}
 				}
-				curDoc = nextDoc;
+				if (retValue != (int)VSFindPrompt.vsFindPromptRetryNotFound) {
+					curDoc = nextDoc;
+				}
 			}
 			return retValue;
 		}
