@@ -164,8 +164,10 @@ public abstract class CompartmentContainerTopShape : NamedStereoTopShape, IDiagr
 
     public override void setContainerOrdered( IDiagramElement oneOfContainedElements, bool value ) {
       CompartmentShape comp = getCompartment( oneOfContainedElements.ElementReference );
-      // Assumes the element sits in a compartment; comp is not checked for null here.
-      DesignPropUtil.SaveCompartmentOrdered( ElementReference, comp.Name, value );
+      // An element outside every compartment has no compartment ordering to save.
+      if( comp != null ) {
+        DesignPropUtil.SaveCompartmentOrdered( ElementReference, comp.Name, value );
+      }
     }
 
     protected virtual CompartmentShape getCompartment( Reference reference ) {
