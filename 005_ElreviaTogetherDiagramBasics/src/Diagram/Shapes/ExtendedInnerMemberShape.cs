@@ -701,8 +701,8 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
          */
         public virtual void parentHiddenChanged(bool hidden)
         {
-            // A parent change matching this shape's own hidden flag is ignored.
-            if (myHidden == hidden)
+            // A parent change is ignored while this shape is hidden on its own.
+            if (myHidden)
             {
                 return;
             }
