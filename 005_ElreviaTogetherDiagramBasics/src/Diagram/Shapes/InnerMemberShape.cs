@@ -425,12 +425,12 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 			}
 		}
 		/// <summary>
-		/// Does nothing when the parent's new state matches this row's own hidden flag, since that
-		/// change does not alter what the row shows.
+		/// Does nothing when this row's own hidden flag is set, since the parent's change does not
+		/// alter what the row shows.
 		/// </summary>
 		public virtual void parentHiddenChanged(bool hidden)
 		{
-			if (myHidden == hidden)
+			if (myHidden)
 			{
 				return;
 			}
