@@ -46,9 +46,11 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 			this.myPositionPrescription = positionPrescription;
 			this.LabelShape.Style = new LinkPropertySatelliteShape.LabelStyle();
 			IDiagramElement parentReferenceElement = this.ParentReferenceElement;
-			// This dereferences the parent before the null check below, so in practice the parent
-			// must be non-null.
-			this.LabelShape.Style.setOwnerStyle(parentReferenceElement.Style, true);
+			// The label takes its owner style from the parent when there is one.
+			if (parentReferenceElement != null)
+			{
+				this.LabelShape.Style.setOwnerStyle(parentReferenceElement.Style, true);
+			}
 			// A label created while its link is selected or highlighted starts out highlighted as
 			// well.
 			if (parentReferenceElement != null && (parentReferenceElement.Selected || parentReferenceElement.Highlighted))
