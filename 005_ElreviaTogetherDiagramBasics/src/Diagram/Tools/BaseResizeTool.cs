@@ -63,7 +63,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
 		//~ Static fields/initializers ...............................................
 
 		private string myDescription;
-		private static IUndoContext[] myUndoContexts;
+		private IUndoContext[] myUndoContexts;
 
 		//~ Instance fields ..........................................................
 
@@ -77,8 +77,8 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
 
 			myDescription = ResourcesAccess.ResManager.CoreResourceProvider().GetString("Command.Resize.Text");
 
-			// The undo contexts are held in a static field, so each new command replaces the
-			// contexts returned by every earlier instance.
+			// The undo contexts are held per instance, so each command keeps the
+			// context of its own diagram.
 			myUndoContexts = new IUndoContext[]{UndoContext.CreateContextForDiagram(myDiagram.DiagramReference)};
 		}
 		#region ICommand members
