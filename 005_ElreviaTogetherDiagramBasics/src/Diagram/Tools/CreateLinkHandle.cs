@@ -429,7 +429,9 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
             }
             //it is not necessary to repaint yet - it will be done somewhere in the middle
             //of paintHandle, but doing it now is a trigger for more positioning
-            PositionSide = newPos;
+            if (!Enabled || !Visible || PositionSide == Position.NONE || newPos == Position.NONE) {
+                PositionSide = newPos;
+            }
         }
 
         private Position getPosition() {
