@@ -441,14 +441,13 @@ namespace Elrevia.Together.Diagram.Core
 
 
         /// <summary>
-        /// The check on DiagramView.Diagram needs DiagramView to exist, so it throws before the
-        /// view has been created.
+        /// The view is tested first, so before the view has been created this reports false.
         /// </summary>
         private Boolean IsInplaceEditorActive
         {
             get
             {
-                return this.DiagramView.Diagram != null && DiagramDrawingManagerAccess.Manager.InplaceEditorManager.IsInplaceEditorShown(myDiagramView);
+                return this.DiagramView != null && this.DiagramView.Diagram != null && DiagramDrawingManagerAccess.Manager.InplaceEditorManager.IsInplaceEditorShown(myDiagramView);
             }
         }
 
