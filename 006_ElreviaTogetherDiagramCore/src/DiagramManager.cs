@@ -663,7 +663,9 @@ namespace Elrevia.Together.Diagram.Core {
                     // Every registered document is updated here, including ones that are not
                     // activated, unlike the per-collection branch below.
                     foreach (DiagramDocument docv in myDiagrams.Values) {
-                        docv.Diagram.update(true, DiagramNotifyMode.SYNCHRONOUS_UPDATE);
+                        if (docv.Diagram != null) {
+                            docv.Diagram.update(true, DiagramNotifyMode.SYNCHRONOUS_UPDATE);
+                        }
                     }
                 } else {
 
@@ -681,8 +683,8 @@ namespace Elrevia.Together.Diagram.Core {
                                 // rebuid diagram
                                 docv.rebuildDiagram(DiagramNotifyMode.SYNCHRONOUS_UPDATE);
 
-                                // no other operation is required
-                                return;
+                                // no other operation is required for this diagram
+                                continue;
                             } else {
                                 docv.Diagram.update(true, DiagramNotifyMode.SYNCHRONOUS_UPDATE);
                             }
@@ -1025,8 +1027,8 @@ namespace Elrevia.Together.Diagram.Core {
             Entity entityForScope = entity;
 
             ReferenceCollectionEnumeration refCollections = ((Container)scope).childReferenceCollections();
-            // Walks up from the entity toward the scope, retrying at each level, but every search
-            // looks for the original entity; the enumeration is reset for each pass.
+            // Walks up from the entity toward the scope, retrying at each level with the current
+            // ancestor; the enumeration is reset for each pass.
             while (!result && entityForScope != null && entityForScope != scope) {
                 refCollections.Reset();
                 while (refCollections.hasMoreElements()) {
@@ -1034,7 +1036,7 @@ namespace Elrevia.Together.Diagram.Core {
                     // The result is discarded; the call is made before FindReferenceForOrigin,
                     // apparently so the collection's references are loaded.
                     refColl.references();
-                    Reference reference = refColl.FindReferenceForOrigin(entity);
+                    Reference reference = refColl.FindReferenceForOrigin(entityForScope);
                     if (reference != null) {
                         result = showReferenceOnDiagram(reference, inCenter);
                         if (result) {

@@ -202,6 +202,24 @@ namespace Elrevia.Together.Diagram.Core.Tests
 		}
 
 		[Fact]
+		public void ADiagramRebuiltByATransactionLeavesTheOtherDiagramsItChangedUpdatedToo()
+		{
+			Entity a = myModel.createChildEntity("Class", null);
+			Entity b = myModel.createChildEntity("Class", null);
+			Entity c = myModel.createChildEntity("Class", null);
+			ReferenceCollection first = NewDiagram("c:\\p\\tenth.txvpck", a);
+			ReferenceCollection second = NewDiagram("c:\\p\\eleventh.txvpck", b);
+			Open("c:\\p\\tenth.txvpck");
+			Open("c:\\p\\eleventh.txvpck");
+
+			// as Show as Sequence (010) marks the diagram it switches
+			Reference rc = null;
+			myModel.getTransactionHelper().ExecuteBatchProcess(data => { second.setObjectPropertyValue("$rebuild_shape", true); second.addReference(c, null); return rc = first.addReference(c, null); });
+
+			Assert.NotNull(myHost.Manager.getDiagram(first).getDiagramElement(rc.getUniqueName().getID()));
+		}
+
+		[Fact]
 		public void AModelChangeCommittedWhileADiagramIsBuiltLeavesTheBuildWhole()
 		{
 			Entity a = myModel.createChildEntity("Class", null);
