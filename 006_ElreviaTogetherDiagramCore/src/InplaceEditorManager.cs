@@ -20,8 +20,8 @@ namespace Elrevia.Together.Diagram.Core {
 	public class InplaceEditorManager : IInplaceEditorManager {
 
 		/// <summary>
-		/// Only one editor is active at a time; showing another overwrites these fields without
-		/// disposing the previous one.
+		/// Only one editor is active at a time; showing another disposes the previous one before
+		/// these fields are overwritten.
 		/// </summary>
 		private IInplaceEditor myEditor;
 		private IDiagramView myDiagView;
@@ -59,6 +59,7 @@ namespace Elrevia.Together.Diagram.Core {
 				// no factory for that type it returns false.
 				IInplaceEditor ed = myDiagramManager.Registry.getInplaceEditor(shapeInplace.Type);
 				if (ed != null) {
+					disposeInplaceEditor();
 					myDiagView = diagView;
 					myEditor = ed;
 					myShapeInplace = shapeInplace;
@@ -109,6 +110,7 @@ namespace Elrevia.Together.Diagram.Core {
 
 				IInplaceEditor ed = myDiagramManager.Registry.getInplaceEditor(shapeInplace.Type);
 				if (ed != null) {
+					disposeInplaceEditor();
 					myDiagView = diagView;
 					myEditor = ed;
 					myShapeInplace = shapeInplace;
