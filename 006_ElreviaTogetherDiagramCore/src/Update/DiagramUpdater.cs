@@ -191,7 +191,7 @@ namespace Elrevia.Together.Diagram.Core.Update
             // is anything no longer on the diagram, since a rebuild or deletion may have removed
             // it since it was collected.
             foreach (IDiagramElement de in elementsToUpdate){
-                if (!modifiedDiagramElements.Contains(de) && de != diagram.RootDiagramNode && diagram.getDiagramElement(de.Id) != null)
+                if (de != null && !modifiedDiagramElements.Contains(de) && de != diagram.RootDiagramNode && diagram.getDiagramElement(de.Id) != null)
                 {
                     // skip "changed" shapes as they are already changed
                     de.EventsLocked = true;
@@ -316,7 +316,7 @@ namespace Elrevia.Together.Diagram.Core.Update
 				if((element is Reference) == false  ||  element is ReferenceCollection) {
 					return null;
 				}
-				if(diagramElement == null || !Elrevia.Together.Diagram.Basics.Diagram.Util.DEUtil.IsElementOnDiagram(diagramElement)) {
+				if(diagramElement != null && !Elrevia.Together.Diagram.Basics.Diagram.Util.DEUtil.IsElementOnDiagram(diagramElement)) {
 					return null;
 				}
                 
@@ -329,8 +329,8 @@ namespace Elrevia.Together.Diagram.Core.Update
 				else {
 					if(diagramElement != null) {
 						deleteElement(id, elementsToUpdate);
-						return null;
 					}
+					return null;
 				}
 			
 				if(diagramElement is Elrevia.Together.Diagram.Basics.Diagram.IDiagramLink) {
