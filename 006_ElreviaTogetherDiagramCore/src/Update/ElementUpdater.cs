@@ -114,6 +114,8 @@ namespace Elrevia.Together.Diagram.Core.Update {
 
 					newEl.EventsLocked = true;
 
+					try {
+
 					UpdaterAccess.Instance.getUpdater(newEl.Parent).addToContainerAndRegister(newEl, dg, parentViewmap);
 
 					DiagramUpdater.Instance.UpdateDelta.putAdded(newEl);
@@ -146,6 +148,8 @@ namespace Elrevia.Together.Diagram.Core.Update {
 
 					}
 
+					} finally {
+
 					newEl.EventsLocked = false;
 
 					newEl.changed();
@@ -153,6 +157,8 @@ namespace Elrevia.Together.Diagram.Core.Update {
 					newEl.Parent.EventsLocked = wasParentEventsLocked;
 
 					newEl.Parent.changed();
+
+					}
 
 				}
 
