@@ -98,8 +98,12 @@ namespace Elrevia.Together.Diagram.Layout.stub
         private void LayoutGraphForm_Resize(object sender, EventArgs e)
         {
             Control ctrl = (Control)sender;
+            if (ctrl.ClientSize.Width <= 0 || ctrl.ClientSize.Height <= 0)
+            {
+                return;
+            }
             // Replaces the bitmap at the new size; the old one is not disposed here.
-            myImage = new Bitmap(ctrl.Size.Width, ctrl.Size.Height);
+            myImage = new Bitmap(ctrl.ClientSize.Width, ctrl.ClientSize.Height);
             ClientSize = myImage.Size;
             contentChanged();
         }
