@@ -133,6 +133,10 @@ namespace com.tormera.modules.impl.nlayout
 					{
 						LoggingCenter.DefaultLogger.log(1, e.Message);
 					}
+					catch (System.OverflowException e)
+					{
+						LoggingCenter.DefaultLogger.log(1, e.Message);
+					}
 				}
 				
 				com.tormera.modules.nlayout.uml.DiagramType diagramType = factory.getDiagramType(type);
