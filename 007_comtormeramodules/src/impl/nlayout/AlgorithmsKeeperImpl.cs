@@ -37,7 +37,8 @@ namespace com.tormera.modules.impl.nlayout
 				com.tormera.modules.nlayout.AlgorithmInfo info = com.tormera.modules.nlayout.LayoutAccess.LayoutFactoryManager.LayoutFactory.createAlgorithmInfo((com.tormera.modules.nlayout.LService) e.Current);
 				// Services that share a handler overwrite each other, so only the last one is
 				// kept.
-				myAlgorithms[info.Handler] = info;
+				if (info.Handler != null)
+					myAlgorithms[info.Handler] = info;
 			}
 		}
 		
