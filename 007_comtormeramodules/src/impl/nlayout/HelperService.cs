@@ -158,10 +158,9 @@ namespace com.tormera.modules.impl.nlayout
 				{
 					if (myLoadedEdgeHelperServiceClass == null)
 					{
-						// GetType with a full name only looks in the calling assembly and
-						// mscorlib, so a class from another assembly resolves to null and creation
-						// then fails.
-						myLoadedEdgeHelperServiceClass = System.Type.GetType(service.ServiceClass.FullName);
+						// The service's own type is used directly, so a class from any loaded
+						// assembly can be created.
+						myLoadedEdgeHelperServiceClass = service.ServiceClass;
 					}
 					obj = System.Activator.CreateInstance(myLoadedEdgeHelperServiceClass);
 				}
@@ -169,7 +168,7 @@ namespace com.tormera.modules.impl.nlayout
 				{
 					if (myLoadedVertexHelperServiceClass == null)
 					{
-						myLoadedVertexHelperServiceClass = System.Type.GetType(service.ServiceClass.FullName);
+						myLoadedVertexHelperServiceClass = service.ServiceClass;
 					}
 					obj = System.Activator.CreateInstance(myLoadedVertexHelperServiceClass);
 				}
@@ -177,7 +176,7 @@ namespace com.tormera.modules.impl.nlayout
 				{
 					if (myLoadedLabelHelperServiceClass == null)
 					{
-						myLoadedLabelHelperServiceClass = System.Type.GetType(service.ServiceClass.FullName);
+						myLoadedLabelHelperServiceClass = service.ServiceClass;
 					}
 					obj = System.Activator.CreateInstance(myLoadedLabelHelperServiceClass);
 				}
