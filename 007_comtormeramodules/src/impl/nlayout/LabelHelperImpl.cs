@@ -197,12 +197,12 @@ namespace com.tormera.modules.impl.nlayout {
 				Label current = (Label) it.Current;
 				IList guides = (IList) myWeightedLabels[current];
 				//process "over" positions first
-				bool notPlaced = traverseLabel(current, guides, 4, true);
+				bool notPlaced = traverseLabel(current, guides, 3, true);
 				//if the label was not placed, process "under" positions
 				if (notPlaced)
 				{
 					myCurrentGuideIndex[0] = 0;
-					traverseLabel(current, guides, 4, false);
+					traverseLabel(current, guides, 3, false);
 				}
 			}
 		}
@@ -1448,12 +1448,12 @@ namespace com.tormera.modules.impl.nlayout {
 			appendVertexBoundToControlRect(myEdge.startIsVertex() ? ((Vertex) myEdge.getStart()).getDescriptor() : null);
 			appendVertexBoundToControlRect(myEdge.endIsVertex() ? ((Vertex) myEdge.getEnd()).getDescriptor() : null);
 			
-			// X and Y are moved back by the neighbourhood and the size is grown by the same
-			// amount. Only the left and top edges move outwards.
+			// X and Y are moved back by the neighbourhood and the size is grown by twice that
+			// amount. All four edges move outwards.
 			myControlRect.X -= (int) neighbourhood;
 			myControlRect.Y -= (int) neighbourhood;
-			myControlRect.Width += (int) neighbourhood;
-			myControlRect.Height += (int) neighbourhood;
+			myControlRect.Width += 2 * (int) neighbourhood;
+			myControlRect.Height += 2 * (int) neighbourhood;
 		}
 
 		private void  appendVertexBoundToControlRect(VertexDescriptor descriptor)
