@@ -6,6 +6,7 @@ using com.tormera.modules.nlayout;
 using com.tormera.modules.nlayout.adjustment;
 using com.tormera.modules.nlayout.events;
 using com.tormera.modules.nlayout.graph;
+using com.tormera.modules.nlayout.graph.edge;
 using com.tormera.modules.nlayout.identification;
 using Elrevia.Together.Diagram.Layout.stub;
 using Xunit;
@@ -331,6 +332,40 @@ namespace com.tormera.modules.Tests
             LayoutManager manager = createManager();
             GraphElementId[] ids = createTree(manager);
             Assert.Null(manager.doPartialLayout(new ArrayList { ids[0] }));
+        }
+
+        /// <summary>
+        /// A link drawn as right, down, right; its middle segment is dragged 30 to the right, so
+        /// the segments before and after it stretch to meet it.
+        /// </summary>
+        [Fact]
+        public void ShiftingALinkSegmentKeepsThePathConnected()
+        {
+            LayoutManager manager = createManager();
+            GraphElementFactory factory = LayoutAccess.LayoutFactoryManager.GraphElementFactory;
+            VertexInfo start = factory.createVertexInfo(myIds.WhiteId, new Point(0, 0), new Size(80, 40));
+            VertexInfo end = factory.createVertexInfo(myIds.WhiteId, new Point(300, 200), new Size(80, 40));
+            manager.vertexCreated(start, false);
+            manager.vertexCreated(end, false);
+            EdgeInfo edge = factory.createEdgeInfo(myIds.WhiteId, start.Id, end.Id);
+            Point[] points = { new Point(80, 20), new Point(190, 20), new Point(190, 220), new Point(300, 220) };
+            edge.Body = new ArrayList();
+            for (int i = 0; i + 1 < points.Length; i++)
+            {
+                EdgeSegmentLine line = factory.createEdgeSegmentLine();
+                line.OutPoint = points[i];
+                line.InPoint = points[i + 1];
+                edge.Body.Add(line);
+            }
+            manager.edgeCreated(edge);
+            BodyPredictionRequest request = LayoutAccess.LayoutFactoryManager.EventFactory.createBodyPredictionRequest(edge.Id);
+            request.setSegmentParallelTranslationChange(new Point(30, 0), 1);
+            ArrayList body = manager.bodyPredictionUtil(request).Body;
+            Assert.Equal(3, body.Count);
+            Assert.Equal(new Point(220, 20), ((EdgeSegmentLine) body[0]).InPoint);
+            Assert.Equal(new Point(220, 20), ((EdgeSegmentLine) body[1]).OutPoint);
+            Assert.Equal(new Point(220, 220), ((EdgeSegmentLine) body[1]).InPoint);
+            Assert.Equal(new Point(220, 220), ((EdgeSegmentLine) body[2]).OutPoint);
         }
     }
 }

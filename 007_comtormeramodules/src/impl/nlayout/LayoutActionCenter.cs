@@ -362,7 +362,9 @@ namespace com.tormera.modules.impl.nlayout
             // The joint with the previous segment moves along, so the path stays connected.
             if (prevSegment != null)
             {
-                prevSegment.InPoint.Offset(myRoledPoint);
+                Point prevInPoint = prevSegment.InPoint;
+                prevInPoint.Offset(myRoledPoint);
+                prevSegment.InPoint = prevInPoint;
             }
             else if (!body.startSegmentIsAttached(null))
             {
@@ -373,7 +375,9 @@ namespace com.tormera.modules.impl.nlayout
 			
             if (nextSegment != null)
             {
-                nextSegment.OutPoint.Offset(myRoledPoint);
+                Point nextOutPoint = nextSegment.OutPoint;
+                nextOutPoint.Offset(myRoledPoint);
+                nextSegment.OutPoint = nextOutPoint;
             }
             else if (!body.endSegmentIsAttached(null))
             {
@@ -618,11 +622,12 @@ namespace com.tormera.modules.impl.nlayout
 
             // The mid vertex takes whichever end is not the edge, so it must be a VertexInfo.
             myMidVertex.getDescriptor().readFrom((VertexInfo) (startIsEdge?myEndInfo:myStartInfo));
-            if (mySemiEdge == null)
+            if (mySemiEdge == null || mySemiEdgeStartIsEdge != startIsEdge)
             {
                 // The direction follows startIsEdge: participant to mid when the start is the
-                // edge, mid to participant otherwise. The edge is created once, so later calls
-                // keep the direction of the first call.
+                // edge, mid to participant otherwise. The edge is created again whenever the
+                // direction differs from the one it was created with.
+                mySemiEdgeStartIsEdge = startIsEdge;
                 mySemiEdge = geFactory.createEdge(idGenerator.WhiteId, startIsEdge?
                     mySemiEdgeParticipant:(GraphElement) myMidVertex, startIsEdge?
                     (GraphElement) myMidVertex:mySemiEdgeParticipant);
@@ -692,6 +697,7 @@ namespace com.tormera.modules.impl.nlayout
         private Vertex myEndVertex;
         private Edge mySemiEdgeParticipant;
         private Edge mySimpleEdge, myLoopEdge, mySemiEdge;
+        private bool mySemiEdgeStartIsEdge;
 		
         private com.tormera.modules.nlayout.graph.EdgeInfo myEdgeInfo;
         private com.tormera.modules.nlayout.graph.GraphElementInfo myStartInfo;
