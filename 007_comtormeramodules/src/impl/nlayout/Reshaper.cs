@@ -704,10 +704,10 @@ namespace com.tormera.modules.impl.nlayout
 						while (entryIterator.MoveNext())
 						{
 							DictionaryEntry entry = (DictionaryEntry) entryIterator.Current;
-							// Add throws on a key already in the shared vector map, for example
-							// when two children move by the same shift and share a rigid
+							// The indexer keeps one entry per key in the shared vector map, for
+							// example when two children move by the same shift and share a rigid
 							// neighbour.
-							ptedStorage.Add(entry.Key, entry.Value);
+							ptedStorage[entry.Key] = entry.Value;
 						}
 					}
 				}
