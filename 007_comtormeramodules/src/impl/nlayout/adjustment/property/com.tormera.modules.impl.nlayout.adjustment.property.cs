@@ -262,14 +262,14 @@ namespace com.tormera.modules.impl.nlayout.adjustment.property
         /// </summary>
         /// <param name="claimantOptionValue">Claimant value of option that needs to be validated.
         /// </param>
-        /// <returns>  Always true.
+        /// <returns>  Whether the value can be parsed as a boolean.
         /// 
         /// </returns>
         public override bool validateValue(System.String claimantOptionValue)
         {
-            // Any string is accepted here, although parseValue throws for text that Boolean.Parse
-            // rejects.
-            return true;
+            // Accepts exactly the strings that Boolean.Parse in parseValue accepts.
+            bool parsed;
+            return Boolean.TryParse(claimantOptionValue, out parsed);
         }
 
         /// <summary>
