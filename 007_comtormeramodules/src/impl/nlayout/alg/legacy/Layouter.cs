@@ -45,6 +45,8 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 					edge.GroupId = 0;
 				}
 			}
+			if (myOptioner.layoutType == 1 || myOptioner.layoutType == 2)
+				extractInnerNodes();
 			// Links with Directed == 2 are flipped before the engine runs and flipped back after,
 			// so the engine sees every link pointing one way.
 			processReversedLinks();
