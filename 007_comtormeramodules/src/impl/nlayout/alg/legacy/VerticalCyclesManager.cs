@@ -96,6 +96,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 						Link link = (Link)v.myLinks[l];
 						if (!link.myEdge.isVertical()) continue;
 						if (link.myVertex == v) continue;
+						if (!link.myVertex.tempFlag) continue;
 						int v2pos = link.myVertex.tempInt;
 						if (!(loPos <= v2pos && v2pos < hiPos)) continue;
 						if ((link.iDirected > 0) != (v2pos < p)) continue;
