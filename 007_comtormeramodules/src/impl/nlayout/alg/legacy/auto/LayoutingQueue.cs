@@ -191,6 +191,22 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 			// look at a stale position of second.
 			if (!isFrozen)
 			{
+				// Items that must follow second are taken out too and put back in order after it.
+				ArrayList movedAfter = new ArrayList();
+				if (secondAfter != null)
+				{
+					foreach (System.Object o in myNotProcessedList)
+					{
+						if (secondAfter.Contains(o))
+						{
+							movedAfter.Add(o);
+						}
+					}
+					foreach (System.Object o in movedAfter)
+					{
+						myNotProcessedList.Remove(o);
+					}
+				}
 				if (!first.Processed)
 				{
 					myNotProcessedList.Remove(first);
@@ -206,6 +222,10 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 				if (!second.Processed)
 				{
 					insertIntoNotProcessedList(second);
+				}
+				foreach (System.Object o in movedAfter)
+				{
+					insertIntoNotProcessedList(o);
 				}
 			}
 			return true;
