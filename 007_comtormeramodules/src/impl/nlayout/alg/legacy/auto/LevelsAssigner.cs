@@ -397,7 +397,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 		private int calculateBestLevelShift()
 		{
             // Cost of shift x is its penalty plus twice the sum of linkCount[y] * |y - x|, roughly
-            // a weighted median. Ties go to the larger |x|, or the later x when |x| is equal. The
+            // a weighted median. Ties go to the smaller |x|, or the later x when |x| is equal. The
             // inner loop stops early once the cost exceeds the best so far.
             int result = maxShift + 1;
 		    const int maxDist = System.Int32.MaxValue;
@@ -420,7 +420,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                 }
                 else if (dist == minDist)
                 {
-                    if (System.Math.Abs(x) >= System.Math.Abs(result))
+                    if (System.Math.Abs(x) <= System.Math.Abs(result))
                     {
                         result = x;
                     }
