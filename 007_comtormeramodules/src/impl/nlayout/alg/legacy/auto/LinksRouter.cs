@@ -936,7 +936,7 @@ internal class LinksRouter
         Processible o1 = edge1.myGroup != null ? (Processible) edge1.myGroup : edge1;
         Processible o2 = edge2.myGroup != null ? (Processible) edge2.myGroup : edge2;
         bool differentLevels = edge1.vertex1.level != edge2.vertex1.level;
-        int no1srcNO2src = calculateNearInjectionsOrder(edge1, true, edge2, differentLevels);
+        int no1srcNO2src = calculateNearInjectionsOrder(edge1, true, edge2, !differentLevels);
         if (no1srcNO2src != 0)
         {
             bool o12_ok;
@@ -952,10 +952,10 @@ internal class LinksRouter
             // first, then the second.
             if (!o12_ok && myOptioner.separateNearInjections)
             {
-                separateInjections(edge1, true, edge2, differentLevels);
+                separateInjections(edge1, true, edge2, !differentLevels);
             }
         }
-        int no1dstNO2dst = calculateNearInjectionsOrder(edge1, false, edge2, !differentLevels);
+        int no1dstNO2dst = calculateNearInjectionsOrder(edge1, false, edge2, differentLevels);
         if (no1dstNO2dst != 0)
         {
             bool o12_ok;
@@ -969,7 +969,7 @@ internal class LinksRouter
             }
             if (!o12_ok && myOptioner.separateNearInjections)
             {
-                separateInjections(edge1, false, edge2, !differentLevels);
+                separateInjections(edge1, false, edge2, differentLevels);
             }
         }
     }
