@@ -201,14 +201,14 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 												
 												currentEdge.insertPointAt(i, myPointClone);
 												
-												// The cache is shifted left by halfLenRem1 - 2
-												// because halfLenRem1 + 2 old segments become 4 new
-												// ones.
-												deltas[i] = p1Delta;
-												deltas[i + 1] = p2Delta;
-												for (int m = i + 2; m < currentEdgePointCount - halfLenRem1 + 1; m++)
+												// The cache is shifted left by halfLenRem1
+												// because halfLenRem1 + 2 old segments become 2 new
+												// ones, which are counted again when needed.
+												deltas[i - 1] = - 1;
+												deltas[i] = - 1;
+												for (int m = i + 1; m < currentEdgePointCount - halfLenRem1 - 1; m++)
 												{
-													deltas[m] = deltas[m + halfLenRem1 - 2];
+													deltas[m] = deltas[m + halfLenRem1];
 												}
 												
 												for (int m = 0; m < currentEdge.IconCount; m++)
