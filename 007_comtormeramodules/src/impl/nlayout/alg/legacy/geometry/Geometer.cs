@@ -1593,10 +1593,10 @@ public sealed class Geometer
 			return false;
 			}
 
-		// nLinesSpace is raised to the larger margin while corners and sides are checked, and
+		// nRectanglesSpace is raised to the larger margin while corners and sides are checked, and
 		// restored before every return.
-		int tmpSpace = this.nLinesSpace;
-		this.nLinesSpace = larger;
+		int tmpSpace = this.nRectanglesSpace;
+		this.nRectanglesSpace = larger;
 
 		//Проверяем наложение для каждой вершины на rect
 		int p_x = grect.calculateX1();
@@ -1606,7 +1606,7 @@ public sealed class Geometer
 		// crossing r without a corner inside is caught too.
 		if (!mayCombine(myPoint, r))
 			{
-			this.nLinesSpace = tmpSpace;
+			this.nRectanglesSpace = tmpSpace;
 			return false;
 			}
 
@@ -1615,7 +1615,7 @@ public sealed class Geometer
 		myPoint.setCoords(p_x, p_y, null);
 		if (!mayCombine(myPoint, r))
 			{
-			this.nLinesSpace = tmpSpace;
+			this.nRectanglesSpace = tmpSpace;
 			return false;
 			}
 
@@ -1624,7 +1624,7 @@ public sealed class Geometer
 		myPoint.setCoords(p_x, p_y, null);
 		if (!mayCombine(myPoint, r))
 			{
-			this.nLinesSpace = tmpSpace;
+			this.nRectanglesSpace = tmpSpace;
 			return false;
 			}
 
@@ -1633,7 +1633,7 @@ public sealed class Geometer
 		myPoint.setCoords(p_x, p_y, null);
 		if (!mayCombine(myPoint, r))
 			{
-			this.nLinesSpace = tmpSpace;
+			this.nRectanglesSpace = tmpSpace;
 			return false;
 			}
 
@@ -1646,32 +1646,32 @@ public sealed class Geometer
 		myLine.setPoints(p_x, p_y, q_x, q_y, null);
 		if (!mayCombine(myLine, r))
 			{
-			this.nLinesSpace = tmpSpace;
+			this.nRectanglesSpace = tmpSpace;
 			return false;
 			}
 
 		myLine.setPoints(q_x, q_y, grect.calculateX3(), grect.calculateY3(), null);
 		if (!mayCombine(myLine, r))
 			{
-			this.nLinesSpace = tmpSpace;
+			this.nRectanglesSpace = tmpSpace;
 			return false;
 			}
 
 		myLine.setPoints(grect.calculateX3(), grect.calculateY3(), grect.calculateX4(), grect.calculateY4(), null);
 		if (!mayCombine(myLine, r))
 			{
-			this.nLinesSpace = tmpSpace;
+			this.nRectanglesSpace = tmpSpace;
 			return false;
 			}
 
 		myLine.setPoints(grect.calculateX4(), grect.calculateY4(), grect.calculateX1(), grect.calculateY1(), null);
 		if (!mayCombine(myLine, r))
 			{
-			this.nLinesSpace = tmpSpace;
+			this.nRectanglesSpace = tmpSpace;
 			return false;
 			}
 
-		this.nLinesSpace = tmpSpace;
+		this.nRectanglesSpace = tmpSpace;
 		return true;
 		}
 
