@@ -128,12 +128,17 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.geometry
 			}
 		}
 		/// <summary>
-		/// The hash comes from the base class, so lines that are equal, including reversed ones,
-		/// can hash differently.
+		/// The hash combines both endpoints symmetrically, so lines that are equal, including
+		/// reversed ones, hash alike.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				int h1 = this.x1 * 31 + this.y1;
+				int h2 = this.x2 * 31 + this.y2;
+				return h1 + h2;
+			}
 		}
 		
 		/// <summary> Shifts the line doing all coordinates greater by passed values. </summary>
