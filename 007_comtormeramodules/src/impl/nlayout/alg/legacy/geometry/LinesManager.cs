@@ -428,7 +428,8 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.geometry
 				myCheckAction.setLattice(myLinesKeeper);
 				myCheckAction.start();
 				
-				forEachCell(point, myCheckAction, false);
+				// Lines are stored without a margin, so the candidate visits its neighbouring cells too.
+				forEachCell(point, myCheckAction, true);
 				if (!myCheckAction.ContinueFlag)
 				{
 					lastReason = myCheckAction.Reason;
@@ -600,7 +601,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.geometry
 				myCheckAction.setLattice(myLinesKeeper);
 				myCheckAction.start();
 				
-				forEachCell(rectangle, myCheckAction, false);
+				forEachCell(rectangle, myCheckAction, true);
 				if (!myCheckAction.ContinueFlag)
 				{
 					lastReason = myCheckAction.Reason;
@@ -683,7 +684,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.geometry
 				myCheckAction.setLattice(myLinesKeeper);
 				myCheckAction.start();
 				
-				forEachCell(grect, myCheckAction, false);
+				forEachCell(grect, myCheckAction, true);
 				if (!myCheckAction.ContinueFlag)
 				{
 					lastReason = myCheckAction.Reason;
