@@ -121,7 +121,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.semiauto
 						edge.Selected = true;
 					}
 					
-					if (edge.Selected)
+					if (edge.Selected && count > 0)
 					{
 						Point startPoint = edge.getPointAt(0);
 						
