@@ -385,7 +385,7 @@ namespace com.tormera.modules.impl.nlayout.alg.old
 			// The spring is zero at the mean edge length, positive and attractive beyond it, and
 			// negative and repulsive inside it. Other vertices repel with repulsion divided by the
 			// squared distance.
-			double repulsion = neighbour?(myRepulsionConstant * System.Math.Log(distance / midEdgeLength)):(myRepulsionConstant / (distance * distance));
+			double repulsion = neighbour?(myRepulsionConstant * System.Math.Log(distance / midEdgeLength)):(- myRepulsionConstant / (distance * distance));
 			
 			// force_vector
 			force.X += (int) (repulsion * ((x - guideX) / distance));
