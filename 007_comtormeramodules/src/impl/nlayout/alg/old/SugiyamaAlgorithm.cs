@@ -347,14 +347,14 @@ using com.tormera.modules.nlayout.events;
 					layersNumbers[j] = (int) layersKeys.Current;
 				}
 
-				// The start values differ so at least one down-and-up sweep always runs.
-				int curCrossingAmount = 1;
+				// The start value of the previous count marks that no sweep has run yet, so at
+				// least one down-and-up sweep always runs.
+				int curCrossingAmount = int.MaxValue;
 				int prevCrossingAmount = int.MinValue;
 
-				// Sweeps repeat down and up until the crossing count stops changing or reaches
-				// zero; the count is not required to decrease, so the loop stops only on a
-				// repeated value.
-				while (curCrossingAmount != prevCrossingAmount && curCrossingAmount != 0)
+				// Sweeps repeat down and up while the crossing count keeps falling and is above
+				// zero; the count must strictly decrease to continue, so the loop always ends.
+				while ((prevCrossingAmount == int.MinValue || curCrossingAmount < prevCrossingAmount) && curCrossingAmount != 0)
 				{
 					for (int j = 0; j < layersNumbers.Length; j++)
 					{
