@@ -1283,7 +1283,7 @@ namespace com.tormera.modules.impl.nlayout.alg.old.structure{
 		{
 			mySortedCCs = new ArrayList();
 			ArrayList cardinals = new ArrayList();
-			IEnumerator ccIterator = myCCs.Keys.GetEnumerator();
+			IEnumerator ccIterator = ConnectedComponents.Keys.GetEnumerator();
 			while (ccIterator.MoveNext())
 			{
 				SGraphSubset currentCC = (SGraphSubset) myCCs[ccIterator.Current];
@@ -1378,7 +1378,7 @@ namespace com.tormera.modules.impl.nlayout.alg.old.structure{
 		public virtual SortedList calculateCCsBounds()
 		{
 			SortedList ccsBoundings = new SortedList();
-			IEnumerator ccsIterator = myCCs.Keys.GetEnumerator();
+			IEnumerator ccsIterator = ConnectedComponents.Keys.GetEnumerator();
 			while (ccsIterator.MoveNext())
 			{
 				GraphElementId ccId = (GraphElementId) ccsIterator.Current;
