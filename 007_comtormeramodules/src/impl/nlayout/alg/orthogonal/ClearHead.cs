@@ -148,7 +148,7 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal{
 				int vertical_direction = oppositeNodeInfo.Row.No > vertexInfo.Row.No?BoxInfo.BOTTOM_SIDE:BoxInfo.TOP_SIDE;
 				
 				
-				if (vertical_direction==BoxInfo.BOTTOM_SIDE?oppositeNodeInfo.getIncidencesSize(BoxInfo.BOTTOM_SIDE) == 0:oppositeNodeInfo.getIncidencesSize(BoxInfo.TOP_SIDE) == 0)
+				if (vertical_direction==BoxInfo.BOTTOM_SIDE?oppositeNodeInfo.getIncidencesSize(BoxInfo.TOP_SIDE) == 0:oppositeNodeInfo.getIncidencesSize(BoxInfo.BOTTOM_SIDE) == 0)
 				{
 					vertexInfo.Colomn = oppositeNodeInfo.Colomn;
 					myAlgorithm.getEdgeInfo(verticalEdge).calculateBend();
