@@ -128,6 +128,11 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal{
 		/// </summary>
 		public virtual PropertyDescriptor getPropertyDescriptor(System.String optionName)
 		{
+			if (!Inited)
+			{
+				init();
+			}
+			
 			if (MAIN_STRATEGY_ON.Equals(optionName))
 			{
 				return MAIN_STRATEGY;
