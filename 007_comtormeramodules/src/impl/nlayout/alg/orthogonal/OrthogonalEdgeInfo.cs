@@ -243,7 +243,7 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal
                 if (myStartInfo.Row.No != Row.No)
                 {
                     return (segmentDalsWithPoint(myStartInfo.Row.No, Row.No, rowNo, Colomn.No, colomnNo)) ||
-                        (segmentDalsWithPoint(Colomn.No, myEndInfo.Row.No, colomnNo, Row.No, rowNo));
+                        (segmentDalsWithPoint(Colomn.No, myEndInfo.Colomn.No, colomnNo, Row.No, rowNo));
                 }
                 else
                 {
