@@ -319,9 +319,8 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
         /// </summary>
         public static sbyte findLayerOrderingHeuristicsCorrespondence(System.String stringRepr)
         {
-            // Only Barycenter and Median are matched; Hybrid, any other text and null all give
-            // BARYCENTER_LAYER_ORDERING_HEURISTICS, so HYBRID_LAYER_ORDERING_HEURISTICS is never
-            // returned here.
+            // Barycenter, Median and Hybrid are matched; any other text and null give
+            // BARYCENTER_LAYER_ORDERING_HEURISTICS.
             if (LAYER_ORDERING_HEURISTICS_OV_BARYCENTER.Equals(stringRepr))
             {
                 return BARYCENTER_LAYER_ORDERING_HEURISTICS;
@@ -329,6 +328,10 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
             else if (LAYER_ORDERING_HEURISTICS_OV_MEDIAN.Equals(stringRepr))
             {
                 return MEDIAN_LAYER_ORDERING_HEURISTICS;
+            }
+            else if (LAYER_ORDERING_HEURISTICS_OV_HYBRID.Equals(stringRepr))
+            {
+                return HYBRID_LAYER_ORDERING_HEURISTICS;
             }
             else
             {
