@@ -172,8 +172,12 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
 				}
 				
 				// adjust the edge ends
-				felica.Insert(0, null);
-				felica.Add(null);
+				System.Drawing.Point startAtt = System.Drawing.Point.Empty;
+				System.Drawing.Point endAtt = System.Drawing.Point.Empty;
+				sketchAttach((Layered) myDataOwner.myVertexToLayeredMap[edge.getStart()], ref startAtt, sourceLayer < targetLayer);
+				sketchAttach((Layered) myDataOwner.myVertexToLayeredMap[edge.getEnd()], ref endAtt, sourceLayer > targetLayer);
+				felica.Insert(0, startAtt);
+				felica.Add(endAtt);
 				
 				// create the body segments
 				for (int i = 0; i < felica.Count - 1; i++)
