@@ -486,10 +486,10 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
             int vY = vertex.getDescriptor().Y;
             double distance = GraphicalUtil.distance(guideX, guideY, vX, vY);
             // Neighbours follow c * ln(d / L): positive past the target length L, pulling in;
-            // negative inside it, pushing out. Others get c / d^2, and since the direction points
-            // toward that vertex, this term draws them closer. Example: c = 3, d = 2L gives 3 * ln
+            // negative inside it, pushing out. Others get -c / d^2, and since the direction points
+            // toward that vertex, this term pushes them apart. Example: c = 3, d = 2L gives 3 * ln
             // 2 ≈ 2.08.
-            double oneForceC = neighbour?(myRepulsionConstant *System.Math .Log(distance  / midEdgeLength)):(myRepulsionConstant /(distance * distance) );
+            double oneForceC = neighbour?(myRepulsionConstant *System.Math .Log(distance  / midEdgeLength)):(-myRepulsionConstant /(distance * distance) );
             // The distance is a divisor, so two vertices at the same point give a NaN or infinite
             // term before the int cast.
             force.X += (int) (oneForceC * ((vX - guideX) / distance));
