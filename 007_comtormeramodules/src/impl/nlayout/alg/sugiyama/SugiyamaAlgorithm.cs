@@ -329,7 +329,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama {
 
 					// get/creater lying edges container
 					System.Collections.IList lyingEdgesContainer = getOrCreate(leftVert, myLayeredToLyingEdgesMap, false);
-                    addAndKeepSorting(lyingEdgesContainer, edge, leftVert);
+                    if(!lyingEdgesContainer.Contains(edge)) addAndKeepSorting(lyingEdgesContainer, edge, leftVert);
 					continue;
 				}
 
