@@ -364,9 +364,8 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
 				Vertex anotherEnd = (Vertex) currentEdge.getAnotherEndPoint(rootId);
 				int anotherEndMainCoordinate = getMainCoordinateOfVertex(anotherEnd);
 
-                // The other end's main coordinate is compared with the root's main size, not with
-                // its main coordinate.
-                if (anotherEndMainCoordinate < rootSize)
+                // The other end's main coordinate is compared with the root's main coordinate.
+                if (anotherEndMainCoordinate < getMainCoordinateOfVertex(root))
 					insertToList(currentEdge, anotherEndMainCoordinate, left, rootId);
 				else
 					insertToList(currentEdge, anotherEndMainCoordinate, right, rootId);
@@ -570,12 +569,11 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
             }
 
             int correctionConstant = (int) ((available.Length > 8)?4:available.Length / (double)2);
-            // The sign flips for right edges, yet the result is still offset from Max, even when
-            // only Min was moved for right edges.
-            correctionConstant *= edgeIsLeft ? 1 : -1;
+            // Left edges back off below Max, right edges move on past Min.
+            correctionConstant *= edgeIsLeft ? -1 : 1;
 
-            return myDoer.HierarchyIsVertical ? new Point((int) (available.Max + correctionConstant), anotherEndAuxSideCoordinate) :
-                                                new Point(anotherEndAuxSideCoordinate, (int) (available.Max + correctionConstant));
+            return myDoer.HierarchyIsVertical ? new Point((int) ((edgeIsLeft ? available.Max : available.Min) + correctionConstant), anotherEndAuxSideCoordinate) :
+                                                new Point(anotherEndAuxSideCoordinate, (int) ((edgeIsLeft ? available.Max : available.Min) + correctionConstant));
         }
 		
 		/// <summary> calculates a bend base on the two given attach points
