@@ -372,6 +372,11 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
         private double myVisibleAreaProportion = 1;
 
         /// <summary>
+        /// Set to false when the layout of the current request throws.
+        /// </summary>
+        private bool myLayoutSucceeded = true;
+
+        /// <summary>
         /// Runs the tree layout.
         /// </summary>
         /// <param name="ManagerRequest">request. contains graph</param>
@@ -386,7 +391,9 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
             // configured from these fields inside doLayoutItself.
             scanAlgorithmParameters(request.PropertyManager);
             scanRequestData(request);
+            myLayoutSucceeded = true;
             doLayoutItself(graphToLayout);
+            if (!myLayoutSucceeded) { return false; }
             response.Graph = graphToLayout;
 
             return true;
@@ -540,6 +547,7 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
             {
                 Console.Error.WriteLine(ex.Message);
                 SupportClass.WriteStackTrace(ex, Console.Error);
+                myLayoutSucceeded = false;
             }
             finally
             {
@@ -810,12 +818,12 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
                 Vertex start = (Vertex)edge.getStart();
                 Vertex end = (Vertex)edge.getEnd();
 
-                LineSegment.getIntersectionTo(start.getDescriptor().X, start.getDescriptor().X + start.getDescriptor().Width, end.getDescriptor().X, end.getDescriptor().X + end.getDescriptor().Width, xIntersecton);
-                LineSegment.getIntersectionTo(start.getDescriptor().Y, start.getDescriptor().Y + start.getDescriptor().Height, end.getDescriptor().Y, end.getDescriptor().Y + end.getDescriptor().Height, yIntersecton);
+                LineSegment xOverlap = LineSegment.getIntersectionTo(start.getDescriptor().X, start.getDescriptor().X + start.getDescriptor().Width, end.getDescriptor().X, end.getDescriptor().X + end.getDescriptor().Width, xIntersecton);
+                LineSegment yOverlap = LineSegment.getIntersectionTo(start.getDescriptor().Y, start.getDescriptor().Y + start.getDescriptor().Height, end.getDescriptor().Y, end.getDescriptor().Y + end.getDescriptor().Height, yIntersecton);
 
                 // When the two boxes overlap along either axis a straight default body is used
                 // instead of a bent route.
-                if ((xIntersecton != null) || (yIntersecton != null))
+                if ((xOverlap != null) || (yOverlap != null))
                 {
                     edge.calculateDefaultBody();
                 }
