@@ -28,7 +28,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			}
 			else
 			{
-				return getMap(someCase) == null;
+				return CollectionUtil.mapIsEmpty(getMap(someCase));
 			}
 		}
 
