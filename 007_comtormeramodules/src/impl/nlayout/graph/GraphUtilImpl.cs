@@ -107,15 +107,14 @@ namespace com.tormera.modules.impl.nlayout.graph
 				return drawing::Rectangle.Empty;
 			}
 			drawing::Rectangle areaBounds = boundsStorage;
-			// int.MinValue marks that nothing has been joined yet. If no info is matched, the
-			// returned rectangle keeps that width.
+			// int.MinValue marks that nothing has been joined yet. If no info is matched, Empty
+			// is returned.
 			areaBounds.Width = int.MinValue;
 			drawing::Rectangle storage = drawing::Rectangle.Empty;
 			while (elementInfos.MoveNext())
 			{
 				object info = elementInfos.Current;
-				// A VertexInfo is read as a VertexDescriptor. Infos of any other type reuse the
-				// previous storage rectangle in the join.
+				// A VertexInfo is read as a VertexDescriptor. Infos of any other type are skipped.
 				if (info is VertexInfo)
 				{
 					VertexDescriptor descriptor = (VertexDescriptor) info;
@@ -131,6 +130,10 @@ namespace com.tormera.modules.impl.nlayout.graph
 					}
 					storage = com.tormera.modules.impl.nlayout.graph.edge.SimpleEdgeBodyImpl.getBoundsTo(edgeBody, storage);
 				}
+				else
+				{
+					continue;
+				}
 				if (areaBounds.Width == int.MinValue)
 				{
 					areaBounds = storage;
@@ -140,7 +143,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 					BoxInfo.joinBoxes(areaBounds, storage, ref areaBounds);
 				}
 			}
-			return areaBounds;
+			return areaBounds.Width != int.MinValue ? areaBounds : drawing::Rectangle.Empty;
 		}
 		public virtual ICollection elements(Graph graph)
 		{
@@ -537,8 +540,8 @@ namespace com.tormera.modules.impl.nlayout.graph
 						{
 							for (int j = 0; j < deletedElements.Count; j++)
 							{
-								GraphElementId deletedElemId = ((GraphElement)deletedElements[j]).Id;
-								GraphElementId deletedElemNewId = (GraphElementId)currentIdsMap[deletedElemId];
+								GraphElementId deletedElemNewId = ((GraphElement)deletedElements[j]).Id;
+								GraphElementId deletedElemId = (GraphElementId)currentBackIdsMap[deletedElemNewId];
 								removePair(currentIdsMap, currentBackIdsMap, deletedElemId, deletedElemNewId);
 							}
 							removePair(currentIdsMap, currentBackIdsMap, excludeRootId, newExludeRootId);
