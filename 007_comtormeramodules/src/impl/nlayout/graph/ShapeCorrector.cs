@@ -31,9 +31,8 @@ namespace com.tormera.modules.impl.nlayout.graph
                 return System.Drawing.Rectangle.Empty;
             }
             System.Drawing.Rectangle bndsToCorrect = correctedVertex.getBoundsTo(System.Drawing.Rectangle.Empty);
-            // Needs the vertex to have a parent, because getParent() is dereferenced here without
-            // a null check.
-            return correctRectShape(parentGraph, bndsToCorrect, correctedVertex, correctedVertex.getParent().Id, containerIsResizable ,verticesToIgnore);
+            // A vertex without a parent is passed on with a null parent id.
+            return correctRectShape(parentGraph, bndsToCorrect, correctedVertex, correctedVertex.getParent() == null ? null : correctedVertex.getParent().Id, containerIsResizable ,verticesToIgnore);
         }
 
         public static bool correctVertexShape(Graph parentGraph, Vertex vertex, bool ignoreParentSize, System.Collections.IList verticesToIgnore)
