@@ -176,7 +176,8 @@ public class TreeImpl : GraphImpl, Tree {
     }
     
     /// <summary>
-    /// Returns the first child id of nodeId's parent, whatever nodeId is; a root gives null.
+    /// Walks the parent's children in enumeration order and returns the id just after nodeId; the
+    /// last child, the root, or an id not found gives null.
     /// </summary>
     public virtual GraphElementId getRightBrotherId(GraphElementId nodeId) {
         GraphElementId parentId = myCore.getParentId(nodeId);
@@ -184,8 +185,11 @@ public class TreeImpl : GraphImpl, Tree {
             return null;
         }
         IEnumerator childrenIds = myCore.getChildrenIds(parentId);
-        if (childrenIds.MoveNext()) {
-            return (GraphElementId)childrenIds.Current;
+        while (childrenIds.MoveNext()) {
+            GraphElementId cur = (GraphElementId)childrenIds.Current;
+            if (cur.CompareTo(nodeId) == 0) {
+                return childrenIds.MoveNext() ? (GraphElementId)childrenIds.Current : null;
+            }
         }
         return null;
     }
