@@ -266,7 +266,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 				// shift guide along (at first) the initial side, when it is empty we should start along different side
 				// one of the side will be resulted from this series of moves
 				System.Drawing.Rectangle tempShape = oldShape;
-				System.Drawing.Rectangle tempShapeWithInterior = System.Drawing.Rectangle.Empty;
+				System.Drawing.Rectangle tempShapeWithInterior = includeInterior ? cumulative : System.Drawing.Rectangle.Empty;
 				PlaneSegmentStepper stepper = new PlaneSegmentStepper();
 				
 				sbyte curSide = saSide;
