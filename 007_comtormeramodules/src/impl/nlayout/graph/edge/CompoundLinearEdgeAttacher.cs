@@ -1244,7 +1244,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge {
 				Edge curEdge = (Edge) incident[i];
 				// Loops and brothers are skipped here. Brothers are handled by
 				// separateBrotherIncidences.
-				if (curEdge.Loop || curEdge.getAnotherEndPoint(curGuideId).Equals(exGuideId))
+				if (curEdge.Loop || curEdge.getAnotherEndPoint(curGuideId).Id.Equals(exGuideId))
 					continue;
 				
 				Incidence incidence = new Incidence();
