@@ -927,9 +927,9 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
         private void mirror(ref System.Drawing.Rectangle rect, bool direct)
         {
             // A reflected rectangle's new top-left comes from the reflected opposite corner, so
-            // the size stays the same. The inverse pass uses the other corner, which undoes the
-            // direct pass.
-            System.Drawing.Point corner = BoxInfo.getCornerTo(rect, direct ? CORNER_RU : CORNER_LL);
+            // the size stays the same. Both passes use the left-bottom corner (CORNER_RU is 17,
+            // BoxInfo's LEFT_BOTTOM_CORNER), so the inverse pass undoes the direct pass.
+            System.Drawing.Point corner = BoxInfo.getCornerTo(rect, CORNER_RU);
             mirror(ref corner);
             rect.Location = corner;
         }
