@@ -137,9 +137,10 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
 				{
 				return Rectangle.Empty;
 				}
-			// A copy of storage is filled and returned, while its size is kept as passed before
+			// A copy of storage is filled and returned, its size reset to empty before
 			// the in point is added.
 			storage.Location = new Point(myOutPoint.X, myOutPoint.Y);
+			storage.Size = Size.Empty;
 			SupportClass.RectangleSupport.AddPointToRectangle(ref storage, myInPoint);
 			return storage;
 			}
