@@ -184,8 +184,8 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
         }
 
         /// <summary>
-        /// The combined rotation is read from the source and stored as this box's rotation, so the
-        /// source's default rotation is counted again in CosRA and SinRA here unless it is zero.
+        /// The combined rotation is read from the source and turned back by the source's default
+        /// rotation before it is stored, so CosRA and SinRA here match the source.
         /// </summary>
         public override bool scan(EdgeSegment segment) {
             bool input = base.scan(segment);
@@ -194,7 +194,10 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
             EdgeSegmentRotatedBox realSegment = (EdgeSegmentRotatedBox)segment;
             setCenter(realSegment.CenterX,realSegment.CenterY);
             setSize(  realSegment.Width,  realSegment.Height);
-            Rotation = new Rotation(realSegment.CosRA,realSegment.SinRA);
+            double defaultCos = Math.Cos(realSegment.DefaultRotation);
+            double defaultSin = Math.Sin(realSegment.DefaultRotation);
+            Rotation = new Rotation(realSegment.CosRA*defaultCos - realSegment.SinRA*defaultSin,
+                                    realSegment.SinRA*defaultCos + realSegment.CosRA*defaultSin);
             DefaultRotation = realSegment.DefaultRotation;
             Affixment       = realSegment.Affixment;
             return true;
@@ -209,9 +212,9 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
                                    bool withText,Point offset) 
         {
             
-            // The outline is drawn as a fixed 16x16 square centered on the origin, e.g.
-            // (-8,-8,16,16), not from the box's own size or center.
-            Rectangle rect = Rectangle.Empty;
+            // The outline is taken from the box's own bounds; a zero width or height falls
+            // back to 16, centered on the box center.
+            Rectangle rect = getBoundsTo(Rectangle.Empty);
             int       side = 16;
             if(rect.Width == 0)  {
                 rect.Width  = side;
