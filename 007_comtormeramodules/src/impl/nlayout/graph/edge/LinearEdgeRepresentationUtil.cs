@@ -58,8 +58,8 @@ namespace com.tormera.modules.impl.nlayout.graph.edge {
             // at the bend, so the two together keep the route continuous.
             EdgeSegmentLine secondSegmentLine = new EdgeSegmentLineImpl(firstSegmentLine.OutPoint, bendPoint);
             firstSegmentLine.OutPoint = bendPoint;
-            // Inserted at segmentNo, not at the index the search found.
-            edgeBody.addSegment(segmentNo, ((EdgeSegment)(secondSegmentLine)));
+            // Inserted at the index the search found, directly before the split segment.
+            edgeBody.addSegment(index, ((EdgeSegment)(secondSegmentLine)));
             EdgeSegment firstCoreSegment = edgeBody.FirstCoreSegment;
             EdgeSegment lastCoreSegment = edgeBody.LastCoreSegment;
             // If the split touched the first or last core segment, that end is reattached to its
@@ -319,6 +319,8 @@ namespace com.tormera.modules.impl.nlayout.graph.edge {
                             break;
                         }
                         oldOrientation = newOrientation;
+                    } else {
+                        oldOrientation = ctgNegInf;
                     }
                 }
             }
