@@ -604,7 +604,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
         
         for (int index = 0; index < segmentsSequence.Count; index++)
         {
-          EdgeSegment nextSegment = (EdgeSegmentLine) segmentsSequence[index];
+          EdgeSegment nextSegment = (EdgeSegment) segmentsSequence[index];
           if (nextSegment.Type == 5)
           {
             EdgeSegmentLine currentSegment = (EdgeSegmentLine) nextSegment;
