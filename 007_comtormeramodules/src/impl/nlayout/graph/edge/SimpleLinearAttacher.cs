@@ -513,7 +513,7 @@ public class SimpleLinearAttacher : EdgeAttacher
     /// <summary>
     /// The lists must be sorted ascending. Area below the last left edge's attach point and above
     /// the first right edge's attach point is cut away. The area segments are expected in ascending
-    /// order, so the scan stops at the first partly trimmed segment.
+    /// order, so the scan for the lower cut stops at the first partly trimmed segment.
     /// </summary>
     private void cutHorizontalStraightAttachArea(IList areaToCut, IList leftEdges, IList rightEdges)
     {
@@ -550,7 +550,7 @@ public class SimpleLinearAttacher : EdgeAttacher
                 else if (segment.Max > max)
                 {
                     segment.Max = max;
-                    return;
+                    continue;
                 }
             }
         }
@@ -677,7 +677,7 @@ public class SimpleLinearAttacher : EdgeAttacher
                 }
 
                 // Ties pick the max direction.
-                if (currentDifferenceForMinDirection > currentDifferenceMaxDirection)
+                if (currentDifferenceForMinDirection < currentDifferenceMaxDirection)
                 { //lets get first pair segments
                     startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Max(startAvailableGuide.Min - 15, (int)startObstacleOnForMinDirection));
                     endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Max(endAvailableGuide.Min - 15, (int)endObstackeOnForMinDirection));
@@ -783,7 +783,7 @@ public class SimpleLinearAttacher : EdgeAttacher
         IList rightList = caseIsStart ? myStartRightIncidentEdges : myEndRightIncidentEdges;
         if (!CollectionUtil.listIsEmpty(rightList))
         {
-            return ((IncidentEdgeInfo)rightList[rightList.Count - 1]).AttachPoint;
+            return ((IncidentEdgeInfo)rightList[0]).AttachPoint;
         }
         return (int)attachSideSegment.Max;
     }
