@@ -350,6 +350,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
             //try sides in the following order: in case intersection not found set left and right sides as attach sides
             for (int i = 0; i < 2; i++)
             {
+                intersectVertex = false;
                 int startAttachSideMainCoord = BoxInfo.getSideConstantCoordinateValue(lineDetails.StartBox, startAttachSide);
                 int endAttachSideMainCoord = BoxInfo.getSideConstantCoordinateValue(lineDetails.EndBox, startAttachSide);
                 // The vertical middle line is pushed out beyond both boxes on the chosen side. To
@@ -388,17 +389,19 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
                 middleSegment = new EdgeSegmentLineImpl(p3, p4);
 
                 // double check that vretexes do not intersect middle segment & repair body if needed
-                Vertex startV = (Vertex)edge.getStart();
+                Vertex startV = edge.getStart() as Vertex;
                 Rectangle startR = lineDetails.StartBox;
-                Vertex endV = (Vertex)edge.getEnd();
+                Vertex endV = edge.getEnd() as Vertex;
                 Rectangle endR = lineDetails.EndBox;
 
                 // Crossing the container of the start vertex does not count when that container
                 // also holds the end box, unless the start box itself is crossed. The same rule
                 // applies to the end container below.
                 Vertex vertexParentAtThisLevel = this.getParentOfEdgeLevel(startV, edge.ParentGraph);
-                Rectangle bounds = vertexParentAtThisLevel.getBoundsTo(System.Drawing.Rectangle.Empty);
-                if (middleSegment.intersectsWithRectangle(bounds))
+                Rectangle bounds = vertexParentAtThisLevel != null
+                    ? vertexParentAtThisLevel.getBoundsTo(System.Drawing.Rectangle.Empty)
+                    : System.Drawing.Rectangle.Empty;
+                if (vertexParentAtThisLevel != null && middleSegment.intersectsWithRectangle(bounds))
                 {
                     if (!bounds.Contains(endR) || middleSegment.intersectsWithRectangle(startR))
                     {
@@ -408,8 +411,10 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
                 if (!intersectVertex)
                 {
                     Vertex vertexParentAtThisLevel2 = this.getParentOfEdgeLevel(endV, edge.ParentGraph);
-                    Rectangle bounds2 = vertexParentAtThisLevel2.getBoundsTo(System.Drawing.Rectangle.Empty);
-                    if (middleSegment.intersectsWithRectangle(bounds2))
+                    Rectangle bounds2 = vertexParentAtThisLevel2 != null
+                        ? vertexParentAtThisLevel2.getBoundsTo(System.Drawing.Rectangle.Empty)
+                        : System.Drawing.Rectangle.Empty;
+                    if (vertexParentAtThisLevel2 != null && middleSegment.intersectsWithRectangle(bounds2))
                     {
                         if (!bounds2.Contains(startR) || middleSegment.intersectsWithRectangle(endR))
                         {
