@@ -153,10 +153,11 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
 						{
 							edgeEnd = lineSegment.OutPoint;
 							// clear first part of the edge (while edge will not be intersected with shape)
-							for(int j = i; j < bodySegments.Count; )
+							for(int j = i; j >= 0; j--)
 							{
 								bodySegments.RemoveAt(0);
 							}
+							i = -1;
 						}
 					}
 				}
