@@ -367,5 +367,32 @@ namespace com.tormera.modules.Tests
             Assert.Equal(new Point(220, 220), ((EdgeSegmentLine) body[1]).InPoint);
             Assert.Equal(new Point(220, 220), ((EdgeSegmentLine) body[2]).OutPoint);
         }
+
+        /// <summary>
+        /// A container with three nested boxes (a package holding classes): deleting it takes all
+        /// three out of the graph.
+        /// </summary>
+        [Fact]
+        public void DeletingAContainerRemovesAllItsChildren()
+        {
+            GraphElementFactory factory = LayoutAccess.LayoutFactoryManager.GraphElementFactory;
+            IdGenerator ids = LayoutAccess.LayoutFactoryManager.IdentificationFactory.createIdGenerator();
+            Graph graph = factory.createGraph(ids.WhiteId);
+            Vertex container = factory.createVertex(ids.WhiteId, new Point(0, 0), new Size(400, 200));
+            graph.addVertex(container);
+            Vertex[] children = new Vertex[3];
+            for (int i = 0; i < children.Length; i++)
+            {
+                children[i] = factory.createVertex(ids.WhiteId, new Point(10 + 120 * i, 50), new Size(100, 60));
+                children[i].setParent(container);
+                graph.addVertex(children[i]);
+            }
+            graph.deleteStar(container.Id, null);
+            Assert.Null(graph.getVertex(container.Id));
+            foreach (Vertex child in children)
+            {
+                Assert.Null(graph.getVertex(child.Id));
+            }
+        }
     }
 }

@@ -358,10 +358,9 @@ namespace com.tormera.modules.impl.nlayout.graph.structure.impl.pithy
                 parent.removeChild(vert);
             }
             // Deleting all succesors of this vertex
-            IList children = pithyVertex.Children;
-            // The index loop re-reads Count on every pass. Each child's recursion removes that
-            // child from this same list, so indexes shift and every other child is skipped. For
-            // children A, B, C, only A and C are visited.
+            IList children = new ArrayList(pithyVertex.Children);
+            // The index loop runs over a copy, because each child's recursion removes that
+            // child from the vertex's own child list.
             for (int i = 0; i < children.Count; i++) {
                 Vertex eachChild = (Vertex) children[i];
                 bool res = deleteVertexRootedNet(getPithyVertex(eachChild.Id), removedElementsStorage);
@@ -428,9 +427,9 @@ namespace com.tormera.modules.impl.nlayout.graph.structure.impl.pithy
                 // start < edgeItself > end
                 // Find another common edge of start and end
                 IList startEdges = getIncidentEdges(startId);
-                // A count of 1 means some other edge remains, yet the shortcut clears exist
-                // anyway. The loop below is what finds a shared edge when the count is 2 or more.
-                if (startEdges.Count == 1)    // this edge is a unique commom one
+                // A count of 0 means no other edge remains. The loop below is what finds a
+                // shared edge when the count is 1 or more.
+                if (startEdges.Count == 0)    // this edge is a unique commom one
                     exist = false;
                 else {
                     exist = false;
@@ -438,7 +437,7 @@ namespace com.tormera.modules.impl.nlayout.graph.structure.impl.pithy
                         Edge commonEdge = (Edge) startEdges[iter];
                         // For a self-loop, startId equals endId. Any other loop on the same vertex
                         // keeps the self-neighbour link.
-                        if (commonEdge.getAnotherEndPoint(startId).Equals(endId)) {
+                        if (commonEdge.getAnotherEndPoint(startId).Id.Equals(endId)) {
                             // recall that edgeItself have been removed from pithy structure
                             exist = true;
                             break;
