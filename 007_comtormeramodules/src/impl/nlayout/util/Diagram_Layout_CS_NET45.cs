@@ -198,9 +198,9 @@ namespace com.tormera.modules.impl.nlayout
 			{
 				printVertex((Vertex) obj);
 			}
-			else if (obj is GraphicsPath)
+			else if (obj is Shape)
 			{
-				// A GraphicsPath is cast to Shape here. Any other non-null object leaves the
+				// A Shape is printed segment by segment. Any other non-null object leaves the
 				// buffer empty, so an empty string is returned.
 				printShape((Shape) obj);
 			}
