@@ -13,9 +13,9 @@ namespace com.tormera.modules.nlayout.geometry
 		/// <returns> scalar porudct of point1 and point2 </returns>
 		public static int scalarProduct(System.Drawing.Point vector1, System.Drawing.Point vector2)
 		{
-			// A zero vector gives -1 instead of 0, so -1 is ambiguous with a true product of -1.
+			// A zero vector gives a product of 0.
 			if (vector1.IsEmpty || vector2.IsEmpty)
-				return - 1;
+				return 0;
 			
 			return vector1.X * vector2.X + vector1.Y * vector2.Y;
 		}
@@ -65,7 +65,7 @@ namespace com.tormera.modules.nlayout.geometry
 		/// <param name="point2"></param>
 		public static System.Drawing.Point centerTo(System.Drawing.Point point1, System.Drawing.Point point2)
 		{
-			if (point1.IsEmpty || point2.IsEmpty)
+			if (point1.IsEmpty && point2.IsEmpty)
 				return System.Drawing.Point.Empty;
             
 			// Integer division truncates toward zero, e.g. x values 1 and 4 give 2.
@@ -82,7 +82,7 @@ namespace com.tormera.modules.nlayout.geometry
 		/// <returns></returns>
 		public static System.Drawing.Point inPoint(System.Drawing.Point point1, System.Drawing.Point point2, double s)
 		{
-			if (point1.IsEmpty || point2.IsEmpty)
+			if (point1.IsEmpty && point2.IsEmpty)
 				return System.Drawing.Point.Empty;
 			
 			// s = 0 gives point1 and s = 1 gives point2; halves round away from zero.
@@ -122,7 +122,7 @@ namespace com.tormera.modules.nlayout.geometry
 		/// </returns>
 		public static System.Drawing.Point rotate(ref System.Drawing.Point pointToRotate, System.Drawing.Point zero, Rotation rotation)
 		{
-			if (pointToRotate.IsEmpty || rotation == null || !rotation.Valid)
+			if (rotation == null || !rotation.Valid)
 				return System.Drawing.Point.Empty;
 			
 			int tempX = pointToRotate.X - zero.X;
