@@ -320,11 +320,11 @@ namespace com.tormera.modules.nlayout.geometry
 		}
 		
 		/// <summary>
-		/// Uses reference hashing while Equals compares bounds.
+		/// Hashes the bounds, matching Equals.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return unchecked((myMin + 0.0).GetHashCode() * 31 + (myMax + 0.0).GetHashCode());
 		}
 	}
 }
