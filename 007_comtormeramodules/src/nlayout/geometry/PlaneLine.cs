@@ -478,7 +478,8 @@ namespace com.tormera.modules.nlayout.geometry
 		
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			// Equals compares coefficients with a tolerance, so every line shares one hash value.
+			return 0;
 		}
 	}
 }
