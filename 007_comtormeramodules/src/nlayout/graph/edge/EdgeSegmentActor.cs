@@ -49,12 +49,13 @@ namespace com.tormera.modules.nlayout.graph.edge {
                 if (segmentActor == null || segments == null) return;
                 // Every element is cast to EdgeSegment, so a collection holding any other type
                 // throws InvalidCastException.
-                foreach (EdgeSegment segment in segments) {
-                    // doAction receives a new enumerator from segments.GetEnumerator(), positioned
-                    // before the first element, not the loop's own position, so an actor that
-                    // needs its place must find it by itself.
+                IEnumerator segmentIterator = segments.GetEnumerator();
+                while (segmentIterator.MoveNext()) {
+                    EdgeSegment segment = (EdgeSegment) segmentIterator.Current;
+                    // doAction receives the loop's own enumerator, positioned at the current
+                    // segment, so an actor can read the neighbouring segments from it.
                     if (segmentActor.checkCondition(segment))
-                        segmentActor.doAction(segments.GetEnumerator(), segment);
+                        segmentActor.doAction(segmentIterator, segment);
                 }
             }
         }
