@@ -31,9 +31,10 @@ namespace Elrevia.Together.DiagramClass.Actions
       bool result = false;
       if (base.IsApplicable(context))
       {
-        // The module test is made on the parent of GetRealParent's result, and needs that parent
-        // to exist.
-        Entity target = this.GetRealParent(context).getParent();
+        // The module test is made on the parent of GetRealParent's result (the selected
+        // constructor's container), and needs that result to exist.
+        Entity realParent = this.GetRealParent(context);
+        Entity target = realParent != null ? realParent.getParent() : null;
         if (target != null)
         {
           result = MetaInfoUtils.GetMetaType(target) != "mt:Module";
