@@ -675,7 +675,7 @@ namespace Elrevia.Together.DiagramClass.Properties
 				Elrevia.Together.OpenAPI3.Model.Elements.MetaInfo parentMI = ModelAccess.getInstance().getMetaInfo(this.ParentEntity);
 				// In a struct, the initial value is editable only for members that are const or
 				// static; others become read-only.
-				if (!readOnly && parentMI.TheMetaclass == "mt:Struct" 
+				if (!readOnly && parentMI.TheMetaType == "mt:Struct" 
 					&& bool.TrueString  != ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)this.ModelElement).getPropertyValue("$Const")
 					&& bool.TrueString  != ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)this.ModelElement).getPropertyValue("@Static"))
 				{
