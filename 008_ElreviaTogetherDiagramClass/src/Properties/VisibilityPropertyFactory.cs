@@ -17,8 +17,11 @@ namespace Elrevia.Together.DiagramClass.Properties
         {
         }
 
+        private readonly bool readOnly;
+
         public VisibilityPropertyFactory(string propertyId, string propertyEditor, bool readOnly) : base(propertyId, "@visibility", propertyEditor, PropertyAttributes.String, "$property.category.general", "Property.Class.Visibility.DisplayName", "Property.Class.Visibility.Description", ResourcesAccess.ResManager.CallerResourceProvider())
         {
+            this.readOnly = readOnly;
         }
 
         public VisibilityPropertyFactory(string propertyId, string propertyEditor, string displayName, string description, IResProvider resProvider) : base(propertyId, "@visibility", propertyEditor, PropertyAttributes.String, "$property.category.general", displayName, description, resProvider)
@@ -42,8 +45,11 @@ namespace Elrevia.Together.DiagramClass.Properties
             private readonly string INTERNAL = "internal";
             private readonly string PRIVATE = "private";
 
+            private readonly VisibilityPropertyFactory ownerFactory;
+
             public VisibilityProperty(IPropertyDescriptor descriptor, Element element, string propertyName) : base(descriptor, element, propertyName)
             {
+                ownerFactory = descriptor as VisibilityPropertyFactory;
 
             }
 
@@ -147,12 +153,12 @@ namespace Elrevia.Together.DiagramClass.Properties
             /// </summary>
             protected override bool IsReadOnly()
             {
-                // Read-only for non-interface members inside an interface, for operators, and for
-                // Delphi classes placed directly in a package.
+                // Read-only when the factory was created read-only, for non-interface members inside
+                // an interface, for operators, and for Delphi classes placed directly in a package.
                 var parentMetaInfo = ModelAccess.getInstance().getMetaInfo(ParentEntity);
                 var entity = ModelSearchHelper.GetEntity(ModelElement);
                 var meta = ModelAccess.getInstance().getMetaInfo(entity);
-                return base.IsReadOnly() || (parentMetaInfo.TheMetaType == "mt:Interface" && meta.TheMetaType != "mt:Interface") || "mt:Operator" == meta.TheMetaType || isDelphiReadOnly();
+                return base.IsReadOnly() || (ownerFactory != null && ownerFactory.readOnly) || (parentMetaInfo.TheMetaType == "mt:Interface" && meta.TheMetaType != "mt:Interface") || "mt:Operator" == meta.TheMetaType || isDelphiReadOnly();
             }
 
             /// <summary>
