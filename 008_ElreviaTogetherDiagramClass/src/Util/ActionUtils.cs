@@ -48,7 +48,7 @@ namespace Elrevia.Together.DiagramClass.Util
 		{
 			bool ret = false;
 			Entity sourceParentProject = ModelSearchHelper.FindParentByMetaclass(source, new string[] { "Project" });
-			Entity destParentProject = ModelSearchHelper.FindParentByMetaclass(source, new string[] { "Project" });
+			Entity destParentProject = ModelSearchHelper.FindParentByMetaclass((Entity) dest, new string[] { "Project" });
 			if (sourceParentProject == null || destParentProject == null)
 			{
 				return false;
