@@ -96,6 +96,21 @@ namespace Elrevia.Together.DiagramExtensions.Tests
 		}
 
 		[Fact]
+		public void ADiagramRightOfTheFirstPageIsBrokenToThePageItLiesOn()
+		{
+			Mock<IDiagramDrawing> right = PrepareDiagram().Drawing;
+			Rectangle bounds = new Rectangle(900, 0, 200, 80);
+			right.Setup(d => d.getBounds()).Returns(bounds);
+			right.Setup(d => d.isEmptyArea(It.IsAny<Rectangle>(), false)).Returns<Rectangle, bool>((r, c) => !r.IntersectsWith(bounds));
+
+			PageBreaker breaker = new PageBreaker(new RectangleF(0, 0, 800, 600), 0, false, false, 1f, 1f);
+			breaker.Printing = true;
+
+			Assert.False(breaker.NothingToPrint);
+			Assert.True(breaker.NextPage.PageBounds.IntersectsWith(bounds));
+		}
+
+		[Fact]
 		public void AfterThePreviewThePagesArePrintedToThePrinterQueue()
 		{
 			PrepareDiagram();

@@ -145,8 +145,8 @@ public class PageBreaker
       //
       Rectangle diagramBounds = getCorrectedDiagramBounds(dService);
       //
-      int pagesHor = (int)Math.Ceiling((double)((double)diagramBounds.Width / (double)myPageBounds.Width));
-      int pagesVer = (int)Math.Ceiling((double)((double)diagramBounds.Height / (double)myPageBounds.Height));
+      int pagesHor = (int)Math.Ceiling((double)((double)(diagramBounds.Width + (FitToPage ? 0 : Math.Max(diagramBounds.X, 0))) / (double)myPageBounds.Width));
+      int pagesVer = (int)Math.Ceiling((double)((double)(diagramBounds.Height + (FitToPage ? 0 : Math.Max(diagramBounds.Y, 0))) / (double)myPageBounds.Height));
       //
       previewMatrixSize.Width += pagesHor;
       if(previewMatrixSize.Height < pagesVer)
@@ -265,8 +265,8 @@ public class PageBreaker
       //
       Point topLeftCorner = getTopLeftCorner(diagramBounds, myPageBounds.Size);
       //
-      int pagesHor = (int)Math.Ceiling((double)((double)diagramBounds.Width / (double)myPageBounds.Width));
-      int pagesVer = (int)Math.Ceiling((double)((double)diagramBounds.Height / (double)myPageBounds.Height));
+      int pagesHor = (int)Math.Ceiling((double)((double)(diagramBounds.Width + (FitToPage ? 0 : Math.Max(diagramBounds.X, 0))) / (double)myPageBounds.Width));
+      int pagesVer = (int)Math.Ceiling((double)((double)(diagramBounds.Height + (FitToPage ? 0 : Math.Max(diagramBounds.Y, 0))) / (double)myPageBounds.Height));
       //
       for(int vert = topLeftCorner.Y, verCnt = 1; vert < topLeftCorner.Y + pagesVer; vert++, verCnt++)
       {
@@ -289,7 +289,7 @@ public class PageBreaker
           if(FitToPage){
             // With FitToPage the grid starts at Point.Empty, so the page is shifted to the
             // diagram's own origin.
-            Point offloc = ZoomHelper.roundScale(dService.getBounds().Location, Zoom);
+            Point offloc = dService.getBounds().Location;
             zoomed.Offset(offloc);
           }
           // True when nothing of the diagram lies in this page area; the page is then marked
