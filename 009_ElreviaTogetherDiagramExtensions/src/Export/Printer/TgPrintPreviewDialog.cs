@@ -787,7 +787,7 @@ namespace Elrevia.Together.DiagramExtensions.Export.Printer
                     printZoomBox.Text = "" + LocalZoom;
                 }
             }
-            e.Handled = true;
+            e.Handled = e.KeyCode == Keys.Return;
         }
 
         private void printZoomBox_Leave(object sender, System.EventArgs e)
