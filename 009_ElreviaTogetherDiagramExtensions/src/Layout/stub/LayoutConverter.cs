@@ -296,6 +296,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                 reshapeInstructions[actEdgeInfo.Id] = myPlaceLabelsInstruction;
             }
             InfoStore layoutedInfos = this.myLayoutManager.selectedGroupReshaped(infos, reshapeInstructions);
+            updateDiagramFromInfo(layoutedInfos, labelsToUpdate, false);
         }
  
         public virtual void selectedGroupDeleted(System.Collections.ICollection deletedElements)
