@@ -295,7 +295,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 			Reference block = getBlockByActivation(activation);
 		
 			//move message and all after message
-			if (offset != 0)
+			if (offset != 0 && block != null)
 			{
 				offsetBlock(block, offset);
 			}
@@ -1265,7 +1265,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 				// The predecessor is stretched to the lower of its successor's bottom and the
 				// branched activations. This happens only when there are branched activations
 				// (yPos2 > 0).
-				int height = yPos2 > toObj.DisplayBox.Bottom ? yPos2 : toObj.DisplayBox.Bottom;
+				int height = toObj != null && toObj.DisplayBox.Bottom >= yPos2 ? toObj.DisplayBox.Bottom : yPos2;
 			
 				if (fromObj != null && yPos2 > 0)
 				{
@@ -1300,7 +1300,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 					objectShape.Location = new Point(x, bounds.Y);
 				}
 
-				x = bounds.Right + hObjectGap;
+				x = objectShape.DisplayBox.Right + hObjectGap;
 				//most simple algorithm is to place all objects in one row.
 			}
 		}
@@ -1322,10 +1322,15 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 				{
 					if (objectShape == null)
 					{
+						i = objects.Count;
 						break;
 					}
 
 					INodeShape shape = getShapeForReference(objects[i]) as INodeShape;
+					if (shape == null)
+					{
+						break;
+					}
 
 					Point location = objectShape.Location;
 					// Objects at Y 0 are appended at the end rather than sorted. Objects without a
