@@ -76,6 +76,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                     {
                         int outer_new_id = buffer.getCreatedId(outer_Activation.getUniqueName().getID());
                         outer_Activation = newEntity.getModel().findElement(outer_new_id) as Entity;
+                        if (outer_Activation != null)
                         try
                         {
                             // A veto leaves the property pointing at its source value, and the
@@ -96,6 +97,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                     {
                         int outer_new_id = buffer.getCreatedId(outer_Activation.getUniqueName().getID());
                         outer_Activation = newEntity.getModel().findElement(outer_new_id) as Entity;
+                        if (outer_Activation != null)
                         try
                         {
                             activation.setPropertyValue("@branchingAnchorUid", outer_Activation.getUniqueName().getUin());
