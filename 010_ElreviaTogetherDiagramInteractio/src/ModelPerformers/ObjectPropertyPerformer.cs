@@ -141,8 +141,9 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                             }
                             catch { }
                             supplier = ModelAccess.getInstance().findElement(id) as Entity;
-                            string name;
-                            UniqueNameUtil.getNonspecializedQualifiedName(supplier.getPropertyValue("$qualified_name"), out name);
+                            string name = null;
+                            if (supplier != null)
+                                UniqueNameUtil.getNonspecializedQualifiedName(supplier.getPropertyValue("$qualified_name"), out name);
                             // The generic parameter output of the name split is stored as the
                             // link's generic parameters.
                             generic_params = name;
