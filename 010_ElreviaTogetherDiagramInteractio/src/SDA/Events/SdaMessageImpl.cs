@@ -28,11 +28,19 @@ namespace Elrevia.Together.DiagramInteraction.SDA.Events
 
         /// <summary>
         /// Wraps an existing message element. The link-to-destination lookup on source is computed
-        /// but not stored, and Object is left unset here.
+        /// but not stored. Object is taken from source as when building a new message from an event.
         /// </summary>
         public SdaMessageImpl(Entity message, SdaProcessingEventImpl source,
             SdaObjectImpl destination)
         {
+            if (source is SdaMessageImpl)
+            {
+                Object = (source as SdaMessageImpl).DestinationObject;
+            }
+            else
+            {
+                Object = source.Object;
+            }
             destObject = destination;
             Entity e = source.CorrespondingElement;
             if ("Message Link".Equals(e.getUniqueName().getMetaclass()))
@@ -302,8 +310,7 @@ namespace Elrevia.Together.DiagramInteraction.SDA.Events
         }
 
         /// <summary>
-        /// Uses Object.Equals, so this relies on Object being set. The constructor taking a message
-        /// and a processing event does not set it.
+        /// Uses Object.Equals, so this relies on Object being set. Every constructor sets it.
         /// </summary>
         public bool ToSelf
         {
