@@ -273,7 +273,7 @@ namespace Elrevia.Together.DiagramInteraction.SDA
                             newEvent = new SdaTryBlockImpl(event_node);
                             break;
                         default:
-                            break;
+                            continue;
                     }
                 }
                 newEvent.ParentProcessingEvent = sdaEvent;
