@@ -52,11 +52,14 @@ namespace Elrevia.Together.DiagramInteraction.Shapes
                 string lSeqNoX = lmsgx.getPropertyValue("@SequenceNumber");
                 string lSeqNoY = lmsgy.getPropertyValue("@SequenceNumber");
 
-                if (lSeqNoY == null) return -1;
-                if (lSeqNoX == null) return 1;
+                if (lSeqNoY == null && lSeqNoX != null) return -1;
+                if (lSeqNoX == null && lSeqNoY != null) return 1;
 
                 // compared alphabetically, descending
-                return lSeqNoY.CompareTo(lSeqNoX);
+                int lResult = lSeqNoY == null ? 0 : lSeqNoY.CompareTo(lSeqNoX);
+                if (lResult != 0) return lResult;
+                return String.CompareOrdinal(lmsgx.getUniqueName().getID().ToString(),
+                    lmsgy.getUniqueName().getID().ToString());
             }
         }
 
