@@ -36,7 +36,7 @@ namespace Elrevia.Together.DiagramInteraction.Shapes
 		{
 			// Full form: "sn: *[iter] [cond] ret:= {operation(args):type} (args) //label". Every
 			// part is optional, but the order is fixed.
-			String sn = @"((?<sn>\d(\.\d)*)\s*:)";
+			String sn = @"((?<sn>\d+(\.\d+)*)\s*:)";
 			String iter = @"(\*\[(?<iter>("+ident+@"+))\])";
 			String cond = @"(\[(?<cond>("+ident+@"+))\])";
 			String ret_counter = @"((?<ret>("+ident+@"+)):=)";
@@ -167,8 +167,10 @@ namespace Elrevia.Together.DiagramInteraction.Shapes
 			String label = message.getPropertyValue("@label");
 			
 			StringBuilder sb = new StringBuilder();
-			// The colon is always written, even when there is no sequence number.
-			sb.Append(sn).Append(':');
+			// The colon is written only when there is a sequence number.
+			if (!isEmpty(sn)) {
+				sb.Append(sn).Append(':');
+			}
 			
 			if (!isEmpty(iter)) {
 				sb.Append("*[").Append(iter).Append("]");
