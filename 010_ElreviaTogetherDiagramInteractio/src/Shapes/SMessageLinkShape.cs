@@ -232,7 +232,7 @@ namespace Elrevia.Together.DiagramInteraction.Shapes
 				mySrc = src;
 				myDst = dst;
 				myFromLeftToRight = fromLeftToRight;
-				myBelow = false;
+				myBelow = below;
 			}
 			
 			public void paint(IDrawingGraphics g)
