@@ -166,6 +166,26 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 			Assert.Same(balance, ActionUtil.FindBindedOperation(message));
 		}
 
+		// A signature that gives only a new name ("sum", typed for a linked message's operation)
+		// renames the operation; its return type and parameters stay.
+		[Fact]
+		public void ASignatureGivingOnlyANameRenamesTheOperationAndKeepsItsTypeAndParameters()
+		{
+			Entity till = Create(myModel.childEntities().next(), "rc:design:Class", "Till");
+			PropertyMap total = (PropertyMap)Create(till, "rc:design:Operation", "total");
+			total.setPropertyValue("$ReturnTypeName", "int");
+			total.setPropertyValue("$Params", "p0: int");
+			string type = total.getPropertyValue("$ReturnTypeName");
+			string parameters = total.getPropertyValue("$Params");
+			Assert.False(String.IsNullOrEmpty(type));
+			Assert.False(String.IsNullOrEmpty(parameters));
+
+			SignatureProcessor.Instance.RenameMethod((Entity)total, "sum");
+			Assert.Equal("sum", total.getPropertyValue("$name"));
+			Assert.Equal(type, total.getPropertyValue("$ReturnTypeName"));
+			Assert.Equal(parameters, total.getPropertyValue("$Params"));
+		}
+
 		// Unlinking the receiver's class asks what becomes of each linked message's text
 		// (UnlinkClassDialog): kept, it stays on the message as text bound to nothing; cleared, the
 		// message calls nothing.

@@ -29,12 +29,12 @@ namespace Elrevia.Together.DiagramInteraction.Signature
 					string oldname, oldtype, oldparam;
 					if (ParseSignature(oldsignature, out oldname, out oldtype, out oldparam))
 					{
-						if(oldtype != type)
+						if(type != null && oldtype != type)
 						{
 							((PropertyMap)method).setPropertyValue("$ReturnTypeName", type);
 						}
 
-						if (oldparam != param)
+						if (param != null && oldparam != param)
 						{
 							// Typed parameters carry only types, so each gets a generated name by
 							// position: "int,string" becomes "int p0,string p1".
