@@ -66,6 +66,7 @@ namespace Elrevia.Together.DiagramInteraction.Tool
                 return true;
 
             Reference message = getMessageByActivation(element.ElementReference);
+            if (message == null) return false;
             Entity entMessage = message.getEntity();
             // Whether the dragged activation is the message's destination decides which end of the
             // message is being rerouted.
@@ -78,11 +79,11 @@ namespace Elrevia.Together.DiagramInteraction.Tool
             IDiagramNode element = Elements[0] as IDiagramNode;
             IDiagramElement newParent = FutureParent;
             Reference message = getMessageByActivation(element.ElementReference);
-            Entity entMessage = message.getEntity();
+            Entity entMessage = message == null ? null : message.getEntity();
+            if (entMessage == null) return;
+
             Entity sOrigSource = ((Link)entMessage).Source as Entity;
             Entity sOrigDest = ((Link)entMessage).Destination as Entity;
-
-            if (entMessage == null) return;
 
             bool toDestination = ((Link)entMessage).Destination.Equals(element.ElementEntity);
 
