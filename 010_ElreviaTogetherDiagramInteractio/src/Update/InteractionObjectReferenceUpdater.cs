@@ -60,14 +60,14 @@ namespace Elrevia.Together.DiagramInteraction.Update
             {
                 Entity child = children.next();
                 bool isLink = LinkHelper.IsLink(child);
-                // In the sequence view all non-link children are kept, but of the links only
+                // In the sequence view all non-link children are kept, and all links except
                 // Dependency Links.
                 if ("Sequence" == viewType)
                 {
                     // only Dependency Links can be excluded
                     if (isLink)
                     {
-                        if ("Dependency Link" == child.getUniqueName().getMetaclass())
+                        if ("Dependency Link" != child.getUniqueName().getMetaclass())
                         {
                             validChildren.Add(child);
                         }
