@@ -214,7 +214,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				if (num2 == msgOrderNum)
 				{
 					IDiagramElement diagramElement = InteractionDiagramUtil.FindShapeForEntity(diagram, entity);
-					int num4 = topPosition - diagramElement.Y;
+					int num4 = diagramElement == null ? 0 : topPosition - diagramElement.Y;
 					if (num4 > 0 && num4 < num)
 					{
 						result = num3 + 1;
@@ -462,7 +462,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 					IDiagramElement diagramElement = InteractionDiagramUtil.FindShapeForEntity(diagram, entity);
 					if (activation != entity)
 					{
-						if (InteractionToolUtil.isNumberBetweenTwoOtherNumbers(diagramElement.Y, oldY, newY, false, false))
+						if (diagramElement != null && InteractionToolUtil.isNumberBetweenTwoOtherNumbers(diagramElement.Y, oldY, newY, false, false))
 						{
 							int num2 = Convert.ToInt32(entity.getPropertyValue("@OrderNumber"));
 							if (downward)
@@ -780,6 +780,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				}
 				catch (VetoException)
 				{
+					flag = false;
 				}
 			}
 			return flag;
