@@ -92,8 +92,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Actions
                 Point position = (Point)ptsAsObj[ptsAsObj.Count - 1];
                 linkBounds = new Rectangle(position, Size.Empty);
             }
-            // The reference is created in the diagram reference of the link's parent, so
-            // createdLink is used here before the null check below.
+            if (createdLink == null)
+            {
+                return false;
+            }
+            // The reference is created in the diagram reference of the link's parent.
             Reference createdLinkRef = this.CreateReference(createdLink, context.Diagram.FindReferenceForOrigin(createdLink.getParent()));
             base.SetBoundsForCreatedReference(createdLinkRef, linkBounds);
 
