@@ -29,8 +29,11 @@ namespace ModelPerformers
 
 			// The cache entries make the operand and guard depend on the Constraint ID, so a
 			// change there reaches the text shown here.
-			DependencyCache.Instance.Put(consEntity.getUniqueName().getID(), constraint.getUniqueName().getID());
-			DependencyCache.Instance.Put(consEntity.getUniqueName().getID(), entity.getUniqueName().getID());
+			if (consEntity != null)
+			{
+				DependencyCache.Instance.Put(consEntity.getUniqueName().getID(), constraint.getUniqueName().getID());
+				DependencyCache.Instance.Put(consEntity.getUniqueName().getID(), entity.getUniqueName().getID());
+			}
 
 			return constraint.getPropertyValue("_text");
 		}
