@@ -252,6 +252,23 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
 			}
 		}
 
+		// A lifeline moved to the right on an open sequence diagram pushes the next one along, so
+		// the two stay apart after the layout.
+		[Fact]
+		public void ALifelineMovedRightPushesTheNextOneAlong()
+		{
+			ReferenceCollection diagram = CreateDiagram("$create_sequence_diagram_20", "Shift");
+			IDiagramDrawing drawing = Open(diagram);
+			CreateNode("$create_lifeline", diagram, 50);
+			Reference middle = CreateNode("$create_lifeline", diagram, 250);
+			Reference last = CreateNode("$create_lifeline", diagram, 450);
+			Elrevia.Together.DrawingSurface.Shapes.Shape shape = (Elrevia.Together.DrawingSurface.Shapes.Shape)drawing.getDiagramElement(middle.getUniqueName().getID());
+			shape.Location = new System.Drawing.Point(shape.Location.X + 100, shape.Location.Y);
+			drawing.layout(false);
+
+			Assert.True(Bounds(drawing, middle).Right < Bounds(drawing, last).Left);
+		}
+
 		// A lifeline on an open sequence diagram shows its head at the top and its line below it
 		// through its centre, where the message tool finds the lifeline.
 		[Fact]

@@ -104,10 +104,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Horizontal
 
                 lifeLineDresses[i].layout(actualCenterPos - preparedLayout.getLeftHalfWidth(), preparedLayout.getLeftHalfWidth() + preparedLayout.getRightHalfWidth());
 
-                // The next lifeline starts past this one's halves, both frame insets and a 60
-                // pixel gap, measured from the separated start rather than any larger actual
-                // position.
-                headStartPos += lifeLineDresses[i].getLeftAdditionalSpace() + preparedLayout.getLeftHalfWidth() + preparedLayout.getRightHalfWidth() + lifeLineDresses[i].getRightAdditionalSpace() + 60;
+                // The next lifeline starts past this one's right half, its right frame inset and a 60
+                // pixel gap, measured from the actual center position.
+                headStartPos = actualCenterPos + preparedLayout.getRightHalfWidth() + lifeLineDresses[i].getRightAdditionalSpace() + 60;
 
 			}
             int nextPos = headStartPos + 20;
