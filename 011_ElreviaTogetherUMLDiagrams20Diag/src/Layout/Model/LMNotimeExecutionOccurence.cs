@@ -223,14 +223,15 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model
 			}
 			
 			/// <summary>
-			/// Detaches the invocation from the element but keeps the reference, so
-			/// getInvocationOccurence still returns it afterwards.
+			/// Detaches the invocation from the element and drops the reference, so
+			/// getInvocationOccurence returns null afterwards.
 			/// </summary>
 			internal void  resetInvocation()
 			{
 				if (myInvocationOccurence == null)
 					return ;
 				myInvocationOccurence.setAlienLifeLineElement(null);
+				myInvocationOccurence = null;
 			}
 			
             internal LMNoTimeInvocationOccurence getInvocationOccurence()
@@ -386,8 +387,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model
                 if (lifeLineBracket is LMNoTimeInvocationOccurence)
                 {
                     LMNoTimeInvocationOccurence noTimeInvocationOccurence = (LMNoTimeInvocationOccurence)lifeLineBracket;
-                    // Only the first invocation takes the primary wrapper. Removing it does not
-                    // clear the primary, so later invocations still get secondary wrappers.
+                    // Only the first invocation takes the primary wrapper. Removing it clears
+                    // the primary, so the next invocation added takes it.
                     if (myNotimeExecution.myPrimaryNoTimeInvocationWrapper.getInvocationOccurence() == null)
                     {
                         noTimeInvocationWrapper = myNotimeExecution.myPrimaryNoTimeInvocationWrapper;
