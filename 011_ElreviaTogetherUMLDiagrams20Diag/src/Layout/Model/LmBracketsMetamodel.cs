@@ -265,7 +265,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model
         // Inside a combined fragment, a mounting region not tied to an interaction operand becomes
         // a stub instead of null, so no later logic claims it.
         var result = base.getChildBracketMetaObject(entity);
-        if (result == null)
+        if (result == null && "SD20_Int_MountingRegion".Equals(entity.getUniqueName().getMetaclass()))
         {
           return myStub;
         }
