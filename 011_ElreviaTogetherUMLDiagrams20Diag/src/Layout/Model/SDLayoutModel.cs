@@ -941,8 +941,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model
 
             private void removeFoundInvocationOccurence(LMFoundInvocationOccurence lmFoundInvocationOccurence)
             {
+                IDiagramNode invocationGDENode = lmFoundInvocationOccurence.getDiagramNode();
                 lmFoundInvocationOccurence.delete();
-                myLayoutModel.myDiagramElement2lmElement.Remove(lmFoundInvocationOccurence);
+                myLayoutModel.myDiagramElement2lmElement.Remove(invocationGDENode);
             }
 
             /// <summary>
