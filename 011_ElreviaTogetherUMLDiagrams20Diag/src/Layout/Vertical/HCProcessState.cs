@@ -159,7 +159,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Vertical
 				{
 					myHC.elementIsResolved(element);
 				}
-				if (i >= myProcess.Count)
+				if (!elementHasAlreadyBeenProcessed(element))
 				{
 					processElement(element, (LifeLineState) lifeLineStates[lifeLine]);
 				}
