@@ -358,9 +358,10 @@ namespace com.elrevia.sapient.converter.sci
             SciElement referencedElement = getReferencedElement(sciType);
             // Cached entries skip the primitive lookup, so the first const or volatile flags
             // stored for an element stay in effect for later requests.
-            if (referencedElement != null && ordinaryTypeCache[referencedElement] != null && ((System.WeakReference)(ordinaryTypeCache[referencedElement])).IsAlive)
+            AptTypeImpl cached = referencedElement != null && ordinaryTypeCache[referencedElement] != null ? (AptTypeImpl)((System.WeakReference)ordinaryTypeCache[referencedElement]).Target : null;
+            if (cached != null)
             {
-                return (AptTypeImpl)((System.WeakReference)ordinaryTypeCache[referencedElement]).Target;
+                return cached;
             }
             else if (referencedElement != null)
             {
@@ -414,9 +415,10 @@ namespace com.elrevia.sapient.converter.sci
         /// </summary>
         public AptTypeImpl makeOrdinaryType(SciElement sciDecl, SciObject owner, bool isConst, bool isVolatile)
         {
-            if (ordinaryTypeCache[sciDecl] != null && ((System.WeakReference)ordinaryTypeCache[sciDecl]).IsAlive)
+            AptTypeImpl cached = ordinaryTypeCache[sciDecl] != null ? (AptTypeImpl)((System.WeakReference)ordinaryTypeCache[sciDecl]).Target : null;
+            if (cached != null)
             {
-                return (AptTypeImpl)((System.WeakReference)ordinaryTypeCache[sciDecl]).Target;
+                return cached;
             }
             AptTypeImpl spec = getPrimitiveType(getLanguage(sciDecl, owner), sciDecl.QualifiedName, null, isConst, isVolatile);
             if (spec != null)
