@@ -193,8 +193,8 @@ namespace Elrevia.Together.Diagram.Layout {
             Hashtable bodyPredictionTable = new Hashtable();
             foreach (EdgeInfo einf in reshapingInfoStore.edgeInfos()) 
                 bodyPredictionTable[einf.Id] = cuttingEdgePredictor;
-            // The reply is not applied here, so the links themselves are left unchanged.
-            layoutManager.selectedGroupReshaped(reshapingInfoStore, bodyPredictionTable);
+            InfoStore replyingInfoStore = layoutManager.selectedGroupReshaped(reshapingInfoStore, bodyPredictionTable);
+            applyResponseInfoStore(replyingInfoStore, linkInfo, false);
         }
 
         public virtual void selectedGroupDeleted(ICollection deletedElements) {
