@@ -168,8 +168,8 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
                 myLink = link;
                 myPoints = points;
                 myDescription = ResManager.CoreResourceProvider().GetString("Command.DragLink.Text");
-                // myUndoContexts is static, so each new command replaces the undo contexts that
-                // every existing instance returns.
+                // The undo contexts are held per instance, so each command keeps the context of
+                // its own diagram.
                 myUndoContexts = new IUndoContext[1];
                 myUndoContexts[0] = UndoContext.CreateContextForDiagram(diagram);
             }
@@ -179,7 +179,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
             public string Description {
                 get { return myDescription; }
             }
-            private static IUndoContext[] myUndoContexts;
+            private IUndoContext[] myUndoContexts;
             public IUndoContext[] GetUndoContexts() {
                 return myUndoContexts;
             }
