@@ -1103,7 +1103,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools
         /// </summary>
         private class MoveSelectedElementsCommand : IUndoableCommand, ICommand
         {
-            private static IUndoContext[] myUndoContexts;
+            private IUndoContext[] myUndoContexts;
 
             private IDiagramDrawing myDiagram;
             private Point myDelta = Point.Empty;
@@ -1114,8 +1114,8 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools
                 this.myDiagram = diagram;
                 this.myDelta = delta;
                 this.myDescription = description;
-                // This field is static, so constructing a new command replaces the undo contexts
-                // that every existing instance returns from GetUndoContexts.
+                // The undo contexts are held per instance, so each command keeps the context of
+                // its own diagram.
                 myUndoContexts = new IUndoContext[]{UndoContext.CreateContextForDiagram(diagram.DiagramReference)};
             }
 
