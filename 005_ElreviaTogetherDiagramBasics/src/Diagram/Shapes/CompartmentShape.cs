@@ -38,10 +38,9 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
       private string myDescription;
 
       /// <summary>
-      /// This field is static, so every command instance shares it and each new command overwrites
-      /// the contexts returned by earlier ones.
+      /// Held per instance, so each command keeps the context of its own diagram.
       /// </summary>
-      private static IUndoContext[] myUndoContexts;
+      private IUndoContext[] myUndoContexts;
       #endregion
 
       /// <summary>
