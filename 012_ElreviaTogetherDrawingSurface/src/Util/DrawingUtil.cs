@@ -94,5 +94,64 @@ namespace Elrevia.Together.DrawingSurface.Util
 					return Color.FromArgb(a, iMax, iMid, iMin); 
 			} 
 		}
+
+		[System.Runtime.InteropServices.DllImport("gdiplus.dll")]
+		private static extern uint GdipEmfToWmfBits(IntPtr hEmf, uint bufferSize, byte[] buffer, int mappingMode, int flags);
+
+		[System.Runtime.InteropServices.DllImport("gdi32.dll")]
+		private static extern bool DeleteEnhMetaFile(IntPtr hEmf);
+
+		private const int MM_ANISOTROPIC = 8;
+		private const int EmfToWmfBitsFlagsIncludePlaceable = 2;
+
+		/// <summary>
+		/// A bitmap has no EMF or WMF encoder (Save writes PNG data), so paint records the drawing
+		/// into a metafile the size of reference on a white ground; WMF is converted from it.
+		/// </summary>
+		public static void SaveMetafile(string fileName, bool wmf, Image reference, Action<Graphics> paint)
+		{
+			System.Drawing.Imaging.Metafile meta;
+			using (Graphics refG = Graphics.FromImage(reference))
+			{
+				IntPtr hdc = refG.GetHdc();
+				try
+				{
+					meta = wmf
+						? new System.Drawing.Imaging.Metafile(new System.IO.MemoryStream(), hdc, System.Drawing.Imaging.EmfType.EmfOnly)
+						: new System.Drawing.Imaging.Metafile(fileName, hdc, System.Drawing.Imaging.EmfType.EmfOnly);
+				}
+				finally
+				{
+					refG.ReleaseHdc(hdc);
+				}
+			}
+			using (meta)
+			{
+				using (Graphics g = Graphics.FromImage(meta))
+				{
+					g.FillRectangle(Brushes.White, 0, 0, reference.Width, reference.Height);
+					paint(g);
+				}
+				if (wmf)
+				{
+					IntPtr hEmf = meta.GetHenhmetafile();
+					try
+					{
+						uint len = GdipEmfToWmfBits(hEmf, 0, null, MM_ANISOTROPIC, EmfToWmfBitsFlagsIncludePlaceable);
+						if (len == 0)
+						{
+							throw new Exception("WMF conversion failed");
+						}
+						byte[] bits = new byte[len];
+						GdipEmfToWmfBits(hEmf, len, bits, MM_ANISOTROPIC, EmfToWmfBitsFlagsIncludePlaceable);
+						System.IO.File.WriteAllBytes(fileName, bits);
+					}
+					finally
+					{
+						DeleteEnhMetaFile(hEmf);
+					}
+				}
+			}
+		}
 	}
 }

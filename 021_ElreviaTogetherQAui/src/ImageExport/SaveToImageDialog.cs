@@ -204,7 +204,7 @@ namespace Elrevia.Together.QAui.ImageExport
                         System.Drawing.Imaging.ImageFormat format = this.getImageFormat(sfd.FilterIndex);
                         if (System.Drawing.Imaging.ImageFormat.Emf.Equals(format) || System.Drawing.Imaging.ImageFormat.Wmf.Equals(format))
                         {
-                            saveMetafile(sfd.FileName, System.Drawing.Imaging.ImageFormat.Wmf.Equals(format));
+                            DrawingUtil.SaveMetafile(sfd.FileName, System.Drawing.Imaging.ImageFormat.Wmf.Equals(format), myImage, g => this.myDiagram.paint(g, new Elrevia.Together.DrawingSurface.PaintOptions(localZoom, 1)));
                         }
                         else
                         {
@@ -443,62 +443,6 @@ namespace Elrevia.Together.QAui.ImageExport
                 width = ZoomHelper.roundScale(width, zoom);
             }
             return new System.Drawing.Size(width, height);
-        }
-
-        [System.Runtime.InteropServices.DllImport("gdiplus.dll")]
-        private static extern uint GdipEmfToWmfBits(IntPtr hEmf, uint bufferSize, byte[] buffer, int mappingMode, int flags);
-
-        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
-        private static extern bool DeleteEnhMetaFile(IntPtr hEmf);
-
-        /// <summary>
-        /// A bitmap has no EMF or WMF encoder (Save writes PNG data), so the diagram is recorded into a
-        /// metafile; WMF is converted from it (MM_ANISOTROPIC, placeable header).
-        /// </summary>
-        private void saveMetafile(string fileName, bool wmf)
-        {
-            System.Drawing.Imaging.Metafile meta;
-            using (System.Drawing.Graphics refG = System.Drawing.Graphics.FromImage(myImage))
-            {
-                IntPtr hdc = refG.GetHdc();
-                try
-                {
-                    meta = wmf
-                        ? new System.Drawing.Imaging.Metafile(new System.IO.MemoryStream(), hdc, System.Drawing.Imaging.EmfType.EmfOnly)
-                        : new System.Drawing.Imaging.Metafile(fileName, hdc, System.Drawing.Imaging.EmfType.EmfOnly);
-                }
-                finally
-                {
-                    refG.ReleaseHdc(hdc);
-                }
-            }
-            using (meta)
-            {
-                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(meta))
-                {
-                    g.FillRectangle(System.Drawing.Brushes.White, 0, 0, myImage.Width, myImage.Height);
-                    this.myDiagram.paint(g, new Elrevia.Together.DrawingSurface.PaintOptions(localZoom, 1));
-                }
-                if (wmf)
-                {
-                    IntPtr hEmf = meta.GetHenhmetafile();
-                    try
-                    {
-                        uint len = GdipEmfToWmfBits(hEmf, 0, null, 8, 2);
-                        if (len == 0)
-                        {
-                            throw new Exception("WMF conversion failed");
-                        }
-                        byte[] bits = new byte[len];
-                        GdipEmfToWmfBits(hEmf, len, bits, 8, 2);
-                        System.IO.File.WriteAllBytes(fileName, bits);
-                    }
-                    finally
-                    {
-                        DeleteEnhMetaFile(hEmf);
-                    }
-                }
-            }
         }
 
         /// <summary>

@@ -317,48 +317,6 @@ namespace Elrevia.Together.Diagram.Export
 			return b.ToString();
 		}
 
-		[System.Runtime.InteropServices.DllImport("gdiplus.dll")]
-		private static extern uint GdipEmfToWmfBits(IntPtr hEmf, uint bufferSize, byte[] buffer, int mappingMode, int flags);
-
-		[System.Runtime.InteropServices.DllImport("gdi32.dll")]
-		private static extern bool DeleteEnhMetaFile(IntPtr hEmf);
-
-		/// <summary>
-		/// A bitmap has no EMF or WMF encoder (Save writes PNG data), so the drawing is recorded into a
-		/// metafile; WMF is converted from it (MM_ANISOTROPIC, placeable header)
-		/// </summary>
-		private void saveMetafile(string fileName, bool wmf) {
-			Metafile meta;
-			using (Graphics refG = Graphics.FromImage(curImage)) {
-				IntPtr hdc = refG.GetHdc();
-				try {
-					meta = wmf ? new Metafile(new System.IO.MemoryStream(), hdc, EmfType.EmfOnly) : new Metafile(fileName, hdc, EmfType.EmfOnly);
-				}
-				finally {
-					refG.ReleaseHdc(hdc);
-				}
-			}
-			using (meta) {
-				using (Graphics g = Graphics.FromImage(meta)) {
-					g.FillRectangle(Brushes.White, 0, 0, curImage.Width, curImage.Height);
-					drw.paint(g, null, new PaintOptions(curZoom, 1), null);
-				}
-				if (wmf) {
-					IntPtr hEmf = meta.GetHenhmetafile();
-					try {
-						uint len = GdipEmfToWmfBits(hEmf, 0, null, 8, 2);
-						if (len == 0) throw new Exception("WMF conversion failed");
-						byte[] bits = new byte[len];
-						GdipEmfToWmfBits(hEmf, len, bits, 8, 2);
-						System.IO.File.WriteAllBytes(fileName, bits);
-					}
-					finally {
-						DeleteEnhMetaFile(hEmf);
-					}
-				}
-			}
-		}
-
 		/// <summary>
 		/// Save drawing
 		/// </summary>
@@ -373,7 +331,7 @@ namespace Elrevia.Together.Diagram.Export
 					//Save file
 					ImageFormat format = menuItemIndexToImageFormat(sdlg.FilterIndex);
 					if (ImageFormat.Emf.Equals(format) || ImageFormat.Wmf.Equals(format))
-						saveMetafile(sdlg.FileName, ImageFormat.Wmf.Equals(format));
+						DrawingUtil.SaveMetafile(sdlg.FileName, ImageFormat.Wmf.Equals(format), curImage, g => drw.paint(g, null, new PaintOptions(curZoom, 1), null));
 					else
 						curImage.Save(sdlg.FileName, format);
 					return true;

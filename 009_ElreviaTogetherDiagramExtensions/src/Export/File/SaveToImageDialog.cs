@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Text;
 using System.Windows.Forms;
@@ -212,7 +211,7 @@ namespace Elrevia.Together.DiagramExtensions.Export.File
 					System.Drawing.Imaging.ImageFormat format = getImageFormat(saveFileDialog.FilterIndex);
 					if (System.Drawing.Imaging.ImageFormat.Emf.Equals(format) || System.Drawing.Imaging.ImageFormat.Wmf.Equals(format))
 					{
-						saveMetafile(saveFileDialog.FileName, System.Drawing.Imaging.ImageFormat.Wmf.Equals(format));
+						DrawingUtil.SaveMetafile(saveFileDialog.FileName, System.Drawing.Imaging.ImageFormat.Wmf.Equals(format), myImage, g => ((IDrawing) myDiagram).paint(g, null, new PaintOptions(localZoom, 1), null));
 					} else
 					{
 						myImage.Save(saveFileDialog.FileName, format);
@@ -235,60 +234,6 @@ namespace Elrevia.Together.DiagramExtensions.Export.File
 			} else 
 			{
 				return false;
-			}
-		}
-
-
-		[DllImport("gdiplus.dll")]
-		private static extern uint GdipEmfToWmfBits(IntPtr hEmf, uint bufferSize, byte[] buffer, int mappingMode, int flags);
-
-		[DllImport("gdi32.dll")]
-		private static extern bool DeleteEnhMetaFile(IntPtr hEmf);
-
-		private const int MM_ANISOTROPIC = 8;
-		private const int EmfToWmfBitsFlagsIncludePlaceable = 2;
-
-		private void saveMetafile(string fileName, bool wmf)
-		{
-			System.Drawing.Imaging.Metafile meta;
-			using (Graphics refG = Graphics.FromImage(myImage))
-			{
-				IntPtr hdc = refG.GetHdc();
-				try
-				{
-					meta = wmf
-						? new System.Drawing.Imaging.Metafile(new System.IO.MemoryStream(), hdc, System.Drawing.Imaging.EmfType.EmfOnly)
-						: new System.Drawing.Imaging.Metafile(fileName, hdc, System.Drawing.Imaging.EmfType.EmfOnly);
-				} finally
-				{
-					refG.ReleaseHdc(hdc);
-				}
-			}
-			using (meta)
-			{
-				using (Graphics g = Graphics.FromImage(meta))
-				{
-					g.FillRectangle(Brushes.White, 0, 0, myImage.Width, myImage.Height);
-					((IDrawing) myDiagram).paint(g, null, new PaintOptions(localZoom, 1), null);
-				}
-				if (wmf)
-				{
-					IntPtr hEmf = meta.GetHenhmetafile();
-					try
-					{
-						uint len = GdipEmfToWmfBits(hEmf, 0, null, MM_ANISOTROPIC, EmfToWmfBitsFlagsIncludePlaceable);
-						if (len == 0)
-						{
-							throw new Exception("WMF conversion failed");
-						}
-						byte[] bits = new byte[len];
-						GdipEmfToWmfBits(hEmf, len, bits, MM_ANISOTROPIC, EmfToWmfBitsFlagsIncludePlaceable);
-						System.IO.File.WriteAllBytes(fileName, bits);
-					} finally
-					{
-						DeleteEnhMetaFile(hEmf);
-					}
-				}
 			}
 		}
 
