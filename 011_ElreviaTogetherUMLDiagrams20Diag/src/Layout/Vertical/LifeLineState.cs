@@ -40,6 +40,10 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Vertical
 			// Takes a second, separate iterator, so walking every element here leaves myIterator
 			// at its start.
 			LifeLineIterator iterator = (LifeLineIterator) lifeLine.iterator();
+			if (iterator == null)
+			{
+				iterator = this.EMPTY_ITERATOR;
+			}
 			while (iterator.hasNext())
 			{
 				iterator.nextClueValue();
