@@ -447,8 +447,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
             {
                 string out_prop = lifeline.getPropertyValue("connectableElementName");
                 // Lifelines are matched on connectableElementName. If the old lifeline has no such
-                // property, this line throws.
-                if (oldLifelineConnectableElementName.Equals(out_prop))
+                // property, no lifeline matches.
+                if (oldLifelineConnectableElementName != null && oldLifelineConnectableElementName.Equals(out_prop))
                 {
                     return lifeline;
                 }
@@ -459,7 +459,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
             // When the old lifeline was reached through a reference, it is copied through that
             // reference. Its parent reference is the new interaction's reference if one exists,
             // and otherwise the whole collection.
-            Reference oldLifelineParentRef = oldRefColl.FindReferenceForOrigin(oldLifeline);
+            Reference oldLifelineParentRef = oldRefColl != null ? oldRefColl.FindReferenceForOrigin(oldLifeline) : null;
             Element newLifelineElement = null;
             if (oldLifelineParentRef != null)
             {
