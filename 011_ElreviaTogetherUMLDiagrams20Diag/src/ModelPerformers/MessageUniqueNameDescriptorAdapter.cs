@@ -21,7 +21,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers {
 
     public override string getUin() {
       // The UIN is fetched once and cached; a null result is fetched again on the next call.
-      if (myUin == null) {
+      if (myUin == null && myMSElement != null) {
         myUin = MStorageHelper.GetMessageUIN(myMSElement.getSource(), "sd20_message");
       }
       return myUin;
