@@ -88,7 +88,10 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 			// Registers every descendant of the interaction with its own id, so pasted references
 			// map back to the existing elements and no copies of them are made; the interaction
 			// itself is not registered.
-			this.addToBufferRecursively(interaction, buffer, false);
+			if (interaction != null)
+			{
+				this.addToBufferRecursively(interaction, buffer, false);
+			}
 			Element result = base.Copy(element, container, buffer, template);
 			return result;
 		}
