@@ -58,9 +58,15 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
                 if (linkedStatesRegions.Contains(stateRegion))
                 {
                     statesRegions.RemoveAt(iStateRegionIndex);
-                    // Both lists come from the same child query in the same order, so an index in
-                    // one matches the other.
-                    linkToStateOrRegionList.RemoveAt(linkedStatesRegions.IndexOf(stateRegion));
+                    // The link that already points to this element is taken out of the list, so it is kept.
+                    for (int iLink = 0; iLink < linkToStateOrRegionList.Count; ++iLink)
+                    {
+                        if (object.Equals((linkToStateOrRegionList[iLink] as Entity).Destination, stateRegion))
+                        {
+                            linkToStateOrRegionList.RemoveAt(iLink);
+                            break;
+                        }
+                    }
                 }
             }
 
