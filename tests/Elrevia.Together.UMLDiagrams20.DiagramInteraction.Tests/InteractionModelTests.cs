@@ -199,6 +199,24 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
 			context.SetParameter("Source", execution);
 			Assert.True(message.CanAcceptDestination(context, execution));
 		}
+
+		// An interaction use's label typed in place as "r=Foo(a, b)" keeps its arguments.
+		[Fact]
+		public void AnInteractionUseTypedInPlaceKeepsItsArguments()
+		{
+			ReferenceCollection diagram = CreateDiagram("$create_sequence_diagram_20", "Uses");
+			Reference lifeline = CreateNode("$create_lifeline", diagram, 50);
+			ActionContext context = new ActionContext();
+			context.SetParameter("$subject", lifeline.getEntity());
+			context.SetParameter("$diagram", diagram);
+			BaseCreateNodeAction create = (BaseCreateNodeAction)myHost.Actions.GetAction("$create_interaction_occurence");
+			Assert.True(create.Apply(context));
+			Reference use = create.CreatedReference;
+			Type helper = typeof(Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes.InteractionOccurenceShape).GetNestedType("InteractionOccurenceInplaceHelper", System.Reflection.BindingFlags.NonPublic);
+			helper.GetMethod("ParseInputString").Invoke(null, new object[] { "r=Foo(a, b)", use });
+
+			Assert.Equal("a, b", use.getEntity().getPropertyValue("arguments"));
+		}
 	
 		// The diagram opened as the IDE opens its file: the document builds the drawing, whose
 		// sequence layout places what the actions add.

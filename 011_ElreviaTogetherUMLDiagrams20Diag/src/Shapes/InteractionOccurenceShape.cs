@@ -239,7 +239,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes {
 				if(gotReturnValue) {
 					returnValue = buffer.ToString();
 				} else if(gotArgument) {
-					arguments = buffer.ToString();
+					if(null == arguments) {
+						arguments = buffer.ToString();
+					}
 				} else {
 					interactionName = buffer.ToString();
 				}
