@@ -60,7 +60,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
       bool tmpCanMove = false;
       try
       {
-        copyHelp.CanMoveTo(new Element[] { tmpMoved }, tmpDestination, template);
+        tmpCanMove = copyHelp.CanMoveTo(new Element[] { tmpMoved }, tmpDestination, template);
       }
       catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) { }
 
