@@ -206,6 +206,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils.Anchor
                 {
                     if (current1.getEntity() == container)
                     {
+                        LifeLineImpl.BoundaryElement next = current1.getNextBoundaryElement();
+                        if (next != null && next.isTopNotBottom())
+                        {
+                            return new CreateTarget(container, next.getEntity(), false);
+                        }
                         return new CreateTarget(container);
                     }
                 }
