@@ -512,6 +512,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils.Anchor {
                 /// When holding, reaching the end of a lifeline is allowed.
                 /// </summary>
                 public override void lifeLineFinished(LifelineData lifeLineData) {
+                    myMEP.myMovableLifelineDatas.Remove(lifeLineData);
                 }
 
                 /// <summary>
