@@ -1534,8 +1534,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
             }
             if ("SD20_Int_InvocationSpecification".Equals(meta))
             {
-                return FindFoundExecution(
-                    ModelSearchHelper.FindParentByMetaclass(subject, "SD20_ExecutionSpecification"));
+                Entity parentExecution = ModelSearchHelper.FindParentByMetaclass(subject, "SD20_ExecutionSpecification");
+                return parentExecution == null ? null : FindFoundExecution(parentExecution);
             }
             return null;
         }
