@@ -108,7 +108,7 @@ namespace ldr
 
     private static Hashtable readResourceKeys(Type type)
     {
-      CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+      CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
       // Only the exact culture name is looked up, for example "Form1.de-DE.resources", and then
       // the neutral file. Parent cultures such as "de" are not tried.
       Stream stream = type.Assembly.GetManifestResourceStream(type.FullName + "." + culture.Name + ".resources");
