@@ -948,7 +948,9 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 			if ( msg.Msg == WindowsMessages.WM_KEYDOWN) {
 				// Every WM_KEYDOWN first goes to the tool, so keyboard shortcuts reach it even
 				// when no menu would handle them.
-				return xProcessKeyEventArgs(ref msg);
+				if (myTool.ProcessKeyMessage(msg)) {
+					return true;
+				}
 			}
 			return base.PreProcessMessage(ref msg);
 		}
