@@ -193,6 +193,11 @@ namespace Elrevia.Together.DrawingSurface.Drawing
                 }
             }
 
+            if (resizeBoundsAllowed && !tBoundsDrawn)
+            {
+                resizeBoundsAllowed = false;
+                resizeBoundsArea = notResizeBoundsArea;
+            }
             if (resizeBoundsAllowed)
             {
                 resizeBoundsAllowed = false;
@@ -639,6 +644,7 @@ namespace Elrevia.Together.DrawingSurface.Drawing
                 // up.
                 if (!resizeAllowed)
                 {
+                    boundsDrawn = false;
                     redrawBounds(graph);
                 }
             }
@@ -659,7 +665,10 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 
         private void redrawBounds()
         {
-            redrawBounds(this.CreateGraphics());
+            using (Graphics g = this.CreateGraphics())
+            {
+                redrawBounds(g);
+            }
         }
 
         /// <summary>
@@ -678,7 +687,10 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 
         private void clearBounds()
         {
-            clearBounds(this.CreateGraphics());
+            using (Graphics g = this.CreateGraphics())
+            {
+                clearBounds(g);
+            }
         }
 
         private void clearBounds(Graphics g)
@@ -815,11 +827,14 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 
         private void drawTBounds()
         {
-            IDrawingGraphics graph = new SimpleGraphics(this.CreateGraphics(), this);
-            Pen pen = new Pen(Color.Black);
-            pen.DashStyle = DashStyle.Dot;
-            graph.DrawXORRectangle(pen, new Rectangle(tBounds.X,
-                tBounds.Y, tBounds.Width, tBounds.Height));
+            using (Graphics g = this.CreateGraphics())
+            using (Pen pen = new Pen(Color.Black))
+            {
+                IDrawingGraphics graph = new SimpleGraphics(g, this);
+                pen.DashStyle = DashStyle.Dot;
+                graph.DrawXORRectangle(pen, new Rectangle(tBounds.X,
+                    tBounds.Y, tBounds.Width, tBounds.Height));
+            }
             tBoundsDrawn = !tBoundsDrawn;
         }
 
