@@ -365,12 +365,11 @@ namespace Elrevia.Together.DrawingSurface.Drawing {
 		public void DrawImage(Image image, float x, float y, 
                        float w, float h, ImageAttributes ia) { 
 			// The destination rectangle truncates x, y, w and h to whole pixels, while the source
-			// rectangle keeps w and h as given, so fractional sizes can sample slightly more or
-			// less of the image than is drawn.
+			// rectangle covers the whole image, so the image is scaled to the truncated size.
 			myGraphics.DrawImage(
                 image, 
                 new Rectangle((int) x, (int) y, (int) w, (int) h), 
-				0f, 0f, w, h, 
+				0f, 0f, image.Width, image.Height, 
                 GraphicsUnit.Pixel,
                 ia);
 		}
