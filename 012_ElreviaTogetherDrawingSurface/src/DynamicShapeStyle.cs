@@ -100,10 +100,9 @@ namespace Elrevia.Together.DrawingSurface
                 if (upperStates != null) {
                     for (int i = 0; i < upperStates.Length; i++) {
                         int up = StyleStateList.IndexOf(upperStates[i]);
-                        // The -1 returned for an unknown name also passes this test, so one
-                        // unknown upper name can leave start at -1 and make the state append at
-                        // the top.
-                        if (start == -1 || up < start) {
+                        // The -1 returned for an unknown name is skipped, so only listed upper
+                        // names can set start.
+                        if (up >= 0 && (start == -1 || up < start)) {
                             start = up;
                         }
                     }
