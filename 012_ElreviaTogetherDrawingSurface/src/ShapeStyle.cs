@@ -222,8 +222,8 @@ namespace Elrevia.Together.DrawingSurface
                 return num + num2;
             }
 
-            // The change flag is set only when IsChanged sees a new value; changing FontSizeDiffPX
-            // does not set it, so the cached font can keep the old size.
+            // The change flag is set only when IsChanged sees a new value; FontSizeDiffPX sets it
+            // the same way.
             set {
                 this.setStyleProperty(ShapeStyleProperties.FontSize, value);
                 if (this.IsChanged(ShapeStyleProperties.FontSize, value)) {
@@ -418,7 +418,12 @@ namespace Elrevia.Together.DrawingSurface
         public virtual float FontSizeDiffPX
         {
             get => (float) this.getStyleProperty(ShapeStyleProperties.FontSizeDiff);
-            set => this.setStyleProperty(ShapeStyleProperties.FontSizeDiff, value);
+            set {
+                this.setStyleProperty(ShapeStyleProperties.FontSizeDiff, value);
+                if (this.IsChanged(ShapeStyleProperties.FontSizeDiff, value)) {
+                    this.myFontChanged = true;
+                }
+            }
         }
 
         protected Color getColorWithOpacity(Color initial, float opacity)
