@@ -38,7 +38,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Figure
 			int deltaTopOrBottom = 0;
 			if (outContainer) {
 				Size newSize = new Size(size.Width + oldInsets.width, size.Height + oldInsets.height);
-				double radius = Math.Sqrt(newSize.Width * newSize.Height) * sqrt2;
+				double radius = Math.Sqrt((double)newSize.Width * newSize.Width + (double)newSize.Height * newSize.Height);
 				deltaLeftOrRight = (int)Math.Ceiling((radius - size.Width - oldInsets.width) / 2);
 				deltaTopOrBottom = (int) Math.Ceiling((radius - size.Height - oldInsets.height) / 2);
 			}
