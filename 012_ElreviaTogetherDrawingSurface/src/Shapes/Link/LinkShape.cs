@@ -366,8 +366,8 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Link
 		}
 
 		/// <summary>
-		/// The point goes in at index sp, before the first point of the hit segment and not after
-		/// it. The return is sp + 1, so a miss gives 0.
+		/// The point goes in at index sp + 1, between the two points of the hit segment. The
+		/// return is sp + 1, so a miss gives 0.
 		/// </summary>
 		public virtual int splitSegment(int x, int y)
 		{
@@ -375,7 +375,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Link
 			if (sp != -1)
 			{
 				ArrayList tempPoints		= new ArrayList(myPoints);
-				tempPoints.Insert(sp, new Point(x, y));
+				tempPoints.Insert(sp + 1, new Point(x, y));
 				setPoints(tempPoints);
 			}
 			return sp + 1;
