@@ -24,13 +24,13 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 			get {
 				// Starts at the shape height in pixels and steps down one pixel until the text
 				// fits the width.
-				int fontSize = Size.Height;
+				int fontSize = Size.Height > 0 ? Size.Height : 1;
 				Font origFont = base.TextFont;
 				Font font = new Font(origFont.Name, fontSize, origFont.Style, GraphicsUnit.Pixel);
 				int textWidth = cGraphics.MeasureString(Text, font).ToSize().Width;
-				// A text too wide even at tiny sizes drives the size to 0 or below, and the Font
-				// constructor then throws.
-				while (textWidth > Size.Width) {
+				// A text too wide even at tiny sizes stops at one pixel, the smallest size the Font
+				// constructor accepts.
+				while (textWidth > Size.Width && fontSize > 1) {
 					--fontSize;
 					font.Dispose();
 					font = new Font(origFont.Name, fontSize, origFont.Style, GraphicsUnit.Pixel);
