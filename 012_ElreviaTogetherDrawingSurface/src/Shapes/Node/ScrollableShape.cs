@@ -172,9 +172,10 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
                 	off = ContentShape.Size.Height - Size.Height;
                 }
                 myOffset = off;
+                bool oldLocked = EventsLocked;
                 EventsLocked = true;
                 ContentShape.Location = new Point(ContentShape.Location.X, Location.Y - myOffset);
-                EventsLocked = false;
+                EventsLocked = oldLocked;
                 ShapeEventCategory = 4;
                 changed();
             }
