@@ -217,8 +217,8 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node {
       if (myText != null && myText.Length > 0) {
         Font font = null;
         try {
-          if (Style != null)
-            font = Style.Font;
+          if (Style != null || myTextFont != null)
+            font = myTextFont != null ? myTextFont : Style.Font;
         } catch {
         }
         if (font != null) {
