@@ -257,7 +257,9 @@ namespace Elrevia.Together.DrawingSurface.Shapes {
 
 		public virtual void Dispose()
 		{
-			// The style reference is dropped without unhooking its StyleChanged handler.
+			// The StyleChanged handler is unhooked before the style reference is dropped.
+			if (myStyle != null)
+				myStyle.StyleChanged -= new StyleChangedHandler(styleChanged);
 			myStyle = null;
 			fireShapeDisposed();
 		}
