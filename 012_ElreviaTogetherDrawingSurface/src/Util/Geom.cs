@@ -128,13 +128,13 @@ namespace Elrevia.Together.DrawingSurface.Util
 			double miny = Math.Min(lp1.Y, lp2.Y);
 			double deltax = Math.Abs(lp2.X - lp1.X);
 			double deltay = Math.Abs(lp2.Y - lp1.Y);
-			// k is the slope's magnitude only. Signs are dropped and the point is measured from
-			// the endpoint with the smaller Y.
+			// k is the slope's magnitude only, used for the angle. The horizontal offsets keep
+			// their signs and are measured from the endpoint with the smaller Y.
 			double k = deltay / deltax;
 			double alpha = Math.Atan(k);
-			double beta = Math.Abs(p.Y - miny) / k;        
+			double beta = (p.Y - miny) * (lp2.X - lp1.X) / (double)(lp2.Y - lp1.Y);
 			double minx = lp1.Y < lp2.Y ? lp1.X : lp2.X;
-			double beta1 = Math.Abs(beta - Math.Abs(p.X - minx));
+			double beta1 = Math.Abs(beta - (p.X - minx));
 			double distance = beta1*Math.Sin(alpha);
 			return distance;
 		}
@@ -216,9 +216,9 @@ namespace Elrevia.Together.DrawingSurface.Util
 		/// </summary>
 		public static bool LineContainsPoint(PointF linePt1, PointF linePt2, PointF pt)
 		{
-			// A bounding-box test built from the raw deltas is combined with the exact
+			// An inclusive bounding-box test is combined with the exact
 			// collinearity test below.
-			bool rr = new RectangleF(linePt1, new SizeF(linePt2.X - linePt1.X, linePt2.Y - linePt1.Y)).Contains(pt) && InfiniteLineContainsPoint(linePt1, linePt2, pt);
+			bool rr = Math.Min(linePt1.X, linePt2.X) <= pt.X && pt.X <= Math.Max(linePt1.X, linePt2.X) && Math.Min(linePt1.Y, linePt2.Y) <= pt.Y && pt.Y <= Math.Max(linePt1.Y, linePt2.Y) && InfiniteLineContainsPoint(linePt1, linePt2, pt);
 			return rr;
 		}
 		public static bool InfiniteLineContainsPoint(PointF linePt1, PointF linePt2, PointF pt)
@@ -637,8 +637,8 @@ namespace Elrevia.Together.DrawingSurface.Util
 		public static bool TriangleContainsPoint(Point triPt1, Point triPt2, Point triPt3, Point pt)
 		{
 			//is the poit within the triangle bounds?
-			Rectangle r1 = Rectangle.Union(new Rectangle(triPt1.X, triPt1.Y, triPt2.X-triPt1.X, triPt2.Y-triPt1.Y), new Rectangle(triPt1.X, triPt1.Y, triPt3.X-triPt1.X, triPt3.Y-triPt1.Y));
-			if (!r1.Contains(pt))
+			Rectangle r1 = Geom.Bounds(new Point[] { triPt1, triPt2, triPt3 });
+			if (pt.X < r1.Left || pt.X > r1.Right || pt.Y < r1.Top || pt.Y > r1.Bottom)
 				return false;
 
 			//if the point is on the triangle boundary - consider it inside
@@ -800,8 +800,8 @@ namespace Elrevia.Together.DrawingSurface.Util
 
 		public static PointF[] pointsByDistances(PointF point1, float distanceToPoint1, PointF point2, float distanceToPoint2)
 		{
-			// No points are returned when the circles are too far apart or share a centre.
-			if (distance(point1, point2) > distanceToPoint1 + distanceToPoint2 || point1.Equals(point2))
+			// No points are returned when the circles are too far apart, one lies inside the other, or they share a centre.
+			if (distance(point1, point2) > distanceToPoint1 + distanceToPoint2 || distance(point1, point2) < Math.Abs(distanceToPoint1 - distanceToPoint2) || point1.Equals(point2))
 				return new PointF[0];
 			float D1 = distanceToPoint1 * distanceToPoint1;
 			float D2 = distanceToPoint2 * distanceToPoint2;
