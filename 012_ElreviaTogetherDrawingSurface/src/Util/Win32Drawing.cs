@@ -95,9 +95,10 @@ namespace Elrevia.Together.DrawingSurface.Util
 			// first.
 			IntPtr hdc = g.GetHdc();
 			IntPtr pn = CreatePen(ps, (int)pen.Width, Win32Drawing.ConvertColor(pen.Color));
-			SelectObject(hdc, pn);
+			IntPtr oldPen = SelectObject(hdc, pn);
 			SetROP2(hdc, Win32Drawing.xorPaint);
 			Rectangle(hdc, left, top, right, bottom);
+			SelectObject(hdc, oldPen);
 			DeleteObject(pn);
 			g.ReleaseHdc(hdc);
 		}
@@ -108,9 +109,10 @@ namespace Elrevia.Together.DrawingSurface.Util
 			int ps = pen.DashStyle == DashStyle.Solid ? Win32Drawing.solidPen : Win32Drawing.dashPen;
 			IntPtr hdc = g.GetHdc();
 			IntPtr pn = CreatePen(ps, (int)pen.Width, Win32Drawing.ConvertColor(pen.Color));
-			SelectObject(hdc, pn);
+			IntPtr oldPen = SelectObject(hdc, pn);
 			SetROP2(hdc, Win32Drawing.xorPaint);
 			Ellipse(hdc, left, top, right, bottom);
+			SelectObject(hdc, oldPen);
 			DeleteObject(pn);
 			g.ReleaseHdc(hdc);
 		}
@@ -121,9 +123,10 @@ namespace Elrevia.Together.DrawingSurface.Util
 			int ps = pen.DashStyle == DashStyle.Solid ? Win32Drawing.solidPen : Win32Drawing.dashPen;
 			IntPtr hdc = g.GetHdc();
 			IntPtr pn = CreatePen(ps, (int)pen.Width, Win32Drawing.ConvertColor(pen.Color));
-			SelectObject(hdc, pn);
+			IntPtr oldPen = SelectObject(hdc, pn);
 			SetROP2(hdc, Win32Drawing.xorPaint);
 			Arc(hdc, left, top, right, bottom, sx, sy, ex, ey);
+			SelectObject(hdc, oldPen);
 			DeleteObject(pn);
 			g.ReleaseHdc(hdc);
 		}
@@ -133,9 +136,10 @@ namespace Elrevia.Together.DrawingSurface.Util
 		{
 			IntPtr hdc = g.GetHdc();
 			IntPtr pen = CreateSolidBrush(ConvertColor(color));
-			SelectObject(hdc, pen);
+			IntPtr oldBrush = SelectObject(hdc, pen);
 			SetROP2(hdc, Win32Drawing.xorPaint);
 			Rectangle(hdc, left, top, right, bottom);
+			SelectObject(hdc, oldBrush);
 			DeleteObject(pen);
 			g.ReleaseHdc(hdc);
 		}
@@ -145,11 +149,12 @@ namespace Elrevia.Together.DrawingSurface.Util
 			int ps = pen.DashStyle == DashStyle.Solid ? Win32Drawing.solidPen : Win32Drawing.dashPen;
 			IntPtr hdc = g.GetHdc();
 			IntPtr pn = CreatePen(ps, (int)pen.Width, Win32Drawing.ConvertColor(pen.Color));
-			SelectObject(hdc, pn);
+			IntPtr oldPen = SelectObject(hdc, pn);
 			SetROP2(hdc, Win32Drawing.xorPaint);
 			IntPtr lastPoint = (IntPtr) System.IntPtr.Zero;
 			MoveToEx(hdc, x1, y1, lastPoint);
 			LineTo(hdc, x2, y2);
+			SelectObject(hdc, oldPen);
 			DeleteObject(pn);
 			g.ReleaseHdc(hdc);
 		}
@@ -163,13 +168,14 @@ namespace Elrevia.Together.DrawingSurface.Util
 			int ps = pen.DashStyle == DashStyle.Solid ? Win32Drawing.solidPen : Win32Drawing.dashPen;
 			IntPtr hdc = g.GetHdc();
 			IntPtr pn = CreatePen(ps, (int)pen.Width, Win32Drawing.ConvertColor(pen.Color));
-			SelectObject(hdc, pn);
+			IntPtr oldPen = SelectObject(hdc, pn);
 			SetROP2(hdc, Win32Drawing.xorPaint);
 			MoveToEx(hdc, (int)pts[0].X, (int)pts[0].Y, IntPtr.Zero);
 			for (int i = 1; i < pts.Length; i++)
 			{
 				LineTo(hdc, (int)pts[i].X, (int)pts[i].Y);
 			}
+			SelectObject(hdc, oldPen);
 			DeleteObject(pn);
 			g.ReleaseHdc(hdc);
 		}
