@@ -548,9 +548,10 @@ namespace Elrevia.Together.GenDoc.DiagramDrawing
 			MapInfo secondMI = (MapInfo)second;
 			Rectangle firstRect = firstMI.getRectangle();
 
-			// Ties return 1 in both directions, so elements sharing an X are ordered in no fixed
-			// way.
-			if (firstRect.X <= secondMI.getRectangle().X)
+			// Ties return 0, so elements sharing an X compare as equal.
+			if (firstRect.X == secondMI.getRectangle().X)
+				return 0;
+			if (firstRect.X < secondMI.getRectangle().X)
 				return 1;
 			else
 				return -1;
