@@ -293,6 +293,9 @@ namespace Elrevia.Together.GenDoc {
       // The OK button carries DialogResult.OK, so it is reset here to keep the dialog open on
       // every early return; only the last line sets OK again.
       DialogResult = DialogResult.None;
+      if (null == myOptioner){
+        return;
+      }
       string outputPath = outputDirTextBox.Text;
       outputPath = fixDirectoryString(outputDirTextBox.Text.ToString());
 
