@@ -116,15 +116,17 @@ namespace Elrevia.Together.GenDoc.Util
                 {
                     if (!modelcentric) 
                     {
-                        // When a diagram is found for the entity in this view, docPath stays empty
-                        // and the relative path is built from an empty target.
+                        // The diagram found for the entity is used, otherwise the view diagram;
+                        // with neither, the relative path is built from an empty target.
                         if (diagram == null)
+                            diagram = myDiagram;
+                        if (diagram != null)
                         {
                             String iddg = "";
                             if (myDiagram != null)
                                 iddg = myDiagram.getPropertyValue("$name");
-                            docPath = StringUtility.processPackageName(getPackageFolder(myDiagram.getParent()));
-                            docPath = StringUtility.processBackSlashes(docPath + "/" + getFilename((ReferenceCollection)myDiagram) + "#Ref" + getID(myElement));
+                            docPath = StringUtility.processPackageName(getPackageFolder(diagram.getParent()));
+                            docPath = StringUtility.processBackSlashes(docPath + "/" + getFilename((ReferenceCollection)diagram) + "#Ref" + getID(myElement));
                         }
                     } else
                     {
