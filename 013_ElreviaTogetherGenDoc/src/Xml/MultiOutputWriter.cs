@@ -21,6 +21,7 @@ namespace Elrevia.Together.GenDoc.Xml
 
 		StreamWriter myCurrentWriter;
 		Stack<StreamWriter> myWriters = new Stack<StreamWriter>();
+		Stack<string> myDirectories = new Stack<string>();
 		/// <summary>
 		/// Path of the next split file; the href value of each exsl:document replaces it before the
 		/// file is opened.
@@ -31,7 +32,8 @@ namespace Elrevia.Together.GenDoc.Xml
 		{
 			WriteDocument,
 			WritingAttributes,
-			WritingAttributesValue
+			WritingAttributesValue,
+			SkippingAttributesValue
 		}
 
 		/// <summary>
@@ -84,6 +86,11 @@ namespace Elrevia.Together.GenDoc.Xml
 		{			
 			if(outputState == OutputState.WritingAttributes)
 			{
+				// An enclosing start tag that is still open is closed in its own file first.
+				if(writerState == WriterState.StartElement || writerState == WriterState.EndAttribute)
+				{
+					myCurrentWriter.Write(">");
+				}
 				// Saves the enclosing file's writer, depth and open element names so PopWriter can
 				// resume it exactly where it stopped.
 				myWriters.Push(myCurrentWriter);                  
@@ -99,6 +106,7 @@ namespace Elrevia.Together.GenDoc.Xml
 				myCurrentWriter = new StreamWriter(myDocumentName, false, Encoding.UTF8);
 				myCurrentNames = new Stack<string>();
 				myCurrentDeep = 1;
+				writerState = WriterState.EndElement;
 				outputState = OutputState.WriteDocument;
 				if (myListener != null)
 				{
@@ -106,8 +114,43 @@ namespace Elrevia.Together.GenDoc.Xml
 				}
 				// Changes the process-wide current directory, so a nested href is taken relative
 				// to the file that contains it.
+				myDirectories.Push(Directory.GetCurrentDirectory());
 				Directory.SetCurrentDirectory(parent.FullName);
 			}//if(outputState == OutputState.WritingAttributes)
+		}
+
+		private void WriteMarkup(string markup)
+		{
+			CheckState();
+			if(outputState == OutputState.WriteDocument)
+			{
+				if(writerState == WriterState.StartElement || writerState == WriterState.EndAttribute)
+				{
+					myCurrentWriter.Write(">");
+				}
+				myCurrentWriter.Write(markup);
+				writerState = WriterState.Text;
+			}
+		}
+
+		public override void WriteComment(string text)
+		{
+			WriteMarkup("<!--" + text + "-->");
+		}
+
+		public override void WriteProcessingInstruction(string name, string text)
+		{
+			WriteMarkup("<?" + name + " " + text + "?>");
+		}
+
+		public override void WriteStartDocument()
+		{
+			WriteMarkup("<?xml version=\"1.0\" encoding=\"" + myCurrentWriter.Encoding.WebName + "\"?>");
+		}
+
+		public override void WriteStartDocument(bool standalone)
+		{
+			WriteMarkup("<?xml version=\"1.0\" encoding=\"" + myCurrentWriter.Encoding.WebName + "\" standalone=\"" + (standalone ? "yes" : "no") + "\"?>");
 		}
 
 		public override void WriteStartElement(string prefix, string localName, string ns)
@@ -164,6 +207,7 @@ namespace Elrevia.Together.GenDoc.Xml
 			myCurrentDeep = myElementsDeep.Pop(); 
 			writerState = WriterState.EndElement; 
 			outputState = OutputState.WriteDocument;
+			Directory.SetCurrentDirectory(myDirectories.Pop());
 		}
 		
 		/// <summary>
@@ -189,6 +233,7 @@ namespace Elrevia.Together.GenDoc.Xml
 			{
 				myListener.checkCanceled();
 			}
+			CheckState();
 			if(outputState == OutputState.WriteDocument)
 			{
 				   
@@ -229,6 +274,7 @@ namespace Elrevia.Together.GenDoc.Xml
 				myListener.checkCanceled();
 			}
 
+			CheckState();
 			if(outputState == OutputState.WriteDocument)
 			{                                                                                             
 				if(--myCurrentDeep == 0)                                                                    
@@ -279,6 +325,10 @@ namespace Elrevia.Together.GenDoc.Xml
 			{
 				outputState = OutputState.WritingAttributesValue;
 			}
+			else if(outputState == OutputState.WritingAttributes)
+			{
+				outputState = OutputState.SkippingAttributesValue;
+			}
 		}
 		
 		public override void WriteEndAttribute()
@@ -292,7 +342,7 @@ namespace Elrevia.Together.GenDoc.Xml
 				myCurrentWriter.Write("'");
 				writerState = WriterState.EndAttribute;
 			}
-			else if(outputState == OutputState.WritingAttributesValue)
+			else if(outputState == OutputState.WritingAttributesValue || outputState == OutputState.SkippingAttributesValue)
 			{
 				outputState = OutputState.WritingAttributes;
 			}
@@ -300,6 +350,7 @@ namespace Elrevia.Together.GenDoc.Xml
 
 		public override void WriteString(string text)
 		{
+			CheckState();
 			if(myListener != null)
 			{
 				myListener.checkCanceled();
