@@ -203,7 +203,7 @@ namespace Elrevia.Together.HyperLinks
 					Entity entity = ModelSearchHelper.GetEntity( context.Subject );
 					string projectPath = HyperlinkManager.GetProjectPath( entity );
 					IUrlItem urlitem = HyperlinkManager.ToAbsoluteFileUrl( projectPath, Url );
-					if ( urlitem != null )
+					if ( urlitem != null && !Url.Equals( urlitem.Url ) )
 					{
 						urlitem.GoTo( context );
 					}
