@@ -194,7 +194,7 @@ namespace Elrevia.Together.InternalAPI.Diagnostics.UI
             this.m_ClearButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.m_ClearButton.Location = new System.Drawing.Point(496, 184);
             this.m_ClearButton.Name = "m_ClearButton";
-            this.m_ClearButton.Size = new System.Drawing.Size(0, 0);
+            this.m_ClearButton.Size = new System.Drawing.Size(75, 23);
             this.m_ClearButton.TabIndex = 1;
             this.m_ClearButton.Text = "&Clear";
             this.m_ClearButton.Click += new System.EventHandler(this.ClearButton_Click);
