@@ -57,7 +57,7 @@ namespace Elrevia.Together.InternalAPI.Diagnostics.UI {
       }
 
       private void performerGroups_SelectedValueChanged(object sender, EventArgs e) {
-         RegistrationData rd = getActiveChoice();
+         RegistrationData rd = getActiveGroup();
          if (rd != null) {
             // A group without categories leaves the category list, the parameter boxes and regData
             // as they were.
@@ -79,7 +79,7 @@ namespace Elrevia.Together.InternalAPI.Diagnostics.UI {
          // category.
          if (s == null || GROUP.Equals(s) || String.Empty.Equals(s.Trim())) return getActiveGroup();
          RegistrationData gData = getActiveGroup();
-         if (gData != null) {
+         if (gData != null && gData.categories != null) {
             foreach (RegistrationData rd in gData.categories) {
                if (String.Compare(rd.PerformerCategory, s) == 0) {
                   return rd;
