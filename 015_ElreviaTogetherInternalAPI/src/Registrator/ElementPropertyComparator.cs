@@ -83,7 +83,7 @@ namespace Elrevia.Together.InternalAPI.Registrator
 				if (props == null || props.Count == 0)
 					return NOT;
 
-				returnValue = AND;
+				returnValue = vals.IsANDUnion ? AND : NOT;
 				// In OR mode, the first registered value that equals any property returns OR. In
 				// AND mode, every registered value must equal every property, otherwise the result
 				// is NOT.
