@@ -124,7 +124,7 @@ namespace Elrevia.Together.InternalAPI.Registrator
 				{
 					if(definedAsterisk)
 					{
-						// Once a registered key has been given, later positions are scored at the
+						// Once a wildcard (null) key has been met, later positions are scored at the
 						// comparator's overall maximum instead of from their own registered value.
 						comparatorMaxValue = comparators[ i ].MaxValue;
 					} else
@@ -133,7 +133,7 @@ namespace Elrevia.Together.InternalAPI.Registrator
 						// null in the missing positions.
 						Object regValue = (regValues.Length > i) ? regValues[ i ] : null;
 						comparatorMaxValue = comparators[ i ].getMaxValue(regValue);
-						definedAsterisk = (regValue != null);
+						definedAsterisk = (regValue == null);
 					}
 					maxWeight += comparatorMaxValue * Math.Pow(maxValue + 1, comparators.Length - i);
 				}
