@@ -141,10 +141,11 @@ namespace Elrevia.Together.InternalAPI.UI.Choosers
 			#region public virtual string Text
 			public virtual string Text {
 				get {
-					// Throws when ModelElementAsEntity is null, which also breaks sorting and
-					// width measuring in the list box, since both go through ToString.
-					return this.ModelElementAsEntity.getPropertyValue(
-						"$name");
+					// Yields an empty string when ModelElementAsEntity is null, so sorting and
+					// width measuring in the list box, which both go through ToString, still work.
+					Entity anEntity = this.ModelElementAsEntity;
+					return anEntity != null ? anEntity.getPropertyValue(
+						"$name") : string.Empty;
 				}
 			}
 			#endregion
