@@ -64,6 +64,9 @@ namespace Elrevia.Together.InternalAPI.UI.Choosers
 				e.Bounds.Left + STRIPE_WIDTH, 
 				e.Bounds.Top + aVertOffset, 
 				StringFormat.GenericDefault);
+			if ((e.State & DrawItemState.Selected) != DrawItemState.Selected) {
+				aBrush.Dispose();
+			}
 			e.DrawFocusRectangle();
 		}
 		#endregion
@@ -108,6 +111,7 @@ namespace Elrevia.Together.InternalAPI.UI.Choosers
 					aMaxWidth = aTextWidth;
 				}
 			}
+			aGraphics.Dispose();
 			// The icon column is added so a name of 200 pixels needs an extent of 218.
 			aMaxWidth += STRIPE_WIDTH;
 			if (this.Width < aMaxWidth) {
