@@ -188,7 +188,7 @@ namespace Elrevia.Together.InternalAPI.UI.Trees
 			SciProject sciProject = SciHelperAccess.SciHelper.FindSciProject(project);
 			// This is true only for an msil mscorlib while every project has a Delphi helper and
 			// none is Delphi .NET. With no projects at all it stays true.
-			if (sciProject.Name == "mscorlib" && sciProject.Language == "msil")
+			if (sciProject != null && sciProject.Name == "mscorlib" && sciProject.Language == "msil")
 			{
 				result = true;
 				foreach (SciProject proj in SciModelAccess.Model.Projects())
@@ -313,7 +313,7 @@ namespace Elrevia.Together.InternalAPI.UI.Trees
 		protected override void afterRootElementAdded(int elementId)
 		{
 			Element addedElement = ModelAccess.getInstance().findElement(elementId);
-			if (addedElement.hasProperty("$isSourceCode"))
+			if (myShowReferencedDlls && addedElement.hasProperty("$isSourceCode"))
 			{
 				ModelTreeNode referenceNode = GetReferencedNode();
 				// Checking for an existing References node first prevents a second one when
