@@ -126,7 +126,8 @@ namespace Elrevia.Together.InternalAPI.UI.Trees
 			set
 			{
 				removePaintFromNodes();
-				m_coll.Clear();
+				if (m_coll != value)
+					m_coll.Clear();
 				m_coll = value;
 				if (m_coll.Count > 0)
 				{
@@ -166,6 +167,8 @@ namespace Elrevia.Together.InternalAPI.UI.Trees
 		{
 			// The caption is saved and blanked for the duration of the edit.
 			base.OnBeforeLabelEdit(e);
+			if (e.CancelEdit)
+				return;
 			savedLabelText = e.Node.Text;
 			e.Node.Text = String.Empty;
 		}
@@ -200,7 +203,7 @@ namespace Elrevia.Together.InternalAPI.UI.Trees
 		/// </summary>
 		protected bool isInBounds(TreeNode tn, Point location)
 		{
-			Rectangle newBounds = new Rectangle(tn.Bounds.X - ImageList.ImageSize.Width,
+			Rectangle newBounds = new Rectangle(tn.Bounds.X - ((ImageList != null) ? ImageList.ImageSize.Width : 0),
 				tn.Bounds.Y, this.Width, tn.Bounds.Height);
 			return newBounds.Contains(location);
 		}
@@ -341,7 +344,7 @@ namespace Elrevia.Together.InternalAPI.UI.Trees
 					endNode = tmp;
 				}
 				m_coll.Clear();
-				for(TreeNode tn = startNode; tn != endNode; tn = tn.NextVisibleNode)
+				for(TreeNode tn = startNode; tn != null && tn != endNode; tn = tn.NextVisibleNode)
 					m_coll.Add(tn);
 			   
 				m_coll.Add(endNode);
