@@ -30,12 +30,10 @@ namespace Elrevia.Together.InternalAPI.Util
 				return true;
 			}
 			
-			// Moves past only one exhausted enumerator per call. If the next one is empty, this
-			// returns false even when later enumerators still have items.
+			// Moves on to the next enumerator and keeps going past any that are empty.
 			m_nCurIndex++;
-			curEnum = GetCurEnum();
 
-			return (curEnum != null) && curEnum.MoveNext();
+			return MoveNext();
 		}
 
 		public object Current
@@ -59,7 +57,10 @@ namespace Elrevia.Together.InternalAPI.Util
 			}
 			else
 			{
-				GetCurEnum().Reset();
+				if (GetCurEnum() != null)
+				{
+					GetCurEnum().Reset();
+				}
 				m_nCurIndex--;
 				this.Reset();
 			}
