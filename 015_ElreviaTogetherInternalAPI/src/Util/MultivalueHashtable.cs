@@ -109,6 +109,8 @@ namespace Elrevia.Together.InternalAPI.Util
 			Hashset valuesCollection = storedVal as Hashset;
 			if (valuesCollection == null)
 			{
+				if (storedVal.Equals(val))
+					return;
 				valuesCollection = new Hashset();
 				valuesCollection.Add(storedVal);
 				myTable[key] = valuesCollection;
