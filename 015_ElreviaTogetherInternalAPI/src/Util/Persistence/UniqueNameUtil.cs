@@ -494,7 +494,7 @@ namespace Elrevia.Together.InternalAPI.Util.Persistence
             root = root.TrimEnd(Path.DirectorySeparatorChar);
 
             // do I belong here?
-            if (!path.StartsWith(root))
+            if (!path.StartsWith(root) || (path.Length > root.Length && path[root.Length] != Path.DirectorySeparatorChar))
             {
                 return null;
             }
