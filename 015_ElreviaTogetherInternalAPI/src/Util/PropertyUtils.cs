@@ -122,6 +122,7 @@ namespace Elrevia.Together.InternalAPI.Util {
           prop.setValue(values[i]);
           i+=1;
         } else {
+          prop.setValue(null);
           break;
         }
       }
