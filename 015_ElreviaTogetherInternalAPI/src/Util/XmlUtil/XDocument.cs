@@ -75,7 +75,7 @@ namespace Elrevia.Together.InternalAPI.Util.XmlUtil {
      /// Clears document (cleans root element)
      /// </summary>
      public void Clear(){
-         // Throws if initialization failed, since the root is then null.
+         // The root is always set once construction has succeeded.
          m_objRoot.Clear();
      }   
 
@@ -165,7 +165,7 @@ namespace Elrevia.Together.InternalAPI.Util.XmlUtil {
         try{
 
                m_xmlDocument = new XmlDocument();
-               // When loading fails, the exception is traced and the root stays null.
+               // When loading fails, the exception is traced and then rethrown.
                if(File.Exists(m_sFileName))
                    Load();
                else 
@@ -174,6 +174,7 @@ namespace Elrevia.Together.InternalAPI.Util.XmlUtil {
         }
          catch (Exception ex){
             DebugMonitor.TraceException(this,ex);
+            throw;
         }
 
         
