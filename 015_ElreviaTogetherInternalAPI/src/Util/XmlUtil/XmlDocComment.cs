@@ -555,9 +555,18 @@ namespace Elrevia.Together.InternalAPI.Util.XmlUtil
         else
         {
             // Without a TgData section, the text is split before the first "</doc>"; if that tag
-            // is missing, IndexOf returns -1 and Substring throws.
-            m_sPrefix = sXmlText.Substring(0, sXmlText.IndexOf("</doc>"));
-            m_sSuffix = "</doc>";
+            // is missing, the whole text is kept as the prefix.
+            int nDocEnd = sXmlText.IndexOf("</doc>");
+            if (nDocEnd >= 0)
+            {
+                m_sPrefix = sXmlText.Substring(0, nDocEnd);
+                m_sSuffix = "</doc>";
+            }
+            else
+            {
+                m_sPrefix = sXmlText;
+                m_sSuffix = "";
+            }
         }
     }
 
