@@ -140,10 +140,10 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties.Inp
         SciField member = CreateTestMember(fieldCopy.ContainingScope,propValue,entity, out changeType) as SciField;
         if(member==null) return false;
         if(entity.setPropertyValue(Strings.PROP_NAME,member.Name,template)==null) return false;
-        // The type and initial value setters are called without the template, so they act on the
-        // entity even while only checking.
-        if(changeType && entity.setPropertyValue(Strings.PROP_TYPE_NAME,member.Type.GetText())==null) return false;
-        if(member.InitialValue!=null && entity.setPropertyValue(Strings.PROP_INITIAL_VALUE,member.InitialValue.GetText())==null) return false;
+        // The type and initial value setters are called with the template, so they act on the
+        // entity only when setting.
+        if(changeType && entity.setPropertyValue(Strings.PROP_TYPE_NAME,member.Type.GetText(),template)==null) return false;
+        if(member.InitialValue!=null && entity.setPropertyValue(Strings.PROP_INITIAL_VALUE,member.InitialValue.GetText(),template)==null) return false;
         if(!SciInplaceUtils.SetModifiers(MODIFIERS, member, entity, template)) return false;
         if(!SciInplaceUtils.SetVisibility(member, entity, template)) return false;
       }
