@@ -74,7 +74,7 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties.Inp
 				Hashtable addedParams = new Hashtable();
 				Hashtable newNames = new Hashtable();
 				// Creates a list with the element names.
-				String[] elementNames = param.Split(",;".ToCharArray());
+				String[] elementNames = SplitEntries(param);
 
 				foreach (String elementName in elementNames)
 				{
@@ -126,9 +126,9 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties.Inp
 						currentParam.Name = newParamName;
 					}
 					
-					// Hashtable.Add throws on a duplicate key, so the same new name typed twice
-					// raises an exception.
-					newNames.Add(newParamName, aName);
+					// Assigning through the indexer keeps a single entry when the same new name
+					// is typed twice.
+					newNames[newParamName] = aName;
 					String parText = currentParam.GetText(); // the non-null text property of an SciVariable !
 					// No need to check if two parameters have the same text !!!
 					// else msg if (System.TypeLoadException) --> error if there are two params with the same 
@@ -204,6 +204,37 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties.Inp
 			sciParamList.Text = tempStr;
 			return true;
 		}
+		private static String[] SplitEntries(String param)
+		{
+			List<String> entries = new List<String>();
+			foreach (String segment in param.Split(';'))
+			{
+				String[] parts = segment.Split(',');
+				String[] expanded = new String[parts.Length];
+				String sharedType = null;
+				for (int k = parts.Length - 1; k >= 0; k--)
+				{
+					int colon = parts[k].IndexOf(':');
+					String trimmed = parts[k].Trim();
+					if (colon >= 0)
+					{
+						sharedType = parts[k].Substring(colon + 1);
+						expanded[k] = parts[k];
+					}
+					else if (sharedType != null && trimmed.Length > 0 && trimmed.IndexOf(' ') < 0)
+					{
+						expanded[k] = trimmed + ":" + sharedType;
+					}
+					else
+					{
+						expanded[k] = parts[k];
+					}
+				}
+				entries.AddRange(expanded);
+			}
+			return entries.ToArray();
+		}
+
 		private SciParameter FindParameterInList(SciParameterList sciParameterList, String type, String name)
 		{
 			SciParameter parameterFound = null;
