@@ -76,7 +76,7 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties.Inp
                 newParamNames = propValue.Split(',', ';');
                 params_ = tryToApplyNewParams(sciTemplateType, newParamNames, oldParams);
             }
-            return params_;
+            return params_ == string.Empty ? null : params_;
         }
 
         private string tryToApplyNewParams(SciTemplate sciTemplateType, string[] newParamNames, Dictionary<string, SciTemplateNonSpecializedParameter> oldParams) {
