@@ -215,13 +215,13 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties.Inp
 					return false;
 				}
 
-				if ( changeReturn && entity.setPropertyValue( "$typeName", test.Type.GetText() ) == null)
+				if ( changeReturn && entity.setPropertyValue( "$typeName", test.Type.GetText(), template ) == null)
 				{
 					return false;
 				}
 
 				if ( changeParams && test is SciFunction && entity.setPropertyValue( "$Params",
-					((SciFunction) test).ParameterList.Text ) == null )
+					((SciFunction) test).ParameterList.Text, template ) == null )
 				{
 					return false;
 				}
