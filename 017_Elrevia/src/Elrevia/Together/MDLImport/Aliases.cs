@@ -222,9 +222,9 @@ namespace Elrevia.Together.MDLImport
             DataGrid grid=sender as DataGrid;
             System.Windows.Forms.DataGrid.HitTestInfo info = grid.HitTest(e.X,e.Y);            
             // Column index 1 is the path column.
-            if(info.Column==1) 
+            if(info.Column==1 && info.Type==System.Windows.Forms.DataGrid.HitTestType.Cell) 
             {
-                System.Data.DataRow row= myDataTable.Rows[info.Row];
+                System.Data.DataRow row= ((System.Data.DataView)grid.DataSource)[info.Row].Row;
                 System.Windows.Forms.FolderBrowserDialog selectFolder=new FolderBrowserDialog();
                 selectFolder.ShowNewFolderButton=false;
                 selectFolder.Description = MDLImportModule.getString("MDLImportAlias.AddFolder");
