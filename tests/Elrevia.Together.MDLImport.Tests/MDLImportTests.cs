@@ -130,8 +130,8 @@ namespace Elrevia.Together.MDLImport.Tests
 
             Assert.True(ok);
             Assert.False(File.Exists(argsFile));
-            // The arguments file is not passed on: its place in the list is blanked.
-            Assert.DoesNotContain("java args", File.ReadAllText(Path.Combine(services.ToolFolder, "args.txt")));
+            // The tool is given the arguments file after -f.
+            Assert.Contains("-f " + argsFile, File.ReadAllText(Path.Combine(services.ToolFolder, "args.txt")));
             services.Pane.Verify(p => p.OutputText("1 diagram imported\n", true));
         }
 

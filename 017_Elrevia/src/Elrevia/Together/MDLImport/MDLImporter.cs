@@ -210,6 +210,7 @@ namespace Elrevia.Together.MDLImport
                 if (dir.Equals("-f"))
                 {
                     fileNameJavaArguments = parameters[i+1] as string;
+                    param = param + " " + fileNameJavaArguments;
                     parameters[i + 1]="";
 
                     // Surrounding quotes are stripped, so "\"C:\\a b.txt\"" becomes C:\a b.txt.
