@@ -277,7 +277,8 @@ namespace Elrevia.Together.Model3.Elements
 				}
 				DescriptorPerformerPair[] descPerfs_1 = new DescriptorPerformerPair[1];
 				descPerfs_1[0] = new DescriptorPerformerPair(descriptor, performer);
-				createReferenceCollection = createRefcolFromDescriptors(descPerfs_1, template, false);
+				if (createReferenceCollection == null)
+					createReferenceCollection = createRefcolFromDescriptors(descPerfs_1, template, false);
 
 				// no veto in register, end transaction
 				if (createReferenceCollection == null)
@@ -748,6 +749,8 @@ namespace Elrevia.Together.Model3.Elements
 			{
 				if (RegistryItem.getDescriptors()[0].getMetaclass() == "Project")
 				{
+					try
+					{
 					// the next line is to prevent the whole thing from being recurisvely called
 					ModelRef.releaseDeltaProviders();
 
@@ -781,8 +784,12 @@ namespace Elrevia.Together.Model3.Elements
 #pragma warning restore
 						}
 					
+					}
+					finally
+					{
 					// OK, don't block all the listeners any more.
 					ModelRef.attachDeltaProviders();
+					}
 				}
 
 				// Only children that have already been fetched are refreshed, so unfetched
@@ -930,6 +937,8 @@ namespace Elrevia.Together.Model3.Elements
 				if (!collecting)
 				{
 					collecting = true;
+					try
+					{
 
 					Hashtable existingEntities = new Hashtable();
 					Hashtable existingRefCols = new Hashtable();
@@ -968,7 +977,11 @@ namespace Elrevia.Together.Model3.Elements
 
 					// Children are reordered to the query order, nodes first and then links.
 					RegistryItem.orderChildren(allChildren.GetEnumerator());
+					}
+					finally
+					{
 					collecting = false;
+					}
 				}
 				isInitialized = true;
 			}
