@@ -229,16 +229,26 @@ namespace Elrevia.Together.Model3.Elements
 				}
 				else
 				{
-					foreach (MetaInfoImpl d in prevD)
+					ArrayList prevList = new ArrayList(prevD);
+					bool hasLanguage = false;
+					foreach (MetaInfoImpl d in prevList)
+					{
+						if (d.Language == metaData.Language)
+						{
+							hasLanguage = true;
+						}
+					}
+					foreach (MetaInfoImpl d in prevList)
 					{
 						// Metadata for a specific language creates its own entry, seeded from the
 						// language-neutral one. A language-neutral entry, or one with the same
 						// language, is merged in place instead.
-						if (d.Language == null && metaData.Language != null)
+						if (d.Language == null && metaData.Language != null && !hasLanguage)
 						{
 							MetaInfoImpl mci = new MetaInfoImpl(metaData, metaData.Language);
 							mci.mergeMetaInfo(d);
 							myMetainfos.addValue(metaData.TheRegistrationClass, mci);
+							hasLanguage = true;
 						}
 						else if (d.Language == metaData.Language || metaData.Language == null)
 						{
@@ -299,7 +309,7 @@ namespace Elrevia.Together.Model3.Elements
 
 		internal Elrevia.Together.OpenAPI3.Model.Elements.MetaInfo getFirstMetaInfo(string regClass)
 		{
-			foreach (Elrevia.Together.OpenAPI3.Model.Elements.MetaInfo mi in getMetaInfos(regClass))
+			foreach (Elrevia.Together.OpenAPI3.Model.Elements.MetaInfo mi in getMetaInfos(regClass) ?? new ArrayList())
 			{
 				return mi;
 			}
