@@ -815,7 +815,7 @@ namespace Elrevia.Together.Model3.Elements
 			IPerformer primary = GetPerformer(
 				category_primary,
 				element.getMetaInfo(),
-				parent.getMetaInfo(), 
+				parent != null ? parent.getMetaInfo() : null, 
 				language);
 			
 			ArrayList performers = new ArrayList();
@@ -825,7 +825,7 @@ namespace Elrevia.Together.Model3.Elements
 				ICollection aux = GetAllSuitablePerformers(
 					category_auxiliary,
 					element.getMetaInfo(),
-					parent.getMetaInfo(), 
+					parent != null ? parent.getMetaInfo() : null, 
 					language);
 				if(aux != null)
 				{
@@ -1118,6 +1118,10 @@ namespace Elrevia.Together.Model3.Elements
 			Reference destRef)
 		{
 			IPerformer performer = GetLinkPerformer(link);
+			if(performer == null)
+			{
+				return false;
+			}
 			return (bool)performer.Perform(PerformerAction.SetParticipants,
 					link, sourceRef, destRef);
 		}
@@ -1350,6 +1354,10 @@ namespace Elrevia.Together.Model3.Elements
 				reference.getMetaInfo(),
 				reference.getEntity().getParent().getMetaInfo(),
 				reference.getReferenceCollection().getMetaInfo());
+			if(performer == null)
+			{
+				return false;
+			}
 			return (bool)performer.Perform(
 				PerformerAction.MOVE_ELEMENT, 
 				reference,
