@@ -103,6 +103,19 @@ namespace Elrevia.Together.Model3.Tests
 			Assert.Equal(id, a.getUniqueName().getID());
 		}
 
+		// A class renamed to the name of another is no longer found under its old unique name.
+		[Fact]
+		public void AClassRenamedToAnotherOnesNameIsNotFoundUnderItsOldName()
+		{
+			myModel.createChildEntity("Class", null);
+			Entity b = myModel.createChildEntity("Class", null);
+
+			b.setPropertyValue("name", "Class1");
+
+			Assert.Equal("test:Class1", b.getUniqueName().getUin());
+			Assert.Null(myModel.findElement("test:Class2"));
+		}
+
 		// A class renamed in its source is found under its new unique name before the model merged the rename (a
 		// fetch following a link to it): the change is told as a merged one's is, so the design model moves the
 		// folder of a renamed unit's package (048 PostPackageUinChangePerformer).

@@ -104,6 +104,8 @@ namespace Elrevia.Together.Model3.Uniquename.Registry
 					}
 				}
 
+				RemoveEntry( myId[ id ] as Entry );
+
 				Entry newEntry = new Entry( id, uin, registryItem );
 				myId[ id ] = newEntry;
 				myUin[ uin ] = newEntry;
