@@ -272,10 +272,12 @@ namespace Elrevia.Together.Model3.Uniquename.Registry
 				int foundChildrenCount = 0;
 				while(uinOrder.MoveNext())
 				{
-					// A UIN not among the children adds a null entry here, since the Hashtable
+					// A UIN not among the children is skipped, since the Hashtable
 					// lookup returns null.
 					string refUin = (string)uinOrder.Current;
 					IUINRegistryItem regItem = (IUINRegistryItem)uin2AccessItem[refUin];
+					if (regItem == null)
+						continue;
 					relinked.Add(regItem);
 					myChildren.Remove(regItem);
 					foundChildrenCount++;
