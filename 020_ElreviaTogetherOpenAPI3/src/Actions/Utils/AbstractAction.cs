@@ -55,17 +55,17 @@ namespace Elrevia.Together.OpenAPI3.Actions.Utils
             // only once.
             Hashtable descriptors = new Hashtable();
 
-            // The default descriptor goes in first. Every later Add in this method throws
-            // ArgumentException if its descriptor is already a key.
+            // The default descriptor goes in first. Later entries use the indexer, so a
+            // descriptor that is already a key is kept once.
             if(myUIDescriptor != null)
                 descriptors.Add(myUIDescriptor, myUIDescriptor);
 
             IDictionaryEnumerator iter = myUseArea2Descriptors.GetEnumerator();
             while(iter.MoveNext())
             {
-                // Add rather than the indexer, so if the same descriptor is registered for two use
-                // areas, or is also the default, this call throws.
-                descriptors.Add(iter.Value, iter.Value);
+                // The indexer, so if the same descriptor is registered for two use areas, or is
+                // also the default, it is kept once.
+                descriptors[iter.Value] = iter.Value;
             }
 
             iter = myMetaclass2Map.GetEnumerator();
@@ -78,9 +78,9 @@ namespace Elrevia.Together.OpenAPI3.Actions.Utils
                 while(iter2.MoveNext())
                 {
                     // AddActionInfo stores each descriptor both here and in myUseArea2Descriptors,
-                    // so this Add throws ArgumentException for any descriptor placed through
-                    // AddActionInfo.
-                    descriptors.Add(iter2.Value, iter2.Value);
+                    // so the indexer keeps any descriptor placed through AddActionInfo only
+                    // once.
+                    descriptors[iter2.Value] = iter2.Value;
                 }
             }
 
