@@ -323,7 +323,8 @@ namespace Elrevia.Together.OpenAPI3.Inspector.Basics
 
 		protected virtual bool IsPropertyReadonly()
 		{
-			return bool.TrueString.Equals(ModelEntity.getPropertyValue("$ReadOnly"));
+			Entity entity = ModelEntity;
+			return entity != null && bool.TrueString.Equals(entity.getPropertyValue("$ReadOnly"));
 		}
 
 		/// <summary>
