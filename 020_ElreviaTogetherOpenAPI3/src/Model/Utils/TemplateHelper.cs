@@ -127,9 +127,9 @@ namespace Elrevia.Together.OpenAPI3.Model.Utils
 		/// <returns></returns>
 		public static Reference CreateTemplateForLinkReference(Reference parentRef, Reference source, Reference destination)
 		{
-			// parentRef is not used here, so the result is the same as the two-argument overload.
+			// parentRef is set as the Parent property, in addition to the two-argument overload.
 			Reference template = ModelAccess.getInstance().createReferenceTemplate();
-			FillTemplateForLink(template, source, destination);
+			FillTemplateForLink(template, parentRef, source, destination);
 			return template;
 		}
 
