@@ -143,10 +143,10 @@ namespace Elrevia.Together.OpenAPI3.Model.Utils.UniqueName
 		/// </summary>
 		public override bool Equals(object obj)
 		{
-			UniqueNameDescriptor objUin2 = obj as UniqueNameDescriptor;
-			// Only the reference form can compare equal; the cast throws if obj is a descriptor of
-			// a different type.
-			bool bRes = m_objOrigin != null && objUin2 != null && m_objOrigin.Equals(((UniqueNameDescriptorAdapter) objUin2).m_objOrigin);
+			UniqueNameDescriptorAdapter objUin2 = obj as UniqueNameDescriptorAdapter;
+			// An instance equals itself; otherwise only reference-form adapters can compare equal,
+			// and descriptors of a different type compare unequal.
+			bool bRes = ReferenceEquals(this, obj) || (m_objOrigin != null && objUin2 != null && m_objOrigin.Equals(objUin2.m_objOrigin));
 
 			return (bRes);
 		}
@@ -158,8 +158,8 @@ namespace Elrevia.Together.OpenAPI3.Model.Utils.UniqueName
 		{
 			if (m_objOrigin == null)
 			{
-				// Without an origin the object's own hash is used, which fits Equals never
-				// returning true in that case.
+				// Without an origin the object's own hash is used, which fits Equals comparing
+				// by identity in that case.
 				return base.GetHashCode();
 			}
 			else
