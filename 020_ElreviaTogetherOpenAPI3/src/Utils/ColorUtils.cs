@@ -56,6 +56,9 @@ namespace Elrevia.Together.OpenAPI3.Utils {
 						// try reading each token
 						try {
 							argb[n] = Convert.ToInt32(arrStr[n].Trim());
+							if ((argb[n] < 0) || (argb[n] > 255)) {
+								throw new FormatException();
+							}
 						} catch (Exception) {
 							argb[n] = 0;
 							// The first bad token stops parsing and leaves clr as the unknown-name
@@ -66,8 +69,8 @@ namespace Elrevia.Together.OpenAPI3.Utils {
 					}
 
 					if (!exception) {
-						// FromArgb throws ArgumentException for a value outside 0 to 255, and that
-						// exception is not caught here.
+						// Every value was checked above to lie within 0 to 255, so FromArgb cannot
+						// throw here.
 						clr = Color.FromArgb(argb[0], argb[1], argb[2]);
 					}
 				}
