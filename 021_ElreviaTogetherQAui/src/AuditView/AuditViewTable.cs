@@ -749,6 +749,7 @@ namespace Elrevia.Together.QAui.AuditView
 			auditModel = new AuditListModel(auditModel);
 			auditItems = new AuditListItems(auditModel);
 			parentNode.Tag = auditItems;	
+			AuditListItems rootItems = auditItems;
 			
 			IList keyList = sortList.GetKeyList();
 
@@ -774,6 +775,12 @@ namespace Elrevia.Together.QAui.AuditView
 						old.Add(new AuditListItem(item[c], auditModel));
 					}
 					auditItems.Add(old);
+					AuditListItem rootOld = new AuditListItem(item, rootItems.Model);
+					for (int c = 0; c < item.Count; c++)
+					{
+						rootOld.Add(new AuditListItem(item[c], rootItems.Model));
+					}
+					rootItems.Add(rootOld);
 				}
 			}
 
