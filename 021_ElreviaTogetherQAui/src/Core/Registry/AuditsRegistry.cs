@@ -34,6 +34,7 @@ namespace Elrevia.Together.QAui.Core.Registry
 				{
 					Tracer.Trace(Tracer.ERROR,e);
 				}
+				throw;
 			}
 			finally
 			{
