@@ -23,11 +23,11 @@ namespace Elrevia.Together.QAui.Core.Registry
 		/// </summary>
 		public CommonParameter this[int nIndex]
 		{
-			// The indexer casts to AuditParameter, so a plain CommonParameter added through Add
-			// reads back as null.
+			// The indexer casts to CommonParameter, so a parameter added through Add
+			// reads back as stored.
 			get
 			{
-				return m_arrChildren[nIndex] as AuditParameter;
+				return m_arrChildren[nIndex] as CommonParameter;
 			}
 		}
 
