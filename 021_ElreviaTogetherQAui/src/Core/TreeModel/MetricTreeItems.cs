@@ -81,6 +81,10 @@ namespace Elrevia.Together.QAui.Core.TreeModel
 		private void createSubMetric ( System.Windows.Forms.TreeNode parent , IMetricSurvey survey )
 		{
 			IMetricSurvey[] children = survey.Children;
+			if ( children == null )
+			{
+				return;
+			}
 			for ( int i = 0 ; i < children.Length ; i ++)
 			{
 				AptDeclaration d = children[i].Subject;
