@@ -406,9 +406,9 @@ namespace Elrevia.Together.QAui.ImageExport
             // Raises the trackbar until the longer side fits within maxImagePaneSize. Example: a
             // 20000 px wide zoomed diagram at v=0 moves to v=2 (1:4), giving 5000 px. Assigning
             // scaleBar.Value raises ValueChanged, which re-enters changeScale.
-            while (System.Math.Max(size.Width, size.Height) > this.maxImagePaneSize)
+            while (System.Math.Max(size.Width, size.Height) > this.maxImagePaneSize && this.scaleBar.Value < this.scaleBar.Maximum)
             {
-                this.scaleBar.Value = this.scaleBar.Value + this.scaleBar.TickFrequency;
+                this.scaleBar.Value = System.Math.Min(this.scaleBar.Value + this.scaleBar.TickFrequency, this.scaleBar.Maximum);
                 barZoom = (float)(1.0 / System.Math.Pow(2.0, (double)this.scaleBar.Value));
                 size = ZoomHelper.roundScale(doZoom, barZoom);
                 changed = true;
@@ -607,7 +607,7 @@ namespace Elrevia.Together.QAui.ImageExport
             // saveBt
             // 
             resources.ApplyResources(this.saveBt, "saveBt");
-            this.saveBt.DialogResult = DialogResult.OK;
+            this.saveBt.DialogResult = DialogResult.None;
             this.saveBt.Name = "saveBt";
             this.saveBt.Click += new System.EventHandler(this.saveBt_Click);
             // 
@@ -980,6 +980,7 @@ namespace Elrevia.Together.QAui.ImageExport
                     this.setPictureBoxImage();
                     if (this.saveImage())
                     {
+                        this.DialogResult = DialogResult.OK;
                         this.Close();
                     }
                 }
