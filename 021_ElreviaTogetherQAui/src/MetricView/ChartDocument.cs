@@ -108,6 +108,7 @@ namespace Elrevia.Together.QAui.MetricView
                 {
                     Tracer.Trace(Tracer.ERROR, e);
                 }
+                throw;
             }
         }
         public void Save()
@@ -152,6 +153,7 @@ namespace Elrevia.Together.QAui.MetricView
                         {
                             Tracer.Trace(Tracer.ERROR, e);
                         }
+                        MessageBox.Show(e.Message, dlg.Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 }
             }
