@@ -162,7 +162,7 @@ namespace Elrevia.Together.QAui.MetricView {
 		}
 
 		public override bool CanPrint() {
-			return true;
+			return kiviatChart != null;
 		}
 
 		/// <summary>
