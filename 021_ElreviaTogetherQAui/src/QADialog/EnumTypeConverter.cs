@@ -56,8 +56,8 @@ namespace Elrevia.Together.QAui.QADialog
 		{
 			string result = null;
 
-			// A null value throws here, since GetType is called on it before any check.
-			if ( typeof(string) == value.GetType())
+			// A null value skips the lookup and is returned as null.
+			if ( value != null && typeof(string) == value.GetType())
 			{
 				for (int i = 0; i < myData.GetLength(0); i++)
 				{
