@@ -183,7 +183,7 @@ namespace Elrevia.Together.QAui.QADialog
 				objParameter.Value = csvValue;
 
 				objItem.Value = csvValue;
-				objItem.Editor = new TableEditor(objParameter, this.m_objPropertySheet.TgPropertyGrid.PropertyGridControl.ActiveControl);
+				objItem.Editor = new TableEditor(objParameter, this.m_objPropertySheet.TgPropertyGrid.PropertyGridControl);
 			}		
 			else if(AuditParameterType.Integer.Equals(objParameter.Type))
 			{
