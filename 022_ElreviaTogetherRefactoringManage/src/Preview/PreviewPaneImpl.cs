@@ -127,9 +127,9 @@ namespace Elrevia.Together.Refactoring.Manager.Preview {
         /// </summary>
         public static void closeAllPerformed() {
             int size = MessagePaneManager.Instance.GetSize(RefactoringPaneType.Instance);
-            // size is read once and panes are fetched by index while removing, so if removal
-            // shifts indexes a pane can be skipped or the index can exceed the current count.
-            for(int i = 0; i < size; i++) {
+            // Panes are fetched by index from the last one down, so a removal only shifts
+            // panes that have already been visited.
+            for(int i = size - 1; i >= 0; i--) {
                 PreviewPaneImpl preview = MessagePaneManager.Instance.GetPane(RefactoringPaneType.Instance, i) as PreviewPaneImpl;
                 if(preview != null && preview.worker != null && preview.worker.getState() == State.DONE) {
                     MessagePaneManager.Instance.RemovePane(preview, RefactoringPaneType.Instance);
