@@ -345,6 +345,7 @@ namespace Elrevia.Together.Sdr.Gsd.Dsp
 
         private DspMessage processCompoundMemberReference(SciReferenceExpression exp)
         {
+            bool hasIndexParams = this.myParamMessages != null;
             if (myParamMessages == null)
                 this.myParamMessages = new List<DspMessage>();
 
@@ -371,6 +372,8 @@ namespace Elrevia.Together.Sdr.Gsd.Dsp
             {
                 // we simple put a FakeMessage for an invoked attribute accessor:
                 string varName = ((SciElement)this.myMethodData.ReferencedMember).Name;
+                if (!hasIndexParams)
+                    this.myParamMessages = null;
                 msg = this.createFakeMessageForVariable(varName, varName, (SciElement) this.myMethodData.ReferencedMember);
             }
             else
