@@ -60,9 +60,10 @@ internal class UnitClassContext : ClassStaticContext {
                             var clazz = GetUnitClass(ns);
                             if (clazz != null) {
                                 var context = ClassContextFactory.Instance.GetStaticContext(clazz);
-                                // Add throws if two uses directives resolve to the same unit
-                                // class.
-                                myUsesUnitClassContexts.Add(clazz.QualifiedName, context);
+                                // A unit class reached by two uses directives is kept once.
+                                if (!myUsesUnitClassContexts.ContainsKey(clazz.QualifiedName)) {
+                                    myUsesUnitClassContexts.Add(clazz.QualifiedName, context);
+                                }
                             }
                         }
                     }
