@@ -120,7 +120,7 @@ namespace Elrevia.Together.Sdr.Utils {
 		/// </summary>
 		private static bool processEnum(System.Collections.IEnumerable en, SciClass baseClass, ArrayList ar) {
 			foreach (SciReference rf in en) {
-				SciElement e = rf.ReferencedElement;
+				SciClass e = getClass(rf.ReferencedElement);
 				if (e != null) {
 					if (baseClass.Equals(e))
 						return true;
@@ -148,8 +148,8 @@ namespace Elrevia.Together.Sdr.Utils {
                 return true;
 
             SciModel sciModel = SciModelAccess.Model;
-            // GetLanguageHelper is used without a null check here, unlike the helpers above.
-            if (sciModel != null && sciModel.GetLanguageHelper(lang).IsVoidType(typeName))
+            // GetLanguageHelper may give null for an unknown language, as in the helpers above.
+            if (sciModel != null && sciModel.GetLanguageHelper(lang) != null && sciModel.GetLanguageHelper(lang).IsVoidType(typeName))
                 return true;
             if ("msil".Equals(lang) || "csharp".Equals(lang)) {
                 if ("System.Void".Equals(typeName))
@@ -283,11 +283,12 @@ namespace Elrevia.Together.Sdr.Utils {
                 else if (obj is SciTemplateChildInstantiation) {
                     if (obj is SciMember) {
                         SciClass scl = ((SciMember)obj).ContainingClass;
-                        // If the containing class is not instantiated, d is null and the foreach
-                        // throws.
+                        // If the containing class is not instantiated, d is null and no bindings
+                        // are added from it.
                         Dictionary<SciTemplateNonSpecializedParameter, SciTemplateSpecializedParameter> d = getInstantiatiedParams(scl);
                         if (res == null)
                             res = new Dictionary<SciTemplateNonSpecializedParameter, SciTemplateSpecializedParameter>();
+                        if (d != null)
                         foreach (KeyValuePair<SciTemplateNonSpecializedParameter, SciTemplateSpecializedParameter> p in d) {
                             res.Add(p.Key, p.Value);
                         }
