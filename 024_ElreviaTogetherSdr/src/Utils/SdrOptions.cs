@@ -132,10 +132,13 @@ namespace Elrevia.Together.Sdr.Utils {
         }
 
         internal void setConfigItemValue(string name, object value) {
-            // Throws if the config or the named item is missing. The change is stored only when
+            // Does nothing if the config or the named item is missing. The change is stored only when
             // SaveConfigValues is called.
+            if (myConfig == null)
+                return;
             IDesignerConfigItem item = myConfig.Items[name];
-            item.Value = value;
+            if (item != null)
+                item.Value = value;
         }
 
         internal void SaveConfigValues() {
