@@ -290,9 +290,8 @@ namespace Elrevia.Together.Transformations.TransformToSource.NameMapping
             XmlTextWriter writer = null;
             try 
             {
-                // OpenWrite does not truncate, so if the new XML is shorter than the old file, old
-                // bytes remain after it.
-                writer = new XmlTextWriter(myFile.OpenWrite(), System.Text.Encoding.UTF8);
+                // FileMode.Create truncates the old file, so no old bytes remain after the new XML.
+                writer = new XmlTextWriter(myFile.Open(FileMode.Create, FileAccess.Write), System.Text.Encoding.UTF8);
                 writer.Formatting = Formatting.Indented;
                 writer.Indentation = 4;
                 
