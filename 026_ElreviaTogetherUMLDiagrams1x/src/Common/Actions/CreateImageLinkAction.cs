@@ -110,8 +110,8 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions {
 				Reference intermediateReference = FindReferenceForEntity( createdEntityParent, parentReference );
 				if( intermediateReference == null ) {
 					try {
-						// If this is vetoed, intermediateReference stays null and the next lookup
-						// and addReference work on null.
+						// If this is vetoed, intermediateReference stays null and the link reference
+						// is not created.
 						intermediateReference = parentReference.addReference( createdEntityParent, referenceTemplate );
 					} catch( VetoException ) {
 						// The actual reference creation can be vetoed
@@ -119,8 +119,8 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions {
 				}
 				// The link reference hangs under the intermediate reference, not directly under
 				// parentReference.
-				retValue = FindReferenceForEntity( CreatedEntity, intermediateReference );
-				if( retValue == null ) {
+				retValue = intermediateReference == null ? null : FindReferenceForEntity( CreatedEntity, intermediateReference );
+				if( retValue == null && intermediateReference != null ) {
 					try {
 						retValue = intermediateReference.addReference( CreatedEntity, referenceTemplate );
 					} catch( VetoException ) {
