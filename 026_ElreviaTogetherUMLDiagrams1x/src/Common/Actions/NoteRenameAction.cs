@@ -20,7 +20,8 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
 		{
 			// Labels are changed only when the base descriptor is an ActionUIDescriptor; otherwise
 			// it is returned as is.
-			Elrevia.Together.OpenAPI3.Actions.Utils.ActionUIDescriptor descr = base.GetUIDescriptor(context) as Elrevia.Together.OpenAPI3.Actions.Utils.ActionUIDescriptor;
+			IActionUIDescriptor baseDescr = base.GetUIDescriptor(context);
+			Elrevia.Together.OpenAPI3.Actions.Utils.ActionUIDescriptor descr = baseDescr as Elrevia.Together.OpenAPI3.Actions.Utils.ActionUIDescriptor;
 
 			if (descr != null)
 			{
@@ -40,7 +41,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
 				}
 			}
 
-			return descr;
+			return baseDescr;
 		}
 	}
 }
