@@ -58,9 +58,9 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions {
          */
         public override bool IsApplicable( IActionContext context ) {
             if( base.IsApplicable( context ) ) {
-                // Assumes an active diagram here; a null one throws rather than returning false.
+                // Without an active diagram there is no element to stretch.
                 IDiagramDrawing activeDiagram = DiagramDrawingManagerAccess.Manager.ActiveDiagram;
-                IDiagramElement element = activeDiagram.getDiagramElement( context.Subject.getUniqueName().getID() );
+                IDiagramElement element = activeDiagram == null ? null : activeDiagram.getDiagramElement( context.Subject.getUniqueName().getID() );
                 // Only resizable elements present on the active diagram can be stretched.
                 if( element != null && element.Resizable == true ) {
                     return true;
@@ -77,7 +77,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions {
          * @return whether it is performed successfully
          */
         public override bool Apply( IActionContext context ) {
-            // Never set to true, so Apply always returns false even after saving the bounds.
+            // Set to true once the bounds are saved.
             bool bStretched = false;
 
             try {
@@ -108,6 +108,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions {
                         visibleRect.Height + displayBox.Height - boundingRect.Height );
 
                     DesignPropUtil.SaveReferenceBounds( (Reference)context.Subject, visibleRect );
+                    bStretched = true;
                 }
             } catch( Exception e ) {
                 // Any failure is only traced; the model may already have lost the proportional
