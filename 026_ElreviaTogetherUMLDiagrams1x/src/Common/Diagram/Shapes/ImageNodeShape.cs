@@ -166,6 +166,8 @@ public class ImageNodeShape : LayoutableContainerTopShape
       // they are.
       if (oldSize.Width <= 0 || oldSize.Height <= 0 || oldSize == newSize)
       {
+        EventsLocked = false;
+        changed();
         return;
       }
       System.Collections.ICollection diagramElements = getDiagramElements();
