@@ -98,7 +98,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers
 				                // In always write mode a renamed destination is detected by
 				                // comparing with the cached base name and recorded as old name to
 				                // new name, so the DS list can follow the rename.
-				                if (myAlwaysWriteDsPropertyFlag)
+				                if (myAlwaysWriteDsPropertyFlag && cacheddsEntity != null)
 				                {
 				                    // In order to be able to track changes of interfaces, we need to cache the old BaseName, i.e. fqName. As we cannot assume that the original class had been generated with a newer version than 4.0 we need
 				                    // to make the mda.cmp_... 3 model modifer generator backward compatible for a while.
@@ -130,7 +130,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers
 				            String propvalue = prop.Value;
 				            // Renamed entries are rewritten in the DS itself, not only in the
 				            // returned text.
-				            if (mapOldNewName.Contains(propvalue))
+				            if (propvalue != null && mapOldNewName.Contains(propvalue))
 				            {
 				                //synchronize, store changed base name
 				                propvalue = mapOldNewName[propvalue] as string;
