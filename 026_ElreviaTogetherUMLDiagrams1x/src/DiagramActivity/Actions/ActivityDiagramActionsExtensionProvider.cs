@@ -746,6 +746,6 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramActivity.Actions
         /// missing object-flow decision action above.
         /// </summary>
         private static string[] CREATE_OBJECTFLOW_LINK_SUBJECTS = new string[] { "Activity", "Signal Sending", "Object", "Synchronization Bar", "Signal Receipt" };
-        private static string[] CREATE_TRANSITION_LINK_SUBJECTS = new string[] { "Activity", "Decision", "Signal Receipt", "Signal Sending", "Activity", "Synchronization Bar", "End State" };
+        private static string[] CREATE_TRANSITION_LINK_SUBJECTS = new string[] { "Activity", "Decision", "Signal Receipt", "Signal Sending", "Start State", "Synchronization Bar", "End State" };
     }
 }
