@@ -1,5 +1,6 @@
 namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions;
 
+using System.Collections.Generic;
 using Elrevia.Together.Diagram.Basics.Util;
 using Elrevia.Together.UMLDiagrams1x.DiagramClass.Utils;
 using Elrevia.Together.InternalAPI.Util;
@@ -11,6 +12,7 @@ using Elrevia.Together.OpenAPI3.Model.Utils;
 
 public class AddExternalParentTreeAction : AddExternalParentAction
 {
+  private readonly HashSet<Entity> myVisited = new HashSet<Entity>();
   public AddExternalParentTreeAction(AbstractAction.ActionInitializer initializer)
     : base(initializer)
   {
@@ -21,6 +23,7 @@ public class AddExternalParentTreeAction : AddExternalParentAction
     {
       // Cleared first because the inherited list may hold references from an earlier run.
       myCreatedRefs.Clear();
+      myVisited.Clear();
       Hashset entities = new Hashset();
       int destId = (int)context.GetParameter("Destination");
       Entity destEntity = ModelSearchHelper.GetEntity(ModelAccess.getInstance().findElement(destId));
@@ -29,6 +32,7 @@ public class AddExternalParentTreeAction : AddExternalParentAction
       {
         // Adds the destination plus all transitive "$Extends" ancestors not already directly on
         // the diagram.
+        myVisited.Add(destEntity);
         collectAncestors(destEntity, context.Diagram, entities);
         foreach (Entity e in entities)
         {
@@ -64,11 +68,12 @@ public class AddExternalParentTreeAction : AddExternalParentAction
               break;
             }
           }
-          // Ancestors already present are still walked so their own parents get added; cyclic
-          // extends chains would recurse without end.
+          // Ancestors already present are still walked so their own parents get added; each
+          // ancestor is walked only once.
           if (!alreadyInModel)
             entities.Add(anExtends);
-          collectAncestors(anExtends, rc, entities);
+          if (myVisited.Add(anExtends))
+            collectAncestors(anExtends, rc, entities);
         }
       }
     }
