@@ -80,7 +80,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions
                     Entity constraintLink = null;
                     int linksCount = 0;
                     // Counts the ConstraintLink children of the constraint and remembers the one
-                    // whose destination is the constraint itself. The loop stops early once both
+                    // whose destination is the subject entity. The loop stops early once both
                     // are known.
                     EntityEnumeration links = ((Container)cd.ConstraintEntity).childEntities();
                     while (links.hasMoreElements())
@@ -90,7 +90,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions
                         if (link.getUniqueName().getMetaclass() == "ConstraintLink")
                         {
                             linksCount++;
-                            if (((Link)link).Destination != null && ((Link)link).Destination == cd.ConstraintEntity)
+                            if (((Link)link).Destination != null && ((Link)link).Destination == e)
                             {
                                 constraintLink = link;
                             }
