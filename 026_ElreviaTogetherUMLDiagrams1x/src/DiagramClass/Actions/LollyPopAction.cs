@@ -29,9 +29,9 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions
                 Reference reference = subjects.CurrentElement as Reference;
                 if (reference != null)
                 {
-                    // Presence of "$circleView" is taken as the current state. A missing property
-                    // produces "True", and an existing one produces "False".
-                    bool circleView = !reference.hasProperty("$circleView");
+                    // The value of "$circleView" is taken as the current state. A missing or "False"
+                    // value produces "True", and a "True" value produces "False".
+                    bool circleView = !bool.TrueString.Equals(reference.getPropertyValue("$circleView"));
                     try
                     {
                         reference.setPropertyValue("$circleView", circleView.ToString());
