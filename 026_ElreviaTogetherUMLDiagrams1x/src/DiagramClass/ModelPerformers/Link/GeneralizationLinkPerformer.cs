@@ -56,6 +56,11 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Link
 
             bool isParentChanged = base.SetParticipants(link, newSource, newDestination);
 
+            if (!isParentChanged && linkMetaType != newLinkMetaType)
+            {
+                graphElement.setProperty( "$metaclass", linkMetaType);
+            }
+
             // The index is only moved when both the old and new destinations exist.
             if (isParentChanged && oldDestination != null && newDestination != null)
             {
