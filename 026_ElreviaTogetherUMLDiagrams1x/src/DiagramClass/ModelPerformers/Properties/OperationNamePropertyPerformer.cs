@@ -18,7 +18,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Properties
 			bool canSet = false;
 			String result;
 			if (!InplaceParser.ValidateName(propValue, out result)) {
-				new VetoException(result);
+				throw new VetoException(result);
 			}
 
 			String orig = element.getPropertyValue("$qualified_name");
