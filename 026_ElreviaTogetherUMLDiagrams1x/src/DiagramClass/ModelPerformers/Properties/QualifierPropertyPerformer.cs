@@ -78,8 +78,8 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Properties
 					foreach (string oldVal in oldVals) {
 						// Values the element refuses to add are not added back, and their old
 						// entries have already been cleared.
-						if (element.canAddProperty(propName, oldVal)) {
-							retVal.Add(element.addProperty(propName, oldVal));
+						if (element.canAddProperty(myPropertyName, oldVal)) {
+							retVal.Add(element.addProperty(myPropertyName, oldVal));
 						}
 					}
 				}
