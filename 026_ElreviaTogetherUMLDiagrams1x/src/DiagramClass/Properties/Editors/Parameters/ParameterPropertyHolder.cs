@@ -151,8 +151,10 @@ public abstract class ParameterPropertyHolder : PropertyHolder
     // removes a parameter.
     foreach (String key in data.GetKeys() )
     {
-      // A key with no case in the switch makes this return null, and the next line then throws.
+      // A key with no case in the switch makes this return null; such a key gets no property item.
       PropertyItem property = GetPropertyItem(data, key);
+      if (property == null)
+        continue;
       property.Category = category;
       AddProperty(property);
     }
