@@ -37,8 +37,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.ModelPerformers
         /// </summary>
         private bool ValidateStereotype(String stereotype, Entity link)
         {
-            // Defaults to true, so a null link or a veto thrown by the container leaves the value
-            // settable.
+            // Defaults to true, so a null link leaves the value settable.
             bool canSet = true;
             if (link != null)
             {
@@ -51,11 +50,12 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.ModelPerformers
 
                 try
                 {
-                    // A VetoException is swallowed, and canSet keeps its true default.
+                    // A VetoException from the container makes the value unsettable.
                     canSet = container.canCreateChildEntity(link.getUniqueName().getMetaclass(), newTemplate);
                 }
                 catch (VetoException)
                 {
+                    canSet = false;
                 }
             }
             return canSet;
