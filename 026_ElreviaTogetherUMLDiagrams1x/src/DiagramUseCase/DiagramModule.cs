@@ -58,9 +58,8 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase
                                                                                             GROUP,
                                                                                             System.Reflection.Assembly.GetExecutingAssembly());
 
-         // Actor registers its 32-pixel image under "TransparentSmall", while the other node kinds
-         // use "TransparentLarge" for their 32-pixel image.
-         resourcesProvider.addImageResource(new Object[] { "TransparentSmall", "Actor", "actor32"});
+         // Every node kind, Actor included, registers its 32-pixel image under "TransparentLarge".
+         resourcesProvider.addImageResource(new Object[] { "TransparentLarge", "Actor", "actor32"});
          resourcesProvider.addImageResource(new Object[] { "GreenSmall", "Actor", "tb_actor16"});
          resourcesProvider.addImageResource(new Object[] { "TransparentSmall", "Actor", "tran_actor16"});
 
