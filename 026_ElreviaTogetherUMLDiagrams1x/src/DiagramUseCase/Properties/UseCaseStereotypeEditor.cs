@@ -18,7 +18,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.Properties
       /// </summary>
       protected override string[,] GetData() {
          return new string[17,2] {
-                                                 {"abstract_factory","Stereotype.IDL"},
+                                                 {"abstract_factory","Stereotype.abstractfactory"},
                                                  {"actor","Stereotype.actor"},
                                                  {"description","Stereotype.description"},
                                                  {"factory","Stereotype.factory"}   ,
