@@ -138,7 +138,7 @@ namespace Elrevia.Together.XMIExchange.Extension
             addhandler("UML", "SignalEvent", new XMIEventHandler());
             // The tag is matched literally, so only elements spelled exactly this way reach the
             // event handler.
-            addhandler("UML", "ChangeEven", new XMIEventHandler());
+            addhandler("UML", "ChangeEvent", new XMIEventHandler());
             addhandler("UML", "DataType", new XMIDataTypeHandler());
             addhandler("UML", "Stereotype", new XMIStereotypeHandler());
             addhandler("UML", "Dependency", new XMIDependencyHandler());
