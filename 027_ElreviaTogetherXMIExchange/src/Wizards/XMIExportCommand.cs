@@ -11,7 +11,7 @@ namespace Elrevia.Together.XMIExchange.Wizards {
         XMI11Export.export(data.getFileName(),
           data.isext(), data.isrose(), data.istcc(),
           @"C:\log.exp");
-      } catch (System.Exception) { }
+      } catch (System.Exception) { throw; }
     }
   }
 }
