@@ -89,7 +89,7 @@ namespace Elrevia.Together.XMIExchange.Wizards
 		/// </summary>
 		public virtual void  setSpecific(bool ext, bool rose, bool tcc)
 		{
-			// The ext argument is ignored, so isext() always returns true.
+			isExtensions = ext;
 			isRoseSpecific = rose;
 			isTCCSpecific = tcc;
 		}
