@@ -458,8 +458,13 @@ namespace Elrevia.Together.XMIExchange.Wizards
 
                 DialogResult = DialogResult.OK;
             }
-            catch (Exception )
+            catch (Exception ex)
             {
+                MessageBox.Show (
+                    ex.Message,
+                    XMIInterchangeMessages.getString("problem"),
+                    MessageBoxButtons.OK, 
+                    MessageBoxIcon.Stop);
             }
 
             Close();
