@@ -283,7 +283,15 @@ namespace Elrevia.Together.XMIExchange.Wizards
             }
             else
             {
-                FileInfo fi = new FileInfo(file);
+                FileInfo fi;
+                try
+                {
+                    fi = new FileInfo(file);
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
                 if (File.Exists (fi.FullName) || Directory.Exists (fi.FullName) )
                     ; // ok so far
                 else
