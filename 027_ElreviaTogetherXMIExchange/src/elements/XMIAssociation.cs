@@ -161,7 +161,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				// example, if myEnd1 wraps the source, myEnd2's reference is returned. If the
 				// element or either end is missing, it falls back to myEnd1, which must not be
 				// null.
-				if ((object) myElement.Source != (object) myEnd1.getRwiElement())
+				if ((object) myElement.Source == (object) myEnd1.getRwiElement())
 				{
 					return myEnd2.getReference();
 				}
