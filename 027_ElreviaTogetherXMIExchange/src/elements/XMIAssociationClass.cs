@@ -291,26 +291,21 @@ namespace Elrevia.Together.XMIExchange.elements
                     supplier = supplier.getParent();
                 }
             }
-            // If either participant is outside the project, only the end tag is written and no
-            // ends are emitted.
+            // If either participant is outside the project, no ends are emitted.
             if (!InterchangeUtils.isInProject(client) || !InterchangeUtils.isInProject(supplier))
             {
-                myWriter.writeEndTag("UML", myName);
                 return;
             }
             if (!isRoseCompatible(client) || !isRoseCompatible(supplier))
             {
-                myWriter.writeEndTag("UML", myName);
                 return;
             }
             writeStereotype();
-            myWriter.writeStartTag("UML", "Association.connection", true);
             // The client end carries the attribute reference and the supplier end never does.
             XMIAssociationEnd start = new XMIAssociationEnd(myWriter, myElement, myDiagram, "client", myID, attributeClientRef);
             start.writeXMI11Element();
             XMIAssociationEnd end = new XMIAssociationEnd(myWriter, myElement, myDiagram, "supplier", myID, null);
             end.writeXMI11Element();
-            myWriter.writeEndTag("UML", "Association.connection");
         }
 
         public virtual void setAssociationEnd(XMIAssociationEnd assotiationEnd)
