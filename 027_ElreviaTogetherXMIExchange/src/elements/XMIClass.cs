@@ -445,7 +445,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				result = false;
 			}
 
-			if (INTERFACE.Equals(myElement.getUniqueName().getMetaclass()) && diagramType != null && !diagramType.Equals("Component Diagram"))
+			if (INTERFACE.Equals(myName) && diagramType != null && !diagramType.Equals("Component Diagram"))
 			{
 				result = false;
 			}
