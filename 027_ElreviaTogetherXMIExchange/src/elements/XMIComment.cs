@@ -109,6 +109,10 @@ namespace Elrevia.Together.XMIExchange.elements
                         {
                             aelement = XMI11Export.getModelID(element);
                         }
+                        else if ("Note".Equals(metaclass) || "Constraint".Equals(metaclass))
+                        {
+                            aelement = XMI11Export.getDiagramElementID(element);
+                        }
                         else
                         {
                             // Diagram element
