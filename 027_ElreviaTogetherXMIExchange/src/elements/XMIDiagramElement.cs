@@ -444,7 +444,7 @@ namespace Elrevia.Together.XMIExchange.elements
                         {
                             util.Diagnostic.print(
                                 "!!! MESSAGE REFERENCE REQUESTED !!!");
-                        } else
+                        } else if (parentReference != null)
                         {
                             referenceTemplate = element.getModel().createReferenceTemplate();
                             try
@@ -650,10 +650,9 @@ namespace Elrevia.Together.XMIExchange.elements
             if ("Synchronization Bar".Equals(reference.getUniqueName().getMetaclass()))
             {
                 str = getItemFromStyle(FORKJOIN_SYNCITEM, style);
-                // A SyncItem value of 1 marks the bar as vertical. makeStyle writes Horizontal=1
-                // for bars that are not vertical, so the two directions do not read the same style
-                // key.
-                if (str != null && str.Equals("1"))
+                // A SyncItem value of 0 marks the bar as vertical. makeStyle writes Horizontal=1
+                // for bars that are not vertical, so both directions read the same style key.
+                if (str != null && str.Equals("0"))
                 { 
                     util.XMIImportUtils.setPropertySilent(reference.getEntity(), 
                         "$orientation", XMIState.VERTICAL);
