@@ -579,7 +579,7 @@ namespace Elrevia.Together.XMIExchange.elements {
 			string signature = fullName.Substring(prmIndex + 1);
 			//Last dot separates operation name from it's class name in fullName
 			int lastDotIndex = justName.LastIndexOf('.');
-			if((lastDotIndex + 1) == justName.Length) {return null;}
+			if(lastDotIndex == -1 || (lastDotIndex + 1) == justName.Length) {return null;}
 			//package.Class
 			string className = justName.Substring(0, lastDotIndex);
 			//operation
