@@ -15,11 +15,12 @@ namespace Elrevia.Together.XMIExchange.handlers {
 			if (table == null)
 				return;
 
+			String qualifierName = (String) table["name"];
 			if (myXMIElement != null) {
 				String oldID = (String) table["xmi.idref"];
 				if (oldID != null) {
-					// The table is cleared before the exporter check below reads "name", so that
-					// lookup finds nothing once an idref was present.
+					// The table is cleared here; the exporter check below uses the "name" value
+					// read before the clear.
 					table.Clear();
 					table["xmi.idref"] = oldID;
 					myXMIElement.setProperties(table);
@@ -28,7 +29,7 @@ namespace Elrevia.Together.XMIExchange.handlers {
 
 			// Qualifier names incorrectly set in JCR exporter
 			if (XMI11Import.getExporterName().StartsWith("Unisys.JCR") && "xmi:association_end".Equals(myXMIElement.getRegClass())) {
-				String qualifier = (String) table["name"];
+				String qualifier = qualifierName;
 				if (qualifier != null)
 					((XMIAssociationEnd) myXMIElement).setQualifier(qualifier);
 			}
