@@ -164,7 +164,13 @@ public class SAXParser : org.xml.sax.XMLReader
                         handleError("Attribute not expected here", reader.LineNumber, reader.LinePosition);
                         break;
                     case XmlNodeType.CDATA:
-                        handleError("CDATA not expected here", reader.LineNumber, reader.LinePosition);
+                        length = reader.Value.Length;
+                        c = new char[length];
+                        reader.Value.CopyTo(0, c, 0, length);
+                        
+                        if (contentHandler != null)
+                            contentHandler.characters(c, 0, length);
+                            
                         break;
                     case XmlNodeType.SignificantWhitespace:
                         int length1 = reader.Value.Length;
