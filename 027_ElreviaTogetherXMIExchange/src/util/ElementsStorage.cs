@@ -108,12 +108,12 @@ namespace Elrevia.Together.XMIExchange.util
 
 		public virtual Entity getRwi(System.String xmiid, bool throwError)
 		{
-			// On a cache miss it falls back to the element's own entity and caches it, which can
-			// throw even when throwError is false because the element lookup throws.
+			// On a cache miss it falls back to the element's own entity and caches it; a missing
+			// element throws only when throwError is true.
 			Entity result = (Entity) rwiElements[xmiid];
 			if (result == null)
 			{
-				XMIElement element = get_Renamed(xmiid, true);
+				XMIElement element = get_Renamed(xmiid, false);
 				if (element == null)
 				{
 					if (throwError)
