@@ -96,17 +96,19 @@ namespace Elrevia.Together.XMIExchange.util
                             // The progress total is the file length in bytes and is cast to int,
                             // so the counter range only holds for files under 2 GB.
                             progress.setCounterTotal((int)fr.BaseStream.Length);
-                            // If the file cannot be opened, the errors are only logged and
-                            // inSource stays null, yet pass 1 still runs with that null source.
+                            // If the file cannot be opened, the errors are logged and rethrown,
+                            // so pass 1 does not run without a source.
                             inSource = new InputSource(fr);
                         }
                         catch (System.IO.FileNotFoundException fnfe)
                         {
                             Diagnostic.print(fnfe.Message); //$NON-NLS-1$
+                            throw;
                         }
                         catch (System.Exception e)
                         {
                             Diagnostic.print(e.Message); //$NON-NLS-1$
+                            throw;
                         }
 
                         Diagnostic.print("\n\nStarting parser Pass 1"); //$NON-NLS-1$
@@ -539,9 +541,10 @@ namespace Elrevia.Together.XMIExchange.util
                             }
                             catch (Exception e)
                             {
-                                // The exception built here is neither thrown nor logged, so other
-                                // failures are silently dropped for this key's remaining messages.
-                                new XMIException("xmi.import.error.unknown1", e.Message);
+                                // Other failures are reported, and this key's remaining messages
+                                // are skipped.
+                                Diagnostic.printError(e);
+                                (new XMIErrorHandler()).error(new XMIException("xmi.import.error.unknown1", e.Message));
                             }
                         }
                     }
