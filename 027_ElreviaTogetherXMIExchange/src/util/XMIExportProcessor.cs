@@ -30,8 +30,8 @@ namespace Elrevia.Together.XMIExchange.util
 		}
 		
 		/// <summary>
-		/// Any exception from the export is swallowed and null is always returned, so the batch
-		/// caller sees no failure.
+		/// Any exception from the export propagates to the batch caller; null is returned
+		/// on success.
 		/// </summary>
 		public virtual System.Object Process(System.Object[] data)
 		{
@@ -41,6 +41,7 @@ namespace Elrevia.Together.XMIExchange.util
 			}
 			catch (System.Exception)
 			{
+				throw;
 			}
 			return null;
 		}
