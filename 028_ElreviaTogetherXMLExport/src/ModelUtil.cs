@@ -219,7 +219,7 @@ namespace Elrevia.Together.XMLExport
       try
       {
         PropertyEnumeration enumeration = operation.properties(XMLPropertySet.PARAMETERS);
-        while (enumeration.hasMoreElements())
+        while (enumeration != null && enumeration.hasMoreElements())
         {
           PropertyMap subproperties = enumeration.next().getSubproperties();
           TypedElement typedElement = fillTypedElement(operation.getModel(), subproperties, XMLPropertySet.TYPE, (TypedElement)null, "Parameter", (Element)operation);
