@@ -65,7 +65,7 @@ public class PropertyUtil
 					else if (cur.StartsWith(HTTP_PROTOCOL_PREFIX))
 					{
 						cur = cur.Substring(HTTP_PROTOCOL_PREFIX.Length);
-						props.Add(createProperty(displayName, cur, "http:///" + cur));
+						props.Add(createProperty(displayName, cur, HTTP_PROTOCOL_PREFIX + cur));
 					}
 					else   
 					{
