@@ -119,7 +119,7 @@ public class XMLNode
 
 	protected void setElement(XMLNode element, String value)
 	{
-		XMLNode child = getElement(element.getNamespaceURI(), element.getNamespaceURI());
+		XMLNode child = getElement(element.getNamespaceURI(), element.getNodeName());
 		if (child == null) 
 		{
 			addElement(element, value, null);
@@ -127,7 +127,7 @@ public class XMLNode
 		else 
 		{
 			XmlNode domValue = child.getDomNode();
-			domValue.Value = value;
+			domValue.InnerText = value;
 		}
 	} 
 
@@ -230,9 +230,8 @@ public class XMLNode
 		}
 		if (value != null && value.Length > 0) 
 		{
-			// This sets this node's own Value, not the new child's. For an element node the DOM
-			// does not allow that.
-			myNode.Value = value;
+			// The value is set on the new child, not on this node.
+			element.setDomNodeValue(value);
 		}
 		return element;
 	}
