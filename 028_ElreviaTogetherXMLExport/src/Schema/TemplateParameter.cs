@@ -170,9 +170,9 @@ namespace Elrevia.Together.XMLExport.Schema
      */
         public void removeConstraintAt(int index)
         {
-            // This removes children named "Constraint", while constraints are added under
-            // "TemplateConstraint". Index counting follows the "Constraint" name.
-            removeElementAt(null, "Constraint", index);
+            // This removes children named "TemplateConstraint", the name constraints are added under.
+            // Index counting follows the "TemplateConstraint" name.
+            removeElementAt(null, "TemplateConstraint", index);
         }
 
         /**
