@@ -132,7 +132,7 @@ namespace com.elrevia.sapient.apt
 		/// </seealso>
 		public virtual void  visitSelfExpression(AptSelfExpression expr)
 		{
-			visit(expr);
+			visitExpression(expr);
 		}
 		
 		/// <summary> Visits a cast expression.
