@@ -69,7 +69,8 @@ namespace com.elrevia.sapient.audit.dc
 					}
 					
 					if (!found)
-						eligibleStatemetns[0][i] = null;
+						for (int r = 0; r < j; r++)
+							eligibleStatemetns[r][i] = null;
 				}
 			}
 			
