@@ -38,9 +38,9 @@ namespace com.elrevia.sapient.audit.impl
 			this.templateFormatter = templateFormatter;
 			this.position = position;
 			this.audit = audit;
-			// Reads position.StartLine, so a null position throws here even though later code
+			// Reads position.StartLine only when a position is given; later code also
 			// tests for null.
-			int column = position.StartLine;
+			int column = position != null ? position.StartLine : 0;
 		}
 
 		public virtual AptPosition Position
@@ -147,8 +147,8 @@ namespace com.elrevia.sapient.audit.impl
 		{
 			String mm = getMessage(m);
 			StringBuilder isb = new StringBuilder();
-			// Read before the null test, so a null position throws here.
-			String path = position.FilePath;
+			// Read before the null test; a null position gives a null path.
+			String path = position != null ? position.FilePath : null;
 			if (isXML)
 			{
 				String pack = null, p = "";
@@ -174,12 +174,20 @@ namespace com.elrevia.sapient.audit.impl
 				for (int i = 0; i < sz; i++)
 				{
 					char c = mm[i];
-					// Only angle brackets are escaped; quotes and ampersands go into the attribute
-					// value unchanged.
+					// Angle brackets, quotes and ampersands are escaped for the attribute
+					// value.
 					switch (c)
 					{
 						case '<':
 							osb.Append("&lt;");
+							break;
+
+						case '&':
+							osb.Append("&amp;");
+							break;
+
+						case '"':
+							osb.Append("&quot;");
 							break;
 
 						case '>':
