@@ -115,9 +115,9 @@ namespace com.elrevia.sapient.audit.plugin
 					{
 						long lenHi = lenDom.HighValue;
 						// Compares with the highest possible length, so only indexes that overflow
-						// every possible length are reported; length 10 with index range 0..10
+						// every possible length are reported; length 10 with index range 10..12
 						// triggers.
-						if (indexHi >= lenHi)
+						if (indexLo >= lenHi)
 						{
 							message(expr, "AuditAIOR.1", (System.Object) null);
 						}
