@@ -59,7 +59,7 @@ namespace com.elrevia.sapient.audit.plugin
 			AptExpression expr = base_Renamed.ExpressionBeforeCast;
 			if (expr.Kind == AptExpression_Fields.CLASS_IDENTIFIER_EXPRESSION || base_Renamed.Kind == AptExpression_Fields.BASE_EXPRESSION)
 			{
-				return true; // reference from class static context
+				return false; // reference from class static context
 			}
 			
 			// For C#, a static declaration with no parent, or one declared in foreach, catch or a
