@@ -50,9 +50,9 @@ namespace com.elrevia.sapient.audit.plugin
 			
 			AptExpression arg0 = arguments[0];
 			AptExpression arg1 = arguments[1];
-			// Reports a call whose arguments are a char followed by an integral, matched from
+			// Reports a call whose arguments are an integral followed by a char, matched from
 			// their runtime types.
-			if (arg0.RuntimeType.Kind == AptType_Fields.CHAR_TYPE && arg1.RuntimeType.Kind == AptType_Fields.INTEGRAL_TYPE)
+			if (arg0.RuntimeType.Kind == AptType_Fields.INTEGRAL_TYPE && arg1.RuntimeType.Kind == AptType_Fields.CHAR_TYPE)
 			{
 				message(call, "AuditAVI.6", (System.Object) null);
 			}
