@@ -67,9 +67,9 @@ namespace com.elrevia.sapient.audit.plugin
 					AptVariable[] parameters = constructs[i].getParameters();
 					if (parameters.Length == 1) {
 						AptType parType = parameters[0].getType();
-						// One constructor whose single parameter is a pointer type referring to
-						// this class counts as a copy constructor and stops the report.
-						if (parType.Pointer && parType.ReferencedClass == cls) {
+						// One constructor whose single parameter is a pointer or a reference (class)
+						// type referring to this class counts as a copy constructor and stops the report.
+						if ((parType.Pointer || parType.Class) && parType.ReferencedClass == cls) {
 							return;
 						} 
 					}
