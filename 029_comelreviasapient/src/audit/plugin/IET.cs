@@ -156,6 +156,7 @@ public class IET : AuditRuleImpl {
                 // Each parameter position is checked on its own across the whole chain. This
                 // relies on overriders having the same parameter count as the root.
                 for (index = 0; index < parameters.Length; index ++) {
+                    tmp = root;
                     isDomainConflict = false;
                     domain = null;
                     // A separate cursor is needed because index already holds the parameter
