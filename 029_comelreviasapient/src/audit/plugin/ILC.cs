@@ -269,8 +269,8 @@ namespace com.elrevia.sapient.audit.plugin
 			int nbOfOccurences = 0;
 			com.elrevia.sapient.apt.AptPackage pack = cls.getPackage();
 			System.String name = cls.Name;
-			// The loop stops at Length - 1, so the last import is never inspected.
-			for (int i = 0; i < imports.Length - 1; i++)
+			// Every import is inspected.
+			for (int i = 0; i < imports.Length; i++)
 			{
 				com.elrevia.sapient.apt.AptDeclaration decl = imports[i].ImportedDeclaration;
 				if (decl is com.elrevia.sapient.apt.AptPackage && decl != pack)
