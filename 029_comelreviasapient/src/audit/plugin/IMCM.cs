@@ -64,10 +64,14 @@ namespace com.elrevia.sapient.audit.plugin
 			if (!this.findGroup(method))
 			{
 				MethodGroup gr = new MethodGroup(this, method);
-                System.Collections.ArrayList l = new System.Collections.ArrayList();
+                System.Collections.ArrayList l = (System.Collections.ArrayList) groups[method.Name];
+                if (l == null)
+                {
+                    l = new System.Collections.ArrayList();
+                }
                 l.Add(gr);
-				// This replaces any existing list for the name. Earlier groups for that name stop
-				// taking new members, though their recorded violations remain.
+				// This extends any existing list for the name. Earlier groups for that name keep
+				// taking new members.
 				groups[method.Name] = l;
 			}
 		}
