@@ -22,12 +22,12 @@ namespace com.elrevia.sapient.audit.plugin
 		public override void setParameters( IParameterRegistry registry)
 		{
 			base.setParameters(registry);
-			// Both lookups read the "weight" key, so locality and maxDispersion come from one
-			// setting; with 33, locality is 0.33 and maxDispersion is 33, not the default 3.
+			// locality is read from the "weight" key as a percentage, so 33 gives 0.33;
+			// maxDispersion has its own key with a default of 3.
 			minImports = (int) registry.getIntegerValue("minImports", 6);
 			int lookup = (int) registry.getIntegerValue("weight", 33);
 			locality = lookup / 100d;
-			maxDispersion = (int) registry.getIntegerValue("weight", 3);
+			maxDispersion = (int) registry.getIntegerValue("maxDispersion", 3);
 		}
 		public override void visitAccessExpression( AptAccessExpression acc)
 		{
