@@ -82,7 +82,7 @@ namespace com.elrevia.sapient.audit.plugin
 			// object, marks the caller unless it is already const and not virtual.
 			if ((target == null || target.ExpressionBeforeCast.Kind == AptExpression_Fields.SELF_EXPRESSION) && isSelfComponentAccess(expr, owner) || target != null && isSelfFieldAccess(target))
 			{
-				if (currentMethod != null && (!currentMethod.Const || currentMethod.Virtual))
+				if (currentMethod != null && (!method.Const || method.Virtual))
 				{
 					currentMethod.setAuditData(nonConstAccessFlag);
 				}
