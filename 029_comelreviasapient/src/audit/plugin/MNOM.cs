@@ -55,9 +55,17 @@ namespace com.elrevia.sapient.audit.plugin
                         indexB++;
                         continue;
                     } // else
-                    // Checks run in a fixed order: extra character in A, then in B, then a swap. A
+                    // Checks run in a fixed order: a swap, then extra character in A, then in B. A
                     // mismatch fits the first case that matches.
-                    if (indexA + 1 < lengthA && nameA[indexA + 1] == nameB[indexB])
+                    if (indexA + 1 < lengthA && indexB + 1 < lengthB && nameA[indexA + 1] == nameB[indexB] &&
+                        nameA[indexA] == nameB[indexB + 1])
+                    { // a simple swap
+                        // A swap consumes two characters on each side but counts as a single
+                        // difference.
+                        indexA += 2;
+                        indexB += 2;
+                    }
+                    else if (indexA + 1 < lengthA && nameA[indexA + 1] == nameB[indexB])
                     { // A has an extra character, skip it
                         indexA += 2;
                         indexB++;
@@ -66,14 +74,6 @@ namespace com.elrevia.sapient.audit.plugin
                     { // B has an extra character, skip it
                         indexB += 2;
                         indexA++;
-                    }
-                    else if (indexA + 1 < lengthA && indexB + 1 < lengthB && nameA[indexA + 1] == nameB[indexB] &&
-                             nameA[indexA] == nameB[indexB + 1])
-                    { // a simple swap
-                        // A swap consumes two characters on each side but counts as a single
-                        // difference.
-                        indexA += 2;
-                        indexB += 2;
                     }
                     else
                     { // a character was replaced
