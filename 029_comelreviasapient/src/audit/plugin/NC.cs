@@ -87,8 +87,8 @@ namespace com.elrevia.sapient.audit.plugin
 
         private void fillCasing(Hashtable map, IParameterRegistry registry, String prefix, String sLang, int iLang)
         {
-            // When the parameter is absent no entry is written, and the unboxing cast in
-            // checkCasing then fails for that language.
+            // When the parameter is absent no entry is written, and checkCasing then skips the
+            // casing check for that language.
             IEnumParameter ep = (IEnumParameter)registry.getParameter(prefix + sLang, 4);
             if (ep != null)
             {
@@ -193,9 +193,9 @@ namespace com.elrevia.sapient.audit.plugin
 
         private void checkCasing(AptDeclaration decl, Hashtable map, string prefix)
         {
-            // Throws if the language has no entry; every language used must be filled by
-            // setParameters.
-            int casing = (int)map[decl.Language];
+            // A language with no entry gets no casing check.
+            object entry = map[decl.Language];
+            int casing = entry == null ? NONE : (int)entry;
             // The prefix is checked before the casing, so a field can get both a prefix and a
             // casing message.
             if (prefix != null)
