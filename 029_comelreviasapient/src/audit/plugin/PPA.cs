@@ -31,10 +31,10 @@ namespace com.elrevia.sapient.audit.plugin
 				{
 					continue ;
 				}
-				// These returns stop scanning the whole class, not just the current field.
+				// Allowed package fields are skipped; the return below stops scanning the whole class.
 				if (allowPackage && !attributes[i].Public)
 				{
-					return ;
+					continue ;
 				}
 				// Unless formally is set, a class with no methods or constructors counts as a
 				// plain data holder and is not reported.
