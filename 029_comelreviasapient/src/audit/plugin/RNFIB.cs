@@ -152,8 +152,8 @@ namespace com.elrevia.sapient.audit.plugin
 	    /// If the method call is for setting up the resource bundle an
 	    /// attempt is made to locate the resource bundle file relative to
 	    /// the compilation unit. If the file is found a resource bundle
-	    /// object is created and its properties are taken from the
-	    /// application settings.
+	    /// object is created and its properties are read from that
+	    /// file.
 	    /// </summary>
 	    /// <param name="expr">This is the method call to check.</param>
 	    public override void visitMethodCallExpression(AptMethodCallExpression expr)
@@ -279,7 +279,7 @@ namespace com.elrevia.sapient.audit.plugin
 	                    lastslash = packpath.LastIndexOf(System.IO.Path.DirectorySeparatorChar, packpath.Length - 2);
 	                    filelocation = packpath.Substring(lastslash + 1) + filelocation;
 						packpath = packpath.Substring(0, (lastslash + 1) - (0));
-						lastslash = path.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
+						lastslash = path.Length < 2 ? -1 : path.LastIndexOf(System.IO.Path.DirectorySeparatorChar, path.Length - 2);
 						path = path.Substring(0, (lastslash + 1) - (0));
 	                }
 	                // The matching package suffix is removed from path and the collected tail
@@ -292,14 +292,17 @@ namespace com.elrevia.sapient.audit.plugin
 	                if (System.IO.File.Exists(file.FullName) || System.IO.Directory.Exists(file.FullName))
 	                {
 	                    System.Collections.Specialized.NameValueCollection bc = new System.Collections.Specialized.NameValueCollection();
-	                    // The stream is opened and closed at once only as a check that the file
-	                    // can be opened; an exception here skips the bundle entirely.
+	                    // The properties are read from the bundle file; an exception here skips
+	                    // the bundle entirely.
 	                    System.IO.FileStream fs = new System.IO.FileStream(file.FullName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-	                    fs.Close();
-                        // props is filled from the application settings rather than from the
-                        // file's contents, so key lookups in analyzeModel run against those
-                        // settings.
-                        bc = new System.Collections.Specialized.NameValueCollection(System.Configuration.ConfigurationSettings.AppSettings);
+	                    try
+	                    {
+	                        bc = loadProperties(fs);
+	                    }
+	                    finally
+	                    {
+	                        fs.Close();
+	                    }
 	                    // An access call may already have created the bundle data for this
 	                    // variable; in that case it is reused so recorded keys and file data end
 	                    // up together.
@@ -357,6 +360,30 @@ namespace com.elrevia.sapient.audit.plugin
 	        }
 	        // Clearing the list lets the next model start with no bundles from this one.
 	        bundleList = null;
+	    }
+
+	    /// <summary> Reads the key and value pairs of a properties file from the given stream.
+	    /// </summary>
+	    private static System.Collections.Specialized.NameValueCollection loadProperties(System.IO.Stream stream)
+	    {
+	        System.Collections.Specialized.NameValueCollection props = new System.Collections.Specialized.NameValueCollection();
+	        System.IO.StreamReader reader = new System.IO.StreamReader(stream, System.Text.Encoding.GetEncoding("ISO-8859-1"));
+	        String line;
+	        String more;
+	        while ((line = reader.ReadLine()) != null)
+	        {
+	            line = line.TrimStart();
+	            if (line.Length == 0 || line[0] == '#' || line[0] == '!')
+	                continue;
+	            while (line.EndsWith("\\") && (more = reader.ReadLine()) != null)
+	                line = line.Substring(0, line.Length - 1) + more.TrimStart();
+	            int sep = line.IndexOfAny(new char[]{'=', ':', ' ', '\t', '\f'});
+	            if (sep < 0)
+	                props[line] = "";
+	            else
+	                props[line.Substring(0, sep)] = line.Substring(sep + 1).Trim();
+	        }
+	        return props;
 	    }
 	}
 }
