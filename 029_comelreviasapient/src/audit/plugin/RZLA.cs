@@ -47,7 +47,7 @@ namespace com.elrevia.sapient.audit.plugin
 	    //* @param method the method to check
 	    private static bool isApplicable(AptMethod method)
 	    {
-	        if (method != null)
+	        if (method != null && method.ReturnType != null)
 	        {
 	            // Java methods qualify when returning String, methods in other languages when
 	            // returning an array.
