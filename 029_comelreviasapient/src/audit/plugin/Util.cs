@@ -233,7 +233,7 @@ public class Util
     if(language != 1) return false;
     return "readObject(java.io.ObjectInputStream)".Equals(method.Signature) ||
       "writeObject(java.io.ObjectOutputStream)".Equals(method.Signature) ||
-      "readResolve(java.lang.Object)".Equals(method.Signature);
+      "readResolve()".Equals(method.Signature);
   }
 
   public static bool isForInit(AptVariable var)
