@@ -80,11 +80,13 @@ namespace com.elrevia.sapient.audit.sync
 					try
 					{
 						// Each line is taken as one class name, blank lines included.
-						System.IO.StreamReader reader = new System.IO.StreamReader(new StreamReader(filepath, System.Text.Encoding.Default).BaseStream, new StreamReader(filepath, System.Text.Encoding.Default).CurrentEncoding);
-						System.String line;
-						while ((line = reader.ReadLine()) != null)
+						using (System.IO.StreamReader reader = new System.IO.StreamReader(filepath, System.Text.Encoding.Default))
 						{
-							notSynchronizedClasses.Add(line);
+							System.String line;
+							while ((line = reader.ReadLine()) != null)
+							{
+								notSynchronizedClasses.Add(line);
+							}
 						}
 					}
 					catch (System.IO.IOException e)
