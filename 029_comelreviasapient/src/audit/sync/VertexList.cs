@@ -129,7 +129,7 @@ namespace com.elrevia.sapient.audit.sync
 			if (used == arr.Length)
 			{
 				// Resize array.
-				GraphVertex[] bigger = new GraphVertex[used * 2];
+				GraphVertex[] bigger = new GraphVertex[used * 2 + 1];
 				for (int i = used; --i >= 0; )
 				{
 					bigger[i] = arr[i];
