@@ -239,7 +239,7 @@ namespace com.elrevia.sapient.converter.sci
 
         public AptPosition getSubposition(int offs, int length)
 		{
-			return new AptPositionImpl(scope, file, start + offs, start + length, myLinesCache);
+			return new AptPositionImpl(scope, file, start + offs, start + offs + length, myLinesCache);
 		}
 		
 		/// <summary> Compares the file name and the Start offset</summary>
@@ -337,6 +337,10 @@ namespace com.elrevia.sapient.converter.sci
 		{
 			// Tables are keyed by file path, so all positions in one file share a single scan of
 			// its text.
+			if (FilePath == null)
+			{
+				return null;
+			}
 			int[] res = (int[]) myLinesCache[FilePath];
 			if (res == null)
 			{
