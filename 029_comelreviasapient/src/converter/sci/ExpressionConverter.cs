@@ -1132,6 +1132,11 @@ namespace com.elrevia.sapient.converter.sci
 									op2 = doCast(AptTypeImpl.Double, op2, convertToNullable);
 									op1 = doCast(AptTypeImpl.Double, op1, convertToNullable);
 								}
+								else
+								{
+									op1 = doCast(AptTypeImpl.Short, op1, convertToNullable);
+									op2 = doCast(AptTypeImpl.Short, op2, convertToNullable);
+								}
 								break;
 							default:
 								if (isDelphi)
