@@ -58,7 +58,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 
 
             // Without wrapping the text is shortened to fit the line width less the margin.
-            String newText = WordWrap ? Text : correctLongText(Text, cGraphics, w - TextMargin, this.Style.Font);
+            String newText = WordWrap ? Text : correctLongText(Text, cGraphics, w - TextMargin, TextFont);
 
             RectangleF textRect = (RectangleF) getTextBounds();
             g.SaveState();
@@ -141,7 +141,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
                     width -= TextMargin;
                 }
 
-                tSize = cGraphics.MeasureString(Text, Style.Font, width, myStringFormat).ToSize();
+                tSize = cGraphics.MeasureString(Text, TextFont, width, myStringFormat).ToSize();
                 // One extra pixel each way keeps truncated measurements from clipping the last
                 // glyph.
                 tSize.Width += 1;
