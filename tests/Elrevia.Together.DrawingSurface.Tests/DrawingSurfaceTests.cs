@@ -246,6 +246,20 @@ namespace DrawingSurfaceTests
 			Assert.Equal(new Rectangle(0, 20, 100, 80), body.DisplayBox);
 		}
 
+		[Fact]
+		public void AStateFixedBelowItsUpperStatesLeavesThemOnTop()
+		{
+			// As 005's TopShape fixes its foreground: below the hyperlink and requirement states,
+			// of which only the hyperlink is set.
+			ShapeStyle style = StyleFactory.Instance.createSimpleStyle();
+			style.ForegroundColor = Color.Blue;
+			style.fixState("Hyperlink");
+			style.ForegroundColor = Color.Red;
+			style.fixState("Foreground", "Hyperlink", "Requirement");
+
+			same(Color.Blue, style.ForegroundColor);
+		}
+
 		static void raise(Control control, string method, EventArgs args)
 		{
 			control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { args });
