@@ -417,11 +417,11 @@ namespace com.elrevia.sapient.converter.sci
 						break;
 					case SciExpressionKind.SIDL_BIN_AND:
 					case SciExpressionKind.SIDL_ID_AND:
-						expr = convertBinaryExpression(128, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(127, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_BIN_XOR:
 					case SciExpressionKind.SIDL_ID_XOR:
-						expr = convertBinaryExpression(127, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(128, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_BIN_OR:
 					case SciExpressionKind.SIDL_ID_OR:
