@@ -100,6 +100,33 @@ namespace com.elrevia.sapient.Tests
             Assert.Contains("SEB", msg.getMessage(new com.elrevia.sapient.core.misc.template.SimpleTemplateFormatter()));
         }
 
+        private static AptVariableReference Ref(AptVariable v)
+        {
+            var r = new Moq.Mock<AptVariableReference>();
+            r.Setup(x => x.Variable).Returns(v);
+            r.Setup(x => x.Declaration).Returns(v);
+            return r.Object;
+        }
+
+        [Fact]
+        public void StaticFieldIsReportedThroughAnInstanceButNotThroughItsClassName()
+        {
+            var tree = new Tree();
+            var count = new AptVariableImpl(AptObject_Fields.FIELD_DECLARATION, "Count", new AptAttribute[0], AptModifier_Fields.STATIC, AptTypeImpl.Int);
+            var other = new AptVariableImpl(AptObject_Fields.LOCAL_VARIABLE_DECLARATION, "other", new AptAttribute[0], 0, AptTypeImpl.Int);
+            var viaClass = new AptVariableAccessExpressionImpl(AptObject_Fields.FIELD_ACCESS_EXPRESSION, null, AptTypeImpl.Int,
+                new AptDeclarationAccessExpressionImpl(AptObject_Fields.CLASS_ACCESS_EXPRESSION, null, AptTypeImpl.Int, null, null), Ref(count));
+            var viaInstance = new AptVariableAccessExpressionImpl(AptObject_Fields.FIELD_ACCESS_EXPRESSION, null, AptTypeImpl.Int,
+                new AptVariableAccessExpressionImpl(AptObject_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION, null, AptTypeImpl.Int, null, Ref(other)), Ref(count));
+            tree.Class("Sample", count, tree.Method("Read", new AptExpressionStatementImpl(null, viaClass), new AptExpressionStatementImpl(null, viaInstance)));
+            var project = tree.Project();
+
+            Engine.run(project, new[] { Audit("ASMO") }, null, "");
+
+            var msg = (com.elrevia.sapient.core.plugin.audit.IAuditMessage)Assert.Single(project.Messages);
+            Assert.Equal("ASMO", msg.Analyzer.Id);
+        }
+
         private class Job : JobControl
         {
             public override void start(string task) { }
