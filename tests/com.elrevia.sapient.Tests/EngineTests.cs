@@ -127,6 +127,31 @@ namespace com.elrevia.sapient.Tests
             Assert.Equal("ASMO", msg.Analyzer.Id);
         }
 
+        private static AptMethodImpl TakingItsOwnClass(int kind, string name, Func<AptClass> cls)
+        {
+            var declaration = new Moq.Mock<AptDeclarationReference>();
+            declaration.Setup(r => r.Declaration).Returns(() => cls());
+            var type = new AptTypeImpl(AptObject_Fields.CLASS_TYPE, null, declaration.Object, null, 0);
+            var parameter = new AptVariableImpl(AptObject_Fields.FORMAL_PARAMETER_DECLARATION, "Other", new AptAttribute[0], 0, type);
+            return new AptMethodImpl(kind, name, new AptAttribute[0], AptModifier_Fields.PUBLIC, new AptAttribute[0], AptTypeImpl.Void, new AptVariable[] { parameter }, new AptClassReference[0]);
+        }
+
+        [Fact]
+        public void ClassPassedByValueIsReportedUnlessAConstructorTakesItsOwnClass()
+        {
+            var tree = new Tree();
+            AptClass copyable = null, plain = null;
+            copyable = tree.Class("Copyable", TakingItsOwnClass(AptObject_Fields.CONSTRUCTOR_DECLARATION, "Create", () => copyable),
+                TakingItsOwnClass(AptObject_Fields.METHOD_DECLARATION, "Use", () => copyable));
+            plain = tree.Class("Plain", TakingItsOwnClass(AptObject_Fields.METHOD_DECLARATION, "Use", () => plain));
+            var project = tree.Project();
+
+            Engine.run(project, new[] { Audit("DCPC") }, null, "");
+
+            var msg = (com.elrevia.sapient.core.plugin.audit.IAuditMessage)Assert.Single(project.Messages);
+            Assert.Same(plain, msg.Position.Scope);
+        }
+
         private class Job : JobControl
         {
             public override void start(string task) { }
