@@ -292,8 +292,7 @@ namespace Elrevia.Together.Model3.Elements
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.MetaInfo defaultMI = null;
 
-			// getMetaInfos returns null for a null regClass, so the foreach would throw here.
-			foreach (Elrevia.Together.OpenAPI3.Model.Elements.MetaInfo mi in getMetaInfos(regClass))
+			foreach (Elrevia.Together.OpenAPI3.Model.Elements.MetaInfo mi in getMetaInfos(regClass) ?? new ArrayList())
 			{
 				if (mi.Language == language)
 				{
