@@ -59,6 +59,25 @@ namespace Elrevia.Together.Transformations.Tests
 		}
 
 		[Fact]
+		public void NameMapIsSavedWholeWhenItComesOutShorterThanBefore()
+		{
+			// the map an earlier transform wrote, a comment added by hand; the operation Draw is new
+			string map = Path.Combine(myModel.Folder, "NameMap.xml");
+			File.WriteAllText(map, "<!-- TShape is named as in the VCL drawing unit; the other names are recorded by Transform to Source as it meets them. -->\n" +
+				"<mapping-table>\n    <metaclass name=\"Class\">\n        <map-entry name=\"Shape\" alias=\"TShape\" />\n" +
+				"        <map-entry name=\"Base\" alias=\"Base\" generated=\"true\" />\n    </metaclass>\n" +
+				"    <metaclass name=\"Package\">\n        <map-entry name=\"Design\" alias=\"Design\" generated=\"true\" />\n    </metaclass>\n" +
+				"    <metaclass name=\"Attribute\">\n        <map-entry name=\"size\" alias=\"size\" generated=\"true\" />\n    </metaclass>\n</mapping-table>\n");
+
+			Assert.True(myModel.Transform(myShape));
+
+			// the saved map reads again, with nothing of the old file left after it
+			System.Xml.XmlDocument saved = new System.Xml.XmlDocument();
+			saved.Load(map);
+			Assert.Equal("Draw", saved.SelectSingleNode("//map-entry[@name='Draw']/@alias").Value);
+		}
+
+		[Fact]
 		public void NothingSelectedIsNotTransformed()
 		{
 			Assert.False(myModel.Transform());
