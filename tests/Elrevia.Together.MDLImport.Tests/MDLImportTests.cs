@@ -135,6 +135,52 @@ namespace Elrevia.Together.MDLImport.Tests
             services.Pane.Verify(p => p.OutputText("1 diagram imported\n", true));
         }
 
+        [Fact]
+        public void AFolderPickedInTheSortedAliasesGridGoesToTheAliasClicked()
+        {
+            new Services(null);
+            var aliases = new ArrayList { new object[] { "SHAPES", null }, new object[] { "PARTS", null } };
+            var dialog = new Aliases(aliases);
+            dialog.Show();
+            var grid = dialog.Controls.OfType<DataGrid>().Single();
+            // the folder dialog is answered with its first folder
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != dialog && f.Visible && AllControls(f).OfType<TreeView>().Any());
+                if (box == null) return;
+                timer.Stop();
+                TreeView folders = AllControls(box).OfType<TreeView>().First();
+                folders.SelectedNode = folders.Nodes[0];
+                AllControls(box).OfType<Button>().First(b => b.Text == "OK").PerformClick();
+            };
+            timer.Start();
+
+            // the user sorts by alias (a click on its header), then clicks the path of the top row, PARTS
+            System.Drawing.Rectangle alias = grid.GetCellBounds(0, 0), path;
+            Mouse(grid, "OnMouseDown", alias.X + 10, alias.Y - 6);
+            Mouse(grid, "OnMouseUp", alias.X + 10, alias.Y - 6);
+            path = grid.GetCellBounds(0, 1);
+            Mouse(grid, "OnMouseDown", path.X + 10, path.Y + 5);
+            timer.Dispose();
+            dialog.Controls.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
+            dialog.Close();
+
+            Assert.Equal("", ((object[])aliases[0])[1]);
+            Assert.NotEqual("", ((object[])aliases[1])[1]);
+        }
+
+        static IEnumerable<Control> AllControls(Control root)
+        {
+            return root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(AllControls(c)));
+        }
+
+        static void Mouse(Control control, string handler, int x, int y)
+        {
+            typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+        }
+
         // The converter the build ships beside the parts, installed where the importer looks for it.
         static Services WithConverter()
         {
