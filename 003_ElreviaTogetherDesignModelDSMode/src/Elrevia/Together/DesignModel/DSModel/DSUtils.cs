@@ -1022,7 +1022,8 @@ namespace Elrevia.Together.DesignModel.DSModel {
 				}
 				// With no known project location, the location is "", which every path starts
 				// with, so the whole path is converted.
-				if (!path.StartsWith(projectLocation)) {
+				if (!path.StartsWith(projectLocation) || (projectLocation.Length > 0 && path.Length > projectLocation.Length
+					&& !projectLocation.EndsWith(Path.DirectorySeparatorChar.ToString()) && path[projectLocation.Length] != Path.DirectorySeparatorChar)) {
 					return null;
 				}
 
