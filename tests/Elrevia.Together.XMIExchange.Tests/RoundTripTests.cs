@@ -159,5 +159,36 @@ namespace Elrevia.Together.XMIExchange.Tests
 			Assert.NotNull(LinkTo(newOrder, "Association Link", newCustomer));
 			Assert.NotNull(LinkTo(newSpecial, "Generalization Link", newOrder));
 		}
+
+		[Fact]
+		public void ANotesLinksAreWrittenWithTheIdsOfTheElementsTheyLinkTo()
+		{
+			Entity project = Project();
+			Entity invoice = Create(project, "rc:design:Class", "Invoice");
+			Entity note = Create(project, "Note", "Remark");
+			Entity other = Create(project, "Note", "Other");
+			Link(note, "Note Link", other);
+			Link(note, "Note Link", invoice);
+			ReferenceCollection diagram = project.childReferenceCollections().next();
+			foreach (Entity e in new[] { invoice, note, other })
+				diagram.addReference(e, myModel.createReferenceTemplate());
+			string file = Path.Combine(myHost.Folder, "model.xml");
+
+			XMIExportData export = new XMIExportData();
+			export.setProject(project);
+			export.setFileName(file);
+			InterchangeUtils.setExportData(export);
+			new XMIExportCommand().Execute();
+			foreach (Entity e in new[] { invoice, note, other })
+				e.delete();
+
+			string text = File.ReadAllText(file);
+			var ids = System.Text.RegularExpressions.Regex.Matches(text, "xmi.id = '([^']*)'").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value).ToList();
+			string annotated = text.Substring(text.IndexOf("<UML:Comment.annotatedElement"));
+			annotated = annotated.Substring(0, annotated.IndexOf("</UML:Comment.annotatedElement>"));
+			var refs = System.Text.RegularExpressions.Regex.Matches(annotated, "xmi.idref = '([^']*)'").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value).ToList();
+			Assert.Equal(2, refs.Count);
+			Assert.All(refs, r => Assert.Contains(r, ids));
+		}
 	}
 }
