@@ -161,6 +161,27 @@ namespace Elrevia.Together.XMIExchange.Tests
 		}
 
 		[Fact]
+		public void ANoteWhoseTextIsACdataSectionIsImportedWithThatText()
+		{
+			Entity project = Project();
+			string file = Path.Combine(myHost.Folder, "note.xml");
+			File.WriteAllText(file, "<?xml version='1.0' encoding='UTF-8'?>\n<XMI xmi.version='1.2' xmlns:UML='//org.omg/UML/1.3'>\n<XMI.content>\n" +
+				"<UML:Model xmi.id='S.1' name='Project'>\n<UML:Namespace.ownedElement>\n" +
+				"<UML:Comment xmi.id='XX.0'>\n<UML:ModelElement.name><![CDATA[Total <= limit]]></UML:ModelElement.name>\n</UML:Comment>\n" +
+				"</UML:Namespace.ownedElement>\n</UML:Model>\n</XMI.content>\n</XMI>\n");
+			XMIImportData import = new XMIImportData();
+			import.setProject(project);
+			import.setFileName(file);
+			InterchangeUtils.setImportData(import);
+			new XMIImportCommand().Execute();
+
+			Entity note = Children(project).Single(c => c.getUniqueName().getMetaclass() == "Note");
+			string text = note.getPropertyValue(XMIPropertySet.NOTE_TEXT);
+			note.delete();
+			Assert.Equal("Total <= limit", text);
+		}
+
+		[Fact]
 		public void ANotesLinksAreWrittenWithTheIdsOfTheElementsTheyLinkTo()
 		{
 			Entity project = Project();
