@@ -57,5 +57,16 @@ namespace Elrevia.Together.OpenAPI3.Tests
 
             Assert.Same(popup, action.GetUIDescriptor(new Context { Area = ActionUseArea.PopupMenu, DiagramClass = "ComponentDiagram20" }));
         }
+
+        [Fact]
+        public void DescriptorInfo_DescriptorIsListedOnce()
+        {
+            CreateAction action = new CreateAction();
+            ActionUIDescriptor popup = new ActionUIDescriptor("$popup", 7);
+            action.AddActionInfo(new ActionInfo("$create_class",
+                new UIDescriptorInfo(DescriptorInfoType.DIRECT_LINK, ActionUseArea.POPUP_MENU, "ComponentDiagram20", popup)));
+
+            Assert.Equal(2, action.GetUIDescriptors().Length);
+        }
     }
 }
