@@ -280,6 +280,20 @@ namespace Elrevia.Together.GenDoc.Tests
         }
 
         [Fact]
+        public void InTheDiagramViewAnActorOfADiagramOpensItsAnchorOnThatDiagramsPage()
+        {
+            Directory.CreateDirectory(myDir);
+            myConfig[ConfigOptionName.GENDOC_NAVVIEWTYPE] = NavigationViewType.Diagram;
+            Node sales = myModel.Add(myProject, "Use Case Diagram", null, "sales", "Category_Diagram").Set("$file", "C:\\docs\\sales");
+            Node clerk = myModel.Add(sales, "Actor", null, "Clerk", "Category_Node");
+            sales.Show(clerk);
+
+            Generate(myDir);
+
+            Assert.Contains("<LI><A HREF=\"sales.html#RefID=" + clerk.Object.getUniqueName().getID() + "\">Clerk</A></LI>", Read("navigation.html"));
+        }
+
+        [Fact]
         public void DialogOpensOnAPackageWithItsScopeAndTheStoredFolder()
         {
             myConfig["Gendoc.OutputFolder"] = myDir;
