@@ -374,6 +374,26 @@ namespace Elrevia.Together.QAui.Tests
 		}
 
 		[Fact]
+		public void GroupingTheAuditViewBySeverityStillListsTheFindingsUnderItsRoot()
+		{
+			IStaticAnalyzer engine = Engine(true);
+			AuditItem root = Root(engine, "Audit");
+			FactoryAuditModel factory = new FactoryAuditModel(root, true);
+			EngineTree tree = new EngineTree();
+			tree.Class("sample");
+			tree.Run(engine, factory.Listener, Analyzer(root, "NC"));
+			AuditViewTable view = new AuditViewTable(new AuditRunModel(engine, factory.Listener, root, new List<object>(), "", "delphi", null));
+
+			// The list's context menu: Group By > Severity (the third column).
+			var groupBy = (System.Windows.Forms.MenuItem)typeof(AuditViewTable).GetMethod("AddMenuItem_GroupBy", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(view, null);
+			groupBy.MenuItems[2].PerformClick();
+
+			Assert.True(view.isGroupped());
+			Assert.Equal(1, view.CurrentListView.Count);
+			Assert.Equal("NC", view.CurrentListView[0].GetColumn(0));
+		}
+
+		[Fact]
 		public void AuditResultsAreExportedAsXmlAndAsHtmlThroughTheShippedStylesheet()
 		{
 			SciProject project = DelphiSource.Open(DelphiSource.Unit1);
