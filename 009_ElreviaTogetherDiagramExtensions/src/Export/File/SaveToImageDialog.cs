@@ -397,9 +397,9 @@ namespace Elrevia.Together.DiagramExtensions.Export.File
 			// maxImagePaneSize. For example, 20000x10000 at value 0 goes to value 1 (10000, still
 			// too big) and then to value 2 (5000), giving 1:4. Assigning Value raises
 			// ValueChanged, which re-enters changeScale through scaleBar_ValueChanged.
-			while (Math.Max(roundedSize.Width, roundedSize.Height) > maxImagePaneSize)
+			while (Math.Max(roundedSize.Width, roundedSize.Height) > maxImagePaneSize && scaleBar.Value < scaleBar.Maximum)
 			{	
-				scaleBar.Value = scaleBar.Value + scaleBar.TickFrequency;
+				scaleBar.Value = Math.Min(scaleBar.Value + scaleBar.TickFrequency, scaleBar.Maximum);
 				
 				newZoom = (float)(1.0/Math.Pow(2, scaleBar.Value));
 				roundedSize = ZoomHelper.roundScale(diagSize, newZoom);
@@ -605,7 +605,7 @@ namespace Elrevia.Together.DiagramExtensions.Export.File
 			// saveBt
 			// 
 			resources.ApplyResources(this.saveBt, "saveBt");
-			this.saveBt.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.saveBt.DialogResult = System.Windows.Forms.DialogResult.None;
 			this.saveBt.Name = "saveBt";
 			this.saveBt.Click += new System.EventHandler(this.saveBt_Click);
 			// 
