@@ -488,11 +488,10 @@ namespace Elrevia.Together.Diagram.Export
 			Size iS = ZoomHelper.roundScale(sz, cfz);
 
 			bool spec = false;
-			while (Math.Max(iS.Width, iS.Height) > maxDimension) {
+			while (Math.Max(iS.Width, iS.Height) > maxDimension && scaleBar.Value < scaleBar.Maximum) {
 				// Setting Value raises scaleValueChanged, which re-enters setScaleBarValue and
-				// updateImage. Once Value reaches Maximum it stops changing, and this loop cannot
-				// end.
-				scaleBar.Value = scaleBar.Value + scaleBar.TickFrequency;
+				// updateImage. The loop stops once Value reaches Maximum.
+				scaleBar.Value = Math.Min(scaleBar.Value + scaleBar.TickFrequency, scaleBar.Maximum);
 
 				cfz = (float)(1.0 / Math.Pow(2, scaleBar.Value));
 				iS = ZoomHelper.roundScale(sz, cfz);
@@ -677,7 +676,7 @@ namespace Elrevia.Together.Diagram.Export
 			// saveBt
 			// 
 			resources.ApplyResources(this.saveBt, "saveBt");
-			this.saveBt.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.saveBt.DialogResult = System.Windows.Forms.DialogResult.None;
 			this.saveBt.Name = "saveBt";
 			this.saveBt.Click += new System.EventHandler(this.saveClick);
 			// 
