@@ -159,5 +159,57 @@ namespace Elrevia.Together.XMIExchange.Tests
 			Assert.NotNull(LinkTo(newOrder, "Association Link", newCustomer));
 			Assert.NotNull(LinkTo(newSpecial, "Generalization Link", newOrder));
 		}
+
+		[Fact]
+		public void ANoteWhoseTextIsACdataSectionIsImportedWithThatText()
+		{
+			Entity project = Project();
+			string file = Path.Combine(myHost.Folder, "note.xml");
+			File.WriteAllText(file, "<?xml version='1.0' encoding='UTF-8'?>\n<XMI xmi.version='1.2' xmlns:UML='//org.omg/UML/1.3'>\n<XMI.content>\n" +
+				"<UML:Model xmi.id='S.1' name='Project'>\n<UML:Namespace.ownedElement>\n" +
+				"<UML:Comment xmi.id='XX.0'>\n<UML:ModelElement.name><![CDATA[Total <= limit]]></UML:ModelElement.name>\n</UML:Comment>\n" +
+				"</UML:Namespace.ownedElement>\n</UML:Model>\n</XMI.content>\n</XMI>\n");
+			XMIImportData import = new XMIImportData();
+			import.setProject(project);
+			import.setFileName(file);
+			InterchangeUtils.setImportData(import);
+			new XMIImportCommand().Execute();
+
+			Entity note = Children(project).Single(c => c.getUniqueName().getMetaclass() == "Note");
+			string text = note.getPropertyValue(XMIPropertySet.NOTE_TEXT);
+			note.delete();
+			Assert.Equal("Total <= limit", text);
+		}
+
+		[Fact]
+		public void ANotesLinksAreWrittenWithTheIdsOfTheElementsTheyLinkTo()
+		{
+			Entity project = Project();
+			Entity invoice = Create(project, "rc:design:Class", "Invoice");
+			Entity note = Create(project, "Note", "Remark");
+			Entity other = Create(project, "Note", "Other");
+			Link(note, "Note Link", other);
+			Link(note, "Note Link", invoice);
+			ReferenceCollection diagram = project.childReferenceCollections().next();
+			foreach (Entity e in new[] { invoice, note, other })
+				diagram.addReference(e, myModel.createReferenceTemplate());
+			string file = Path.Combine(myHost.Folder, "model.xml");
+
+			XMIExportData export = new XMIExportData();
+			export.setProject(project);
+			export.setFileName(file);
+			InterchangeUtils.setExportData(export);
+			new XMIExportCommand().Execute();
+			foreach (Entity e in new[] { invoice, note, other })
+				e.delete();
+
+			string text = File.ReadAllText(file);
+			var ids = System.Text.RegularExpressions.Regex.Matches(text, "xmi.id = '([^']*)'").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value).ToList();
+			string annotated = text.Substring(text.IndexOf("<UML:Comment.annotatedElement"));
+			annotated = annotated.Substring(0, annotated.IndexOf("</UML:Comment.annotatedElement>"));
+			var refs = System.Text.RegularExpressions.Regex.Matches(annotated, "xmi.idref = '([^']*)'").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value).ToList();
+			Assert.Equal(2, refs.Count);
+			Assert.All(refs, r => Assert.Contains(r, ids));
+		}
 	}
 }

@@ -100,6 +100,58 @@ namespace com.elrevia.sapient.Tests
             Assert.Contains("SEB", msg.getMessage(new com.elrevia.sapient.core.misc.template.SimpleTemplateFormatter()));
         }
 
+        private static AptVariableReference Ref(AptVariable v)
+        {
+            var r = new Moq.Mock<AptVariableReference>();
+            r.Setup(x => x.Variable).Returns(v);
+            r.Setup(x => x.Declaration).Returns(v);
+            return r.Object;
+        }
+
+        [Fact]
+        public void StaticFieldIsReportedThroughAnInstanceButNotThroughItsClassName()
+        {
+            var tree = new Tree();
+            var count = new AptVariableImpl(AptObject_Fields.FIELD_DECLARATION, "Count", new AptAttribute[0], AptModifier_Fields.STATIC, AptTypeImpl.Int);
+            var other = new AptVariableImpl(AptObject_Fields.LOCAL_VARIABLE_DECLARATION, "other", new AptAttribute[0], 0, AptTypeImpl.Int);
+            var viaClass = new AptVariableAccessExpressionImpl(AptObject_Fields.FIELD_ACCESS_EXPRESSION, null, AptTypeImpl.Int,
+                new AptDeclarationAccessExpressionImpl(AptObject_Fields.CLASS_ACCESS_EXPRESSION, null, AptTypeImpl.Int, null, null), Ref(count));
+            var viaInstance = new AptVariableAccessExpressionImpl(AptObject_Fields.FIELD_ACCESS_EXPRESSION, null, AptTypeImpl.Int,
+                new AptVariableAccessExpressionImpl(AptObject_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION, null, AptTypeImpl.Int, null, Ref(other)), Ref(count));
+            tree.Class("Sample", count, tree.Method("Read", new AptExpressionStatementImpl(null, viaClass), new AptExpressionStatementImpl(null, viaInstance)));
+            var project = tree.Project();
+
+            Engine.run(project, new[] { Audit("ASMO") }, null, "");
+
+            var msg = (com.elrevia.sapient.core.plugin.audit.IAuditMessage)Assert.Single(project.Messages);
+            Assert.Equal("ASMO", msg.Analyzer.Id);
+        }
+
+        private static AptMethodImpl TakingItsOwnClass(int kind, string name, Func<AptClass> cls)
+        {
+            var declaration = new Moq.Mock<AptDeclarationReference>();
+            declaration.Setup(r => r.Declaration).Returns(() => cls());
+            var type = new AptTypeImpl(AptObject_Fields.CLASS_TYPE, null, declaration.Object, null, 0);
+            var parameter = new AptVariableImpl(AptObject_Fields.FORMAL_PARAMETER_DECLARATION, "Other", new AptAttribute[0], 0, type);
+            return new AptMethodImpl(kind, name, new AptAttribute[0], AptModifier_Fields.PUBLIC, new AptAttribute[0], AptTypeImpl.Void, new AptVariable[] { parameter }, new AptClassReference[0]);
+        }
+
+        [Fact]
+        public void ClassPassedByValueIsReportedUnlessAConstructorTakesItsOwnClass()
+        {
+            var tree = new Tree();
+            AptClass copyable = null, plain = null;
+            copyable = tree.Class("Copyable", TakingItsOwnClass(AptObject_Fields.CONSTRUCTOR_DECLARATION, "Create", () => copyable),
+                TakingItsOwnClass(AptObject_Fields.METHOD_DECLARATION, "Use", () => copyable));
+            plain = tree.Class("Plain", TakingItsOwnClass(AptObject_Fields.METHOD_DECLARATION, "Use", () => plain));
+            var project = tree.Project();
+
+            Engine.run(project, new[] { Audit("DCPC") }, null, "");
+
+            var msg = (com.elrevia.sapient.core.plugin.audit.IAuditMessage)Assert.Single(project.Messages);
+            Assert.Same(plain, msg.Position.Scope);
+        }
+
         private class Job : JobControl
         {
             public override void start(string task) { }
