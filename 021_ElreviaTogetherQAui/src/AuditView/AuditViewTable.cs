@@ -769,18 +769,8 @@ namespace Elrevia.Together.QAui.AuditView
 				for (int j = 0; j < value.Count; j++)
 				{
 					AuditListItem item = value[j] as AuditListItem;
-					AuditListItem old = new AuditListItem(item, auditModel);
-					for (int c = 0; c < item.Count; c++)
-					{
-						old.Add(new AuditListItem(item[c], auditModel));
-					}
-					auditItems.Add(old);
-					AuditListItem rootOld = new AuditListItem(item, rootItems.Model);
-					for (int c = 0; c < item.Count; c++)
-					{
-						rootOld.Add(new AuditListItem(item[c], rootItems.Model));
-					}
-					rootItems.Add(rootOld);
+					auditItems.Add(copyItem(item, auditModel));
+					rootItems.Add(copyItem(item, rootItems.Model));
 				}
 			}
 
@@ -794,6 +784,19 @@ namespace Elrevia.Together.QAui.AuditView
 			tree.Select();
 			// Keeps room for the tree while it is shown. Ungrouping sets this back to 0.
 			AutoScrollMinSize = new Size(300, 0);
+		}
+
+		/// <summary>
+		/// A copy of the item and its child rows in the given model.
+		/// </summary>
+		private static AuditListItem copyItem(AuditListItem item, AuditListModel model)
+		{
+			AuditListItem copy = new AuditListItem(item, model);
+			for (int c = 0; c < item.Count; c++)
+			{
+				copy.Add(new AuditListItem(item[c], model));
+			}
+			return copy;
 		}
 
 		private void tree_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
@@ -930,14 +933,7 @@ namespace Elrevia.Together.QAui.AuditView
 					AuditListItems groupItems = parentNode.Nodes[i].Tag as AuditListItems;
 					for (int j = 0; j < groupItems.Count; j++)
 					{
-						AuditListItem item = groupItems[j];
-						AuditListItem old = new AuditListItem(item, model);
-						for (int c = 0; c < item.Count; c++)
-						{
-							old.Add(new AuditListItem(item[c], model));
-						}
-					
-						items.Add(old);
+						items.Add(copyItem(groupItems[j], model));
 					}
 				}
 

@@ -35,14 +35,7 @@ namespace Elrevia.Together.XMIExchange.util
 		/// </summary>
 		public virtual System.Object Process(System.Object[] data)
 		{
-			try
-			{
-				XMI11Export.internalExport(m_Output, m_Extensions, m_RoseSpecific, m_TccSpecific, m_LogFile);
-			}
-			catch (System.Exception)
-			{
-				throw;
-			}
+			XMI11Export.internalExport(m_Output, m_Extensions, m_RoseSpecific, m_TccSpecific, m_LogFile);
 			return null;
 		}
 	}

@@ -148,6 +148,7 @@ public class SAXParser : org.xml.sax.XMLReader
                         
                         break;
                     case XmlNodeType.Text:
+                    case XmlNodeType.CDATA:
                         // The text value is copied into a new array, and characters gets the full
                         // range starting at 0.
                         int length = reader.Value.Length;
@@ -162,15 +163,6 @@ public class SAXParser : org.xml.sax.XMLReader
                         // Reported through the error handler and parsing continues; with no error
                         // handler it is silently skipped.
                         handleError("Attribute not expected here", reader.LineNumber, reader.LinePosition);
-                        break;
-                    case XmlNodeType.CDATA:
-                        length = reader.Value.Length;
-                        c = new char[length];
-                        reader.Value.CopyTo(0, c, 0, length);
-                        
-                        if (contentHandler != null)
-                            contentHandler.characters(c, 0, length);
-                            
                         break;
                     case XmlNodeType.SignificantWhitespace:
                         int length1 = reader.Value.Length;
