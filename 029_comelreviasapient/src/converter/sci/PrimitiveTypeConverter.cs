@@ -43,8 +43,8 @@ namespace com.elrevia.sapient.converter.sci
 						return null;
 					}
 					// For example, "System.Int32" becomes "Int32", which is then looked up as
-					// "int32". The qualified keys such as "system.int32" are therefore only
-					// reached by names that take neither branch. This check also matches
+					// "int32". If that finds nothing, the qualified key such as "system.int32"
+					// is tried next. This check also matches
 					// "SystemX", which would cut one letter too far.
 					if (canonicalTypeName.StartsWith("System"))
 					{
@@ -57,6 +57,10 @@ namespace com.elrevia.sapient.converter.sci
 					// The table keys for these two languages are all lowercase, so the name is
 					// lowercased to match.
 					primitiveType = (AptTypeImpl) getPrimitives(language, isConst, isVolatile)[name.ToLower()];
+					if (primitiveType == null)
+					{
+						primitiveType = (AptTypeImpl) getPrimitives(language, isConst, isVolatile)[("System." + name).ToLower()];
+					}
 				}
 			}
 			// A range wraps the kind and language in a new range type. The const and volatile
@@ -118,9 +122,8 @@ namespace com.elrevia.sapient.converter.sci
 					primitives["bytebool"] = type;
 					primitives["wordbool"] = type;
 					primitives["longbool"] = type;
-					// The qualified keys such as "system.smallint" can only match a name that was
-					// not stripped, because getPrimitiveType removes the "System." prefix before
-					// lookup.
+					// The qualified keys such as "system.smallint" are reached through the
+					// fallback lookup in getPrimitiveType after the "System." prefix is removed.
 					type = new AptTypeImpl(404, 16);
 					primitives["System.Int16".ToLower()] = type;
 					primitives["System.Smallint".ToLower()] = type;
@@ -163,9 +166,7 @@ namespace com.elrevia.sapient.converter.sci
 					// Only the C++ tables apply const and volatile to their entries. For the other
 					// languages, the separate cache entries hold the same unqualified types.
 					type = null;
-					// Void is a shared static. The const and volatile loops below set the flag on
-					// it as well, which also changes void for every other table that references
-					// it.
+					// Void is a shared static, so the const and volatile loops below skip it.
 					primitives["void"] = AptTypeImpl.Void;
 					primitives["bool"] = new AptTypeImpl(413, 32);
 					type = new AptTypeImpl(402, 32);
@@ -213,6 +214,7 @@ namespace com.elrevia.sapient.converter.sci
 						foreach (var entry in primitives.Values)
                         {
                             object primitive = entry;
+                            if (ReferenceEquals(primitive, AptTypeImpl.Void)) continue;
                             type = (AptTypeImpl)primitive;
                             type.setConst(true);
 
@@ -224,6 +226,7 @@ namespace com.elrevia.sapient.converter.sci
 						foreach (var entry in primitives.Values)
 						{
 							object primitive = entry;
+							if (ReferenceEquals(primitive, AptTypeImpl.Void)) continue;
 							type = (AptTypeImpl)primitive;
 							type.setVolatile(true);
 
@@ -335,9 +338,8 @@ namespace com.elrevia.sapient.converter.sci
 					type = new AptTypeImpl(415, 4);
 					primitives["System.Decimal".ToLower()] = type;
 					primitives["decimal"] = type;
-					// Date is the only kind 414 entry shown here. Because of the prefix stripping,
-					// "System.DateTime" is looked up as "datetime", which has no entry, so only
-					// "date" resolves.
+					// Date is the only kind 414 entry shown here. "System.DateTime" is looked up
+					// as "datetime" first and then resolves through its qualified key.
 					type = new AptTypeImpl(414, 4);
 					primitives["date"] = type;
 					primitives["System.DateTime".ToLower()] = type;
