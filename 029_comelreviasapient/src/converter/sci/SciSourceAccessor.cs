@@ -244,6 +244,8 @@ namespace com.elrevia.sapient.converter.sci
 					// The method is pushed so initializer-list expressions resolve against the
 					// constructor's scope.
 					this.converter.Context.pushMethod(value);
+					try
+					{
 
 					SciLanguageHelper langHelper = meth.Project.GetLanguageHelper();
 					// Only C++ has member-initializer lists, so other languages get null
@@ -262,7 +264,11 @@ namespace com.elrevia.sapient.converter.sci
 							}
 						}
 					}
-					this.converter.Context.popMethod();
+					}
+					finally
+					{
+						this.converter.Context.popMethod();
+					}
 				}
 				value.setInitializer(cons, args);
 			}
