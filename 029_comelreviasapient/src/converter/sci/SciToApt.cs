@@ -1045,6 +1045,7 @@ namespace com.elrevia.sapient.converter.sci
 			// graph.
 			if (processedProjects.Contains(project))
 				return null;
+			processedProjects.Add(project);
 			String namee;
 			if (directive is SciUsingDirective)
 			{
@@ -1316,7 +1317,7 @@ namespace com.elrevia.sapient.converter.sci
 							for (int j = 0; j < varType.NumberOfArrayDimensions; j++)
 							{
 								// CASE: array of const
-								AptRangeExpression sizeExpr = varType.getArrayBoundExpression(0) as AptRangeExpression;
+								AptRangeExpression sizeExpr = varType.getArrayBoundExpression(j) as AptRangeExpression;
 								if (sizeExpr != null)
 								{
 									sizes[j] = sizeExpr;
