@@ -77,10 +77,10 @@ namespace com.elrevia.sapient.converter.sci {
                     case SciStatementKind.skIteratorFor: stmt = convertForStatement((SciLoopStatement)sciStmt); break;
                     case SciStatementKind.skIteratorWhile: stmt = convertWhileStatement((SciLoopStatement)sciStmt); break;
                     case SciStatementKind.skIteratorDo: stmt = convertDoStatement((SciLoopStatement)sciStmt); break;
-                    // Iterator break maps to the while conversion and iterator continue maps to
-                    // the do conversion, so both are read as loop statements.
-                    case SciStatementKind.skIteratorBreak: stmt = convertWhileStatement((SciLoopStatement)sciStmt); break;
-                    case SciStatementKind.skIteratorContinue: stmt = convertDoStatement((SciLoopStatement)sciStmt); break;
+                    // Iterator break and iterator continue are flow-change statements and map to
+                    // the break and continue conversions.
+                    case SciStatementKind.skIteratorBreak: stmt = convertBreakStatement((SciFlowChangeStatement)sciStmt); break;
+                    case SciStatementKind.skIteratorContinue: stmt = convertContinueStatement((SciFlowChangeStatement)sciStmt); break;
                     case SciStatementKind.skGotoCase:
                     case SciStatementKind.skGotoDefault: stmt = convertGotoStatement((SciFlowChangeStatement)sciStmt); break;
                     
