@@ -61,7 +61,7 @@ namespace com.elrevia.sapient.core.misc.template
 						System.Uri dir2 = ext.LocalizedLocation;
 						// Localized documentation is used only when its docs folder exists on
 						// disk; otherwise the base location is used.
-						bool existsFile = dir2 != null && (File.Exists(new System.IO.FileInfo(dir2.PathAndQuery + DOC_PATH).FullName) || Directory.Exists(new System.IO.FileInfo(dir2.PathAndQuery + DOC_PATH).FullName));
+						bool existsFile = dir2 != null && (File.Exists(new System.IO.FileInfo(dir2.LocalPath + DOC_PATH).FullName) || Directory.Exists(new System.IO.FileInfo(dir2.LocalPath + DOC_PATH).FullName));
 						if ((System.Object) dir2 == null || !existsFile)
 						{
 							dir2 = ext.Location;
