@@ -117,7 +117,7 @@ namespace com.elrevia.sapient.dataflow.fsa
 		{
 			get
 			{
-				if (recent == nStates)
+				if (recent >= nStates)
 					return null;
 				return states[recent++];
 			}
