@@ -938,7 +938,7 @@ namespace com.elrevia.sapient.internals.apt
                 // instantiated base is compared through its template.
                 if (cls.getTemplateParameters().Length > 0 && cls.getReferencedTemplate() == null) // cls is real instance
                 {
-                    if (ccls.getReferencedTemplate() is AptClass) // ccls is real instance with a reference to a template
+                    if (ccls != null && ccls.getReferencedTemplate() is AptClass) // ccls is real instance with a reference to a template
                     {
                         ccls = (AptClass)ccls.getReferencedTemplate();
                     }
@@ -978,7 +978,7 @@ namespace com.elrevia.sapient.internals.apt
             // own; the marker set on the unit keeps it from being visited again.
             if (cunit != null && 
                 !((AptCompilationUnitImpl)cunit).visitClasses &&
-                getAuditData(typeof(Visited)) == null)
+                cunit.getAuditData(typeof(Visited)) == null)
             {
                 cunit.setAuditData(new Visited());
                 visitor.visitDeclaration(cunit);
