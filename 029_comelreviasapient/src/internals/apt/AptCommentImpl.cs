@@ -132,6 +132,7 @@ namespace com.elrevia.sapient.internals.apt
             bool first_on_the_line = true;
             int i = 0;
             AptPosition position = Position;
+            int prefix_length = text.StartsWith("/**") ? 3 : (text.StartsWith("//") || text.StartsWith("/*") ? 2 : 0);
             while (i < length)
             { // next character
                 char c = str[i];
@@ -196,14 +197,12 @@ namespace com.elrevia.sapient.internals.apt
                                 tag = 3;
                             // The tag position spans from the '@' through the end of its text,
                             // relative to this comment's position.
-                            AptCommentTag javadocTag = new AptCommentTagImpl(tag, tag_name, str.Substring(text_start, tag_end - text_start), position.getSubposition(i, tag_end - i));
+                            AptCommentTag javadocTag = new AptCommentTagImpl(tag, tag_name, str.Substring(text_start, tag_end - text_start), position.getSubposition(prefix_length + i, tag_end - i));
                             tags.add(javadocTag);
                             i = tag_end;
-                            // When the tag had text, i already points past it, so the increment
-                            // below is skipped; when the text was empty, the character at i is
-                            // still processed normally.
-                            if (text_start != tag_end)
-                                continue; // suppress skip after loop
+                            // i already points past the tag, so the increment below is skipped
+                            // and the character at i is processed normally.
+                            continue; // suppress skip after loop
                         }
                     }
                     // Leading '*' and whitespace do not end the start-of-line state, which allows
