@@ -231,7 +231,7 @@ namespace com.elrevia.sapient.internals.apt
 								modifiersMask |= 36864;
 							}
 							// attribute mapping
-							for (int i = 0; i < attributes.Length; i++)
+							for (int i = 0; attributes != null && i < attributes.Length; i++)
 							{
 								AptClass attrClass = attributes[i].AttributeClass;
 								if (attrClass != null)
