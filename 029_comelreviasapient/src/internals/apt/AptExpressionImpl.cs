@@ -129,11 +129,10 @@ namespace com.elrevia.sapient.internals.apt
 								{
 									AptVariable[] parameters = method.getParameters();
 									AptExpression[] arguments = parentMethodCall.getArguments();
-									for (int i = 0; i < parameters.Length; i++)
+									for (int i = 0; i < parameters.Length && i < arguments.Length; i++)
 									{
-										// Arguments are matched to parameters by index. This
-										// assumes there are at least as many arguments as
-										// parameters.
+										// Arguments are matched to parameters by index. Only
+										// indices present in both arrays are compared.
 										if (arguments[i] == this)
 										{
 											return parameters[i].OutParameter || parameters[i].RefParameter;
