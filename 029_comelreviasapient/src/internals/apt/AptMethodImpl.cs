@@ -285,10 +285,12 @@ namespace com.elrevia.sapient.internals.apt
 			if (constructorInvocation != null)
 			{
 				constructorInvocation = null;
+				isInitInited = false;
 			}
 			if (constructorInitialization != null)
 			{
 				constructorInitialization = null;
+				isInitInited = false;
 			}
 			if (body != null)
 			{
