@@ -528,8 +528,8 @@ namespace com.elrevia.sapient.internals.apt
                         case 32:
                             return this.c_vModifier() + "unsigned long long";
                         default:
-                            // ULONG takes the signed 64-bit name here, the same name LONG uses.
-                            return "System.Int64";
+                            // ULONG takes the unsigned 64-bit name here.
+                            return "System.UInt64";
                     }
                     break;
                 case Type.FLOAT:
@@ -926,6 +926,10 @@ namespace com.elrevia.sapient.internals.apt
                     {
                         return false;
                     }
+                    if (ElementType == null || type.ElementType == null)
+                    {
+                        return true;
+                    }
                     if (ElementType.isConst() && !type.ElementType.isConst())
                     {
                         return false;
@@ -945,12 +949,17 @@ namespace com.elrevia.sapient.internals.apt
                         return ((AptType)this.getTemplateParameters()[0]).isAssignableTo((AptType)type.getTemplateParameters()[0]);
                     }
                     return this.isDerivedFrom(type);
+                case Type.ENUM_TYPE:
+                case Type.DELEGATE_TYPE:
+                    return this.Equals(type) || this.isDerivedFrom(type);
                 case Type.NULL:
                     switch (kind)
                     {
                         case Type.CLASS_TYPE:
                         case Type.INTERFACE_TYPE:
                         case Type.DELEGATE_TYPE:
+                        case Type.ARRAY_TYPE:
+                        case 507:
                             return true;
                         default:
                             return false;
@@ -998,14 +1007,12 @@ namespace com.elrevia.sapient.internals.apt
 
         public override int GetHashCode()
         {
-            // Uses only the fields Equals compares, so equal types always get equal hashes.
+            // Leaves out the declaration, since a type with no declaration equals one that has
+            // any declaration.
             int hash = this.kind ^ nDimensions;
             if (elementType != null)
             {
                 hash ^= elementType.GetHashCode();
-            } else if (declaration != null)
-            {
-                hash ^= declaration.GetHashCode();
             }
             return hash;
         }
