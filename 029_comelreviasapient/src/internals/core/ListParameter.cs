@@ -176,7 +176,7 @@ namespace com.elrevia.sapient.internals.core
 
         public override bool Equals(object arg0)
         {
-            return base.Equals(arg0) && ((ListParameter)arg0).paramsus.Equals(paramsus);
+            return base.Equals(arg0) && arg0 is ListParameter && ((ListParameter)arg0).paramsus.Equals(paramsus);
         }
 
         /// <summary>
