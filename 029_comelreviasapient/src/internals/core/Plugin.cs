@@ -83,9 +83,10 @@ namespace com.elrevia.sapient.internals.core
 			{
 				if (loader == null)
 				{
-				    // A loader built here has no imports; plugins reached only through this path
-				    // are used as imports without resolving their own.
+				    // A loader built here has no imports; they are resolved when this plugin is
+				    // initialized.
 				    loader = new PluginLoader(URL, new PluginLoader[0]);
+				    loaderWithoutImports = true;
 				}
 				return loader;
 			}
@@ -95,6 +96,7 @@ namespace com.elrevia.sapient.internals.core
 		private Uri location;
 		private Uri localizedLocation;
 		private PluginLoader loader;
+		private bool loaderWithoutImports;
 		private IPlugin executable;
 		private PropertyLoader resourceBundle;
 		private bool initialized;
@@ -180,7 +182,7 @@ namespace com.elrevia.sapient.internals.core
 				result = new Uri(urlBase, path+extention);
 			    // The existence test reads the URI's path as a local file or directory, so this
 			    // lookup only finds plugins stored on the local file system.
-			    if (!(System.IO.File.Exists(new System.IO.FileInfo(result.PathAndQuery).FullName) || System.IO.Directory.Exists(new System.IO.FileInfo(result.PathAndQuery).FullName)))
+			    if (!(System.IO.File.Exists(new System.IO.FileInfo(result.LocalPath).FullName) || System.IO.Directory.Exists(new System.IO.FileInfo(result.LocalPath).FullName)))
 					return null;
 			}
 			catch (UriFormatException)
@@ -299,9 +301,10 @@ namespace com.elrevia.sapient.internals.core
 		{
 			if (initialized)
 				return ;
-			// createLoader also sets initialized, so the plugin is only marked initialized when no
-			// loader was passed in if this branch runs.
-			if (loader == null)
+			// createLoader also sets initialized; a plugin whose loader was passed in is marked
+			// initialized here.
+			initialized = true;
+			if (loader == null || loaderWithoutImports)
 				createLoader();
 			if (runclass != null)
 			{
@@ -344,6 +347,7 @@ namespace com.elrevia.sapient.internals.core
 			// initialized is set before the imported plugins are initialized so that a cycle back
 			// to this plugin returns at once instead of recursing forever.
 			loader.Imports = classLoaders;
+			loaderWithoutImports = false;
 			initialized = true;
 
 			enumerator = imports.GetEnumerator();
