@@ -71,7 +71,7 @@ namespace com.elrevia.sapient.internals.core
             {
                 if (elreviaLocale == null)
                 {
-                    elreviaLocale = new CultureInfo(ElreviaLanguage+"-");
+                    elreviaLocale = new CultureInfo(ElreviaLanguage);
                 }
                 return elreviaLocale;
             }
