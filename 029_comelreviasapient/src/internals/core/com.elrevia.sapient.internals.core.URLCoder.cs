@@ -98,9 +98,10 @@ namespace com.elrevia.sapient.internals.core
 			System.IO.MemoryStream baos = new System.IO.MemoryStream(MAX_BYTES_PER_CHAR);
 			System.IO.StreamWriter writer = null;
 			
-			// The bytes come from the system default encoding whatever enc says, so the enc
-			// argument has no effect on the output.
-			writer = new System.IO.StreamWriter(baos, System.Text.Encoding.Default);
+			// The bytes come from enc, or from the system default encoding when enc is null.
+			writer = new System.IO.StreamWriter(baos, enc == null ? System.Text.Encoding.Default : System.Text.Encoding.GetEncoding(enc));
+			writer.Flush();
+			baos.SetLength(0);
 			
 			for (int i = 0; i < path.Length; i++)
 			{
@@ -178,7 +179,7 @@ namespace com.elrevia.sapient.internals.core
 			{
 				fileName = fileName.Substring(1);
 			}
-			return new System.IO.FileInfo(decode(fileName));
+			return new System.IO.FileInfo(decode(fileName, "UTF-8"));
 		}
 		static URLCoder()
 		{
