@@ -518,7 +518,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 					}
 					else if (bb.methOut.Count == 0)
 					{
-						exitMeths = null;
+						exitMeths.Clear();
 					}
 					else
 					{
@@ -824,11 +824,11 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 							if (j == 0)
 							{
 								// or: we could say pred(b)[0].out() AND in() here...
-								in_Renamed.Or(pred.asgIn);
+								in_Renamed.Or(pred.asgOut);
 							}
 							else
 							{
-								in_Renamed.And(pred.asgIn);
+								in_Renamed.And(pred.asgOut);
 							}
 						}
 					}
