@@ -155,13 +155,13 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 				else
 				if (loopStmt.Kind == 28)
 				{
-					// Kind 28 reads the condition the other way round: VAL_FALSE marks the endless
-					// case and VAL_TRUE marks the single run.
+					// Kind 28 reads the condition the same way: VAL_TRUE marks the endless
+					// case and VAL_FALSE marks the single run.
 					if (BodyReachable)
 					{
 						val = conditionKind();
-						foreverLoop = val == JavaLoop.VAL_FALSE;
-						executeOnceLoop = val == JavaLoop.VAL_TRUE;
+						foreverLoop = val == JavaLoop.VAL_TRUE;
+						executeOnceLoop = val == JavaLoop.VAL_FALSE;
 						zeroIterationsLoop = false;
 					}//if the body can be entered
 					else
