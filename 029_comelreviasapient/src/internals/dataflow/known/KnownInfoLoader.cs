@@ -887,7 +887,11 @@ public class ReferenceToApt {
 	if(astObject == null || astObject.Position == null) {
 	    return 0;
         } 
-        return astObject.Position.CompareTo(o);
+        ReferenceToApt other = (ReferenceToApt)o;
+        if(other.astObject == null || other.astObject.Position == null) {
+            return 0;
+        }
+        return astObject.Position.CompareTo(other.astObject.Position);
     }
 }
 }
