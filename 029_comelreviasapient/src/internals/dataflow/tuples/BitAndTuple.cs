@@ -171,7 +171,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 						if (val.Constant)
 						{
 							AptValueDomain opVal = ((NullableConstant)val).ValDomain;
-							AptValueDomain op1Val = ((NullableConstant)op1v).ValDomain;
+							AptValueDomain op1Val = op1v.Constant ? ((NullableConstant)op1v).ValDomain : null;
 							if ((opVal is BooleanConstant && ((BooleanConstant)opVal).Value)
 								|| (op1Val is BooleanConstant && ((BooleanConstant)op1Val).Value))
 							{
