@@ -579,7 +579,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                     }
                     else if (op0v is AptObjectConstant && ((AptObjectConstant)op0v).Value == null) {
                         // Constant 'nil' cast as a pointer type
-                        val = new ObjectConstant(null, TypeReference);
+                        val = new ObjectConstant(TypeReference, null);
                     }
                     else {
                         val = ObjectDomain.getDefault(TypeReference);
@@ -835,7 +835,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
             AptValueDomain val;
             if (op0.Constant) {
                 double aDouble = ((AptFloatingPointDomain)op0).LowValue;
-                val = new I2Constant((short)aDouble);
+                val = new U2Constant((int)aDouble & 0xFFFF);
             }
             else {
                 FloatingPointDomain op0c = ((FloatingPointDomain)op0);
@@ -1013,7 +1013,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
             AptValueDomain val;
             if (op0.Constant) {
                 double aDouble = ((AptFloatingPointDomain)op0).LowValue;
-                val = new I1Constant((sbyte)aDouble);
+                val = new U1Constant((short)((long)aDouble & 0xFF));
             }
             else {
                 FloatingPointDomain op0c = ((FloatingPointDomain)op0);
@@ -1285,25 +1285,25 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                     val = integralToI1(op0);
                     break;
                 case (ValueTable.U1):
-                    val = integralToI1(op0);
+                    val = integralToU1(op0);
                     break;
                 case (ValueTable.I2):
                     val = integralToI2(op0);
                     break;
                 case (ValueTable.U2):
-                    val = integralToI2(op0);
+                    val = integralToU2(op0);
                     break;
                 case (ValueTable.I4):
                     val = integralToI4(op0);
                     break;
                 case (ValueTable.U4):
-                    val = integralToI4(op0);
+                    val = integralToU4(op0);
                     break;
                 case (ValueTable.I8):
                     val = integralToI8(op0);
                     break;
                 case (ValueTable.U8):
-                    val = integralToI8(op0);
+                    val = integralToU8(op0);
                     break;
                 case (ValueTable.CHAR):
                     val = integralToChar(op0);
