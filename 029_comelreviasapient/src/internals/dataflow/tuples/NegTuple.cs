@@ -71,16 +71,19 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                     // Negation is its own inverse, so negating the known result gives the operand:
                     // a result in [-5, 3] means the operand is in [-3, 5].
                     com.elrevia.sapient.dataflow.values.AptIntegralDomain newVal = ((com.elrevia.sapient.dataflow.values.AptIntegralDomain)val).doNEG();
-                    com.elrevia.sapient.dataflow.values.AptIntegralDomain op0v1 = (com.elrevia.sapient.dataflow.values.AptIntegralDomain)op0v;
-                    constrainOperand((com.elrevia.sapient.dataflow.flowgraph.IVar)op0, newVal.intersect(op0v1), coll);
+                    if (op0v is com.elrevia.sapient.dataflow.values.AptIntegralDomain)
+                    {
+                        com.elrevia.sapient.dataflow.values.AptIntegralDomain op0v1 = (com.elrevia.sapient.dataflow.values.AptIntegralDomain)op0v;
+                        constrainOperand((com.elrevia.sapient.dataflow.flowgraph.IVar)op0, newVal.intersect(op0v1), coll);
+                    }
                 }
                 else
                 {
                     if (val is com.elrevia.sapient.dataflow.values.AptFloatingPointDomain)
                     {
                         com.elrevia.sapient.dataflow.values.AptFloatingPointDomain newVal = ((com.elrevia.sapient.dataflow.values.AptFloatingPointDomain)val).doNEG();
-                        // The floating case checks the operand's domain before casting, while the
-                        // integral case casts without checking.
+                        // The floating case checks the operand's domain before casting, as the
+                        // integral case does.
                         if (op0v is com.elrevia.sapient.dataflow.values.AptFloatingPointDomain)
                         {
                             com.elrevia.sapient.dataflow.values.AptFloatingPointDomain op0v1 = (com.elrevia.sapient.dataflow.values.AptFloatingPointDomain)op0v;
