@@ -101,6 +101,8 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 					// Inverts the shift by shifting the result left and filling the low bits that
 					// were shifted out. For example, with k = 2 and a result range of 3..5 the
 					// operand range is 12..23, since 5<<2 | 3 = 23.
+					if (((res.LowValue << (int)val1) >> (int)val1) != res.LowValue || ((res.HighValue << (int)val1) >> (int)val1) != res.HighValue)
+						return ;
 					AptIntegralDomain resOp = IntegralDomain.build(res.ValueType, (res.LowValue << (int)val1), ((res.HighValue << (int)val1 | ((1L << (int)val1) - 1))), (res.ZeroBitMask << (int)val1), (res.OnesBitMask << (int)val1), 2);
 					
 					constrainOperand(op0, resOp.intersect(op0vi), coll);
