@@ -168,9 +168,10 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 				* New: switch value is unknown, only label blocks are executable. */
 				for (int i = 1; i < targets().Length; i++)
 				{
-					// With a non-integral switch value every case block is marked; this loop does
-					// not check for a null block.
-					getTarget(i).basicBlock().setAsReachable();
+					// With a non-integral switch value every case block is marked; a case without
+					// a block is skipped.
+					if (getTarget(i).basicBlock() != null)
+						getTarget(i).basicBlock().setAsReachable();
 				}
 			}
 		}
