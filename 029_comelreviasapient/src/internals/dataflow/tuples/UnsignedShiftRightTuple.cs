@@ -96,6 +96,8 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 					// Same inversion as the signed shift: the result is shifted left and the low
 					// bits are filled. For example, with k = 1 and a result of 2..4 the operand
 					// range is 4..9.
+					if (((res.HighValue << (int)val1) >> (int)val1) != res.HighValue)
+						return ;
 					AptIntegralDomain resOp = IntegralDomain.build(res.ValueType, res.LowValue << (int)val1, ((res.HighValue << (int)val1) | ((1L << (int)val1) - 1)), res.ZeroBitMask << (int)val1, res.OnesBitMask << (int)val1, 2);
 					constrainOperand(op0, resOp.intersect(op0vi), coll);
 				}
