@@ -33,12 +33,12 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			get
 			{
-				return true;
+				return false;
 			}
 		}
 
 		/// <summary>
-		/// Never empty; a single known value is reported as the full domain.
+		/// Never empty; a single known value is not reported as the full domain.
 		/// </summary>
 		public override bool isEmpty()
 		{
