@@ -163,7 +163,7 @@ namespace  com.elrevia.sapient.internals.dataflow.values
 				else
 				{
 					// low..high / anotherLow..anotherHigh  ==>  high/anotherHigh .. low / anotherHigh
-					return new FloatDomain(high / anotherHigh, low / anotherHigh, tempMask | (StateMask & 3));
+					return new FloatDomain(high / anotherHigh, low / anotherHigh, tempMask | (FloatingPointDomain.invertMask(StateMask) & 3));
 				}
 			}
 			else
