@@ -349,11 +349,11 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			// Used when a value is negated. The +Infinity and -Infinity flags change places, e.g.
 			// mask 1 becomes 2 and 8 becomes 16.
-			if ((mask & 3) != 0)
+			if ((mask & 3) != 0 && (mask & 3) != 3)
 			{
 				mask ^= 3;      // swap may-be +Infinity/-Infinity
 			}
-			if ((mask & 24) != 0)
+			if ((mask & 24) != 0 && (mask & 24) != 24)
 			{
 				mask ^= 24; // swap contains +Infinity/-Infinity
 			}
