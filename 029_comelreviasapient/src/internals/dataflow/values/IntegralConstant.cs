@@ -70,7 +70,7 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 			
 			// we protect against overflow...
 			int outOfBounds = (val1 == minTypeValue() && val2 == - 1)?1:0;
-			temp_object = buildSelf(val1 / val2, outOfBounds);
+			temp_object = buildSelf((val2 == - 1)?unchecked(- val1):val1 / val2, outOfBounds);
 			return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
 		}
 		
@@ -91,7 +91,7 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 			}
 			
 			// The remainder sign follows the dividend, as with the C# % operator.
-			temp_object = buildSelf(LongValue % val2, 0);
+			temp_object = buildSelf((val2 == - 1)?0:LongValue % val2, 0);
 			return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
 		}
 		
@@ -123,9 +123,12 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 				com.elrevia.sapient.dataflow.values.AptIntegralDomain tmp = buildSelfDomain();
 				return (tmp.doUnsignedShiftRight(domain));
 			}
-			// The unsigned shift runs on the 64-bit long, so a negative narrow value brings its
-			// sign-extended high bits down.
-			return (buildSelf(com.elrevia.sapient.util.SupportClass.URShift(LongValue, domain.LowValue), 0));
+			// The unsigned shift runs on the 64-bit long, so a negative narrow signed value is first
+			// masked to its type width.
+			long shifted = LongValue;
+			if (ValueType == 1 || ValueType == 3 || ValueType == 5)
+				shifted &= maxTypeValue() - minTypeValue();
+			return (buildSelf(com.elrevia.sapient.util.SupportClass.URShift(shifted, domain.LowValue), 0));
 		}
 		
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doBAND(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
