@@ -93,7 +93,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			if (isEmpty())
 			{
-				return this;
+				return domain;
 			}
 			long newLowValue = LowValue;
 			long newHighValue = HighValue;
@@ -978,10 +978,10 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				{
 					return this;
 				}
-				// Known-zero bits shift right, and the vacated high bits are marked known zero
-				// through the complement. Bits outside the type mask are treated as unknown before
-				// the shift.
-				newZeroBitMask = (~com.elrevia.sapient.util.SupportClass.URShift(~ZeroBitMask & typeValueMask(), shiftCount));
+				// Known-zero bits shift right. For a non-negative value the vacated high bits are
+				// marked known zero through the complement; otherwise they are unknown. Bits outside
+				// the type mask are treated as unknown before the shift.
+				newZeroBitMask = LowValue >= 0 ? (~com.elrevia.sapient.util.SupportClass.URShift(~ZeroBitMask & typeValueMask(), shiftCount)) : com.elrevia.sapient.util.SupportClass.URShift(ZeroBitMask & typeValueMask(), shiftCount);
 				newOnesBitMask = com.elrevia.sapient.util.SupportClass.URShift(OnesBitMask, shiftCount);
 				
 				newLowValue = LowValue >> shiftCount;
@@ -993,7 +993,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				newZeroBitMask = -1;
 				if (LowValue >= 0)
 				{
-					newZeroBitMask -= (com.elrevia.sapient.util.SupportClass.URShift(((1L << this.bitSize()) - 1), domain.LowValue));
+					newZeroBitMask -= (com.elrevia.sapient.util.SupportClass.URShift(typeValueMask(), domain.LowValue));
 				}
 				else
 				{
@@ -1345,9 +1345,9 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				newLowValue = - HighValue;
 				newHighValue = - LowValue;
 			}
-			// Masks are updated as an increment, but only the existing bits are carried over, not
-			// a complement of them.
-			return computeMasksForIncAndBuild(newLowValue, newHighValue, oob);
+			// Negation is a complement followed by an increment, so the masks are complemented
+			// before the increment is applied.
+			return ((IntegralDomain) doCOM()).computeMasksForIncAndBuild(newLowValue, newHighValue, oob);
 		}
 		
 		public virtual com.elrevia.sapient.dataflow.values.AptIntegralDomain doCOM()
@@ -1395,6 +1395,8 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				// and build narrows it to the type.
 				if (Unsigned)
 					newLowValue = -1;
+				else
+					newHighValue = maxTypeValue();
 				oob = 2;
 			}
 			else
