@@ -188,9 +188,9 @@ namespace com.elrevia.sapient.internals.dataflow.values
                 }
 				if (test != null)
 				{
-					// A value comparison that can never be true stays false even if null is
-					// possible. This check must come before the nullness check below.
-					if (!test.mayBeTrue())
+					// A value comparison that can never be true stays false unless both sides
+					// may be null. This check must come before the nullness check below.
+					if (!test.mayBeTrue() && (!mayBeNull() || !domain.mayBeNull()))
 						return test;
 					// only if NULL possible
 					if (!mayBeNull() && !domain.mayBeNull())
@@ -242,8 +242,8 @@ namespace com.elrevia.sapient.internals.dataflow.values
                 }
 				if (test != null)
 				{
-					// A result that can never be true is kept even when either side may be null.
-					if (!test.mayBeTrue())
+					// A result that can never be true is kept only when neither side may be null.
+					if (!test.mayBeTrue() && !this.mayBeNull() && !domain.mayBeNull())
 						return test;
 					// only if NULL possible
 					if (!this.mayBeNull() && !domain.mayBeNull())
