@@ -85,11 +85,14 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			}
 			if (isStringDomain() && domain.isStringDomain())
 			{
-				// Only strings compare by content. Two separately built but equal strings match.
+				// Strings compare by content. Two separately built but equal strings match.
 				return val.Equals(val2);
 			}
-			// Non-string objects match only when they are the same reference.
-			return val == val2;
+			// Nested value domains compare by value, as in the anti-constant.
+			if (val is AptValueDomain && val2 is AptValueDomain)
+				return ((AptValueDomain)val).equalsValue((AptValueDomain)val2);
+			// Non-string objects also compare by content, so equal boxed values match.
+			return val.Equals(val2);
 		}
 
 		/// <summary>
