@@ -29,6 +29,17 @@ namespace com.elrevia.sapient.util
 			return this.setus.ContainsKey(x);
 		}
 
+		public bool sameAs(SafeHashSet setkus)
+		{
+			// Equal when both sets hold the same elements.
+			if (setkus == null || setkus.setus.Count != this.setus.Count)
+				return false;
+			foreach (System.Object x in this.setus.Keys)
+				if (!setkus.setus.ContainsKey(x))
+					return false;
+			return true;
+		}
+
 		public void  add(System.Object x)
 		{
 			if (!this.setus.ContainsKey(x))

@@ -548,8 +548,8 @@ namespace com.elrevia.sapient.internals.dataflow.values
                 ArrayObjectDomain domain = (ArrayObjectDomain)element;
 
                 // Two arrays are equal only when both length domains are null or equal by value,
-                // and the mask and run-time type match.
-                return !domain.isEmpty() && domain.ArrayDomain && ((lengthDomain != null && domain.arrayLengthDomain() != null && lengthDomain.equalsValue(domain.arrayLengthDomain())) || (lengthDomain == null && domain.arrayLengthDomain() == null)) && mask == domain.mask && (runtimeType == domain.runtimeType || (runtimeType != null && runtimeType.Equals(domain.runtimeType)));
+                // the mask and run-time type match, and so do the known members and non-members.
+                return !domain.isEmpty() && domain.ArrayDomain && ((lengthDomain != null && domain.arrayLengthDomain() != null && lengthDomain.equalsValue(domain.arrayLengthDomain())) || (lengthDomain == null && domain.arrayLengthDomain() == null)) && mask == domain.mask && (runtimeType == domain.runtimeType || (runtimeType != null && runtimeType.Equals(domain.runtimeType))) && (inus == null ? domain.inus == null : inus.sameAs(domain.inus) && notIn.sameAs(domain.notIn));
             }
             return false;
         }
@@ -574,14 +574,13 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
         internal override AptValueDomain join0(AptObjectDomain domain)
         {
-            // Join keeps the union of known members and the intersection of known non-members.
-            // Only this side's sets are checked for null; the other side's null sets are passed
-            // straight into addAll and retainAll.
+            // Join keeps the intersection of known members and the intersection of known non-members.
+            // A side without sets knows no members, so the result then has no sets either.
             AptValueDomain result = base.join0(domain);
 
             if (inus != null)
             {
-                if ((domain is ArrayObjectDomain) && (result is ArrayObjectDomain))
+                if ((domain is ArrayObjectDomain) && (result is ArrayObjectDomain) && ((ArrayObjectDomain)domain).inus != null)
                 {
                     ArrayObjectDomain aod = (ArrayObjectDomain)domain; ;
 
@@ -590,7 +589,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
                     aod2.inus = new SafeHashSet(inus);
                     aod2.notIn = new SafeHashSet(notIn);
 
-                    aod2.inus.addAll(aod.inus);
+                    aod2.inus.retainAll(aod.inus);
                     aod2.notIn.retainAll(aod.notIn);
                 }
             }
@@ -600,7 +599,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
         internal override AptObjectDomain intersect0(AptObjectDomain domain)
         {
-            // Intersection is the reverse of join: the common known members and every known
+            // Intersection keeps the common known members and every known
             // non-member.
             AptObjectDomain result = base.intersect0(domain);
 
