@@ -78,7 +78,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
 		internal AptValueDomain join0(AptPointerDomain domain)
 		{
-			return new PointerDomain(baseka.join(domain.Base));
+			return new PointerDomain(baseka.join(domain.Base), (AptIntegralDomain)shift.join(domain.Shift));
 		}
 
 		public override string printBrief(int language)
