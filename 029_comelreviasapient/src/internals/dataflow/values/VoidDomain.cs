@@ -94,7 +94,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
 		public override object Clone()
 		{
-			return null;
+			return theInstance;
 		}
 	}
 }
