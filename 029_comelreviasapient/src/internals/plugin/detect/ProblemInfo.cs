@@ -91,6 +91,15 @@ namespace com.elrevia.sapient.internals.plugin.detect
 			}
 		}
 		
+		private static System.String escapeXml(System.String s)
+		{
+			if (s == null)
+			{
+				return null;
+			}
+			return s.Replace("&", "&amp;").Replace("\"", "&quot;").Replace("<", "&lt;").Replace(">", "&gt;");
+		}
+		
 		/// <param name="isXML">whether to print the message to XML format, used in batch</param>
 		/// <returns> the generated message of the current violation, in plain text format or XML format</returns>
 		public System.String toString(System.Boolean isXML)
@@ -109,8 +118,8 @@ namespace com.elrevia.sapient.internals.plugin.detect
 
                 subject = null;
 				result = new System.Text.StringBuilder("<testresult>\n");
-				result.Append("\t<property name=\"id\" value=\"").Append(strategy.Analyzer.Id).Append("\" />\n");
-				result.Append("\t<property name=\"message\" value=\"").Append(strategy.Analyzer.Name).Append(" (");
+				result.Append("\t<property name=\"id\" value=\"").Append(escapeXml(strategy.Analyzer.Id)).Append("\" />\n");
+				result.Append("\t<property name=\"message\" value=\"").Append(escapeXml(strategy.Analyzer.Name)).Append(" (");
 				for (i = 0; i < metrics.Length; i++)
 				{
 					if (i > 0)
@@ -123,11 +132,11 @@ namespace com.elrevia.sapient.internals.plugin.detect
 						// array leaves subject null and the package lookup below fails.
 						subject = results[i].Survey.Subject;
 					}
-					result.Append("").Append(metrics[i].Id);
+					result.Append("").Append(escapeXml(metrics[i].Id));
 					result.Append("=").Append(results[i].getValue());
 				}
 				result.Append(")\" />\n\t<property name=\"package\" value=\"");
-				result.Append(subject.getPackage().QualifiedName);
+				result.Append(escapeXml(subject.getPackage().QualifiedName));
 				AptPosition aptPos = subject.Position;
 				System.String fileName = "";
 				int lineNo = 0;
@@ -140,7 +149,7 @@ namespace com.elrevia.sapient.internals.plugin.detect
 					lineNo = aptPos.StartLine;
 					columnNo = aptPos.StartColumn;
 				}
-				result.Append("\" />\n\t<property name=\"url\" file=\"").Append(fileName);
+				result.Append("\" />\n\t<property name=\"url\" file=\"").Append(escapeXml(fileName));
 				result.Append("\" line=\"").Append(lineNo);
 				result.Append("\" col=\"").Append(columnNo).Append("\" />\n");
 				result.Append("</testresult>");
