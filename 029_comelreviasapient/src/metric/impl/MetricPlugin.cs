@@ -472,7 +472,7 @@ namespace com.elrevia.sapient.metric.impl {
 		
 		/// <summary>
 		/// Depth-first, with the parent printed before its children. In the XML form the method
-		/// signature is written without escaping.
+		/// signature is escaped like the subject name.
 		/// </summary>
 		private void  logResults(IMetricSurvey survey) {
 			if (myLog.isXML()) {
@@ -488,7 +488,7 @@ namespace com.elrevia.sapient.metric.impl {
 					target = "class";
 				} else if (subject is AptMethod) {
 					target = "method";
-					myLog.log(LOG_INFO, "\t\t<property name=\"signature\" value=\"" + ((AptMethod) subject).Signature + "\" />");
+					myLog.log(LOG_INFO, "\t\t<property name=\"signature\" value=\"" + checkMessage(((AptMethod) subject).Signature) + "\" />");
 				} else {
 					target = "project";
 				}
