@@ -33,6 +33,8 @@ namespace com.elrevia.sapient.metric.plugin
 			{
 				result.setValue(0);
 			}
+			total = 0;
+			inherited = 0;
 		}
 		
 		public override void  measure(AptClass type, IMetricResult result)
