@@ -56,6 +56,8 @@ namespace com.elrevia.sapient.metric.plugin
 			}
 			
 			
+			if (methods.Length > 0 && !methods[methods.Length-1].isInitializer())
+				numNotInitializer++;
 			if (numNotInitializer < 2)
 			{
 				// as in McCabe team LCOM metric, we consider only classes with more 
