@@ -58,8 +58,8 @@ namespace com.elrevia.sapient.metric.plugin
 						Utilat.computeSubtypeClosure(types, type);
 						numClassChildren = types.Count;
 					}
-					// Internal methods add nothing to the maximum; only non-internal methods add
-					// the size of the subtype closure.
+					// Internal methods add the subtypes in the same package to the maximum;
+					// non-internal methods add the size of the subtype closure.
 					if (methods[i].Internal)
 					{
 						if (numPackageChildren < 0)
@@ -74,6 +74,7 @@ namespace com.elrevia.sapient.metric.plugin
 									numPackageChildren++;
 							}
 						}
+						maxOverriden += numPackageChildren;
 					}
 					else
 						maxOverriden += numClassChildren;
