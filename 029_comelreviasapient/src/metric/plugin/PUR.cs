@@ -14,6 +14,8 @@ namespace com.elrevia.sapient.metric.plugin
 		{
 			AptClass[] types = pkg.Classes;
 			int total = types.Length;
+			if (total == 0)
+				return;
 			int numCoupled = getPIS(pkg, types);
 			
 			result.setValue(numCoupled, total);
