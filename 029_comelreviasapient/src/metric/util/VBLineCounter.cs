@@ -25,7 +25,9 @@ namespace com.elrevia.sapient.metric.util
 
 			int textLength = text.Length;
 
-			// Unlike the Java scan, end is not clamped to the text length.
+			// As in the Java scan, end is clamped to the text length.
+			if (end > textLength)
+				end = textLength;
 			for (int j = start;j < end;j++)
 			{
 				ch = text[j];
