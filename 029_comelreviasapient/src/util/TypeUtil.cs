@@ -32,7 +32,7 @@ namespace com.elrevia.sapient.util
 			else if (val is System.Boolean)
 				val = (System.Boolean) val;
 			else if (val is System.DateTime)
-				val = new System.DateTime(((System.DateTime) (System.DateTime) val).Ticks / 100);
+				val = (System.DateTime) val;
 			return val;
 		}
 	}
