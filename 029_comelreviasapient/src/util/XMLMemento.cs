@@ -80,6 +80,7 @@ namespace com.elrevia.sapient.util
 			catch (System.Exception ex)
 			{
 				SupportClass.WriteStackTrace(ex, System.Console.Error);
+				throw;
 			}
 		}
 	}
