@@ -20,7 +20,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
             if (template == null)
                 return false;
 
-            if (template.TemplateParameterList.Parameters.GetEnumerator().MoveNext())
+            if (template.TemplateParameterList != null && template.TemplateParameterList.Parameters.GetEnumerator().MoveNext())
                 return true;
 
             return false;
@@ -86,7 +86,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
 
             if (parantInst is SciTemplateInstantiation || parantInst is SciTemplateChildInstantiation){
                 SciTemplateEx t = (Ext.SciTemplateEx)p;
-                int c = AlgUtil.Count(t.TemplateParameterList.Parameters);
+                int c = t.TemplateParameterList == null ? 0 : AlgUtil.Count(t.TemplateParameterList.Parameters);
                 if (c == 0){
                     // A class without parameters inside an instantiated parent still needs a child
                     // copy that is bound to that parent.
@@ -98,7 +98,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
             }
             else{
                 SciTemplateEx t = (Ext.SciTemplateEx)p;
-                int c = AlgUtil.Count(t.TemplateParameterList.Parameters);
+                int c = t.TemplateParameterList == null ? 0 : AlgUtil.Count(t.TemplateParameterList.Parameters);
                 if (c == 0){
                     return p;
                 }
