@@ -295,7 +295,11 @@ namespace Elrevia.SCI.Impl
         this.projectsFromDependency.Remove(pp);
         // A dependency that is also open still in use, so its model is not deleted.
         if (!this.projects.ContainsKey(pp))
+        {
+          pp.RemoveEntityListener(this.myListener);
           c.OnDelete();
+          removedProjectDelta.Add(new SciProjectChangeImpl(c, SciChangeKind.Removed));
+        }
       }
 
       if (csP != null && this.internalDependencies.Contains(csP))
@@ -378,6 +382,8 @@ namespace Elrevia.SCI.Impl
         foreach (VFS.PlatformReference r in prj.PlatformProject.References)
         {
           pPlatfTarget = r.Destination;
+          if (pPlatfTarget == null)
+            continue;
           if (this.projects[pPlatfTarget] == project)
             result.Add(prj);
           else
