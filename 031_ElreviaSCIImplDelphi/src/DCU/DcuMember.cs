@@ -23,7 +23,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 		{
 			get {
 				SciElement element = owner as SciElement;
-				return element != null && element.Kind == SciElementKind.ekUnitClass;
+				return element != null && element.Kind == SciElementKind.UnitClass;
 			}
 		}
 
