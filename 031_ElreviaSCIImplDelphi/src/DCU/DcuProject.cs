@@ -237,7 +237,11 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
       if (!myUnitToFile.ContainsKey(unitName)) {
         // On a miss the loaded flag is cleared, so a later full LoadUnits() runs again.
         unitsLoaded=false;
-        LoadUnits((DelphiProject)file.Project);
+        DelphiProject project=file.Project as DelphiProject;
+        if (project!=null)
+          LoadUnits(project);
+        else
+          LoadUnits();
       }
       SciFile result=null;
       myUnitToFile.TryGetValue(unitName, out result);
@@ -359,12 +363,15 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 
       for (int i=0; i<nameParts.Length && container!=null; i++) {
         SciElement element=container.Find(nameParts[i]);
-        if (element==null) break;
+        if (element==null) {
+          container=null;
+          break;
+        }
         if (i==nameParts.Length-1)
           result=element;
         container=element as SciLightContainer;
       }
-      // The right part is looked up in the last container reached, even if the path stopped early.
+      // The right part is looked up in the container reached at the end of the path, if any.
       if (right!=null) {
         if (container!=null)
           result=container.Find(right);
