@@ -544,8 +544,11 @@ namespace Elrevia.SCI.Impl.Delphi.DCU {
                 SciElement elem = ((SciReference)type).ReferencedElement;
                     return elem == null || elem.Kind != SciElementKind.Interface;
                 case SciElementKind.Class:
-                // Classes and records are always treated as extending; an Object owner always as
+                // A class implements a parent that resolves to an interface and extends any other;
+                // records are always treated as extending; an Object owner always as
                 // implementing; any other kind as extending.
+                    elem = ((SciReference)type).ReferencedElement;
+                    return elem != null && elem.Kind == SciElementKind.Interface;
                 case SciElementKind.Record:
                     return false;
                 case SciElementKind.Object:
