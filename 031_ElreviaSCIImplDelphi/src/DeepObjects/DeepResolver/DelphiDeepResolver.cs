@@ -995,8 +995,8 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					}
 				}
 				// The search goes up only the first base class. A class with a null extends list
-				// throws here.
-				c = ImplUtils.GetNthObject(c.ExtendsList.Inheritences, 0) as SciClass;
+				// ends the search.
+				c = c.ExtendsList == null ? null : ImplUtils.GetNthObject(c.ExtendsList.Inheritences, 0) as SciClass;
 			};
 
 			return null;
