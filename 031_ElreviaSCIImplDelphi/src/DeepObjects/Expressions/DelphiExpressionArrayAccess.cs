@@ -37,8 +37,10 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions {
           SciElement referredElement = ((SciReferenceExpression)expressionBase).ReferencedElement;
           if(referredElement == null)
             return false;
-          else
-            return referredElement.Kind == SciElementKind.Property;
+          else {
+            isPropertyCalulated = referredElement.Kind != SciElementKind.Property;
+            return !isPropertyCalulated;
+          }
         }
         return false;
       }
