@@ -85,6 +85,9 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions {
         SciExpression me=AsSciMemberAccessExpression.MemberExpression;
         SciElement referredElement = null;
         DelphiExpressionBase memExp=((DelphiExpressionBase)me);
+        if(memExp == null) {
+          return null;
+        }
         referredElement = NewResolver.ResolveType(AsSciExpression.Project, (Elrevia.Delphi.Node)memExp._node, this);
         if(referredElement == null) {
           SciReference reference = me as SciReference;
