@@ -19,6 +19,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
         {
             this.arrayElementType = arrayElementType;
             this.paramNode = paramNode;
+            this.isArray = true;
             this._kind = SciExpressionKind.ArrayCreationExp;
         }
 
