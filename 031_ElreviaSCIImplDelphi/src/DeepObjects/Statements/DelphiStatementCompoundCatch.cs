@@ -114,9 +114,9 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Statements
 				if (element == referencedElement)
 					visitor(type);
 			}
-			// The base walk goes without referencedElement, so it reports every reference in the
-			// body and not only matching ones.
-			base.VisitReferences(visitor);
+			// The body walk goes through a filter, so it reports only matching references in the
+			// body (the type above is not walked again).
+			base.VisitReferences(new SciReferenceVisitor(new Visitors.VisitorReferenceFilter(visitor, referencedElement).OnReference));
 		}
 
 		#endregion
