@@ -101,14 +101,12 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Statements
 		}
 
 		/// <summary>
-		/// While and repeat share one condition node, so a while loop exposes the same node as both
-		/// repeat and exit condition.
+		/// Only repeat loops have an exit condition node; while and for loops return null here.
 		/// </summary>
 		private IDelphiNode getExitCondition()
 		{
 			switch (this.AsSciStatement.Kind)
 			{
-				case SciStatementKind.Loop:
 				case SciStatementKind.Repeat:
 					return this.repeatExpression;
 				default:
@@ -219,7 +217,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Statements
 		{
 			get
 			{
-				// Only while and repeat loops have an exit condition; for loops return the field,
+				// Only repeat loops have an exit condition; while and for loops return the field,
 				// which is never assigned for them and stays null.
 				if (null == this.getExitCondition())
 				{
@@ -266,7 +264,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Statements
 		}
 
 		/// <summary>
-		/// Initialization is visited first, then the exit condition or end bound, then the body.
+		/// Initialization is visited first, then the loop condition or end bound, then the body.
 		/// </summary>
 		public override void VisitReferences(SciReferenceVisitor visitor)
 		{
@@ -274,6 +272,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Statements
 			if (SciStatementKind.For != AsSciStatement.Kind)
 			{
 				DeepObjects.Visitors.VisitorWithCheck.VisitReferences(this.AsSciLoopStatement.ExitCondition, visitor);
+				DeepObjects.Visitors.VisitorWithCheck.VisitReferences(this.AsSciLoopStatement.RepeatCondition, visitor);
 				DeepObjects.Visitors.VisitorWithCheck.VisitReferences(this.AsSciLoopStatement.Iteration, visitor);
 			}
 			else
