@@ -75,7 +75,9 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Statements
 
         public override void VisitExpressions(SciExpressionVisitor visitor)
         {
-            VisitorWithCheck.VisitExpressions(AsSciParametrizedStatement.ParameterObject as SciExpressionList, visitor);
+            // Reading the parameter builds and caches the full with-expression list.
+            SciObject param = AsSciParametrizedStatement.ParameterObject;
+            VisitorWithCheck.VisitExpressions(expressionsList, visitor);
             VisitorWithCheck.VisitExpressions(AsSciParametrizedStatement.BodyStatement, visitor);
         }
 
