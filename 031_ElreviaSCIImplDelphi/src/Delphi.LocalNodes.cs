@@ -97,9 +97,10 @@ namespace Elrevia.SCI.Impl.Delphi
                         }
                         // Each parameter object gets this delegate as owner, so a parameter's
                         // ContainingClass and QualifiedName resolve through the delegate.
-                        foreach (Unresolved param in this.file.project.Helper.ChildPerformer.Parameters(NewParserHelper.Convert(this.varnode)))
+                        foreach (INode param in this.file.project.Helper.ChildPerformer.Parameters(NewParserHelper.Convert(this.varnode)))
                         {
-                            parms.Add(new DelphiLocalParameter(param, this.file, this));
+                            Node node = NewParserHelper.Convert(param);
+                            parms.Add(new DelphiLocalParameter(node, this.file, this));
                         }
                     }
                     this.parameters = new DelphiLocalParameterList(parsText, parms);
