@@ -157,6 +157,7 @@ namespace Elrevia.SCI.Impl.Delphi
 				// When encountering elements that we haven't seen, get their ancestors and schedule them to be checked
 				if (!ancestors.Contains(current))
 				{
+					ancestors.Add(current);
 					if (current is SciClass)
 					{
 						foreach (SciInheritance s in ((SciClass)current).Inheritances)
@@ -165,7 +166,6 @@ namespace Elrevia.SCI.Impl.Delphi
 							if (ancestor != null)
 							{
 								pending.Push(ancestor);
-								ancestors.Add(ancestor);
 							}
 						}
 					}
@@ -179,7 +179,6 @@ namespace Elrevia.SCI.Impl.Delphi
 						if (ancestor != null)
 						{
 							pending.Push(ancestor);
-							ancestors.Add(ancestor);
 						}
 					}
 				}
