@@ -39,6 +39,13 @@ namespace Elrevia.SCI.Impl.Delphi
 			return formatter;
 		}
 
+		private CodeDecoratorImpl getDecorator()
+		{
+			if (decorator == null)
+				decorator = new DelphiCodeDecoratorOld(p);
+			return decorator;
+		}
+
 
 		public DelphiCodeDecorator(Object obj) {
 			// try to read old decorator switch
@@ -75,16 +82,16 @@ namespace Elrevia.SCI.Impl.Delphi
 			changed_areas.Clear();
 
 			if (useOldDecorator)
-				decorator.Init(p);
-			else
+				getDecorator().Init(p);
+			else if (getInstance() != null)
 				getInstance().init();
 		}
 
 		public virtual void SetModified(int start, int end)
 		{
 			if (useOldDecorator)
-				decorator.SetModified(start, end);
-			else
+				getDecorator().SetModified(start, end);
+			else if (getInstance() != null)
 				getInstance().setModified(start, end);
 		}
 
@@ -99,11 +106,14 @@ namespace Elrevia.SCI.Impl.Delphi
 					Dirty changed = (changed_areas[i] as Dirty);
 			
 					if (changed != null)
-						decorator.SetModified(changed.start, changed.end);
+						getDecorator().SetModified(changed.start, changed.end);
 				}
 
-				return decorator.Decorate(source, deepformat);
+				return getDecorator().Decorate(source, deepformat);
 			}
+
+			if (getInstance() == null)
+				return source;
 
 			for (int i = 0; i < max; ++i)
 			{
