@@ -227,7 +227,7 @@ namespace Elrevia.SCI.Impl.Delphi
     {
       using (IFileUpdater uper = file.GetUpdater())
       {
-        MethodNode method = (MethodNode)uper.Get(this);
+        MethodNode method = (MethodNode)((FakeNode)NewParserHelper.Convert(uper.Get(this))).innerNode;
         NewNodeHelper.TransformHeading(method, "procedure", null, uper);
 
         uper.AddToAdjustList(this);
