@@ -136,7 +136,8 @@ namespace Elrevia.SCI.Impl.Delphi
         foreach (DelphiAccessor accessor in accessors.DeepCopy())
         {
           SciMember m = accessor.GetReferencedMember();
-          m.SciProperties[SciProperty.Override] = m.SciProperties[p] = value;
+          if (m != null)
+            m.SciProperties[SciProperty.Override] = m.SciProperties[p] = value;
         }
       }
     }
