@@ -159,7 +159,8 @@ namespace Elrevia.SCI.Impl.Delphi
                                     for (int i = 0; i < unitSections.Count; i++)
                                     {
                                         SectionNode unitSection = unitSections[i] as SectionNode;
-                                        if (unitSection != null && unitSection.nodes.Count == 1)
+                                        if (unitSection != null && unitSection.nodes.Count == 1 &&
+                                            unitSection.startLoc <= node.field.startLoc && node.field.endLoc <= unitSection.endLoc)
                                         {
                                             if ((kind == Node.Kind.Variable && unitSection.kind == Node.Kind.VarSection) ||
                                                 (kind == Node.Kind.ResourceString && unitSection.kind == Node.Kind.ResourceSection))
