@@ -126,7 +126,7 @@ namespace Elrevia.SCI.Impl.Delphi
 				case Node.Kind.ConstraintRecord: // record
 					sb.Append( "record" ); break;
 				default:
-					continue;
+					sb.Append( Elrevia.Delphi.Node.NameOf( constraint ) ); break;
 				}
 			}
 			return sb.ToString();
