@@ -319,7 +319,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
                         if (reference.Parameters != null && reference.Parameters.GetEnumerator().MoveNext())
                         {
-                            // Generic arguments of an unresolved reference are joined with ';'
+                            // Generic arguments of an unresolved reference are joined with ','
                             // inside angle brackets.
                             return result + "<" +
                                 AlgUtil.FoldL<string>(
@@ -327,7 +327,7 @@ namespace Elrevia.SCI.Impl.Delphi
                                         delegate(SciType t) { return ConvertToLanguage(t, ownerObject); }),
                                     delegate(string s1, string s2)
                                     {
-                                        return s1 + ";" + s2;
+                                        return s1 + "," + s2;
                                     })
                             + ">";
                         }
