@@ -782,6 +782,8 @@ namespace Elrevia.SCI.Impl.Delphi
                     break;
                 }
             }
+            if (acc == null && accessorMember == null)
+                return null;
             if (acc == null)
             {
                 bool isReader = accessorKind == SciElementKind.ReadAccessor;
@@ -1140,6 +1142,8 @@ namespace Elrevia.SCI.Impl.Delphi
                         // For a new property dispid, the insertion point steps back one position
                         // from the property's end. For example, with endLoc 40 the text " dispid
                         // 5;" goes at 39.
+                        if (value == null || value.Trim().Length == 0)
+                            return;
                         startPos--;
                     }
                 }
@@ -1157,7 +1161,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     prefix = "";
                 }
 
-                var sValue = value == null ? "" : prefix + "dispid " + value.Trim() + ";";
+                var sValue = (value == null || value.Trim().Length == 0) ? "" : prefix + "dispid " + value.Trim() + ";";
 
                 upd.Replace(startPos, endPos, sValue);
             }
