@@ -669,7 +669,8 @@ namespace Elrevia.SCI.Impl.Delphi
       if (HaveProperty(modifiers, SciProperty.spVirtualAbstract))
         return;
 
-      if (ContainingClass.Kind == SciElementKind.ekINTERFACE)
+      if (ContainingClass.Kind == SciElementKind.ekINTERFACE ||
+          ContainingClass.Kind == SciElementKind.ekCLASSINTF)
         return;
 
       using (IFileUpdater iu = file.GetUpdater())
