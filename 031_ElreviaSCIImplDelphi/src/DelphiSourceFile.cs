@@ -63,7 +63,7 @@ namespace Elrevia.SCI.Impl.Delphi {
             Hashtable tempHt = new Hashtable();
             foreach (SciObject obj in objects) {
                 if (obj is DelphiUsesDirective)
-                    tempHt.Add(((DelphiUsesDirective)obj).UnitName, null);
+                    tempHt[((DelphiUsesDirective)obj).UnitName] = null;
             }
             base.AdjustNode(node);
 
