@@ -380,10 +380,10 @@ namespace Elrevia.SCI.Impl.Delphi
                         {
                             state = 0;
                         }
-                        else
+                        else if (c != '*')
                         {
-                            // Any character other than ')' after '*' continues the block comment,
-                            // so "**)" ends it only on the final star.
+                            // Any character other than ')' or '*' after '*' continues the block
+                            // comment; a further '*' keeps waiting for ')', so "**)" ends it.
                             state = 7;
                         }
                         break;
