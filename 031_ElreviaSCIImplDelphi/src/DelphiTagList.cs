@@ -28,7 +28,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 XmlDocument xmlDocument = docs[i];
                 if (xmlDocument.DocumentElement == null)
                 {
-                    return retVal;
+                    continue;
                 }
                 XmlNodeList xmlNodeList = xmlDocument.DocumentElement.ChildNodes;
                 foreach (XmlNode node in xmlNodeList)
@@ -333,10 +333,11 @@ namespace Elrevia.SCI.Impl.Delphi
                 XmlDocument doc = getDocument();
                 XmlNode node = getNode(doc);
                 XmlDocumentFragment fragment = doc.CreateDocumentFragment();
-                fragment.InnerText = value;
+                fragment.InnerXml = value;
+                XmlNode newNode = fragment.FirstChild;
                 node = node.ParentNode.ReplaceChild(fragment, node);
-                tagName = node.Name;
-                tagValue = node.InnerText;
+                tagName = newNode.Name;
+                tagValue = newNode.InnerText;
                 tagList.sync(doc, location);
             }
         }
