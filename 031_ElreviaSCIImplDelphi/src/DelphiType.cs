@@ -317,7 +317,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		// canonical form for void type
 		public override string GetCanonicalText()
 		{
-			return "const";
+			return "void";
 		}
 
 
