@@ -207,7 +207,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 }
                 //it can be if we were can`t find source for unit, 
                 //search virtual file - dcu file
-                this.cashed_referenced_file = project.DCU_PROJECT.GetDCU(this.file, referenceText);
+                this.cashed_referenced_file = project.DCU_PROJECT.GetDCU(this.file, aliasname);
                 return cashed_referenced_file;
 
             }
@@ -282,6 +282,8 @@ namespace Elrevia.SCI.Impl.Delphi
             get
             {
                 SciFile file = ReferencedFile;
+                if (file == null)
+                    return null;
                 // Returns the namespace of the file's first namespace declaration.
                 foreach (SciObject obj in file.Objects)
                 {
