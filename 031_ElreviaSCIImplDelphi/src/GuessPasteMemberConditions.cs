@@ -174,7 +174,7 @@ namespace Elrevia.SCI.Impl.Delphi
               if (gpc.succ == null)
                   return;
               SCI.SciProperty prop = NewNodeHelper.Visibility2Property(gpc.succClassSection.visibility);
-              text = text + "\n" + DelphiStrings.GetPropertyText(prop, true, gpc.anchorNode.kind == Node.Kind.FieldSectionElement) + " ";
+              text = text + "\n" + DelphiStrings.GetPropertyText(prop, true, gpc.succ.kind == Node.Kind.FieldSectionElement) + " ";
           }
 
           void IPasteConditions.AddVarKeywordBeforeIfNecessary(ref string text)
