@@ -170,10 +170,11 @@ namespace Elrevia.SCI.Impl.Delphi
 
       string compilename = "";
 
-      // Any other kind, such as a plain unit, leaves the name empty.
+      // Any kind other than a program, such as a plain unit, takes the unit name.
       switch ( compiledNode.kind ) {
       case Node.Kind.SystemUnit:
       case Node.Kind.Library:
+      default:
         if ( DelphiStrings.IsDottedName( ret ) ) {
           compilename = ret;
         } else if ( nameSpacePrefix != "" ) {
