@@ -71,6 +71,8 @@ namespace Elrevia.SCI.Impl.Delphi
                 return result;
             }
 
+            if (n.symbol == null)
+                return null;
             if (st == null)
                 st = n.symbol.SymType;
             var res = ResolveRec(proj, n.symbol, st, t);
