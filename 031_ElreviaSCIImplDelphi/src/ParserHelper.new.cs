@@ -224,7 +224,14 @@ namespace Elrevia.SCI.Impl.Delphi
 
         internal static bool IsValidQualifiedId(string text)
         {
-            return Studio.Delphi.SciHelper.IsValidId(text);
+            if (text == null)
+                return Studio.Delphi.SciHelper.IsValidId(text);
+            foreach (string part in text.Split('.'))
+            {
+                if (!Studio.Delphi.SciHelper.IsValidId(part))
+                    return false;
+            }
+            return true;
         }
 
         internal static string ToVerbatim(string qn)
