@@ -784,8 +784,8 @@ namespace Elrevia.Delphi
 				{
 					nodes = new ArrayList ();
 				}
-				// The item always goes to the front, whatever index is passed.
-				nodes.Insert (0, item);
+				// The item goes to the position given by index.
+				nodes.Insert (index, item);
 			}
 		}
 
