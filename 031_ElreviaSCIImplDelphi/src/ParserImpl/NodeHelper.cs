@@ -648,6 +648,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 					fu.Replace(slice.InsertPosition, slice.InsertPosition, "\n" + fu.FileText.Substring(src.InsertPosition, src.endLoc - src.InsertPosition) + "\n");
 					fu.Replace(src.startLoc, src.endLoc, String.Empty);
 					childs.MoveToPos(slice.InsertPosition, member);
+					return;
 				} else {
 					return;
 				}
@@ -1075,7 +1076,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 		public static void TransformHeading(MethodNode mn, string new_kw, string new_type, IFileUpdater fu) {
 			if (mn.returnType == null) {
 				if (new_type != null)
-					fu.Replace(mn.parms.endLoc, mn.parms.endLoc, ": " + new_type + " ");
+					fu.Replace(mn.parms != null ? mn.parms.endLoc : mn.name.endLoc, mn.parms != null ? mn.parms.endLoc : mn.name.endLoc, ": " + new_type + " ");
 				fu.Replace(mn.procfunc_pos, mn.procfunc_pos + "procedure".Length, new_kw);
 			} else {
 				fu.Replace(mn.returnType.startLoc, mn.returnType.endLoc, new_type != null ? ": " + new_type : String.Empty);
@@ -1142,8 +1143,9 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 								foreach (Node that in var_lines) {
 									// A const line holds a single name, so it is either dropped
 									// whole or left alone.
-									if (that.kind == Node.Kind.Const && nodes.IndexOf(that) != -1) {
-										local_decls.Add(new SciTextPositions(that.startLoc, that.endLoc));
+									if (that.kind == Node.Kind.Const) {
+										if (nodes.IndexOf(((ConstNode)that).name) != -1)
+											local_decls.Add(new SciTextPositions(that.startLoc, that.endLoc));
 									} else {
 										VarNode varnode = (VarNode)that;
 										// A var line is dropped whole only when none of its
