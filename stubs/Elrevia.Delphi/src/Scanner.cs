@@ -1884,7 +1884,7 @@ namespace Elrevia.Delphi.Parser.Internals
 						{
 							if (d1 == ' ' || d1 == (char)9)
 							{
-								char c0 = c;
+								char c0 = Char.ToUpper(c, CultureInfo.InvariantCulture);
 								switch (c0)
 								{
 									case 'D':
@@ -2074,7 +2074,6 @@ namespace Elrevia.Delphi.Parser.Internals
 						{
 							if (!state.cond.ignoreStack)
 								Error("strUnterminatedComment");
-							src--;
 							break;
 						}
 					}
@@ -2100,6 +2099,7 @@ namespace Elrevia.Delphi.Parser.Internals
 			{
 				state.src = src;
 				OpenInclude(includeName);
+				src = state.src;
 			}
 			return src;
 		}
@@ -2116,10 +2116,10 @@ namespace Elrevia.Delphi.Parser.Internals
 			else
 				commentStyle = CommentStyle.Cpp;
 			state.SetComment(CurrentOffset, FileMarker, commentStyle);
-			while (c != '\0' && c != P_EOL)
+			do
 			{
 				c = (char)state.source[src++];
-			}
+			} while (c != '\0' && c != P_EOL);
 			if (c == P_EOL)
 			{
 				// The recorded end excludes the line break, including a carriage return before it.
@@ -2639,7 +2639,7 @@ namespace Elrevia.Delphi.Parser.Internals
 				state.cond.ignoreStack = false;
 			// After an $ELSEIF, the block must be closed with $IFEND.
 			state.cond.flavorStack = StackFlavor.IfEnd;
-			state.cond.branchTaken = !ignore;
+			state.cond.branchTaken = state.cond.branchTaken || !ignore;
 		}
 
 		private static void HandleIfOpt(string name, int sign)
