@@ -48,6 +48,10 @@ namespace Elrevia.Delphi
     }
 
     public static void KillMultibyteChars(SourcePiece p) {
+      KillMultibyteChars( ref p );
+    }
+
+    private static void KillMultibyteChars(ref SourcePiece p) {
       // This method codifies an input stream that comes from file, so that
       // bytes with value >= 128 are treated as regular characters.
       // An input that contains multibyte characters is considered as
@@ -104,7 +108,7 @@ namespace Elrevia.Delphi
         // we need more bytes for UTF-8 encoding
         piece.text = new byte[ text.Length * 3 + 1 ];
         piece.length = Encoding.UTF8.GetBytes( text, 0, text.Length, piece.text, 0 );
-        KillMultibyteChars( piece );
+        KillMultibyteChars( ref piece );
         // this will serve as "no more code" indicator
         text = null;
       } else { // all code was fetched...
