@@ -174,8 +174,7 @@ namespace Elrevia.Studio.Together.Impl.Config
                 {
                     string sDirectory = Path.GetDirectoryName(sPath);
                     string sName = Path.GetFileNameWithoutExtension(sPath);
-                    solutionConfigFile = Path.ChangeExtension(Path.Combine(sDirectory, sName) + "_prjgroup", 
-                                                                CONFIG_FILE_EXTENSION);
+                    solutionConfigFile = Path.Combine(sDirectory, sName) + "_prjgroup" + CONFIG_FILE_EXTENSION;
                 }
             }
             catch (Exception e)
@@ -202,9 +201,9 @@ namespace Elrevia.Studio.Together.Impl.Config
         {
             string sDirDiag = Path.GetDirectoryName(diagramFileName);
             string sNameDiag = Path.GetFileNameWithoutExtension(diagramFileName);
-            // For D:\M\Main.txvpck this gives D:\M\Main_diagram.tvsconfig. ChangeExtension is safe
-            // here because "_diagram" has no dot.
-            string diagramConfigFile = Path.ChangeExtension(Path.Combine(sDirDiag, sNameDiag) + "_diagram", CONFIG_FILE_EXTENSION);
+            // For D:\M\Main.txvpck this gives D:\M\Main_diagram.tvsconfig. The extension is
+            // appended, so dots in the base name are kept.
+            string diagramConfigFile = Path.Combine(sDirDiag, sNameDiag) + "_diagram" + CONFIG_FILE_EXTENSION;
             return diagramConfigFile;
         }
 
@@ -294,9 +293,10 @@ namespace Elrevia.Studio.Together.Impl.Config
 
         public void RemoveConfigForProject(string projectName)
         {
-            // This overload builds the name from a path. Here a project name is passed, so the
-            // directory part is empty and the file resolves relative to the working directory.
-            DesignerConfigManagerAccess.Instance.DeleteConfig(GetConfigFileForProject(projectName));
+            // The project is looked up by name so the config file is resolved in its folder.
+            IIdeProject project = ProjectManagerAccess.Instance.IdeGroup.GetProject(projectName);
+            if (project != null)
+                DesignerConfigManagerAccess.Instance.DeleteConfig(GetConfigFileForProject(project));
         }
 
         public void RemoveConfigForDiagram(string diagramUin)
@@ -385,7 +385,7 @@ namespace Elrevia.Studio.Together.Impl.Config
                 string sDirectory = Path.GetDirectoryName(project.FullName);
                 // The file name uses the project's Name rather than its file name. For
                 // C:\P\App.dproj named App this gives C:\P\App_project.tvsconfig.
-                projectConfigFile = Path.ChangeExtension(Path.Combine(sDirectory, project.Name) + "_project", CONFIG_FILE_EXTENSION);
+                projectConfigFile = Path.Combine(sDirectory, project.Name) + "_project" + CONFIG_FILE_EXTENSION;
             }
             return projectConfigFile;
         }
