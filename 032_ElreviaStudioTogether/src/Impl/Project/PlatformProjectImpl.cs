@@ -818,7 +818,7 @@ namespace Elrevia.Studio.Together.Impl.Project
 
                 // Every module inside the folder is taken out of the project silently; nothing is
                 // deleted from disk here.
-                for (int i = 0; i < this.iotaProject.ModuleCount; i++)
+                for (int i = this.iotaProject.ModuleCount - 1; i >= 0; i--)
                 {
                     string fileName = this.iotaProject.GetModuleFileName(i);
                     if (Util.IsInFolder(path, fileName))
@@ -973,11 +973,11 @@ namespace Elrevia.Studio.Together.Impl.Project
                 {
                     sw.Write(content);
                 }
+                // The lock is taken before AddFile, so notices raised by the add are suppressed
+                // or queued until the new file has been announced as an internal add.
+                LockExternalChanges(fullPath);
 				iotaProject.AddFile(fullPath, createAsUnit);
 
-                // The lock is taken after AddFile, so only notices raised after that point are
-                // suppressed or queued until the new file has been announced as an internal add.
-                LockExternalChanges(fullPath);
                 res = this.Find(fullPath);                
 				this.FireEntityAdded(res);
 			}
@@ -1283,7 +1283,7 @@ namespace Elrevia.Studio.Together.Impl.Project
 			if (UseCache())
 			{
 				string path = Path.Combine(this.Folder, this.OfflineCacheName);
-				return File.OpenWrite(path);
+				return File.Create(path);
 			}
 			return null;
 		}
@@ -1960,9 +1960,11 @@ namespace Elrevia.Studio.Together.Impl.Project
             }
             catch(Exception ex)
             {
-                // Only the inner exception is rethrown; an exception without one makes this throw
-                // null, which raises NullReferenceException.
-                throw ex.InnerException;
+                // The inner exception is rethrown when present; otherwise the original exception
+                // is rethrown.
+                if (ex.InnerException != null)
+                    throw ex.InnerException;
+                throw;
             }
             return true;
         }
