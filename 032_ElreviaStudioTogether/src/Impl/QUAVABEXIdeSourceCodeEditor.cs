@@ -32,9 +32,13 @@ namespace Elrevia.Studio.Together.Impl
         {
             IOTAModule module = ElreviaIDE.ModuleServices.CurrentModule;
             IOTAEditor editor = module.CurrentEditor;
-            // Assumes the current editor is a source editor, since the view is read from it
-            // directly.
+            // A non-source editor, such as a form designer, has no edit view to read, so -1 is
+            // returned for it.
             IOTASourceEditor sourceEditor = editor as IOTASourceEditor;
+            if (sourceEditor == null)
+            {
+                return -1;
+            }
             IOTAEditView view = sourceEditor.GetEditView(0);
             OTACharPos currentPositionCharPos;
 
