@@ -322,9 +322,9 @@ namespace Elrevia.Studio.Together.Impl.Undo
 					myChanged[fileName] = proxy;
 				}
 				else if (myChanged.Contains(fileName)) {
-					// A file that was changed and then added again is treated as new.
+					// A file that was changed and then added again stays changed.
 					myChanged.Remove(fileName);
-					myAdded[fileName] = proxy;
+					myChanged[fileName] = proxy;
 				}
 				else {
 					myAdded[fileName] = proxy;
