@@ -148,7 +148,8 @@ namespace Elrevia.Studio.Together.Options
             else if (Project.General == PageId || Project.Diagram == PageId ||
                 Project.Layout == PageId || Project.Print == PageId || 
                 Project.ViewManagement == PageId || Project.GenerateDocumentation == PageId ||
-                Project.SourceCode == PageId)
+                Project.SourceCode == PageId || Project.SequenceDiagramRoundtrip == PageId ||
+                Project.UMLSpecific == PageId)
             {
                 return ConfigLevel.Project;
             }
@@ -203,7 +204,8 @@ namespace Elrevia.Studio.Together.Options
             {
                 return "Source Code";
             }
-            else if (Default.UMLSpecific == PageId || Solution.UMLSpecific == PageId || Diagram.UMLSpecific == PageId)
+            else if (Default.UMLSpecific == PageId || Solution.UMLSpecific == PageId || Diagram.UMLSpecific == PageId ||
+                Project.UMLSpecific == PageId)
             {
                 return "UML Specific";
             }
