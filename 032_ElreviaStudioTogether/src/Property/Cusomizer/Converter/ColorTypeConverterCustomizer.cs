@@ -75,7 +75,7 @@ namespace Elrevia.Studio.Together.Property.Cusomizer.Converter
                 svalue = String.Format("{0},{1},{2},{3}", 
                     argbValues[0], argbValues[1], argbValues[2], argbValues[3]);
             }
-            return base.ConvertFrom(context, culture, svalue);
+            return base.ConvertFrom(context, foundAll ? CultureInfo.InvariantCulture : culture, svalue);
         }
     }
 }
