@@ -1059,7 +1059,7 @@ namespace Elrevia.Vcl
             int FieldCount = NestedDataSet.Fields.Count;
             for (int J = 0; J < FieldCount; J++)
             {
-              TField Src = SrcData.FieldByName(NestedDataSet.Fields[J].FieldName);
+              TField Src = SrcData.FindField(NestedDataSet.Fields[J].FieldName);
               if (Src != null)
                 NestedDataSet.Fields[J].Assign(Src);
             }
