@@ -351,7 +351,7 @@ namespace Elrevia.Vcl
                 {
                     Result = GetData(Buffer, true);
                     if (Result)
-                        Value = Marshal.ReadInt16(Buffer);
+                        Value = (UInt16)Marshal.ReadInt16(Buffer);
                 }
                 finally
                 {
