@@ -252,10 +252,9 @@ namespace Elrevia.Vcl
 		protected internal override void SetAsFloat(double Value)
 		{
 			double value = Value;
-			// The checked cast to long throws OverflowException for values out of long range. A
-			// negative rounded value, such as -1, wraps to 4294967295 in the uint cast and is then
-			// range-checked as that number.
-			this.SetAsLongWord((uint)checked((long)Math.Round(value)));
+			// The checked cast to long throws OverflowException for values out of long range. The
+			// rounded value is then range-checked as a long, so it is never wrapped.
+			this.SetAsLargeInt(checked((long)Math.Round(value)));
 		}
 
 		/// <summary>
@@ -296,11 +295,11 @@ namespace Elrevia.Vcl
 
 		protected internal override void SetAsLargeInt(long Value)
 		{
-			// Same limit selection as SetAsInteger. Negative longs are rejected before the uint
-			// cast, which truncates to the low 32 bits.
+			// Same limit selection as SetAsInteger. Negative longs and longs above uint.MaxValue
+			// are rejected before the uint cast, which truncates to the low 32 bits.
 			if (this.FMinValue != 0u || this.FMaxValue != 0u)
 			{
-				if (Value < 0L)
+				if (Value < 0L || Value > (long)uint.MaxValue)
 				{
 					double value = (double)Value;
 					if (double.IsInfinity(value) || double.IsNaN(value))
@@ -313,7 +312,7 @@ namespace Elrevia.Vcl
 			}
 			else
 			{
-				if (Value < 0L)
+				if (Value < 0L || Value > (long)uint.MaxValue)
 				{
 					double value2 = (double)Value;
 					if (double.IsInfinity(value2) || double.IsNaN(value2))
