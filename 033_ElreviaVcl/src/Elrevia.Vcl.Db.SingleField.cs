@@ -303,9 +303,15 @@ namespace Elrevia.Vcl
 			if (this.IsManaged)
 			{
 				object obj;
-				this.GetData(out obj, true);
-				float asFloat = VariantHelper.op_Implicit(obj);
-				Text = Db.FormatFloatText(asFloat, format, (int)this.FPrecision, this.FCurrency, DisplayText);
+				if (this.GetData(out obj, true))
+				{
+					float asFloat = VariantHelper.op_Implicit(obj);
+					Text = Db.FormatFloatText(asFloat, format, (int)this.FPrecision, this.FCurrency, DisplayText);
+				}
+				else
+				{
+					Text = "";
+				}
 			}
 			else
 			{
