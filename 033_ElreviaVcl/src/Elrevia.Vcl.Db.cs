@@ -2653,7 +2653,7 @@ namespace Elrevia.Vcl {
                             (Field as TDataSetField).NestedDataSet.First();
                             while ((Field as TDataSetField).NestedDataSet.Eof == false) {
                                 (DestField as TDataSetField).NestedDataSet.Append();
-                                CopyFields((DestField as TDataSetField).NestedDataSet);
+                                (DestField as TDataSetField).NestedDataSet.CopyFields((Field as TDataSetField).NestedDataSet);
                                 (DestField as TDataSetField).NestedDataSet.Post();
                                 (Field as TDataSetField).NestedDataSet.Next();
                             }
