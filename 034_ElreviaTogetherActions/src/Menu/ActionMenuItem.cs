@@ -134,7 +134,7 @@ namespace Elrevia.Together.Actions.Menu
 		
 		public bool Checked 
 		{
-			get {return myUIDescriptor.Checked;}
+			get {return myKind == MenuItemKind.Item && myUIDescriptor.Checked;}
 		}
 		
 		public bool IsSubmenu 
