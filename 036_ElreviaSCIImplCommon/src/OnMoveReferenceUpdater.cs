@@ -169,7 +169,7 @@ namespace Elrevia.SCI.Impl.Common
                     {
                         // Recurses into template arguments so that a reference such as map<K,
                         // A<Moved::T>> is caught by way of its argument.
-                        SciElement templateReference = (parameter.Value as SciReference).ReferencedElement;
+                        SciElement templateReference = parameter.Value is SciReference ? ((SciReference)parameter.Value).ReferencedElement : null;
                         if (templateReference != null && IsContainRef(templateReference))
                             return true;
                     }
@@ -307,7 +307,7 @@ namespace Elrevia.SCI.Impl.Common
         }
         private SciType GenerateNewType(Dictionary<SciElement, SciElement> map, SciType oldType)
         {
-            // Only type references and arrays are rebuilt; every other type kind yields null.
+            // Only type references and arrays are rebuilt; every other type kind is kept as it is.
             switch (oldType.Kind)
             {
                 case SciTypeKind.eSPECIAL_REF_TYPE:
@@ -331,7 +331,7 @@ namespace Elrevia.SCI.Impl.Common
                         return new TypeOnRE(null, null, oldType.Kind, baseType, oldType.ArrayRank);
                     }
             }
-            return null;
+            return oldType;
         }
 
         private static ArrayList collect_elements(ArrayList o1, object o2)
