@@ -151,7 +151,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 		public int Count
 		{
 			get
-			{return list.Count;}
+			{EnsureList(); return list.Count;}
 		}
 	}
 
