@@ -433,6 +433,10 @@ public class SourceAbstractType : SourceLightObject, SciType, SciReference, Sour
 				}
 				case SourceTypeKind.ParametrizedType:
 				{
+					if ((object)child == memberAccess)
+					{
+						return file.Helper.Characteristics.GetTypeMemberAcess(n);
+					}
 					// Relies on parameters and the node's type parameters being in the same order,
 					// as built in AdjustNode.
 					int idx = parameters.IndexOf(child);
