@@ -426,12 +426,12 @@ namespace Elrevia.SCI.Impl.Common.Source
 		#endregion
 		
 		internal SciProperty GetDefaultVisibility() {
-			// Parts nested inside another class part default to Public. Other parts get a combined
-			// value of Internal and Public.
+			// Parts nested inside another class part default to Public. Other parts default to
+			// Internal.
 			if (Owner is SourceClassPart) 
 				return SciProperty.Public;
 			else
-				return SciProperty.Internal | SciProperty.Public;
+				return SciProperty.Internal;
 		}
 
 		
