@@ -223,6 +223,10 @@ public class SourceNamespaceDeclaration : SourceObject, SciNamespaceDeclaration,
             string text = obj.GetTextToPaste(SciElementKind.Unknown);
             text = AddTypePreffix(obj, text);
             result = obj.CloneTo(file, this);
+            if (result == null)
+            {
+                return null;
+            }
             if (result is SourceMember mbr)
             {
                 mbr.UpdateSig();
