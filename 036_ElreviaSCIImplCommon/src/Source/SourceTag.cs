@@ -215,14 +215,14 @@ namespace Elrevia.SCI.Impl.Common.Source
 				check();
 				XmlDocument doc = parent.GetXmlDocument();
 				XmlNode node = GetNode(doc);
-				// Setting InnerText on a fragment stores the value as a text node, so markup is
-				// escaped rather than parsed.
+				// Setting InnerXml on a fragment parses the value as markup.
 				XmlDocumentFragment fragment = doc.CreateDocumentFragment();
-				fragment.InnerText = value;
+				fragment.InnerXml = value;
 				XmlNode parentNode = node.ParentNode;
-				// ReplaceChild returns the removed node, so the name and value read next come from
-				// the old element.
-				node = parentNode.ReplaceChild(fragment, node);
+				// ReplaceChild returns the removed node, so the new element is found again by
+				// position before the name and value are read.
+				parentNode.ReplaceChild(fragment, node);
+				node = GetNode(doc);
 				tagName = node.Name;
 				tagValue = node.InnerText;
 				parent.synhronize(doc);
