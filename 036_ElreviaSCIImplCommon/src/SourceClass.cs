@@ -83,15 +83,13 @@ namespace Elrevia.SCI.Impl.Common {
 
     internal IList getChildVirtualElements(bool onlyClasses) {
       // Children are built only when the base container is still null; later calls return the
-      // cached container whatever onlyClasses is. A first call with onlyClasses true leaves
-      // members out of the cache.
+      // cached container whatever onlyClasses is, so member signatures are always refreshed.
       if (base.ChildVirtualElements == null) {
         InitializeChildContainer();
         ArrayList virtualElements = new ArrayList();
         foreach (SourceClassPart classPart in this.classParts) {
           classPart.AddClassCorrespondingClassesTo(this);
-          if (!onlyClasses)
-            classPart.AddMembersTo(virtualElements);
+          classPart.AddMembersTo(virtualElements);
         }
         // Member signatures are refreshed only on the call that builds the cache.
         foreach (SourceMember member in virtualElements)
@@ -917,15 +915,12 @@ namespace Elrevia.SCI.Impl.Common {
       }
 
       /// <summary>
-      /// Sums the parameters of every part, so two parts each declaring 2 parameters give 4, which
-      /// can differ from the number of items Parameters yields.
+      /// Counts the combined parameters that Parameters yields, so two parts each declaring 2
+      /// parameters give 2.
       /// </summary>
       public override int Count {
         get {
-          int back = 0;
-          foreach (SourceClassPart part in sourceClass.classParts)
-            back += part.genericParameters.Count;
-          return back;
+          return AlgUtil.Count(Parameters);
         }
       }
     }
