@@ -66,9 +66,14 @@ namespace Elrevia.Together.ModelPerformers.Basics {
 			AutodependencyCacheEntry ends = ourCache[uin] as AutodependencyCacheEntry;
 			if (ends != null) {
 				if (ends.Origin != null) {
-					// Drops the whole origin list, not just this entry. Other uins from the same
-					// origin stay in the uin table but disappear from the origin view.
-					ourCacheByOrigin.Remove(ends.Origin);
+					// Drops only this entry from its origin list, and the list itself once empty.
+					List<AutodependencyCacheEntry> list;
+					if (ourCacheByOrigin.TryGetValue(ends.Origin, out list)) {
+						list.RemoveAll(e => object.ReferenceEquals(e, ends));
+						if (list.Count == 0) {
+							ourCacheByOrigin.Remove(ends.Origin);
+						}
+					}
 				}
 				ourCache.Remove(uin);
 			}
