@@ -1228,6 +1228,7 @@ namespace Elrevia.Together.ModelPerformers.Basics
       bool result = true;
       // A null value removes the tag. An empty non-boolean value also removes it, but only for
       // model properties. Other keys keep an empty tag.
+      string rawValue = value;
       value = EscapeString(value);
       key = ReplaceNonXmlChars(key);
       try
@@ -1238,7 +1239,7 @@ namespace Elrevia.Together.ModelPerformers.Basics
           RemoveSciTag(sciTag);
         } else if (sciTag == null)
         {
-          sciTag = CreateSciTag (element, key, value);
+          sciTag = CreateSciTag (element, key, rawValue);
         } else
         {
           sciTag.Value = value;
@@ -1743,6 +1744,10 @@ namespace Elrevia.Together.ModelPerformers.Basics
             Entity toBeaddedSupplier = null;
                 SciTypeDef toBeaddedTypeDef = FindTypedef(nonspecializedFQN, sciClass);
             found = (SciElement) toBeaddedTypeDef ?? FindSciClass(nonspecializedFQN, clazz);
+            if (found == null)
+            {
+                return false;
+            }
             toBeaddedSupplier = SciHelper.FindModelNode(found) as Entity;
             if (toBeaddedSupplier != null && found is SciTemplate) {
                 //check and create template instantiation
