@@ -57,6 +57,10 @@ namespace Elrevia.Together.ModelPerformers.Children
 			foreach (object item in ns.Namespaces)
 			{
 				SciNamespace sciNsElem = item as SciNamespace;
+				if (sciNsElem != null && !sciNsElem.Deleted)
+				{
+					nsQNSet.Add(sciNsElem.QualifiedName);
+				}
 				// The Deleted check runs after isSkipRequiredForNode, which therefore receives the
 				// element before any null check on it.
 				if (isSkipRequiredForNode(sciNsElem, onlyNew) || sciNsElem.Deleted)
@@ -65,7 +69,6 @@ namespace Elrevia.Together.ModelPerformers.Children
 				}
 				UniqueNameDescriptor un = SciUtils.CreateUNDescriptor(sciNsElem);
 				undSet.Add(un);
-				nsQNSet.Add(sciNsElem.QualifiedName);
 			}
 		}
 
@@ -168,15 +171,16 @@ namespace Elrevia.Together.ModelPerformers.Children
 					continue;
 				}
 				// A namespace the parent refuses is dropped silently. If the name cannot be set,
-				// the namespace is pasted with its default name.
+				// the namespace is dropped as well.
 				if (!ns.CanPaste(newNs, null, false))
 				{
 					continue;
 				}
-				if (newNs.CanSetName(nsName))
+				if (!newNs.CanSetName(nsName))
 				{
-					newNs.Name = nsName;
+					continue;
 				}
+				newNs.Name = nsName;
 				newNs = (SciNamespace)ns.Paste(newNs, null, false);
 				UniqueNameDescriptor un = SciUtils.CreateUNDescriptor(newNs);
 				undSet.Add(un);
