@@ -116,9 +116,8 @@ namespace Elrevia.Together.ModelPerformers.Children
 		{
 			{
 				SciType type = scmOperation.ReturnType;
-				// The return type counts only for members whose kind is not METHOD. Parameters
-				// below are always checked.
-				if (type != null && (scmOperation.Kind != SciElementKind.METHOD))
+				// The return type is checked first. Parameters below are always checked.
+				if (type != null)
 				{
 					SciElement sciClass = scmOperation.ContainingClass;
 					SciElement refClass = type.ReferencedElement;
@@ -622,10 +621,10 @@ namespace Elrevia.Together.ModelPerformers.Children
 					destQualifiedName = destSciClass.QualifiedName;
 				}
 			}
-			// Association links are skipped whenever onlyNew is set, so they are only produced on
-			// a full pass. They are also skipped when the target is primitive-like. If the
+			// Association links that already exist are skipped when onlyNew is set. They are also
+			// skipped when the target is primitive-like. If the
 			// destination has no SciClass, the empty name is what gets checked.
-			result = onlyNew || SciUtils.IsPrimitiveLikeType(destQualifiedName);
+			result = isSkipRequiredForLink(element, onlyNew) || SciUtils.IsPrimitiveLikeType(destQualifiedName);
 			return result;
 		}
 		
