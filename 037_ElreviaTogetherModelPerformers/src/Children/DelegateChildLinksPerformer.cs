@@ -48,6 +48,7 @@ namespace Elrevia.Together.ModelPerformers.Children
         {
             //check autodepencecy in return type
             SciType resultType = deputat.ReturnType;
+            ArrayList linkedTargets = new ArrayList();
             if (resultType != null)
             {
                 SciElement source = deputat;
@@ -55,15 +56,17 @@ namespace Elrevia.Together.ModelPerformers.Children
                 Entity srcEntity = SciHelperAccess.SciHelper.FindModelNode(source) as Entity;
                 Entity dstEntity = SciHelperAccess.SciHelper.FindModelNode(target) as Entity;
                 if (srcEntity != null && dstEntity != null &&
-                    !links.isConnected(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin()))
+                    !links.isConnected(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin()) &&
+                    !linkedTargets.Contains(dstEntity.getUniqueName().getUin()))
                 {
                     UniqueNameDescriptor un = SciUinDescriptorAdapter.CreateAutodependencyUNDescriptor();
                     // The return-type link is cached with the delegate itself as its owner, while
                     // parameter links use the parameter.
                     AutodependencyCache.putAutodependency(un.getUin(), deputat, deputat, resultType.ReferencedElement);
 
-                    // The fan is not updated here, so a type used both as return and parameter
-                    // type gets two autodependency entries.
+                    // Targets linked here are remembered, so a type used both as return and
+                    // parameter type gets one autodependency entry.
+                    linkedTargets.Add(dstEntity.getUniqueName().getUin());
                     undSet.Add(un);
                 }
             }
@@ -78,10 +81,12 @@ namespace Elrevia.Together.ModelPerformers.Children
                     Entity srcEntity = SciHelperAccess.SciHelper.FindModelNode(source) as Entity;
                     Entity dstEntity = SciHelperAccess.SciHelper.FindModelNode(target) as Entity;
                     if (srcEntity != null && dstEntity != null &&
-                        !links.isConnected(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin()))
+                        !links.isConnected(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin()) &&
+                        !linkedTargets.Contains(dstEntity.getUniqueName().getUin()))
                     {
                         UniqueNameDescriptor un = SciUinDescriptorAdapter.CreateAutodependencyUNDescriptor();
                         AutodependencyCache.putAutodependency(un.getUin(), param, deputat, paramType.ReferencedElement);
+                        linkedTargets.Add(dstEntity.getUniqueName().getUin());
                         undSet.Add(un);
                     }
                 }
