@@ -91,7 +91,7 @@ namespace Elrevia.Together.ModelPerformers.CopyPaste
 						{
 							// An existing connector aspect is reused so repeated pastes do not add
 							// a second connector.
-							resultEntity = ((Link)childEntity).Destination as Entity;
+							resultEntity = childEntity;
 							returnValue = resultEntity;
 							break;
 						}
