@@ -46,7 +46,7 @@ namespace Elrevia.Together.ModelPerformers.CopyPaste
 			string localizedMetaclassName = getLocalizedMetaclassName(regclass);
 			// The descriptor pairs the pasted code element with the code element of the link's
 			// destination.
-			BC.SciElement link = SciHelper.FindSciElement(((Link)(Entity)element).Destination);
+			BC.SciElement link = SciHelper.FindSciElement(((Link)ModelSearchHelper.GetEntity(element)).Destination);
 			return SciUinDescriptorAdapter.CreateLinkUNDescriptor(metaclass, localizedMetaclassName, sciElement, link);
 		}
 
