@@ -39,7 +39,7 @@ namespace Elrevia.Together.ModelPerformers.CopyPaste
 		{
 			ReferenceCollection currentDiagram = ModelSearchHelper.FindDefaultClassDiagram(entity);
 			ReferenceCollection diagram = ModelSearchHelper.FindDefaultClassDiagram(container);
-			if (currentDiagram != null && !currentDiagram.Equals(diagram))
+			if (currentDiagram != null && diagram != null && !currentDiagram.Equals(diagram))
 			{
 				ModelSearchHelper.FindDefaultClassDiagram((Entity)container);
 
