@@ -499,7 +499,7 @@ namespace Elrevia.Together.ModelPerformers.CopyPaste
 					// "@Pkg//@Foo//@bar(int)"; only the direct parent is on top, and it is already
 					// a full path.
 					string fullSignature = (myStack.Count>0) ? (string)myStack.Peek()+"//"+sig: sig;
-					myStack.Push(sig);
+					myStack.Push(fullSignature);
 									
 					if(bIsOldEntity)
 					{
