@@ -65,7 +65,7 @@ namespace Elrevia.Together.ModelPerformers.Create
                 newInheritance.ReferencedElement = link;
             }
             
-            if (link.Kind == SciElementKind.CLASS) {
+            if ((link.Kind == SciElementKind.CLASS) || (link.Kind == SciElementKind.ABSTRACT_CLASS)) {
                 if (parentElement.ExtendsList.CanPaste(newInheritance, null)) {
                     newInheritance = parentElement.ExtendsList.Paste(newInheritance, null) as SciInheritance;
                     // After pasting, the reference is bound to the element as well, so a named
@@ -75,7 +75,7 @@ namespace Elrevia.Together.ModelPerformers.Create
                     }
                     uniqueNameDescriptor = Basics.SciUinDescriptorAdapter.CreateLinkUNDescriptor("Generalization Link", newInheritance);
                 }
-            } else if ((link.Kind == SciElementKind.INTERFACE) || (link.Kind == SciElementKind.ABSTRACT_CLASS)) {
+            } else if (link.Kind == SciElementKind.INTERFACE) {
                 if (parentElement.ImplementsList.CanPaste(newInheritance, null)) {
                     newInheritance = parentElement.ImplementsList.Paste(newInheritance, null) as SciInheritance;
                     if ((textualName != null) && (textualName.Trim() != String.Empty)) {
