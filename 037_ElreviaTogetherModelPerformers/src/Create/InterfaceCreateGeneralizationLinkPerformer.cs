@@ -25,11 +25,11 @@ namespace Elrevia.Together.ModelPerformers.Create
                 // Interface and typedef destinations are checked by building a trial inheritance
                 // and asking whether the extends list would accept it.
                 if ("mt:Interface" == metaInfo.TheMetaType || "mt:Typedef" == metaInfo.TheMetaType) {
-                    // This cast is not null-checked, so the parent must resolve to a class here.
+                    // A parent that does not resolve to a class cannot be linked.
                     SciClass srcClass = SciHelperAccess.SciHelper.FindSciElement(parent) as SciClass;
                     SciElement includedInterface = Basics.SciUtils.FindCodeElement(destination);
                     // A destination with no code element cannot be linked, so creation is refused.
-                    if (includedInterface == null) {
+                    if (srcClass == null || includedInterface == null) {
                         return false;
                     }
                     SciInheritance newInheritance = srcClass.Project.GetFactory().NewInheritance();
