@@ -398,6 +398,8 @@ namespace Elrevia.Together.ModelPerformers
 
       Hashtable hashKindToMetaclass =
         ourProfile2KindData[Basics.SciUtils.GetUmlProfile(element)] as Hashtable;
+      if (hashKindToMetaclass == null)
+        return null;
       return (string)hashKindToMetaclass[element.Kind];
     }
 
