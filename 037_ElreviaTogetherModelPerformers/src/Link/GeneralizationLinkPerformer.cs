@@ -151,11 +151,7 @@ namespace Elrevia.Together.ModelPerformers.Link
 				SciInheritance theGeneralizationLink = SciHelperAccess.SciHelper.FindSciElement(link) as SciInheritance;
 				SciClass theInheritor = theGeneralizationLink.Inheritor;
 				// Bug 6059
-				if(theGeneralizationLink.CanDelete())
-				{
-					theGeneralizationLink.Delete();
-				}
-				else
+				if(!theGeneralizationLink.CanDelete())
 				{
 					myErrorExplanation = "Cannot delete old inheritance";
 					return false;
@@ -205,6 +201,13 @@ namespace Elrevia.Together.ModelPerformers.Link
 						}
 						break;
 				}
+				bool isPastingToImplementsList = (theInheritorKind == SciElementKind.SCI_CLASS) && ((theTargetKind == SciElementKind.SCI_INTERFACE) || SciUtils.IsTypedefToKind(theTargetSciElement, SciElementKind.SCI_INTERFACE));
+				if(!isPastingToExtendsList && !isPastingToImplementsList)
+				{
+					myErrorExplanation = "Cannot paste to Extends/Implements List of " + theInheritor;
+					return false;
+				}
+				theGeneralizationLink.Delete();
 				if(isPastingToExtendsList)
 				{
 					thePastedObject = theInheritor.ExtendsList.Paste(theNewInheritance, null, false);
