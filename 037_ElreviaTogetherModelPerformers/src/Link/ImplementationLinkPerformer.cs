@@ -71,9 +71,8 @@ namespace Elrevia.Together.ModelPerformers.Link
 				return false;
 			}
 			SciClass theInheritor = theImplementationLink.Inheritor;
-			// The second comparison is always false; in practice only a null inheritor is
-			// rejected.
-			if((theInheritor == null) || (theInheritor != theImplementationLink.Inheritor))
+			// The source end cannot be moved; only the current inheritor is accepted.
+			if((theInheritor == null) || (theInheritor != SciHelperAccess.SciHelper.FindSciElement(newSource)))
 			{
 				return false;
 			}
@@ -82,8 +81,8 @@ namespace Elrevia.Together.ModelPerformers.Link
 				return false;
 			}
 			// struct can only implement interfaces, not extend classes
-			MetaInfo miSource = ModelAccess.getInstance().getMetaInfo((Entity)((ModelLink)link).Source);
-			MetaInfo miDestination = ModelAccess.getInstance().getMetaInfo((Entity)((ModelLink)link).Destination);
+			MetaInfo miSource = ModelAccess.getInstance().getMetaInfo(newSource);
+			MetaInfo miDestination = ModelAccess.getInstance().getMetaInfo(newDest);
 			if(miSource.TheMetaType == "mt:Struct" && miDestination.TheMetaType == "mt:Class")
 			{
 				return false;
@@ -107,11 +106,7 @@ namespace Elrevia.Together.ModelPerformers.Link
 			SciClass theInheritor = theImplementationLink.Inheritor;
 			SciElement theReferencedElement = theImplementationLink.ReferencedElement;
 			// Bug 6059
-			if(theImplementationLink.CanDelete())
-			{
-				theImplementationLink.Delete();
-			}
-			else
+			if(!theImplementationLink.CanDelete())
 			{
 				myErrorExplanation = "Cannot delete old inheritance";
 				return false;
@@ -155,6 +150,7 @@ namespace Elrevia.Together.ModelPerformers.Link
 					myErrorExplanation = "Cannot paste to ExtendsList of " + theInheritor;
 					return false;
 				}
+				theImplementationLink.Delete();
 				// delete so they don't draw when flattened
 				if(outgoingImplLinks != null)
 				{
@@ -175,9 +171,10 @@ namespace Elrevia.Together.ModelPerformers.Link
 					myErrorExplanation = "Cannot paste to ImplementsList of " + theInheritor;
 					return false;
 				}
+				theImplementationLink.Delete();
 				return true;
 			}
-			// Any other kind pairing fails after the old inheritance has already been deleted.
+			// Any other kind pairing fails and leaves the old inheritance in place.
 			return false;
 		}
 	}
