@@ -62,11 +62,15 @@ namespace Elrevia.Together.ModelPerformers.Properties.Adapters
         }
 
         /// <summary>
-        /// A blank text means the constraint will be deleted. This path dereferences the constraint
-        /// without a null check, unlike the getters.
+        /// A blank text means the constraint will be deleted. A missing constraint cannot be
+        /// edited, so the check returns false.
         /// </summary>
         public override bool canSetConstraintText(string text)
         {
+            if (parameterConstraint == null)
+            {
+                return false;
+            }
             if (text == null || text.Trim().Length == 0)
             {
                 return parameterConstraint.CanDelete();
@@ -80,6 +84,10 @@ namespace Elrevia.Together.ModelPerformers.Properties.Adapters
         /// </summary>
         public override bool canSetConstraintUin(string uin)
         {
+            if (parameterConstraint == null)
+            {
+                return false;
+            }
             if (uin == null || uin.Trim().Length == 0)
             {
                 return parameterConstraint.CanDelete();
