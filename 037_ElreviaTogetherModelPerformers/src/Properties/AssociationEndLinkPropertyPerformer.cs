@@ -190,6 +190,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
 
                         // Set new template instantiation
                         field.Type.ReferencedElement = instantiation;
+                        updated = true;
                         break;
 
                     default:
