@@ -355,8 +355,8 @@ namespace Elrevia.Together.ModelPerformers.Properties
                                 }
                                 break;
                         }
-                        // successfullySet stays false on this path, so even a completed
-                        // replacement returns null.
+                        // A completed replacement counts as set; otherwise the method returns null.
+                        successfullySet = instantiatedTemplate != null;
                         break;
                     default:
                         Property ret = base.SetValue (element, propName, value, template);
@@ -433,11 +433,11 @@ namespace Elrevia.Together.ModelPerformers.Properties
             // generics
             if ((propName == null) || (propName == "$generic_parameters"))
             {
-                // A non-member element becomes null here, and getTemplateInstantiation would then
-                // throw on the Kind access.
+                // A non-member element becomes null here, and getTemplateInstantiation is then
+                // skipped.
                 SciMember sciElement = SciHelper.FindSciElement(element) as SciMember;
                 SciTemplateInstantiation linkInstantiatedTemplate = null;
-                linkInstantiatedTemplate = this.getTemplateInstantiation(sciElement);
+                linkInstantiatedTemplate = (sciElement == null) ? null : this.getTemplateInstantiation(sciElement);
                 if (linkInstantiatedTemplate != null)
                 {
                     SciUtils.Generics.collectGenericSpecializationParameters(linkInstantiatedTemplate, propValues);
