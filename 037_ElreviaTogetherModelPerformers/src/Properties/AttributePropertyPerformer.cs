@@ -272,13 +272,14 @@ namespace Elrevia.Together.ModelPerformers.Properties
 						if (value == null)
 						{
 							SciElement typeElement = ((SciReference)sciField.Type).ReferencedElement;
-							if (typeElement is SciTemplateInstantiation)
+							if (typeElement is SciTemplateInstantiation && ((SciTemplateInstantiation)typeElement).InstantiatedTemplate.QualifiedName == "System.Nullable<1>")
 							{								
 								IEnumerator paramsIt = SciModelAccess.Model.GetLanguageHelper(sciField.Language).GetParametrizedReferenceParamets((SciReference) sciField.Type).GetEnumerator();		
 								paramsIt.MoveNext();
 								SciType typeParam = (SciType)paramsIt.Current;
 								SciUtils.SetType(sciField, typeParam.GetText (), sciField.Type);
 								successfullySet = true;
+								ClearTypePropertiesCache(element);
 							}
 							
 						}
@@ -292,6 +293,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
 								string typeText = sciField.Type.GetText ().TrimEnd () + "?";
 								sciField.Type.SetText (typeText);
 								successfullySet = true;
+								ClearTypePropertiesCache(element);
 							}
 						}
 						break;
