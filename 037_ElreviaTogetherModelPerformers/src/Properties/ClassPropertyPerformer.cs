@@ -339,8 +339,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
 			
 			bool canSet = true;
 			// Only C++ allows multiple base classes; for other languages, a comma list with more
-			// than one name fails the check below because canSet stays false only if the loop is
-			// skipped.
+			// than one name fails the check below.
 			bool multiple = sciClass.Language.Equals("cpp");
 			
 			if (inputFqns == null || inputFqns.Trim().Length == 0) {
@@ -378,6 +377,8 @@ namespace Elrevia.Together.ModelPerformers.Properties {
 							break;
 						}
 					}
+				} else {
+					canSet = false;
 				}
 			}
 			
