@@ -228,7 +228,7 @@ namespace Elrevia.Together.ModelPerformers.Properties.Inplace
                         oldStereotype = entity.getPropertyValue("$typeName");
                         string datatype = testMember.Type.GetText();
                         if (!datatype.Equals(oldStereotype))
-                            if (entity.setPropertyValue("$typeName", datatype) == null) { return false; }
+                            if (entity.setPropertyValue("$typeName", datatype, template) == null) { return false; }
                     }
                     // Any exception while reading or writing the initial value is swallowed, so
                     // the modifier step still runs.
@@ -237,15 +237,7 @@ namespace Elrevia.Together.ModelPerformers.Properties.Inplace
                         SciExpression initialValue = testMember.InitialValue;
                         if (initialValue != null)
                         {
-                            if (entity.setPropertyValue("$InitialValue", initialValue.GetText()) == null) { return false; }
-                            if (operationChangeType)
-                            {
-                                if (detail == DiagramDetail.PARTIAL_DETAIL ||
-                                    detail == DiagramDetail.COMPLETE_DETAIL)
-                                {
-                                    entity.setPropertyValue("$InitialValue", string.Empty);
-                                }
-                            }
+                            if (entity.setPropertyValue("$InitialValue", initialValue.GetText(), template) == null) { return false; }
                         }
                     }
                     catch 
@@ -270,6 +262,7 @@ namespace Elrevia.Together.ModelPerformers.Properties.Inplace
             try
             {
                 element = factory.NewMember(text, scope);
+                changeType = true;
             }
             catch (SciGenericFactoryException)
             {
