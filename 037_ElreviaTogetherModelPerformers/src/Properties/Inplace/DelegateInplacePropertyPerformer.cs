@@ -271,10 +271,10 @@ namespace Elrevia.Together.ModelPerformers.Properties.Inplace
                 // return type
                 if (operationChangeReturn)
                 {
-                    // The template is not passed here, so the return type is written to the entity
-                    // itself even during a CanSetValue check.
+                    // The template is passed here, so during a CanSetValue check the return type
+                    // is written to the member copy.
                     if (entity.setPropertyValue("$ReturnTypeName",
-                        ((SciDelegate)testDelegate).ReturnType.GetText()) == null)
+                        ((SciDelegate)testDelegate).ReturnType.GetText(), template) == null)
                     {
                         return false;
                     }
