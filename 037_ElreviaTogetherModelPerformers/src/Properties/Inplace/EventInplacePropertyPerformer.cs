@@ -178,7 +178,7 @@ namespace Elrevia.Together.ModelPerformers.Properties.Inplace
 					return false;
 				}
 				// Skipped when the text had no type of its own, so the existing type is kept.
-				if (bChangeType && entity.setPropertyValue("$typeName", newEvent.Type.GetText()) == null)
+				if (bChangeType && entity.setPropertyValue("$typeName", newEvent.Type.GetText(), template) == null)
 				{
 					return false;
 				}
