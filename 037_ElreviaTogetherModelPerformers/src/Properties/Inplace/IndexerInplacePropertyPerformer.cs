@@ -202,7 +202,7 @@ namespace Elrevia.Together.ModelPerformers.Properties.Inplace
 					return false;
 				}
 				if (bChangeType && entity.setPropertyValue("$typeName",
-					((SciReference)newProperty.Type).ReferenceText) == null)
+					((SciReference)newProperty.Type).ReferenceText, template) == null)
 				{
 					return false;
 				}
@@ -211,7 +211,7 @@ namespace Elrevia.Together.ModelPerformers.Properties.Inplace
 								if (bChangeParam &&
 					newProperty is SciFunction &&
 					entity.setPropertyValue("$Params",
-					((SciFunction)newProperty).ParameterList.Text) == null)
+					((SciFunction)newProperty).ParameterList.Text, template) == null)
 				{
 					return false;
 				}
