@@ -291,10 +291,9 @@ namespace Elrevia.Together.ModelPerformers.Properties.Inplace
                 {
                     return false;
                 }
-                // This write passes no template, so even a validation run writes the return type
-                // to the entity.
+                // The return type is written only when the parsed text supplied one.
                 if (changeReturn && entity.setPropertyValue(
-                        "$ReturnTypeName", mem.ReturnType.GetText()) == null)
+                        "$ReturnTypeName", mem.ReturnType.GetText(), template) == null)
                 {
                     return false;
                 }
