@@ -47,7 +47,7 @@ namespace Elrevia.Together.ModelPerformers.Properties.Inplace
                 if (typeName != null)
                 {
                     //удалить $namespace, если он в начале
-                    if (typeName.StartsWith(ns))
+                    if (!String.IsNullOrEmpty(ns) && typeName.Length > ns.Length && typeName.StartsWith(ns))
                         typeName = typeName.Substring(ns.Length+1);
                 }
                 else
