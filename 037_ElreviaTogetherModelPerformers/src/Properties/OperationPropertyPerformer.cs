@@ -361,7 +361,8 @@ namespace Elrevia.Together.ModelPerformers.Properties
                         else
                         {
                             SciElement sciRef = method.ReturnType.ReferencedElement;
-                            if (!(sciRef is SciTemplateInstantiation))
+                            if (!(sciRef is SciTemplateInstantiation) ||
+                                ((SciTemplateInstantiation)sciRef).InstantiatedTemplate.QualifiedName != "System.Nullable<1>")
                             {
                                 break;
                             }
@@ -443,10 +444,9 @@ namespace Elrevia.Together.ModelPerformers.Properties
 					}
 				}
 				
-				if (propName == null || propName == "$generic_parameters") {
-					// This cast throws for a non-generic method when propName is null. The catch
-					// then drops the attribute section as well, since that step comes later in the
-					// same try.
+				if ((propName == null && method is SciTemplate) || propName == "$generic_parameters") {
+					// A non-generic method is skipped when propName is null, so the attribute
+					// section that comes later in the same try is still gathered.
 					retrieveGenericParameters((SciTemplate)method, buffer);
 				}
 				
