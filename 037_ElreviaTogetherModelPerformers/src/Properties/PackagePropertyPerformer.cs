@@ -100,7 +100,7 @@ namespace Elrevia.Together.ModelPerformers.Properties{
 					result = null;
 					break;
 				case "@url":
-					break;
+					goto default;
 				// Unlisted properties, including "@url", are read from the default diagram's
 				// reference collection, found through the design model.
 				default:
