@@ -117,7 +117,9 @@ namespace Elrevia.Together.ModelPerformers.Properties {
         }
         // The value parameter is copied before edits, since the original may be renamed or deleted
         // in the loop below.
-        setterLastDolly = copyParameter(setterLastDolly);
+        if (setterLastDolly != null) {
+          setterLastDolly = copyParameter(setterLastDolly);
+        }
         // A fresh enumerator restarts from the first parameter, because the one above is already
         // exhausted.
         methodParams = method.ParameterList.Parameters.GetEnumerator();
@@ -149,7 +151,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
         SciParameter p = (SciParameter)methodParams.Current;
         p.Delete();
       }
-      if (setter) {
+      if (setter && setterLastDolly != null) {
         newPars.Add(setterLastDolly);
       }
       //and add the remaining ones
