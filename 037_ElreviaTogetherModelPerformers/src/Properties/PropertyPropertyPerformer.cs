@@ -335,14 +335,14 @@ namespace Elrevia.Together.ModelPerformers.Properties
                     case "$Params":
                     {
                         SciCompoundMember propertyMember = SciUtils.FindCodeElement(element) as SciCompoundMember;
-                        SciElement setter = GetAccessorReferencedElement(propertyMember, SciElementKind.SciPropertyASetter);
-                        SciElement getter = GetAccessorReferencedElement(propertyMember, SciElementKind.SciPropertyGetter);
+                        SciElement setterElement = GetAccessorReferencedElement(propertyMember, SciElementKind.SciPropertyASetter);
+                        SciElement getterElement = GetAccessorReferencedElement(propertyMember, SciElementKind.SciPropertyGetter);
                         // Parameter lists are synchronised only after the base class accepted the
                         // new value, so the getter and setter follow the property's list. The
                         // casts assume all three are functions.
                         if ((addedProperty = base.SetValue(element, propName, value, template)) != null)
                         {
-                            ParamsUtil.syncParameterList((SciFunction) propertyMember, (SciFunction) getter, (SciFunction) setter);
+                            ParamsUtil.syncParameterList((SciFunction) propertyMember, (SciFunction) getterElement, (SciFunction) setterElement);
                             result = true;
                             propagate = true;
                         }
