@@ -180,6 +180,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
 			}catch (VetoException x) {
 				throw x;
 			}catch (Exception e) {
+				isOk = false;
 				GlobalLog.Instance.TraceException("ModelPerformers", this, e);
 			}
 
@@ -212,7 +213,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
 						moreProps.Add(wrapInheritance("$Extends", inheritances.Current as SciInheritance));
 					}
 				}
-				if(propName == null || propName == "$generic_parameters") {
+				if((propName == null || propName == "$generic_parameters") && sciClass is SciTemplate) {
 					retrieveGenericParameters((SciTemplate)sciClass, moreProps);
 				}
 				if(propName == null || propName == "$file"){
