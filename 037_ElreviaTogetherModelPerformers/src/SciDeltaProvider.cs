@@ -176,6 +176,7 @@ namespace Elrevia.Together.ModelPerformers
 				lock (mySciDelta)
 				{
 					mySciDelta.reset();
+					mySciDelta.clear();
 				}
 			}
 
