@@ -739,6 +739,9 @@ namespace Branetec.Modeling.Formatter.Cpp
 					}
 					i++;
 				}
+				if (pos + i < this.m_strLen && this.ch_source[pos + i] == '/') {
+					i--;
+				}
 			} catch {
 				return "/***";
 			}
