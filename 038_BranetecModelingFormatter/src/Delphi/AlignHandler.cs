@@ -212,8 +212,10 @@ namespace Branetec.Modeling.Formatter.Delphi
                             linej.alignTypes &= alignChar;
                         }
                         }
-                        // Resumes after the group; the loop increment skips line lastj itself.
-                        i = lastj;
+                        // Resumes at line lastj after a group; with no group, at the next line.
+                        if (commonChanges > 0) {
+                            i = lastj - 1;
+                        }
                     } // for (i = 0; i < lineArray.Length; i++)
                     indx++;
                 }
