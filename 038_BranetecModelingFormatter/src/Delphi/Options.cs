@@ -703,6 +703,7 @@ namespace Branetec.Modeling.Formatter.Delphi {
       result.Append("NewLineAfterUses" + "=" + NewLineAfterUses + FormatterService.SEPARATOR[0]);
       result.Append("NewLineForEachLabelElement" + "=" + NewLineForEachLabelElement + FormatterService.SEPARATOR[0]);
       result.Append("NewLineBeforeBeginInControlBlock" + "=" + NewLineBeforeBeginInControlBlock + FormatterService.SEPARATOR[0]);
+      result.Append("NewLineBeforeSimpleInstructionInControlBlock" + "=" + NewLineBeforeSimpleInstructionInControlBlock + FormatterService.SEPARATOR[0]);
       result.Append("NewLineBeforeSimpleInstructionInTryCatchBlock" + "=" + NewLineBeforeSimpleInstructionInTryCatchBlock + FormatterService.SEPARATOR[0]);
       result.Append("NewLineAfterBeginInMethodDefinition" + "=" + NewLineAfterBeginInMethodDefinition + FormatterService.SEPARATOR[0]);
       result.Append("NewLineAfterBeginInControlBlock" + "=" + NewLineAfterBeginInControlBlock + FormatterService.SEPARATOR[0]);
