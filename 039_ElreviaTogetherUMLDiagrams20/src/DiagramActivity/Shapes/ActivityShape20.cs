@@ -171,11 +171,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
         {
             bool added = false;
 
-            // Links are also put in the link container, and then they fall through to the switch
-            // below. A link metaclass reaches the default branch too.
+            // Links are put in the link container only, and they do not reach the switch below.
             if (((Element)diagel.ElementEntity).getMetaInfo().TheMetaCategory == "Category_Link")
             {
                 myLinkContainer.add(diagel);
+                return true;
             }
 
             String metaclass = diagel.getMetaclass();
@@ -223,8 +223,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
         public override bool removeDiagramElement(IDiagramElement diagel)
         {
             bool removed = false;
-            // A link may already have been removed here, and then the switch below overwrites the
-            // result.
+            // A link sits in the link container only, so the switch below finds no other container
+            // for it.
             if (((Element)diagel.ElementEntity).getMetaInfo().TheMetaCategory == "Category_Link")
             {
                 removed = myLinkContainer.remove(diagel);
