@@ -1053,6 +1053,10 @@ namespace Elrevia.Together.Diagram
                 foreach (int linkId in linkIds)
                 {
                     IDElement linkEl = getDiagramElement(linkId);
+                    if (linkEl == null)
+                    {
+                        continue;
+                    }
                     linkEl.UserLocation = false;
                     // user can move labels so we have to reset them on reroute
                     foreach (IDNode label in linkEl.getNodeLabels())
