@@ -59,13 +59,13 @@ namespace Elrevia.Together.Diagram
 		}
 		public bool isEmpty(int category)
 		{
-			// The result is true when at least one item shares a bit with the mask.
-			bool isEmpty = false;
+			// The result is false when at least one item shares a bit with the mask.
+			bool isEmpty = true;
 			foreach (IDiagramEventItem item in mElements.Values)
 			{
 				if ((category & item.Category) > 0)
 				{
-					isEmpty = true;
+					isEmpty = false;
 					break;
 				}
 			}
