@@ -307,7 +307,7 @@ namespace Elrevia.Together.Diagram.Export
 					Rectangle curBounds = ZoomHelper.roundScale(bounds, 1 / Zoom);
 
 					if (fitToPage) {
-						Point fromPoint = ZoomHelper.roundScale(diagram.getBounds().Location, Zoom);
+						Point fromPoint = diagram.getBounds().Location;
 						curBounds.Offset(fromPoint);
 					}
 
