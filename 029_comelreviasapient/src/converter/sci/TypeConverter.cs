@@ -224,11 +224,14 @@ namespace com.elrevia.sapient.converter.sci
             SciClass sciTemplate = getNullableTemplate();
             if (sciTemplate != null)
             {
+                object cached = ordinaryTypeCache[sciTemplate];
+                ordinaryTypeCache.Remove(sciTemplate);
                 AptTypeImpl result = makeOrdinaryType(sciTemplate, owner, false, false);
+                if (cached != null) ordinaryTypeCache[sciTemplate] = cached; else ordinaryTypeCache.Remove(sciTemplate);
                 if (result != null)
                 {
-                    // The result may come from the shared cache, so these setters change every
-                    // user of that cached object.
+                    // The result is built apart from the shared cache, so these setters change
+                    // only this object.
                     result.setTemplateParameters(new com.elrevia.sapient.apt.AptType[] {type});
                     result.setNullable(true);
                     return result;
@@ -356,9 +359,9 @@ namespace com.elrevia.sapient.converter.sci
         private AptTypeImpl convertOrdinaryType(SciType sciType, SciObject owner)
         {
             SciElement referencedElement = getReferencedElement(sciType);
-            // Cached entries skip the primitive lookup, so the first const or volatile flags
-            // stored for an element stay in effect for later requests.
-            AptTypeImpl cached = referencedElement != null && ordinaryTypeCache[referencedElement] != null ? (AptTypeImpl)((System.WeakReference)ordinaryTypeCache[referencedElement]).Target : null;
+            // Cached entries skip the primitive lookup; only unqualified uses are cached and
+            // served from the cache.
+            AptTypeImpl cached = referencedElement != null && !sciType.isConst() && !sciType.isVolatile() && ordinaryTypeCache[referencedElement] != null ? (AptTypeImpl)((System.WeakReference)ordinaryTypeCache[referencedElement]).Target : null;
             if (cached != null)
             {
                 return cached;
@@ -399,7 +402,7 @@ namespace com.elrevia.sapient.converter.sci
                 AptTypeImpl result = new AptTypeImpl(type, referencedElement, converter.ReferenceFactory.elementReferenceFactory(referencedElement), null, 0);
                 result.setConst(isConst);
                 result.setVolatile(isVolatile);
-                ordinaryTypeCache[referencedElement] = new System.WeakReference(result);
+                if (!isConst && !isVolatile) ordinaryTypeCache[referencedElement] = new System.WeakReference(result);
                 return result;
             }
             else
