@@ -131,7 +131,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 				if (val.Constant)
 				{
 					AptValueDomain valDomain = ((NullableConstant)val).ValDomain;
-					AptValueDomain valDomain2 = ((NullableConstant)op1v).ValDomain;
+					AptValueDomain valDomain2 = op1v.Constant ? ((NullableConstant)op1v).ValDomain : BooleanConstant.forTrue();
 					// Narrowing is done unless both inner values are true or non-constant and the
 					// other operand is not a null-less value beside a null result.
 					if (!((!(valDomain is BooleanConstant) || ((BooleanConstant)valDomain).Value) && (!(valDomain2 is BooleanConstant) || ((BooleanConstant)valDomain2).Value) && (valDomain2 != null || valDomain == null)))
