@@ -614,7 +614,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
             if (op0.Constant) {
                 double aDouble = ((AptFloatingPointDomain)op0).LowValue;
                 // The long cast truncates toward zero. For example, 3.9 gives 3 and -3.9 gives -3.
-                val = new I8Constant((long)aDouble);
+                val = new U8Constant((long)aDouble);
             }
             else {
                 FloatingPointDomain op0c = ((FloatingPointDomain)op0);
@@ -1341,25 +1341,25 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                     val = floatToI1(op0);
                     break;
                 case (ValueTable.U1):
-                    val = floatToI1(op0);
+                    val = floatToU1(op0);
                     break;
                 case (ValueTable.I2):
                     val = floatToI2(op0);
                     break;
                 case (ValueTable.U2):
-                    val = floatToI2(op0);
+                    val = floatToU2(op0);
                     break;
                 case (ValueTable.I4):
                     val = floatToI4(op0);
                     break;
                 case (ValueTable.U4):
-                    val = floatToI4(op0);
+                    val = floatToU4(op0);
                     break;
                 case (ValueTable.I8):
                     val = floatToI8(op0);
                     break;
                 case (ValueTable.U8):
-                    val = floatToI8(op0);
+                    val = floatToU8(op0);
                     break;
                 case (ValueTable.CHAR):
                     val = floatToChar(op0);
