@@ -227,5 +227,20 @@ namespace com.elrevia.sapient.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        private class Primitives : com.elrevia.sapient.converter.sci.PrimitiveTypeConverter
+        {
+            internal Primitives() : base(null) { }
+            internal AptTypeImpl Get(string language, string name, bool isConst) => getPrimitiveType(language, name, null, isConst, false);
+        }
+
+        [Fact]
+        public void QualifiedSystemNameIsAPrimitiveAndConstLeavesTheSharedVoidAlone()
+        {
+            var primitives = new Primitives();
+            Assert.Equal(AptObject_Fields.INT_TYPE, primitives.Get("vbnet", "System.Int32", false).Kind);
+            primitives.Get("cpp", "void", true);
+            Assert.False(AptTypeImpl.Void.isConst());
+        }
     }
 }
