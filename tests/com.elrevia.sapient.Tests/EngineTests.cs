@@ -242,5 +242,14 @@ namespace com.elrevia.sapient.Tests
             primitives.Get("cpp", "void", true);
             Assert.False(AptTypeImpl.Void.isConst());
         }
+
+        [Fact]
+        public void NullIsAssignableToAnArrayAndAnEnumToItself()
+        {
+            var array = new AptTypeImpl(AptObject_Fields.ARRAY_TYPE, null, null, AptTypeImpl.Int, 1);
+            var colour = new AptTypeImpl(AptObject_Fields.ENUM_TYPE);
+            Assert.True(AptTypeImpl.Null.isAssignableTo(array));
+            Assert.True(colour.isAssignableTo(colour));
+        }
     }
 }
