@@ -251,5 +251,14 @@ namespace com.elrevia.sapient.Tests
             Assert.True(AptTypeImpl.Null.isAssignableTo(array));
             Assert.True(colour.isAssignableTo(colour));
         }
+
+        [Fact]
+        public void JavadocTagWithoutTextKeepsTheTagOnTheNextLine()
+        {
+            var tree = new Tree();
+            tree.Accessor.Setup(a => a.getLanguage(Moq.It.IsAny<AptCommentImpl>())).Returns(AptObject_Fields.JAVA_LANGUAGE);
+            var comment = new AptCommentImpl(null, "/**\n * @deprecated\n * @return the sum\n */");
+            Assert.Equal(new[] { "@deprecated", "@return" }, comment.Tags.Select(t => t.Tag));
+        }
     }
 }
