@@ -260,5 +260,15 @@ namespace com.elrevia.sapient.Tests
             var comment = new AptCommentImpl(null, "/**\n * @deprecated\n * @return the sum\n */");
             Assert.Equal(new[] { "@deprecated", "@return" }, comment.Tags.Select(t => t.Tag));
         }
+
+        [Fact]
+        public void LongMinimumDividedByMinusOneIsFlaggedNotThrown()
+        {
+            var q = new com.elrevia.sapient.internals.dataflow.values.I8Constant(long.MinValue)
+                .doDIV(new com.elrevia.sapient.internals.dataflow.values.I8Constant(-1));
+
+            Assert.Equal(long.MinValue, q.LowValue);
+            Assert.NotEqual(0, q.getOutOfBounds());
+        }
     }
 }
