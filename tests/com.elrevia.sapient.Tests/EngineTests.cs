@@ -270,5 +270,18 @@ namespace com.elrevia.sapient.Tests
             Assert.Equal(long.MinValue, q.LowValue);
             Assert.NotEqual(0, q.getOutOfBounds());
         }
+
+        [Fact]
+        public void ElementAddedOnOneBranchIsNotKnownPresentAfterTheJoin()
+        {
+            var length = com.elrevia.sapient.internals.dataflow.values.IntegralDomain.defaultDomainForArrayIndex();
+            var added = new com.elrevia.sapient.internals.dataflow.values.ArrayObjectDomain(AptTypeImpl.Int, AptTypeImpl.Int, length);
+            var plain = new com.elrevia.sapient.internals.dataflow.values.ArrayObjectDomain(AptTypeImpl.Int, AptTypeImpl.Int, length);
+            added.addElement(3L);
+
+            var joined = (com.elrevia.sapient.internals.dataflow.values.ArrayObjectDomain)added.join(plain);
+
+            Assert.False(joined.doIN(new com.elrevia.sapient.internals.dataflow.values.I4Constant(3)).Constant);
+        }
     }
 }
