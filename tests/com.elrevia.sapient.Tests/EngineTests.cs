@@ -283,5 +283,14 @@ namespace com.elrevia.sapient.Tests
 
             Assert.False(joined.doIN(new com.elrevia.sapient.internals.dataflow.values.I4Constant(3)).Constant);
         }
+
+        [Fact]
+        public void SaveThatCannotWriteTheFileThrows()
+        {
+            var memento = com.elrevia.sapient.util.XMLMemento.createWriteRoot("settings");
+            var file = new FileInfo(Path.Combine(Path.GetTempPath(), "sapient-missing-" + Guid.NewGuid().ToString("N"), "set.xml"));
+
+            Assert.ThrowsAny<Exception>(() => memento.save(file));
+        }
     }
 }
