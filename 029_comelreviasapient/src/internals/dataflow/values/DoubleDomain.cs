@@ -138,7 +138,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 				}
 				else
 				{
-					return new DoubleDomain(lh/rh, ll/rh, mask | (StateMask & 3));
+					return new DoubleDomain(lh/rh, ll/rh, mask | (FloatingPointDomain.invertMask(StateMask) & 3));
 				}
 			}
 			else if (rl == 0)
