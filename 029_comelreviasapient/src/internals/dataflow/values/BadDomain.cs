@@ -109,11 +109,11 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		}
 
 		/// <summary>
-		/// Returns null rather than a copy, so callers must not clone the singleton.
+		/// The singleton is its own copy.
 		/// </summary>
 		public override object Clone()
 		{
-			return null;
+			return theInstance;
 		}
 	}
 
