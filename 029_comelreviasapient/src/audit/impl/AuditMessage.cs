@@ -199,7 +199,7 @@ namespace com.elrevia.sapient.audit.impl
 							break;
 					}
 				}
-				isb.Append("<testresult>\n\t<property name=\"id\" value=\"").Append(Analyzer.Id).Append("\" />\n\t<property name=\"message\" value=\"").Append(osb).Append("\" />\n\t<property name=\"package\" value=\"").Append(pack).Append("\" />\n\t<property name=\"url\" file=\"").Append(p).Append("\" line=\"").Append(l).Append("\" />\n");
+				isb.Append("<testresult>\n\t<property name=\"id\" value=\"").Append(Analyzer.Id).Append("\" />\n\t<property name=\"message\" value=\"").Append(osb).Append("\" />\n\t<property name=\"package\" value=\"").Append(System.Security.SecurityElement.Escape(pack)).Append("\" />\n\t<property name=\"url\" file=\"").Append(System.Security.SecurityElement.Escape(p)).Append("\" line=\"").Append(l).Append("\" />\n");
 			}
 			else
 			{
