@@ -30,6 +30,8 @@ namespace com.elrevia.sapient.metric.plugin
 			{
 				result.setValue(0);
 			}
+			totalClasses = 0;
+			totalCouplings = 0;
 		}
 		
 		public override void  measure(AptClass type, IMetricResult result)
