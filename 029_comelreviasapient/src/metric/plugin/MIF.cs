@@ -19,6 +19,8 @@ namespace com.elrevia.sapient.metric.plugin
 			{
 				result.setValue(0);
 			}
+			total = 0;
+			inherited = 0;
 		}
 		
 		override public void  measure(AptClass type, IMetricResult  result)
