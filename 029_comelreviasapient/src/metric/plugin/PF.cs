@@ -16,7 +16,7 @@ namespace com.elrevia.sapient.metric.plugin
 	public class PF : ProjectMetric
 	{
 		/// <summary>
-		/// Both counters persist across measure calls on the same instance, so the project value
+		/// Both counters add up over the class measures until the project value is set, so it
 		/// depends on every class being measured first.
 		/// </summary>
 		private int numOverriden;
@@ -28,6 +28,8 @@ namespace com.elrevia.sapient.metric.plugin
                 result.setValue(numOverriden, maxOverriden);
             else
                 result.setValue(0);
+            numOverriden = 0;
+            maxOverriden = 0;
 		}
 		
 		public override void  measure(AptClass type, IMetricResult result)
