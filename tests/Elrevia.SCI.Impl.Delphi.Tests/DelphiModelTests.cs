@@ -722,5 +722,16 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.Equal(new[] { "  public", "    procedure Grow;", "  private", "    FShape: TShape;", "  end;", "", "  TSquare = class", "  private", "    FShape: TShape;", "  end;" },
                 lines.Skip(circle + 1).Take(10).ToArray());
         }
+
+        [Fact]
+        public void AClassWhoseGrandparentIsTheClassIsNoBaseOfIt()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("implementation",
+                "  TC = class\r\n  end;\r\n\r\n  TB = class(TC)\r\n  end;\r\n\r\n  TA = class(TB)\r\n  end;\r\n\r\nimplementation"));
+            SciContainer extends = Class(project, "Unit1.TC").ExtendsList;
+
+            Assert.True(extends.CanPaste(Mock.Of<SciInheritance>(i => i.ReferencedElement == Class(project, "Unit1.TShape")), null, false));
+            Assert.False(extends.CanPaste(Mock.Of<SciInheritance>(i => i.ReferencedElement == Class(project, "Unit1.TA")), null, false));
+        }
     }
 }
