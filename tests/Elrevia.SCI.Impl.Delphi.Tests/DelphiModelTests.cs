@@ -733,5 +733,21 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.True(extends.CanPaste(Mock.Of<SciInheritance>(i => i.ReferencedElement == Class(project, "Unit1.TShape")), null, false));
             Assert.False(extends.CanPaste(Mock.Of<SciInheritance>(i => i.ReferencedElement == Class(project, "Unit1.TA")), null, false));
         }
+
+        [Fact]
+        public void UnitVariableDeletedFromASectionOfTwoLeavesTheSectionOfOne()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, "unit Unit1;\r\n\r\ninterface\r\n\r\nvar\r\n  A: Integer;\r\n\r\nvar\r\n  B: Integer;\r\n  C: Integer;\r\n\r\nimplementation\r\n\r\nend.\r\n");
+            ((DelphiProject)project).EnsureProjectLoaded();
+            SciClass unit = project.FindNamespace("Unit1").Classes.Cast<SciClass>().Single();
+
+            unit.Fields.Cast<SciElement>().Single(f => f.Name == "C").Delete();
+
+            Assert.Contains("A: Integer;", file.Object.Text);
+            Assert.Contains("B: Integer;", file.Object.Text);
+            Assert.DoesNotContain("C: Integer", file.Object.Text);
+        }
     }
 }
