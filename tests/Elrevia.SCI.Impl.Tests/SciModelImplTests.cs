@@ -77,5 +77,15 @@ namespace Elrevia.SCI.Impl.Tests
             Assert.Equal(1, events);
             Assert.False(model.IsBatchInProgress());
         }
+
+        [Fact]
+        public void DependantsAreAskedWhileAReferenceHasNoDestination()
+        {
+            platformProject.Setup(p => p.References).Returns(new List<PlatformReference> { Mock.Of<PlatformReference>() });
+            project.Setup(p => p.PlatformProject).Returns(platformProject.Object);
+            SciModelImpl.Instance.AddProject(platformProject.Object);
+
+            Assert.Empty(model.GetDependants(project.Object));
+        }
     }
 }
