@@ -749,5 +749,18 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.Contains("B: Integer;", file.Object.Text);
             Assert.DoesNotContain("C: Integer", file.Object.Text);
         }
+
+        [Fact]
+        public void ProcedureGivenAReturnTypeBecomesAFunction()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+
+            ((SciFunction)Class(project, "Unit1.TShape").Methods.Cast<SciElement>().First(m => m.Name == "Draw")).ReturnType.SetText("Integer");
+
+            Assert.Contains("function Draw: Integer", file.Object.Text);
+            Assert.Contains("function TShape.Draw: Integer", file.Object.Text);
+        }
     }
 }
