@@ -762,5 +762,13 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.Contains("function Draw: Integer", file.Object.Text);
             Assert.Contains("function TShape.Draw: Integer", file.Object.Text);
         }
+
+        [Fact]
+        public void UnitWithAnEmptyLineCommentIsRead()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("\r\n", "\n").Replace("  private\n", "  //\n  private\n"));
+
+            Assert.Equal(new[] { "FColor", "FOrigin" }, Names(Class(project, "Unit1.TShape").Fields));
+        }
     }
 }
