@@ -770,5 +770,14 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
 
             Assert.Equal(new[] { "FColor", "FOrigin" }, Names(Class(project, "Unit1.TShape").Fields));
         }
+
+        [Fact]
+        public void OnlyTheTakenBranchOfAConditionalIsRead()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("    FOrigin: TPoint;\r\n",
+                "{$IF not Defined(NOPE)}\r\n    FOrigin: TPoint;\r\n{$ELSEIF Defined(NOPE)}\r\n    FB: TPoint;\r\n{$ELSE}\r\n    FC: TPoint;\r\n{$IFEND}\r\n"));
+
+            Assert.Equal(new[] { "FColor", "FOrigin" }, Names(Class(project, "Unit1.TShape").Fields));
+        }
     }
 }
