@@ -395,7 +395,7 @@ namespace Elrevia.Studio.Together.Impl.Config
             string projectConfigFile = null;
             string sDirectory = Path.GetDirectoryName(ProjectFullPath);
             string sName = Path.GetFileNameWithoutExtension(ProjectFullPath);
-            projectConfigFile = Path.ChangeExtension(Path.Combine(sDirectory, sName) + "_project", CONFIG_FILE_EXTENSION);
+            projectConfigFile = Path.Combine(sDirectory, sName) + "_project" + CONFIG_FILE_EXTENSION;
             return projectConfigFile;
         }
 
