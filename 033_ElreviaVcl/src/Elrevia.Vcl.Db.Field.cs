@@ -143,8 +143,9 @@ namespace Elrevia.Vcl
         protected internal override void SetAsFloat(double Value)
         {
             // Math.Round uses banker's rounding by default, so 2.5 stores 2 and 3.5 stores 4. A
-            // value outside the long range throws OverflowException from the checked conversion.
-            SetAsInteger((int) checked((long) System.Math.Round(Value)));
+            // value outside the long range throws OverflowException from the checked conversion;
+            // SetAsLargeInt then range-checks the long, so it is never wrapped.
+            SetAsLargeInt(checked((long) System.Math.Round(Value)));
         }
 
         protected internal override void SetAsInteger(int Value)
@@ -177,7 +178,9 @@ namespace Elrevia.Vcl
 
         protected internal override void SetAsLargeInt(long Value)
         {
-            // The long is cast straight to int and then range-checked as an int.
+            // A long outside the int range is rejected before the cast, which keeps the low 32 bits.
+            if ((Value < int.MinValue) || (Value > int.MaxValue))
+                RangeError((double) Value, (double) int.MinValue, (double) int.MaxValue);
             SetAsInteger((int) Value);
         }
 
