@@ -854,9 +854,13 @@ namespace Elrevia.Vcl
                 FormatStr = FEditFormat;
             if (IsManaged)
             {
-                GetData(out TestFloat_, true);
-                TestFloat = Convert.ToDouble(TestFloat_);
-                Text = Db.FormatFloatText(TestFloat, FormatStr, FPrecision, FCurrency, DisplayText);
+                if (GetData(out TestFloat_, true))
+                {
+                    TestFloat = Convert.ToDouble(TestFloat_);
+                    Text = Db.FormatFloatText(TestFloat, FormatStr, FPrecision, FCurrency, DisplayText);
+                }
+                else
+                    Text = "";
             }
             else
             {
