@@ -81,6 +81,19 @@ namespace Elrevia.Vcl.Tests
             Assert.Equal(10, Count.AsInteger);
         }
 
+        [Fact]
+        public void WordAbove32767ReadsBackUnsigned()
+        {
+            MemDataSet Set = new MemDataSet();
+            Set.FieldDefs.Add("Port", TFieldType.ftWord, 0, false);
+            Set.Open();
+            Set.Append();
+            Set.FieldByName("Port").AsInteger = 40000;
+            Set.Post();
+
+            Assert.Equal(40000, Set.FieldByName("Port").AsInteger);
+        }
+
         class ScrollLink : TDataLink
         {
             public readonly List<int> Scrolls = new List<int>();
