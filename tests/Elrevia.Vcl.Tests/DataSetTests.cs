@@ -94,6 +94,17 @@ namespace Elrevia.Vcl.Tests
             Assert.Equal(40000, Set.FieldByName("Port").AsInteger);
         }
 
+        [Fact]
+        public void LongWordRefusesALargeIntAboveItsRange()
+        {
+            MemDataSet Set = new MemDataSet();
+            Set.FieldDefs.Add("Size", TFieldType.ftLongWord, 0, false);
+            Set.Open();
+            Set.Append();
+
+            Assert.Throws<EDatabaseError>(() => Set.FieldByName("Size").AsLargeInt = 4294967301L);
+        }
+
         class ScrollLink : TDataLink
         {
             public readonly List<int> Scrolls = new List<int>();
