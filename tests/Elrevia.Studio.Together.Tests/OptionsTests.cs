@@ -1,3 +1,5 @@
+using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Branetec.Studio.Modeling.Interop;
@@ -30,6 +32,15 @@ namespace Elrevia.Studio.Together.Tests
             }
             // The nine formatter pages (C++ and Delphi); the modelling pages come with the licence.
             Assert.True(checkedPages >= 9);
+        }
+
+        [Fact]
+        public void AColourTypedAsARGBReadsWhereTheListSeparatorIsNotAComma()
+        {
+            // as a property sheet's grid converts the text typed into a colour row, under the German culture
+            object colour = new Property.Cusomizer.Converter.StringColorConverter().ConvertFrom(null, new CultureInfo("de-DE"), "A=255, R=10, G=20, B=30");
+
+            Assert.Equal(Color.FromArgb(255, 10, 20, 30).ToArgb(), ((Color)colour).ToArgb());
         }
     }
 }
