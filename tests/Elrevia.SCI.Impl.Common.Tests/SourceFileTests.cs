@@ -64,6 +64,16 @@ namespace Elrevia.SCI.Impl.Common.Tests
         }
 
         [Fact]
+        public void ADeletionIsWrittenInADecoratedFile()
+        {
+            using (IFileUpdater updater = file.GetUpdater())
+                updater.Replace(5, 6, null);
+
+            Assert.Equal("unit ;\r\ninterface\r\nend.", platformFile.Object.Text);
+            Assert.Equal(new[] { new[] { 5, 5 } }, modified);
+        }
+
+        [Fact]
         public void AProjectsLoadStartedUnderTheModelsMonitorIsDoneBeforeTheCallerLetsItGo()
         {
             // As 002 ProjectManager.AddProjectSupport: it holds the monitor while its notice has the class browser wait for the load.
