@@ -173,6 +173,7 @@ namespace Elrevia.SCI.Impl.Delphi {
         string text = obj.GetTextToPaste(SciElementKind.Unknown);
         text = "type\n" + text;
         res = obj.CloneTo(file, this);
+        if(res == null) return null;
 
         Elrevia.Delphi.CompiledNode cun = mnfn.compiledNode;
         int insPos = 0;
