@@ -79,6 +79,17 @@ namespace Elrevia.Together.ModelPerformers.Tests
             Assert.Equal("globals Unit1", descriptor.getName());
         }
 
+        [Fact]
+        public void ADocCommentPropertyWithAnAmpersandReadsBackAsSet()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+            SciElement shape = project.FindClass("Unit1.TShape");
+
+            SciUtils.SetDocCommentProperty(shape, "author", "Smith & Sons");
+
+            Assert.Equal("Smith & Sons", SciUtils.GetDocCommentProperty(shape, "author"));
+        }
+
         private class ClassMembers : Elrevia.Together.ModelPerformers.Children.ClassChildNodesPerformer
         {
             public bool Lists(SciMember member) { return !isSkipRequiredForMember(member); }
