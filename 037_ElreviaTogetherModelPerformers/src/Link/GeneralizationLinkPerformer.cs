@@ -77,7 +77,7 @@ namespace Elrevia.Together.ModelPerformers.Link
 				return false;
 			}
 			SciClass theInheritor = theGeneralizationLink.Inheritor;
-			if((theInheritor == null) || (theInheritor != theGeneralizationLink.Inheritor))
+			if((theInheritor == null) || (theInheritor != SciHelperAccess.SciHelper.FindSciElement(newSource)))
 			{
 				return false;
 			}
