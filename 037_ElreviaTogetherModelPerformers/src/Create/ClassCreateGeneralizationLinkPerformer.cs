@@ -41,7 +41,11 @@ namespace Elrevia.Together.ModelPerformers.Create
 					SciClass parentClass = SciUtils.FindCodeElement(parent) as SciClass;
 					Elrevia.SCI.SciElement destinationElement = SciUtils.FindCodeElement(destination);
 
-					// parentClass and destinationElement are used without null checks here.
+					// A parent or destination with no code class cannot be linked.
+					if (parentClass == null || destinationElement == null)
+					{
+						return false;
+					}
 					if (parentClass.Language == "delphi" && // classes in delphi cannot inherit from entities other than classes or interfaces in delphi //$NON-NLS-1$
 						destinationElement.Kind == SciElementKind.STRUCT)
 					{
