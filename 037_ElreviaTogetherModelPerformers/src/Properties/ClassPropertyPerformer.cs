@@ -283,7 +283,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
 						}
 					}
 				}
-				if ((propName == null) || (propName == "$generic_parameters")){
+				if (((propName == null) || (propName == "$generic_parameters")) && sciClass is SciTemplate){
 					retrieveGenericParameters((SciTemplate)sciClass, buffer);
 				}
 				if ((propName == null) || (propName == "$file")){
