@@ -357,6 +357,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
                             string newReturnType = returnType.TrimEnd() + '?';
                             method.ReturnType.SetText(newReturnType);
                             set = true;
+                            ClearTypePropertiesCache(element);
                         }
                         else
                         {
