@@ -107,6 +107,44 @@ namespace Elrevia.Together.ModelPerformers.Tests
             Assert.Equal(new[] { "Draw", "FTag", "Tag" }, listed.OrderBy(n => n, System.StringComparer.Ordinal).ToArray());
         }
 
+        private class Generalization : Elrevia.Together.ModelPerformers.Link.GeneralizationLinkPerformer
+        {
+            public bool Set(Entity link, Entity source, Entity dest) { return SetParticipants(link, source, dest); }
+        }
+
+        /// <summary>Moves a link's end through its performer, the SCI helper finding the link's reference and the new end's element.</summary>
+        private static bool Retarget(System.Func<Entity, Entity, Entity, bool> set, SciElement reference, SciElement target)
+        {
+            var link = new Mock<Entity>();
+            var dest = new Mock<Entity>();
+            var helper = new Mock<Elrevia.Together.OpenAPI3.SCI.SciHelper>();
+            helper.Setup(h => h.FindSciElement(link.Object)).Returns(reference);
+            helper.Setup(h => h.FindSciElement(dest.Object)).Returns(target);
+            Elrevia.Together.OpenAPI3.SCI.SciHelper old = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper;
+            Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper = helper.Object;
+            try
+            {
+                return set(link.Object, new Mock<Entity>().Object, dest.Object);
+            }
+            finally
+            {
+                Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper = old;
+            }
+        }
+
+        [Fact]
+        public void AGeneralizationMovedToATargetItCannotTakeKeepsItsOldBase()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("class(TObject)", "class(TBase)")
+                .Replace("type\r\n", "type\r\n  TBase = class(TObject)\r\n  end;\r\n  TRec = record\r\n    X: Integer;\r\n  end;\r\n"));
+            SciClass shape = project.FindClass("Unit1.TShape");
+            SciInheritance inheritance = shape.ExtendsList.Inheritences.Cast<SciInheritance>().Single();
+
+            Assert.False(Retarget(new Generalization().Set, (SciElement)inheritance, (SciElement)project.FindClass("Unit1.TRec")));
+
+            Assert.Equal("TBase", shape.ExtendsList.Inheritences.Cast<SciReference>().Single().ReferenceText);
+        }
+
         private class ClassCreate : Elrevia.Together.ModelPerformers.Create.CreateClassPerformer
         {
             public UniqueNameDescriptor Create(SciElement parent) { return CreateUNDescriptor(parent, null); }
