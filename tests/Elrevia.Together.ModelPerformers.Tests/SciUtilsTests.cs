@@ -145,6 +145,19 @@ namespace Elrevia.Together.ModelPerformers.Tests
             Assert.Equal("TBase", shape.ExtendsList.Inheritences.Cast<SciReference>().Single().ReferenceText);
         }
 
+        [Fact]
+        public void ASetterWithoutParametersIsSyncedWithAPropertyWithoutParameters()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+            SciFunction setter = project.FindClass("Unit1.TShape").Members.OfType<SciFunction>().Single(m => m.Name == "Draw");
+            var property = new Mock<SciFunction>();
+            property.Setup(p => p.ParameterList.Parameters).Returns(new object[0]);
+
+            Elrevia.Together.ModelPerformers.Properties.ParamsUtil.syncParameterList(property.Object, null, setter);
+
+            Assert.Empty(setter.ParameterList.Parameters.Cast<object>());
+        }
+
         private class ClassCreate : Elrevia.Together.ModelPerformers.Create.CreateClassPerformer
         {
             public UniqueNameDescriptor Create(SciElement parent) { return CreateUNDescriptor(parent, null); }
