@@ -158,6 +158,24 @@ namespace Elrevia.Together.ModelPerformers.Tests
             Assert.Empty(setter.ParameterList.Parameters.Cast<object>());
         }
 
+        private class Implementation : Elrevia.Together.ModelPerformers.Link.ImplementationLinkPerformer
+        {
+            public bool Set(Entity link, Entity source, Entity dest) { return SetParticipants(link, source, dest); }
+        }
+
+        [Fact]
+        public void AnImplementationMovedToATargetItCannotTakeKeepsItsOldInterface()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("class(TObject)", "class(TObject, IFoo)")
+                .Replace("type\r\n", "type\r\n  IFoo = interface\r\n  end;\r\n  TRec = record\r\n    X: Integer;\r\n  end;\r\n"));
+            SciClass shape = project.FindClass("Unit1.TShape");
+            SciInheritance inheritance = shape.ImplementsList.Inheritences.Cast<SciInheritance>().Single();
+
+            Assert.False(Retarget(new Implementation().Set, (SciElement)inheritance, (SciElement)project.FindElement("Unit1.TRec")));
+
+            Assert.Equal("IFoo", shape.ImplementsList.Inheritences.Cast<SciReference>().Single().ReferenceText);
+        }
+
         private class ClassCreate : Elrevia.Together.ModelPerformers.Create.CreateClassPerformer
         {
             public UniqueNameDescriptor Create(SciElement parent) { return CreateUNDescriptor(parent, null); }
