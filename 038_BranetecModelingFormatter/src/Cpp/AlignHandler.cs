@@ -211,8 +211,7 @@ namespace Branetec.Modeling.Formatter.Cpp
 		                        }
 
                                 // Lines i..stopi-1 belong to this group. The outer loop resumes at
-                                // stopi, so no line is looked at twice for this alignKey. Because
-                                // of the i++ that follows, line stopi itself is skipped.
+                                // stopi after a group; with no group, at the next line.
                                 int stopi = j;  
 
 		                        if (fixedCount > 0)
@@ -245,7 +244,8 @@ namespace Branetec.Modeling.Formatter.Cpp
 		                            }
 		                        }
 
-                                i = stopi;  
+                                if (fixedCount > 0)
+                                    i = stopi - 1;
                          	} 
 						}
 					}
