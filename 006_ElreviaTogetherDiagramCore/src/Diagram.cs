@@ -1074,6 +1074,10 @@ namespace Elrevia.Together.Diagram.Core
                 foreach (int linkId in linkIds)
                 {
                     IDiagramElement linkEl = getDiagramElement(linkId);
+                    if (linkEl == null)
+                    {
+                        continue;
+                    }
                     linkEl.UserLocation = false;
                     linkElements.Add(linkEl);
                 }
