@@ -162,6 +162,24 @@ namespace Branetec.Modeling.Formatter.Tests
 		}
 
 		[Fact]
+		public void CppDividerCommentEndsWhereItCloses()
+		{
+			string source = Lines(
+				"/*****/",
+				"int f(){",
+				"int i=0;",
+				"return i;",
+				"}");
+
+			Assert.Equal(Lines(
+				"/*****/",
+				"int f(){",
+				"  int i = 0;",
+				"  return i;",
+				"}"), Format(Formatter("cpp"), source));
+		}
+
+		[Fact]
 		public void OnlyTheModifiedRangeIsFormatted()
 		{
 			IFormatter formatter = Formatter("delphi");
