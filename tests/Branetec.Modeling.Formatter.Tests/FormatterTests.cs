@@ -180,6 +180,32 @@ namespace Branetec.Modeling.Formatter.Tests
 		}
 
 		[Fact]
+		public void SavedOptionsBringBackTheSimpleInstructionLineBreak()
+		{
+			IFormatter formatter = Formatter("delphi");
+			string saved = formatter.getOptions();
+			string source = Lines(
+				"program P;",
+				"begin",
+				"  while A do B := 1;",
+				"end.");
+			try
+			{
+				formatter.setOptions("NewLineBeforeSimpleInstructionInControlBlock=No" + SEP);
+				string stored = formatter.getOptions();
+				formatter.setOptions("NewLineBeforeSimpleInstructionInControlBlock=Yes" + SEP);
+
+				formatter.setOptions(stored);
+
+				Assert.Contains("  while A do B := 1;\n", Format(formatter, source));
+			}
+			finally
+			{
+				formatter.setOptions(saved);
+			}
+		}
+
+		[Fact]
 		public void OnlyTheModifiedRangeIsFormatted()
 		{
 			IFormatter formatter = Formatter("delphi");
