@@ -64,6 +64,14 @@ namespace Elrevia.Together.Diagram.Tests
         }
 
         [Fact]
+        public void RoutingLinksSkipsAnIdThatIsNotOnTheDiagram()
+        {
+            TestDiagram diagram = new TestDiagram();
+
+            Assert.Null(Record.Exception(delegate { diagram.routeLinks(new int[] { 4711 }); }));
+        }
+
+        [Fact]
         public void FindElementHitsTheNodeUnderThePointAndTheRootBesideIt()
         {
             TestDiagram diagram = new TestDiagram();
