@@ -206,6 +206,37 @@ namespace Branetec.Modeling.Formatter.Tests
 		}
 
 		[Fact]
+		public void AssignmentsAfterALineThatCannotJoinAreStillAligned()
+		{
+			IFormatter formatter = Formatter("delphi");
+			string saved = formatter.getOptions();
+			string text = "'" + new string('a', 60) + "'";
+			string source = Lines(
+				"program P;",
+				"begin",
+				"  A := " + text + ";",
+				"  VeryLongName12 := 1;",
+				"  B := 2;",
+				"end.");
+			try
+			{
+				formatter.setOptions("AlignAssignments=True" + SEP);
+
+				Assert.Equal(Lines(
+					"program P;",
+					"begin",
+					"  A := " + text + ";",
+					"  VeryLongName12 := 1;",
+					"  B              := 2;",
+					"end."), Format(formatter, source));
+			}
+			finally
+			{
+				formatter.setOptions(saved);
+			}
+		}
+
+		[Fact]
 		public void OnlyTheModifiedRangeIsFormatted()
 		{
 			IFormatter formatter = Formatter("delphi");
