@@ -1228,8 +1228,6 @@ namespace Elrevia.Together.ModelPerformers.Basics
       bool result = true;
       // A null value removes the tag. An empty non-boolean value also removes it, but only for
       // model properties. Other keys keep an empty tag.
-      string rawValue = value;
-      value = EscapeString(value);
       key = ReplaceNonXmlChars(key);
       try
       {
@@ -1239,7 +1237,7 @@ namespace Elrevia.Together.ModelPerformers.Basics
           RemoveSciTag(sciTag);
         } else if (sciTag == null)
         {
-          sciTag = CreateSciTag (element, key, rawValue);
+          sciTag = CreateSciTag (element, key, value);
         } else
         {
           sciTag.Value = value;
@@ -1309,7 +1307,6 @@ namespace Elrevia.Together.ModelPerformers.Basics
     {
       bool result = true;
       key = ReplaceNonXmlChars(key);
-      value = EscapeString(value);
       try
       {
         SciTagList tagList = element.TagList;
@@ -1466,7 +1463,7 @@ namespace Elrevia.Together.ModelPerformers.Basics
       {
         SciTag newTag = GetSciFactory(sciElement).NewTag();
         newTag.Name = sAdjustedName;
-        newTag.Value = EscapeString (sValue);
+        newTag.Value = sValue;
         if (sciElement.TagList.CanPaste(newTag, null, false))
         {
           sciTag = sciElement.TagList.Paste(newTag, null, false) as SciTag;
