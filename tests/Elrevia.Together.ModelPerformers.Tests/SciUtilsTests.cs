@@ -82,12 +82,17 @@ namespace Elrevia.Together.ModelPerformers.Tests
         [Fact]
         public void ADocCommentPropertyWithAnAmpersandReadsBackAsSet()
         {
-            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+            new Elrevia.SCI.Impl.Delphi.Tests.Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
             SciElement shape = project.FindClass("Unit1.TShape");
 
             SciUtils.SetDocCommentProperty(shape, "author", "Smith & Sons");
 
             Assert.Equal("Smith & Sons", SciUtils.GetDocCommentProperty(shape, "author"));
+            Assert.Contains("<author>Smith &amp; Sons</author>", file.Object.Text);
+            SciUtils.SetDocCommentProperty(shape, "author", "<A> & B");
+            Assert.Contains("<author>&lt;A&gt; &amp; B</author>", file.Object.Text);
         }
 
         private class ClassMembers : Elrevia.Together.ModelPerformers.Children.ClassChildNodesPerformer
