@@ -578,10 +578,10 @@ namespace Elrevia.Together.ModelPerformers.Properties
 				}
 				else
 				{
-					// The name is made XML-safe and the value escaped before the tag is stored in
-					// the doc comment.
+					// The name is made XML-safe; the tag escapes the value when it writes the doc
+					// comment.
 					string newName = SciUtils.ReplaceNonXmlChars(propName);
-					string newValue = SciUtils.EscapeString(propValue);
+					string newValue = propValue;
 
 					try
 					{
