@@ -162,6 +162,81 @@ namespace Branetec.Modeling.Formatter.Tests
 		}
 
 		[Fact]
+		public void CppDividerCommentEndsWhereItCloses()
+		{
+			string source = Lines(
+				"/*****/",
+				"int f(){",
+				"int i=0;",
+				"return i;",
+				"}");
+
+			Assert.Equal(Lines(
+				"/*****/",
+				"int f(){",
+				"  int i = 0;",
+				"  return i;",
+				"}"), Format(Formatter("cpp"), source));
+		}
+
+		[Fact]
+		public void SavedOptionsBringBackTheSimpleInstructionLineBreak()
+		{
+			IFormatter formatter = Formatter("delphi");
+			string saved = formatter.getOptions();
+			string source = Lines(
+				"program P;",
+				"begin",
+				"  while A do B := 1;",
+				"end.");
+			try
+			{
+				formatter.setOptions("NewLineBeforeSimpleInstructionInControlBlock=No" + SEP);
+				string stored = formatter.getOptions();
+				formatter.setOptions("NewLineBeforeSimpleInstructionInControlBlock=Yes" + SEP);
+
+				formatter.setOptions(stored);
+
+				Assert.Contains("  while A do B := 1;\n", Format(formatter, source));
+			}
+			finally
+			{
+				formatter.setOptions(saved);
+			}
+		}
+
+		[Fact]
+		public void AssignmentsAfterALineThatCannotJoinAreStillAligned()
+		{
+			IFormatter formatter = Formatter("delphi");
+			string saved = formatter.getOptions();
+			string text = "'" + new string('a', 60) + "'";
+			string source = Lines(
+				"program P;",
+				"begin",
+				"  A := " + text + ";",
+				"  VeryLongName12 := 1;",
+				"  B := 2;",
+				"end.");
+			try
+			{
+				formatter.setOptions("AlignAssignments=True" + SEP);
+
+				Assert.Equal(Lines(
+					"program P;",
+					"begin",
+					"  A := " + text + ";",
+					"  VeryLongName12 := 1;",
+					"  B              := 2;",
+					"end."), Format(formatter, source));
+			}
+			finally
+			{
+				formatter.setOptions(saved);
+			}
+		}
+
+		[Fact]
 		public void OnlyTheModifiedRangeIsFormatted()
 		{
 			IFormatter formatter = Formatter("delphi");

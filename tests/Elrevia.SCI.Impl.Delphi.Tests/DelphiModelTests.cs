@@ -722,5 +722,62 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.Equal(new[] { "  public", "    procedure Grow;", "  private", "    FShape: TShape;", "  end;", "", "  TSquare = class", "  private", "    FShape: TShape;", "  end;" },
                 lines.Skip(circle + 1).Take(10).ToArray());
         }
+
+        [Fact]
+        public void AClassWhoseGrandparentIsTheClassIsNoBaseOfIt()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("implementation",
+                "  TC = class\r\n  end;\r\n\r\n  TB = class(TC)\r\n  end;\r\n\r\n  TA = class(TB)\r\n  end;\r\n\r\nimplementation"));
+            SciContainer extends = Class(project, "Unit1.TC").ExtendsList;
+
+            Assert.True(extends.CanPaste(Mock.Of<SciInheritance>(i => i.ReferencedElement == Class(project, "Unit1.TShape")), null, false));
+            Assert.False(extends.CanPaste(Mock.Of<SciInheritance>(i => i.ReferencedElement == Class(project, "Unit1.TA")), null, false));
+        }
+
+        [Fact]
+        public void UnitVariableDeletedFromASectionOfTwoLeavesTheSectionOfOne()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, "unit Unit1;\r\n\r\ninterface\r\n\r\nvar\r\n  A: Integer;\r\n\r\nvar\r\n  B: Integer;\r\n  C: Integer;\r\n\r\nimplementation\r\n\r\nend.\r\n");
+            ((DelphiProject)project).EnsureProjectLoaded();
+            SciClass unit = project.FindNamespace("Unit1").Classes.Cast<SciClass>().Single();
+
+            unit.Fields.Cast<SciElement>().Single(f => f.Name == "C").Delete();
+
+            Assert.Contains("A: Integer;", file.Object.Text);
+            Assert.Contains("B: Integer;", file.Object.Text);
+            Assert.DoesNotContain("C: Integer", file.Object.Text);
+        }
+
+        [Fact]
+        public void ProcedureGivenAReturnTypeBecomesAFunction()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+
+            ((SciFunction)Class(project, "Unit1.TShape").Methods.Cast<SciElement>().First(m => m.Name == "Draw")).ReturnType.SetText("Integer");
+
+            Assert.Contains("function Draw: Integer", file.Object.Text);
+            Assert.Contains("function TShape.Draw: Integer", file.Object.Text);
+        }
+
+        [Fact]
+        public void UnitWithAnEmptyLineCommentIsRead()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("\r\n", "\n").Replace("  private\n", "  //\n  private\n"));
+
+            Assert.Equal(new[] { "FColor", "FOrigin" }, Names(Class(project, "Unit1.TShape").Fields));
+        }
+
+        [Fact]
+        public void OnlyTheTakenBranchOfAConditionalIsRead()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("    FOrigin: TPoint;\r\n",
+                "{$IF not Defined(NOPE)}\r\n    FOrigin: TPoint;\r\n{$ELSEIF Defined(NOPE)}\r\n    FB: TPoint;\r\n{$ELSE}\r\n    FC: TPoint;\r\n{$IFEND}\r\n"));
+
+            Assert.Equal(new[] { "FColor", "FOrigin" }, Names(Class(project, "Unit1.TShape").Fields));
+        }
     }
 }

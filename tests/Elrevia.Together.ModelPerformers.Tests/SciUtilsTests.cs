@@ -79,6 +79,22 @@ namespace Elrevia.Together.ModelPerformers.Tests
             Assert.Equal("globals Unit1", descriptor.getName());
         }
 
+        [Fact]
+        public void ADocCommentPropertyWithAnAmpersandReadsBackAsSet()
+        {
+            new Elrevia.SCI.Impl.Delphi.Tests.Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            SciElement shape = project.FindClass("Unit1.TShape");
+
+            SciUtils.SetDocCommentProperty(shape, "author", "Smith & Sons");
+
+            Assert.Equal("Smith & Sons", SciUtils.GetDocCommentProperty(shape, "author"));
+            Assert.Contains("<author>Smith &amp; Sons</author>", file.Object.Text);
+            SciUtils.SetDocCommentProperty(shape, "author", "<A> & B");
+            Assert.Contains("<author>&lt;A&gt; &amp; B</author>", file.Object.Text);
+        }
+
         private class ClassMembers : Elrevia.Together.ModelPerformers.Children.ClassChildNodesPerformer
         {
             public bool Lists(SciMember member) { return !isSkipRequiredForMember(member); }
@@ -94,6 +110,75 @@ namespace Elrevia.Together.ModelPerformers.Tests
             string[] listed = project.FindClass("Unit1.TShape").Members.Cast<SciMember>().Where(children.Lists).Select(m => m.Name).ToArray();
 
             Assert.Equal(new[] { "Draw", "FTag", "Tag" }, listed.OrderBy(n => n, System.StringComparer.Ordinal).ToArray());
+        }
+
+        private class Generalization : Elrevia.Together.ModelPerformers.Link.GeneralizationLinkPerformer
+        {
+            public bool Set(Entity link, Entity source, Entity dest) { return SetParticipants(link, source, dest); }
+        }
+
+        /// <summary>Moves a link's end through its performer, the SCI helper finding the link's reference and the new end's element.</summary>
+        private static bool Retarget(System.Func<Entity, Entity, Entity, bool> set, SciElement reference, SciElement target)
+        {
+            var link = new Mock<Entity>();
+            var dest = new Mock<Entity>();
+            var helper = new Mock<Elrevia.Together.OpenAPI3.SCI.SciHelper>();
+            helper.Setup(h => h.FindSciElement(link.Object)).Returns(reference);
+            helper.Setup(h => h.FindSciElement(dest.Object)).Returns(target);
+            Elrevia.Together.OpenAPI3.SCI.SciHelper old = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper;
+            Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper = helper.Object;
+            try
+            {
+                return set(link.Object, new Mock<Entity>().Object, dest.Object);
+            }
+            finally
+            {
+                Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper = old;
+            }
+        }
+
+        [Fact]
+        public void AGeneralizationMovedToATargetItCannotTakeKeepsItsOldBase()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("class(TObject)", "class(TBase)")
+                .Replace("type\r\n", "type\r\n  TBase = class(TObject)\r\n  end;\r\n  TRec = record\r\n    X: Integer;\r\n  end;\r\n"));
+            SciClass shape = project.FindClass("Unit1.TShape");
+            SciInheritance inheritance = shape.ExtendsList.Inheritences.Cast<SciInheritance>().Single();
+
+            Assert.False(Retarget(new Generalization().Set, (SciElement)inheritance, (SciElement)project.FindClass("Unit1.TRec")));
+
+            Assert.Equal("TBase", shape.ExtendsList.Inheritences.Cast<SciReference>().Single().ReferenceText);
+        }
+
+        [Fact]
+        public void ASetterWithoutParametersIsSyncedWithAPropertyWithoutParameters()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1);
+            SciFunction setter = project.FindClass("Unit1.TShape").Members.OfType<SciFunction>().Single(m => m.Name == "Draw");
+            var property = new Mock<SciFunction>();
+            property.Setup(p => p.ParameterList.Parameters).Returns(new object[0]);
+
+            Elrevia.Together.ModelPerformers.Properties.ParamsUtil.syncParameterList(property.Object, null, setter);
+
+            Assert.Empty(setter.ParameterList.Parameters.Cast<object>());
+        }
+
+        private class Implementation : Elrevia.Together.ModelPerformers.Link.ImplementationLinkPerformer
+        {
+            public bool Set(Entity link, Entity source, Entity dest) { return SetParticipants(link, source, dest); }
+        }
+
+        [Fact]
+        public void AnImplementationMovedToATargetItCannotTakeKeepsItsOldInterface()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("class(TObject)", "class(TObject, IFoo)")
+                .Replace("type\r\n", "type\r\n  IFoo = interface\r\n  end;\r\n  TRec = record\r\n    X: Integer;\r\n  end;\r\n"));
+            SciClass shape = project.FindClass("Unit1.TShape");
+            SciInheritance inheritance = shape.ImplementsList.Inheritences.Cast<SciInheritance>().Single();
+
+            Assert.False(Retarget(new Implementation().Set, (SciElement)inheritance, (SciElement)project.FindElement("Unit1.TRec")));
+
+            Assert.Equal("IFoo", shape.ImplementsList.Inheritences.Cast<SciReference>().Single().ReferenceText);
         }
 
         private class ClassCreate : Elrevia.Together.ModelPerformers.Create.CreateClassPerformer

@@ -227,5 +227,70 @@ namespace com.elrevia.sapient.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        private class Primitives : com.elrevia.sapient.converter.sci.PrimitiveTypeConverter
+        {
+            internal Primitives() : base(null) { }
+            internal AptTypeImpl Get(string language, string name, bool isConst) => getPrimitiveType(language, name, null, isConst, false);
+        }
+
+        [Fact]
+        public void QualifiedSystemNameIsAPrimitiveAndConstLeavesTheSharedVoidAlone()
+        {
+            var primitives = new Primitives();
+            Assert.Equal(AptObject_Fields.INT_TYPE, primitives.Get("vbnet", "System.Int32", false).Kind);
+            primitives.Get("cpp", "void", true);
+            Assert.False(AptTypeImpl.Void.isConst());
+        }
+
+        [Fact]
+        public void NullIsAssignableToAnArrayAndAnEnumToItself()
+        {
+            var array = new AptTypeImpl(AptObject_Fields.ARRAY_TYPE, null, null, AptTypeImpl.Int, 1);
+            var colour = new AptTypeImpl(AptObject_Fields.ENUM_TYPE);
+            Assert.True(AptTypeImpl.Null.isAssignableTo(array));
+            Assert.True(colour.isAssignableTo(colour));
+        }
+
+        [Fact]
+        public void JavadocTagWithoutTextKeepsTheTagOnTheNextLine()
+        {
+            var tree = new Tree();
+            tree.Accessor.Setup(a => a.getLanguage(Moq.It.IsAny<AptCommentImpl>())).Returns(AptObject_Fields.JAVA_LANGUAGE);
+            var comment = new AptCommentImpl(null, "/**\n * @deprecated\n * @return the sum\n */");
+            Assert.Equal(new[] { "@deprecated", "@return" }, comment.Tags.Select(t => t.Tag));
+        }
+
+        [Fact]
+        public void LongMinimumDividedByMinusOneIsFlaggedNotThrown()
+        {
+            var q = new com.elrevia.sapient.internals.dataflow.values.I8Constant(long.MinValue)
+                .doDIV(new com.elrevia.sapient.internals.dataflow.values.I8Constant(-1));
+
+            Assert.Equal(long.MinValue, q.LowValue);
+            Assert.NotEqual(0, q.getOutOfBounds());
+        }
+
+        [Fact]
+        public void ElementAddedOnOneBranchIsNotKnownPresentAfterTheJoin()
+        {
+            var length = com.elrevia.sapient.internals.dataflow.values.IntegralDomain.defaultDomainForArrayIndex();
+            var added = new com.elrevia.sapient.internals.dataflow.values.ArrayObjectDomain(AptTypeImpl.Int, AptTypeImpl.Int, length);
+            var plain = new com.elrevia.sapient.internals.dataflow.values.ArrayObjectDomain(AptTypeImpl.Int, AptTypeImpl.Int, length);
+            added.addElement(3L);
+
+            var joined = (com.elrevia.sapient.internals.dataflow.values.ArrayObjectDomain)added.join(plain);
+
+            Assert.False(joined.doIN(new com.elrevia.sapient.internals.dataflow.values.I4Constant(3)).Constant);
+        }
+
+        [Fact]
+        public void SaveThatCannotWriteTheFileThrows()
+        {
+            var memento = com.elrevia.sapient.util.XMLMemento.createWriteRoot("settings");
+            var file = new FileInfo(Path.Combine(Path.GetTempPath(), "sapient-missing-" + Guid.NewGuid().ToString("N"), "set.xml"));
+
+            Assert.ThrowsAny<Exception>(() => memento.save(file));
+        }
     }
 }

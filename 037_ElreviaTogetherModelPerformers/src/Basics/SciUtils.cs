@@ -1228,7 +1228,6 @@ namespace Elrevia.Together.ModelPerformers.Basics
       bool result = true;
       // A null value removes the tag. An empty non-boolean value also removes it, but only for
       // model properties. Other keys keep an empty tag.
-      value = EscapeString(value);
       key = ReplaceNonXmlChars(key);
       try
       {
@@ -1308,7 +1307,6 @@ namespace Elrevia.Together.ModelPerformers.Basics
     {
       bool result = true;
       key = ReplaceNonXmlChars(key);
-      value = EscapeString(value);
       try
       {
         SciTagList tagList = element.TagList;
@@ -1465,7 +1463,7 @@ namespace Elrevia.Together.ModelPerformers.Basics
       {
         SciTag newTag = GetSciFactory(sciElement).NewTag();
         newTag.Name = sAdjustedName;
-        newTag.Value = EscapeString (sValue);
+        newTag.Value = sValue;
         if (sciElement.TagList.CanPaste(newTag, null, false))
         {
           sciTag = sciElement.TagList.Paste(newTag, null, false) as SciTag;
@@ -1743,6 +1741,10 @@ namespace Elrevia.Together.ModelPerformers.Basics
             Entity toBeaddedSupplier = null;
                 SciTypeDef toBeaddedTypeDef = FindTypedef(nonspecializedFQN, sciClass);
             found = (SciElement) toBeaddedTypeDef ?? FindSciClass(nonspecializedFQN, clazz);
+            if (found == null)
+            {
+                return false;
+            }
             toBeaddedSupplier = SciHelper.FindModelNode(found) as Entity;
             if (toBeaddedSupplier != null && found is SciTemplate) {
                 //check and create template instantiation
