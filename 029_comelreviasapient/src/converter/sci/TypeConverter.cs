@@ -224,10 +224,7 @@ namespace com.elrevia.sapient.converter.sci
             SciClass sciTemplate = getNullableTemplate();
             if (sciTemplate != null)
             {
-                object cached = ordinaryTypeCache[sciTemplate];
-                ordinaryTypeCache.Remove(sciTemplate);
-                AptTypeImpl result = makeOrdinaryType(sciTemplate, owner, false, false);
-                if (cached != null) ordinaryTypeCache[sciTemplate] = cached; else ordinaryTypeCache.Remove(sciTemplate);
+                AptTypeImpl result = makeOrdinaryType(sciTemplate, owner, false, false, false);
                 if (result != null)
                 {
                     // The result is built apart from the shared cache, so these setters change
@@ -418,7 +415,16 @@ namespace com.elrevia.sapient.converter.sci
         /// </summary>
         public AptTypeImpl makeOrdinaryType(SciElement sciDecl, SciObject owner, bool isConst, bool isVolatile)
         {
-            AptTypeImpl cached = ordinaryTypeCache[sciDecl] != null ? (AptTypeImpl)((System.WeakReference)ordinaryTypeCache[sciDecl]).Target : null;
+            return makeOrdinaryType(sciDecl, owner, isConst, isVolatile, true);
+        }
+
+        /// <summary>
+        /// With useCache false the cache is neither read nor written, so a newly built type is
+        /// not shared.
+        /// </summary>
+        private AptTypeImpl makeOrdinaryType(SciElement sciDecl, SciObject owner, bool isConst, bool isVolatile, bool useCache)
+        {
+            AptTypeImpl cached = useCache && ordinaryTypeCache[sciDecl] != null ? (AptTypeImpl)((System.WeakReference)ordinaryTypeCache[sciDecl]).Target : null;
             if (cached != null)
             {
                 return cached;
@@ -448,7 +454,7 @@ namespace com.elrevia.sapient.converter.sci
                         break;
             }
             AptTypeImpl result = new AptTypeImpl(type, sciDecl, converter.ReferenceFactory.elementReferenceFactory(sciDecl), null, 0);
-            ordinaryTypeCache[sciDecl] = new System.WeakReference(result);
+            if (useCache) ordinaryTypeCache[sciDecl] = new System.WeakReference(result);
             return result;
         }
 
