@@ -25,9 +25,9 @@ namespace com.elrevia.sapient.metric.plugin
 			}
 
 			AptMethod[] methods = type.ExecutableFragments;
-			// The outer loop stops one short because the inner loop already pairs every method
-			// with the last one.
-			for (int i = 0; i < methods.Length-1; i++) // last one analysed in prev. step
+			// The outer loop also visits the last method so that it is counted; its inner loop
+			// then pairs nothing, because every earlier method was already paired with it.
+			for (int i = 0; i < methods.Length; i++)
 			{
 				if (methods[i].isInitializer())
 				    continue;
@@ -56,8 +56,6 @@ namespace com.elrevia.sapient.metric.plugin
 			}
 			
 			
-			if (methods.Length > 0 && !methods[methods.Length-1].isInitializer())
-				numNotInitializer++;
 			if (numNotInitializer < 2)
 			{
 				// as in McCabe team LCOM metric, we consider only classes with more 
