@@ -301,8 +301,8 @@ namespace com.elrevia.sapient.internals.core
 		{
 			if (initialized)
 				return ;
-			// createLoader also sets initialized; a plugin whose loader was passed in is marked
-			// initialized here.
+			// initialized is set before the imported plugins are initialized so that a cycle back
+			// to this plugin returns at once instead of recursing forever.
 			initialized = true;
 			if (loader == null || loaderWithoutImports)
 				createLoader();
@@ -344,11 +344,8 @@ namespace com.elrevia.sapient.internals.core
 				if(disposable != null) disposable.Dispose();
 			}
 
-			// initialized is set before the imported plugins are initialized so that a cycle back
-			// to this plugin returns at once instead of recursing forever.
 			loader.Imports = classLoaders;
 			loaderWithoutImports = false;
-			initialized = true;
 
 			enumerator = imports.GetEnumerator();
 			try
