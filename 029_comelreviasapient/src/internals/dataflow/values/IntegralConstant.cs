@@ -126,8 +126,8 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 			// The unsigned shift runs on the 64-bit long, so a negative narrow signed value is first
 			// masked to its type width.
 			long shifted = LongValue;
-			if (ValueType == 1 || ValueType == 3 || ValueType == 5)
-				shifted &= maxTypeValue() - minTypeValue();
+			if (ValueType == com.elrevia.sapient.dataflow.values.AptDomainType_Fields.INTEGER1 || ValueType == com.elrevia.sapient.dataflow.values.AptDomainType_Fields.INTEGER2 || ValueType == com.elrevia.sapient.dataflow.values.AptDomainType_Fields.INTEGER4)
+				shifted &= typeValueMask();
 			return (buildSelf(com.elrevia.sapient.util.SupportClass.URShift(shifted, domain.LowValue), 0));
 		}
 		
