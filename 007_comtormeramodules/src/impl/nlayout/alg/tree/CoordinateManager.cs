@@ -350,7 +350,7 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
 				return ;
 			
 			com.tormera.modules.nlayout.identification.GraphElementId rootId = root.Id;
-			int rootSize = getMainSizeOfVertex(root);
+			int rootMainCoordinate = getMainCoordinateOfVertex(root);
 			
 			for (int i = 0; i < incEdges.Count; i++)
 			{
@@ -365,7 +365,7 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
 				int anotherEndMainCoordinate = getMainCoordinateOfVertex(anotherEnd);
 
                 // The other end's main coordinate is compared with the root's main coordinate.
-                if (anotherEndMainCoordinate < getMainCoordinateOfVertex(root))
+                if (anotherEndMainCoordinate < rootMainCoordinate)
 					insertToList(currentEdge, anotherEndMainCoordinate, left, rootId);
 				else
 					insertToList(currentEdge, anotherEndMainCoordinate, right, rootId);
@@ -572,8 +572,10 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
             // Left edges back off below Max, right edges move on past Min.
             correctionConstant *= edgeIsLeft ? -1 : 1;
 
-            return myDoer.HierarchyIsVertical ? new Point((int) ((edgeIsLeft ? available.Max : available.Min) + correctionConstant), anotherEndAuxSideCoordinate) :
-                                                new Point(anotherEndAuxSideCoordinate, (int) ((edgeIsLeft ? available.Max : available.Min) + correctionConstant));
+            int attachMainCoordinate = (int) ((edgeIsLeft ? available.Max : available.Min) + correctionConstant);
+
+            return myDoer.HierarchyIsVertical ? new Point(attachMainCoordinate, anotherEndAuxSideCoordinate) :
+                                                new Point(anotherEndAuxSideCoordinate, attachMainCoordinate);
         }
 		
 		/// <summary> calculates a bend base on the two given attach points
