@@ -372,11 +372,6 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
         private double myVisibleAreaProportion = 1;
 
         /// <summary>
-        /// Set to false when the layout of the current request throws.
-        /// </summary>
-        private bool myLayoutSucceeded = true;
-
-        /// <summary>
         /// Runs the tree layout.
         /// </summary>
         /// <param name="ManagerRequest">request. contains graph</param>
@@ -391,9 +386,7 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
             // configured from these fields inside doLayoutItself.
             scanAlgorithmParameters(request.PropertyManager);
             scanRequestData(request);
-            myLayoutSucceeded = true;
-            doLayoutItself(graphToLayout);
-            if (!myLayoutSucceeded) { return false; }
+            if (!doLayoutItself(graphToLayout)) { return false; }
             response.Graph = graphToLayout;
 
             return true;
@@ -487,7 +480,8 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
         /// <param name="Graph">
         /// it is arranged of the graph accordingly
         /// </param>
-        private void doLayoutItself(Graph graphToLayout)
+        /// <returns>false when laying out the graph throws; the error is written to the error stream</returns>
+        private bool doLayoutItself(Graph graphToLayout)
         {
             // Configuring the shared coordinate manager before the try means a failure here
             // escapes to the caller.
@@ -542,12 +536,13 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
                         myCoordinateManager.reverseComponent(component);
                     }
                 }
+                return true;
             }
             catch (System.Exception ex)
             {
                 Console.Error.WriteLine(ex.Message);
                 SupportClass.WriteStackTrace(ex, Console.Error);
-                myLayoutSucceeded = false;
+                return false;
             }
             finally
             {
