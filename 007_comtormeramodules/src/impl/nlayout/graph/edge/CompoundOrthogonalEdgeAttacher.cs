@@ -22,8 +22,6 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
         private const sbyte SIDE_UP = 12;
         private const sbyte SIDE_RIGHT = 14;
         private const sbyte SIDE_LEFT = 18;
-        private const sbyte CORNER_LL = 11;
-        private const sbyte CORNER_RU = 17;
 
         private IList myStartIncidences = null;
         private bool myStartIsCircular = false;
@@ -892,8 +890,8 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
             if (direct && myStartApproximation.Y < myEndApproximation.Y)
                 return false;
 
-            mirror(ref myStartApproximation, direct);
-            mirror(ref myEndApproximation, direct);
+            mirror(ref myStartApproximation);
+            mirror(ref myEndApproximation);
 
             mirror(ref myStartGuide);
             mirror(ref myEndGuide);
@@ -924,12 +922,11 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
             point.Y -= 2 * (point.Y - myTurnPoint.Y);
         }
 
-        private void mirror(ref System.Drawing.Rectangle rect, bool direct)
+        private void mirror(ref System.Drawing.Rectangle rect)
         {
-            // A reflected rectangle's new top-left comes from the reflected opposite corner, so
-            // the size stays the same. Both passes use the left-bottom corner (CORNER_RU is 17,
-            // BoxInfo's LEFT_BOTTOM_CORNER), so the inverse pass undoes the direct pass.
-            System.Drawing.Point corner = BoxInfo.getCornerTo(rect, CORNER_RU);
+            // A reflected rectangle's new top-left comes from its reflected left-bottom corner, so
+            // the size stays the same. Applying it twice gives back the original rectangle.
+            System.Drawing.Point corner = BoxInfo.getCornerTo(rect, BoxInfo.LEFT_BOTTOM_CORNER);
             mirror(ref corner);
             rect.Location = corner;
         }
