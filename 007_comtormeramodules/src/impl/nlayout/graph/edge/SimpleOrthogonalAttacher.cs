@@ -350,7 +350,6 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
             //try sides in the following order: in case intersection not found set left and right sides as attach sides
             for (int i = 0; i < 2; i++)
             {
-                intersectVertex = false;
                 int startAttachSideMainCoord = BoxInfo.getSideConstantCoordinateValue(lineDetails.StartBox, startAttachSide);
                 int endAttachSideMainCoord = BoxInfo.getSideConstantCoordinateValue(lineDetails.EndBox, startAttachSide);
                 // The vertical middle line is pushed out beyond both boxes on the chosen side. To
@@ -394,34 +393,8 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
                 Vertex endV = edge.getEnd() as Vertex;
                 Rectangle endR = lineDetails.EndBox;
 
-                // Crossing the container of the start vertex does not count when that container
-                // also holds the end box, unless the start box itself is crossed. The same rule
-                // applies to the end container below.
-                Vertex vertexParentAtThisLevel = this.getParentOfEdgeLevel(startV, edge.ParentGraph);
-                Rectangle bounds = vertexParentAtThisLevel != null
-                    ? vertexParentAtThisLevel.getBoundsTo(System.Drawing.Rectangle.Empty)
-                    : System.Drawing.Rectangle.Empty;
-                if (vertexParentAtThisLevel != null && middleSegment.intersectsWithRectangle(bounds))
-                {
-                    if (!bounds.Contains(endR) || middleSegment.intersectsWithRectangle(startR))
-                    {
-                        intersectVertex = true;
-                    }
-                }
-                if (!intersectVertex)
-                {
-                    Vertex vertexParentAtThisLevel2 = this.getParentOfEdgeLevel(endV, edge.ParentGraph);
-                    Rectangle bounds2 = vertexParentAtThisLevel2 != null
-                        ? vertexParentAtThisLevel2.getBoundsTo(System.Drawing.Rectangle.Empty)
-                        : System.Drawing.Rectangle.Empty;
-                    if (vertexParentAtThisLevel2 != null && middleSegment.intersectsWithRectangle(bounds2))
-                    {
-                        if (!bounds2.Contains(startR) || middleSegment.intersectsWithRectangle(endR))
-                        {
-                            intersectVertex = true;
-                        }
-                    }
-                }
+                intersectVertex = crossesContainer(middleSegment, startV, edge.ParentGraph, startR, endR)
+                    || crossesContainer(middleSegment, endV, edge.ParentGraph, endR, startR);
 
                 // no intersection found - escape the loop
                 if (!intersectVertex)
@@ -438,6 +411,24 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
 
             return body;
 
+        }
+
+        /// <summary>
+        /// Tells whether the segment crosses the container of the vertex at the edge's level.
+        /// Crossing it does not count when that container also holds the other box, unless the
+        /// vertex's own box is crossed. A vertex without such a container is never crossed.
+        /// </summary>
+        private bool crossesContainer(EdgeSegmentLine middleSegment, Vertex vertex, Graph edgeGraph,
+            Rectangle ownBox, Rectangle otherBox)
+        {
+            Vertex container = this.getParentOfEdgeLevel(vertex, edgeGraph);
+            if (container == null)
+            {
+                return false;
+            }
+            Rectangle bounds = container.getBoundsTo(System.Drawing.Rectangle.Empty);
+            return middleSegment.intersectsWithRectangle(bounds)
+                && (!bounds.Contains(otherBox) || middleSegment.intersectsWithRectangle(ownBox));
         }
 
         /// <summary>
