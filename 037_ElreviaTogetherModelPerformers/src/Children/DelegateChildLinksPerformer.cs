@@ -48,7 +48,6 @@ namespace Elrevia.Together.ModelPerformers.Children
         {
             //check autodepencecy in return type
             SciType resultType = deputat.ReturnType;
-            ArrayList linkedTargets = new ArrayList();
             if (resultType != null)
             {
                 SciElement source = deputat;
@@ -56,17 +55,16 @@ namespace Elrevia.Together.ModelPerformers.Children
                 Entity srcEntity = SciHelperAccess.SciHelper.FindModelNode(source) as Entity;
                 Entity dstEntity = SciHelperAccess.SciHelper.FindModelNode(target) as Entity;
                 if (srcEntity != null && dstEntity != null &&
-                    !links.isConnected(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin()) &&
-                    !linkedTargets.Contains(dstEntity.getUniqueName().getUin()))
+                    !links.isConnected(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin()))
                 {
                     UniqueNameDescriptor un = SciUinDescriptorAdapter.CreateAutodependencyUNDescriptor();
                     // The return-type link is cached with the delegate itself as its owner, while
                     // parameter links use the parameter.
                     AutodependencyCache.putAutodependency(un.getUin(), deputat, deputat, resultType.ReferencedElement);
 
-                    // Targets linked here are remembered, so a type used both as return and
+                    // The link is recorded in the fan, so a type used both as return and
                     // parameter type gets one autodependency entry.
-                    linkedTargets.Add(dstEntity.getUniqueName().getUin());
+                    links.addLink(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin());
                     undSet.Add(un);
                 }
             }
@@ -81,12 +79,11 @@ namespace Elrevia.Together.ModelPerformers.Children
                     Entity srcEntity = SciHelperAccess.SciHelper.FindModelNode(source) as Entity;
                     Entity dstEntity = SciHelperAccess.SciHelper.FindModelNode(target) as Entity;
                     if (srcEntity != null && dstEntity != null &&
-                        !links.isConnected(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin()) &&
-                        !linkedTargets.Contains(dstEntity.getUniqueName().getUin()))
+                        !links.isConnected(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin()))
                     {
                         UniqueNameDescriptor un = SciUinDescriptorAdapter.CreateAutodependencyUNDescriptor();
                         AutodependencyCache.putAutodependency(un.getUin(), param, deputat, paramType.ReferencedElement);
-                        linkedTargets.Add(dstEntity.getUniqueName().getUin());
+                        links.addLink(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin());
                         undSet.Add(un);
                     }
                 }
