@@ -214,12 +214,9 @@ namespace Elrevia.Together.ModelPerformers.Link
 				}
 				else
 				{
-					if((theInheritorKind == SciElementKind.SCI_CLASS) && ((theTargetKind == SciElementKind.SCI_INTERFACE) || SciUtils.IsTypedefToKind(theTargetSciElement, SciElementKind.SCI_INTERFACE)))
-					{
-						//pasting to implements list only makes sense for Java classes ... C# and VB have no concept of
-						//implements/extends, they only have extends.
-						thePastedObject = theInheritor.ImplementsList.Paste(theNewInheritance, null, false);
-					}
+					//pasting to implements list only makes sense for Java classes ... C# and VB have no concept of
+					//implements/extends, they only have extends.
+					thePastedObject = theInheritor.ImplementsList.Paste(theNewInheritance, null, false);
 				}
 				if(thePastedObject == null)
 				{
