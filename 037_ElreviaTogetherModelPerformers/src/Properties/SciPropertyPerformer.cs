@@ -581,7 +581,6 @@ namespace Elrevia.Together.ModelPerformers.Properties
 					// The name is made XML-safe; the tag escapes the value when it writes the doc
 					// comment.
 					string newName = SciUtils.ReplaceNonXmlChars(propName);
-					string newValue = propValue;
 
 					try
 					{
@@ -596,7 +595,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
 							{
 								tag = (SciTag)tagList.Paste(tag, null, false);
 								tag.Name = newName;
-								tag.Value = newValue;
+								tag.Value = propValue;
 								newProperty = new SciTagPropertyAdapter(tag, element);
 							}
 						}
