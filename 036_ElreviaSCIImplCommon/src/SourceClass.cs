@@ -79,11 +79,11 @@ namespace Elrevia.SCI.Impl.Common {
     /// <summary>
     /// Returns the member and nested members of the class, in the form of a list of <see cref="VirtualElement"/>
     /// </summary>
-    internal override IList ChildVirtualElements { get { return getChildVirtualElements(false); } }
+    internal override IList ChildVirtualElements { get { return getChildVirtualElements(); } }
 
-    internal IList getChildVirtualElements(bool onlyClasses) {
+    internal IList getChildVirtualElements() {
       // Children are built only when the base container is still null; later calls return the
-      // cached container whatever onlyClasses is, so member signatures are always refreshed.
+      // cached container.
       if (base.ChildVirtualElements == null) {
         InitializeChildContainer();
         ArrayList virtualElements = new ArrayList();
@@ -565,15 +565,12 @@ namespace Elrevia.SCI.Impl.Common {
       return true;
     }
 
-    protected IEnumerable GetAllObjects() {
-      return GetAllObjects(false);
-    }
     /// <summary>
     /// Virtual children are copied into a new list and each part adds its source elements, so
     /// callers never modify the cached child container.
     /// </summary>
-    protected IEnumerable GetAllObjects(bool onlyClasses) {
-      ArrayList al = new ArrayList(getChildVirtualElements(onlyClasses));
+    protected IEnumerable GetAllObjects() {
+      ArrayList al = new ArrayList(getChildVirtualElements());
       foreach (SourceClassPart classPart in classParts) {
         classPart.AddElementsTo(al);
       }
@@ -724,7 +721,7 @@ namespace Elrevia.SCI.Impl.Common {
     }
     IEnumerable SciClass.Classes {
       get {
-        return AlgUtil.Filter(GetAllObjects(true), Filters.CLASS);
+        return AlgUtil.Filter(GetAllObjects(), Filters.CLASS);
       }
     }
     IEnumerable SciClass.Inheritances {
