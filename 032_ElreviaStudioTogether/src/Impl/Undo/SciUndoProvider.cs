@@ -323,7 +323,6 @@ namespace Elrevia.Studio.Together.Impl.Undo
 				}
 				else if (myChanged.Contains(fileName)) {
 					// A file that was changed and then added again stays changed.
-					myChanged.Remove(fileName);
 					myChanged[fileName] = proxy;
 				}
 				else {
