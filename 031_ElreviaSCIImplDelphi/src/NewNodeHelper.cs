@@ -386,7 +386,8 @@ namespace Elrevia.SCI.Impl.Delphi
             {
                 if( new_type != null )
                 {
-                    fu.Replace(mn.parms != null ? mn.parms.endLoc : mn.name.endLoc, mn.parms != null ? mn.parms.endLoc : mn.name.endLoc, ": " + new_type + " ");
+                    int at = mn.parms != null ? mn.parms.endLoc : mn.name.endLoc;
+                    fu.Replace(at, at, ": " + new_type + " ");
                 }
                 // The keyword is replaced by its length from the start of the heading, so the
                 // heading must start with the "procedure" or "function" word.

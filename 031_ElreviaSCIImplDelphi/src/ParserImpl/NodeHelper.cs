@@ -1075,8 +1075,10 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 		// changes impl when declaration methed signature is updated
 		public static void TransformHeading(MethodNode mn, string new_kw, string new_type, IFileUpdater fu) {
 			if (mn.returnType == null) {
-				if (new_type != null)
-					fu.Replace(mn.parms != null ? mn.parms.endLoc : mn.name.endLoc, mn.parms != null ? mn.parms.endLoc : mn.name.endLoc, ": " + new_type + " ");
+				if (new_type != null) {
+					int at = mn.parms != null ? mn.parms.endLoc : mn.name.endLoc;
+					fu.Replace(at, at, ": " + new_type + " ");
+				}
 				fu.Replace(mn.procfunc_pos, mn.procfunc_pos + "procedure".Length, new_kw);
 			} else {
 				fu.Replace(mn.returnType.startLoc, mn.returnType.endLoc, new_type != null ? ": " + new_type : String.Empty);
