@@ -215,7 +215,7 @@ namespace Elrevia.SCI.Impl.Delphi
     {
       using (IFileUpdater uper = file.GetUpdater())
       {
-        MethodNode method = (MethodNode)((FakeNode)NewParserHelper.Convert(uper.Get(this))).innerNode;
+        MethodNode method = MethodNodeOf(uper);
         NewNodeHelper.TransformHeading(method, "function", new_type, uper);
 
         uper.AddToAdjustList(this);
@@ -227,7 +227,7 @@ namespace Elrevia.SCI.Impl.Delphi
     {
       using (IFileUpdater uper = file.GetUpdater())
       {
-        MethodNode method = (MethodNode)((FakeNode)NewParserHelper.Convert(uper.Get(this))).innerNode;
+        MethodNode method = MethodNodeOf(uper);
         NewNodeHelper.TransformHeading(method, "procedure", null, uper);
 
         uper.AddToAdjustList(this);
@@ -237,9 +237,14 @@ namespace Elrevia.SCI.Impl.Delphi
     #endregion
 
     #region private supporting function
+    private MethodNode MethodNodeOf(IFileUpdater fu)
+    {
+      return (MethodNode)((FakeNode)NewParserHelper.Convert(fu.Get(this))).innerNode;
+    }
+
     private void SetParameterList(string text, IFileUpdater fu)
     {
-      MethodNode meth = (MethodNode)((FakeNode)NewParserHelper.Convert(fu.Get(this))).innerNode;
+      MethodNode meth = MethodNodeOf(fu);
       // The text is replaced only when a parameter node exists and is not a cParamSignature;
       // otherwise the source is left untouched.
       if (meth.parms != null && meth.parms.kind != Node.Kind.cParamSignature)
