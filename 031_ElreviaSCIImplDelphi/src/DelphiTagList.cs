@@ -335,7 +335,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 XmlDocumentFragment fragment = doc.CreateDocumentFragment();
                 fragment.InnerXml = value;
                 XmlNode newNode = fragment.FirstChild;
-                node = node.ParentNode.ReplaceChild(fragment, node);
+                node.ParentNode.ReplaceChild(fragment, node);
                 tagName = newNode.Name;
                 tagValue = newNode.InnerText;
                 tagList.sync(doc, location);
