@@ -84,9 +84,9 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
                 parantInst = null;
             }
 
+            SciTemplateEx t = (Ext.SciTemplateEx)p;
+            int c = t.TemplateParameterList == null ? 0 : AlgUtil.Count(t.TemplateParameterList.Parameters);
             if (parantInst is SciTemplateInstantiation || parantInst is SciTemplateChildInstantiation){
-                SciTemplateEx t = (Ext.SciTemplateEx)p;
-                int c = t.TemplateParameterList == null ? 0 : AlgUtil.Count(t.TemplateParameterList.Parameters);
                 if (c == 0){
                     // A class without parameters inside an instantiated parent still needs a child
                     // copy that is bound to that parent.
@@ -97,8 +97,6 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
                 }
             }
             else{
-                SciTemplateEx t = (Ext.SciTemplateEx)p;
-                int c = t.TemplateParameterList == null ? 0 : AlgUtil.Count(t.TemplateParameterList.Parameters);
                 if (c == 0){
                     return p;
                 }
