@@ -242,10 +242,8 @@ namespace Branetec.Modeling.Formatter.Cpp
 	                                    linej.alignTypes &= ialign;    
 		                                j++;
 		                            }
+		                            i = stopi - 1;
 		                        }
-
-                                if (fixedCount > 0)
-                                    i = stopi - 1;
                          	} 
 						}
 					}

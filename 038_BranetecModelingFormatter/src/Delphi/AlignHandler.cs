@@ -211,10 +211,8 @@ namespace Branetec.Modeling.Formatter.Delphi
                             // grouped again for this type.
                             linej.alignTypes &= alignChar;
                         }
-                        }
                         // Resumes at line lastj after a group; with no group, at the next line.
-                        if (commonChanges > 0) {
-                            i = lastj - 1;
+                        i = lastj - 1;
                         }
                     } // for (i = 0; i < lineArray.Length; i++)
                     indx++;
