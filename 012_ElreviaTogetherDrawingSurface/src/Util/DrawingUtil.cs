@@ -105,6 +105,20 @@ namespace Elrevia.Together.DrawingSurface.Util
 		private const int EmfToWmfBitsFlagsIncludePlaceable = 2;
 
 		/// <summary>
+		/// Saves image to fileName in format; EMF and WMF are recorded by paint through SaveMetafile.
+		/// </summary>
+		public static void SaveImage(string fileName, System.Drawing.Imaging.ImageFormat format, Image image, Action<Graphics> paint)
+		{
+			if (System.Drawing.Imaging.ImageFormat.Emf.Equals(format) || System.Drawing.Imaging.ImageFormat.Wmf.Equals(format))
+			{
+				SaveMetafile(fileName, System.Drawing.Imaging.ImageFormat.Wmf.Equals(format), image, paint);
+			} else
+			{
+				image.Save(fileName, format);
+			}
+		}
+
+		/// <summary>
 		/// A bitmap has no EMF or WMF encoder (Save writes PNG data), so paint records the drawing
 		/// into a metafile the size of reference on a white ground; WMF is converted from it.
 		/// </summary>

@@ -202,14 +202,7 @@ namespace Elrevia.Together.QAui.ImageExport
                     try
                     {
                         System.Drawing.Imaging.ImageFormat format = this.getImageFormat(sfd.FilterIndex);
-                        if (System.Drawing.Imaging.ImageFormat.Emf.Equals(format) || System.Drawing.Imaging.ImageFormat.Wmf.Equals(format))
-                        {
-                            DrawingUtil.SaveMetafile(sfd.FileName, System.Drawing.Imaging.ImageFormat.Wmf.Equals(format), myImage, g => this.myDiagram.paint(g, new Elrevia.Together.DrawingSurface.PaintOptions(localZoom, 1)));
-                        }
-                        else
-                        {
-                            myImage.Save(sfd.FileName, format);
-                        }
+                        DrawingUtil.SaveImage(sfd.FileName, format, myImage, g => this.myDiagram.paint(g, new Elrevia.Together.DrawingSurface.PaintOptions(localZoom, 1)));
                         return true;
                     }
                     catch (Exception ex)

@@ -330,10 +330,7 @@ namespace Elrevia.Together.Diagram.Export
 				try {
 					//Save file
 					ImageFormat format = menuItemIndexToImageFormat(sdlg.FilterIndex);
-					if (ImageFormat.Emf.Equals(format) || ImageFormat.Wmf.Equals(format))
-						DrawingUtil.SaveMetafile(sdlg.FileName, ImageFormat.Wmf.Equals(format), curImage, g => drw.paint(g, null, new PaintOptions(curZoom, 1), null));
-					else
-						curImage.Save(sdlg.FileName, format);
+					DrawingUtil.SaveImage(sdlg.FileName, format, curImage, g => drw.paint(g, null, new PaintOptions(curZoom, 1), null));
 					return true;
 				}
 				catch (Exception) {

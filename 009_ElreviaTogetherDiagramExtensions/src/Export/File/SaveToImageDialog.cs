@@ -209,13 +209,7 @@ namespace Elrevia.Together.DiagramExtensions.Export.File
 				try
 				{	
 					System.Drawing.Imaging.ImageFormat format = getImageFormat(saveFileDialog.FilterIndex);
-					if (System.Drawing.Imaging.ImageFormat.Emf.Equals(format) || System.Drawing.Imaging.ImageFormat.Wmf.Equals(format))
-					{
-						DrawingUtil.SaveMetafile(saveFileDialog.FileName, System.Drawing.Imaging.ImageFormat.Wmf.Equals(format), myImage, g => ((IDrawing) myDiagram).paint(g, null, new PaintOptions(localZoom, 1), null));
-					} else
-					{
-						myImage.Save(saveFileDialog.FileName, format);
-					}
+					DrawingUtil.SaveImage(saveFileDialog.FileName, format, myImage, g => ((IDrawing) myDiagram).paint(g, null, new PaintOptions(localZoom, 1), null));
 
 					return true;
 				} catch(Exception)
