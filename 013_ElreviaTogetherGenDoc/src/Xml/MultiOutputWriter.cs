@@ -122,15 +122,7 @@ namespace Elrevia.Together.GenDoc.Xml
 		private void WriteMarkup(string markup)
 		{
 			CheckState();
-			if(outputState == OutputState.WriteDocument)
-			{
-				if(writerState == WriterState.StartElement || writerState == WriterState.EndAttribute)
-				{
-					myCurrentWriter.Write(">");
-				}
-				myCurrentWriter.Write(markup);
-				writerState = WriterState.Text;
-			}
+			WriteRaw(markup);
 		}
 
 		public override void WriteComment(string text)
