@@ -132,6 +132,17 @@ public class PageBreaker
 
   #region Collect information
   /// <summary>
+  /// Number of pages a diagram takes across (Width) and down (Height); without FitToPage a
+  /// positive origin adds its offset, so the pages reach from 0.
+  /// </summary>
+  private Size getPagesCount(Rectangle diagramBounds)
+  {
+    int pagesHor = (int)Math.Ceiling((double)((double)(diagramBounds.Width + (FitToPage ? 0 : Math.Max(diagramBounds.X, 0))) / (double)myPageBounds.Width));
+    int pagesVer = (int)Math.Ceiling((double)((double)(diagramBounds.Height + (FitToPage ? 0 : Math.Max(diagramBounds.Y, 0))) / (double)myPageBounds.Height));
+    return new Size(pagesHor, pagesVer);
+  }
+  //
+  /// <summary>
   /// Collect information about pages number in diagram matrix
   /// </summary>
   private void collectInfo()
@@ -145,12 +156,11 @@ public class PageBreaker
       //
       Rectangle diagramBounds = getCorrectedDiagramBounds(dService);
       //
-      int pagesHor = (int)Math.Ceiling((double)((double)(diagramBounds.Width + (FitToPage ? 0 : Math.Max(diagramBounds.X, 0))) / (double)myPageBounds.Width));
-      int pagesVer = (int)Math.Ceiling((double)((double)(diagramBounds.Height + (FitToPage ? 0 : Math.Max(diagramBounds.Y, 0))) / (double)myPageBounds.Height));
+      Size pagesCount = getPagesCount(diagramBounds);
       //
-      previewMatrixSize.Width += pagesHor;
-      if(previewMatrixSize.Height < pagesVer)
-        previewMatrixSize.Height = pagesVer;
+      previewMatrixSize.Width += pagesCount.Width;
+      if(previewMatrixSize.Height < pagesCount.Height)
+        previewMatrixSize.Height = pagesCount.Height;
     }
   }
 
@@ -265,12 +275,11 @@ public class PageBreaker
       //
       Point topLeftCorner = getTopLeftCorner(diagramBounds, myPageBounds.Size);
       //
-      int pagesHor = (int)Math.Ceiling((double)((double)(diagramBounds.Width + (FitToPage ? 0 : Math.Max(diagramBounds.X, 0))) / (double)myPageBounds.Width));
-      int pagesVer = (int)Math.Ceiling((double)((double)(diagramBounds.Height + (FitToPage ? 0 : Math.Max(diagramBounds.Y, 0))) / (double)myPageBounds.Height));
+      Size pagesCount = getPagesCount(diagramBounds);
       //
-      for(int vert = topLeftCorner.Y, verCnt = 1; vert < topLeftCorner.Y + pagesVer; vert++, verCnt++)
+      for(int vert = topLeftCorner.Y, verCnt = 1; vert < topLeftCorner.Y + pagesCount.Height; vert++, verCnt++)
       {
-        for(int hor = topLeftCorner.X, horCnt = 1; hor < topLeftCorner.X + pagesHor; hor++, horCnt++)
+        for(int hor = topLeftCorner.X, horCnt = 1; hor < topLeftCorner.X + pagesCount.Width; hor++, horCnt++)
         {
           // The column is offset by the columns used by earlier diagrams; the row starts at 0 for
           // every diagram.
@@ -300,7 +309,7 @@ public class PageBreaker
             verCnt + "." + horCnt, (page++).ToString(), visited);    
         }
       }
-      previewMatrixHor+= pagesHor;
+      previewMatrixHor+= pagesCount.Width;
     }
     dropEmptyLines(allPages);
     //
