@@ -188,13 +188,7 @@ namespace Elrevia.Together.Diagram.Layout {
         }
 
         public virtual void selectedLinksUpdated(ICollection reshapedElements) {
-            Hashtable linkInfo = new Hashtable();
-            InfoStore reshapingInfoStore = createInfoStoreFrom(reshapedElements, false, true, false, linkInfo);
-            Hashtable bodyPredictionTable = new Hashtable();
-            foreach (EdgeInfo einf in reshapingInfoStore.edgeInfos()) 
-                bodyPredictionTable[einf.Id] = cuttingEdgePredictor;
-            InfoStore replyingInfoStore = layoutManager.selectedGroupReshaped(reshapingInfoStore, bodyPredictionTable);
-            applyResponseInfoStore(replyingInfoStore, linkInfo, false);
+            selectedGroupReshaped(reshapedElements, false);
         }
 
         public virtual void selectedGroupDeleted(ICollection deletedElements) {

@@ -286,17 +286,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
  
         public virtual void selectedLinksUpdated(System.Collections.ICollection reshapedElements)
         {
-            Hashtable labelsToUpdate = new Hashtable();
-            InfoStore infos = createInfoStoreFromElements(reshapedElements, false, true, false, labelsToUpdate);
-            Hashtable reshapeInstructions = new Hashtable();
-            IEnumerator edgesToUpdate = infos.edgeInfos().GetEnumerator();
-            while (edgesToUpdate.MoveNext())
-            {
-                EdgeInfo actEdgeInfo = (EdgeInfo)edgesToUpdate.Current;
-                reshapeInstructions[actEdgeInfo.Id] = myPlaceLabelsInstruction;
-            }
-            InfoStore layoutedInfos = this.myLayoutManager.selectedGroupReshaped(infos, reshapeInstructions);
-            updateDiagramFromInfo(layoutedInfos, labelsToUpdate, false);
+            this.selectedGroupReshaped(reshapedElements, false);
         }
  
         public virtual void selectedGroupDeleted(System.Collections.ICollection deletedElements)
