@@ -30,6 +30,20 @@ namespace Branetec.Modeling.Formatter.Tests
 			return formatter.formatSource(source).Replace("\r\n", "\n");
 		}
 
+		// Runs body and then puts back the options formatter had before it.
+		static void KeepingOptions(IFormatter formatter, Action body)
+		{
+			string saved = formatter.getOptions();
+			try
+			{
+				body();
+			}
+			finally
+			{
+				formatter.setOptions(saved);
+			}
+		}
+
 		[Fact]
 		public void DelphiUnitIsLaidOutByTheDefaultProfile()
 		{
@@ -135,14 +149,13 @@ namespace Branetec.Modeling.Formatter.Tests
 		public void ChangedOptionIsSeenInTheResult()
 		{
 			IFormatter formatter = Formatter("delphi");
-			string saved = formatter.getOptions();
 			string source = Lines(
 				"program P;",
 				"begin",
 				"  A := 1;",
 				"  LongName := 2;",
 				"end.");
-			try
+			KeepingOptions(formatter, () =>
 			{
 				Assert.Contains("  A := 1;\n", Format(formatter, source));
 
@@ -154,11 +167,7 @@ namespace Branetec.Modeling.Formatter.Tests
 					"  A        := 1;",
 					"  LongName := 2;",
 					"end."), Format(formatter, source));
-			}
-			finally
-			{
-				formatter.setOptions(saved);
-			}
+			});
 		}
 
 		[Fact]
@@ -183,13 +192,12 @@ namespace Branetec.Modeling.Formatter.Tests
 		public void SavedOptionsBringBackTheSimpleInstructionLineBreak()
 		{
 			IFormatter formatter = Formatter("delphi");
-			string saved = formatter.getOptions();
 			string source = Lines(
 				"program P;",
 				"begin",
 				"  while A do B := 1;",
 				"end.");
-			try
+			KeepingOptions(formatter, () =>
 			{
 				formatter.setOptions("NewLineBeforeSimpleInstructionInControlBlock=No" + SEP);
 				string stored = formatter.getOptions();
@@ -198,18 +206,13 @@ namespace Branetec.Modeling.Formatter.Tests
 				formatter.setOptions(stored);
 
 				Assert.Contains("  while A do B := 1;\n", Format(formatter, source));
-			}
-			finally
-			{
-				formatter.setOptions(saved);
-			}
+			});
 		}
 
 		[Fact]
 		public void AssignmentsAfterALineThatCannotJoinAreStillAligned()
 		{
 			IFormatter formatter = Formatter("delphi");
-			string saved = formatter.getOptions();
 			string text = "'" + new string('a', 60) + "'";
 			string source = Lines(
 				"program P;",
@@ -218,7 +221,7 @@ namespace Branetec.Modeling.Formatter.Tests
 				"  VeryLongName12 := 1;",
 				"  B := 2;",
 				"end.");
-			try
+			KeepingOptions(formatter, () =>
 			{
 				formatter.setOptions("AlignAssignments=True" + SEP);
 
@@ -229,11 +232,7 @@ namespace Branetec.Modeling.Formatter.Tests
 					"  VeryLongName12 := 1;",
 					"  B              := 2;",
 					"end."), Format(formatter, source));
-			}
-			finally
-			{
-				formatter.setOptions(saved);
-			}
+			});
 		}
 
 		[Fact]
