@@ -114,6 +114,34 @@ namespace Elrevia.Together.XMIExchange.Tests
 			return Children(source).SingleOrDefault(l => l.getUniqueName().getMetaclass() == metaclass && l is Link && ((Link)l).Destination == destination) as Link;
 		}
 
+		// Adds the elements to the project's class diagram.
+		void Draw(Entity project, params Entity[] elements)
+		{
+			ReferenceCollection diagram = project.childReferenceCollections().next();
+			foreach (Entity e in elements)
+				diagram.addReference(e, myModel.createReferenceTemplate());
+		}
+
+		// Writes the project to file through the export command.
+		static void Export(Entity project, string file)
+		{
+			XMIExportData export = new XMIExportData();
+			export.setProject(project);
+			export.setFileName(file);
+			InterchangeUtils.setExportData(export);
+			new XMIExportCommand().Execute();
+		}
+
+		// Reads file into the project through the import command.
+		static void Import(Entity project, string file)
+		{
+			XMIImportData import = new XMIImportData();
+			import.setProject(project);
+			import.setFileName(file);
+			InterchangeUtils.setImportData(import);
+			new XMIImportCommand().Execute();
+		}
+
 		[Fact]
 		public void ClassesWithAnAssociationAndAGeneralizationComeBackFromTheirExport()
 		{
@@ -124,16 +152,10 @@ namespace Elrevia.Together.XMIExchange.Tests
 			Link(order, "rc:design:AssociationLink", customer);
 			Link(special, "rc:design:GeneralizationLink", order);
 			// the classes drawn on the project's class diagram, as the ones created there
-			ReferenceCollection diagram = project.childReferenceCollections().next();
-			foreach (Entity c in new[] { order, customer, special })
-				diagram.addReference(c, myModel.createReferenceTemplate());
+			Draw(project, order, customer, special);
 			string file = Path.Combine(myHost.Folder, "model.xml");
 
-			XMIExportData export = new XMIExportData();
-			export.setProject(project);
-			export.setFileName(file);
-			InterchangeUtils.setExportData(export);
-			new XMIExportCommand().Execute();
+			Export(project, file);
 			InterchangeUtils.setExportData(null);
 
 			string text = File.ReadAllText(file);
@@ -146,11 +168,7 @@ namespace Elrevia.Together.XMIExchange.Tests
 			foreach (Entity c in new[] { order, customer, special })
 				c.delete();
 			Assert.Empty(Children(project));
-			XMIImportData import = new XMIImportData();
-			import.setProject(project);
-			import.setFileName(file);
-			InterchangeUtils.setImportData(import);
-			new XMIImportCommand().Execute();
+			Import(project, file);
 
 			Entity newOrder = Named(project, "Order");
 			Entity newCustomer = Named(project, "Customer");
@@ -169,11 +187,7 @@ namespace Elrevia.Together.XMIExchange.Tests
 				"<UML:Model xmi.id='S.1' name='Project'>\n<UML:Namespace.ownedElement>\n" +
 				"<UML:Comment xmi.id='XX.0'>\n<UML:ModelElement.name><![CDATA[Total <= limit]]></UML:ModelElement.name>\n</UML:Comment>\n" +
 				"</UML:Namespace.ownedElement>\n</UML:Model>\n</XMI.content>\n</XMI>\n");
-			XMIImportData import = new XMIImportData();
-			import.setProject(project);
-			import.setFileName(file);
-			InterchangeUtils.setImportData(import);
-			new XMIImportCommand().Execute();
+			Import(project, file);
 
 			Entity note = Children(project).Single(c => c.getUniqueName().getMetaclass() == "Note");
 			string text = note.getPropertyValue(XMIPropertySet.NOTE_TEXT);
@@ -190,16 +204,10 @@ namespace Elrevia.Together.XMIExchange.Tests
 			Entity other = Create(project, "Note", "Other");
 			Link(note, "Note Link", other);
 			Link(note, "Note Link", invoice);
-			ReferenceCollection diagram = project.childReferenceCollections().next();
-			foreach (Entity e in new[] { invoice, note, other })
-				diagram.addReference(e, myModel.createReferenceTemplate());
+			Draw(project, invoice, note, other);
 			string file = Path.Combine(myHost.Folder, "model.xml");
 
-			XMIExportData export = new XMIExportData();
-			export.setProject(project);
-			export.setFileName(file);
-			InterchangeUtils.setExportData(export);
-			new XMIExportCommand().Execute();
+			Export(project, file);
 			foreach (Entity e in new[] { invoice, note, other })
 				e.delete();
 
