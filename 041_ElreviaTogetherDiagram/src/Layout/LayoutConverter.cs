@@ -269,9 +269,10 @@ namespace Elrevia.Together.Diagram.Layout {
                 	IDNode node = (IDNode) diaEl;
 	                if (elementsIgnoredToLayout.Contains(node.Kind))
     	                continue;
-	        		// This assumes every node that is not ignored is already mapped, because a
-	        		// missing vertex would fail here.
+	        		// A node that is not ignored but was never mapped, such as a caption, is skipped.
 	        		VertexInfo vertex = (VertexInfo) graphElements[node];
+	        		if (vertex == null)
+	        		    continue;
                 	definingVerticesIDs.Add(vertex.Id);
                 	definingVertices.Add(vertex);
                     foreach (IDNode label in node.getNodeLabels()) {
