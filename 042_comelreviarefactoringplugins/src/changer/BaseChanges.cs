@@ -122,9 +122,9 @@ namespace com.elrevia.refactoring.plugins.changer
             }
             
             int rmBaseOffset = BaseOffset;
-            // Insertion after the anchor goes at one past its end offset; the start and end being
+            // Insertion after the anchor goes at its end offset; the start and end being
             // equal makes this a pure insertion.
-            int start = before?anchorBegin:anchorEnd + 1;
+            int start = before?anchorBegin:anchorEnd;
 
             TextualChange change = new TextualChange(BaseOffset, start - rmBaseOffset, start - rmBaseOffset, newText);
             changes.Add(change);
