@@ -47,7 +47,8 @@ namespace com.elrevia.refactoring.plugins.changer
 
         override protected internal String createOldText()
         {
-            return myTemplate.Constraints.Text;
+            SciTemplateParameterConstraintsList constraints = myTemplate.Constraints;
+            return constraints != null ? constraints.Text : String.Empty;
         }
 
         /// <summary>
