@@ -72,9 +72,9 @@ namespace com.elrevia.refactoring.plugins.changer
         override protected internal String createOldText()
         {
             SciTextPositions textPos = BasePositions;
-            // Substring takes a length as its second argument, so EndOffset is used here as a
-            // character count.
-            return field.ContainingFile.GetText().Substring(textPos.StartOffset, textPos.EndOffset);
+            // Substring takes a length as its second argument, so the length is computed here
+            // from the two offsets.
+            return field.ContainingFile.GetText().Substring(textPos.StartOffset, textPos.EndOffset - textPos.StartOffset);
         }
 
         override protected internal int calculateBaseOffset()
