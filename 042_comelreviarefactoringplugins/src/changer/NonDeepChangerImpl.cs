@@ -382,11 +382,15 @@ namespace com.elrevia.refactoring.plugins.changer
 		protected internal override System.String getNewElementName(SciElement element)
 		{
 			System.String newName = (System.String) newElementNames[element];
-			// A function with no registered name of its own inherits the new name of its
-			// containing class. This covers constructors, which are named after their class.
+			// A function named after its containing class (a constructor) with no registered
+			// name of its own inherits the new name of that class.
 			if (newName == null && element.Kind == SciElementKind.FUNCTION)
 			{
-				newName = (System.String) newElementNames[((SciMember) (SciMethod) element).ContainingClass];
+				SciClass owner = ((SciMember) (SciMethod) element).ContainingClass;
+				if (String.Equals(element.Name, owner.Name, LanguageHelperAccess.getLanguageHelper(element).CaseSensitive ? StringComparison.Ordinal : StringComparison.InvariantCultureIgnoreCase))
+				{
+					newName = (System.String) newElementNames[owner];
+				}
 			}
 			if (newName == null)
 			{
