@@ -250,9 +250,10 @@ namespace com.elrevia.refactoring.plugins.changesign {
 					newSignature.Append(')');
 				}
 
-				// Overload clashes are possible only when the parameter count changes. Renames and
-				// reorders keep the same signature text.
-				if (parInfos.NewParameterInserted || parInfos.OldParameterDeleted) {
+				// Overload clashes are possible only when the parameter count or the signature text
+				// changes. Renames keep the same signature text.
+				if (parInfos.NewParameterInserted || parInfos.OldParameterDeleted
+					|| !Operation.Signature.Equals(newSignature.ToString())) {
 					// Check for overloads
 					if (!Operation.Signature.Equals(newSignature.ToString())) {
 						checkOverloads(Operation.ContainingClass, newSignature.ToString(), problems,
