@@ -97,7 +97,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 				// one more nesting level, still be recorded.
 				myMaxLvl++;
 				base.processStatement(loopStmt.Initialization);
-				base.processExpression(loopStmt.ExitCondition);
+				processExpression(loopStmt.ExitCondition);
 				processExpression(loopStmt.RepeatCondition);
 				processStatement(loopStmt.Iteration);
 				processStatement(loopStmt.BodyStatement);
@@ -153,6 +153,10 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 									myCurrRefMode[i] = RefAnalyzer.ASSIGNED;
 								}
 							}
+							if (myCurrRefMode[i] == RefAnalyzer.UNUSED && (thenModes[i] == RefAnalyzer.REFERENCED || elseModes[i] == RefAnalyzer.REFERENCED))
+							{
+								myCurrRefMode[i] = RefAnalyzer.REFERENCED;
+							}
 						}
 					}
 				}
@@ -186,6 +190,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 			{
 				
 				case SciExpressionKind.SciASSIGN: 
+					return false;
 				case SciExpressionKind.SciASSIGN_AND:  
 				case SciExpressionKind.SciASSIGN_BITWISE_SHIFT_LEFT: 
 				case SciExpressionKind.SciASSIGN_BITWISE_SHIFT_RIGHT: 
