@@ -254,7 +254,8 @@ namespace com.elrevia.refactoring.plugins.introduce
 		
 		protected override bool _canRefactor()
 		{
-			return true;
+			var parameters = IVParameters;
+			return parameters.getExpr() != null && (parameters.Replace ? myAnchorR : myAnchorNR) != null;
 		}
 		
 		public override void prepare()
