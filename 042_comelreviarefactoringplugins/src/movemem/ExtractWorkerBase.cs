@@ -295,11 +295,18 @@ namespace com.elrevia.refactoring.plugins.movemem
 		  // we need to treat template specialization independently
 		  if (destinationClass is SciTemplateEx && templateParamsAsElements.Count > 0)
 		  {
-		    SciElement[] templArguments = new SciElement[templateParamsAsElements.Count];
+		    SciElement[] templArguments = new SciElement[templateParams.Count];
 		    int index = 0;
-		    foreach (SciElement element in templateParamsAsElements)
+		    foreach (string paramName in templateParams)
 		    {
-			templArguments[index++] = element;
+			foreach (SciElement element in templateParamsAsElements)
+			{
+			  if (paramName.Equals(element.Name))
+			  {
+				templArguments[index++] = element;
+				break;
+			  }
+			}
 		    }
 		    SciTemplateEx templEx = (SciTemplateEx) destinationClass;
 		    // The null argument is passed through unchanged to getInstantiation, together with the
@@ -380,11 +387,11 @@ namespace com.elrevia.refactoring.plugins.movemem
 		foreach (SciTemplateSpecializedParameter specParam in specParams)
 		{
 				// Each specialized value is assumed to be a reference. The element it resolves to
-				// is used without a null check.
+				// may be null.
 				SciElement specValue = ((SciReference)(object) specParam.Value).ReferencedElement;
 
 		  // check if the element is among the template arguments and add it to the list
-		  if (classTemplateParams.Contains(specValue.Name))
+		  if (specValue != null && classTemplateParams.Contains(specValue.Name))
 		  {
 			templateParamsAsElements.Add(specValue);
 			templateParams.Add(specValue.Name);
