@@ -228,6 +228,12 @@ internal class RenameVariableWorker : RenameWorkerBase {
                 // process digged into statements until method is found 
                 // (possibly declared into some scope for loop)
                 processStatementDeep((SciStatement) containing);
+
+                // the enclosing blocks and the owner parameters are visible from the statement too
+                var stmtBlock = ((SciStatement) containing).ContainingBlock;
+                if (stmtBlock != null) {
+                  processOuterCodeBlock(stmtBlock, (SciStatement) containing);
+                }
               }
             }
           }
