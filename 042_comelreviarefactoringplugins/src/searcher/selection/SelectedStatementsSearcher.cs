@@ -293,7 +293,7 @@ namespace com.elrevia.refactoring.plugins.searcher.selection
 				this.selEnd = selEnd;
 			}
 			
-			public virtual void  processCodeBlock(SciCodeBlock cb)
+			public override void  processCodeBlock(SciCodeBlock cb)
 			{
 				if (cb == null)
 				{
