@@ -21,7 +21,7 @@ namespace com.elrevia.refactoring.plugins.sfu
 		public virtual bool IsMembersEnabled()
 		{
             // Members search applies to types and to files.
-            return areThereElementsOfKinds(new SciElementKind[]{SciElementKind.CLASS, SciElementKind.ENUM, SciElementKind.STRUCT, SciElementKind.FILE});
+            return areThereElementsOfKinds(new SciElementKind[]{SciElementKind.CLASS, SciElementKind.INTERFACE, SciElementKind.ENUM, SciElementKind.STRUCT, SciElementKind.FILE});
 		}
 
 		public virtual bool IsDerivedEnabled()
