@@ -306,9 +306,10 @@ namespace com.elrevia.refactoring.plugins.sfu
 
 		/// <summary>
 		/// True when the element falls inside the chosen scope. With current-file scope, the
-		/// element's file must be the context file of one of the selected elements. With solution
-		/// scope, its project must be one of the model's projects. Any other scope value gives
-		/// false.
+		/// element's file must be the context file of one of the selected elements (its own file where
+		/// none was set). With project scope, its project must be the current project (with none set,
+		/// the project of one of the selected elements). With solution scope, its project must be one
+		/// of the model's projects. Any other scope value gives false.
 		/// </summary>
 		private Boolean IsFromSelectedScope(SciElement elem)
 		{
@@ -317,7 +318,8 @@ namespace com.elrevia.refactoring.plugins.sfu
 			{
 				foreach (SciElement contextElem in this.parameters.Elements)
 				{
-					if (this.parameters.getContextFile(contextElem).Equals(elem.ContainingFile))
+					SciFile contextFile = this.parameters.getContextFile(contextElem) ?? contextElem.ContainingFile;
+					if (contextFile != null && contextFile.Equals(elem.ContainingFile))
 					{
 						selectedScope = true;
 						break;
@@ -326,7 +328,20 @@ namespace com.elrevia.refactoring.plugins.sfu
 			}
 			else if (this.searchScope == SfuParameters.Scope.PROJECT)
 			{
-				selectedScope = this.parameters.getCurrentProject().Equals(elem.Project);
+				SciProject currentProject = this.parameters.getCurrentProject();
+				if (currentProject != null)
+					selectedScope = currentProject.Equals(elem.Project);
+				else
+				{
+					foreach (SciElement contextElem in this.parameters.Elements)
+					{
+						if (contextElem.Project != null && contextElem.Project.Equals(elem.Project))
+						{
+							selectedScope = true;
+							break;
+						}
+					}
+				}
 			}
 			else if (this.searchScope == SfuParameters.Scope.SOLUTION)
 			{
@@ -736,7 +751,8 @@ namespace com.elrevia.refactoring.plugins.sfu
 						else
 						{
 							SciElement e = r.ReferencedElement;
-							this.compareReference(r, e);
+							if (e != null)
+								this.compareReference(r, e);
 						}
 					}
 				}
