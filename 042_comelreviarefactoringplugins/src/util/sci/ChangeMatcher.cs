@@ -102,8 +102,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
 		}
 		
 		/// <summary>
-		/// Only binary and assignment kinds are listed; unary and postfix kinds appear only in
-		/// isExpressionLValue.
+		/// Binary, assignment, unary and postfix kinds are listed.
 		/// </summary>
 		public static bool isChanger(SciExpression ex)
 		{
@@ -127,6 +126,8 @@ namespace com.elrevia.refactoring.plugins.util.sci
 				case SciExpressionKind.AND: 
 				case SciExpressionKind.OR: 
 				case SciExpressionKind.XOR: 
+				case SciExpressionKind.UNARY_ASN: 
+				case SciExpressionKind.POSTFIX_ASN: 
 				case SciExpressionKind.B_ASN: 
 				case SciExpressionKind.N_ASN: 
 				case SciExpressionKind.X_ASN: 
