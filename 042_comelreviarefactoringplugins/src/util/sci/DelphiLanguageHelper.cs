@@ -684,15 +684,15 @@ namespace com.elrevia.refactoring.plugins.util.sci
 			var idx = 0;
 			if (type.StartsWith("array"))
 			{
-				int pos;
+				int pos = 0;
 				do
 				{
-					pos = idx;
 					// The loop searches for "of" as a whole word, skipping matches inside
 					// identifiers.
-					idx = type.IndexOf("of", idx);
+					idx = type.IndexOf("of", pos);
+					pos = idx + 1;
 				}
-				while (idx > 0 && (pos != idx && (!char.IsLetterOrDigit(type[idx - 1]) && !char.IsLetterOrDigit(type[idx + 2]))));
+				while (idx > 0 && (char.IsLetterOrDigit(type[idx - 1]) || (idx + 2 < type.Length && char.IsLetterOrDigit(type[idx + 2]))));
 				
 				if (idx > 0)
 				{
