@@ -268,12 +268,13 @@ namespace com.elrevia.refactoring.plugins.util.sci
 				{
 					// Without deep, only direct dependants are added; their own dependants are not
 					// followed.
-					if ( addProjectToSet( depProject, set ) )
+					if ( deep )
 					{
-						if ( deep )
-						{
-							gatherDependencies( depProject, set, true );
-						}
+						gatherDependencies( depProject, set, true );
+					}
+					else
+					{
+						addProjectToSet( depProject, set );
 					}
 				}
 			}
