@@ -351,8 +351,8 @@ namespace com.elrevia.refactoring.plugins.util.sci
                 // The walk keeps the innermost-to-outermost last code block seen, skipping
                 // statement scopes, so the owner read below belongs to the outermost block in the
                 // chain rather than to a nested one.
-                SciCodeBlock block = (SciCodeBlock)exps;
-                exps = block.ContainingScope;
+                SciCodeBlock block = exps as SciCodeBlock;
+                exps = exps.ContainingScope;
                 while (exps is SciCodeBlock || exps is SciStatement)
                 {
                     if (exps is SciCodeBlock)
@@ -361,7 +361,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
                     }
                     exps = exps.ContainingScope;
                 }
-                SciObject owner = block.Owner;
+                SciObject owner = block != null ? block.Owner : null;
                 if (owner is SciMember)
                 {
                     return (SciMember)owner;
