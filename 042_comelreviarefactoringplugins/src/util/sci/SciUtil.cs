@@ -47,9 +47,9 @@ namespace com.elrevia.refactoring.plugins.util.sci
 			{
 				return false;
 			}
-			// A class can only inherit from a class; a class tested against an interface is always
+			// An interface can only inherit from an interface; an interface tested against a class is always
 			// false.
-			if (aClass.Kind == SciElementKind.TIP_CLASS && baseCls.Kind != SciElementKind.TIP_CLASS)
+			if (aClass.Kind != SciElementKind.TIP_CLASS && baseCls.Kind == SciElementKind.TIP_CLASS)
 			{
 				return false;
 			}
@@ -57,7 +57,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
 			IEnumerable inheritances = null;
 
 			// To optimize looking for a special kinded inheritance sets
-			if (aClass.Kind != SciElementKind.TIP_CLASS && baseCls.Kind == SciElementKind.TIP_CLASS)
+			if (aClass.Kind == SciElementKind.TIP_CLASS && baseCls.Kind != SciElementKind.TIP_CLASS)
 			{
 				// implementation case
 				var implList = aClass.ImplementsList;
@@ -126,9 +126,9 @@ namespace com.elrevia.refactoring.plugins.util.sci
 				}
 			}
 
-			// Implemented types are walked only in the interface-against-class case, matching the
+			// Implemented types are walked only in the class-against-interface case, matching the
 			// direct check above.
-			if (aClass.Kind != SciElementKind.TIP_CLASS && baseCls.Kind == SciElementKind.TIP_CLASS) {
+			if (aClass.Kind == SciElementKind.TIP_CLASS && baseCls.Kind != SciElementKind.TIP_CLASS) {
 				// implementation case
 				var implList = aClass.ImplementsList;
 
