@@ -121,7 +121,7 @@ namespace Branetec.Studio.LBVis
                 { // element wasn't added earlier
                     // A changed link that has no diagram element yet is treated as an addition.
                     // Non-positive model ids are skipped.
-                    if (kind == LBElementKind.Link && changedModelId > 0)
+                    if (kind == LBElementKind.Link && changedModelId > 0 && !addedLinks.Contains(changedModelId))
                     // check if element's kind was changed
                         addedLinks.Add(changedModelId);
                     // Changed nodes with no diagram element are ignored here; they are created
@@ -162,7 +162,8 @@ namespace Branetec.Studio.LBVis
                             { // element wasn't added earlier
                                 // An end node that is not on the diagram yet is queued so it
                                 // exists before the link is re-added in the final pass.
-                                addedNodes.Add(srcModelId);
+                                if (!addedNodes.Contains(srcModelId))
+                                    addedNodes.Add(srcModelId);
                                 reroute = true;
                             }
                             else if (src != link.Source.Parent)
@@ -179,7 +180,8 @@ namespace Branetec.Studio.LBVis
                             IDElement dst = diagram.getDiagramElement(diagram.GetIdByModelId(dstModelId));
                             if (dst == null)
                             { // element wasn't added earlier
-                                addedNodes.Add(dstModelId);
+                                if (!addedNodes.Contains(dstModelId))
+                                    addedNodes.Add(dstModelId);
                                 reroute = true;
                             }
                             else if (dst != link.Destination.Parent)
@@ -207,8 +209,8 @@ namespace Branetec.Studio.LBVis
             // add newly added elements                  
             foreach (int addedModelId in addedNodes)
             {
-                // A node may be queued twice, from the added list and as a missing link end, and
-                // each entry is processed here.
+                // A node is queued once, whether from the added list or as a missing link end,
+                // and each entry is processed here.
                 string kind = model.getProperty(addedModelId, LBModelProperties.Kind);
                 switch (kind)
                 {
