@@ -220,6 +220,11 @@ namespace Branetec.Studio.LBVis
                 // The view is created once and reused for every model set later.
                 myDiagramView = new LBDiagramView();
                 myDiagramView.Dock = DockStyle.Fill;
+                if (myDiagram != null)
+                {
+                    myDiagramView.setDrawing(myDiagram);
+                    myDiagramView.Tool = new LBEventHandler();
+                }
             }
             return myDiagramView;
         }
@@ -235,7 +240,9 @@ namespace Branetec.Studio.LBVis
             if (diagId > 0)
             {
                 IDElement diagel = myDiagram.getDiagramElement(diagId);
-                // diagel is not checked for null here, unlike in ScrollToElement.
+                // Without a view or a live element there is nothing to edit.
+                if (diagel == null || myDiagramView == null)
+                    return false;
                 return myDiagramView.ShowInplaceEditor(diagel.BaseShapeInplace);
             }
             return false;
