@@ -390,6 +390,10 @@ namespace Elrevia.Together.ModelBasics.BasicPerformers
 				return false;
 			}
 			MetaInfo meta = ModelAccess.getInstance().getMetaInfo(source);
+			if (meta == null)
+			{
+				return false;
+			}
 
 			bool result = CanCreate(parent)
 				&& meta.canBeLinkSource(childMetaclass);
@@ -881,7 +885,8 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers.Adapters
 
 		public string getPropertyValue(string propertyName)
 		{
-			Property val = propertyDictionary[propertyName];
+			Property val;
+			propertyDictionary.TryGetValue(propertyName, out val);
 			if (val != null)
 			{
 				return val.getValue();
@@ -891,7 +896,9 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers.Adapters
 
 		public Property getProperty(string propertyName)
 		{
-			return this.propertyDictionary[propertyName];
+			Property val;
+			this.propertyDictionary.TryGetValue(propertyName, out val);
+			return val;
 		}
 
 		public bool hasProperty(string propertyName)
