@@ -89,7 +89,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                         if (reference is ReferenceCollection && reference.hasProperty("$defaultDiagram"))
                         {
                             reference = reference.getParent();
-                            dsChild.OriginUid = reference.getUniqueName().getUin();
+                            dsChild.OriginUid = DSUtils.UinHelper.getUid(reference.getUniqueName().getUin());
                         }
                         else // When a diagram is opened the references are already bound to their correct model elements
                             if (referencedUin != reference.getUniqueName().getUin())
