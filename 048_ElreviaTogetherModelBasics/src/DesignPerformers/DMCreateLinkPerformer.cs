@@ -44,6 +44,10 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 				newDSLink = (IDSDiagramElement)linkTemplateElemento;
 				newDescriptor = new DesignUniqueNameDescriptorAdapter(newDSLink);
 			}
+			else if(source == null || destination == null)
+			{
+				return null;
+			}
 			else if(source is ReferenceCollection 
 				&& parentDSElement is IDSDiagram)
 			{
