@@ -53,6 +53,10 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
             {
                 modelName = generateNewElementName(dsParent, getLocalizedMetaclassName(regClass), template);
                 IDSPackage package = DSUtils.getPackage(dsParent);
+                if (package == null)
+                {
+                    return null;
+                }
                 newDsElement = package.CreateNode(regElem, dsParent, dsAnchor, canAnchor);
             }
 
