@@ -468,6 +468,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 
         public static void CopyMainProperies(Entity newEntity, Entity oldEntity, bool skipName, string[] propertyNamesToSkip)
         {
+            Hashtable copiedMultiNames = new Hashtable();
             PropertyEnumeration propEnum = oldEntity.properties();
             while (propEnum.hasMoreElements())
             {
@@ -500,6 +501,8 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                         // instead of setting a single value.
                         case "@url":
                         case "@stereotype":
+                            if (copiedMultiNames.ContainsKey(name)) break;
+                            copiedMultiNames[name] = true;
                             PropertyEnumeration pEnum = oldEntity.properties(name);
                             while (pEnum.hasMoreElements())
                             {
@@ -690,7 +693,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
             int oldClientId = ((Link)oldChild).Source.getUniqueName().getID();
             int oldSupplierId = ((Link)oldChild).Destination.getUniqueName().getID();
             // For a self link the client falls back to the new owner even when it was not the old
-            // owner, while the supplier falls back to its old id.
+            // owner, and the supplier falls back to the new owner as well.
             if (IsSelfLink(oldChild))
             {
                 newClientId = buffer.getCreatedId(oldClientId);
@@ -698,7 +701,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                     newClientId = newParentId;
                 newSupplierId = buffer.getCreatedId(oldSupplierId);
                 if (!(newSupplierId > 0))
-                    newSupplierId = oldSupplierId;
+                    newSupplierId = newParentId;
             }
             else
             {
@@ -913,7 +916,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                                 {
                                     if (participant.StartsWith(oldPrefix) && participant != newPrefix && contextStereotype == prefix)
                                     {
-                                        string tt = participant.Replace(oldPrefix, newPrefix);
+                                        string tt = newPrefix + participant.Substring(oldPrefix.Length);
                                         string newUim = UniqueNameUtil.buildNodePUIN(metatype, modelPath, prefix, projectName, tt);
                                         elem.setSource(newUim);
                                     }
@@ -933,7 +936,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                                 {
                                     if (participant.StartsWith(oldPrefix) && contextStereotype == prefix)
                                     {
-                                        string tt = participant.Replace(oldPrefix, newPrefix);
+                                        string tt = newPrefix + participant.Substring(oldPrefix.Length);
                                         string newUim = UniqueNameUtil.buildNodePUIN(metatype, modelPath, prefix, projectName, tt);
                                         elem.setDestination(newUim);
                                     }
