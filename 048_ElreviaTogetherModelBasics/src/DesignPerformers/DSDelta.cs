@@ -127,6 +127,8 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 
         private void PutAdded( string uin )
         {
+            if ( ! canSaveChanges() )
+                return;
             // Adding an element overrides an earlier change record: the identifier moves from the
             // changed set to the added set.
             myChanged.Remove( uin );
@@ -135,12 +137,16 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 
         private void PutDeleted( string uin )
         {
+            if ( ! canSaveChanges() )
+                return;
             myChanged.Remove( uin );
             myDeleted.Add( uin );
         }
 
         private void PutChanged( string uin )
         {
+            if ( ! canSaveChanges() )
+                return;
             // A change to an element already recorded as added or deleted is dropped, because that
             // set already covers it.
             if ( !myAdded.Contains( uin ) && ! myDeleted.Contains( uin ) )
