@@ -20,13 +20,14 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
         }
 
         /// <summary>
-        /// Runs on every design model change event, but does nothing until attach() has run. The
+        /// Runs on every design model change event, but does nothing until attach() and the first
+        /// startSavingChanges() have run. The
         /// finally block freezes the delta even when registration throws, so later registrations
         /// are refused until startSavingChanges resets it.
         /// </summary>
         private void DSChangeHandler(IDSDelta delta)
         {
-            if ( ! isInitialized() )
+            if ( ! isInitialized() || getDelta() == null )
                 return;
 
             try
