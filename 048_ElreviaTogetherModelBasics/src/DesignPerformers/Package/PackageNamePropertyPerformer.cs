@@ -28,9 +28,9 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers.Package
             result &= DMPerformerUtil.isValidNamespaceName(propValue);
             if (result)
             {
-                // The package is looked up by Uin here, while SetValue looks it up by ID, so both
-                // keys must stay in step.
-                Elrevia.Together.DesignModel.DSModel.IDSPackage ns = DesignModelAccess.Model.FindByUid(element.getUniqueName().getUin()) as IDSPackage;
+                // The package is looked up by ID here, as SetValue does, so both find the same
+                // package.
+                Elrevia.Together.DesignModel.DSModel.IDSPackage ns = DesignModelAccess.Model.FindById(element.getUniqueName().getID()) as IDSPackage;
                 // A name is accepted only if a design package exists and it agrees to the new
                 // name.
                 result = ns != null && ns.CanSetName(propValue);
