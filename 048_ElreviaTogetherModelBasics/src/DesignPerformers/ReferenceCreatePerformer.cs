@@ -166,7 +166,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                                     continue;
                                 }
 
-                                if (!existingRef.getDestination().Equals(destination) || !existingRef.getSource().Equals(source))
+                                if (!object.Equals(existingRef.getDestination(), destination) || !object.Equals(existingRef.getSource(), source))
                                 {
                                     // A link with different ends ends the search with no match, so
                                     // a new reference is created.
@@ -295,7 +295,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
             // A type stored in the design model takes precedence. Otherwise diagrams, packages and
             // projects become "view", entities with an end become "link", and other entities
             // become "node".
-            IDSElement originDS = DesignModelAccess.Model.FindByUid(origin.getUniqueName().getUin());
+            IDSElement originDS = DesignModelAccess.Model.FindByUid(DSUtils.UinHelper.getUid(origin.getUniqueName().getUin()));
             if (originDS != null)
             {
                 referenceType = DSUtils.UinHelper.getEntityTypeString(originDS);
@@ -312,8 +312,8 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                 {
                     referenceType = "view";
                 }
-                else if (((Link)origin).Source != null ||
-                          ((Link)origin).Destination != null)
+                else if (origin is Link && (((Link)origin).Source != null ||
+                          ((Link)origin).Destination != null))
                 {                    
                     referenceType = "link";
                 }
