@@ -259,7 +259,7 @@ namespace Elrevia.Together.ModelBasics
             //post delete
             p.addPerformer(new object[] { "PostDelete", "Category_Diagram", new PostDeleteDiagramPerformer() });
             p.addPerformer(new object[] { "PostDelete", "mt:Namespace", new PostDeletePackagePerformer() });
-            p.addPerformer(new object[] { "PostDelete", "mt:Namespace", new PostDeletePackagePerformer() });
+            p.addPerformer(new object[] { "PostDelete", "mt:design:Namespace", new PostDeletePackagePerformer() });
             p.addPerformer(new object[] { "PostDelete", "Project", new PostDeleteProjectPerformer() });
 
             //import
