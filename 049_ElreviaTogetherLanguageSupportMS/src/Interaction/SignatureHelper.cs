@@ -387,10 +387,8 @@ namespace Elrevia.Together.LanguageSupport.MSIL.Interaction
                 }
                 else if (type == "mt:Operation") {
                     // An operation may not take the name of its parent, which would turn it into a
-                    // constructor, and its new signature must have parameters.
-                    can = name != (string) ((PropertyMap) method.getParent()).getPropertyValue("$name")
-                        && param != null
-                        && param.Length > 0;
+                    // constructor.
+                    can = name != (string) ((PropertyMap) method.getParent()).getPropertyValue("$name");
                 }
             }
             return can;
