@@ -103,7 +103,8 @@ namespace Elrevia.SCI.Impl.MSIL
 						case "System.UInt16":
 						case "System.UInt32":
 						case "System.UInt64":
-						case "System.Int8":
+						case "System.Byte":
+						case "System.SByte":
 						case "System.Int16":
 						case "System.Int32":
 						case "System.Int64":
