@@ -68,6 +68,10 @@ namespace Elrevia.SCI.Impl.MSIL
 								if (iMap.TargetType != t)
 								{  continue;  }
 							}
+							// Interfaces already implemented by the base type are skipped too, abstract or not,
+							// so inherited ones are not listed as this type's own.
+							if ((Type) null != t.BaseType && ifs[i].IsAssignableFrom(t.BaseType))
+							{  continue;  }
 
 							result.Add(new ClsInheritanceLib(this, ifs[i]));
 						}
