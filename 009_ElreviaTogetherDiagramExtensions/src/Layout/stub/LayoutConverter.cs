@@ -393,6 +393,8 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                     if (!myIgnoredElementsTo.Contains(node.getRegistrationClass()))
                     {
                         VertexInfo actInfo = (VertexInfo)d2g[node];
+                        if (actInfo == null)
+                            continue;
                         indices.Add(actInfo.Id);
                         actualInfos.Add(actInfo);
                         // Infos for the node's referenced property elements are collected too, so
