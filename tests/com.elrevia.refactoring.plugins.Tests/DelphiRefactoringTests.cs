@@ -280,6 +280,21 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Search for usages of an interface offers the search for its members, as for a class.
+		/// </summary>
+		[Fact]
+		public void SearchForUsagesOfAnInterfaceOffersItsMembers()
+		{
+			SciProject project = open(Unit1.Replace("  TCircle = class(TShape)", "  IShape = interface\r\n    procedure Draw;\r\n  end;\r\n\r\n  TCircle = class(TShape)"));
+			SciElement shape = project.FindClass("Unit1.IShape");
+			var parameters = new com.elrevia.refactoring.service.sfu.SfuParameters();
+			parameters.addElement(shape, ((SciObject)shape).ContainingFile, project, SciModelAccess.Model);
+			com.elrevia.refactoring.plugins.sfu.SfuEngineImpl.init();
+
+			Assert.True(com.elrevia.refactoring.service.sfu.SfuEngine.getInstance().getParametersHelper(parameters).IsMembersEnabled());
+		}
+
+		/// <summary>
 		/// Safe Delete of a method called from another unit is refused and the unit stays as it was.
 		/// </summary>
 		[Fact]
