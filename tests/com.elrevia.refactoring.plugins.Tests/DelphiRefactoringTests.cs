@@ -558,6 +558,26 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Search for implementations of an interface's method finds the method of the class that
+		/// implements the interface.
+		/// </summary>
+		[Fact]
+		public void SearchForImplementationsOfAnInterfaceMethodFindsTheClassMethod()
+		{
+			SciProject project = open(Unit1.Replace("  TShape = class(TObject)", "  IShape = interface\r\n    procedure Draw;\r\n  end;\r\n\r\n  TShape = class(TObject, IShape)"));
+			var parameters = new com.elrevia.refactoring.service.sfu.SfuParameters();
+			SciElement draw = member(project, "IShape", "Draw");
+			parameters.addElement(draw, ((SciObject)draw).ContainingFile, project, SciModelAccess.Model);
+			parameters.setOptionImplementing(true);
+			com.elrevia.refactoring.plugins.sfu.SfuEngineImpl.init();
+
+			var results = com.elrevia.refactoring.service.sfu.SfuEngine.getInstance().search(parameters, UiUtils.DummyProgressIndicator);
+
+			var found = (com.elrevia.refactoring.service.sfu.SfuResult)Assert.Single(results.OverridesSearchResults.Cast<object>());
+			Assert.Same(member(project, "TShape", "Draw"), found.SciObject);
+		}
+
+		/// <summary>
 		/// Introduce Variable on a selected expression: a local variable of the expression's type
 		/// (a type of the unit) takes its value and the expression's place.
 		/// </summary>
