@@ -294,6 +294,38 @@ namespace com.elrevia.refactoring.plugins.Tests
 			Assert.Same( Visibility.PRIVATE, SciTools.getMaxVisibility( new SciElement[0], Visibility.PRIVATE ) );
 		}
 
+		/// <summary>
+		/// A deep search covers the projects that use the element's project and, in turn, the
+		/// projects that use those.
+		/// </summary>
+		[Fact]
+		public void DeepSearchCoversTheProjectsThatUseAProjectThatUsesTheElementsOwn()
+		{
+			var own = delphiProject();
+			var user = delphiProject();
+			var userOfUser = delphiProject();
+			var model = new Mock<SciModel>();
+			model.Setup( m => m.GetDependants( own.Object ) ).Returns( new ArrayList { user.Object } );
+			model.Setup( m => m.GetDependants( user.Object ) ).Returns( new ArrayList { userOfUser.Object } );
+			model.Setup( m => m.GetDependants( userOfUser.Object ) ).Returns( new ArrayList() );
+			ModelAccess.Set( model.Object );
+			var roots = new Dictionary<SciProject, SciNamespace>();
+			var gate = new Mock<com.elrevia.refactoring.gate.SciGate>();
+			gate.Setup( g => g.getRootNamespace( It.IsAny<SciProject>() ) ).Returns( ( SciProject p ) => roots[p] = new Mock<SciNamespace>().Object );
+			com.elrevia.refactoring.gate.SciGateAccess.Gate = gate.Object;
+			var cls = delphiClass( "TFoo", own.Object, new ArrayList() );
+
+			var found = SciHelper.getProjectRootsToSearchIn( new SciObject[] { cls.Object }, true );
+
+			Assert.Equal( 3, found.Count );
+			Assert.Contains( roots[userOfUser.Object], found );
+		}
+
+		private class ModelAccess : SciModelAccess
+		{
+			internal static void Set( SciModel model ) { SetModel( model ); }
+		}
+
 		private static SciElement member( SciProperty visibility )
 		{
 			var props = new Mock<SciProperties>();
