@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Elrevia.Together.DesignModel.DSModel;
+using Elrevia.Together.ModelBasics.DesignPerformers;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
 using Elrevia.Together.OpenAPI3.Model.Utils;
@@ -304,6 +305,23 @@ namespace Elrevia.Together.ModelBasics.Tests
 
 			Assert.Same(project, moving.getParent());
 			Assert.Equal(Path.Combine(myHost.Folder, "stuck"), ((IDSPackage)Design(moving)).Path);
+		}
+
+		/// <summary>
+		/// A dependency to a class in a package that repeats the renamed package's name, as lib.core.lib.TFoo
+		/// when lib becomes base: only the leading lib is renamed.
+		/// </summary>
+		[Fact]
+		public void ARenameRepointsADependencyEndOnlyAtItsLeadingPackage()
+		{
+			IDSDiagram diagram = (IDSDiagram)Design(Project().createChildEntity("Package", Template("$name", "uses")).childReferenceCollections().next());
+			IDSDiagramElement link = diagram.CreateLink("Dependency20", diagram);
+			link.setSource("uml:package:P:src:uses");
+			link.setDestination("delphi:class:src:P:lib.core.lib.TFoo");
+
+			DMPerformerUtil.ResetDependencyLinkParticipantsTwo("uml:package:P:src:base", "uml:package:P:src:lib");
+
+			Assert.Equal("delphi:class:src:P:base.core.lib.TFoo", link.getDestination());
 		}
 	}
 }
