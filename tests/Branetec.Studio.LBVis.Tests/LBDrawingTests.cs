@@ -73,8 +73,9 @@ namespace Branetec.Studio.LBVis.Tests
         public void addLink(int kind, int idSrc, int idDest) { AddedLinks.Add(new int[] { idSrc, idDest }); }
         public void reroutLink(int linkId, int oldEdgeId, int newEdgeId) { }
         public void selectionChanged() { }
-        public int getChangedCount() { return 0; }
-        public int getChangedElement(int index) { return -1; }
+        public readonly List<int> Changed = new List<int>();
+        public int getChangedCount() { return Changed.Count; }
+        public int getChangedElement(int index) { return Changed[index]; }
         public int getAddedCount() { return Added.Count; }
         public int getAddedElement(int index) { return Added[index]; }
         public int getDeletedCount() { return 0; }
@@ -259,6 +260,37 @@ namespace Branetec.Studio.LBVis.Tests
             drawing.SelectElement(10);
             Assert.Equal(1, drawing.getSelectedCount());
             Assert.Equal(10, drawing.getSelected(0));
+        }
+
+        [Fact]
+        public void ModelChangedDrawsOnceAnElementThatIsBothAddedAndAnEndOrAChange()
+        {
+            TestModel model = new TestModel();
+            model.addNodeWithId(1, "Start");
+            model.addNodeWithId(2, "Check");
+            model.addLinkWithId(10, 1, 2);
+            LBDrawing drawing = new LBDrawing();
+            drawing.setLBModel(model);
+
+            // a new block 3 that link 10 now ends at, and a new link 11 the model also reports changed
+            model.addNodeWithId(3, "End");
+            model.Added.Add(3);
+            model.Links[10] = new int[] { 1, 3 };
+            model.Changed.Add(10);
+            model.addLinkWithId(11, 2, 3);
+            model.Added.Add(11);
+            model.Changed.Add(11);
+            drawing.ModelChanged();
+
+            Elrevia.Together.Diagram.Diagram diagram = (Elrevia.Together.Diagram.Diagram)typeof(LBDrawing).GetField("myDiagram", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(drawing);
+            foreach (int id in new int[] { 3, 10, 11 })
+            {
+                int shapes = 0;
+                foreach (IDElement element in diagram.Elements)
+                    if (element is ILBElement && ((ILBElement)element).ModelId == id)
+                        shapes++;
+                Assert.True(shapes == 1, id + " is drawn " + shapes + " times");
+            }
         }
     }
 }
