@@ -263,6 +263,23 @@ namespace Branetec.Studio.LBVis.Tests
         }
 
         [Fact]
+        public void AModelSetBeforeTheViewIsMadeIsDrawnInIt()
+        {
+            TestModel model = new TestModel();
+            model.addNodeWithId(1, "Start");
+            model.addNodeWithId(2, "End");
+            LBDrawing drawing = new LBDrawing();
+            drawing.setLBModel(model);
+            using (Form form = new Form())
+            {
+                form.Controls.Add(drawing.GetControl());
+                form.Show();
+
+                Assert.True(drawing.initiateAddLink(1));
+            }
+        }
+
+        [Fact]
         public void ModelChangedDrawsOnceAnElementThatIsBothAddedAndAnEndOrAChange()
         {
             TestModel model = new TestModel();
