@@ -323,5 +323,20 @@ namespace Elrevia.Together.ModelBasics.Tests
 
 			Assert.Equal("delphi:class:src:P:base.core.lib.TFoo", link.getDestination());
 		}
+
+		[Fact]
+		public void ADesignModelChangeBeforeTheFirstSaveLeavesTheProviderAlone()
+		{
+			DesignPerformers.DSDeltaProvider provider = new DesignPerformers.DSDeltaProvider();
+			provider.attach();
+			try
+			{
+				DesignModelAccess.Model.FireChangeEvent();
+			}
+			finally
+			{
+				provider.release();
+			}
+		}
 	}
 }
