@@ -32,6 +32,18 @@ namespace Fixture.Shapes
     }
 }
 
+// Types of the namespace Fixture itself, kept out of Fixture.Shapes whose classes a test lists.
+namespace Fixture
+{
+    public class Tile : Shapes.Square
+    {
+    }
+
+    public abstract class Panel : Shapes.Square
+    {
+    }
+}
+
 // A type in no namespace: the assembly's root namespace lists it.
 public class Globe
 {

@@ -122,6 +122,15 @@ namespace Elrevia.SCI.Impl.MSIL.Tests
         }
 
         [Fact]
+        public void AClassDoesNotListTheInterfacesItsBaseImplements()
+        {
+            SciProject project = LoadFixture();
+
+            Assert.Empty(project.FindClass("Fixture.Tile").ImplementsList.Inheritences);
+            Assert.Empty(project.FindClass("Fixture.Panel").ImplementsList.Inheritences);
+        }
+
+        [Fact]
         public void ReadsAPropertyWithItsAccessors()
         {
             SciCompoundMember width = Member<SciCompoundMember>(LoadFixture().FindClass("Fixture.Shapes.Box"), "Width");
