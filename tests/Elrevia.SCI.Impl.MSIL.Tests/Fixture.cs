@@ -42,6 +42,11 @@ namespace Fixture
     public abstract class Panel : Shapes.Square
     {
     }
+
+    public enum Tint : byte
+    {
+        Red = 1
+    }
 }
 
 // A type in no namespace: the assembly's root namespace lists it.

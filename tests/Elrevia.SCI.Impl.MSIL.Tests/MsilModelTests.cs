@@ -131,6 +131,14 @@ namespace Elrevia.SCI.Impl.MSIL.Tests
         }
 
         [Fact]
+        public void AnEnumMemberOfAByteEnumHasItsValue()
+        {
+            SciField red = Member<SciField>(LoadFixture().FindClass("Fixture.Tint"), "Red");
+
+            Assert.Equal((byte)1, ((SciConstantExpression)red.InitialValue).Value);
+        }
+
+        [Fact]
         public void ReadsAPropertyWithItsAccessors()
         {
             SciCompoundMember width = Member<SciCompoundMember>(LoadFixture().FindClass("Fixture.Shapes.Box"), "Width");
