@@ -122,6 +122,23 @@ namespace Elrevia.SCI.Impl.MSIL.Tests
         }
 
         [Fact]
+        public void AClassDoesNotListTheInterfacesItsBaseImplements()
+        {
+            SciProject project = LoadFixture();
+
+            Assert.Empty(project.FindClass("Fixture.Tile").ImplementsList.Inheritences);
+            Assert.Empty(project.FindClass("Fixture.Panel").ImplementsList.Inheritences);
+        }
+
+        [Fact]
+        public void AnEnumMemberOfAByteEnumHasItsValue()
+        {
+            SciField red = Member<SciField>(LoadFixture().FindClass("Fixture.Tint"), "Red");
+
+            Assert.Equal((byte)1, ((SciConstantExpression)red.InitialValue).Value);
+        }
+
+        [Fact]
         public void ReadsAPropertyWithItsAccessors()
         {
             SciCompoundMember width = Member<SciCompoundMember>(LoadFixture().FindClass("Fixture.Shapes.Box"), "Width");

@@ -280,6 +280,21 @@ namespace com.elrevia.refactoring.plugins.Tests
 		}
 
 		/// <summary>
+		/// Search for usages of an interface offers the search for its members, as for a class.
+		/// </summary>
+		[Fact]
+		public void SearchForUsagesOfAnInterfaceOffersItsMembers()
+		{
+			SciProject project = open(Unit1.Replace("  TCircle = class(TShape)", "  IShape = interface\r\n    procedure Draw;\r\n  end;\r\n\r\n  TCircle = class(TShape)"));
+			SciElement shape = project.FindClass("Unit1.IShape");
+			var parameters = new com.elrevia.refactoring.service.sfu.SfuParameters();
+			parameters.addElement(shape, ((SciObject)shape).ContainingFile, project, SciModelAccess.Model);
+			com.elrevia.refactoring.plugins.sfu.SfuEngineImpl.init();
+
+			Assert.True(com.elrevia.refactoring.service.sfu.SfuEngine.getInstance().getParametersHelper(parameters).IsMembersEnabled());
+		}
+
+		/// <summary>
 		/// Safe Delete of a method called from another unit is refused and the unit stays as it was.
 		/// </summary>
 		[Fact]
@@ -540,6 +555,26 @@ namespace com.elrevia.refactoring.plugins.Tests
 				.Replace("    procedure Grow;\r\n", "    constructor Create;\r\n    procedure Grow;\r\n")
 				.Replace("procedure TCircle.Grow;", "constructor TShape.Create;\r\nbegin\r\nend;\r\n\r\nconstructor TCircle.Create;\r\nbegin\r\n  inherited Create;\r\nend;\r\n\r\nprocedure TCircle.Grow;"));
 			Assert.Equal(1, usages(project, "TShape", "Create"));
+		}
+
+		/// <summary>
+		/// Search for implementations of an interface's method finds the method of the class that
+		/// implements the interface.
+		/// </summary>
+		[Fact]
+		public void SearchForImplementationsOfAnInterfaceMethodFindsTheClassMethod()
+		{
+			SciProject project = open(Unit1.Replace("  TShape = class(TObject)", "  IShape = interface\r\n    procedure Draw;\r\n  end;\r\n\r\n  TShape = class(TObject, IShape)"));
+			var parameters = new com.elrevia.refactoring.service.sfu.SfuParameters();
+			SciElement draw = member(project, "IShape", "Draw");
+			parameters.addElement(draw, ((SciObject)draw).ContainingFile, project, SciModelAccess.Model);
+			parameters.setOptionImplementing(true);
+			com.elrevia.refactoring.plugins.sfu.SfuEngineImpl.init();
+
+			var results = com.elrevia.refactoring.service.sfu.SfuEngine.getInstance().search(parameters, UiUtils.DummyProgressIndicator);
+
+			var found = (com.elrevia.refactoring.service.sfu.SfuResult)Assert.Single(results.OverridesSearchResults.Cast<object>());
+			Assert.Same(member(project, "TShape", "Draw"), found.SciObject);
 		}
 
 		/// <summary>
