@@ -327,7 +327,7 @@ namespace Elrevia.Together.ModelBasics.Tests
 		[Fact]
 		public void ADesignModelChangeBeforeTheFirstSaveLeavesTheProviderAlone()
 		{
-			DesignPerformers.DSDeltaProvider provider = new DesignPerformers.DSDeltaProvider();
+			DSDeltaProvider provider = new DSDeltaProvider();
 			provider.attach();
 			try
 			{

@@ -21,9 +21,9 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 
         /// <summary>
         /// Runs on every design model change event, but does nothing until attach() and the first
-        /// startSavingChanges() have run. The
-        /// finally block freezes the delta even when registration throws, so later registrations
-        /// are refused until startSavingChanges resets it.
+        /// startSavingChanges() have run. The finally block freezes the delta even when
+        /// registration throws, so later registrations are refused until startSavingChanges resets
+        /// it.
         /// </summary>
         private void DSChangeHandler(IDSDelta delta)
         {
