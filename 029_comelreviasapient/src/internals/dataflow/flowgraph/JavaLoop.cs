@@ -134,9 +134,9 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 
 				
 
-				// For kind 24, a condition that always stays in the loop makes it endless, and one
+				// For kinds 24 and 28, a condition that always stays in the loop makes it endless, and one
 				// that always leaves runs the body once.
-				if (loopStmt.Kind == 24)
+				if (loopStmt.Kind == 24 || loopStmt.Kind == 28)
 				{
 					if (BodyReachable)
 					{
@@ -145,25 +145,6 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 						executeOnceLoop = val == JavaLoop.VAL_FALSE;
 						zeroIterationsLoop = false;
 					}//if both
-					else
-					{
-						executeOnceLoop = false;
-						zeroIterationsLoop = true;
-						foreverLoop = false;
-					}//else
-				}
-				else
-				if (loopStmt.Kind == 28)
-				{
-					// Kind 28 reads the condition the same way: VAL_TRUE marks the endless
-					// case and VAL_FALSE marks the single run.
-					if (BodyReachable)
-					{
-						val = conditionKind();
-						foreverLoop = val == JavaLoop.VAL_TRUE;
-						executeOnceLoop = val == JavaLoop.VAL_FALSE;
-						zeroIterationsLoop = false;
-					}//if the body can be entered
 					else
 					{
 						executeOnceLoop = false;
