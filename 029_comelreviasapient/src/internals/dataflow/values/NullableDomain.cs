@@ -242,9 +242,6 @@ namespace com.elrevia.sapient.internals.dataflow.values
                 }
 				if (test != null)
 				{
-					// A result that can never be true is kept only when neither side may be null.
-					if (!test.mayBeTrue() && !this.mayBeNull() && !domain.mayBeNull())
-						return test;
 					// only if NULL possible
 					if (!this.mayBeNull() && !domain.mayBeNull())
 						return test;
