@@ -166,8 +166,6 @@ namespace com.elrevia.sapient.converter.sci
 					// Only the C++ tables apply const and volatile to their entries. For the other
 					// languages, the separate cache entries hold the same unqualified types.
 					type = null;
-					// Void is a shared static, so the const and volatile loops below skip it.
-					primitives["void"] = AptTypeImpl.Void;
 					primitives["bool"] = new AptTypeImpl(413, 32);
 					type = new AptTypeImpl(402, 32);
 					primitives["char"] = type;
@@ -214,7 +212,6 @@ namespace com.elrevia.sapient.converter.sci
 						foreach (var entry in primitives.Values)
                         {
                             object primitive = entry;
-                            if (ReferenceEquals(primitive, AptTypeImpl.Void)) continue;
                             type = (AptTypeImpl)primitive;
                             type.setConst(true);
 
@@ -226,12 +223,13 @@ namespace com.elrevia.sapient.converter.sci
 						foreach (var entry in primitives.Values)
 						{
 							object primitive = entry;
-							if (ReferenceEquals(primitive, AptTypeImpl.Void)) continue;
 							type = (AptTypeImpl)primitive;
 							type.setVolatile(true);
 
 						}
 					}
+					// Void is added after the loops so they never flag the shared void.
+					primitives["void"] = AptTypeImpl.Void;
 				}
 				else if ("java".Equals(language))
 				{
