@@ -16,6 +16,19 @@ namespace com.elrevia.sapient.util
 			return str.Replace(from, to);
 		}
 		
+		/// <summary>
+		/// Escapes ampersands, quotes and angle brackets for an XML attribute value; null stays
+		/// null.
+		/// </summary>
+		public static System.String escapeXml(System.String s)
+		{
+			if (s == null)
+			{
+				return null;
+			}
+			return s.Replace("&", "&amp;").Replace("\"", "&quot;").Replace("<", "&lt;").Replace(">", "&gt;");
+		}
+		
 		public static long nanoTime()
 		{
 			// Returns DateTime.Now ticks, which are 100 ns units of wall-clock time, not

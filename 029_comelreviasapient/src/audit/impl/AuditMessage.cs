@@ -169,37 +169,7 @@ namespace com.elrevia.sapient.audit.impl
 						pack = scope.Name;
 					}
 				}
-				StringBuilder osb = new StringBuilder();
-				int sz = mm.Length;
-				for (int i = 0; i < sz; i++)
-				{
-					char c = mm[i];
-					// Angle brackets, quotes and ampersands are escaped for the attribute
-					// value.
-					switch (c)
-					{
-						case '<':
-							osb.Append("&lt;");
-							break;
-
-						case '&':
-							osb.Append("&amp;");
-							break;
-
-						case '"':
-							osb.Append("&quot;");
-							break;
-
-						case '>':
-							osb.Append("&gt;");
-							break;
-
-						default:
-							osb.Append(c);
-							break;
-					}
-				}
-				isb.Append("<testresult>\n\t<property name=\"id\" value=\"").Append(Analyzer.Id).Append("\" />\n\t<property name=\"message\" value=\"").Append(osb).Append("\" />\n\t<property name=\"package\" value=\"").Append(System.Security.SecurityElement.Escape(pack)).Append("\" />\n\t<property name=\"url\" file=\"").Append(System.Security.SecurityElement.Escape(p)).Append("\" line=\"").Append(l).Append("\" />\n");
+				isb.Append("<testresult>\n\t<property name=\"id\" value=\"").Append(Analyzer.Id).Append("\" />\n\t<property name=\"message\" value=\"").Append(com.elrevia.sapient.util.Util.escapeXml(mm)).Append("\" />\n\t<property name=\"package\" value=\"").Append(System.Security.SecurityElement.Escape(pack)).Append("\" />\n\t<property name=\"url\" file=\"").Append(System.Security.SecurityElement.Escape(p)).Append("\" line=\"").Append(l).Append("\" />\n");
 			}
 			else
 			{

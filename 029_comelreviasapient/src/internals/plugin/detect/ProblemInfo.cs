@@ -8,6 +8,7 @@ using AptPackage = com.elrevia.sapient.apt.AptPackage;
 using DetectPlugin = com.elrevia.sapient.internals.plugin.detect.DetectPlugin;
 using IAnalyzerDescriptor = com.elrevia.sapient.core.IAnalyzerDescriptor;
 using IMetricResult = com.elrevia.sapient.core.metric.IMetricResult;
+using Util = com.elrevia.sapient.util.Util;
 
 namespace com.elrevia.sapient.internals.plugin.detect
 {
@@ -91,15 +92,6 @@ namespace com.elrevia.sapient.internals.plugin.detect
 			}
 		}
 		
-		private static System.String escapeXml(System.String s)
-		{
-			if (s == null)
-			{
-				return null;
-			}
-			return s.Replace("&", "&amp;").Replace("\"", "&quot;").Replace("<", "&lt;").Replace(">", "&gt;");
-		}
-		
 		/// <param name="isXML">whether to print the message to XML format, used in batch</param>
 		/// <returns> the generated message of the current violation, in plain text format or XML format</returns>
 		public System.String toString(System.Boolean isXML)
@@ -118,8 +110,8 @@ namespace com.elrevia.sapient.internals.plugin.detect
 
                 subject = null;
 				result = new System.Text.StringBuilder("<testresult>\n");
-				result.Append("\t<property name=\"id\" value=\"").Append(escapeXml(strategy.Analyzer.Id)).Append("\" />\n");
-				result.Append("\t<property name=\"message\" value=\"").Append(escapeXml(strategy.Analyzer.Name)).Append(" (");
+				result.Append("\t<property name=\"id\" value=\"").Append(Util.escapeXml(strategy.Analyzer.Id)).Append("\" />\n");
+				result.Append("\t<property name=\"message\" value=\"").Append(Util.escapeXml(strategy.Analyzer.Name)).Append(" (");
 				for (i = 0; i < metrics.Length; i++)
 				{
 					if (i > 0)
@@ -132,11 +124,11 @@ namespace com.elrevia.sapient.internals.plugin.detect
 						// array leaves subject null and the package lookup below fails.
 						subject = results[i].Survey.Subject;
 					}
-					result.Append("").Append(escapeXml(metrics[i].Id));
+					result.Append("").Append(Util.escapeXml(metrics[i].Id));
 					result.Append("=").Append(results[i].getValue());
 				}
 				result.Append(")\" />\n\t<property name=\"package\" value=\"");
-				result.Append(escapeXml(subject.getPackage().QualifiedName));
+				result.Append(Util.escapeXml(subject.getPackage().QualifiedName));
 				AptPosition aptPos = subject.Position;
 				System.String fileName = "";
 				int lineNo = 0;
@@ -149,7 +141,7 @@ namespace com.elrevia.sapient.internals.plugin.detect
 					lineNo = aptPos.StartLine;
 					columnNo = aptPos.StartColumn;
 				}
-				result.Append("\" />\n\t<property name=\"url\" file=\"").Append(escapeXml(fileName));
+				result.Append("\" />\n\t<property name=\"url\" file=\"").Append(Util.escapeXml(fileName));
 				result.Append("\" line=\"").Append(lineNo);
 				result.Append("\" col=\"").Append(columnNo).Append("\" />\n");
 				result.Append("</testresult>");
