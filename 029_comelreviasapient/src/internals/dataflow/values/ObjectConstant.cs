@@ -83,15 +83,11 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			{
 				return (val == val2);
 			}
-			if (isStringDomain() && domain.isStringDomain())
-			{
-				// Strings compare by content. Two separately built but equal strings match.
-				return val.Equals(val2);
-			}
 			// Nested value domains compare by value, as in the anti-constant.
 			if (val is AptValueDomain && val2 is AptValueDomain)
 				return ((AptValueDomain)val).equalsValue((AptValueDomain)val2);
-			// Non-string objects also compare by content, so equal boxed values match.
+			// Other objects, strings included, compare by content, so two separately built but
+			// equal strings match, as do equal boxed values.
 			return val.Equals(val2);
 		}
 
