@@ -356,17 +356,17 @@ namespace com.elrevia.sapient.converter.sci
         private AptTypeImpl convertOrdinaryType(SciType sciType, SciObject owner)
         {
             SciElement referencedElement = getReferencedElement(sciType);
+            bool isConst = sciType.isConst();
+            bool isVolatile = sciType.isVolatile();
             // Cached entries skip the primitive lookup; only unqualified uses are cached and
             // served from the cache.
-            AptTypeImpl cached = referencedElement != null && !sciType.isConst() && !sciType.isVolatile() && ordinaryTypeCache[referencedElement] != null ? (AptTypeImpl)((System.WeakReference)ordinaryTypeCache[referencedElement]).Target : null;
+            AptTypeImpl cached = referencedElement != null && !isConst && !isVolatile && ordinaryTypeCache[referencedElement] != null ? (AptTypeImpl)((System.WeakReference)ordinaryTypeCache[referencedElement]).Target : null;
             if (cached != null)
             {
                 return cached;
             }
             else if (referencedElement != null)
             {
-                bool isConst = sciType.isConst();
-                bool isVolatile = sciType.isVolatile();
                 // Primitive types are returned without caching, since their range expression and
                 // qualifiers may differ from one use to the next.
                 AptTypeImpl spec = getPrimitiveType(getLanguage(sciType, owner), referencedElement.QualifiedName, getRangeExpression(sciType), isConst, isVolatile);
