@@ -213,8 +213,8 @@ namespace Elrevia.SCI.Impl.Common.Source
 						s.Append (s1);
 						// An edit that only puts other words where words stood (a rename), whatever its
 						// line ends, is left as written; only the others are decorated.
-						if (cd != null && Regex.Replace (text.Substring (m.start,m.end - m.start).Replace ("\r",""),@"\w+","w") != Regex.Replace ((m.text ?? "").Replace ("\r",""),@"\w+","w")){
-							cd.SetModified (s.Length,s.Length + (m.text == null ? 0 : m.text.Length));
+						if (cd != null && Regex.Replace (text.Substring (m.start,m.end - m.start).Replace ("\r",""),@"\w+","w") != Regex.Replace (m.text.Replace ("\r",""),@"\w+","w")){
+							cd.SetModified (s.Length,s.Length + m.text.Length);
 							decorate=true;
 						}
 						s.Append (m.text);
@@ -436,7 +436,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 			{
 				// A no-op, meaning an empty range with empty or null text, is not queued.
 				if (start != end || text != null && text.Length > 0)
-					modifications.Add (new Modification (start,end,text));
+					modifications.Add (new Modification (start,end,text ?? ""));
 			}
 
 			string IFileUpdater.FileText
