@@ -75,9 +75,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Statements
 
         public override void VisitExpressions(SciExpressionVisitor visitor)
         {
-            // Reading the parameter builds and caches the full with-expression list.
-            SciObject param = AsSciParametrizedStatement.ParameterObject;
-            VisitorWithCheck.VisitExpressions(expressionsList, visitor);
+            VisitorWithCheck.VisitExpressions(ExpressionsList, visitor);
             VisitorWithCheck.VisitExpressions(AsSciParametrizedStatement.BodyStatement, visitor);
         }
 
@@ -85,19 +83,29 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Statements
 
         #region SciParametrizedStatement
 
+        /// <summary>
+        /// The full with-expression list, built once and cached.
+        /// </summary>
+        private SciExpressionList ExpressionsList
+        {
+            get
+            {
+				if(expressionsList == null) {
+					expressionsList = new DelphiExpressionList(NodeHelper, new ExpressionCreationContext(this), expressionsListNode);
+				}
+                return expressionsList;
+            }
+        }
+
         SciObject SciParametrizedStatement.ParameterObject
         {
             get
             {
                 SciExpression exp = null;
 
-				if(expressionsList == null) {
-					expressionsList = new DelphiExpressionList(NodeHelper, new ExpressionCreationContext(this), expressionsListNode);
-				}
-
 				// Only the first expression of the list is exposed. It may be null when the list
-				// is empty. The list itself is built once and cached.
-				exp = ImplUtils.GetNthExpression(expressionsList.Expressions, 0);
+				// is empty.
+				exp = ImplUtils.GetNthExpression(ExpressionsList.Expressions, 0);
                 return exp;
             }
         }
