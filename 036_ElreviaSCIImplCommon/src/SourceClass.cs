@@ -79,23 +79,23 @@ namespace Elrevia.SCI.Impl.Common {
     /// <summary>
     /// Returns the member and nested members of the class, in the form of a list of <see cref="VirtualElement"/>
     /// </summary>
-    internal override IList ChildVirtualElements { get { return getChildVirtualElements(); } }
-
-    internal IList getChildVirtualElements() {
-      // Children are built only when the base container is still null; later calls return the
-      // cached container.
-      if (base.ChildVirtualElements == null) {
-        InitializeChildContainer();
-        ArrayList virtualElements = new ArrayList();
-        foreach (SourceClassPart classPart in this.classParts) {
-          classPart.AddClassCorrespondingClassesTo(this);
-          classPart.AddMembersTo(virtualElements);
+    internal override IList ChildVirtualElements {
+      get {
+        // Children are built only when the base container is still null; later calls return the
+        // cached container.
+        if (base.ChildVirtualElements == null) {
+          InitializeChildContainer();
+          ArrayList virtualElements = new ArrayList();
+          foreach (SourceClassPart classPart in this.classParts) {
+            classPart.AddClassCorrespondingClassesTo(this);
+            classPart.AddMembersTo(virtualElements);
+          }
+          // Member signatures are refreshed only on the call that builds the cache.
+          foreach (SourceMember member in virtualElements)
+            member.UpdateSig();
         }
-        // Member signatures are refreshed only on the call that builds the cache.
-        foreach (SourceMember member in virtualElements)
-          member.UpdateSig();
+        return base.ChildVirtualElements;
       }
-      return base.ChildVirtualElements;
     }
     public override void MarkDeleted() {
       base.MarkDeleted();
@@ -570,7 +570,7 @@ namespace Elrevia.SCI.Impl.Common {
     /// callers never modify the cached child container.
     /// </summary>
     protected IEnumerable GetAllObjects() {
-      ArrayList al = new ArrayList(getChildVirtualElements());
+      ArrayList al = new ArrayList(ChildVirtualElements);
       foreach (SourceClassPart classPart in classParts) {
         classPart.AddElementsTo(al);
       }
