@@ -648,10 +648,8 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 					fu.Replace(slice.InsertPosition, slice.InsertPosition, "\n" + fu.FileText.Substring(src.InsertPosition, src.endLoc - src.InsertPosition) + "\n");
 					fu.Replace(src.startLoc, src.endLoc, String.Empty);
 					childs.MoveToPos(slice.InsertPosition, member);
-					return;
-				} else {
-					return;
 				}
+				return;
 			}
 
 			string text = member.GetTextToPaste(member.ContainingClass.Kind);
