@@ -316,13 +316,9 @@ namespace Elrevia.Studio.Together.Impl.Undo
 						
 				IFileProxy proxy = new PlatformFileProxy(myUndoProvider, file.FullName, file.Project);
 				// Deleting and then re-adding a file means it existed before, so the net effect is
-				// a modification.
-				if (myDeleted.Contains(fileName)) {
+				// a modification; a file that was changed and then added again stays changed.
+				if (myDeleted.Contains(fileName) || myChanged.Contains(fileName)) {
 					myDeleted.Remove(fileName);
-					myChanged[fileName] = proxy;
-				}
-				else if (myChanged.Contains(fileName)) {
-					// A file that was changed and then added again stays changed.
 					myChanged[fileName] = proxy;
 				}
 				else {
