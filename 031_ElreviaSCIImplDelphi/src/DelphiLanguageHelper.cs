@@ -1120,6 +1120,7 @@ namespace Elrevia.SCI.Impl.Delphi
             var memberKind = ((SciElement)sciMember).Kind;
             if (memberKind != SciElementKind.Method && memberKind != SciElementKind.Property)
                 return;
+            bool isBlank = value == null || value.Trim().Length == 0;
             using (IFileUpdater upd = ((SourceFile)sciMember.ContainingFile).GetUpdater())
             {
                 NamedNode node = (NamedNode)NewParserHelper.Convert(upd.Get(sciMember));
@@ -1142,7 +1143,7 @@ namespace Elrevia.SCI.Impl.Delphi
                         // For a new property dispid, the insertion point steps back one position
                         // from the property's end. For example, with endLoc 40 the text " dispid
                         // 5;" goes at 39.
-                        if (value == null || value.Trim().Length == 0)
+                        if (isBlank)
                             return;
                         startPos--;
                     }
@@ -1161,7 +1162,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     prefix = "";
                 }
 
-                var sValue = (value == null || value.Trim().Length == 0) ? "" : prefix + "dispid " + value.Trim() + ";";
+                var sValue = isBlank ? "" : prefix + "dispid " + value.Trim() + ";";
 
                 upd.Replace(startPos, endPos, sValue);
             }
