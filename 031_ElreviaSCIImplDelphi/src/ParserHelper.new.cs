@@ -225,7 +225,7 @@ namespace Elrevia.SCI.Impl.Delphi
         internal static bool IsValidQualifiedId(string text)
         {
             if (text == null)
-                return Studio.Delphi.SciHelper.IsValidId(text);
+                return false;
             foreach (string part in text.Split('.'))
             {
                 if (!Studio.Delphi.SciHelper.IsValidId(part))
