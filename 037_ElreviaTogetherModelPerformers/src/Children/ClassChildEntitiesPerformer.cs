@@ -119,29 +119,7 @@ namespace Elrevia.Together.ModelPerformers.Children
 				// The return type is checked first. Parameters below are always checked.
 				if (type != null)
 				{
-					SciElement sciClass = scmOperation.ContainingClass;
-					SciElement refClass = type.ReferencedElement;
-					
-					Entity modelClass = SciHelperAccess.SciHelper.FindModelNode(sciClass) as Entity;
-					Entity modelRefClass = SciHelperAccess.SciHelper.FindModelNode(refClass) as Entity;
-					
-					if (modelClass != null && modelRefClass != null)
-					{	
-						string modelClassId = modelClass.getUniqueName().getUin();
-										
-						string modelRefClassId = modelRefClass.getUniqueName().getUin();
-					
-						// Both classes must already have model nodes. Types without one produce no
-						// dependency until a node exists.
-						if (!links.isConnected(modelClassId, modelRefClassId))
-						{	
-							links.addLink(modelClassId, modelRefClassId);										
-									
-							UniqueNameDescriptor und = SciUinDescriptorAdapter.CreateAutodependencyUNDescriptor();
-							AutodependencyCache.putAutodependency(und.getUin(), scmOperation, scmOperation.ContainingClass, type.ReferencedElement);
-							undSet.Add(und);
-						}
-					}
+					DetectDependency(scmOperation.ContainingClass, scmOperation, type, links, undSet);
 				}												
 			}
 			// Parameters are read after the return type. A pair taken by the return type is
@@ -153,28 +131,36 @@ namespace Elrevia.Together.ModelPerformers.Children
 				SciType type = param.Type;
 				if (type != null)
 				{
-					SciElement sciClass = scmOperation.ContainingClass;
-					SciElement refClass = type.ReferencedElement;
-							
-					Entity modelClass = SciHelperAccess.SciHelper.FindModelNode(sciClass) as Entity;
-					Entity modelRefClass = SciHelperAccess.SciHelper.FindModelNode(refClass) as Entity;
-					if (modelClass != null && modelRefClass != null)
-					{
-						string modelClassId = modelClass.getUniqueName().getUin();
-									
-						string modelRefClassId = modelRefClass.getUniqueName().getUin();
-								
-						if (!links.isConnected(modelClassId, modelRefClassId))
-						{
-							UniqueNameDescriptor und = SciUinDescriptorAdapter.CreateAutodependencyUNDescriptor();
-							AutodependencyCache.putAutodependency(und.getUin(), param, scmOperation.ContainingClass, type.ReferencedElement);
-
-							undSet.Add(und);
-							links.addLink(modelClassId, modelRefClassId);
-						}					
-					}						
+					DetectDependency(scmOperation.ContainingClass, param, type, links, undSet);
 				}				
 			}
+		}
+
+		/// <summary>
+		/// Adds one auto-dependency from source to type's referenced element, cached under origin,
+		/// and records it in links. Nothing is added when either element has no model node or the
+		/// pair is already connected in links.
+		/// </summary>
+		protected void DetectDependency(SciElement source, SciElement origin, SciType type, LinksFan links, ArrayList undSet)
+		{
+			Entity modelSource = SciHelperAccess.SciHelper.FindModelNode(source) as Entity;
+			Entity modelTarget = SciHelperAccess.SciHelper.FindModelNode(type.ReferencedElement) as Entity;
+			// Both elements must already have model nodes. Types without one produce no
+			// dependency until a node exists.
+			if (modelSource == null || modelTarget == null)
+			{
+				return;
+			}
+			string sourceId = modelSource.getUniqueName().getUin();
+			string targetId = modelTarget.getUniqueName().getUin();
+			if (links.isConnected(sourceId, targetId))
+			{
+				return;
+			}
+			links.addLink(sourceId, targetId);
+			UniqueNameDescriptor und = SciUinDescriptorAdapter.CreateAutodependencyUNDescriptor();
+			AutodependencyCache.putAutodependency(und.getUin(), origin, source, type.ReferencedElement);
+			undSet.Add(und);
 		}
 		protected bool GetOptionValue(string projectName, string itemName)
 		{

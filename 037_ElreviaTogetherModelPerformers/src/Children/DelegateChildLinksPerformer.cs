@@ -50,23 +50,10 @@ namespace Elrevia.Together.ModelPerformers.Children
             SciType resultType = deputat.ReturnType;
             if (resultType != null)
             {
-                SciElement source = deputat;
-                SciElement target = resultType.ReferencedElement;
-                Entity srcEntity = SciHelperAccess.SciHelper.FindModelNode(source) as Entity;
-                Entity dstEntity = SciHelperAccess.SciHelper.FindModelNode(target) as Entity;
-                if (srcEntity != null && dstEntity != null &&
-                    !links.isConnected(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin()))
-                {
-                    UniqueNameDescriptor un = SciUinDescriptorAdapter.CreateAutodependencyUNDescriptor();
-                    // The return-type link is cached with the delegate itself as its owner, while
-                    // parameter links use the parameter.
-                    AutodependencyCache.putAutodependency(un.getUin(), deputat, deputat, resultType.ReferencedElement);
-
-                    // The link is recorded in the fan, so a type used both as return and
-                    // parameter type gets one autodependency entry.
-                    links.addLink(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin());
-                    undSet.Add(un);
-                }
+                // The return-type link is cached with the delegate itself as its owner, while
+                // parameter links use the parameter. The link is recorded in the fan, so a type
+                // used both as return and parameter type gets one autodependency entry.
+                DetectDependency(deputat, deputat, resultType, links, undSet);
             }
             foreach (object item in deputat.ParameterList.Parameters)
             {
@@ -74,18 +61,7 @@ namespace Elrevia.Together.ModelPerformers.Children
                 SciType paramType = param.Type;
                 if (paramType != null)
                 {
-                    SciElement source = deputat;
-                    SciElement target = paramType.ReferencedElement;
-                    Entity srcEntity = SciHelperAccess.SciHelper.FindModelNode(source) as Entity;
-                    Entity dstEntity = SciHelperAccess.SciHelper.FindModelNode(target) as Entity;
-                    if (srcEntity != null && dstEntity != null &&
-                        !links.isConnected(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin()))
-                    {
-                        UniqueNameDescriptor un = SciUinDescriptorAdapter.CreateAutodependencyUNDescriptor();
-                        AutodependencyCache.putAutodependency(un.getUin(), param, deputat, paramType.ReferencedElement);
-                        links.addLink(srcEntity.getUniqueName().getUin(), dstEntity.getUniqueName().getUin());
-                        undSet.Add(un);
-                    }
+                    DetectDependency(deputat, param, paramType, links, undSet);
                 }
             }
         }
