@@ -229,16 +229,15 @@ namespace Elrevia.Together.Model3.Elements
 				}
 				else
 				{
-					ArrayList prevList = new ArrayList(prevD);
 					bool hasLanguage = false;
-					foreach (MetaInfoImpl d in prevList)
+					foreach (MetaInfoImpl d in prevD)
 					{
 						if (d.Language == metaData.Language)
 						{
 							hasLanguage = true;
 						}
 					}
-					foreach (MetaInfoImpl d in prevList)
+					foreach (MetaInfoImpl d in prevD)
 					{
 						// Metadata for a specific language creates its own entry, seeded from the
 						// language-neutral one. A language-neutral entry, or one with the same
