@@ -275,7 +275,7 @@ namespace Elrevia.Together.Model3.Elements
 
 		internal ICollection getMetaInfos(string regClass)
 		{
-			ICollection res = null;
+			ICollection res = new ArrayList();
 			if (regClass != null)
 			{
 				res = myMetainfos.getValueCollection(regClass);
@@ -291,7 +291,7 @@ namespace Elrevia.Together.Model3.Elements
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.MetaInfo defaultMI = null;
 
-			foreach (Elrevia.Together.OpenAPI3.Model.Elements.MetaInfo mi in getMetaInfos(regClass) ?? new ArrayList())
+			foreach (Elrevia.Together.OpenAPI3.Model.Elements.MetaInfo mi in getMetaInfos(regClass))
 			{
 				if (mi.Language == language)
 				{
@@ -307,7 +307,7 @@ namespace Elrevia.Together.Model3.Elements
 
 		internal Elrevia.Together.OpenAPI3.Model.Elements.MetaInfo getFirstMetaInfo(string regClass)
 		{
-			foreach (Elrevia.Together.OpenAPI3.Model.Elements.MetaInfo mi in getMetaInfos(regClass) ?? new ArrayList())
+			foreach (Elrevia.Together.OpenAPI3.Model.Elements.MetaInfo mi in getMetaInfos(regClass))
 			{
 				return mi;
 			}
