@@ -105,15 +105,11 @@ namespace Elrevia.Together.ModelPerformers.Properties
 
 					case "$nullable":
 						SciElement typeElement = ((SciReference)sciField.Type).ReferencedElement;
-						if (typeElement is SciTemplateInstantiation)
-						{
-							// Only System.Nullable with one type parameter counts as nullable. An
-							// empty string means "present" and null means "absent".
-							bool isNullable = ((SciTemplateInstantiation)typeElement).InstantiatedTemplate.QualifiedName == "System.Nullable<1>";
-							propValue = (isNullable ? string.Empty : null);
-						}
-						// A type that is not an instantiation leaves the value null, so a "T?"
-						// written as text reads as not nullable unless it resolves to Nullable.
+						// Only System.Nullable with one type parameter counts as nullable. An
+						// empty string means "present" and null means "absent". A type that is not
+						// an instantiation gives null, so a "T?" written as text reads as not
+						// nullable unless it resolves to Nullable.
+						propValue = (IsNullableInstantiation(typeElement) ? string.Empty : null);
 						break;
 
 					default:
@@ -272,7 +268,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
 						if (value == null)
 						{
 							SciElement typeElement = ((SciReference)sciField.Type).ReferencedElement;
-							if (typeElement is SciTemplateInstantiation && ((SciTemplateInstantiation)typeElement).InstantiatedTemplate.QualifiedName == "System.Nullable<1>")
+							if (IsNullableInstantiation(typeElement))
 							{								
 								IEnumerator paramsIt = SciModelAccess.Model.GetLanguageHelper(sciField.Language).GetParametrizedReferenceParamets((SciReference) sciField.Type).GetEnumerator();		
 								paramsIt.MoveNext();

@@ -169,14 +169,9 @@ namespace Elrevia.Together.ModelPerformers.Properties
                             //System.Nullable<T>
 
                             SciElement sciRef = method.ReturnType.ReferencedElement;
-                            if (sciRef is SciTemplateInstantiation)
-                            {
-                                bool isNullable = ((SciTemplateInstantiation)sciRef).InstantiatedTemplate.
-                                    QualifiedName == "System.Nullable<1>";
-                                // Empty string means nullable and null means not, the same
-                                // presence convention as "$isoperator".
-                                val = isNullable ? String.Empty : null;
-                            }
+                            // Empty string means nullable and null means not, the same
+                            // presence convention as "$isoperator".
+                            val = IsNullableInstantiation(sciRef) ? String.Empty : null;
                         }
                         break;
 					case "$generic_parameters_text":
@@ -362,8 +357,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
                         else
                         {
                             SciElement sciRef = method.ReturnType.ReferencedElement;
-                            if (!(sciRef is SciTemplateInstantiation) ||
-                                ((SciTemplateInstantiation)sciRef).InstantiatedTemplate.QualifiedName != "System.Nullable<1>")
+                            if (!IsNullableInstantiation(sciRef))
                             {
                                 break;
                             }

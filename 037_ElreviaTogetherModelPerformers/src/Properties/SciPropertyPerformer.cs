@@ -813,6 +813,14 @@ namespace Elrevia.Together.ModelPerformers.Properties
 		}
 
 		/// <summary>
+		/// Whether the element is an instantiation of System.Nullable with one type parameter.
+		/// </summary>
+		protected static bool IsNullableInstantiation(SciElement e)
+		{
+			return e is SciTemplateInstantiation && ((SciTemplateInstantiation)e).InstantiatedTemplate.QualifiedName == "System.Nullable<1>";
+		}
+
+		/// <summary>
 		/// Removes every complete block comment; an unterminated opening marker stops the loop and
 		/// the rest stays in the text.
 		/// </summary>
