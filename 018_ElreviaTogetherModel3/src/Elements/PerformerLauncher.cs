@@ -812,10 +812,12 @@ namespace Elrevia.Together.Model3.Elements
 
 		private ICollection findPairedPerformers(string category_primary, string category_auxiliary, Element element, Element parent, string language)
 		{
+			MetaInfo metaInfo = element.getMetaInfo();
+			MetaInfo parentMetaInfo = parent != null ? parent.getMetaInfo() : null;
 			IPerformer primary = GetPerformer(
 				category_primary,
-				element.getMetaInfo(),
-				parent != null ? parent.getMetaInfo() : null, 
+				metaInfo,
+				parentMetaInfo,
 				language);
 			
 			ArrayList performers = new ArrayList();
@@ -824,8 +826,8 @@ namespace Elrevia.Together.Model3.Elements
 				performers.Add(primary);
 				ICollection aux = GetAllSuitablePerformers(
 					category_auxiliary,
-					element.getMetaInfo(),
-					parent != null ? parent.getMetaInfo() : null, 
+					metaInfo,
+					parentMetaInfo,
 					language);
 				if(aux != null)
 				{
