@@ -955,15 +955,6 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 			return base.PreProcessMessage(ref msg);
 		}
 
-        protected bool xProcessKeyEventArgs(ref System.Windows.Forms.Message m)
-		{	
-			// set MimicMenuShortcuts in tool child class, if it's needed
-			if (myTool.ProcessKeyMessage(m)) {
-				return true;
-			}
-			return base.ProcessKeyEventArgs(ref m);
-		}
-
 		protected override void OnLostFocus(EventArgs evt)
 		{
 			base.OnLostFocus(evt);
