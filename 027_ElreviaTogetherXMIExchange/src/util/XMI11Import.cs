@@ -100,11 +100,6 @@ namespace Elrevia.Together.XMIExchange.util
                             // so pass 1 does not run without a source.
                             inSource = new InputSource(fr);
                         }
-                        catch (System.IO.FileNotFoundException fnfe)
-                        {
-                            Diagnostic.print(fnfe.Message); //$NON-NLS-1$
-                            throw;
-                        }
                         catch (System.Exception e)
                         {
                             Diagnostic.print(e.Message); //$NON-NLS-1$
