@@ -149,7 +149,8 @@ namespace Elrevia.Together.Sdr.Utils {
 
             SciModel sciModel = SciModelAccess.Model;
             // GetLanguageHelper may give null for an unknown language, as in the helpers above.
-            if (sciModel != null && sciModel.GetLanguageHelper(lang) != null && sciModel.GetLanguageHelper(lang).IsVoidType(typeName))
+            SciLanguageHelper sciLanguageHelper = (sciModel != null) ? sciModel.GetLanguageHelper(lang) : null;
+            if (sciLanguageHelper != null && sciLanguageHelper.IsVoidType(typeName))
                 return true;
             if ("msil".Equals(lang) || "csharp".Equals(lang)) {
                 if ("System.Void".Equals(typeName))
