@@ -800,12 +800,13 @@ namespace Elrevia.Together.DrawingSurface.Util
 
 		public static PointF[] pointsByDistances(PointF point1, float distanceToPoint1, PointF point2, float distanceToPoint2)
 		{
+			float d = distance(point1, point2);
 			// No points are returned when the circles are too far apart, one lies inside the other, or they share a centre.
-			if (distance(point1, point2) > distanceToPoint1 + distanceToPoint2 || distance(point1, point2) < Math.Abs(distanceToPoint1 - distanceToPoint2) || point1.Equals(point2))
+			if (d > distanceToPoint1 + distanceToPoint2 || d < Math.Abs(distanceToPoint1 - distanceToPoint2) || point1.Equals(point2))
 				return new PointF[0];
 			float D1 = distanceToPoint1 * distanceToPoint1;
 			float D2 = distanceToPoint2 * distanceToPoint2;
-			float R = distance(point1, point2)*distance(point1, point2);
+			float R = d*d;
 			float x1 = point1.X;
 			float x2 = point2.X;
 			float y1 = point1.Y;
