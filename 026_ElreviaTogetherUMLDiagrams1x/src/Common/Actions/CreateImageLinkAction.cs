@@ -119,12 +119,14 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions {
 				}
 				// The link reference hangs under the intermediate reference, not directly under
 				// parentReference.
-				retValue = intermediateReference == null ? null : FindReferenceForEntity( CreatedEntity, intermediateReference );
-				if( retValue == null && intermediateReference != null ) {
-					try {
-						retValue = intermediateReference.addReference( CreatedEntity, referenceTemplate );
-					} catch( VetoException ) {
-						// The actual reference creation can be vetoed
+				if( intermediateReference != null ) {
+					retValue = FindReferenceForEntity( CreatedEntity, intermediateReference );
+					if( retValue == null ) {
+						try {
+							retValue = intermediateReference.addReference( CreatedEntity, referenceTemplate );
+						} catch( VetoException ) {
+							// The actual reference creation can be vetoed
+						}
 					}
 				}
 				// Without points, no geometry is saved, and the intermediate reference gets no
