@@ -79,8 +79,8 @@ namespace Elrevia.Together.GenDoc.Xml
 		{}
 
 		/// <summary>
-		/// Called before each start element: the first content after exsl:document's attributes is
-		/// what opens the new file, because only then is href fully known.
+		/// Called before anything is written: the first content after exsl:document's attributes
+		/// is what opens the new file, because only then is href fully known.
 		/// </summary>
 		private void CheckState()
 		{			
