@@ -217,9 +217,9 @@ namespace Elrevia.Together.DrawingSurface
             get {
                 // Effective size is base size plus the difference, for example 10 + 2 gives a 12
                 // pixel font.
-                float num = (float) this.getStyleProperty(ShapeStyleProperties.FontSize);
-                float num2 = (float) this.getStyleProperty(ShapeStyleProperties.FontSizeDiff);
-                return num + num2;
+                float baseSize = (float) this.getStyleProperty(ShapeStyleProperties.FontSize);
+                float sizeDiff = (float) this.getStyleProperty(ShapeStyleProperties.FontSizeDiff);
+                return baseSize + sizeDiff;
             }
 
             // The change flag is set only when IsChanged sees a new value; FontSizeDiffPX sets it
