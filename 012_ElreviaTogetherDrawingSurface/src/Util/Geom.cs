@@ -135,8 +135,7 @@ namespace Elrevia.Together.DrawingSurface.Util
 			double beta = (p.Y - miny) * (lp2.X - lp1.X) / (double)(lp2.Y - lp1.Y);
 			double minx = lp1.Y < lp2.Y ? lp1.X : lp2.X;
 			double beta1 = Math.Abs(beta - (p.X - minx));
-			double distance = beta1*Math.Sin(alpha);
-			return distance;
+			return beta1*Math.Sin(alpha);
 		}
 
 		/// <summary>
@@ -218,8 +217,7 @@ namespace Elrevia.Together.DrawingSurface.Util
 		{
 			// An inclusive bounding-box test is combined with the exact
 			// collinearity test below.
-			bool rr = Math.Min(linePt1.X, linePt2.X) <= pt.X && pt.X <= Math.Max(linePt1.X, linePt2.X) && Math.Min(linePt1.Y, linePt2.Y) <= pt.Y && pt.Y <= Math.Max(linePt1.Y, linePt2.Y) && InfiniteLineContainsPoint(linePt1, linePt2, pt);
-			return rr;
+			return Math.Min(linePt1.X, linePt2.X) <= pt.X && pt.X <= Math.Max(linePt1.X, linePt2.X) && Math.Min(linePt1.Y, linePt2.Y) <= pt.Y && pt.Y <= Math.Max(linePt1.Y, linePt2.Y) && InfiniteLineContainsPoint(linePt1, linePt2, pt);
 		}
 		public static bool InfiniteLineContainsPoint(PointF linePt1, PointF linePt2, PointF pt)
 		{
@@ -228,8 +226,7 @@ namespace Elrevia.Together.DrawingSurface.Util
 			double ddr = (linePt2.X-linePt1.X) * (linePt2.Y-pt.Y) - (linePt2.Y-linePt1.Y) * (linePt2.X-pt.X);
 			double ddm = ((linePt1.Y-pt.Y) * (linePt2.X-pt.X)) - ((linePt1.X-pt.X) * (linePt2.Y-pt.Y));
 
-			bool rr = ddr == 0.0 && ddm == 0.0;
-			return rr;
+			return ddr == 0.0 && ddm == 0.0;
 		}
 		/// <summary>
 		/// Each coordinate is rounded to the nearest integer first, so 0.6 and 1.4 both become 1.
@@ -286,8 +283,7 @@ namespace Elrevia.Together.DrawingSurface.Util
 			double delx = u*ax - dx;
 			double dely = u*ay - dy;
 			double len = Math.Max(Math.Abs(delx), Math.Abs(dely));
-			bool rr = len < 2.0;
-			return rr;
+			return len < 2.0;
 		}
 
 		public static Point South (Rectangle r)
@@ -390,8 +386,7 @@ namespace Elrevia.Together.DrawingSurface.Util
 		{
 			double sin = Math.Sin(angle);
 			double cos = Math.Cos(angle);
-			Point p = new Point((int)(fx*cos), (int)(fy*sin));
-			return p;
+			return new Point((int)(fx*cos), (int)(fy*sin));
 		}
 
 		public static Point OvalAngleToPoint(Rectangle r, double angle)
@@ -679,8 +674,7 @@ namespace Elrevia.Together.DrawingSurface.Util
 			int x2 = Math.Max(r.X+r.Width, newx);
 			int y1 = Math.Min(r.Y, newy);
 			int y2 = Math.Max(r.Y+r.Height, newy);
-			Rectangle rr = new Rectangle(x1, y1, x2-x1, y2-y1);
-			return rr;
+			return new Rectangle(x1, y1, x2-x1, y2-y1);
 		}
 
 		public static RectangleF Union(RectangleF r, PointF pt)
