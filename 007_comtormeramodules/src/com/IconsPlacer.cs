@@ -38,7 +38,7 @@ namespace com
                 private int[] distances;
                 private int total;
                 private int best;
-                private Point myPoint = new Point(0, 0, (object) null);
+                private Point myPoint = new Point(0, 0, null);
                 private ElementGroup myGroup = new ElementGroup();
 
                 public IconsPlacer(
@@ -726,7 +726,7 @@ namespace com
                   Point pointAt1 = edge.getPointAt(seg + 1);
                   Point pointAt2 = edge.getPointAt(seg);
                   icon.setSinCosForLine(pointAt1, pointAt2);
-                  myPoint.setCoords((pointAt1.X + pointAt2.X) / 2, (pointAt1.Y + pointAt2.Y) / 2, (object) null);
+                  myPoint.setCoords((pointAt1.X + pointAt2.X) / 2, (pointAt1.Y + pointAt2.Y) / 2, null);
                   icon.setBasePoint((Point) myPoint.Clone());
                   icon.Segment = seg;
                   int dx = pointAt2.X - pointAt1.X;
@@ -1076,7 +1076,7 @@ namespace com
                   icon.setSinCosForLine(pointAt1, pointAt2);
                   int dx = pointAt2.X - pointAt1.X;
                   int dy = pointAt2.Y - pointAt1.Y;
-                  myPoint.setCoords(pointAt2.X, pointAt2.Y, (object) null);
+                  myPoint.setCoords(pointAt2.X, pointAt2.Y, null);
                   EdgesGroup edgesGroup = edge.myGroup;
                   int sameDirectionCount = 0;
                   if (edgesGroup != null)

@@ -187,7 +187,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama {
 
 				if(edges == null) {
 					edges = getOrCreate(vertex, map, false);
-					map[(object)vertex] = edges;
+					map[vertex] = edges;
 				}
 
 				edges.Add(e);
@@ -196,7 +196,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama {
 			}
 			// emtpy vertex
 			if(edges == null) {
-				map[(object)vertex] = new System.Collections.ArrayList();
+				map[vertex] = new System.Collections.ArrayList();
 			}
 			return hierarchical;
 		}

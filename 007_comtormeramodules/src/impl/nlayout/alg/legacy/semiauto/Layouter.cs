@@ -191,7 +191,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.semiauto
 							{
 								// At most one selected edge may carry a selected point; a second
 								// one throws SLAYTR001.
-								selectedPoint = (Point) ((object) edge.SelectedPoint);
+								selectedPoint = (Point) edge.SelectedPoint;
 								selectedEdge = edge;
 							}
 							else

@@ -897,7 +897,7 @@ namespace com.tormera.modules.impl.nlayout.alg.old.structure{
 			SortedList ccVertices = (SortedList) myLayeredVertexCollection[ccId];
 			if (ccVertices == null)
 				return null;
-			return (ArrayList) ccVertices[(object) layerNo]; // may be null
+			return (ArrayList) ccVertices[layerNo]; // may be null
 		}
 		
 		public virtual ArrayList getLayeredPredecessors(GraphElementId vertexId, int layerNo)
