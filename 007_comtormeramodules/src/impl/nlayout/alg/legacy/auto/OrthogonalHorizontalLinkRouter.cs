@@ -145,14 +145,14 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 						EdgeL e = (EdgeL) pr;
 						if (e.vertex1.level == level && e.vertex2.level == level && e.vertex1 != e.vertex2)
 						{
-							bool flag;
+							bool atSource;
 							if (e.SrcInjectionX == inj.X)
 							{
-								flag = true;
+								atSource = true;
 							}
 							else if (e.DstInjectionX == inj.X)
 							{
-								flag = false;
+								atSource = false;
 							}
 							else
 							{
@@ -164,7 +164,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 							// pCount - 2.
 							if (pCount > 3)
 							{
-								int eX = e.getPointAt(flag?1:pCount - 2).X;
+								int eX = e.getPointAt(atSource?1:pCount - 2).X;
 								if (newX < inj.X)
 								{
 									newX = System.Math.Max(newX, eX + myOptioner.nLinesSpace);
