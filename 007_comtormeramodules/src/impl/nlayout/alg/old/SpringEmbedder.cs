@@ -284,21 +284,21 @@ namespace com.tormera.modules.impl.nlayout.alg.old
 		{
 			for (int ccNo = 0; ccNo < myCCs.Count; ccNo++)
 			{
-				int num = myVertices[ccNo].Count;
-				System.Drawing.Point[] force = new System.Drawing.Point[num];				
-				for (int counter = 0; counter < num; counter++)
+				int vertexCount = myVertices[ccNo].Count;
+				System.Drawing.Point[] force = new System.Drawing.Point[vertexCount];				
+				for (int counter = 0; counter < vertexCount; counter++)
 					force[counter] = new System.Drawing.Point(0, 0);
 				
-				int smallFactor = System.Math.Min((int)(num * 22.2), 700);
+				int smallFactor = System.Math.Min((int)(vertexCount * 22.2), 700);
 				for (int iter = 0; iter < smallFactor; iter++)
 				{
-					for (int counter = 0; counter < num; counter++)
+					for (int counter = 0; counter < vertexCount; counter++)
 					{
 						Vertex vertex = (Vertex) myVertices[ccNo][counter];
 						calculateForce(vertex, ccNo, ref force[counter]);
 					}
 					
-					for (int counter = 0; counter < num; counter++)
+					for (int counter = 0; counter < vertexCount; counter++)
 					{
 						Vertex vertex = (Vertex) myVertices[ccNo][counter];
 						// Each step moves a vertex by the force scaled by myMovementFactor and
