@@ -80,15 +80,15 @@ namespace com.tormera.modules.impl.nlayout.graph
 			this.myParent = parent;
 		}
 
-		public abstract Rectangle getBoundsTo(Rectangle param1);
+		public abstract Rectangle getBoundsTo(Rectangle storage);
 
 		public abstract GraphElementInfo getInfo();
 
-		public abstract void scan(GraphElement param1);
+		public abstract void scan(GraphElement elementToScan);
 
-		public abstract void scanCoordinates(GraphElement param1);
+		public abstract void scanCoordinates(GraphElement elementToScan);
 
-		public abstract void applyParallelTranslation(int param1, int param2);
+		public abstract void applyParallelTranslation(int shiftX, int shiftY);
 
 
 		public override string ToString()

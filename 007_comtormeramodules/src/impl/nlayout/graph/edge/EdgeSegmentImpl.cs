@@ -81,7 +81,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
 				}
 			return true;
 			}
-		public abstract void applyParallelTranslation(Point param);
+		public abstract void applyParallelTranslation(Point moveVector);
 		public abstract bool intersectsWithRectangle(Rectangle param);
 		}
 	}
