@@ -176,9 +176,9 @@ public class LMAssistant
 		}
 		System.Collections.IList createdEdges = new System.Collections.ArrayList();
 		com.tormera.modules.nlayout.EdgeHelper edgeHelper = HelperService.EdgeHelper;
-		for (int i2 = 0; i2 < edgeInfos.Count; i2++)
+		for (int edgeIndex = 0; edgeIndex < edgeInfos.Count; edgeIndex++)
 		{
-			EdgeInfo edgeInfo = (EdgeInfo) edgeInfos[i2];
+			EdgeInfo edgeInfo = (EdgeInfo) edgeInfos[edgeIndex];
 			Edge newEdge = edgeHelper.createEdgeFromInfo(myGraph, edgeInfo);
 			if (newEdge != null)
 			{
@@ -192,9 +192,9 @@ public class LMAssistant
 		}
 		if (!initial)
 		{
-			for (int i2 = 0; i2 < createdEdges.Count; i2++)
+			for (int edgeIndex = 0; edgeIndex < createdEdges.Count; edgeIndex++)
 			{
-				edgeHelper.validateEdge((Edge) createdEdges[i2], null);
+				edgeHelper.validateEdge((Edge) createdEdges[edgeIndex], null);
 			}
 		}
 	}
