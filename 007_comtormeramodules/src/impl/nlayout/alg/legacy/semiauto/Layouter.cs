@@ -178,10 +178,10 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.semiauto
 			
 			if (myEdges != null)
 			{
-				int i2;
-				for (i2 = 0; i2 < myEdges.Length; i2++)
+				int edgeIndex;
+				for (edgeIndex = 0; edgeIndex < myEdges.Length; edgeIndex++)
 				{
-					EdgeL edge = myEdges[i2];
+					EdgeL edge = myEdges[edgeIndex];
 					if (edge.Selected)
 					{
 						numberOfSelectedEdges++;
@@ -229,14 +229,14 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.semiauto
 				}
 				
 				i = selectedEdge.PointCount;
-				int i2;
-				for (i2 = 0; i2 < i; i2++)
+				int pointIndex;
+				for (pointIndex = 0; pointIndex < i; pointIndex++)
 				{
-					if (selectedEdge.getPointAt(i2) == selectedPoint)
+					if (selectedEdge.getPointAt(pointIndex) == selectedPoint)
 						break;
 				}
 				
-				if (i2 == i)
+				if (pointIndex == i)
 				{
 					throw new System.SystemException("SLAYTR003");
 				}
