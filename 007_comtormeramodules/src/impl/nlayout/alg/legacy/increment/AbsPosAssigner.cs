@@ -207,12 +207,12 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.increment {
 			if(e2d.PointCount < 2) {
 				throw new SystemException("IAPAS003");
 			}
-			int i2;
+			int pointIndex;
 			geom.Point pnt1 = null;
 			geom.Point pnt2 = null;
-			for(i2 = 0; i2 < e2d.PointCount - 1; i2++) {
-				pnt1 = e2d.getPointAt(i2);
-				pnt2 = e2d.getPointAt(i2 + 1);
+			for(pointIndex = 0; pointIndex < e2d.PointCount - 1; pointIndex++) {
+				pnt1 = e2d.getPointAt(pointIndex);
+				pnt2 = e2d.getPointAt(pointIndex + 1);
 				if(Math.Min(pnt1.Y, pnt2.Y) <= vCenterY && vCenterY <= Math.Max(pnt1.Y, pnt2.Y)) {
 					break;
 				}
