@@ -97,10 +97,10 @@ namespace ldr
                     for( int i=0; i<fields_arr.Length; i++) {
                         FieldInfo field = fields_arr[i];
                         if(field.FieldType.IsClass) {
-                            Object value2 = field.GetValue(ComponentInstance);
-                            if(value2 != null) {
-                                Control ctrl = value2 as Control;
-                                if(( value2 is Control) && ( ctrl.Controls.Count > 0)) {
+                            Object fieldValue = field.GetValue(ComponentInstance);
+                            if(fieldValue != null) {
+                                Control ctrl = fieldValue as Control;
+                                if(( fieldValue is Control) && ( ctrl.Controls.Count > 0)) {
                                     ctrl.SuspendLayout();
                                 }
                             }
@@ -113,13 +113,13 @@ namespace ldr
                         // Skips non-serialized fields and value types, since resources are only
                         // applied to object fields.
                         if(!field.IsNotSerialized && field.FieldType.IsClass) {
-                            Object value2 = field.GetValue(ComponentInstance);
-                            if( value2 != null ) {
+                            Object fieldValue = field.GetValue(ComponentInstance);
+                            if( fieldValue != null ) {
                                 String field_string_name = null;
-                                PropertyInfo nameProperty = value2.GetType().GetProperty( "Name", typeof( String ) );
+                                PropertyInfo nameProperty = fieldValue.GetType().GetProperty( "Name", typeof( String ) );
                                 if( nameProperty != null ) { 
                                     try {
-                                        field_string_name = ( String ) nameProperty.GetValue( value2, (Object[]) null ); 
+                                        field_string_name = ( String ) nameProperty.GetValue( fieldValue, (Object[]) null ); 
                                     }
                                     catch {
                                     }
@@ -133,11 +133,11 @@ namespace ldr
                                                                                            BindingFlags.Instance) ;
                                     for(int pi=0; pi<pp_arr.Length; pi++) {
                                         getmethod = pp_arr[pi].GetGetMethod( true );
-                                        if( getmethod == null || getmethod.ReturnType!=value2.GetType() || 
+                                        if( getmethod == null || getmethod.ReturnType!=fieldValue.GetType() || 
                                             getmethod.GetParameters().Length != 0) 
                                             continue;
-                                        Object obj_2 = getmethod.Invoke( ComponentInstance, null );
-                                        if( obj_2 == value2 ) {
+                                        Object propertyValue = getmethod.Invoke( ComponentInstance, null );
+                                        if( propertyValue == fieldValue ) {
                                             field_string_name = pp_arr[pi].Name;
                                             break;
                                         }
@@ -149,15 +149,15 @@ namespace ldr
                                     field_string_name = field.Name;
 
                                 if( field_string_name != null && field_string_name != "" ) {
-                                    RM.ApplyResources( value2, field_string_name );
+                                    RM.ApplyResources( fieldValue, field_string_name );
                                     PropertyDescriptorCollection pd_arr = 
-                                        TypeDescriptor.GetProperties( value2 );
+                                        TypeDescriptor.GetProperties( fieldValue );
                                     for( int pi=0; pi<pd_arr.Count; pi++) {
                                         PropertyDescriptor pDesc = pd_arr[pi];
                                         if(pDesc.SerializationVisibility == 
                                             DesignerSerializationVisibility.Content){
                                             Object objParent = 
-                                                pDesc.GetValue( value2 );
+                                                pDesc.GetValue( fieldValue );
                                             if(objParent is IList){
 
                                                 // List items use keys like "name.Items",
@@ -195,22 +195,22 @@ namespace ldr
                     catch {
                     }
                     if( crs.ContainsKey( "$this.AutoScaleDimensions" ) ) {
-                        Object obj2 = RM.GetObject( "$this.AutoScaleDimensions" );
+                        Object savedDimensions = RM.GetObject( "$this.AutoScaleDimensions" );
                         // A stored Size is turned into the SizeF that AutoScaleDimensions needs.
-                        if( obj2 is System.Drawing.Size )
+                        if( savedDimensions is System.Drawing.Size )
                             ((ContainerControl)(ComponentInstance)).AutoScaleDimensions = 
-                                         new System.Drawing.SizeF( ((System.Drawing.Size)obj2).Width, 
-                                                                   ((System.Drawing.Size)obj2).Height );
+                                         new System.Drawing.SizeF( ((System.Drawing.Size)savedDimensions).Width, 
+                                                                   ((System.Drawing.Size)savedDimensions).Height );
                     }
 
                     // Resumes in reverse order, so containers listed later finish first.
                     for( int i=fields_arr.Length-1; i>=0; i--) {
                         FieldInfo field = fields_arr[i];
                         if(field.FieldType.IsClass) {
-                            Object value2 = field.GetValue( ComponentInstance );
-                            if(value2 != null) {
-                                Control ctrl = value2 as Control;
-                                if((value2 is Control) && ( ctrl.Controls.Count > 0 )) {
+                            Object fieldValue = field.GetValue( ComponentInstance );
+                            if(fieldValue != null) {
+                                Control ctrl = fieldValue as Control;
+                                if((fieldValue is Control) && ( ctrl.Controls.Count > 0 )) {
                                     ctrl.ResumeLayout(false);
                                     ctrl.PerformLayout();
                                 }
