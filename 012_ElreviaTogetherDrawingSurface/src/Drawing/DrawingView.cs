@@ -656,11 +656,11 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 			{
 				// Bit 128 of PaintMode means compartments are painted as lines; other bits are
 				// kept.
-				PaintOptions.PaintMode |= 128;
+				PaintOptions.PaintMode |= PaintMode.COMPARTMENT_AS_LINE;
 			}
 			else
 			{
-				PaintOptions.PaintMode &= ~128;
+				PaintOptions.PaintMode &= ~PaintMode.COMPARTMENT_AS_LINE;
 			}
 		
 		}
