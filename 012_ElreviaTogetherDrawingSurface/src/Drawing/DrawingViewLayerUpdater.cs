@@ -18,7 +18,7 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 		public void fillLayers(ILayerSet ls, IDrawingGraphics g, ICollection shapes)
 		{
 			// Mode bit 2 blocks handle painting, as in Shape.putHandles.
-			if (shapes == null || (g.Mode & 2) != 0)
+			if (shapes == null || (g.Mode & PaintMode.NO_INNER_HANDLES) != 0)
 			{
 				return;
 			}
