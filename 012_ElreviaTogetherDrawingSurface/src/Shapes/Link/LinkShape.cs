@@ -72,7 +72,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Link
 			{
 				// Category 3 marks a bounds change, because the decorations alter the drawn
 				// extent.
-				updateEventCategory(3);
+				updateEventCategory(EventCategory.BOUNDS);
 			}
 			styleChanged();
 		}
@@ -333,7 +333,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Link
 					// link.
 					myPoints		= new ArrayList(newPoints);
 				}
-				changed(3);
+				changed(EventCategory.BOUNDS);
 				return true;
 			}
 		}
@@ -561,22 +561,22 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Link
 		/// </summary>
 		protected virtual void updateEventCategoryOnParticipantCahnged(IShape shape, int category)
 		{
-			if (checkCategory(category, 3))
+			if (checkCategory(category, EventCategory.BOUNDS))
 			{
 				if (Visible == true)
 				{
-					updateEventCategory(512);
+					updateEventCategory(EventCategory.LINK_PARTICIPANT_CHANGED);
 				}
 			}
-			if (checkCategory(category, 128))
+			if (checkCategory(category, EventCategory.INVISIBLE))
 			{
-				updateEventCategory(128);
+				updateEventCategory(EventCategory.INVISIBLE);
 			}
-			else if (checkCategory(category, 64))
+			else if (checkCategory(category, EventCategory.VISIBLE))
 			{
 				if (Visible == true)
 				{
-					updateEventCategory(64);
+					updateEventCategory(EventCategory.VISIBLE);
 				}
 			}
 		}
@@ -661,7 +661,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Link
 			{
 				willChange();
 				int labelCategory		= category;
-				if (checkCategory(category, 4) && updateLabelSize((INodeShape)shape))
+				if (checkCategory(category, EventCategory.STYLE) && updateLabelSize((INodeShape)shape))
 				{
 					// If a text change made the label resize itself, the category is raised to 3
 					// so that the link's bounds are recomputed.
@@ -759,7 +759,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Link
 				}
 				setLabelShape(propertyName, position, labelShape);
 			}
-			changed(3);
+			changed(EventCategory.BOUNDS);
 			return labelShape;
 		}
 
