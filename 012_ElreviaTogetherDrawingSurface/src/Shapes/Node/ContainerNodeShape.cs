@@ -69,11 +69,11 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 			{
 				case ContainerEventType.SHAPE_ADDED:
 					shape.ShapeChanged += this.shapeChangeHandler;
-					this.changed(8);
+					this.changed(EventCategory.ADD);
 					break;
 				case ContainerEventType.SHAPE_REMOVED:
 					shape.ShapeChanged -= this.shapeChangeHandler;
-					this.changed(16);
+					this.changed(EventCategory.REMOVE);
 					break;
 			}
 		}
@@ -447,7 +447,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 				return;
 			}
 
-			bool subChildLayout = this.checkCategory(this.SubShapeEventCategory, 32);
+			bool subChildLayout = this.checkCategory(this.SubShapeEventCategory, EventCategory.LAYOUT_REQUEST);
 			if (this.LayoutRoot)
 			{
 				bool childLayout = this.checkForLayoutDemand(this.ShapeEventCategory);
@@ -458,7 +458,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 			}
 			else if (subChildLayout)
 			{
-				this.ShapeEventCategory |= 32;
+				this.ShapeEventCategory |= EventCategory.LAYOUT_REQUEST;
 			}
 			base.changed();
 		}
@@ -501,9 +501,9 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 			int subCategory = category;
 			// A child's move (category 1), or a change that needs layout, is promoted to the
 			// layout request category 32 for this container.
-			if (this.checkForLayoutDemand(category) || this.checkCategory(category, 1))
+			if (this.checkForLayoutDemand(category) || this.checkCategory(category, EventCategory.LOCATION))
 			{
-				subCategory = 32;
+				subCategory = EventCategory.LAYOUT_REQUEST;
 			}
 
 			this.onSubShapeChanged(shape, subCategory);
@@ -519,7 +519,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 			this.updateSubShapeEventCategory(category);
 			// A layout root takes care of layout requests itself. Other changes are passed up as
 			// sub-shape changes.
-			if (this.LayoutRoot && this.checkCategory(category, 32))
+			if (this.LayoutRoot && this.checkCategory(category, EventCategory.LAYOUT_REQUEST))
 			{
 				this.changed();
 			}
