@@ -139,7 +139,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node {
       if (!Expanded) {
         willChange();
         setExpanded(true);
-        updateEventCategory(3);
+        updateEventCategory(EventCategory.BOUNDS);
         return true;
       }
       return false;
@@ -149,7 +149,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node {
       if (Expanded) {
         willChange();
         setExpanded(false);
-        updateEventCategory(3);
+        updateEventCategory(EventCategory.BOUNDS);
         return true;
       }
       return false;
@@ -265,8 +265,8 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node {
     /// </summary>
     public bool AsLine(IDrawingGraphics g) {
       return MayBeAsLine && (
-        ((!Selected) && (g.Mode & 128) != 0 ||
-        (g.Mode & 256) != 0));
+        ((!Selected) && (g.Mode & PaintMode.COMPARTMENT_AS_LINE) != 0 ||
+        (g.Mode & PaintMode.COMPARTMENT_AS_LINE_ANYWAY) != 0));
     }
 
     public bool MayBeAsLine {
