@@ -79,7 +79,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node {
       if (result = doRemove(shape)) {
         if (ContainerChanged != null)
           ContainerChanged(ContainerEventType.SHAPE_REMOVED, this, shape);
-        shape.changed(2048);
+        shape.changed(EventCategory.REMOVED);
       }
       return result;
     }
