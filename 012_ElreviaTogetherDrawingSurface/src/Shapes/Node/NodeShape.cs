@@ -159,7 +159,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 				// The stored size is always clamped by correctSize, so it can differ from the
 				// value assigned.
 				this.mySize = this.correctSize(value);
-				this.changed(2);
+				this.changed(EventCategory.SIZE);
 			}
 		}
 
@@ -182,7 +182,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 				this.willChange();
 				this.myLocation = value;
 				this.afterMove(new Point(this.myLocation.X - oldLocation.X, this.myLocation.Y - oldLocation.Y));
-				this.changed(1);
+				this.changed(EventCategory.LOCATION);
 			}
 		}
 
@@ -338,7 +338,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 				// stored size itself is not adjusted here.
 				if (size.Width < this.myMinimumSize.Width || this.Size.Height < this.myMinimumSize.Height)
 				{
-					this.changed(2);
+					this.changed(EventCategory.SIZE);
 				}
 			}
 		}
@@ -371,7 +371,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 				Size size = this.Size;
 				if (size.Width > this.myMaximumSize.Width || this.Size.Height > this.myMaximumSize.Height)
 				{
-					this.changed(2);
+					this.changed(EventCategory.SIZE);
 				}
 			}
 		}
@@ -398,7 +398,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 			{
 				this.myPreferredSize = value;
 				this.preferredSet = true;
-				this.changed(2);
+				this.changed(EventCategory.SIZE);
 			}
 		}
 
@@ -482,7 +482,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 			}
 
 			// When flag bit 2048 is set in the graphics mode, no shadow is drawn.
-			if (((int)g.Mode & 2048) != 0)
+			if ((g.Mode & PaintMode.NO_SHADOWS) != 0)
 			{
 				return;
 			}
@@ -600,7 +600,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 
 					this.myGeomFigure = value;
 					this.myGeomFigure.Owner = this;
-					this.changed(3);
+					this.changed(EventCategory.BOUNDS);
 				}
 			}
 		}
