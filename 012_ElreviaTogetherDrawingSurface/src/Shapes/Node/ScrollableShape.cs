@@ -135,7 +135,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
             Offset = myOffset;
             ContentShape.layout();
             this.EventsLocked = oldNotify;
-            updateEventCategory(256);
+            updateEventCategory(EventCategory.VIEW);
         }
         
         private Size getSizeForContainer(Insets ins, Size size)
