@@ -160,7 +160,7 @@ public class SliderStackContainerShape : ContainerNodeShape {
       splited(topShape, bottomShape);
     }
     EventsLocked = false;
-    changed(256);
+    changed(EventCategory.VIEW);
   }
 
   public bool IsVerticalOrientation {
