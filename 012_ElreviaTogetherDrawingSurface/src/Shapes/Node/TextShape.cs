@@ -64,7 +64,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node {
       set {
         if (myLeftTextMargin != value) {
           myLeftTextMargin = value;
-          changed(2);
+          changed(EventCategory.SIZE);
         }
       }
 
@@ -76,7 +76,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node {
       set {
         if (myRightTextMargin != value) {
           myRightTextMargin = value;
-          changed(2);
+          changed(EventCategory.SIZE);
         }
       }
     }
@@ -196,7 +196,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node {
     }
 
     protected override void styleChanged() {
-      updateEventCategory(2);
+      updateEventCategory(EventCategory.SIZE);
       base.styleChanged();
     }
 
