@@ -176,7 +176,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes {
 				// is ignored silently and nothing is raised.
 				if ((Resizable) && (myUserSize != value)) {
 					myUserSize = value;
-					changed(1024);
+					changed(EventCategory.PROPERTY_CHANGED);
 				}
 			}
 		}
@@ -189,7 +189,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes {
 				// Same rule as UserSize: ignored unless the shape is movable.
 				if ((Movable) && (myUserLocation != value)) {
 					myUserLocation = value;
-					changed(1024);
+					changed(EventCategory.PROPERTY_CHANGED);
 				}
 			}
 		}
@@ -279,7 +279,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes {
 		{
 			// Mode bit 2 blocks handle painting; only visible handles are queued on the given
 			// layer.
-			if (((g.Mode & 2) == 0) && (handles != null))	// paint handles only if permitted
+			if (((g.Mode & PaintMode.NO_INNER_HANDLES) == 0) && (handles != null))	// paint handles only if permitted
 				foreach(IHandle h in handles)
 					if (h.Visible)
 						ls.put(new Paint(h.paint), layer);
@@ -295,7 +295,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes {
 					willChange();
 					myHighlighted = value; 
 					OnHighlighted(myHighlighted);
-					changed(256);
+					changed(EventCategory.VIEW);
 				}
 			}
 		}
@@ -333,9 +333,9 @@ namespace Elrevia.Together.DrawingSurface.Shapes {
 				if (value != myVisible) {
 					myVisible = value;
 					if (myVisible) 
-						updateEventCategory(64);
+						updateEventCategory(EventCategory.VISIBLE);
 					else
-						updateEventCategory(128);
+						updateEventCategory(EventCategory.INVISIBLE);
 					changed();
 				}
 			}
@@ -448,7 +448,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes {
 
 		protected virtual void styleChanged()
 		{
-			changed(4);
+			changed(EventCategory.STYLE);
 		}
 
 		#endregion // Protected
