@@ -513,7 +513,7 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 			
 			Point offset = DrawingOffset;
 			
-			Rectangle vis   = ((IVisibleObject)shape).getVisibleRect(VisibleRequest.Paint);
+			Rectangle vis   = shape.getVisibleRect(VisibleRequest.Paint);
 			// Scrolls the least distance needed to bring the whole visible rectangle into view,
 			// left and top edges taking priority.
 			Rectangle visBounds = ZoomHelper.roundScale(vis, ZoomFactor);
