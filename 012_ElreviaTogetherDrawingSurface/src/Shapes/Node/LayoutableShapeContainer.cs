@@ -22,7 +22,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node {
     }
 
     protected IContainerShape Owner {
-      get { return (IContainerShape) myOwner; }
+      get { return myOwner; }
     }
 
     #region IShapeContainer Members
