@@ -105,11 +105,11 @@ using Elrevia.Together.DrawingSurface.Handles;
         Rectangle box = this.DisplayBox;
         if (IsHorizontal) {
           this.DrawingView.getViewGraphics().DrawXORLine(
-             pen, box.Left, position + (int)(Height / 2), box.Right, position + (int)(Height / 2));
+             pen, box.Left, position + (Height / 2), box.Right, position + (Height / 2));
         }
         else {
           this.DrawingView.getViewGraphics().DrawXORLine(
-             pen, position + (int)(Height / 2), box.Top, position + (int)(Height / 2), box.Bottom);
+             pen, position + (Height / 2), box.Top, position + (Height / 2), box.Bottom);
         }
       }
     }
@@ -131,10 +131,10 @@ using Elrevia.Together.DrawingSurface.Handles;
 		public override void paint(IDrawingGraphics g) {
 			Rectangle box = this.DisplayBox;
       if (IsHorizontal) {
-        g.DrawLine(pen, box.Left, box.Top + (int)(Height / 2), box.Right, box.Top + (int)(Height / 2));
+        g.DrawLine(pen, box.Left, box.Top + (Height / 2), box.Right, box.Top + (Height / 2));
       }
       else {
-        g.DrawLine(pen, box.Left + (int)(Height / 2), box.Top, box.Left + (int)(Height / 2), box.Bottom);
+        g.DrawLine(pen, box.Left + (Height / 2), box.Top, box.Left + (Height / 2), box.Bottom);
       }
 		}
 
