@@ -11,7 +11,7 @@ using System.Collections;
 
 			table[ShapeStyleProperties.CanDropShadow] = true;
 			table[ShapeStyleProperties.DrawBorder] = true;
-      table[ShapeStyleProperties.BackOpacity] = (float)1.0f;
+      table[ShapeStyleProperties.BackOpacity] = 1.0f;
 		}
 
 		protected override Hashtable getInitialState() {
