@@ -151,7 +151,7 @@ namespace Elrevia.Together.DrawingSurface.Util
 			IntPtr pn = CreatePen(ps, (int)pen.Width, Win32Drawing.ConvertColor(pen.Color));
 			IntPtr oldPen = SelectObject(hdc, pn);
 			SetROP2(hdc, Win32Drawing.xorPaint);
-			IntPtr lastPoint = (IntPtr) System.IntPtr.Zero;
+			IntPtr lastPoint = System.IntPtr.Zero;
 			MoveToEx(hdc, x1, y1, lastPoint);
 			LineTo(hdc, x2, y2);
 			SelectObject(hdc, oldPen);
@@ -170,10 +170,10 @@ namespace Elrevia.Together.DrawingSurface.Util
 			IntPtr pn = CreatePen(ps, (int)pen.Width, Win32Drawing.ConvertColor(pen.Color));
 			IntPtr oldPen = SelectObject(hdc, pn);
 			SetROP2(hdc, Win32Drawing.xorPaint);
-			MoveToEx(hdc, (int)pts[0].X, (int)pts[0].Y, IntPtr.Zero);
+			MoveToEx(hdc, pts[0].X, pts[0].Y, IntPtr.Zero);
 			for (int i = 1; i < pts.Length; i++)
 			{
-				LineTo(hdc, (int)pts[i].X, (int)pts[i].Y);
+				LineTo(hdc, pts[i].X, pts[i].Y);
 			}
 			SelectObject(hdc, oldPen);
 			DeleteObject(pn);
