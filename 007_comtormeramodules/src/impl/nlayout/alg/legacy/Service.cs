@@ -23,7 +23,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 				vertices[i].shift(shiftx, shifty);
 			for (i = 0; i < edges.Length; i++)
 			{
-				EdgeL edge = (EdgeL)edges[i];
+				EdgeL edge = edges[i];
 				for (int r = 0; r < edge.PointCount; r++)
 					edge.getPointAt(r).shift(shiftx, shifty);
 				for (int r = 0; r < edge.IconCount; r++)
@@ -38,7 +38,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 				vertices[i].transponate();
 			for (i = 0; i < edges.Length; i++)
 			{
-				EdgeL edge = (EdgeL)edges[i];
+				EdgeL edge = edges[i];
 				for (int r = 0; r < edge.PointCount; r++)
 					edge.getPointAt(r).transponate();
 				for (int r = 0; r < edge.IconCount; r++)
@@ -64,9 +64,9 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 				Link[] links = v.myLinks;
 				for (int l = indf + 1; l < links.Length; l++)
 				{
-					Link link = (Link)links[l];
+					Link link = links[l];
 					if (link.iDirected >= 0) continue;
-					EdgeL edge = (EdgeL)link.myEdge;
+					EdgeL edge = link.myEdge;
 					if (!edge.Groupable) continue;
 					if (edge.myGroup != null) continue;
 					// An inject of -1 accepts edges regardless of their destination inject.
