@@ -37,13 +37,13 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 				for (i = 0; i < myVertices.Length; i++)
 				{
 					if (loPos == hiPos) return;
-					VertexL v = (VertexL)myVertices[i];
+					VertexL v = myVertices[i];
 					if (v.tempFlag) continue;
 					bool hasDirectedOut = false;
 					bool hasDirectedIn = false;
 					for (int l = 0; l < v.myLinks.Length; l++)
 					{
-						Link link = (Link)v.myLinks[l];
+						Link link = v.myLinks[l];
 						if (!link.myEdge.isVertical()) continue;
 						if (link.myVertex.tempFlag) continue;
 						if (link.myVertex == v) continue;
@@ -74,7 +74,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 			int topPos = 0;
 			for (i = 0; i < myVertices.Length; i++)
 			{
-				VertexL v = (VertexL)myVertices[i];
+				VertexL v = myVertices[i];
 				if (v.tempFlag) continue;
 				if (topPos == 0)
 				{
@@ -93,7 +93,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 					int dissolutions = 0;
 					for (int l = 0; l < v.myLinks.Length; l++)
 					{
-						Link link = (Link)v.myLinks[l];
+						Link link = v.myLinks[l];
 						if (!link.myEdge.isVertical()) continue;
 						if (link.myVertex == v) continue;
 						if (!link.myVertex.tempFlag) continue;
@@ -127,7 +127,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 			this.myReversed = ArrayList.Synchronized(new ArrayList(10));
 			for (i = 0; i < myEdges.Length; i++)
 			{
-				EdgeL e = (EdgeL)myEdges[i];
+				EdgeL e = myEdges[i];
 				if (!e.isVertical()) continue;
 				if (e.vertex1 == e.vertex2) continue;
 				// An edge pointing backwards in the final order is reversed; self-loops are kept.
