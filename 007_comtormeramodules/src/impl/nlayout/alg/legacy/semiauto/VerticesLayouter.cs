@@ -27,7 +27,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.semiauto
 			int selectedCount = 0;
 			for (int i = 0; i < myVertices.Length; i++)
 			{
-				VertexL v = (VertexL)myVertices[i];
+				VertexL v = myVertices[i];
 				if (v.Selected && v.ContainingNode == null)
 					selectedCount++;
 			}
@@ -41,7 +41,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.semiauto
 			int counter = 0;
 			for (int i = 0; i < myVertices.Length; i++)
 			{
-				VertexL v = (VertexL)myVertices[i];
+				VertexL v = myVertices[i];
 				if (v.Selected && v.ContainingNode == null)
 					clickOrder[counter++] = v;
 			}
@@ -74,7 +74,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.semiauto
 				// {{ shift inner nodes
 				for (int i = 0; i < myVertices.Length; i++)
 				{
-					VertexL iv = (VertexL)myVertices[i];
+					VertexL iv = myVertices[i];
 					if (iv.ContainingNode == v0)
 						iv.shift(shiftx, shifty);
 				}
@@ -84,7 +84,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.semiauto
 			// {{ add to optimizer
 			for (int i = 0; i < myVertices.Length; i++)
 			{
-				VertexL v = (VertexL)myVertices[i];
+				VertexL v = myVertices[i];
 				if (v.ContainingNode != null)
 				{
 					this.myLinesManager.add(v);
@@ -142,7 +142,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.semiauto
 				links[l].myVertex.tempFlag = false;
 			for (int l = 0; l < links.Length; l++)
 			{
-				VertexL v2 = (VertexL)links[l].myVertex;
+				VertexL v2 = links[l].myVertex;
 				if (v2.Processed && !v2.tempFlag)
 				{
 					// Linked, already placed vertices are inflated by the minimum clearance so the
@@ -184,7 +184,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.semiauto
 			// {{ Remove processed linked vertices as rectangles
 			for (int l = 0; l < links.Length; l++)
 			{
-				VertexL v2 = (VertexL)links[l].myVertex;
+				VertexL v2 = links[l].myVertex;
 				if (v2.Processed && v2.tempFlag)
 				{
 					Rectangle gv = new Rectangle(
