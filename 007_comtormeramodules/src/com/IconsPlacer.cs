@@ -213,7 +213,7 @@ namespace com
                   // sameIcon is the last already placed icon in the same slot, and centerIcon is
                   // the placed vertPos 15 icon at this end. The new icon is stacked away from
                   // them.
-                  Icon sameIcon = (Icon) null;
+                  Icon sameIcon = null;
                   for (int index = edge.IconCount - 1; index >= 0; --index)
                   {
                     Icon iconAt = edge.getIconAt(index);
@@ -223,7 +223,7 @@ namespace com
                       break;
                     }
                   }
-                  Icon centerIcon = (Icon) null;
+                  Icon centerIcon = null;
                   if (vertPos != 15)
                   {
                     for (int index = edge.IconCount - 1; index >= 0; --index)
