@@ -188,13 +188,13 @@ namespace com.tormera.modules.impl.nlayout
                 // the live edge.
                 SimpleEdgeBody bodyCopy = myEdge.Body;
 				
-                EdgeSegmentLine firstSegment = (EdgeSegmentLine) bodyCopy.FirstCoreSegment;
+                EdgeSegmentLine firstSegment = bodyCopy.FirstCoreSegment;
                 // The outer end points of the original body are blanked while the copy is changed
                 // and are put back at the end of the try block.
                 Point bufStart = firstSegment.OutPoint;
                 firstSegment.OutPoint = Point.Empty;
 				
-                EdgeSegmentLine lastSegment = (EdgeSegmentLine) bodyCopy.FirstCoreSegment;
+                EdgeSegmentLine lastSegment = bodyCopy.FirstCoreSegment;
                 Point bufEnd = lastSegment.InPoint;
                 lastSegment.InPoint = Point.Empty;
 				
