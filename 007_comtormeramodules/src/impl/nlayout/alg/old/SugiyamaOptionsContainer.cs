@@ -56,9 +56,9 @@ namespace com.tormera.modules.impl.nlayout.alg.old
 			pd.Description = "option.justification.description";
 			pd.PublicName = "option.justification.publicname";
 			selectValues = new System.Collections.ArrayList();
-			selectValues.Add((System.Object) "Top");
-			selectValues.Add((System.Object) "Center");
-			selectValues.Add((System.Object) "Bottom");
+			selectValues.Add("Top");
+			selectValues.Add("Center");
+			selectValues.Add("Bottom");
 			pd.Values = selectValues;
 			pd.DefaultValueIndex = 1;
 			// Keyed by the descriptor's own name, so a repeated name would replace the earlier
@@ -69,8 +69,8 @@ namespace com.tormera.modules.impl.nlayout.alg.old
 			pd.Description = "option.inheritance.description";
 			pd.PublicName = "option.inheritance.publicname";
 			selectValues = new System.Collections.ArrayList();
-			selectValues.Add((System.Object) "Vertical");
-			selectValues.Add((System.Object) "Horizontal");
+			selectValues.Add("Vertical");
+			selectValues.Add("Horizontal");
 			pd.Values = selectValues;
 			pd.DefaultValueIndex = 0;
 			myPropertyes[pd.Name] = pd;
@@ -79,9 +79,9 @@ namespace com.tormera.modules.impl.nlayout.alg.old
 			pd.Description = "option.layout.sugiyama.layerOrderingHeuristics.description";
 			pd.PublicName = "option.layout.sugiyama.layerOrderingHeuristics.publicname";
 			selectValues = new System.Collections.ArrayList();
-			selectValues.Add((System.Object) "Barycenter");
-			selectValues.Add((System.Object) "Median");
-			selectValues.Add((System.Object) "Hybrid");
+			selectValues.Add("Barycenter");
+			selectValues.Add("Median");
+			selectValues.Add("Hybrid");
 			pd.Values = selectValues;
 			pd.DefaultValueIndex = 0;
 			myPropertyes[pd.Name] = pd;
