@@ -114,7 +114,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
 			// The layer number is taken from the last key, and the layers that follow are assumed
 			// to be numbered consecutively from it. Each lookup reuses the same shared
 			// MutableInteger key, so that key must not be kept between lookups.
-			int layerNo = ((MutableInteger) ((System.Collections.SortedList) layeredCC).GetKey(((System.Collections.SortedList) layeredCC).Count - 1)).Value;
+			int layerNo = ((MutableInteger) layeredCC.GetKey(layeredCC.Count - 1)).Value;
 			MutableInteger mi = myDataOwner.getMI(0);
 			int lastLayer = layerNo + layeredCC.Count - 1;
 			
@@ -145,7 +145,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
             while (edgeEnum.MoveNext())
 			{
 				Edge edge = (Edge) edgeEnum.Current;
-				SimpleEdgeBody body = (SimpleEdgeBody) edge.Body;
+				SimpleEdgeBody body = edge.Body;
 				// Each edge body is rebuilt from nothing. An edge with no bends gets the default
 				// body.
 				body.reset(null);
@@ -598,7 +598,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
 		
 		private void  calculateLyingEdgesOffset(SortedList layeredCC)
 		{
-			int layerNo = ((MutableInteger) ((System.Collections.SortedList) layeredCC).GetKey(((System.Collections.SortedList) layeredCC).Count - 1)).Value;
+			int layerNo = ((MutableInteger) layeredCC.GetKey(layeredCC.Count - 1)).Value;
 			MutableInteger mi = myDataOwner.getMI(0);
 			int lastLayer = layerNo + layeredCC.Count - 1;
 			
@@ -637,7 +637,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
 		
 		private void  positionVerticesOnAuxAxis(SortedList layeredCC)
 		{
-			int layerNo = ((MutableInteger) ((System.Collections.SortedList) layeredCC).GetKey(((System.Collections.SortedList) layeredCC).Count - 1)).Value;
+			int layerNo = ((MutableInteger) layeredCC.GetKey(layeredCC.Count - 1)).Value;
 			MutableInteger mi = myDataOwner.getMI(0);
 			int lastLayer = layerNo + layeredCC.Count - 1;
 			
@@ -690,7 +690,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
 		{
 			int weight = 0;
 			
-			int layerNo = ((MutableInteger) ((System.Collections.SortedList) layeredCC).GetKey(((System.Collections.SortedList) layeredCC).Count - 1)).Value;
+			int layerNo = ((MutableInteger) layeredCC.GetKey(layeredCC.Count - 1)).Value;
 			MutableInteger mi = myDataOwner.getMI(0);
 			int lastLayer = layerNo + layeredCC.Count - 1;
 			
@@ -794,7 +794,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
 		private Rectangle positionVerticesOnMainAxis(SortedList layeredCC)
 		{
 			Rectangle size = Rectangle.Empty;
-			int layerNo = ((MutableInteger) ((System.Collections.SortedList) layeredCC).GetKey(((System.Collections.SortedList) layeredCC).Count - 1)).Value;
+			int layerNo = ((MutableInteger) layeredCC.GetKey(layeredCC.Count - 1)).Value;
 			int lastLayer = layerNo + layeredCC.Count - 1;
 			MutableInteger mi = myDataOwner.getMI(0);
 			int topPos = 0;
