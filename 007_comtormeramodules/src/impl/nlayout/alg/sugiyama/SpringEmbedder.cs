@@ -135,7 +135,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
             System.String repulsionProperty = propertyManager.getValue("option.layout.spring.repulstion", System.Convert.ToString(3D));
             try
             {
-                myRepulsionConstant = (double) System.Double.Parse(repulsionProperty);
+                myRepulsionConstant = System.Double.Parse(repulsionProperty);
             }
             catch (System.FormatException)
             {
@@ -144,7 +144,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
             System.String movementProperty = propertyManager.getValue("option.layout.spring.movement", System.Convert.ToString(10.5D));
             try
             {
-                myMovementFactor = (double) System.Double.Parse(movementProperty);
+                myMovementFactor = System.Double.Parse(movementProperty);
             }
             catch (System.FormatException)
             {
