@@ -341,7 +341,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama {
 					// instantiate
 					Bend bend = getBend(l, edge, noAtEdge);
 					// set no at layer, need intermediate buffer
-					layerNumberedMutable.Value = (int) l;
+					layerNumberedMutable.Value = l;
 					// Layers 1 and 2 of the example already exist, since a path through connected
 					// vertices fills every layer between its ends.
 					System.Collections.IList bendLyingLayer = (System.Collections.IList) layeredCC[layerNumberedMutable];
