@@ -111,7 +111,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 
             // All overlapping siblings are joined into one box, so the search walks around their
             // union.
-            Rectangle criticalArea = (Rectangle)BoxInfo.joinBoxesTo(intersectedShapes);
+            Rectangle criticalArea = BoxInfo.joinBoxesTo(intersectedShapes);
             boundRect(ref criticalArea, indentSize);
 
             sbyte neighborContourType = 13;
@@ -158,7 +158,7 @@ namespace com.tormera.modules.impl.nlayout.graph
                             //можно выходить!!
                             return shapeToCorrect;
                         }
-                        Rectangle newCriticalRect = (Rectangle)BoxInfo.joinBoxesTo(intersectedShapes);
+                        Rectangle newCriticalRect = BoxInfo.joinBoxesTo(intersectedShapes);
                         boundRect(ref newCriticalRect, indentSize);
                         //если пересечение есть, то заносим его в список обхода
                         //преграды и запоминаем фигуру как полученную после
@@ -170,7 +170,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 
                 //будем рассматривать прямоугольники, полученные в результате контура
                 //как единую преграду
-                Rectangle newCriticalBox = (Rectangle)BoxInfo.joinBoxesTo(curFixedPositions);
+                Rectangle newCriticalBox = BoxInfo.joinBoxesTo(curFixedPositions);
                 if (!newCriticalBox.IsEmpty)
                 {
                     boundRect(ref newCriticalBox, indentSize);
