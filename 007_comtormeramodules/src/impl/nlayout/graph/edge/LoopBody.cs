@@ -56,7 +56,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
 
             com.tormera.modules.nlayout.graph.VertexDescriptor incDescriptor = incVertex.getDescriptor();
 
-            String s = (String) null;
+            String s = null;
 
             System.Text.StringBuilder logHolder = LoggingCenter.createBuffer(LoggingCenter.LoopBodyLogger, 0);
 
