@@ -240,7 +240,7 @@ namespace com.tormera.modules.impl.nlayout
 				myBuffer.Append(" : ");
 				for (int _i = 0; _i < _coords.Length; _i++)
 				{
-					double _double = (double) _coords[_i];
+					double _double = _coords[_i];
 					if (_double == NO_COORDINATE)
 					{
 						break;
@@ -666,7 +666,7 @@ namespace com.tormera.modules.impl.nlayout.util
 			StringBuilder _buffer = new StringBuilder();
 			for (int i = 0; i < array.Length; i++)
 			{
-				double _next = (double) array[i];
+				double _next = array[i];
 				
 				_buffer.Append(_next);
 				_buffer.Append(separator);
@@ -690,7 +690,7 @@ namespace com.tormera.modules.impl.nlayout.util
 			StringBuilder _buffer = new StringBuilder();
 			for (int i = 0; i < array.Length; i++)
 			{
-				int _next = (int) array[i];
+				int _next = array[i];
 				
 				_buffer.Append(_next);
 				_buffer.Append(separator);
@@ -737,7 +737,7 @@ namespace com.tormera.modules.impl.nlayout.util
             StringBuilder _buffer = new StringBuilder();
             for (int i = 0; i < array.Length; i++)
             {
-                bool _next = (bool) array[i];
+                bool _next = array[i];
                 _buffer.Append(_next);
                 _buffer.Append(separator);
             }
