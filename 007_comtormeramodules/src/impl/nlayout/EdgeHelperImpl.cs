@@ -408,8 +408,7 @@ namespace com.tormera.modules.impl.nlayout
 			buffer.Append("\n\t element no = ").Append(myElementNo);
 			buffer.Append("\n");
 			
-			System.String rslt = buffer.ToString();
-			return rslt;
+			return buffer.ToString();
 		}
 		
 		private static System.String getTypeName(sbyte changeType)
