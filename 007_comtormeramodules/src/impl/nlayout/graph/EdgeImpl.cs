@@ -521,8 +521,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			sb.Append("\t labels = ");
 			sb.Append(CollectionUtil.listIsEmpty(myLabels) ? "" : "\n");
 			sb.Append(CollectionUtil.printList(myLabels, ObjectPrinter.NewLinePrinter.Printer));
-			string res = sb.ToString();
-			return res;
+			return sb.ToString();
 		}
 
 		//-- Inner classes
@@ -856,8 +855,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 				sb.Append(CollectionUtil.printList(myBody, op));
 				sb.Append("\nlabels=");
 				sb.Append(CollectionUtil.printList(myLabelDescriptors, op));
-				string res = sb.ToString();
-				return res;
+				return sb.ToString();
 			}
 		}
 	}
