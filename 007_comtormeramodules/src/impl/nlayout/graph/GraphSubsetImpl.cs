@@ -352,8 +352,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			graphElementsMapToString(myVertices, buffer);
 			buffer.Append("\nedges:");
 			graphElementsMapToString(myEdges, buffer);
-			System.String result = buffer.ToString();
-			return result;
+			return buffer.ToString();
 		}
 
 		private void  graphElementsMapToString(System.Collections.IDictionary geMap, System.Text.StringBuilder outStr)
