@@ -178,8 +178,7 @@ namespace com.tormera.modules.impl.nlayout.graph
             res.Append(CollectionUtil.printMap(myVerticesInfos, idedPrinter, defPrinter));
             res.Append("\n\tedges infos:\n");
             res.Append(CollectionUtil.printMap(myEdgesInfos, idedPrinter, defPrinter));
-            System.String resStr = res.ToString();
-            return resStr;
+            return res.ToString();
         }
 
         #endregion
