@@ -177,8 +177,7 @@ namespace com.tormera.modules.impl.nlayout.graph.structure.impl.pithy
             res.Append(CollectionUtil.printList(IncomingEdges, ObjectPrinter.IdedElementPrinter.Printer));
             res.Append("} e_out{");
             res.Append(CollectionUtil.printList(OutgoingEdges, ObjectPrinter.IdedElementPrinter.Printer));
-            System.String resStr = res.ToString();
-            return resStr;
+            return res.ToString();
         }
     }
 }
