@@ -127,8 +127,7 @@ namespace com.tormera.modules.impl.nlayout.graph.structure.impl.pithy
             str.Append("} children{");
             str.Append(CollectionUtil.printList(Children, ObjectPrinter.IdedElementPrinter.Printer));
             str.Append("}");
-            string rep = str.ToString();
-            return rep;
+            return str.ToString();
         }
     }
 }
