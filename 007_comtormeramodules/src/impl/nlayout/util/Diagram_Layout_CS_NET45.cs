@@ -626,8 +626,7 @@ namespace com.tormera.modules.impl.nlayout.util
 				_buffer.Append(printer.print(_next));
 			}
 			
-			System.String _str = _buffer.ToString();
-			return _str;
+			return _buffer.ToString();
 		}
 		
 		/// <summary>
@@ -672,8 +671,7 @@ namespace com.tormera.modules.impl.nlayout.util
 				_buffer.Append(separator);
 			}
 			
-			System.String _str = _buffer.ToString();
-			return _str;
+			return _buffer.ToString();
 		}
 		
 		public static System.String printArray(int[] array, System.String separator)
@@ -696,8 +694,7 @@ namespace com.tormera.modules.impl.nlayout.util
 				_buffer.Append(separator);
 			}
 			
-			System.String _str = _buffer.ToString();
-			return _str;
+			return _buffer.ToString();
 		}
 		
 		public static System.String printArray(System.Object[] array, System.String separator)
@@ -719,8 +716,7 @@ namespace com.tormera.modules.impl.nlayout.util
 				_buffer.Append(separator);
 			}
 			
-			System.String _str = _buffer.ToString();
-			return _str;
+			return _buffer.ToString();
 		}
 
         public static System.String printArray(bool[] array, System.String separator)
@@ -742,8 +738,7 @@ namespace com.tormera.modules.impl.nlayout.util
                 _buffer.Append(separator);
             }
 
-            System.String _str = _buffer.ToString();
-            return _str;
+            return _buffer.ToString();
         }
 
 		public static System.String printArray(System.Object[] array, ObjectPrinter printer)
@@ -769,8 +764,7 @@ namespace com.tormera.modules.impl.nlayout.util
 				_buffer.Append(printer.print(_next));
 			}
 			
-			System.String _str = _buffer.ToString();
-			return _str;
+			return _buffer.ToString();
 		}
 		
 		/// <summary>
@@ -813,8 +807,7 @@ namespace com.tormera.modules.impl.nlayout.util
 			
 			_buffer.Append("\n");
 			
-			System.String _str = _buffer.ToString();
-			return _str;
+			return _buffer.ToString();
 		}
 		
 		/// <summary>
