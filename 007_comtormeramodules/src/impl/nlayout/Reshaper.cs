@@ -583,7 +583,7 @@ namespace com.tormera.modules.impl.nlayout
 				LoggingCenter.appendToBuffer("elements to be moved : ", myLog==null?null:CollectionUtil.printIterator(elementsForVector.Values.GetEnumerator(), null), myLog);
 				
 				// move elements
-				graphUtil.applyParallelTranslation(((ICollection) elementsForVector.Values), mv.X, mv.Y);
+				graphUtil.applyParallelTranslation(elementsForVector.Values, mv.X, mv.Y);
 				CascadeUpdater.update(elementsForVector.Values.GetEnumerator(), myEdgeIdsToIgnore, update);
 				
 				LoggingCenter.appendToBuffer("constrainted's validation ",LoggingCenter.Points, myLog);
