@@ -481,7 +481,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 						realGenerativeVertices.Add(realVertex);
 						buffer.Clear();
 						CollectionUtil.appendToList(buffer, elementsIds(nativeGraph.getChildren(vertexId)));
-						generatrixIds.AddRange((ICollection) buffer);
+						generatrixIds.AddRange(buffer);
 					}
 				}
 			}
@@ -854,7 +854,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			for (int i = 0; i < successors.Count; i++)
 			{
 				Vertex parent = (Vertex) successors[i];
-				successors.AddRange((ICollection) graph.getChildren(parent.Id));
+				successors.AddRange(graph.getChildren(parent.Id));
 			}
 		}
 
