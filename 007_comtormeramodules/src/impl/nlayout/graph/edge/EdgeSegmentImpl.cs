@@ -37,7 +37,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
 		/// <summary>
 		/// The constructor always overwrites this default with the passed type.
 		/// </summary>
-		protected internal sbyte myType = (sbyte)LINE;
+		protected internal sbyte myType = LINE;
 		
 		public abstract EdgeSegment Template{get;}
 		public abstract EdgeSegment Copy{get;}
