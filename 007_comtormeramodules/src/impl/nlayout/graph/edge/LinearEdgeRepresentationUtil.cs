@@ -59,7 +59,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge {
             EdgeSegmentLine secondSegmentLine = new EdgeSegmentLineImpl(firstSegmentLine.OutPoint, bendPoint);
             firstSegmentLine.OutPoint = bendPoint;
             // Inserted at the index the search found, directly before the split segment.
-            edgeBody.addSegment(index, ((EdgeSegment)(secondSegmentLine)));
+            edgeBody.addSegment(index, secondSegmentLine);
             EdgeSegment firstCoreSegment = edgeBody.FirstCoreSegment;
             EdgeSegment lastCoreSegment = edgeBody.LastCoreSegment;
             // If the split touched the first or last core segment, that end is reattached to its
@@ -152,12 +152,12 @@ namespace com.tormera.modules.impl.nlayout.graph.edge {
             // as the clipping target.
             if ((startVertexBox == null)) {
                 startVertexCoreEdges = new ArrayList();
-                startVertexCoreEdges.AddRange(((ICollection)(((Edge) edge.getStart()).Body.coreSegments())));
+                startVertexCoreEdges.AddRange(((Edge) edge.getStart()).Body.coreSegments());
             }
             ArrayList endVertexCoreEdges = null;
             if ((endVertexBox == null)) {
                 endVertexCoreEdges = new ArrayList();
-                endVertexCoreEdges.AddRange(((ICollection)(((Edge) edge.getEnd()).Body.coreSegments())));
+                endVertexCoreEdges.AddRange(((Edge) edge.getEnd()).Body.coreSegments());
             }
             bool result = false;
             bool wasChanged = true;
