@@ -726,7 +726,7 @@ public class SimpleLinearAttacher : EdgeAttacher
                 int currentLength = (int)segment.Length;
                 if (result == null || currentLength > maxLength)
                 {
-                    result = (LineSegment)segment;
+                    result = segment;
                     maxLength = currentLength;
                 }
             }
