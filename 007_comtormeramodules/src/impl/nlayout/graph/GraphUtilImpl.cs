@@ -158,7 +158,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			{
 				return CollectionUtil.EMPTY_ITERATOR;
 			}
-			return new AnonymousClassIterator(elementIds.GetEnumerator(), parentGraph);
+			return new ElementByIdIterator(elementIds.GetEnumerator(), parentGraph);
 		}
 		public virtual IEnumerator elementsIds(ICollection elements)
 		{
@@ -166,7 +166,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			{
 				return CollectionUtil.EMPTY_ITERATOR;
 			}
-			return new AnonymousClassIterator1(elements.GetEnumerator());
+			return new ElementIdIterator(elements.GetEnumerator());
 		}
 		public virtual IEnumerator descriptorsIds(ICollection elements)
 		{
@@ -174,7 +174,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			{
 				return CollectionUtil.EMPTY_ITERATOR;
 			}
-			return new AnonymousClassIterator2(elements.GetEnumerator());
+			return new DescriptorIdIterator(elements.GetEnumerator());
 		}
 		public virtual ICollection sortedIncidentEdges(IList incidentEdges)
 		{
@@ -1143,11 +1143,11 @@ namespace com.tormera.modules.impl.nlayout.graph
 			Console.Error.WriteLine("-->" + CollectionUtil.printList(list, com.tormera.modules.impl.nlayout.util.ObjectPrinter.IdedElementPrinter.Printer));
 		}
 
-		private class AnonymousClassIterator : IEnumerator
+		private class ElementByIdIterator : IEnumerator
 		{
 			private System.Collections.IEnumerator elementIds;
 			private Graph parentGraph;
-			public AnonymousClassIterator(System.Collections.IEnumerator elementIds, Graph parentGraph)
+			public ElementByIdIterator(System.Collections.IEnumerator elementIds, Graph parentGraph)
 			{
 				// The source enumerator is reset on construction, and Reset on the wrapper does
 				// nothing, so each wrapper can be read only once.
@@ -1170,10 +1170,10 @@ namespace com.tormera.modules.impl.nlayout.graph
 			{
 			}
 		}
-		private class AnonymousClassIterator1 : IEnumerator
+		private class ElementIdIterator : IEnumerator
 		{
 			private System.Collections.IEnumerator elements;
-			public AnonymousClassIterator1(System.Collections.IEnumerator elements)
+			public ElementIdIterator(System.Collections.IEnumerator elements)
 			{
 				elements.Reset();
 				this.elements = elements;
@@ -1193,10 +1193,10 @@ namespace com.tormera.modules.impl.nlayout.graph
 			{
 			}
 		}
-		private class AnonymousClassIterator2 : IEnumerator
+		private class DescriptorIdIterator : IEnumerator
 		{
 			private System.Collections.IEnumerator elements;
-			public AnonymousClassIterator2(System.Collections.IEnumerator elements)
+			public DescriptorIdIterator(System.Collections.IEnumerator elements)
 			{
 				elements.Reset();
 				this.elements = elements;
