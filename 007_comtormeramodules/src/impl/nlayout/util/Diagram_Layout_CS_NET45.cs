@@ -512,7 +512,7 @@ namespace com.tormera.modules.impl.nlayout.util
 				// iterator.
 				return null;
 			}
-			return new AnonymousClassIterator(array);
+			return new BackwardIterator(array);
 		}
 		
 		public static System.Collections.IEnumerator getPartialIterator(System.Collections.IList array, int startIndex, int endIndex)
@@ -536,7 +536,7 @@ namespace com.tormera.modules.impl.nlayout.util
 			int sIndex = System.Math.Min(System.Math.Max(0, startIndex), _arrayLength - 1);
 			int eIndex = System.Math.Min(System.Math.Max(0, endIndex), _arrayLength - 1);
 			
-			return new AnonymousClassIterator1(array, sIndex, eIndex);
+			return new PartialIterator(array, sIndex, eIndex);
 		}
 		
 		public static void  appendToList(System.Collections.IList list, System.Collections.IEnumerator iterator)
@@ -861,7 +861,7 @@ namespace com.tormera.modules.impl.nlayout.util
 		/// <summary> Returns <code>ListIterator</code> which traverses <code>array</code> backward
 		/// 
 		/// </summary>
-		private class AnonymousClassIterator : System.Collections.IEnumerator
+		private class BackwardIterator : System.Collections.IEnumerator
 		{
 			virtual public System.Object Current
 			{
@@ -881,7 +881,7 @@ namespace com.tormera.modules.impl.nlayout.util
             }
 
             private System.Collections.IList array;
-			internal AnonymousClassIterator(System.Collections.IList array)
+			internal BackwardIterator(System.Collections.IList array)
 			{
 				InitBlock(array);
 			}
@@ -913,7 +913,7 @@ namespace com.tormera.modules.impl.nlayout.util
 		/// <summary> Returns <code>ListIterator</code> which traverses <code>array</code> starting from [i] to [j]
 		/// 
 		/// </summary>
-		private class AnonymousClassIterator1 : System.Collections.IEnumerator
+		private class PartialIterator : System.Collections.IEnumerator
 		{
 			virtual public System.Object Current
 			{
@@ -931,7 +931,7 @@ namespace com.tormera.modules.impl.nlayout.util
             private System.Collections.IList array;
 			private int startIndexI;
 			private int endIndexI;
-			internal AnonymousClassIterator1(System.Collections.IList array, int startIndexI, int endIndexI)
+			internal PartialIterator(System.Collections.IList array, int startIndexI, int endIndexI)
 			{
 				InitBlock(array, startIndexI, endIndexI);
 			}
