@@ -450,7 +450,7 @@ namespace com.tormera.modules.impl.nlayout.util
 		
 		internal class EmptyArrayEnumeration : System.Collections.IEnumerator
 		{
-			private System.Object tempAuxObj;
+			private System.Object current;
 
 			/// <summary>
 			/// hasMoreElements is always false, so MoveNext is always false and Current stays null.
@@ -459,18 +459,18 @@ namespace com.tormera.modules.impl.nlayout.util
 			{
 				bool chResult = hasMoreElements();
 				if (chResult)
-					tempAuxObj = nextElement();
+					current = nextElement();
 				return chResult;
 			}
 			public virtual void Reset()
 			{
-				tempAuxObj = null;
+				current = null;
 			}
 			public virtual System.Object Current
 			{
 				get
 				{
-					return tempAuxObj;
+					return current;
 				}
 			}
 			
@@ -867,16 +867,12 @@ namespace com.tormera.modules.impl.nlayout.util
 			{
                 get
                 {
-                    System.Collections.IList TemObj;
-                    TemObj = array;
                     int temp;
                     // Current moves the cursor one step back on every read, so reading it twice
                     // skips an element; callers must read it exactly once per MoveNext, which
                     // itself never advances.
                     myInternalIndex = (temp = myInternalIndex) - 1;
-                    System.Object tempAuxObj;
-                    tempAuxObj = TemObj[temp];
-                    return tempAuxObj;
+                    return array[temp];
                 }
             }
 
@@ -919,12 +915,12 @@ namespace com.tormera.modules.impl.nlayout.util
 			{
                 get
                 {
-                    System.Object tempAuxObj;
+                    System.Object element;
                     // Like the backward iterator, reading Current advances the cursor, so it must
                     // be read once per MoveNext.
-                    tempAuxObj = array[myInternalIndex];
+                    element = array[myInternalIndex];
                     myInternalIndex += myInternalIncrement;
-                    return tempAuxObj;
+                    return element;
                 }
             }
 
