@@ -966,20 +966,20 @@ namespace com.tormera.modules.impl.nlayout.util
 			
 			public override System.String ToString()
 			{
-				System.Object[] TMP_0;
-				TMP_0 = new System.Object[11];
-				TMP_0[0] = "PartialIterator: [start=";
-				TMP_0[1] = (System.Int32) startIndexI;
-				TMP_0[2] = ", end=";
-				TMP_0[3] = (System.Int32) endIndexI;
-				TMP_0[4] = ", internEnd=";
-				TMP_0[5] = (System.Int32) myInternalEndIndex;
-				TMP_0[6] = ", curInd=";
-				TMP_0[7] = (System.Int32) myInternalIndex;
-				TMP_0[8] = ", increment=";
-				TMP_0[9] = (System.Int32) myInternalIncrement;
-				TMP_0[10] = "]";
-				return System.String.Concat(TMP_0);
+				System.Object[] parts;
+				parts = new System.Object[11];
+				parts[0] = "PartialIterator: [start=";
+				parts[1] = startIndexI;
+				parts[2] = ", end=";
+				parts[3] = endIndexI;
+				parts[4] = ", internEnd=";
+				parts[5] = myInternalEndIndex;
+				parts[6] = ", curInd=";
+				parts[7] = myInternalIndex;
+				parts[8] = ", increment=";
+				parts[9] = myInternalIncrement;
+				parts[10] = "]";
+				return System.String.Concat(parts);
 			}
 
 			public virtual void Reset()
