@@ -411,15 +411,15 @@ namespace com.tormera.modules.impl.nlayout.alg.old.structure{
 		
 		public virtual IEnumerator getEdges(IEnumerator internalIterator)
 		{
-			return new AnonymousClassIterator(internalIterator);
+			return new UnignoredEdgeIterator(internalIterator);
 		}
 		
         /// <summary>
         /// Wraps an edge enumerator and skips edges whose SEdgeInfo is marked Ignored.
         /// </summary>
-        class AnonymousClassIterator : IEnumerator
+        class UnignoredEdgeIterator : IEnumerator
         {
-            public AnonymousClassIterator(System.Collections.IEnumerator internalIterator)
+            public UnignoredEdgeIterator(System.Collections.IEnumerator internalIterator)
             {
                 InitBlock(internalIterator);
             }
