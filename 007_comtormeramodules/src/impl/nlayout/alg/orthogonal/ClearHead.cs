@@ -504,7 +504,7 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal{
 							// Asks the edge for a point where this leaf can sit, using only grid
 							// lines that hold no non-simple vertex. An empty Point means no such
 							// place was found.
-							Point goodPlace = eInfo.getGoodPoint(nextEdge.endsWith(nextVertex.Id), new AnonymousClassGridElementCondition(lattice, vertices, this), this);
+							Point goodPlace = eInfo.getGoodPoint(nextEdge.endsWith(nextVertex.Id), new OnlySimpleVerticesCondition(lattice, vertices, this), this);
 							
 							if (!goodPlace.IsEmpty)
 							{
@@ -593,7 +593,7 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal{
 			/// <param name="role">like Lattice.Element.ROW</param>
 			bool checkGridElement(int no, bool role);
 		}
-		private class AnonymousClassGridElementCondition : GridElementCondition
+		private class OnlySimpleVerticesCondition : GridElementCondition
 		{
 			public ClearHead Enclosing_Instance
 			{
@@ -603,7 +603,7 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal{
 				}
 				
 			}
-			public AnonymousClassGridElementCondition(Lattice lattice, System.Collections.ArrayList vertices, ClearHead enclosingInstance)
+			public OnlySimpleVerticesCondition(Lattice lattice, System.Collections.ArrayList vertices, ClearHead enclosingInstance)
 			{
 				InitBlock(lattice, vertices, enclosingInstance);
 			}
