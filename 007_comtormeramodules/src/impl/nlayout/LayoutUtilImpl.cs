@@ -149,13 +149,13 @@ namespace com.tormera.modules.impl.nlayout
         /// thread-safe on one instance.
         /// </summary>
         private EdgeSegmentActor mySearcher =
-            new AnonymousClassEdgeSegmentActor();
+            new ClosestCorePointSearcher();
 
         /// <summary>
         /// Walks the core segments in order, adding up their length and keeping the point closest
         /// to the label's X, Y position.
         /// </summary>
-        public class AnonymousClassEdgeSegmentActor : EdgeSegmentActor
+        public class ClosestCorePointSearcher : EdgeSegmentActor
         {
             private Result myResult;
             private Point myLabelPosition;
