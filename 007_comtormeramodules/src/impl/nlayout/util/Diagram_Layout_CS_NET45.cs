@@ -363,13 +363,13 @@ namespace com.tormera.modules.impl.nlayout
         /// Shared by all instances. getValue always returns the given default and setValue stores
         /// nothing.
         /// </summary>
-        private static readonly PropertyManager DEFAULT_PROPERTY_MANAGER = new AnonymousClassPropertyManager();
+        private static readonly PropertyManager DEFAULT_PROPERTY_MANAGER = new NullPropertyManager();
 		private LayoutUtil myLayoutUtil;
 		private GraphUtil myGraphUtil;
 		private TopologyManager myTopologyManager;
 		private com.tormera.modules.nlayout.geometry.Sorter mySorter;
 		
-		public class AnonymousClassPropertyManager:PropertyManager
+		public class NullPropertyManager:PropertyManager
 		{
 			public virtual System.String getValue(System.String propertyName, System.String defaultValue)
 			{
