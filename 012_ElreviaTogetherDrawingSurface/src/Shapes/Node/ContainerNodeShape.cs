@@ -191,17 +191,17 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 						newSize.Width -= tmp.width;
 						newSize.Height -= tmp.height;
 					}
-					Size size2 = lc.getMinimumLayoutSize(newSize);
-					tmp = this.GeomFigure.correctInsets(lc.Insets, size2, true);
-					size2.Width += tmp.width;
-					size2.Height += tmp.height;
-					if (size2.Width > minSize.Width)
+					Size layoutSize = lc.getMinimumLayoutSize(newSize);
+					tmp = this.GeomFigure.correctInsets(lc.Insets, layoutSize, true);
+					layoutSize.Width += tmp.width;
+					layoutSize.Height += tmp.height;
+					if (layoutSize.Width > minSize.Width)
 					{
-						minSize.Width = size2.Width;
+						minSize.Width = layoutSize.Width;
 					}
-					if (size2.Height > minSize.Height)
+					if (layoutSize.Height > minSize.Height)
 					{
-						minSize.Height = size2.Height;
+						minSize.Height = layoutSize.Height;
 					}
 				}
 			}
@@ -237,17 +237,17 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 						newSize.Width -= tmp.width;
 						newSize.Height -= tmp.height;
 					}
-					Size size2 = lc.getMaximumLayoutSize(newSize);
-					tmp = this.GeomFigure.correctInsets(lc.Insets, size2, true);
-					size2.Width += tmp.width;
-					size2.Height += tmp.height;
-					if (size2.Width > maxSize.Width)
+					Size layoutSize = lc.getMaximumLayoutSize(newSize);
+					tmp = this.GeomFigure.correctInsets(lc.Insets, layoutSize, true);
+					layoutSize.Width += tmp.width;
+					layoutSize.Height += tmp.height;
+					if (layoutSize.Width > maxSize.Width)
 					{
-						maxSize.Width = size2.Width;
+						maxSize.Width = layoutSize.Width;
 					}
-					if (size2.Height > maxSize.Height)
+					if (layoutSize.Height > maxSize.Height)
 					{
-						maxSize.Height = size2.Height;
+						maxSize.Height = layoutSize.Height;
 					}
 				}
 			}
@@ -268,17 +268,17 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 						newSize.Width -= tmp.width;
 						newSize.Height -= tmp.height;
 					}
-					Size size2 = lc.getPreferredLayoutSize(newSize);
-					tmp = this.GeomFigure.correctInsets(lc.Insets, size2, true);
-					size2.Width += tmp.width;
-					size2.Height += tmp.height;
-					if (size2.Width > prefSize.Width)
+					Size layoutSize = lc.getPreferredLayoutSize(newSize);
+					tmp = this.GeomFigure.correctInsets(lc.Insets, layoutSize, true);
+					layoutSize.Width += tmp.width;
+					layoutSize.Height += tmp.height;
+					if (layoutSize.Width > prefSize.Width)
 					{
-						prefSize.Width = size2.Width;
+						prefSize.Width = layoutSize.Width;
 					}
-					if (size2.Height > prefSize.Height)
+					if (layoutSize.Height > prefSize.Height)
 					{
-						prefSize.Height = size2.Height;
+						prefSize.Height = layoutSize.Height;
 					}
 				}
 			}
