@@ -376,8 +376,8 @@ namespace com.tormera.modules.impl.nlayout.graph.structure.impl.pithy
                     getPithyVertex(eachNeighbour.Id).removeNeighbour(pithyVertex.getVertex());
             }
             // Deleting all incident egdes
-            bool result2 = deleteIncidentEdges(vert.Id, removedElementsStorage);
-            result = result ? result2 : result;
+            bool edgesDeleted = deleteIncidentEdges(vert.Id, removedElementsStorage);
+            result = result ? edgesDeleted : result;
             object theVertexRep = myVertices[vert.Id];
             // The root is not in the table, so deleting it reports false after its edges and
             // children are processed.
@@ -400,12 +400,12 @@ namespace com.tormera.modules.impl.nlayout.graph.structure.impl.pithy
             object edgeRep = myEdges[edge.Id];
             // remove representation of this edge from structure
             myEdges.Remove(edge.Id);
-            bool result2 = (edgeRep != null);
+            bool wasStored = (edgeRep != null);
 
             if (removedElementsStorage != null)
                 removedElementsStorage.Add(edge);
             if (result)
-                return result2;
+                return wasStored;
             else
                 return false;
         }
