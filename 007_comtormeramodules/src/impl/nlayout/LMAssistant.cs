@@ -55,8 +55,7 @@ public class LMAssistant
 	{
 		get
 		{
-			System.Collections.IList result = LayoutAccess.LayoutFactoryManager.LayoutFactory.AlgorithmsKeeper.getAllAlgorithmHandlers(myDiagramType);
-			return result;
+			return LayoutAccess.LayoutFactoryManager.LayoutFactory.AlgorithmsKeeper.getAllAlgorithmHandlers(myDiagramType);
 		}
 		
 	}
