@@ -144,8 +144,7 @@ namespace com.tormera.modules.impl.nlayout
 			LayoutActionCenter.Action action = LayoutActionCenter.EdgeBodyPredictor;
 			action.init(request, myGraph);
 			action.doAction();
-			EdgeInfo response = (EdgeInfo) action.Result;
-			return response;
+			return (EdgeInfo) action.Result;
 		}
 
 		/// <summary>
