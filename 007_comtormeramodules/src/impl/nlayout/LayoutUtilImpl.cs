@@ -47,8 +47,7 @@ namespace com.tormera.modules.impl.nlayout
             {
                 return 0.5;
             }
-            double result = caluclateWeightCoeff(coreSegments, labelInfo);
-            return result;
+            return caluclateWeightCoeff(coreSegments, labelInfo);
         }
 
         /// <summary>
