@@ -307,8 +307,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 					}
 				}
 			}
-			int result = calculateBestLevelShift();
-			return result;
+			return calculateBestLevelShift();
 		}
 		
 		protected internal int getOptimumNodeLevelShift(VertexL vertex)
@@ -331,8 +330,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 					advanceArrays(vertex, links[i]);
 				}
 			}
-			int result = calculateBestLevelShift();
-			return result;
+			return calculateBestLevelShift();
 		}
 		
 		private void  prepareArrays()
