@@ -565,8 +565,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			
 			System.Drawing.Rectangle parentShape = parent.getBoundsTo(System.Drawing.Rectangle.Empty);
 			System.Drawing.Rectangle vertexShape = sideAffixedVertex.getBoundsTo(System.Drawing.Rectangle.Empty);
-			bool result = isAttached(vertexShape, parentShape, sideAffixedVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN));
-			return result;
+			return isAttached(vertexShape, parentShape, sideAffixedVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN));
 		}
 		
 		/// <summary>
@@ -931,8 +930,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			
 			System.Drawing.Rectangle parentShape = parentVertex.getBoundsTo(System.Drawing.Rectangle.Empty);
 			System.Drawing.Rectangle vertexShape = saVertex.getBoundsTo(System.Drawing.Rectangle.Empty);
-			sbyte result = getAttachSide(vertexShape, parentShape, saVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN));
-			return result;
+			return getAttachSide(vertexShape, parentShape, saVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN));
 		}
 	}
 }
