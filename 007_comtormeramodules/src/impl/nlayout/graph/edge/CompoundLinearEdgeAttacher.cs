@@ -1074,8 +1074,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge {
 			else {
 				TheSecondSolutionPoint = new System.Drawing.Point(fstSolutionPoint.X, (int) (((double) distance * guideLine.getXCoeff() - guideLine.getXCoeff() * fstSolutionPoint.X - guideLine.getFreeTerm()) / guideLine.getYCoeff()));
 			}
-			PlaneLine parLine = guideLine.getParallelLineTo(TheSecondSolutionPoint, new PlaneLine());
-			return parLine;
+			return guideLine.getParallelLineTo(TheSecondSolutionPoint, new PlaneLine());
 		}
 		
 		
