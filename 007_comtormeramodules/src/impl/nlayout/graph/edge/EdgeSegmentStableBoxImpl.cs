@@ -121,8 +121,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
             if (rect.IsEmpty) {
                 return false;
             }
-            bool result = BoxInfo.boxesIntersect(this.getBoundsTo(Rectangle.Empty),rect);
-            return result;
+            return BoxInfo.boxesIntersect(this.getBoundsTo(Rectangle.Empty),rect);
         }
 
         public override void applyParallelTranslation(Point moveVector)      {
