@@ -488,8 +488,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
                 ourValidityChecker.init(null);
                 EdgeSegmentActor.Processor.process(ourValidityChecker, segments());
 
-                bool result = (bool) ourValidityChecker.Result;
-                return result;
+                return (bool) ourValidityChecker.Result;
             }
         }
 
@@ -1098,8 +1097,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
                 someBody = this;
             }
 
-            bool result = boundSegmentIsAttached(someBody, true);
-            return result;
+            return boundSegmentIsAttached(someBody, true);
         }
 
         public virtual bool endSegmentIsAttached(SimpleEdgeBody someBody)
@@ -1109,8 +1107,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
                 someBody = this;
             }
 
-            bool result = boundSegmentIsAttached(someBody, false);
-            return result;
+            return boundSegmentIsAttached(someBody, false);
         }
 
         private bool boundSegmentIsAttached(SimpleEdgeBody someBody, bool isStart)
@@ -1141,8 +1138,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
             Point guide = isStart
                               ? someBody.FirstCoreSegment.OutPoint
                               : someBody.LastCoreSegment.InPoint;
-            bool result = dealsWithPoint(checkedSegment, guide);
-            return result;
+            return dealsWithPoint(checkedSegment, guide);
         }
 
         private bool dealsWithPoint(SimpleEdgeBody body, Point guide)
