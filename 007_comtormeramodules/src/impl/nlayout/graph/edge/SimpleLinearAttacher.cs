@@ -355,8 +355,7 @@ public class SimpleLinearAttacher : EdgeAttacher
     /// </summary>
     private bool segmentCoversBox(bool coordinate, LineSegment segment, Rectangle box)
     {
-        bool result = (int)segment.Min == BoxInfo.getPointCoordinate(box.X, box.Y, coordinate) && (int)segment.Max == BoxInfo.getPointCoordinate(box.X + box.Width, box.Y + box.Height, coordinate);
-        return result;
+        return (int)segment.Min == BoxInfo.getPointCoordinate(box.X, box.Y, coordinate) && (int)segment.Max == BoxInfo.getPointCoordinate(box.X + box.Width, box.Y + box.Height, coordinate);
     }
 
     private bool isBoundingSegment(LineSegment segment, int start, int size)
@@ -387,8 +386,7 @@ public class SimpleLinearAttacher : EdgeAttacher
     {
         PlaneLine line = new PlaneLine();
         line.setGeneratrixPoints(p1, p2);
-        double result = Math.Abs(line.ctgPHY());
-        return result;
+        return Math.Abs(line.ctgPHY());
     }
     /// <summary>
     /// processes edges and sets corresponding edge list variables
