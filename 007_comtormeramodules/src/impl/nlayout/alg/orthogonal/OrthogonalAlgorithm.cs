@@ -3,6 +3,7 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal
 	using System.Collections;
 	using System.Drawing;
 	using Sorter = com.tormera.modules.nlayout.geometry.Sorter;
+	using BoxInfo = com.tormera.modules.nlayout.geometry.BoxInfo;
 	using ManagerFactory = com.tormera.modules.nlayout.LayoutAccess;
 	using Graph = com.tormera.modules.nlayout.graph.Graph;
 	using GraphElement = com.tormera.modules.nlayout.graph.GraphElement;
@@ -414,10 +415,10 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal
 		  // The side codes are 18 (left), 14 (right), 12 (above) and 16 (below), as set in
 		  // sketchEdgeBends. Left and right incidences are spread over rows (role true), above and
 		  // below over columns.
-		  destributeEdgeBendsRows((sbyte) 18, vert, info, true, lattice);
-		  destributeEdgeBendsRows((sbyte) 14, vert, info, true, lattice);
-		  destributeEdgeBendsRows((sbyte) 12, vert, info, false, lattice);
-		  destributeEdgeBendsRows((sbyte) 16, vert, info, false, lattice);
+		  destributeEdgeBendsRows(BoxInfo.LEFT_SIDE, vert, info, true, lattice);
+		  destributeEdgeBendsRows(BoxInfo.RIGHT_SIDE, vert, info, true, lattice);
+		  destributeEdgeBendsRows(BoxInfo.TOP_SIDE, vert, info, false, lattice);
+		  destributeEdgeBendsRows(BoxInfo.BOTTOM_SIDE, vert, info, false, lattice);
 		}
 	  }
 
@@ -497,7 +498,7 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal
 	 // Sides 18 and 12 sort the "less" group one way and the "more" group the other, and sides 14
 	 // and 16 sort them the opposite way. This lets the fan-out mirror the vertex's side, which
 	 // should keep connectors from crossing near the vertex.
-	 edgesToBeLess = (incidentSide == 18 || incidentSide == 12) ? sorter.sort(edgesToBeLess, opt_positions, false) : sorter.sort(edgesToBeLess, opt_positions, true);
+	 edgesToBeLess = (incidentSide == BoxInfo.LEFT_SIDE || incidentSide == BoxInfo.TOP_SIDE) ? sorter.sort(edgesToBeLess, opt_positions, false) : sorter.sort(edgesToBeLess, opt_positions, true);
 		int[] opt_positions2 = new int[edgesToBeMore.Count];
 		for (int j = 0; j < edgesToBeMore.Count; j++)
 		{
@@ -505,7 +506,7 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal
 		  Lattice.Element position = edgeInfo.getLatticeElement(lessNxs);
 		  opt_positions2[j] = position.No;
 		}
-		  edgesToBeMore = (incidentSide == 18 || incidentSide == 12) ? sorter.sort(edgesToBeMore, opt_positions2, true) : sorter.sort(edgesToBeMore, opt_positions2, false);
+		  edgesToBeMore = (incidentSide == BoxInfo.LEFT_SIDE || incidentSide == BoxInfo.TOP_SIDE) ? sorter.sort(edgesToBeMore, opt_positions2, true) : sorter.sort(edgesToBeMore, opt_positions2, false);
 		// The order is "more", then straights, then "less". Element j of the list gets lattice
 		// element myPosition - j, counting down from the vertex's own element. This relies on
 		// enough elements having been inserted before it.
@@ -583,10 +584,10 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal
 			  }
 			}
 		  }
-		  info.setIncidences(getNotNullArray(left), (sbyte) 18);
-		  info.setIncidences(getNotNullArray(right), (sbyte) 14);
-		  info.setIncidences(getNotNullArray(above), (sbyte) 12);
-		  info.setIncidences(getNotNullArray(below), (sbyte) 16);
+		  info.setIncidences(getNotNullArray(left), BoxInfo.LEFT_SIDE);
+		  info.setIncidences(getNotNullArray(right), BoxInfo.RIGHT_SIDE);
+		  info.setIncidences(getNotNullArray(above), BoxInfo.TOP_SIDE);
+		  info.setIncidences(getNotNullArray(below), BoxInfo.BOTTOM_SIDE);
 		}
 	  }
 
