@@ -438,11 +438,11 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
             sbyte rootAttachSide;
             if (myDoer.HierarchyIsVertical)
             {
-                rootAttachSide = edgeIsLeft ? (sbyte) 18 : (sbyte) 14;
+                rootAttachSide = edgeIsLeft ? BoxInfo.LEFT_SIDE : BoxInfo.RIGHT_SIDE;
             }
             else
             {
-                rootAttachSide = edgeIsLeft ? (sbyte) 12 : (sbyte) 16;
+                rootAttachSide = edgeIsLeft ? BoxInfo.TOP_SIDE : BoxInfo.BOTTOM_SIDE;
             }
 
             Rectangle rootBounds = root.getBoundsTo(Rectangle.Empty);
@@ -526,7 +526,7 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
         {
             // The other end always takes the same side, and the side depends only on orientation,
             // not on edgeIsLeft.
-            sbyte ourVertexAttachSide = myDoer.HierarchyIsVertical ? (sbyte) 12 : (sbyte) 18;
+            sbyte ourVertexAttachSide = myDoer.HierarchyIsVertical ? BoxInfo.TOP_SIDE : BoxInfo.LEFT_SIDE;
             com.tormera.modules.nlayout.identification.GraphElementId anotherEndId = anotherEnd.Id;
 
             IList anotherEndincEdges = anotherEnd.ParentGraph.getIncidentEdges(anotherEndId);
