@@ -235,12 +235,12 @@ namespace com.tormera.modules.impl.nlayout.graph
             int oldX = rect.X, oldY = rect.Y;
             // On sides 14 and 16 the rectangle's top-left corner goes to the step point; on 18 and
             // 12 its bottom-right corner does, clamped at 0.
-            if (side == 14 || side == 16)
+            if (side == BoxInfo.RIGHT_SIDE || side == BoxInfo.BOTTOM_SIDE)
             {
                 rect.X = curPosition.X;
                 rect.Y = curPosition.Y;
             }
-            else if (side == 18 || side == 12)
+            else if (side == BoxInfo.LEFT_SIDE || side == BoxInfo.TOP_SIDE)
             {
                 rect.X = Math.Max(0, curPosition.X - rect.Width);
                 rect.Y = Math.Max(0, curPosition.Y - rect.Height);
