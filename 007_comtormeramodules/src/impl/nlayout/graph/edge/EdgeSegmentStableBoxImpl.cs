@@ -184,9 +184,9 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
                 // on horizontal sides.
                 myY = centerGuide - myHeight/2;
                 
-                if(boxSide == 18) {
+                if(boxSide == BoxInfo.LEFT_SIDE) {
                     myX = box.X - myWidth;
-                } else if(boxSide == 14) {
+                } else if(boxSide == BoxInfo.RIGHT_SIDE) {
                     myX = box.X + box.Width;
                 }
 
@@ -198,9 +198,9 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
                     centerGuide = box.X + myWidth/2;
                 }
                 myX = centerGuide - myWidth/2;
-                if(boxSide == 12)
+                if(boxSide == BoxInfo.TOP_SIDE)
                     myY = box.Y - myHeight;
-                else if(boxSide == 16)
+                else if(boxSide == BoxInfo.BOTTOM_SIDE)
                     myY = box.Y + box.Height;
             }
         }
