@@ -84,28 +84,28 @@ public class LAVerticesAligner : LayoutActionCenter.Action
 			switch (myAlignSide)
 			{
 				
-				case 111: 
-				case 112: 
+				case BoxInfo.VERTICAL_CENTER: 
+				case BoxInfo.HORIZONTAL_CENTER: 
 					alignCenter(ref position, ref size);
 					break;
 				
-				case 12: 
-				case 18: 
+				case BoxInfo.TOP_SIDE: 
+				case BoxInfo.LEFT_SIDE: 
 					alignTop(ref position, ref size);
 					break;
 				
-				case 14: 
-				case 16: 
+				case BoxInfo.RIGHT_SIDE: 
+				case BoxInfo.BOTTOM_SIDE: 
 					alignBottom(ref position, ref size);
 					break;
 				
-				case 13: 
+				case BoxInfo.RIGHT_TOP_CORNER: 
 					break;
 				
-				case 15: 
+				case BoxInfo.RIGHT_BOTTOM_CORNER: 
 					break;
 				
-				case 17: 
+				case BoxInfo.LEFT_BOTTOM_CORNER: 
 					break;
 				
 			}
