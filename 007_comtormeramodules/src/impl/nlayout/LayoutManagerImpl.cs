@@ -523,7 +523,7 @@ namespace com.tormera.modules.impl.nlayout
 			
 			// Besides the sides BoxInfo accepts, the values 112 and 111 are also let through; any
 			// other value returns null with no change.
-			if ((!(BoxInfo.sideIsValid(alignSide))) && (alignSide != 112) && (alignSide != 111)) {
+			if ((!(BoxInfo.sideIsValid(alignSide))) && (alignSide != BoxInfo.HORIZONTAL_CENTER) && (alignSide != BoxInfo.VERTICAL_CENTER)) {
 				return null;
 			}
 
