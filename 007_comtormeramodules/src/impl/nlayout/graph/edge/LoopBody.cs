@@ -476,7 +476,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
                 
                 // If no side is closer than int.MaxValue, this starting value is returned
                 // unchanged.
-                sbyte side = 14;
+                sbyte side = com.tormera.modules.nlayout.geometry.BoxInfo.RIGHT_SIDE;
                 
                 for (int i = 0; i < com.tormera.modules.nlayout.geometry.BoxInfo.SIDES.Length; i++)
                 {
