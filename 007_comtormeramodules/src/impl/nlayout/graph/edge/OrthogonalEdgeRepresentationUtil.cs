@@ -1137,16 +1137,16 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
     {
       switch (side)
       {
-        case 18: 
+        case BoxInfo.LEFT_SIDE: 
           return System.Math.Abs(rect.X - point.X);
         
-        case 12: 
+        case BoxInfo.TOP_SIDE: 
           return System.Math.Abs(rect.Y - point.Y);
         
-        case 14: 
+        case BoxInfo.RIGHT_SIDE: 
           return System.Math.Abs((rect.X + rect.Width) - point.X);
         
-        case 16: 
+        case BoxInfo.BOTTOM_SIDE: 
           return System.Math.Abs((rect.Y + rect.Height) - point.Y);
         
         // For any other side number the distance is 0, so the attach counts as near.
