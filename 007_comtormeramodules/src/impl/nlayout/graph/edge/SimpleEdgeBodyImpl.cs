@@ -924,9 +924,9 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
                 BoxInfo.getSidePointBelongs(rect, guide,
                                             NumberConstants.THREE);
             // When no side is found, side 18 is used as the fallback.
-            if (side == 77)
+            if (side == BoxInfo.COMMON_WRONG)
             {
-                side = 18;
+                side = BoxInfo.LEFT_SIDE;
             }
 
             bool orientation = BoxInfo.getSideConstantCoordinate(side);
