@@ -273,8 +273,8 @@ public class SimpleLinearAttacher : EdgeAttacher
             // 12 and 16 below fit that order.
             if (myStartBox.Y < myEndBox.Y)
                 reverceBoxesAndMarkTheSituation();
-            myStartAttachSide = 12;
-            myEndAttachSide = 16;
+            myStartAttachSide = BoxInfo.TOP_SIDE;
+            myEndAttachSide = BoxInfo.BOTTOM_SIDE;
         }
         else if (xIntersection == null && yIntersection != null)
         {
@@ -283,13 +283,13 @@ public class SimpleLinearAttacher : EdgeAttacher
             // After this swap the start box always has the larger or equal X.
             if (myStartBox.X < myEndBox.X)
                 reverceBoxesAndMarkTheSituation();
-            myStartAttachSide = 18;
-            myEndAttachSide = 14;
+            myStartAttachSide = BoxInfo.LEFT_SIDE;
+            myEndAttachSide = BoxInfo.RIGHT_SIDE;
         }
         else
         {
-            myStartAttachSide = 12;
-            myEndAttachSide = 16;
+            myStartAttachSide = BoxInfo.TOP_SIDE;
+            myEndAttachSide = BoxInfo.BOTTOM_SIDE;
             // In the diagonal case the boxes are first ordered by Y. The X comparison then decides
             // whether this is a right or left angle.
             if (myStartBox.Y < myEndBox.Y)
