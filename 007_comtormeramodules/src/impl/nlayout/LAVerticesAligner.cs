@@ -33,7 +33,7 @@ public class LAVerticesAligner : LayoutActionCenter.Action
 		{
 			myGraph = null;
 			myVerticesIds = null;
-			myAlignSide = 77;
+			myAlignSide = BoxInfo.COMMON_WRONG;
 			return myUpdatedElements;
 		}
 		
