@@ -521,7 +521,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge {
 		private bool covers(Rectangle coverage, Rectangle toBeTested) {
 			Point center = new Point(toBeTested.X + toBeTested.Width / 2, toBeTested.Y + toBeTested.Height / 2);
 			// The centre of the tested box must give 77 from getSidePointBelongs.
-			if (BoxInfo.getSidePointBelongs(coverage, center) != 77)
+			if (BoxInfo.getSidePointBelongs(coverage, center) != BoxInfo.COMMON_WRONG)
 				return false;
 
 			// A point end needs only its corner inside. A box also needs its far corner inside.
