@@ -1259,8 +1259,8 @@ public class SimpleLinearAttacher : EdgeAttacher
         myEndBox = Rectangle.Empty;
         myStartAttachSideSegment = null;
         myEndAttachSideSegment = null;
-        myStartAttachSide = 77;
-        myEndAttachSide = 77;
+        myStartAttachSide = BoxInfo.COMMON_WRONG;
+        myEndAttachSide = BoxInfo.COMMON_WRONG;
         myEdgeIsReverced = false;
         myCase = 7;
         myIntersection = null;
