@@ -2,6 +2,7 @@ using com.tormera.modules.nlayout.identification;
 using System.Drawing;
 using System;
 using System.Text;
+using BoxInfo = com.tormera.modules.nlayout.geometry.BoxInfo;
 
 namespace com.tormera.modules.impl.nlayout.alg.old.structure
 {
@@ -291,15 +292,15 @@ namespace com.tormera.modules.impl.nlayout.alg.old.structure
             switch (side)
             {
                 
-                case 12: 
+                case BoxInfo.TOP_SIDE: 
                     myTDistance = System.Math.Max(0, myTDistance + additional);
                     return ;
                 
-                case 14: 
+                case BoxInfo.RIGHT_SIDE: 
                     myRDistance = System.Math.Max(0, myRDistance + additional);
                     return ;
                 
-                case 16: 
+                case BoxInfo.BOTTOM_SIDE: 
                     myBDistance = System.Math.Max(0, myBDistance + additional);
                     return ;
                 
@@ -325,8 +326,8 @@ namespace com.tormera.modules.impl.nlayout.alg.old.structure
         public virtual void  mergeBounds(Point realVertexPosition, Rectangle correction)
         {
             Point correctionPoint = correction.Location;
-            increaseDistance(14, System.Math.Max(0, (CoordinateManager.getX(correctionPoint) + correction.Width) - (CoordinateManager.getX(realVertexPosition) + Width)));
-            increaseDistance(16, System.Math.Max(0, (CoordinateManager.getY(correctionPoint) + correction.Height) - (CoordinateManager.getY(realVertexPosition) + Height)));
+            increaseDistance(BoxInfo.RIGHT_SIDE, System.Math.Max(0, (CoordinateManager.getX(correctionPoint) + correction.Width) - (CoordinateManager.getX(realVertexPosition) + Width)));
+            increaseDistance(BoxInfo.BOTTOM_SIDE, System.Math.Max(0, (CoordinateManager.getY(correctionPoint) + correction.Height) - (CoordinateManager.getY(realVertexPosition) + Height)));
         }
         
         public override System.String ToString()
