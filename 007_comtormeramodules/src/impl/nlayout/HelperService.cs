@@ -86,7 +86,7 @@ namespace com.tormera.modules.impl.nlayout
 				{
 					// Only the first registered service is tried; a failed creation returns null
 					// and falls through to the default.
-					ourEdgeHelper = (EdgeHelper) instanciateHelper((com.tormera.modules.nlayout.LService) iterator.Current, (sbyte) 0);
+					ourEdgeHelper = (EdgeHelper) instanciateHelper((com.tormera.modules.nlayout.LService) iterator.Current, EDGE_HELPER);
 				}
 			}
 			catch (NullPointerException)
@@ -107,7 +107,7 @@ namespace com.tormera.modules.impl.nlayout
 				System.Collections.IEnumerator iterator = LayoutAccess.ServiceManager.services(typeof(VertexHelper));
 				if (iterator.MoveNext())
 				{
-					ourVertexHelper = (VertexHelper) instanciateHelper((com.tormera.modules.nlayout.LService) iterator.Current, (sbyte) 1);
+					ourVertexHelper = (VertexHelper) instanciateHelper((com.tormera.modules.nlayout.LService) iterator.Current, VERTEX_HELPER);
 				}
 			}
 			catch (NullPointerException)
@@ -127,7 +127,7 @@ namespace com.tormera.modules.impl.nlayout
 				System.Collections.IEnumerator iterator = LayoutAccess.ServiceManager.services(typeof(LabelHelper));
 				if (iterator.MoveNext())
 				{
-					ourLabelHelper = (LabelHelper) instanciateHelper((com.tormera.modules.nlayout.LService) iterator.Current, (sbyte) 2);
+					ourLabelHelper = (LabelHelper) instanciateHelper((com.tormera.modules.nlayout.LService) iterator.Current, LABEL_HELPER);
 				}
 			}
 			catch (NullPointerException)
