@@ -319,8 +319,8 @@ namespace com.tormera.modules.impl.nlayout.graph
 		public static System.Collections.ArrayList cases()
 		{
 			System.Collections.ArrayList list = new System.Collections.ArrayList();
-			list.Add((System.SByte) VERTEX);
-			list.Add((System.SByte) EDGE);
+			list.Add(VERTEX);
+			list.Add(EDGE);
 			return list;
 		}
 
