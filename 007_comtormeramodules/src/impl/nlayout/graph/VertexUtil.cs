@@ -595,7 +595,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			sbyte resultSide = BoxInfo.DEFAULT_SIDE;
 			int minCloseness = System.Int32.MaxValue;
 			
-			for (sbyte i = (sbyte) 0; i < closeness.Length; i++)
+			for (sbyte i = 0; i < closeness.Length; i++)
 			{
 				if (minCloseness > closeness[i])
 				{
@@ -835,7 +835,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 				// Vertices are grouped by the old parent shape, because that is the shape they
 				// were attached to before the resize.
 				factorSideAffixedVertices(children, oldParentShape, factoredSAVertices);
-				for (sbyte i = (sbyte) 0; i < factoredSAVertices.Length; i++)
+				for (sbyte i = 0; i < factoredSAVertices.Length; i++)
 				{
 					stretchOneSideAffixedVertices(factoredSAVertices[i], BoxInfo.getSideByIndex(i), oldParentShape, parentShape, updated);
 				}
