@@ -6,7 +6,7 @@ namespace com.tormera.modules.impl.nlayout.adjustment.property
 	/// </summary>
 	public class DoublePropertyDescriptorImpl : PropertyDescriptorImpl, com.tormera.modules.nlayout.adjustment.DoublePropertyDescriptor
 	{
-		public const double DEFAULT_DEFAULT_VALUE = (double) 0;
+		public const double DEFAULT_DEFAULT_VALUE = 0;
 		protected internal double myDefaultValue;
 		public virtual double MaxValue
 		{
