@@ -7,7 +7,7 @@ namespace com.tormera.modules.impl.nlayout.adjustment.property
 	/// </summary>
 	public class IntPropertyDescriptorImpl : PropertyDescriptorImpl, com.tormera.modules.nlayout.adjustment.IntPropertyDescriptor
 	{
-		public const int DEFAULT_DEFAULT_VALUE = (int) 0;
+		public const int DEFAULT_DEFAULT_VALUE = 0;
 		protected internal int myDefaultValue;
 		public virtual int MaxValue
 		{
