@@ -177,29 +177,29 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
         /// <summary>
         /// Top vertex alignment.
         /// </summary>
-        public const sbyte TOP_VERTEX_ALIGNMENT = (sbyte) 1;
+        public const sbyte TOP_VERTEX_ALIGNMENT = 1;
         /// <summary>
         /// Center vertex alignment.
         /// </summary>
-        public const sbyte CENTER_VERTEX_ALIGNMENT = (sbyte) 2;
+        public const sbyte CENTER_VERTEX_ALIGNMENT = 2;
         
         /// <summary>
         /// Bottom vertex alignment.
         /// </summary>
-        public const sbyte BOTTOM_VERTEX_ALIGNMENT = (sbyte) 4;
+        public const sbyte BOTTOM_VERTEX_ALIGNMENT = 4;
         
         /// <summary>
         /// Barycenter  layer ordering heuristics.
         /// </summary>
-        public const sbyte BARYCENTER_LAYER_ORDERING_HEURISTICS = (sbyte) 1;
+        public const sbyte BARYCENTER_LAYER_ORDERING_HEURISTICS = 1;
         /// <summary>
         /// Median  layer ordering heuristics.
         /// </summary>
-        public const sbyte MEDIAN_LAYER_ORDERING_HEURISTICS = (sbyte) 2;
+        public const sbyte MEDIAN_LAYER_ORDERING_HEURISTICS = 2;
         /// <summary>
         /// Hybrid  layer ordering heuristics.
         /// </summary>
-        public const sbyte HYBRID_LAYER_ORDERING_HEURISTICS = (sbyte) 4;
+        public const sbyte HYBRID_LAYER_ORDERING_HEURISTICS = 4;
         
         /// <summary>
         /// Constant for horizontal hierachy.
