@@ -27,19 +27,19 @@ public class SimpleLinearAttacher : EdgeAttacher
     /// <summary>
     /// Layout cases stored in myCase. The values are distinct, and only OVERLAP is zero.
     /// </summary>
-    private const sbyte Y_INTERSECT = (sbyte)1;
-    private const sbyte LEFT_ANGLE = (sbyte)2;
-    private const sbyte X_INTERSECT = (sbyte)4;
-    private const sbyte RIGHT_ANGLE = (sbyte)16;
-    private const sbyte OVERLAP = (sbyte)0;
+    private const sbyte Y_INTERSECT = 1;
+    private const sbyte LEFT_ANGLE = 2;
+    private const sbyte X_INTERSECT = 4;
+    private const sbyte RIGHT_ANGLE = 16;
+    private const sbyte OVERLAP = 0;
 
     /// <summary>
     /// Indexes into the three-slot array filled by processInicdentEdgesForVertex, so they must stay
     /// 0, 1 and 2.
     /// </summary>
-    internal const sbyte LEFT_EDGE = (sbyte)0;
-    internal const sbyte CENTER_EDGE = (sbyte)1;
-    internal const sbyte RIGHT_EDGE = (sbyte)2;
+    internal const sbyte LEFT_EDGE = 0;
+    internal const sbyte CENTER_EDGE = 1;
+    internal const sbyte RIGHT_EDGE = 2;
 
     private const bool DIRECTION_TO_MIN = false;
     private const bool DIRECTION_TO_MAX = true;
