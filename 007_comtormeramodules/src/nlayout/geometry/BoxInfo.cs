@@ -54,9 +54,9 @@ namespace com.tormera.modules.nlayout.geometry
 		public const bool COUNTERCLOCKWISE_ORDER = false;
 		
 		/// <summary>Pairs of side and its index: each side is followed by its index.</summary>
-		public static readonly sbyte[] SIDE_MAP = new sbyte[]{(sbyte) LEFT_SIDE, 0, (sbyte) TOP_SIDE, 1, (sbyte) RIGHT_SIDE, 2, (sbyte) BOTTOM_SIDE, 3};
+		public static readonly sbyte[] SIDE_MAP = new sbyte[]{LEFT_SIDE, 0, TOP_SIDE, 1, RIGHT_SIDE, 2, BOTTOM_SIDE, 3};
 		
-		public static readonly sbyte[] SIDES = new sbyte[]{(sbyte) LEFT_SIDE, (sbyte) TOP_SIDE, (sbyte) RIGHT_SIDE, (sbyte) BOTTOM_SIDE};
+		public static readonly sbyte[] SIDES = new sbyte[]{LEFT_SIDE, TOP_SIDE, RIGHT_SIDE, BOTTOM_SIDE};
 		
 		public static string getCoordinateName(bool coordinate)
 		{
