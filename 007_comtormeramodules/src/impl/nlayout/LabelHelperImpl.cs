@@ -525,7 +525,7 @@ namespace com.tormera.modules.impl.nlayout {
 				{
 					System.Drawing.Point point = (System.Drawing.Point) currentGuides[iterator];
 					System.Drawing.Point improvedPoint = System.Drawing.Point.Empty;
-					improvedPoint = new Point((int) point.X, (int) point.Y);
+					improvedPoint = new Point(point.X, point.Y);
 					improvedCurrentGuides.Add(improvedPoint);
 				}
 			}
@@ -1065,7 +1065,7 @@ namespace com.tormera.modules.impl.nlayout {
 				}
 				else
 				{
-					newY -= (int) (DISTANCE_DELTA + labelData.Height);
+					newY -= (DISTANCE_DELTA + labelData.Height);
 					if (!relatesAsIorIII)
 					{
 						newY -= (int) (labelData.Width*tgSlopeRatio);
@@ -1159,7 +1159,7 @@ namespace com.tormera.modules.impl.nlayout {
 					}
 					else
 					{
-						newY -= (int) (DISTANCE_DELTA + labelData.Height);
+						newY -= (DISTANCE_DELTA + labelData.Height);
 					}
 				}
 			}
@@ -1429,7 +1429,7 @@ namespace com.tormera.modules.impl.nlayout {
 			// This is a sentinel meaning "no point yet". The first core out point replaces it as
 			// the rectangle's location.
 			const int minValue = - (System.Int32.MaxValue - 6); //rectangle operations bugs
-			myControlRect = new Rectangle((int) minValue, (int) minValue, 0, 0);
+			myControlRect = new Rectangle(minValue, minValue, 0, 0);
 			
 			for (int i = 0; i < myCoreSegments.Count; ++i)
 			{
@@ -1450,10 +1450,10 @@ namespace com.tormera.modules.impl.nlayout {
 			
 			// X and Y are moved back by the neighbourhood and the size is grown by twice that
 			// amount. All four edges move outwards.
-			myControlRect.X -= (int) neighbourhood;
-			myControlRect.Y -= (int) neighbourhood;
-			myControlRect.Width += 2 * (int) neighbourhood;
-			myControlRect.Height += 2 * (int) neighbourhood;
+			myControlRect.X -= neighbourhood;
+			myControlRect.Y -= neighbourhood;
+			myControlRect.Width += 2 * neighbourhood;
+			myControlRect.Height += 2 * neighbourhood;
 		}
 
 		private void  appendVertexBoundToControlRect(VertexDescriptor descriptor)
