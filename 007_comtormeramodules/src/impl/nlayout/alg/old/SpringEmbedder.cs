@@ -250,7 +250,7 @@ namespace com.tormera.modules.impl.nlayout.alg.old
 			
 			// Averages over the edge count; a component with no edges falls back to 100 to avoid
 			// dividing by zero.
-			myMidCCEdgeLength[ccNo] = (myEdges[ccNo].Count == 0)?myDefaultEdgeLength:(int) myMidCCEdgeLength[ccNo]/myEdges[ccNo].Count;
+			myMidCCEdgeLength[ccNo] = (myEdges[ccNo].Count == 0)?myDefaultEdgeLength:myMidCCEdgeLength[ccNo]/myEdges[ccNo].Count;
 			
 			myVertices[ccNo] = new System.Collections.ArrayList(ccSubset.getCollection(1));
 			
@@ -333,8 +333,8 @@ namespace com.tormera.modules.impl.nlayout.alg.old
 			// myAuxLists are shared scratch lists and must be empty on entry; they are cleared at
 			// the end of this method.
 			System.Collections.ArrayList others = myAuxLists[0];
-			((System.Collections.ArrayList) others).AddRange(myVertices[ccNo]);
-			((System.Collections.ArrayList) others).Remove(vertex);
+			others.AddRange(myVertices[ccNo]);
+			others.Remove(vertex);
 			
 			// Duplicate edges to the same neighbour add only one spring, because a neighbour is
 			// counted once.
