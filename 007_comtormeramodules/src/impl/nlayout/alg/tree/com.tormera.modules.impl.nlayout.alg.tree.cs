@@ -630,7 +630,7 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
 
             // The gap between packed trees is a third of the larger spacing; with the defaults 60
             // and 80 that is max(20, 26) = 26 (integer division).
-            int baseOffset = (int)(Math.Max(myMinVertDist / 3, myMinHorDist / 3));
+            int baseOffset = Math.Max(myMinVertDist / 3, myMinHorDist / 3);
             Point[] newLocations = LayoutAccess.UtilManager.GraphUtil.packBoxes(sizes, baseOffset, baseOffset, myVisibleAreaProportion);
             for (int i = 0; i < size; i++)
             {
