@@ -612,7 +612,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			// The typical row height is the mean of the shortest, median and tallest heights, plus
 			// the gap. Example with heights 10, 20, 90 and gap 5: (10 + 90 + 20) / 3 + 5 = 45. An
 			// empty sizes array fails here on indices[0].
-			int prHeight = ((int) (sizes[indices[0]]).Height + (int) (sizes[indices[indices.Length - 1]]).Height + (int) (sizes[indices[indices.Length / 2]]).Height) / 3 + gap;
+			int prHeight = (sizes[indices[0]].Height + sizes[indices[indices.Length - 1]].Height + sizes[indices[indices.Length / 2]].Height) / 3 + gap;
 			// The row count is the square root of total length / (ratio × row height), and never
 			// less than 1. Example: lineLen 900, ratio 0.85 and prHeight 45 give sqrt(23.5), which
 			// truncates to 4 rows, so the target row length is 225.
