@@ -252,12 +252,12 @@ namespace com.tormera.modules.impl.nlayout.graph
 				if (BoxInfo.sideIsVertical(saSide))
 				{
 					int halfHeight = oldShape.Height / 2;
-					guide = new System.Drawing.Point(alongCoordinate, (int) System.Math.Min(System.Math.Max(guidedCorrdinate, parentAttachSide.StartPoint.Y + halfHeight), parentAttachSide.EndPoint.Y - halfHeight));
+					guide = new System.Drawing.Point(alongCoordinate, System.Math.Min(System.Math.Max(guidedCorrdinate, parentAttachSide.StartPoint.Y + halfHeight), parentAttachSide.EndPoint.Y - halfHeight));
 				}
 				else
 				{
 					int halfWidth = oldShape.Width / 2;
-					guide = new System.Drawing.Point((int) System.Math.Min(System.Math.Max(guidedCorrdinate, parentAttachSide.StartPoint.X + halfWidth), parentAttachSide.EndPoint.X - halfWidth), alongCoordinate);
+					guide = new System.Drawing.Point(System.Math.Min(System.Math.Max(guidedCorrdinate, parentAttachSide.StartPoint.X + halfWidth), parentAttachSide.EndPoint.X - halfWidth), alongCoordinate);
 				}
 				
 				// The guide advances 6 units per stepper move.
