@@ -265,14 +265,14 @@ namespace com.tormera.modules.nlayout.geometry
 				{
 					return Point.Empty;
 				}
-				return new Point(coordValue, (int) (getXCoeff() * coordValue + getFreeTerm()) / (- 1 * (int) coeffValue));
+				return new Point(coordValue, (getXCoeff() * coordValue + getFreeTerm()) / (- 1 * (int) coeffValue));
 			}
 			coeffValue = getXCoeff();
 			if (coeffValue == 0)
 			{
 				return Point.Empty;
 			}
-			return new Point((int) (getYCoeff() * coordValue + getFreeTerm()) / (- 1 * (int) coeffValue), coordValue);
+			return new Point((getYCoeff() * coordValue + getFreeTerm()) / (- 1 * (int) coeffValue), coordValue);
 		}
 		
 		public virtual Point getIntersection(PlaneLine line)
