@@ -303,19 +303,18 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 		private void  correctPoint34()
 		{
 			Element reason = myLinesManager.Reason;
-			System.Object obj = reason;
-			if (obj is Point)
+			if (reason is Point)
 			{
-				Point point = (Point) obj;
+				Point point = (Point) reason;
 				// first shift on p3
 				myGeometer.shiftPointForOK(p3, point, dstDirection);
 				// then shift on p4
 				myGeometer.shiftPointForOK(p4, point, srcDirection);
 				return ;
 			}
-			if (obj is Line)
+			if (reason is Line)
 			{
-				Line line = (Line) obj;
+				Line line = (Line) reason;
 				// first shift on p3
 				myGeometer.shiftPointForOK(p3, line, dstDirection);
 				// then shift on p4
@@ -330,16 +329,15 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 		private void  correctLine3_4()
 		{
 			Element reason = myLinesManager.Reason;
-			System.Object obj = reason;
 			int y34;
-			if (obj is Point)
+			if (reason is Point)
 			{
 				// shift on line <myLine> on reason point
-				myGeometer.shiftLineForOK(myLine, (Point) obj, verticalDirection);
+				myGeometer.shiftLineForOK(myLine, (Point) reason, verticalDirection);
 				// get value of y34
 				y34 = myLine.Y1;
 			}
-			else if (obj is Line)
+			else if (reason is Line)
 			{
 				// An edge from another level cannot be moved by this router, so its row is relaid
 				// out instead.
@@ -350,7 +348,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 					throw new RelayoutException(reason, myLine);
 				}
 				// shift on line <myLine> on not cross reason line
-				myGeometer.shiftLineForNotCross(myLine, (Line) obj, verticalDirection);
+				myGeometer.shiftLineForNotCross(myLine, (Line) reason, verticalDirection);
 				// get value of y34
 				y34 = myLine.Y1;
 			}
@@ -371,23 +369,22 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 		private void  correctLine5_3()
 		{
 			Element reason = myLinesManager.Reason;
-			System.Object obj = reason;
-			if (obj is Point)
+			if (reason is Point)
 			{
 				try
 				{
-					myGeometer.shiftOnePointForOK(p3, p5, (Point) obj, dstDirection);
+					myGeometer.shiftOnePointForOK(p3, p5, (Point) reason, dstDirection);
 				}
 				catch (CannotShiftException)
 				{
 					throw new System.SystemException();
 				}
 			}
-			else if (obj is Line)
+			else if (reason is Line)
 			{
 				try
 				{
-					myGeometer.shiftOnePointForNotCross(p3, p5, (Line) obj, dstDirection);
+					myGeometer.shiftOnePointForNotCross(p3, p5, (Line) reason, dstDirection);
 				}
 				catch (CannotShiftException)
 				{
@@ -396,11 +393,11 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 					throw new RelayoutException(reason, myLine);
 				}
 			}
-			else if (obj is Rectangle)
+			else if (reason is Rectangle)
 			{
 				try
 				{
-					myGeometer.shiftOnePointForOK(p3, p5, (Rectangle) obj, dstDirection);
+					myGeometer.shiftOnePointForOK(p3, p5, (Rectangle) reason, dstDirection);
 				}
 				catch (CannotShiftException)
 				{
@@ -418,23 +415,22 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 		private void  correctLine6_4()
 		{
 			Element reason = myLinesManager.Reason;
-			System.Object obj = reason;
-			if (obj is Point)
+			if (reason is Point)
 			{
 				try
 				{
-					myGeometer.shiftOnePointForOK(p4, p6, (Point) obj, srcDirection);
+					myGeometer.shiftOnePointForOK(p4, p6, (Point) reason, srcDirection);
 				}
 				catch (CannotShiftException)
 				{
 					throw new System.SystemException();
 				}
 			}
-			else if (obj is Line)
+			else if (reason is Line)
 			{
 				try
 				{
-					myGeometer.shiftOnePointForNotCross(p4, p6, (Line) obj, srcDirection);
+					myGeometer.shiftOnePointForNotCross(p4, p6, (Line) reason, srcDirection);
 				}
 				catch (CannotShiftException)
 				{
@@ -442,11 +438,11 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 					throw new RelayoutException(reason, myLine);
 				}
 			}
-			else if (obj is Rectangle)
+			else if (reason is Rectangle)
 			{
 				try
 				{
-					myGeometer.shiftOnePointForOK(p4, p6, (Rectangle) obj, srcDirection);
+					myGeometer.shiftOnePointForOK(p4, p6, (Rectangle) reason, srcDirection);
 				}
 				catch (CannotShiftException)
 				{
@@ -464,15 +460,14 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 		private void  correctPoint3()
 		{
 			Element reason = myLinesManager.Reason;
-			System.Object obj = reason;
-			if (obj is Point)
+			if (reason is Point)
 			{
-				myGeometer.shiftPointForOK(p3, (Point) obj, dstDirection);
+				myGeometer.shiftPointForOK(p3, (Point) reason, dstDirection);
 				return ;
 			}
-			if (obj is Line)
+			if (reason is Line)
 			{
-				myGeometer.shiftPointForOK(p3, (Line) obj, dstDirection);
+				myGeometer.shiftPointForOK(p3, (Line) reason, dstDirection);
 				return ;
 			}
 			throw new System.SystemException();
@@ -483,15 +478,14 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 		private void  correctPoint4()
 		{
 			Element reason = myLinesManager.Reason;
-			System.Object obj = reason;
-			if (obj is Point)
+			if (reason is Point)
 			{
-				myGeometer.shiftPointForOK(p4, (Point) obj, srcDirection);
+				myGeometer.shiftPointForOK(p4, (Point) reason, srcDirection);
 				return ;
 			}
-			if (obj is Line)
+			if (reason is Line)
 			{
-				myGeometer.shiftPointForOK(p4, (Line) obj, srcDirection);
+				myGeometer.shiftPointForOK(p4, (Line) reason, srcDirection);
 				return ;
 			}
 			throw new System.SystemException();
