@@ -151,7 +151,7 @@ namespace com.tormera.modules.impl.nlayout
 				return null;
 			}
 			
-			System.Object obj = null;
+			System.Object helperInstance = null;
 			try
 			{
 				if (helper == EDGE_HELPER)
@@ -162,7 +162,7 @@ namespace com.tormera.modules.impl.nlayout
 						// assembly can be created.
 						myLoadedEdgeHelperServiceClass = service.ServiceClass;
 					}
-					obj = System.Activator.CreateInstance(myLoadedEdgeHelperServiceClass);
+					helperInstance = System.Activator.CreateInstance(myLoadedEdgeHelperServiceClass);
 				}
 				else if (helper == VERTEX_HELPER)
 				{
@@ -170,7 +170,7 @@ namespace com.tormera.modules.impl.nlayout
 					{
 						myLoadedVertexHelperServiceClass = service.ServiceClass;
 					}
-					obj = System.Activator.CreateInstance(myLoadedVertexHelperServiceClass);
+					helperInstance = System.Activator.CreateInstance(myLoadedVertexHelperServiceClass);
 				}
 				else if (helper == LABEL_HELPER)
 				{
@@ -178,15 +178,15 @@ namespace com.tormera.modules.impl.nlayout
 					{
 						myLoadedLabelHelperServiceClass = service.ServiceClass;
 					}
-					obj = System.Activator.CreateInstance(myLoadedLabelHelperServiceClass);
+					helperInstance = System.Activator.CreateInstance(myLoadedLabelHelperServiceClass);
 				}
 			}
 			catch (System.Exception)
 			{
 				// instanciating failed
-				obj = null;
+				helperInstance = null;
 			}
-			return obj;
+			return helperInstance;
 		}
 	}
 }
