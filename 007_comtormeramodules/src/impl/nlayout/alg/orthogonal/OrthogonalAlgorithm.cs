@@ -659,15 +659,14 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal
 		  if (!vertexHasBeenTraversed[loc])
 		  {
 			OrthogonalVertexInfo info = getVertexInfo(vertex);
-			// Despite the names, clmLoc is a row index and rowLoc is a column index. Every vertex
-			// takes a distinct row and a distinct column, so an n-vertex group uses an n×n
-			// lattice.
-			int clmLoc = getClosestFree(freeRows, currentRow);
-			int rowLoc = getClosestFree(freeColomns, currentColomn);
-			info.Row = lattice.getElement(clmLoc, true);
-			info.Colomn = lattice.getElement(rowLoc, false);
-			freeRows[clmLoc] = false;
-			freeColomns[rowLoc] = false;
+			// Every vertex takes a distinct row and a distinct column, so an n-vertex group uses an
+			// n×n lattice.
+			int rowNo = getClosestFree(freeRows, currentRow);
+			int columnNo = getClosestFree(freeColomns, currentColomn);
+			info.Row = lattice.getElement(rowNo, true);
+			info.Colomn = lattice.getElement(columnNo, false);
+			freeRows[rowNo] = false;
+			freeColomns[columnNo] = false;
 			vertexHasBeenTraversed[loc] = true;
 			newRoots.Add(vertex);
 		  }
