@@ -354,10 +354,9 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 		}
 		private void  insertIntoNotProcessedList(System.Object obj)
 		{
-			// myAllToMap holds the items that must come before obj, even though the local name
-			// says "after".
-			HashSet afterObjs = (HashSet) myAllToMap[obj];
-			if (afterObjs == null)
+			// myAllToMap holds the items that must come before obj.
+			HashSet predecessors = (HashSet) myAllToMap[obj];
+			if (predecessors == null)
 			{
 				// no "after using" objects. move to top of the queue
 				myNotProcessedList.Insert(0, obj);
@@ -371,7 +370,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 				System.Collections.IEnumerator it = myNotProcessedList.GetEnumerator();
 				while (it.MoveNext())
 				{
-					if (afterObjs.Contains(it.Current))
+					if (predecessors.Contains(it.Current))
 					{
 						lastAfterIndex = currentIndex + 1;
 					}
