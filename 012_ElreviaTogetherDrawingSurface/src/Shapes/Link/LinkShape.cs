@@ -496,7 +496,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Link
 		{
 			Point			tail;
 			Point			head;
-			Point			penult;
+			Point			last;
 			if (LinkStyle.StartDecoration != null)
 			{
 				tail		= getPointAt(0);
@@ -506,10 +506,9 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Link
 			if (LinkStyle.EndDecoration != null)
 			{
 				head		= getPointAt(PointCount - 2);
-				penult		= getPointAt(PointCount - 1);
-				// The names are swapped here: penult holds the last point and is passed as the
-				// tail, so the end marker sits at the destination.
-				LinkStyle.EndDecoration.paint(g, penult, head, Style.ForegroundColor);
+				last		= getPointAt(PointCount - 1);
+				// The last point is passed as the tail, so the end marker sits at the destination.
+				LinkStyle.EndDecoration.paint(g, last, head, Style.ForegroundColor);
 			}
 			if (LinkStyle.AutomaticStartDecoration != null)
 			{
