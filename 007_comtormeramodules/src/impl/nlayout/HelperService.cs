@@ -16,9 +16,9 @@ namespace com.tormera.modules.impl.nlayout
 	/// </summary>
 	public abstract class HelperService
 	{
-		private const sbyte EDGE_HELPER = (sbyte) (0);
-		private const sbyte VERTEX_HELPER = (sbyte) (1);
-		private const sbyte LABEL_HELPER = (sbyte) (2);
+		private const sbyte EDGE_HELPER = 0;
+		private const sbyte VERTEX_HELPER = 1;
+		private const sbyte LABEL_HELPER = 2;
 		
 		/// <summary>
 		/// Filled lazily by the properties below; there is no locking, so two threads reaching a
