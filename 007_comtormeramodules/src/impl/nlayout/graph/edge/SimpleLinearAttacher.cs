@@ -651,14 +651,14 @@ public class SimpleLinearAttacher : EdgeAttacher
             {
                 // The new attach point sits MIN_EDGE_STEP past the widened bound but never beyond
                 // the next obstacle in that direction.
-                startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Min(startAvailableGuide.Max + 15, (int)startObstacleOnForMaxDirection));
-                endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Max(endAvailableGuide.Min - 15, (int)endObstackeOnForMinDirection));
+                startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Min(startAvailableGuide.Max + 15, startObstacleOnForMaxDirection));
+                endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Max(endAvailableGuide.Min - 15, endObstackeOnForMinDirection));
                 myBodySceleton = new PlaneSegment(startPoint, endPoint);
             }
             else if (minSegmentUsedForStartAreaCreation && maxSegmentUsedForEndAreaCreation)
             {
-                startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Max(startAvailableGuide.Min - 15, (int)startObstacleOnForMinDirection));
-                endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Min(endAvailableGuide.Max + 15, (int)endObtackeOnForMaxDirection));
+                startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Max(startAvailableGuide.Min - 15, startObstacleOnForMinDirection));
+                endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Min(endAvailableGuide.Max + 15, endObtackeOnForMaxDirection));
                 fillBodySceleton(startPoint, endPoint);
             }
             else
@@ -677,14 +677,14 @@ public class SimpleLinearAttacher : EdgeAttacher
                 // Ties pick the max direction.
                 if (currentDifferenceForMinDirection < currentDifferenceMaxDirection)
                 { //lets get first pair segments
-                    startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Max(startAvailableGuide.Min - 15, (int)startObstacleOnForMinDirection));
-                    endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Max(endAvailableGuide.Min - 15, (int)endObstackeOnForMinDirection));
+                    startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Max(startAvailableGuide.Min - 15, startObstacleOnForMinDirection));
+                    endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Max(endAvailableGuide.Min - 15, endObstackeOnForMinDirection));
                     fillBodySceleton(startPoint, endPoint);
                 }
                 else
                 {//lets get second pair segments
-                    startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Min(startAvailableGuide.Max + 15, (int)startObstacleOnForMaxDirection));
-                    endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Min(endAvailableGuide.Max + 15, (int)endObtackeOnForMaxDirection));
+                    startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Min(startAvailableGuide.Max + 15, startObstacleOnForMaxDirection));
+                    endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Min(endAvailableGuide.Max + 15, endObtackeOnForMaxDirection));
                     fillBodySceleton(startPoint, endPoint);
                 }
             }
