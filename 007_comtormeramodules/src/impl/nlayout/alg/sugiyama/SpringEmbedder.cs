@@ -303,7 +303,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
         {
             GraphSubset cc = (GraphSubset) myCCs[ccNo];
             
-            myEdges[ccNo] = new System.Collections.ArrayList((System.Collections.ICollection) ((GraphSubset) cc).getCollection(GraphSubset.EDGE));
+            myEdges[ccNo] = new System.Collections.ArrayList(cc.getCollection(GraphSubset.EDGE));
             System.Drawing.Rectangle curRect = System.Drawing.Rectangle.Empty;
             // The target edge length is the mean over edges of half of each end's bounding
             // diagonal plus 100. Example: both end diagonals 60 gives 30 + 30 + 100 = 160.
@@ -330,7 +330,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
                 myMidCCEdgeLength[ccNo] /= myEdges[ccNo].Count;
             }
             
-            myVertices[ccNo] = new System.Collections.ArrayList((System.Collections.ICollection) ((GraphSubset) cc).getCollection(GraphSubset.VERTEX));
+            myVertices[ccNo] = new System.Collections.ArrayList(cc.getCollection(GraphSubset.VERTEX));
             
             // Start positions are random within a square whose side grows 1000 per vertex, e.g. 3
             // vertices give 0..2999 on each axis.
