@@ -209,12 +209,12 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
             rnd.Next();
             for (int p = 0; p < backV.Length; p++)
             {
-                int i1 = backV[p].absPos;
-                Bary b = v[i1].myBary;
+                int curPos = backV[p].absPos;
+                Bary b = v[curPos].myBary;
                 int left;
                 // left and right end up bounding the contiguous run of vertices whose barycenter
                 // equals this vertex's. The vertex can only move inside that run.
-                for (left = i1 - 1; left >= 0; left--)
+                for (left = curPos - 1; left >= 0; left--)
                 {
                     if (!b.equalTo(v[left].myBary))
                     {
@@ -223,7 +223,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                 }
                 left++;
                 int right;
-                for (right = i1 + 1; right < v.Length; right++)
+                for (right = curPos + 1; right < v.Length; right++)
                 {
                     if (!b.equalTo(v[right].myBary))
                     {
@@ -238,18 +238,18 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                     int certainForceCounter;
                     if (horizontalOrdering)
                     {
-                        // forces[k] is the gain from moving the vertex at i1 to slot k. It is
-                        // found by swapping the block [k, i1 - 1] with the single vertex i1, or
-                        // the single vertex i1 with the block [i1 + 1, k]. The current slot counts
+                        // forces[k] is the gain from moving the vertex at curPos to slot k. It is
+                        // found by swapping the block [k, curPos - 1] with the single vertex curPos, or
+                        // the single vertex curPos with the block [curPos + 1, k]. The current slot counts
                         // as a gain of 0.
-                        for (int k = left; k < i1; k++)
+                        for (int k = left; k < curPos; k++)
                         {
-                            forces[k] = calculateForceToExchange(i_Level, k, i1 - 1, i1, i1);
+                            forces[k] = calculateForceToExchange(i_Level, k, curPos - 1, curPos, curPos);
                         }
-                        forces[i1] = 0;
-                        for (int k = i1 + 1; k <= right; k++)
+                        forces[curPos] = 0;
+                        for (int k = curPos + 1; k <= right; k++)
                         {
-                            forces[k] = calculateForceToExchange(i_Level, i1, i1, i1 + 1, k);
+                            forces[k] = calculateForceToExchange(i_Level, curPos, curPos, curPos + 1, k);
                         }
 
                         currMaxForce = int.MinValue;
@@ -306,10 +306,10 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                             chosenPos = left + choose;
                         }
 
-                        if (chosenPos < i1)
+                        if (chosenPos < curPos)
                         {
-                            VertexL chosen = v[i1];
-                            for (int k = i1; k > chosenPos; k--)
+                            VertexL chosen = v[curPos];
+                            for (int k = curPos; k > chosenPos; k--)
                             {
                                 VertexL u = v[k - 1];
                                 v[k] = u;
@@ -319,10 +319,10 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                             chosen.absPos = chosenPos;
                             exchangeHappened = true;
                         }
-                        else if (chosenPos > i1)
+                        else if (chosenPos > curPos)
                         {
-                            VertexL chosen = v[i1];
-                            for (int k = i1; k < chosenPos; k++)
+                            VertexL chosen = v[curPos];
+                            for (int k = curPos; k < chosenPos; k++)
                             {
                                 VertexL u = v[k + 1];
                                 v[k] = u;
