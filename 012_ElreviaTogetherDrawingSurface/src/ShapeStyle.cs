@@ -40,27 +40,27 @@ namespace Elrevia.Together.DrawingSurface
         {
             add
             {
-                StyleChangedHandler handler1 = this.onStyleChanged;
-                StyleChangedHandler handler2;
+                StyleChangedHandler current = this.onStyleChanged;
+                StyleChangedHandler expected;
                 do
                 {
-                    handler2 = handler1;
-                    StyleChangedHandler handler3 = (StyleChangedHandler) System.Delegate.Combine(handler2, value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<StyleChangedHandler>(ref this.onStyleChanged, handler3, handler2);
+                    expected = current;
+                    StyleChangedHandler updated = (StyleChangedHandler) System.Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<StyleChangedHandler>(ref this.onStyleChanged, updated, expected);
                 }
-                while (handler1 != handler2);
+                while (current != expected);
             }
             remove
             {
-                StyleChangedHandler handler1 = this.onStyleChanged;
-                StyleChangedHandler handler2;
+                StyleChangedHandler current = this.onStyleChanged;
+                StyleChangedHandler expected;
                 do
                 {
-                    handler2 = handler1;
-                    StyleChangedHandler handler3 = (StyleChangedHandler) System.Delegate.Remove(handler2, value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<StyleChangedHandler>(ref this.onStyleChanged, handler3, handler2);
+                    expected = current;
+                    StyleChangedHandler updated = (StyleChangedHandler) System.Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<StyleChangedHandler>(ref this.onStyleChanged, updated, expected);
                 }
-                while (handler1 != handler2);
+                while (current != expected);
             }
         }
 
