@@ -69,11 +69,11 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 			{
 				case ContainerEventType.SHAPE_ADDED:
 					shape.ShapeChanged += this.shapeChangeHandler;
-					this.changed(8);
+					this.changed(EventCategory.ADD);
 					break;
 				case ContainerEventType.SHAPE_REMOVED:
 					shape.ShapeChanged -= this.shapeChangeHandler;
-					this.changed(16);
+					this.changed(EventCategory.REMOVE);
 					break;
 			}
 		}
@@ -191,17 +191,17 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 						newSize.Width -= tmp.width;
 						newSize.Height -= tmp.height;
 					}
-					Size size2 = lc.getMinimumLayoutSize(newSize);
-					tmp = this.GeomFigure.correctInsets(lc.Insets, size2, true);
-					size2.Width += tmp.width;
-					size2.Height += tmp.height;
-					if (size2.Width > minSize.Width)
+					Size layoutSize = lc.getMinimumLayoutSize(newSize);
+					tmp = this.GeomFigure.correctInsets(lc.Insets, layoutSize, true);
+					layoutSize.Width += tmp.width;
+					layoutSize.Height += tmp.height;
+					if (layoutSize.Width > minSize.Width)
 					{
-						minSize.Width = size2.Width;
+						minSize.Width = layoutSize.Width;
 					}
-					if (size2.Height > minSize.Height)
+					if (layoutSize.Height > minSize.Height)
 					{
-						minSize.Height = size2.Height;
+						minSize.Height = layoutSize.Height;
 					}
 				}
 			}
@@ -237,17 +237,17 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 						newSize.Width -= tmp.width;
 						newSize.Height -= tmp.height;
 					}
-					Size size2 = lc.getMaximumLayoutSize(newSize);
-					tmp = this.GeomFigure.correctInsets(lc.Insets, size2, true);
-					size2.Width += tmp.width;
-					size2.Height += tmp.height;
-					if (size2.Width > maxSize.Width)
+					Size layoutSize = lc.getMaximumLayoutSize(newSize);
+					tmp = this.GeomFigure.correctInsets(lc.Insets, layoutSize, true);
+					layoutSize.Width += tmp.width;
+					layoutSize.Height += tmp.height;
+					if (layoutSize.Width > maxSize.Width)
 					{
-						maxSize.Width = size2.Width;
+						maxSize.Width = layoutSize.Width;
 					}
-					if (size2.Height > maxSize.Height)
+					if (layoutSize.Height > maxSize.Height)
 					{
-						maxSize.Height = size2.Height;
+						maxSize.Height = layoutSize.Height;
 					}
 				}
 			}
@@ -268,17 +268,17 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 						newSize.Width -= tmp.width;
 						newSize.Height -= tmp.height;
 					}
-					Size size2 = lc.getPreferredLayoutSize(newSize);
-					tmp = this.GeomFigure.correctInsets(lc.Insets, size2, true);
-					size2.Width += tmp.width;
-					size2.Height += tmp.height;
-					if (size2.Width > prefSize.Width)
+					Size layoutSize = lc.getPreferredLayoutSize(newSize);
+					tmp = this.GeomFigure.correctInsets(lc.Insets, layoutSize, true);
+					layoutSize.Width += tmp.width;
+					layoutSize.Height += tmp.height;
+					if (layoutSize.Width > prefSize.Width)
 					{
-						prefSize.Width = size2.Width;
+						prefSize.Width = layoutSize.Width;
 					}
-					if (size2.Height > prefSize.Height)
+					if (layoutSize.Height > prefSize.Height)
 					{
-						prefSize.Height = size2.Height;
+						prefSize.Height = layoutSize.Height;
 					}
 				}
 			}
@@ -447,7 +447,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 				return;
 			}
 
-			bool subChildLayout = this.checkCategory(this.SubShapeEventCategory, 32);
+			bool subChildLayout = this.checkCategory(this.SubShapeEventCategory, EventCategory.LAYOUT_REQUEST);
 			if (this.LayoutRoot)
 			{
 				bool childLayout = this.checkForLayoutDemand(this.ShapeEventCategory);
@@ -458,7 +458,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 			}
 			else if (subChildLayout)
 			{
-				this.ShapeEventCategory |= 32;
+				this.ShapeEventCategory |= EventCategory.LAYOUT_REQUEST;
 			}
 			base.changed();
 		}
@@ -501,9 +501,9 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 			int subCategory = category;
 			// A child's move (category 1), or a change that needs layout, is promoted to the
 			// layout request category 32 for this container.
-			if (this.checkForLayoutDemand(category) || this.checkCategory(category, 1))
+			if (this.checkForLayoutDemand(category) || this.checkCategory(category, EventCategory.LOCATION))
 			{
-				subCategory = 32;
+				subCategory = EventCategory.LAYOUT_REQUEST;
 			}
 
 			this.onSubShapeChanged(shape, subCategory);
@@ -519,7 +519,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 			this.updateSubShapeEventCategory(category);
 			// A layout root takes care of layout requests itself. Other changes are passed up as
 			// sub-shape changes.
-			if (this.LayoutRoot && this.checkCategory(category, 32))
+			if (this.LayoutRoot && this.checkCategory(category, EventCategory.LAYOUT_REQUEST))
 			{
 				this.changed();
 			}

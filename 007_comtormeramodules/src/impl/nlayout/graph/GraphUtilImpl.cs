@@ -158,7 +158,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			{
 				return CollectionUtil.EMPTY_ITERATOR;
 			}
-			return new AnonymousClassIterator(elementIds.GetEnumerator(), parentGraph);
+			return new ElementByIdIterator(elementIds.GetEnumerator(), parentGraph);
 		}
 		public virtual IEnumerator elementsIds(ICollection elements)
 		{
@@ -166,7 +166,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			{
 				return CollectionUtil.EMPTY_ITERATOR;
 			}
-			return new AnonymousClassIterator1(elements.GetEnumerator());
+			return new ElementIdIterator(elements.GetEnumerator());
 		}
 		public virtual IEnumerator descriptorsIds(ICollection elements)
 		{
@@ -174,7 +174,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			{
 				return CollectionUtil.EMPTY_ITERATOR;
 			}
-			return new AnonymousClassIterator2(elements.GetEnumerator());
+			return new DescriptorIdIterator(elements.GetEnumerator());
 		}
 		public virtual ICollection sortedIncidentEdges(IList incidentEdges)
 		{
@@ -481,7 +481,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 						realGenerativeVertices.Add(realVertex);
 						buffer.Clear();
 						CollectionUtil.appendToList(buffer, elementsIds(nativeGraph.getChildren(vertexId)));
-						generatrixIds.AddRange((ICollection) buffer);
+						generatrixIds.AddRange(buffer);
 					}
 				}
 			}
@@ -612,7 +612,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			// The typical row height is the mean of the shortest, median and tallest heights, plus
 			// the gap. Example with heights 10, 20, 90 and gap 5: (10 + 90 + 20) / 3 + 5 = 45. An
 			// empty sizes array fails here on indices[0].
-			int prHeight = ((int) (sizes[indices[0]]).Height + (int) (sizes[indices[indices.Length - 1]]).Height + (int) (sizes[indices[indices.Length / 2]]).Height) / 3 + gap;
+			int prHeight = (sizes[indices[0]].Height + sizes[indices[indices.Length - 1]].Height + sizes[indices[indices.Length / 2]].Height) / 3 + gap;
 			// The row count is the square root of total length / (ratio × row height), and never
 			// less than 1. Example: lineLen 900, ratio 0.85 and prHeight 45 give sqrt(23.5), which
 			// truncates to 4 rows, so the target row length is 225.
@@ -854,7 +854,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			for (int i = 0; i < successors.Count; i++)
 			{
 				Vertex parent = (Vertex) successors[i];
-				successors.AddRange((ICollection) graph.getChildren(parent.Id));
+				successors.AddRange(graph.getChildren(parent.Id));
 			}
 		}
 
@@ -1143,11 +1143,11 @@ namespace com.tormera.modules.impl.nlayout.graph
 			Console.Error.WriteLine("-->" + CollectionUtil.printList(list, com.tormera.modules.impl.nlayout.util.ObjectPrinter.IdedElementPrinter.Printer));
 		}
 
-		private class AnonymousClassIterator : IEnumerator
+		private class ElementByIdIterator : IEnumerator
 		{
 			private System.Collections.IEnumerator elementIds;
 			private Graph parentGraph;
-			public AnonymousClassIterator(System.Collections.IEnumerator elementIds, Graph parentGraph)
+			public ElementByIdIterator(System.Collections.IEnumerator elementIds, Graph parentGraph)
 			{
 				// The source enumerator is reset on construction, and Reset on the wrapper does
 				// nothing, so each wrapper can be read only once.
@@ -1170,10 +1170,10 @@ namespace com.tormera.modules.impl.nlayout.graph
 			{
 			}
 		}
-		private class AnonymousClassIterator1 : IEnumerator
+		private class ElementIdIterator : IEnumerator
 		{
 			private System.Collections.IEnumerator elements;
-			public AnonymousClassIterator1(System.Collections.IEnumerator elements)
+			public ElementIdIterator(System.Collections.IEnumerator elements)
 			{
 				elements.Reset();
 				this.elements = elements;
@@ -1193,10 +1193,10 @@ namespace com.tormera.modules.impl.nlayout.graph
 			{
 			}
 		}
-		private class AnonymousClassIterator2 : IEnumerator
+		private class DescriptorIdIterator : IEnumerator
 		{
 			private System.Collections.IEnumerator elements;
-			public AnonymousClassIterator2(System.Collections.IEnumerator elements)
+			public DescriptorIdIterator(System.Collections.IEnumerator elements)
 			{
 				elements.Reset();
 				this.elements = elements;

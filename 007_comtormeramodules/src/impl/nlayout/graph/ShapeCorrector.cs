@@ -111,7 +111,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 
             // All overlapping siblings are joined into one box, so the search walks around their
             // union.
-            Rectangle criticalArea = (Rectangle)BoxInfo.joinBoxesTo(intersectedShapes);
+            Rectangle criticalArea = BoxInfo.joinBoxesTo(intersectedShapes);
             boundRect(ref criticalArea, indentSize);
 
             sbyte neighborContourType = 13;
@@ -158,7 +158,7 @@ namespace com.tormera.modules.impl.nlayout.graph
                             //можно выходить!!
                             return shapeToCorrect;
                         }
-                        Rectangle newCriticalRect = (Rectangle)BoxInfo.joinBoxesTo(intersectedShapes);
+                        Rectangle newCriticalRect = BoxInfo.joinBoxesTo(intersectedShapes);
                         boundRect(ref newCriticalRect, indentSize);
                         //если пересечение есть, то заносим его в список обхода
                         //преграды и запоминаем фигуру как полученную после
@@ -170,7 +170,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 
                 //будем рассматривать прямоугольники, полученные в результате контура
                 //как единую преграду
-                Rectangle newCriticalBox = (Rectangle)BoxInfo.joinBoxesTo(curFixedPositions);
+                Rectangle newCriticalBox = BoxInfo.joinBoxesTo(curFixedPositions);
                 if (!newCriticalBox.IsEmpty)
                 {
                     boundRect(ref newCriticalBox, indentSize);
@@ -235,12 +235,12 @@ namespace com.tormera.modules.impl.nlayout.graph
             int oldX = rect.X, oldY = rect.Y;
             // On sides 14 and 16 the rectangle's top-left corner goes to the step point; on 18 and
             // 12 its bottom-right corner does, clamped at 0.
-            if (side == 14 || side == 16)
+            if (side == BoxInfo.RIGHT_SIDE || side == BoxInfo.BOTTOM_SIDE)
             {
                 rect.X = curPosition.X;
                 rect.Y = curPosition.Y;
             }
-            else if (side == 18 || side == 12)
+            else if (side == BoxInfo.LEFT_SIDE || side == BoxInfo.TOP_SIDE)
             {
                 rect.X = Math.Max(0, curPosition.X - rect.Width);
                 rect.Y = Math.Max(0, curPosition.Y - rect.Height);

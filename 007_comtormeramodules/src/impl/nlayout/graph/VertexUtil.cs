@@ -252,12 +252,12 @@ namespace com.tormera.modules.impl.nlayout.graph
 				if (BoxInfo.sideIsVertical(saSide))
 				{
 					int halfHeight = oldShape.Height / 2;
-					guide = new System.Drawing.Point(alongCoordinate, (int) System.Math.Min(System.Math.Max(guidedCorrdinate, parentAttachSide.StartPoint.Y + halfHeight), parentAttachSide.EndPoint.Y - halfHeight));
+					guide = new System.Drawing.Point(alongCoordinate, System.Math.Min(System.Math.Max(guidedCorrdinate, parentAttachSide.StartPoint.Y + halfHeight), parentAttachSide.EndPoint.Y - halfHeight));
 				}
 				else
 				{
 					int halfWidth = oldShape.Width / 2;
-					guide = new System.Drawing.Point((int) System.Math.Min(System.Math.Max(guidedCorrdinate, parentAttachSide.StartPoint.X + halfWidth), parentAttachSide.EndPoint.X - halfWidth), alongCoordinate);
+					guide = new System.Drawing.Point(System.Math.Min(System.Math.Max(guidedCorrdinate, parentAttachSide.StartPoint.X + halfWidth), parentAttachSide.EndPoint.X - halfWidth), alongCoordinate);
 				}
 				
 				// The guide advances 6 units per stepper move.
@@ -565,8 +565,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			
 			System.Drawing.Rectangle parentShape = parent.getBoundsTo(System.Drawing.Rectangle.Empty);
 			System.Drawing.Rectangle vertexShape = sideAffixedVertex.getBoundsTo(System.Drawing.Rectangle.Empty);
-			bool result = isAttached(vertexShape, parentShape, sideAffixedVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN));
-			return result;
+			return isAttached(vertexShape, parentShape, sideAffixedVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN));
 		}
 		
 		/// <summary>
@@ -596,7 +595,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			sbyte resultSide = BoxInfo.DEFAULT_SIDE;
 			int minCloseness = System.Int32.MaxValue;
 			
-			for (sbyte i = (sbyte) 0; i < closeness.Length; i++)
+			for (sbyte i = 0; i < closeness.Length; i++)
 			{
 				if (minCloseness > closeness[i])
 				{
@@ -836,7 +835,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 				// Vertices are grouped by the old parent shape, because that is the shape they
 				// were attached to before the resize.
 				factorSideAffixedVertices(children, oldParentShape, factoredSAVertices);
-				for (sbyte i = (sbyte) 0; i < factoredSAVertices.Length; i++)
+				for (sbyte i = 0; i < factoredSAVertices.Length; i++)
 				{
 					stretchOneSideAffixedVertices(factoredSAVertices[i], BoxInfo.getSideByIndex(i), oldParentShape, parentShape, updated);
 				}
@@ -931,8 +930,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			
 			System.Drawing.Rectangle parentShape = parentVertex.getBoundsTo(System.Drawing.Rectangle.Empty);
 			System.Drawing.Rectangle vertexShape = saVertex.getBoundsTo(System.Drawing.Rectangle.Empty);
-			sbyte result = getAttachSide(vertexShape, parentShape, saVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN));
-			return result;
+			return getAttachSide(vertexShape, parentShape, saVertex.getDescriptor().Constraints.getFloatConstraint(ConstraintSetConstants.SIDEALIGN));
 		}
 	}
 }

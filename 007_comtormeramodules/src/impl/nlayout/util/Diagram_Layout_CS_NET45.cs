@@ -240,7 +240,7 @@ namespace com.tormera.modules.impl.nlayout
 				myBuffer.Append(" : ");
 				for (int _i = 0; _i < _coords.Length; _i++)
 				{
-					double _double = (double) _coords[_i];
+					double _double = _coords[_i];
 					if (_double == NO_COORDINATE)
 					{
 						break;
@@ -363,13 +363,13 @@ namespace com.tormera.modules.impl.nlayout
         /// Shared by all instances. getValue always returns the given default and setValue stores
         /// nothing.
         /// </summary>
-        private static readonly PropertyManager DEFAULT_PROPERTY_MANAGER = new AnonymousClassPropertyManager();
+        private static readonly PropertyManager DEFAULT_PROPERTY_MANAGER = new NullPropertyManager();
 		private LayoutUtil myLayoutUtil;
 		private GraphUtil myGraphUtil;
 		private TopologyManager myTopologyManager;
 		private com.tormera.modules.nlayout.geometry.Sorter mySorter;
 		
-		public class AnonymousClassPropertyManager:PropertyManager
+		public class NullPropertyManager:PropertyManager
 		{
 			public virtual System.String getValue(System.String propertyName, System.String defaultValue)
 			{
@@ -450,7 +450,7 @@ namespace com.tormera.modules.impl.nlayout.util
 		
 		internal class EmptyArrayEnumeration : System.Collections.IEnumerator
 		{
-			private System.Object tempAuxObj;
+			private System.Object current;
 
 			/// <summary>
 			/// hasMoreElements is always false, so MoveNext is always false and Current stays null.
@@ -459,18 +459,18 @@ namespace com.tormera.modules.impl.nlayout.util
 			{
 				bool chResult = hasMoreElements();
 				if (chResult)
-					tempAuxObj = nextElement();
+					current = nextElement();
 				return chResult;
 			}
 			public virtual void Reset()
 			{
-				tempAuxObj = null;
+				current = null;
 			}
 			public virtual System.Object Current
 			{
 				get
 				{
-					return tempAuxObj;
+					return current;
 				}
 			}
 			
@@ -512,7 +512,7 @@ namespace com.tormera.modules.impl.nlayout.util
 				// iterator.
 				return null;
 			}
-			return new AnonymousClassIterator(array);
+			return new BackwardIterator(array);
 		}
 		
 		public static System.Collections.IEnumerator getPartialIterator(System.Collections.IList array, int startIndex, int endIndex)
@@ -536,7 +536,7 @@ namespace com.tormera.modules.impl.nlayout.util
 			int sIndex = System.Math.Min(System.Math.Max(0, startIndex), _arrayLength - 1);
 			int eIndex = System.Math.Min(System.Math.Max(0, endIndex), _arrayLength - 1);
 			
-			return new AnonymousClassIterator1(array, sIndex, eIndex);
+			return new PartialIterator(array, sIndex, eIndex);
 		}
 		
 		public static void  appendToList(System.Collections.IList list, System.Collections.IEnumerator iterator)
@@ -626,8 +626,7 @@ namespace com.tormera.modules.impl.nlayout.util
 				_buffer.Append(printer.print(_next));
 			}
 			
-			System.String _str = _buffer.ToString();
-			return _str;
+			return _buffer.ToString();
 		}
 		
 		/// <summary>
@@ -666,14 +665,13 @@ namespace com.tormera.modules.impl.nlayout.util
 			StringBuilder _buffer = new StringBuilder();
 			for (int i = 0; i < array.Length; i++)
 			{
-				double _next = (double) array[i];
+				double _next = array[i];
 				
 				_buffer.Append(_next);
 				_buffer.Append(separator);
 			}
 			
-			System.String _str = _buffer.ToString();
-			return _str;
+			return _buffer.ToString();
 		}
 		
 		public static System.String printArray(int[] array, System.String separator)
@@ -690,14 +688,13 @@ namespace com.tormera.modules.impl.nlayout.util
 			StringBuilder _buffer = new StringBuilder();
 			for (int i = 0; i < array.Length; i++)
 			{
-				int _next = (int) array[i];
+				int _next = array[i];
 				
 				_buffer.Append(_next);
 				_buffer.Append(separator);
 			}
 			
-			System.String _str = _buffer.ToString();
-			return _str;
+			return _buffer.ToString();
 		}
 		
 		public static System.String printArray(System.Object[] array, System.String separator)
@@ -719,8 +716,7 @@ namespace com.tormera.modules.impl.nlayout.util
 				_buffer.Append(separator);
 			}
 			
-			System.String _str = _buffer.ToString();
-			return _str;
+			return _buffer.ToString();
 		}
 
         public static System.String printArray(bool[] array, System.String separator)
@@ -737,13 +733,12 @@ namespace com.tormera.modules.impl.nlayout.util
             StringBuilder _buffer = new StringBuilder();
             for (int i = 0; i < array.Length; i++)
             {
-                bool _next = (bool) array[i];
+                bool _next = array[i];
                 _buffer.Append(_next);
                 _buffer.Append(separator);
             }
 
-            System.String _str = _buffer.ToString();
-            return _str;
+            return _buffer.ToString();
         }
 
 		public static System.String printArray(System.Object[] array, ObjectPrinter printer)
@@ -769,8 +764,7 @@ namespace com.tormera.modules.impl.nlayout.util
 				_buffer.Append(printer.print(_next));
 			}
 			
-			System.String _str = _buffer.ToString();
-			return _str;
+			return _buffer.ToString();
 		}
 		
 		/// <summary>
@@ -813,8 +807,7 @@ namespace com.tormera.modules.impl.nlayout.util
 			
 			_buffer.Append("\n");
 			
-			System.String _str = _buffer.ToString();
-			return _str;
+			return _buffer.ToString();
 		}
 		
 		/// <summary>
@@ -868,27 +861,23 @@ namespace com.tormera.modules.impl.nlayout.util
 		/// <summary> Returns <code>ListIterator</code> which traverses <code>array</code> backward
 		/// 
 		/// </summary>
-		private class AnonymousClassIterator : System.Collections.IEnumerator
+		private class BackwardIterator : System.Collections.IEnumerator
 		{
 			virtual public System.Object Current
 			{
                 get
                 {
-                    System.Collections.IList TemObj;
-                    TemObj = array;
                     int temp;
                     // Current moves the cursor one step back on every read, so reading it twice
                     // skips an element; callers must read it exactly once per MoveNext, which
                     // itself never advances.
                     myInternalIndex = (temp = myInternalIndex) - 1;
-                    System.Object tempAuxObj;
-                    tempAuxObj = TemObj[temp];
-                    return tempAuxObj;
+                    return array[temp];
                 }
             }
 
             private System.Collections.IList array;
-			internal AnonymousClassIterator(System.Collections.IList array)
+			internal BackwardIterator(System.Collections.IList array)
 			{
 				InitBlock(array);
 			}
@@ -920,25 +909,25 @@ namespace com.tormera.modules.impl.nlayout.util
 		/// <summary> Returns <code>ListIterator</code> which traverses <code>array</code> starting from [i] to [j]
 		/// 
 		/// </summary>
-		private class AnonymousClassIterator1 : System.Collections.IEnumerator
+		private class PartialIterator : System.Collections.IEnumerator
 		{
 			virtual public System.Object Current
 			{
                 get
                 {
-                    System.Object tempAuxObj;
+                    System.Object element;
                     // Like the backward iterator, reading Current advances the cursor, so it must
                     // be read once per MoveNext.
-                    tempAuxObj = array[myInternalIndex];
+                    element = array[myInternalIndex];
                     myInternalIndex += myInternalIncrement;
-                    return tempAuxObj;
+                    return element;
                 }
             }
 
             private System.Collections.IList array;
 			private int startIndexI;
 			private int endIndexI;
-			internal AnonymousClassIterator1(System.Collections.IList array, int startIndexI, int endIndexI)
+			internal PartialIterator(System.Collections.IList array, int startIndexI, int endIndexI)
 			{
 				InitBlock(array, startIndexI, endIndexI);
 			}
@@ -977,20 +966,20 @@ namespace com.tormera.modules.impl.nlayout.util
 			
 			public override System.String ToString()
 			{
-				System.Object[] TMP_0;
-				TMP_0 = new System.Object[11];
-				TMP_0[0] = "PartialIterator: [start=";
-				TMP_0[1] = (System.Int32) startIndexI;
-				TMP_0[2] = ", end=";
-				TMP_0[3] = (System.Int32) endIndexI;
-				TMP_0[4] = ", internEnd=";
-				TMP_0[5] = (System.Int32) myInternalEndIndex;
-				TMP_0[6] = ", curInd=";
-				TMP_0[7] = (System.Int32) myInternalIndex;
-				TMP_0[8] = ", increment=";
-				TMP_0[9] = (System.Int32) myInternalIncrement;
-				TMP_0[10] = "]";
-				return System.String.Concat(TMP_0);
+				System.Object[] parts;
+				parts = new System.Object[11];
+				parts[0] = "PartialIterator: [start=";
+				parts[1] = startIndexI;
+				parts[2] = ", end=";
+				parts[3] = endIndexI;
+				parts[4] = ", internEnd=";
+				parts[5] = myInternalEndIndex;
+				parts[6] = ", curInd=";
+				parts[7] = myInternalIndex;
+				parts[8] = ", increment=";
+				parts[9] = myInternalIncrement;
+				parts[10] = "]";
+				return System.String.Concat(parts);
 			}
 
 			public virtual void Reset()

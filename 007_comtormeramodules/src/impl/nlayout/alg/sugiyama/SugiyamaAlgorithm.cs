@@ -187,7 +187,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama {
 
 				if(edges == null) {
 					edges = getOrCreate(vertex, map, false);
-					map[(object)vertex] = edges;
+					map[vertex] = edges;
 				}
 
 				edges.Add(e);
@@ -196,7 +196,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama {
 			}
 			// emtpy vertex
 			if(edges == null) {
-				map[(object)vertex] = new System.Collections.ArrayList();
+				map[vertex] = new System.Collections.ArrayList();
 			}
 			return hierarchical;
 		}
@@ -341,7 +341,7 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama {
 					// instantiate
 					Bend bend = getBend(l, edge, noAtEdge);
 					// set no at layer, need intermediate buffer
-					layerNumberedMutable.Value = (int) l;
+					layerNumberedMutable.Value = l;
 					// Layers 1 and 2 of the example already exist, since a path through connected
 					// vertices fills every layer between its ends.
 					System.Collections.IList bendLyingLayer = (System.Collections.IList) layeredCC[layerNumberedMutable];

@@ -411,15 +411,15 @@ namespace com.tormera.modules.impl.nlayout.alg.old.structure{
 		
 		public virtual IEnumerator getEdges(IEnumerator internalIterator)
 		{
-			return new AnonymousClassIterator(internalIterator);
+			return new UnignoredEdgeIterator(internalIterator);
 		}
 		
         /// <summary>
         /// Wraps an edge enumerator and skips edges whose SEdgeInfo is marked Ignored.
         /// </summary>
-        class AnonymousClassIterator : IEnumerator
+        class UnignoredEdgeIterator : IEnumerator
         {
-            public AnonymousClassIterator(System.Collections.IEnumerator internalIterator)
+            public UnignoredEdgeIterator(System.Collections.IEnumerator internalIterator)
             {
                 InitBlock(internalIterator);
             }
@@ -897,7 +897,7 @@ namespace com.tormera.modules.impl.nlayout.alg.old.structure{
 			SortedList ccVertices = (SortedList) myLayeredVertexCollection[ccId];
 			if (ccVertices == null)
 				return null;
-			return (ArrayList) ccVertices[(object) layerNo]; // may be null
+			return (ArrayList) ccVertices[layerNo]; // may be null
 		}
 		
 		public virtual ArrayList getLayeredPredecessors(GraphElementId vertexId, int layerNo)
