@@ -80,7 +80,7 @@ namespace Elrevia.Together.Core.Plugin {
 		/// </summary>
 		public static void Start(bool Install)		{
 			try {
-				//*** CR 21237 Logic controlling the availability of services and plugins should be aware
+				// Logic controlling the availability of services and plugins should be aware
 				// of the locked/unlocked version in the shell.  Minimum test is done to see if Delphi/RAD 
 				// Studio is loaded.
 				bool bIsCBuilder = (ElreviaIDE.GetService(typeof(IOTAPersonalityService )) as IOTAPersonalityService)?.PersonalityExists(OTAIDEPersonalities.sDelphiPersonality) ?? true ;
