@@ -17,7 +17,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified
 
 		/// <summary>
 		/// DSDiagramImpl may have same element twice on diagram. It should
-		/// be exported only one time. See asset #31385
+		/// be exported only one time.
 		/// </summary>
 		protected override void  createDiagramReferences(XmlNode root, IDSDiagramElement diagramElement)
 		{
