@@ -215,7 +215,7 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties.Inp
 			string propVisibility = GetVisibility(propValue);
 			// The visibility is only stripped here; in the non-UML branch it is taken from the
 			// test member instead.
-			if (propVisibility != null)  // Fix for CR00006265
+			if (propVisibility != null)
 			{
 				// Remove the visibility sign from the inplace value.
 				propValue = CutVisibility(propValue);
@@ -329,7 +329,7 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties.Inp
 	
 			// Get the visibility.
 			String propVisibility = GetVisibility(propValue);
-			if (propVisibility != null)  // Fix for CR00006265
+			if (propVisibility != null)
 			{
 				// Remove the visibility sign from the inplace value.
 				propValue = CutVisibility(propValue);
@@ -437,7 +437,7 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties.Inp
 			// Get the visibility.
 			String propVisibility = GetVisibility(propValue);
 
-			if (propVisibility != null) // Fix for CR00006265
+			if (propVisibility != null)
 			{
 				// Remove the visibility sign from the inplace value.
 				propValue = CutVisibility(propValue);
