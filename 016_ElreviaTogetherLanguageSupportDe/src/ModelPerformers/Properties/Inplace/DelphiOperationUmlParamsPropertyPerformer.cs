@@ -132,7 +132,7 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties.Inp
 					String parText = currentParam.GetText(); // the non-null text property of an SciVariable !
 					// No need to check if two parameters have the same text !!!
 					// else msg if (System.TypeLoadException) --> error if there are two params with the same 
-					// type but different names "(i:integer, p:integer)" (bug 7710)
+					// type but different names "(i:integer, p:integer)"
 					// if parText is not contained in the list, element has the same text or has a diff name
 					if (!addedParams.Contains(parText))
 					{
@@ -181,7 +181,7 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties.Inp
 						parameter.Delete();
 					}
 					// Rename the parameter (text) if the same type is set but the name has been 
-					// changed or just the name has been set for overloaded methods (bug 7484).
+					// changed or just the name has been set for overloaded methods.
 					foreach(SciParameter parameter in parametersToRename)
 					{
 						String aName = (String)newNames[parameter.Name];
