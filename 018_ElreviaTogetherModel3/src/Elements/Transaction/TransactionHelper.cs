@@ -575,7 +575,7 @@ namespace Elrevia.Together.Model3.Elements.Transaction
 				if ( reff.isDeleted() )
 					continue;
 
-				// BUGID:10693 - reffs on diags deleted due to namespace declaration inconsistency
+				// reffs on diags deleted due to namespace declaration inconsistency
 				if ( reff.IsPropertyReference )
 				{
 					string vpReferenced_property = reff.getPropertyValue( "referenced_property" );
