@@ -9,7 +9,7 @@ namespace Elrevia.Together.OpenAPI3.Model.Extension.Performers
     public enum PerformerAction
 	{
 
-        //27243 - make the order the same as in java version !!
+        // make the order the same as in java version !!
 
         /*! general */
         HasProperty = 1,
