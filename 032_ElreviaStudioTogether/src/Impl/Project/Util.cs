@@ -48,7 +48,6 @@ namespace Elrevia.Studio.Together.Impl.Project {
 			for(int i=0;owner==null && i<m.OwnerModuleCount;i++)
 				owner=m.GetOwnerModule(i) as IOTAProject;
 			if(owner==null) {
-				// bugID: 8784
 				IOTAModuleServices ms=ElreviaIDE.ModuleServices;
 				if(ms!=null)
 					owner=ms.FindProjectFromFileNameEntry(m.FileName);
