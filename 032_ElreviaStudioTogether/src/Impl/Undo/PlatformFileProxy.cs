@@ -52,7 +52,7 @@ namespace Elrevia.Studio.Together.Impl.Undo
 			myProvider.ListenExternalChanges = false;
 			try
 			{
-				// Bug 9836: Convert .h+.cpp pair to .cpp file when the file is renamed.
+				// Convert .h+.cpp pair to .cpp file when the file is renamed.
 				if( Project.Util.IsCppCppFile(FilePath) )
 				{
 					String hFile = Project.Util.GetHeaderFileByCppFile(FilePath);
