@@ -162,7 +162,6 @@ namespace Elrevia.Studio.Together.Property.Adapter
 			
 				//if the provided value doesn't match the real property type, then don't do
 				//the set. This can occur when strings are made on the origional type.
-				//this object is a work around for PR 193952.
 				if (value != null && _property is IPropertyEx && value.GetType() != ((IPropertyEx)_property).PropertyType)
 				{ return; }
 			
