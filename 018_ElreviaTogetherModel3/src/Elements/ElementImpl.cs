@@ -395,13 +395,13 @@ namespace Elrevia.Together.Model3.Elements
                     this.ModelRef.Launcher.PostUniqueNameChange (this as EntityImpl, currentUin, oldUin); 
                 }
 
-                string param1;
-		        string nameVal = UniqueNameUtil.convertUin2Qualified (oldUin, out param1);
+                string projectName;
+		        string nameVal = UniqueNameUtil.convertUin2Qualified (oldUin, out projectName);
                 // For a Project, the name is taken from the second output of the conversion rather
                 // than its return value.
                 if(this.getUniqueName().getMetaclass() == "Project")
                 {
-                    nameVal = param1;
+                    nameVal = projectName;
                 }
 
                 // if $name has changed, update it
