@@ -151,12 +151,12 @@ namespace Elrevia.Together.InternalAPI.UI.Properties
 		 	/// <summary>
 		 	/// Sets the value of the underlying Property of the Wrapper
 		 	/// </summary>
-			public override void SetValue(Object obj1, Object obj2) {
+			public override void SetValue(Object component, Object value) {
 			 	try {
 				 	// Non-null values are stored as their ToString text; exceptions from the
 				 	// setter are discarded.
-				 	if (obj2 != null) {
-				 		m_Property.Value = obj2.ToString();
+				 	if (value != null) {
+				 		m_Property.Value = value.ToString();
 				 	}
 				 	else {
 				 		m_Property.Value = null;
