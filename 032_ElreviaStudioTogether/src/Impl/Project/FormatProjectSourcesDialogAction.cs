@@ -118,7 +118,7 @@ namespace Elrevia.Studio.Together.Impl.Project
 		/// </summary>
 		private int listAllFiles(bool format)
 		{
-		    int num = 0; // number of formattable files found
+		    int formattableCount = 0; // number of formattable files found
 			m_list = new System.Collections.ArrayList();
 	
 			try
@@ -197,7 +197,7 @@ namespace Elrevia.Studio.Together.Impl.Project
 	                              	// The count goes up before the duplicate check, so an editor
 	                              	// file listed twice is counted twice. That only makes the
 	                              	// progress total larger; it does not cause a second format.
-	                              	num++;
+	                              	formattableCount++;
 									if (!m_list.Contains(fileName))
 									{
 		    							if(format)
@@ -246,7 +246,7 @@ namespace Elrevia.Studio.Together.Impl.Project
 									{
 										if(!m_list.Contains(fileName1))
 										{
-											num++;
+											formattableCount++;
 											if(format)
 											{
 												if (isCppProject)
@@ -294,7 +294,7 @@ namespace Elrevia.Studio.Together.Impl.Project
 										{
 											if(!m_list.Contains(additionalFile))
 											{
-												num++;
+												formattableCount++;
 												if(format)
 												{
 		                                            if (isCppProject)
@@ -343,7 +343,7 @@ namespace Elrevia.Studio.Together.Impl.Project
 				m_list.Clear();
 			}
 	        
-			return num;
+			return formattableCount;
 		}
 
 		/// <summary>
