@@ -167,11 +167,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
          * Set the dirty flag for this file.  The input parameter
          * specifies whether to mark the virtual filesystem file.
          */
-        public override void setDirty(bool flag, bool filetoo)
+        public override void setDirty(bool dirty, bool filetoo)
         {
             // With filetoo set, the virtual file proxy is always set to not dirty, whatever the
             // flag is. Only the in-memory flag takes the passed value.
-            this.myIsDirty = flag;
+            this.myIsDirty = dirty;
             if (filetoo)
             {
                 String fn = CachedFullPath;

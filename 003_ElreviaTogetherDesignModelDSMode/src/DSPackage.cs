@@ -981,8 +981,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
       return myDirtyFlag;
     }
 
-    public override void setDirty(bool flag, bool fileToo) {
-      myDirtyFlag = flag;
+    public override void setDirty(bool dirty, bool fileToo) {
+      myDirtyFlag = dirty;
     }
 
     /// <summary>

@@ -241,7 +241,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       }
     }
 
-    public abstract void setDirty(bool flag, bool fileToo);
+    public abstract void setDirty(bool dirty, bool fileToo);
 
     public abstract bool isDirty();
   }

@@ -761,8 +761,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
             return info;
         }
 
-        private void setError(bool flag) {
-            myErrorFlag = flag;
+        private void setError(bool error) {
+            myErrorFlag = error;
         }
 
         private XmlNode ViewRoot {

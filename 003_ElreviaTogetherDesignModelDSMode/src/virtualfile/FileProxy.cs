@@ -664,14 +664,14 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 			return myDirtyFlag;
 		}
 
-		internal void setDirty(bool flag)
+		internal void setDirty(bool dirty)
 		{
-			myDirtyFlag = flag;
+			myDirtyFlag = dirty;
 		}
 
-		internal void setDeleted(bool flag)
+		internal void setDeleted(bool deleted)
 		{
-			myDeletedFlag = flag;
+			myDeletedFlag = deleted;
 			setDirty(true);
 		}
 

@@ -46,7 +46,7 @@ namespace Elrevia.Together.DesignModel.DSModel {
         IDSDiagramElement CreateLink(IDSElement parent, string uid);
         IDSDiagramElement CreateLink(string metaclass, IDSElement parent);
         IEnumerable GetCachedChildElements();
-        void setDirty(bool flag, bool fileToo);
+        void setDirty(bool dirty, bool fileToo);
     }
 
     public interface IDSPackage : IDSStorage {
