@@ -203,7 +203,7 @@ namespace ClassBrowser.impl.view {
             if (timerAction != TimerAction.TH_REINVOKE && timerAction!=TimerAction.TH_HIDE) {
                 this.timer.Stop();
                 timerAction = TimerAction.TH_REINVOKE;
-                this.timer.Interval = (int) 40;
+                this.timer.Interval = 40;
                 timer.Start();
             }
         }
@@ -214,7 +214,7 @@ namespace ClassBrowser.impl.view {
             if (timerAction != TimerAction.TH_HIDE) {
                 this.timer.Stop();
                 timerAction = TimerAction.TH_HIDE;
-                this.timer.Interval = (int) 40;
+                this.timer.Interval = 40;
                 timer.Start();
             }
         }
@@ -242,7 +242,7 @@ namespace ClassBrowser.impl.view {
                             int width = (int)CreateGraphics().MeasureString(text, Font).Width;
                             // Two pixels wider and taller than the text, to leave room for the
                             // one-pixel border on each side.
-                            Size = new Size(width + 2, (int)(hostTree.ItemHeight + 2));
+                            Size = new Size(width + 2, hostTree.ItemHeight + 2);
                             this.Invalidate();
                             Show();
                             timer.Stop();
