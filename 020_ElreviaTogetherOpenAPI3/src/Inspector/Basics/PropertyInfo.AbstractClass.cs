@@ -51,7 +51,7 @@ namespace Elrevia.Together.OpenAPI3.Inspector.Basics
 			{
 				for (int i = 0; i < metaclasses.Length; i++)
 				{
-					myMetaclasses.Add((object)metaclasses[i]);
+					myMetaclasses.Add(metaclasses[i]);
 				}
 			}
 			myLanguage = language;
