@@ -1417,7 +1417,7 @@ namespace Elrevia.Studio.Together.Impl.Project
                 if (pf != null)
                 {
                     this.FireEntityAddedExternaly(pf);
-                    Elrevia.Together.InternalAPI.IDEInterop.IdeClientService.Instance.ProjectItemAdded((object) pf.IOTAModule, this.Name, file, file);
+                    Elrevia.Together.InternalAPI.IDEInterop.IdeClientService.Instance.ProjectItemAdded(pf.IOTAModule, this.Name, file, file);
                 }
             }
 
@@ -1466,7 +1466,7 @@ namespace Elrevia.Studio.Together.Impl.Project
                 if (rpf != null)
                 {
                     this.FireEntityRemovedExternaly(rpf);
-                    Elrevia.Together.InternalAPI.IDEInterop.IdeClientService.Instance.ProjectItemRemoved((object) rpf.IOTAModule, this.Name, file, file);                    
+                    Elrevia.Together.InternalAPI.IDEInterop.IdeClientService.Instance.ProjectItemRemoved(rpf.IOTAModule, this.Name, file, file);                    
                     // Listeners and the IDE client are told before the entry leaves the cache, so
                     // they can still resolve the file during the callback.
                     this.RemoveFromCashe(file);
