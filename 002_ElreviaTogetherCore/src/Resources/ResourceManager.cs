@@ -115,8 +115,7 @@ namespace Elrevia.Together.Core.Resources
 		public IResourceData GetImageResourceData ( String imgType, Element element )
 		{
 			object[] adescrs = getImageResourceDescription ( element );
-			var result = ( ResourceData ) getImageResourceData ( imgType, adescrs );
-			return result;
+			return ( ResourceData ) getImageResourceData ( imgType, adescrs );
 		}
 
 		public Bitmap GetImageResource ( string imgType, Elrevia.Together.OpenAPI3.Model.Elements.Element element )
