@@ -79,8 +79,7 @@ namespace Elrevia.Together.Core.Selection
 		{
 			get
 			{
-				ISelection selection=myActiveContextEnabled ? Selection : null;
-				return selection;
+				return myActiveContextEnabled ? Selection : null;
 			}
 		}
 
