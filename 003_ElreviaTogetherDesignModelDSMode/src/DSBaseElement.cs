@@ -544,8 +544,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       }
       
       public IEnumerable immutable() {
-        ArrayList result = new ArrayList(this);
-        return result;
+        return new ArrayList(this);
       }
 
       // overriden to init set to the size of the new list
