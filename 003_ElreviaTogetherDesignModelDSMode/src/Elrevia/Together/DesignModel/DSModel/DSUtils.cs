@@ -64,8 +64,7 @@ namespace Elrevia.Together.DesignModel.DSModel {
 			IDSDiagram dsDiagram = getDiagram(dsElement);
 			// A missing diagram also counts as read-only, so elements that are not in a diagram,
 			// or that cannot be traced to one, are treated as unmodifiable.
-			bool result = dsDiagram == null || dsDiagram.IsReadonly;
-			return result;
+			return dsDiagram == null || dsDiagram.IsReadonly;
 		}
 
 		public static bool IsResolved(IDSElement dsElement) {
@@ -1131,8 +1130,7 @@ namespace Elrevia.Together.DesignModel.DSModel {
 				// Leading and trailing separators and spaces are removed before the directory is
 				// taken, so the namespace has no empty first segment.
 				String dirName = Path.GetDirectoryName(relativeName.Trim(DSUtils.TRIM_CHARS));
-				String result = pathToNamespace(dirName, null, false);
-				return result;
+				return pathToNamespace(dirName, null, false);
 			}
 
 			public static String diagramPathToLibraryNamespace(String diagramFileName, String projectPath) {
