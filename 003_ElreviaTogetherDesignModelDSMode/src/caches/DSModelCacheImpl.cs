@@ -44,8 +44,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.caches
     public IEnumerable GetDiagrams() {
       // Returns a copy so that callers can enumerate while elements are deleted and removed from
       // the live list.
-      ArrayList result = new ArrayList(m_arrDiagrams);
-      return result;
+      return new ArrayList(m_arrDiagrams);
     }
 
     /// <returns>
