@@ -69,14 +69,12 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
 
         public static bool isExternalLinkPositionsProperty(string propertyName) {
             string[] fullname = PositionsTranslator.splitPrefixedExternalPropertyName(propertyName);
-            bool g = (fullname[1] != null) && ("bendpoints".Equals(fullname[1]) || "sourceAnchor".Equals(fullname[1]) || "targetAnchor".Equals(fullname[1]));
-            return g;
+            return (fullname[1] != null) && ("bendpoints".Equals(fullname[1]) || "sourceAnchor".Equals(fullname[1]) || "targetAnchor".Equals(fullname[1]));
         }
 
         public static bool isNativeLinkPositionsProperty(string propertyName) {
             string[] fullname = PositionsTranslator.splitPrefixedNativePropertyName(propertyName);
-            bool g = (fullname[1] != null) && "LinkPoints".Equals(fullname[1]);
-            return g;
+            return (fullname[1] != null) && "LinkPoints".Equals(fullname[1]);
         }
 
         /// <summary>
