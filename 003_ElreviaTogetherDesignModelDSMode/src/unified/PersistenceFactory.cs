@@ -3,8 +3,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
     public class PersistenceFactory {
 
         internal static UnifiedDiagramDataLoader createDiagramLoader(Elrevia.Together.DesignModel.DSModel.IDSStorage storage, string file, bool load) {
-            UnifiedDiagramDataLoader loader = new UnifiedDiagramDataLoader(storage, file, load);
-            return loader;
+            return new UnifiedDiagramDataLoader(storage, file, load);
         }
 
         internal static UnifiedDiagramDataLoader createDiagramLoader(string file) {
@@ -19,8 +18,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         /// </summary>
         internal static UnifiedDiagramDataSaver createDiagramSaver(string metaclass, Elrevia.Together.DesignModel.DSModel.IDSStorage storage, string file) {
             if ("Interaction Diagram".Equals(metaclass)) {
-                InteractionDiagramSaver saver = new InteractionDiagramSaver(storage, file);
-                return saver;
+                return new InteractionDiagramSaver(storage, file);
             }else {
                 return new UnifiedDiagramDataSaver(storage, file);
             }
