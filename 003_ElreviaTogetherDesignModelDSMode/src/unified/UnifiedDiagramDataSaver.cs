@@ -52,8 +52,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
 
         private System.Xml.XmlNode createDiagramNodeSet()
         {
-            System.Xml.XmlNode nodeSet = this.XMLDocument.DocumentElement;
-            return nodeSet;
+            return this.XMLDocument.DocumentElement;
         }
 
         /// <summary>
