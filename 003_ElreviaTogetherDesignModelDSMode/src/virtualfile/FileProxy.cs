@@ -512,8 +512,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 		{
 			get
 			{
-				string res = _OriginalContent;
-				return res;
+				return _OriginalContent;
 			}
 		}
 
