@@ -36,8 +36,7 @@ namespace Elrevia.Together.InternalAPI.UI.Properties
 				props = new PropertyDescriptor[0];
 			}					
 						
-			PropertyDescriptorCollection pdc = new PropertyDescriptorCollection(props);
-			return pdc;
+			return new PropertyDescriptorCollection(props);
 		}
 
         /// <summary>
