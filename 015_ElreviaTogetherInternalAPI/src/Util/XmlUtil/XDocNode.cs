@@ -140,8 +140,7 @@ namespace Elrevia.Together.InternalAPI.Util.XmlUtil {
      /// </summary>
      /// <returns> All childre nodes</returns>
      public XDocNodes GetChilds(){
-         XDocNodes datDocNodes=new XDocNodes(m_xmlNode.ChildNodes);
-        return datDocNodes;         
+         return new XDocNodes(m_xmlNode.ChildNodes);
      }
 
 
