@@ -55,8 +55,7 @@ namespace Elrevia.Together.InternalAPI.Util.XmlUtil {
                get{
                    // Counts the cached, possibly filtered list; this can differ from OnlyCount
                    // once a filter has been applied.
-                   int nRes = InternalList.Count;
-                   return nRes;
+                   return InternalList.Count;
                }
 
            }
