@@ -773,8 +773,7 @@ namespace Elrevia.Together.Model3.Elements
 
 		protected virtual bool DoIsDeleted()
 		{
-			bool blnDeleted = this.m_blnDeleted;
-			return blnDeleted;
+			return this.m_blnDeleted;
 		}
 
 		protected virtual bool DoCanDelete()
