@@ -97,8 +97,7 @@ namespace Elrevia.Together.Model3.Elements{
 
 		public bool canBeLinked(string linkMetaclass, string metaclass) {
 			IList dests = myOutgoings[linkMetaclass] as IList;
-			bool retValue = (dests != null && dests.Contains(metaclass));
-			return retValue;
+			return (dests != null && dests.Contains(metaclass));
 		}
 
 		public string[] getLinkDestinations(string linkMetaclass) {
