@@ -386,8 +386,7 @@ namespace Elrevia.Together.Model3.Elements
 
 		internal INodeReferenceUpdater getNodeReferenceUpdater(params object[] descr)
 		{
-			INodeReferenceUpdater res = myNodeReferenceUpdaterRegistrator.getRegistryItem(descr, true) as INodeReferenceUpdater;
-			return res;
+			return myNodeReferenceUpdaterRegistrator.getRegistryItem(descr, true) as INodeReferenceUpdater;
 		}
 
 		//------------------------------------------------------------------------NODE-REFERENCE-HANDLING, END ------
@@ -406,8 +405,7 @@ namespace Elrevia.Together.Model3.Elements
 
 		internal ILinkReferenceUpdater getLinkReferenceUpdater(params object[] descr)
 		{
-			ILinkReferenceUpdater res = myLinkReferenceUpdaterRegistrator.getRegistryItem(descr, true) as ILinkReferenceUpdater;
-			return res;
+			return myLinkReferenceUpdaterRegistrator.getRegistryItem(descr, true) as ILinkReferenceUpdater;
 		}
 
 		//------------------------------------------------------------------------LINK-REFERENCE-HANDLING, END ------
@@ -426,8 +424,7 @@ namespace Elrevia.Together.Model3.Elements
 
 		internal IReferenceCollectionUpdater getReferenceCollectionUpdater(params object[] descr)
 		{
-			IReferenceCollectionUpdater res = myReferenceCollectionUpdaterRegistrator.getRegistryItem(descr, true) as IReferenceCollectionUpdater;
-			return res;
+			return myReferenceCollectionUpdaterRegistrator.getRegistryItem(descr, true) as IReferenceCollectionUpdater;
 		}
 
 		//------------------------------------------------------------------------DELTA-API-HANDLING
