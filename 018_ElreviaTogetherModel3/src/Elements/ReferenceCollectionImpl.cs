@@ -445,8 +445,7 @@ namespace Elrevia.Together.Model3.Elements
 
 		internal Reference createShortcutReference (DescriptorPerformerPair descrPerformer)
 		{
-			Reference result = createNodeReference (descrPerformer, this, null);
-			return result;
+			return createNodeReference (descrPerformer, this, null);
 		}
 
 		/// <summary>
