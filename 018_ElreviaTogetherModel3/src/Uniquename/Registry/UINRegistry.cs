@@ -54,8 +54,7 @@ namespace Elrevia.Together.Model3.Uniquename.Registry
 
 		public IUINRegistryItem FindByUin( string uin )
 		{
-			IUINRegistryItem item = myBinderTable.getRegistryItem( uin );
-			return item;
+			return myBinderTable.getRegistryItem( uin );
 		}
 
 		#endregion FindByUin
