@@ -570,8 +570,7 @@ namespace Elrevia.Together.OpenAPI3.Model.Utils
 
 			// Maps the element to its source element and back to the model node, which may differ
 			// from the element found by id.
-			Element el = SciHelper.FindModelNode(SciHelper.FindSciElement(element));
-			return el;
+			return SciHelper.FindModelNode(SciHelper.FindSciElement(element));
 		}
 
 		/// <summary>
