@@ -39,8 +39,7 @@ namespace Elrevia.Together.OpenAPI3.ModuleManager.Basics
 		{
 			// Indexes reach only the descriptors: for three elements, index 0 and 1 give values
 			// and index 2 or more gives null.
-			System.Object _regDesc = (myData != null && myData.Length-1 > index ? this.myData.GetValue( index ) : null);
-			return _regDesc;
+			return (myData != null && myData.Length-1 > index ? this.myData.GetValue( index ) : null);
 		}
 		/// <include file="UserDocs.xml" path="//Member[@name='M:Elrevia.Together.OpenAPI3.ModuleManager.Basics.RegistryItemDescriptor.getDescriptors(System.Int32)']/doc/*"/>
 		public object[] getDescriptors(int startIndex)
