@@ -202,8 +202,7 @@ namespace Branetec.Studio.Modeling.Interop {
 		/// was never collected.
 		/// </summary>
 		public string GetArea(int index) {
-			string value = _areas[getGuidFromIndex(index)] as String;
-			return value;
+			return _areas[getGuidFromIndex(index)] as String;
 		}
 
 		private DataRow getResourceRow(DataTable table, string resourceID) {
