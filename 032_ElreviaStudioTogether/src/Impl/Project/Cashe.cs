@@ -162,8 +162,7 @@ namespace Elrevia.Studio.Together.Impl.Project {
 
 		internal static PlatformFileImpl GetCashedExternalFile(string fileName)
 		{
-			PlatformFileImpl imp = externalFiles[fileName] as PlatformFileImpl;
-			return imp;
+			return externalFiles[fileName] as PlatformFileImpl;
 		}
 
 		internal static void RemoveExternalFile(string fileName)
