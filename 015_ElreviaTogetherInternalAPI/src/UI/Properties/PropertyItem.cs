@@ -113,26 +113,26 @@ namespace Elrevia.Together.InternalAPI.UI.Properties
             add
             {
                 PropertySetEventHandler propSetEventHandler = this.myPropertySettingHandler;
-                PropertySetEventHandler handler2;
+                PropertySetEventHandler snapshot;
                 do
                 {
-                    handler2 = propSetEventHandler;
-                    PropertySetEventHandler handler3 = (PropertySetEventHandler)Delegate.Combine(handler2, value);
-                    propSetEventHandler = System.Threading.Interlocked.CompareExchange(ref this.myPropertySettingHandler, handler3, handler2);
+                    snapshot = propSetEventHandler;
+                    PropertySetEventHandler updated = (PropertySetEventHandler)Delegate.Combine(snapshot, value);
+                    propSetEventHandler = System.Threading.Interlocked.CompareExchange(ref this.myPropertySettingHandler, updated, snapshot);
                 }
-                while (propSetEventHandler != handler2);
+                while (propSetEventHandler != snapshot);
             }
             remove
             {
                 PropertySetEventHandler propSetEventHandler = this.myPropertySettingHandler;
-                PropertySetEventHandler handler2;
+                PropertySetEventHandler snapshot;
                 do
                 {
-                    handler2 = propSetEventHandler;
-                    PropertySetEventHandler handler3 = (PropertySetEventHandler)Delegate.Remove(handler2, value);
-                    propSetEventHandler = System.Threading.Interlocked.CompareExchange(ref this.myPropertySettingHandler, handler3, handler2);
+                    snapshot = propSetEventHandler;
+                    PropertySetEventHandler updated = (PropertySetEventHandler)Delegate.Remove(snapshot, value);
+                    propSetEventHandler = System.Threading.Interlocked.CompareExchange(ref this.myPropertySettingHandler, updated, snapshot);
                 }
-                while (propSetEventHandler != handler2);
+                while (propSetEventHandler != snapshot);
             }
         }
 
@@ -149,26 +149,26 @@ namespace Elrevia.Together.InternalAPI.UI.Properties
             add
             {
                 PropertySetEventHandler propSetEventHandler = this.myPropertySetHandler;
-                PropertySetEventHandler handler2;
+                PropertySetEventHandler snapshot;
                 do
                 {
-                    handler2 = propSetEventHandler;
-                    PropertySetEventHandler handler3 = (PropertySetEventHandler)Delegate.Combine(handler2, value);
-                    propSetEventHandler = System.Threading.Interlocked.CompareExchange(ref this.myPropertySetHandler, handler3, handler2);
+                    snapshot = propSetEventHandler;
+                    PropertySetEventHandler updated = (PropertySetEventHandler)Delegate.Combine(snapshot, value);
+                    propSetEventHandler = System.Threading.Interlocked.CompareExchange(ref this.myPropertySetHandler, updated, snapshot);
                 }
-                while (propSetEventHandler != handler2);
+                while (propSetEventHandler != snapshot);
             }
             remove
             {
                 PropertySetEventHandler propSetEventHandler = this.myPropertySetHandler;
-                PropertySetEventHandler handler2;
+                PropertySetEventHandler snapshot;
                 do
                 {
-                    handler2 = propSetEventHandler;
-                    PropertySetEventHandler handler3 = (PropertySetEventHandler)Delegate.Remove(handler2, value);
-                    propSetEventHandler = System.Threading.Interlocked.CompareExchange(ref this.myPropertySetHandler, handler3, handler2);
+                    snapshot = propSetEventHandler;
+                    PropertySetEventHandler updated = (PropertySetEventHandler)Delegate.Remove(snapshot, value);
+                    propSetEventHandler = System.Threading.Interlocked.CompareExchange(ref this.myPropertySetHandler, updated, snapshot);
                 }
-                while (propSetEventHandler != handler2);
+                while (propSetEventHandler != snapshot);
             }
         }
 
