@@ -656,14 +656,14 @@ namespace Elrevia.Together.Model3.Elements
 						// descriptor as the last item. For example, a five-item data array
 						// {parent, regclass, template, client, supplier} becomes six items, with
 						// the descriptor at index 5.
-						object[] data2 = new object[data.Length + 1];
-						Array.Copy(data, 0, data2, 0, data.Length);
-						data2[data2.Length-1] = result;
-						UniqueNameDescriptor result1 = 
-							aux.Perform(PerformerAction.CreateElement, data2) as UniqueNameDescriptor;
-						if(result1 != null)
+						object[] auxData = new object[data.Length + 1];
+						Array.Copy(data, 0, auxData, 0, data.Length);
+						auxData[auxData.Length-1] = result;
+						UniqueNameDescriptor auxResult = 
+							aux.Perform(PerformerAction.CreateElement, auxData) as UniqueNameDescriptor;
+						if(auxResult != null)
 						{
-							results.Add(new DescriptorPerformerPair(result1, aux));
+							results.Add(new DescriptorPerformerPair(auxResult, aux));
 						}
 					}
 				}
@@ -1403,17 +1403,17 @@ namespace Elrevia.Together.Model3.Elements
 
 					// Auxiliary move performers get the primary's four arguments plus the
 					// primary's descriptor at index 4.
-					object[] data2 = new object[data.Length + 1];
-					Array.Copy(data, 0, data2, 0, data.Length);
-					data2[data.Length] = result;
+					object[] auxData = new object[data.Length + 1];
+					Array.Copy(data, 0, auxData, 0, data.Length);
+					auxData[data.Length] = result;
 					while(enumer.MoveNext())
 					{
 						IPerformer aux = (IPerformer)enumer.Current;
-						UniqueNameDescriptor result1 = 
-							(UniqueNameDescriptor)aux.Perform(PerformerAction.MOVE_ELEMENT, data2);
-						if(result1 != null)
+						UniqueNameDescriptor auxResult = 
+							(UniqueNameDescriptor)aux.Perform(PerformerAction.MOVE_ELEMENT, auxData);
+						if(auxResult != null)
 						{
-							results.Add(new DescriptorPerformerPair(result1, aux));
+							results.Add(new DescriptorPerformerPair(auxResult, aux));
 						}
 					}
 				}
@@ -1907,18 +1907,18 @@ namespace Elrevia.Together.Model3.Elements
 					result.Add(pair);
 
 					// Auxiliary reload performers get {entity, primary descriptor}.
-					object[] data2 = new object[data.Length + 1];
-					Array.Copy(data, 0, data2, 0, data.Length);
-					data2[data2.Length-1] = descr;
+					object[] auxData = new object[data.Length + 1];
+					Array.Copy(data, 0, auxData, 0, data.Length);
+					auxData[auxData.Length-1] = descr;
 
 					while(enumerator.MoveNext())
 					{
 						IPerformer aux = (IPerformer)enumerator.Current;
-						UniqueNameDescriptor descr1 = (UniqueNameDescriptor)aux.Perform(PerformerAction.RESTORE_ELEMENT,
-							data2);
-						if(descr1 != null)
+						UniqueNameDescriptor auxDescr = (UniqueNameDescriptor)aux.Perform(PerformerAction.RESTORE_ELEMENT,
+							auxData);
+						if(auxDescr != null)
 						{
-							result.Add(new DescriptorPerformerPair(descr1, aux));
+							result.Add(new DescriptorPerformerPair(auxDescr, aux));
 						}
 					}
 				}
