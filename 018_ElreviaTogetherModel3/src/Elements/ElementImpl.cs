@@ -883,7 +883,7 @@ namespace Elrevia.Together.Model3.Elements
 			if (target == null) return;
 
 			ArrayList set = new ArrayList();
-			ArrayList set2 = new ArrayList();
+			ArrayList nextLevel = new ArrayList();
 
 			set.Add(this.ModelRef as EntityImpl);
 
@@ -911,21 +911,21 @@ namespace Elrevia.Together.Model3.Elements
 							curEnumEnt.ClearPropertyCache();
 						}
 
-						set2.Add(curEnumEnt);
+						nextLevel.Add(curEnumEnt);
 					}
 					
 					// Reference collections are queued as well. In the next pass they are cast to
 					// EntityImpl, so only entity types are expected here.
-					ReferenceCollectionEnumeration enum2 = entity.cachedChildReferenceCollections();
-					while (enum2.hasMoreElements())
+					ReferenceCollectionEnumeration collectionEnum = entity.cachedChildReferenceCollections();
+					while (collectionEnum.hasMoreElements())
 					{
-						set2.Add(enum2.next());
+						nextLevel.Add(collectionEnum.next());
 					}
 				}
 
 				set.Clear();
-				set.AddRange(set2);
-				set2.Clear();
+				set.AddRange(nextLevel);
+				nextLevel.Clear();
 			}
 		}
 
