@@ -25,7 +25,7 @@ namespace ClassBrowser.impl.view
         }
       }
 
-      List<SciClass> containers2 = new List<SciClass>();
+      List<SciClass> nextLevel = new List<SciClass>();
       List<SciClass> classes = new List<SciClass>();
       while (true)
       {
@@ -58,7 +58,7 @@ namespace ClassBrowser.impl.view
             {
               if (!isFiltered(matches))
               {
-                containers2.Add((SciClass) SciElementWrapper.wrap(matches));
+                nextLevel.Add((SciClass) SciElementWrapper.wrap(matches));
               }
             }
           }
@@ -66,10 +66,10 @@ namespace ClassBrowser.impl.view
         );
         // Stops when a level yields no children; classes accumulates across all levels, in
         // breadth-first order.
-        if (containers2.Count > 0)
+        if (nextLevel.Count > 0)
         {
-          ret = containers2;
-          containers2 = new List<SciClass>();
+          ret = nextLevel;
+          nextLevel = new List<SciClass>();
         }
         else
         {
