@@ -220,18 +220,18 @@ namespace Elrevia.Studio.Together.Impl.Project
 
 					Elrevia.Studio.ToolsAPI.IOTAModuleInfo moduleInfo =  iotaProject.GetModuleInfo(i1);
 				
-					string fileName1 = moduleInfo.FileName;
-					if( fileName1 != null)
+					string moduleFileName = moduleInfo.FileName;
+					if( moduleFileName != null)
 					{
 	                    bool isSourceFile = false;
 	                    if (m_ideProject != null)
 	                    {
-	                        VFS.PlatformFile platformFile = ((VFS.PlatformProject)m_ideProject).GetPlatformFile(fileName1);
+	                        VFS.PlatformFile platformFile = ((VFS.PlatformProject)m_ideProject).GetPlatformFile(moduleFileName);
 	                        isSourceFile = platformFile != null && platformFile.IsSource;
 	                    }
 	                    else if (isCppProject)
 	                    {
-	                        isSourceFile = ((fileName1 != null) && IsCppSourceFile(fileName1));
+	                        isSourceFile = ((moduleFileName != null) && IsCppSourceFile(moduleFileName));
 	                    }
 
 						if (isSourceFile)
@@ -239,23 +239,23 @@ namespace Elrevia.Studio.Together.Impl.Project
 							if(formatterService != null)
 							{
 								Elrevia.Together.InternalAPI.IDEInterop.IFormatter formatter =
-										getFormatterByFilename(fileName1);
+										getFormatterByFilename(moduleFileName);
 								if(formatter != null)
 								{
 									if( !formatter.getFormatterName().Equals("dummy"))
 									{
-										if(!m_list.Contains(fileName1))
+										if(!m_list.Contains(moduleFileName))
 										{
 											formattableCount++;
 											if(format)
 											{
 												if (isCppProject)
 												{
-	                                                iotaEditor = getEditorByFilename(fileName1);
-													formatEditorSource(formatter, fileName1, true, iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
-												} else formatSource(formatter, fileName1, true);
+	                                                iotaEditor = getEditorByFilename(moduleFileName);
+													formatEditorSource(formatter, moduleFileName, true, iotaEditor as Elrevia.Studio.ToolsAPI.IOTASourceEditor);
+												} else formatSource(formatter, moduleFileName, true);
 											}
-											m_list.Add(fileName1);
+											m_list.Add(moduleFileName);
 										}
 								    }
 								}
@@ -367,8 +367,8 @@ namespace Elrevia.Studio.Together.Impl.Project
 			string prefixStr = Elrevia.Studio.Together.Menu.MenuHelper.getFormatString("format_source_file", fileName);
 			myTracer.traceString("  " + prefixStr);
 
-			string message1 = possibleRelativeName(fileName, m_projectDirInfo.FullName);
-			string message = Elrevia.Studio.Together.Menu.MenuHelper.getFormatString("format_source_file", message1);
+			string relativeName = possibleRelativeName(fileName, m_projectDirInfo.FullName);
+			string message = Elrevia.Studio.Together.Menu.MenuHelper.getFormatString("format_source_file", relativeName);
 
 			updateProgress(message);
 	        
@@ -406,8 +406,8 @@ namespace Elrevia.Studio.Together.Impl.Project
 			string prefixStr = Elrevia.Studio.Together.Menu.MenuHelper.getFormatString("format_source_file", fileName);
 			myTracer.traceString("  " + prefixStr);
 
-			string message1 = possibleRelativeName(fileName, m_projectDirInfo.FullName);
-			string message = Elrevia.Studio.Together.Menu.MenuHelper.getFormatString("format_source_file", message1);
+			string relativeName = possibleRelativeName(fileName, m_projectDirInfo.FullName);
+			string message = Elrevia.Studio.Together.Menu.MenuHelper.getFormatString("format_source_file", relativeName);
 
 			updateProgress(message);
 
@@ -596,28 +596,28 @@ namespace Elrevia.Studio.Together.Impl.Project
 		/// Finds the editor whose file name matches exactly. If the module is not loaded it is
 		/// opened first. Failures are written to the pane and null is returned.
 		/// </summary>
-		private Elrevia.Studio.ToolsAPI.IOTAEditor getEditorByFilename(string fileName1)
+		private Elrevia.Studio.ToolsAPI.IOTAEditor getEditorByFilename(string fileName)
 		{
 			// search editors
 			try
 			{
-	            Elrevia.Studio.ToolsAPI.IOTAEditor editor1=null;
+	            Elrevia.Studio.ToolsAPI.IOTAEditor editor=null;
 	            if (Elrevia.Studio.ToolsAPI.ElreviaIDE.ModuleServices == null) return null;
-	            iotaModule = Elrevia.Studio.ToolsAPI.ElreviaIDE.ModuleServices.FindModule(fileName1);
+	            iotaModule = Elrevia.Studio.ToolsAPI.ElreviaIDE.ModuleServices.FindModule(fileName);
 	            if (iotaModule == null) // module not found, e.g. file not in project
-	                iotaModule = Elrevia.Studio.ToolsAPI.ElreviaIDE.ModuleServices.OpenModule(fileName1);
+	                iotaModule = Elrevia.Studio.ToolsAPI.ElreviaIDE.ModuleServices.OpenModule(fileName);
 	            
 				if(iotaModule != null)
 				{
-					int z = 0;
+					int editorIndex = 0;
 					while(true)
 					{
-						editor1 = iotaModule.ModuleFileEditors(z);
-						z++;
-						if(editor1 != null)
+						editor = iotaModule.ModuleFileEditors(editorIndex);
+						editorIndex++;
+						if(editor != null)
 						{
-	                        if (editor1 != null && editor1.FileName != null && editor1.FileName.Equals(fileName1))
-	                            return editor1;
+	                        if (editor != null && editor.FileName != null && editor.FileName.Equals(fileName))
+	                            return editor;
 						
 						} else break;
 					}
@@ -625,9 +625,9 @@ namespace Elrevia.Studio.Together.Impl.Project
 			}
 			catch
 			{
-				myTracer.traceString(" Exception by search editor for "+fileName1);
+				myTracer.traceString(" Exception by search editor for "+fileName);
 			}
-			myTracer.traceString(" Cannot find editor for "+fileName1);
+			myTracer.traceString(" Cannot find editor for "+fileName);
 			return null;
 		}
 	}
