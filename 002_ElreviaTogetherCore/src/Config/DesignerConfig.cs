@@ -407,7 +407,7 @@ namespace Elrevia.Together.Core.Config
                         (XmlAttribute)ConfigNode.Attributes.GetNamedItem(XmlRootNodeSubLevelDisabledAttributeName);
                         if (null == IsChildrenBlockAttribute)
                         {
-                            GlobalLog.Instance.Trace(80,
+                            GlobalLog.Instance.Trace(Log.Level.MediumSeverityError,
                                 "Logic error", "Config", this, XmlRootNodeSubLevelDisabledAttributeName + " attribute isn't present");
                             IsChildrenBlockAttribute = XmlDocument.CreateAttribute(XmlRootNodeSubLevelDisabledAttributeName);
                             ConfigNode.Attributes.Append(IsChildrenBlockAttribute);
@@ -485,7 +485,7 @@ namespace Elrevia.Together.Core.Config
                         (XmlAttribute)ConfigNode.Attributes.GetNamedItem(XmlRootNodeSubLevelDisabledAttributeName);
                         if (null == IsChildrenBlockAttribute)
                         {
-                            GlobalLog.Instance.Trace(80,
+                            GlobalLog.Instance.Trace(Log.Level.MediumSeverityError,
                                 "Logic error", "Config", this, XmlRootNodeSubLevelDisabledAttributeName + " attribute isn't present");
                             IsChildrenBlockAttribute = XmlDocument.CreateAttribute(XmlRootNodeSubLevelDisabledAttributeName);
                             ConfigNode.Attributes.Append(IsChildrenBlockAttribute);
