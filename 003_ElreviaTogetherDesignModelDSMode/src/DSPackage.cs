@@ -84,7 +84,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
         retcode = true;
       }
       catch (Exception e) {
-        GlobalLog.Instance.Trace(90, "Host error", "DSModel", this,
+        GlobalLog.Instance.Trace(Log.Level.HighSeverityError, "Host error", "DSModel", this,
                         "Failed to initialize storage, exception follows");
         GlobalLog.Instance.TraceException("DSUtils", this, e);
       }
@@ -314,7 +314,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
           retcode = true;
         }
         catch (IOException e) {
-          GlobalLog.Instance.Trace(80, "Host error", "DSModel", this,
+          GlobalLog.Instance.Trace(Log.Level.MediumSeverityError, "Host error", "DSModel", this,
                           "DSPackage.Delete failed to delete folder",
                           "Failed to delete disk folder: {0}", new Object[] { Path });
           GlobalLog.Instance.TraceException("DSModel", this, e);
@@ -501,7 +501,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
             foreach (String affectedUid in affectedPackageReferences) {
               affectedElement = (DSDiagramElement)DSModelImpl.Instance.FindByUid(affectedUid);
               if (affectedElement != null) {
-                GlobalLog.Instance.Trace(5, "Info", "DSModel", this,
+                GlobalLog.Instance.Trace(Log.Level.Info, "Info", "DSModel", this,
                                 "Package rename",
                                 "Notifying of change: reference to {0} in file {1}",
                                 new object[] {
@@ -516,7 +516,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
               foreach (String affectedUid in diagramPackageReferences) {
                 affectedElement = (DSDiagramElement)DSModelImpl.Instance.FindByUid(affectedUid);
                 if (affectedElement != null) {
-                  GlobalLog.Instance.Trace(5, "Info", "DSModel", this,
+                  GlobalLog.Instance.Trace(Log.Level.Info, "Info", "DSModel", this,
                                   "Package rename",
                                   "Notifying of change: reference to {0} in file {1}",
                                   new object[] {
@@ -990,7 +990,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
     /// </summary>
     protected override void HandleDeletedElements(DSBaseElement objSender, bool registerFile) {
       if (objSender.Uid != null) {
-        GlobalLog.Instance.Trace(70, "Logic error", "DSModel", this,
+        GlobalLog.Instance.Trace(Log.Level.LowSeverityError, "Logic error", "DSModel", this,
                         "DSPackage.HandleDeletedElements",
                         "objSender has non-null uid: {0}, removing it from cache",
                         new Object[] { objSender.Uid } );

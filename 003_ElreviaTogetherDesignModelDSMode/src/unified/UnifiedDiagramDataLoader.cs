@@ -261,7 +261,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
                 XmlNodeList childs = cursor.ChildNodes;
                 for (int i = 0; i < childs.Count; i++) {
                     XmlNode child = childs[i];
-                    GlobalLog.Instance.Trace(5, "Info",
+                    GlobalLog.Instance.Trace(Log.Level.Info, "Info",
                 "DSModel/DiagramLoader", this, "Loading view", "getViewNode"
                     + ": " + "XmlNode={0} " + "child.Name={1}", child, child.Name
                     );
@@ -390,7 +390,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
                 string refType;
                 string refUid = UinHelper.getUid(refUin, out refType);
                 if (refUid != null && refUid.Length > 0) {
-                    GlobalLog.Instance.Trace(5, "Info",
+                    GlobalLog.Instance.Trace(Log.Level.Info, "Info",
                "DSModel/DiagramLoader", this, "LoadReference", "LoadingReference:"
                + " " + "uid={0}", refUid);
                     IDSDiagramElement reference = null;
@@ -471,7 +471,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
                 }
 
                 XmlNodeList childs = cursor.ChildNodes;
-                GlobalLog.Instance.Trace(5, "Info",
+                GlobalLog.Instance.Trace(Log.Level.Info, "Info",
                "DSModel/DiagramLoader", this, "LoadDiagramNodes",
                "LoadDiagramNodes:" + " " + "got {0} child nodes from nodeset", childs.Count);
                 IDSDiagramElement predecessor = null;

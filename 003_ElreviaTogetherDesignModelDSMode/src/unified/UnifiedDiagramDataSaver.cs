@@ -97,7 +97,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
                     }
                 }catch (System.Exception e) {
                     Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.TraceException("DSModel/DiagramSaver", this, e);
-                    Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.Trace(90, "Logic error", "DSModel/DiagramSaver", this, "Possibly a broken reference in model", "This is a bad situation. Reference is not saved, its originUid={0}", new object[] {
+                    Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.Trace(Log.Level.HighSeverityError, "Logic error", "DSModel/DiagramSaver", this, "Possibly a broken reference in model", "This is a bad situation. Reference is not saved, its originUid={0}", new object[] {
                                 dsREf.OriginUid});
                 }
             }
@@ -321,11 +321,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         }
 
         private void traceDetail(string message) {
-            Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.Trace(5, "Info", "DSModel/DiagramLoader", this, message);
+            Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.Trace(Log.Level.Info, "Info", "DSModel/DiagramLoader", this, message);
         }
 
         private void traceBrief(string message) {
-            Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.Trace(5, "Info", "DSModel/DiagramLoader", this, message);
+            Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.Trace(Log.Level.Info, "Info", "DSModel/DiagramLoader", this, message);
         }
     }
 }

@@ -123,7 +123,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
                             this.m_XmlDocument.Load(reader);
                             created = true;
                         }catch (System.Exception e) {
-                            Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.Trace(70, "Logic error", "DSModel", this, "Failed to load document that is not empty", "Document is not empty but system was not able to load it correctly. The content follows:\n{0}", new object[] {
+                            Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.Trace(Elrevia.Together.InternalAPI.Diagnostics.Log.Level.LowSeverityError, "Logic error", "DSModel", this, "Failed to load document that is not empty", "Document is not empty but system was not able to load it correctly. The content follows:\n{0}", new object[] {
                                         this.Proxy.GetContent()});
                             Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.TraceException("DSModel", this, e);
                         }

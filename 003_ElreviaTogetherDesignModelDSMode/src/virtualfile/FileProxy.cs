@@ -337,7 +337,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 
 		public void Create()
 		{
-			GlobalLog.Instance.Trace(5, "Info", "DSModel", this, "FileProxy.Create()", "FileProxy.Create('{0}')", FilePath);
+			GlobalLog.Instance.Trace(Log.Level.Info, "Info", "DSModel", this, "FileProxy.Create()", "FileProxy.Create('{0}')", FilePath);
 
 			if (!FileRegistry.Instance.isFileLocked(FilePath))
 			{
