@@ -295,7 +295,7 @@ namespace Elrevia.Together.Model3.Elements
 					if (! isShared && newUin == currentUin &&  oldPropertyValue != propertyValue && propertyName == "$name"
 						&& (!((string)currentUin).StartsWith ("design")))
 					{
-						GlobalLog.Instance.Trace (70, "Logic error", "Model", this, "Name changed, UIN did not", "UIN WAS NOT CHANGED AT NAME CHANGING, uin: {0}, old name: {1}, new name: {2}",
+						GlobalLog.Instance.Trace (Log.Level.LowSeverityError, "Logic error", "Model", this, "Name changed, UIN did not", "UIN WAS NOT CHANGED AT NAME CHANGING, uin: {0}, old name: {1}, new name: {2}",
 							newUin, oldPropertyValue, propertyValue);
 						// we need to clear UIN in all descriptors
 						UniqueNameDescriptor[] uinDescriptors = RegistryItem.getDescriptors ();
@@ -304,7 +304,7 @@ namespace Elrevia.Together.Model3.Elements
 						newUin =  this.RegistryItem.getUin (); 
 						if (newUin == currentUin) // Still not changed
 						{
-							GlobalLog.Instance.Trace (70, "Logic error", "Model", this, "UIN not changed after UIN cache cleanup", "During name change, after clearing of UIN cache UIN is still not changed; uin: {0}, old name: {1}, new name: {2}",
+							GlobalLog.Instance.Trace (Log.Level.LowSeverityError, "Logic error", "Model", this, "UIN not changed after UIN cache cleanup", "During name change, after clearing of UIN cache UIN is still not changed; uin: {0}, old name: {1}, new name: {2}",
 							newUin, oldPropertyValue, propertyValue);
 							// Even if the UIN still matches, the element is updated and rehashed
 							// anyway, so that the caches and the registry are refreshed after the
@@ -322,9 +322,9 @@ namespace Elrevia.Together.Model3.Elements
                         // clearing the property caches is done just after updating. When editing a name, the $qualifiedName cache should be empty
                         // after renaming the method (not only editing the name, but also confirming with ENTER or focus lost)
 						this.PropertyCache.Clear (); 
-                        GlobalLog.Instance.Trace (5, "Info", "Model", this, "Rename: before rehash", "Before rehash: olduin={0}, newuin={1}", currentUin, newUin);
+                        GlobalLog.Instance.Trace (Log.Level.Info, "Info", "Model", this, "Rename: before rehash", "Before rehash: olduin={0}, newuin={1}", currentUin, newUin);
                         this.ModelRef.Registry.Rehash (this.RegistryItem);
-                        GlobalLog.Instance.Trace (5, "Info", "Model", this, "Rename: after rehash", "After rehash: olduin={0}, newuin={1}", currentUin, newUin);
+                        GlobalLog.Instance.Trace (Log.Level.Info, "Info", "Model", this, "Rename: after rehash", "After rehash: olduin={0}, newuin={1}", currentUin, newUin);
 
 						if (this is EntityImpl)
 						{
@@ -441,7 +441,7 @@ namespace Elrevia.Together.Model3.Elements
 
 		public virtual Property addProperty (String propertyName, String propertyValue)
 		{
-			GlobalLog.Instance.Trace (5, "Info", "Model", this, "Add property", "Add property: name={0}, val={1}, id={2}, this={3}", propertyName, propertyValue, this.Id, this);
+			GlobalLog.Instance.Trace (Log.Level.Info, "Info", "Model", this, "Add property", "Add property: name={0}, val={1}, id={2}, this={3}", propertyName, propertyValue, this.Id, this);
             Property property = null;
 			string currentUin = this.RegistryItem.getUin (); // Get current UIN
 
@@ -462,7 +462,7 @@ namespace Elrevia.Together.Model3.Elements
                         if (newUin == currentUin && propertyName == "$Params"
 							&& (!((string)currentUin).StartsWith ("design")))
 						{
-							GlobalLog.Instance.Trace (70, "Logic error", "Model", this, "Uin not changed after adding parameters", "Uin not changed after adding parameters. UIN={0}",
+							GlobalLog.Instance.Trace (Log.Level.LowSeverityError, "Logic error", "Model", this, "Uin not changed after adding parameters", "Uin not changed after adding parameters. UIN={0}",
 								newUin);
 							// we need to clear UIN in all descriptors
 							UniqueNameDescriptor[] uinDescriptors = RegistryItem.getDescriptors ();
@@ -471,7 +471,7 @@ namespace Elrevia.Together.Model3.Elements
 							newUin =  this.RegistryItem.getUin (); 
 							if (newUin == currentUin) // Still not changed
 							{
-								GlobalLog.Instance.Trace (70, "Logic error", "Model", this, "UIN not changed after UIN cache cleanup", "During name change, after clearing of UIN cache UIN is still not changed; uin: {0}",
+								GlobalLog.Instance.Trace (Log.Level.LowSeverityError, "Logic error", "Model", this, "UIN not changed after UIN cache cleanup", "During name change, after clearing of UIN cache UIN is still not changed; uin: {0}",
 									newUin);
 								ignoreUIN = true;
 							}
@@ -480,10 +480,10 @@ namespace Elrevia.Together.Model3.Elements
 						if (newUin != currentUin || ignoreUIN)
 						{
 							this.PropertyCache.Clear ();
-                            GlobalLog.Instance.Trace (5, "Info", "Model", this, "Parameter change/rehash", "Before rehash olduin={0}, newUin={1}", currentUin, newUin);
+                            GlobalLog.Instance.Trace (Log.Level.Info, "Info", "Model", this, "Parameter change/rehash", "Before rehash olduin={0}, newUin={1}", currentUin, newUin);
                             this.ModelRef.Registry.Rehash (this.RegistryItem);
 
-                            GlobalLog.Instance.Trace (5, "Info", "Model", this, "Parameter change/rehash", "After rehash, mark.");
+                            GlobalLog.Instance.Trace (Log.Level.Info, "Info", "Model", this, "Parameter change/rehash", "After rehash, mark.");
 
 							if (this is EntityImpl)
 							{

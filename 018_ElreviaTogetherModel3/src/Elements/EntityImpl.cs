@@ -759,18 +759,18 @@ namespace Elrevia.Together.Model3.Elements
 						{
 							try
 							{
-								GlobalLog.Instance.Trace(100, "Logic error", "Model", this, "Erroneous descriptor array from ReloadElement", "descriptors[0] == null, this be {0}", this.ToString());
+								GlobalLog.Instance.Trace(Log.Level.CriticalError, "Logic error", "Model", this, "Erroneous descriptor array from ReloadElement", "descriptors[0] == null, this be {0}", this.ToString());
 							}
 							catch (Exception)
 							{
 							}
 							if (descPerfs.Length == 0)
 							{
-								GlobalLog.Instance.Trace(90, "Logic error", "Model", this, "Empty descriptor array from ReloadElement");
+								GlobalLog.Instance.Trace(Log.Level.HighSeverityError, "Logic error", "Model", this, "Empty descriptor array from ReloadElement");
 							}
 							else if (descPerfs[0] == null)
 							{
-								GlobalLog.Instance.Trace(90, "Logic error", "Model", this, "Null descriptor from ReloadElement");
+								GlobalLog.Instance.Trace(Log.Level.HighSeverityError, "Logic error", "Model", this, "Null descriptor from ReloadElement");
 							}
 #pragma warning disable
 							((UINRegistryItem)RegistryItem).SetDescriptors(DescriptorPerformerPair.toDescriptorArray(descPerfs));
@@ -951,7 +951,7 @@ namespace Elrevia.Together.Model3.Elements
 					UinDescriptorTable childEntities = ModelRef.Launcher.GetChildNodes(this, false);
 					allChildren.AddRange(childEntities.getUinCollection());
 					lazyCreateEntities(childEntities, existingEntities, existingEntitiesUin, silent);
-					GlobalLog.Instance.Trace(5, "Info", "Model", this, "fetch_3() child nodes list (see detail)", makeChildEntitiesListForTrace(childEntities));
+					GlobalLog.Instance.Trace(Log.Level.Info, "Info", "Model", this, "fetch_3() child nodes list (see detail)", makeChildEntitiesListForTrace(childEntities));
 
 					UinDescriptorTable childLinks = ModelRef.Launcher.GetChildLinks(this, false);
 					allChildren.AddRange(childLinks.getUinCollection());

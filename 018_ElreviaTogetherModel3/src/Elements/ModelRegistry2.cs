@@ -75,7 +75,7 @@ namespace Elrevia.Together.Model3.Elements
 					catch(Exception e) {
 						// A failure for one metainfo is logged, and the remaining metainfos and
 						// descriptors are still processed.
-						GlobalLog.Instance.Trace(90, "Logic error", "Model", this, "EXCEPTION! Item was not registered in ModelRegistry2", "Item was not registered: {0}", descr.RegistryItem);
+						GlobalLog.Instance.Trace(Log.Level.HighSeverityError, "Logic error", "Model", this, "EXCEPTION! Item was not registered in ModelRegistry2", "Item was not registered: {0}", descr.RegistryItem);
 						GlobalLog.Instance.TraceException("Model", this, e);
 					}
 				}
