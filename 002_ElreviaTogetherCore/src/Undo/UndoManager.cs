@@ -31,13 +31,13 @@ namespace Elrevia.Together.Core.Undo {
 
 		public bool CanUndo() 
 		{
-			bool b = false;
+			bool canDo = false;
 			UndoUnit unit = GetTopUndoUnit();
 			if (unit != null) 
 			{
-				b = unit.CanDo();
+				canDo = unit.CanDo();
 			}
-			return b;
+			return canDo;
 		}
 
 		public void Undo() 
@@ -54,13 +54,13 @@ namespace Elrevia.Together.Core.Undo {
 
 		public bool CanRedo() 
 		{
-			bool b = false;
+			bool canDo = false;
 			UndoUnit unit = GetTopRedoUnit();
 			if (unit != null) 
 			{				
-				b = unit.CanDo();
+				canDo = unit.CanDo();
 			}
-			return b;
+			return canDo;
 		}
 
 		public IUndoUnit[] GetUndoUnits()
