@@ -34,15 +34,15 @@ namespace Elrevia.Together.Model3.Elements.Clipboard
             {
                 // A null or empty array leaves the result false but still clears the clipboard
                 // first.
-                bool b =false;
+                bool allCut =false;
                 myClipBoard.innerClear();
                 if ( myElements!=null && myElements.Length>0 ) 
                 {
-                    b = true;
-                    for ( int i=0; i<myElements.Length && b!=false; ++i )
-                        b = myClipBoard.innerCut( myElements[i] );
+                    allCut = true;
+                    for ( int i=0; i<myElements.Length && allCut!=false; ++i )
+                        allCut = myClipBoard.innerCut( myElements[i] );
                 }
-                myResult = b;
+                myResult = allCut;
 
             }
             public bool Result
