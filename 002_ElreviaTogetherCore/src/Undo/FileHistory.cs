@@ -77,8 +77,7 @@ namespace Elrevia.Together.Core.Undo
 			{
 				for ( int i = myCurrentStateIndex + 1; i < myStates.Count; i++ )
 				{
-					FileState tmpState=myStates[i] as FileState;
-					myStates2Index.Remove(tmpState);
+					myStates2Index.Remove(myStates[i] as FileState);
 				}
 				myStates.RemoveRange(myCurrentStateIndex+1, myStates.Count-myCurrentStateIndex-1);
 			}
