@@ -269,8 +269,7 @@ namespace Elrevia.Together.Core.Undo {
 				{
 					if (!myUndoUnits[i].CanDo()) 
 					{
-						string text = String.Format(MESSAGE, myUndoUnits[i].Description);
-						System.Windows.Forms.MessageBox.Show(text, TITLE);
+						System.Windows.Forms.MessageBox.Show(String.Format(MESSAGE, myUndoUnits[i].Description), TITLE);
 						return;
 					}
 					myUndoUnits[i].Do();
