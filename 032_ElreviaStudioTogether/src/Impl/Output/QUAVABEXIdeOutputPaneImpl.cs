@@ -88,8 +88,7 @@ namespace Elrevia.Studio.Together.Impl.Output
                continue;
             // Leading spaces are kept, since only the check trims. For example, "\tx" becomes "
             // x".
-            string s = line.Replace("\t", "    ");
-            QUAVABEXCustomMessage message = new QUAVABEXCustomMessage(null, s);
+            QUAVABEXCustomMessage message = new QUAVABEXCustomMessage(null, line.Replace("\t", "    "));
 #pragma warning disable 618
             DelphiUtils.MessageService.AddCustomMessage(message, _messageGroup);
 #pragma warning restore 618
