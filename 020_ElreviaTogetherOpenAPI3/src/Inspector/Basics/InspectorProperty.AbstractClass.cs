@@ -145,7 +145,7 @@ namespace Elrevia.Together.OpenAPI3.Inspector.Basics
 		{
 			get
 			{
-				PropertyAttributes propertyAttributes = (PropertyAttributes)0;
+				PropertyAttributes propertyAttributes = PropertyAttributes.DEFAULT;
 				if (IsValueList())
 				{
 					propertyAttributes |= PropertyAttributes.ValueList;

@@ -167,11 +167,11 @@ namespace Elrevia.Together.OpenAPI3.Inspector.Basics
 		{
 		}
 
-		public PropertyFactory(string id, string propertyName, string editorId, string categoryId, string displayName, string description, IResProvider resProvider) : this(id, propertyName, editorId, (PropertyAttributes)0, categoryId, displayName, description, resProvider, null, null)
+		public PropertyFactory(string id, string propertyName, string editorId, string categoryId, string displayName, string description, IResProvider resProvider) : this(id, propertyName, editorId, PropertyAttributes.DEFAULT, categoryId, displayName, description, resProvider, null, null)
 		{
 		}
 
-		public PropertyFactory(string id, string propertyName, string categoryId, string displayName, string description, IResProvider resProvider) : this(id, propertyName, null, (PropertyAttributes)0, categoryId, displayName, description, resProvider, null, null)
+		public PropertyFactory(string id, string propertyName, string categoryId, string displayName, string description, IResProvider resProvider) : this(id, propertyName, null, PropertyAttributes.DEFAULT, categoryId, displayName, description, resProvider, null, null)
 		{
 		}
 
