@@ -125,7 +125,7 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties {
             // the next read sees the change.
             bool hasInitialValue = trimmedPropValue != null && trimmedPropValue.Trim().Length != 0; 
             SciUtils.SetSciProperty(variable, SciProperty.IsConst, hasInitialValue);
-            ((PropertyCache)((object)element)).ClearPropertyCache(Strings.PROP_CONST,true);
+            ((PropertyCache)element).ClearPropertyCache(Strings.PROP_CONST,true);
             variable.InitialValue = SciUtils.GetSciGenericFactory(variable).NewExpression(trimmedPropValue == null ? string.Empty : trimmedPropValue);
             propWasSet = true;
             break;
