@@ -7,9 +7,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
         }
 
         internal static UnifiedDiagramDataLoader createDiagramLoader(string file) {
-            UnifiedDiagramDataLoader loader = null;
-            loader = new UnifiedDiagramDataLoader(file);
-            return loader;
+            return new UnifiedDiagramDataLoader(file);
         }
 
         /// <summary>
