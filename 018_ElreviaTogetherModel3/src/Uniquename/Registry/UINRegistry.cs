@@ -43,9 +43,7 @@ namespace Elrevia.Together.Model3.Uniquename.Registry
 
 		public IUINRegistryItem Find( string uin )
 		{
-			UINRegistryItem item = null;
-			item = (UINRegistryItem)FindByUin( uin );
-			return item;
+			return (UINRegistryItem)FindByUin( uin );
 		}
 
 		#endregion Find
