@@ -13,9 +13,7 @@ namespace Elrevia.Studio.Together.Impl.Project {
 		/// </summary>
 		internal static String[] CPP_EXTENSIONS={".cpp",".h",".hpp",".c",".cc",".cxx",".","",".hxx",".h++"};
 		internal static IOTAProject GetProjectByFilePath(String path) {
-			IOTAProject result=null;
-			result=ElreviaIDE.ModuleServices.FindProjectFromFileNameEntry(path);
-			return result;
+			return ElreviaIDE.ModuleServices.FindProjectFromFileNameEntry(path);
 		}
 		internal static IOTAModule GetModuleByFilePath(String filePath) {
 			return ElreviaIDE.ModuleServices.FindModule(filePath);
