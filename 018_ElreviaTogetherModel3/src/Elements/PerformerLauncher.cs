@@ -1926,7 +1926,7 @@ namespace Elrevia.Together.Model3.Elements
 				{
 					
 					Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.Trace(
-						90, 
+						Elrevia.Together.InternalAPI.Diagnostics.Log.Level.HighSeverityError, 
 						"Logic error", 
 						"Model", 
 						this, 
@@ -1938,7 +1938,7 @@ namespace Elrevia.Together.Model3.Elements
 			else
 			{
 				Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.Trace(
-					80, 
+					Elrevia.Together.InternalAPI.Diagnostics.Log.Level.MediumSeverityError, 
 					"Logic error", 
 					"Model", 
 					this, 
