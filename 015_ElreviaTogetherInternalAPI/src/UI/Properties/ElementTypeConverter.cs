@@ -143,8 +143,8 @@ namespace Elrevia.Together.InternalAPI.UI.Properties
 			/// <summary>
 			/// Gets the value from the underlying Property of the Wrapper
 			/// </summary>
-			public override Object GetValue(Object obj) { 
-				// obj is ignored; the value always comes from the bound property.
+			public override Object GetValue(Object component) { 
+				// component is ignored; the value always comes from the bound property.
 				return m_Property.Value;
 			}
 		 	/// <summary>
