@@ -155,12 +155,12 @@ namespace ClassBrowser.impl.actionsimpl.dialogs{
 			
 			data.getMember = ReadsText;
 			
-			String t = cb_ReadsMember.Text.Trim();
+			String typedText = cb_ReadsMember.Text.Trim();
 			// A getter is created only when neither the normalized nor the typed text matches a
 			// list item, that is, for a new name.
 			data.createGetter = !(
 				cb_ReadsMember.Items.Contains(data.getMember) || 
-				cb_ReadsMember.Items.Contains(t));
+				cb_ReadsMember.Items.Contains(typedText));
 
 			// Empty text or NONE means no getter at all.
 			if (isNotSpecified(data.getMember)) {
@@ -171,10 +171,10 @@ namespace ClassBrowser.impl.actionsimpl.dialogs{
 
 			
 			data.setMember = WritesText;
-			t = cb_WritesMember.Text.Trim();
+			typedText = cb_WritesMember.Text.Trim();
 			data.createSetter = !(
 				cb_WritesMember.Items.Contains(data.setMember) ||
-				cb_WritesMember.Items.Contains(t));
+				cb_WritesMember.Items.Contains(typedText));
 			
 			// Only NONE suppresses the setter.
 			if (data.setMember == WizardUtil.NONE) {
