@@ -110,9 +110,9 @@ namespace Elrevia.Together.Core.Plugin	{
 				// For a non-singleton the created object is discarded; only its constructor's side
 				// effects remain.
 				if (m_Implementer == null) {
-					Object o = Activator.CreateInstance(m_ImplementerType);
+					Object instance = Activator.CreateInstance(m_ImplementerType);
 					if (m_Singleton) {
-						m_Implementer = o;
+						m_Implementer = instance;
 					}
 				}
 			}
