@@ -19,15 +19,15 @@ namespace Elrevia.Together.OpenAPI3.Inspector.Utils
 		/// </summary>
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
-			object obj = null;
+			object editedValue = null;
 			if (myEditor != null)
 			{
 				string val = (value == null) ? null : value.ToString();
-				obj = myEditor.EditValue(val);
+				editedValue = myEditor.EditValue(val);
 			}
-			if (obj != null)
+			if (editedValue != null)
 			{
-				return obj;
+				return editedValue;
 			}
 			return value;
 		}
