@@ -31,13 +31,13 @@ namespace Elrevia.Together.Core.Undo {
 
 		public bool CanUndo() 
 		{
-			bool b = false;
+			bool canDo = false;
 			UndoUnit unit = GetTopUndoUnit();
 			if (unit != null) 
 			{
-				b = unit.CanDo();
+				canDo = unit.CanDo();
 			}
-			return b;
+			return canDo;
 		}
 
 		public void Undo() 
@@ -54,13 +54,13 @@ namespace Elrevia.Together.Core.Undo {
 
 		public bool CanRedo() 
 		{
-			bool b = false;
+			bool canDo = false;
 			UndoUnit unit = GetTopRedoUnit();
 			if (unit != null) 
 			{				
-				b = unit.CanDo();
+				canDo = unit.CanDo();
 			}
-			return b;
+			return canDo;
 		}
 
 		public IUndoUnit[] GetUndoUnits()
@@ -269,8 +269,7 @@ namespace Elrevia.Together.Core.Undo {
 				{
 					if (!myUndoUnits[i].CanDo()) 
 					{
-						string text = String.Format(MESSAGE, myUndoUnits[i].Description);
-						System.Windows.Forms.MessageBox.Show(text, TITLE);
+						System.Windows.Forms.MessageBox.Show(String.Format(MESSAGE, myUndoUnits[i].Description), TITLE);
 						return;
 					}
 					myUndoUnits[i].Do();

@@ -337,7 +337,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 
 		public void Create()
 		{
-			GlobalLog.Instance.Trace(5, "Info", "DSModel", this, "FileProxy.Create()", "FileProxy.Create('{0}')", FilePath);
+			GlobalLog.Instance.Trace(Log.Level.Info, "Info", "DSModel", this, "FileProxy.Create()", "FileProxy.Create('{0}')", FilePath);
 
 			if (!FileRegistry.Instance.isFileLocked(FilePath))
 			{
@@ -512,8 +512,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 		{
 			get
 			{
-				string res = _OriginalContent;
-				return res;
+				return _OriginalContent;
 			}
 		}
 
@@ -664,14 +663,14 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.virtualfile
 			return myDirtyFlag;
 		}
 
-		internal void setDirty(bool flag)
+		internal void setDirty(bool dirty)
 		{
-			myDirtyFlag = flag;
+			myDirtyFlag = dirty;
 		}
 
-		internal void setDeleted(bool flag)
+		internal void setDeleted(bool deleted)
 		{
-			myDeletedFlag = flag;
+			myDeletedFlag = deleted;
 			setDirty(true);
 		}
 

@@ -43,9 +43,7 @@ namespace Elrevia.Together.Model3.Uniquename.Registry
 
 		public IUINRegistryItem Find( string uin )
 		{
-			UINRegistryItem item = null;
-			item = (UINRegistryItem)FindByUin( uin );
-			return item;
+			return (UINRegistryItem)FindByUin( uin );
 		}
 
 		#endregion Find
@@ -54,8 +52,7 @@ namespace Elrevia.Together.Model3.Uniquename.Registry
 
 		public IUINRegistryItem FindByUin( string uin )
 		{
-			IUINRegistryItem item = myBinderTable.getRegistryItem( uin );
-			return item;
+			return myBinderTable.getRegistryItem( uin );
 		}
 
 		#endregion FindByUin

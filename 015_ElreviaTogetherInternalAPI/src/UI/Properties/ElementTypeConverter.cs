@@ -36,8 +36,7 @@ namespace Elrevia.Together.InternalAPI.UI.Properties
 				props = new PropertyDescriptor[0];
 			}					
 						
-			PropertyDescriptorCollection pdc = new PropertyDescriptorCollection(props);
-			return pdc;
+			return new PropertyDescriptorCollection(props);
 		}
 
         /// <summary>
@@ -144,19 +143,19 @@ namespace Elrevia.Together.InternalAPI.UI.Properties
 			/// <summary>
 			/// Gets the value from the underlying Property of the Wrapper
 			/// </summary>
-			public override Object GetValue(Object obj) { 
-				// obj is ignored; the value always comes from the bound property.
+			public override Object GetValue(Object component) { 
+				// component is ignored; the value always comes from the bound property.
 				return m_Property.Value;
 			}
 		 	/// <summary>
 		 	/// Sets the value of the underlying Property of the Wrapper
 		 	/// </summary>
-			public override void SetValue(Object obj1, Object obj2) {
+			public override void SetValue(Object component, Object value) {
 			 	try {
 				 	// Non-null values are stored as their ToString text; exceptions from the
 				 	// setter are discarded.
-				 	if (obj2 != null) {
-				 		m_Property.Value = obj2.ToString();
+				 	if (value != null) {
+				 		m_Property.Value = value.ToString();
 				 	}
 				 	else {
 				 		m_Property.Value = null;
