@@ -285,7 +285,6 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler
 				throw new ArgumentException("Macro must be a non-empty string.", "macro");
 			}
 
-			// Mantisa 0000646
 			// Lets try to replace using a Case-insensitive search only if it is makes sense
 			if (!macro.Equals(macro.ToLower()))
 			{
@@ -317,7 +316,6 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler
 				// This is skipped for null or empty values, which would break Substring(0,1).
 				if (!String.IsNullOrEmpty(value))
 				{
-					// Mantisa 0000512
 					if (text.IndexOf(macro.Substring(0, 1) + "^")>=0)
 					{
 						string sSource = macro.Substring(0,1) + "^" + macro.Substring(1);
