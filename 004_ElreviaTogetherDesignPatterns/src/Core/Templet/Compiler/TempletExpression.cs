@@ -96,7 +96,6 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler
 								this.Context.CurrentParent != null && 
 								SourceMetaclasses.IsSourceAndNamespace((Element)elem))
 							{
-								// Mantisa 0000536
 								string sCurrentParentNS = (Context.CurrentParent as PropertyMap).getPropertyValue("$Namespace");
 								string sComputedNS = (elem as PropertyMap).getPropertyValue("$Namespace");
 								// A null namespace, or the same namespace as the parent, leaves
@@ -125,7 +124,6 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler
 						}
 
 						string sPrevResult = sResult;
-                        // Mantisa 0000769
                         // 1.5.2 Change! In the older versions (up to 1.5.1)
                         // the sResult was replaced with the sValue disregarding 
                         // the fact whether the values were the same and thus 
