@@ -13,7 +13,7 @@ using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 			if ((link as Link).Destination == null)
 				return;
 			string constrainedUin = (link as Link).Source.getUniqueName().getUin();
-			bool flag = true;
+			bool isNewReference = true;
 			for (var enumeration = (link as Link).Destination.properties("@mod__constraintReferencedElement");
 				enumeration.hasMoreElements(); )
 			{
@@ -21,11 +21,11 @@ using Link = Elrevia.Together.OpenAPI3.Model.Elements.Link;
 				if (prop.getValue() == constrainedUin)
 				{
 					// already exists
-					flag = false;
+					isNewReference = false;
 					break;
 				}
 			}
-			if (flag)
+			if (isNewReference)
 			{
 				try
 				{
