@@ -587,16 +587,16 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Properties
         /// Override to be able to do it for ParameterInplace. 
         /// </summary>
         protected override string CutReturnType(String str) {
-            string str1 = str;
+            string result = str;
             // The cut happens only when GetReturnType found a type, so a colon inside the
             // parameters is left alone.
             if (GetReturnType(str) != null) {
                 int idx = str.LastIndexOf(":"); // colon in operations marks return type
                 if (idx > 0) { // if exists
-                    str1 = str.Substring(0, idx);
+                    result = str.Substring(0, idx);
                 }
             }
-            return str1;
+            return result;
         }
 
         protected override bool IsUmlNotation(string propValue) {
