@@ -31,16 +31,16 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.Shapes
             string[] stringSplit = display.Split(new char[] { ':' });
             if (stringSplit.Length > 0)
             {
-                string str1 = stringSplit[0];
+                string namePart = stringSplit[0];
                 // A stereotype written in the name part is split off into "@stereotype" before the
                 // name is stored.
-                if (InplaceUtils.stereotypeIsPresent(str1))
+                if (InplaceUtils.stereotypeIsPresent(namePart))
                 {
-                    string[] nameNstereo = InplaceUtils.getNameAndStereotype(str1);
+                    string[] nameNstereo = InplaceUtils.getNameAndStereotype(namePart);
                     InplaceUtils.setPropertyValue(reference, "@stereotype", nameNstereo[0]);
-                    str1 = nameNstereo[1];
+                    namePart = nameNstereo[1];
                 }
-                InplaceUtils.setPropertyValue(reference, "$name", str1.Trim());
+                InplaceUtils.setPropertyValue(reference, "$name", namePart.Trim());
             }
             if (stringSplit.Length > 1)
             {
