@@ -60,12 +60,12 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers.ColorPerformers
 			{
 				try
 				{
-					IDesignerConfigItem item1 = config.Items["ColorModellingOn"];
-					if (item1 != null)
+					IDesignerConfigItem colorModellingItem = config.Items["ColorModellingOn"];
+					if (colorModellingItem != null)
 					{
 						// A missing or wrongly typed config item is traced and leaves colour
 						// modelling off.
-						isColorModellingOn = (bool)item1.Value;
+						isColorModellingOn = (bool)colorModellingItem.Value;
 					}
 				}
 				catch (Exception ex)
