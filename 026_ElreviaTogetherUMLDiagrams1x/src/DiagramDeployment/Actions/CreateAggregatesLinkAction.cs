@@ -45,8 +45,8 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramDeployment.Actions
 			// With no participant yet, the registration class parameter alone decides.
 			if (participant == null)
 			{
-				string s1 = (string)context.GetParameter(property);
-				return "Component" == s1;
+				string regClass = (string)context.GetParameter(property);
+				return "Component" == regClass;
 			}
 			// Interface-stereotyped components are rejected because they are drawn as circles.
 			return 
