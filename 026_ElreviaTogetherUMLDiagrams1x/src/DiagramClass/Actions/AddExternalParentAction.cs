@@ -27,8 +27,8 @@ public class AddExternalParentAction : BaseDiagramAction
   }
   public override bool CanApply(IActionContext context)
   {
-    bool b = base.CanApply(context);
-    if (b)
+    bool canApply = base.CanApply(context);
+    if (canApply)
     {
       ReferenceCollection dz = context.Diagram;
       int destinationId = (int)context.GetParameter("Destination");
@@ -44,7 +44,7 @@ public class AddExternalParentAction : BaseDiagramAction
           return false;
       }
     }
-    return b;
+    return canApply;
   }
   public override bool Apply(IActionContext context)
   {
