@@ -111,20 +111,20 @@ namespace Elrevia.Together.GenDoc.Util
             if (item == null)
                 return true;
 
-            MetaInfo info1 = item.getMetaInfo();
+            MetaInfo info = item.getMetaInfo();
             
-            if ((info1 != null) && (info1.IsInternal))
+            if ((info != null) && (info.IsInternal))
                 return true;
 
-            string str2 = regClass(item);
+            string registrationClass = regClass(item);
             
-            if (str2 != null)
-                if ((("rc:design:AssociationClassLinkAspect".Equals(str2) || "rc:design:AssociationClassConnectorAspect".Equals(str2)) 
-                    || ("rc:design:AssociationClassLinkAspect20".Equals(str2) || "rc:design:AssociationClassConnectorAspect20".Equals(str2)))
-                    || "rc:AssociationClassLinkAspect".Equals(str2) 
-                    || ("rc:sc:AssociationClassConnectorAspect".Equals(str2) || "Interaction Container".Equals(str2) || "Interaction Container Link".Equals(str2))
-                    || ("ValueSpecification".Equals(str2) || "SD20_Int_CommunicationLink".Equals(str2) || "Parameter".Equals(str2))
-                    || ("CollaborationOccurrenceOwningClassifierLink20".Equals(str2) || "UML20:Collaborations:CollaborationOccurrence:+type".Equals(str2)))
+            if (registrationClass != null)
+                if ((("rc:design:AssociationClassLinkAspect".Equals(registrationClass) || "rc:design:AssociationClassConnectorAspect".Equals(registrationClass)) 
+                    || ("rc:design:AssociationClassLinkAspect20".Equals(registrationClass) || "rc:design:AssociationClassConnectorAspect20".Equals(registrationClass)))
+                    || "rc:AssociationClassLinkAspect".Equals(registrationClass) 
+                    || ("rc:sc:AssociationClassConnectorAspect".Equals(registrationClass) || "Interaction Container".Equals(registrationClass) || "Interaction Container Link".Equals(registrationClass))
+                    || ("ValueSpecification".Equals(registrationClass) || "SD20_Int_CommunicationLink".Equals(registrationClass) || "Parameter".Equals(registrationClass))
+                    || ("CollaborationOccurrenceOwningClassifierLink20".Equals(registrationClass) || "UML20:Collaborations:CollaborationOccurrence:+type".Equals(registrationClass)))
                 {
                     return true;   
                 }
@@ -151,21 +151,21 @@ namespace Elrevia.Together.GenDoc.Util
             if (info == null)
                 return false;
 
-            string str = info.TheMetaType;
+            string metaType = info.TheMetaType;
 
-            if (str == null) return false;
+            if (metaType == null) return false;
 
-            return "mt:Class".Equals(str)
-                || "mt:Interface".Equals(str) 
-                || "mt:Struct".Equals(str)
-                || "mt:Enum".Equals(str)
-                || "mt:Union".Equals(str)
-                || "mt:Typedef".Equals(str)
-                || "mt:Module".Equals(str)
-                || "mt:Delegate".Equals(str)
-                || "mt:design:Interface".Equals(str)
-                || "mt:design:Class".Equals(str)
-                || "mt:design:AssociationClass".Equals(str);
+            return "mt:Class".Equals(metaType)
+                || "mt:Interface".Equals(metaType) 
+                || "mt:Struct".Equals(metaType)
+                || "mt:Enum".Equals(metaType)
+                || "mt:Union".Equals(metaType)
+                || "mt:Typedef".Equals(metaType)
+                || "mt:Module".Equals(metaType)
+                || "mt:Delegate".Equals(metaType)
+                || "mt:design:Interface".Equals(metaType)
+                || "mt:design:Class".Equals(metaType)
+                || "mt:design:AssociationClass".Equals(metaType);
         }
 
         /// <summary>
