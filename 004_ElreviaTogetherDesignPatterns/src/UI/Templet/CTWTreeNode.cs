@@ -393,13 +393,13 @@ namespace Elrevia.Together.DesignPatterns.UI.Templet {
             for (int i = 0; i < Count; ++i) {
                 CTWTreeNode node = this[i];
                 string nodeNumber = (node.Data as CTWDataStatement).Number;
-                int num = 0;
+                int number = 0;
                 // A number that cannot be parsed counts as 0, so it never raises the maximum.
                 try {
-                    num = int.Parse(nodeNumber);
+                    number = int.Parse(nodeNumber);
                 } catch (Exception) {}
-                if (num >= nHighest) {
-                    nHighest = num;
+                if (number >= nHighest) {
+                    nHighest = number;
                 }
             }
             // One more than the step above the highest: numbers 10 and 30 give 40, and no
