@@ -205,23 +205,23 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry
 		///</summary> 	
 		public IPatternShortcutItem FindAll(int nId)
 		{
-			IPatternShortcutItem obj = null;
+			IPatternShortcutItem found = null;
 			if (Id==nId)
-				obj = this;
+				found = this;
 			else
 			{
-				obj = Find(nId);
-				if (obj==null)
+				found = Find(nId);
+				if (found==null)
 				{
 					foreach (IPatternShortcutItem objItem in Items)
 					{
-						obj = objItem.FindAll(nId);
-						if (obj!=null)
+						found = objItem.FindAll(nId);
+						if (found!=null)
 							break;
 					}
 				}
 			}
-			return obj;
+			return found;
 		}
 
 		/// <summary>
@@ -229,21 +229,21 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry
 		///</summary> 	
 		public IPatternShortcutItem FindAll(String upid)
 		{
-			IPatternShortcutItem obj = null;
+			IPatternShortcutItem found = null;
 			// Throws if upid is null. Matches are compared by exact, case-sensitive string
 			// equality.
 			if (upid.Equals(UPID))
-				obj = this;
+				found = this;
 			else
 			{
 				foreach (IPatternShortcutItem objItem in Items)
 				{
-					obj = objItem.FindAll(upid);
-					if (obj!=null)
+					found = objItem.FindAll(upid);
+					if (found!=null)
 						break;
 				}
 			}
-			return obj;
+			return found;
 		}
 
 		/// <summary>
