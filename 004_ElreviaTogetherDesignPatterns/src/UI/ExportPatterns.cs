@@ -63,9 +63,9 @@ namespace Elrevia.Together.DesignPatterns.UI {
                         // Both separator kinds are checked so the folder is found whichever one
                         // the dialog returns. The file name chosen only picks the folder; the
                         // registry file is always written as ShortcutRegistry.xml.
-                        int a = filename.LastIndexOf("\\");
-                        int b = filename.LastIndexOf("/");
-                        Path = filename.Substring(0, Math.Max(a, b));
+                        int backslashIndex = filename.LastIndexOf("\\");
+                        int slashIndex = filename.LastIndexOf("/");
+                        Path = filename.Substring(0, Math.Max(backslashIndex, slashIndex));
                     }
                 }
             } catch (Exception ex) {
