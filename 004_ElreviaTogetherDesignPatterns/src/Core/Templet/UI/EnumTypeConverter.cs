@@ -48,7 +48,6 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.UI
 
         public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destinationType)
         {
-            string str = null;
             // A stored value with no matching row is shown as it is. A non-string value becomes
             // null.
             if (value != null && typeof(string) == value.GetType())
@@ -61,8 +60,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.UI
                     }
                 }
             }
-            str = value as string;
-            return str;
+            return value as string;
         }
 
         public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
