@@ -29,11 +29,11 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     {
       // These three groups nest under "$create" and share their ids with the matching create-link
       // actions. The numbers set each group's place among its siblings.
-      this.AddActionGroup((IActionGroup) new ActionGroup("$create_generalization_link", 2101, true, ActionExtensionProvider.ResProvider.GetString("menu_text_create_generalization_link"), "$create"));
-      this.AddActionGroup((IActionGroup) new ActionGroup("$create_association_link", 2103, true, ActionExtensionProvider.ResProvider.GetString("menu_text_create_association_link"), "$create"));
+      this.AddActionGroup(new ActionGroup("$create_generalization_link", 2101, true, ActionExtensionProvider.ResProvider.GetString("menu_text_create_generalization_link"), "$create"));
+      this.AddActionGroup(new ActionGroup("$create_association_link", 2103, true, ActionExtensionProvider.ResProvider.GetString("menu_text_create_association_link"), "$create"));
       // This group id is also the prefix for the object-with-link action's id and the menu group
       // it sits in. Renaming it means changing that call too.
-      this.AddActionGroup((IActionGroup) new ActionGroup("$create_dependency_link", 2150, true, ActionExtensionProvider.ResProvider.GetString("menu_text_create_dependency_link"), "$create"));
+      this.AddActionGroup(new ActionGroup("$create_dependency_link", 2150, true, ActionExtensionProvider.ResProvider.GetString("menu_text_create_dependency_link"), "$create"));
     }
 
     private void RegisterActions()
@@ -70,34 +70,34 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     {
       // "$add_new_diagram" gets two separate rules: an explicit subject list here and the shared
       // diagram-creation subjects further down. Both are added under the same id.
-      this.AddActionInfo((IActionInfo) new ActionInfo("$add_new_diagram", (ICollection) new string[2]
+      this.AddActionInfo(new ActionInfo("$add_new_diagram", (ICollection) new string[2]
       {
         "rc:Design Package Diagram",
         "rc:design:Namespace"
       }));
-      this.AddActionInfo((IActionInfo) new ActionInfo("$save_as_image", (ICollection) new string[1]
+      this.AddActionInfo(new ActionInfo("$save_as_image", (ICollection) new string[1]
       {
         "rc:design:Namespace"
       }));
       // Reuses the subject set defined for UML diagram creation, so any change there applies here
       // as well.
-      this.AddActionInfo((IActionInfo) new ActionInfo("$add_new_diagram", CreateUmlDiagramAction.SUBJECTS_CREATE_DIAGRAM));
+      this.AddActionInfo(new ActionInfo("$add_new_diagram", CreateUmlDiagramAction.SUBJECTS_CREATE_DIAGRAM));
       // The null second collection is passed as it stands. Only "Image Point" is listed as a
       // subject for showing elements on a diagram.
-      this.AddActionInfo((IActionInfo) new ActionInfo("$show_elements_on_diagram", (ICollection) new string[1]
+      this.AddActionInfo(new ActionInfo("$show_elements_on_diagram", (ICollection) new string[1]
       {
         "Image Point"
       }, (ICollection) null));
-      this.AddActionInfo((IActionInfo) new ActionInfo("$rename_element_mv", (ICollection) new string[2]
+      this.AddActionInfo(new ActionInfo("$rename_element_mv", (ICollection) new string[2]
       {
         "Image Node",
         "Image Point"
       }, (ICollection) null));
       // The note link and image link only apply when the subject is a Note or an Image Node,
       // and stretching only applies to an Image Node.
-      this.AddActionInfo((IActionInfo) new ActionInfo("$create_note_link", "Note"));
-      this.AddActionInfo((IActionInfo) new ActionInfo("$create_image_link", "Image Node"));
-      this.AddActionInfo((IActionInfo) new ActionInfo("$stretch_image", "Image Node"));
+      this.AddActionInfo(new ActionInfo("$create_note_link", "Note"));
+      this.AddActionInfo(new ActionInfo("$create_image_link", "Image Node"));
+      this.AddActionInfo(new ActionInfo("$stretch_image", "Image Node"));
     }
 
     /// <summary>
@@ -107,19 +107,19 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateRenameNoteAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$edit", 50, 113);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "rename_note.rename", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description.rename", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$rename_note", (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "rename_note.rename", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description.rename", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$rename_note", uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.TOOL_TIP,
-          (object) ActionUseArea.DIAGRAM
+          ActionUseArea.TOOL_TIP,
+          ActionUseArea.DIAGRAM
         },
         Subjects = {
-          (object) "Note"
+          "Note"
         }
       };
-      return (IAction) new NoteRenameAction(init);
+      return new NoteRenameAction(init);
     }
 
     /// <summary>
@@ -129,20 +129,20 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateAddNoteAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$diagram.basic.create_new", 3010);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_create_note", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, (object) "tb_note16", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_text_create_note", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_note", ActionKind.CREATE, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_create_note", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, "tb_note16", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_create_note", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_note", ActionKind.CREATE, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.DIAGRAM,
-          (object) ActionUseArea.TOOL_TIP
+          ActionUseArea.DIAGRAM,
+          ActionUseArea.TOOL_TIP
         },
         Subjects = {
-          (object) "Project"
+          "Project"
         }
       };
-      return (IAction) new CreateNoteAction(init);
+      return new CreateNoteAction(init);
     }
 
     /// <summary>
@@ -152,17 +152,17 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateNoteWithLinkAction(string createLinkActionId)
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$create", 3010);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_create_note", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, (object) "tb_note16", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_create_note", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, "tb_note16", ActionExtensionProvider.ResProvider);
       // The prefixed id keeps this action apart from the plain "$create_note". A link action can
       // then look up its own end-creation action by this id.
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer(createLinkActionId + "$create_note", ActionKind.CREATE, (IActionUIDescriptorEx) uiDescriptor)
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer(createLinkActionId + "$create_note", ActionKind.CREATE, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.IN_LINK
+          ActionUseArea.IN_LINK
         }
       };
-      return (IAction) new CreateNoteAction(init, createLinkActionId);
+      return new CreateNoteAction(init, createLinkActionId);
     }
 
     /// <summary>
@@ -173,18 +173,18 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateNoteFromToolboxAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$create", 3010);
-      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, (object) "tb_text_create_note", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "tb_text_create_note", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, (object) "tb_note16", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_text_create_note", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_note_toolbox", ActionKind.CREATE, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, "tb_text_create_note", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "tb_text_create_note", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, "tb_note16", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_create_note", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_note_toolbox", ActionKind.CREATE, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.TOOL_BOX,
-          (object) ActionUseArea.IN_LINK
+          ActionUseArea.TOOL_BOX,
+          ActionUseArea.IN_LINK
         }
       };
-      return (IAction) new CreateNoteAction(init);
+      return new CreateNoteAction(init);
     }
 
     /// <summary>
@@ -194,18 +194,18 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateAddNoteLinkAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$create", 3011);
-      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, (object) "tb_text_create_note_link", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_create_note_link", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, (object) "tb_note_link16", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_create_note_link", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_note_link", ActionKind.CREATE_LINK, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, "tb_text_create_note_link", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_create_note_link", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, "tb_note_link16", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_create_note_link", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_note_link", ActionKind.CREATE_LINK, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.TOOL_BOX,
-          (object) ActionUseArea.IN_LINK
+          ActionUseArea.TOOL_BOX,
+          ActionUseArea.IN_LINK
         }
       };
-      return (IAction) new CreateNoteLinkAction(init);
+      return new CreateNoteLinkAction(init);
     }
 
     /// <summary>
@@ -216,20 +216,20 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateAddObjectAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$diagram.basic.create_new", 960);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_create_object", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, (object) "tb_object16", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_text_create_object", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_object", ActionKind.CREATE, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_create_object", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, "tb_object16", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_create_object", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_object", ActionKind.CREATE, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.DIAGRAM,
-          (object) ActionUseArea.TOOL_TIP
+          ActionUseArea.DIAGRAM,
+          ActionUseArea.TOOL_TIP
         },
         Subjects = {
-          (object) "Project"
+          "Project"
         }
       };
-      return (IAction) new CreateUmlNodeAction(init, "Object", "uml15");
+      return new CreateUmlNodeAction(init, "Object", "uml15");
     }
 
     /// <summary>
@@ -239,15 +239,15 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateObjectWithLinkAction(string createLinkActionId)
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor(createLinkActionId, 960);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_create_object", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, (object) "tb_object16", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer(createLinkActionId + "$create_object", ActionKind.CREATE, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_create_object", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, "tb_object16", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer(createLinkActionId + "$create_object", ActionKind.CREATE, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.IN_LINK
+          ActionUseArea.IN_LINK
         }
       };
-      return (IAction) new CreateUmlNodeAction(init, "Object", "uml15", createLinkActionId);
+      return new CreateUmlNodeAction(init, "Object", "uml15", createLinkActionId);
     }
 
     /// <summary>
@@ -257,21 +257,21 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateObjectFromToolboxAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$create", 960);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, (object) "tb_object16", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, (object) "tb_text_create_object", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "tb_text_create_object", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_text_create_object", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_object_toolbox", ActionKind.CREATE, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, "tb_object16", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, "tb_text_create_object", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "tb_text_create_object", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_create_object", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_object_toolbox", ActionKind.CREATE, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.TOOL_BOX,
-          (object) ActionUseArea.IN_LINK
+          ActionUseArea.TOOL_BOX,
+          ActionUseArea.IN_LINK
         },
         Subjects = {
-          (object) "Project"
+          "Project"
         }
       };
-      return (IAction) new CreateUmlNodeAction(init, "Object", "uml15");
+      return new CreateUmlNodeAction(init, "Object", "uml15");
     }
 
     /// <summary>
@@ -281,69 +281,69 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateAddGeneralizationLinkToolboxAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$create", 500);
-      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, (object) "tb_text_create_generalization_link", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_create_generalization_link", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, (object) "tb_generalization_link16", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, (object) "tb_generalization_link16", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_create_generalization_link", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_generalization_link", ActionKind.CREATE_LINK, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, "tb_text_create_generalization_link", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_create_generalization_link", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, "tb_generalization_link16", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, "tb_generalization_link16", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_create_generalization_link", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_generalization_link", ActionKind.CREATE_LINK, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.TOOL_BOX,
-          (object) ActionUseArea.IN_LINK
+          ActionUseArea.TOOL_BOX,
+          ActionUseArea.IN_LINK
         },
         Diagrams = {
-          (object) "Class Diagram",
-          (object) "Package Diagram"
+          "Class Diagram",
+          "Package Diagram"
         }
       };
       // The string names the kind of link element created. It must match the kind used in subject
       // lists, such as the "rc:design:AssociationLink" subject of the link-type actions.
-      return (IAction) new BaseCreateLinkAction(init, "rc:design:GeneralizationLink");
+      return new BaseCreateLinkAction(init, "rc:design:GeneralizationLink");
     }
 
     private IAction CreateAddAssociationLinkToolboxAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$create", 510);
-      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, (object) "tb_text_create_association_link", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_create_association_link", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, (object) "tb_association_link16", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, (object) "tb_association_link16", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_create_association_link", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_association_link", ActionKind.CREATE_LINK, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, "tb_text_create_association_link", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_create_association_link", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, "tb_association_link16", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, "tb_association_link16", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_create_association_link", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_association_link", ActionKind.CREATE_LINK, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.TOOL_BOX,
-          (object) ActionUseArea.IN_LINK
+          ActionUseArea.TOOL_BOX,
+          ActionUseArea.IN_LINK
         },
         Diagrams = {
-          (object) "Class Diagram",
-          (object) "Package Diagram"
+          "Class Diagram",
+          "Package Diagram"
         }
       };
-      return (IAction) new BaseCreateLinkAction(init, "rc:design:AssociationLink");
+      return new BaseCreateLinkAction(init, "rc:design:AssociationLink");
     }
 
     private IAction CreateAddDependencyLinkToolboxAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$create", 520);
-      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, (object) "tb_text_create_dependency_link", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_create_dependency_link", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, (object) "tb_dependency_link16", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, (object) "tb_dependency_link16", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_create_dependency_link", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_dependency_link", ActionKind.CREATE_LINK, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, "tb_text_create_dependency_link", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_create_dependency_link", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, "tb_dependency_link16", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, "tb_dependency_link16", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_create_dependency_link", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_dependency_link", ActionKind.CREATE_LINK, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.TOOL_BOX,
-          (object) ActionUseArea.IN_LINK
+          ActionUseArea.TOOL_BOX,
+          ActionUseArea.IN_LINK
         },
         Diagrams = {
-          (object) "Class Diagram",
-          (object) "Package Diagram"
+          "Class Diagram",
+          "Package Diagram"
         }
       };
-      return (IAction) new BaseCreateLinkAction(init, "rc:design:DependencyLink");
+      return new BaseCreateLinkAction(init, "rc:design:DependencyLink");
     }
 
     /// <summary>
@@ -353,59 +353,59 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateSetLinkTypeAggregationAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$diagram.basic.link_type", 1);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_aggregation", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_text_aggregation", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$link_type.aggregation", (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_aggregation", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_aggregation", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$link_type.aggregation", uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.TOOL_TIP,
-          (object) ActionUseArea.DIAGRAM
+          ActionUseArea.TOOL_TIP,
+          ActionUseArea.DIAGRAM
         },
         Subjects = {
-          (object) "rc:design:AssociationLink"
+          "rc:design:AssociationLink"
         }
       };
       // The value passed here is what the link is switched to. It is distinct from the action id
       // and the menu text.
-      return (IAction) new SetLinkTypeAction(init, "aggregation");
+      return new SetLinkTypeAction(init, "aggregation");
     }
 
     private IAction CreateSetLinkTypeCompositionAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$diagram.basic.link_type", 2);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_composition", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_text_composition", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$link_type.composition", (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_composition", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_composition", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$link_type.composition", uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.TOOL_TIP,
-          (object) ActionUseArea.DIAGRAM
+          ActionUseArea.TOOL_TIP,
+          ActionUseArea.DIAGRAM
         },
         Subjects = {
-          (object) "rc:design:AssociationLink"
+          "rc:design:AssociationLink"
         }
       };
       // Composition is stored under the value "aggregationByValue", not "composition". The menu
       // text and the id say composition, but the link receives this value.
-      return (IAction) new SetLinkTypeAction(init, "aggregationByValue");
+      return new SetLinkTypeAction(init, "aggregationByValue");
     }
 
     private IAction CreateSetLinkTypeAssociationAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$diagram.basic.link_type", 3);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_association", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_text_association", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$link_type.association", (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_association", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_association", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$link_type.association", uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.TOOL_TIP,
-          (object) ActionUseArea.DIAGRAM
+          ActionUseArea.TOOL_TIP,
+          ActionUseArea.DIAGRAM
         },
         Subjects = {
-          (object) "rc:design:AssociationLink"
+          "rc:design:AssociationLink"
         }
       };
-      return (IAction) new SetLinkTypeAction(init, "association");
+      return new SetLinkTypeAction(init, "association");
     }
 
     /// <summary>
@@ -415,16 +415,16 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateEditCustomPropertiesAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$diagram.basic.properties", 1);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "text_edit_custom_properties", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "description_text_edit_custom_properties", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$edit_custom_properties", (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "text_edit_custom_properties", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "description_text_edit_custom_properties", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$edit_custom_properties", uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.TOOL_TIP,
-          (object) ActionUseArea.DIAGRAM
+          ActionUseArea.TOOL_TIP,
+          ActionUseArea.DIAGRAM
         }
       };
-      return (IAction) new EditCustomPropertiesAction(init);
+      return new EditCustomPropertiesAction(init);
     }
 
     /// <summary>
@@ -434,20 +434,20 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateAddImageNodeAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$diagram.basic.create_new", 3012);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_create_image_node", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, (object) "tb_image16-2", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_text_create_image_node", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_image_node", ActionKind.CREATE, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_create_image_node", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, "tb_image16-2", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_create_image_node", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_image_node", ActionKind.CREATE, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.DIAGRAM,
-          (object) ActionUseArea.TOOL_TIP
+          ActionUseArea.DIAGRAM,
+          ActionUseArea.TOOL_TIP
         },
         Subjects = {
-          (object) "Project"
+          "Project"
         }
       };
-      return (IAction) new CreateImageNodeAction(init);
+      return new CreateImageNodeAction(init);
     }
 
     /// <summary>
@@ -457,29 +457,29 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateImageNodeWithLinkAction(string createLinkActionId)
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$create", 3012);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_create_image_node", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, (object) "tb_image16-2", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer(createLinkActionId + "$create_image_node", ActionKind.CREATE, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_create_image_node", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, "tb_image16-2", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer(createLinkActionId + "$create_image_node", ActionKind.CREATE, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.IN_LINK
+          ActionUseArea.IN_LINK
         }
       };
-      return (IAction) new CreateImageNodeAction(init, createLinkActionId);
+      return new CreateImageNodeAction(init, createLinkActionId);
     }
 
     private IAction CreateImagePointWithLinkAction(string createLinkActionId)
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$create", 3012);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_create_image_point", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, (object) "tb_imagepoint16", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer(createLinkActionId + "$create_image_point", ActionKind.CREATE, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_create_image_point", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, "tb_imagepoint16", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer(createLinkActionId + "$create_image_point", ActionKind.CREATE, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.IN_LINK
+          ActionUseArea.IN_LINK
         }
       };
-      return (IAction) new CreateImagePointAction(init, createLinkActionId);
+      return new CreateImagePointAction(init, createLinkActionId);
     }
 
     /// <summary>
@@ -488,32 +488,32 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateImageNodeFromToolboxAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$create", 3012);
-      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, (object) "tb_text_create_image_node", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "tb_text_create_image_node", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, (object) "tb_image16-2", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_text_create_image_node", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_image_node_toolbox", ActionKind.CREATE, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, "tb_text_create_image_node", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "tb_text_create_image_node", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, "tb_image16-2", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_create_image_node", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_image_node_toolbox", ActionKind.CREATE, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.TOOL_BOX,
-          (object) ActionUseArea.IN_LINK
+          ActionUseArea.TOOL_BOX,
+          ActionUseArea.IN_LINK
         }
       };
-      return (IAction) new CreateImageNodeAction(init);
+      return new CreateImageNodeAction(init);
     }
 
     private IAction CreateImagePointAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$create", 3013);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_create_image_point", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, (object) "tb_imagepoint16", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_image_point", ActionKind.CREATE, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_create_image_point", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.TOOL_BAR, "tb_imagepoint16", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_image_point", ActionKind.CREATE, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.IN_LINK
+          ActionUseArea.IN_LINK
         }
       };
-      return (IAction) new CreateImagePointAction(init);
+      return new CreateImagePointAction(init);
     }
 
     /// <summary>
@@ -523,18 +523,18 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateAddImageLinkAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$create", 3014);
-      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, (object) "tb_text_create_image_link", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_create_image_link", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, (object) "tb_image_link16", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_create_image_link", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_image_link", ActionKind.CREATE_LINK, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.TOOL_TIP, "tb_text_create_image_link", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_create_image_link", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceImage(ActionUIResource.DIAGRAM, "tb_image_link16", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_create_image_link", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$create_image_link", ActionKind.CREATE_LINK, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.TOOL_BOX,
-          (object) ActionUseArea.IN_LINK
+          ActionUseArea.TOOL_BOX,
+          ActionUseArea.IN_LINK
         }
       };
-      return (IAction) new CreateImageLinkAction(init);
+      return new CreateImageLinkAction(init);
     }
 
     /// <summary>
@@ -544,15 +544,15 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
     private IAction CreateStretchImageNodeAction()
     {
       ActionUIDescriptor uiDescriptor = new ActionUIDescriptor("$diagram.basic.layout", 32);
-      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, (object) "menu_text_stretch_image_node", ActionExtensionProvider.ResProvider);
-      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, (object) "action_description_stretch_image_node", ActionExtensionProvider.ResProvider);
-      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$stretch_image", ActionKind.CREATE, (IActionUIDescriptorEx) uiDescriptor)
+      uiDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_stretch_image_node", ActionExtensionProvider.ResProvider);
+      uiDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_stretch_image_node", ActionExtensionProvider.ResProvider);
+      AbstractAction.ActionInitializer init = new AbstractAction.ActionInitializer("$stretch_image", ActionKind.CREATE, uiDescriptor)
       {
         UseAreas = {
-          (object) ActionUseArea.DIAGRAM
+          ActionUseArea.DIAGRAM
         }
       };
-      return (IAction) new StretchImageNodeAction(init);
+      return new StretchImageNodeAction(init);
     }
   }
 }
