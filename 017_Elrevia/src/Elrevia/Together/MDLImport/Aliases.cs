@@ -16,7 +16,7 @@ namespace Elrevia.Together.MDLImport
     {
         private System.Collections.ArrayList myAliases = null;
         private System.Data.DataTable myDataTable = null;
-        private System.Data.DataColumn dc2;
+        private System.Data.DataColumn pathColumn;
         private System.Windows.Forms.DataGrid aliasesGrid;
         private System.Windows.Forms.Button	okButton;
         private System.Windows.Forms.Button	cancelButton;
@@ -34,18 +34,18 @@ namespace Elrevia.Together.MDLImport
             // setam header-ul cu resurse
             myDataTable = new System.Data.DataTable();
 
-            DataColumn dc1 = new System.Data.DataColumn();
-            dc1.DataType = System.Type.GetType("System.String");
-            dc1.ColumnName = MDLImportModule.getString("MDLImportAlias.alias");
-            this.myDataTable.Columns.Add(dc1);
+            DataColumn aliasColumn = new System.Data.DataColumn();
+            aliasColumn.DataType = System.Type.GetType("System.String");
+            aliasColumn.ColumnName = MDLImportModule.getString("MDLImportAlias.alias");
+            this.myDataTable.Columns.Add(aliasColumn);
 
-            dc2 = new System.Data.DataColumn();
-            dc2.DataType = System.Type.GetType("System.String");
-            dc2.ColumnName = MDLImportModule.getString("MDLImportAlias.path");
+            pathColumn = new System.Data.DataColumn();
+            pathColumn.DataType = System.Type.GetType("System.String");
+            pathColumn.ColumnName = MDLImportModule.getString("MDLImportAlias.path");
             // The path column is read-only so a path can only come from the folder browser opened
             // by the mouse handler.
-            dc2.ReadOnly = true;
-            myDataTable.Columns.Add(dc2);
+            pathColumn.ReadOnly = true;
+            myDataTable.Columns.Add(pathColumn);
 
             for (int i = 0; i < myAliases.Count; i++)
             {
@@ -234,9 +234,9 @@ namespace Elrevia.Together.MDLImport
                     if(selectedDir!=null)
                     {
                         // The read-only flag is lifted only for this write and then set back.
-                        this.dc2.ReadOnly = false;
+                        this.pathColumn.ReadOnly = false;
                         row[MDLImportModule.getString("MDLImportAlias.path")] = selectedDir;
-                        this.dc2.ReadOnly = true;
+                        this.pathColumn.ReadOnly = true;
                     }
                 }
             }
