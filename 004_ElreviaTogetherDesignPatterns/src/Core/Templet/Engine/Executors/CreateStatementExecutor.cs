@@ -1380,7 +1380,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
         Elrevia.Together.OpenAPI3.DesignPatterns.Templet.IPatternMetaProperty metaProp = htTemplateMetaInfo[stmProp.Name] as Elrevia.Together.OpenAPI3.DesignPatterns.Templet.IPatternMetaProperty;
         bool canOverwrite = false;
         if (metaProp != null) {
-          sPropValue = metaProp.GetInternalValue((string)sPropValue);
+          sPropValue = metaProp.GetInternalValue(sPropValue);
           canOverwrite = metaProp.CanOverwrite;
         }
         if ((!stmProp.Name.Equals("parent")) && (!stmProp.Name.Equals("client"))) {
@@ -1399,22 +1399,22 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
           if (("$name".Equals(propertyName))) {
             // Constructors and destructors never take a name from the template.
             if (!"rc:Constructor".Equals(m_sShapeType) && !"rc:Destructor".Equals(m_sShapeType)) {
-              overrideName = (string)sPropValue;
+              overrideName = sPropValue;
             }
           } else if (propertyName != null) {
             // C++ type correction runs before the property is sorted into a list, so link,
             // reference and element values are all corrected.
             if ("cpp".Equals(language)) {
-              sPropValue = correctCppTypes(propertyName, (string)sPropValue);
+              sPropValue = correctCppTypes(propertyName, sPropValue);
             }
             if (isLinkAttribute) {
-              m_arrLinkProperties.Add(propertyName, (string)sPropValue, canOverwrite);
+              m_arrLinkProperties.Add(propertyName, sPropValue, canOverwrite);
             } else if (("background_color".Equals(propertyName)) || ("foreground_color".Equals(propertyName))
                   || ("positions".Equals(propertyName)) || ("UserSize".Equals(propertyName)) || ("location_set_by_user".Equals(propertyName))
                   || ("$circleView".Equals(propertyName))) {
-              m_arrRefProperties.Add(propertyName, (string)sPropValue);
+              m_arrRefProperties.Add(propertyName, sPropValue);
             } else {
-              m_arrElementProperties.Add(propertyName, (string)sPropValue, canOverwrite);
+              m_arrElementProperties.Add(propertyName, sPropValue, canOverwrite);
               if (bIncorrectValue) {
                 Statement.Context.AddUnresolvedProperty(m_objCreatedElement, stmProp, propertyName);
               }
