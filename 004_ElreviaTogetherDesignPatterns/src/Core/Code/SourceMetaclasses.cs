@@ -293,7 +293,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Code
             // one that starts with a dot, gives null.
             if (sci != null && "delphi".Equals(sci.Language))
             {
-                string result = (string)sci.QualifiedName;
+                string result = sci.QualifiedName;
                 return (result.IndexOf('.') > 0 ? result : null);
             }
 
