@@ -79,7 +79,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Properties.Editors
 
 				if (element != null)
 				{
-					sb.Append((string)element.getPropertyValue("$qualified_name"));
+					sb.Append(element.getPropertyValue("$qualified_name"));
 					sb.Append(",");
 				}
 			}
@@ -132,7 +132,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Properties.Editors
 				{
 					get
 					{
-						return (string)ModelElementAsEntity.getPropertyValue("$qualified_name");
+						return ModelElementAsEntity.getPropertyValue("$qualified_name");
 					}
 				}
 			}
