@@ -55,30 +55,30 @@ namespace ldr
                                         // bases up to but not including Component, gathered in two
                                         // passes: count first, then fill an array of that size.
                                         if ((obj is System.ComponentModel.Component)) {
-                                                int num = 0;
+                                                int fieldCount = 0;
                                                 Type type = control_type;
 
                                                 while (type != null) {
 
                                                         System.Reflection.FieldInfo[] fieldarray = type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance);
-                                                        num += fieldarray.Length;
+                                                        fieldCount += fieldarray.Length;
                                                         type = type.BaseType;
                                                         if (type == typeof(System.ComponentModel.Component)) {
                                                                 break;
                                                         }
                                                 }
 
-                                                fields = new System.Reflection.FieldInfo[num];
+                                                fields = new System.Reflection.FieldInfo[fieldCount];
                                                 type = control_type;
 
-                                                num = 0;
+                                                fieldCount = 0;
                                                 while (type != null) {
 
                                                         System.Reflection.FieldInfo[] fieldarray = type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance);
 
                                                         for (int i = 0; i < fieldarray.Length; i++) {
-                                                                fields[num] = fieldarray[i];
-                                                                num++;
+                                                                fields[fieldCount] = fieldarray[i];
+                                                                fieldCount++;
                                                         }
                                                         type = type.BaseType;
                                                         if (type == typeof(System.ComponentModel.Component)) {
