@@ -205,14 +205,14 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Utils
 
             string strRedefines = elem.getPropertyValue(client?"@clientRedefines":"@supplierRedefines");
             string strSubsets = elem.getPropertyValue(client?"@clientSubsets":"@supplierSubsets");
-            // Despite its name, this flag holds the derived-union setting, and it controls the
+            // The flag holds the derived-union setting, and it controls the
             // union keyword.
-            bool isOrdered = bool.TrueString.Equals(elem.getPropertyValue(client?"@clientIsDerivedUnion":"@supplierIsDerivedUnion"));
+            bool isDerivedUnion = bool.TrueString.Equals(elem.getPropertyValue(client?"@clientIsDerivedUnion":"@supplierIsDerivedUnion"));
 
             string[] parts = new string[] {
                     strRedefines,
                     strSubsets,
-                    isOrdered ? " " : null
+                    isDerivedUnion ? " " : null
                 };
             string[] prefixes = new string[] {
                     rp.GetString("AssociationLinkShape20.Redefines") + " ",
