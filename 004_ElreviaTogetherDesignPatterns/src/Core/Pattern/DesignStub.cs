@@ -277,8 +277,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 		/// ignored, so overloads differing only there count as one.
 		/// </summary>
 		string getSignature(Element element) {
-			string ret = element.getPropertyValue("$name") + "(" + element.getPropertyValue("$Params") + ")";
-			return ret;
+			return element.getPropertyValue("$name") + "(" + element.getPropertyValue("$Params") + ")";
 		}
 
 		/// <summary>
