@@ -67,8 +67,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Compiler.Tokens
 			// empty array.
 			if(m_objVariable.Value is object[])
 			{
-				object[] oValue = m_objVariable.Value as object[];
-				return oValue;
+				return m_objVariable.Value as object[];
 			}
 			else if(m_objVariable.Value != null)
 			{
