@@ -79,8 +79,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers
 				dsElement.setProperty("@composition", null);
 				dsElement.setProperty("@aggregation", null);
 			}
-			PropertyAdapter result = new PropertyAdapter(propName, propValue, element);
-			return result;
+			return new PropertyAdapter(propName, propValue, element);
 		}
 	}
 }
