@@ -485,8 +485,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions
                 // The number is one more than the count of distinct category names already
                 // present. For example, two existing constraints give 3.
                 int i = names.Count + 1;
-                string res = String.Format(format, i, data.Name.Value);
-                return res;
+                return String.Format(format, i, data.Name.Value);
             }
             #endregion // private.. end
 
