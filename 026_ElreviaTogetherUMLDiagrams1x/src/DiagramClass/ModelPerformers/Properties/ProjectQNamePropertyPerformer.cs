@@ -13,8 +13,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Properties
 		/// Always returns an empty string, whatever the element.
 		/// </summary>
 		protected override String GetValue(Element element, String propName) {
-			String val = "";
-			return val;
+			return "";
 		}
 	}
 }
