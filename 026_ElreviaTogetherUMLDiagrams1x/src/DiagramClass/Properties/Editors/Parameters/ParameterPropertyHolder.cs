@@ -261,8 +261,7 @@ public abstract class ParameterPropertyHolder : PropertyHolder
   {
     // Category names depend on the current count, so this must be called before
     // IncrementParameterCount.
-    String result = String.Format(CATEGORY_NAME_FORMAT, myParameterCount);
-    return result;
+    return String.Format(CATEGORY_NAME_FORMAT, myParameterCount);
   }
 
   /// <summary>
