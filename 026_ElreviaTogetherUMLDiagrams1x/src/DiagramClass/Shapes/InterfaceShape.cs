@@ -202,8 +202,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes {
 
 		public override IShapeInplace getShapeInplace( Point p ) {
 			if ( !myIsCircular ) {
-				IShapeInplace res = base.getShapeInplace( p );
-				return res;
+				return base.getShapeInplace( p );
 			}
 			// The circle view offers no inplace editor at any point.
 			return null;
