@@ -890,10 +890,10 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
       }
       OpenAPI3.Model.Enums.ReferenceCollectionEnumeration refs = m_objParent.childReferenceCollections();
       while (refs.hasMoreElements()) {
-        OpenAPI3.Model.Elements.ReferenceCollection ref1 = refs.next();
-        string RCClazz = ref1.getPropertyValue("$registrationClass");
+        OpenAPI3.Model.Elements.ReferenceCollection diagram = refs.next();
+        string RCClazz = diagram.getPropertyValue("$registrationClass");
         if (Elrevia.Together.DesignPatterns.Core.Code.SourceMetaclasses.IsDefaultClassDiagram(RCClazz)) {
-          return ref1;
+          return diagram;
         }
       }
       return null;
@@ -914,11 +914,11 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
       if (linkEntity != null && sName != null) {
         OpenAPI3.Model.Enums.EntityEnumeration ee = linkEntity.childEntities();
         while (ee.hasMoreElements()) {
-          OpenAPI3.Model.Elements.Entity child1 = ee.next();
-          string child1Kind = child1.getPropertyValue("$registrationClass");
-          if ("rc:Attribute".Equals(child1Kind)
-            && sName.Equals(child1.getPropertyValue("$name"))) {
-            return OpenAPI3.SCI.SciHelperAccess.SciHelper.FindSciElement(child1);
+          OpenAPI3.Model.Elements.Entity child = ee.next();
+          string childKind = child.getPropertyValue("$registrationClass");
+          if ("rc:Attribute".Equals(childKind)
+            && sName.Equals(child.getPropertyValue("$name"))) {
+            return OpenAPI3.SCI.SciHelperAccess.SciHelper.FindSciElement(child);
           }
         }
       }
@@ -930,16 +930,16 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
         return false;
       }
       try {
-        OpenAPI3.Model.Elements.Entity client1 = ExtractParticipantId("client");
-        if (client1 == null) {
+        OpenAPI3.Model.Elements.Entity client = ExtractParticipantId("client");
+        if (client == null) {
           Statement.Context.AddError(TempletErrorType.Executor, DPResources.GetString("$error_bad_value"), "client", Statement.Number);
           return true;
         }
-        OpenAPI3.Model.Elements.Entity supplier1 = ExtractParticipantId("supplier");
+        OpenAPI3.Model.Elements.Entity supplier = ExtractParticipantId("supplier");
         Elrevia.Together.HyperLinks.IUrlItem uri = null;
         // A supplier that is not an entity must be text starting with "http:" or "file:" (any
         // case). Any other text adds no hyperlink.
-        if (supplier1 == null) {  // file or url - actually thay have the same 
+        if (supplier == null) {  // file or url - actually thay have the same 
           string text = Statement.getInProperty("supplier").Operation.Value.Value as string;
           if (text.ToLower().StartsWith("http:")) {
             uri = Elrevia.Together.HyperLinks.HyperlinkManagerAccess.HyperlinkManager.CreateUrlItem(text, Elrevia.Together.HyperLinks.UrlType.Url);
@@ -947,7 +947,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
             uri = Elrevia.Together.HyperLinks.HyperlinkManagerAccess.HyperlinkManager.CreateUrlItem(text, Elrevia.Together.HyperLinks.UrlType.File);
           }
         } else {
-          uri = Elrevia.Together.HyperLinks.HyperlinkManagerAccess.HyperlinkManager.CreateUrlItem(supplier1);
+          uri = Elrevia.Together.HyperLinks.HyperlinkManagerAccess.HyperlinkManager.CreateUrlItem(supplier);
         }
         if (uri != null) {        // maybe in XML file there exist some unknown URI
           // The hyperlink is attached to the parent, not to a created element.
@@ -1046,10 +1046,10 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
           enu = client.childEntities();
           while (enu.hasMoreElements()) {
             OpenAPI3.Model.Elements.Entity child = enu.next();
-            string child1Kind = child.getPropertyValue("$registrationClass");
-            if ("rc:sc:AssociationClassConnectorAspect".Equals(child1Kind)
-              || "rc:design:AssociationClassConnectorAspect".Equals(child1Kind)
-              || "rc:design:AssociationClassConnectorAspect20".Equals(child1Kind)) {
+            string childKind = child.getPropertyValue("$registrationClass");
+            if ("rc:sc:AssociationClassConnectorAspect".Equals(childKind)
+              || "rc:design:AssociationClassConnectorAspect".Equals(childKind)
+              || "rc:design:AssociationClassConnectorAspect20".Equals(childKind)) {
               if (((OpenAPI3.Model.Elements.Link)child).Destination != null) {
                 return ((OpenAPI3.Model.Elements.Link)child).Destination as OpenAPI3.Model.Elements.Entity;
               }
@@ -1060,8 +1060,8 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
         enu = m_objParent.childEntities();
         while (enu.hasMoreElements()) {
           OpenAPI3.Model.Elements.Entity child = enu.next();
-          string child1Kind = child.getPropertyValue("$registrationClass");
-          if ("ValueSpecification".Equals(child1Kind)) {
+          string childKind = child.getPropertyValue("$registrationClass");
+          if ("ValueSpecification".Equals(childKind)) {
             return child;
           }
         }
@@ -1069,8 +1069,8 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
         enu = m_objParent.childEntities();
         while (enu.hasMoreElements()) {
           OpenAPI3.Model.Elements.Entity child = enu.next();
-          string child1Kind = child.getPropertyValue("$registrationClass");
-          if ("Behavior".Equals(child1Kind)) {
+          string childKind = child.getPropertyValue("$registrationClass");
+          if ("Behavior".Equals(childKind)) {
             return child;
           }
         }
@@ -1091,12 +1091,12 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
         && !(m_objParent is OpenAPI3.Model.Elements.ReferenceCollection)) {
         OpenAPI3.Model.Elements.ReferenceCollection referenceCollection = GetPackageDiagram();
         if (referenceCollection != null) {
-          OpenAPI3.Model.Enums.ReferenceEnumeration ref1 = referenceCollection.references();
-          while (ref1.hasMoreElements()) {
-            OpenAPI3.Model.Elements.Reference reference = ref1.next();
-            OpenAPI3.Model.Elements.Entity ent1 = reference.getEntity();
-            if (IsEntityFind(ent1, sName, sParams)) {
-              return ent1;
+          OpenAPI3.Model.Enums.ReferenceEnumeration references = referenceCollection.references();
+          while (references.hasMoreElements()) {
+            OpenAPI3.Model.Elements.Reference reference = references.next();
+            OpenAPI3.Model.Elements.Entity entity = reference.getEntity();
+            if (IsEntityFind(entity, sName, sParams)) {
+              return entity;
             }
           }
         }
@@ -1192,8 +1192,8 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
       OpenAPI3.Model.Enums.EntityEnumeration enu = m_objParent.childEntities();
       while (enu.hasMoreElements()) {
         OpenAPI3.Model.Elements.Entity child = enu.next();
-        string child1Kind = child.getPropertyValue("$registrationClass");
-        if (child1Kind.Equals(m_sShapeType) || child1Kind.Equals(oppositeType)) {
+        string childKind = child.getPropertyValue("$registrationClass");
+        if (childKind.Equals(m_sShapeType) || childKind.Equals(oppositeType)) {
           OpenAPI3.Model.Elements.Link link = child as OpenAPI3.Model.Elements.Link;
           OpenAPI3.Model.Elements.Entity child1Client = link.Source as OpenAPI3.Model.Elements.Entity;
           OpenAPI3.Model.Elements.Entity child1Supplier = link.Destination as OpenAPI3.Model.Elements.Entity;
