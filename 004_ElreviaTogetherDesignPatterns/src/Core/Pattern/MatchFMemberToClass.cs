@@ -109,16 +109,16 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 			MatchFMemberToClass continuousSpecificationsFrame = new MatchFMemberToClass(matcher, sciForeignMember);
 			IList<MatchFMemberToClass> result = new MatchFMemberToClass[] { continuousSpecificationsFrame };
 
-			// cd is the foreign member's language and cd2 is the host's; the property and indexer
-			// rules depend on both.
-			string cd = continuousSpecificationsFrame.ForeignMember.Project.Language;
-			string cd2 = continuousSpecificationsFrame.ClassToClassMatcher.SciStub.Host.Project.Language;
+			// The property and indexer rules depend on both languages, the foreign member's
+			// and the host's.
+			string foreignLanguage = continuousSpecificationsFrame.ForeignMember.Project.Language;
+			string hostLanguage = continuousSpecificationsFrame.ClassToClassMatcher.SciStub.Host.Project.Language;
 			switch(continuousSpecificationsFrame.ForeignMember.Kind)
 			{
 				case SciElementKind.FUNCTION:
 					return result;
 				case SciElementKind.PROPERTY:
-					switch(cd)
+					switch(foreignLanguage)
 					{
 						case "csharp":	// Nothing special, do normal member mapping.
 							return result;
@@ -130,7 +130,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 							if (continuousSpecificationsFrame.ForeignAsFunction == null)
 								throw new InvalidOperationException(SciStubRes.VbPropertyNotFunction);
 
-							switch(cd2)
+							switch(hostLanguage)
 							{
 								case "csharp":
 									// A VB, Delphi or MSIL default indexed property becomes a C#
@@ -150,20 +150,20 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 								case "delphi":
 									return result;
 								default:
-									throw new InvalidOperationException(string.Format(SciStubRes.HostLanguageUnexpected, cd2));
+									throw new InvalidOperationException(string.Format(SciStubRes.HostLanguageUnexpected, hostLanguage));
 							}
 						default:
-							throw new InvalidOperationException(string.Format(SciStubRes.ForeignLanguageUnexpected, cd));
+							throw new InvalidOperationException(string.Format(SciStubRes.ForeignLanguageUnexpected, foreignLanguage));
 					}
 				case SciElementKind.INDEXER:
-					switch(cd)
+					switch(foreignLanguage)
 					{
 						case "csharp":
 							if (continuousSpecificationsFrame.ForeignAsFunction == null)
 								throw new InvalidOperationException(SciStubRes.CSharpIndexerNotFunction);
 							// A C# indexer keeps its kind in a C# host and becomes a property in a
 							// VB host.
-							switch(cd2)
+							switch(hostLanguage)
 							{
 								case "csharp":
 									return result;
@@ -172,7 +172,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 								   return result;
 							}
 							// Reached for any other host language, including delphi, msil and cpp.
-							throw new InvalidOperationException(string.Format(SciStubRes.HostLanguageUnexpected, cd2));
+							throw new InvalidOperationException(string.Format(SciStubRes.HostLanguageUnexpected, hostLanguage));
 						case "vbnet":
 						case "msil":
 						case "delphi":
@@ -180,7 +180,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
 							// kind from them is rejected.
 							throw new InvalidOperationException(SciStubRes.IndexerUnexpectedInMsilVb);
 						default:
-							throw new InvalidOperationException(string.Format(SciStubRes.ForeignLanguageUnexpected, cd));
+							throw new InvalidOperationException(string.Format(SciStubRes.ForeignLanguageUnexpected, foreignLanguage));
 					}
 				case SciElementKind.METHOD:
 					return result;
