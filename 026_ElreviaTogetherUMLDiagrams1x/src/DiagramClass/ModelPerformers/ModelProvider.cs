@@ -187,42 +187,42 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers {
             addPerformer("CProperty", "$name", "mt:design:AssociationClass", classNamePropertyPerformer);
 
             //AssociationClassLinkAspect
-            var performer1 = new AssociationClassLinkAspectPropertyPerformer();
-            addPerformer("CProperty", "$qualified_name", "mt:design:AssociationClassLinkAspect", performer1);
-            addPerformer("CProperty", "$Namespace", "mt:design:AssociationClassLinkAspect", performer1);
-            addPerformer("CProperty", "mod__interface", "mt:design:AssociationClassLinkAspect", performer1);
-            addPerformer("CProperty", "$abstract", "mt:design:AssociationClassLinkAspect", performer1);
-            addPerformer("CProperty", "$Sealed", "mt:design:AssociationClassLinkAspect", performer1);
-            addPerformer("CProperty", "$ExtendsText", "mt:design:AssociationClassLinkAspect", performer1);
-            addPerformer("CProperty", "$ImplementsText", "mt:design:AssociationClassLinkAspect", performer1);
-            addPerformer("CProperty", "@persistent", "mt:design:AssociationClassLinkAspect", performer1);
-            addPerformer("CProperty", "@visibility", "mt:design:AssociationClassLinkAspect", performer1);
-            addPerformer("CProperty", "$name", "mt:design:AssociationClassLinkAspect", performer1);
-            addPerformer("CProperty", "@invariants", "mt:design:AssociationClassLinkAspect", performer1);
+            var linkAspectPerformer = new AssociationClassLinkAspectPropertyPerformer();
+            addPerformer("CProperty", "$qualified_name", "mt:design:AssociationClassLinkAspect", linkAspectPerformer);
+            addPerformer("CProperty", "$Namespace", "mt:design:AssociationClassLinkAspect", linkAspectPerformer);
+            addPerformer("CProperty", "mod__interface", "mt:design:AssociationClassLinkAspect", linkAspectPerformer);
+            addPerformer("CProperty", "$abstract", "mt:design:AssociationClassLinkAspect", linkAspectPerformer);
+            addPerformer("CProperty", "$Sealed", "mt:design:AssociationClassLinkAspect", linkAspectPerformer);
+            addPerformer("CProperty", "$ExtendsText", "mt:design:AssociationClassLinkAspect", linkAspectPerformer);
+            addPerformer("CProperty", "$ImplementsText", "mt:design:AssociationClassLinkAspect", linkAspectPerformer);
+            addPerformer("CProperty", "@persistent", "mt:design:AssociationClassLinkAspect", linkAspectPerformer);
+            addPerformer("CProperty", "@visibility", "mt:design:AssociationClassLinkAspect", linkAspectPerformer);
+            addPerformer("CProperty", "$name", "mt:design:AssociationClassLinkAspect", linkAspectPerformer);
+            addPerformer("CProperty", "@invariants", "mt:design:AssociationClassLinkAspect", linkAspectPerformer);
 
             // A null property name is registered here alongside the named entries, all mapped to
             // the same performer.
-            addPerformer("CProperty", null, "mt:design:AssociationClassLinkAspect", performer1);
+            addPerformer("CProperty", null, "mt:design:AssociationClassLinkAspect", linkAspectPerformer);
             // Registered after the null-name entry with its own performer, so this property is
             // paired with "@__associationClass" instead of going through the shared link aspect
             // performer.
             addPerformer("CProperty", "@associationAsClass", "mt:design:AssociationClassLinkAspect", new AdvancedPropertyPerformer("@associationAsClass", "@__associationClass"));
 
             //AssociationClassConnectorAspect
-            var performer2 = new AsociationClassConnectorLinkPropertyPerformer();
-            addPerformer("CProperty", "$qualified_name", "mf:AssociationClassConnectorAspect", performer2);
-            addPerformer("CProperty", "$Namespace", "mf:AssociationClassConnectorAspect", performer2);
-            addPerformer("CProperty", "mod__interface", "mf:AssociationClassConnectorAspect", performer2);
-            addPerformer("CProperty", "$abstract", "mf:AssociationClassConnectorAspect", performer2);
-            addPerformer("CProperty", "$Sealed", "mf:AssociationClassConnectorAspect", performer2);
-            addPerformer("CProperty", "$ExtendsText", "mf:AssociationClassConnectorAspect", performer2);
-            addPerformer("CProperty", "$ImplementsText", "mf:AssociationClassConnectorAspect", performer2);
-            addPerformer("CProperty", "@persistent", "mf:AssociationClassConnectorAspect", performer2);
-            addPerformer("CProperty", "@visibility", "mf:AssociationClassConnectorAspect", performer2);
-            addPerformer("CProperty", "$name", "mf:AssociationClassConnectorAspect", performer2);
-            addPerformer("CProperty", "@invariants", "mf:AssociationClassConnectorAspect", performer2);
+            var connectorPerformer = new AsociationClassConnectorLinkPropertyPerformer();
+            addPerformer("CProperty", "$qualified_name", "mf:AssociationClassConnectorAspect", connectorPerformer);
+            addPerformer("CProperty", "$Namespace", "mf:AssociationClassConnectorAspect", connectorPerformer);
+            addPerformer("CProperty", "mod__interface", "mf:AssociationClassConnectorAspect", connectorPerformer);
+            addPerformer("CProperty", "$abstract", "mf:AssociationClassConnectorAspect", connectorPerformer);
+            addPerformer("CProperty", "$Sealed", "mf:AssociationClassConnectorAspect", connectorPerformer);
+            addPerformer("CProperty", "$ExtendsText", "mf:AssociationClassConnectorAspect", connectorPerformer);
+            addPerformer("CProperty", "$ImplementsText", "mf:AssociationClassConnectorAspect", connectorPerformer);
+            addPerformer("CProperty", "@persistent", "mf:AssociationClassConnectorAspect", connectorPerformer);
+            addPerformer("CProperty", "@visibility", "mf:AssociationClassConnectorAspect", connectorPerformer);
+            addPerformer("CProperty", "$name", "mf:AssociationClassConnectorAspect", connectorPerformer);
+            addPerformer("CProperty", "@invariants", "mf:AssociationClassConnectorAspect", connectorPerformer);
 
-            addPerformer("CProperty", null, "mf:AssociationClassConnectorAspect", performer2);
+            addPerformer("CProperty", null, "mf:AssociationClassConnectorAspect", connectorPerformer);
 
             //NamespacePropertyPerformer
             addPerformer("CProperty", "$qualified_name", "mt:design:Namespace", classQNamePropertyPerformer);
@@ -250,10 +250,10 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers {
 
             // After any property set on an attribute, operation or constraint, this shared
             // performer runs; the null property name keys it to every property rather than one.
-            var performer3 = new PostPropertyRefreshDependantsPerformer();
-            addPerformer("PostProperty", null, "mt:design:Attribute", performer3);
-            addPerformer("PostProperty", null, "mt:design:Operation", performer3);
-            addPerformer("PostProperty", null, "Constraint", performer3);
+            var refreshDependantsPerformer = new PostPropertyRefreshDependantsPerformer();
+            addPerformer("PostProperty", null, "mt:design:Attribute", refreshDependantsPerformer);
+            addPerformer("PostProperty", null, "mt:design:Operation", refreshDependantsPerformer);
+            addPerformer("PostProperty", null, "Constraint", refreshDependantsPerformer);
 
             // Three registrations share the "$circleView" key on interfaces. The first has no
             // context; the other two add "mt:design:Namespace" or "mf:design:Classifier" and map
@@ -263,8 +263,8 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers {
             addPerformer("ReferenceProperty", "$circleView", "rc:design:Interface", "mt:design:Namespace", new NoCircleViewPropertyPerformer());
             addPerformer("ReferenceProperty", "$circleView", "rc:design:Interface", "mf:design:Classifier", new NoCircleViewPropertyPerformer());
 
-            var performer4 = new AssociationClassPostPropertyPerformer();
-            addPerformer("PostProperty", null, "mt:design:AssociationClass", performer4);
+            var associationClassPerformer = new AssociationClassPostPropertyPerformer();
+            addPerformer("PostProperty", null, "mt:design:AssociationClass", associationClassPerformer);
 
             // Only a stereotype change on an operation triggers this post-set performer, in
             // addition to the general refresh registered above.
