@@ -55,7 +55,7 @@ namespace Elrevia.Together.DesignPatterns.UI.Templet {
                 m_rcContextDiagram = contextDiagram;
                 // Can be null; then no diagram is added here, and CheckGeneralData later rejects
                 // the template because Diagrams is empty.
-                string strMetaclass1 = ((PropertyMap) m_rcContextDiagram).getPropertyValue ("$registrationClass");
+                string strContextDiagramMetaclass = ((PropertyMap) m_rcContextDiagram).getPropertyValue ("$registrationClass");
                 isLinkPattern=linkPattern;
 
                 // Fill with default values.
@@ -87,19 +87,19 @@ namespace Elrevia.Together.DesignPatterns.UI.Templet {
                 int nSourceCount = 0;
                 int nMemberCount = 0;
                 int nAttributeCount = 0;
-                if (strMetaclass1 != null) {
-                    m_sdcDiagrams[strMetaclass1] = "";
+                if (strContextDiagramMetaclass != null) {
+                    m_sdcDiagrams[strContextDiagramMetaclass] = "";
                     // Package and class diagrams of the same family are paired, so a template made
                     // on either one is offered on both. Only the plain pair switches the goal to
                     // SourceCode.
-                    if ("Package Diagram".Equals(strMetaclass1) || "Class Diagram".Equals(strMetaclass1)) {
+                    if ("Package Diagram".Equals(strContextDiagramMetaclass) || "Class Diagram".Equals(strContextDiagramMetaclass)) {
                         m_sdcDiagrams["Package Diagram"] = "";
                         m_sdcDiagrams["Class Diagram"] = "";
                         m_enGoal = PatternGoal.SourceCode;
-                    } else if ("rc:Design Package Diagram".Equals(strMetaclass1) || "rc:Design Class Diagram".Equals(strMetaclass1)) {
+                    } else if ("rc:Design Package Diagram".Equals(strContextDiagramMetaclass) || "rc:Design Class Diagram".Equals(strContextDiagramMetaclass)) {
                         m_sdcDiagrams["rc:Design Package Diagram"] = "";
                         m_sdcDiagrams["rc:Design Class Diagram"] = "";                        
-                    } else if ("rc:Design Package Diagram 20".Equals(strMetaclass1) || "rc:Design Class Diagram 20".Equals(strMetaclass1)) {
+                    } else if ("rc:Design Package Diagram 20".Equals(strContextDiagramMetaclass) || "rc:Design Class Diagram 20".Equals(strContextDiagramMetaclass)) {
                        m_sdcDiagrams["rc:Design Package Diagram 20"] = "";
                        m_sdcDiagrams["rc:Design Class Diagram 20"] = "";                     
                     }
@@ -108,27 +108,27 @@ namespace Elrevia.Together.DesignPatterns.UI.Templet {
 
                 for (int ii = 0; ii < UIParameters.Count; ii++) {
                     TemplateUIParameter uiParameter = UIParameters[ii] as TemplateUIParameter;
-                    string strMetaclass2 = ((PropertyMap) uiParameter.Entity).getPropertyValue ("$registrationClass");
+                    string strParameterMetaclass = ((PropertyMap) uiParameter.Entity).getPropertyValue ("$registrationClass");
                     // Hashtables serve as sets here: a key with the value "" marks membership, so
                     // a duplicate metaclass is stored only once.
-                    m_sdcCreatedShapetypes[strMetaclass2] = "";
+                    m_sdcCreatedShapetypes[strParameterMetaclass] = "";
                     
                     // The parent's metaclass tells where the element may be placed. If the parent
                     // is a diagram, the template targets the "diagram" container; if it is not,
                     // the parent's own metaclass is used.
-                    string strMetaclass3 = ((PropertyMap) ((Element) uiParameter.Entity).getParent ()).getPropertyValue ("$registrationClass");
-                    if (strMetaclass3 != null) {
+                    string strParentMetaclass = ((PropertyMap) ((Element) uiParameter.Entity).getParent ()).getPropertyValue ("$registrationClass");
+                    if (strParentMetaclass != null) {
                         bool isDiagramMetaclass = false;
                         foreach (string strDiagramMetaclass in MetaInfo.MetaInfoConverter.DiagramMetaclasses) {
-                            if (strMetaclass3.Equals(strDiagramMetaclass)) {
+                            if (strParentMetaclass.Equals(strDiagramMetaclass)) {
                                 isDiagramMetaclass = true;
                             }
                         }
                         if (!isDiagramMetaclass) {
-                            m_sdcShapetypes[strMetaclass3] = "";
+                            m_sdcShapetypes[strParentMetaclass] = "";
                             // A project or namespace parent also permits placing the template
                             // straight on a diagram.
-                            if ("Project".Equals(strMetaclass3) || "rc:Namespace".Equals(strMetaclass3) || "rc:design:Namespace".Equals(strMetaclass3) || "rc:design:Namespace20".Equals(strMetaclass3)) {
+                            if ("Project".Equals(strParentMetaclass) || "rc:Namespace".Equals(strParentMetaclass) || "rc:design:Namespace".Equals(strParentMetaclass) || "rc:design:Namespace20".Equals(strParentMetaclass)) {
                                 m_sdcShapetypes["diagram"] = "";
                             }
                         } else {
@@ -137,10 +137,10 @@ namespace Elrevia.Together.DesignPatterns.UI.Templet {
                     }   
                     // The first source element that is found sets the language; later ones do not
                     // change it.
-                    if (SourceMetaclasses.IsSource(strMetaclass2) && m_sLanguage.Length == 0) {
+                    if (SourceMetaclasses.IsSource(strParameterMetaclass) && m_sLanguage.Length == 0) {
                         m_sLanguage = ((PropertyMap) uiParameter.Entity).getPropertyValue ("$language");
                     }
-                    if ("Project".Equals(strMetaclass2) || "rc:Namespace".Equals(strMetaclass2) || "rc:design:Namespace".Equals(strMetaclass2) || "rc:design:Namespace20".Equals(strMetaclass2)) {
+                    if ("Project".Equals(strParameterMetaclass) || "rc:Namespace".Equals(strParameterMetaclass) || "rc:design:Namespace".Equals(strParameterMetaclass) || "rc:design:Namespace20".Equals(strParameterMetaclass)) {
                         // A container only supplies the language if no language has been found
                         // yet. In that case it also marks the template as language-specific, which
                         // the branch at line 116 does not do.
@@ -154,7 +154,7 @@ namespace Elrevia.Together.DesignPatterns.UI.Templet {
                     }
                     // A top-level source node may be placed on a diagram or in any project or
                     // namespace container.
-                    if (SourceMetaclasses.IsSourceTopNode(strMetaclass2)) {
+                    if (SourceMetaclasses.IsSourceTopNode(strParameterMetaclass)) {
                         m_sdcShapetypes["diagram"] = "";
                         m_sdcShapetypes["Project"] = "";
                         m_sdcShapetypes["rc:Namespace"] = "";
@@ -165,42 +165,42 @@ namespace Elrevia.Together.DesignPatterns.UI.Templet {
                         if (nSourceCount >= 0) {
                             nSourceCount++;
                         }
-                    } else if ("rc:Operation".Equals(strMetaclass2) || "rc:Property".Equals(strMetaclass2)) {
+                    } else if ("rc:Operation".Equals(strParameterMetaclass) || "rc:Property".Equals(strParameterMetaclass)) {
                         m_sdcShapetypes["rc:Class"] = "";
                         m_sdcShapetypes["rc:AssociationClass"] = "";
                         m_sdcShapetypes["rc:Interface"] = "";
                         if (nMemberCount >= 0) {
                             nMemberCount++;
                         }
-                    } else if ("rc:design:Operation".Equals(strMetaclass2)) {
+                    } else if ("rc:design:Operation".Equals(strParameterMetaclass)) {
                         m_sdcShapetypes["rc:design:Class"] = "";
                         m_sdcShapetypes["rc:design:AssociationClass"] = "";
                         m_sdcShapetypes["rc:design:Interface"] = "";
                         if (nMemberCount >= 0) {
                             nMemberCount++;
                         }
-                    } else if ("rc:design:Operation20".Equals(strMetaclass2)) {
+                    } else if ("rc:design:Operation20".Equals(strParameterMetaclass)) {
                         m_sdcShapetypes["rc:design:Class20"] = "";
                         m_sdcShapetypes["rc:design:AssociationClass20"] = "";
                         m_sdcShapetypes["rc:design:Interface20"] = "";
                         if (nMemberCount >= 0) {
                             nMemberCount++;
                         }
-                    } else if ("rc:Attribute".Equals(strMetaclass2)) {
+                    } else if ("rc:Attribute".Equals(strParameterMetaclass)) {
                         m_sdcShapetypes["rc:Class"] = "";
                         m_sdcShapetypes["rc:AssociationClass"] = "";
                         m_sdcShapetypes["rc:Interface"] = "";
                         if (nAttributeCount >= 0) {
                             nAttributeCount++;
                         }
-                    } else if ("rc:design:Attribute".Equals(strMetaclass2)) {
+                    } else if ("rc:design:Attribute".Equals(strParameterMetaclass)) {
                         m_sdcShapetypes["rc:design:Class"] = "";
                         m_sdcShapetypes["rc:design:AssociationClass"] = "";
                         m_sdcShapetypes["rc:design:Interface"] = "";
                         if (nAttributeCount >= 0) {
                             nAttributeCount++;
                         }
-                    } else if ("rc:design:Attribute20".Equals(strMetaclass2)) {
+                    } else if ("rc:design:Attribute20".Equals(strParameterMetaclass)) {
                         m_sdcShapetypes["rc:design:Class20"] = "";
                         m_sdcShapetypes["rc:design:AssociationClass20"] = "";
                         m_sdcShapetypes["rc:design:Interface20"] = "";
