@@ -182,17 +182,17 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
             Hashtable properties = new Hashtable();
             template.setObjectPropertyValue("ElementProperties", properties);
             properties["$imported"] = bool.TrueString;
-            Reference result1 = null;
+            Reference newReference = null;
             try
             {
-                result1 = rc.addReference(result, template);
+                newReference = rc.addReference(result, template);
             }
             catch (VetoException)
             {
-                //result stays null
+                //newReference stays null
             }
             // Null when the diagram vetoes the addition. The caller then sets no bounds.
-            return result1;
+            return newReference;
         }
         /// <summary>
         /// Bounds or invocation rectangle.
