@@ -84,13 +84,13 @@ namespace Elrevia.Together.DesignPatterns.Core.Code
             SciElement _container = container != null ? FindSciElement( container) : null;            
             
             SciClass sciClass;
-            String fqn2 = fqn;
+            String qualifiedFqn = fqn;
             if (_container != null && !String.IsNullOrEmpty(_container.QualifiedName) && !fqn.Contains("."))
             {
-                fqn2 = _container.QualifiedName + '.' + fqn2;
+                qualifiedFqn = _container.QualifiedName + '.' + qualifiedFqn;
             }
             
-            sciClass = _container != null ? _container.Project.FindKnownClass(fqn2) : null;
+            sciClass = _container != null ? _container.Project.FindKnownClass(qualifiedFqn) : null;
             
             if (sciClass != null)
             {
@@ -100,12 +100,12 @@ namespace Elrevia.Together.DesignPatterns.Core.Code
             if (!fqn.Contains(".") && _container != null)
             {
                 //try to find the right class using name resolution rule
-                String fqn3 = Elrevia.Together.DesignPatterns.Model.Utils.SciNames.LookupTypeByLocalName(fqn, _container.Project);
+                String resolvedFqn = Elrevia.Together.DesignPatterns.Model.Utils.SciNames.LookupTypeByLocalName(fqn, _container.Project);
                 // Retries only when the lookup produced a different name, which avoids repeating
                 // the failed search.
-                if (fqn3 != fqn2)
+                if (resolvedFqn != qualifiedFqn)
                 {
-                    sciClass = _container.Project.FindKnownClass(fqn3);
+                    sciClass = _container.Project.FindKnownClass(resolvedFqn);
                     if (sciClass != null)
                     {
                         return helper.FindModelNode(sciClass) as Entity;
