@@ -225,21 +225,21 @@ namespace Elrevia.Together.DesignPatterns.MetaInfo
                 {
                     // Passing null as the target works because only static fields reach this
                     // point. Const fields are returned through reflection as well.
-                    Object o = f.GetValue(null);
-                    if (o is string)
+                    Object value = f.GetValue(null);
+                    if (value is string)
                     {
                         if (addTypeName)
-                            table[prefix + "." + f.Name] = o;
+                            table[prefix + "." + f.Name] = value;
                         else
-                            table[f.Name] = o;
+                            table[f.Name] = value;
                         // The first registration of a value wins. Later fields or types with the
                         // same string never replace the reverse mapping.
-                        if (!values.ContainsKey(o))
+                        if (!values.ContainsKey(value))
                         {
                             if (addTypeName)
-                                values[o] = prefix + "." + f.Name;
+                                values[value] = prefix + "." + f.Name;
                             else
-                                values[o] = f.Name;
+                                values[value] = f.Name;
                         }
                     }
                 }
