@@ -27,7 +27,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramActivity.Shapes
 		{
 			// Children are shown in full only when the lane itself uses the "Top" view; in any
 			// other view they get "Nothing", so they are hidden along with the lane body.
-			return (string) "Top" == parent.ShapeView ? "Top" : "Nothing";
+			return "Top" == parent.ShapeView ? "Top" : "Nothing";
 		}
 
 		protected override IDiagramElement createTopShape(Reference reference, IDiagramElement parent)
