@@ -60,7 +60,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Properties.Factories
 		{
 			string newVal = Editor.Converter.ConvertFromDisplayValue(val);
 			// Choosing the browse entry opens the chooser instead of storing the entry's own text.
-			if (((string) newVal) == TypeEditor.BROWSE_MODEL)
+			if (newVal == TypeEditor.BROWSE_MODEL)
 			{
 					ChooseSingleElementEditor editor = getTypeEditor(ModelElement, PropertyName);
 					val = editor.EditValue(null);
