@@ -28,7 +28,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes {
 			// $abstract value.
 			bool inInterface = "Interface".Equals(Parent.getMetaclass());
 			bool isAbstract = inInterface ||
-				ViewmapUtil.convertFromString((string) ((PropertyMap) ElementEntity).getPropertyValue("$abstract"));
+				ViewmapUtil.convertFromString(((PropertyMap) ElementEntity).getPropertyValue("$abstract"));
 			
 			// Italic and the ABSTRACT state are set together each time so a later update can clear
 			// both when the operation stops being abstract.
@@ -41,7 +41,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes {
 
 			// Static operations are shown underlined on the name label only, not on the whole
 			// shape.
-			bool isStatic = ViewmapUtil.convertFromString((string)((PropertyMap) ElementEntity).getPropertyValue("@Static"));
+			bool isStatic = ViewmapUtil.convertFromString(((PropertyMap) ElementEntity).getPropertyValue("@Static"));
 			NameLabelShape.Style.FontStyleUnderline = isStatic;
 			if(isStatic) {
 				NameLabelShape.Style.fixState(StyleStates.STATIC);
