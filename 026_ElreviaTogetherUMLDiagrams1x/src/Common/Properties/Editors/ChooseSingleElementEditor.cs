@@ -50,7 +50,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Properties.Editors
 					Element element = chooser.SelectedElement;
 					if (element != null)
 					{
-						result = (string)ModelSearchHelper.GetEntity(element).getPropertyValue("$qualified_name");
+						result = ModelSearchHelper.GetEntity(element).getPropertyValue("$qualified_name");
 					}
 				}
 
