@@ -29,7 +29,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Shapes {
 			string alias = ((PropertyMap)ElementEntity).getPropertyValue("Alias"); // NOI18N
 			if(alias == null || alias.Length == 0) {
 				// for not yet applied inplace or just created element use $name property
-				alias = (string)((PropertyMap) ElementEntity).getPropertyValue("$name");
+				alias = ((PropertyMap) ElementEntity).getPropertyValue("$name");
 			}
 			// May still return null when neither Alias nor $name has a value.
 			return alias;
