@@ -537,7 +537,7 @@ namespace Elrevia.Together.GenDoc
 				diagramEntity = rootObject;
 
 				//The packag will be the next root object. 
-				rootObject = (Entity) rootObject.getParent();
+				rootObject = rootObject.getParent();
 			}
 			try 
 			{
