@@ -31,7 +31,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Code
             SciElement sci = SciModelBridge.FindSciElement(entity);
             // Interface members have no body to write, so the write is reported as done without
             // touching code.
-            if ("rc:Interface" == ((Entity)entity.getParent()).getPropertyValue("$registrationClass")) return true;
+            if ("rc:Interface" == entity.getParent().getPropertyValue("$registrationClass")) return true;
             if (sci != null)
             {
                 if (sci is SciMethod)
@@ -308,7 +308,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Code
         {
             SciElement sci = SciModelBridge.FindSciElement(entity);
 
-            String method_parent_kind = ((Entity)entity.getParent()).getPropertyValue("$registrationClass");
+            String method_parent_kind = entity.getParent().getPropertyValue("$registrationClass");
             if (("rc:Interface" == method_parent_kind)
                 || (Boolean.TrueString == entity.getPropertyValue("$abstract")))
             {
