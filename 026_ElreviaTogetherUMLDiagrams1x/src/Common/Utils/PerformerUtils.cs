@@ -142,7 +142,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Utils
             EntityEnumeration _enum = parent.children();
             while (_enum.hasMoreElements())
             {
-                Entity child = (Entity)_enum.next();
+                Entity child = _enum.next();
                 String metaclass = child.getUniqueName().getMetaclass();
                 if (linkMetaclass == metaclass && ((Link)child).Source == source && ((Link)child).Destination == destination)
                 {
@@ -162,7 +162,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Utils
 			EntityEnumeration _enum = parent.children();
 			while (_enum.hasMoreElements())
 			{
-				Entity current = (Entity)_enum.next();
+				Entity current = _enum.next();
 				if (current.getMetaInfo().TheRegistrationClass == regClass)
 				{
 					child = current;
