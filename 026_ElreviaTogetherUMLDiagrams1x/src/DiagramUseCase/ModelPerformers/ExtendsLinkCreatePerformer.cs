@@ -35,7 +35,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.ModelPerformers
       private bool isCycleExtending(Entity src, Entity dst)  {
          EntityEnumeration ba = dst.childEntities();
          while (ba.hasMoreElements()) {
-            Entity childEntity = ((Entity)ba.next());
+            Entity childEntity = ba.next();
             if ("Extends Link".Equals(childEntity.getUniqueName().getMetaclass()))  {
                Entity otherEnd = ((Link)childEntity).Destination as Entity;
                if (src==otherEnd) {

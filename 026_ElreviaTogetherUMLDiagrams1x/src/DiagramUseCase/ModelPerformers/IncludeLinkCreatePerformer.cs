@@ -34,7 +34,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.ModelPerformers
       private bool isCycleIncluding(Entity src, Entity dst)  {
          EntityEnumeration ba = dst.childEntities();
          while (ba.hasMoreElements()) {
-            Entity childEntity = ((Entity)ba.next());
+            Entity childEntity = ba.next();
             if ("Includes Link".Equals(childEntity.getUniqueName().getMetaclass()))  {
                Entity otherEnd = ((Link)childEntity).Destination as Entity;
                if (src==otherEnd) {
