@@ -115,7 +115,7 @@ namespace Elrevia.Together.DesignPatterns.InternalAPI.Utils
                         while (objRefEnum.hasMoreElements())
                         {
                             // retrieve next reference collection element
-                            ReferenceCollection objRefCoul = (ReferenceCollection)(objRefEnum.next());
+                            ReferenceCollection objRefCoul = objRefEnum.next();
                             // get its shapetype
                             string sShapetype = ((PropertyMap)objRefCoul).getPropertyValue("$registrationClass");
                             // test if it's a default diagram
