@@ -51,7 +51,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramDeployment.Actions
 			// Interface-stereotyped components are rejected because they are drawn as circles.
 			return 
 				participant.getMetaInfo().TheRegistrationClass == "Component" &&
-				!((Entity)Elrevia.Together.OpenAPI3.Model.Utils.ModelSearchHelper.GetEntity(participant)).hasPropertyValue( "@stereotype", "interface" );
+				!Elrevia.Together.OpenAPI3.Model.Utils.ModelSearchHelper.GetEntity(participant).hasPropertyValue( "@stereotype", "interface" );
 		}
 	}
 }
