@@ -338,17 +338,17 @@ namespace Elrevia.Together.GenDoc
 						xslArgs.AddParam("scope_param", "", "all");
 						break;
 					}
-					case 1:
+					case Scope.CURRENT_PACKAGE:
 					{
 						xslArgs.AddParam("scope_param", "", "package");	
 						break;
 					}
-					case 2:
+					case Scope.CURRECT_PACKAGE_WITH_SUBPACKAGES:
 					{
 						xslArgs.AddParam("scope_param", "", "package");	
 						break;
 					}
-					case 3:
+					case Scope.CURRENT_DIAGRAM:
 					{
 						xslArgs.AddParam("scope_param", "", "diagram");	
 						break;
@@ -521,7 +521,7 @@ namespace Elrevia.Together.GenDoc
 			recurseSubpackages = false;
 			// Subpackages are recursed for scope 0 (all) and scope 2; scopes 1 and 3 stay in the
 			// selected package.
-			if (myOptioner.GenerationScope == 0 || myOptioner.GenerationScope == 2)
+			if (myOptioner.GenerationScope == Scope.ALL || myOptioner.GenerationScope == Scope.CURRECT_PACKAGE_WITH_SUBPACKAGES)
 			{
 				recurseSubpackages = true;
 			}
@@ -529,7 +529,7 @@ namespace Elrevia.Together.GenDoc
 			diagramEntity = null;
 			// If only the selected diagram is to be exported, the diagram is stored additionally 
 			// the diagram's parent is stored to guarantee that only this diagram is documented.
-			if (myOptioner.GenerationScope == 3)
+			if (myOptioner.GenerationScope == Scope.CURRENT_DIAGRAM)
 			{
 				// For diagram scope the selected entity is the diagram. It is kept in
 				// diagramEntity, and its parent package becomes the root, so only that diagram's
