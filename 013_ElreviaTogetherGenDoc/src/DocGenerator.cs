@@ -343,7 +343,7 @@ namespace Elrevia.Together.GenDoc
 						xslArgs.AddParam("scope_param", "", "package");	
 						break;
 					}
-					case Scope.CURRECT_PACKAGE_WITH_SUBPACKAGES:
+					case Scope.CURRENT_PACKAGE_WITH_SUBPACKAGES:
 					{
 						xslArgs.AddParam("scope_param", "", "package");	
 						break;
@@ -521,7 +521,7 @@ namespace Elrevia.Together.GenDoc
 			recurseSubpackages = false;
 			// Subpackages are recursed for scope 0 (all) and scope 2; scopes 1 and 3 stay in the
 			// selected package.
-			if (myOptioner.GenerationScope == Scope.ALL || myOptioner.GenerationScope == Scope.CURRECT_PACKAGE_WITH_SUBPACKAGES)
+			if (myOptioner.GenerationScope == Scope.ALL || myOptioner.GenerationScope == Scope.CURRENT_PACKAGE_WITH_SUBPACKAGES)
 			{
 				recurseSubpackages = true;
 			}

@@ -20,7 +20,7 @@ namespace Elrevia.Together.GenDoc
 	{
 		public const int ALL		= 0;
 		public const int CURRENT_PACKAGE	= 1;
-		public const int CURRECT_PACKAGE_WITH_SUBPACKAGES = 2;
+		public const int CURRENT_PACKAGE_WITH_SUBPACKAGES = 2;
 		public const int CURRENT_DIAGRAM = 3;
 	}
 

@@ -83,7 +83,7 @@ namespace Elrevia.Together.GenDoc {
       // Exactly one radio button matches startScope. CURRENT_ELEMENT_SUBPACKAGES is never chosen
       // as the start scope, so that button never starts checked.
       scopeAll.Checked = Scope.ALL == startScope;
-      scopeCurrentWithSubpackages.Checked = Scope.CURRECT_PACKAGE_WITH_SUBPACKAGES == startScope;
+      scopeCurrentWithSubpackages.Checked = Scope.CURRENT_PACKAGE_WITH_SUBPACKAGES == startScope;
       scopeDiagram.Checked = Scope.CURRENT_DIAGRAM == startScope;
       scopeCurrent.Checked = Scope.CURRENT_PACKAGE == startScope;     
       
@@ -421,7 +421,7 @@ namespace Elrevia.Together.GenDoc {
       if (scopeCurrent.Checked){
         scope = Scope.CURRENT_PACKAGE;
       } else if (scopeCurrentWithSubpackages.Checked){
-        scope = Scope.CURRECT_PACKAGE_WITH_SUBPACKAGES;
+        scope = Scope.CURRENT_PACKAGE_WITH_SUBPACKAGES;
       } else if (scopeDiagram.Checked){
         scope = Scope.CURRENT_DIAGRAM;
       }
