@@ -228,7 +228,7 @@ namespace Elrevia.Together.GenDoc {
 				exportOptions.setExportPrivateMembers(myConfig.IncludePrivate);
 
 				// Scopes 1 and 3 export the chosen package without its subpackages.
-				if (myScope == 1 || myScope == 3) {
+				if (myScope == Scope.CURRENT_PACKAGE || myScope == Scope.CURRENT_DIAGRAM) {
 					exportOptions.setExportSubpackages(false);
 				}
 				myModelExportOptions = exportOptions;
