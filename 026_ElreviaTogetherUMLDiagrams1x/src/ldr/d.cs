@@ -220,10 +220,10 @@ namespace ldr
                 PropertyDescriptor pd = properties[j];
                 if (pd.SerializationVisibility == DesignerSerializationVisibility.Content)
                 {
-                  object obj = pd.GetValue(objValue);
-                  if (obj is IList)
+                  object propertyValue = pd.GetValue(objValue);
+                  if (propertyValue is IList)
                   {
-                    for (int k = 0; k < ((IList)obj).Count; k++)
+                    for (int k = 0; k < ((IList)propertyValue).Count; k++)
                     {
                       // Collection items use the keys "name.Prop", "name.Prop1", "name.Prop2"…;
                       // item 0 has no index suffix.
@@ -237,7 +237,7 @@ namespace ldr
                         object val = resourceManager.GetObject(s);
                         try
                         {
-                          ((IList)obj)[k] = val;
+                          ((IList)propertyValue)[k] = val;
                         }
                         catch
                         {
