@@ -92,10 +92,10 @@ namespace ldr
                                         for (int i = 0; i < fields.Length; i++) {
                                                 System.Reflection.FieldInfo fi = fields[i];
                                                 if (fi.FieldType.IsClass) {
-                                                        Object o = fi.GetValue(obj);
-                                                        if (o != null) {
-                                                                if ((o is System.Windows.Forms.Control)) {
-                                                                        System.Windows.Forms.Control c = (System.Windows.Forms.Control)o;
+                                                        Object fieldValue = fi.GetValue(obj);
+                                                        if (fieldValue != null) {
+                                                                if ((fieldValue is System.Windows.Forms.Control)) {
+                                                                        System.Windows.Forms.Control c = (System.Windows.Forms.Control)fieldValue;
                                                                         // Only containers get suspended here, matching the
                                                                         // ResumeLayout loop below that uses the same test.
                                                                         if (c.Controls.Count > 0) {
@@ -112,18 +112,18 @@ namespace ldr
                                                 System.Reflection.FieldInfo fi = fields[i];
 
                                                 if (!fi.IsNotSerialized && fi.FieldType.IsClass) {
-                                                        Object o = fi.GetValue(obj);
+                                                        Object fieldValue = fi.GetValue(obj);
 
-                                                        if (o != null) {
+                                                        if (fieldValue != null) {
                                                                 // A field's resource key prefix is its Name, else
                                                                 // the name of a property of the form returning that
                                                                 // same object, else the field name.
-                                                                System.Reflection.PropertyInfo pi = o.GetType().GetProperty("Name", typeof(String));
+                                                                System.Reflection.PropertyInfo pi = fieldValue.GetType().GetProperty("Name", typeof(String));
                                                                 String name = null;
 
                                                                 if (pi != null) {
                                                                         try {
-                                                                                name = (String)pi.GetValue(o, null);
+                                                                                name = (String)pi.GetValue(fieldValue, null);
                                                                         }  catch {
                                                                         }
                                                                 }
@@ -139,7 +139,7 @@ namespace ldr
                                                                                         continue;
                                                                                 }
 
-                                                                                if (method.ReturnType != o.GetType()) {
+                                                                                if (method.ReturnType != fieldValue.GetType()) {
                                                                                         continue;
                                                                                 }
 
@@ -148,7 +148,7 @@ namespace ldr
                                                                                 }
 
                                                                                 Object value = method.Invoke(obj, null);
-                                                                                if (value == o) {
+                                                                                if (value == fieldValue) {
 
                                                                                         name = props[j].Name;
                                                                                         break;
@@ -161,13 +161,13 @@ namespace ldr
 								}
 
 								if (name != null && name != "") {
-									rm.ApplyResources(o, name);
+									rm.ApplyResources(fieldValue, name);
 
-									System.ComponentModel.PropertyDescriptorCollection coll = System.ComponentModel.TypeDescriptor.GetProperties(o);
+									System.ComponentModel.PropertyDescriptorCollection coll = System.ComponentModel.TypeDescriptor.GetProperties(fieldValue);
 									for (int j = 0; j < coll.Count; j++) {
 										System.ComponentModel.PropertyDescriptor desc = coll[j];
 										if (desc.SerializationVisibility == System.ComponentModel.DesignerSerializationVisibility.Content) {
-											Object subObj = desc.GetValue(o);
+											Object subObj = desc.GetValue(fieldValue);
 											if ((subObj is System.Collections.IList)) {
 												for (int k = 0; k < ((System.Collections.IList)subObj).Count; k++) {
 													// Collection entries use keys like "listBox1.Items",
@@ -213,10 +213,10 @@ namespace ldr
 					for (int i = fields.Length-1; i >= 0; i--) {
 						System.Reflection.FieldInfo fi = fields[i];
 						if (fi.FieldType.IsClass) {
-							Object o = fi.GetValue(obj);
-							if (o != null) {
-								if ((o is System.Windows.Forms.Control)) {
-									System.Windows.Forms.Control c = (System.Windows.Forms.Control)o;
+							Object fieldValue = fi.GetValue(obj);
+							if (fieldValue != null) {
+								if ((fieldValue is System.Windows.Forms.Control)) {
+									System.Windows.Forms.Control c = (System.Windows.Forms.Control)fieldValue;
 									if (c.Controls.Count > 0) {
 										c.ResumeLayout(false);
 										c.PerformLayout();
