@@ -20,18 +20,18 @@ namespace ldr
         /// The Ldr is a custom deserializer:
         /// This tool provides functionality to load form resources at runtime.
         /// </summary>
-        /// <param name="o">The instance we want to load resources for.</param>
-        public static void LoadResources(object o) {
+        /// <param name="instance">The instance we want to load resources for.</param>
+        public static void LoadResources(object instance) {
             // Every exception during the load is swallowed, so a failed load leaves the values
             // InitializeComponent already set.
             try {
                 // Layout is suspended for the whole load; the finally block resumes it without a
                 // layout pass.
-                if (o is Control) {
-                    ((Control)o).SuspendLayout();
+                if (instance is Control) {
+                    ((Control)instance).SuspendLayout();
                 }
                 try {
-                    Type t = o.GetType();
+                    Type t = instance.GetType();
                     MethodInfo result = null;
                     CultureInfo culture = Thread.CurrentThread.CurrentCulture;
                     // Tries the culture-specific resource first, e.g.
@@ -63,7 +63,7 @@ namespace ldr
                     FieldInfo[] all_f;
                     // Fields are gathered from t up through its base classes, stopping before
                     // Component, so fields of every class in between are included.
-                    if (o is Component) {
+                    if (instance is Component) {
                         // The first pass only counts the fields to size the array; the second
                         // fills it in the same order, most derived type first.
                         int max = 0;
@@ -100,7 +100,7 @@ namespace ldr
                         if (!fld.FieldType.IsClass) {
                             continue;
                         }
-                        object current_ctl = fld.GetValue(o);
+                        object current_ctl = fld.GetValue(instance);
                         if (current_ctl == null || !(current_ctl is Control)) {
                             continue;
                         }
@@ -122,7 +122,7 @@ namespace ldr
                         if (fi.IsNotSerialized || !fi.FieldType.IsClass) {
                             continue;
                         }
-                        object v = fi.GetValue(o);
+                        object v = fi.GetValue(instance);
                         if (v != null) {
                             //Search for the "Name" property
                             PropertyInfo piName = v.GetType().GetProperty("Name", typeof(string));
@@ -157,7 +157,7 @@ namespace ldr
                                     if (getter_params.Length != 0) {
                                         continue;
                                     }
-                                    object retVal = result.Invoke(o, null);
+                                    object retVal = result.Invoke(instance, null);
                                     if (retVal == v) {
                                         name = all_pi[pic].Name;
                                         break;
@@ -210,17 +210,17 @@ namespace ldr
                     try {
                         // Values for the control itself use the "$this" prefix, the same keys
                         // InitializeComponent reads.
-                        mgr.ApplyResources(o, "$this");
+                        mgr.ApplyResources(instance, "$this");
                     }
                     catch {
                     }
-                    // When this key exists, o must be a ContainerControl; otherwise the cast
+                    // When this key exists, instance must be a ContainerControl; otherwise the cast
                     // throws and the outer catch ends the load.
                     if (h.ContainsKey("$this.AutoScaleDimensions")) {
                         object dim = mgr.GetObject("$this.AutoScaleDimensions");
                         if (dim is Size) {
                             Size size = (Size)dim;
-                            ContainerControl ctl = (ContainerControl)o;
+                            ContainerControl ctl = (ContainerControl)instance;
                             ctl.AutoScaleDimensions = new SizeF(size.Width, size.Height);
                         }
                     }
@@ -231,7 +231,7 @@ namespace ldr
                         if (!fld.FieldType.IsClass) {
                             continue;
                         }
-                        object current_ctl = fld.GetValue(o);
+                        object current_ctl = fld.GetValue(instance);
                         if (current_ctl == null || !(current_ctl is Control)) {
                             continue;
                         }
@@ -246,8 +246,8 @@ namespace ldr
                 }
                 finally {
                     // Also runs on the early returns when no resources are found.
-                    if (o is Control) {
-                        ((Control)o).ResumeLayout(false);
+                    if (instance is Control) {
+                        ((Control)instance).ResumeLayout(false);
                     }
                 }
             }
