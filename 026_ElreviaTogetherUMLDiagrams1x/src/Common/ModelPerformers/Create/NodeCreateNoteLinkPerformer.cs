@@ -31,16 +31,16 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers.Create
 				return false;
 			}
 			
-			Entity parent1 = parent;
-			Entity source1 = source;
-			Entity destination1 = destination;
+			Entity effectiveParent = parent;
+			Entity effectiveSource = source;
+			Entity effectiveDestination = destination;
 			if (destination != null)
 			{
 				// When the destination is a note, it becomes the parent and the link keeps its
 				// direction.
 				if ("Note".Equals(destination.getUniqueName().getMetaclass()))
 				{
-					parent1 = destination;
+					effectiveParent = destination;
                 	
 				}
 				else
@@ -50,9 +50,9 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers.Create
 					// both end up as the note.
 					if ("Note".Equals(source.getUniqueName().getMetaclass()))
 					{
-						parent1 = source;
-						destination1 = source;
-						source1 = destination;
+						effectiveParent = source;
+						effectiveDestination = source;
+						effectiveSource = destination;
 					}
 
 				}
@@ -60,7 +60,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.ModelPerformers.Create
 			}
 			// Without a destination, or when neither end is a note, the check is passed on
 			// unchanged.
-			return base.CanCreate(parent1, childMetaclass, template, source1, destination1);
+			return base.CanCreate(effectiveParent, childMetaclass, template, effectiveSource, effectiveDestination);
 		}
 	}
 }
