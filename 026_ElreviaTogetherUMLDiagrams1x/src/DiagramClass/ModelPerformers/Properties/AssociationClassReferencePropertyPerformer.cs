@@ -30,8 +30,8 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Properties
 					// updated; later matches are skipped by the break.
 					if ("AssociationClassConnectorAspect" == ((Element)otherRef.getEntity()).getUniqueName().getMetaclass())
 					{
-						Reference otherRef2 = ((Link)otherRef).Destination as Reference;
-						otherRef2.setPropertyValue(PropertyName, propValue, template);
+						Reference destinationRef = ((Link)otherRef).Destination as Reference;
+						destinationRef.setPropertyValue(PropertyName, propValue, template);
 						break;
 					}
 				}
