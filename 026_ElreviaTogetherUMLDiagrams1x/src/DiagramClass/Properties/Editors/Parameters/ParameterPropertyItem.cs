@@ -57,7 +57,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Properties.Editors.Paramet
             base.DisplayName = DISPLAY_NAME;
             myEntity = entity;
             myKey = key;
-            summonEditorDemon = editorProvider;
+            myEditorProvider = editorProvider;
         }
 
         protected override String GetValue()
@@ -72,7 +72,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Properties.Editors.Paramet
             string dv = Editor.Converter.ConvertFromDisplayValue(val);
             if (dv == Editors.TypeEditor.BROWSE_MODEL)
             {
-                IExternalPropertyEditor editor = summonEditorDemon(myEntity, PropertyName);
+                IExternalPropertyEditor editor = myEditorProvider(myEntity, PropertyName);
                 val = editor.EditValue(null);
                 // If the model chooser is cancelled, the old value stays and nothing is stored.
                 if (val == null)
@@ -87,7 +87,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Properties.Editors.Paramet
 
         Entity myEntity;
         string myKey;
-        TypeEditorProvider summonEditorDemon;
+        TypeEditorProvider myEditorProvider;
 
         static readonly string DISPLAY_NAME = Elrevia.Together.OpenAPI3.Resources.ResourcesAccess.ResManager.CallerResourceProvider().GetString("parameter_type");
     }
