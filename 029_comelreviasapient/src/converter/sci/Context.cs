@@ -162,7 +162,7 @@ namespace com.elrevia.sapient.converter.sci
 			Hashtable oldLocals = (Hashtable) myLocalsStack[myLocalsStack.Count - 1];
 			Hashtable newLocals = new Hashtable();
 			
-			// Bug #28872:PICC Means to clone the entry, but not the key and value 
+			// Means to clone the entry, but not the key and value 
 			if (oldLocals != null && oldLocals.Count > 0)
 			{
 				foreach(DictionaryEntry entry in oldLocals)

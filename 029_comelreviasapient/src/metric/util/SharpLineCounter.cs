@@ -160,7 +160,7 @@ namespace com.elrevia.sapient.metric.util
 				{
 					if ((buff_kind == KIND_C_COMMENT) || (has_ccomment)) cCmnt++;
 
-					// bugfix 19805(comments were counted only once)
+					// Each line of a doc comment counts (comments were once counted only once)
 					if (buff_kind == KIND_JD_COMMENT || has_dcomment)
 					{
 						localJdoc++;
