@@ -73,8 +73,7 @@ namespace Elrevia.Together.LanguageSupport.MSIL.Interaction
                 // Accessors print as member.accessor(...), for example an indexer setter as
                 // Item.set(int,string) when the indexer takes an int and the value is a string.
                 buffer.Append(member.Name).Append(".");
-                String acc =((SciElement) accessor).Name;
-                buffer.Append(acc);
+                buffer.Append(((SciElement) accessor).Name);
                 buffer.Append("(");
                 if (member is SciFunction) {
                     buffer.Append(GetParametersList(((SciFunction) member).ParameterList, member.ContainingClass.Namespace, shortForm, clsTypes));
@@ -88,8 +87,7 @@ namespace Elrevia.Together.LanguageSupport.MSIL.Interaction
                         if (buffer[buffer.Length - 1] != '(') {
                             buffer.Append(",");
                         }
-                        String type = GetTypeName(member.ContainingClass.Namespace, accessor.Parameter.Type, shortForm, clsTypes);
-                        buffer.Append(type);
+                        buffer.Append(GetTypeName(member.ContainingClass.Namespace, accessor.Parameter.Type, shortForm, clsTypes));
                     }
                 }
                 buffer.Append(")");
@@ -109,9 +107,9 @@ namespace Elrevia.Together.LanguageSupport.MSIL.Interaction
                 buffer.Append(")");
                 // The return type is added only for elements registered as operations and not
                 // flagged as subroutines, so constructors and destructors print without ':'.
-                String regId = ((PropertyMap) element).getPropertyValue("$registrationClass");
-                bool isUml = (String) ((PropertyMap) element).getPropertyValue("$issubroutine") == bool.TrueString;
-                if (includeType && "rc:Operation" == regId && !isUml) {
+                String regId = element.getPropertyValue("$registrationClass");
+                bool isSubroutine = element.getPropertyValue("$issubroutine") == bool.TrueString;
+                if (includeType && "rc:Operation" == regId && !isSubroutine) {
                     buffer.Append(":");
                     buffer.Append(GetTypeName(method.ContainingClass.Namespace, ((SciFunction) method).ReturnType, shortForm, clsTypes));
                 }
@@ -133,7 +131,7 @@ namespace Elrevia.Together.LanguageSupport.MSIL.Interaction
             // GetClsOperationSignature of the children.
             String signature = ToClsSignature(originalSignature, clazz);
             String fullSignature = signature;
-            String fqn = (String) clazz.getPropertyValue("$qualified_name");
+            String fqn = clazz.getPropertyValue("$qualified_name");
             // A qualified name containing ".@unitclass" is cut at that point so the prefix is the
             // enclosing name only.
             int index = fqn.IndexOf(".@unitclass");
@@ -270,12 +268,12 @@ namespace Elrevia.Together.LanguageSupport.MSIL.Interaction
                     // A property or indexer is created with its accessors as children; the
                     // matching getter or setter is returned so callers get the accessor the
                     // signature named.
-                    entity = (Entity) clazz.createChildEntity(metaType, newElement);
+                    entity = clazz.createChildEntity(metaType, newElement);
                     if (isPropertySignature(signature) && entity != null) {
                         EntityEnumeration childEntities = entity.childEntities();
                         while (childEntities.hasMoreElements()) {
                             Entity child = childEntities.next();
-                            string childName = (string) child.getPropertyValue("$name");
+                            string childName = child.getPropertyValue("$name");
                             if (childName != null) {
                                 if (name.StartsWith("get_") && childName.StartsWith("get_")) { 
                                     entity = child;
@@ -303,7 +301,7 @@ namespace Elrevia.Together.LanguageSupport.MSIL.Interaction
             String msg = null;
             string name, ret, param;
             Elrevia.Together.OpenAPI3.Resources.IResProvider res = Elrevia.Together.OpenAPI3.Resources.ResourcesAccess.ResManager.AssemblyResourceProvider(typeof(ISignatureHelper).Assembly);
-            string fqname =  (clazz != null ? (String) clazz.getPropertyValue("$qualified_name") : "");
+            string fqname =  (clazz != null ? clazz.getPropertyValue("$qualified_name") : "");
             if (isPropertySignature(signature)) {
                 // A property signature that cannot be parsed leaves the label null.
                 if (ParseSignature(signature, out name, out ret, out param)
@@ -388,7 +386,7 @@ namespace Elrevia.Together.LanguageSupport.MSIL.Interaction
                 else if (type == "mt:Operation") {
                     // An operation may not take the name of its parent, which would turn it into a
                     // constructor.
-                    can = name != (string) ((PropertyMap) method.getParent()).getPropertyValue("$name");
+                    can = name != method.getParent().getPropertyValue("$name");
                 }
             }
             return can;
@@ -429,7 +427,7 @@ namespace Elrevia.Together.LanguageSupport.MSIL.Interaction
             EntityEnumeration enumeration = clazz.childEntities();
             while (enumeration.hasMoreElements()) {
                 Entity child = enumeration.next();
-                string metaclass = (string) child.getPropertyValue("$registrationClass");
+                string metaclass = child.getPropertyValue("$registrationClass");
                 if (metaclass == "rc:Operation" || metaclass == "rc:Constructor" || metaclass == "rc:Destructor") {
                     String childSignature = GetClsOperationSignature(child);
                     if (ignoreCase) {
@@ -486,8 +484,7 @@ namespace Elrevia.Together.LanguageSupport.MSIL.Interaction
             while (enumerator.MoveNext()) {
                 SciParameter parameter = enumerator.Current as SciParameter;
                 if (parameter != null) {
-                    String parameterType = GetTypeName(nameSpace, parameter.Type, shortForm, clsTypes);
-                    buffer.Append(parameterType);
+                    buffer.Append(GetTypeName(nameSpace, parameter.Type, shortForm, clsTypes));
                     buffer.Append(",");
                     empty = false;
                 }
