@@ -46,7 +46,7 @@ namespace Elrevia.Together.Ocl.Model.Shapes
 				PropertyEnumeration props;
 				// Each property holds a reference to a constraint; references that no longer
 				// resolve are ignored.
-				props = ((PropertyMap)diagel.ElementEntity).properties(
+				props = diagel.ElementEntity.properties(
 					"@mod__constraintReferencedElement");
 
 				while (props.hasMoreElements())
@@ -192,7 +192,7 @@ namespace Elrevia.Together.Ocl.Model.Shapes
 		protected override void doSpecificUpdate()
 		{
 			// For example, a body of "x > 0" is shown as "{x > 0}".
-			myTextShape.Text = "{" + ((PropertyMap)ElementEntity).getPropertyValue("$body") + "}";
+			myTextShape.Text = "{" + ElementEntity.getPropertyValue("$body") + "}";
 			setHyperlinkStyle();
 		}
 
