@@ -59,7 +59,7 @@ public class IET : AuditRuleImpl {
     public override void analyzeModel(AptModel model) {
         AptMethod method;
         AptMethod root;
-        AptMethod tmp;
+        AptMethod current;
         AptMethod[] overridden;
         bool isDomainConflict;
         EnumData domain;
@@ -72,15 +72,15 @@ public class IET : AuditRuleImpl {
         {
             foreach (object each in myReturnEnumMethods) {
                 method = (AptMethod) each;
-                // root keeps the reported method. tmp walks from the root through
+                // root keeps the reported method. current walks from the root through
                 // overridden[0..n-1], and index counts how many overriders have been visited.
-                tmp = root = method;
-                overridden = tmp.getOverriders();
+                current = root = method;
+                overridden = current.getOverriders();
                 isDomainConflict = false;
                 domain = null;
                 index = 0;
                 for (; ; ) {
-                    varDomain = (VarAssignment) tmp.getAuditData(typeof(VarAssignment));
+                    varDomain = (VarAssignment) current.getAuditData(typeof(VarAssignment));
                     if (varDomain != null) {
                         // Reference comparison. An unseen domain either starts the run, refines
                         // the zero sentinel to a flag enum, or is a conflict, unless it is zero
@@ -101,14 +101,14 @@ public class IET : AuditRuleImpl {
                     if (index == overridden.Length) {
                         break;
                     }
-                    tmp = overridden[index ++];
+                    current = overridden[index ++];
                 }
                 if (isDomainConflict) {
                     // A null message means it was suppressed. The detailed second pass then runs
                     // only when the message is actually reported.
                     msg = message(root, "AuditIET.8", (object) null);
                     if (msg != null) {
-                        tmp = root;
+                        current = root;
                         domain = null;
                         index = 0;
                         // Groups the context messages by domain, so each distinct enum (or the
@@ -116,12 +116,12 @@ public class IET : AuditRuleImpl {
                         // it.
                         messages = new System.Collections.Hashtable();
                         for (; ; ) {
-                            varDomain = (VarAssignment) tmp.getAuditData(typeof(VarAssignment));
+                            varDomain = (VarAssignment) current.getAuditData(typeof(VarAssignment));
                             if (varDomain != null) {
                                 if (varDomain.pseudoEnum == ZERO_VALUE) {
                                     contextMsg = (IAuditMessage) messages[ZERO_VALUE];
                                     if (contextMsg == null) {
-                                        contextMsg = message(msg, tmp, "AuditIET.9", null);
+                                        contextMsg = message(msg, current, "AuditIET.9", null);
                                         messages[ZERO_VALUE] = contextMsg;
                                     }
                                 } else {
@@ -135,13 +135,13 @@ public class IET : AuditRuleImpl {
                                     }
                                 }
                                 if (contextMsg != null) {
-                                    message(contextMsg, varDomain.accessor, "AuditIET.11", tmp);
+                                    message(contextMsg, varDomain.accessor, "AuditIET.11", current);
                                 }
                             }
                             if (index == overridden.Length) {
                                 break;
                             }
-                            tmp = overridden[index ++];
+                            current = overridden[index ++];
                         }
                     }
                 }
@@ -150,20 +150,20 @@ public class IET : AuditRuleImpl {
         {
             foreach (object each in myMethodWithEnumParams) {
                 method = (AptMethod) each;
-                tmp = root = method;
-                overridden = tmp.getOverriders();
-                parameters = tmp.getParameters();
+                current = root = method;
+                overridden = current.getOverriders();
+                parameters = current.getParameters();
                 // Each parameter position is checked on its own across the whole chain. This
                 // relies on overriders having the same parameter count as the root.
                 for (index = 0; index < parameters.Length; index ++) {
-                    tmp = root;
+                    current = root;
                     isDomainConflict = false;
                     domain = null;
                     // A separate cursor is needed because index already holds the parameter
                     // position.
                     int actualIndex = 0;
                     for (; ; ) {
-                        varDomain = (VarAssignment) tmp.getParameters()[index].getAuditData(typeof(VarAssignment));
+                        varDomain = (VarAssignment) current.getParameters()[index].getAuditData(typeof(VarAssignment));
                         if (varDomain != null) {
                             if (varDomain.pseudoEnum != domain) {
                                 if (domain == null) {
@@ -179,24 +179,24 @@ public class IET : AuditRuleImpl {
                         if (actualIndex == overridden.Length) {
                             break;
                         }
-                        tmp = overridden[actualIndex ++];
+                        current = overridden[actualIndex ++];
                     }
                     if (isDomainConflict) {
                         msg = message(root, "AuditIET.12", parameters[index]);
                         if (msg != null) {
-                            // tmp was advanced by the first pass and must be reset to the root
+                            // current was advanced by the first pass and must be reset to the root
                             // before the reporting pass walks the chain again.
-                            tmp = root;
+                            current = root;
                             domain = null;
                             actualIndex = 0;
                             messages = new System.Collections.Hashtable();
                             for (; ; ) {
-                                varDomain = (VarAssignment) tmp.getParameters()[index].getAuditData(typeof(VarAssignment));
+                                varDomain = (VarAssignment) current.getParameters()[index].getAuditData(typeof(VarAssignment));
                                 if (varDomain != null) {
                                     if (varDomain.pseudoEnum == ZERO_VALUE) {
                                         contextMsg = (IAuditMessage) messages[ZERO_VALUE];
                                         if (contextMsg == null) {
-                                            contextMsg = message(msg, tmp, "AuditIET.13", null);
+                                            contextMsg = message(msg, current, "AuditIET.13", null);
                                             messages[ZERO_VALUE] = contextMsg;
                                         }
                                     } else {
@@ -207,13 +207,13 @@ public class IET : AuditRuleImpl {
                                         }
                                     }
                                     if (contextMsg != null) {
-                                        message(contextMsg, varDomain.accessor, "AuditIET.11", tmp);
+                                        message(contextMsg, varDomain.accessor, "AuditIET.11", current);
                                     }
                                 }
                                 if (actualIndex == overridden.Length) {
                                     break;
                                 }
-                                tmp = overridden[actualIndex ++];
+                                current = overridden[actualIndex ++];
                             }
                         }
                     }
