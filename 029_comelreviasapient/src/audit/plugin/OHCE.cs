@@ -15,27 +15,27 @@ namespace com.elrevia.sapient.audit.plugin
 
 		public override void visitClass(AptClass type)
 		{
-			bool flag = false;
-			bool flag2 = false;
-			if (type.Language == 1)
+			bool definesEquals = false;
+			bool definesHashCode = false;
+			if (type.Language == AptObject_Fields.JAVA_LANGUAGE)
 			{
 				AptMethod aptMethod = type.findMethod("equals(java.lang.Object)", false);
-				flag = (aptMethod != null && aptMethod.Public);
+				definesEquals = (aptMethod != null && aptMethod.Public);
 				AptMethod aptMethod2 = type.findMethod("hashCode()", false);
-				flag2 = (aptMethod2 != null && aptMethod2.Public);
+				definesHashCode = (aptMethod2 != null && aptMethod2.Public);
 			}
-			else if (type.Language == 2 || type.Language == 4 || (type.Language == 16 && type.DotNetLanguage) || type.Language == 8)
+			else if (type.Language == AptObject_Fields.CSHARP_LANGUAGE || type.Language == AptObject_Fields.VBNET_LANGUAGE || (type.Language == AptObject_Fields.DELPHI_LANGUAGE && type.DotNetLanguage) || type.Language == AptObject_Fields.MSIL_LANGUAGE)
 			{
 				AptMethod aptMethod3 = type.findMethod("Equals(object)", false);
 				// For .NET languages a method only counts when it overrides, so a "new" Equals is
 				// not treated as a definition.
-				flag = (aptMethod3 != null && aptMethod3.Public && aptMethod3.Override);
+				definesEquals = (aptMethod3 != null && aptMethod3.Public && aptMethod3.Override);
 				AptMethod aptMethod4 = type.findMethod("GetHashCode()", false);
-				flag2 = (aptMethod4 != null && aptMethod4.Public && aptMethod4.Override);
+				definesHashCode = (aptMethod4 != null && aptMethod4.Public && aptMethod4.Override);
 			}
-			if (flag && !flag2)
+			if (definesEquals && !definesHashCode)
 			{
-				string key = ((type.Language == 1) ? "AuditOHCE.1.1" : "AuditOHCE.1.2");
+				string key = ((type.Language == AptObject_Fields.JAVA_LANGUAGE) ? "AuditOHCE.1.1" : "AuditOHCE.1.2");
 				object[] array = new object[]
 				{
 					type
@@ -43,9 +43,9 @@ namespace com.elrevia.sapient.audit.plugin
 				this.message(type, key, array);
 				return;
 			}
-			if (!flag && flag2)
+			if (!definesEquals && definesHashCode)
 			{
-				string key = ((type.Language == 1) ? "AuditOHCE.2.1" : "AuditOHCE.2.2");
+				string key = ((type.Language == AptObject_Fields.JAVA_LANGUAGE) ? "AuditOHCE.2.1" : "AuditOHCE.2.2");
 				object[] array = new object[]
 				{
 					type
