@@ -93,14 +93,14 @@ public class UMM:AuditRuleImpl
     /// Each modifier is listed only if it is both declared on the member and set in the flag mask,
     /// so the mask picks which modifiers count as redundant for that kind of class.
     /// </summary>
-    private static string[] checkModifiers(AptDeclaration decl, int flag) {
+    private static string[] checkModifiers(AptDeclaration decl, int mask) {
     SafeArrayList modifiers = new SafeArrayList();
     int m = decl.DeclaredModifiers;
-    if((m & flag & 1024) != 0) modifiers.add("'abstract'");
-      if((m & flag & 1) != 0) modifiers.add("'public'");
-      if((m & flag & 16) != 0) modifiers.add("'static'");
-      if((m & flag & 4) != 0) modifiers.add("'protected'");
-      if((m & flag & 32) != 0) modifiers.add("'final'");
+    if((m & mask & AptModifier_Fields.ABSTRACT) != 0) modifiers.add("'abstract'");
+      if((m & mask & AptModifier_Fields.PUBLIC) != 0) modifiers.add("'public'");
+      if((m & mask & AptModifier_Fields.STATIC) != 0) modifiers.add("'static'");
+      if((m & mask & AptModifier_Fields.PROTECTED) != 0) modifiers.add("'protected'");
+      if((m & mask & AptModifier_Fields.FINAL) != 0) modifiers.add("'final'");
       return (string[]) modifiers.toArray(new string[modifiers.size()]);
     }
     private const int IS_INTERFACE = 1;
