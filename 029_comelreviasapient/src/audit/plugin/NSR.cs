@@ -20,9 +20,7 @@ namespace com.elrevia.sapient.audit.plugin
 				// Exactly one automaton is supplied; a new instance is built on every read of the
 				// property.
 				FSA[] array = new FSA[1];
-				int num = 0;
-				NSR.NullSuspiciousFSA nullSuspiciousFSA = new NSR.NullSuspiciousFSA(this);
-				array[num] = nullSuspiciousFSA;
+				array[0] = new NSR.NullSuspiciousFSA(this);
 				return array;
 			}
 		}
@@ -62,16 +60,16 @@ namespace com.elrevia.sapient.audit.plugin
 				IAuditMessage auditMessage = this.message(aptVariable, "AuditNSR.1", array);
 				if (auditMessage != null)
 				{
-					int num = varState.@checked.size();
-					for (int i = 0; i < num; i++)
+					int count = varState.@checked.size();
+					for (int i = 0; i < count; i++)
 					{
 						AptObject item = (AptObject)varState.@checked.getItem(i);
 						// A check that came from an assignment is reported with its own key, so
 						// the text can differ from an explicit comparison.
 						this.message(auditMessage, item, (!(item is AptAssignmentExpression)) ? "AuditNSR.3" : "AuditNSR.6", array);
 					}
-					num = varState.dereferenced.size();
-					for (int j = 0; j < num; j++)
+					count = varState.dereferenced.size();
+					for (int j = 0; j < count; j++)
 					{
 						this.message(auditMessage, (AptObject)varState.dereferenced.getItem(j), "AuditNSR.5", array);
 					}
@@ -298,8 +296,8 @@ namespace com.elrevia.sapient.audit.plugin
 					if (varState.@checked != null)
 					{
 						int i = 0;
-						int num = varState.@checked.size();
-						while (i < num)
+						int count = varState.@checked.size();
+						while (i < count)
 						{
 							if (varState.@checked.getItem(i) == cond)
 							{
@@ -386,8 +384,8 @@ namespace com.elrevia.sapient.audit.plugin
 						if (varState.dereferenced != null)
 						{
 							int i = 0;
-							int num = varState.dereferenced.size();
-							while (i < num)
+							int count = varState.dereferenced.size();
+							while (i < count)
 							{
 								if (varState.dereferenced.getItem(i) == obj)
 								{
