@@ -78,8 +78,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private void add(AptVariable var)
 		{
 			int value = EnumData.getValue(var);
-			int num = this.myList.size();
-			if (num != 0)
+			if (this.myList.size() != 0)
 			{
 				if (this.myPrevVal + 1 != value)
 				{
@@ -119,15 +118,15 @@ namespace com.elrevia.sapient.audit.plugin
 					object value2 = ((AptLiteralExpression)operand).Value;
 					if (value2 is int)
 					{
-						int num = (int)value2;
+						int operandValue = (int)value2;
 						switch (initValue.Kind)
 						{
-						case 146:
-							return num;
-						case 147:
-							return -num;
-						case 148:
-							return ~num;
+						case AptObject_Fields.PLUS_EXPRESSION:
+							return operandValue;
+						case AptObject_Fields.MINUS_EXPRESSION:
+							return -operandValue;
+						case AptObject_Fields.BNOT_EXPRESSION:
+							return ~operandValue;
 						}
 					}
 				}
@@ -144,16 +143,16 @@ namespace com.elrevia.sapient.audit.plugin
 			AptVariable[] constants = this.Constants;
 			// At most DEF_LENGTH (25) names are listed, and ",...)" marks the rest, e.g.
 			// "(A,B,...)".
-			int num = (constants.Length > 25) ? 25 : constants.Length;
+			int listed = (constants.Length > DEF_LENGTH) ? DEF_LENGTH : constants.Length;
 			StringBuilder stringBuilder = new StringBuilder();
 			char value = '(';
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < listed; i++)
 			{
 				stringBuilder.Append(value);
 				stringBuilder.Append(constants[i].Name);
 				value = ',';
 			}
-			if (constants.Length > 25)
+			if (constants.Length > DEF_LENGTH)
 			{
 				stringBuilder.Append(",...)");
 			}
@@ -192,7 +191,7 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				return varAssignment.pseudoEnum;
 			}
-			if (var.Kind != 306 || !EnumData.isEnumConstant(var) || var.DeclaringClass == null)
+			if (var.Kind != AptObject_Fields.FIELD_DECLARATION || !EnumData.isEnumConstant(var) || var.DeclaringClass == null)
 			{
 				return null;
 			}
@@ -272,10 +271,10 @@ namespace com.elrevia.sapient.audit.plugin
 		/// </summary>
 		public static bool isEnumConstant(AptVariable var)
 		{
-			if ((var.Final && var.Static || var.Const && var.Static && var.DeclaringClass != null) && var.getType().Kind == 407)
+			if ((var.Final && var.Static || var.Const && var.Static && var.DeclaringClass != null) && var.getType().Kind == AptObject_Fields.INT_TYPE)
 			{
 				AptExpression initValue = var.InitValue;
-				return initValue != null && (initValue.Kind == 203 || (initValue is AptUnaryExpression && ((AptUnaryExpression)initValue).Operand.Kind == 203));
+				return initValue != null && (initValue.Kind == AptObject_Fields.INT_LITERAL_EXPRESSION || (initValue is AptUnaryExpression && ((AptUnaryExpression)initValue).Operand.Kind == AptObject_Fields.INT_LITERAL_EXPRESSION));
 			}
 			return false;
 		}
