@@ -43,9 +43,9 @@ namespace com.elrevia.sapient.audit.sync
         {
             int i;
             int j;
-            // First pass only counts the new monitors; e.g. parent {A,B} and call {B,C} gives num
+            // First pass only counts the new monitors; e.g. parent {A,B} and call {B,C} gives count
             // 3.
-            int num = parent.monitors.Length;
+            int count = parent.monitors.Length;
             i = invocation.monitors.Length;
             while (--i >= 0)
             {
@@ -56,9 +56,9 @@ namespace com.elrevia.sapient.audit.sync
                 }
 
                 if (j < 0)
-                    ++num;
+                    ++count;
             }
-            if (num == parent.monitors.Length)
+            if (count == parent.monitors.Length)
             {
                 // Nothing new is held, so the parent's array is shared rather than copied; these
                 // arrays must never be changed in place.
@@ -74,8 +74,8 @@ namespace com.elrevia.sapient.audit.sync
                 }
                 else
                 {
-                    this.monitors = new GraphVertex[num];
-                    j = num = parent.monitors.Length;
+                    this.monitors = new GraphVertex[count];
+                    j = count = parent.monitors.Length;
                     while (--j >= 0)
                         this.monitors[j] = parent.monitors[j];
                     for (i = 0; i < invocation.monitors.Length; ++i)
@@ -87,7 +87,7 @@ namespace com.elrevia.sapient.audit.sync
                         }
 
                         if (j < 0)
-                            this.monitors[num++] = invocation.monitors[i];
+                            this.monitors[count++] = invocation.monitors[i];
                     }
                 }
                 // The hash is the XOR of all held monitors, so it does not depend on their order.
