@@ -94,9 +94,9 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		/// </summary>
 		public AptBooleanDomain doAND(AptBooleanDomain domain)
 		{
-			int num = domain.getMask();
+			int otherMask = domain.getMask();
 			int newMask = 0;
-			if (((this.mask | num) & 2) != 0)
+			if (((this.mask | otherMask) & 2) != 0)
 			{
 				newMask |= 2;
 			}
@@ -104,11 +104,11 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			{
 				newMask |= 4;
 			}
-			if ((this.mask & num & 1) != 0)
+			if ((this.mask & otherMask & 1) != 0)
 			{
 				newMask |= 1;
 			}
-			if (((this.mask | num) & 8) != 0)
+			if (((this.mask | otherMask) & 8) != 0)
 			{
 				newMask |= 8;
 			}
@@ -147,21 +147,21 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		/// </summary>
 		public virtual AptBooleanDomain doXOR(AptBooleanDomain domain)
 		{
-			int num = domain.getMask();
+			int otherMask = domain.getMask();
 			int newMask = 0;
-			if ((this.mask & num & 3) != 0)
+			if ((this.mask & otherMask & 3) != 0)
 			{
 				newMask = 2;
 			}
-			if ((this.mask & num & 12) != 0)
+			if ((this.mask & otherMask & 12) != 0)
 			{
 				newMask |= 8;
 			}
-			if (((this.mask & 1) != 0 && (num & 2) != 0) || ((this.mask & 2) != 0 && (num & 1) != 0))
+			if (((this.mask & 1) != 0 && (otherMask & 2) != 0) || ((this.mask & 2) != 0 && (otherMask & 1) != 0))
 			{
 				newMask |= 1;
 			}
-			if (((this.mask & 4) != 0 && (num & 8) != 0) || ((this.mask & 8) != 0 && (num & 4) != 0))
+			if (((this.mask & 4) != 0 && (otherMask & 8) != 0) || ((this.mask & 8) != 0 && (otherMask & 4) != 0))
 			{
 				newMask |= 4;
 			}
@@ -174,9 +174,9 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		/// </summary>
 		public virtual AptBooleanDomain doOR(AptBooleanDomain domain)
 		{
-			int num = domain.getMask();
+			int otherMask = domain.getMask();
 			int newMask = 0;
-			if (((this.mask | num) & 1) != 0)
+			if (((this.mask | otherMask) & 1) != 0)
 			{
 				newMask |= 1;
 			}
@@ -184,11 +184,11 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			{
 				newMask |= 8;
 			}
-			if ((this.mask & num & 2) != 0)
+			if ((this.mask & otherMask & 2) != 0)
 			{
 				newMask |= 2;
 			}
-			if (((this.mask | num) & 4) != 0)
+			if (((this.mask | otherMask) & 4) != 0)
 			{
 				newMask |= 4;
 			}
@@ -202,14 +202,12 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
 		public virtual AptValueDomain intersect0(AptBooleanDomain domain)
 		{
-			int num = this.mask & domain.getMask();
-			return build(num);
+			return build(this.mask & domain.getMask());
 		}
 
 		public virtual AptValueDomain join0(AptBooleanDomain domain)
 		{
-			int num = this.mask | domain.getMask();
-			return build(num);
+			return build(this.mask | domain.getMask());
 		}
 
 		public override string printBrief(int language)
