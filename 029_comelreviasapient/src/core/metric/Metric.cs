@@ -111,9 +111,9 @@ namespace com.elrevia.sapient.core.metric
 			this.topScope = topScope;
 		}
 		
-		public abstract void  measure(AptPackage param1, IMetricResult param2);
-		public abstract void  measure(AptMethod param1, IMetricResult param2);
-		public abstract void  measure(AptModel param1, IMetricResult param2);
-		public abstract void  measure(AptClass param1, IMetricResult param2);
+		public abstract void  measure(AptPackage pkg, IMetricResult result);
+		public abstract void  measure(AptMethod mth, IMetricResult result);
+		public abstract void  measure(AptModel model, IMetricResult result);
+		public abstract void  measure(AptClass cls, IMetricResult result);
 	}
 }
