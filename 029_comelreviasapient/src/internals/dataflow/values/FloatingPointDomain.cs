@@ -112,11 +112,11 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			return build(domain.ValueType, domain.StateMask, System.Math.Max(low, domain.LowValue), System.Math.Min(high, domain.HighValue));
 		}
 
-		public abstract AptFloatingPointDomain doADD(AptFloatingPointDomain param1);
+		public abstract AptFloatingPointDomain doADD(AptFloatingPointDomain domain);
 
 		public abstract AptFloatingPointDomain doINC();
 
-		public abstract AptFloatingPointDomain doMOD(AptFloatingPointDomain param1);
+		public abstract AptFloatingPointDomain doMOD(AptFloatingPointDomain domain);
 
 		/// <summary>
 		/// The highest possible value that can be contained by this object.
@@ -130,17 +130,17 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		/// <value> the lowest possible float value for this type. </value>
 		public abstract double minTypeValue();
 
-		public abstract AptFloatingPointDomain doMUL(AptFloatingPointDomain param1);
+		public abstract AptFloatingPointDomain doMUL(AptFloatingPointDomain domain);
 
 		public abstract AptFloatingPointDomain doNEG();
 
 		public abstract AptFloatingPointDomain doDEC();
 
-		public abstract AptFloatingPointDomain doDIV(AptFloatingPointDomain param1);
+		public abstract AptFloatingPointDomain doDIV(AptFloatingPointDomain domain);
 
-		public abstract AptFloatingPointDomain doPOW(AptFloatingPointDomain param1);
+		public abstract AptFloatingPointDomain doPOW(AptFloatingPointDomain domain);
 
-		public abstract AptFloatingPointDomain doSUB(AptFloatingPointDomain param1);
+		public abstract AptFloatingPointDomain doSUB(AptFloatingPointDomain domain);
 
 		public AptValueDomain intersect0(AptFloatingPointDomain domain)
 		{
