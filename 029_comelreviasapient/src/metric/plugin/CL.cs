@@ -11,10 +11,10 @@ namespace com.elrevia.sapient.metric.plugin
 	{
 		public override void  measure(AptClass type, IMetricResult result)
 		{
-			int num = getReferenceCache().numImportCouplings(type);
+			int importCouplings = getReferenceCache().numImportCouplings(type);
 			// Locality is the share of import couplings that are not external dependencies; with
 			// none the denominator is 0.
-			result.setValue(num - NOED.measureNOED(getReferenceCache(), type), num);
+			result.setValue(importCouplings - NOED.measureNOED(getReferenceCache(), type), importCouplings);
 		}
 	}
 }
