@@ -13,16 +13,16 @@ namespace com.elrevia.sapient.metric.plugin
 	{
 		public override void  measure(AptMethod method, IMetricResult result)
 		{
-			int num = 0;
+			int count = 0;
 			
 			AptClass thisType = method.DeclaringClass;
 			
 			if (thisType != null)
 			{
-				num += countReferences(thisType, getReferenceCache().getFieldReferences(method).GetEnumerator());
-				num += countReferences(thisType, getReferenceCache().getPropertyReferences(method).GetEnumerator());
+				count += countReferences(thisType, getReferenceCache().getFieldReferences(method).GetEnumerator());
+				count += countReferences(thisType, getReferenceCache().getPropertyReferences(method).GetEnumerator());
 			}			
-			result.setValue(num);
+			result.setValue(count);
 		}
 		
 		private static int countReferences(AptClass thisType, IEnumerator it)
