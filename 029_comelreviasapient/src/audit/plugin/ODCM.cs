@@ -187,16 +187,16 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				AptDeclaration[] members = type.getMembers();
 				AptDeclaration[] array = new AptDeclaration[members.Length];
-				int num = 0;
+				int count = 0;
 				for (int i = 0; i < members.Length; i++)
 				{
 					if (members[i] is AptMethod || members[i] is AptVariable)
 					{
-						array[num] = members[i];
-						num++;
+						array[count] = members[i];
+						count++;
 					}
 				}
-				for (int i = 1; i < num; i++)
+				for (int i = 1; i < count; i++)
 				{
 					if (this.swapIsNeeded(array[i - 1], array[i]))
 					{
