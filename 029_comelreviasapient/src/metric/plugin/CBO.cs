@@ -28,7 +28,7 @@ namespace com.elrevia.sapient.metric.plugin
 		/// <param name="type">The type to compute it for.</param>
 		public static int measureCBO(IReferenceCache cache, AptClass type)
 		{
-			int num = 0;
+			int count = 0;
 			
 			// Each coupled class appears once per iteration as given by the cache; duplicates are
 			// not filtered here.
@@ -42,12 +42,12 @@ namespace com.elrevia.sapient.metric.plugin
 				{
 					if (!type.isDerivedFrom(cls))
 					{
-						num++;
+						count++;
 					}
 				}
 			}
 			
-			return num;
+			return count;
 		}
 		
 		private static bool isLangClass(AptClass cls)
