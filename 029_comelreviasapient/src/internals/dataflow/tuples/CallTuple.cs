@@ -47,7 +47,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 			if (operands() != null)
 			{
 				// Walks operands from last to first, refreshing each value.
-				for (int num = operands().Length; (num -= 1) >= 0; updateOperandValue(num))
+				for (int index = operands().Length; (index -= 1) >= 0; updateOperandValue(index))
 				{
 				}
 			}
