@@ -96,13 +96,13 @@ namespace com.elrevia.sapient.metric.plugin
 		/// </summary>
 		private static int numUsableMembers(AptVariable[] fields,AptMethod[] methods)
 		{
-			int num = 0;
+			int count = 0;
 			var fields_length = fields.Length;
 			for (int i = 0;i < fields_length;i++)
 			{
 				if (!fields[i].Private)
 				{
-					num++;
+					count++;
 				}
 			}
 			var methods_length = methods.Length;
@@ -110,10 +110,10 @@ namespace com.elrevia.sapient.metric.plugin
 			{
 				if (!(methods[i].Private || methods[i].isInitializer()))
 				{
-					num++;
+					count++;
 				}
 			}
-			return num;
+			return count;
 		}
 	}
 }
