@@ -44,12 +44,12 @@ namespace com.elrevia.sapient.metric.plugin
 		
 		private int getNumTypes(AptClass[] types)
 		{
-			int num = types.Length;
+			int count = types.Length;
 			
 			for (int i = 0; i < types.Length; ++i)
-				num += getNumTypes(types[i].InnerClasses);
+				count += getNumTypes(types[i].InnerClasses);
 				
-			return num;
+			return count;
 		}
 		
 		private void  measureTypes(int packageTypes, AptClass[] types)
