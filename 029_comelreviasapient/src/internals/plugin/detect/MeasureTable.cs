@@ -381,9 +381,9 @@ namespace com.elrevia.sapient.internals.plugin.detect
 			return (ProblemInfo[]) ret.ToArray(typeof(ProblemInfo));
 		}
 		
-		private void  selectElement(int row, bool flag, System.String metricId, int rangeValue, System.String filter)
+		private void  selectElement(int row, bool selected, System.String metricId, int rangeValue, System.String filter)
 		{
-			RowValue rval = new RowValue(flag, metricId, rangeValue, filter);
+			RowValue rval = new RowValue(selected, metricId, rangeValue, filter);
 			this.table[row].push(rval);
 		}
 		
