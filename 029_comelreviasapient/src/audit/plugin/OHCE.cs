@@ -19,19 +19,19 @@ namespace com.elrevia.sapient.audit.plugin
 			bool definesHashCode = false;
 			if (type.Language == AptObject_Fields.JAVA_LANGUAGE)
 			{
-				AptMethod aptMethod = type.findMethod("equals(java.lang.Object)", false);
-				definesEquals = (aptMethod != null && aptMethod.Public);
-				AptMethod aptMethod2 = type.findMethod("hashCode()", false);
-				definesHashCode = (aptMethod2 != null && aptMethod2.Public);
+				AptMethod equalsMethod = type.findMethod("equals(java.lang.Object)", false);
+				definesEquals = (equalsMethod != null && equalsMethod.Public);
+				AptMethod hashCodeMethod = type.findMethod("hashCode()", false);
+				definesHashCode = (hashCodeMethod != null && hashCodeMethod.Public);
 			}
 			else if (type.Language == AptObject_Fields.CSHARP_LANGUAGE || type.Language == AptObject_Fields.VBNET_LANGUAGE || (type.Language == AptObject_Fields.DELPHI_LANGUAGE && type.DotNetLanguage) || type.Language == AptObject_Fields.MSIL_LANGUAGE)
 			{
-				AptMethod aptMethod3 = type.findMethod("Equals(object)", false);
+				AptMethod equalsMethod = type.findMethod("Equals(object)", false);
 				// For .NET languages a method only counts when it overrides, so a "new" Equals is
 				// not treated as a definition.
-				definesEquals = (aptMethod3 != null && aptMethod3.Public && aptMethod3.Override);
-				AptMethod aptMethod4 = type.findMethod("GetHashCode()", false);
-				definesHashCode = (aptMethod4 != null && aptMethod4.Public && aptMethod4.Override);
+				definesEquals = (equalsMethod != null && equalsMethod.Public && equalsMethod.Override);
+				AptMethod hashCodeMethod = type.findMethod("GetHashCode()", false);
+				definesHashCode = (hashCodeMethod != null && hashCodeMethod.Public && hashCodeMethod.Override);
 			}
 			if (definesEquals && !definesHashCode)
 			{
