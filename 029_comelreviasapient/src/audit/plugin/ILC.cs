@@ -77,7 +77,7 @@ namespace com.elrevia.sapient.audit.plugin
 		{
             // Returns a copy of the recorded set, so callers cannot change the stored coupling.
             // Order follows Hashset enumeration.
-            ILC.ImportCoupling coupling = (ILC.ImportCoupling)(object)cls.getAuditData(typeof(ILC.ImportCoupling));
+            ILC.ImportCoupling coupling = (ILC.ImportCoupling)cls.getAuditData(typeof(ILC.ImportCoupling));
 			if (coupling != null)
 			{
 				return (AptDeclaration[]) coupling.imports.ToArray(typeof(AptDeclaration));
@@ -104,7 +104,7 @@ namespace com.elrevia.sapient.audit.plugin
 			// to itself.
 			if (accessedClass != null && declaringClass != null && accessedClass != declaringClass)
 			{
-				ILC.ImportCoupling coupling = (ILC.ImportCoupling)(object)declaringClass.getAuditData(typeof(ILC.ImportCoupling));
+				ILC.ImportCoupling coupling = (ILC.ImportCoupling)declaringClass.getAuditData(typeof(ILC.ImportCoupling));
 				// Coupling data is created on first use. A class with no references keeps none and
 				// reads back as EMPTY_IMPORT_LIST.
 				if (coupling == null)
