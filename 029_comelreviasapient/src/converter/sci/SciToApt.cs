@@ -1327,7 +1327,7 @@ namespace com.elrevia.sapient.converter.sci
 									// The element count is an inclusive range. For bounds 1..10
 									// the count is 10 - 1 + 1 = 10, and for 0..0 it is 1.
 									int size = varType.getHighArrayBound(j) - varType.getLowArrayBound(j) + 1;
-									sizes[j] = new AptLiteralExpressionImpl(203, declElement, AptTypeImpl.Int, (object) size, size.ToString());
+									sizes[j] = new AptLiteralExpressionImpl(203, declElement, AptTypeImpl.Int, size, size.ToString());
 								}
 							}
 							AptArrayCreationExpressionImpl array = new AptArrayCreationExpressionImpl(declElement, varType, sizes, null);
@@ -1517,7 +1517,7 @@ namespace com.elrevia.sapient.converter.sci
 						// The high bound alone is used as the dimension size for this language. A
 						// declared bound of 10 gives an array creation of size 10.
 						int size = varType.getHighArrayBound(j);
-						sizes[j] = new AptLiteralExpressionImpl(203, sciVariable, AptTypeImpl.Int, (object) size, size.ToString());
+						sizes[j] = new AptLiteralExpressionImpl(203, sciVariable, AptTypeImpl.Int, size, size.ToString());
 					}
 					AptArrayCreationExpressionImpl array = new AptArrayCreationExpressionImpl(sciVariable, varType, sizes, null);
 
