@@ -64,7 +64,7 @@ namespace com.elrevia.sapient.metric.impl {
 		public static PropertyLoader ResourceBundle {
 			get {
 				if (propertyLoader == null) {
-					propertyLoader = new com.elrevia.sapient.util.PropertyLoader((object)new MetricResult(null, null, null), BUNDLE_NAME);
+					propertyLoader = new com.elrevia.sapient.util.PropertyLoader(new MetricResult(null, null, null), BUNDLE_NAME);
 				}
 				return propertyLoader;
 			}
