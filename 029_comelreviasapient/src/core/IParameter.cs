@@ -39,12 +39,12 @@ namespace com.elrevia.sapient.core
 	/// </summary>
 	public struct IParameter_Fields
 	{
-		public const int INTEGER = (int)0;
-		public const int BOOLEAN = (int)1;
-		public const int STRING = (int)2;
-		public const int REAL = (int)3;
-		public const int ENUM = (int)4;
-		public const int LIST = (int)5;
+		public const int INTEGER = 0;
+		public const int BOOLEAN = 1;
+		public const int STRING = 2;
+		public const int REAL = 3;
+		public const int ENUM = 4;
+		public const int LIST = 5;
 		public const int INT_TYPE = INTEGER;
 		public const int STRING_PARAMETER = STRING;
 		public const int LIST_PARAMETER = LIST;
