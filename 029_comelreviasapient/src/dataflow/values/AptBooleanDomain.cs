@@ -58,9 +58,9 @@ namespace com.elrevia.sapient.dataflow.values
 	/// </summary>
 	public struct AptBooleanDomain_Fields
 	{
-		public const int MAY_BE_TRUE = (int)1;
-		public const int MAY_BE_FALSE = (int)2;
-		public const int CONTAINS_TRUE = (int)4;
-		public const int CONTAINS_FALSE = (int)8;
+		public const int MAY_BE_TRUE = 1;
+		public const int MAY_BE_FALSE = 2;
+		public const int CONTAINS_TRUE = 4;
+		public const int CONTAINS_FALSE = 8;
 	}
 }
