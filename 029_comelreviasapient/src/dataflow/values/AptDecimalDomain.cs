@@ -57,35 +57,35 @@ namespace com.elrevia.sapient.dataflow.values
 	/// </summary>
 	public partial class AptDomainType_Fields{
 		// --- General Java types ---
-		public const int BAD                  = (int) 0;
+		public const int BAD                  = 0;
 		/// <summary>
 		/// Signed and unsigned integers by width in bytes; I4 is a four-byte signed integer.
 		/// </summary>
-		public const int I1                   = (int) 1;
-		public const int U1                   = (int) 2;
-		public const int I2                   = (int) 3;
-		public const int U2                   = (int) 4;
-		public const int I4                   = (int) 5;
-		public const int U4                   = (int) 6;
-		public const int I8                   = (int) 7;
-		public const int U8                   = (int) 8;
-		public const int CHAR                 = (int) 9;
+		public const int I1                   = 1;
+		public const int U1                   = 2;
+		public const int I2                   = 3;
+		public const int U2                   = 4;
+		public const int I4                   = 5;
+		public const int U4                   = 6;
+		public const int I8                   = 7;
+		public const int U8                   = 8;
+		public const int CHAR                 = 9;
 		/// <summary>
 		/// Floating types by width in bytes.
 		/// </summary>
-		public const int F4                   = (int) 10;
-		public const int F8                   = (int) 11;
-		public const int D16                  = (int) 12;
-		public const int BOOLEAN              = (int) 13;
-		public const int OBJECT               = (int) 14;
-		public const int ARRAY_OBJECT         = (int) 15;
-		public const int STRING               = (int) 16;
-		public const int VOID                 = (int) 17;
-		public const int METHOD               = (int) 18;
-		public const int STRUCT               = (int) 19;
+		public const int F4                   = 10;
+		public const int F8                   = 11;
+		public const int D16                  = 12;
+		public const int BOOLEAN              = 13;
+		public const int OBJECT               = 14;
+		public const int ARRAY_OBJECT         = 15;
+		public const int STRING               = 16;
+		public const int VOID                 = 17;
+		public const int METHOD               = 18;
+		public const int STRUCT               = 19;
 		
-		public const int POINTER              = (int) 20;
-		public const int NULLABLE             = (int) 21;
+		public const int POINTER              = 20;
+		public const int NULLABLE             = 21;
 		
 		 // aliases
 		public const int FLOAT = 10; // NORMALIZED
