@@ -85,86 +85,72 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		/// </summary>
 		public AptDecimalDomain doADD(AptDecimalDomain domain)
 		{
-			AptDecimalDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public AptDecimalDomain doDEC()
 		{
-			AptDecimalDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public AptDecimalDomain doDIV(AptDecimalDomain domain)
 		{
-			AptDecimalDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public AptBooleanDomain doEQ(AptDecimalDomain domain)
 		{
-			AptBooleanDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public AptBooleanDomain doGE(AptDecimalDomain domain)
 		{
-			AptBooleanDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public AptBooleanDomain doGT(AptDecimalDomain domain)
 		{
-			AptBooleanDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public AptDecimalDomain doINC()
 		{
-			AptDecimalDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public AptBooleanDomain doLE(AptDecimalDomain domain)
 		{
-			AptBooleanDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public AptBooleanDomain doLT(AptDecimalDomain domain)
 		{
-			AptBooleanDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public AptDecimalDomain doMOD(AptDecimalDomain domain)
 		{
-			AptDecimalDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public AptDecimalDomain doMUL(AptDecimalDomain domain)
 		{
-			AptDecimalDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public AptBooleanDomain doNE(AptDecimalDomain domain)
 		{
-			AptBooleanDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public AptDecimalDomain doNEG()
 		{
-			AptDecimalDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public AptDecimalDomain doSUB(AptDecimalDomain domain)
 		{
-			AptDecimalDomain ret = null;
-			return ret;
+			return null;
 		}
 
 		public override bool equalsValue(AptValueDomain domain)
