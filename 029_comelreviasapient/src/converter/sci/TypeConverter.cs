@@ -596,8 +596,7 @@ namespace com.elrevia.sapient.converter.sci
                             SciExpression sciExpr = delphiHelper.GetExpressionFromType(sciType);
                             if (sciExpr != null)
                             {
-                                com.elrevia.sapient.apt.AptExpression result = this.converter.convertExpression(sciExpr);
-                                return result;
+                                return this.converter.convertExpression(sciExpr);
                             }
                         }
                     }
@@ -612,8 +611,7 @@ namespace com.elrevia.sapient.converter.sci
 			    SciCppHelper cppHelper = (SciCppHelper) helper;
 			    SciExpression sciExpr = cppHelper.GetExpressionFromType(sciType);
 			    if (sciExpr != null && !isArtificial(sciExpr)) {
-				com.elrevia.sapient.apt.AptExpression result = this.converter.convertExpression(sciExpr);
-				return result;
+				return this.converter.convertExpression(sciExpr);
 				
 			    }
                         }
