@@ -2296,8 +2296,7 @@ namespace com.elrevia.sapient.converter.sci
 					ast = AptExpression_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION;
 				}
 			}
-			AptVariableAccessExpression retValue = new AptVariableAccessExpressionImpl(ast, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.localVariableReferenceFactory(aptVar));
-			return retValue;
+			return new AptVariableAccessExpressionImpl(ast, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.localVariableReferenceFactory(aptVar));
 		}
 
 		private AptPropertyReference getAccessor(SciElementKind kind, SciCompoundMember mbr)
