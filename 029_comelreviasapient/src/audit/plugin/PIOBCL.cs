@@ -21,9 +21,9 @@ public class PIOBCL : AuditRuleImpl
             int kind = operand.Kind;
             // Only these operand kinds qualify; the autofix below casts the operand to
             // AptBinaryExpression.
-            bool flag = kind == 118 || kind == 119 || kind == 115 || kind == 120;
+            bool mayOverflow = kind == AptObject_Fields.ADD_EXPRESSION || kind == AptObject_Fields.SUB_EXPRESSION || kind == AptObject_Fields.MUL_EXPRESSION || kind == AptObject_Fields.SL_EXPRESSION;
 			
-			if (!flag)
+			if (!mayOverflow)
 			{
 				return ;
 			}
@@ -34,7 +34,7 @@ public class PIOBCL : AuditRuleImpl
 			}
 			AptIntegralDomain integralDomain = getAsIntegral(operand.Domain);
 			// Reports only when dataflow gives the out-of-bounds state 2 for the int result.
-			if (integralDomain == null || integralDomain.getOutOfBounds() != 2)
+			if (integralDomain == null || integralDomain.getOutOfBounds() != AptIntegralDomain_Fields.MAY_BE_OUT_OF_BOUNDS)
 			{
 				return ;
 			}
