@@ -170,7 +170,7 @@ namespace com.elrevia.sapient.audit.dc
 				AptAssignmentExpression assignmentExpr = (AptAssignmentExpression)apt;
 				// A left operand is also read unless the assignment kind is 103, so compound
 				// assignments record the target as both used and defined.
-				bool leftRead = !(assignmentExpr.Kind == 103);
+				bool leftRead = !(assignmentExpr.Kind == AptObject_Fields.ASSIGNMENT_EXPRESSION);
 				processTree(assignmentExpr.LeftOperand, leftRead, true);
 				processTree(assignmentExpr.RightOperand, true, false);
 			}
@@ -178,7 +178,7 @@ namespace com.elrevia.sapient.audit.dc
 			{
 				switch (apt.Kind) 
 				{
-					case 102:
+					case AptObject_Fields.ARRAY_ACCESS_EXPRESSION:
 						AptArrayAccessExpression arrayAcc = (AptArrayAccessExpression)apt;
 						// The array base inherits the caller's write flag, so writing an element
 						// counts as defining the array variable; indices are only read.
@@ -186,10 +186,10 @@ namespace com.elrevia.sapient.audit.dc
 						for(int i=0; i < arrayAcc.Index.Length; i++)
 							processTree(arrayAcc.Index[i], true, false);
 						break;
-					case 150:
-					case 151:
-					case 152:
-					case 153:
+					case AptObject_Fields.PRE_INC_EXPRESSION:
+					case AptObject_Fields.PRE_DEC_EXPRESSION:
+					case AptObject_Fields.POST_INC_EXPRESSION:
+					case AptObject_Fields.POST_DEC_EXPRESSION:
 						// These unary kinds read and write their single operand.
 						processTree(((AptUnaryExpression)apt).Children[0], true, true);
 						break;
