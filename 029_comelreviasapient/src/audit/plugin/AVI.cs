@@ -28,7 +28,7 @@ namespace com.elrevia.sapient.audit.plugin
 			AptExpression arg0 = arguments[0];
 			AptExpression arg1 = arguments[1];
 			// Literal first arguments are excluded from the subtraction pattern.
-			if (arg1.Kind == 119 && arg0.Equals(((AptBinaryExpression) arg1).RightOperand) && !(arg0 is AptLiteralExpression))
+			if (arg1.Kind == AptObject_Fields.SUB_EXPRESSION && arg0.Equals(((AptBinaryExpression) arg1).RightOperand) && !(arg0 is AptLiteralExpression))
 			{
 				message(call, "AuditAVI.5", (System.Object) null);
 				return ;
