@@ -61,7 +61,7 @@ namespace com.elrevia.sapient.audit.plugin
 			if (c1.isDerivedFrom(c2) || c2.isDerivedFrom(c1))
 				return true;
 			AptClass[] descs;
-			if (c1.Kind == 302 || c1.Language == 32)
+			if (c1.Kind == AptObject_Fields.INTERFACE_DECLARATION || c1.Language == AptObject_Fields.CPP_LANGUAGE)
 			{
 				descs = c1.Descendants;
 				for (int i = 0; i < descs.GetLength(0); i++)
@@ -70,7 +70,7 @@ namespace com.elrevia.sapient.audit.plugin
 						return true;
 				}
 			}
-			if (c2.Kind == 302 || c2.Language == 32)
+			if (c2.Kind == AptObject_Fields.INTERFACE_DECLARATION || c2.Language == AptObject_Fields.CPP_LANGUAGE)
 			{
 				descs = c2.Descendants;
 				for (int i = 0; i < descs.GetLength(0); i++)
@@ -392,7 +392,7 @@ namespace com.elrevia.sapient.audit.plugin
 			/// </summary>
 			public System.Boolean applicable(AptType type)
 			{
-				return (type.Kind == 500) || (type.Kind == 502) || (type.Kind == 501) || (type.Kind == 507);
+				return (type.Kind == AptObject_Fields.CLASS_TYPE) || (type.Kind == AptObject_Fields.INTERFACE_TYPE) || (type.Kind == AptObject_Fields.STRUCT_TYPE) || (type.Kind == AptObject_Fields.POINTER_TYPE);
 			}
 			internal TypeSetFSA(CTCOC enclosingInstance)
 			{
