@@ -19,8 +19,8 @@ namespace com.elrevia.sapient.audit.plugin
 		{
 			switch (expr.Kind)
 			{
-				case 134:
-				case 135:
+				case AptObject_Fields.EQ_EXPRESSION:
+				case AptObject_Fields.NE_EXPRESSION:
 					AptIntegralDomain left = getIntegralDomain(expr.LeftOperand);
 					AptIntegralDomain right = getIntegralDomain(expr.RightOperand);
 					if (left == null || right == null)
