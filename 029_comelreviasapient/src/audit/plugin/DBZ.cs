@@ -30,7 +30,7 @@ namespace com.elrevia.sapient.audit.plugin
 		
 		public override void  visitAssignmentExpression(AptAssignmentExpression expr)
 		{
-			if (expr.Kind == 105 || expr.Kind == 106)
+			if (expr.Kind == AptObject_Fields.ASSIGNMENT_DIV_EXPRESSION || expr.Kind == AptObject_Fields.ASSIGNMENT_MOD_EXPRESSION)
 			{
 				checkRightOperand(expr);
 			}
@@ -38,7 +38,7 @@ namespace com.elrevia.sapient.audit.plugin
 		
 		public override void  visitBinaryExpression(AptBinaryExpression expr)
 		{
-			if (expr.Kind == 116 || expr.Kind == 168 || expr.Kind == 117)
+			if (expr.Kind == AptObject_Fields.DIV_EXPRESSION || expr.Kind == AptObject_Fields.INT_DIV_EXPRESSION || expr.Kind == AptObject_Fields.MOD_EXPRESSION)
 			{
 				checkRightOperand(expr);
 			}
