@@ -17,7 +17,7 @@ namespace com.elrevia.sapient.audit.plugin
 		public override void  visitVariable(AptVariable field)
 		{
 			// Only variables of kind 306 with a declaring class are examined.
-			if (field.Kind != 306 || field.DeclaringClass == null)
+			if (field.Kind != AptObject_Fields.FIELD_DECLARATION || field.DeclaringClass == null)
 				return ;
 			
 			// Reports non-private static final fields declared in a class.
