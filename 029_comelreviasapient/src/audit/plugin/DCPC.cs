@@ -44,7 +44,7 @@ namespace com.elrevia.sapient.audit.plugin
 		}
 		
 		static private bool isDirectInit(AptExpression expr) {
-			return expr.Kind == 137
+			return expr.Kind == AptObject_Fields.METHOD_CALL_EXPRESSION
 				&& ((AptMethodCallExpression)expr).isDirectInitCall();
 		}
 		
