@@ -23,7 +23,7 @@ namespace com.elrevia.sapient.audit.plugin
 			AptObject parent = cond;
 			do {
 				parent = parent.getParent();
-			} while (parent != null && parent.Kind == 130);
+			} while (parent != null && parent.Kind == AptObject_Fields.LAND_EXPRESSION);
 			if (parent is AptIfStatement) {
 				return (AptIfStatement)parent;
 			}
@@ -54,7 +54,7 @@ namespace com.elrevia.sapient.audit.plugin
 				if (it == ifStmt && child == ifStmt.ThenStatement) {
 					// For one expression kind the comparison uses the pointer operand rather than
 					// the expression itself.
-					if (checkedExpr.Kind == 170) {
+					if (checkedExpr.Kind == AptObject_Fields.INDIRECT_EXPRESSION) {
 						AptExpression ptr = ((AptIndirectExpression)checkedExpr).Pointer;
 						AptExpression opd = expr.Operand.ExpressionBeforeCast;
 						if (opd.Equals(ptr)) {
@@ -73,7 +73,7 @@ namespace com.elrevia.sapient.audit.plugin
 			// A check against a type that already converts to the cast target does not lead to a
 			// report.
 			if (checkedType != null 
-				&& checkedType.Kind != 400 
+				&& checkedType.Kind != AptObject_Fields.BAD_TYPE 
 				&& !checkedType.isAssignableTo(expr.Type)) 
 			{
 				com.elrevia.sapient.core.plugin.audit.IAuditMessage message = 
