@@ -52,7 +52,7 @@ namespace com.elrevia.sapient.audit.plugin
 				}
 				// Marks the method in which the field is reached through one expression kind;
 				// analyzeVariable uses this to spare locals declared in that method.
-				if (expr.ExpressionBeforeCast.Kind == 143) {
+				if (expr.ExpressionBeforeCast.Kind == AptObject_Fields.THIS_EXPRESSION) {
 					ShadowedField sf = (ShadowedField)var.getAuditData(typeof(ShadowedField));
 					if (sf != null) {
 						sf.usedIn = expr.DeclaringMethod;
