@@ -178,7 +178,7 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				AptType type = v.getType();
 				// Only these three type kinds get an FSA; other variables are never tracked.
-				return type.Kind == 500 || type.Kind == 502 || type.Kind == 507;
+				return type.Kind == AptObject_Fields.CLASS_TYPE || type.Kind == AptObject_Fields.INTERFACE_TYPE || type.Kind == AptObject_Fields.POINTER_TYPE;
 			}
 		}
 		
