@@ -74,7 +74,7 @@ namespace com.elrevia.sapient.audit.plugin
 						AptExpression cond = ifs.Condition;
 						// Kind 134 is treated as a binary expression; either side may hold the
 						// constant.
-						if (cond.Kind == 134)
+						if (cond.Kind == AptObject_Fields.EQ_EXPRESSION)
 						{
 							AptBinaryExpression ab = (AptBinaryExpression) cond;
 							AptExpression left = ab.LeftOperand;
