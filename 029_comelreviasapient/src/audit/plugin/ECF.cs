@@ -32,7 +32,7 @@ namespace com.elrevia.sapient.audit.plugin
 			AptExpression objExpr = expr.Target;
 			// Kind 142 as call target inside a finalize method is the allowed super.finalize()
 			// chain; any other call to finalize is reported.
-			return objExpr != null && objExpr.Kind == 142 && isFinalizeMethod(expr.DeclaringMethod);
+			return objExpr != null && objExpr.Kind == AptObject_Fields.SUPER_EXPRESSION && isFinalizeMethod(expr.DeclaringMethod);
 		}
 		
 		private static bool isFinalizeMethod(AptMethod method)
