@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.audit.plugin
 			AptExpression expr = stmt.Selector;
 			AptType type = expr.Type;
 			// Kind 145 is a cast; a switch on a cast of an enum operand is analysed as that enum.
-			if (expr.Kind == 145)
+			if (expr.Kind == AptObject_Fields.IMPLICIT_CAST_EXPRESSION)
 			{
 				AptCastExpression cexpr = (AptCastExpression) expr;
 				if (cexpr.Operand.Type.Enum)
