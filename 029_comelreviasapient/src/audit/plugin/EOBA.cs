@@ -13,16 +13,16 @@ namespace com.elrevia.sapient.audit.plugin
 		/// </summary>
 		public override void visitBinaryExpression(AptBinaryExpression expr)
 		{
-			if (expr.Kind == 134 || expr.Kind == 135)
+			if (expr.Kind == AptObject_Fields.EQ_EXPRESSION || expr.Kind == AptObject_Fields.NE_EXPRESSION)
 			{
 				AptExpression leftOperand = expr.LeftOperand;
 				AptExpression rightOperand = expr.RightOperand;
-				if (leftOperand.Kind == 145 && rightOperand.Kind == 145)
+				if (leftOperand.Kind == AptObject_Fields.IMPLICIT_CAST_EXPRESSION && rightOperand.Kind == AptObject_Fields.IMPLICIT_CAST_EXPRESSION)
 				{
 					leftOperand = ((AptCastExpression)leftOperand).Operand;
 					rightOperand = ((AptCastExpression)rightOperand).Operand;
 				}
-				if (leftOperand.Kind == 208 || rightOperand.Kind == 208)
+				if (leftOperand.Kind == AptObject_Fields.BOOLEAN_LITERAL_EXPRESSION || rightOperand.Kind == AptObject_Fields.BOOLEAN_LITERAL_EXPRESSION)
 				{
 					base.message(expr, "AuditEOBA.1", null);
 				}
