@@ -17,7 +17,7 @@ namespace com.elrevia.sapient.audit.plugin
 			if (expr.Reachable)
 			{
 				AptValueDomain domain = expr.Domain;
-				if (domain != null && Util.isZero(domain) && expr.Kind != 103)
+				if (domain != null && Util.isZero(domain) && expr.Kind != AptObject_Fields.ASSIGNMENT_EXPRESSION)
 				{
 					base.message(expr, "AuditEVAZ.1", null);
 				}
