@@ -18,7 +18,7 @@ namespace com.elrevia.sapient.audit.plugin
 		}
 		public override void visitAssignmentExpression(AptAssignmentExpression expr)
 		{
-			if (expr.Kind == 103)
+			if (expr.Kind == AptObject_Fields.ASSIGNMENT_EXPRESSION)
 			{
 				return;
 			}
