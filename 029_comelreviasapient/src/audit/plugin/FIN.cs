@@ -14,7 +14,7 @@ namespace com.elrevia.sapient.audit.plugin
 		}
 		public override void visitBinaryExpression(AptBinaryExpression expr)
 		{
-			if (expr.Kind == 103)
+			if (expr.Kind == AptObject_Fields.ASSIGNMENT_EXPRESSION)
 			{
 				return;
 			}
