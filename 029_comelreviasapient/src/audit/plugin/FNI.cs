@@ -41,7 +41,7 @@ namespace com.elrevia.sapient.audit.plugin
 		public override void analyzeVariable(AptVariable var)
 		{
 			// Enum fields and fields of template classes in language 32 are skipped.
-			if (var.Kind == 306)
+			if (var.Kind == AptObject_Fields.FIELD_DECLARATION)
 			{
 				if (var.getType().Enum)
 				{
