@@ -344,7 +344,7 @@ namespace com.elrevia.sapient.audit.plugin
 				AptType t = v.getType();
 				// Kind 500 and 502 are type kinds defined elsewhere. The variable's class must
 				// match the XML name by qualified name.
-				return (t.Kind == 500 || t.Kind == 502)
+				return (t.Kind == com.elrevia.sapient.apt.AptObject_Fields.CLASS_TYPE || t.Kind == com.elrevia.sapient.apt.AptObject_Fields.INTERFACE_TYPE)
 					 && (t.ReferencedClass != null)
 					 && t.ReferencedClass.QualifiedName.Equals(className);
 			}
