@@ -119,7 +119,7 @@ namespace com.elrevia.sapient.audit.plugin
 					AptAssignmentExpression aptAssignmentExpression = (AptAssignmentExpression)init;
 					// An initializer whose right side is of kind 124 counts as a check, so a later
 					// dereference makes the variable suspect.
-					if (aptAssignmentExpression.RightOperand.Kind == 124)
+					if (aptAssignmentExpression.RightOperand.Kind == AptObject_Fields.AS_EXPRESSION)
 					{
 						NSR.VarState varState = new NSR.VarState(2);
 						varState.@checked = new SafeArrayList();
@@ -431,7 +431,7 @@ namespace com.elrevia.sapient.audit.plugin
 						AptAssignmentExpression aptAssignmentExpression = (AptAssignmentExpression)obj;
 						if (this.isSimpleAccessToVariable(aptAssignmentExpression.LeftOperand, v))
 						{
-							if (aptAssignmentExpression.RightOperand.Kind == 124)
+							if (aptAssignmentExpression.RightOperand.Kind == AptObject_Fields.AS_EXPRESSION)
 							{
 								NSR.VarState varState4 = new NSR.VarState(2);
 								varState4.@checked = new SafeArrayList();
