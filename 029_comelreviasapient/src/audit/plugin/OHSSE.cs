@@ -149,8 +149,8 @@ namespace com.elrevia.sapient.audit.plugin
 				{
 				// Parent kinds 152 and 153 are treated as postfix forms; any other writing parent
 				// counts as pre or assignment.
-				case 152:
-				case 153:
+				case AptObject_Fields.POST_INC_EXPRESSION:
+				case AptObject_Fields.POST_DEC_EXPRESSION:
 					return false;
 				}
 				return true;
@@ -165,8 +165,8 @@ namespace com.elrevia.sapient.audit.plugin
 				int kind = expr.getParent().Kind;
 				switch (kind)
 				{
-				case 152:
-				case 153:
+				case AptObject_Fields.POST_INC_EXPRESSION:
+				case AptObject_Fields.POST_DEC_EXPRESSION:
 					return true;
 				}
 			}
