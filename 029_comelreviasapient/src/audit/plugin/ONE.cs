@@ -26,8 +26,8 @@ namespace com.elrevia.sapient.audit.plugin
 					int kind = expr.Kind;
 					switch (kind)
 					{
-					case 107:
-					case 118:
+					case AptObject_Fields.ASSIGNMENT_ADD_EXPRESSION:
+					case AptObject_Fields.ADD_EXPRESSION:
 						if (Util.isZero(domain2) || Util.isZero(domain3))
 						{
 							object[] array = new object[2];
@@ -38,8 +38,8 @@ namespace com.elrevia.sapient.audit.plugin
 							this.message(expr, "AuditONE.1", array);
 						}
 						return;
-					case 108:
-					case 119:
+					case AptObject_Fields.ASSIGNMENT_SUB_EXPRESSION:
+					case AptObject_Fields.SUB_EXPRESSION:
 						if (Util.isZero(domain3))
 						{
 							object[] array = new object[]
@@ -49,15 +49,15 @@ namespace com.elrevia.sapient.audit.plugin
 							this.message(expr, "AuditONE.1", array);
 						}
 						return;
-					case 109:
-					case 110:
-					case 111:
-					case 112:
-					case 113:
-					case 114:
+					case AptObject_Fields.ASSIGNMENT_SL_EXPRESSION:
+					case AptObject_Fields.ASSIGNMENT_SR_EXPRESSION:
+					case AptObject_Fields.ASSIGNMENT_BSR_EXPRESSION:
+					case AptObject_Fields.ASSIGNMENT_BAND_EXPRESSION:
+					case AptObject_Fields.ASSIGNMENT_BXOR_EXPRESSION:
+					case AptObject_Fields.ASSIGNMENT_BOR_EXPRESSION:
 						return;
-					case 104:
-					case 115:
+					case AptObject_Fields.ASSIGNMENT_MUL_EXPRESSION:
+					case AptObject_Fields.MUL_EXPRESSION:
 						if (Util.isOne(domain2) || Util.isOne(domain3))
 						{
 							object[] array = new object[2];
@@ -66,9 +66,9 @@ namespace com.elrevia.sapient.audit.plugin
 							this.message(expr, "AuditONE.1", array);
 						}
 						return;
-					case 105:
-					case 116:
-					case 168:
+					case AptObject_Fields.ASSIGNMENT_DIV_EXPRESSION:
+					case AptObject_Fields.DIV_EXPRESSION:
+					case AptObject_Fields.INT_DIV_EXPRESSION:
 						if (Util.isOne(domain3))
 						{
 							object[] array = new object[]
@@ -78,8 +78,8 @@ namespace com.elrevia.sapient.audit.plugin
 							this.message(expr, "AuditONE.1", array);
 						}
 						return;
-					case 106:
-					case 117:
+					case AptObject_Fields.ASSIGNMENT_MOD_EXPRESSION:
+					case AptObject_Fields.MOD_EXPRESSION:
 						AptIntegralDomain integralDomain = ONE.getIntegralDomain(domain2);
 						AptIntegralDomain integralDomain2 = ONE.getIntegralDomain(domain3);
 						// Flags x % y when every x has a smaller magnitude than every y. For
@@ -94,7 +94,7 @@ namespace com.elrevia.sapient.audit.plugin
 							this.message(expr, "AuditONE.1", array);
 						}
 						return;
-					case 103:
+					case AptObject_Fields.ASSIGNMENT_EXPRESSION:
 						AptVariable referencedVariable = left.ReferencedVariable;
 						// Only a field compared with itself through an implicit "this" or an
 						// explicit kind-143 "this" reference counts.
@@ -137,7 +137,7 @@ namespace com.elrevia.sapient.audit.plugin
 				return false;
 			}
 			AptExpression reference = ((AptVariableAccessExpression)expr).Reference;
-			return reference == null || reference.Kind == 143;
+			return reference == null || reference.Kind == AptObject_Fields.THIS_EXPRESSION;
 		}
 	}
 }
