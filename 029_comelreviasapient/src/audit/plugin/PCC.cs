@@ -86,10 +86,10 @@ public override void visitUnaryExpression(AptUnaryExpression expr)
   switch (expr.Kind)
   {
     // Only these unary kinds mark the dereferenced parameter as written.
-    case 150:
-    case 151:
-    case 152:
-    case 153:
+    case AptObject_Fields.PRE_INC_EXPRESSION:
+    case AptObject_Fields.PRE_DEC_EXPRESSION:
+    case AptObject_Fields.POST_INC_EXPRESSION:
+    case AptObject_Fields.POST_DEC_EXPRESSION:
       AptVariable var = getDereferencedParameter(expr.Operand);
       if (var != null)
       {
@@ -190,16 +190,16 @@ private static AptVariable getDereferencedParameter(
   // indirection through its pointer.
   switch (expr.Kind)
   {
-    case 139:
+    case AptObject_Fields.FIELD_ACCESS_EXPRESSION:
       if (expr is AptVariableAccessExpression)
       {
         setExpr = ((AptVariableAccessExpression) expr).Reference;
       }
       break;
-    case 102:
+    case AptObject_Fields.ARRAY_ACCESS_EXPRESSION:
       setExpr = ((AptArrayAccessExpression) expr).Base;
       break;
-    case 170:
+    case AptObject_Fields.INDIRECT_EXPRESSION:
       setExpr = ((AptIndirectExpression) expr).Pointer;
       break;
     default:
