@@ -82,12 +82,12 @@ private static bool isComparation(int id)
 {
   switch (id)
   {
-    case 125:
-    case 126:
-    case 132:
-    case 133:
-    case 134:
-    case 135:
+    case AptObject_Fields.LT_EXPRESSION:
+    case AptObject_Fields.GT_EXPRESSION:
+    case AptObject_Fields.LE_EXPRESSION:
+    case AptObject_Fields.GE_EXPRESSION:
+    case AptObject_Fields.EQ_EXPRESSION:
+    case AptObject_Fields.NE_EXPRESSION:
       return true;
     default:
       return false;
