@@ -15,7 +15,7 @@ namespace com.elrevia.sapient.audit.plugin
 		{
 			AptExpression selector = stmt.Selector;
 			// Kind 170 is unwrapped to the accessed reference before the declaration is resolved.
-			if (selector.Kind == 170)
+			if (selector.Kind == AptObject_Fields.INDIRECT_EXPRESSION)
 			{
 				selector = ((AptAccessExpression) selector).Reference;
 			}
