@@ -41,18 +41,18 @@ namespace com.elrevia.sapient.audit.plugin
 				switch (operand.Kind)
 				{
 					
-					case 115: 
-					case 116: 
-					case 117: 
-					case 118: 
-					case 119: 
-					case 120: 
-					case 121: 
-					case 122: 
-					case 127: 
-					case 128: 
-					case 129: 
-					case 166: 
+					case AptObject_Fields.MUL_EXPRESSION: 
+					case AptObject_Fields.DIV_EXPRESSION: 
+					case AptObject_Fields.MOD_EXPRESSION: 
+					case AptObject_Fields.ADD_EXPRESSION: 
+					case AptObject_Fields.SUB_EXPRESSION: 
+					case AptObject_Fields.SL_EXPRESSION: 
+					case AptObject_Fields.SR_EXPRESSION: 
+					case AptObject_Fields.BSR_EXPRESSION: 
+					case AptObject_Fields.BAND_EXPRESSION: 
+					case AptObject_Fields.BXOR_EXPRESSION: 
+					case AptObject_Fields.BOR_EXPRESSION: 
+					case AptObject_Fields.POWER_EXPRESSION: 
 						break;
 					
 					default: 
@@ -65,7 +65,7 @@ namespace com.elrevia.sapient.audit.plugin
 				switch (operand.Kind)
 				{
 					
-					case 118: 
+					case AptObject_Fields.ADD_EXPRESSION: 
 						// String concatenation is not commutative, so x = y + x must stay.
 						if (expr.Type.IsString)
 						{
@@ -74,10 +74,10 @@ namespace com.elrevia.sapient.audit.plugin
 						}
 						break;
 
-					case 115: 
-					case 127: 
-					case 128: 
-					case 129: 
+					case AptObject_Fields.MUL_EXPRESSION: 
+					case AptObject_Fields.BAND_EXPRESSION: 
+					case AptObject_Fields.BXOR_EXPRESSION: 
+					case AptObject_Fields.BOR_EXPRESSION: 
 						break;
 					
 					default: 
@@ -99,7 +99,7 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				return false;
 			}
-			if (expr1.Kind == 170 && expr2.Kind == 170)
+			if (expr1.Kind == AptObject_Fields.INDIRECT_EXPRESSION && expr2.Kind == AptObject_Fields.INDIRECT_EXPRESSION)
 			{
 				expr1 = ((AptAccessExpression) expr1).Reference;
 				expr2 = ((AptAccessExpression) expr2).Reference;
