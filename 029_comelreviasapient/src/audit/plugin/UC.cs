@@ -66,7 +66,7 @@ namespace com.elrevia.sapient.audit.plugin
 			}
 			// Upcasts in the excluded parent kinds and to builtin types are kept because they can
 			// change overload choice or value.
-			if (isEqualsCast(exprType, castType) || (exprType.isAssignableTo(castType) && !isBuiltinType(castType) && parent.Kind != 136 && parent.Kind != 134 && parent.Kind != 135 && parent.Kind != AptExpression_Fields.METHOD_CALL && parent.Kind != AptExpression_Fields.VARIABLE_ACCESS_EXPRESSION))
+			if (isEqualsCast(exprType, castType) || (exprType.isAssignableTo(castType) && !isBuiltinType(castType) && parent.Kind != AptObject_Fields.CONDITIONAL_EXPRESSION && parent.Kind != AptObject_Fields.EQ_EXPRESSION && parent.Kind != AptObject_Fields.NE_EXPRESSION && parent.Kind != AptExpression_Fields.METHOD_CALL && parent.Kind != AptExpression_Fields.VARIABLE_ACCESS_EXPRESSION))
 			{
 				createMessage(expr);
 			}
