@@ -20,13 +20,13 @@ namespace com.elrevia.sapient.audit.plugin
 			switch (expr.Kind)
 			{
 				
-				case 112: 
-				case 113: 
-				case 114: 
-				case 127: 
-				case 128: 
-				case 129: 
-				case 148: 
+				case AptObject_Fields.ASSIGNMENT_BAND_EXPRESSION: 
+				case AptObject_Fields.ASSIGNMENT_BXOR_EXPRESSION: 
+				case AptObject_Fields.ASSIGNMENT_BOR_EXPRESSION: 
+				case AptObject_Fields.BAND_EXPRESSION: 
+				case AptObject_Fields.BXOR_EXPRESSION: 
+				case AptObject_Fields.BOR_EXPRESSION: 
+				case AptObject_Fields.BNOT_EXPRESSION: 
 					
 					return true;
 				
