@@ -20,11 +20,11 @@ void visitReturnStatement(AptReturnStatement stmt)
   // Binary expressions and one other expression kind are left alone, their parentheses are not
   // reported.
   if(ret == null || ret is AptBinaryExpression ||
-     ret.Kind == 136)
+     ret.Kind == AptObject_Fields.CONDITIONAL_EXPRESSION)
 	return;
 
   // A cast is looked through, so the parentheses checked are those on its operand.
-  if(ret.Kind == 145) {
+  if(ret.Kind == AptObject_Fields.IMPLICIT_CAST_EXPRESSION) {
 	ret = ((AptCastExpression)ret).Operand;
   }
 
