@@ -65,7 +65,7 @@ void visitClass(AptClass type)
       }
       // With no instance constructor declared, a message suggests adding one, except for one class
       // kind.
-      if(consCount == 0 && type.Kind != 315)
+      if(consCount == 0 && type.Kind != AptObject_Fields.MODULE_DECLARATION)
 		message(type,"AuditUSP.2",new Object[] { type }); 
 
       for(int i=0; i<consts.Length; i++) {
