@@ -145,7 +145,7 @@ void visitClass(AptClass type)
   switch (type.getParent().Kind) {
   case 0:
   case 1:
-  case 300:
+  case AptObject_Fields.PACKAGE_DECLARATION:
     processClass_Renamed_Field = getEJBRole(type) != null;
     break;
   default:
