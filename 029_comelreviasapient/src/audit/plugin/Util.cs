@@ -33,7 +33,7 @@ public class Util
       if (!method.Public)
 		return false;
       AptType ret = method.ReturnType;
-      if (ret.NumberOfArrayDimensions > 0 || ret.Kind != 401)
+      if (ret.NumberOfArrayDimensions > 0 || ret.Kind != AptObject_Fields.VOID_TYPE)
 		return false;
       // Besides the signature, the method must be public and return the primitive kind checked
       // above, with no array dimensions.
@@ -68,7 +68,7 @@ public class Util
       // Casts are unwrapped recursively, so a null literal under several casts still counts.
       if(cast.Operand != null) return isNull(cast.Operand);
     }
-    return apt.Kind == 207;
+    return apt.Kind == AptObject_Fields.NULL_LITERAL_EXPRESSION;
   }
 
   /// <summary>
@@ -208,7 +208,7 @@ public class Util
                 if (resDeclarationIdx > 0)
                 {
                     if (stmts[resDeclarationIdx] is AptExpressionStatement &&
-                        ((AptExpressionStatement)stmts[resDeclarationIdx]).Expression.Kind == 103 &&
+                        ((AptExpressionStatement)stmts[resDeclarationIdx]).Expression.Kind == AptObject_Fields.ASSIGNMENT_EXPRESSION &&
                         stmts[resDeclarationIdx+1] is AptReturnStatement)
                     {
                         AptAssignmentExpression assignment = (AptAssignmentExpression)((AptExpressionStatement)stmts[resDeclarationIdx]).Expression;
