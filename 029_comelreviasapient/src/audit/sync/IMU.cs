@@ -75,11 +75,11 @@ namespace com.elrevia.sapient.audit.sync
                 }
                 if (monitor != null)
                 {
-                    if (monitor.Kind == 145) // workaround for extraction bug
+                    if (monitor.Kind == AptObject_Fields.IMPLICIT_CAST_EXPRESSION) // workaround for extraction bug
                         monitor = ((AptCastExpression)monitor).Operand;
                     // Kind 143 is not checked here; synchronized methods and this-locking are
                     // covered by analyzeMethod.
-                    if (monitor.Kind != 143)
+                    if (monitor.Kind != AptObject_Fields.THIS_EXPRESSION)
                     {
                         // look for synchronization statement
                         AptObject inExpr = call;
