@@ -55,7 +55,7 @@ namespace com.elrevia.sapient.audit.sync
                     attr += 1;
                 if (!callerDesc.monitors.empty())
                     attr += 2;
-                if (expr.Reference != null && expr.Reference.Kind == 142)
+                if (expr.Reference != null && expr.Reference.Kind == AptObject_Fields.SUPER_EXPRESSION)
                     attr += 8;
                 // The caller's current monitor stack is passed in, so the callee records which
                 // locks are held at this call.
@@ -73,7 +73,7 @@ namespace com.elrevia.sapient.audit.sync
             /*  
              * Handle thread creation workaround.
              */
-            if (decl != null && decl.Kind == 313)
+            if (decl != null && decl.Kind == AptObject_Fields.DELEGATE_DECLARATION)
             {
                 if (decl.QualifiedName.Equals("System.Threading.ThreadStart")) // C#
                 {
@@ -159,7 +159,7 @@ namespace com.elrevia.sapient.audit.sync
             MethodDesc desc = (MethodDesc)method.getAuditData(typeof(MethodDesc)); /* it is non-null always */
             // Kind 143 maps the lock to the class or metaclass vertex, as for a synchronized
             // method.
-            if (monitorExpr.Kind == 143)
+            if (monitorExpr.Kind == AptObject_Fields.THIS_EXPRESSION)
             {
                 monitor = method.Static ? desc.cls.metaclassMonitor : desc.cls.classMonitor;
             }
