@@ -99,7 +99,7 @@ namespace com.elrevia.sapient.metric.plugin
 			// applies to an array of it.
 			if (type.NumberOfArrayDimensions > 0)
 				return arrayWeight;
-			if (type.Kind == 503)
+			if (type.Kind == AptObject_Fields.ENUM_TYPE)
 				return enumWeight;
 			
 			String typeName = type.getTypeName(field.Language);
