@@ -68,7 +68,7 @@ namespace com.elrevia.sapient.metric.plugin
             Quartet quartet = new Quartet(this);
             // For language 16 with kind 315 the class text itself is skipped and only the method
             // definitions below contribute.
-            if (cls.Language != 16 || cls.Kind != 315)
+            if (cls.Language != AptObject_Fields.DELPHI_LANGUAGE || cls.Kind != AptObject_Fields.MODULE_DECLARATION)
             {
                 AptClassPart[] parts = cls.getClassParts();
                 // A null parts array means the class is not split, so the whole class element is
@@ -85,7 +85,7 @@ namespace com.elrevia.sapient.metric.plugin
                     }
                 }
             }
-            if (cls.Language == 16 || cls.Language == 32)
+            if (cls.Language == AptObject_Fields.DELPHI_LANGUAGE || cls.Language == AptObject_Fields.CPP_LANGUAGE)
             {
                 // Constructors and the destructor are not among Methods; their bodies are out of
                 // line too.
@@ -115,7 +115,7 @@ namespace com.elrevia.sapient.metric.plugin
         public override void measure(AptMethod method, IMetricResult result)
         {
             Quartet quartet = countElement(method);
-            if (method.Language == 16 || method.Language == 32)
+            if (method.Language == AptObject_Fields.DELPHI_LANGUAGE || method.Language == AptObject_Fields.CPP_LANGUAGE)
             {
                 AptMethod definition = method.getDefinition();
                 if (definition != null)
@@ -151,15 +151,15 @@ namespace com.elrevia.sapient.metric.plugin
             }
 
             LineCounterBase counter;
-            if (objectus.Language == 2 || objectus.Language == 16)
+            if (objectus.Language == AptObject_Fields.CSHARP_LANGUAGE || objectus.Language == AptObject_Fields.DELPHI_LANGUAGE)
             {
                 counter = new SharpLineCounter();
             }
-            else if (objectus.Language == 4)
+            else if (objectus.Language == AptObject_Fields.VBNET_LANGUAGE)
             {
                 counter = new VBLineCounter();
             }
-            else if (objectus.Language == 1 || objectus.Language == 32)
+            else if (objectus.Language == AptObject_Fields.JAVA_LANGUAGE || objectus.Language == AptObject_Fields.CPP_LANGUAGE)
             {
                 counter = new LineCounter();
             }
