@@ -205,9 +205,9 @@ namespace com.elrevia.sapient.metric.plugin
 				}
 				switch (decl.Kind)
 				{                        
-					case 309: 
-					case 311: 
-					case 312: 
+					case AptObject_Fields.METHOD_DECLARATION: 
+					case AptObject_Fields.CONSTRUCTOR_DECLARATION: 
+					case AptObject_Fields.DESTRUCTOR_DECLARATION: 
                     {
                         if (cls != null)
                         {
