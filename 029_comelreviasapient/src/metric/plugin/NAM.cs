@@ -101,7 +101,7 @@ namespace com.elrevia.sapient.metric.plugin
 			}
 			else
 				return null;
-            if ((obj == null)||(obj.Kind != 139))
+            if ((obj == null)||(obj.Kind != AptObject_Fields.FIELD_ACCESS_EXPRESSION))
 				return null;
 			// Only unqualified access counts; an access through another object's reference is not
 			// this class's field.
