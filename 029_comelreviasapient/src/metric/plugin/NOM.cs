@@ -41,7 +41,7 @@ namespace com.elrevia.sapient.metric.plugin
 				if ((decl.Static && decl.Final || decl.Const) && !countConstants)
 					continue;
 				// Kinds 311 and 312 are excluded as constructors unless configured.
-				if ((decl.Kind == 311 || decl.Kind == 312) && !countConstructors)
+				if ((decl.Kind == AptObject_Fields.CONSTRUCTOR_DECLARATION || decl.Kind == AptObject_Fields.DESTRUCTOR_DECLARATION) && !countConstructors)
 					continue;
 				if (isEligible(decl))
 				{
