@@ -95,7 +95,7 @@ namespace com.elrevia.sapient.metric.plugin
 	            {
 	                // Kind 311 references count as their declaring class, so distinct ones of one
 	                // class share an operand.
-	                if (decl.Kind == 311)
+	                if (decl.Kind == AptObject_Fields.CONSTRUCTOR_DECLARATION)
 	                {
 	                    decl = decl.DeclaringClass;
 	                }
