@@ -291,7 +291,7 @@ namespace com.elrevia.sapient.audit.impl
 						analyze(myDeclarationList);
 						myDeclarationList = old;
 					}
-					else if (!(decl.Language == 32 &&
+					else if (!(decl.Language == AptObject_Fields.CPP_LANGUAGE &&
 					     decl is com.elrevia.sapient.apt.AptCompilationUnit))
 					{
 						decl.visitChildren(this);
