@@ -129,7 +129,7 @@ namespace com.elrevia.sapient.audit.plugin
 						{
 							// For language 16 the high bound is inclusive, so the test uses
 							// greater-than. Elsewhere it is exclusive and uses greater-or-equal.
-							if (expr.Language == 16)
+							if (expr.Language == AptObject_Fields.DELPHI_LANGUAGE)
 							{
 								if (indexLo > elementType.getHighArrayBound(i))
 								{
