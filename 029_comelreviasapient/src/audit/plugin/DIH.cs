@@ -166,7 +166,7 @@ namespace com.elrevia.sapient.audit.plugin
 					AptMethod method = methods[j];
 					// For methods in one language the match is made by name and then by exact
 					// signature; other languages look up the signature directly.
-					if (method.Language == 32) {
+					if (method.Language == AptObject_Fields.CPP_LANGUAGE) {
 						// There can be several methods with the same name, find a method
 						// with exactly the same signature or report that this methods hides 
 						// all the matched names if none exists.
