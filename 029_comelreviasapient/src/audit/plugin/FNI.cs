@@ -48,7 +48,7 @@ namespace com.elrevia.sapient.audit.plugin
 					return;
 				}
 				AptClass declaringClass = var.DeclaringClass;
-				if (declaringClass != null && declaringClass.Language == 32 && declaringClass.getTemplateParameters().Length > 0)
+				if (declaringClass != null && declaringClass.Language == AptObject_Fields.CPP_LANGUAGE && declaringClass.getTemplateParameters().Length > 0)
 				{
 					return;
 				}
