@@ -298,7 +298,7 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				// Language 1 keeps the referenced class objects. Other languages keep package
 				// qualified names, because their imports name namespaces.
-				if (decl.Language == 1)
+				if (decl.Language == com.elrevia.sapient.apt.AptObject_Fields.JAVA_LANGUAGE)
 				{
 					setas.Add(candidats[i]);
 				}
@@ -347,7 +347,7 @@ namespace com.elrevia.sapient.audit.plugin
 				else if ((val is AptPackage)) {
 					// Under language 1, package imports are skipped here. Only namespace-style
 					// imports are checked by qualified name.
-					if(decl.Language != 1) {
+					if(decl.Language != com.elrevia.sapient.apt.AptObject_Fields.JAVA_LANGUAGE) {
 						if (!setas.Contains(val.QualifiedName))
 						{
 							uselessImport("AuditILC.4", importeds[i]);
@@ -360,7 +360,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private void  checkRDI(com.elrevia.sapient.apt.AptCompilationUnit decl, com.elrevia.sapient.apt.AptImport[] imports)
 		{
 			// Applies to language 1 only. Inner classes are not walked here, unlike in checkIINU.
-			if (decl.Language == 1)
+			if (decl.Language == com.elrevia.sapient.apt.AptObject_Fields.JAVA_LANGUAGE)
 			{
 				Hashset setas = new Hashset();
 				com.elrevia.sapient.apt.AptClass[] classes = decl.Classes;
