@@ -226,7 +226,7 @@ namespace com.elrevia.sapient.audit.plugin
 				}
 				if (method.Internal)
 				{
-					return (method.Language == 1) ? "package" : "internal";
+					return (method.Language == com.elrevia.sapient.apt.AptObject_Fields.JAVA_LANGUAGE) ? "package" : "internal";
 				}
 				if (method.Private)
 				{
