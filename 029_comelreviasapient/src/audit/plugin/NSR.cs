@@ -175,7 +175,7 @@ namespace com.elrevia.sapient.audit.plugin
 									{
 										// The unary form only applies when the condition's
 										// language is 32.
-										if (cond.Language == 32)
+										if (cond.Language == AptObject_Fields.CPP_LANGUAGE)
 										{
 											return this.unaryCheckForNull(v, state, operand.ExpressionBeforeCast, false);
 										}
@@ -194,7 +194,7 @@ namespace com.elrevia.sapient.audit.plugin
 					}
 					else
 					{
-						if (cond.Language == 32)
+						if (cond.Language == AptObject_Fields.CPP_LANGUAGE)
 						{
 							return this.unaryCheckForNull(v, state, cond.ExpressionBeforeCast, true);
 						}
@@ -234,7 +234,7 @@ namespace com.elrevia.sapient.audit.plugin
 								{
 									if (kind == 145U)
 									{
-										if (cond.Language == 32)
+										if (cond.Language == AptObject_Fields.CPP_LANGUAGE)
 										{
 											return this.unaryCheckForNull(v, state, operand.ExpressionBeforeCast, true);
 										}
@@ -253,7 +253,7 @@ namespace com.elrevia.sapient.audit.plugin
 					}
 					else
 					{
-						if (cond.Language == 32)
+						if (cond.Language == AptObject_Fields.CPP_LANGUAGE)
 						{
 							return this.unaryCheckForNull(v, state, cond.ExpressionBeforeCast, false);
 						}
