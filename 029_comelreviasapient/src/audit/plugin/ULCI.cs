@@ -39,7 +39,7 @@ void checkType(AptDeclaration decl, AptType type)
   // The interface list is built once, on the first checked declaration, from that declaration's
   // language, and reused for every later one this rule instance sees.
   if(interfaces == null) {
-	if(decl.Language == 1) {
+	if(decl.Language == AptObject_Fields.JAVA_LANGUAGE) {
 	  interfaces = new AptClass[]
 		  {
 		      Model.findClass("java.util.List"),
@@ -49,9 +49,9 @@ void checkType(AptDeclaration decl, AptType type)
 		      Model.findClass("java.util.Set")
 		  };
 	}
-	else if(decl.Language == 2 ||
-			decl.Language == 4 ||
-			(decl.Language == 16 && decl.DotNetLanguage))  {
+	else if(decl.Language == AptObject_Fields.CSHARP_LANGUAGE ||
+			decl.Language == AptObject_Fields.VBNET_LANGUAGE ||
+			(decl.Language == AptObject_Fields.DELPHI_LANGUAGE && decl.DotNetLanguage))  {
 	  interfaces = new AptClass[]
 		  {
 		      Model.findClass("Generic.IDictionary<2>"),
