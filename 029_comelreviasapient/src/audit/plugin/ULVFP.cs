@@ -66,8 +66,8 @@ void analyzeVariable(AptVariable var)
 
 private static bool isLanguageSupportUnnamedCatch(AptVariable var)
 {
-  return var.Language == 2 || var.Language == 16 ||
-    var.Language == 32;
+  return var.Language == AptObject_Fields.CSHARP_LANGUAGE || var.Language == AptObject_Fields.DELPHI_LANGUAGE ||
+    var.Language == AptObject_Fields.CPP_LANGUAGE;
 }
 
 }
