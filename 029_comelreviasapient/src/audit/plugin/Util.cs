@@ -192,7 +192,7 @@ public class Util
             AptStatement[] stmts = body.Statements;
             if (stmts.Length == 1 && stmts[0] is AptReturnStatement)
                 return ((AptReturnStatement)stmts[0]).ReturnExpression;            
-            else if (method.Language == 16)
+            else if (method.Language == AptObject_Fields.DELPHI_LANGUAGE)
             {
                 int resDeclarationIdx = -1;         
                 // For this language a result variable pattern is accepted: one or two leading
