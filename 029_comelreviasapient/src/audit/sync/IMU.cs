@@ -28,7 +28,7 @@ namespace com.elrevia.sapient.audit.sync
             string clsName = cls.QualifiedName;
             // Language 1 means Java-style Object methods; anything else is checked against the
             // .NET Monitor class.
-            if (m.Language == 1)
+            if (m.Language == AptObject_Fields.JAVA_LANGUAGE)
             {
                 if (clsName.Equals("java.lang.Object"))
                 {
@@ -57,7 +57,7 @@ namespace com.elrevia.sapient.audit.sync
             if (getMonitorMethodKind(m) != MM_NONE)
             { // this is monitor object notification/wait method
                 AptObject monitor = null;
-                if (call.Language == 1)
+                if (call.Language == AptObject_Fields.JAVA_LANGUAGE)
                 {
                     // In Java the monitor is the call target; in .NET it is the single argument of
                     // Monitor.Wait or Pulse.
