@@ -280,7 +280,7 @@ namespace com.elrevia.sapient.audit.sync
             {
                 newEntryPoint(desc);
             }
-            else if (method.Language == 1)
+            else if (method.Language == AptObject_Fields.JAVA_LANGUAGE)
             {
                 int i = entryPointsDefinitions.size();
                 while (--i >= 0)
