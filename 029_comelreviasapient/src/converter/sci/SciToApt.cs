@@ -1508,7 +1508,7 @@ namespace com.elrevia.sapient.converter.sci
 				// An array creation is synthesized only for fixed-size variables of that language
 				// that have no initializer of their own, so an explicit initializer is never
 				// overwritten.
-				if (varType.FixedSize && existedVar.Language == 32 && !SciSourceAccessor.hasVariableInitializer(existedVar))
+				if (varType.FixedSize && existedVar.Language == com.elrevia.sapient.apt.AptObject_Fields.CPP_LANGUAGE && !SciSourceAccessor.hasVariableInitializer(existedVar))
 				{
 					// Create new array: new type[high]
 					AptExpression[] sizes = new AptExpression[varType.NumberOfArrayDimensions];
