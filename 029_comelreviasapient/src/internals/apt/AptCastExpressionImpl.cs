@@ -28,7 +28,7 @@ namespace com.elrevia.sapient.internals.apt
 				// An implicit cast usually reports the operand's runtime type.
 				if (kind == 145)
 				{
-					if (Language == 32 && operand.Domain is AptIntegralDomain)
+					if (Language == com.elrevia.sapient.apt.AptObject_Fields.CPP_LANGUAGE && operand.Domain is AptIntegralDomain)
 					{
 						AptIntegralDomain d = (AptIntegralDomain) operand.Domain;
 						// The exception is language 32 with a constant integral operand whose high
