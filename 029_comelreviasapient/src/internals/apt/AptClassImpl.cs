@@ -525,7 +525,7 @@ namespace com.elrevia.sapient.internals.apt
                 }
                 // Language code 32 takes the inheritance-entry path and honors its modifiers;
                 // every other language walks the resolved ancestor list.
-                if (Language == 32)
+                if (Language == AptObject_Fields.CPP_LANGUAGE)
                 {
                     AptInheritance[] superclasses = BaseInheritance;
                     for (int i = 0; i < superclasses.Length; i++)
