@@ -93,7 +93,7 @@ namespace com.elrevia.sapient.internals.apt
             get
             {
                 // Tags are parsed again on every read; nothing is cached.
-                if (Language == 1)
+                if (Language == AptObject_Fields.JAVA_LANGUAGE)
                     return createJavadocTags(Content);
                 return NO_TAGS;
             }
@@ -108,7 +108,7 @@ namespace com.elrevia.sapient.internals.apt
             // The text is copied through a StringBuilder, so this instance holds its own string
             // rather than the caller's reference.
             this.text = new System.Text.StringBuilder(text).ToString();
-            String javaDocPrefix = Language == 1 ? "/**" : "///";
+            String javaDocPrefix = Language == AptObject_Fields.JAVA_LANGUAGE ? "/**" : "///";
             isDoc = text.StartsWith(javaDocPrefix);
         }
 
