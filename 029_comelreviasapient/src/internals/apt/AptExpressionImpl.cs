@@ -125,7 +125,7 @@ namespace com.elrevia.sapient.internals.apt
 								AptMethod method = parentMethodCall.Method;
 								// By-reference argument passing is considered only for these
 								// language codes. Other languages fall through to false.
-								if (method != null && (method.Language == 2 || method.Language == 4 || method.Language == 8 || method.Language == 16 || method.Language == 32))
+								if (method != null && (method.Language == com.elrevia.sapient.apt.AptObject_Fields.CSHARP_LANGUAGE || method.Language == com.elrevia.sapient.apt.AptObject_Fields.VBNET_LANGUAGE || method.Language == com.elrevia.sapient.apt.AptObject_Fields.MSIL_LANGUAGE || method.Language == com.elrevia.sapient.apt.AptObject_Fields.DELPHI_LANGUAGE || method.Language == com.elrevia.sapient.apt.AptObject_Fields.CPP_LANGUAGE))
 								{
 									AptVariable[] parameters = method.getParameters();
 									AptExpression[] arguments = parentMethodCall.getArguments();
@@ -176,11 +176,11 @@ namespace com.elrevia.sapient.internals.apt
 			{
 				// For language 16, record initialisers and calls named High or Low (in any case)
 				// count as constants.
-				if (Language == 16 && this is AptRecordInitializerExpression)
+				if (Language == com.elrevia.sapient.apt.AptObject_Fields.DELPHI_LANGUAGE && this is AptRecordInitializerExpression)
 				{
 					return true;
 				}
-				if (Language == 16 && this is AptMethodCallExpression)
+				if (Language == com.elrevia.sapient.apt.AptObject_Fields.DELPHI_LANGUAGE && this is AptMethodCallExpression)
 				{
 					AptMethodCallExpression expr = (AptMethodCallExpression)this;
 					AptMethod method = expr.Method;
