@@ -36,7 +36,7 @@ namespace com.elrevia.sapient.internals.apt
 			{
 				// Declared exceptions are reported only for languages 1 and 32; other languages
 				// get an empty array.
-				return (Language == 1 || Language == 32)? Exceptions : EMPTY_EXCEPTIONS_SET;
+				return (Language == AptObject_Fields.JAVA_LANGUAGE || Language == AptObject_Fields.CPP_LANGUAGE)? Exceptions : EMPTY_EXCEPTIONS_SET;
 			}
 		}
 
@@ -96,12 +96,12 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				if (Language == 2 || Language == 4 || Language == 16 || Language == 8)
+				if (Language == AptObject_Fields.CSHARP_LANGUAGE || Language == AptObject_Fields.VBNET_LANGUAGE || Language == AptObject_Fields.DELPHI_LANGUAGE || Language == AptObject_Fields.MSIL_LANGUAGE)
 				{
 					AptObject parent = getParent();
 					return parent is AptProperty && ((AptProperty) parent).Getter == this;
 				}
-				else if (Language == 32)
+				else if (Language == AptObject_Fields.CPP_LANGUAGE)
 				{
 					// For language 32 the answer comes from bit 268435456 of the modifiers.
 					return (Modifiers & 268435456) == 268435456;
@@ -348,14 +348,14 @@ namespace com.elrevia.sapient.internals.apt
 			bool onlyImplements = false;
 			// For language 1 a static method overrides nothing. For languages 2, 4 and 16, a
 			// method without override only matches interface members.
-			if(Language == 1)
+			if(Language == AptObject_Fields.JAVA_LANGUAGE)
 			{
 				if(Static)
 				{
 					return EMPTY_METHOD_SET;
 				}
 			}
-			else if (Language == 2 || Language == 4 || Language == 16)
+			else if (Language == AptObject_Fields.CSHARP_LANGUAGE || Language == AptObject_Fields.VBNET_LANGUAGE || Language == AptObject_Fields.DELPHI_LANGUAGE)
 			{
 				onlyImplements = !Override;
 			}
@@ -475,7 +475,7 @@ namespace com.elrevia.sapient.internals.apt
 				}
 				// A subclass method counts as an overrider only in language 1, or in language 32
 				// when it is virtual, or when it is marked override.
-				if (decl != null && (decl.Language == 1 || (decl.Language == 32 && decl.Virtual) || decl.Override))
+				if (decl != null && (decl.Language == AptObject_Fields.JAVA_LANGUAGE || (decl.Language == AptObject_Fields.CPP_LANGUAGE && decl.Virtual) || decl.Override))
 				{
 					overriders.Add(decl);
 					if (!closure)
