@@ -40,7 +40,7 @@ namespace com.elrevia.sapient.internals.apt
                         if (ErrorLog.debug) ErrorLog.log(4, e);
                     }
                 }
-                else if (expr.Language == 32 || expr.Language == 2)
+                else if (expr.Language == AptObject_Fields.CPP_LANGUAGE || expr.Language == AptObject_Fields.CSHARP_LANGUAGE)
                 {
                     // In languages 32 and 2 a bound that is a single value is a count, so arrays
                     // start at index 0.
@@ -94,7 +94,7 @@ namespace com.elrevia.sapient.internals.apt
                         if (ErrorLog.debug) ErrorLog.log(4, e);
                     }
                 }
-                else if (expr.Language == 32 || expr.Language == 2)
+                else if (expr.Language == AptObject_Fields.CPP_LANGUAGE || expr.Language == AptObject_Fields.CSHARP_LANGUAGE)
                 {
                     try
                     {
