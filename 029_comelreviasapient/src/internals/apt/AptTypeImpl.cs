@@ -609,7 +609,7 @@ namespace com.elrevia.sapient.internals.apt
             // 500 to 502, and pointers in language 32, do.
             if (type.Root)
             {
-                return ((type.Language == 2 || type.Language == 4 || type.Language == 8 || this.kind == 500 || this.kind == 502 || this.kind == 501) || (this.kind == 507 && type.Language == 32));
+                return ((type.Language == AptObject_Fields.CSHARP_LANGUAGE || type.Language == AptObject_Fields.VBNET_LANGUAGE || type.Language == AptObject_Fields.MSIL_LANGUAGE || this.kind == 500 || this.kind == 502 || this.kind == 501) || (this.kind == 507 && type.Language == AptObject_Fields.CPP_LANGUAGE));
             }
             if (this.Array)
             {
@@ -659,7 +659,7 @@ namespace com.elrevia.sapient.internals.apt
             {
                 // Kind 501 is missing from this list, unlike in isDerivedFrom, so assigning it to
                 // the root type is decided by language alone.
-                return ((type.Language == 2 || type.Language == 4 || type.Language == 8 || this.kind == 500 || this.kind == 502) || (this.kind == 507 && type.Language == 32));
+                return ((type.Language == AptObject_Fields.CSHARP_LANGUAGE || type.Language == AptObject_Fields.VBNET_LANGUAGE || type.Language == AptObject_Fields.MSIL_LANGUAGE || this.kind == 500 || this.kind == 502) || (this.kind == 507 && type.Language == AptObject_Fields.CPP_LANGUAGE));
             }
             // The local kind is the target's kind; this.kind is the source's kind.
             int kind = type.Kind;
