@@ -120,7 +120,7 @@ namespace com.elrevia.sapient.metric.plugin
 				else
 				{
 					// if the language is case insensitive then do insensitive match
-					if (field.Language == 16)
+					if (field.Language == AptObject_Fields.DELPHI_LANGUAGE)
 					{
 						if (typeName.ToUpper().Equals(typeNames[i].ToUpper()))
 							return typeWeights[i];
