@@ -34,7 +34,7 @@ namespace com.elrevia.sapient.audit.plugin
 		public override void visitExpression(AptExpression expr)
 		{
 			int kind = expr.Type.Kind;
-			if (expr.Reachable && !expr.Used && !expr.hasSideEffect() && !this.isFinalInitializer(expr) && kind != 401 && kind != 400)
+			if (expr.Reachable && !expr.Used && !expr.hasSideEffect() && !this.isFinalInitializer(expr) && kind != AptObject_Fields.VOID_TYPE && kind != AptObject_Fields.BAD_TYPE)
 			{
 				AptValueDomain domain = expr.Domain;
 				// A non-null, nonzero result is always reported. Null or zero results are reported
