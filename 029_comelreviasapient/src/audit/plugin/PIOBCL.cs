@@ -65,7 +65,7 @@ public class PIOBCL : AuditRuleImpl
 			type = (AptType) type.getTemplateParameters()[0];
 		}
 		int kind = type.Kind;
-		return kind == 409 || kind == 410;
+		return kind == AptObject_Fields.LONG_TYPE || kind == AptObject_Fields.ULONG_TYPE;
 	}
 	
 	private static bool isTypeInt(AptType type)
@@ -75,7 +75,7 @@ public class PIOBCL : AuditRuleImpl
 			type = (AptType) type.getTemplateParameters()[0];
 		}
 		int kind = type.Kind;
-		return kind == 407 || kind == 408;
+		return kind == AptObject_Fields.INT_TYPE || kind == AptObject_Fields.UINT_TYPE;
 	}
 }
 }
