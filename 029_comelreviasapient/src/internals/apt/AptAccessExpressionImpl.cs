@@ -40,7 +40,7 @@ namespace com.elrevia.sapient.internals.apt
 			this.reference = reference;
 			// The declaration is taken from the reference's type, except for kind 155, which keeps
 			// none.
-			if ((reference != null) && (kind != 155))
+			if ((reference != null) && (kind != com.elrevia.sapient.apt.AptObject_Fields.SIZEOF_EXPRESSION))
 			{
 				decl = reference.Type.ReferencedDeclaration;
 			}
