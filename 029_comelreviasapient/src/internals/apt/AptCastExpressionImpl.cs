@@ -17,7 +17,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return kind == 145;
+				return kind == com.elrevia.sapient.apt.AptObject_Fields.IMPLICIT_CAST_EXPRESSION;
 			}
 		}
 
@@ -26,7 +26,7 @@ namespace com.elrevia.sapient.internals.apt
 			get
 			{
 				// An implicit cast usually reports the operand's runtime type.
-				if (kind == 145)
+				if (kind == com.elrevia.sapient.apt.AptObject_Fields.IMPLICIT_CAST_EXPRESSION)
 				{
 					if (Language == com.elrevia.sapient.apt.AptObject_Fields.CPP_LANGUAGE && operand.Domain is AptIntegralDomain)
 					{
@@ -89,7 +89,7 @@ namespace com.elrevia.sapient.internals.apt
 
 				// The cast is constant only when the target is builtin or of kind 503 and the
 				// operand is constant.
-				return (castType.BuitlinType || castType.Kind == 503) && operand.Constant;
+				return (castType.BuitlinType || castType.Kind == com.elrevia.sapient.apt.AptObject_Fields.ENUM_TYPE) && operand.Constant;
 			}
 		}
 
