@@ -79,7 +79,7 @@ namespace com.elrevia.sapient.internals.apt
 					// top-level parent.
 					int parentKind = parent != null? parent.Kind : - 1;
 
-					if (parentKind == 307)
+					if (parentKind == AptObject_Fields.ENUM_DECLARATION)
 					{
 						modifiersMask |= CALLED_ALWAYS;
 						if (this is AptEnumConstantImpl)
@@ -91,7 +91,7 @@ namespace com.elrevia.sapient.internals.apt
 					// Under parent kind 302 the member is forced public (bit 1) and bit 8 is
 					// cleared, whatever was declared. For example, a declared mask of 8 becomes 1
 					// plus the kind-specific bits.
-					if (parentKind == 302)
+					if (parentKind == AptObject_Fields.INTERFACE_DECLARATION)
 					{
 						if (this is AptMethod || this is AptProperty)
 						{
@@ -119,18 +119,18 @@ namespace com.elrevia.sapient.internals.apt
 							}
 							// This tests the field kind, not the Kind property, unlike the next
 							// condition.
-							if (((modifiersMask & 50) == 0) && kind == 309)
+							if (((modifiersMask & 50) == 0) && kind == AptObject_Fields.METHOD_DECLARATION)
 							{
 								modifiersMask |= BY_REF;
 							}
-							if (parentKind == 301 && Kind == 307)
+							if (parentKind == AptObject_Fields.CLASS_DECLARATION && Kind == AptObject_Fields.ENUM_DECLARATION)
 							{
 								modifiersMask |= 16;
 							}
 							break;
 
 						case 32:
-							if ((parentKind == 301 || parentKind == 303) && (Kind == 301 || Kind == 303 || Kind == 307))
+							if ((parentKind == AptObject_Fields.CLASS_DECLARATION || parentKind == AptObject_Fields.STRUCT_DECLARATION) && (Kind == AptObject_Fields.CLASS_DECLARATION || Kind == AptObject_Fields.STRUCT_DECLARATION || Kind == AptObject_Fields.ENUM_DECLARATION))
 							{
 								modifiersMask |= 16;
 							}
@@ -141,7 +141,7 @@ namespace com.elrevia.sapient.internals.apt
 							{
 								switch (parentKind)
 								{
-									case 300:
+									case AptObject_Fields.PACKAGE_DECLARATION:
 									case 1:
 									case 0:
 									case -1:
@@ -167,7 +167,7 @@ namespace com.elrevia.sapient.internals.apt
 								{
 									// This cast relies on parent kind 300 always being an
 									// AptPackage.
-									if ((parentKind == 300) && ((((AptPackage)parent).DeclaredModifiers & 67108864) == 67108864))
+									if ((parentKind == AptObject_Fields.PACKAGE_DECLARATION) && ((((AptPackage)parent).DeclaredModifiers & 67108864) == 67108864))
 									{
 										modifiersMask |= 8;
 										modifiersMask &= ~(1);
@@ -182,7 +182,7 @@ namespace com.elrevia.sapient.internals.apt
 							{
 								switch (parentKind)
 								{
-									case 300:
+									case AptObject_Fields.PACKAGE_DECLARATION:
 									case 1:
 									case 0:
 									case -1:
@@ -199,13 +199,13 @@ namespace com.elrevia.sapient.internals.apt
 							}
 							if (!predicate2)
 							{
-								if ((parentKind == 300) && ((((AptPackage) parent).DeclaredModifiers & 67108864) == 67108864))
+								if ((parentKind == AptObject_Fields.PACKAGE_DECLARATION) && ((((AptPackage) parent).DeclaredModifiers & 67108864) == 67108864))
 								{
 									modifiersMask |= 8;
 									modifiersMask &= ~(1);
 								}
 							}
-							if (this is AptVariable && (parentKind == 309 || parentKind == 20))
+							if (this is AptVariable && (parentKind == AptObject_Fields.METHOD_DECLARATION || parentKind == 20))
 							{
 								modifiersMask |= 2;
 								modifiersMask &= ~(1);
@@ -272,10 +272,10 @@ namespace com.elrevia.sapient.internals.apt
 							bool pred;
 							switch (parentKind)
 							{
-								case 301:
-								case 303:
-								case 315:
-									pred = !(Kind == 301 || Kind == 303 || Kind == 307);
+								case AptObject_Fields.CLASS_DECLARATION:
+								case AptObject_Fields.STRUCT_DECLARATION:
+								case AptObject_Fields.MODULE_DECLARATION:
+									pred = !(Kind == AptObject_Fields.CLASS_DECLARATION || Kind == AptObject_Fields.STRUCT_DECLARATION || Kind == AptObject_Fields.ENUM_DECLARATION);
 									break;
 								default:
 									pred = true;
@@ -286,12 +286,12 @@ namespace com.elrevia.sapient.internals.apt
 								modifiersMask |= 16;
 							}
 
-							if (parentKind == 315 && Kind == 309)
+							if (parentKind == AptObject_Fields.MODULE_DECLARATION && Kind == AptObject_Fields.METHOD_DECLARATION)
 							{
 								modifiersMask |= 16;
 							}
 
-							if (Kind == 313)
+							if (Kind == AptObject_Fields.DELEGATE_DECLARATION)
 							{
 								modifiersMask |= 33792;
 							}
