@@ -99,27 +99,27 @@ namespace com.elrevia.sapient.internals.apt
 				{
 					switch (parent.Kind)
 					{
-						case 103:
-						case 104:
-						case 105:
-						case 106:
-						case 107:
-						case 108:
-						case 109:
-						case 110:
-						case 111:
-						case 112:
-						case 113:
-						case 114:
+						case com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_MUL_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_DIV_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_MOD_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_ADD_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_SUB_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_SL_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_SR_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_BSR_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_BAND_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_BXOR_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_BOR_EXPRESSION:
 							// Inside an assignment, only the left operand is written.
 							return (((AptAssignmentExpression)parent).LeftOperand == this);
-						case 150:
-						case 151:
-						case 152:
-						case 153:
+						case com.elrevia.sapient.apt.AptObject_Fields.PRE_INC_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.PRE_DEC_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.POST_INC_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.POST_DEC_EXPRESSION:
 							return true;
-						case 100:
-						case 137:
+						case com.elrevia.sapient.apt.AptObject_Fields.CONSTRUCTOR_INVOCATION_EXPRESSION:
+						case com.elrevia.sapient.apt.AptObject_Fields.METHOD_CALL_EXPRESSION:
 							{
 								AptMethodCallExpression parentMethodCall = (AptMethodCallExpression)parent;
 								AptMethod method = parentMethodCall.Method;
@@ -141,9 +141,9 @@ namespace com.elrevia.sapient.internals.apt
 								}
 								break;
 							}
-						case 101:
+						case com.elrevia.sapient.apt.AptObject_Fields.ARRAY_CREATION_EXPRESSION:
 							break;
-						case 102:
+						case com.elrevia.sapient.apt.AptObject_Fields.ARRAY_ACCESS_EXPRESSION:
 							break;
 					}
 				}
