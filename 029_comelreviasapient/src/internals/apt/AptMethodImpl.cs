@@ -72,7 +72,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return kind == 311;
+				return kind == AptObject_Fields.CONSTRUCTOR_DECLARATION;
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return kind == 312;
+				return kind == AptObject_Fields.DESTRUCTOR_DECLARATION;
 			}
 		}
 
@@ -143,7 +143,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return kind == 313;
+				return kind == AptObject_Fields.DELEGATE_DECLARATION;
 			}
 		}
 
@@ -330,7 +330,7 @@ namespace com.elrevia.sapient.internals.apt
 
 		public bool isInitializer()
 		{
-			return kind == 314;
+			return kind == AptObject_Fields.CLASS_INITIALIZER_DECLARATION;
 		}
 
 		public bool hasSideEffect()
