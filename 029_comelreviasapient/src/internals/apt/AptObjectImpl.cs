@@ -297,7 +297,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			for (AptObject o = getParent(); o != null; o = o.getParent())
 			{
-				if (o.Kind == 300)
+				if (o.Kind == com.elrevia.sapient.apt.AptObject_Fields.PACKAGE_DECLARATION)
 					return (AptPackage)o;
 			}
 			return null;
