@@ -49,7 +49,7 @@ namespace com.elrevia.sapient.internals.apt
             }
             int kind = type.Kind;
             // For expression kind 154 the limits come from the expression's own type.
-            if (expr != null && expr.Kind == 154) kind = expr.Type.Kind;
+            if (expr != null && expr.Kind == Type.TYPEOF_EXPRESSION) kind = expr.Type.Kind;
             switch (kind)
             {
                 case Type.BOOLEAN:
@@ -109,7 +109,7 @@ namespace com.elrevia.sapient.internals.apt
                 }
             }
             int kind = type.Kind;
-            if (expr != null && expr.Kind == 154) kind = expr.Type.Kind;
+            if (expr != null && expr.Kind == Type.TYPEOF_EXPRESSION) kind = expr.Type.Kind;
             switch (kind)
             {
                 case Type.BOOLEAN:
@@ -164,29 +164,29 @@ namespace com.elrevia.sapient.internals.apt
                 AptBinaryExpression be = (AptBinaryExpression)expr;
                 switch (be.Kind)
                 {
-                    case 118:
+                    case Type.ADD_EXPRESSION:
                         return evaluateExpression(be.LeftOperand, antiloop) + evaluateExpression(be.RightOperand, antiloop);
-                    case 119:
+                    case Type.SUB_EXPRESSION:
                         return evaluateExpression(be.LeftOperand, antiloop) - evaluateExpression(be.RightOperand, antiloop);
-                    case 115:
+                    case Type.MUL_EXPRESSION:
                         return evaluateExpression(be.LeftOperand, antiloop) * evaluateExpression(be.RightOperand, antiloop);
-                    case 116:
+                    case Type.DIV_EXPRESSION:
                         // Kinds 116 and 168 both do integer division; a zero divisor throws, and
                         // the callers catch that and use the default.
                         return evaluateExpression(be.LeftOperand, antiloop) / evaluateExpression(be.RightOperand, antiloop);
-                    case 168:
+                    case Type.INT_DIV_EXPRESSION:
                         return evaluateExpression(be.LeftOperand, antiloop) / evaluateExpression(be.RightOperand, antiloop);
-                    case 117:
+                    case Type.MOD_EXPRESSION:
                         return evaluateExpression(be.LeftOperand, antiloop) % evaluateExpression(be.RightOperand, antiloop);
-                    case 120:
+                    case Type.SL_EXPRESSION:
                         return evaluateExpression(be.LeftOperand, antiloop) << (int)evaluateExpression(be.RightOperand, antiloop);
-                    case 121:
+                    case Type.SR_EXPRESSION:
                         return evaluateExpression(be.LeftOperand, antiloop) >> (int)evaluateExpression(be.RightOperand, antiloop);
-                    case 127:
+                    case Type.BAND_EXPRESSION:
                         return evaluateExpression(be.LeftOperand, antiloop) & evaluateExpression(be.RightOperand, antiloop);
-                    case 128:
+                    case Type.BXOR_EXPRESSION:
                         return evaluateExpression(be.LeftOperand, antiloop) ^ evaluateExpression(be.RightOperand, antiloop);
-                    case 129:
+                    case Type.BOR_EXPRESSION:
                         return evaluateExpression(be.LeftOperand, antiloop) | evaluateExpression(be.RightOperand, antiloop);
                 }
             }
@@ -195,18 +195,18 @@ namespace com.elrevia.sapient.internals.apt
                 AptUnaryExpression ue = (AptUnaryExpression)expr;
                 switch (ue.Kind)
                 {
-                    case 146:
+                    case Type.PLUS_EXPRESSION:
                         return evaluateExpression(ue.Operand, antiloop);
-                    case 147:
+                    case Type.MINUS_EXPRESSION:
                         return -evaluateExpression(ue.Operand, antiloop);
-                    case 148:
+                    case Type.BNOT_EXPRESSION:
                         return ~evaluateExpression(ue.Operand, antiloop);
-                    case 144:
-                    case 145:
+                    case Type.CAST_EXPRESSION:
+                    case Type.IMPLICIT_CAST_EXPRESSION:
                         return evaluateExpression(ue.Operand, antiloop);
                 }
             }
-            if (expr != null && expr.Kind == 155)
+            if (expr != null && expr.Kind == Type.SIZEOF_EXPRESSION)
             {
                 // For kind 155 the result is the maximum value of the expression's type, using the
                 // same values as evaluateHighExpression.
