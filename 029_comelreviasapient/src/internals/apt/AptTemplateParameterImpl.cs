@@ -28,8 +28,8 @@ namespace com.elrevia.sapient.internals.apt {
                         AptTemplateParameterConstraint cns = constraints[i];
                         if (cns is AptTemplateParameterConstraintImpl) {
                             switch (((AptTemplateParameterConstraintImpl)cns).Kind) {
-                            case 601:
-                            case 603:
+                            case AptObject_Fields.CLASS_CONSTRAINT:
+                            case AptObject_Fields.NEW_CONSTRAINT:
                             break;
                             default:
                                 return false;
@@ -54,8 +54,8 @@ namespace com.elrevia.sapient.internals.apt {
                         AptTemplateParameterConstraint cns = constraints[i];
                         if (cns is AptTemplateParameterConstraintImpl) {
                             switch (((AptTemplateParameterConstraintImpl)cns).Kind) {
-                            case 602:
-                            case 603:
+                            case AptObject_Fields.STRUCT_CONSTRAINT:
+                            case AptObject_Fields.NEW_CONSTRAINT:
                             break;
                             default:
                                 return false;
