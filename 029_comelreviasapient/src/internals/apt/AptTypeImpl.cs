@@ -382,11 +382,11 @@ namespace com.elrevia.sapient.internals.apt
         {
             switch (this.kind)
             {
-                case 400:
+                case Type.BAD_TYPE:
                     return "?";
                 case Type.VOID:
                     return "void";
-                case 507:
+                case Type.POINTER_TYPE:
                     if (ElementType == null)
                     {
                         return "void*";
@@ -394,7 +394,7 @@ namespace com.elrevia.sapient.internals.apt
                     // Pointer names are built one level at a time, so a pointer to a pointer to
                     // int comes out as int** in language 32.
                     return ElementType.getTypeName(language) + "*";
-                case 402:
+                case Type.BYTE_TYPE:
                     switch (language)
                     {
                         case 1:
@@ -441,7 +441,7 @@ namespace com.elrevia.sapient.internals.apt
                             return "bool";
                     }
                     break;
-                case 404:
+                case Type.SHORT_TYPE:
                     switch (language)
                     {
                         case 4:
@@ -609,7 +609,7 @@ namespace com.elrevia.sapient.internals.apt
             // 500 to 502, and pointers in language 32, do.
             if (type.Root)
             {
-                return ((type.Language == AptObject_Fields.CSHARP_LANGUAGE || type.Language == AptObject_Fields.VBNET_LANGUAGE || type.Language == AptObject_Fields.MSIL_LANGUAGE || this.kind == 500 || this.kind == 502 || this.kind == 501) || (this.kind == 507 && type.Language == AptObject_Fields.CPP_LANGUAGE));
+                return ((type.Language == AptObject_Fields.CSHARP_LANGUAGE || type.Language == AptObject_Fields.VBNET_LANGUAGE || type.Language == AptObject_Fields.MSIL_LANGUAGE || this.kind == Type.CLASS_TYPE || this.kind == Type.INTERFACE_TYPE || this.kind == Type.STRUCT_TYPE) || (this.kind == Type.POINTER_TYPE && type.Language == AptObject_Fields.CPP_LANGUAGE));
             }
             if (this.Array)
             {
@@ -659,7 +659,7 @@ namespace com.elrevia.sapient.internals.apt
             {
                 // Kind 501 is missing from this list, unlike in isDerivedFrom, so assigning it to
                 // the root type is decided by language alone.
-                return ((type.Language == AptObject_Fields.CSHARP_LANGUAGE || type.Language == AptObject_Fields.VBNET_LANGUAGE || type.Language == AptObject_Fields.MSIL_LANGUAGE || this.kind == 500 || this.kind == 502) || (this.kind == 507 && type.Language == AptObject_Fields.CPP_LANGUAGE));
+                return ((type.Language == AptObject_Fields.CSHARP_LANGUAGE || type.Language == AptObject_Fields.VBNET_LANGUAGE || type.Language == AptObject_Fields.MSIL_LANGUAGE || this.kind == Type.CLASS_TYPE || this.kind == Type.INTERFACE_TYPE) || (this.kind == Type.POINTER_TYPE && type.Language == AptObject_Fields.CPP_LANGUAGE));
             }
             // The local kind is the target's kind; this.kind is the source's kind.
             int kind = type.Kind;
@@ -681,8 +681,8 @@ namespace com.elrevia.sapient.internals.apt
                         case Type.DOUBLE:
                         case Type.DECIMAL:
                             return true;
-                        case 500:
-                        case 501:
+                        case Type.CLASS_TYPE:
+                        case Type.STRUCT_TYPE:
                             if (type.isNullable())
                             {
                                 // Assigning to a nullable wrapper checks against its first
@@ -706,8 +706,8 @@ namespace com.elrevia.sapient.internals.apt
                         case Type.DOUBLE:
                         case Type.DECIMAL:
                             return true;
-                        case 500:
-                        case 501:
+                        case Type.CLASS_TYPE:
+                        case Type.STRUCT_TYPE:
                             if (type.isNullable())
                             {
                                 return this.isAssignableTo((AptType)type.getTemplateParameters()[0]);
@@ -727,8 +727,8 @@ namespace com.elrevia.sapient.internals.apt
                         case Type.DOUBLE:
                         case Type.DECIMAL:
                             return true;
-                        case 500:
-                        case 501:
+                        case Type.CLASS_TYPE:
+                        case Type.STRUCT_TYPE:
                             if (type.isNullable())
                             {
                                 return this.isAssignableTo((AptType)type.getTemplateParameters()[0]);
@@ -750,8 +750,8 @@ namespace com.elrevia.sapient.internals.apt
                         case Type.DOUBLE:
                         case Type.DECIMAL:
                             return true;
-                        case 500:
-                        case 501:
+                        case Type.CLASS_TYPE:
+                        case Type.STRUCT_TYPE:
                             if (type.isNullable())
                             {
                                 return this.isAssignableTo((AptType)type.getTemplateParameters()[0]);
@@ -770,8 +770,8 @@ namespace com.elrevia.sapient.internals.apt
                         case Type.DOUBLE:
                         case Type.DECIMAL:
                             return true;
-                        case 500:
-                        case 501:
+                        case Type.CLASS_TYPE:
+                        case Type.STRUCT_TYPE:
                             if (type.isNullable())
                             {
                                 return this.isAssignableTo((AptType)type.getTemplateParameters()[0]);
@@ -791,8 +791,8 @@ namespace com.elrevia.sapient.internals.apt
                         case Type.DOUBLE:
                         case Type.DECIMAL:
                             return true;
-                        case 500:
-                        case 501:
+                        case Type.CLASS_TYPE:
+                        case Type.STRUCT_TYPE:
                             if (type.isNullable())
                             {
                                 return this.isAssignableTo((AptType)type.getTemplateParameters()[0]);
@@ -810,8 +810,8 @@ namespace com.elrevia.sapient.internals.apt
                         case Type.DOUBLE:
                         case Type.DECIMAL:
                             return true;
-                        case 500:
-                        case 501:
+                        case Type.CLASS_TYPE:
+                        case Type.STRUCT_TYPE:
                             if (type.isNullable())
                             {
                                 return this.isAssignableTo((AptType)type.getTemplateParameters()[0]);
@@ -829,8 +829,8 @@ namespace com.elrevia.sapient.internals.apt
                         case Type.DOUBLE:
                         case Type.DECIMAL:
                             return true;
-                        case 500:
-                        case 501:
+                        case Type.CLASS_TYPE:
+                        case Type.STRUCT_TYPE:
                             if (type.isNullable())
                             {
                                 return this.isAssignableTo((AptType)type.getTemplateParameters()[0]);
@@ -846,8 +846,8 @@ namespace com.elrevia.sapient.internals.apt
                         case Type.FLOAT:
                         case Type.DOUBLE:
                             return true;
-                        case 500:
-                        case 501:
+                        case Type.CLASS_TYPE:
+                        case Type.STRUCT_TYPE:
                             if (type.isNullable())
                             {
                                 return this.isAssignableTo((AptType)type.getTemplateParameters()[0]);
@@ -862,8 +862,8 @@ namespace com.elrevia.sapient.internals.apt
                     {
                         case Type.DOUBLE:
                             return true;
-                        case 500:
-                        case 501:
+                        case Type.CLASS_TYPE:
+                        case Type.STRUCT_TYPE:
                             if (type.isNullable())
                             {
                                 return this.isAssignableTo((AptType)type.getTemplateParameters()[0]);
@@ -886,8 +886,8 @@ namespace com.elrevia.sapient.internals.apt
                         case Type.DOUBLE:
                         case Type.DECIMAL:
                             return true;
-                        case 500:
-                        case 501:
+                        case Type.CLASS_TYPE:
+                        case Type.STRUCT_TYPE:
                             if (type.isNullable())
                             {
                                 return this.isAssignableTo((AptType)type.getTemplateParameters()[0]);
@@ -898,9 +898,9 @@ namespace com.elrevia.sapient.internals.apt
                     }
                     break;
                 case Type.ARRAY_TYPE:
-                    if (kind != Type.ARRAY_TYPE && kind != 507)
+                    if (kind != Type.ARRAY_TYPE && kind != Type.POINTER_TYPE)
                     {
-                        if (kind == 500 && type.getTypeName(2).Equals("System.Array"))
+                        if (kind == Type.CLASS_TYPE && type.getTypeName(2).Equals("System.Array"))
                         {
                             return true;
                         }
@@ -921,8 +921,8 @@ namespace com.elrevia.sapient.internals.apt
                     return kind == Type.DECIMAL;
                 case Type.DATE_TYPE:
                     return kind == Type.DATE_TYPE;
-                case 507:
-                    if (kind != 507 && kind != 506)
+                case Type.POINTER_TYPE:
+                    if (kind != Type.POINTER_TYPE && kind != Type.ARRAY_TYPE)
                     {
                         return false;
                     }
@@ -959,7 +959,7 @@ namespace com.elrevia.sapient.internals.apt
                         case Type.INTERFACE_TYPE:
                         case Type.DELEGATE_TYPE:
                         case Type.ARRAY_TYPE:
-                        case 507:
+                        case Type.POINTER_TYPE:
                             return true;
                         default:
                             return false;
