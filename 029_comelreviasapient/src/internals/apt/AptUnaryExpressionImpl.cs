@@ -37,7 +37,7 @@ namespace com.elrevia.sapient.internals.apt
 		/// </summary>
 		public override bool hasSideEffect()
 		{
-			return kind == 150 || kind == 151 || kind == 152 || kind == 153;
+			return kind == com.elrevia.sapient.apt.AptObject_Fields.PRE_INC_EXPRESSION || kind == com.elrevia.sapient.apt.AptObject_Fields.PRE_DEC_EXPRESSION || kind == com.elrevia.sapient.apt.AptObject_Fields.POST_INC_EXPRESSION || kind == com.elrevia.sapient.apt.AptObject_Fields.POST_DEC_EXPRESSION;
 		}
 
 		public AptUnaryExpressionImpl(int kind, object ast, com.elrevia.sapient.apt.AptType type, com.elrevia.sapient.apt.AptExpression operand, bool checkedus) : base(kind, ast, type)
