@@ -39,7 +39,7 @@ namespace com.elrevia.sapient.internals.apt {
         /// True for kind 139 when there is no base or the base is a self expression.
         /// </summary>
         public bool SelfVariable {
-            get { return kind == 139 && (baseka == null || baseka is AptSelfExpression); }
+            get { return kind == AptObject_Fields.FIELD_ACCESS_EXPRESSION && (baseka == null || baseka is AptSelfExpression); }
         }
 
         public override AptValueDomain ValueDomain {
