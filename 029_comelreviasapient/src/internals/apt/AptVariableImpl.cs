@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.internals.apt
         {
             get
             {
-                return kind == 304;
+                return kind == AptObject_Fields.LOCAL_VARIABLE_DECLARATION;
             }
 
         }
@@ -29,7 +29,7 @@ namespace com.elrevia.sapient.internals.apt
         {
             get
             {
-                return kind == 305;
+                return kind == AptObject_Fields.FORMAL_PARAMETER_DECLARATION;
             }
 
         }
@@ -39,7 +39,7 @@ namespace com.elrevia.sapient.internals.apt
         {
             get
             {
-                return kind == 306;
+                return kind == AptObject_Fields.FIELD_DECLARATION;
             }
 
         }
@@ -49,7 +49,7 @@ namespace com.elrevia.sapient.internals.apt
         {
             get
             {
-                return kind == 308;
+                return kind == AptObject_Fields.EVENT_DECLARATION;
             }
 
         }
@@ -59,7 +59,7 @@ namespace com.elrevia.sapient.internals.apt
         {
             get
             {
-                return kind == 310;
+                return kind == AptObject_Fields.PROPERTY_DECLARATION;
             }
 
         }
