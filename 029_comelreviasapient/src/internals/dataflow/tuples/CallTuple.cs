@@ -29,7 +29,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 			if (referencedDeclaration is AptMethod)
 			{
 				knownInfo = (KnownMethod)((AptMethod)referencedDeclaration).KnownInfo;
-				if (referencedDeclaration.Kind == 311 && associatedObject is AptMethodCallExpression)
+				if (referencedDeclaration.Kind == AptObject_Fields.CONSTRUCTOR_DECLARATION && associatedObject is AptMethodCallExpression)
 				{
 					isDirectInit = ((AptMethodCallExpression)associatedObject).isDirectInitCall();
 				}
