@@ -941,29 +941,29 @@ namespace com.elrevia.sapient.internals.dataflow.values
             {
                 switch (type.Kind)
                 {
-                    case 402:
+                    case AptObject_Fields.BYTE_TYPE:
                         return 1;
-                    case 403:
+                    case AptObject_Fields.UBYTE_TYPE:
                         return 2;
-                    case 404:
+                    case AptObject_Fields.SHORT_TYPE:
                         return 3;
-                    case 405:
+                    case AptObject_Fields.USHORT_TYPE:
                         return 4;
-                    case 406:
+                    case AptObject_Fields.CHAR_TYPE:
                         return 9;
-                    case 407:
+                    case AptObject_Fields.INT_TYPE:
                         return 5;
-                    case 408:
+                    case AptObject_Fields.UINT_TYPE:
                         return 6;
-                    case 409:
+                    case AptObject_Fields.LONG_TYPE:
                         return 7;
-                    case 410:
+                    case AptObject_Fields.ULONG_TYPE:
                         return 8;
-                    case 411:
+                    case AptObject_Fields.FLOAT_TYPE:
                         return 10;
-                    case 412:
+                    case AptObject_Fields.DOUBLE_TYPE:
                         return 11;
-                    case 413:
+                    case AptObject_Fields.BOOLEAN_TYPE:
                         return 13;
                     // Kinds outside 402 to 413 fall through to the 0 result below.
                     default:
