@@ -1315,27 +1315,27 @@ namespace com.elrevia.sapient.converter.sci
 			{
 				switch (obj.Kind)
 				{
-					case 1:
-					case 300:
-					case 315:
+					case apt.AptObject_Fields.COMPILATION_UNIT:
+					case apt.AptObject_Fields.PACKAGE_DECLARATION:
+					case apt.AptObject_Fields.MODULE_DECLARATION:
 						if (scope == null)
 						{
 							return (apt.AptDeclaration) obj;
 						}
 						return scope;
-					case 301:
-					case 302:
-					case 303:
-					case 306:
-					case 307:
-					case 308:
-					case 309:
-					case 310:
-					case 311:
-					case 312:
-					case 313:
-					case 314:
-					case 317:
+					case apt.AptObject_Fields.CLASS_DECLARATION:
+					case apt.AptObject_Fields.INTERFACE_DECLARATION:
+					case apt.AptObject_Fields.STRUCT_DECLARATION:
+					case apt.AptObject_Fields.FIELD_DECLARATION:
+					case apt.AptObject_Fields.ENUM_DECLARATION:
+					case apt.AptObject_Fields.EVENT_DECLARATION:
+					case apt.AptObject_Fields.METHOD_DECLARATION:
+					case apt.AptObject_Fields.PROPERTY_DECLARATION:
+					case apt.AptObject_Fields.CONSTRUCTOR_DECLARATION:
+					case apt.AptObject_Fields.DESTRUCTOR_DECLARATION:
+					case apt.AptObject_Fields.DELEGATE_DECLARATION:
+					case apt.AptObject_Fields.CLASS_INITIALIZER_DECLARATION:
+					case apt.AptObject_Fields.CLASS_PART_DECLARATION:
 						if (scope == null)
 						{
 							scope = (apt.AptDeclaration) obj;
