@@ -957,7 +957,7 @@ namespace com.elrevia.sapient.converter.sci
 				// The division kind in Delphi always produces a double result. If the source type
 				// disagrees, the type is forced to Double and an error is logged. For Delphi, both
 				// operands are then cast to Double in most combinations below.
-				bool isDelphi = kind == 116 && "delphi".Equals(((SciObject)expr).Language);
+				bool isDelphi = kind == AptExpression_Fields.DIV_EXPRESSION && "delphi".Equals(((SciObject)expr).Language);
 				if (isDelphi && !AptTypeImpl.Double.Equals(type))
 				{
 					type = AptTypeImpl.Double;
@@ -1000,7 +1000,7 @@ namespace com.elrevia.sapient.converter.sci
 									op2 = doCast(op2Type, op2, convertToNullable);
 								break;
 							case AptType_Fields.U1:
-							case 406:
+							case AptType_Fields.CHAR_TYPE:
 								if (isDelphi)
 								{
 									op2 = doCast(AptTypeImpl.Double, op2, convertToNullable);
@@ -1066,7 +1066,7 @@ namespace com.elrevia.sapient.converter.sci
 						}
 						break;
 					case AptType_Fields.U1:
-					case 406:
+					case AptType_Fields.CHAR_TYPE:
 						switch (aptRightTypeKind)
 						{
 							case AptType_Fields.R4:
@@ -1121,7 +1121,7 @@ namespace com.elrevia.sapient.converter.sci
 								// For the shift kinds that SIDL_SHL and SIDL_SHR map to, the shift
 								// count is cast to the left operand's type, so a shift keeps the
 								// type of the value being shifted.
-								if (kind == 120 || kind == 121)
+								if (kind == AptExpression_Fields.SL_EXPRESSION || kind == AptExpression_Fields.SR_EXPRESSION)
 								{
 									op2 = doCast(op1Type, op2, convertToNullable);
 									if (convertToNullable && !leftIsNullable)
@@ -1271,7 +1271,7 @@ namespace com.elrevia.sapient.converter.sci
 								}
 								break;
 							case AptType_Fields.I4:
-								if (kind == 120 || kind == 121)
+								if (kind == AptExpression_Fields.SL_EXPRESSION || kind == AptExpression_Fields.SR_EXPRESSION)
 								{
 									op2 = doCast(op1Type, op2, convertToNullable);
 									if (convertToNullable && !leftIsNullable)
@@ -2749,7 +2749,7 @@ namespace com.elrevia.sapient.converter.sci
 					case AptType_Fields.I2:
 						kind = AptExpression_Fields.INTEGER_LITERAL;
 						break;
-					case 406:
+					case AptType_Fields.CHAR_TYPE:
 						kind = AptExpression_Fields.CHARACTER_LITERAL;
 						break;
 					case AptType_Fields.VOID:
@@ -2766,8 +2766,8 @@ namespace com.elrevia.sapient.converter.sci
 					case AptType_Fields.BOOLEAN:
 						kind = AptExpression_Fields.BOOLEAN_LITERAL;
 						break;
-					case 414:
-						kind = 209;
+					case AptType_Fields.DATE_TYPE:
+						kind = AptExpression_Fields.DATE_LITERAL_EXPRESSION;
 						break;
 					case AptType_Fields.POINTER:
 					case AptType_Fields.REFERENCE:
