@@ -1476,12 +1476,12 @@ namespace com.elrevia.sapient.converter.sci
 			if (existedVar != null)
 				return existedVar;
 
-			if (kind == 304)
+			if (kind == com.elrevia.sapient.apt.AptObject_Fields.LOCAL_VARIABLE_DECLARATION)
 			{
 				if (IConverter_Fields.TRACE_VARIABLE)
 					debug("Convert local var " + ((SciElement)sciVariable).Name + "  (" + sciVariable.GetHashCode() + ")");
 			}
-			else if (kind == 305)
+			else if (kind == com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_DECLARATION)
 			{
 				if (IConverter_Fields.TRACE_VARIABLE)
 					debug("Convert formal parameter " + ((SciElement)sciVariable).Name + "  (" + sciVariable.GetHashCode() + ")");
