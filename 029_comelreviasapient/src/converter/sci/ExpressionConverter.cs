@@ -94,7 +94,7 @@ namespace com.elrevia.sapient.converter.sci
 									SciTypeExpression type = (SciTypeExpression)right;
 									// Instanceof needs a type-expression right operand. Any other
 									// right side is reported, and expr stays null.
-									expr = new AptInstanceofExpressionImpl(123, sciExpr, converter.convertType(type, type), left);
+									expr = new AptInstanceofExpressionImpl(AptObject_Fields.IS_EXPRESSION, sciExpr, converter.convertType(type, type), left);
 								}
 								else
 								{
@@ -278,7 +278,7 @@ namespace com.elrevia.sapient.converter.sci
 						break;
 
 					case SciExpressionKind.SIDL_POSTFIX_INC:
-						expr = convertUnaryExpression(173, sciExpr, AptTypeImpl.Void, operands);
+						expr = convertUnaryExpression(AptObject_Fields.DELETE_EXPRESSION, sciExpr, AptTypeImpl.Void, operands);
 						break;
 
 					case SciExpressionKind.SIDL_VB_MYBASE:
@@ -342,10 +342,10 @@ namespace com.elrevia.sapient.converter.sci
 					}
 					break;
 					case SciExpressionKind.SIDL_DEC_EXPRESSION:
-						expr = convertUnaryExpression(153, sciExpr, lazyType(sciExpr), operands);
+						expr = convertUnaryExpression(AptObject_Fields.POST_DEC_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_INC_EXPRESSION:
-						expr = convertUnaryExpression(152, sciExpr, lazyType(sciExpr), operands);
+						expr = convertUnaryExpression(AptObject_Fields.POST_INC_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_PRE_DEC_EXPRESSION:
 						expr = convertUnaryExpression(AptExpression_Fields.PRE_DECREMENT_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
@@ -357,19 +357,19 @@ namespace com.elrevia.sapient.converter.sci
 						expr = convertUnaryExpression(AptExpression_Fields.UNARY_MINUS, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_UNARY_PLUS:
-						expr = convertUnaryExpression(146, sciExpr, lazyType(sciExpr), operands);
+						expr = convertUnaryExpression(AptObject_Fields.PLUS_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_MOD:
-						expr = convertBinaryExpression(117, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.MOD_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_MULTI:
-						expr = convertBinaryExpression(115, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.MUL_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_DIV:
-						expr = convertBinaryExpression(116, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.DIV_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_IDIV:
-						expr = convertBinaryExpression(168, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.INT_DIV_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_MINUS:
 						expr = convertBinaryExpression(AptExpression_Fields.MINUS_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
@@ -378,28 +378,28 @@ namespace com.elrevia.sapient.converter.sci
 						expr = convertBinaryExpression(AptExpression_Fields.PLUS_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_VB_POWER:
-						expr = convertBinaryExpression(166, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.POWER_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_MASK_SHR:
-						expr = convertBinaryExpression(122, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.BSR_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_SHR:
-						expr = convertBinaryExpression(121, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.SR_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_SHL:
-						expr = convertBinaryExpression(120, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.SL_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_LESS_EQU:
-						expr = convertBinaryExpression(132, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.LE_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_GREATER_EQU:
-						expr = convertBinaryExpression(133, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.GE_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_LESS:
-						expr = convertBinaryExpression(125, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.LT_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_GREATER:
-						expr = convertBinaryExpression(126, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.GT_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_DIFFERS:
 					case SciExpressionKind.SIDL_ID_DIFFERS:
@@ -409,35 +409,35 @@ namespace com.elrevia.sapient.converter.sci
 						expr = convertBinaryExpression(AptExpression_Fields.EQUALS, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_VB_LIKE:
-						expr = convertBinaryExpression(169, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.IN_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_BIN_NOT:
 					case SciExpressionKind.SIDL_ID_NOT:
-						expr = convertUnaryExpression(148, sciExpr, lazyType(sciExpr), operands);
+						expr = convertUnaryExpression(AptObject_Fields.BNOT_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_BIN_AND:
 					case SciExpressionKind.SIDL_ID_AND:
-						expr = convertBinaryExpression(127, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.BAND_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_BIN_XOR:
 					case SciExpressionKind.SIDL_ID_XOR:
-						expr = convertBinaryExpression(128, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.BXOR_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_BIN_OR:
 					case SciExpressionKind.SIDL_ID_OR:
-						expr = convertBinaryExpression(129, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.BOR_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_LOG_NOT:
 						expr = convertUnaryExpression(AptExpression_Fields.LOGICAL_COMPLEMENT, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_LOG_XOR:
-						expr = convertBinaryExpression(128, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.BXOR_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_LOG_AND:
-						expr = convertBinaryExpression(130, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.LAND_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_LOG_OR:
-						expr = convertBinaryExpression(131, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.LOR_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_COMMA:
 						expr = convertCommaExpression(sciExpr, lazyType(sciExpr), operands);
@@ -493,16 +493,16 @@ namespace com.elrevia.sapient.converter.sci
 						expr = new AptConditionalExpressionImpl(sciExpr, lazyType(sciExpr), condiExpr, trueBran, falseBran);
 						break;
 					case SciExpressionKind.SIDL_VB_CAST:
-						expr = convertCastExpression(145, sciExpr, operands);
+						expr = convertCastExpression(AptObject_Fields.IMPLICIT_CAST_EXPRESSION, sciExpr, operands);
 						break;
 					case SciExpressionKind.SIDL_IMP_CAST_EXPRESSION:
-						expr = convertCastExpression(175, sciExpr, operands);
+						expr = convertCastExpression(AptObject_Fields.STATIC_CAST_EXPRESSION, sciExpr, operands);
 						break;
 					case SciExpressionKind.SIDL_LOG_CAST_EXPRESSION:
-						expr = convertCastExpression(176, sciExpr, operands);
+						expr = convertCastExpression(AptObject_Fields.CONST_CAST_EXPRESSION, sciExpr, operands);
 						break;
 					case SciExpressionKind.SIDL_CPP_CAST_EXPRESSION:
-						expr = convertCastExpression(177, sciExpr, operands);
+						expr = convertCastExpression(AptObject_Fields.REINTERPRET_CAST_EXPRESSION, sciExpr, operands);
 						break;
 					case SciExpressionKind.SIDL_CAST_EXPRESSION:
 						expr = convertCastExpression(AptExpression_Fields.CAST_EXPRESSION, sciExpr, operands);
@@ -533,42 +533,42 @@ namespace com.elrevia.sapient.converter.sci
 						expr = convertFunctionCallExpression(sciExpr, operands, lazyType(sciExpr));
 						break;
 					case SciExpressionKind.SIDL_XOR_ASSIGNMENT:
-						expr = convertAssignmentExpression(113, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_BXOR_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_OR_ASSIGNMENT:
-						expr = convertAssignmentExpression(114, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_BOR_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_AND_ASSIGNMENT:
-						expr = convertAssignmentExpression(112, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_BAND_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_MASK_SHR_ASSIGNMENT:
-						expr = convertAssignmentExpression(111, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_BSR_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_SHR_ASSIGNMENT:
-						expr = convertAssignmentExpression(110, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_SR_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_SHL_ASSIGNMENT:
-						expr = convertAssignmentExpression(109, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_SL_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_MOD_ASSIGNMENT:
-						expr = convertAssignmentExpression(106, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_MOD_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_DIV_ASSIGNMENT:
-						expr = convertAssignmentExpression(105, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_DIV_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_MULTI_ASSIGNMENT:
-						expr = convertAssignmentExpression(104, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_MUL_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_MINUS_ASSIGNMENT:
 					case SciExpressionKind.SIDL_REMOVE_HANDLER:
-						expr = convertAssignmentExpression(108, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_SUB_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_PLUS_ASSIGNMENT:
 					case SciExpressionKind.SIDL_ADD_HANDLER:
-						expr = convertAssignmentExpression(107, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_ADD_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_WITH_ASSIGNMENT:
-						expr = convertAssignmentExpression(167, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_POWER_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_ASSIGNMENT:
 						expr = convertAssignmentExpression(AptExpression_Fields.ASSIGN_EXPRESSION, lazyType(sciExpr), sciExpr);
