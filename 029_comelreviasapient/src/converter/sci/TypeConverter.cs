@@ -164,7 +164,7 @@ namespace com.elrevia.sapient.converter.sci
                         }
                         else
                         {
-                            parameters.add(converter.convertTemplateParameter(316, sciParam, new com.elrevia.sapient.apt.AptTemplateParameterConstraint[0]));
+                            parameters.add(converter.convertTemplateParameter(AptObject_Fields.GENERIC_PARAMETER_DECLARATION, sciParam, new com.elrevia.sapient.apt.AptTemplateParameterConstraint[0]));
                         }
                     }
                 }
@@ -292,12 +292,12 @@ namespace com.elrevia.sapient.converter.sci
                 if (referencedElement != null && "System.Pointer".Equals(referencedElement.QualifiedName))
                 {
                     SciClass objectClass = sourceAccessor.GetObjectClass(referencedElement);
-                    baseType = new AptTypeImpl(500, objectClass, converter.ReferenceFactory.classReferenceFactory(objectClass), null, 0);
+                    baseType = new AptTypeImpl(AptObject_Fields.CLASS_TYPE, objectClass, converter.ReferenceFactory.classReferenceFactory(objectClass), null, 0);
                 }
             }
             if (baseType != null)
             {
-                AptTypeImpl result = new AptTypeImpl(507, sciType != null ? (((SciReference) sciType).ReferencedElement) : null, converter.ReferenceFactory.typeReferenceFactory(baseType), (com.elrevia.sapient.apt.AptType) baseType, 0);
+                AptTypeImpl result = new AptTypeImpl(AptObject_Fields.POINTER_TYPE, sciType != null ? (((SciReference) sciType).ReferencedElement) : null, converter.ReferenceFactory.typeReferenceFactory(baseType), (com.elrevia.sapient.apt.AptType) baseType, 0);
                 // Only one qualifier is recorded; const takes priority when both are present.
                 if (sciType.isConst()) result.setConst(true); else if (sciType.isVolatile()) result.setVolatile(true);
                 return result;
@@ -330,7 +330,7 @@ namespace com.elrevia.sapient.converter.sci
                 AptTypeImpl result = convertType(sciType, owner);
                 // Qualifiers are read before the loop because sciType has moved to the element
                 // type by this point.
-                result = new AptTypeImpl(506, null, result.DeclarationReference, result, ranges);
+                result = new AptTypeImpl(AptObject_Fields.ARRAY_TYPE, null, result.DeclarationReference, result, ranges);
                 for (int i = 0; i < exprs.size(); i++)
                 {
                     result.setArrayBoundExpression(i, (com.elrevia.sapient.apt.AptExpression) exprs.getItem(i));
@@ -349,7 +349,7 @@ namespace com.elrevia.sapient.converter.sci
         {
             AptTypeImpl set = convertOrdinaryType(sciType, owner);
             // A set is modelled as a rank-1 array of its element type.
-            if (set != null) set = new AptTypeImpl(506, null, set.DeclarationReference, set, 1);
+            if (set != null) set = new AptTypeImpl(AptObject_Fields.ARRAY_TYPE, null, set.DeclarationReference, set, 1);
             return set;
         }
 
@@ -478,7 +478,7 @@ namespace com.elrevia.sapient.converter.sci
             // delegate with no declaration.
             if (name.StartsWith("("))
             {
-                return new AptTypeImpl(504, ((SciReference) sciType).ReferencedElement, converter.ReferenceFactory.delegateReferenceFactory(null), null, 0);
+                return new AptTypeImpl(AptObject_Fields.DELEGATE_TYPE, ((SciReference) sciType).ReferencedElement, converter.ReferenceFactory.delegateReferenceFactory(null), null, 0);
             }
             else
             {
