@@ -40,7 +40,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
             if (baseType != null)
             {
                 // Wraps the operand type as the pointed-to type, with no declaration reference.
-                baseType = new AptTypeImpl(507,
+                baseType = new AptTypeImpl(AptObject_Fields.POINTER_TYPE,
                  baseType.getUnderlyingObject(), // that's the APT object
                  (AptDeclarationReference)null, // so no reference
                  baseType,
