@@ -444,7 +444,7 @@ namespace com.elrevia.sapient.converter.sci
 				SafeArrayList partList = new SafeArrayList();
 				foreach (SciClassPart part in parts)
 				{
-					partList.add(new AptClassPartImpl(317, part, getAttributes(part), 0));
+					partList.add(new AptClassPartImpl(com.elrevia.sapient.apt.AptObject_Fields.CLASS_PART_DECLARATION, part, getAttributes(part), 0));
 				}
 
 				return (AptClassPart[])partList.toArray(new AptClassPart[partList.size()]);
@@ -510,18 +510,18 @@ namespace com.elrevia.sapient.converter.sci
 						switch (item.Kind)
 						{
 							case SciTemplateConstraintItemKind.EXTENDS:
-								list.add(new AptTemplateParameterConstraintImpl(603, item, null));
+								list.add(new AptTemplateParameterConstraintImpl(com.elrevia.sapient.apt.AptObject_Fields.NEW_CONSTRAINT, item, null));
 								break;
 							case SciTemplateConstraintItemKind.IMPLEMENTS:
-								list.add(new AptTemplateParameterConstraintImpl(602, item, null));
+								list.add(new AptTemplateParameterConstraintImpl(com.elrevia.sapient.apt.AptObject_Fields.STRUCT_CONSTRAINT, item, null));
 								break;
 							case SciTemplateConstraintItemKind.SUPER:
-								list.add(new AptTemplateParameterConstraintImpl(601, item, null));
+								list.add(new AptTemplateParameterConstraintImpl(com.elrevia.sapient.apt.AptObject_Fields.CLASS_CONSTRAINT, item, null));
 								break;
 							case SciTemplateConstraintItemKind.EXPRESSION:
 								SciElement declaration = ((SciReference) item).ReferencedElement;
 
-								list.add(new AptTemplateParameterConstraintImpl(600, item, ReferenceFactory.elementReferenceFactory(declaration)));
+								list.add(new AptTemplateParameterConstraintImpl(com.elrevia.sapient.apt.AptObject_Fields.REFERENCE_CONSTRAINT, item, ReferenceFactory.elementReferenceFactory(declaration)));
 								break;
 						}
 					}
@@ -548,7 +548,7 @@ namespace com.elrevia.sapient.converter.sci
 				while (en.MoveNext())
 				{
 					SciTemplateNonSpecializedParameter param = (SciTemplateNonSpecializedParameter) en.Current;
-					list.add(convertTemplateParameter(316, param, convertConstraint(template, param)));
+					list.add(convertTemplateParameter(com.elrevia.sapient.apt.AptObject_Fields.GENERIC_PARAMETER_DECLARATION, param, convertConstraint(template, param)));
 				}
 			}
 
@@ -642,9 +642,9 @@ namespace com.elrevia.sapient.converter.sci
 				AptExpression[] args = new AptExpression[paramasas.Length];
 				for (int i = 0; i < paramasas.Length; ++i)
 				{
-					args[i] = new AptVariableAccessExpressionImpl(141, ast, paramasas[i].getType(), null, ReferenceFactory.localVariableReferenceFactory(paramasas[i]));
+					args[i] = new AptVariableAccessExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_ACCESS_EXPRESSION, ast, paramasas[i].getType(), null, ReferenceFactory.localVariableReferenceFactory(paramasas[i]));
 				}
-				AptReturnStatementImpl returnStatementImpl = new AptReturnStatementImpl(ast, new AptMethodCallExpressionImpl(137, ast, ((AptMethod)myDelegateMember).ReturnType, null, methodReference, args));
+				AptReturnStatementImpl returnStatementImpl = new AptReturnStatementImpl(ast, new AptMethodCallExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.METHOD_CALL_EXPRESSION, ast, ((AptMethod)myDelegateMember).ReturnType, null, methodReference, args));
 				returnStatementImpl.setPseudo(true);
 				return new AptCompoundStatementImpl(ast, new AptStatement[]{returnStatementImpl});
 			}
@@ -653,9 +653,9 @@ namespace com.elrevia.sapient.converter.sci
 				AptVariableReference varReference = ReferenceFactory.variableReferenceFactory((SciVariable)sciMember);
 				AptStatementImpl returnStatementImpl = null;
 				if (isGetter)
-					returnStatementImpl = new AptReturnStatementImpl(ast, new AptVariableAccessExpressionImpl(139, ast, ((AptMethod)myDelegateMember).ReturnType, null, varReference));
+					returnStatementImpl = new AptReturnStatementImpl(ast, new AptVariableAccessExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.FIELD_ACCESS_EXPRESSION, ast, ((AptMethod)myDelegateMember).ReturnType, null, varReference));
 				else
-					returnStatementImpl = new AptExpressionStatementImpl(ast, new AptAssignmentExpressionImpl(103, ast, ((AptMethod)myDelegateMember).ReturnType, new AptVariableAccessExpressionImpl(139, ast, ((AptMethod)myDelegateMember).ReturnType, null, varReference), new AptVariableAccessExpressionImpl(141, ast, paramasas[0].getType(), null, ReferenceFactory.localVariableReferenceFactory(paramasas[0])), false));
+					returnStatementImpl = new AptExpressionStatementImpl(ast, new AptAssignmentExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_EXPRESSION, ast, ((AptMethod)myDelegateMember).ReturnType, new AptVariableAccessExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.FIELD_ACCESS_EXPRESSION, ast, ((AptMethod)myDelegateMember).ReturnType, null, varReference), new AptVariableAccessExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_ACCESS_EXPRESSION, ast, paramasas[0].getType(), null, ReferenceFactory.localVariableReferenceFactory(paramasas[0])), false));
 				returnStatementImpl.setPseudo(true);
 				return new AptCompoundStatementImpl(ast, new AptStatement[]{(AptStatementImpl)returnStatementImpl});
 			}
@@ -685,7 +685,7 @@ namespace com.elrevia.sapient.converter.sci
 				while (it.MoveNext())
 				{
 					SciParameter param = (SciParameter) it.Current;
-					AptVariable aptVar = convertVariable(305, param);
+					AptVariable aptVar = convertVariable(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_DECLARATION, param);
 					((AptVariableImpl)aptVar).setParameterIndex(parameterIndex);
 					v.add(aptVar);
 					parameterIndex++;
@@ -739,13 +739,13 @@ namespace com.elrevia.sapient.converter.sci
 						}
 						if (acc.Parameter != null)
 						{
-							paramssasas[v.size()] = convertVariable(305, acc.Parameter);
+							paramssasas[v.size()] = convertVariable(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_DECLARATION, acc.Parameter);
 						}
 						else
 						{
 							// When the accessor declares no value parameter, one is synthesized
 							// from the accessor with the property's type.
-							paramssasas[v.size()] = new AptVariableImpl(305, acc, EMPTY_ATTRIBUTE_SET, 0, proptype, null, null);
+							paramssasas[v.size()] = new AptVariableImpl(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_DECLARATION, acc, EMPTY_ATTRIBUTE_SET, 0, proptype, null, null);
 						}
 						((AptVariableImpl)paramssasas[v.size()]).setParameterIndex(v.size());
 						set = new AptAccessorImpl(acc, getAttributes(acc), modifs, EMPTY_ATTRIBUTE_SET, AptTypeImpl.Void, paramssasas, anyExceptionSet);
@@ -780,7 +780,7 @@ namespace com.elrevia.sapient.converter.sci
 			while (param.MoveNext())
 			{
 				SciParameter sciParam = (SciParameter)param.Current;
-				AptVariable aptVar = convertVariable(305, sciParam);
+				AptVariable aptVar = convertVariable(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_DECLARATION, sciParam);
 				((AptVariableImpl)aptVar).setParameterIndex(pIndex);
 				v.add(aptVar);
 				pIndex++;
@@ -788,7 +788,7 @@ namespace com.elrevia.sapient.converter.sci
 
 			AptVariable[] aptParams = (AptVariable[])v.toArray(new AptVariable[v.size()]);
 			AptTypeImpl type = convertType(sciDelegate.ReturnType, sciDelegate);
-			existedDelegate = new AptMethodImpl(313, sciDelegate, getAttributes(sciDelegate), getModifiers(sciDelegate), EMPTY_ATTRIBUTE_SET, type, aptParams, anyExceptionSet, null);
+			existedDelegate = new AptMethodImpl(com.elrevia.sapient.apt.AptObject_Fields.DELEGATE_DECLARATION, sciDelegate, getAttributes(sciDelegate), getModifiers(sciDelegate), EMPTY_ATTRIBUTE_SET, type, aptParams, anyExceptionSet, null);
 			Context.putDeclaration(sciDelegate, existedDelegate);
 			return existedDelegate;
 		}
@@ -810,11 +810,11 @@ namespace com.elrevia.sapient.converter.sci
 					switch (acc.Kind)
 					{
 						case SciElementKind.ADDER:
-							add = new AptMethodImpl(309, acc, getAttributes(acc), getModifiers(acc), EMPTY_ATTRIBUTE_SET, type, EMPTY_PARAMS_SET, anyExceptionSet, null);
+							add = new AptMethodImpl(com.elrevia.sapient.apt.AptObject_Fields.METHOD_DECLARATION, acc, getAttributes(acc), getModifiers(acc), EMPTY_ATTRIBUTE_SET, type, EMPTY_PARAMS_SET, anyExceptionSet, null);
 							Context.putDeclaration(acc, add);
 							break;
 						case SciElementKind.REMOVER:
-							remove = new AptMethodImpl(309, acc, getAttributes(acc), getModifiers(acc), EMPTY_ATTRIBUTE_SET, AptTypeImpl.Void, EMPTY_PARAMS_SET, anyExceptionSet, null);
+							remove = new AptMethodImpl(com.elrevia.sapient.apt.AptObject_Fields.METHOD_DECLARATION, acc, getAttributes(acc), getModifiers(acc), EMPTY_ATTRIBUTE_SET, AptTypeImpl.Void, EMPTY_PARAMS_SET, anyExceptionSet, null);
 							Context.putDeclaration(acc, remove);
 							break;
 					}
@@ -837,7 +837,7 @@ namespace com.elrevia.sapient.converter.sci
 			{
 				// Enumeration constants are converted as variables with the same kind code that
 				// convertDeclaration uses by default.
-				values.add(convertVariable(306, (SciField)en.Current));
+				values.add(convertVariable(com.elrevia.sapient.apt.AptObject_Fields.FIELD_DECLARATION, (SciField)en.Current));
 			}
 			AptVariable[] ev = (AptVariable[])values.toArray(new AptVariable[values.size()]);
 			AptEnumImpl tes = new AptEnumImpl(sciEnum, getAttributes(sciEnum), getModifiers(sciEnum), ev);
@@ -955,7 +955,7 @@ namespace com.elrevia.sapient.converter.sci
 		{
 			// Declarations converted without an explicit kind use the default kind code here. That
 			// code matters only when the object turns out to be a variable.
-			return convertDeclaration(306, sciObj);
+			return convertDeclaration(com.elrevia.sapient.apt.AptObject_Fields.FIELD_DECLARATION, sciObj);
 		}
 
 		public AptDeclaration convertDeclaration(int kind, SciObject sciObj)
@@ -986,7 +986,7 @@ namespace com.elrevia.sapient.converter.sci
 					case SciElementKind.NAMESPACE:
 						return convertPackage((SciNamespace) element);
 					case SciElementKind.TYPE_PARAMETER:
-						return convertTemplateParameter(316, (SciTemplateNonSpecializedParameter) element, new AptTemplateParameterConstraint[0]);
+						return convertTemplateParameter(com.elrevia.sapient.apt.AptObject_Fields.GENERIC_PARAMETER_DECLARATION, (SciTemplateNonSpecializedParameter) element, new AptTemplateParameterConstraint[0]);
 					case SciElementKind.FIELD_IN_PROPERTY:
 					case SciElementKind.PROPERTY:
 						return convertProperty((SciCompoundMember)element);
@@ -1027,7 +1027,7 @@ namespace com.elrevia.sapient.converter.sci
 			try
 			{
 				AptNamespaceMembersReference members = myReferenceFactory.namespaceMembersReferenceFactory(sciNamespace);
-				existedPackage = new AptPackageImpl(300, sciNamespace, getAttributes(sciNamespace), false, getModifiers(sciNamespace));
+				existedPackage = new AptPackageImpl(com.elrevia.sapient.apt.AptObject_Fields.PACKAGE_DECLARATION, sciNamespace, getAttributes(sciNamespace), false, getModifiers(sciNamespace));
 				((AptPackageImpl)existedPackage).MembersReference = members;
 				Context.putDeclaration(sciNamespace, existedPackage);
 			}
@@ -1156,7 +1156,7 @@ namespace com.elrevia.sapient.converter.sci
 				debug("Convert init " + sciInit.QualifiedName + " class= hash=" + sciInit.GetHashCode());
 			try
 			{
-				AptMethod init = new AptMethodImpl(314, sciInit, getAttributes(sciInit), getModifiers(sciInit), EMPTY_ATTRIBUTE_SET, AptTypeImpl.Void, EMPTY_PARAMS_SET, anyExceptionSet, null);
+				AptMethod init = new AptMethodImpl(com.elrevia.sapient.apt.AptObject_Fields.CLASS_INITIALIZER_DECLARATION, sciInit, getAttributes(sciInit), getModifiers(sciInit), EMPTY_ATTRIBUTE_SET, AptTypeImpl.Void, EMPTY_PARAMS_SET, anyExceptionSet, null);
 				Context.putDeclaration(sciInit, init);
 				existedInit = init;
 			}
@@ -1188,7 +1188,7 @@ namespace com.elrevia.sapient.converter.sci
 				while (it.MoveNext())
 				{
 					SciParameter param = (SciParameter) it.Current;
-					AptVariable aptVar = convertVariable(305, param);
+					AptVariable aptVar = convertVariable(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_DECLARATION, param);
 					((AptVariableImpl)aptVar).setParameterIndex(pIndex);
 					v.add(aptVar);
 					pIndex++;
@@ -1307,7 +1307,7 @@ namespace com.elrevia.sapient.converter.sci
 				{
 					if (declElement is SciVariable)
 					{
-						AptVariable var = convertVariable(304, (SciVariable) declElement);
+						AptVariable var = convertVariable(com.elrevia.sapient.apt.AptObject_Fields.LOCAL_VARIABLE_DECLARATION, (SciVariable) declElement);
 
 						AptType varType = var.getType();
 						if (varType != null && varType.FixedSize)
@@ -1327,7 +1327,7 @@ namespace com.elrevia.sapient.converter.sci
 									// The element count is an inclusive range. For bounds 1..10
 									// the count is 10 - 1 + 1 = 10, and for 0..0 it is 1.
 									int size = varType.getHighArrayBound(j) - varType.getLowArrayBound(j) + 1;
-									sizes[j] = new AptLiteralExpressionImpl(203, declElement, AptTypeImpl.Int, size, size.ToString());
+									sizes[j] = new AptLiteralExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.INT_LITERAL_EXPRESSION, declElement, AptTypeImpl.Int, size, size.ToString());
 								}
 							}
 							AptArrayCreationExpressionImpl array = new AptArrayCreationExpressionImpl(declElement, varType, sizes, null);
@@ -1410,7 +1410,7 @@ namespace com.elrevia.sapient.converter.sci
 			{
 				// Add pseudo return statement at the end of delphi compound statements
 				SciStatement lastSciStmt = trueBody[trueBody.Length - 1];
-				AptReturnStatementImpl retStmt = new AptReturnStatementImpl(lastSciStmt, new AptVariableAccessExpressionImpl(140, resultVar.getUnderlyingObject(), resultVar.getType(), null, ReferenceFactory.localVariableReferenceFactory(resultVar)));
+				AptReturnStatementImpl retStmt = new AptReturnStatementImpl(lastSciStmt, new AptVariableAccessExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION, resultVar.getUnderlyingObject(), resultVar.getType(), null, ReferenceFactory.localVariableReferenceFactory(resultVar)));
 				retStmt.Bits = 1;
 				retStmt.setPseudo(true);
 				declList.add(retStmt);
@@ -1517,7 +1517,7 @@ namespace com.elrevia.sapient.converter.sci
 						// The high bound alone is used as the dimension size for this language. A
 						// declared bound of 10 gives an array creation of size 10.
 						int size = varType.getHighArrayBound(j);
-						sizes[j] = new AptLiteralExpressionImpl(203, sciVariable, AptTypeImpl.Int, size, size.ToString());
+						sizes[j] = new AptLiteralExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.INT_LITERAL_EXPRESSION, sciVariable, AptTypeImpl.Int, size, size.ToString());
 					}
 					AptArrayCreationExpressionImpl array = new AptArrayCreationExpressionImpl(sciVariable, varType, sizes, null);
 
