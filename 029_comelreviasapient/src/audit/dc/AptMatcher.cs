@@ -517,7 +517,7 @@ namespace com.elrevia.sapient.audit.dc
 		}
 		
 		/// <summary>Prints the result of partition to the specified stream. </summary>
-		public void print(System.IO.StreamWriter out_Renamed)
+		public void print(System.IO.StreamWriter writer)
 		{
 			int maxSize = 0;
 			for (int i = 0; i < map.Length; i++)
@@ -530,9 +530,9 @@ namespace com.elrevia.sapient.audit.dc
 					AptCongruentClass ctx = (AptCongruentClass) j.Current;
 					if (ctx.size() > 1 && (ctx.depth() >= minDepth || ctx.weight() >= minWeight))
 					{
-						out_Renamed.Write("AptClass(" + ctx.depth() + "," + ctx.weight() + "): ");
-						ctx.print(out_Renamed);
-						out_Renamed.WriteLine();
+						writer.Write("AptClass(" + ctx.depth() + "," + ctx.weight() + "): ");
+						ctx.print(writer);
+						writer.WriteLine();
 					}
 				}
 			}
