@@ -24,14 +24,14 @@ namespace com.elrevia.sapient.audit.plugin
 				return ;
 			}
 			
-			AptExpression base_Renamed = expr.Base;
+			AptExpression baseExpr = expr.Base;
 			// Pointer bases have no array length to compare against, so they are skipped.
-			if (base_Renamed.Type.Pointer)
+			if (baseExpr.Type.Pointer)
 			{
 				return ;
 			}
 			
-			AptValueDomain arrayDomain = base_Renamed.Domain;
+			AptValueDomain arrayDomain = baseExpr.Domain;
 			if (!(arrayDomain is AptObjectDomain))
 			{
 				return ;
@@ -77,17 +77,17 @@ namespace com.elrevia.sapient.audit.plugin
 		/// Strips a cast wrapped around an address-of expression, so the array behind it is what
 		/// gets checked.
 		/// </summary>
-		private static AptExpression getArrayExpression(AptExpression base_Renamed)
+		private static AptExpression getArrayExpression(AptExpression baseExpr)
 		{
-			if (base_Renamed.Kind == AptExpression_Fields.CAST_EXPRESSION)
+			if (baseExpr.Kind == AptExpression_Fields.CAST_EXPRESSION)
 			{
-				AptExpression reference = ((AptCastExpression) base_Renamed).Operand;
+				AptExpression reference = ((AptCastExpression) baseExpr).Operand;
 				if (reference.Kind == AptExpression_Fields.ADDRESS_OF)
 				{
 					return ((AptAddressOfExpression) reference).Reference;
 				}
 			}
-			return base_Renamed;
+			return baseExpr;
 		}
 		
 		/// <summary>
