@@ -31,11 +31,11 @@ namespace com.elrevia.sapient.audit.plugin
 				com.elrevia.sapient.dataflow.values.AptIntegralDomain dimRange = dimExpr.Domain.asIntegral();
 				if (dimRange != null && !dimRange.isEmpty())
 				{
-					long dim_Renamed = dimRange.LowValue;
+					long dim = dimRange.LowValue;
 					
 					// Uses the low bound, so a dimension is reported only when every value it can
 					// take is at least this size.
-					if (dim_Renamed >= 1073741823L)
+					if (dim >= 1073741823L)
 					{
 						message(dimExpr, "AuditALTL.1", new System.Object[]{dimRange});
 					}
