@@ -18,8 +18,8 @@ namespace com.elrevia.sapient.audit.plugin
 		/// </summary>
 		public override void  visitAccessExpression(AptAccessExpression expr)
 		{
-			AptExpression base_Renamed = expr.Reference;
-			if (base_Renamed == null)
+			AptExpression baseExpr = expr.Reference;
+			if (baseExpr == null)
 			{
 				return ;
 			}
@@ -35,12 +35,12 @@ namespace com.elrevia.sapient.audit.plugin
 				return ;
 			}
 			
-			AptValueDomain refDomain = base_Renamed.Domain;
+			AptValueDomain refDomain = baseExpr.Domain;
 			if (refDomain is AptObjectDomain)
 			{
 				if (((AptObjectDomain) refDomain).Null)
 				{
-					message(base_Renamed, "AuditANR.1", (System.Object) null);
+					message(baseExpr, "AuditANR.1", (System.Object) null);
 				}
 			}
 		}
