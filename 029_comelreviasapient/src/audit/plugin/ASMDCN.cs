@@ -46,16 +46,16 @@ namespace com.elrevia.sapient.audit.plugin
 		/// True only when a static member is qualified by a class other than its declaring class.
 		/// Class-identifier and base qualifiers are excluded.
 		/// </summary>
-		private static bool checkAccess(AptDeclaration decl, AptExpression base_Renamed)
+		private static bool checkAccess(AptDeclaration decl, AptExpression baseExpr)
 		{
 			if (decl == null || (!decl.Static))
 			{
 				return false;
 			}
 			
-			AptExpression expr = base_Renamed.ExpressionBeforeCast;
+			AptExpression expr = baseExpr.ExpressionBeforeCast;
 			if (expr.Kind == AptExpression_Fields.CLASS_IDENTIFIER_EXPRESSION
-				|| base_Renamed.Kind == AptExpression_Fields.BASE_EXPRESSION)
+				|| baseExpr.Kind == AptExpression_Fields.BASE_EXPRESSION)
 			{
 				return false;
 			}
@@ -63,13 +63,13 @@ namespace com.elrevia.sapient.audit.plugin
 			AptDeclaration refDecl;
 			// A type-expression qualifier names its class through its type, not through its own
 			// declaration.
-			if (base_Renamed.Kind == AptExpression_Fields.TYPE_EXPRESSION)
+			if (baseExpr.Kind == AptExpression_Fields.TYPE_EXPRESSION)
 			{
-				refDecl = base_Renamed.Type.ReferencedDeclaration;
+				refDecl = baseExpr.Type.ReferencedDeclaration;
 			}
 			else
 			{
-				refDecl = base_Renamed.ReferencedDeclaration;
+				refDecl = baseExpr.ReferencedDeclaration;
 			}
 			
 			return (refDecl != null) && (refDecl is AptClass) && decl.DeclaringClass != refDecl;
