@@ -20,14 +20,14 @@ namespace com.elrevia.sapient.audit.plugin
 		
 		public override void  visitAccessExpression(AptAccessExpression expr)
 		{
-			AptExpression base_Renamed = expr.Reference;
-			if (base_Renamed == null)
+			AptExpression baseExpr = expr.Reference;
+			if (baseExpr == null)
 			{
 				return ;
 			}
 			
 			AptDeclaration decl = expr.ReferencedDeclaration;
-			if (!checkAccess(decl, base_Renamed))
+			if (!checkAccess(decl, baseExpr))
 			{
 				return ;
 			}
@@ -49,15 +49,15 @@ namespace com.elrevia.sapient.audit.plugin
 			}
 		}
 		
-		private static bool checkAccess(AptDeclaration decl, AptExpression base_Renamed)
+		private static bool checkAccess(AptDeclaration decl, AptExpression baseExpr)
 		{
 			if (decl == null || !decl.Static)
 			{
 				return false;
 			}
 			
-			AptExpression expr = base_Renamed.ExpressionBeforeCast;
-			if (expr.Kind == AptExpression_Fields.CLASS_IDENTIFIER_EXPRESSION || base_Renamed.Kind == AptExpression_Fields.BASE_EXPRESSION)
+			AptExpression expr = baseExpr.ExpressionBeforeCast;
+			if (expr.Kind == AptExpression_Fields.CLASS_IDENTIFIER_EXPRESSION || baseExpr.Kind == AptExpression_Fields.BASE_EXPRESSION)
 			{
 				return false; // reference from class static context
 			}
@@ -82,7 +82,7 @@ namespace com.elrevia.sapient.audit.plugin
 				}
 			}
 			
-			AptDeclaration refDecl = base_Renamed.ReferencedDeclaration;
+			AptDeclaration refDecl = baseExpr.ReferencedDeclaration;
 			// The violation holds only when the qualifier does not resolve to a class, meaning it
 			// is an instance.
 			return !(refDecl is AptClass);
