@@ -382,10 +382,10 @@ namespace com.elrevia.sapient.audit.plugin
 					{
 						com.elrevia.sapient.apt.AptPackage importedPackage = (com.elrevia.sapient.apt.AptPackage) imports[i].ImportedDeclaration;
 						
-						IEnumerator enum_Renamed = setas.GetEnumerator();
-						while (enum_Renamed.MoveNext())
+						IEnumerator enumerator = setas.GetEnumerator();
+						while (enumerator.MoveNext())
 						{
-							com.elrevia.sapient.apt.AptClass cls = (com.elrevia.sapient.apt.AptClass) enum_Renamed.Current;
+							com.elrevia.sapient.apt.AptClass cls = (com.elrevia.sapient.apt.AptClass) enumerator.Current;
 							if (cls.getPackage() == importedPackage)
 							{
 								nbOfImportedClasses++;
