@@ -42,11 +42,11 @@ namespace com.elrevia.sapient.audit.plugin
 			// Groups are cleared after each batch, so constructors never group with methods and
 			// classes never share groups.
 			groups.Clear();
-			IEnumerator enum_Renamed = violations.GetEnumerator();
+			IEnumerator enumerator = violations.GetEnumerator();
 			MethodGroup gr;
-			while (enum_Renamed.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				gr = (MethodGroup) enum_Renamed.Current;
+				gr = (MethodGroup) enumerator.Current;
 				gr.generateMessage(msg1, msg2);
 			}
 			this.violations.Clear();
