@@ -87,13 +87,13 @@ public override void visitClass(AptClass type)
   AptMethod[] methods = type.Methods;
   for (int i = 0; i < methods.Length; i++)
   {
-    AptMethod operator_Renamed = methods[i];
-    if (!operator_Renamed.Operator)
+    AptMethod operatorMethod = methods[i];
+    if (!operatorMethod.Operator)
     {
       continue;
     }
 
-    int kindId = getOperatorKind(operator_Renamed);
+    int kindId = getOperatorKind(operatorMethod);
     if (kindId == -1)
     {
       continue;
@@ -103,52 +103,52 @@ public override void visitClass(AptClass type)
     switch (kindId)
     {
       case EQUAL:
-        if (checkEqual && !findPair(methods, operator_Renamed, NOT_EQUAL))
+        if (checkEqual && !findPair(methods, operatorMethod, NOT_EQUAL))
         {
-          message(operator_Renamed, "AuditOROT.NOT_EQUAL");
+          message(operatorMethod, "AuditOROT.NOT_EQUAL");
         }
         break;
       case NOT_EQUAL:
-        if (checkEqual && !findPair(methods, operator_Renamed, EQUAL))
+        if (checkEqual && !findPair(methods, operatorMethod, EQUAL))
         {
-          message(operator_Renamed, "AuditOROT.EQUAL");
+          message(operatorMethod, "AuditOROT.EQUAL");
         }
         break;
       case ADD:
-        if (checkAdd && !findPair(methods, operator_Renamed, ASSIGN_ADD))
+        if (checkAdd && !findPair(methods, operatorMethod, ASSIGN_ADD))
         {
-          message(operator_Renamed, "AuditOROT.ASSIGN_ADD");
+          message(operatorMethod, "AuditOROT.ASSIGN_ADD");
         }
         break;
       case ASSIGN_ADD:
-        if (checkAdd && !findPair(methods, operator_Renamed, ADD))
+        if (checkAdd && !findPair(methods, operatorMethod, ADD))
         {
-          message(operator_Renamed, "AuditOROT.ADD");
+          message(operatorMethod, "AuditOROT.ADD");
         }
         break;
       case SUB:
-        if (checkSub && !findPair(methods, operator_Renamed, ASSIGN_SUB))
+        if (checkSub && !findPair(methods, operatorMethod, ASSIGN_SUB))
         {
-          message(operator_Renamed, "AuditOROT.ASSIGN_SUB");
+          message(operatorMethod, "AuditOROT.ASSIGN_SUB");
         }
         break;
       case ASSIGN_SUB:
-        if (checkSub && !findPair(methods, operator_Renamed, SUB))
+        if (checkSub && !findPair(methods, operatorMethod, SUB))
         {
-          message(operator_Renamed, "AuditOROT.SUB");
+          message(operatorMethod, "AuditOROT.SUB");
         }
         break;
       // new and delete are grouped under the one check-new switch.
       case NEW:
-        if (checkNew && !findPair(methods, operator_Renamed, DELETE))
+        if (checkNew && !findPair(methods, operatorMethod, DELETE))
         {
-          message(operator_Renamed, "AuditOROT.DELETE");
+          message(operatorMethod, "AuditOROT.DELETE");
         }
         break;
       case DELETE:
-        if (checkNew && !findPair(methods, operator_Renamed, NEW))
+        if (checkNew && !findPair(methods, operatorMethod, NEW))
         {
-          message(operator_Renamed, "AuditOROT.NEW");
+          message(operatorMethod, "AuditOROT.NEW");
         }
         break;
     }
@@ -166,14 +166,14 @@ public override void visitClass(AptClass type)
 //
 //************************************************************
 private static bool findPair(
-  AptMethod[] methods, AptMethod operator_Renamed, int kind)
+  AptMethod[] methods, AptMethod operatorMethod, int kind)
 {
   // The operator itself and non-operator methods are skipped, so an operator never pairs with
   // itself.
   for (int i = 0; i < methods.Length; i++)
   {
     AptMethod pair = methods[i];
-    if (operator_Renamed == pair || !pair.Operator)
+    if (operatorMethod == pair || !pair.Operator)
     {
       continue;
     }
@@ -183,14 +183,14 @@ private static bool findPair(
     if (kind == NEW || kind == DELETE)
     {
       // Check number of parameters only for new/delete operators
-      if (fitParameters(operator_Renamed, pair, kind))
+      if (fitParameters(operatorMethod, pair, kind))
       {
         return true;
       }
     }
     else
     {
-      if (compareSignature(operator_Renamed, pair, kind))
+      if (compareSignature(operatorMethod, pair, kind))
       {
         return true;
       }
@@ -207,10 +207,10 @@ private static bool findPair(
 // returns int - kind of an operator
 //
 //************************************************************
-private static int getOperatorKind(AptMethod operator_Renamed)
+private static int getOperatorKind(AptMethod operatorMethod)
 {
   // Hashtable returns null for a missing key, which is mapped to -1.
-  object kind = operatorsMap[operator_Renamed.Name];
+  object kind = operatorsMap[operatorMethod.Name];
   return kind == null ? -1 : (int) kind;
 }
 
@@ -225,11 +225,11 @@ private static int getOperatorKind(AptMethod operator_Renamed)
 //
 //************************************************************
 private static bool fitParameters(
-  AptMethod operator_Renamed, AptMethod pair, int kind)
+  AptMethod operatorMethod, AptMethod pair, int kind)
 {
   if (getOperatorKind(pair) == kind)
   {
-    AptVariable[] parames1 = operator_Renamed.getParameters();
+    AptVariable[] parames1 = operatorMethod.getParameters();
     AptVariable[] parames2 = pair.getParameters();
 
     if (parames1.Length == parames2.Length)
@@ -252,11 +252,11 @@ private static bool fitParameters(
 //
 //************************************************************
 private static bool compareSignature(
-  AptMethod operator_Renamed, AptMethod pair, int kind)
+  AptMethod operatorMethod, AptMethod pair, int kind)
 {
   if (getOperatorKind(pair) == kind)
   {
-    AptVariable[] method1Params = operator_Renamed.getParameters();
+    AptVariable[] method1Params = operatorMethod.getParameters();
     AptVariable[] method2Params = pair.getParameters();
 
     // Parameter counts must match; with no parameters the pair matches at once.
