@@ -27,9 +27,9 @@ namespace com.elrevia.sapient.audit.plugin
 	    {
 	        private AptDeclaration[] iterators;
 	        public bool iteratorUsed = false;
-	        public override void  visitVariableAccessExpression(AptVariableAccessExpression ref_Renamed)
+	        public override void  visitVariableAccessExpression(AptVariableAccessExpression access)
 	        {
-	            AptDeclaration decl = ref_Renamed.ReferencedDeclaration;
+	            AptDeclaration decl = access.ReferencedDeclaration;
 	            // Iterators are matched by declaration identity; once true, the flag stays set
 	            // until reset by the caller.
 	            for (int i = 0; i < iterators.Length; i++)
