@@ -1702,7 +1702,7 @@ namespace com.elrevia.sapient.converter.sci
 				return new AptMethodCallExpressionImpl(AptExpression_Fields.METHOD_CALL_EXPRESSION, sciExpr, aptType, baseExpr, variableAccess, actualParameters);
 		}
 
-		private AptExpression supportStdFunctions(SciFunction sciMethod, AptExpression base_Renamed, SciExpression sciExpr, AptExpression[] actualParameters)
+		private AptExpression supportStdFunctions(SciFunction sciMethod, AptExpression baseExpr, SciExpression sciExpr, AptExpression[] actualParameters)
 		{
 			if ("delphi".Equals(((SciObject)sciExpr).Language))
 			{
@@ -1920,7 +1920,7 @@ namespace com.elrevia.sapient.converter.sci
 				string qname = ((SciElement)sciMethod).QualifiedName;
 				if (qname.StartsWith("std::type_info.operator==(") || qname.StartsWith("type_info.operator==("))
 				{
-					if (actualParameters.Length == 1 && base_Renamed != null)
+					if (actualParameters.Length == 1 && baseExpr != null)
 					{
 						AptExpression param = actualParameters[0];
 						// For C++ type_info ==, indirections on both sides are stripped, and the
@@ -1930,7 +1930,7 @@ namespace com.elrevia.sapient.converter.sci
 						{
 							param = ((AptIndirectExpression)param).Pointer;
 						}
-						AptExpression expr = base_Renamed;
+						AptExpression expr = baseExpr;
 						if (expr.Kind == AptExpression_Fields.INDIRECTION)
 						{
 							expr = ((AptIndirectExpression)expr).Pointer;
@@ -2232,12 +2232,12 @@ namespace com.elrevia.sapient.converter.sci
 			return new AptAssignmentExpressionImpl(kind, expr, type, leftOper, converter.implicitCast(leftOper == null ? null : leftOper.Type, rightOper), converter.Context.peekChecked());
 		}
 
-		private AptExpression convertVariableAccessExpression(SciExpression sciExpr, AptType aptType, AptExpression base_Renamed, SciVariable sciVar)
+		private AptExpression convertVariableAccessExpression(SciExpression sciExpr, AptType aptType, AptExpression baseExpr, SciVariable sciVar)
 		{
 			// A null variable still produces a field access, with a null variable reference.
 			if (sciVar == null)
 			{
-				return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.localVariableReferenceFactory(null));
+				return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, baseExpr, converter.ReferenceFactory.localVariableReferenceFactory(null));
 			}
 			if (sciVar is SciMember)
 			{
@@ -2254,12 +2254,12 @@ namespace com.elrevia.sapient.converter.sci
 						)
 					)
 					{
-						return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.variableReferenceFactory(sciVar));
+						return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, baseExpr, converter.ReferenceFactory.variableReferenceFactory(sciVar));
 					}
 				}
 				else
 				{
-					return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.variableReferenceFactory(sciVar));
+					return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, baseExpr, converter.ReferenceFactory.variableReferenceFactory(sciVar));
 				}
 			}
 			int ast;
@@ -2278,7 +2278,7 @@ namespace com.elrevia.sapient.converter.sci
 				{
 					if (((SciObject)sciVar).ContainingScope is SciFile)
 					{
-						return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.variableReferenceFactory(sciVar));
+						return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, baseExpr, converter.ReferenceFactory.variableReferenceFactory(sciVar));
 					}
 
 					ast = AptExpression_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION;
@@ -2296,7 +2296,7 @@ namespace com.elrevia.sapient.converter.sci
 					ast = AptExpression_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION;
 				}
 			}
-			return new AptVariableAccessExpressionImpl(ast, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.localVariableReferenceFactory(aptVar));
+			return new AptVariableAccessExpressionImpl(ast, sciExpr, aptType, baseExpr, converter.ReferenceFactory.localVariableReferenceFactory(aptVar));
 		}
 
 		private AptPropertyReference getAccessor(SciElementKind kind, SciCompoundMember mbr)
@@ -2360,7 +2360,7 @@ namespace com.elrevia.sapient.converter.sci
 			return null;
 		}
 
-		private AptExpression convertAccessor(SciExpression expr, AptType type, AptExpression base_Renamed, SciCompoundMember mbr, AptExpression[] index)
+		private AptExpression convertAccessor(SciExpression expr, AptType type, AptExpression baseExpr, SciCompoundMember mbr, AptExpression[] index)
 		{
 			AptExpression[] actualAccessorArgs = EMPTY_ARGS_SET;
 			SciExpression parent = expr.Parent;
@@ -2370,7 +2370,7 @@ namespace com.elrevia.sapient.converter.sci
 				case SciElementKind.SIDL_PROPERTY:
 					// Nullable HasValue and Value are handled before the accessor logic, so they
 					// never produce getter calls.
-					result = convertNullableProperties(expr, type, base_Renamed, mbr);
+					result = convertNullableProperties(expr, type, baseExpr, mbr);
 					if (result != null)
 						return result;
 					// A property counts as the assignment target when its start offset equals that
@@ -2387,7 +2387,7 @@ namespace com.elrevia.sapient.converter.sci
 						}
 						actualAccessorArgs[index.Length] = converter.implicitCast(type, convertExpression(((SciAssignmentExpression)parent).RValue));
 						AptPropertyReference accessor = getAccessor(SciElementKind.SIDL_SET_ACCESSOR, mbr);
-						return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, base_Renamed, accessor, actualAccessorArgs);
+						return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, baseExpr, accessor, actualAccessorArgs);
 					}
 					else if (parent != null
 						&& (parent.Kind == SciExpressionKind.SIDL_PRE_INC_EXPRESSION
@@ -2406,13 +2406,13 @@ namespace com.elrevia.sapient.converter.sci
 						{
 							actualAccessorArgs[i] = index[i];
 						}
-						actualAccessorArgs[index.Length] = new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, base_Renamed, getterAccessor, index);
-						return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, base_Renamed, setterAccessor, actualAccessorArgs);
+						actualAccessorArgs[index.Length] = new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, baseExpr, getterAccessor, index);
+						return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, baseExpr, setterAccessor, actualAccessorArgs);
 					}
 					else
 					{
 						AptPropertyReference getterAccessor = getAccessor(SciElementKind.SIDL_GET_ACCESSOR, mbr);
-						return new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, base_Renamed, getterAccessor, index);
+						return new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, baseExpr, getterAccessor, index);
 					}
 				case SciElementKind.SIDL_EVENT:
 					// For events, the right-hand value is appended only when the event is the
@@ -2431,18 +2431,18 @@ namespace com.elrevia.sapient.converter.sci
 					if (parent != null && parent.Kind == SciExpressionKind.SIDL_PLUS_ASSIGNMENT)
 					{
 						AptEventReference accessor = getEventAccessor(SciElementKind.SIDL_ADD_ACCESSOR, mbr);
-						return new AptEventAccessExpressionImpl(AptExpression_Fields.ADD_ACCESS_EXPRESSION, expr, type, base_Renamed, accessor, actualAccessorArgs);
+						return new AptEventAccessExpressionImpl(AptExpression_Fields.ADD_ACCESS_EXPRESSION, expr, type, baseExpr, accessor, actualAccessorArgs);
 					}
 					else
 					{
 						AptEventReference accessor = getEventAccessor(SciElementKind.SIDL_REMOVE_ACCESSOR, mbr);
-						return new AptEventAccessExpressionImpl(AptExpression_Fields.REMOVE_ACCESS_EXPRESSION, expr, type, base_Renamed, accessor, actualAccessorArgs);
+						return new AptEventAccessExpressionImpl(AptExpression_Fields.REMOVE_ACCESS_EXPRESSION, expr, type, baseExpr, accessor, actualAccessorArgs);
 					}
 			}
 			return null;
 		}
 
-		private AptExpression convertIndexer(SciExpression expr, AptType type, AptExpression base_Renamed, SciCompoundMember mbr, AptExpression[] index)
+		private AptExpression convertIndexer(SciExpression expr, AptType type, AptExpression baseExpr, SciCompoundMember mbr, AptExpression[] index)
 		{
 			AptExpression[] actualAccessorArgs;
 			SciExpression parent = expr.Parent;
@@ -2458,7 +2458,7 @@ namespace com.elrevia.sapient.converter.sci
 				}
 				actualAccessorArgs[index.Length] = converter.implicitCast(type, convertExpression(((SciAssignmentExpression)parent).RValue));
 				AptPropertyReference accessor = getAccessor(SciElementKind.SIDL_SET_ACCESSOR, mbr);
-				return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, base_Renamed, accessor, actualAccessorArgs);
+				return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, baseExpr, accessor, actualAccessorArgs);
 			}
 			else if (parent != null
 				&& (parent.Kind == SciExpressionKind.SIDL_PRE_INC_EXPRESSION
@@ -2473,13 +2473,13 @@ namespace com.elrevia.sapient.converter.sci
 				{
 					actualAccessorArgs[i] = index[i];
 				}
-				actualAccessorArgs[index.Length] = new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, base_Renamed, getterAccessor, index);
-				return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, base_Renamed, setterAccessor, actualAccessorArgs);
+				actualAccessorArgs[index.Length] = new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, baseExpr, getterAccessor, index);
+				return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, baseExpr, setterAccessor, actualAccessorArgs);
 			}
 			else
 			{
 				AptPropertyReference accessor = getAccessor(SciElementKind.SIDL_GET_ACCESSOR, mbr);
-				return new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, base_Renamed, accessor, index);
+				return new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, baseExpr, accessor, index);
 			}
 		}
 		private AptExpression[] convertParameters(SciExpression owner, AptExpression[] actualParameters, SciParameterList paramList)
