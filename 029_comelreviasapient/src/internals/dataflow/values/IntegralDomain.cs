@@ -162,12 +162,12 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			// if multiplying by 0 or 1
 			if (domain.Constant)
 			{
-				long value_Renamed = domain.LowValue;
-				if (value_Renamed == 0)
+				long value = domain.LowValue;
+				if (value == 0)
 				{
 					return domain;
 				}
-				if (value_Renamed == 1)
+				if (value == 1)
 				{
 					return this;
 				}
@@ -542,8 +542,8 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			if (domain.Constant)
 			{
-				long value_Renamed = domain.LowValue;
-				if (value_Renamed == 1)
+				long value = domain.LowValue;
+				if (value == 1)
 				{
 					return this;
 				}
@@ -626,8 +626,8 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			if (domain.Constant)
 			{
-				long value_Renamed = domain.LowValue;
-				if (value_Renamed == 0)
+				long value = domain.LowValue;
+				if (value == 0)
 				{
 					return this;
 				}
@@ -749,8 +749,8 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			if (domain.Constant)
 			{
-				long value_Renamed = domain.LowValue;
-				if (value_Renamed == 0)
+				long value = domain.LowValue;
+				if (value == 0)
 				{
 					return this;
 				}
@@ -938,19 +938,19 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			if (domain.Constant)
 			{
-				long value_Renamed = domain.LowValue;
-				if (value_Renamed == 0)
+				long value = domain.LowValue;
+				if (value == 0)
 				{
 					return this;
 				}
 				// The C# shift count is masked to the operand width, so shifts of 64 or more do
 				// not give zero here.
-				long newZeroBitMask = ZeroBitMask << (int) value_Renamed | ((1L << ((int) value_Renamed)) - 1);
+				long newZeroBitMask = ZeroBitMask << (int) value | ((1L << ((int) value)) - 1);
 				if ((newZeroBitMask & typeValueMask()) == typeValueMask())
 				{
 					return buildZeroConstant();
 				}
-				long newOnesBitMask = (OnesBitMask << (int) value_Renamed) & typeValueMask();
+				long newOnesBitMask = (OnesBitMask << (int) value) & typeValueMask();
 				return build(ValueType, minTypeValue(), maxTypeValue(), newZeroBitMask, newOnesBitMask, 2);
 			}
 			else
@@ -959,7 +959,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		
 		public virtual com.elrevia.sapient.dataflow.values.AptIntegralDomain doShiftRight(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain)
 		{
-			long value_Renamed;
+			long value;
 			int shiftCount;
 			long newZeroBitMask;
 			long newOnesBitMask;
@@ -967,8 +967,8 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			long newHighValue;
 			if (domain.Constant)
 			{
-				value_Renamed = domain.LowValue;
-				if (value_Renamed == 0)
+				value = domain.LowValue;
+				if (value == 0)
 				{
 					return this;
 				}
@@ -1025,12 +1025,12 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			if (domain.Constant)
 			{
-				long value_Renamed = domain.LowValue;
-				if (value_Renamed == 0)
+				long value = domain.LowValue;
+				if (value == 0)
 				{
 					return this;
 				}
-				int shiftCount = (int) (value_Renamed % bitSize());
+				int shiftCount = (int) (value % bitSize());
 				if (shiftCount == 0)
 				{
 					return this;
@@ -1069,8 +1069,8 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			long newZeroBitMask, newOnesBitMask, newLowValue, newHighValue;
 			if (domain.Constant)
 			{
-				long value_Renamed = domain.LowValue;
-				if (value_Renamed == 0)
+				long value = domain.LowValue;
+				if (value == 0)
 				{
 					return domain;
 				}
@@ -1120,8 +1120,8 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			long newZeroBitMask, newOnesBitMask, newLowValue, newHighValue;
 			if (domain.Constant)
 			{
-				long value_Renamed = domain.LowValue;
-				if (value_Renamed == 0)
+				long value = domain.LowValue;
+				if (value == 0)
 				{
 					return this;
 				}
@@ -1250,37 +1250,37 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			long newZeroBitMask = ZeroBitMask;
 			long newOnesBitMask = OnesBitMask;
-			long value_Renamed = 1;
+			long value = 1;
 			// Each known-one low bit flips to zero and sends the carry one position higher.
-			while ((newOnesBitMask & value_Renamed) != 0)
+			while ((newOnesBitMask & value) != 0)
 			{
-				newZeroBitMask |= value_Renamed;
-				newOnesBitMask &= ~value_Renamed;
-				value_Renamed <<= 1;
+				newZeroBitMask |= value;
+				newOnesBitMask &= ~value;
+				value <<= 1;
 			}
 			// The carry stops at a known-zero bit, so that bit is now known to be one and the
 			// higher bits keep their state.
-			if ((newZeroBitMask & value_Renamed) != 0)
+			if ((newZeroBitMask & value) != 0)
 			{
-				newZeroBitMask &= ~value_Renamed;
-				newOnesBitMask |= value_Renamed;
+				newZeroBitMask &= ~value;
+				newOnesBitMask |= value;
 			}
 			else
 			{
 				// The carry lands on an unknown bit, so neither mask can be kept up to the first
 				// known-zero bit, which is also cleared because the carry may reach it.
-				while (value_Renamed != 0)
+				while (value != 0)
 				{
-					if ((newOnesBitMask & value_Renamed) != 0)
+					if ((newOnesBitMask & value) != 0)
 					{
-						newOnesBitMask &= ~value_Renamed;
+						newOnesBitMask &= ~value;
 					}
-					else if ((newZeroBitMask & value_Renamed) != 0)
+					else if ((newZeroBitMask & value) != 0)
 					{
-						newZeroBitMask &= ~value_Renamed;
+						newZeroBitMask &= ~value;
 						break;
 					}
-					value_Renamed <<= 1;
+					value <<= 1;
 				}
 			}
 			return build(ValueType, newLowValue, newHighValue, newZeroBitMask, newOnesBitMask, newOutOfBounds);
@@ -1294,34 +1294,34 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			long newZeroBitMask = ZeroBitMask;
 			long newOnesBitMask = OnesBitMask;
-			long value_Renamed = 1;
-			while ((newZeroBitMask & value_Renamed) != 0)
+			long value = 1;
+			while ((newZeroBitMask & value) != 0)
 			{
-				newOnesBitMask |= value_Renamed;
-				newZeroBitMask &= ~value_Renamed;
-				value_Renamed <<= 1;
+				newOnesBitMask |= value;
+				newZeroBitMask &= ~value;
+				value <<= 1;
 			}
-			if ((newOnesBitMask & value_Renamed) != 0)
+			if ((newOnesBitMask & value) != 0)
 			{
-				newOnesBitMask &= ~value_Renamed;
-				newZeroBitMask |= value_Renamed;
+				newOnesBitMask &= ~value;
+				newZeroBitMask |= value;
 			}
 			else
 			{
 				// The borrow lands on an unknown bit, so known zeros are cleared until the first
 				// known-one bit, which is also cleared since the borrow may stop there or pass it.
-				while (value_Renamed != 0)
+				while (value != 0)
 				{
-					if ((newOnesBitMask & value_Renamed) != 0)
+					if ((newOnesBitMask & value) != 0)
 					{
-						newOnesBitMask &= ~value_Renamed;
+						newOnesBitMask &= ~value;
 						break;
 					}
-					if ((newZeroBitMask & value_Renamed) != 0)
+					if ((newZeroBitMask & value) != 0)
 					{
-						newZeroBitMask &= ~value_Renamed;
+						newZeroBitMask &= ~value;
 					}
-					value_Renamed <<= 1;
+					value <<= 1;
 				}
 			}
 			return build(ValueType, newLowValue, newHighValue, newZeroBitMask, newOnesBitMask, newOutOfBounds);
@@ -1460,30 +1460,30 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		/// Counts the trailing one bits of the mask, which is the number of low bits known to be
 		/// zero; for example, 0b0111 gives 3. An all-ones mask returns -1 rather than looping.
 		/// </summary>
-		private static int ffc(long i1)
+		private static int ffc(long bitMask)
 		{
-			int ffc_Renamed = - 1;
-			long mask = i1;
+			int count = - 1;
+			long mask = bitMask;
 			if (mask != - 1)
 			{
-				ffc_Renamed = 0;
+				count = 0;
 				while ((mask & 1) != 0)
 				{
 					mask = com.elrevia.sapient.util.SupportClass.URShift(mask, 1);
-					ffc_Renamed++;
+					count++;
 				}
 			}
-			return ffc_Renamed;
+			return count;
 		}
 		
 		/// <summary>
 		/// Returns the position of the highest zero bit in the mask; for example, ...1110_1111
 		/// gives 4. An all-ones mask returns -1.
 		/// </summary>
-		private static int lfc(long i1)
+		private static int lfc(long bitMask)
 		{
-			int lfc_Renamed = 0;
-			long mask = ~ i1;
+			int position = 0;
+			long mask = ~ bitMask;
 			if (mask == 0)
 			{
 				return - 1;
@@ -1492,9 +1492,9 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			{
 				while ((mask = com.elrevia.sapient.util.SupportClass.URShift(mask, 1)) != 0)
 				{
-					lfc_Renamed++;
+					position++;
 				}
-				return lfc_Renamed;
+				return position;
 			}
 		}
 		
