@@ -24,11 +24,11 @@ namespace com.elrevia.sapient.audit.plugin
 		/// Only the first place a class is copied is stored; later copies keep the position already
 		/// saved.
 		/// </summary>
-		private static void setCopyable(AptType type, AptObject ref_Renamed) {
+		private static void setCopyable(AptType type, AptObject reference) {
 			if (type.Class || type.Struct) {
 				AptClass cls = type.ReferencedClass;
 				if (cls != null && cls.getAuditData(typeof(Copyable)) == null) {
-					cls.setAuditData(new Copyable(ref_Renamed.Position));
+					cls.setAuditData(new Copyable(reference.Position));
 				} 
 			}
 		}
