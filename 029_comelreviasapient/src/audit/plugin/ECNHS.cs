@@ -45,7 +45,7 @@ namespace com.elrevia.sapient.audit.plugin
 			bool nonEnumCaseExists = false;
 			bool[] used = null;
 			AptVariable[] constants = null;
-			int base_Renamed = 0;
+			int baseValue = 0;
 			
 			AptCaseLabel[] labels = stmt.CaseLabels;
 			for (int i = 0; i < labels.Length; i++)
@@ -78,7 +78,7 @@ namespace com.elrevia.sapient.audit.plugin
                         used = new bool[constants.Length];
                         // Values are mapped to slots by subtracting the first constant's value:
                         // with base 10, value 12 marks used[2].
-                        base_Renamed = EnumData .getValue(constants[0]);
+                        baseValue = EnumData .getValue(constants[0]);
                     }
                 }
 				if (data != null)
@@ -87,7 +87,7 @@ namespace com.elrevia.sapient.audit.plugin
 					{
 						AptVariable variable = condition.ReferencedVariable;
 						int j = EnumData.getValue(variable);
-						used[j - base_Renamed] = true;
+						used[j - baseValue] = true;
 						// Duplicates also increase count, so repeated labels can hide a missing
 						// constant.
 						count++;
@@ -153,14 +153,14 @@ namespace com.elrevia.sapient.audit.plugin
 				{
 					// Literal labels are matched against constants whose initial value is a
 					// literal of equal value.
-					long value_Renamed = ((AptLiteralExpression) caseExp).LongValue;
+					long labelValue = ((AptLiteralExpression) caseExp).LongValue;
 					for (j = 0; j < constants.Length; j++)
 					{
 						AptExpression exp = constants[j].InitValue;
 						if (exp is AptLiteralExpression)
 						{
 							long value1 = ((AptLiteralExpression) exp).LongValue;
-							if (value_Renamed == value1)
+							if (labelValue == value1)
 							{
 								if (!used[j])
 								{
