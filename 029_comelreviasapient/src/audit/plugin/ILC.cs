@@ -66,9 +66,9 @@ namespace com.elrevia.sapient.audit.plugin
 			addImport(att, att.AttributeClass);
 		}
 		
-		public override void  visitInstanceofExpression(com.elrevia.sapient.apt.AptInstanceofExpression is_Renamed)
+		public override void  visitInstanceofExpression(com.elrevia.sapient.apt.AptInstanceofExpression expr)
 		{
-			addImport(is_Renamed, is_Renamed.CheckedType.ReferencedDeclaration);
+			addImport(expr, expr.CheckedType.ReferencedDeclaration);
 		}
 
 		private static readonly com.elrevia.sapient.apt.AptDeclaration[] EMPTY_IMPORT_LIST = new AptDeclaration[0];
