@@ -85,25 +85,25 @@ namespace com.elrevia.sapient.audit.plugin
 	        // parent means the value is used.
 	        if (!(parent is AptExpressionStatement))
 	            return ;
-	        MethodReferences ref_Renamed = (MethodReferences) method.getAuditData(typeof(MethodReferences));
-	        if (ref_Renamed == null)
+	        MethodReferences methodRefs = (MethodReferences) method.getAuditData(typeof(MethodReferences));
+	        if (methodRefs == null)
 	        {
-	            ref_Renamed = new MethodReferences();
-	            method.setAuditData(ref_Renamed);
+	            methodRefs = new MethodReferences();
+	            method.setAuditData(methodRefs);
 	        }
-	        ref_Renamed.add(expr.Position);
+	        methodRefs.add(expr.Position);
 	        // The call site is also recorded on the referenced template method, so analyzing the
 	        // template reports ignored values from calls to its instantiations.
 	        AptTemplate namedRefTemplate = method.getReferencedTemplate();
 	        if (namedRefTemplate is AptMethod)
 	        {
-	            ref_Renamed = (MethodReferences) namedRefTemplate.getAuditData(typeof(MethodReferences));
-	            if (ref_Renamed == null)
+	            methodRefs = (MethodReferences) namedRefTemplate.getAuditData(typeof(MethodReferences));
+	            if (methodRefs == null)
 	            {
-	                ref_Renamed = new MethodReferences();
-	                namedRefTemplate.setAuditData(ref_Renamed);
+	                methodRefs = new MethodReferences();
+	                namedRefTemplate.setAuditData(methodRefs);
 	            }
-	            ref_Renamed.add(expr.Position);
+	            methodRefs.add(expr.Position);
 	        }
 	    }
 	    /// <summary> This method is called after the compilation unit of a method has been
