@@ -677,10 +677,10 @@ namespace com.elrevia.sapient.converter.sci
 					}
 					if (t != null)
 					{
-						String s_Renamed = getQualifiedName(t);
-						if (s_Renamed != null && s_Renamed.Length > 0)
+						String qualifiedName = getQualifiedName(t);
+						if (qualifiedName != null && qualifiedName.Length > 0)
 						{
-							sb.Append(s_Renamed).Append(".");
+							sb.Append(qualifiedName).Append(".");
 						}
 					}
 				}
@@ -888,21 +888,21 @@ namespace com.elrevia.sapient.converter.sci
 			{
 				var a = (SciAccessor) obj;
 				String result = getName(method) + "(";
-				SciCompoundMember property_Renamed = a.ContainingMember;
+				SciCompoundMember property = a.ContainingMember;
 				bool first = true;
 
 				// A setter's signature starts with the property type as its value parameter,
 				// followed by any indexer parameters. For example, "set_Item(string,int)".
 				if (a.Kind == SciElementKind.PropertySetAccessor)
 				{
-					String type = property_Renamed.Type.GetCanonicalText();
+					String type = property.Type.GetCanonicalText();
 					result += type;
 					first = false;
 				}
 
-				if (property_Renamed is SciFunction)
+				if (property is SciFunction)
 				{
-					var cm = (SciFunction) property_Renamed;
+					var cm = (SciFunction) property;
 					SciParameterList pl = cm.ParameterList;
 					if (pl != null)
 					{
