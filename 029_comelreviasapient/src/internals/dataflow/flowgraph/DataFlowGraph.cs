@@ -725,28 +725,28 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 				{
 					// process block
 					
-					BitSetkus out_Renamed = new BitSetkus(numVars);
+					BitSetkus varOut = new BitSetkus(numVars);
 					IBasicBlock[] successors = bb.Successors;
 					if (successors != null)
 					{
 						for (int i = 0; i < successors.Length; i++)
 						{
 							BasicBlock b = (BasicBlock) successors[i];
-							out_Renamed.Or(b.varIn);
+							varOut.Or(b.varIn);
 							if (b.varOut != null)
 							{
 								BitSetkus set = (BitSetkus) b.varOut.Clone();
 								set.Or(b.varGen);
 								set.Xor(b.varGen);
-								out_Renamed.Or(set);
+								varOut.Or(set);
 							}
 						}
 					}
 					
-					if (bb.varOut == null || !out_Renamed.Equals(bb.varOut))
+					if (bb.varOut == null || !varOut.Equals(bb.varOut))
 					{
 						changed = true;
-						bb.varOut = out_Renamed;
+						bb.varOut = varOut;
 					}
 					bb = bb.NextBlock;
 				}
@@ -814,7 +814,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 				bb = basicBlocks;
 				while (bb != null)
 				{
-					BitSetkus in_Renamed = new BitSetkus(asgSize);
+					BitSetkus asgIn = new BitSetkus(asgSize);
 					IBasicBlock[] preds = bb.Predecessors;
 					if (preds != null)
 					{
@@ -824,21 +824,21 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 							if (j == 0)
 							{
 								// or: we could say pred(b)[0].out() AND in() here...
-								in_Renamed.Or(pred.asgOut);
+								asgIn.Or(pred.asgOut);
 							}
 							else
 							{
-								in_Renamed.And(pred.asgOut);
+								asgIn.And(pred.asgOut);
 							}
 						}
 					}
-					if (!in_Renamed.Equals(bb.asgIn))
+					if (!asgIn.Equals(bb.asgIn))
 					{
 						changed = true;
-						bb.asgIn = in_Renamed;
+						bb.asgIn = asgIn;
 						
 						bb.asgOut = new BitSetkus(asgSize);
-						bb.asgOut.Or(in_Renamed);
+						bb.asgOut.Or(asgIn);
 						// Or then Xor with asgKill removes killed bits before gen is added, giving
 						// (in AND NOT kill) OR gen.
 						bb.asgOut.Or(bb.asgKill);
