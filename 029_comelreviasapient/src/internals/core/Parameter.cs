@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.internals.core
 		
 		// abstract methods
 		public abstract string getStringValue();
-		public abstract bool   setValue(string value_Renamed);
+		public abstract bool   setValue(string value);
 		public abstract void   assign(IParameter other);
 		
 		/*
