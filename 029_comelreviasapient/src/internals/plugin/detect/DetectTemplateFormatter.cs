@@ -50,7 +50,7 @@ namespace com.elrevia.sapient.internals.plugin.detect
                 {
                     // 'R' expects an array of the value, the RowValue and the analyzer descriptor,
                     // in that order.
-                    int value_Renamed = (System.Int32) (((System.Object[]) printObject)[0]);
+                    int value = (System.Int32) (((System.Object[]) printObject)[0]);
                     MeasureTable.RowValue rval = (MeasureTable.RowValue) (((System.Object[]) printObject)[1]);
                     com.elrevia.sapient.core.IAnalyzerDescriptor desc = (com.elrevia.sapient.core.IAnalyzerDescriptor) (((System.Object[]) printObject)[2]);
                 	
@@ -71,7 +71,7 @@ namespace com.elrevia.sapient.internals.plugin.detect
                     	System.Object tempObject;
                     	tempObject = ret;
                     	System.Object tempObject2;
-                    	tempObject2 = value_Renamed;
+                    	tempObject2 = value;
                         ret = tempObject + "<font color=\"red\">" + @"<span title=""" + getUTFString(DetectPlugin.ResourceBundle.getString("DetectTemplateFormatter.metricValue")) + " " + tempObject2 + percent + "\">" + filter + "</span>" + "</font>";
                         ret += impl.Substring(pos + filter.Length);
                     }
