@@ -77,12 +77,12 @@ namespace com.elrevia.sapient.internals.plugin.detect
 			right.getMetrics(metrics);
 		}
 		
-		public override void  print(StreamWriter out_Renamed)
+		public override void  print(StreamWriter writer)
 		{
 			// Prints this node, then the left and right trees, linked by their ids.
-			out_Renamed.WriteLine("#" + Id + "(BinaryExpr): #" + left.Id + " " + Operator + " #" + right.Id);
-			left.print(out_Renamed);
-			right.print(out_Renamed);
+			writer.WriteLine("#" + Id + "(BinaryExpr): #" + left.Id + " " + Operator + " #" + right.Id);
+			left.print(writer);
+			right.print(writer);
 		}
 	}
 }

@@ -21,6 +21,6 @@ namespace com.elrevia.sapient.internals.plugin.detect
 
 		public abstract void eval(Context context);
 		public abstract void getMetrics(Hashset metrics);
-		public abstract void print(StreamWriter out_Renamed);
+		public abstract void print(StreamWriter writer);
 	}
 }

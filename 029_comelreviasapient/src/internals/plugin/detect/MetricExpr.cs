@@ -60,10 +60,10 @@ namespace com.elrevia.sapient.internals.plugin.detect
 			metrics.Add(metric);
 		}
 		
-		public override void print(StreamWriter out_Renamed)
+		public override void print(StreamWriter writer)
 		{
 			// kind and valua print as raw integers, for example "HIGHER_THAN 10" shows as "0 10".
-			out_Renamed.WriteLine("#" + Id + "(MetricExpr): " + metric + " " + kind + " " + valua);
+			writer.WriteLine("#" + Id + "(MetricExpr): " + metric + " " + kind + " " + valua);
 		}
 	}
 }
