@@ -10,15 +10,15 @@ namespace com.elrevia.sapient.audit.sync
     {
         internal AccessDesc next;
         internal MethodDesc accessor;
-        internal AptPosition ref_Renamed;
+        internal AptPosition position;
         internal int attr;
         internal GraphVertex[] monitors;
 
-        public AccessDesc(MethodDesc accessor, VertexList monitors, int attr, AptPosition ref_Renamed, AccessDesc next)
+        public AccessDesc(MethodDesc accessor, VertexList monitors, int attr, AptPosition position, AccessDesc next)
         {
             this.next = next;
             this.attr = attr;
-            this.ref_Renamed = ref_Renamed;
+            this.position = position;
             this.accessor = accessor;
             // Snapshots the monitor stack as it is now, so later pushes and pops on the caller's
             // list do not change this record.

@@ -13,10 +13,10 @@ namespace com.elrevia.sapient.audit.sync
         internal AccessDesc accesses;
         internal GraphVertex syncObject;
 
-        public void addAccessor(MethodDesc methodDesc, VertexList monitors, int accAttr,AptPosition ref_Renamed)
+        public void addAccessor(MethodDesc methodDesc, VertexList monitors, int accAttr,AptPosition position)
         {
             // Newest access first.
-            accesses = new AccessDesc(methodDesc, monitors, accAttr, ref_Renamed, accesses);
+            accesses = new AccessDesc(methodDesc, monitors, accAttr, position, accesses);
         }
 
         public FieldDesc(FieldDesc next, AptVariable field)

@@ -98,7 +98,7 @@ namespace com.elrevia.sapient.audit.sync
 									amsg = message(fd.field, "AuditRC.1", new System.Object[]{fd.field});
 								if (amsg != null)
 								{
-									message(amsg, ad.ref_Renamed, "AuditRC.2", null);
+									message(amsg, ad.position, "AuditRC.2", null);
 								}
 							}
 							else
@@ -113,7 +113,7 @@ namespace com.elrevia.sapient.audit.sync
 											amsg = message(fd.field, "AuditRC.1", new System.Object[]{fd.field});
 										if (amsg != null)
 										{
-											message(amsg, ad.ref_Renamed, "AuditRC.3", null);
+											message(amsg, ad.position, "AuditRC.3", null);
 										}
 										break;
 									}
@@ -126,7 +126,7 @@ namespace com.elrevia.sapient.audit.sync
 								amsg = message(fd.field, "AuditRC.1", new System.Object[]{fd.field});
 							if (amsg != null)
 							{
-								message(amsg, ad.ref_Renamed, "AuditRC.3", null);
+								message(amsg, ad.position, "AuditRC.3", null);
 							}
 						}
 					}
