@@ -83,7 +83,7 @@ void visitVariable(AptVariable field)
 {
   // Only classes found to have an EJB role are scanned; the flag is set per top-level class in
   // visitClass.
-  if (processClass_Renamed_Field)
+  if (hasEjbRole)
     processType(field, field.getType());
 }
 
@@ -91,7 +91,7 @@ void visitVariable(AptVariable field)
 public override
 void visitMethod(AptMethod method)
 {
-  if (processClass_Renamed_Field)
+  if (hasEjbRole)
     processType(method, method.ReturnType);
 }
 
@@ -99,7 +99,7 @@ void visitMethod(AptMethod method)
 public override
 void visitAccessExpression(AptAccessExpression expr)
 {
-  if (processClass_Renamed_Field) {
+  if (hasEjbRole) {
 
     AptDeclaration referenced = expr.ReferencedDeclaration;
     if (referenced == null)
@@ -126,7 +126,7 @@ void visitAccessExpression(AptAccessExpression expr)
 public override
 void visitObjectCreationExpression(AptObjectCreationExpression expr)
 {
-  if (processClass_Renamed_Field) {
+  if (hasEjbRole) {
     AptClass cls = expr.ObjectClass;
     if (cls != null) {
       if (deprecatedTypes.Contains(cls.QualifiedName) ||
@@ -146,13 +146,13 @@ void visitClass(AptClass type)
   case 0:
   case 1:
   case AptObject_Fields.PACKAGE_DECLARATION:
-    processClass_Renamed_Field = getEJBRole(type) != null;
+    hasEjbRole = getEJBRole(type) != null;
     break;
   default:
     break;
   }
 
-  if (processClass_Renamed_Field) {
+  if (hasEjbRole) {
     AptClass[] ancestors = type.getAncestors();
     for (int i = 0; i < ancestors.Length; i++)
       processClass(type, ancestors[i]);
@@ -205,6 +205,6 @@ private void processClass(AptObject referrer, AptClass cls)
 }
     private com.elrevia.sapient.apt.AptClass[] ejbInterfaces;
     private com.elrevia.sapient.apt.AptClass messageListener;
-    private bool processClass_Renamed_Field;
+    private bool hasEjbRole;
 }
 }
