@@ -18,15 +18,15 @@ namespace com.elrevia.sapient.apt
 			visitor = null;
 		}
 
-		public override void  visit(AptObject objectus)
+		public override void  visit(AptObject obj)
 		{
-			if (objectus != null)
+			if (obj != null)
 			{
 				if (visitor != null)
 				{
-					objectus.visit(visitor);
+					obj.visit(visitor);
 				}
-				objectus.visitChildren(this);
+				obj.visitChildren(this);
 			}
 		}
 	}

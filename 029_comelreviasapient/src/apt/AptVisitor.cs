@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.apt
 			
 		}
 		/// <summary>Visits any APT object.</summary>
-		virtual public void  visit(AptObject objectus)
+		virtual public void  visit(AptObject obj)
 		{
 		}
 		

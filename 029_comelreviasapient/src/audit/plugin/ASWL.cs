@@ -40,11 +40,11 @@ namespace com.elrevia.sapient.audit.plugin
 		/// Only expression statements are descended into. Everything else is reached through
 		/// visitLoopStatement.
 		/// </summary>
-		public override void  visit(AptObject objectus)
+		public override void  visit(AptObject obj)
 		{
-			if (objectus is AptExpressionStatement)
+			if (obj is AptExpressionStatement)
 			{
-				objectus.visit(this);
+				obj.visit(this);
 			}
 		}
 		

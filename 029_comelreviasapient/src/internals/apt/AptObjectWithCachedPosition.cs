@@ -51,9 +51,9 @@ namespace com.elrevia.sapient.internals.apt
 		}
 
 
-		public override void setUnderlyingObject(object objectus)
+		public override void setUnderlyingObject(object obj)
 		{
-			base.setUnderlyingObject(objectus);
+			base.setUnderlyingObject(obj);
 			// In caching mode the position is captured first, and then the underlying object is
 			// dropped. The order matters because getPosition needs the object.
 			if (SourceAccessor.needCache())

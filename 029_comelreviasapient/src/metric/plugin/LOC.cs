@@ -126,9 +126,9 @@ namespace com.elrevia.sapient.metric.plugin
             setResult(quartet, result);
         }
 
-        private static string getText(AptObject objectus)
+        private static string getText(AptObject obj)
         {
-            AptCompilationUnit unit = objectus.CompilationUnit;
+            AptCompilationUnit unit = obj.CompilationUnit;
             if (unit != null)
             {
                 return unit.Text;
@@ -140,26 +140,26 @@ namespace com.elrevia.sapient.metric.plugin
         /// Splits the element's source range into code, comment, doc-comment and blank lines with a
         /// language-specific counter.
         /// </summary>
-        private Quartet countElement(AptObject objectus)
+        private Quartet countElement(AptObject obj)
         {
-            string text = getText(objectus);
+            string text = getText(obj);
             if (text == null)
             {
                 // Without source text every line in the position range is reported as blank, e.g.
                 // lines 10 to 14 give 5 blank lines.
-                return new Quartet(this, 0, 0, 0, objectus.Position.EndLine - objectus.Position.StartLine + 1);
+                return new Quartet(this, 0, 0, 0, obj.Position.EndLine - obj.Position.StartLine + 1);
             }
 
             LineCounterBase counter;
-            if (objectus.Language == AptObject_Fields.CSHARP_LANGUAGE || objectus.Language == AptObject_Fields.DELPHI_LANGUAGE)
+            if (obj.Language == AptObject_Fields.CSHARP_LANGUAGE || obj.Language == AptObject_Fields.DELPHI_LANGUAGE)
             {
                 counter = new SharpLineCounter();
             }
-            else if (objectus.Language == AptObject_Fields.VBNET_LANGUAGE)
+            else if (obj.Language == AptObject_Fields.VBNET_LANGUAGE)
             {
                 counter = new VBLineCounter();
             }
-            else if (objectus.Language == AptObject_Fields.JAVA_LANGUAGE || objectus.Language == AptObject_Fields.CPP_LANGUAGE)
+            else if (obj.Language == AptObject_Fields.JAVA_LANGUAGE || obj.Language == AptObject_Fields.CPP_LANGUAGE)
             {
                 counter = new LineCounter();
             }
@@ -167,17 +167,17 @@ namespace com.elrevia.sapient.metric.plugin
             {
                 // Unsupported languages fall back to the same all-blank count of the position
                 // range.
-                return new Quartet(this, 0, 0, 0, objectus.Position.EndLine - objectus.Position.StartLine + 1);
+                return new Quartet(this, 0, 0, 0, obj.Position.EndLine - obj.Position.StartLine + 1);
             }
 
-            int start = objectus.Position.StartOffset;
-            int end = objectus.Position.EndOffset;
+            int start = obj.Position.StartOffset;
+            int end = obj.Position.EndOffset;
             int length = text.Length;
             // Offsets outside the text or reversed would make the counter read past the buffer, so
             // the all-blank fallback is used instead.
             if (start < 0 || start >= length || end < 0 || end > length || end < start)
             {
-                return new Quartet(this, 0, 0, 0, objectus.Position.EndLine - objectus.Position.StartLine + 1);
+                return new Quartet(this, 0, 0, 0, obj.Position.EndLine - obj.Position.StartLine + 1);
             }
 
             // The counter may widen or narrow the raw offsets before counting; only the returned
