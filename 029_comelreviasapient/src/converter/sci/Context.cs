@@ -96,9 +96,9 @@ namespace com.elrevia.sapient.converter.sci
 			}
 		}
 		
-		public void  pushChecked(bool valua)
+		public void  pushChecked(bool value)
 		{
-			myChecked.Add(valua);
+			myChecked.Add(value);
 		}
 		
 		public void  popChecked()
@@ -111,9 +111,9 @@ namespace com.elrevia.sapient.converter.sci
 			return (bool) myChecked[myChecked.Count - 1];
 		}
 		
-		public void  pushUnsafe(bool valua)
+		public void  pushUnsafe(bool value)
 		{
-			myUnsafe.Add(valua);
+			myUnsafe.Add(value);
 		}
 		
 		public void  popUnsafe()
@@ -156,9 +156,9 @@ namespace com.elrevia.sapient.converter.sci
 			return (AptMethod) myMethod[myMethod.Count - 1];
 		}
 		
-		public void  pushMethod(AptMethod valua)
+		public void  pushMethod(AptMethod value)
 		{
-			myMethod.Add(valua);
+			myMethod.Add(value);
 			Hashtable oldLocals = (Hashtable) myLocalsStack[myLocalsStack.Count - 1];
 			Hashtable newLocals = new Hashtable();
 			
@@ -186,9 +186,9 @@ namespace com.elrevia.sapient.converter.sci
 			return (AptVariable) myVariable[myVariable.Count - 1];
 		}
 		
-		public void  pushVariable(AptVariable valua)
+		public void  pushVariable(AptVariable value)
 		{
-			myVariable.Add(valua);
+			myVariable.Add(value);
 		}
 		
 		public void  popVariable()
@@ -222,42 +222,42 @@ namespace com.elrevia.sapient.converter.sci
 			myClassHierarchy[sciBase] = derivedSet;
 		}
 		
-		public AptModel findModel(SciModel objectus)
+		public AptModel findModel(SciModel obj)
 		{
-			return (AptModel) GlobalDeclarationMap[objectus];
+			return (AptModel) GlobalDeclarationMap[obj];
 		}
 		
-		public void  putModel(SciModel objectus, AptModel decl)
+		public void  putModel(SciModel obj, AptModel decl)
 		{
-			GlobalDeclarationMap[objectus] = decl;
+			GlobalDeclarationMap[obj] = decl;
 		}
 		
-		public AptDeclaration findDeclaration(SciObject objectus)
+		public AptDeclaration findDeclaration(SciObject obj)
 		{
 			// An instantiation resolves to its template, so all instantiations share the
 			// template's declaration.
-			if(objectus is SciTemplateInstantiation)
+			if(obj is SciTemplateInstantiation)
 			{
-				objectus = ((SciTemplateInstantiation)objectus).InstantiatedTemplate;
+				obj = ((SciTemplateInstantiation)obj).InstantiatedTemplate;
 			}
 
 			// Locals shadow globals; a null local entry falls through to the global map.
-			AptDeclaration decl = (AptDeclaration) LocalDeclarationMap[objectus];
+			AptDeclaration decl = (AptDeclaration) LocalDeclarationMap[obj];
 			if (decl != null)
 			{
 				return decl;
 			}
 			else
-				return (AptDeclaration) GlobalDeclarationMap[objectus];
+				return (AptDeclaration) GlobalDeclarationMap[obj];
 		}
 		
-		public void  putDeclaration(SciObject objectus, AptDeclaration decl)
+		public void  putDeclaration(SciObject obj, AptDeclaration decl)
 		{
 			bool isGlobal = true;
 			
-			if (objectus is SciElement)
+			if (obj is SciElement)
 			{
-				SciElement sciElem = (SciElement) objectus;
+				SciElement sciElem = (SciElement) obj;
 				// Functions always go global even when not persistent, so a declaration made
 				// inside a method stays reachable after popMethod.
 				if (!sciElem.IsPersistent && !(sciElem is SciFunction))
@@ -268,11 +268,11 @@ namespace com.elrevia.sapient.converter.sci
 			
 			if (isGlobal)
 			{
-				GlobalDeclarationMap[objectus] = decl;
+				GlobalDeclarationMap[obj] = decl;
 			}
 			else
 			{
-				LocalDeclarationMap[objectus] = decl;
+				LocalDeclarationMap[obj] = decl;
 			}
 		}
 		
@@ -348,7 +348,7 @@ namespace com.elrevia.sapient.converter.sci
 			foreach(DictionaryEntry entry in GlobalDeclarationMap)
 			{
 				Object objKey = entry.Key;
-				Object objValua = entry.Value;	
+				Object entryValue = entry.Value;	
 				
 				if (objKey != null)
 				{
@@ -374,9 +374,9 @@ namespace com.elrevia.sapient.converter.sci
 					}
 				}
 				
-				if (objValua != null)
+				if (entryValue != null)
 				{
-					System.String ValuaKlass = objValua.GetType().FullName;
+					System.String ValuaKlass = entryValue.GetType().FullName;
 
 					if (!aptClasses.ContainsKey(ValuaKlass))
 					{
@@ -385,11 +385,11 @@ namespace com.elrevia.sapient.converter.sci
 					((IntContainer) aptClasses[ValuaKlass]).valuas++;
 				}
 				
-				if (objValua is AptObject)
+				if (entryValue is AptObject)
 				{
 					// Counts the types of the underlying objects behind Apt values, showing what
 					// each global was built from.
-					Object underobj = ((AptObject) objValua).getUnderlyingObject();
+					Object underobj = ((AptObject) entryValue).getUnderlyingObject();
 					if (underobj != null)
 					{
 						System.String metaKlass = underobj.GetType().FullName;
