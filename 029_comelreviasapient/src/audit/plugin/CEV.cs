@@ -59,11 +59,11 @@ namespace com.elrevia.sapient.audit.plugin {
         }
 
         private class Constant {
-            private AptExpression valua;
+            private AptExpression value;
             internal AptVariable decl;
 
-            internal Constant(AptExpression valua, AptVariable decl) {
-                this.valua = valua;
+            internal Constant(AptExpression value, AptVariable decl) {
+                this.value = value;
                 this.decl = decl;
             }
 
@@ -73,13 +73,13 @@ namespace com.elrevia.sapient.audit.plugin {
                     // Two constants are equal when they have the same declared type and an equal
                     // initializer expression; hashing on the initializer alone stays consistent
                     // with this.
-                    return this.decl.getType().Equals(key.decl.getType()) && this.valua.Equals(key.valua);
+                    return this.decl.getType().Equals(key.decl.getType()) && this.value.Equals(key.value);
                 }
                 return false;
             }
 
             public override int GetHashCode() {
-                return this.valua.GetHashCode();
+                return this.value.GetHashCode();
             }
         }
     }
