@@ -66,8 +66,8 @@ namespace com.elrevia.sapient.audit.plugin
 					{
 						MethodGlobalData met = myGlobalData.createMethodData(decMeth);
 						// The bounds check skips parameters beyond the recorded parameter data.
-						if (b < met.paramasas.Length)
-							getZeroAsDivisor(met.paramasas[b]).Add(expr.Position);
+						if (b < met.parameters.Length)
+							getZeroAsDivisor(met.parameters[b]).Add(expr.Position);
 					}
 				}
 			}
@@ -99,8 +99,8 @@ namespace com.elrevia.sapient.audit.plugin
 					while (true)
 					{
 						MethodGlobalData ret = myGlobalData.createMethodData(met);
-						if (a < ret.paramasas.Length)
-							getZeroPassedFrom(ret.paramasas[a]).Add(args[a].Position);
+						if (a < ret.parameters.Length)
+							getZeroPassedFrom(ret.parameters[a]).Add(args[a].Position);
 						
 						// Breaks after the last overrider. With no overriders, only the called
 						// method itself is recorded.
@@ -118,9 +118,9 @@ namespace com.elrevia.sapient.audit.plugin
 			for (MethodGlobalData metData = myGlobalData.methods; metData != null; metData = metData.next)
 			{
 				AptVariable[] pars = metData.method.getParameters();
-				for (int a = 0; a < metData.paramasas.Length; a++)
+				for (int a = 0; a < metData.parameters.Length; a++)
 				{
-					MethodGlobalData.ParameterData par = metData.paramasas[a];
+					MethodGlobalData.ParameterData par = metData.parameters[a];
 					ArrayList mustBeNZ = getZeroAsDivisor(par);
 					ArrayList mustBeNative = getZeroPassedFrom(par);
 					// A parameter is reported only when it is both used as a divisor and passed
@@ -150,7 +150,7 @@ namespace com.elrevia.sapient.audit.plugin
 			for (int a = 0, c = ptm.Count; a < c; a++)
 			{
 				MethodGlobalData.PassedToMethod nextPTM = (MethodGlobalData.PassedToMethod) ptm[a];
-				MethodGlobalData.ParameterData nextPD = nextPTM.called.paramasas[nextPTM.pos];
+				MethodGlobalData.ParameterData nextPD = nextPTM.called.parameters[nextPTM.pos];
 				IAuditMessage nextMsg = msg;
 				findIndirectDereferences(nextPTM.called.method, nextPD, nextMsg, deep + 1);
 			}

@@ -30,17 +30,17 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 			}
 		}
-		internal MethodGlobalData.ParameterData[] paramasas;
+		internal MethodGlobalData.ParameterData[] parameters;
 		internal AptMethod method;
 		internal MethodGlobalData next = null;
 		internal MethodGlobalData(AptMethod method)
 		{
 			int size = method.getParameters().Length;
 			this.method = method;
-			this.paramasas = new MethodGlobalData.ParameterData[size];
+			this.parameters = new MethodGlobalData.ParameterData[size];
 			for (int i = 0; i < size; i++)
 			{
-				this.paramasas[i] = new MethodGlobalData.ParameterData();
+				this.parameters[i] = new MethodGlobalData.ParameterData();
 			}
 		}
 		/// <summary>
@@ -50,7 +50,7 @@ namespace com.elrevia.sapient.audit.plugin
 		{
 			base.clean();
 			this.method = null;
-			this.paramasas = null;
+			this.parameters = null;
 		}
 	}
 }
