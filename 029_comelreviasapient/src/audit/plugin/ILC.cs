@@ -289,7 +289,7 @@ namespace com.elrevia.sapient.audit.plugin
             return (nbOfOccurences > 0);
 		}
 		
-		private void  getCouplingSet(com.elrevia.sapient.apt.AptCompilationUnit decl, Hashset setas, com.elrevia.sapient.apt.AptClass cls)
+		private void  getCouplingSet(com.elrevia.sapient.apt.AptCompilationUnit decl, Hashset couplingSet, com.elrevia.sapient.apt.AptClass cls)
 		{
 			com.elrevia.sapient.apt.AptDeclaration[] candidats = ILC.getImportCoupling(cls);
             int i = 0;
@@ -300,14 +300,14 @@ namespace com.elrevia.sapient.audit.plugin
 				// qualified names, because their imports name namespaces.
 				if (decl.Language == com.elrevia.sapient.apt.AptObject_Fields.JAVA_LANGUAGE)
 				{
-					setas.Add(candidats[i]);
+					couplingSet.Add(candidats[i]);
 				}
 				else
 				{
 					pack = candidats[i].getPackage();
 					if (pack != null)
 					{
-						setas.Add(candidats[i].getPackage().QualifiedName);
+						couplingSet.Add(candidats[i].getPackage().QualifiedName);
 					}
 				}
 			}
@@ -316,18 +316,18 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				// Inner classes are walked recursively, so their references count toward the
 				// file's imports.
-				this.getCouplingSet(decl, setas, inners[j]);
+				this.getCouplingSet(decl, couplingSet, inners[j]);
 			}
 		}
 		
 		private void  checkIINU(com.elrevia.sapient.apt.AptCompilationUnit decl)
 		{
-			Hashset setas = new Hashset();
+			Hashset couplingSet = new Hashset();
 			com.elrevia.sapient.apt.AptClass[] declareds = decl.Classes;
             int i = 0;
 			for (; i < declareds.Length; i++)
 			{
-				this.getCouplingSet(decl, setas, declareds[i]);
+				this.getCouplingSet(decl, couplingSet, declareds[i]);
 			}
 			com.elrevia.sapient.apt.AptImport[] importeds = decl.Imports;
             i = 0;
@@ -339,7 +339,7 @@ namespace com.elrevia.sapient.audit.plugin
 				// An imported class is unused when no class in the file references it.
 				if ((val is AptClass))
 				{
-					if (!setas.Contains(val))
+					if (!couplingSet.Contains(val))
 					{
 						uselessImport("AuditILC.4", importeds[i]);
 					}
@@ -348,7 +348,7 @@ namespace com.elrevia.sapient.audit.plugin
 					// Under language 1, package imports are skipped here. Only namespace-style
 					// imports are checked by qualified name.
 					if(decl.Language != com.elrevia.sapient.apt.AptObject_Fields.JAVA_LANGUAGE) {
-						if (!setas.Contains(val.QualifiedName))
+						if (!couplingSet.Contains(val.QualifiedName))
 						{
 							uselessImport("AuditILC.4", importeds[i]);
 						}
@@ -362,7 +362,7 @@ namespace com.elrevia.sapient.audit.plugin
 			// Applies to language 1 only. Inner classes are not walked here, unlike in checkIINU.
 			if (decl.Language == com.elrevia.sapient.apt.AptObject_Fields.JAVA_LANGUAGE)
 			{
-				Hashset setas = new Hashset();
+				Hashset couplingSet = new Hashset();
 				com.elrevia.sapient.apt.AptClass[] classes = decl.Classes;
                 int i = 0;
                 int nbOfImportedClasses;
@@ -370,7 +370,7 @@ namespace com.elrevia.sapient.audit.plugin
 					com.elrevia.sapient.apt.AptDeclaration[] candidats = ILC.getImportCoupling(classes[i]);
 					for (int j = 0; j < candidats.Length; j++)
 					{
-						setas.Add(candidats[j]);
+						couplingSet.Add(candidats[j]);
 					}
 				}
                 
@@ -382,7 +382,7 @@ namespace com.elrevia.sapient.audit.plugin
 					{
 						com.elrevia.sapient.apt.AptPackage importedPackage = (com.elrevia.sapient.apt.AptPackage) imports[i].ImportedDeclaration;
 						
-						IEnumerator enumerator = setas.GetEnumerator();
+						IEnumerator enumerator = couplingSet.GetEnumerator();
 						while (enumerator.MoveNext())
 						{
 							com.elrevia.sapient.apt.AptClass cls = (com.elrevia.sapient.apt.AptClass) enumerator.Current;
