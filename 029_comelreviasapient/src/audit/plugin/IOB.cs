@@ -74,11 +74,11 @@ namespace com.elrevia.sapient.audit.plugin
 		{
 			// A pointer access written as a cast of an address-of is unwrapped so the base
 			// compares equal to the array named in loop conditions.
-			AptExpression basus = getArrayExpression(expr.Pointer);
+			AptExpression baseExpr = getArrayExpression(expr.Pointer);
 			AptExpression index = expr.Shift;
 			if (index != null)
 			{
-				processArrayAccessExpression(expr, basus, new AptExpression[]{index});
+				processArrayAccessExpression(expr, baseExpr, new AptExpression[]{index});
 			}
 		}
 		
@@ -88,41 +88,41 @@ namespace com.elrevia.sapient.audit.plugin
 		/// <param name="aref">Expression which is being checked by this audit rule.</param>
 		public override void  visitArrayAccessExpression(AptArrayAccessExpression aref)
 		{
-			AptExpression basus = aref.Base;
-			processArrayAccessExpression(aref, basus, aref.Index);
+			AptExpression baseExpr = aref.Base;
+			processArrayAccessExpression(aref, baseExpr, aref.Index);
 		}
 		
 		/// <summary>
 		/// 	Returns array expression referenced by given expression
 		/// </summary>
-		/// <param name="basus">An expression referencing an array</param>
-		private static AptExpression getArrayExpression(AptExpression basus)
+		/// <param name="baseExpr">An expression referencing an array</param>
+		private static AptExpression getArrayExpression(AptExpression baseExpr)
 		{
-			if (basus.Kind == AptExpression_Fields.CAST)
+			if (baseExpr.Kind == AptExpression_Fields.CAST)
 			{
-				AptExpression operand = ((AptCastExpression) basus).Operand;
+				AptExpression operand = ((AptCastExpression) baseExpr).Operand;
 				if (operand.Kind == AptExpression_Fields.ADDRESS_OF)
 				{
 					return ((AptAddressOfExpression) operand).Reference;
 				}
 			}
-			return basus;
+			return baseExpr;
 		}
 		
 		/// <summary>
 		/// 	Processes any expression causing array access
 		/// </summary>
 		/// <param name="aref">An expression causing array access</param>
-		/// <param name="basus">The accessed array</param>
+		/// <param name="baseExpr">The accessed array</param>
 		/// <param name="indexes">Array of indexes</param>
-		private void  processArrayAccessExpression(AptExpression aref, AptExpression basus, AptExpression[] indexes)
+		private void  processArrayAccessExpression(AptExpression aref, AptExpression baseExpr, AptExpression[] indexes)
 		{
 			// An address-of base is reduced to the referenced array; with no referenced array
 			// there is nothing to compare against, so the access is skipped.
-			if (basus.Kind == AptExpression_Fields.ADDRESS_OF)
+			if (baseExpr.Kind == AptExpression_Fields.ADDRESS_OF)
 			{
-				basus = ((AptAddressOfExpression) basus).Reference;
-				if (basus == null)
+				baseExpr = ((AptAddressOfExpression) baseExpr).Reference;
+				if (baseExpr == null)
 				{
 					return ;
 				}
@@ -147,7 +147,7 @@ namespace com.elrevia.sapient.audit.plugin
 						AptExpression checkedCond = ((AptLoopStatement) obj).Condition;
 						if (checkedCond != null)
 						{
-							switch (checkArrayAccess(basus, index, checkedCond, i))
+							switch (checkArrayAccess(baseExpr, index, checkedCond, i))
 							{
 								
 								case CONTINUE: 
@@ -294,11 +294,11 @@ namespace com.elrevia.sapient.audit.plugin
 		///         CONTINUE if we need to process next enclosing statement,
 		///         ARRAY_LENGTH_CHECKED if we found array length field,
 		///         INDEX_CHECKED if we found index increment</returns>
-		/// <param name="basus">Array which is accessed by aref, null if we are checking statements preceding aref</param>
+		/// <param name="baseExpr">Array which is accessed by aref, null if we are checking statements preceding aref</param>
 		/// <param name="index">Index expression in aref, null if we are checking statement preceding aref</param>
 		/// <param name="cond">Condition of the enclosing loop statement</param>
 		/// <param name="i">The number of index currently being processed by this method.</param>
-		private int checkArrayAccess(AptExpression basus, AptExpression index, AptExpression cond, int i)
+		private int checkArrayAccess(AptExpression baseExpr, AptExpression index, AptExpression cond, int i)
 		{
 			// Only conditions of the form "index op bound" or "index++ op bound" are understood;
 			// anything else lets the walk go on outward.
@@ -319,7 +319,7 @@ namespace com.elrevia.sapient.audit.plugin
 							case AptExpression_Fields.NE: 
                                 // The index is bounded by this very array's length, so the access
                                 // is fine and the walk stops.
-                                if (len.Equals(basus))
+                                if (len.Equals(baseExpr))
                                     return STOP;
                                 
 								// At level 2 an index bounded by another array's length is
@@ -376,7 +376,7 @@ namespace com.elrevia.sapient.audit.plugin
 										// form is accepted.
 										if (unexpKind == AptExpression_Fields.PREFIX_INCREMENT)
 										{
-											if (len.Equals(basus))
+											if (len.Equals(baseExpr))
 												return STOP;
 											if (level >= 2)
 											{
@@ -448,7 +448,7 @@ namespace com.elrevia.sapient.audit.plugin
 					// A condition that does not mention the index may still bound this array's
 					// length, which is recorded for the different-loop test.
 					AptExpression len = lengthOfArray(right, i);
-					if (len != null && len.Equals(basus))
+					if (len != null && len.Equals(baseExpr))
 					{
 						return ARRAY_LENGTH_CHECKED;
 					}
