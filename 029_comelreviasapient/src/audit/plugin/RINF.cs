@@ -23,22 +23,22 @@ namespace com.elrevia.sapient.audit.plugin
 			}
 		}
 		
-		private void  checkParent(AptMethod method, AptClass parent, com.elrevia.sapient.core.plugin.audit.IAuditMessage amessage, Hashset setas)
+		private void  checkParent(AptMethod method, AptClass parent, com.elrevia.sapient.core.plugin.audit.IAuditMessage amessage, Hashset visited)
 		{
 			if (parent == null)
 			{
 				return ;
 			}
 			AptClass[] extend = parent.getSuperClass();
-			// setas holds the classes already visited so shared bases are not searched twice.
-			setas.Add(parent);
+			// visited holds the classes already visited so shared bases are not searched twice.
+			visited.Add(parent);
 			for (int i = 0; i < extend.Length; i++)
 			{
-				if (setas.Contains(extend[i]))
+				if (visited.Contains(extend[i]))
 				{
 					continue ;
 				}
-				setas.Add(parent);
+				visited.Add(parent);
 				AptMethod other = extend[i].findMethod(method.Signature, false);
 				if (other != null && !other.Virtual && (checkPrivate || !other.Private))
 				{
@@ -52,7 +52,7 @@ namespace com.elrevia.sapient.audit.plugin
 					if (amessage != null)
 						message(amessage, other, "AuditRINF.2", null);
 				}
-				checkParent(method, extend[i], amessage, setas);
+				checkParent(method, extend[i], amessage, visited);
 			}
 		}
 
