@@ -2811,13 +2811,13 @@ namespace com.elrevia.sapient.converter.sci
 			return lexpr;
 		}
 
-		private void badLiteral(SciConstantExpression sciExpr, AptType aptType, Object valua)
+		private void badLiteral(SciConstantExpression sciExpr, AptType aptType, Object badValue)
 		{
 			// The message names the value and its runtime type when there is one. Otherwise it
 			// names the enclosing owner or scope, whichever has text.
-			if (valua != null)
+			if (badValue != null)
 			{
-				converter.error("Cannot convert literal:'" + converter.sciObjectToString(sciExpr) + "' value: '" + valua + "' type: " + valua.GetType().FullName + "' to AptType kind: " + converter.kingToString(aptType));
+				converter.error("Cannot convert literal:'" + converter.sciObjectToString(sciExpr) + "' value: '" + badValue + "' type: " + badValue.GetType().FullName + "' to AptType kind: " + converter.kingToString(aptType));
 			}
 			else
 			{
