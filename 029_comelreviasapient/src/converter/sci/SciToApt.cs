@@ -627,7 +627,7 @@ namespace com.elrevia.sapient.converter.sci
 			}
 		}
 
-		private AptCompoundStatement getPseudoAccessorBody(SciMember sciMember, AptDeclaration myDelegateMember, SciAccessor ast, AptVariable[] paramasas, bool isGetter)
+		private AptCompoundStatement getPseudoAccessorBody(SciMember sciMember, AptDeclaration myDelegateMember, SciAccessor ast, AptVariable[] accessorParams, bool isGetter)
 		{
 			// The pseudo body turns a Delphi read or write clause into code. A method target
 			// becomes a return of a call that forwards all the accessor's parameters. A field
@@ -639,10 +639,10 @@ namespace com.elrevia.sapient.converter.sci
 			{
 				SciFunction sciMethod = (SciFunction) sciMember;
 				AptMethodReference methodReference = ReferenceFactory.methodReferenceFactory(sciMethod);
-				AptExpression[] args = new AptExpression[paramasas.Length];
-				for (int i = 0; i < paramasas.Length; ++i)
+				AptExpression[] args = new AptExpression[accessorParams.Length];
+				for (int i = 0; i < accessorParams.Length; ++i)
 				{
-					args[i] = new AptVariableAccessExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_ACCESS_EXPRESSION, ast, paramasas[i].getType(), null, ReferenceFactory.localVariableReferenceFactory(paramasas[i]));
+					args[i] = new AptVariableAccessExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_ACCESS_EXPRESSION, ast, accessorParams[i].getType(), null, ReferenceFactory.localVariableReferenceFactory(accessorParams[i]));
 				}
 				AptReturnStatementImpl returnStatementImpl = new AptReturnStatementImpl(ast, new AptMethodCallExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.METHOD_CALL_EXPRESSION, ast, ((AptMethod)myDelegateMember).ReturnType, null, methodReference, args));
 				returnStatementImpl.setPseudo(true);
@@ -655,7 +655,7 @@ namespace com.elrevia.sapient.converter.sci
 				if (isGetter)
 					returnStatementImpl = new AptReturnStatementImpl(ast, new AptVariableAccessExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.FIELD_ACCESS_EXPRESSION, ast, ((AptMethod)myDelegateMember).ReturnType, null, varReference));
 				else
-					returnStatementImpl = new AptExpressionStatementImpl(ast, new AptAssignmentExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_EXPRESSION, ast, ((AptMethod)myDelegateMember).ReturnType, new AptVariableAccessExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.FIELD_ACCESS_EXPRESSION, ast, ((AptMethod)myDelegateMember).ReturnType, null, varReference), new AptVariableAccessExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_ACCESS_EXPRESSION, ast, paramasas[0].getType(), null, ReferenceFactory.localVariableReferenceFactory(paramasas[0])), false));
+					returnStatementImpl = new AptExpressionStatementImpl(ast, new AptAssignmentExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.ASSIGNMENT_EXPRESSION, ast, ((AptMethod)myDelegateMember).ReturnType, new AptVariableAccessExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.FIELD_ACCESS_EXPRESSION, ast, ((AptMethod)myDelegateMember).ReturnType, null, varReference), new AptVariableAccessExpressionImpl(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_ACCESS_EXPRESSION, ast, accessorParams[0].getType(), null, ReferenceFactory.localVariableReferenceFactory(accessorParams[0])), false));
 				returnStatementImpl.setPseudo(true);
 				return new AptCompoundStatementImpl(ast, new AptStatement[]{(AptStatementImpl)returnStatementImpl});
 			}
@@ -712,10 +712,10 @@ namespace com.elrevia.sapient.converter.sci
 							}
 						}
 						// Getters take only the index parameters and return the property type.
-						AptVariable[] paramasas = (AptVariable[])v.toArray(new AptVariable[v.size()]);
-						get = new AptAccessorImpl(acc, getAttributes(acc), modifs, EMPTY_ATTRIBUTE_SET, proptype, paramasas, anyExceptionSet);
+						AptVariable[] accessorParams = (AptVariable[])v.toArray(new AptVariable[v.size()]);
+						get = new AptAccessorImpl(acc, getAttributes(acc), modifs, EMPTY_ATTRIBUTE_SET, proptype, accessorParams, anyExceptionSet);
 						SciMember getMember = getPropertyMember(acc);
-						((AptAccessorImpl)get).setBody(getPseudoAccessorBody(getMember, get, acc, paramasas, true));
+						((AptAccessorImpl)get).setBody(getPseudoAccessorBody(getMember, get, acc, accessorParams, true));
 						Context.putDeclaration(acc, get);
 						break;
 					case SciElementKind.SETTER:
@@ -732,25 +732,25 @@ namespace com.elrevia.sapient.converter.sci
 						// The setter's parameters are the property's index parameters followed by
 						// one value parameter. For a property with two index parameters, the value
 						// sits at index 2.
-						AptVariable[] paramssasas = new AptVariable[v.size() + 1];
+						AptVariable[] setterParams = new AptVariable[v.size() + 1];
 						for (int i = 0; i < v.size(); i++)
 						{
-							paramssasas[i] = (AptVariable)v.getItem(i);
+							setterParams[i] = (AptVariable)v.getItem(i);
 						}
 						if (acc.Parameter != null)
 						{
-							paramssasas[v.size()] = convertVariable(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_DECLARATION, acc.Parameter);
+							setterParams[v.size()] = convertVariable(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_DECLARATION, acc.Parameter);
 						}
 						else
 						{
 							// When the accessor declares no value parameter, one is synthesized
 							// from the accessor with the property's type.
-							paramssasas[v.size()] = new AptVariableImpl(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_DECLARATION, acc, EMPTY_ATTRIBUTE_SET, 0, proptype, null, null);
+							setterParams[v.size()] = new AptVariableImpl(com.elrevia.sapient.apt.AptObject_Fields.FORMAL_PARAMETER_DECLARATION, acc, EMPTY_ATTRIBUTE_SET, 0, proptype, null, null);
 						}
-						((AptVariableImpl)paramssasas[v.size()]).setParameterIndex(v.size());
-						set = new AptAccessorImpl(acc, getAttributes(acc), modifs, EMPTY_ATTRIBUTE_SET, AptTypeImpl.Void, paramssasas, anyExceptionSet);
+						((AptVariableImpl)setterParams[v.size()]).setParameterIndex(v.size());
+						set = new AptAccessorImpl(acc, getAttributes(acc), modifs, EMPTY_ATTRIBUTE_SET, AptTypeImpl.Void, setterParams, anyExceptionSet);
 						SciMember setMember = getPropertyMember(acc);
-						((AptAccessorImpl)set).setBody(getPseudoAccessorBody(setMember, set, acc, paramssasas, false));
+						((AptAccessorImpl)set).setBody(getPseudoAccessorBody(setMember, set, acc, setterParams, false));
 						Context.putDeclaration(acc, set);
 						break;
 				}
