@@ -13,7 +13,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
     /// </summary>
     public class VariableAccessTuple : Tuple
     {
-        private AptValueDomain resultValua;
+        private AptValueDomain resultDomain;
         private IVar @var;
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
         {
             // Caches the block's value at this point; later writes to the variable in the block do
             // not change what resultValue() returns.
-            resultValua = ResultValue;
+            resultDomain = ResultValue;
 
             AptObject associatedObject = AptObject;
 
@@ -72,7 +72,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
             {
                 AptExpression exp = (AptExpression)associatedObject;
 
-                ((ValueDomain)resultValua).setSymbolicValue(exp);
+                ((ValueDomain)resultDomain).setSymbolicValue(exp);
 
                 // After a by-reference pass the callee may have changed the variable, so its
                 // tracked value is reset to the variable's default domain. The value cached above
@@ -101,7 +101,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
         /// <returns> The value result. </returns>
         public override AptValueDomain resultValue()
         {
-            return resultValua;
+            return resultDomain;
         }
 
         /// <summary>
