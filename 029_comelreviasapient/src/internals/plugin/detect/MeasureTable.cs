@@ -66,11 +66,11 @@ namespace com.elrevia.sapient.internals.plugin.detect
 			internal System.String metricId;
 			internal int rangeValue;
 			internal System.String filter;
-			internal bool valua;
+			internal bool selected;
 
-			internal RowValue(bool valua, System.String metricId, int rangeValue, System.String filter)
+			internal RowValue(bool selected, System.String metricId, int rangeValue, System.String filter)
 			{
-				this.valua = valua;
+				this.selected = selected;
 				this.metricId = metricId;
 				this.rangeValue = rangeValue;
 				this.filter = filter;
@@ -272,11 +272,11 @@ namespace com.elrevia.sapient.internals.plugin.detect
 		/// <param name="">value to compare with
 		/// 
 		/// </param>
-		public void  markHigherThan(System.String metricId, int valua)
+		public void  markHigherThan(System.String metricId, int limit)
 		{
 			int col = getMetricColumn(metricId);
 			for (int i = 0; i < table.Length; i ++)
-				selectElement(i, (table[i].measures[col].getValue() > valua), metricId, valua, filterHigherThan); 
+				selectElement(i, (table[i].measures[col].getValue() > limit), metricId, limit, filterHigherThan); 
 		}
 		
 		/// <summary>  Marks the table for the node metric measures lowe than given value, false else. </summary>
@@ -285,11 +285,11 @@ namespace com.elrevia.sapient.internals.plugin.detect
 		/// <param name="">value to compare with
 		/// 
 		/// </param>
-		public void  markLowerThan(System.String metricId, int valua)
+		public void  markLowerThan(System.String metricId, int limit)
 		{
 			int col = getMetricColumn(metricId);
 			for (int i = 0; i < table.Length; i ++)
-				selectElement(i, (table[i].measures[col].getValue() < valua) && table[i].measures[col].getValue() > - 1, metricId, valua, filterLowerThan);
+				selectElement(i, (table[i].measures[col].getValue() < limit) && table[i].measures[col].getValue() > - 1, metricId, limit, filterLowerThan);
 		}
 		
 		/// <summary>  Union operator over table cells </summary>
@@ -303,15 +303,15 @@ namespace com.elrevia.sapient.internals.plugin.detect
 				RowValue vd = table[i].pop();
 				RowValue ve = table[i].pop();
 				
-				bool vad = vd.valua;
-				bool vae = ve.valua;
+				bool vad = vd.selected;
+				bool vae = ve.selected;
 
 				RowValue vr = ve;
 
 				if (vad)
 					vr = vd;
 
-				vr.valua = (vae)?true:vad;
+				vr.selected = (vae)?true:vad;
 
 				table[i].push(vr);
 			}
@@ -326,12 +326,12 @@ namespace com.elrevia.sapient.internals.plugin.detect
 				RowValue vd = table[i].pop();
 				RowValue ve = table[i].pop();
 				
-				bool vad = vd.valua;
-				bool vae = ve.valua;
+				bool vad = vd.selected;
+				bool vae = ve.selected;
 								
 				RowValue vr = ve;
 
-				vr.valua = (!vae)?false:vad;
+				vr.selected = (!vae)?false:vad;
 
 				table[i].push(vr);
 
@@ -347,11 +347,11 @@ namespace com.elrevia.sapient.internals.plugin.detect
 				RowValue vd = table[i].pop();
 				RowValue ve = table[i].pop();
 				
-				bool vad = vd.valua;
-				bool vae = ve.valua;
+				bool vad = vd.selected;
+				bool vae = ve.selected;
 				
 				RowValue vr = ve;
-				vr.valua = vae && (!vad);
+				vr.selected = vae && (!vad);
 				
 				table[i].push(vr);
 			}
@@ -373,7 +373,7 @@ namespace com.elrevia.sapient.internals.plugin.detect
 				if (!(row.empty()))
 				{
 					RowValue rval = row.pop();
-					if (rval.valua)
+					if (rval.selected)
 						ret.Add(new ProblemInfo(row.Element, columns, row.measures, strategy, rval));
 				}
 			}
