@@ -14,13 +14,13 @@ namespace com.elrevia.sapient.internals.plugin.detect
 		public const int BOX_PLOTS = 4;
 		
 		private System.String metric;
-		private int valua;
+		private int limit;
 		
-		internal MetricExpr(int kind, System.String metric, int valua)
+		internal MetricExpr(int kind, System.String metric, int limit)
 		{
 			this.kind = kind;
 			this.metric = metric;
-			this.valua = valua;
+			this.limit = limit;
 		}
 		
 		public override void  eval(Context context)
@@ -31,22 +31,22 @@ namespace com.elrevia.sapient.internals.plugin.detect
 			{
 				
 				case HIGHER_THAN: 
-					context.Table.markHigherThan(metric, valua); 
+					context.Table.markHigherThan(metric, limit); 
 					break;
 				
 				
 				case LOWER_THAN: 
-					context.Table.markLowerThan(metric, valua); 
+					context.Table.markLowerThan(metric, limit); 
 					break;
 				
 				
 				case TOP_VALUES: 
-					context.Table.markTopValues(metric, valua); 
+					context.Table.markTopValues(metric, limit); 
 					break;
 				
 				
 				case BOTTOM_VALUES: 
-					context.Table.markBottomValues(metric, valua); 
+					context.Table.markBottomValues(metric, limit); 
 					break;
 				
 			}
@@ -62,8 +62,8 @@ namespace com.elrevia.sapient.internals.plugin.detect
 		
 		public override void print(StreamWriter writer)
 		{
-			// kind and valua print as raw integers, for example "HIGHER_THAN 10" shows as "0 10".
-			writer.WriteLine("#" + Id + "(MetricExpr): " + metric + " " + kind + " " + valua);
+			// kind and limit print as raw integers, for example "HIGHER_THAN 10" shows as "0 10".
+			writer.WriteLine("#" + Id + "(MetricExpr): " + metric + " " + kind + " " + limit);
 		}
 	}
 }
