@@ -15,7 +15,7 @@ namespace com.elrevia.sapient.metric.plugin
     {
         private Node startNode;
         private Node endNode;
-        private Hashset allNodesus = new Hashset();
+        private Hashset nodeSet = new Hashset();
         private Hashset branches = new Hashset();
         private Hashtable idToNode = new Hashtable();
 
@@ -46,7 +46,7 @@ namespace com.elrevia.sapient.metric.plugin
         /// </summary>
         private void reduce()
         {
-            ICollection nodes = allNodesus;
+            ICollection nodes = nodeSet;
             while (true)
             {
                 bool changed = false;
@@ -658,7 +658,7 @@ namespace com.elrevia.sapient.metric.plugin
         /// </summary>
         private void putNode(Node node)
         {
-            allNodesus.Add(node);
+            nodeSet.Add(node);
             if (node.Statement != null)
             {
                 int id = node.Statement.GetIdentityHashCode();
@@ -668,12 +668,12 @@ namespace com.elrevia.sapient.metric.plugin
 
         private IEnumerator nodesIterator()
         {
-            return allNodesus.GetEnumerator();
+            return nodeSet.GetEnumerator();
         }
 
         private Node[] allNodes()
         {
-            return (Node[])allNodesus.ToArray(typeof(Node));
+            return (Node[])nodeSet.ToArray(typeof(Node));
         }
 
         private Node findNode(AptStatement label)
