@@ -14,7 +14,7 @@ namespace com.elrevia.sapient.internals.apt
 	/// </summary>
 	public class AptMethodImpl : AptDeclarationImpl, AptMethod
 	{
-		private AptTemplateParameter[] paramsus;
+		private AptTemplateParameter[] templateParameters;
 		private AptMethodReference myTemplate;
 		private AptMethodReference definition;
 		private AptClassReference[] exceptions;
@@ -305,9 +305,9 @@ namespace com.elrevia.sapient.internals.apt
 			return parameters;
 		}
 
-		public virtual void setParameters(AptVariable[] paramsus)
+		public virtual void setParameters(AptVariable[] newParameters)
 		{
-			parameters = paramsus;
+			parameters = newParameters;
 		}
 
 		public virtual AptCompoundStatement getBody()
@@ -546,14 +546,14 @@ namespace com.elrevia.sapient.internals.apt
 			visitor.visitStatement(getBody());
 		}
 
-		public void setTemplateParameters(AptTemplateParameter[] paramsus)
+		public void setTemplateParameters(AptTemplateParameter[] templateParameters)
 		{
-			this.paramsus = paramsus;
+			this.templateParameters = templateParameters;
 		}
 
 		public AptTemplateParameter[] getTemplateParameters()
 		{
-			return paramsus == null? new AptTemplateParameter[0] : paramsus;
+			return templateParameters == null? new AptTemplateParameter[0] : templateParameters;
 		}
 
 		public AptTemplate getReferencedTemplate()
