@@ -13,7 +13,7 @@ namespace com.elrevia.sapient.internals.apt
         private static readonly AptDeclaration[] NO_MEMBERS = new AptDeclaration[0];
 
         private bool isLib = false;
-        private AptTemplateParameter[] paramsus;
+        private AptTemplateParameter[] templateParameters;
         private AptClassReference myTemplate;
         private AptClassPart[] parts = null;
         private AptMembersReference membersReference;
@@ -345,7 +345,7 @@ namespace com.elrevia.sapient.internals.apt
         /// A class counts as a template only when it has at least one template parameter; an empty
         /// array gives false.
         /// </summary>
-        public bool Template => (paramsus != null && paramsus.Length > 0);
+        public bool Template => (templateParameters != null && templateParameters.Length > 0);
 
         public bool String
         {
@@ -1023,15 +1023,15 @@ namespace com.elrevia.sapient.internals.apt
             }
         }
     
-        public void setTemplateParameters(AptTemplateParameter[] paramsus)
+        public void setTemplateParameters(AptTemplateParameter[] templateParameters)
         {
-            this.paramsus = paramsus;
+            this.templateParameters = templateParameters;
         }
         
         public AptTemplateParameter[] getTemplateParameters()
         {
             // Never returns null; an unset parameter list reads as empty.
-            return (paramsus == null) ? new AptTemplateParameter[0] : paramsus;
+            return (templateParameters == null) ? new AptTemplateParameter[0] : templateParameters;
         }
 
         public AptTemplate getReferencedTemplate()
