@@ -28,7 +28,7 @@ namespace com.elrevia.sapient.metric.plugin
 		private static int countReferences(AptClass thisType, IEnumerator it)
 		{
 			// A set, so a field read several times in the method counts once.
-			Hashset setus = new Hashset();
+			Hashset set = new Hashset();
 			
 			while (it.MoveNext())
 			{
@@ -38,10 +38,10 @@ namespace com.elrevia.sapient.metric.plugin
 				// Fields of the class itself or of its ancestors are local, not imported, and are
 				// skipped.
 				if (declType != null && !thisType.isDerivedFrom(declType))
-					setus.Add(refer);
+					set.Add(refer);
 			}
 			
-			return setus.Count;
+			return set.Count;
 		}
 	}
 }

@@ -24,9 +24,9 @@ namespace com.elrevia.sapient.metric.plugin
 			}
 
             // Remembers visited parents to stop on a cyclic hierarchy instead of looping forever.
-            Hashset setus = new Hashset();
+            Hashset set = new Hashset();
 
-            setus.Add(parent);
+            set.Add(parent);
 			while (!parent.Object)
 			{
 				//compute the usage ratio for these parents.
@@ -34,10 +34,10 @@ namespace com.elrevia.sapient.metric.plugin
 				member += getUIR(type, parent);
 				parents = parent.getSuperClass();
 				parent = parents.Length > 0?parents[0]:null;
-				if (parent == null || setus.Contains(parent))
+				if (parent == null || set.Contains(parent))
 					break;
 				
-                setus.Add(parent);
+                set.Add(parent);
 			}
 			
 			// Averages the per-ancestor percentages, rounding half up; two ancestors at 50 and 100

@@ -21,7 +21,7 @@ namespace com.elrevia.sapient.metric.plugin
 		
 		private int computeResult(AptMethod method)
 		{
-			Hashset setus = new Hashset();
+			Hashset set = new Hashset();
 			
 			AptClass declType = method.DeclaringClass;
 			
@@ -30,16 +30,16 @@ namespace com.elrevia.sapient.metric.plugin
 				AptClass varDeclClazz = var.DeclaringClass;
 				// Fields count only when declared in this class or an ancestor.
 				if (varDeclClazz != null && declType.isDerivedFrom(varDeclClazz))
-					setus.Add(var);
+					set.Add(var);
 			}
 			
 			foreach (AptVariable var in getReferenceCache().getSimpleReferences(method))
 			{
 				// Simple references are added without the derivation check.
-				setus.Add(var);
+				set.Add(var);
 			}
 			
-			return setus.Count;
+			return set.Count;
 		}
 	}
 }

@@ -11,40 +11,40 @@ namespace com.elrevia.sapient.metric.plugin
 	{
 		public override void  measure(AptClass type, IMetricResult result)
 		{
-			Hashset setus = new Hashset();
+			Hashset set = new Hashset();
 			// Seeding with the type itself keeps its own class out of the count; the result
 			// subtracts this one entry.
-			setus.Add(type); // my trick to compute it really fast!! it will be 1 more that it should be
+			set.Add(type); // my trick to compute it really fast!! it will be 1 more that it should be
 			
 			AptMethod[] methods = type.ExecutableFragments;
 			
 			for (int i = 0; i < methods.Length; ++i)
-				resultForMethods(methods[i], setus);
+				resultForMethods(methods[i], set);
 			
 			AptVariable[] vars = type.Fields;
 			for (int i = 0; i < vars.Length; ++i)
-				resultForVars(vars[i], setus);
+				resultForVars(vars[i], set);
 			
-			result.setValue(setus.Count - 1); // it is one more than should
+			result.setValue(set.Count - 1); // it is one more than should
 		}
 		
-		private void  resultForMethods(AptMethod method, Hashset setus)
+		private void  resultForMethods(AptMethod method, Hashset set)
 		{
 			AptClass thisType = method.DeclaringClass;
 			
-			addReferences(thisType, getReferenceCache().getFieldReferences(method).GetEnumerator(), setus);
-			addReferences(thisType, getReferenceCache().getPropertyReferences(method).GetEnumerator(), setus);
+			addReferences(thisType, getReferenceCache().getFieldReferences(method).GetEnumerator(), set);
+			addReferences(thisType, getReferenceCache().getPropertyReferences(method).GetEnumerator(), set);
 		}
 		
-		private void  resultForVars(AptVariable var, Hashset setus)
+		private void  resultForVars(AptVariable var, Hashset set)
 		{
 			AptClass thisType = var.DeclaringClass;
 			
-			addReferences(thisType, getReferenceCache().getFieldReferences(var).GetEnumerator(), setus);
-			addReferences(thisType, getReferenceCache().getPropertyReferences(var).GetEnumerator(), setus);
+			addReferences(thisType, getReferenceCache().getFieldReferences(var).GetEnumerator(), set);
+			addReferences(thisType, getReferenceCache().getPropertyReferences(var).GetEnumerator(), set);
 		}
 		
-		private static void  addReferences(AptClass thisType, System.Collections.IEnumerator it, Hashset setus)
+		private static void  addReferences(AptClass thisType, System.Collections.IEnumerator it, Hashset set)
 		{
 			while (it.MoveNext())
 			{
@@ -52,7 +52,7 @@ namespace com.elrevia.sapient.metric.plugin
 				AptClass objectType = objectDecl.DeclaringClass;
 				// Fields of this class or its ancestors are not foreign and are skipped.
 				if (objectType != null && !thisType.isDerivedFrom(objectType))
-					setus.Add(objectType);
+					set.Add(objectType);
 			}
 		}
 	}

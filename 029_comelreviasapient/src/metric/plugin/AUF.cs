@@ -27,7 +27,7 @@ namespace com.elrevia.sapient.metric.plugin
 			{
 				if (members[i].Public)
 				{
-					Hashset setus = new Hashset();
+					Hashset set = new Hashset();
 					
 					System.Collections.IEnumerator it = getReferenceCache().getSelfReferencesScope(members[i]);
 					while (it.MoveNext())
@@ -35,10 +35,10 @@ namespace com.elrevia.sapient.metric.plugin
 						AptClass refType = getTopLevelType((AptDeclaration) it.Current);
 						// Uses from inside the class or its nested classes are not external.
 						if (refType != null && refType != parent)
-							setus.Add(refType);
+							set.Add(refType);
 					}
 					
-					cnt += setus.Count;
+					cnt += set.Count;
 				}
 			}
 			

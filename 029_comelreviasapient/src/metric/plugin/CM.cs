@@ -22,18 +22,18 @@ namespace com.elrevia.sapient.metric.plugin
 		/// </summary>
 		public static Hashset changingMethods(AptClass type, IReferenceCache cache)
 		{
-			Hashset setus = new Hashset();
+			Hashset set = new Hashset();
 			
 			AptVariable[] fields = type.Fields;
 			for (int i = 0; i < fields.Length; ++i)
 			{
-				addMethod(cache.getSelfReferencesDeclaringMethod(fields[i]), type, setus);
+				addMethod(cache.getSelfReferencesDeclaringMethod(fields[i]), type, set);
 			}
 			
 			AptMethod[] methods = type.ExecutableFragments;
 			for (int i = 0; i < methods.Length; ++i)
 			{
-				addMethod(cache.getSelfReferencesDeclaringMethod(methods[i]), type, setus);
+				addMethod(cache.getSelfReferencesDeclaringMethod(methods[i]), type, set);
 				
 				AptMethod[] overriders = methods[i].getOverriders();
 				if (overriders != null)
@@ -41,14 +41,14 @@ namespace com.elrevia.sapient.metric.plugin
 					{
 						// Overriders are added even when declared in this class, unlike references
 						// filtered by addMethod.
-						setus.Add(overriders[j]);
+						set.Add(overriders[j]);
 					}
 			}
 			
-			return setus;
+			return set;
 		}
 		
-		private static void  addMethod(System.Collections.IEnumerator refs, AptClass type, Hashset setus)
+		private static void  addMethod(System.Collections.IEnumerator refs, AptClass type, Hashset set)
 		{
 			while (refs.MoveNext())
 			{
@@ -57,7 +57,7 @@ namespace com.elrevia.sapient.metric.plugin
 				// References from outside any method arrive as null and are skipped, as are
 				// callers in this class.
 				if (reference != null && reference.DeclaringClass != type)
-					setus.Add(reference);
+					set.Add(reference);
 			}
 		}
 	}

@@ -17,17 +17,17 @@ namespace com.elrevia.sapient.metric.plugin
 		
 		internal static int measureCOC(IReferenceCache cache, AptClass type)
 		{
-			Hashset setus = new Hashset();
+			Hashset set = new Hashset();
 			// The trick, to compensate that it is one more than should
-			setus.Add(type);
+			set.Add(type);
 			
-			addClients(cache, setus, type.Fields);
-			addClients(cache, setus, type.Methods);
+			addClients(cache, set, type.Fields);
+			addClients(cache, set, type.Methods);
 			
-			return setus.Count - 1;
+			return set.Count - 1;
 		}
 		
-		private static void  addClients(IReferenceCache cache, Hashset setus, AptDeclaration[] members)
+		private static void  addClients(IReferenceCache cache, Hashset set, AptDeclaration[] members)
 		{
 			for (int i = 0; i < members.Length; ++i)
 			{
@@ -39,7 +39,7 @@ namespace com.elrevia.sapient.metric.plugin
 					{
 						AptClass refType = getTopLevelType((AptDeclaration) it.Current);
 						if (refType != null)
-							setus.Add(refType);
+							set.Add(refType);
 					}
 				}
 			}

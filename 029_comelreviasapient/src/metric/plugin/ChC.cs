@@ -12,9 +12,9 @@ namespace com.elrevia.sapient.metric.plugin
 	{
 		public override void  measure(AptClass type, IMetricResult result)
 		{
-			Hashset setus = new Hashset();
+			Hashset set = new Hashset();
 			// To compensate it being one more later.
-			setus.Add(type);
+			set.Add(type);
 			
 			AptVariable[] fields = type.Fields;
 			for (int i = 0; i < fields.Length; ++i)
@@ -23,7 +23,7 @@ namespace com.elrevia.sapient.metric.plugin
 				while (refs.MoveNext())
 				{
 					// Null top-level types are added too, and then counted as one class.
-					setus.Add(getTopLevelType((AptDeclaration) refs.Current));
+					set.Add(getTopLevelType((AptDeclaration) refs.Current));
 				}
 			}
 			
@@ -33,7 +33,7 @@ namespace com.elrevia.sapient.metric.plugin
 				System.Collections.IEnumerator refs = getReferenceCache().getSelfReferencesScope(methods[i]);
 				while (refs.MoveNext())
 				{
-					setus.Add(getTopLevelType((AptDeclaration) refs.Current));
+					set.Add(getTopLevelType((AptDeclaration) refs.Current));
 				}
 				
 				AptMethod[] overriders = methods[i].getOverriders();
@@ -41,11 +41,11 @@ namespace com.elrevia.sapient.metric.plugin
 				if (overriders != null)
 					for (int j = 0; j < overriders.Length; ++j)
 					{
-						setus.Add(getTopLevelType(overriders[j]));
+						set.Add(getTopLevelType(overriders[j]));
 					}
 			}
 			
-			result.setValue(setus.Count - 1);
+			result.setValue(set.Count - 1);
 		}
 	}
 }

@@ -14,31 +14,31 @@ namespace com.elrevia.sapient.metric.plugin
 	{
 		override public void  measure(AptClass type, IMetricResult  result)
 		{
-      Hashset setus = new Hashset();
+      Hashset set = new Hashset();
 			// The recursive wrapper lets this visitor see variables and methods nested below the
 			// class, not only its direct members.
-			type.visit(new AptRecursiveVisitor(new AnonymousClassAptVisitor(type, setus, this)));
-			result.setValue(setus.Count);
+			type.visit(new AptRecursiveVisitor(new AnonymousClassAptVisitor(type, set, this)));
+			result.setValue(set.Count);
 		}
 		
 		private class AnonymousClassAptVisitor:com.elrevia.sapient.apt.AptVisitor
 		{
-			public AnonymousClassAptVisitor(AptClass type, Hashset setus, FO enclosingInstance)
+			public AnonymousClassAptVisitor(AptClass type, Hashset set, FO enclosingInstance)
 			{
 				this.type = type;
-				this.setus = setus;
+				this.set = set;
 				this.enclosingInstance = enclosingInstance;
 			}
 			
 			private AptClass type;
 			
-			private Hashset setus;
+			private Hashset set;
 			
 			private FO enclosingInstance;
 
 			override public void  visitVariable(AptVariable var)
 			{
-				FO.addType(var.getType().ReferencedClass, type, setus);
+				FO.addType(var.getType().ReferencedClass, type, set);
 			}
 			
 			override public void  visitMethod(AptMethod method)
@@ -46,19 +46,19 @@ namespace com.elrevia.sapient.metric.plugin
 				AptClass[] exs = method.Exceptions;
 				for (int i = 0; i < exs.Length; i++)
 				{
-					FO.addType(exs[i], type, setus);
+					FO.addType(exs[i], type, set);
 				}
-				FO.addType(method.ReturnType.ReferencedClass, type, setus);
+				FO.addType(method.ReturnType.ReferencedClass, type, set);
 			}
 		}
 		
-		private static void  addType(AptClass refType, AptClass type, Hashset setus)
+		private static void  addType(AptClass refType, AptClass type, Hashset set)
 		{
 			// A null reference type is skipped, and the set keeps each class once however often it
 			// is referenced.
 			if (refType != null && !type.isDerivedFrom(refType) && !isLangClass(refType))
 			{
-				setus.Add(refType);
+				set.Add(refType);
 			}
 		}
 

@@ -13,20 +13,20 @@ namespace com.elrevia.sapient.metric.plugin
 	{
 		override public void  measure(AptClass type, IMetricResult result)
 		{
-			Hashset setus = new Hashset();
+			Hashset set = new Hashset();
 			AptMethod[] methods = type.ExecutableFragments;
 			for (int i = 0; i < methods.Length; i++)
 			{
-				addType(setus, getReferenceCache().getMethodReferences(methods[i]));
+				addType(set, getReferenceCache().getMethodReferences(methods[i]));
 			}
 
 			AptVariable[] variables = type.Fields;
 			for (int i = 0; i < variables.Length; i++)
 			{
-				addType(setus, getReferenceCache().getMethodReferences(variables[i]));
+				addType(set, getReferenceCache().getMethodReferences(variables[i]));
 			}
 
-		    int value = setus.Count;
+		    int value = set.Count;
 		    // The class itself is taken out of the denominator, so with one class in scope the
 		    // denominator is 0.
 		    int denominator = getTopScope().numClasses() - 1;
@@ -34,7 +34,7 @@ namespace com.elrevia.sapient.metric.plugin
 		    result.setValue(value, denominator);
 		}
 
-        private static void addType(Hashset setus, Hashset declSet)
+        private static void addType(Hashset set, Hashset declSet)
 		{
 			foreach (AptObject obj in declSet)
 			{
@@ -46,7 +46,7 @@ namespace com.elrevia.sapient.metric.plugin
 					// null.
 					if (declClass != null && declClass.hasSources())
 					{
-						setus.Add(declClass);
+						set.Add(declClass);
 					}
 				}
 			}

@@ -18,7 +18,7 @@ namespace com.elrevia.sapient.metric.plugin
 		protected internal int numOperands = 0;
 		
 		private bool granularityOperation;
-		private Hashset setus = new Hashset();
+		private Hashset set = new Hashset();
 		
 		public override int Kind
 		{
@@ -57,9 +57,9 @@ namespace com.elrevia.sapient.metric.plugin
 		public int measureNUOPRND(AptDeclaration type)
 		{
 			numOperands = 0;
-			setus.Clear();
+			set.Clear();
 			countOperands(type);
-			return setus.Count;
+			return set.Count;
 		}
 		
 		private void  countOperands(AptDeclaration type)
@@ -72,7 +72,7 @@ namespace com.elrevia.sapient.metric.plugin
 			// Null operands are dropped from both the unique set and the total.
 			if (operand != null)
 			{
-				setus.Add(operand);
+				set.Add(operand);
 				numOperands = numOperands + 1;
 			}
 		}

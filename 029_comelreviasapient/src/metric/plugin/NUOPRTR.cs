@@ -13,7 +13,7 @@ namespace com.elrevia.sapient.metric.plugin
 		protected internal int numOperators = 0;
 		
 		private bool granularityOperation;
-		private Hashset setus = new Hashset();
+		private Hashset set = new Hashset();
 		
 		public override int Kind
 		{
@@ -46,10 +46,10 @@ namespace com.elrevia.sapient.metric.plugin
 		{
 			// The set is cleared again after counting so it holds no objects between calls.
 			numOperators = 0;
-			setus.Clear();
+			set.Clear();
 			countOperators(type);
-			int res = setus.Count;
-			setus.Clear();
+			int res = set.Count;
+			set.Clear();
 			return res;
 		}
 		
@@ -62,7 +62,7 @@ namespace com.elrevia.sapient.metric.plugin
 		{
 			// Operators are unique by kind, not by instance: two additions count once as unique,
 			// twice in total.
-			setus.Add(aptObject.Kind);
+			set.Add(aptObject.Kind);
 			numOperators = numOperators + 1;
 		}
 

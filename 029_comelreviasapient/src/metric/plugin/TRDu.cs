@@ -16,13 +16,13 @@ namespace com.elrevia.sapient.metric.plugin
 	{
 		public override void measure(AptClass type,IMetricResult result)
 		{
-			Hashset setus = new Hashset();
-			Utilat.computeSubtypeClosure(setus,type);
+			Hashset set = new Hashset();
+			Utilat.computeSubtypeClosure(set,type);
 			double wrdD = 0.0;
 			AptVariable[] vars = type.Fields;
-			wrdD += countRDD(vars,setus);
+			wrdD += countRDD(vars,set);
 			AptMethod[] methods = type.ExecutableFragments;
-			wrdD += countRDD(methods,setus);
+			wrdD += countRDD(methods,set);
 			int nm = numUsableMembers(vars,methods);
 			if (nm > 0)
 			{

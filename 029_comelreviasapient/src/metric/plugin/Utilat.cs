@@ -17,17 +17,17 @@ namespace com.elrevia.sapient.metric.plugin
         /// Adds every direct and indirect descendant of the type; the contains check stops repeated
         /// recursion into a subtype reached through several paths.
         /// </summary>
-        public static void computeSubtypeClosure(Hashset setus, AptClass type)
+        public static void computeSubtypeClosure(Hashset set, AptClass type)
         {
             AptClass[] desc = type.Descendants;
             var desc_length = desc.Length;
             for (int j = 0; j < desc_length; j++)
             {
                 AptClass d = desc[j];
-                if (setus.Contains(d) == false)
+                if (set.Contains(d) == false)
                 {
-                    setus.Add(d);
-                    computeSubtypeClosure(setus, d);
+                    set.Add(d);
+                    computeSubtypeClosure(set, d);
                 }
             }
         }

@@ -37,11 +37,11 @@ namespace com.elrevia.sapient.metric.plugin
             /// <summary>
             /// Calls whose target has no declaring class are dropped.
             /// </summary>
-            private static void addContainer(Hashset setus, AptMethod decl)
+            private static void addContainer(Hashset set, AptMethod decl)
             {
                 AptClass typ = decl.DeclaringClass;
                 if (typ != null)
-                    setus.Add(typ);
+                    set.Add(typ);
             }
 
             private Hashset createdClasses = new Hashset();
