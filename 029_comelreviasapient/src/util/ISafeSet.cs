@@ -24,21 +24,21 @@ namespace com.elrevia.sapient.util {
 		void remove(Object x );
 
 		/**
-		 * adds all of the elements in setkus to this set if they are not
+		 * adds all of the elements in other to this set if they are not
 		 * already present
 		 */
-		void addAll(ISafeSet setkus );
+		void addAll(ISafeSet other );
 
 		/**
 		 * removes from this set all of its elements(if any) that are also
-		 * contained in setkus
+		 * contained in other
 		 */
-		void removeAll( ISafeSet setkus );
+		void removeAll( ISafeSet other );
 
 		/**
 		 * retains only the elements in this set that are contained in the
 		 * specified set
 		 */
-		void retainAll(ISafeSet setkus);
+		void retainAll(ISafeSet other);
 	}
 }

@@ -8,81 +8,81 @@ namespace com.elrevia.sapient.util
 	{
 		public SafeHashSet()
 		{
-			this.setus = new System.Collections.Hashtable();
+			this.table = new System.Collections.Hashtable();
 		}
 
-		public SafeHashSet(SafeHashSet setkus)
+		public SafeHashSet(SafeHashSet other)
 		{
-			if (setkus != null)
+			if (other != null)
 			{
 				// Copies the other set's table, so later changes to either set stay separate.
-				this.setus = new System.Collections.Hashtable(setkus.setus);
+				this.table = new System.Collections.Hashtable(other.table);
 			}
 			else
 			{
-				this.setus = new System.Collections.Hashtable();
+				this.table = new System.Collections.Hashtable();
 			}
 		}
 
 		public bool contains(System.Object x)
 		{
-			return this.setus.ContainsKey(x);
+			return this.table.ContainsKey(x);
 		}
 
-		public bool sameAs(SafeHashSet setkus)
+		public bool sameAs(SafeHashSet other)
 		{
 			// Equal when both sets hold the same elements.
-			if (setkus == null || setkus.setus.Count != this.setus.Count)
+			if (other == null || other.table.Count != this.table.Count)
 				return false;
-			foreach (System.Object x in this.setus.Keys)
-				if (!setkus.setus.ContainsKey(x))
+			foreach (System.Object x in this.table.Keys)
+				if (!other.table.ContainsKey(x))
 					return false;
 			return true;
 		}
 
 		public void  add(System.Object x)
 		{
-			if (!this.setus.ContainsKey(x))
+			if (!this.table.ContainsKey(x))
 			{
 				// Each element is stored as both key and value. A Hashtable rejects a null key.
-				this.setus.Add(x, x);
+				this.table.Add(x, x);
 			}
 		}  
 		
 		public void  remove(System.Object x)
 		{
-			if (this.setus.ContainsKey(x))
+			if (this.table.ContainsKey(x))
 			{
-				this.setus.Remove(x);
+				this.table.Remove(x);
 			}
 		}  
 
-		public void  addAll(ISafeSet setkus)
+		public void  addAll(ISafeSet other)
 		{
-			if (setkus != null)
+			if (other != null)
 			{
 				// addAll and removeAll cast the argument to SafeHashSet, so any other ISafeSet
 				// makes the cast throw.
-				System.Collections.IEnumerator enumkus = ((SafeHashSet) setkus).setus.Keys.GetEnumerator();
-				while (enumkus.MoveNext())
+				System.Collections.IEnumerator keys = ((SafeHashSet) other).table.Keys.GetEnumerator();
+				while (keys.MoveNext())
 				{
-					this.add(enumkus.Current);
+					this.add(keys.Current);
 				}
 			}
 		}  
 		
-		public void  retainAll(ISafeSet setkus)
+		public void  retainAll(ISafeSet other)
 		{
-			if (setkus != null)
+			if (other != null)
 			{
 				// Keys are gathered first and removed after the loop, because changing the
 				// Hashtable while enumerating its keys makes the enumerator throw.
 				System.Collections.ArrayList remkeys = new System.Collections.ArrayList();
-				System.Collections.IEnumerator enumkus = this.setus.Keys.GetEnumerator();
-				while (enumkus.MoveNext())
+				System.Collections.IEnumerator keys = this.table.Keys.GetEnumerator();
+				while (keys.MoveNext())
 				{
-					System.Object x = enumkus.Current;
-					if (!setkus.contains(x))
+					System.Object x = keys.Current;
+					if (!other.contains(x))
 					{
 						if (remkeys == null)
 						{
@@ -93,27 +93,27 @@ namespace com.elrevia.sapient.util
 				}
 				if (remkeys != null)
 				{
-					enumkus = remkeys.GetEnumerator();
-					while (enumkus.MoveNext())
+					keys = remkeys.GetEnumerator();
+					while (keys.MoveNext())
 					{
-						this.remove(enumkus.Current);
+						this.remove(keys.Current);
 					}
 				}
 			}
 		}  
 		
-		public void  removeAll(ISafeSet setkus)
+		public void  removeAll(ISafeSet other)
 		{
-			if (setkus != null)
+			if (other != null)
 			{
-				System.Collections.IEnumerator enumkus = ((SafeHashSet) setkus).setus.Keys.GetEnumerator();
-				while (enumkus.MoveNext())
+				System.Collections.IEnumerator keys = ((SafeHashSet) other).table.Keys.GetEnumerator();
+				while (keys.MoveNext())
 				{
-					this.remove(enumkus.Current);
+					this.remove(keys.Current);
 				}
 			}
 		}  
 
-		private System.Collections.Hashtable setus;
+		private System.Collections.Hashtable table;
 	}
 }
