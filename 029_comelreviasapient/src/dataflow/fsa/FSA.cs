@@ -35,7 +35,7 @@ public abstract class FSA {
     public virtual void endOfPath(AptVariable v, FSAState state, AptObject t) {
     }
 
-    public virtual void postStep(AptVariable v, StateSet setkus, AptObject t) {
+    public virtual void postStep(AptVariable v, StateSet states, AptObject t) {
     }
 
     public virtual bool havePostStep() {

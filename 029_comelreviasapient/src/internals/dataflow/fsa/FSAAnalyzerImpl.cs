@@ -21,7 +21,7 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
         private const int VarKindTemp = 1;
 
         /// <summary>
-        /// Per-method analysis state. inus[block][var] holds the states entering each block.
+        /// Per-method analysis state. entryStates[block][var] holds the states entering each block.
         /// Variable numbers here index the filtered vars array, not the ValueTable.
         /// </summary>
         internal class MethodContext
@@ -68,15 +68,15 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
                 /// Replays every recorded transition for this variable at this tuple on the given
                 /// set and returns that same set.
                 /// </summary>
-                internal StateSet apply(Var v, ITuple t, StateSet setkus)
+                internal StateSet apply(Var v, ITuple t, StateSet states)
                 {
                     for (int i = 0; i < used; i++)
                     {
                         ChangeItem ci = items[i];
                         if (v == ci.v && t == ci.t)
-                            setkus.playChange(ci.from, ci.to);
+                            states.playChange(ci.from, ci.to);
                     }
-                    return setkus;
+                    return states;
                 }
 
                 /// <summary>
@@ -112,7 +112,7 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
             private FSAAnalyzerImpl enclosingInstance;
             private Var[] vars;
             private BasicBlock[] blocks;
-            private StateSet[][] inus;
+            private StateSet[][] entryStates;
             private ChangeSet changes;
             private int resVarIdx;
             private StateSet resultSet;
@@ -124,13 +124,13 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
             /// </summary>
             internal void initInputs(FSA a)
             {
-                if (inus.Length > 0)
+                if (entryStates.Length > 0)
                 {
                     for (int i = 0; i < vars.Length; i++)
                     {
                         AptVariable aptVar = vars[i].getVariable();
                         if (aptVar != null)
-                            inus[0][i].addItem(a.start(aptVar));
+                            entryStates[0][i].addItem(a.start(aptVar));
                     }
                 }
             }
@@ -170,11 +170,11 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
                     {
                         for (int v = 0; v < numOfVars; v++)
                         {
-                            FSAState state = inus[no][v].Recent;
+                            FSAState state = entryStates[no][v].Recent;
                             while (state != null)
                             {
                                 toAnalyze |= analyseBasicBlock(no, v, a, state, null);
-                                state = inus[no][v].Recent;
+                                state = entryStates[no][v].Recent;
                             }
                         }
                     }
@@ -194,7 +194,7 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
                 {
                     for (int v = 0; v < numOfVars; v++)
                     {
-                        postAnalyzeBasicBlock(bbNo, v, a, inus[bbNo][v]);
+                        postAnalyzeBasicBlock(bbNo, v, a, entryStates[bbNo][v]);
                     }
                 }
             }
@@ -203,12 +203,12 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
             /// Works on a copy so the block's entry set stays unchanged. Recorded transitions are
             /// replayed tuple by tuple instead of calling step again.
             /// </summary>
-            private void postAnalyzeBasicBlock(int bbNo, int varNo, FSA a, StateSet setkus)
+            private void postAnalyzeBasicBlock(int bbNo, int varNo, FSA a, StateSet states)
             {
                 BasicBlock bb = blocks[bbNo];
                 if (!bb.Reachable)
                     return ;
-                StateSet kkus = new StateSet(setkus);
+                StateSet current = new StateSet(states);
                 Var v = vars[varNo];
                 AptVariable aptVar = v.getVariable();
                 if (aptVar == null)
@@ -218,7 +218,7 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
                 do
                 {
                     last = tuple;
-                    kkus = changes.apply(v, last, kkus);
+                    current = changes.apply(v, last, current);
 
                     StateSet sset;
                     // When states are copy-propagated, an assignment to this variable replaces its
@@ -230,12 +230,12 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
                             // result is transferred from right operands
                             sset = asgs.find(last);
                             if (sset != null)
-                                kkus = new StateSet(sset);
+                                current = new StateSet(sset);
                         }
                     }
                     AptObject o = last.AptObject;
                     if (o != null)
-                        a.postStep(aptVar, kkus, o);
+                        a.postStep(aptVar, current, o);
                     tuple = last.Next;
                 }
                 while (last != bb.LastTuple);
@@ -397,7 +397,7 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
                     for (int i = 0; i < successors.Length; i++)
                     {
                         int sno = ((BasicBlock)successors[i]).Id;
-                        toAnalyze |= inus[sno][varNo].addItem(st);
+                        toAnalyze |= entryStates[sno][varNo].addItem(st);
                     }
                 }
                 else
@@ -421,7 +421,7 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
                 // we should go to next block
                 BasicBlock bbTarget = (BasicBlock)t.getTarget(targetNo).basicBlock();
                 int targetBBNo = bbTarget.Id;
-                return inus[targetBBNo][varNo].addItem(s);
+                return entryStates[targetBBNo][varNo].addItem(s);
             }
 
             /// <summary>
@@ -470,21 +470,21 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
 
                 // get all blocks ready
                 blocks = new BasicBlock[numberOfBlocks];
-                inus = new StateSet[numberOfBlocks][];
+                entryStates = new StateSet[numberOfBlocks][];
 
                 int no = 0;
                 for (IBasicBlock bb = dfa.BasicBlockList; bb != null; bb = bb.Next)
                 {
                     // allocate state sets
-                    inus[no] = new StateSet[numberOfVars];
+                    entryStates[no] = new StateSet[numberOfVars];
                     k = 0;
                     while (k < numberOfVars)
                     {
-                        inus[no][k] = new StateSet();
+                        entryStates[no][k] = new StateSet();
                         k++;
                     }
                     // Blocks are numbered in list order. The code relies on each block's Id
-                    // matching this position when it indexes inus.
+                    // matching this position when it indexes entryStates.
                     blocks[no++] = (BasicBlock)bb;
                 }
 
