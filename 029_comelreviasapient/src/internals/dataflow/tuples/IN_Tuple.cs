@@ -64,7 +64,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples {
 			return;
 		}
 		private static void constrainForIn(
-			IVar setkus, AptValueDomain setDomain, AptValueDomain mbrDomain,
+			IVar setVar, AptValueDomain setDomain, AptValueDomain mbrDomain,
 				ConstraintCollection coll, bool contains) {
 			if (mbrDomain.Integral && setDomain is AptArrayObjectDomain) {
 				long setmbr = ((AptIntegralDomain)mbrDomain).LowValue;
@@ -81,7 +81,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples {
 					} else {
 						arrayDomain.removeElement(setmbr);
 					}
-					ExprTuple.constrainOperand(setkus, arrayDomain, coll);
+					ExprTuple.constrainOperand(setVar, arrayDomain, coll);
 				}
 			}
 		}
