@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
     /// </summary>
     public abstract class ExprTuple : Tuple
     {
-        private IVar resultus;
+        private IVar myResult;
         private AptValueDomain resultValuas;
         private int backEndTypas; /* in low level types */
         /// <summary>
@@ -31,7 +31,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
         {
             set
             {
-                resultus = value;
+                myResult = value;
             }
         }
         /// <summary>
@@ -79,7 +79,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 
         public override IVar result()
         {
-            return resultus;
+            return myResult;
         }
         /**
          * @return the resultValuas
@@ -96,15 +96,15 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
          */
         public override bool hasSideEffect()
         {
-            if (resultus != null)
+            if (myResult != null)
             {
                 // A result in a temporary defined by another tuple, or in any kind other than
                 // TEMP, 2 or 3, counts as a side effect.
-                switch (resultus.VariableKind)
+                switch (myResult.VariableKind)
                 {
                     case IVar_Fields.TEMPORARY:
                         {
-                            TempVariable tempVar = (TempVariable) resultus;
+                            TempVariable tempVar = (TempVariable) myResult;
                             if (tempVar.sourceTuple() != this)
                                 return true;
                             break;
@@ -129,7 +129,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                 }
                 if (method == null)
                     return true;
-                else if (basicBlockus == null)
+                else if (myBasicBlock == null)
                 {
                     return false;
                 }
@@ -145,10 +145,10 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 
             sb.Append(base.printBrief());
             sb.Append("low level result type = " + backEndTypas + "\n");
-            if (resultus != null)
+            if (myResult != null)
             {
                 sb.Append("Result:\n");
-                sb.Append(((Var) resultus).printBrief());
+                sb.Append(((Var) myResult).printBrief());
                 sb.Append("\n");
             }
             if (resultValuas != null)
@@ -212,7 +212,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
         public void setResultValue(AptValueDomain val)
         {
             AptValueDomain newVal = val;
-            IVar retVar = resultus;
+            IVar retVar = myResult;
 
             // A bad assignment is only logged in debug mode; the value is still stored.
             if (isBadAssignment(retVar, newVal))
@@ -264,7 +264,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
             {
                 val = ValueDomain.getDefault(retVar.ValueType, null);
             }
-            ((BasicBlock)basicBlockus).setCurrentValue(resultus, val);
+            ((BasicBlock)myBasicBlock).setCurrentValue(myResult, val);
 
             AptObject aptVal = AptObject;
             if (aptVal is AptExpression)
@@ -277,7 +277,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 
         internal AptValueDomain getResultValue()
         {
-            return ((BasicBlock)basicBlockus).getCurrentValue(resultus);
+            return ((BasicBlock)myBasicBlock).getCurrentValue(myResult);
         }
         public int backEndType()
         {

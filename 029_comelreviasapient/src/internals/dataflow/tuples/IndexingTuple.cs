@@ -68,7 +68,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                 dom = IntegralDomain.defaultDomainForArrayIndex();
               idm = (AptIntegralDomain)idm.intersect(dom);
             }
-            ((BasicBlock)basicBlockus).setCurrentValue(uvar, idm);
+            ((BasicBlock)myBasicBlock).setCurrentValue(uvar, idm);
           }
         }
       }

@@ -29,7 +29,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
     {
       var op1v = updateOperandValue(0);
       AptValue op2v = null;
-      if(operandus.Length > 1)
+      if(myOperands.Length > 1)
         op2v = updateOperandValue(1);
 
       if(voidValues())
@@ -84,7 +84,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
       var op = operand(0) as IVar;
       if(op != null) 
       {
-        var pVal = ((com.elrevia.sapient.internals.dataflow.flowgraph.BasicBlock)basicBlockus).getCurrentValue(op) 
+        var pVal = ((com.elrevia.sapient.internals.dataflow.flowgraph.BasicBlock)myBasicBlock).getCurrentValue(op) 
           as com.elrevia.sapient.dataflow.values.AptPointerDomain;
         if(pVal != null) 
         {

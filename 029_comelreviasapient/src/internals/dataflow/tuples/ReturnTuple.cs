@@ -24,7 +24,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
         public override void propagateValues()
         {
             // A return with no value has no operand to refresh.
-            if (operandus != null)
+            if (myOperands != null)
             {
                 updateOperandValue(0);
             }

@@ -46,7 +46,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 		
 		public override void  propagateValues()
 		{
-			for (int i = 0; i < operandus.Length; i++)
+			for (int i = 0; i < myOperands.Length; i++)
 			{
 				updateOperandValue(i);
 			}
@@ -103,12 +103,12 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 			for (int i = 0; i < size; i++)
 			{
 				newTargs[i] = target[i];
-				newOpds[i] = operandus[i];
+				newOpds[i] = myOperands[i];
 			}
 			newTargs[size] = label;
 			newOpds[size] = expr;
 			target = newTargs;
-			operandus = newOpds;
+			myOperands = newOpds;
 		}
 		
 		public ITuple defaultLabel()

@@ -22,8 +22,8 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
         private int tupleId;
         private Tuple prev;
         private Tuple next;
-        protected internal IBasicBlock basicBlockus;
-        protected internal IVal[] operandus;
+        protected internal IBasicBlock myBasicBlock;
+        protected internal IVal[] myOperands;
         private AptValueDomain[] operandValuas;
         private IVar[][] operandsSymbolicValuas;
         /// <summary>
@@ -81,7 +81,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
         {
             set
             {
-                basicBlockus = value;
+                myBasicBlock = value;
             }
         }
 
@@ -97,19 +97,19 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 
         public IVal[] operands()
         {
-            return operandus;
+            return myOperands;
         }
         public int nOperands()
         {
             // A tuple with no operands set up reports zero rather than failing.
-            if (operandus == null)
+            if (myOperands == null)
                 return 0;
             else
-                return operandus.Length;
+                return myOperands.Length;
         }
         public IVal operand(int operandNumber)
         {
-            return operandus[operandNumber];
+            return myOperands[operandNumber];
         }
         public AptValueDomain[] operandValues()
         {
@@ -142,7 +142,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                 return false;
             else if (((IVar) v).VariableKind == IVar_Fields.VOID)
                 return false;
-            else if (v == operandus[operandNumber])
+            else if (v == myOperands[operandNumber])
                 return true;
             else
             {
@@ -177,9 +177,9 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
         {
             if (operandsSymbolicValuas == null)
             {
-                // Sized from operandus, so the operands must be set up before any symbolic value
+                // Sized from myOperands, so the operands must be set up before any symbolic value
                 // is added.
-                operandsSymbolicValuas = new IVar[operandus.Length][];
+                operandsSymbolicValuas = new IVar[myOperands.Length][];
             }
 
             if (operandsSymbolicValuas[operandNumber] == null)
@@ -220,7 +220,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
         }
         public IBasicBlock basicBlock()
         {
-            return basicBlockus;
+            return myBasicBlock;
         }
         /// <summary>
         /// prevTuple must not be null; this tuple is spliced between it and its old successor, and
@@ -331,7 +331,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
              + "\n");
 
             // Compose the Operands string
-            sb.Append(printValues(operandus, "Operands:"));
+            sb.Append(printValues(myOperands, "Operands:"));
 
             // Compose the Operands Values String
             sb.Append(printValues(operandValuas, "Operands Values"));
@@ -452,7 +452,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
             {
                 // Values exist only after propagation, so an operand-bearing tuple not yet
                 // propagated counts as not constant.
-                return (operandus == null) ? true : false;
+                return (myOperands == null) ? true : false;
             }
             return true;
         }
@@ -538,7 +538,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                     // as it is the only left-over variable in the DFG
                     Var var = (Var)operandVal; // here is our variable
                     // here we get the value of the operand
-                    operandValue = ((BasicBlock)basicBlockus).getCurrentValue(var);
+                    operandValue = ((BasicBlock)myBasicBlock).getCurrentValue(var);
 
                     // if the variable value was not defined, we create a default value
                     if (operandValue == null)
@@ -566,7 +566,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
             if (operandValuas == null)
             {
                 // Allocated on first use with one slot per operand.
-                operandValuas = new AptValueDomain[operandus.Length];
+                operandValuas = new AptValueDomain[myOperands.Length];
             }
             operandValuas[operandNumber] = operandValue;
 
@@ -578,7 +578,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
         {
             if (operandValuas == null)
             {
-                operandValuas = new AptValueDomain[operandus.Length];
+                operandValuas = new AptValueDomain[myOperands.Length];
             }
             operandValuas[operandNumber] = val;
 
@@ -587,12 +587,12 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 
         protected internal void setupOperands(IVal leftOperand, IVal rightOperand)
         {
-            operandus = new IVal[] { leftOperand, rightOperand };
+            myOperands = new IVal[] { leftOperand, rightOperand };
         }
 
         protected internal void setupOperand(IVal operandVal)
         {
-            operandus = new IVal[] { operandVal };
+            myOperands = new IVal[] { operandVal };
         }
 
         /// <summary>

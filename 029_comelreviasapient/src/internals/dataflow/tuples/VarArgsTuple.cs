@@ -61,19 +61,19 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 		{
 			// Replaces one operand in place; the index must lie within the array given at
 			// construction.
-			operandus[operandNumber] = val;
+			myOperands[operandNumber] = val;
 		}
 
 		protected internal VarArgsTuple(IVal[] operands, ITuple prevTuple, AptExpression associatedObject)
 			: base(prevTuple, associatedObject)
 		{
-			operandus = operands;
+			myOperands = operands;
 		}
 
 		protected internal VarArgsTuple(IVal[] operands, int backEndTypeValue, ITuple prevTuple, AptObject associatedObject)
 			: base(backEndTypeValue, prevTuple, associatedObject)
 		{
-			operandus = operands;
+			myOperands = operands;
 		}
 	}
 }

@@ -54,7 +54,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
         {
             get
             {
-                return ((BasicBlock)basicBlockus).getCurrentValue(@var);
+                return ((BasicBlock)myBasicBlock).getCurrentValue(@var);
             }
         }
 
@@ -79,7 +79,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                 // stays the one read before the call.
                 if (exp.PassedByRef)
                 {
-                    ((BasicBlock)basicBlockus).setCurrentValue(@var, ((Var)@var).defaultDomain());
+                    ((BasicBlock)myBasicBlock).setCurrentValue(@var, ((Var)@var).defaultDomain());
                 }
             }
         }
