@@ -52,8 +52,8 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 			get{ return predecessors; }
 		}
 
-		private AptValueDomain[] inus;
-		private AptValueDomain[] outus;
+		private AptValueDomain[] myIn;
+		private AptValueDomain[] myOut;
 
 		public ITuple FirstTuple
 		{ 
@@ -155,7 +155,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 		/// Releases all per-analysis data; only tuple range, edges and reachability survive.
 		/// </summary>
 		internal void cleanup(){
-			inus = outus = null;
+			myIn = myOut = null;
 			constraints = null;
 			varIn = varOut = varGen = usedHere = null;
 			genTuple = null;
@@ -253,7 +253,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 		}
 
 		public AptValueDomain getCurrentValue(IVar var){
-			return outus[((Var)var).VarIndex];
+			return myOut[((Var)var).VarIndex];
 		}
 
 		/// <summary>
@@ -268,7 +268,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 				thVar = (Var)srcTuple.getRealVariable(thVar);
 			}
 			int varIdx = thVar.VarIndex;
-			outus[varIdx] = val;
+			myOut[varIdx] = val;
 		}
 
 		/// <summary>
@@ -283,7 +283,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 					MemberVariable v = (MemberVariable) vt[j];
 					if (v.var.Const)
 						continue;
-					AptValueDomain d = outus[v.VarIndex];
+					AptValueDomain d = myOut[v.VarIndex];
 					if (d is ObjectDomain && !d.Constant){
 						ObjectDomain od = (ObjectDomain) d;
 						int mask = od.getMask();
@@ -297,7 +297,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 					}
 					else
 						d = v.defaultDomain();
-					outus[v.VarIndex] = d;
+					myOut[v.VarIndex] = d;
 				}
 			}
 		}
@@ -312,7 +312,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 			AptValueDomain d = constraints.find(block, variableIndex);
 			if (d != null)
 				return d;
-			return outus[variableIndex];
+			return myOut[variableIndex];
 		}
 
 		/// <summary>
@@ -692,12 +692,12 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 			}
 		}
 		internal AptValueDomain[] Out{
-			set{outus = value;}
-			get{return outus;}
+			set{myOut = value;}
+			get{return myOut;}
 		}
 		internal AptValueDomain[] In{
-			set{inus = value;}
-			get{return inus;}
+			set{myIn = value;}
+			get{return myIn;}
 		}
 		internal Hashset methGen, methOut;
 		private ConstraintTable constraints;
