@@ -44,22 +44,22 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			// With no recorded index set, or an index range wider than one value, membership
 			// cannot be decided, so the answer is "true or false".
-			if (this.inus == null || op.LowValue != op.HighValue)
+			if (this.inSet == null || op.LowValue != op.HighValue)
 			{
 				return BooleanDomain.getDefault();
 			}
 
-			return new BooleanConstant(this.inus.contains(op.LowValue));
+			return new BooleanConstant(this.inSet.contains(op.LowValue));
 		}
 
 		public override object Clone()
 		{
 			ArrayObjectConstant @object = new ArrayObjectConstant(this.compileType, this.lengthDomain, this.val);
-			// notIn is copied only when inus is set, so both sets are assumed to be present
+			// notIn is copied only when inSet is set, so both sets are assumed to be present
 			// together.
-			if (this.inus != null)
+			if (this.inSet != null)
 			{
-				@object.inus = new SafeHashSet(this.inus);
+				@object.inSet = new SafeHashSet(this.inSet);
 				@object.notIn = new SafeHashSet(this.notIn);
 			}
 			return @object;

@@ -549,7 +549,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
                 // Two arrays are equal only when both length domains are null or equal by value,
                 // the mask and run-time type match, and so do the known members and non-members.
-                return !domain.isEmpty() && domain.ArrayDomain && ((lengthDomain != null && domain.arrayLengthDomain() != null && lengthDomain.equalsValue(domain.arrayLengthDomain())) || (lengthDomain == null && domain.arrayLengthDomain() == null)) && mask == domain.mask && (runtimeType == domain.runtimeType || (runtimeType != null && runtimeType.Equals(domain.runtimeType))) && (inus == null ? domain.inus == null : inus.sameAs(domain.inus) && notIn.sameAs(domain.notIn));
+                return !domain.isEmpty() && domain.ArrayDomain && ((lengthDomain != null && domain.arrayLengthDomain() != null && lengthDomain.equalsValue(domain.arrayLengthDomain())) || (lengthDomain == null && domain.arrayLengthDomain() == null)) && mask == domain.mask && (runtimeType == domain.runtimeType || (runtimeType != null && runtimeType.Equals(domain.runtimeType))) && (inSet == null ? domain.inSet == null : inSet.sameAs(domain.inSet) && notIn.sameAs(domain.notIn));
             }
             return false;
         }
@@ -558,7 +558,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
         /// Element values known to be in the array and known not to be in it. Both are null until
         /// the first add or remove and are always created together.
         /// </summary>
-        protected internal SafeHashSet inus = null;
+        protected internal SafeHashSet inSet = null;
 
         protected internal SafeHashSet notIn = null;
 
@@ -578,18 +578,18 @@ namespace com.elrevia.sapient.internals.dataflow.values
             // A side without sets knows no members, so the result then has no sets either.
             AptValueDomain result = base.join0(domain);
 
-            if (inus != null)
+            if (inSet != null)
             {
-                if ((domain is ArrayObjectDomain) && (result is ArrayObjectDomain) && ((ArrayObjectDomain)domain).inus != null)
+                if ((domain is ArrayObjectDomain) && (result is ArrayObjectDomain) && ((ArrayObjectDomain)domain).inSet != null)
                 {
                     ArrayObjectDomain aod = (ArrayObjectDomain)domain; ;
 
                     ArrayObjectDomain aod2 = (ArrayObjectDomain)result;
 
-                    aod2.inus = new SafeHashSet(inus);
+                    aod2.inSet = new SafeHashSet(inSet);
                     aod2.notIn = new SafeHashSet(notIn);
 
-                    aod2.inus.retainAll(aod.inus);
+                    aod2.inSet.retainAll(aod.inSet);
                     aod2.notIn.retainAll(aod.notIn);
                 }
             }
@@ -603,7 +603,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
             // non-member.
             AptObjectDomain result = base.intersect0(domain);
 
-            if (inus != null)
+            if (inSet != null)
             {
                 if ((domain is ArrayObjectDomain) && (result is ArrayObjectDomain))
                 {
@@ -611,10 +611,10 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
                     ArrayObjectDomain aod2 = (ArrayObjectDomain)result;
 
-                    aod2.inus = new SafeHashSet(inus);
+                    aod2.inSet = new SafeHashSet(inSet);
                     aod2.notIn = new SafeHashSet(notIn);
 
-                    aod2.inus.retainAll(aod.inus);
+                    aod2.inSet.retainAll(aod.inSet);
                     aod2.notIn.addAll(aod.notIn);
                 }
             }
@@ -627,7 +627,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
             // Only a single constant such as 3..3 can be looked up. A range, or an array with no
             // recorded elements, gives an unknown boolean.
-            if (inus == null || op.LowValue != op.HighValue) // bad op!
+            if (inSet == null || op.LowValue != op.HighValue) // bad op!
             {
                 return BooleanDomain.getDefault();
             }
@@ -635,7 +635,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
             long element = op.LowValue;
 
             // Membership is checked before non-membership, so a value in both sets answers true.
-            if (inus.contains(element))
+            if (inSet.contains(element))
             {
                 return new BooleanConstant(true);
             }
@@ -661,20 +661,20 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
         public void addElement(long val)
         {
-            if (inus == null)
+            if (inSet == null)
             {
-                inus = new SafeHashSet();
+                inSet = new SafeHashSet();
                 notIn = new SafeHashSet();
             }
 
-            inus.add(val);
+            inSet.add(val);
         }
 
         public void removeElement(long val)
         {
-            if (inus == null)
+            if (inSet == null)
             {
-                inus = new SafeHashSet();
+                inSet = new SafeHashSet();
                 notIn = new SafeHashSet();
             }
 
@@ -686,10 +686,10 @@ namespace com.elrevia.sapient.internals.dataflow.values
         {
             // The sets are copied, so changing the clone's elements does not affect the original.
             ArrayObjectDomain clone = new ArrayObjectDomain(mask, compileType, runtimeType, lengthDomain);
-            if (inus != null)
+            if (inSet != null)
             {
                 // clone the domain, but don't let it share the same hash sets with the original
-                clone.inus = new SafeHashSet(inus);
+                clone.inSet = new SafeHashSet(inSet);
                 clone.notIn = new SafeHashSet(notIn);
             }
             return clone;
@@ -705,12 +705,12 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
             // Either side may have sets while the other has null ones, and the null sets are
             // passed straight into the set copy and bulk operations.
-            if (inus != null || aod2.inus != null)
+            if (inSet != null || aod2.inSet != null)
             {
-                result.inus = new SafeHashSet(inus);
+                result.inSet = new SafeHashSet(inSet);
                 result.notIn = new SafeHashSet(notIn);
 
-                result.inus.addAll(aod2.inus);
+                result.inSet.addAll(aod2.inSet);
                 result.notIn.retainAll(aod2.notIn);
             }
 
@@ -722,14 +722,14 @@ namespace com.elrevia.sapient.internals.dataflow.values
             ArrayObjectDomain aod2 = (ArrayObjectDomain)domain; ;
             ArrayObjectDomain result = createDefaultDomain(aod2);
 
-            if (inus != null || aod2.inus != null)
+            if (inSet != null || aod2.inSet != null)
             {
-                result.inus = new SafeHashSet(inus);
+                result.inSet = new SafeHashSet(inSet);
                 result.notIn = new SafeHashSet(notIn);
 
                 // Subtraction removes the operand's members and records them as known non-members.
-                result.inus.removeAll(aod2.inus);
-                result.notIn.addAll(aod2.inus);
+                result.inSet.removeAll(aod2.inSet);
+                result.notIn.addAll(aod2.inSet);
             }
 
             return result;
@@ -740,12 +740,12 @@ namespace com.elrevia.sapient.internals.dataflow.values
             ArrayObjectDomain aod2 = (ArrayObjectDomain)domain; ;
             ArrayObjectDomain result = createDefaultDomain(aod2);
 
-            if (inus != null || aod2.inus != null)
+            if (inSet != null || aod2.inSet != null)
             {
-                result.inus = new SafeHashSet(inus);
+                result.inSet = new SafeHashSet(inSet);
                 result.notIn = new SafeHashSet(notIn);
 
-                result.inus.retainAll(aod2.inus);
+                result.inSet.retainAll(aod2.inSet);
                 result.notIn.addAll(aod2.notIn);
             }
 
