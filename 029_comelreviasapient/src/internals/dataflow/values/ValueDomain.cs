@@ -226,7 +226,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
                 return StringDomain.getDefault(type);
 
             case VOID:
-                return VoidDomain.getus();
+                return VoidDomain.getInstance();
 
             case METHOD:
                 return MethodDomain.getDefault(type);
@@ -311,7 +311,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
                 return StringDomain.getEmpty(type);
 
             case VOID:
-                return VoidDomain.getus();
+                return VoidDomain.getInstance();
 
             case METHOD:
                 return MethodDomain.getEmpty(type);

@@ -42,7 +42,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			return true;
 		}
 
-		public static VoidDomain getus()
+		public static VoidDomain getInstance()
 		{
 			return theInstance;
 		}
@@ -89,7 +89,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
 		private VoidDomain()
 		{
-			// do not allow instantiation apart from getus()
+			// do not allow instantiation apart from getInstance()
 		}
 
 		public override object Clone()
