@@ -16,7 +16,7 @@ namespace com.elrevia.sapient.internals.apt
 	{
 		
 		private AptDeclarationReference declaration;
-		private bool isOnDemandus;
+		private bool onDemand;
 		private System.String alias;
 		
 		/// <summary>
@@ -35,7 +35,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return isOnDemandus;
+				return onDemand;
 			}
 			
 		}
@@ -52,7 +52,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			this.declaration = declaration;
 			
-			this.isOnDemandus = isOnDemand;
+			this.onDemand = isOnDemand;
 			
 			this.alias = alias;
 		}
