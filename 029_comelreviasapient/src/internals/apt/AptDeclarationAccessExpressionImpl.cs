@@ -7,7 +7,7 @@ namespace com.elrevia.sapient.internals.apt
     */
     public class AptDeclarationAccessExpressionImpl : AptExpressionImpl, AptDeclarationAccessExpression
     {
-        private AptDeclarationReference refus;
+        private AptDeclarationReference reference;
         private AptExpression baseka;
 
         // answers null as an expression is non-assignable
@@ -24,8 +24,8 @@ namespace com.elrevia.sapient.internals.apt
         {
             get
             {
-                // Reading this before the reference is set fails on refus.
-                return refus.Declaration;
+                // Reading this before the reference is set fails on reference.
+                return reference.Declaration;
             }
 
         }
@@ -39,11 +39,11 @@ namespace com.elrevia.sapient.internals.apt
 
         }
 
-        public AptDeclarationAccessExpressionImpl(int kind, object ast, AptType type, AptExpression baseka, AptDeclarationReference refus)
+        public AptDeclarationAccessExpressionImpl(int kind, object ast, AptType type, AptExpression baseka, AptDeclarationReference reference)
             : base(kind, ast, type)
         {
             this.baseka = baseka;
-            this.refus = refus;
+            this.reference = reference;
         }
 
         public override void visit(AptVisitor visitor)
@@ -68,7 +68,7 @@ namespace com.elrevia.sapient.internals.apt
             if (o is AptDeclarationAccessExpressionImpl)
             {
                 AptDeclarationAccessExpressionImpl ad = (AptDeclarationAccessExpressionImpl)o;
-                return kind == ad.Kind && refus.Equals(ad.refus);
+                return kind == ad.Kind && reference.Equals(ad.reference);
             }
             else
                 return false;
@@ -76,7 +76,7 @@ namespace com.elrevia.sapient.internals.apt
 
         public override int GetHashCode()
         {
-            return kind ^ refus.GetHashCode();
+            return kind ^ reference.GetHashCode();
         }
     }
 
