@@ -55,7 +55,7 @@ namespace com.elrevia.sapient.internals.apt
 			}
 		}
 
-		public AptAssignmentExpressionImpl(int kind, object ast, com.elrevia.sapient.apt.AptType type, com.elrevia.sapient.apt.AptExpression dst, com.elrevia.sapient.apt.AptExpression src, bool checkedus) : base(kind, ast, type, dst, src, checkedus)
+		public AptAssignmentExpressionImpl(int kind, object ast, com.elrevia.sapient.apt.AptType type, com.elrevia.sapient.apt.AptExpression dst, com.elrevia.sapient.apt.AptExpression src, bool isChecked) : base(kind, ast, type, dst, src, isChecked)
 		{
 		}
 	}

@@ -54,12 +54,12 @@ namespace com.elrevia.sapient.internals.apt
 			visitor.visitExpression(right);
 		}
 
-		public AptBinaryExpressionImpl(int kind, object ast, com.elrevia.sapient.apt.AptType type, com.elrevia.sapient.apt.AptExpression left, com.elrevia.sapient.apt.AptExpression right, bool checkedus) : base(kind, ast, type)
+		public AptBinaryExpressionImpl(int kind, object ast, com.elrevia.sapient.apt.AptType type, com.elrevia.sapient.apt.AptExpression left, com.elrevia.sapient.apt.AptExpression right, bool isChecked) : base(kind, ast, type)
 		{
 			this.left = left;
 			this.right = right;
 			// Bit 64 of mask records that the expression was built as checked.
-			if (checkedus)
+			if (isChecked)
 			{
 				this.mask |= 64;
 			}

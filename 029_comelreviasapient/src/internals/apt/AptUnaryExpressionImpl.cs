@@ -40,11 +40,11 @@ namespace com.elrevia.sapient.internals.apt
 			return kind == com.elrevia.sapient.apt.AptObject_Fields.PRE_INC_EXPRESSION || kind == com.elrevia.sapient.apt.AptObject_Fields.PRE_DEC_EXPRESSION || kind == com.elrevia.sapient.apt.AptObject_Fields.POST_INC_EXPRESSION || kind == com.elrevia.sapient.apt.AptObject_Fields.POST_DEC_EXPRESSION;
 		}
 
-		public AptUnaryExpressionImpl(int kind, object ast, com.elrevia.sapient.apt.AptType type, com.elrevia.sapient.apt.AptExpression operand, bool checkedus) : base(kind, ast, type)
+		public AptUnaryExpressionImpl(int kind, object ast, com.elrevia.sapient.apt.AptType type, com.elrevia.sapient.apt.AptExpression operand, bool isChecked) : base(kind, ast, type)
 		{
 			this.operand = operand;
 			// Bit 64 of mask records that the expression was built as checked.
-			if (checkedus)
+			if (isChecked)
 			{
 				this.mask |= 64;
 			}
