@@ -517,11 +517,11 @@ namespace com.elrevia.sapient.internals.apt
                 AptDeclaration[] localmembers = getMembers();
                 for (int i = 0; i < localmembers.Length; i++)
                 {
-                    AptDeclaration inus = localmembers[i];
+                    AptDeclaration member = localmembers[i];
                     // Keys are names relative to this class, so "A.B.f" with parent "A.B" gives
                     // "f"; a member's qualified name must start with the parent name plus one
                     // separator.
-                    al[inus.QualifiedName.Substring(parentName.Length + 1)] = inus;
+                    al[member.QualifiedName.Substring(parentName.Length + 1)] = member;
                 }
                 // Language code 32 takes the inheritance-entry path and honors its modifiers;
                 // every other language walks the resolved ancestor list.
@@ -546,13 +546,13 @@ namespace com.elrevia.sapient.internals.apt
                             AptDeclaration[] mems = ((AptClassImpl)superccls).getAllMembers1(antiLoop, modifs);
                             for (int memidx = 0; memidx < mems.Length; memidx++)
                             {
-                                AptDeclaration inus = mems[memidx];
-                                if (isSuperclassMemberAccessible(inus))
+                                AptDeclaration member = mems[memidx];
+                                if (isSuperclassMemberAccessible(member))
                                 {
                                     // Inherited members are keyed by the object itself, so they
                                     // are added next to own members instead of being hidden by a
                                     // same-named one.
-                                    al[inus] = inus;
+                                    al[member] = member;
                                 }
                             }
                         }
@@ -567,15 +567,15 @@ namespace com.elrevia.sapient.internals.apt
                         if (!antiLoop.Contains(ancestor))
                         {
                             antiLoop.Add(ancestor);
-                            AptDeclaration[] ancestinus = ((AptClassImpl)ancestor).getAllMembers1(antiLoop, prevInheritance);
-                            for (int memidx = 0; memidx < ancestinus.Length; memidx++)
+                            AptDeclaration[] ancestorMembers = ((AptClassImpl)ancestor).getAllMembers1(antiLoop, prevInheritance);
+                            for (int memidx = 0; memidx < ancestorMembers.Length; memidx++)
                             {
-                                AptDeclaration inus = ancestinus[memidx];
+                                AptDeclaration member = ancestorMembers[memidx];
                                 // Due to private member access we must separate normal access to superclass members 
-                                if (isSuperclassMemberAccessible(inus))
+                                if (isSuperclassMemberAccessible(member))
                                 {
-                                    string realQName = inus.QualifiedName;
-                                    string ancestorQName = inus.DeclaringClass.QualifiedName;
+                                    string realQName = member.QualifiedName;
+                                    string ancestorQName = member.DeclaringClass.QualifiedName;
                                     // The relative name is derived only when the qualified name
                                     // starts with the declaring class's name; members failing that
                                     // test are dropped.
@@ -587,7 +587,7 @@ namespace com.elrevia.sapient.internals.apt
                                         // later ones.
                                         if (!al.ContainsKey(relName))
                                         {
-                                            al[relName] = inus;
+                                            al[relName] = member;
                                         }
                                     }
                                 }
@@ -654,7 +654,7 @@ namespace com.elrevia.sapient.internals.apt
             return null;
         }
 
-        private AptDeclaration findVisibleMember(AptClass inus, string name)
+        private AptDeclaration findVisibleMember(AptClass fromClass, string name)
         {
             AptDeclaration[] localMembers = getMembers();
             for (int i = 0; i < localMembers.Length; i++)
@@ -664,7 +664,7 @@ namespace com.elrevia.sapient.internals.apt
                     // A match is skipped when it is private, or when it is internal and declared
                     // in a different package; the search then continues.
                     if (!localMembers[i].Private &&
-                        (!localMembers[i].Internal || localMembers[i].getPackage() == inus.getPackage()))
+                        (!localMembers[i].Internal || localMembers[i].getPackage() == fromClass.getPackage()))
                     {
                         return localMembers[i];
                     }
@@ -673,7 +673,7 @@ namespace com.elrevia.sapient.internals.apt
             AptClass[] ancestors = getAncestors();
             for (int i = 0; i < ancestors.Length; i++)
             {
-                AptDeclaration found = ((AptClassImpl)ancestors[i]).findVisibleMember(inus, name);
+                AptDeclaration found = ((AptClassImpl)ancestors[i]).findVisibleMember(fromClass, name);
                 if (found != null)
                 {
                     return found;
