@@ -14,12 +14,12 @@ namespace com.elrevia.sapient.core.plugin.audit
 		string Name { get; }
 		/**
 		 * This method to be implemented by an auto fix.
-		 * @param inus The stream from which the original file is read.
-		 * @param outus The stream in which the file with the autofix is written.
+		 * @param input The stream from which the original file is read.
+		 * @param output The stream in which the file with the autofix is written.
 		 * @return Returns "true" if the fix allows the audit rule to be auto fixed or
 		 * "false"if the fix does not allow the audit rule to be auto fixed.
 		 */ 
-		bool fix(Stream inus, Stream outus);
+		bool fix(Stream input, Stream output);
 
         /**  Fixes the violetion in place IE directly the original file  
          * 
