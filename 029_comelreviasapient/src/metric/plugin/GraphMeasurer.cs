@@ -695,8 +695,8 @@ namespace com.elrevia.sapient.metric.plugin
             internal Node toExit;
             internal Node toContinue;
             private string kind;
-            private ArrayList prevus = new ArrayList(5);
-            private ArrayList nextus = new ArrayList(5);
+            private ArrayList predecessors = new ArrayList(5);
+            private ArrayList successors = new ArrayList(5);
             private bool deleted = false;
             private int line = 0;
 
@@ -736,80 +736,80 @@ namespace com.elrevia.sapient.metric.plugin
 
             public int sizeNext()
             {
-                return nextus.Count;
+                return successors.Count;
             }
 
             public int sizePrevious()
             {
-                return prevus.Count;
+                return predecessors.Count;
             }
 
             public Node next()
             {
-                if (nextus.Count == 1)
+                if (successors.Count == 1)
                 {
-                    return (Node)nextus[0];
+                    return (Node)successors[0];
                 }
                 return null;
             }
 
             public Node previous()
             {
-                if (prevus.Count == 1)
+                if (predecessors.Count == 1)
                 {
-                    return (Node)prevus[0];
+                    return (Node)predecessors[0];
                 }
                 return null;
             }
 
             public Node[] nexts()
             {
-                return (Node[])nextus.ToArray(typeof(Node));
+                return (Node[])successors.ToArray(typeof(Node));
             }
 
             public Node[] previouses()
             {
-                return (Node[])prevus.ToArray(typeof(Node));
+                return (Node[])predecessors.ToArray(typeof(Node));
             }
 
             public bool hasNext(Node node)
             {
-                return nextus.Contains(node);
+                return successors.Contains(node);
             }
 
             public bool hasPrevious(Node node)
             {
-                return prevus.Contains(node);
+                return predecessors.Contains(node);
             }
 
             public void addNext(Node node)
             {
-                nextus.Add(node);
+                successors.Add(node);
             }
 
             public void addPrev(Node node)
             {
-                prevus.Add(node);
+                predecessors.Add(node);
             }
 
             public void removeNext(Node node)
             {
-                nextus.Remove(node);
+                successors.Remove(node);
             }
 
             public void removePrev(Node node)
             {
-                prevus.Remove(node);
+                predecessors.Remove(node);
             }
 
             public override string ToString()
             {
                 StringBuilder builder = new StringBuilder();
                 builder.Append(kind).Append("(").Append(line).Append(")");
-                if (nextus.Count > 0)
+                if (successors.Count > 0)
                 {
                     builder.Append("->");
-                    foreach (Node next in nextus)
+                    foreach (Node next in successors)
                     {
                         builder.Append(" ").Append(next.kind).Append("(").Append(next.line).Append(")");
                     }
