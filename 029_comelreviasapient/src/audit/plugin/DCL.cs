@@ -39,8 +39,8 @@ namespace com.elrevia.sapient.audit.plugin
 			
 			private DCL myDCLaudit;
 			private AptClass cls;
-			private Dictionary<AptMethod, MethodDesc> methodus = new Dictionary<AptMethod, MethodDesc>();
-			private Dictionary<AptVariable, FieldDesc> fieldus = 
+			private Dictionary<AptMethod, MethodDesc> methodDescs = new Dictionary<AptMethod, MethodDesc>();
+			private Dictionary<AptVariable, FieldDesc> fieldDescs = 
 				new Dictionary<AptVariable, FieldDesc>();
 			private MethodDesc currentMethod;
 			
@@ -50,31 +50,31 @@ namespace com.elrevia.sapient.audit.plugin
 				
 				foreach (AptVariable field in cls.Fields) {
 					if (!field.Static && (field.Private || field.Internal)) {
-						fieldus[field] = new FieldDesc(field);
+						fieldDescs[field] = new FieldDesc(field);
 					}  
 				}
 				
 				// Every method needs a descriptor before any body is visited, so a call to a
 				// method declared later can still be resolved.
-				AptMethod[] methus = cls.ExecutableFragments;
-				for (int i=0; i<methus.Length; i++) {
-					if (!methus[i].isInitializer()) {
-						methodus[methus[i]] = new MethodDesc(methus[i]);
+				AptMethod[] fragments = cls.ExecutableFragments;
+				for (int i=0; i<fragments.Length; i++) {
+					if (!fragments[i].isInitializer()) {
+						methodDescs[fragments[i]] = new MethodDesc(fragments[i]);
 					}
 				}
-				for (int i=0; i<methus.Length; i++) {
-					if (!methus[i].isInitializer()) {
+				for (int i=0; i<fragments.Length; i++) {
+					if (!fragments[i].isInitializer()) {
 						// The visitor callbacks record usages and callees into this field, so it
 						// must be set before each body is walked.
-						currentMethod = getMethod(methus[i]);
-						methus[i].visit(new AptRecursiveVisitor(this));
+						currentMethod = getMethod(fragments[i]);
+						fragments[i].visit(new AptRecursiveVisitor(this));
 					}
 				} 
 				// Field sets are widened before grouping so that a method counts the fields used
 				// by the methods it calls.
 				buildClosure();
 				
-				foreach (MethodDesc methodDesc in methodus.Values) {
+				foreach (MethodDesc methodDesc in methodDescs.Values) {
 					AptMethod method = methodDesc.method;
 					// A method that calls itself becomes its own callee; addAll skips the case
 					// where both sets are the same.
@@ -97,7 +97,7 @@ namespace com.elrevia.sapient.audit.plugin
 				// chain, so fields joined together share one group.
 				Hashtable groups = new Hashtable();
 				
-				foreach (MethodDesc methodDesc in methodus.Values) {
+				foreach (MethodDesc methodDesc in methodDescs.Values) {
 					foreach (FieldDesc field in methodDesc.fields) {
 						AptMethod id = field.Id;
 						Group group = (Group)groups[id];
@@ -117,7 +117,7 @@ namespace com.elrevia.sapient.audit.plugin
 			/// the callee's set has already been widened when this method is reached.
 			/// </summary>
 			private void buildClosure() {
-				foreach (MethodDesc m in methodus.Values) {
+				foreach (MethodDesc m in methodDescs.Values) {
 					foreach (MethodDesc calle in m.callees) {
 						addAll(m.fields, calle.fields);
 					}
@@ -189,13 +189,13 @@ namespace com.elrevia.sapient.audit.plugin
 			
 			private MethodDesc getMethod(AptMethod m) {
 				MethodDesc v = null;
-				methodus.TryGetValue(m, out  v);
+				methodDescs.TryGetValue(m, out  v);
 				return v;
 			}
 			
 			private FieldDesc getField(AptVariable f) {
 				FieldDesc v = null;
-				fieldus.TryGetValue(f, out v);
+				fieldDescs.TryGetValue(f, out v);
 				return v;
 			}    
 			
