@@ -4,7 +4,7 @@ namespace com.elrevia.sapient.internals.core
 {
 	public class URLCoder
 	{
-		protected internal static BitSetkus safeCharacters;
+		protected internal static BitSet safeCharacters;
 		protected internal static readonly char[] hexadecimal = {'0', '1', '2', '3', '4', '5', '6', '7', '8', '9', 'A', 'B', 'C', 'D', 'E', 'F'};
 		
 		private URLCoder()
@@ -184,7 +184,7 @@ namespace com.elrevia.sapient.internals.core
 		static URLCoder()
 		{
 			{
-				safeCharacters = new BitSetkus(256);
+				safeCharacters = new BitSet(256);
 				int i;
 				for (i = 'a'; i <= 'z'; i++)
 				{

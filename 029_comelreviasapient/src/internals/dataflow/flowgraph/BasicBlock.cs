@@ -426,7 +426,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 		}
 
 		/* Copy propagation section */
-		internal BitSetkus asgIn, asgOut, asgGen, asgKill;
+		internal BitSet asgIn, asgOut, asgGen, asgKill;
 
 		/// <summary>
 		/// asgGen holds copies whose last effect in the block is to create; asgKill holds copies
@@ -434,7 +434,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 		/// </summary>
 		internal void initForCopyPropagation(ExprTuple[] copyingTuples){
 			int n = copyingTuples.Length;
-			asgIn = new BitSetkus(n); asgOut = new BitSetkus(n); asgGen = new BitSetkus(n); asgKill = new BitSetkus(n);
+			asgIn = new BitSet(n); asgOut = new BitSet(n); asgGen = new BitSet(n); asgKill = new BitSet(n);
 			ITuple prevTuple = null;
 			ITuple currTuple = firstTuple;
 			while (prevTuple != lastTuple){
@@ -463,8 +463,8 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 			int n = copyingTuples.Length;
 			ITuple prevTuple = null;
 			ITuple currTuple = firstTuple;
-			asgGen = new BitSetkus(n); 
-			asgKill = new BitSetkus(n);
+			asgGen = new BitSet(n); 
+			asgKill = new BitSet(n);
 			while (prevTuple != lastTuple){
 				if (currTuple is ExprTuple){
 					IVar var = currTuple.result();
@@ -511,7 +511,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 		}
 
 		/* Maybe uninitialized detection section */
-		internal BitSetkus vdefIn, vdefGen, vdefUse;
+		internal BitSet vdefIn, vdefGen, vdefUse;
 
 		/// <summary>
 		/// vdefUse holds variables read before any write in this block; vdefIn starts as a copy of
@@ -520,7 +520,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 		internal void initForUninitializedDetection(){
 			Var[] vt = ((ValueTable)cfg.ValueTable).Variables;
 			int n = vt.Length;
-			vdefGen = new BitSetkus(n); vdefUse = new BitSetkus(n);
+			vdefGen = new BitSet(n); vdefUse = new BitSet(n);
 			ITuple prevTuple = null;
 			ITuple currTuple = firstTuple;
 			while (prevTuple != lastTuple){
@@ -542,10 +542,10 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 				prevTuple = currTuple;
 				currTuple = currTuple.Next;
 			}
-			vdefIn = (BitSetkus) vdefUse.Clone();}
+			vdefIn = (BitSet) vdefUse.Clone();}
 
 		/* Dead assignment detection section */
-		internal BitSetkus varIn, varOut, varGen, usedHere;
+		internal BitSet varIn, varOut, varGen, usedHere;
 		internal Tuple[] genTuple;
 
 		/// <summary>
@@ -556,9 +556,9 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 			Var[] vt = ((ValueTable)cfg.ValueTable).Variables;
 			int n = vt.Length;
 			genTuple = new Tuple[n];
-			varIn = new BitSetkus(n);
-			varGen = new BitSetkus(n);
-			usedHere = new BitSetkus(n);
+			varIn = new BitSet(n);
+			varGen = new BitSet(n);
+			usedHere = new BitSet(n);
 			ITuple prevTuple = null;
 			ITuple currTuple = firstTuple;
 			while(prevTuple != lastTuple){

@@ -300,7 +300,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			
 			Var[] vars = valueTable.Variables;
 			// sets for gen, use
-			BitSetkus allGen = new BitSetkus(vars.Length);
+			BitSet allGen = new BitSet(vars.Length);
 			
 			// Note that our update has *not* been consolidated. the algorithm
 			// doesn't
@@ -314,7 +314,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			
 			// The entry block's vdefIn is the set of variables that may be read before any write
 			// on some path.
-			BitSetkus allIn = basicBlocks.vdefIn;
+			BitSet allIn = basicBlocks.vdefIn;
 			
 			for (int i = 0; i < vars.Length; i++)
 			{
@@ -725,7 +725,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 				{
 					// process block
 					
-					BitSetkus varOut = new BitSetkus(numVars);
+					BitSet varOut = new BitSet(numVars);
 					IBasicBlock[] successors = bb.Successors;
 					if (successors != null)
 					{
@@ -735,7 +735,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 							varOut.Or(b.varIn);
 							if (b.varOut != null)
 							{
-								BitSetkus set = (BitSetkus) b.varOut.Clone();
+								BitSet set = (BitSet) b.varOut.Clone();
 								set.Or(b.varGen);
 								set.Xor(b.varGen);
 								varOut.Or(set);
@@ -814,7 +814,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 				bb = basicBlocks;
 				while (bb != null)
 				{
-					BitSetkus asgIn = new BitSetkus(asgSize);
+					BitSet asgIn = new BitSet(asgSize);
 					IBasicBlock[] preds = bb.Predecessors;
 					if (preds != null)
 					{
@@ -837,7 +837,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 						changed = true;
 						bb.asgIn = asgIn;
 						
-						bb.asgOut = new BitSetkus(asgSize);
+						bb.asgOut = new BitSet(asgSize);
 						bb.asgOut.Or(asgIn);
 						// Or then Xor with asgKill removes killed bits before gen is added, giving
 						// (in AND NOT kill) OR gen.

@@ -6,7 +6,7 @@ namespace com.elrevia.sapient.util
 	/// <summary>
 	/// Growable bit set stored in 64-bit units; unitsInUse always excludes trailing zero units.
 	/// </summary>
-	public class BitSetkus : System.ICloneable
+	public class BitSet : System.ICloneable
 	{
 		// All accessing methods use unit/bit semantics for bitIndex;
 		private static int ADDRESS_BITS_PER_UNIT = 6;
@@ -50,12 +50,12 @@ namespace com.elrevia.sapient.util
 		///<summary>
 		/// Initial capacity = size of a unit (64).
 		///</summary>
-		public BitSetkus() : this(BITS_PER_UNIT){}
+		public BitSet() : this(BITS_PER_UNIT){}
 	
 		/// <summary>
 		/// Creates a bit set whose initial size is large enough to explicitly represent bits with indices in the range 0 through nbits-1.
 		/// </summary>
-		public BitSetkus(int nbits)
+		public BitSet(int nbits)
 		{
 			if (nbits < 0) throw new System.Exception(nbits.ToString());
 			// Zero bits still allocates one unit, because unitIndex(-1) is -1.
@@ -64,7 +64,7 @@ namespace com.elrevia.sapient.util
 
 
 		/// <summary>
-		/// Ensures that the BitSetkus can hold at least <code>unitsRequired</code> units.
+		/// Ensures that the BitSet can hold at least <code>unitsRequired</code> units.
 		/// </summary>
 		private void ensureCapacity(int unitsRequired)
 		{
@@ -80,8 +80,8 @@ namespace com.elrevia.sapient.util
 		}
 	
 		/// <summary>
-		/// Returns the "logical size" of this BitSetkus: the index of the highest
-		/// set bit in the BitSetkus plus one. Returns zero if the BitSetkus
+		/// Returns the "logical size" of this BitSet: the index of the highest
+		/// set bit in the BitSet plus one. Returns zero if the BitSet
 		/// contains no set bits.
 		/// </summary>
 		public int Length()
@@ -113,7 +113,7 @@ namespace com.elrevia.sapient.util
 			if (bitIndex < 0)
 				throw new System.IndexOutOfRangeException(bitIndex.ToString());
 
-			int unitIndex = BitSetkus.unitIndex(bitIndex);
+			int unitIndex = BitSet.unitIndex(bitIndex);
 			int unitsRequired = unitIndex + 1;
 
 			if (unitsInUse < unitsRequired)
@@ -139,7 +139,7 @@ namespace com.elrevia.sapient.util
 			if (bitIndex < 0)
 				throw new System.IndexOutOfRangeException(bitIndex.ToString());
 
-			int unitIndex = BitSetkus.unitIndex(bitIndex);
+			int unitIndex = BitSet.unitIndex(bitIndex);
 			if (unitIndex >= unitsInUse)
 				return;
 
@@ -153,7 +153,7 @@ namespace com.elrevia.sapient.util
 		/// <summary>
 		/// Clears all bits of this set that are set in the given set.
 		/// </summary>
-		public void AndNot(BitSetkus set)
+		public void AndNot(BitSet set)
 		{
 			for (int i = System.Math.Min(unitsInUse, set.unitsInUse) - 1; i >= 0; --i)
 				bits[i] &= ~set.bits[i];
@@ -170,7 +170,7 @@ namespace com.elrevia.sapient.util
 				throw new System.IndexOutOfRangeException(bitIndex.ToString());
 
 			bool result = false;
-			int unitIndex = BitSetkus.unitIndex(bitIndex);
+			int unitIndex = BitSet.unitIndex(bitIndex);
 			if (unitIndex < unitsInUse)
 				result = ((bits[unitIndex] & bit(bitIndex)) != 0);
 			return result;
@@ -183,7 +183,7 @@ namespace com.elrevia.sapient.util
 		/// <summary>
 		/// Performs a logical AND of this bit set with the given bit set.
 		/// </summary>
-		public void And(BitSetkus set)
+		public void And(BitSet set)
 		{
 			if (this == set)
 				return;
@@ -211,7 +211,7 @@ namespace com.elrevia.sapient.util
 		/// <summary>
 		/// Performs a logical OR of this bit set with the given bit set.
 		/// </summary>
-		public void Or(BitSetkus set)
+		public void Or(BitSet set)
 		{
 			if (this == set)
 				return;
@@ -237,7 +237,7 @@ namespace com.elrevia.sapient.util
 		/// <summary>
 		/// Performs a logical XOR of this bit set with the given Set.
 		/// </summary>
-		public void Xor(BitSetkus set)
+		public void Xor(BitSet set)
 		{
 			// Ensure that we have enough space for the result.
 			int unitsToXOR;
@@ -283,12 +283,12 @@ namespace com.elrevia.sapient.util
 		
 		public override bool Equals(object obj)
 		{
-			if (!(obj is BitSetkus))
+			if (!(obj is BitSet))
 				return false;
 			if (this == obj)
 				return true;
 
-			BitSetkus set = (BitSetkus) obj;
+			BitSet set = (BitSet) obj;
 			int n = System.Math.Min(unitsInUse, set.unitsInUse);
 			int i;
 			// Check if units in use are equal.
@@ -316,10 +316,10 @@ namespace com.elrevia.sapient.util
 		/// </summary>
 		public object Clone()
 		{			
-			BitSetkus result = null;
+			BitSet result = null;
 			try
 			{
-				result = (BitSetkus) this.MemberwiseClone();
+				result = (BitSet) this.MemberwiseClone();
 			}
 			catch(System.Exception)
 			{
