@@ -26,9 +26,9 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		private AptIntegralDomain shift;
 		public AptIntegralDomain Shift => shift;
 
-		public AptValueDomain Base => baseka;
+		public AptValueDomain Base => myBase;
 
-		private AptValueDomain baseka;
+		private AptValueDomain myBase;
 		private IVar myPointsTo = null;
 
 		/// <summary>
@@ -36,13 +36,13 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		/// </summary>
 		public PointerDomain(AptValueDomain domain)
 		{
-			baseka = domain;
+			myBase = domain;
 			shift = new I4Constant(0);
 		}
 
 		public PointerDomain(AptValueDomain domain, AptIntegralDomain shift)
 		{
-			baseka = domain;
+			myBase = domain;
 			this.shift = shift;
 		}
 
@@ -56,7 +56,7 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		/// </summary>
 		public override bool isEmpty()
 		{
-			return baseka.isEmpty() || shift.isEmpty();
+			return myBase.isEmpty() || shift.isEmpty();
 		}
 
 		/// <summary>
@@ -73,17 +73,17 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		/// </summary>
 		internal AptPointerDomain intersect0(AptPointerDomain domain)
 		{
-			return new PointerDomain(baseka.intersect(domain.Base));
+			return new PointerDomain(myBase.intersect(domain.Base));
 		}
 
 		internal AptValueDomain join0(AptPointerDomain domain)
 		{
-			return new PointerDomain(baseka.join(domain.Base), (AptIntegralDomain)shift.join(domain.Shift));
+			return new PointerDomain(myBase.join(domain.Base), (AptIntegralDomain)shift.join(domain.Shift));
 		}
 
 		public override string printBrief(int language)
 		{
-			return "<pointer domain>, shift=" + shift.printBrief(language) + " base=" + baseka.printBrief(language);
+			return "<pointer domain>, shift=" + shift.printBrief(language) + " base=" + myBase.printBrief(language);
 		}
 
 		/// <summary>
