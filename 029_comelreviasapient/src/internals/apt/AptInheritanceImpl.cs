@@ -18,20 +18,20 @@ namespace com.elrevia.sapient.internals.apt
 		/// <summary>
 		/// Reference to the base class, resolved when InheritedClass is read.
 		/// </summary>
-		private AptClassReference baseka;
+		private AptClassReference baseClass;
 		
 		public AptClass InheritedClass
 		{
 			get
 			{
-				return baseka.ClassDeclaration;
+				return baseClass.ClassDeclaration;
 			}
 			
 		}
 		
-		public AptInheritanceImpl(System.Object ast, int modifiers, AptClassReference baseka):base(AptKinds.AptInheritance, ast, new AptAttribute[0], modifiers)
+		public AptInheritanceImpl(System.Object ast, int modifiers, AptClassReference baseClass):base(AptKinds.AptInheritance, ast, new AptAttribute[0], modifiers)
 		{
-			this.baseka = baseka;
+			this.baseClass = baseClass;
 		}
 		
 		/// <summary>
