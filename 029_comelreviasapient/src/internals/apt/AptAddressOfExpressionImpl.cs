@@ -11,13 +11,13 @@ namespace com.elrevia.sapient.internals.apt
     /// </summary>
     public class AptAddressOfExpressionImpl : AptExpressionImpl, com.elrevia.sapient.apt.AptAddressOfExpression
 	{
-		protected internal AptExpression baseka;
+		protected internal AptExpression baseExpr;
 
 		public AptExpression Reference
 		{
 			get
 			{
-				return baseka;
+				return baseExpr;
 			}
 		}
 
@@ -29,12 +29,12 @@ namespace com.elrevia.sapient.internals.apt
 
 		public override void visitChildren(AptVisitor visitor)
 		{
-			visitor.visitExpression(baseka);
+			visitor.visitExpression(baseExpr);
 		}
 
-		public AptAddressOfExpressionImpl(object ast, AptType type, AptExpression baseka) : base(178, ast, type)
+		public AptAddressOfExpressionImpl(object ast, AptType type, AptExpression baseExpr) : base(178, ast, type)
 		{
-			this.baseka = baseka;
+			this.baseExpr = baseExpr;
 		}
 	}
 }

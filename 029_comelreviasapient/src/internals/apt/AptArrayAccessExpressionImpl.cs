@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.internals.apt
 	/// </summary>
 	public class AptArrayAccessExpressionImpl : AptExpressionImpl, com.elrevia.sapient.apt.AptArrayAccessExpression
 	{
-		private com.elrevia.sapient.apt.AptExpression baseka;
+		private com.elrevia.sapient.apt.AptExpression baseExpr;
 
 		private com.elrevia.sapient.apt.AptExpression[] index;
 
@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return baseka;
+				return baseExpr;
 			}
 		}
 
@@ -30,7 +30,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return baseka;
+				return baseExpr;
 			}
 		}
 
@@ -53,16 +53,16 @@ namespace com.elrevia.sapient.internals.apt
 		/// </summary>
 		public override void visitChildren(com.elrevia.sapient.apt.AptVisitor visitor)
 		{
-			visitor.visitExpression(baseka);
+			visitor.visitExpression(baseExpr);
 			for (int i = 0; i < index.Length; i++)
 			{
 				visitor.visitExpression(index[i]);
 			}
 		}
 
-		public AptArrayAccessExpressionImpl(object ast, com.elrevia.sapient.apt.AptType type, com.elrevia.sapient.apt.AptExpression baseka, com.elrevia.sapient.apt.AptExpression[] index) : base(102, ast, type)
+		public AptArrayAccessExpressionImpl(object ast, com.elrevia.sapient.apt.AptType type, com.elrevia.sapient.apt.AptExpression baseExpr, com.elrevia.sapient.apt.AptExpression[] index) : base(102, ast, type)
 		{
-			this.baseka = baseka;
+			this.baseExpr = baseExpr;
 			this.index = index;
 		}
 	}

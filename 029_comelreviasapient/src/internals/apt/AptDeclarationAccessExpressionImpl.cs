@@ -8,7 +8,7 @@ namespace com.elrevia.sapient.internals.apt
     public class AptDeclarationAccessExpressionImpl : AptExpressionImpl, AptDeclarationAccessExpression
     {
         private AptDeclarationReference reference;
-        private AptExpression baseka;
+        private AptExpression baseExpr;
 
         // answers null as an expression is non-assignable
         public AptExpression Reference
@@ -34,15 +34,15 @@ namespace com.elrevia.sapient.internals.apt
         {
             get
             {
-                return baseka;
+                return baseExpr;
             }
 
         }
 
-        public AptDeclarationAccessExpressionImpl(int kind, object ast, AptType type, AptExpression baseka, AptDeclarationReference reference)
+        public AptDeclarationAccessExpressionImpl(int kind, object ast, AptType type, AptExpression baseExpr, AptDeclarationReference reference)
             : base(kind, ast, type)
         {
-            this.baseka = baseka;
+            this.baseExpr = baseExpr;
             this.reference = reference;
         }
 
@@ -53,9 +53,9 @@ namespace com.elrevia.sapient.internals.apt
 
         public override void visitChildren(AptVisitor visitor)
         {
-            if (baseka != null)
+            if (baseExpr != null)
             {
-                visitor.visitExpression(baseka);
+                visitor.visitExpression(baseExpr);
             }
         }
 

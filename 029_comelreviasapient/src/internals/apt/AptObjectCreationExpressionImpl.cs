@@ -78,7 +78,7 @@ namespace com.elrevia.sapient.internals.apt
 		
 		private AptClass body;  
 		
-		public AptObjectCreationExpressionImpl(System.Object ast, AptType type, AptExpression baseka, AptMethodReference constructor, AptExpression[] arguments):base(AptKinds.AptObjectCreationExpression, ast, type, baseka, constructor, arguments)
+		public AptObjectCreationExpressionImpl(System.Object ast, AptType type, AptExpression baseExpr, AptMethodReference constructor, AptExpression[] arguments):base(AptKinds.AptObjectCreationExpression, ast, type, baseExpr, constructor, arguments)
 		{
 		}
 		

@@ -7,7 +7,7 @@ namespace com.elrevia.sapient.internals.apt {
     /// expression.
     /// </summary>
     public class AptSelfExpressionImpl : AptExpressionImpl, com.elrevia.sapient.apt.AptSelfExpression {
-        private com.elrevia.sapient.apt.AptExpression baseka;
+        private com.elrevia.sapient.apt.AptExpression baseExpr;
 
         public com.elrevia.sapient.apt.AptClass ReferencedClass {
             // Taken from the expression's type, so it follows whatever class that type refers to.
@@ -15,10 +15,10 @@ namespace com.elrevia.sapient.internals.apt {
         }
 
         public com.elrevia.sapient.apt.AptExpression Base {
-            get { return baseka; }
+            get { return baseExpr; }
         }
 
-        public AptSelfExpressionImpl(int kind, System.Object ast, com.elrevia.sapient.apt.AptType type, com.elrevia.sapient.apt.AptExpression baseka) : base(kind, ast, type) { this.baseka = baseka; }
+        public AptSelfExpressionImpl(int kind, System.Object ast, com.elrevia.sapient.apt.AptType type, com.elrevia.sapient.apt.AptExpression baseExpr) : base(kind, ast, type) { this.baseExpr = baseExpr; }
 
         /// <summary>
         /// Unqualified form, where the base expression is null.
@@ -30,6 +30,6 @@ namespace com.elrevia.sapient.internals.apt {
         /// <summary>
         /// The base is passed to the visitor even when it is null.
         /// </summary>
-        public override void visitChildren(com.elrevia.sapient.apt.AptVisitor visitor) { visitor.visitExpression(baseka); }
+        public override void visitChildren(com.elrevia.sapient.apt.AptVisitor visitor) { visitor.visitExpression(baseExpr); }
     }
 }

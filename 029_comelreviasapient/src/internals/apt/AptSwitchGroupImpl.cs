@@ -62,13 +62,13 @@ namespace com.elrevia.sapient.internals.apt {
             visitor.visitStatements(statements);
         }
 
-        public AptSwitchGroupImpl(System.Object ast, com.elrevia.sapient.apt.AptCaseLabel[] labels, com.elrevia.sapient.apt.AptStatement[] statements, bool unsafeus) : base(23, ast) {
+        public AptSwitchGroupImpl(System.Object ast, com.elrevia.sapient.apt.AptCaseLabel[] labels, com.elrevia.sapient.apt.AptStatement[] statements, bool isUnsafe) : base(23, ast) {
             // Ids come from the same static counter as statements, so groups and statements never
             // share an id. The increment is not synchronized.
             myId = ++AptStatementImpl.ourCurrentId;
             this.labels = labels;
             this.statements = statements;
-            if (unsafeus) {
+            if (isUnsafe) {
                 mask |= UNSAFE;
             }
         }

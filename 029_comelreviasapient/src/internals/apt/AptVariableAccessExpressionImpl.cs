@@ -8,10 +8,10 @@ namespace com.elrevia.sapient.internals.apt {
     /// </summary>
     public class AptVariableAccessExpressionImpl : AptExpressionImpl, AptVariableAccessExpression {
         protected internal AptVariableReference varRef;
-        protected internal AptExpression baseka;
+        protected internal AptExpression baseExpr;
 
         public AptExpression Reference {
-            get { return baseka; }
+            get { return baseExpr; }
         }
 
         public AptVariable Variable {
@@ -39,7 +39,7 @@ namespace com.elrevia.sapient.internals.apt {
         /// True for kind 139 when there is no base or the base is a self expression.
         /// </summary>
         public bool SelfVariable {
-            get { return kind == AptObject_Fields.FIELD_ACCESS_EXPRESSION && (baseka == null || baseka is AptSelfExpression); }
+            get { return kind == AptObject_Fields.FIELD_ACCESS_EXPRESSION && (baseExpr == null || baseExpr is AptSelfExpression); }
         }
 
         public override AptValueDomain ValueDomain {
@@ -50,11 +50,11 @@ namespace com.elrevia.sapient.internals.apt {
 
         public override void visit(com.elrevia.sapient.apt.AptVisitor visitor) { visitor.visitVariableAccessExpression(this); }
 
-        public override void visitChildren(com.elrevia.sapient.apt.AptVisitor visitor) { visitor.visit(baseka); }
+        public override void visitChildren(com.elrevia.sapient.apt.AptVisitor visitor) { visitor.visit(baseExpr); }
 
-        public AptVariableAccessExpressionImpl(int kind, System.Object ast, AptType type, AptExpression baseka, AptVariableReference varRef) : base(kind, ast, type) {
+        public AptVariableAccessExpressionImpl(int kind, System.Object ast, AptType type, AptExpression baseExpr, AptVariableReference varRef) : base(kind, ast, type) {
             this.varRef = varRef;
-            this.baseka = baseka;
+            this.baseExpr = baseExpr;
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace com.elrevia.sapient.internals.apt {
         public override bool Equals(System.Object o) {
             if (o is AptVariableAccessExpressionImpl) {
                 AptVariableAccessExpressionImpl o1 = (AptVariableAccessExpressionImpl)o;
-                return kind == o1.Kind && varRef.Equals(o1.varRef) && ((baseka == null && o1.baseka == null) || (baseka != null && baseka.Equals(o1.baseka)));
+                return kind == o1.Kind && varRef.Equals(o1.varRef) && ((baseExpr == null && o1.baseExpr == null) || (baseExpr != null && baseExpr.Equals(o1.baseExpr)));
             } else return false;
         }
 
@@ -72,7 +72,7 @@ namespace com.elrevia.sapient.internals.apt {
         /// Must agree with Equals. A null base adds 0 to the hash.
         /// </summary>
         public override int GetHashCode() {
-            return kind ^ varRef.GetHashCode() ^ (baseka != null ? baseka.GetHashCode() : 0);
+            return kind ^ varRef.GetHashCode() ^ (baseExpr != null ? baseExpr.GetHashCode() : 0);
         }
     }
 }
