@@ -130,8 +130,8 @@ namespace com.elrevia.sapient.metric.impl {
 			denominator = 0;
 		}
 		
-		public void  setValue(int valueus) {
-			numerator = valueus;
+		public void  setValue(int value) {
+			numerator = value;
 			denominator = 0;
 		}
 		
