@@ -740,14 +740,14 @@ namespace com.elrevia.sapient.converter.sci
 			return selfType;
 		}
 
-		private AptExpression convertDelegateCreation(SciDelegateCreationExpression sciAnonumous, AptType type)
+		private AptExpression convertDelegateCreation(SciDelegateCreationExpression sciAnonymous, AptType type)
 		{
-			SciMethod sciMethod = sciAnonumous.GetAnonymousMethod();
+			SciMethod sciMethod = sciAnonymous.GetAnonymousMethod();
 			// The anonymous method's body is attached here, so the delegate node carries its
 			// converted declaration whenever the declaration is a method.
 			if (sciMethod != null)
 			{
-				AptDelegateExpressionImpl ex = new AptDelegateExpressionImpl(sciAnonumous, type,
+				AptDelegateExpressionImpl ex = new AptDelegateExpressionImpl(sciAnonymous, type,
 							 converter.ReferenceFactory.methodReferenceFactory(sciMethod));
 				AptDeclaration method = converter.convertDeclaration(sciMethod);
 				if (method is AptMethodImpl)
@@ -760,7 +760,7 @@ namespace com.elrevia.sapient.converter.sci
 			}
 			else
 			{
-				converter.error("Cannot get anonymouse method: " + converter.sciObjectToString(sciAnonumous));
+				converter.error("Cannot get anonymouse method: " + converter.sciObjectToString(sciAnonymous));
 				return null;
 			}
 		}
