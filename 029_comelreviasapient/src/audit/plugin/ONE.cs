@@ -30,23 +30,23 @@ namespace com.elrevia.sapient.audit.plugin
 					case AptObject_Fields.ADD_EXPRESSION:
 						if (Util.isZero(domain2) || Util.isZero(domain3))
 						{
-							object[] array = new object[2];
-							array[0] = 118;
+							object[] args = new object[2];
+							args[0] = AptObject_Fields.ADD_EXPRESSION;
 							// The second argument tells which operand is the neutral one: 1 for
 							// the left, 2 for the right.
-							array[1] = ((!Util.isZero(domain2)) ? 2 : 1);
-							this.message(expr, "AuditONE.1", array);
+							args[1] = ((!Util.isZero(domain2)) ? 2 : 1);
+							this.message(expr, "AuditONE.1", args);
 						}
 						return;
 					case AptObject_Fields.ASSIGNMENT_SUB_EXPRESSION:
 					case AptObject_Fields.SUB_EXPRESSION:
 						if (Util.isZero(domain3))
 						{
-							object[] array = new object[]
+							object[] args = new object[]
 							{
-								119
+								AptObject_Fields.SUB_EXPRESSION
 							};
-							this.message(expr, "AuditONE.1", array);
+							this.message(expr, "AuditONE.1", args);
 						}
 						return;
 					case AptObject_Fields.ASSIGNMENT_SL_EXPRESSION:
@@ -60,10 +60,10 @@ namespace com.elrevia.sapient.audit.plugin
 					case AptObject_Fields.MUL_EXPRESSION:
 						if (Util.isOne(domain2) || Util.isOne(domain3))
 						{
-							object[] array = new object[2];
-							array[0] = 115;
-							array[1] = ((!Util.isOne(domain2)) ? 2 : 1);
-							this.message(expr, "AuditONE.1", array);
+							object[] args = new object[2];
+							args[0] = AptObject_Fields.MUL_EXPRESSION;
+							args[1] = ((!Util.isOne(domain2)) ? 2 : 1);
+							this.message(expr, "AuditONE.1", args);
 						}
 						return;
 					case AptObject_Fields.ASSIGNMENT_DIV_EXPRESSION:
@@ -71,11 +71,11 @@ namespace com.elrevia.sapient.audit.plugin
 					case AptObject_Fields.INT_DIV_EXPRESSION:
 						if (Util.isOne(domain3))
 						{
-							object[] array = new object[]
+							object[] args = new object[]
 							{
-								116
+								AptObject_Fields.DIV_EXPRESSION
 							};
-							this.message(expr, "AuditONE.1", array);
+							this.message(expr, "AuditONE.1", args);
 						}
 						return;
 					case AptObject_Fields.ASSIGNMENT_MOD_EXPRESSION:
@@ -86,12 +86,12 @@ namespace com.elrevia.sapient.audit.plugin
 						// example, x in [-2,3] with y in [5,9] always gives back x.
 						if (integralDomain != null && integralDomain2 != null && !integralDomain.isEmpty() && !integralDomain2.isEmpty() && ((integralDomain2.LowValue > 0L && integralDomain.HighValue < integralDomain2.LowValue && integralDomain.LowValue > -integralDomain2.LowValue) || (integralDomain2.HighValue < 0L && (-integralDomain.HighValue > integralDomain2.HighValue && integralDomain.LowValue > integralDomain2.HighValue))))
 						{
-							object[] array = new object[]
+							object[] args = new object[]
 							{
 								integralDomain,
 								integralDomain2
 							};
-							this.message(expr, "AuditONE.1", array);
+							this.message(expr, "AuditONE.1", args);
 						}
 						return;
 					case AptObject_Fields.ASSIGNMENT_EXPRESSION:
@@ -100,11 +100,11 @@ namespace com.elrevia.sapient.audit.plugin
 						// explicit kind-143 "this" reference counts.
 						if (referencedVariable != null && referencedVariable == right.ReferencedVariable && ONE.isThisReference(left) && ONE.isThisReference(right))
 						{
-							object[] array = new object[]
+							object[] args = new object[]
 							{
 								referencedVariable.Name
 							};
-							this.message(expr, "AuditONE.2", array);
+							this.message(expr, "AuditONE.2", args);
 						}
 						return;
 					}
