@@ -24,17 +24,17 @@ namespace com.elrevia.sapient.audit.plugin
 					{
 						if (auditMessage == null)
 						{
-							object[] array = new object[]
+							object[] args = new object[]
 							{
 								method
 							};
-							auditMessage = this.message(method, "AuditONAMAM.1", array);
+							auditMessage = this.message(method, "AuditONAMAM.1", args);
 						}
-						object[] array2 = new object[]
+						object[] contextArgs = new object[]
 						{
 							overriddenClosure[i]
 						};
-						this.message(auditMessage, overriddenClosure[i], "AuditONAMAM.2", array2);
+						this.message(auditMessage, overriddenClosure[i], "AuditONAMAM.2", contextArgs);
 					}
 				}
 			}
