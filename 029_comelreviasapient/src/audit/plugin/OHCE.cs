@@ -36,21 +36,21 @@ namespace com.elrevia.sapient.audit.plugin
 			if (definesEquals && !definesHashCode)
 			{
 				string key = ((type.Language == AptObject_Fields.JAVA_LANGUAGE) ? "AuditOHCE.1.1" : "AuditOHCE.1.2");
-				object[] array = new object[]
+				object[] args = new object[]
 				{
 					type
 				};
-				this.message(type, key, array);
+				this.message(type, key, args);
 				return;
 			}
 			if (!definesEquals && definesHashCode)
 			{
 				string key = ((type.Language == AptObject_Fields.JAVA_LANGUAGE) ? "AuditOHCE.2.1" : "AuditOHCE.2.2");
-				object[] array = new object[]
+				object[] args = new object[]
 				{
 					type
 				};
-				this.message(type, key, array);
+				this.message(type, key, args);
 			}
 		}
 	}
