@@ -18,11 +18,11 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				return;
 			}
-			object[] array = new object[]
+			object[] args = new object[]
 			{
 				"abstract"
 			};
-			IAuditMessage auditMessage = this.message(type, "AuditOIM.1", array);
+			IAuditMessage auditMessage = this.message(type, "AuditOIM.1", args);
 			if (auditMessage != null)
 			{
 				// The autofix clears bit 1024 and sets no modifiers.
