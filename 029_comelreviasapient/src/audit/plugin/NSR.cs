@@ -19,9 +19,9 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				// Exactly one automaton is supplied; a new instance is built on every read of the
 				// property.
-				FSA[] array = new FSA[1];
-				array[0] = new NSR.NullSuspiciousFSA(this);
-				return array;
+				FSA[] automata = new FSA[1];
+				automata[0] = new NSR.NullSuspiciousFSA(this);
+				return automata;
 			}
 		}
 		/// <summary>
@@ -53,11 +53,11 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				AptVariable aptVariable = (AptVariable)dictionaryEntry.Key;
 				NSR.VarState varState = (NSR.VarState)dictionaryEntry.Value;
-				object[] array = new object[]
+				object[] args = new object[]
 				{
 					aptVariable.Name
 				};
-				IAuditMessage auditMessage = this.message(aptVariable, "AuditNSR.1", array);
+				IAuditMessage auditMessage = this.message(aptVariable, "AuditNSR.1", args);
 				if (auditMessage != null)
 				{
 					int count = varState.@checked.size();
@@ -66,12 +66,12 @@ namespace com.elrevia.sapient.audit.plugin
 						AptObject item = (AptObject)varState.@checked.getItem(i);
 						// A check that came from an assignment is reported with its own key, so
 						// the text can differ from an explicit comparison.
-						this.message(auditMessage, item, (!(item is AptAssignmentExpression)) ? "AuditNSR.3" : "AuditNSR.6", array);
+						this.message(auditMessage, item, (!(item is AptAssignmentExpression)) ? "AuditNSR.3" : "AuditNSR.6", args);
 					}
 					count = varState.dereferenced.size();
 					for (int j = 0; j < count; j++)
 					{
-						this.message(auditMessage, (AptObject)varState.dereferenced.getItem(j), "AuditNSR.5", array);
+						this.message(auditMessage, (AptObject)varState.dereferenced.getItem(j), "AuditNSR.5", args);
 					}
 				}
 			}
