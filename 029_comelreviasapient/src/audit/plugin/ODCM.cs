@@ -58,21 +58,21 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				if (this.mode == 0)
 				{
-					object[] array = new object[]
+					object[] args = new object[]
 					{
 						aptDeclaration
 					};
-					this.message(aptDeclaration, "AuditODCM.1", array);
+					this.message(aptDeclaration, "AuditODCM.1", args);
 				}
 				else
 				{
 					if (this.mode == 1)
 					{
-						object[] array = new object[]
+						object[] args = new object[]
 						{
 							aptDeclaration
 						};
-						this.message(aptDeclaration, "AuditODCM.2", array);
+						this.message(aptDeclaration, "AuditODCM.2", args);
 					}
 				}
 			}
@@ -186,23 +186,23 @@ namespace com.elrevia.sapient.audit.plugin
 			if (this.mode == 0)
 			{
 				AptDeclaration[] members = type.getMembers();
-				AptDeclaration[] array = new AptDeclaration[members.Length];
+				AptDeclaration[] candidates = new AptDeclaration[members.Length];
 				int count = 0;
 				for (int i = 0; i < members.Length; i++)
 				{
 					if (members[i] is AptMethod || members[i] is AptVariable)
 					{
-						array[count] = members[i];
+						candidates[count] = members[i];
 						count++;
 					}
 				}
 				for (int i = 1; i < count; i++)
 				{
-					if (this.swapIsNeeded(array[i - 1], array[i]))
+					if (this.swapIsNeeded(candidates[i - 1], candidates[i]))
 					{
 						// The second member of the first pair out of order is reported, and only
 						// one per class.
-						return array[i];
+						return candidates[i];
 					}
 				}
 			}
