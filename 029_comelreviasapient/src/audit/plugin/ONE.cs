@@ -15,8 +15,8 @@ namespace com.elrevia.sapient.audit.plugin
 		private void checkBinaryOperation(AptExpression expr, AptExpression left, AptExpression right)
 		{
 			AptValueDomain domain = expr.Domain;
-			AptValueDomain domain2 = left.Domain;
-			AptValueDomain domain3 = right.Domain;
+			AptValueDomain leftDomain = left.Domain;
+			AptValueDomain rightDomain = right.Domain;
 			// An expression already known to be zero is skipped, as are operations that have a
 			// constant operand.
 			if (domain == null || !Util.isZero(domain))
@@ -28,19 +28,19 @@ namespace com.elrevia.sapient.audit.plugin
 					{
 					case AptObject_Fields.ASSIGNMENT_ADD_EXPRESSION:
 					case AptObject_Fields.ADD_EXPRESSION:
-						if (Util.isZero(domain2) || Util.isZero(domain3))
+						if (Util.isZero(leftDomain) || Util.isZero(rightDomain))
 						{
 							object[] args = new object[2];
 							args[0] = AptObject_Fields.ADD_EXPRESSION;
 							// The second argument tells which operand is the neutral one: 1 for
 							// the left, 2 for the right.
-							args[1] = ((!Util.isZero(domain2)) ? 2 : 1);
+							args[1] = ((!Util.isZero(leftDomain)) ? 2 : 1);
 							this.message(expr, "AuditONE.1", args);
 						}
 						return;
 					case AptObject_Fields.ASSIGNMENT_SUB_EXPRESSION:
 					case AptObject_Fields.SUB_EXPRESSION:
-						if (Util.isZero(domain3))
+						if (Util.isZero(rightDomain))
 						{
 							object[] args = new object[]
 							{
@@ -58,18 +58,18 @@ namespace com.elrevia.sapient.audit.plugin
 						return;
 					case AptObject_Fields.ASSIGNMENT_MUL_EXPRESSION:
 					case AptObject_Fields.MUL_EXPRESSION:
-						if (Util.isOne(domain2) || Util.isOne(domain3))
+						if (Util.isOne(leftDomain) || Util.isOne(rightDomain))
 						{
 							object[] args = new object[2];
 							args[0] = AptObject_Fields.MUL_EXPRESSION;
-							args[1] = ((!Util.isOne(domain2)) ? 2 : 1);
+							args[1] = ((!Util.isOne(leftDomain)) ? 2 : 1);
 							this.message(expr, "AuditONE.1", args);
 						}
 						return;
 					case AptObject_Fields.ASSIGNMENT_DIV_EXPRESSION:
 					case AptObject_Fields.DIV_EXPRESSION:
 					case AptObject_Fields.INT_DIV_EXPRESSION:
-						if (Util.isOne(domain3))
+						if (Util.isOne(rightDomain))
 						{
 							object[] args = new object[]
 							{
@@ -80,16 +80,16 @@ namespace com.elrevia.sapient.audit.plugin
 						return;
 					case AptObject_Fields.ASSIGNMENT_MOD_EXPRESSION:
 					case AptObject_Fields.MOD_EXPRESSION:
-						AptIntegralDomain integralDomain = ONE.getIntegralDomain(domain2);
-						AptIntegralDomain integralDomain2 = ONE.getIntegralDomain(domain3);
+						AptIntegralDomain leftIntegral = ONE.getIntegralDomain(leftDomain);
+						AptIntegralDomain rightIntegral = ONE.getIntegralDomain(rightDomain);
 						// Flags x % y when every x has a smaller magnitude than every y. For
 						// example, x in [-2,3] with y in [5,9] always gives back x.
-						if (integralDomain != null && integralDomain2 != null && !integralDomain.isEmpty() && !integralDomain2.isEmpty() && ((integralDomain2.LowValue > 0L && integralDomain.HighValue < integralDomain2.LowValue && integralDomain.LowValue > -integralDomain2.LowValue) || (integralDomain2.HighValue < 0L && (-integralDomain.HighValue > integralDomain2.HighValue && integralDomain.LowValue > integralDomain2.HighValue))))
+						if (leftIntegral != null && rightIntegral != null && !leftIntegral.isEmpty() && !rightIntegral.isEmpty() && ((rightIntegral.LowValue > 0L && leftIntegral.HighValue < rightIntegral.LowValue && leftIntegral.LowValue > -rightIntegral.LowValue) || (rightIntegral.HighValue < 0L && (-leftIntegral.HighValue > rightIntegral.HighValue && leftIntegral.LowValue > rightIntegral.HighValue))))
 						{
 							object[] args = new object[]
 							{
-								integralDomain,
-								integralDomain2
+								leftIntegral,
+								rightIntegral
 							};
 							this.message(expr, "AuditONE.1", args);
 						}
