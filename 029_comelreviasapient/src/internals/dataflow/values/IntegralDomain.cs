@@ -577,29 +577,28 @@ namespace com.elrevia.sapient.internals.dataflow.values
 			
 			long newMinValue = minTypeValue();
 			long newMaxValue = maxTypeValue();
-			long value2 = domain.LowValue;
-			if (value2 > 0)
+			long divisorLow = domain.LowValue;
+			if (divisorLow > 0)
 			{
 				long high1 = HighValue;
 				long low1 = LowValue;
-				// Despite its name, low2 holds the divisor's high bound, which gives the
-				// smallest-magnitude quotient.
-				long low2 = domain.HighValue;
+				// The divisor's high bound gives the smallest-magnitude quotient.
+				long divisorHigh = domain.HighValue;
 				if (high1 < 0)
 				{
-					newMinValue = low1 / value2;
-					newMaxValue = high1 / low2;
+					newMinValue = low1 / divisorLow;
+					newMaxValue = high1 / divisorHigh;
 				}
 				else
 				{
-					newMaxValue = high1 / value2;
+					newMaxValue = high1 / divisorLow;
 					if (low1 < 0)
 					{
-						newMinValue = low1 / value2;
+						newMinValue = low1 / divisorLow;
 					}
 					else
 					{
-						newMinValue = low1 / low2;
+						newMinValue = low1 / divisorHigh;
 					}
 				}
 			}
