@@ -146,18 +146,18 @@ namespace com.elrevia.sapient.audit.plugin
 				{
 					if (b is AptMethod)
 					{
-						AptMethod aptMethod = (AptMethod)a;
-						AptMethod aptMethod2 = (AptMethod)b;
-						if (aptMethod.Constructor)
+						AptMethod methodA = (AptMethod)a;
+						AptMethod methodB = (AptMethod)b;
+						if (methodA.Constructor)
 						{
-							if (!aptMethod2.Constructor)
+							if (!methodB.Constructor)
 							{
 								return -1;
 							}
 						}
 						else
 						{
-							if (aptMethod2.Constructor)
+							if (methodB.Constructor)
 							{
 								return 1;
 							}
