@@ -115,10 +115,10 @@ namespace com.elrevia.sapient.audit.plugin
 				AptExpression operand = ((AptUnaryExpression)initValue).Operand;
 				if (operand is AptLiteralExpression)
 				{
-					object value2 = ((AptLiteralExpression)operand).Value;
-					if (value2 is int)
+					object literalValue = ((AptLiteralExpression)operand).Value;
+					if (literalValue is int)
 					{
-						int operandValue = (int)value2;
+						int operandValue = (int)literalValue;
 						switch (initValue.Kind)
 						{
 						case AptObject_Fields.PLUS_EXPRESSION:
