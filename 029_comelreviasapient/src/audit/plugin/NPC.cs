@@ -20,7 +20,7 @@ namespace com.elrevia.sapient.audit.plugin {
 				if (isSystemGetenv(method)) {
 					message(expr, "AuditNPC.1");
 				}
-				if (isIntValue(method)) {
+				if (isRuntimeExec(method)) {
 				    message(expr, "AuditNPC.2");
                 }
 			}
@@ -31,9 +31,9 @@ namespace com.elrevia.sapient.audit.plugin {
 		}
 
 		/// <summary>
-		/// Despite its name this matches Runtime.exec, a process launch.
+		/// Matches Runtime.exec, a process launch.
 		/// </summary>
-		private static bool isIntValue(AptMethod method) {
+		private static bool isRuntimeExec(AptMethod method) {
 		    return "java.lang.Runtime.exec".Equals(method.QualifiedName);			
 		}
 	}
