@@ -225,17 +225,17 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                             break;
                         }
 
-                        AptNullableDomain temp1 = (AptNullableDomain)op0v;
-                        AptNullableDomain temp2 = (AptNullableDomain)op1v;
+                        AptNullableDomain nullable0 = (AptNullableDomain)op0v;
+                        AptNullableDomain nullable1 = (AptNullableDomain)op1v;
 
                         // The underlying value is narrowed only when the other side is a constant.
-                        if (temp1.ValDomain is AptIntegralDomain &&
-                            temp2.ValDomain is AptIntegralDomain &&
-                            temp2.Constant)
+                        if (nullable0.ValDomain is AptIntegralDomain &&
+                            nullable1.ValDomain is AptIntegralDomain &&
+                            nullable1.Constant)
                         {
                             constraint = makeIntegralConstraint(requestedResult,
-                                 (AptIntegralDomain)temp1.ValDomain,
-                                 (AptIntegralDomain)temp2.ValDomain);
+                                 (AptIntegralDomain)nullable0.ValDomain,
+                                 (AptIntegralDomain)nullable1.ValDomain);
 
                             if (constraint != null)
                             {
@@ -246,37 +246,37 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                                 if (requestedResult &&
                                     !forNE)
                                 {
-                                    mask = temp2.getMask();
+                                    mask = nullable1.getMask();
                                 }
                                 else
                                 {
-                                    mask = ((NullableDomain)temp1).buildBinaryMask(temp2);
+                                    mask = ((NullableDomain)nullable0).buildBinaryMask(nullable1);
                                 }
 
                                 ExprTuple.constrainOperand(op0,
-                                    ObjectDomain.build(mask, temp1.CompileTimeType, constraint),
+                                    ObjectDomain.build(mask, nullable0.CompileTimeType, constraint),
                                     coll);
                             }
                             break;
                         }
 
-                        if (temp1.ValDomain is AptBooleanDomain &&
-                            temp2.ValDomain is AptBooleanDomain &&
-                            temp2.Constant)
+                        if (nullable0.ValDomain is AptBooleanDomain &&
+                            nullable1.ValDomain is AptBooleanDomain &&
+                            nullable1.Constant)
                         {
                             // Same rule for booleans: true takes the constant's mask and value,
                             // false takes the combined mask and the negated value.
                             if (requestedResult)
                             {
                                 ExprTuple.constrainOperand(op0,
-                                    ObjectDomain.build(temp2.getMask(), temp1.CompileTimeType, temp2),
+                                    ObjectDomain.build(nullable1.getMask(), nullable0.CompileTimeType, nullable1),
                                     coll);
                             }
                             else
                             {
                                 ExprTuple.constrainOperand(op0,
-                                    ObjectDomain.build(((NullableDomain)temp1).buildBinaryMask(temp2), temp1.CompileTimeType,
-                                        ((AptBooleanDomain)temp2.ValDomain).doNOT()),
+                                    ObjectDomain.build(((NullableDomain)nullable0).buildBinaryMask(nullable1), nullable0.CompileTimeType,
+                                        ((AptBooleanDomain)nullable1.ValDomain).doNOT()),
                                     coll);
                             }
                         }
