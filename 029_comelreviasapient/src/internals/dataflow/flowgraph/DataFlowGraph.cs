@@ -860,10 +860,10 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 		
 		private void  markUsedTemporaries()
 		{
-			ITuple tmp = this.tuples;
-			while (tmp != null)
+			ITuple tuple = this.tuples;
+			while (tuple != null)
 			{
-				IVal[] operands = tmp.operands();
+				IVal[] operands = tuple.operands();
 				if (operands != null)
 				{
 					for (int i = 0; i < operands.Length; i++)
@@ -876,34 +876,34 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 					}
 				}
 				
-				IVar result = tmp.result();
+				IVar result = tuple.result();
 				if (result is TempVariable)
 				{
 					TempVariable res = (TempVariable) result;
 					// A temporary written by a tuple other than its source tuple is counted as
 					// used.
-					if (res.sourceTuple() != tmp)
+					if (res.sourceTuple() != tuple)
 					{
 						res.markAsUsed();
 					}
 				}
-				tmp = tmp.Next;
+				tuple = tuple.Next;
 			}
 		}
 		
 		private ExprTuple[] findCopyingTuples()
 		{
 			SafeArrayList ret = null;
-			ITuple tmp = this.tuples;
-			while (tmp != null)
+			ITuple tuple = this.tuples;
+			while (tuple != null)
 			{
-				if (tmp is AssignmentTuple && isCopyingTuple((AssignmentTuple) tmp))
+				if (tuple is AssignmentTuple && isCopyingTuple((AssignmentTuple) tuple))
 				{
 					if (ret == null)
 						ret = new SafeArrayList();
-					ret.add(tmp);
+					ret.add(tuple);
 				}
-				tmp = tmp.Next;
+				tuple = tuple.Next;
 			}
 			if (ret == null)
 				return new ExprTuple[0];
@@ -1273,9 +1273,9 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			bool changed = false;
 			for (int i = 0; i < numberOfVars; i++)
 			{
-				AptValueDomain tmp = oldOut[i];
+				AptValueDomain oldValue = oldOut[i];
 				// A null entry in the old array is not counted as a change.
-				if (tmp != null && !tmp.equalsValue(bb.Out[i]))
+				if (oldValue != null && !oldValue.equalsValue(bb.Out[i]))
 				{
 					changed = true;
 					break;
