@@ -673,11 +673,11 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			ITuple linkAfter)
 		{
 			// translate initialization code
-			AptStatement[] tmp = stmt.Initializers;
+			AptStatement[] stmts = stmt.Initializers;
 			ITuple anyStmt = linkAfter;
-			for (int i = 0; i < tmp.Length; i++)
+			for (int i = 0; i < stmts.Length; i++)
 			{
-				anyStmt = translate(tmp[i], onBreak, onContinue, anyStmt);
+				anyStmt = translate(stmts[i], onBreak, onContinue, anyStmt);
 			}
 
 			// create tuples for (boolean) expr including 
@@ -711,13 +711,13 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			translate(stmt.getBody(), exit, loopEntry, bodyStart);
 
 			// translate update statements
-			tmp = stmt.UpdateStatements;
+			stmts = stmt.UpdateStatements;
 			anyStmt = loopEntry;
-			for (int i = 0; i < tmp.Length; i++)
+			for (int i = 0; i < stmts.Length; i++)
 			{
 				// The update statements are linked after loopEntry, after the body tuples, and end
 				// with a goto back to the condition.
-				anyStmt = translate(tmp[i], exit, loopEntry, anyStmt);
+				anyStmt = translate(stmts[i], exit, loopEntry, anyStmt);
 			}
 
 			// body = body [+] g
@@ -861,11 +861,11 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			LabelTuple onBreak, LabelTuple onContinue,
 			ITuple linkAfter)
 		{
-			AptStatement[] tmp = stmt.Statements;
+			AptStatement[] stmts = stmt.Statements;
 
-			for (int i = 0; i < tmp.Length; i++)
+			for (int i = 0; i < stmts.Length; i++)
 			{
-				linkAfter = translate(tmp[i], onBreak, onContinue, linkAfter);
+				linkAfter = translate(stmts[i], onBreak, onContinue, linkAfter);
 			}
 
 			return linkAfter;
@@ -992,11 +992,11 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 		private ITuple translateDeclaration(
 			AptDeclarationStatement stmt, ITuple linkAfter)
 		{
-			AptDeclaration[] tmp = stmt.Declarations;
+			AptDeclaration[] decls = stmt.Declarations;
 
-			for (int i = 0; i < tmp.Length; i++)
+			for (int i = 0; i < decls.Length; i++)
 			{
-				linkAfter = translateDecl(tmp[i], linkAfter);
+				linkAfter = translateDecl(decls[i], linkAfter);
 			}
       
 			return linkAfter;
