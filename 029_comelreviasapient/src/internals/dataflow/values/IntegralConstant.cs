@@ -54,8 +54,8 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 			System.Object temp_object;
 			if (!domain.Constant) {
 				// we first convert ourselves to a Domain and then we do the operation
-				com.elrevia.sapient.dataflow.values.AptIntegralDomain tmp = buildSelfDomain();
-				temp_object = tmp.doDIV(domain);
+				com.elrevia.sapient.dataflow.values.AptIntegralDomain selfDomain = buildSelfDomain();
+				temp_object = selfDomain.doDIV(domain);
 				return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
 			}
 			
@@ -78,8 +78,8 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 			System.Object temp_object;
 			if (!domain.Constant) {
 				// we first convert ourselves to a Domain and then we do the operation
-				com.elrevia.sapient.dataflow.values.AptIntegralDomain tmp = buildSelfDomain();
-				temp_object = tmp.doMOD(domain);
+				com.elrevia.sapient.dataflow.values.AptIntegralDomain selfDomain = buildSelfDomain();
+				temp_object = selfDomain.doMOD(domain);
 				return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
 			}
 			
@@ -98,8 +98,8 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doShiftLeft(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
 			if (!domain.Constant) {
 				// we first convert ourselves to a Domain and then we do the operation
-				com.elrevia.sapient.dataflow.values.AptIntegralDomain tmp = buildSelfDomain();
-				return (tmp.doShiftLeft(domain));
+				com.elrevia.sapient.dataflow.values.AptIntegralDomain selfDomain = buildSelfDomain();
+				return (selfDomain.doShiftLeft(domain));
 			}
 			
 			// The shift count is cast to int and the result is not marked out of bounds, even when
@@ -110,8 +110,8 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doShiftRight(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
 			if (!domain.Constant) {
 				// we first convert ourselves to a Domain and then we do the operation
-				com.elrevia.sapient.dataflow.values.AptIntegralDomain tmp = buildSelfDomain();
-				return (tmp.doShiftRight(domain));
+				com.elrevia.sapient.dataflow.values.AptIntegralDomain selfDomain = buildSelfDomain();
+				return (selfDomain.doShiftRight(domain));
 			}
 			
 			return (buildSelf(LongValue >> (int) domain.LowValue, 0));
@@ -120,8 +120,8 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doUnsignedShiftRight(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
 			if (!domain.Constant) {
 				// we first convert ourselves to a Domain and then we do the operation
-				com.elrevia.sapient.dataflow.values.AptIntegralDomain tmp = buildSelfDomain();
-				return (tmp.doUnsignedShiftRight(domain));
+				com.elrevia.sapient.dataflow.values.AptIntegralDomain selfDomain = buildSelfDomain();
+				return (selfDomain.doUnsignedShiftRight(domain));
 			}
 			// The unsigned shift runs on the 64-bit long, so a negative narrow signed value is first
 			// masked to its type width.
