@@ -112,9 +112,9 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			}//for
 			if (used == tuplesArray.Length)
 			{
-				com.elrevia.sapient.internals.dataflow.tuples.Tuple[] tmp = new com.elrevia.sapient.internals.dataflow.tuples.Tuple[used + 20];
-				System.Array.Copy(tuplesArray, 0, tmp, 0, used);
-				tuplesArray = tmp;
+				com.elrevia.sapient.internals.dataflow.tuples.Tuple[] newArray = new com.elrevia.sapient.internals.dataflow.tuples.Tuple[used + 20];
+				System.Array.Copy(tuplesArray, 0, newArray, 0, used);
+				tuplesArray = newArray;
 			}//if
 			tuplesArray[used] = t;
 			used++;
@@ -128,9 +128,9 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 		{
 			if (used != tuplesArray.Length)
 			{
-				com.elrevia.sapient.internals.dataflow.tuples.Tuple[] tmp = new com.elrevia.sapient.internals.dataflow.tuples.Tuple[used];
-				System.Array.Copy(tuplesArray, 0, tmp, 0, used);
-				tuplesArray = tmp;
+				com.elrevia.sapient.internals.dataflow.tuples.Tuple[] newArray = new com.elrevia.sapient.internals.dataflow.tuples.Tuple[used];
+				System.Array.Copy(tuplesArray, 0, newArray, 0, used);
+				tuplesArray = newArray;
 			}//if
 			return tuplesArray;
 		}
