@@ -58,20 +58,20 @@ namespace com.elrevia.sapient.audit.plugin
 				}
 				// Labels may come from different constant groups; a change of group is checked
 				// here.
-				EnumData tmp = EnumData.locateEnum(condition);
-				if (data != tmp)
+				EnumData caseData = EnumData.locateEnum(condition);
+				if (data != caseData)
 				{
 					if (data != null || nonEnumCaseExists)
 					{
 						// Mixing groups, or an enum group with plain values, is reported only when
 						// one of them is an arithmetic progression.
-						if (data != null && data.ArithmeticalProgression || tmp != null && tmp.ArithmeticalProgression)
+						if (data != null && data.ArithmeticalProgression || caseData != null && caseData.ArithmeticalProgression)
 						{
 							message(labels[i], "AuditECNHS.1");
 							return ;
                         }
                     }
-                    data = tmp;
+                    data = caseData;
                     if (data != null && data.ArithmeticalProgression)
                     {
                         constants = data.Constants;
