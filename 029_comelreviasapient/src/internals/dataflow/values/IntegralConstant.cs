@@ -51,12 +51,10 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 		}
 		
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doDIV(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
-			System.Object temp_object;
 			if (!domain.Constant) {
 				// we first convert ourselves to a Domain and then we do the operation
 				com.elrevia.sapient.dataflow.values.AptIntegralDomain selfDomain = buildSelfDomain();
-				temp_object = selfDomain.doDIV(domain);
-				return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
+				return selfDomain.doDIV(domain);
 			}
 			
 			long val1 = this.LongValue;
@@ -64,35 +62,29 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 			
 			// division by 0
 			if (val2 == 0) {
-				temp_object = buildSelfEmptyDomain();
-				return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
+				return buildSelfEmptyDomain();
 			}
 			
 			// we protect against overflow...
 			int outOfBounds = (val1 == minTypeValue() && val2 == - 1)?1:0;
-			temp_object = buildSelf((val2 == - 1)?unchecked(- val1):val1 / val2, outOfBounds);
-			return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
+			return buildSelf((val2 == - 1)?unchecked(- val1):val1 / val2, outOfBounds);
 		}
 		
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doMOD(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
-			System.Object temp_object;
 			if (!domain.Constant) {
 				// we first convert ourselves to a Domain and then we do the operation
 				com.elrevia.sapient.dataflow.values.AptIntegralDomain selfDomain = buildSelfDomain();
-				temp_object = selfDomain.doMOD(domain);
-				return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
+				return selfDomain.doMOD(domain);
 			}
 			
 			long val2 = domain.LowValue;
 			
 			if (val2 == 0) {
-				temp_object = buildSelfEmptyDomain();
-				return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
+				return buildSelfEmptyDomain();
 			}
 			
 			// The remainder sign follows the dividend, as with the C# % operator.
-			temp_object = buildSelf((val2 == - 1)?0:LongValue % val2, 0);
-			return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
+			return buildSelf((val2 == - 1)?0:LongValue % val2, 0);
 		}
 		
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doShiftLeft(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
