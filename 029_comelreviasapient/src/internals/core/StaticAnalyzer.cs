@@ -42,16 +42,16 @@ namespace com.elrevia.sapient.internals.core
 
         }
         
-        private ILog logus_Field;
+        private ILog myLog;
         public ILog Log
         {
             get
             {
-                if (logus_Field == null)
+                if (myLog == null)
                 {
-                    logus_Field = new Log();
+                    myLog = new Log();
                 }
-                return logus_Field;
+                return myLog;
             }
         }
 
@@ -88,9 +88,9 @@ namespace com.elrevia.sapient.internals.core
         public void  log(System.Int32 severity, System.String msg, System.Object[] values, System.Exception e)
         {
             // if there's a log, log the message there
-            if (logus_Field != null)
+            if (myLog != null)
             {
-                this.logus_Field.log(new Message(severity, Messages.getString(msg), values, e));
+                this.myLog.log(new Message(severity, Messages.getString(msg), values, e));
             }
             else
             {
