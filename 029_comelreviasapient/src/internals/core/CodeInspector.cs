@@ -6,13 +6,13 @@ namespace com.elrevia.sapient.internals.core
     public class CodeInspector : Extension, ICodeInspectorDescriptor
     {
         private IAnalyzerRegistry analyzerRegistry;
-        private bool isDefaultus_Field;
+        private bool myDefault;
 
         public bool Default
         {
             get
             {
-                return isDefaultus_Field;
+                return myDefault;
             }
         }
 
@@ -34,7 +34,7 @@ namespace com.elrevia.sapient.internals.core
         internal CodeInspector(string id, string name, string category, ParameterRegistry parameters, string runclass, Plugin plugin, IAnalyzerRegistry analyzerRegistry, bool isDefault) : base(id, name, category, parameters, runclass, plugin)
         {
             this.analyzerRegistry = analyzerRegistry;
-            isDefaultus_Field = isDefault;
+            myDefault = isDefault;
         }
 
         public ICodeInspector createExecutableCodeInspector()
