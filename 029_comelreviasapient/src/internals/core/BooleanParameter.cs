@@ -57,10 +57,10 @@ namespace com.elrevia.sapient.internals.core
             return result;
         }
 
-        public override bool Equals(object arg0)
+        public override bool Equals(object obj)
         {
             // The cast assumes base.Equals has already rejected objects of another type.
-            return base.Equals(arg0) && ((BooleanParameter) arg0).val.Equals(val);
+            return base.Equals(obj) && ((BooleanParameter) obj).val.Equals(val);
         }
 
         public override string getStringValue()

@@ -70,9 +70,9 @@ namespace com.elrevia.sapient.internals.core
                 return false;
         }
 
-        public override bool Equals(object arg0)
+        public override bool Equals(object obj)
         {
-            return base.Equals(arg0) && ((SupportClass.ArraySupport.Equals(values, ((EnumParameter) arg0).values) && cur == ((EnumParameter) arg0).cur));
+            return base.Equals(obj) && ((SupportClass.ArraySupport.Equals(values, ((EnumParameter) obj).values) && cur == ((EnumParameter) obj).cur));
         }
 
         /// <summary>

@@ -120,9 +120,9 @@ namespace com.elrevia.sapient.internals.core
             return result;
         }
 
-        public override bool Equals(object arg0)
+        public override bool Equals(object obj)
         {
-            return base.Equals(arg0) && ((IntegerParameter) arg0).val.Equals(val);
+            return base.Equals(obj) && ((IntegerParameter) obj).val.Equals(val);
         }
 
         public override string getStringValue()

@@ -94,10 +94,10 @@ namespace com.elrevia.sapient.internals.core
 				return the_clone;
 			}
 
-			public override bool Equals(System.Object arg0)
+			public override bool Equals(System.Object obj)
 			{
 				// Compares the nested lists element by element, so order matters for equality.
-				return arg0 is ListParameterRegistry && SupportClass.EqualsSupport.Equals(((ListParameterRegistry)arg0).myParameters, myParameters);
+				return obj is ListParameterRegistry && SupportClass.EqualsSupport.Equals(((ListParameterRegistry)obj).myParameters, myParameters);
 			}
 		}
 
@@ -174,9 +174,9 @@ namespace com.elrevia.sapient.internals.core
             return result;
         }
 
-        public override bool Equals(object arg0)
+        public override bool Equals(object obj)
         {
-            return base.Equals(arg0) && arg0 is ListParameter && ((ListParameter)arg0).paramsus.Equals(paramsus);
+            return base.Equals(obj) && obj is ListParameter && ((ListParameter)obj).paramsus.Equals(paramsus);
         }
 
         /// <summary>

@@ -111,10 +111,10 @@ namespace com.elrevia.sapient.internals.core
 			return platform;
 		}
 		
-		public override bool Equals(System.Object arg0)
+		public override bool Equals(System.Object obj)
 		{
-			if (!(arg0 is Parameter)) return false;
-			Parameter param = (Parameter)arg0;
+			if (!(obj is Parameter)) return false;
+			Parameter param = (Parameter)obj;
 			// The platform check treats two null platforms as equal and compares non-null ones by
 			// value; id and name must be non-null on the argument or this throws.
 			return param.languages == languages && param.id.Equals(id) && param.name.Equals(name) && ((object)param.platform == (object)platform || param.platform != null && param.platform.Equals(platform));

@@ -67,11 +67,11 @@ namespace com.elrevia.sapient.internals.core
             return the_clone;
         }
 
-        public override bool Equals(System.Object arg0)
+        public override bool Equals(System.Object obj)
         {
             // Equality compares the maps' contents, while GetHashCode is by identity, so equal
             // registries can hash differently in hashed collections.
-            return arg0 is ParameterRegistry && SupportClass.EqualsSupport.Equals(((ParameterRegistry)arg0).parameterMap, parameterMap);
+            return obj is ParameterRegistry && SupportClass.EqualsSupport.Equals(((ParameterRegistry)obj).parameterMap, parameterMap);
         }
 
         public override int GetHashCode()

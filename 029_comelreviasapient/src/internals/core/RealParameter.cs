@@ -97,9 +97,9 @@ namespace com.elrevia.sapient.internals.core
             copyValue.val = val;
             return copyValue;
         }
-        public override System.Boolean Equals(System.Object arg0)
+        public override System.Boolean Equals(System.Object obj)
         {
-            return base.Equals(arg0) && ((RealParameter) arg0).val.Equals(val);
+            return base.Equals(obj) && ((RealParameter) obj).val.Equals(val);
         }
         public override System.String getStringValue()
         {
