@@ -81,9 +81,9 @@ namespace com.elrevia.sapient.internals.apt
 			return isPseudoFlag;
 		}
 
-		public void setPseudo(bool flag)
+		public void setPseudo(bool pseudo)
 		{
-			isPseudoFlag = flag;
+			isPseudoFlag = pseudo;
 		}
 
 		/// <summary>
