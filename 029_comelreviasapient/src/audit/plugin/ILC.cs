@@ -291,23 +291,23 @@ namespace com.elrevia.sapient.audit.plugin
 		
 		private void  getCouplingSet(com.elrevia.sapient.apt.AptCompilationUnit decl, Hashset couplingSet, com.elrevia.sapient.apt.AptClass cls)
 		{
-			com.elrevia.sapient.apt.AptDeclaration[] candidats = ILC.getImportCoupling(cls);
+			com.elrevia.sapient.apt.AptDeclaration[] candidates = ILC.getImportCoupling(cls);
             int i = 0;
             com.elrevia.sapient.apt.AptPackage pack;
-			for (; i < candidats.Length; i++)
+			for (; i < candidates.Length; i++)
 			{
 				// Language 1 keeps the referenced class objects. Other languages keep package
 				// qualified names, because their imports name namespaces.
 				if (decl.Language == com.elrevia.sapient.apt.AptObject_Fields.JAVA_LANGUAGE)
 				{
-					couplingSet.Add(candidats[i]);
+					couplingSet.Add(candidates[i]);
 				}
 				else
 				{
-					pack = candidats[i].getPackage();
+					pack = candidates[i].getPackage();
 					if (pack != null)
 					{
-						couplingSet.Add(candidats[i].getPackage().QualifiedName);
+						couplingSet.Add(candidates[i].getPackage().QualifiedName);
 					}
 				}
 			}
@@ -367,10 +367,10 @@ namespace com.elrevia.sapient.audit.plugin
                 int i = 0;
                 int nbOfImportedClasses;
                 for(; i < classes.Length; i++) {
-					com.elrevia.sapient.apt.AptDeclaration[] candidats = ILC.getImportCoupling(classes[i]);
-					for (int j = 0; j < candidats.Length; j++)
+					com.elrevia.sapient.apt.AptDeclaration[] candidates = ILC.getImportCoupling(classes[i]);
+					for (int j = 0; j < candidates.Length; j++)
 					{
-						couplingSet.Add(candidats[j]);
+						couplingSet.Add(candidates[j]);
 					}
 				}
                 
