@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin {
     /// </summary>
     public class BFS : com.elrevia.sapient.audit.impl.AuditRuleImpl {
         public BFS() :
-                base(2) // expressions
+                base(EXPRESSION_GRP) // expressions
         {
         }
 

@@ -8,7 +8,7 @@ namespace com.elrevia.sapient.audit.plugin {
     /// </summary>
     public class BSMC : com.elrevia.sapient.audit.impl.AuditRuleImpl {
         public BSMC() :
-                base(4097) // switch statement
+                base(STATEMENT_GRP | DATAFLOW_REQ) // switch statement
         {
         }
 

@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin {
         private Hashset validTags;
 
         public BTJC() :
-                base(4) // declarations
+                base(DECLARATION_GRP) // declarations
         {
         }
 

@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin {
         private bool strict;
 
         public CA() :
-                base(2) // expressions
+                base(EXPRESSION_GRP) // expressions
         {
         }
 

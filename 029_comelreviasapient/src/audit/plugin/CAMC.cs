@@ -8,7 +8,7 @@ namespace com.elrevia.sapient.audit.plugin {
     /// </summary>
     public class CAMC : com.elrevia.sapient.audit.impl.AuditRuleImpl {
         public CAMC() :
-                base(2) // expressions
+                base(EXPRESSION_GRP) // expressions
         {
         }
 

@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin {
     /// </summary>
     public class CEV : com.elrevia.sapient.audit.impl.AuditRuleImpl {
         public CEV() :
-                base(4) // type
+                base(DECLARATION_GRP) // type
         {
         }
 

@@ -8,7 +8,7 @@ namespace com.elrevia.sapient.audit.plugin {
     /// </summary>
     public class CFPV : com.elrevia.sapient.audit.impl.AuditRuleImpl {
         public CFPV() :
-                base(2) // expressions
+                base(EXPRESSION_GRP) // expressions
         {
         }
 

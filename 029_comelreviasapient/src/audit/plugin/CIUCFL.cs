@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin {
         private long max;
 
         public CIUCFL() :
-                base(1) // statements
+                base(STATEMENT_GRP) // statements
         {
         }
 

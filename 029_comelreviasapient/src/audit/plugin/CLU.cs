@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin {
     /// </summary>
     public class CLU : com.elrevia.sapient.audit.impl.AuditRuleImpl {
         public CLU() :
-                base(4097) // switch statement
+                base(STATEMENT_GRP | DATAFLOW_REQ) // switch statement
         {
         }
 

@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin {
     /// </summary>
     public class CNSMFN : com.elrevia.sapient.audit.impl.AuditRuleImpl {
         public CNSMFN() :
-                base(4) // class
+                base(DECLARATION_GRP) // class
         {
         }
 

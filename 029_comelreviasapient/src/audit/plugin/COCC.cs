@@ -42,7 +42,7 @@ public class COCC : AuditRuleImpl {
     AptClass iteratorClass;
     AptClass enumerationClass;
     
-    public COCC() : base(4100) {}
+    public COCC() : base(DECLARATION_GRP | DATAFLOW_REQ) {}
 
     /// <summary>
     /// Two types are compatible when either is assignable to the other, or when they have the same

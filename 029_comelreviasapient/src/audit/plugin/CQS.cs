@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.audit.plugin {
 public class CQS : AuditRuleImpl {    
     private bool ignoreLazyInitialization = true;
 
-    public CQS() : base(4098) {}
+    public CQS() : base(EXPRESSION_GRP | DATAFLOW_REQ) {}
 
     public override void setParameters(IParameterRegistry registry) {
         ignoreLazyInitialization = registry.getBooleanValue("ignoreLazyInitialization", true);

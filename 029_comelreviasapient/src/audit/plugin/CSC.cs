@@ -14,7 +14,7 @@ using com.elrevia.sapient.dataflow.fsa;
 namespace com.elrevia.sapient.audit.plugin {
 public class CSC : AuditRuleImpl {         
          
-    public CSC() : base(2) {} 
+    public CSC() : base(EXPRESSION_GRP) {} 
                 
     /// <summary>
     /// Flags an ordering or equality comparison that mixes a signed and an unsigned integer type;

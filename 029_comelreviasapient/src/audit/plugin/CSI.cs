@@ -15,7 +15,7 @@ using com.elrevia.sapient.util;
 namespace com.elrevia.sapient.audit.plugin { 
 public class CSI : AuditRuleImpl {
 
-    public CSI() : base(4) {}
+    public CSI() : base(DECLARATION_GRP) {}
 
     /// <summary>
     /// Reports an abstract non-interface class that declares both methods and fields.

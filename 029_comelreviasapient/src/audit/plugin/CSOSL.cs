@@ -15,7 +15,7 @@ using com.elrevia.sapient.dataflow.fsa;
 namespace com.elrevia.sapient.audit.plugin { 
 public class CSOSL : AuditRuleImpl {         
          
-    public CSOSL() : base(2) {} 
+    public CSOSL() : base(EXPRESSION_GRP) {} 
       
     /// <summary>
     /// Flags new String("literal"), a copy of a value that the literal already gives.

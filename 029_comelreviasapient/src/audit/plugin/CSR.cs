@@ -16,7 +16,7 @@ using com.elrevia.sapient.dataflow.fsa;
 namespace com.elrevia.sapient.audit.plugin { 
 public class CSR : AuditRuleImpl {         
          
-    public CSR() : base(4098) {}
+    public CSR() : base(EXPRESSION_GRP | DATAFLOW_REQ) {}
     
     public override void visitMethodCallExpression(AptMethodCallExpression call) { 
         if (!call.Reachable) { 

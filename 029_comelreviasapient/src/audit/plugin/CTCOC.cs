@@ -33,7 +33,7 @@ namespace com.elrevia.sapient.audit.plugin
 			
 		}
 		
-		public CTCOC():base(4100)
+		public CTCOC():base(DECLARATION_GRP | DATAFLOW_REQ)
 		{
 		}
 

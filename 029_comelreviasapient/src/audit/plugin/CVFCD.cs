@@ -15,7 +15,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class CVFCD:AuditRuleImpl
 	{
 		
-		public CVFCD():base(6)
+		public CVFCD():base(EXPRESSION_GRP | DECLARATION_GRP)
 		{
 		}
 		

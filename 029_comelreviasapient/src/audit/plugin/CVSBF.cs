@@ -16,7 +16,7 @@ namespace com.elrevia.sapient.audit.plugin
 		/// </summary>
 		private static readonly UpdatableVariable updatableFlag = new UpdatableVariable();
 		
-		public CVSBF():base(4102)
+		public CVSBF():base(EXPRESSION_GRP | DECLARATION_GRP | DATAFLOW_REQ)
 		{
 		}
 		

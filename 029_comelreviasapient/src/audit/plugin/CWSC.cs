@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class CWSC:AuditRuleImpl
   {
 		
-		public CWSC():base(4)
+		public CWSC():base(DECLARATION_GRP)
       {
 		}
 		

@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class DBCV:AuditRuleImpl
 	{
 		
-		public DBCV():base(4098)
+		public DBCV():base(EXPRESSION_GRP | DATAFLOW_REQ)
 		{
 		}
 		

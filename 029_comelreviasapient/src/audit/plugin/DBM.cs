@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class DBM:AuditRuleImpl
 	{
 		
-		public DBM():base(4098)
+		public DBM():base(EXPRESSION_GRP | DATAFLOW_REQ)
 		{
 		}
 		

@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private int maxDeep;
 		private MemberGlobalData myGlobalData = new MemberGlobalData();
 		
-		public DBZ():base(4103)
+		public DBZ():base(STATEMENT_GRP | EXPRESSION_GRP | DECLARATION_GRP | DATAFLOW_REQ)
 		{
 		}
 		

@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class DCFC:AuditRuleImpl
 	{
 		
-		public DCFC():base(4)
+		public DCFC():base(DECLARATION_GRP)
 		{
 		}
 		

@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class DCI:AuditRuleImpl
 	{
 		
-		public DCI():base(4)
+		public DCI():base(DECLARATION_GRP)
 		{
 		}
 		

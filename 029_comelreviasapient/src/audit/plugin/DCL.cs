@@ -14,7 +14,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
 	public class DCL : AuditRuleImpl
 	{
-		public DCL() : base(4)
+		public DCL() : base(DECLARATION_GRP)
 		{
 		}
 		

@@ -7,7 +7,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class DCPC : AuditRuleImpl
 	{
-		public DCPC() : base(6)
+		public DCPC() : base(EXPRESSION_GRP | DECLARATION_GRP)
 		{
 		}
 

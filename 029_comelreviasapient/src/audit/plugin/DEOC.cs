@@ -6,7 +6,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class DEOC : AuditRuleImpl
 	{
-		public DEOC() : base(4)
+		public DEOC() : base(DECLARATION_GRP)
 		{
 		}
 		

@@ -14,7 +14,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private AptType checkedType;
 		private AptIfStatement ifStmt;
 		
-		public DIC() : base(2)
+		public DIC() : base(EXPRESSION_GRP)
 		{
 		}
 

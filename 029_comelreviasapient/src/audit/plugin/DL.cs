@@ -7,7 +7,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class DL : AuditRuleImpl
 	{
-		public DL() : base(4098)
+		public DL() : base(EXPRESSION_GRP | DATAFLOW_REQ)
 		{
 		}
 		

@@ -28,7 +28,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private int maxCasts;
 		
 		/// <summary>Constructor.</summary>
-		public DTC() : base(4100)
+		public DTC() : base(DECLARATION_GRP | DATAFLOW_REQ)
 		{
 		}
 		

@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class ECNHS : AuditRuleImpl
 	{
 		/// <summary>Constructor.</summary>
-		public ECNHS() : base(4097)
+		public ECNHS() : base(STATEMENT_GRP | DATAFLOW_REQ)
 		{
 		}
 		

@@ -14,7 +14,7 @@ namespace com.elrevia.sapient.audit.plugin
 		/// <summary>
 		/// Constructs an instance of ENH.
 		/// </summary>
-		public ENH() : base(7)
+		public ENH() : base(STATEMENT_GRP | EXPRESSION_GRP | DECLARATION_GRP)
 		{
 		}
 		

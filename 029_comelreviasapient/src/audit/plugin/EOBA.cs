@@ -4,7 +4,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class EOBA : AuditRuleImpl
 	{
-		public EOBA() : base(2)
+		public EOBA() : base(EXPRESSION_GRP)
 		{
 		}
 		/// <summary>

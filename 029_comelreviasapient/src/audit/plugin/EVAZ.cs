@@ -5,7 +5,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class EVAZ : AuditRuleImpl
 	{
-		public EVAZ() : base(4098)
+		public EVAZ() : base(EXPRESSION_GRP | DATAFLOW_REQ)
 		{
 		}
 		/// <summary>

@@ -5,7 +5,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class EVC : AuditRuleImpl
 	{
-		public EVC() : base(4098)
+		public EVC() : base(EXPRESSION_GRP | DATAFLOW_REQ)
 		{
 		}
 		public override void visitInstanceofExpression(AptInstanceofExpression expr)

@@ -7,7 +7,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class EVNU : AuditRuleImpl
 	{
 		private bool ignoreNull;
-		public EVNU() : base(4098)
+		public EVNU() : base(EXPRESSION_GRP | DATAFLOW_REQ)
 		{
 		}
 		/// <summary>

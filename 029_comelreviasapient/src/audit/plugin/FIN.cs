@@ -5,7 +5,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class FIN : AuditRuleImpl
 	{
-		public FIN() : base(4098)
+		public FIN() : base(EXPRESSION_GRP | DATAFLOW_REQ)
 		{
 		}
 		public override void visitUnaryExpression(AptUnaryExpression expr)

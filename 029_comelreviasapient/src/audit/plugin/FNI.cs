@@ -4,7 +4,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class FNI : AuditRuleImpl
 	{
-		public FNI() : base(4100)
+		public FNI() : base(DECLARATION_GRP | DATAFLOW_REQ)
 		{
 		}
 		/// <summary>

@@ -4,7 +4,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class FUTV : AuditRuleImpl
 	{
-		public FUTV() : base(4100)
+		public FUTV() : base(DECLARATION_GRP | DATAFLOW_REQ)
 		{
 		}
 		public override void analyzeVariable(AptVariable var)

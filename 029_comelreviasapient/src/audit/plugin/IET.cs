@@ -22,7 +22,7 @@ public class IET : AuditRuleImpl {
     /// </summary>
     private Hashset myMethodWithEnumParams = new Hashset();
 
-    public IET() : base(4102) {
+    public IET() : base(EXPRESSION_GRP | DECLARATION_GRP | DATAFLOW_REQ) {
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ using com.elrevia.sapient.audit.impl;
 
 namespace com.elrevia.sapient.audit.plugin {
 public class IFM : AuditRuleImpl {
-    public IFM() : base(4) {
+    public IFM() : base(DECLARATION_GRP) {
     }
 
     /// <summary>

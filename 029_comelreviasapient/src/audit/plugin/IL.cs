@@ -4,7 +4,7 @@ using com.elrevia.sapient.audit.impl;
 
 namespace com.elrevia.sapient.audit.plugin {
 public class IL : AuditRuleImpl {
-    public IL() : base(4097) {
+    public IL() : base(STATEMENT_GRP | DATAFLOW_REQ) {
     }
 
     /// <summary>

@@ -33,7 +33,7 @@ namespace com.elrevia.sapient.audit.plugin
 	{
         private long maxQualifiedImports;
 		private com.elrevia.sapient.apt.AptPackage javaLangPackage;
-		public ILC():base(6)
+		public ILC():base(EXPRESSION_GRP | DECLARATION_GRP)
 		{
 		}
 		

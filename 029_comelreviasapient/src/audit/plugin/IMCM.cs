@@ -21,7 +21,7 @@ namespace com.elrevia.sapient.audit.plugin
 	{
         private System.Collections.Hashtable groups = new System.Collections.Hashtable();
         private Hashset violations = new Hashset();
-		public IMCM():base(4)
+		public IMCM():base(DECLARATION_GRP)
 		{
 		}
 		

@@ -24,7 +24,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </auditrule>
 	public class IMMD : AuditRuleImpl
 	{
-		public IMMD():base(4)
+		public IMMD():base(DECLARATION_GRP)
 		{
 		}
 		

@@ -27,7 +27,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </auditrule>
 	public class IOB : AuditRuleImpl
 	{
-		public IOB():base(2)
+		public IOB():base(EXPRESSION_GRP)
 		{
 		}
 		

@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </auditrule>
 	public class IOU:AuditRuleImpl
 	{
-		public IOU():base(4098)
+		public IOU():base(EXPRESSION_GRP | DATAFLOW_REQ)
 		{
 		}
 		

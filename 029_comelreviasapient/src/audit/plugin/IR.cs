@@ -17,7 +17,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </auditrule>
 	public class IR : AuditRuleImpl
 	{
-		public IR():base(4100)
+		public IR():base(DECLARATION_GRP | DATAFLOW_REQ)
 		{
 		}
 		

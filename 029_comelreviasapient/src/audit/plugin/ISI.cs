@@ -24,7 +24,7 @@ namespace com.elrevia.sapient.audit.plugin
 		/// </summary>
 		private string[] notPortableJDKInterfaces = new string[]{"java.sql.", "java.text."};
 		
-		public ISI():base(4)
+		public ISI():base(DECLARATION_GRP)
 		{
 		}
 		

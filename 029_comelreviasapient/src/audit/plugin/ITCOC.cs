@@ -29,7 +29,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </auditrule>
 	public class ITCOC : AuditRuleImpl
 	{
-		public ITCOC():base(4098)
+		public ITCOC():base(EXPRESSION_GRP | DATAFLOW_REQ)
 		{
 		}
 		

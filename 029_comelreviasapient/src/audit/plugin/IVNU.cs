@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </auditrule>
 	public class IVNU : AuditRuleImpl
 	{
-		public IVNU():base(1)
+		public IVNU():base(STATEMENT_GRP)
 		{
 		}
 		

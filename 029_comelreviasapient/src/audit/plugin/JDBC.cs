@@ -20,7 +20,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </auditrule>
 	public class JDBC : AuditRuleImpl
 	{
-		public JDBC():base(6)
+		public JDBC():base(EXPRESSION_GRP | DECLARATION_GRP)
 		{
 		}
 		

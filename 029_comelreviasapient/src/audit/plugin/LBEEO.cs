@@ -18,7 +18,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </auditrule>
 	public class LBEEO:AuditRuleImpl
 	{
-		public LBEEO():base(4097)
+		public LBEEO():base(STATEMENT_GRP | DATAFLOW_REQ)
 		{
 
 		}

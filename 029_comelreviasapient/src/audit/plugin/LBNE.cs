@@ -18,7 +18,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </auditrule>
 	public class LBNE:AuditRuleImpl
 	{
-		public LBNE():base(4097)
+		public LBNE():base(STATEMENT_GRP | DATAFLOW_REQ)
 		{
 
 		}

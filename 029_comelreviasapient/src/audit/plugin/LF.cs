@@ -21,7 +21,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </auditrule>
 	public class LF:AuditRuleImpl
 	{
-		public LF():base(4)
+		public LF():base(DECLARATION_GRP)
 		{
 		}
 		

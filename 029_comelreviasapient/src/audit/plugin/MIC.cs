@@ -12,7 +12,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
     public class MIC : AuditRuleImpl
     {
-        public MIC() : base(4103)
+        public MIC() : base(STATEMENT_GRP | EXPRESSION_GRP | DECLARATION_GRP | DATAFLOW_REQ)
         {
         }
 

@@ -16,7 +16,7 @@ namespace com.elrevia.sapient.audit.plugin
         private int maxGap;
         private bool duplicatesOnly;
 
-        public MIED() : base(4100)
+        public MIED() : base(DECLARATION_GRP | DATAFLOW_REQ)
         {
         }
 

@@ -12,7 +12,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
     public class MLOWP : AuditRuleImpl
     {
-        public MLOWP() : base(2)
+        public MLOWP() : base(EXPRESSION_GRP)
         {
         }
 

@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
     public class MMCSS : AuditRuleImpl
     {
-        public MMCSS() : base(4097)
+        public MMCSS() : base(STATEMENT_GRP | DATAFLOW_REQ)
         {
         }
 

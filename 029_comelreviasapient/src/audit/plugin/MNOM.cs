@@ -17,7 +17,7 @@ namespace com.elrevia.sapient.audit.plugin
         private int minNameLength;
         private int maxDifferences;
 
-        public MNOM() : base(4)
+        public MNOM() : base(DECLARATION_GRP)
         {
         }
 

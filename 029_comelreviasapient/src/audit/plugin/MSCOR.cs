@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
     public class MSCOR : AuditRuleImpl
     {
-        public MSCOR() : base(4098)
+        public MSCOR() : base(EXPRESSION_GRP | DATAFLOW_REQ)
         {
         }
 

@@ -8,7 +8,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
     public class MSNC : AuditRuleImpl
     {
-        public MSNC() : base(4)
+        public MSNC() : base(DECLARATION_GRP)
         {
         }
 

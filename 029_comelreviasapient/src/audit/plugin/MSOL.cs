@@ -13,7 +13,7 @@ namespace com.elrevia.sapient.audit.plugin
         /// </summary>
         private int prevStmtLine;
 
-        public MSOL() : base(5)
+        public MSOL() : base(STATEMENT_GRP | DECLARATION_GRP)
         {
         }
 

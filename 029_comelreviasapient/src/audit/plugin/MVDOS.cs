@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
     public class MVDOS : AuditRuleImpl
     {
-        public MVDOS() : base(5)
+        public MVDOS() : base(STATEMENT_GRP | DECLARATION_GRP)
         {
         }
 

@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
     public class MVDSN : AuditRuleImpl
     {
-        public MVDSN() : base(4)
+        public MVDSN() : base(DECLARATION_GRP)
         {
         }
 

@@ -13,7 +13,7 @@ namespace com.elrevia.sapient.audit.plugin
     /// </summary>
     public class MWAOP : AuditRuleImpl
     {
-        public MWAOP() : base(2)
+        public MWAOP() : base(EXPRESSION_GRP)
         {
         }
 

@@ -43,7 +43,7 @@ namespace com.elrevia.sapient.audit.plugin
         AptClass netExceptionClass;
         bool initialized;
 
-        public NC() : base(4)
+        public NC() : base(DECLARATION_GRP)
         {
         }
 

@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin {
 	/// </summary>
 	public class NCLS : AuditRuleImpl {
 
-		public NCLS() : base(1) {
+		public NCLS() : base(STATEMENT_GRP) {
 		}
 		
 		public override void visitSwitchStatement(AptSwitchStatement stmt) {

@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin {
 	/// </summary>
 	public class NFSF : AuditRuleImpl {
 
-		public NFSF() : base(4) {
+		public NFSF() : base(DECLARATION_GRP) {
 		}
 		
 		public override void visitVariable(AptVariable field) {

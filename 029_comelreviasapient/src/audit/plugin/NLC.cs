@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin {
 
 	public class NLC : AuditRuleImpl {
 
-		public NLC() : base(2) {
+		public NLC() : base(EXPRESSION_GRP) {
 		}
 
 		public override void visitLiteralExpression(AptLiteralExpression s) {

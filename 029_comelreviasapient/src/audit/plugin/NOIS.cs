@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin {
 
 	public class NOIS : AuditRuleImpl {
 
-		public NOIS() : base(1) {
+		public NOIS() : base(STATEMENT_GRP) {
 		}
 		
 		/// <summary>

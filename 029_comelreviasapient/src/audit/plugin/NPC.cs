@@ -8,7 +8,7 @@ namespace com.elrevia.sapient.audit.plugin {
 
 	public class NPC : AuditRuleImpl {
 
-		public NPC() : base(2) {
+		public NPC() : base(EXPRESSION_GRP) {
 		}
 		
 		/// <summary>

@@ -41,7 +41,7 @@ namespace com.elrevia.sapient.audit.plugin
 		internal static readonly NSR.VarState undefState = new NSR.VarState(1);
 		internal static readonly NSR.VarState validState = new NSR.VarState(5);
 
-		public NSR() : base(4100)
+		public NSR() : base(DECLARATION_GRP | DATAFLOW_REQ)
 		{
 		}
 

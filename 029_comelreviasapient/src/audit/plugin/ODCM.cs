@@ -47,7 +47,7 @@ namespace com.elrevia.sapient.audit.plugin
 			return result;
 		}
 
-		public ODCM() : base(4)
+		public ODCM() : base(DECLARATION_GRP)
 		{
 		}
 

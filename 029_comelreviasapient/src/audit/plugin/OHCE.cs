@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
 	public class OHCE : AuditRuleImpl
 	{
-		public OHCE() : base(4)
+		public OHCE() : base(DECLARATION_GRP)
 		{
 		}
 

@@ -14,7 +14,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private OHSSE.VariableReferences list;
 		private int level = 1;
 
-		public OHSSE() : base(6)
+		public OHSSE() : base(EXPRESSION_GRP | DECLARATION_GRP)
 		{
 		}
 

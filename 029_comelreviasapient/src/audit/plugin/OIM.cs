@@ -6,7 +6,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class OIM : AuditRuleImpl
 	{
-		public OIM() : base(4)
+		public OIM() : base(DECLARATION_GRP)
 		{
 		}
 

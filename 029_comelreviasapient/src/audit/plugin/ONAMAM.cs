@@ -5,7 +5,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class ONAMAM : AuditRuleImpl
 	{
-		public ONAMAM() : base(4)
+		public ONAMAM() : base(DECLARATION_GRP)
 		{
 		}
 

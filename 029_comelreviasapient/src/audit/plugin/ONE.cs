@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
 	public class ONE : AuditRuleImpl
 	{
-		public ONE() : base(4098)
+		public ONE() : base(EXPRESSION_GRP | DATAFLOW_REQ)
 		{
 		}
 		private void checkBinaryOperation(AptExpression expr, AptExpression left, AptExpression right)

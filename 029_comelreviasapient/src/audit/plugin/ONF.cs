@@ -21,7 +21,7 @@ public class ONF : AuditRuleImpl
 // public constructor
 //
 //************************************************************
-public ONF() : base(6)
+public ONF() : base(EXPRESSION_GRP | DECLARATION_GRP)
 {
 }
 

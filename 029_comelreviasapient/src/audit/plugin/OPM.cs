@@ -18,7 +18,7 @@ public class OPM : AuditRuleImpl
 // public constructor
 //
 //************************************************************
-public OPM() : base(4) {}
+public OPM() : base(DECLARATION_GRP) {}
 
 //************************************************************
 //

@@ -18,7 +18,7 @@ public class OSMWNS : AuditRuleImpl
 // public constructor
 //
 //************************************************************
-public OSMWNS() : base(4) {}
+public OSMWNS() : base(DECLARATION_GRP) {}
 
 //************************************************************
 //

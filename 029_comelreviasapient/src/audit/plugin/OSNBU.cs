@@ -17,7 +17,7 @@ public class OSNBU : AuditRuleImpl
 // public constructor
 //
 //************************************************************
-public OSNBU() : base(2) {}
+public OSNBU() : base(EXPRESSION_GRP) {}
 
 //************************************************************
 //

@@ -22,7 +22,7 @@ namespace com.elrevia.sapient.audit.plugin
 // public constructor
 //
 //************************************************************
-public OWS() : base(4)
+public OWS() : base(DECLARATION_GRP)
 {
 }
 

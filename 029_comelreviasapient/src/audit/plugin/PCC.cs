@@ -25,7 +25,7 @@ namespace com.elrevia.sapient.audit.plugin
 // public constructor
 //
 //************************************************************
-public PCC() : base(6)
+public PCC() : base(EXPRESSION_GRP | DECLARATION_GRP)
 {
 }
 

@@ -18,7 +18,7 @@ namespace com.elrevia.sapient.audit.plugin
 // public constructor
 //
 //************************************************************
-public PCO() : base(2) {}
+public PCO() : base(EXPRESSION_GRP) {}
 
 //************************************************************
 //

@@ -26,7 +26,7 @@ public class PCSS : AuditRuleImpl
 // public constructor
 //
 //************************************************************
-public PCSS() : base(2) {}
+public PCSS() : base(EXPRESSION_GRP) {}
 
 //************************************************************
 //

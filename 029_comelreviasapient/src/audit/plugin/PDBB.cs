@@ -16,7 +16,7 @@ public class PDBB : AuditRuleImpl
 // public constructor
 //
 //************************************************************
-public PDBB() : base(1) {}
+public PDBB() : base(STATEMENT_GRP) {}
 
 //************************************************************
 //

@@ -20,7 +20,7 @@ public class PFC : AuditRuleImpl
 // public constructor
 //
 //************************************************************
-public PFC() : base(4) {}
+public PFC() : base(DECLARATION_GRP) {}
 
 //************************************************************
 //

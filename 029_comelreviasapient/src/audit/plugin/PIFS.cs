@@ -18,7 +18,7 @@ public class PIFS : AuditRuleImpl
 // public constructor
 //
 //************************************************************
-public PIFS() : base(1) {}
+public PIFS() : base(STATEMENT_GRP) {}
 
 //************************************************************
 //

@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin
 public class PIOBCL : AuditRuleImpl
 {
 	public PIOBCL()
-		: base(4098)
+		: base(EXPRESSION_GRP | DATAFLOW_REQ)
 	{
 	}
 	

@@ -35,7 +35,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private bool processNestedAuthor;
 		private bool processNestedVersion;
 
-		public PJDC():base(4){}
+		public PJDC():base(DECLARATION_GRP){}
 
 		public override void  setParameters(IParameterRegistry registry)
 		{

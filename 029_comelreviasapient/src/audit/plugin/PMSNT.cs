@@ -6,7 +6,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class PMSNT : AuditRuleImpl
 	{
-		public PMSNT():base(4){}
+		public PMSNT():base(DECLARATION_GRP){}
 
 		/// <summary>
 		/// Reports a method whose name repeats after a differently named method came between, i.e.

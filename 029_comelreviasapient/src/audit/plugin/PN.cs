@@ -12,7 +12,7 @@ namespace com.elrevia.sapient.audit.plugin
 
 		private Hashset validDomains = new Hashset();
 
-		public PN():base(4){}
+		public PN():base(DECLARATION_GRP){}
 
 		public override void  setParameters(IParameterRegistry registry)
 		{

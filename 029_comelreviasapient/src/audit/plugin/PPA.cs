@@ -8,7 +8,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private bool formally;
 		private bool allowPackage;
 		
-		public PPA():base(4){}
+		public PPA():base(DECLARATION_GRP){}
 
 		public override void  setParameters(IParameterRegistry registry)
 		{

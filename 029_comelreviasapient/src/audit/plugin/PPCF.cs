@@ -6,7 +6,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class PPCF : AuditRuleImpl
 	{
-		public PPCF():base(4){}
+		public PPCF():base(DECLARATION_GRP){}
 
 		public override void  visitCompilationUnit(AptCompilationUnit file)
 		{

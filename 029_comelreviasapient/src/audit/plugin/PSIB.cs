@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private const int EMPTY_STATEMENT = 17;
 		private const int BLOCK_STATEMENT = 18;
 
-		public PSIB():base(1){}
+		public PSIB():base(STATEMENT_GRP){}
 
 		public override void  visitIfStatement(AptIfStatement stmt)
 		{

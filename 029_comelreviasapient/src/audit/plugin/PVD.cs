@@ -6,7 +6,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class PVD : AuditRuleImpl
 	{
-		public PVD():base(4){}
+		public PVD():base(DECLARATION_GRP){}
 
 		private static bool isClassVirtual(AptClass type)
 		{

@@ -12,7 +12,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private bool checkNonInstantiable;
 		private bool checkNonPublic;
 		
-		public RCD():base(4){}
+		public RCD():base(DECLARATION_GRP){}
 
 		public override void  visitClass(AptClass type)
 		{

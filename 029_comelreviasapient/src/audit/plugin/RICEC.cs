@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private const int GE_EXPRESSION = 132;
 		private const int LE_EXPRESSION = 133;
 
-		public RICEC():base(4098){}
+		public RICEC():base(EXPRESSION_GRP | DATAFLOW_REQ){}
 
 		public override void  visitBinaryExpression(AptBinaryExpression expr)
 		{

@@ -15,7 +15,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private int minCases;
 		private int nCases;
 		
-		public RIEWS():base(1){}
+		public RIEWS():base(STATEMENT_GRP){}
 
 		public override void  setParameters(com.elrevia.sapient.core.IParameterRegistry registry)
 		{

@@ -8,7 +8,7 @@ namespace com.elrevia.sapient.audit.plugin
 	{
 		private bool checkPrivate;
 		
-		public RINF():base(4){}
+		public RINF():base(DECLARATION_GRP){}
 
 		public override void  visitMethod(AptMethod method)
 		{

@@ -15,7 +15,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private Hashset deprecatedPackages = new Hashset();
 		private bool processFile;
 
-		public RIP():base(6){}
+		public RIP():base(EXPRESSION_GRP | DECLARATION_GRP){}
 		
 		public override void  setParameters(IParameterRegistry registry)
 		{

@@ -13,7 +13,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
 	public class RZLA:AuditRuleImpl
 	{
-	    public RZLA() : base(4097)
+	    public RZLA() : base(STATEMENT_GRP | DATAFLOW_REQ)
 	    {
 	    }
 

@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin
 
 		protected internal abstract AptClass[] RequiredClasses{get;}
 		
-		protected internal RequiresFinder():base(4){}
+		protected internal RequiresFinder():base(DECLARATION_GRP){}
 
 		protected internal abstract void  checkProviderClass(AptClass type, AptClass requiredClass);
 		

@@ -15,7 +15,7 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
 	public class SCOR:AuditRuleImpl
 	{
-	    public SCOR() : base(4098)
+	    public SCOR() : base(EXPRESSION_GRP | DATAFLOW_REQ)
 	    {
 	    }
 

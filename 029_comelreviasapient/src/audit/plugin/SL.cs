@@ -23,7 +23,7 @@ namespace com.elrevia.sapient.audit.plugin
 		
 		private Hashset notCheckedMethods;
 
-		public SL():base(2)
+		public SL():base(EXPRESSION_GRP)
 		{
 		}
 		

@@ -8,7 +8,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class SM:AuditRuleImpl
 	{
 		
-		public SM():base(4)
+		public SM():base(DECLARATION_GRP)
 		{
 		}
 		

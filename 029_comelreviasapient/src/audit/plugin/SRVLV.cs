@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin
 	{
 		private Dictionary<AptDeclaration, AptObject>  invocations = new Dictionary<AptDeclaration, AptObject>();
 		
-		public SRVLV():base(2)
+		public SRVLV():base(EXPRESSION_GRP)
 		{
 		}
 		

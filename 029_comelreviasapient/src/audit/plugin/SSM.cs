@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.audit.plugin
         private int percent;
 
         public SSM()
-            : base(4)
+            : base(DECLARATION_GRP)
         {
         }
 

@@ -7,7 +7,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class SSSIDC:AuditRuleImpl
 	{
-		public SSSIDC():base(1)
+		public SSSIDC():base(STATEMENT_GRP)
 		{
 		}
 		

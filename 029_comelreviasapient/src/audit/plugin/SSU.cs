@@ -7,7 +7,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class SSU:AuditRuleImpl
 	{
-		public SSU():base(1)
+		public SSU():base(STATEMENT_GRP)
 		{
 		}
 		

@@ -17,7 +17,7 @@ namespace com.elrevia.sapient.audit.plugin
 		/// Keeps `reachable` between calls, so only the first unreachable statement after reachable
 		/// code is reported, not every one that follows.
 		/// </summary>
-		public SU():base(4097)
+		public SU():base(STATEMENT_GRP | DATAFLOW_REQ)
 		{
 		}
 		

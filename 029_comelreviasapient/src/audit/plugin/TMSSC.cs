@@ -7,7 +7,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class TMSSC:AuditRuleImpl
 	{
-		public TMSSC():base(1)
+		public TMSSC():base(STATEMENT_GRP)
 		{
 		}
 		

@@ -7,7 +7,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class TVUSP:AuditRuleImpl
 	{
-		public TVUSP():base(4100)
+		public TVUSP():base(DECLARATION_GRP | DATAFLOW_REQ)
 		{
 		}
 		

@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin
 	
 	public class UAAO:AuditRuleImpl
 	{
-		public UAAO():base(2)
+		public UAAO():base(EXPRESSION_GRP)
 		{
 		}
 		

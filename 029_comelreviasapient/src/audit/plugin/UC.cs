@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin
 	
 	public class UC:AuditRuleImpl
 	{
-		public UC():base(2)
+		public UC():base(EXPRESSION_GRP)
 		{
 		}
 		

@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private bool avoidConstCast;
 		private bool avoidReinterpretCast;
 		
-		public UCSC():base(2)
+		public UCSC():base(EXPRESSION_GRP)
 		{
 		}
 		

@@ -14,7 +14,7 @@ namespace com.elrevia.sapient.audit.plugin
 	{
         private Hashtable allowed = new Hashtable();
 
-        public UCVN():base(4)
+        public UCVN():base(DECLARATION_GRP)
 		{
 		}
 		

@@ -8,7 +8,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class UE:AuditRuleImpl
 	{
-		public UE():base(2)
+		public UE():base(EXPRESSION_GRP)
 		{
 		}
 		

@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.plugin
 	
 	public class UFAET:AuditRuleImpl
 	{
-		public UFAET():base(2)
+		public UFAET():base(EXPRESSION_GRP)
 		{
 		}
 		

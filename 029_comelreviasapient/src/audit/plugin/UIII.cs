@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin
 	
 	public class UIII:AuditRuleImpl
 	{
-		public UIII():base(2)
+		public UIII():base(EXPRESSION_GRP)
 		{
 		}
 		

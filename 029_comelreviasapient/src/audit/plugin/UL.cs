@@ -11,7 +11,7 @@ namespace com.elrevia.sapient.audit.plugin
 	
 	public class UL:AuditRuleImpl
 	{
-		public UL():base(2)
+		public UL():base(EXPRESSION_GRP)
 		{
 		}
 		

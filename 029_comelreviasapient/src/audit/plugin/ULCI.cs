@@ -9,7 +9,7 @@ public class ULCI:AuditRuleImpl
 {
 
 
-public ULCI():base(4) {
+public ULCI():base(DECLARATION_GRP) {
 }
 
 

@@ -12,7 +12,7 @@ namespace com.elrevia.sapient.audit.plugin {
 
 public class UMM:AuditRuleImpl
 {
-  public UMM():base(6) {
+  public UMM():base(EXPRESSION_GRP | DECLARATION_GRP) {
   }
 
   public override

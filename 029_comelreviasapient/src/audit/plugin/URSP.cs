@@ -9,7 +9,7 @@ public class URSP:AuditRuleImpl
 {
 
 
-public URSP():base(1) {
+public URSP():base(STATEMENT_GRP) {
 }
 
 

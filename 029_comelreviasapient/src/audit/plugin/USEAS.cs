@@ -9,7 +9,7 @@ public class USEAS:AuditRuleImpl
 {
 
 
-public USEAS():base(7) {
+public USEAS():base(STATEMENT_GRP | EXPRESSION_GRP | DECLARATION_GRP) {
 }
 
 

@@ -7,7 +7,7 @@ namespace com.elrevia.sapient.audit.plugin {
 
 public class USP:AuditRuleImpl
 {
-public USP():base(4) {}
+public USP():base(DECLARATION_GRP) {}
 
 public override
 void visitClass(AptClass type)

@@ -29,7 +29,7 @@ private Elrevia.Together.InternalAPI.Util.Hashset deprecatedPackages =
 private String messageText = "Error";
 
 
-protected internal UsageFinder():base(6) {
+protected internal UsageFinder():base(EXPRESSION_GRP | DECLARATION_GRP) {
 }
 
 /// <summary>

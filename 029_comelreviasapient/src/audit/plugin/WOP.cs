@@ -7,7 +7,7 @@ namespace com.elrevia.sapient.audit.plugin {
 
 public class WOP:AuditRuleImpl
 {
-public WOP():base(4) {
+public WOP():base(DECLARATION_GRP) {
 }
 
 public override
