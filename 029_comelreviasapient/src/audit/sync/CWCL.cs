@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.sync
     public class CWCL : AuditRuleImpl
     {
         public CWCL()
-            : base(2)
+            : base(EXPRESSION_GRP)
         {
         }
 

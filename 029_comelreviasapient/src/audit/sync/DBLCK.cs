@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.sync
     public class DBLCK : AuditRuleImpl
     {
         public DBLCK()
-            : base(1)
+            : base(STATEMENT_GRP)
         {
         }
 

@@ -12,7 +12,7 @@ namespace com.elrevia.sapient.audit.sync
     public class DEADLOCK : AuditRuleImpl
     {
         public DEADLOCK()
-            : base(8196)
+            : base(DECLARATION_GRP | RESOURCE_LOCK_REQ)
         {
         }
 

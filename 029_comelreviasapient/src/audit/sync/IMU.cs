@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.sync
     public class IMU : AuditRuleImpl
     {
         public IMU()
-            : base(8198)
+            : base(EXPRESSION_GRP | DECLARATION_GRP | RESOURCE_LOCK_REQ)
         {
         }
 

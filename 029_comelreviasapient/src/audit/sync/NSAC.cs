@@ -28,7 +28,7 @@ namespace com.elrevia.sapient.audit.sync
 		private SafeArrayList suspiciousCalls = new SafeArrayList();
 		private bool useLockGraph;
 		
-		public NSAC():base(8198)
+		public NSAC():base(EXPRESSION_GRP | DECLARATION_GRP | RESOURCE_LOCK_REQ)
 		{
 		}
 		

@@ -14,7 +14,7 @@ namespace com.elrevia.sapient.audit.sync
 	public class RC:AuditRuleImpl
 	{
 		
-		public RC():base(8196)
+		public RC():base(DECLARATION_GRP | RESOURCE_LOCK_REQ)
 		{
 		}
 		
