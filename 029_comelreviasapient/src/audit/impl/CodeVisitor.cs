@@ -1048,7 +1048,7 @@ namespace com.elrevia.sapient.audit.plugin
 
 	public class ACD : AuditRuleImpl
 	{
-		public ACD():base(4)
+		public ACD():base(DECLARATION_GRP)
 		{
 		}
 
@@ -1120,7 +1120,7 @@ namespace com.elrevia.sapient.audit.plugin
 
 	public class ACE : AuditRuleImpl
 	{
-		public ACE():base(2)
+		public ACE():base(EXPRESSION_GRP)
 		{
 		}
 
