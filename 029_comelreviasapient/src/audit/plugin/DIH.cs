@@ -195,7 +195,7 @@ namespace com.elrevia.sapient.audit.plugin
 					} else {
 						AptMethod overridden = super.findMethod(method.Signature, true);
 						if (overridden != null && overridden.Virtual
-						&& !method.Virtual && (method.Modifiers & 1073741824) == 0) {
+						&& !method.Virtual && (method.Modifiers & AptModifier_Fields.NEW) == 0) {
 							reportHiddenMethod(method, overridden, subclass);
 						}
 					}
