@@ -14,7 +14,7 @@ namespace com.elrevia.sapient.audit.plugin
 		{
 			// Bit 1024 marks an explicitly written abstract modifier; any interface carrying it is
 			// reported.
-			if (!type.Interface || (type.DeclaredModifiers & 1024) == 0)
+			if (!type.Interface || (type.DeclaredModifiers & AptModifier_Fields.ABSTRACT) == 0)
 			{
 				return;
 			}
