@@ -236,7 +236,7 @@ public override void analyzeVariable(AptVariable var)
   // virtual, native and bodiless methods and the main method are exempt.
   if (var.getAuditData(typeof(VariableAccess)) == null &&
     var.Name != null && var.Name.Length != 0 &&
-    (var.Modifiers & 67108864) == 0 &&
+    (var.Modifiers & AptModifier_Fields.UNNAMED) == 0 &&
     var.FormalParameter && !var.Const && !isConstantPointerType(var.getType()) &&
     !var.DeclaringMethod.Virtual && !var.DeclaringMethod.Native &&
     var.DeclaringMethod.getBody() != null &&
