@@ -44,7 +44,7 @@ void analyzeVariable(AptVariable var)
 	return;
 
   if ( var.Name == null || var.Name.Length == 0 ||
-       (var.Modifiers & 67108864) != 0 )
+       (var.Modifiers & AptModifier_Fields.UNNAMED) != 0 )
 	return;
 
   // A local declared in a catch clause is reported only for languages that allow an unnamed catch;
