@@ -167,7 +167,7 @@ namespace com.elrevia.sapient.internals.apt
 								{
 									// This cast relies on parent kind 300 always being an
 									// AptPackage.
-									if ((parentKind == AptObject_Fields.PACKAGE_DECLARATION) && ((((AptPackage)parent).DeclaredModifiers & 67108864) == 67108864))
+									if ((parentKind == AptObject_Fields.PACKAGE_DECLARATION) && ((((AptPackage)parent).DeclaredModifiers & AptModifier_Fields.UNNAMED) == AptModifier_Fields.UNNAMED))
 									{
 										modifiersMask |= 8;
 										modifiersMask &= ~(1);
@@ -199,7 +199,7 @@ namespace com.elrevia.sapient.internals.apt
 							}
 							if (!predicate2)
 							{
-								if ((parentKind == AptObject_Fields.PACKAGE_DECLARATION) && ((((AptPackage) parent).DeclaredModifiers & 67108864) == 67108864))
+								if ((parentKind == AptObject_Fields.PACKAGE_DECLARATION) && ((((AptPackage) parent).DeclaredModifiers & AptModifier_Fields.UNNAMED) == AptModifier_Fields.UNNAMED))
 								{
 									modifiersMask |= 8;
 									modifiersMask &= ~(1);
@@ -314,7 +314,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return (Modifiers & 1) != 0;
+				return (Modifiers & AptModifier_Fields.PUBLIC) != 0;
 			}
 		}
 
@@ -322,7 +322,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return (Modifiers & 4) != 0;
+				return (Modifiers & AptModifier_Fields.PROTECTED) != 0;
 			}
 		}
 
@@ -330,7 +330,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return (Modifiers & 8) != 0;
+				return (Modifiers & AptModifier_Fields.INTERNAL) != 0;
 			}
 		}
 
@@ -338,7 +338,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return (Modifiers & 2) != 0;
+				return (Modifiers & AptModifier_Fields.PRIVATE) != 0;
 			}
 		}
 
@@ -346,7 +346,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return (Modifiers & 16) != 0;
+				return (Modifiers & AptModifier_Fields.STATIC) != 0;
 			}
 		}
 
@@ -354,7 +354,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return (Modifiers & 32) != 0;
+				return (Modifiers & AptModifier_Fields.FINAL) != 0;
 			}
 		}
 
@@ -370,7 +370,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return (Modifiers & 134217728) != 0;
+				return (Modifiers & AptModifier_Fields.MUTABLE) != 0;
 			}
 		}
 
@@ -394,7 +394,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return (Modifiers & 64) != 0;
+				return (Modifiers & AptModifier_Fields.SYNCHRONIZED) != 0;
 			}
 		}
 
@@ -418,7 +418,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return (Modifiers & 128) != 0;
+				return (Modifiers & AptModifier_Fields.VOLATILE) != 0;
 			}
 		}
 
