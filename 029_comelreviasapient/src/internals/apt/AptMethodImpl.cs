@@ -88,7 +88,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return (Modifiers & 4194304) == 4194304;
+				return (Modifiers & AptModifier_Fields.OPERATOR) == AptModifier_Fields.OPERATOR;
 			}
 		}
 
@@ -104,7 +104,7 @@ namespace com.elrevia.sapient.internals.apt
 				else if (Language == AptObject_Fields.CPP_LANGUAGE)
 				{
 					// For language 32 the answer comes from bit 268435456 of the modifiers.
-					return (Modifiers & 268435456) == 268435456;
+					return (Modifiers & AptModifier_Fields.GETTER) == AptModifier_Fields.GETTER;
 				}
 				else
 				{
