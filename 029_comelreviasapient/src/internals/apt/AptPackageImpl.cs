@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.internals.apt
             {
                 // The package counts as default only when bit 67108864 of Modifiers is clear and
                 // the qualified name is empty.
-                return (Modifiers & 67108864) == 0 && QualifiedName.Length == 0;
+                return (Modifiers & AptModifier_Fields.UNNAMED) == 0 && QualifiedName.Length == 0;
             }
 
         }
