@@ -98,7 +98,7 @@ private static bool exceptionCanHappenBefore(AptMethodCallExpression expr)
         AptStatement statement = statements[i];
         // A try statement with catch clauses is skipped, since its own handlers are treated as
         // absorbing what it throws.
-        if ((statement.Kind == 4) &&
+        if ((statement.Kind == AptObject_Fields.TRY_STATEMENT) &&
            ((AptTryStatement) statement).CatchClauses.Length > 0)
         {
           continue;
@@ -132,7 +132,7 @@ private static bool exceptionCanHappenBefore(AptMethodCallExpression expr)
         i++)
       {
         AptStatement statement = statements[i];
-        if ((statement.Kind == 4) &&
+        if ((statement.Kind == AptObject_Fields.TRY_STATEMENT) &&
           ((AptTryStatement) statement).CatchClauses.Length > 0)
         {
           continue;
