@@ -63,7 +63,7 @@ private static bool declaresVariable(AptStatement stmt)
 
   // Only declaration statements of this kind count; declarations of things other than variables do
   // not.
-  if (stmt.Kind != 20)
+  if (stmt.Kind != AptObject_Fields.DECLARATION_STATEMENT)
   {
     return false;
   }
