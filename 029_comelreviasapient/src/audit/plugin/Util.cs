@@ -170,7 +170,7 @@ public class Util
     if(stmts.Length != 1) 
       return null;
 
-    if(stmts[0].Kind != 7)
+    if(stmts[0].Kind != AptObject_Fields.RETURN_STATEMENT)
       return null;
 
     AptExpression ret = ((AptReturnStatement)stmts[0]).ReturnExpression;
@@ -239,7 +239,7 @@ public class Util
   public static bool isForInit(AptVariable var)
   {
     AptObject par = var.getParent();
-    if(par.Kind == 20) {
+    if(par.Kind == AptObject_Fields.DECLARATION_STATEMENT) {
       AptObject fpar = par.getParent();
       if(fpar is AptLoopStatement) {
 		// A declaration inside a loop counts as its init only when it is not the loop body.
