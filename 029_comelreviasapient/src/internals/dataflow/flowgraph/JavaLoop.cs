@@ -80,7 +80,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 		/// </summary>
 		public bool entryIsReachable()
 		{
-			if (loopStmt.Kind == 24 || loopStmt.Kind == 28)
+			if (loopStmt.Kind == AptObject_Fields.DO_STATEMENT || loopStmt.Kind == AptObject_Fields.UNTIL_STATEMENT)
 			{
 				IBasicBlock bbody = bodyStart.basicBlock();
 				return bbody == null || bbody.Reachable;
@@ -136,7 +136,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 
 				// For kinds 24 and 28, a condition that always stays in the loop makes it endless, and one
 				// that always leaves runs the body once.
-				if (loopStmt.Kind == 24 || loopStmt.Kind == 28)
+				if (loopStmt.Kind == AptObject_Fields.DO_STATEMENT || loopStmt.Kind == AptObject_Fields.UNTIL_STATEMENT)
 				{
 					if (BodyReachable)
 					{
@@ -153,7 +153,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 					}//else
 				}
 				else
-				if (loopStmt.Kind == 11)
+				if (loopStmt.Kind == AptObject_Fields.FOREACH_STATEMENT)
 				{
 				}
 				else
@@ -265,8 +265,8 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 				// for(;;;;) -- false if goes outside
 				
 				if (!insideBranchInTheComputations && 
-					(loopStmt.Kind == 24 
-					|| loopStmt.Kind == 28))
+					(loopStmt.Kind == AptObject_Fields.DO_STATEMENT 
+					|| loopStmt.Kind == AptObject_Fields.UNTIL_STATEMENT))
 				{
 					return JavaLoop.VAL_FALSE;
 				}
