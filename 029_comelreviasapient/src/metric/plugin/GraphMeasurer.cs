@@ -323,7 +323,7 @@ namespace com.elrevia.sapient.metric.plugin
             AptStatement[] updates = stmt.UpdateStatements;
             // For kind 11 the enumerated collection stands in as a pre-condition so the loop is
             // treated as tested at the top.
-            if (stmt.Kind == 11)
+            if (stmt.Kind == AptObject_Fields.FOREACH_STATEMENT)
             {
                 preCondition = ((AptForeachStatement)stmt).EnumerableCollection;
             }
@@ -520,7 +520,7 @@ namespace com.elrevia.sapient.metric.plugin
             {
                 // Kind 12 goes to the target's exit and kind 25 to its continuation; any other
                 // kind jumps to the target node.
-                if (stmt.Kind == 12)
+                if (stmt.Kind == AptObject_Fields.BREAK_STATEMENT)
                 {
                     Node exit = target.toExit;
                     if (exit != next)
@@ -529,7 +529,7 @@ namespace com.elrevia.sapient.metric.plugin
                         addLink(node, exit);
                     }
                 }
-                else if (stmt.Kind == 25)
+                else if (stmt.Kind == AptObject_Fields.CONTINUE_STATEMENT)
                 {
                     Node continuation = target.toContinue;
                     if (continuation != next)
