@@ -69,7 +69,7 @@ namespace com.elrevia.sapient.metric.plugin
 			if (16 == method.Language && stms.Length == 3)
 			{
 				AptStatement endStm = stms[2];
-				if (endStm.Kind != 7)
+				if (endStm.Kind != AptObject_Fields.RETURN_STATEMENT)
 					return null;
 				if (stms[1] is AptExpressionStatement)
 				{
@@ -83,7 +83,7 @@ namespace com.elrevia.sapient.metric.plugin
 			else if (stms.Length == 1)
 			{
 				AptStatement stm = stms[0];
-				if (stm.Kind == 7)
+				if (stm.Kind == AptObject_Fields.RETURN_STATEMENT)
 				{
 					// A single kind 7 statement is read as a return, so its expression is the
 					// getter's field.
