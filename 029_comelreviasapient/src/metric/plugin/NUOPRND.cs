@@ -88,7 +88,7 @@ namespace com.elrevia.sapient.metric.plugin
 	        {
 	            // Accesses under kind 14 parents and the target of a variable's own initializer
 	            // are not operands.
-	            if (expr.getParent().Kind == 14 || isVariableInit(expr))
+	            if (expr.getParent().Kind == AptObject_Fields.CASE_LABEL || isVariableInit(expr))
 	                return;
 	            AptDeclaration decl = expr.ReferencedDeclaration;
 	            if (decl != null)
@@ -119,7 +119,7 @@ namespace com.elrevia.sapient.metric.plugin
 	        
             public override void visitLiteralExpression(AptLiteralExpression expr)
 	        {
-	            if (expr.getParent().Kind == 14)
+	            if (expr.getParent().Kind == AptObject_Fields.CASE_LABEL)
 	            {
 	                return;
                 }
