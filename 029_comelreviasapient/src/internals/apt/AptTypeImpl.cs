@@ -615,7 +615,7 @@ namespace com.elrevia.sapient.internals.apt
             {
                 // An array derives only from another array or from System.Array, and a type that
                 // is not an array never derives from an array.
-                if (!type.Array && !type.getTypeName(2).Equals("System.Array"))
+                if (!type.Array && !type.getTypeName(Type.CSHARP_LANGUAGE).Equals("System.Array"))
                     return false;
             }
             else if (type.Array)
@@ -900,7 +900,7 @@ namespace com.elrevia.sapient.internals.apt
                 case Type.ARRAY_TYPE:
                     if (kind != Type.ARRAY_TYPE && kind != Type.POINTER_TYPE)
                     {
-                        if (kind == Type.CLASS_TYPE && type.getTypeName(2).Equals("System.Array"))
+                        if (kind == Type.CLASS_TYPE && type.getTypeName(Type.CSHARP_LANGUAGE).Equals("System.Array"))
                         {
                             return true;
                         }
