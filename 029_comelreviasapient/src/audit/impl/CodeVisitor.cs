@@ -291,7 +291,7 @@ namespace com.elrevia.sapient.audit.impl
 						analyze(myDeclarationList);
 						myDeclarationList = old;
 					}
-					else if (!(decl.Language == 32 &&
+					else if (!(decl.Language == AptObject_Fields.CPP_LANGUAGE &&
 					     decl is com.elrevia.sapient.apt.AptCompilationUnit))
 					{
 						decl.visitChildren(this);
@@ -1048,7 +1048,7 @@ namespace com.elrevia.sapient.audit.plugin
 
 	public class ACD : AuditRuleImpl
 	{
-		public ACD():base(4)
+		public ACD():base(DECLARATION_GRP)
 		{
 		}
 
@@ -1120,7 +1120,7 @@ namespace com.elrevia.sapient.audit.plugin
 
 	public class ACE : AuditRuleImpl
 	{
-		public ACE():base(2)
+		public ACE():base(EXPRESSION_GRP)
 		{
 		}
 

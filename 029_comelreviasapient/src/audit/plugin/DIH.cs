@@ -52,7 +52,7 @@ namespace com.elrevia.sapient.audit.plugin
 				}
 				// Marks the method in which the field is reached through one expression kind;
 				// analyzeVariable uses this to spare locals declared in that method.
-				if (expr.ExpressionBeforeCast.Kind == 143) {
+				if (expr.ExpressionBeforeCast.Kind == AptObject_Fields.THIS_EXPRESSION) {
 					ShadowedField sf = (ShadowedField)var.getAuditData(typeof(ShadowedField));
 					if (sf != null) {
 						sf.usedIn = expr.DeclaringMethod;
@@ -166,7 +166,7 @@ namespace com.elrevia.sapient.audit.plugin
 					AptMethod method = methods[j];
 					// For methods in one language the match is made by name and then by exact
 					// signature; other languages look up the signature directly.
-					if (method.Language == 32) {
+					if (method.Language == AptObject_Fields.CPP_LANGUAGE) {
 						// There can be several methods with the same name, find a method
 						// with exactly the same signature or report that this methods hides 
 						// all the matched names if none exists.
@@ -195,7 +195,7 @@ namespace com.elrevia.sapient.audit.plugin
 					} else {
 						AptMethod overridden = super.findMethod(method.Signature, true);
 						if (overridden != null && overridden.Virtual
-						&& !method.Virtual && (method.Modifiers & 1073741824) == 0) {
+						&& !method.Virtual && (method.Modifiers & AptModifier_Fields.NEW) == 0) {
 							reportHiddenMethod(method, overridden, subclass);
 						}
 					}

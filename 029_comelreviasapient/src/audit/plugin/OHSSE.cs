@@ -14,7 +14,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private OHSSE.VariableReferences list;
 		private int level = 1;
 
-		public OHSSE() : base(6)
+		public OHSSE() : base(EXPRESSION_GRP | DECLARATION_GRP)
 		{
 		}
 
@@ -149,8 +149,8 @@ namespace com.elrevia.sapient.audit.plugin
 				{
 				// Parent kinds 152 and 153 are treated as postfix forms; any other writing parent
 				// counts as pre or assignment.
-				case 152:
-				case 153:
+				case AptObject_Fields.POST_INC_EXPRESSION:
+				case AptObject_Fields.POST_DEC_EXPRESSION:
 					return false;
 				}
 				return true;
@@ -165,8 +165,8 @@ namespace com.elrevia.sapient.audit.plugin
 				int kind = expr.getParent().Kind;
 				switch (kind)
 				{
-				case 152:
-				case 153:
+				case AptObject_Fields.POST_INC_EXPRESSION:
+				case AptObject_Fields.POST_DEC_EXPRESSION:
 					return true;
 				}
 			}

@@ -6,7 +6,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class OIM : AuditRuleImpl
 	{
-		public OIM() : base(4)
+		public OIM() : base(DECLARATION_GRP)
 		{
 		}
 
@@ -14,15 +14,15 @@ namespace com.elrevia.sapient.audit.plugin
 		{
 			// Bit 1024 marks an explicitly written abstract modifier; any interface carrying it is
 			// reported.
-			if (!type.Interface || (type.DeclaredModifiers & 1024) == 0)
+			if (!type.Interface || (type.DeclaredModifiers & AptModifier_Fields.ABSTRACT) == 0)
 			{
 				return;
 			}
-			object[] array = new object[]
+			object[] args = new object[]
 			{
 				"abstract"
 			};
-			IAuditMessage auditMessage = this.message(type, "AuditOIM.1", array);
+			IAuditMessage auditMessage = this.message(type, "AuditOIM.1", args);
 			if (auditMessage != null)
 			{
 				// The autofix clears bit 1024 and sets no modifiers.

@@ -44,7 +44,7 @@ void analyzeVariable(AptVariable var)
 	return;
 
   if ( var.Name == null || var.Name.Length == 0 ||
-       (var.Modifiers & 67108864) != 0 )
+       (var.Modifiers & AptModifier_Fields.UNNAMED) != 0 )
 	return;
 
   // A local declared in a catch clause is reported only for languages that allow an unnamed catch;
@@ -66,8 +66,8 @@ void analyzeVariable(AptVariable var)
 
 private static bool isLanguageSupportUnnamedCatch(AptVariable var)
 {
-  return var.Language == 2 || var.Language == 16 ||
-    var.Language == 32;
+  return var.Language == AptObject_Fields.CSHARP_LANGUAGE || var.Language == AptObject_Fields.DELPHI_LANGUAGE ||
+    var.Language == AptObject_Fields.CPP_LANGUAGE;
 }
 
 }

@@ -33,7 +33,7 @@ public class Util
       if (!method.Public)
 		return false;
       AptType ret = method.ReturnType;
-      if (ret.NumberOfArrayDimensions > 0 || ret.Kind != 401)
+      if (ret.NumberOfArrayDimensions > 0 || ret.Kind != AptObject_Fields.VOID_TYPE)
 		return false;
       // Besides the signature, the method must be public and return the primitive kind checked
       // above, with no array dimensions.
@@ -68,7 +68,7 @@ public class Util
       // Casts are unwrapped recursively, so a null literal under several casts still counts.
       if(cast.Operand != null) return isNull(cast.Operand);
     }
-    return apt.Kind == 207;
+    return apt.Kind == AptObject_Fields.NULL_LITERAL_EXPRESSION;
   }
 
   /// <summary>
@@ -170,7 +170,7 @@ public class Util
     if(stmts.Length != 1) 
       return null;
 
-    if(stmts[0].Kind != 7)
+    if(stmts[0].Kind != AptObject_Fields.RETURN_STATEMENT)
       return null;
 
     AptExpression ret = ((AptReturnStatement)stmts[0]).ReturnExpression;
@@ -192,7 +192,7 @@ public class Util
             AptStatement[] stmts = body.Statements;
             if (stmts.Length == 1 && stmts[0] is AptReturnStatement)
                 return ((AptReturnStatement)stmts[0]).ReturnExpression;            
-            else if (method.Language == 16)
+            else if (method.Language == AptObject_Fields.DELPHI_LANGUAGE)
             {
                 int resDeclarationIdx = -1;         
                 // For this language a result variable pattern is accepted: one or two leading
@@ -208,7 +208,7 @@ public class Util
                 if (resDeclarationIdx > 0)
                 {
                     if (stmts[resDeclarationIdx] is AptExpressionStatement &&
-                        ((AptExpressionStatement)stmts[resDeclarationIdx]).Expression.Kind == 103 &&
+                        ((AptExpressionStatement)stmts[resDeclarationIdx]).Expression.Kind == AptObject_Fields.ASSIGNMENT_EXPRESSION &&
                         stmts[resDeclarationIdx+1] is AptReturnStatement)
                     {
                         AptAssignmentExpression assignment = (AptAssignmentExpression)((AptExpressionStatement)stmts[resDeclarationIdx]).Expression;
@@ -239,7 +239,7 @@ public class Util
   public static bool isForInit(AptVariable var)
   {
     AptObject par = var.getParent();
-    if(par.Kind == 20) {
+    if(par.Kind == AptObject_Fields.DECLARATION_STATEMENT) {
       AptObject fpar = par.getParent();
       if(fpar is AptLoopStatement) {
 		// A declaration inside a loop counts as its init only when it is not the loop body.

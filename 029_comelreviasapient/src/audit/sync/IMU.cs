@@ -10,7 +10,7 @@ namespace com.elrevia.sapient.audit.sync
     public class IMU : AuditRuleImpl
     {
         public IMU()
-            : base(8198)
+            : base(EXPRESSION_GRP | DECLARATION_GRP | RESOURCE_LOCK_REQ)
         {
         }
 
@@ -28,7 +28,7 @@ namespace com.elrevia.sapient.audit.sync
             string clsName = cls.QualifiedName;
             // Language 1 means Java-style Object methods; anything else is checked against the
             // .NET Monitor class.
-            if (m.Language == 1)
+            if (m.Language == AptObject_Fields.JAVA_LANGUAGE)
             {
                 if (clsName.Equals("java.lang.Object"))
                 {
@@ -57,7 +57,7 @@ namespace com.elrevia.sapient.audit.sync
             if (getMonitorMethodKind(m) != MM_NONE)
             { // this is monitor object notification/wait method
                 AptObject monitor = null;
-                if (call.Language == 1)
+                if (call.Language == AptObject_Fields.JAVA_LANGUAGE)
                 {
                     // In Java the monitor is the call target; in .NET it is the single argument of
                     // Monitor.Wait or Pulse.
@@ -75,11 +75,11 @@ namespace com.elrevia.sapient.audit.sync
                 }
                 if (monitor != null)
                 {
-                    if (monitor.Kind == 145) // workaround for extraction bug
+                    if (monitor.Kind == AptObject_Fields.IMPLICIT_CAST_EXPRESSION) // workaround for extraction bug
                         monitor = ((AptCastExpression)monitor).Operand;
                     // Kind 143 is not checked here; synchronized methods and this-locking are
                     // covered by analyzeMethod.
-                    if (monitor.Kind != 143)
+                    if (monitor.Kind != AptObject_Fields.THIS_EXPRESSION)
                     {
                         // look for synchronization statement
                         AptObject inExpr = call;

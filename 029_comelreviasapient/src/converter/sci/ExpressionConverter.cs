@@ -94,7 +94,7 @@ namespace com.elrevia.sapient.converter.sci
 									SciTypeExpression type = (SciTypeExpression)right;
 									// Instanceof needs a type-expression right operand. Any other
 									// right side is reported, and expr stays null.
-									expr = new AptInstanceofExpressionImpl(123, sciExpr, converter.convertType(type, type), left);
+									expr = new AptInstanceofExpressionImpl(AptObject_Fields.IS_EXPRESSION, sciExpr, converter.convertType(type, type), left);
 								}
 								else
 								{
@@ -278,7 +278,7 @@ namespace com.elrevia.sapient.converter.sci
 						break;
 
 					case SciExpressionKind.SIDL_POSTFIX_INC:
-						expr = convertUnaryExpression(173, sciExpr, AptTypeImpl.Void, operands);
+						expr = convertUnaryExpression(AptObject_Fields.DELETE_EXPRESSION, sciExpr, AptTypeImpl.Void, operands);
 						break;
 
 					case SciExpressionKind.SIDL_VB_MYBASE:
@@ -342,10 +342,10 @@ namespace com.elrevia.sapient.converter.sci
 					}
 					break;
 					case SciExpressionKind.SIDL_DEC_EXPRESSION:
-						expr = convertUnaryExpression(153, sciExpr, lazyType(sciExpr), operands);
+						expr = convertUnaryExpression(AptObject_Fields.POST_DEC_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_INC_EXPRESSION:
-						expr = convertUnaryExpression(152, sciExpr, lazyType(sciExpr), operands);
+						expr = convertUnaryExpression(AptObject_Fields.POST_INC_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_PRE_DEC_EXPRESSION:
 						expr = convertUnaryExpression(AptExpression_Fields.PRE_DECREMENT_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
@@ -357,19 +357,19 @@ namespace com.elrevia.sapient.converter.sci
 						expr = convertUnaryExpression(AptExpression_Fields.UNARY_MINUS, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_UNARY_PLUS:
-						expr = convertUnaryExpression(146, sciExpr, lazyType(sciExpr), operands);
+						expr = convertUnaryExpression(AptObject_Fields.PLUS_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_MOD:
-						expr = convertBinaryExpression(117, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.MOD_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_MULTI:
-						expr = convertBinaryExpression(115, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.MUL_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_DIV:
-						expr = convertBinaryExpression(116, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.DIV_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_IDIV:
-						expr = convertBinaryExpression(168, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.INT_DIV_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_MINUS:
 						expr = convertBinaryExpression(AptExpression_Fields.MINUS_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
@@ -378,28 +378,28 @@ namespace com.elrevia.sapient.converter.sci
 						expr = convertBinaryExpression(AptExpression_Fields.PLUS_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_VB_POWER:
-						expr = convertBinaryExpression(166, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.POWER_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_MASK_SHR:
-						expr = convertBinaryExpression(122, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.BSR_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_SHR:
-						expr = convertBinaryExpression(121, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.SR_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_SHL:
-						expr = convertBinaryExpression(120, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.SL_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_LESS_EQU:
-						expr = convertBinaryExpression(132, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.LE_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_GREATER_EQU:
-						expr = convertBinaryExpression(133, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.GE_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_LESS:
-						expr = convertBinaryExpression(125, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.LT_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_GREATER:
-						expr = convertBinaryExpression(126, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.GT_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_DIFFERS:
 					case SciExpressionKind.SIDL_ID_DIFFERS:
@@ -409,35 +409,35 @@ namespace com.elrevia.sapient.converter.sci
 						expr = convertBinaryExpression(AptExpression_Fields.EQUALS, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_VB_LIKE:
-						expr = convertBinaryExpression(169, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.IN_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_BIN_NOT:
 					case SciExpressionKind.SIDL_ID_NOT:
-						expr = convertUnaryExpression(148, sciExpr, lazyType(sciExpr), operands);
+						expr = convertUnaryExpression(AptObject_Fields.BNOT_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_BIN_AND:
 					case SciExpressionKind.SIDL_ID_AND:
-						expr = convertBinaryExpression(127, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.BAND_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_BIN_XOR:
 					case SciExpressionKind.SIDL_ID_XOR:
-						expr = convertBinaryExpression(128, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.BXOR_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_BIN_OR:
 					case SciExpressionKind.SIDL_ID_OR:
-						expr = convertBinaryExpression(129, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.BOR_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_LOG_NOT:
 						expr = convertUnaryExpression(AptExpression_Fields.LOGICAL_COMPLEMENT, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_LOG_XOR:
-						expr = convertBinaryExpression(128, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.BXOR_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_LOG_AND:
-						expr = convertBinaryExpression(130, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.LAND_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_LOG_OR:
-						expr = convertBinaryExpression(131, sciExpr, lazyType(sciExpr), operands);
+						expr = convertBinaryExpression(AptObject_Fields.LOR_EXPRESSION, sciExpr, lazyType(sciExpr), operands);
 						break;
 					case SciExpressionKind.SIDL_COMMA:
 						expr = convertCommaExpression(sciExpr, lazyType(sciExpr), operands);
@@ -493,16 +493,16 @@ namespace com.elrevia.sapient.converter.sci
 						expr = new AptConditionalExpressionImpl(sciExpr, lazyType(sciExpr), condiExpr, trueBran, falseBran);
 						break;
 					case SciExpressionKind.SIDL_VB_CAST:
-						expr = convertCastExpression(145, sciExpr, operands);
+						expr = convertCastExpression(AptObject_Fields.IMPLICIT_CAST_EXPRESSION, sciExpr, operands);
 						break;
 					case SciExpressionKind.SIDL_IMP_CAST_EXPRESSION:
-						expr = convertCastExpression(175, sciExpr, operands);
+						expr = convertCastExpression(AptObject_Fields.STATIC_CAST_EXPRESSION, sciExpr, operands);
 						break;
 					case SciExpressionKind.SIDL_LOG_CAST_EXPRESSION:
-						expr = convertCastExpression(176, sciExpr, operands);
+						expr = convertCastExpression(AptObject_Fields.CONST_CAST_EXPRESSION, sciExpr, operands);
 						break;
 					case SciExpressionKind.SIDL_CPP_CAST_EXPRESSION:
-						expr = convertCastExpression(177, sciExpr, operands);
+						expr = convertCastExpression(AptObject_Fields.REINTERPRET_CAST_EXPRESSION, sciExpr, operands);
 						break;
 					case SciExpressionKind.SIDL_CAST_EXPRESSION:
 						expr = convertCastExpression(AptExpression_Fields.CAST_EXPRESSION, sciExpr, operands);
@@ -533,42 +533,42 @@ namespace com.elrevia.sapient.converter.sci
 						expr = convertFunctionCallExpression(sciExpr, operands, lazyType(sciExpr));
 						break;
 					case SciExpressionKind.SIDL_XOR_ASSIGNMENT:
-						expr = convertAssignmentExpression(113, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_BXOR_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_OR_ASSIGNMENT:
-						expr = convertAssignmentExpression(114, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_BOR_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_AND_ASSIGNMENT:
-						expr = convertAssignmentExpression(112, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_BAND_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_MASK_SHR_ASSIGNMENT:
-						expr = convertAssignmentExpression(111, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_BSR_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_SHR_ASSIGNMENT:
-						expr = convertAssignmentExpression(110, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_SR_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_SHL_ASSIGNMENT:
-						expr = convertAssignmentExpression(109, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_SL_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_MOD_ASSIGNMENT:
-						expr = convertAssignmentExpression(106, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_MOD_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_DIV_ASSIGNMENT:
-						expr = convertAssignmentExpression(105, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_DIV_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_MULTI_ASSIGNMENT:
-						expr = convertAssignmentExpression(104, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_MUL_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_MINUS_ASSIGNMENT:
 					case SciExpressionKind.SIDL_REMOVE_HANDLER:
-						expr = convertAssignmentExpression(108, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_SUB_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_PLUS_ASSIGNMENT:
 					case SciExpressionKind.SIDL_ADD_HANDLER:
-						expr = convertAssignmentExpression(107, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_ADD_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_WITH_ASSIGNMENT:
-						expr = convertAssignmentExpression(167, lazyType(sciExpr), sciExpr);
+						expr = convertAssignmentExpression(AptObject_Fields.ASSIGNMENT_POWER_EXPRESSION, lazyType(sciExpr), sciExpr);
 						break;
 					case SciExpressionKind.SIDL_ASSIGNMENT:
 						expr = convertAssignmentExpression(AptExpression_Fields.ASSIGN_EXPRESSION, lazyType(sciExpr), sciExpr);
@@ -740,14 +740,14 @@ namespace com.elrevia.sapient.converter.sci
 			return selfType;
 		}
 
-		private AptExpression convertDelegateCreation(SciDelegateCreationExpression sciAnonumous, AptType type)
+		private AptExpression convertDelegateCreation(SciDelegateCreationExpression sciAnonymous, AptType type)
 		{
-			SciMethod sciMethod = sciAnonumous.GetAnonymousMethod();
+			SciMethod sciMethod = sciAnonymous.GetAnonymousMethod();
 			// The anonymous method's body is attached here, so the delegate node carries its
 			// converted declaration whenever the declaration is a method.
 			if (sciMethod != null)
 			{
-				AptDelegateExpressionImpl ex = new AptDelegateExpressionImpl(sciAnonumous, type,
+				AptDelegateExpressionImpl ex = new AptDelegateExpressionImpl(sciAnonymous, type,
 							 converter.ReferenceFactory.methodReferenceFactory(sciMethod));
 				AptDeclaration method = converter.convertDeclaration(sciMethod);
 				if (method is AptMethodImpl)
@@ -760,7 +760,7 @@ namespace com.elrevia.sapient.converter.sci
 			}
 			else
 			{
-				converter.error("Cannot get anonymouse method: " + converter.sciObjectToString(sciAnonumous));
+				converter.error("Cannot get anonymouse method: " + converter.sciObjectToString(sciAnonymous));
 				return null;
 			}
 		}
@@ -957,7 +957,7 @@ namespace com.elrevia.sapient.converter.sci
 				// The division kind in Delphi always produces a double result. If the source type
 				// disagrees, the type is forced to Double and an error is logged. For Delphi, both
 				// operands are then cast to Double in most combinations below.
-				bool isDelphi = kind == 116 && "delphi".Equals(((SciObject)expr).Language);
+				bool isDelphi = kind == AptExpression_Fields.DIV_EXPRESSION && "delphi".Equals(((SciObject)expr).Language);
 				if (isDelphi && !AptTypeImpl.Double.Equals(type))
 				{
 					type = AptTypeImpl.Double;
@@ -1000,7 +1000,7 @@ namespace com.elrevia.sapient.converter.sci
 									op2 = doCast(op2Type, op2, convertToNullable);
 								break;
 							case AptType_Fields.U1:
-							case 406:
+							case AptType_Fields.CHAR_TYPE:
 								if (isDelphi)
 								{
 									op2 = doCast(AptTypeImpl.Double, op2, convertToNullable);
@@ -1066,7 +1066,7 @@ namespace com.elrevia.sapient.converter.sci
 						}
 						break;
 					case AptType_Fields.U1:
-					case 406:
+					case AptType_Fields.CHAR_TYPE:
 						switch (aptRightTypeKind)
 						{
 							case AptType_Fields.R4:
@@ -1121,7 +1121,7 @@ namespace com.elrevia.sapient.converter.sci
 								// For the shift kinds that SIDL_SHL and SIDL_SHR map to, the shift
 								// count is cast to the left operand's type, so a shift keeps the
 								// type of the value being shifted.
-								if (kind == 120 || kind == 121)
+								if (kind == AptExpression_Fields.SL_EXPRESSION || kind == AptExpression_Fields.SR_EXPRESSION)
 								{
 									op2 = doCast(op1Type, op2, convertToNullable);
 									if (convertToNullable && !leftIsNullable)
@@ -1271,7 +1271,7 @@ namespace com.elrevia.sapient.converter.sci
 								}
 								break;
 							case AptType_Fields.I4:
-								if (kind == 120 || kind == 121)
+								if (kind == AptExpression_Fields.SL_EXPRESSION || kind == AptExpression_Fields.SR_EXPRESSION)
 								{
 									op2 = doCast(op1Type, op2, convertToNullable);
 									if (convertToNullable && !leftIsNullable)
@@ -1702,7 +1702,7 @@ namespace com.elrevia.sapient.converter.sci
 				return new AptMethodCallExpressionImpl(AptExpression_Fields.METHOD_CALL_EXPRESSION, sciExpr, aptType, baseExpr, variableAccess, actualParameters);
 		}
 
-		private AptExpression supportStdFunctions(SciFunction sciMethod, AptExpression base_Renamed, SciExpression sciExpr, AptExpression[] actualParameters)
+		private AptExpression supportStdFunctions(SciFunction sciMethod, AptExpression baseExpr, SciExpression sciExpr, AptExpression[] actualParameters)
 		{
 			if ("delphi".Equals(((SciObject)sciExpr).Language))
 			{
@@ -1920,7 +1920,7 @@ namespace com.elrevia.sapient.converter.sci
 				string qname = ((SciElement)sciMethod).QualifiedName;
 				if (qname.StartsWith("std::type_info.operator==(") || qname.StartsWith("type_info.operator==("))
 				{
-					if (actualParameters.Length == 1 && base_Renamed != null)
+					if (actualParameters.Length == 1 && baseExpr != null)
 					{
 						AptExpression param = actualParameters[0];
 						// For C++ type_info ==, indirections on both sides are stripped, and the
@@ -1930,7 +1930,7 @@ namespace com.elrevia.sapient.converter.sci
 						{
 							param = ((AptIndirectExpression)param).Pointer;
 						}
-						AptExpression expr = base_Renamed;
+						AptExpression expr = baseExpr;
 						if (expr.Kind == AptExpression_Fields.INDIRECTION)
 						{
 							expr = ((AptIndirectExpression)expr).Pointer;
@@ -2232,12 +2232,12 @@ namespace com.elrevia.sapient.converter.sci
 			return new AptAssignmentExpressionImpl(kind, expr, type, leftOper, converter.implicitCast(leftOper == null ? null : leftOper.Type, rightOper), converter.Context.peekChecked());
 		}
 
-		private AptExpression convertVariableAccessExpression(SciExpression sciExpr, AptType aptType, AptExpression base_Renamed, SciVariable sciVar)
+		private AptExpression convertVariableAccessExpression(SciExpression sciExpr, AptType aptType, AptExpression baseExpr, SciVariable sciVar)
 		{
 			// A null variable still produces a field access, with a null variable reference.
 			if (sciVar == null)
 			{
-				return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.localVariableReferenceFactory(null));
+				return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, baseExpr, converter.ReferenceFactory.localVariableReferenceFactory(null));
 			}
 			if (sciVar is SciMember)
 			{
@@ -2254,12 +2254,12 @@ namespace com.elrevia.sapient.converter.sci
 						)
 					)
 					{
-						return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.variableReferenceFactory(sciVar));
+						return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, baseExpr, converter.ReferenceFactory.variableReferenceFactory(sciVar));
 					}
 				}
 				else
 				{
-					return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.variableReferenceFactory(sciVar));
+					return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, baseExpr, converter.ReferenceFactory.variableReferenceFactory(sciVar));
 				}
 			}
 			int ast;
@@ -2278,7 +2278,7 @@ namespace com.elrevia.sapient.converter.sci
 				{
 					if (((SciObject)sciVar).ContainingScope is SciFile)
 					{
-						return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.variableReferenceFactory(sciVar));
+						return new AptVariableAccessExpressionImpl(AptExpression_Fields.FIELD_ACCESS_EXPRESSION, sciExpr, aptType, baseExpr, converter.ReferenceFactory.variableReferenceFactory(sciVar));
 					}
 
 					ast = AptExpression_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION;
@@ -2296,8 +2296,7 @@ namespace com.elrevia.sapient.converter.sci
 					ast = AptExpression_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION;
 				}
 			}
-			AptVariableAccessExpression retValue = new AptVariableAccessExpressionImpl(ast, sciExpr, aptType, base_Renamed, converter.ReferenceFactory.localVariableReferenceFactory(aptVar));
-			return retValue;
+			return new AptVariableAccessExpressionImpl(ast, sciExpr, aptType, baseExpr, converter.ReferenceFactory.localVariableReferenceFactory(aptVar));
 		}
 
 		private AptPropertyReference getAccessor(SciElementKind kind, SciCompoundMember mbr)
@@ -2361,7 +2360,7 @@ namespace com.elrevia.sapient.converter.sci
 			return null;
 		}
 
-		private AptExpression convertAccessor(SciExpression expr, AptType type, AptExpression base_Renamed, SciCompoundMember mbr, AptExpression[] index)
+		private AptExpression convertAccessor(SciExpression expr, AptType type, AptExpression baseExpr, SciCompoundMember mbr, AptExpression[] index)
 		{
 			AptExpression[] actualAccessorArgs = EMPTY_ARGS_SET;
 			SciExpression parent = expr.Parent;
@@ -2371,7 +2370,7 @@ namespace com.elrevia.sapient.converter.sci
 				case SciElementKind.SIDL_PROPERTY:
 					// Nullable HasValue and Value are handled before the accessor logic, so they
 					// never produce getter calls.
-					result = convertNullableProperties(expr, type, base_Renamed, mbr);
+					result = convertNullableProperties(expr, type, baseExpr, mbr);
 					if (result != null)
 						return result;
 					// A property counts as the assignment target when its start offset equals that
@@ -2388,7 +2387,7 @@ namespace com.elrevia.sapient.converter.sci
 						}
 						actualAccessorArgs[index.Length] = converter.implicitCast(type, convertExpression(((SciAssignmentExpression)parent).RValue));
 						AptPropertyReference accessor = getAccessor(SciElementKind.SIDL_SET_ACCESSOR, mbr);
-						return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, base_Renamed, accessor, actualAccessorArgs);
+						return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, baseExpr, accessor, actualAccessorArgs);
 					}
 					else if (parent != null
 						&& (parent.Kind == SciExpressionKind.SIDL_PRE_INC_EXPRESSION
@@ -2407,13 +2406,13 @@ namespace com.elrevia.sapient.converter.sci
 						{
 							actualAccessorArgs[i] = index[i];
 						}
-						actualAccessorArgs[index.Length] = new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, base_Renamed, getterAccessor, index);
-						return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, base_Renamed, setterAccessor, actualAccessorArgs);
+						actualAccessorArgs[index.Length] = new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, baseExpr, getterAccessor, index);
+						return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, baseExpr, setterAccessor, actualAccessorArgs);
 					}
 					else
 					{
 						AptPropertyReference getterAccessor = getAccessor(SciElementKind.SIDL_GET_ACCESSOR, mbr);
-						return new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, base_Renamed, getterAccessor, index);
+						return new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, baseExpr, getterAccessor, index);
 					}
 				case SciElementKind.SIDL_EVENT:
 					// For events, the right-hand value is appended only when the event is the
@@ -2432,18 +2431,18 @@ namespace com.elrevia.sapient.converter.sci
 					if (parent != null && parent.Kind == SciExpressionKind.SIDL_PLUS_ASSIGNMENT)
 					{
 						AptEventReference accessor = getEventAccessor(SciElementKind.SIDL_ADD_ACCESSOR, mbr);
-						return new AptEventAccessExpressionImpl(AptExpression_Fields.ADD_ACCESS_EXPRESSION, expr, type, base_Renamed, accessor, actualAccessorArgs);
+						return new AptEventAccessExpressionImpl(AptExpression_Fields.ADD_ACCESS_EXPRESSION, expr, type, baseExpr, accessor, actualAccessorArgs);
 					}
 					else
 					{
 						AptEventReference accessor = getEventAccessor(SciElementKind.SIDL_REMOVE_ACCESSOR, mbr);
-						return new AptEventAccessExpressionImpl(AptExpression_Fields.REMOVE_ACCESS_EXPRESSION, expr, type, base_Renamed, accessor, actualAccessorArgs);
+						return new AptEventAccessExpressionImpl(AptExpression_Fields.REMOVE_ACCESS_EXPRESSION, expr, type, baseExpr, accessor, actualAccessorArgs);
 					}
 			}
 			return null;
 		}
 
-		private AptExpression convertIndexer(SciExpression expr, AptType type, AptExpression base_Renamed, SciCompoundMember mbr, AptExpression[] index)
+		private AptExpression convertIndexer(SciExpression expr, AptType type, AptExpression baseExpr, SciCompoundMember mbr, AptExpression[] index)
 		{
 			AptExpression[] actualAccessorArgs;
 			SciExpression parent = expr.Parent;
@@ -2459,7 +2458,7 @@ namespace com.elrevia.sapient.converter.sci
 				}
 				actualAccessorArgs[index.Length] = converter.implicitCast(type, convertExpression(((SciAssignmentExpression)parent).RValue));
 				AptPropertyReference accessor = getAccessor(SciElementKind.SIDL_SET_ACCESSOR, mbr);
-				return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, base_Renamed, accessor, actualAccessorArgs);
+				return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, baseExpr, accessor, actualAccessorArgs);
 			}
 			else if (parent != null
 				&& (parent.Kind == SciExpressionKind.SIDL_PRE_INC_EXPRESSION
@@ -2474,13 +2473,13 @@ namespace com.elrevia.sapient.converter.sci
 				{
 					actualAccessorArgs[i] = index[i];
 				}
-				actualAccessorArgs[index.Length] = new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, base_Renamed, getterAccessor, index);
-				return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, base_Renamed, setterAccessor, actualAccessorArgs);
+				actualAccessorArgs[index.Length] = new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, baseExpr, getterAccessor, index);
+				return new AptPropertyAccessExpressionImpl(AptExpression_Fields.WRITE_ACCESS_EXPRESSION, expr, type, baseExpr, setterAccessor, actualAccessorArgs);
 			}
 			else
 			{
 				AptPropertyReference accessor = getAccessor(SciElementKind.SIDL_GET_ACCESSOR, mbr);
-				return new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, base_Renamed, accessor, index);
+				return new AptPropertyAccessExpressionImpl(AptExpression_Fields.READ_ACCESS_EXPRESSION, expr, type, baseExpr, accessor, index);
 			}
 		}
 		private AptExpression[] convertParameters(SciExpression owner, AptExpression[] actualParameters, SciParameterList paramList)
@@ -2750,7 +2749,7 @@ namespace com.elrevia.sapient.converter.sci
 					case AptType_Fields.I2:
 						kind = AptExpression_Fields.INTEGER_LITERAL;
 						break;
-					case 406:
+					case AptType_Fields.CHAR_TYPE:
 						kind = AptExpression_Fields.CHARACTER_LITERAL;
 						break;
 					case AptType_Fields.VOID:
@@ -2767,8 +2766,8 @@ namespace com.elrevia.sapient.converter.sci
 					case AptType_Fields.BOOLEAN:
 						kind = AptExpression_Fields.BOOLEAN_LITERAL;
 						break;
-					case 414:
-						kind = 209;
+					case AptType_Fields.DATE_TYPE:
+						kind = AptExpression_Fields.DATE_LITERAL_EXPRESSION;
 						break;
 					case AptType_Fields.POINTER:
 					case AptType_Fields.REFERENCE:
@@ -2812,13 +2811,13 @@ namespace com.elrevia.sapient.converter.sci
 			return lexpr;
 		}
 
-		private void badLiteral(SciConstantExpression sciExpr, AptType aptType, Object valua)
+		private void badLiteral(SciConstantExpression sciExpr, AptType aptType, Object badValue)
 		{
 			// The message names the value and its runtime type when there is one. Otherwise it
 			// names the enclosing owner or scope, whichever has text.
-			if (valua != null)
+			if (badValue != null)
 			{
-				converter.error("Cannot convert literal:'" + converter.sciObjectToString(sciExpr) + "' value: '" + valua + "' type: " + valua.GetType().FullName + "' to AptType kind: " + converter.kingToString(aptType));
+				converter.error("Cannot convert literal:'" + converter.sciObjectToString(sciExpr) + "' value: '" + badValue + "' type: " + badValue.GetType().FullName + "' to AptType kind: " + converter.kingToString(aptType));
 			}
 			else
 			{

@@ -14,7 +14,7 @@ namespace com.elrevia.sapient.internals.apt
 	/// </summary>
 	public class AptMethodImpl : AptDeclarationImpl, AptMethod
 	{
-		private AptTemplateParameter[] paramsus;
+		private AptTemplateParameter[] templateParameters;
 		private AptMethodReference myTemplate;
 		private AptMethodReference definition;
 		private AptClassReference[] exceptions;
@@ -36,7 +36,7 @@ namespace com.elrevia.sapient.internals.apt
 			{
 				// Declared exceptions are reported only for languages 1 and 32; other languages
 				// get an empty array.
-				return (Language == 1 || Language == 32)? Exceptions : EMPTY_EXCEPTIONS_SET;
+				return (Language == AptObject_Fields.JAVA_LANGUAGE || Language == AptObject_Fields.CPP_LANGUAGE)? Exceptions : EMPTY_EXCEPTIONS_SET;
 			}
 		}
 
@@ -72,7 +72,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return kind == 311;
+				return kind == AptObject_Fields.CONSTRUCTOR_DECLARATION;
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return kind == 312;
+				return kind == AptObject_Fields.DESTRUCTOR_DECLARATION;
 			}
 		}
 
@@ -88,7 +88,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return (Modifiers & 4194304) == 4194304;
+				return (Modifiers & AptModifier_Fields.OPERATOR) == AptModifier_Fields.OPERATOR;
 			}
 		}
 
@@ -96,15 +96,15 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				if (Language == 2 || Language == 4 || Language == 16 || Language == 8)
+				if (Language == AptObject_Fields.CSHARP_LANGUAGE || Language == AptObject_Fields.VBNET_LANGUAGE || Language == AptObject_Fields.DELPHI_LANGUAGE || Language == AptObject_Fields.MSIL_LANGUAGE)
 				{
 					AptObject parent = getParent();
 					return parent is AptProperty && ((AptProperty) parent).Getter == this;
 				}
-				else if (Language == 32)
+				else if (Language == AptObject_Fields.CPP_LANGUAGE)
 				{
 					// For language 32 the answer comes from bit 268435456 of the modifiers.
-					return (Modifiers & 268435456) == 268435456;
+					return (Modifiers & AptModifier_Fields.GETTER) == AptModifier_Fields.GETTER;
 				}
 				else
 				{
@@ -143,7 +143,7 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				return kind == 313;
+				return kind == AptObject_Fields.DELEGATE_DECLARATION;
 			}
 		}
 
@@ -305,9 +305,9 @@ namespace com.elrevia.sapient.internals.apt
 			return parameters;
 		}
 
-		public virtual void setParameters(AptVariable[] paramsus)
+		public virtual void setParameters(AptVariable[] newParameters)
 		{
-			parameters = paramsus;
+			parameters = newParameters;
 		}
 
 		public virtual AptCompoundStatement getBody()
@@ -330,7 +330,7 @@ namespace com.elrevia.sapient.internals.apt
 
 		public bool isInitializer()
 		{
-			return kind == 314;
+			return kind == AptObject_Fields.CLASS_INITIALIZER_DECLARATION;
 		}
 
 		public bool hasSideEffect()
@@ -348,14 +348,14 @@ namespace com.elrevia.sapient.internals.apt
 			bool onlyImplements = false;
 			// For language 1 a static method overrides nothing. For languages 2, 4 and 16, a
 			// method without override only matches interface members.
-			if(Language == 1)
+			if(Language == AptObject_Fields.JAVA_LANGUAGE)
 			{
 				if(Static)
 				{
 					return EMPTY_METHOD_SET;
 				}
 			}
-			else if (Language == 2 || Language == 4 || Language == 16)
+			else if (Language == AptObject_Fields.CSHARP_LANGUAGE || Language == AptObject_Fields.VBNET_LANGUAGE || Language == AptObject_Fields.DELPHI_LANGUAGE)
 			{
 				onlyImplements = !Override;
 			}
@@ -475,7 +475,7 @@ namespace com.elrevia.sapient.internals.apt
 				}
 				// A subclass method counts as an overrider only in language 1, or in language 32
 				// when it is virtual, or when it is marked override.
-				if (decl != null && (decl.Language == 1 || (decl.Language == 32 && decl.Virtual) || decl.Override))
+				if (decl != null && (decl.Language == AptObject_Fields.JAVA_LANGUAGE || (decl.Language == AptObject_Fields.CPP_LANGUAGE && decl.Virtual) || decl.Override))
 				{
 					overriders.Add(decl);
 					if (!closure)
@@ -546,14 +546,14 @@ namespace com.elrevia.sapient.internals.apt
 			visitor.visitStatement(getBody());
 		}
 
-		public void setTemplateParameters(AptTemplateParameter[] paramsus)
+		public void setTemplateParameters(AptTemplateParameter[] templateParameters)
 		{
-			this.paramsus = paramsus;
+			this.templateParameters = templateParameters;
 		}
 
 		public AptTemplateParameter[] getTemplateParameters()
 		{
-			return paramsus == null? new AptTemplateParameter[0] : paramsus;
+			return templateParameters == null? new AptTemplateParameter[0] : templateParameters;
 		}
 
 		public AptTemplate getReferencedTemplate()

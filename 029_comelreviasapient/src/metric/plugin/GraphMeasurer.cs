@@ -15,7 +15,7 @@ namespace com.elrevia.sapient.metric.plugin
     {
         private Node startNode;
         private Node endNode;
-        private Hashset allNodesus = new Hashset();
+        private Hashset nodeSet = new Hashset();
         private Hashset branches = new Hashset();
         private Hashtable idToNode = new Hashtable();
 
@@ -46,7 +46,7 @@ namespace com.elrevia.sapient.metric.plugin
         /// </summary>
         private void reduce()
         {
-            ICollection nodes = allNodesus;
+            ICollection nodes = nodeSet;
             while (true)
             {
                 bool changed = false;
@@ -323,7 +323,7 @@ namespace com.elrevia.sapient.metric.plugin
             AptStatement[] updates = stmt.UpdateStatements;
             // For kind 11 the enumerated collection stands in as a pre-condition so the loop is
             // treated as tested at the top.
-            if (stmt.Kind == 11)
+            if (stmt.Kind == AptObject_Fields.FOREACH_STATEMENT)
             {
                 preCondition = ((AptForeachStatement)stmt).EnumerableCollection;
             }
@@ -520,7 +520,7 @@ namespace com.elrevia.sapient.metric.plugin
             {
                 // Kind 12 goes to the target's exit and kind 25 to its continuation; any other
                 // kind jumps to the target node.
-                if (stmt.Kind == 12)
+                if (stmt.Kind == AptObject_Fields.BREAK_STATEMENT)
                 {
                     Node exit = target.toExit;
                     if (exit != next)
@@ -529,7 +529,7 @@ namespace com.elrevia.sapient.metric.plugin
                         addLink(node, exit);
                     }
                 }
-                else if (stmt.Kind == 25)
+                else if (stmt.Kind == AptObject_Fields.CONTINUE_STATEMENT)
                 {
                     Node continuation = target.toContinue;
                     if (continuation != next)
@@ -658,7 +658,7 @@ namespace com.elrevia.sapient.metric.plugin
         /// </summary>
         private void putNode(Node node)
         {
-            allNodesus.Add(node);
+            nodeSet.Add(node);
             if (node.Statement != null)
             {
                 int id = node.Statement.GetIdentityHashCode();
@@ -668,12 +668,12 @@ namespace com.elrevia.sapient.metric.plugin
 
         private IEnumerator nodesIterator()
         {
-            return allNodesus.GetEnumerator();
+            return nodeSet.GetEnumerator();
         }
 
         private Node[] allNodes()
         {
-            return (Node[])allNodesus.ToArray(typeof(Node));
+            return (Node[])nodeSet.ToArray(typeof(Node));
         }
 
         private Node findNode(AptStatement label)
@@ -695,8 +695,8 @@ namespace com.elrevia.sapient.metric.plugin
             internal Node toExit;
             internal Node toContinue;
             private string kind;
-            private ArrayList prevus = new ArrayList(5);
-            private ArrayList nextus = new ArrayList(5);
+            private ArrayList predecessors = new ArrayList(5);
+            private ArrayList successors = new ArrayList(5);
             private bool deleted = false;
             private int line = 0;
 
@@ -736,80 +736,80 @@ namespace com.elrevia.sapient.metric.plugin
 
             public int sizeNext()
             {
-                return nextus.Count;
+                return successors.Count;
             }
 
             public int sizePrevious()
             {
-                return prevus.Count;
+                return predecessors.Count;
             }
 
             public Node next()
             {
-                if (nextus.Count == 1)
+                if (successors.Count == 1)
                 {
-                    return (Node)nextus[0];
+                    return (Node)successors[0];
                 }
                 return null;
             }
 
             public Node previous()
             {
-                if (prevus.Count == 1)
+                if (predecessors.Count == 1)
                 {
-                    return (Node)prevus[0];
+                    return (Node)predecessors[0];
                 }
                 return null;
             }
 
             public Node[] nexts()
             {
-                return (Node[])nextus.ToArray(typeof(Node));
+                return (Node[])successors.ToArray(typeof(Node));
             }
 
             public Node[] previouses()
             {
-                return (Node[])prevus.ToArray(typeof(Node));
+                return (Node[])predecessors.ToArray(typeof(Node));
             }
 
             public bool hasNext(Node node)
             {
-                return nextus.Contains(node);
+                return successors.Contains(node);
             }
 
             public bool hasPrevious(Node node)
             {
-                return prevus.Contains(node);
+                return predecessors.Contains(node);
             }
 
             public void addNext(Node node)
             {
-                nextus.Add(node);
+                successors.Add(node);
             }
 
             public void addPrev(Node node)
             {
-                prevus.Add(node);
+                predecessors.Add(node);
             }
 
             public void removeNext(Node node)
             {
-                nextus.Remove(node);
+                successors.Remove(node);
             }
 
             public void removePrev(Node node)
             {
-                prevus.Remove(node);
+                predecessors.Remove(node);
             }
 
             public override string ToString()
             {
                 StringBuilder builder = new StringBuilder();
                 builder.Append(kind).Append("(").Append(line).Append(")");
-                if (nextus.Count > 0)
+                if (successors.Count > 0)
                 {
                     builder.Append("->");
-                    foreach (Node next in nextus)
+                    foreach (Node next in successors)
                     {
                         builder.Append(" ").Append(next.kind).Append("(").Append(next.line).Append(")");
                     }

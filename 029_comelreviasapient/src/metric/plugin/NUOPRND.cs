@@ -18,7 +18,7 @@ namespace com.elrevia.sapient.metric.plugin
 		protected internal int numOperands = 0;
 		
 		private bool granularityOperation;
-		private Hashset setus = new Hashset();
+		private Hashset set = new Hashset();
 		
 		public override int Kind
 		{
@@ -57,9 +57,9 @@ namespace com.elrevia.sapient.metric.plugin
 		public int measureNUOPRND(AptDeclaration type)
 		{
 			numOperands = 0;
-			setus.Clear();
+			set.Clear();
 			countOperands(type);
-			return setus.Count;
+			return set.Count;
 		}
 		
 		private void  countOperands(AptDeclaration type)
@@ -72,7 +72,7 @@ namespace com.elrevia.sapient.metric.plugin
 			// Null operands are dropped from both the unique set and the total.
 			if (operand != null)
 			{
-				setus.Add(operand);
+				set.Add(operand);
 				numOperands = numOperands + 1;
 			}
 		}
@@ -88,14 +88,14 @@ namespace com.elrevia.sapient.metric.plugin
 	        {
 	            // Accesses under kind 14 parents and the target of a variable's own initializer
 	            // are not operands.
-	            if (expr.getParent().Kind == 14 || isVariableInit(expr))
+	            if (expr.getParent().Kind == AptObject_Fields.CASE_LABEL || isVariableInit(expr))
 	                return;
 	            AptDeclaration decl = expr.ReferencedDeclaration;
 	            if (decl != null)
 	            {
 	                // Kind 311 references count as their declaring class, so distinct ones of one
 	                // class share an operand.
-	                if (decl.Kind == 311)
+	                if (decl.Kind == AptObject_Fields.CONSTRUCTOR_DECLARATION)
 	                {
 	                    decl = decl.DeclaringClass;
 	                }
@@ -119,7 +119,7 @@ namespace com.elrevia.sapient.metric.plugin
 	        
             public override void visitLiteralExpression(AptLiteralExpression expr)
 	        {
-	            if (expr.getParent().Kind == 14)
+	            if (expr.getParent().Kind == AptObject_Fields.CASE_LABEL)
 	            {
 	                return;
                 }

@@ -300,7 +300,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			
 			Var[] vars = valueTable.Variables;
 			// sets for gen, use
-			BitSetkus allGen = new BitSetkus(vars.Length);
+			BitSet allGen = new BitSet(vars.Length);
 			
 			// Note that our update has *not* been consolidated. the algorithm
 			// doesn't
@@ -314,7 +314,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			
 			// The entry block's vdefIn is the set of variables that may be read before any write
 			// on some path.
-			BitSetkus allIn = basicBlocks.vdefIn;
+			BitSet allIn = basicBlocks.vdefIn;
 			
 			for (int i = 0; i < vars.Length; i++)
 			{
@@ -725,28 +725,28 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 				{
 					// process block
 					
-					BitSetkus out_Renamed = new BitSetkus(numVars);
+					BitSet varOut = new BitSet(numVars);
 					IBasicBlock[] successors = bb.Successors;
 					if (successors != null)
 					{
 						for (int i = 0; i < successors.Length; i++)
 						{
 							BasicBlock b = (BasicBlock) successors[i];
-							out_Renamed.Or(b.varIn);
+							varOut.Or(b.varIn);
 							if (b.varOut != null)
 							{
-								BitSetkus set = (BitSetkus) b.varOut.Clone();
+								BitSet set = (BitSet) b.varOut.Clone();
 								set.Or(b.varGen);
 								set.Xor(b.varGen);
-								out_Renamed.Or(set);
+								varOut.Or(set);
 							}
 						}
 					}
 					
-					if (bb.varOut == null || !out_Renamed.Equals(bb.varOut))
+					if (bb.varOut == null || !varOut.Equals(bb.varOut))
 					{
 						changed = true;
-						bb.varOut = out_Renamed;
+						bb.varOut = varOut;
 					}
 					bb = bb.NextBlock;
 				}
@@ -814,7 +814,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 				bb = basicBlocks;
 				while (bb != null)
 				{
-					BitSetkus in_Renamed = new BitSetkus(asgSize);
+					BitSet asgIn = new BitSet(asgSize);
 					IBasicBlock[] preds = bb.Predecessors;
 					if (preds != null)
 					{
@@ -824,21 +824,21 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 							if (j == 0)
 							{
 								// or: we could say pred(b)[0].out() AND in() here...
-								in_Renamed.Or(pred.asgOut);
+								asgIn.Or(pred.asgOut);
 							}
 							else
 							{
-								in_Renamed.And(pred.asgOut);
+								asgIn.And(pred.asgOut);
 							}
 						}
 					}
-					if (!in_Renamed.Equals(bb.asgIn))
+					if (!asgIn.Equals(bb.asgIn))
 					{
 						changed = true;
-						bb.asgIn = in_Renamed;
+						bb.asgIn = asgIn;
 						
-						bb.asgOut = new BitSetkus(asgSize);
-						bb.asgOut.Or(in_Renamed);
+						bb.asgOut = new BitSet(asgSize);
+						bb.asgOut.Or(asgIn);
 						// Or then Xor with asgKill removes killed bits before gen is added, giving
 						// (in AND NOT kill) OR gen.
 						bb.asgOut.Or(bb.asgKill);
@@ -860,10 +860,10 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 		
 		private void  markUsedTemporaries()
 		{
-			ITuple tmp = this.tuples;
-			while (tmp != null)
+			ITuple tuple = this.tuples;
+			while (tuple != null)
 			{
-				IVal[] operands = tmp.operands();
+				IVal[] operands = tuple.operands();
 				if (operands != null)
 				{
 					for (int i = 0; i < operands.Length; i++)
@@ -876,34 +876,34 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 					}
 				}
 				
-				IVar result = tmp.result();
+				IVar result = tuple.result();
 				if (result is TempVariable)
 				{
 					TempVariable res = (TempVariable) result;
 					// A temporary written by a tuple other than its source tuple is counted as
 					// used.
-					if (res.sourceTuple() != tmp)
+					if (res.sourceTuple() != tuple)
 					{
 						res.markAsUsed();
 					}
 				}
-				tmp = tmp.Next;
+				tuple = tuple.Next;
 			}
 		}
 		
 		private ExprTuple[] findCopyingTuples()
 		{
 			SafeArrayList ret = null;
-			ITuple tmp = this.tuples;
-			while (tmp != null)
+			ITuple tuple = this.tuples;
+			while (tuple != null)
 			{
-				if (tmp is AssignmentTuple && isCopyingTuple((AssignmentTuple) tmp))
+				if (tuple is AssignmentTuple && isCopyingTuple((AssignmentTuple) tuple))
 				{
 					if (ret == null)
 						ret = new SafeArrayList();
-					ret.add(tmp);
+					ret.add(tuple);
 				}
-				tmp = tmp.Next;
+				tuple = tuple.Next;
 			}
 			if (ret == null)
 				return new ExprTuple[0];
@@ -1273,9 +1273,9 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			bool changed = false;
 			for (int i = 0; i < numberOfVars; i++)
 			{
-				AptValueDomain tmp = oldOut[i];
+				AptValueDomain oldValue = oldOut[i];
 				// A null entry in the old array is not counted as a change.
-				if (tmp != null && !tmp.equalsValue(bb.Out[i]))
+				if (oldValue != null && !oldValue.equalsValue(bb.Out[i]))
 				{
 					changed = true;
 					break;

@@ -51,12 +51,10 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 		}
 		
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doDIV(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
-			System.Object temp_object;
 			if (!domain.Constant) {
 				// we first convert ourselves to a Domain and then we do the operation
-				com.elrevia.sapient.dataflow.values.AptIntegralDomain tmp = buildSelfDomain();
-				temp_object = tmp.doDIV(domain);
-				return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
+				com.elrevia.sapient.dataflow.values.AptIntegralDomain selfDomain = buildSelfDomain();
+				return selfDomain.doDIV(domain);
 			}
 			
 			long val1 = this.LongValue;
@@ -64,42 +62,36 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 			
 			// division by 0
 			if (val2 == 0) {
-				temp_object = buildSelfEmptyDomain();
-				return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
+				return buildSelfEmptyDomain();
 			}
 			
 			// we protect against overflow...
 			int outOfBounds = (val1 == minTypeValue() && val2 == - 1)?1:0;
-			temp_object = buildSelf((val2 == - 1)?unchecked(- val1):val1 / val2, outOfBounds);
-			return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
+			return buildSelf((val2 == - 1)?unchecked(- val1):val1 / val2, outOfBounds);
 		}
 		
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doMOD(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
-			System.Object temp_object;
 			if (!domain.Constant) {
 				// we first convert ourselves to a Domain and then we do the operation
-				com.elrevia.sapient.dataflow.values.AptIntegralDomain tmp = buildSelfDomain();
-				temp_object = tmp.doMOD(domain);
-				return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
+				com.elrevia.sapient.dataflow.values.AptIntegralDomain selfDomain = buildSelfDomain();
+				return selfDomain.doMOD(domain);
 			}
 			
 			long val2 = domain.LowValue;
 			
 			if (val2 == 0) {
-				temp_object = buildSelfEmptyDomain();
-				return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
+				return buildSelfEmptyDomain();
 			}
 			
 			// The remainder sign follows the dividend, as with the C# % operator.
-			temp_object = buildSelf((val2 == - 1)?0:LongValue % val2, 0);
-			return (com.elrevia.sapient.dataflow.values.AptIntegralDomain) temp_object;
+			return buildSelf((val2 == - 1)?0:LongValue % val2, 0);
 		}
 		
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doShiftLeft(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
 			if (!domain.Constant) {
 				// we first convert ourselves to a Domain and then we do the operation
-				com.elrevia.sapient.dataflow.values.AptIntegralDomain tmp = buildSelfDomain();
-				return (tmp.doShiftLeft(domain));
+				com.elrevia.sapient.dataflow.values.AptIntegralDomain selfDomain = buildSelfDomain();
+				return (selfDomain.doShiftLeft(domain));
 			}
 			
 			// The shift count is cast to int and the result is not marked out of bounds, even when
@@ -110,8 +102,8 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doShiftRight(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
 			if (!domain.Constant) {
 				// we first convert ourselves to a Domain and then we do the operation
-				com.elrevia.sapient.dataflow.values.AptIntegralDomain tmp = buildSelfDomain();
-				return (tmp.doShiftRight(domain));
+				com.elrevia.sapient.dataflow.values.AptIntegralDomain selfDomain = buildSelfDomain();
+				return (selfDomain.doShiftRight(domain));
 			}
 			
 			return (buildSelf(LongValue >> (int) domain.LowValue, 0));
@@ -120,8 +112,8 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doUnsignedShiftRight(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
 			if (!domain.Constant) {
 				// we first convert ourselves to a Domain and then we do the operation
-				com.elrevia.sapient.dataflow.values.AptIntegralDomain tmp = buildSelfDomain();
-				return (tmp.doUnsignedShiftRight(domain));
+				com.elrevia.sapient.dataflow.values.AptIntegralDomain selfDomain = buildSelfDomain();
+				return (selfDomain.doUnsignedShiftRight(domain));
 			}
 			// The unsigned shift runs on the 64-bit long, so a negative narrow signed value is first
 			// masked to its type width.
