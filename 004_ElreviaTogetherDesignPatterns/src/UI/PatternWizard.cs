@@ -524,7 +524,7 @@ namespace Elrevia.Together.DesignPatterns.UI
       this.tabpageErrors.ResumeLayout(false);
       this.ResumeLayout(false);            
 
-      ldr.g.load_resources(this);
+      ldr.ResourceLoader.load_resources(this);
     }
     #endregion
 

@@ -247,7 +247,7 @@ namespace Elrevia.Together.DesignPatterns.UI
 			this.StartPosition = ((System.Windows.Forms.FormStartPosition)(resources.GetObject("$this.StartPosition")));
 			this.Text = resources.GetString("$this.Text");
 			this.ResumeLayout(false);
-			ldr.g.load_resources(this);
+			ldr.ResourceLoader.load_resources(this);
 		}
 		#endregion
 

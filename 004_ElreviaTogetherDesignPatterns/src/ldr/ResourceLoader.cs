@@ -14,12 +14,12 @@ namespace ldr
 	/// <summary>
 	/// Applies the localized resources of a component to its fields.
 	/// </summary>
-	public class g
+	public class ResourceLoader
 	{
 		private const BindingFlags DeclaredMembers =
 			BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-		public g()
+		public ResourceLoader()
 		{
 		}
 
