@@ -252,7 +252,7 @@ namespace Elrevia.Together.GenDoc {
       this.optionsGroupBox.PerformLayout();
       this.ResumeLayout(false);
 
-      ldr.a.load_resources(this);
+      ldr.ResourceLoader.load_resources(this);
 
     }
 

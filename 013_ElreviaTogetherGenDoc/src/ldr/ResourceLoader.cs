@@ -2,7 +2,7 @@ using System;
 
 namespace ldr
 {
-	public class a 
+	public class ResourceLoader 
 	{
                 /// <summary>
                 /// Applies the localized .resources embedded for the object's type to its fields
