@@ -126,7 +126,7 @@ namespace Elrevia.Together.QAui.AuditView
 			//Add event handlers for buttons
 			this.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.AuditToolBar_ButtonClick);
 
-			ldr.b.load_resources(this);
+			ldr.ResourceLoader.load_resources(this);
 		}
 		/// <summary>
 		/// Detaches the delegate so the table stops calling back into a disposed toolbar.

@@ -650,7 +650,7 @@ namespace Elrevia.Together.QAui.AuditView
 			this.ResumeLayout(false);
       
 				//load just localized ( non default ) resources
-				ldr.b.load_resources( this );
+				ldr.ResourceLoader.load_resources( this );
 		}
 
   #endregion

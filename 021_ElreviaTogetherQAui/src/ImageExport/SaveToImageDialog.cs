@@ -757,7 +757,7 @@ namespace Elrevia.Together.QAui.ImageExport
             ((System.ComponentModel.ISupportInitialize)(this.scaleBar)).EndInit();
             this.groupBox4.ResumeLayout(false);
             this.ResumeLayout(false);
-            ldr.b.load_resources(this);
+            ldr.ResourceLoader.load_resources(this);
 
         }
         #endregion

@@ -127,7 +127,7 @@ namespace Elrevia.Together.QAui.MetricView
 			this.ImageList = this.imageList1;
 			this.Size = new System.Drawing.Size(24, 158);
 			this.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.MetricToolBar_ButtonClick);
-            ldr.b.load_resources(this);
+            ldr.ResourceLoader.load_resources(this);
 
 		}
 

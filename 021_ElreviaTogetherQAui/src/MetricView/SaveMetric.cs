@@ -604,7 +604,7 @@ namespace Elrevia.Together.QAui.MetricView
             this.groupBox3.ResumeLayout(false);
             this.groupBox4.ResumeLayout(false);
             this.ResumeLayout(false);
-            ldr.b.load_resources(this);
+            ldr.ResourceLoader.load_resources(this);
 
         }
         private void btn_Save_Click(object sender, System.EventArgs e)

@@ -685,7 +685,7 @@ namespace Elrevia.Together.QAui.QADialog
             this.ResumeLayout(false);
             this.PerformLayout();
 
-            b.load_resources(this);
+            ResourceLoader.load_resources(this);
         }
         #endregion
 

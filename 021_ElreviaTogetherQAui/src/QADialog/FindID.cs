@@ -127,7 +127,7 @@ namespace Elrevia.Together.QAui.QADialog
             this.ResumeLayout(false);
             this.PerformLayout();
 
-            ldr.b.load_resources(this);            
+            ldr.ResourceLoader.load_resources(this);            
         }
 
         private void btn_find_Click(object sender, System.EventArgs e)

@@ -14,7 +14,7 @@ namespace ldr
     /// Applies localized resources to an already constructed form or component by reflecting over
     /// its fields, rather than relying on generated InitializeComponent code.
     /// </summary>
-    public class b
+    public class ResourceLoader
     {
         /// <summary>
         /// Every failure is swallowed, so a missing or broken resource leaves the target with its
