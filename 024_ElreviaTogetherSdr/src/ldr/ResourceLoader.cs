@@ -11,7 +11,7 @@ namespace ldr
 	/// Applies the resources embedded for the object's type to the object itself and to the
 	/// components held in its fields. Any failure is swallowed.
 	/// </summary>
-	public class d
+	public class ResourceLoader
 	{
 		public static void
 			load_resources(object c)
