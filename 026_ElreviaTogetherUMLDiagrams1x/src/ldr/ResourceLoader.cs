@@ -15,7 +15,7 @@ namespace ldr
   /// This is the standard localization resource loader that will be included in all localizable Windows Forms.
   /// This loader works on both C# and VB.NET and any other language supported by .NET.
   /// </summary>
-  public class d
+  public class ResourceLoader
   {
     /// <summary>
     /// This function will recursively iterate through the object passed to it and all its containership hierarchy.
