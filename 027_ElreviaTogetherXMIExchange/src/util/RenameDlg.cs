@@ -114,7 +114,7 @@ namespace Elrevia.Together.XMIExchange.util
 			this.Name = "RenameDlg";
 			this.ShowInTaskbar = false;
 			this.ResumeLayout( false );
-			ldr.f.load_resources( this );
+			ldr.ResourceLoader.load_resources( this );
 
 		}
 		#endregion

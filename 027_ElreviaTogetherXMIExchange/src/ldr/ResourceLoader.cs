@@ -18,7 +18,7 @@ using System.Threading;
 /// Выбираются поля у которых FieldType.IsClass - true о другие пропускаются
 /// </summary>
 
-public class f
+public class ResourceLoader
 {
     /// <summary>
     /// Applies localized form resources to a component through reflection; every failure is
