@@ -15,7 +15,7 @@ namespace ldr
 	/// Applies form resources to a component and its fields at run time; every failure is
 	/// swallowed.
 	/// </summary>
-	public class c
+	public class ResourceLoader
 	{
 		public static void load_resources(Object parent)
 		{
