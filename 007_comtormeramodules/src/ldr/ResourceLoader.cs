@@ -14,7 +14,7 @@ namespace ldr
     /// Applies embedded resources to a component's fields by reflection, trying the current culture
     /// first.
     /// </summary>
-    public class k
+    public class ResourceLoader
     {
         public static void load_resources( object ComponentInstance )
         {

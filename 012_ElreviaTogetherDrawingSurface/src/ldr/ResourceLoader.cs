@@ -16,7 +16,7 @@ namespace ldr
 	/// Applies a type's embedded localized resources to an object and its fields at run time. Every
 	/// exception is swallowed, so a failure leaves the object partly localized without notice.
 	/// </summary>
-	public class k
+	public class ResourceLoader
 	{
 		public static void load_resources(object target)
 		{

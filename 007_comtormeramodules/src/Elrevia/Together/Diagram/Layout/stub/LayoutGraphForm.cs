@@ -141,7 +141,7 @@ namespace Elrevia.Together.Diagram.Layout.stub
             Name = "LayoutGraphForm";
             Resize += new EventHandler(this.LayoutGraphForm_Resize);
 
-            ldr.k.load_resources(this);
+            ldr.ResourceLoader.load_resources(this);
         }
 
 
