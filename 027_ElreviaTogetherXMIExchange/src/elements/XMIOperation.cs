@@ -348,7 +348,6 @@ namespace Elrevia.Together.XMIExchange.elements{
 			{
 				Property prop = throws_Renamed.next();
 				System.String value_Renamed = prop.getValue();
-				//fix for issue 7593
 				PropertyMap pm = prop.getSubproperties();
 				if (pm != null)
 				{
