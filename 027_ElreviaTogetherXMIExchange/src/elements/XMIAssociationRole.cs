@@ -56,12 +56,12 @@ namespace Elrevia.Together.XMIExchange.elements
 			this.myWriter.writeAttribute("xmi.id", this.myID);
 			// With naming turned off, the name attribute is written as an empty string rather than
 			// left out.
-			string text = "";
+			string name = "";
 			if (this.myNeedName)
 			{
 				// The name is destination then source, for example "{Order-Customer}" for a link
 				// from Customer to Order.
-				text = string.Concat(new object[]
+				name = string.Concat(new object[]
 				{
 					"{",
 					((PropertyMap)entity2).getPropertyValue(XMIPropertySet.NAME),
@@ -70,7 +70,7 @@ namespace Elrevia.Together.XMIExchange.elements
 					"}"
 				});
 			}
-			this.myWriter.writeAttribute("name", text, true);
+			this.myWriter.writeAttribute("name", name, true);
 			this.myWriter.writeAttribute("visibility", this.visibilityValue());
 			this.myWriter.writeAttribute("isSpecification", this.isSpecificationValue());
 			this.myWriter.writeAttribute("isAbstract", this.isAbstractValue(), true);
@@ -78,12 +78,12 @@ namespace Elrevia.Together.XMIExchange.elements
 			this.myWriter.writeCloseBrasket();
 			this.myWriter.writeStartTag("UML", "AssociationRole.multiplicity", true);
 			// An empty or missing cardinality is written as multiplicity "1".
-			string text2 = ((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.CARDINALITY);
-			if (text2 == null || text2.Length == 0)
+			string multiplicity = ((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.CARDINALITY);
+			if (multiplicity == null || multiplicity.Length == 0)
 			{
-				text2 = "1";
+				multiplicity = "1";
 			}
-			new XMIMultiplicity(this.myWriter, text2).writeXMI11Element();
+			new XMIMultiplicity(this.myWriter, multiplicity).writeXMI11Element();
 			this.myWriter.writeEndTag("UML", "AssociationRole.multiplicity");
 			this.myWriter.writeStartTag("UML", "Association.connection", true);
 			// Supplier is written before client, so the destination end always comes first in
