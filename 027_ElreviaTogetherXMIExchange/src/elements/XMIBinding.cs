@@ -52,29 +52,29 @@ namespace Elrevia.Together.XMIExchange.elements
 				// The next element is fetched early so the last argument gets no trailing comma in
 				// the name or space in the id list.
 				IEnumerator enumerator = hashtable.Keys.GetEnumerator();
-				bool flag = enumerator.MoveNext();
-				while (flag)
+				bool hasMore = enumerator.MoveNext();
+				while (hasMore)
 				{
-					string text = (string)enumerator.Current;
-					flag = enumerator.MoveNext();
-					string text2 = (string)hashtable[text];
+					string parameterName = (string)enumerator.Current;
+					hasMore = enumerator.MoveNext();
+					string argument = (string)hashtable[parameterName];
 					// An argument that resolves to a model element is named by that element's
 					// name. Otherwise the raw string is used for both the parameter and the name.
-					Entity entity = (Entity)this.myElement.getModel().findElement(text2);
+					Entity entity = (Entity)this.myElement.getModel().findElement(argument);
 					XMIParameter xMIParameter;
 					if (entity != null)
 					{
-						xMIParameter = new XMIParameter(this.myWriter, text, entity, "in");
+						xMIParameter = new XMIParameter(this.myWriter, parameterName, entity, "in");
 					}
 					else
 					{
-						xMIParameter = new XMIParameter(this.myWriter, text, text2, "in");
+						xMIParameter = new XMIParameter(this.myWriter, parameterName, argument, "in");
 					}
 					arrayList.Add(xMIParameter);
-					this.myName += ((entity != null) ? ((PropertyMap)entity).getPropertyValue(XMIPropertySet.NAME) : text2);
+					this.myName += ((entity != null) ? ((PropertyMap)entity).getPropertyValue(XMIPropertySet.NAME) : argument);
 					// The argument attribute lists the parameter ids separated by single spaces.
 					this.myArgument += xMIParameter.getId();
-					if (flag)
+					if (hasMore)
 					{
 						this.myName += ",";
 						this.myArgument += " ";
