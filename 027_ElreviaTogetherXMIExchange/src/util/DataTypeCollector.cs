@@ -56,18 +56,18 @@ namespace Elrevia.Together.XMIExchange.util
             int idx;
             for (idx = 0; idx < myElements.Count; idx++)
             {
-                Object obj1 = myElements[idx];
-                String modelID = XMI11Export.getModelID(obj1);
+                Object dataType = myElements[idx];
+                String modelID = XMI11Export.getModelID(dataType);
                 XMIExchange.elements.XMIDataType xWriter;
 
                 // Entries that are neither model elements nor strings are skipped without output.
-                if (obj1 is Element)
+                if (dataType is Element)
                 {
-                    xWriter = new XMIExchange.elements.XMIDataType(writer, (Entity)obj1);
+                    xWriter = new XMIExchange.elements.XMIDataType(writer, (Entity)dataType);
                 }
-                else if (obj1 is String)
+                else if (dataType is String)
                 {
-                    xWriter = new XMIExchange.elements.XMIDataType(writer, (String)obj1);
+                    xWriter = new XMIExchange.elements.XMIDataType(writer, (String)dataType);
                 }
                 else
                 {
