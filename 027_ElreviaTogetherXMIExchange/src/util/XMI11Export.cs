@@ -711,8 +711,8 @@ namespace Elrevia.Together.XMIExchange.util
 			// Uses the current count as a suffix. For example, with 3 dummy classes stored the
 			// next one is "_DummyClass3_". If a named dummy class already has that text, the ID is
 			// reused and the entry is overwritten.
-			System.Int32 num = ourDummyClasses.Count;
-			System.String uid = "_DummyClass" + num + "_";
+			System.Int32 count = ourDummyClasses.Count;
+			System.String uid = "_DummyClass" + count + "_";
 			System.String id = getElementID(uid);
 			ourDummyClasses[id] = uid;
 			return id;
