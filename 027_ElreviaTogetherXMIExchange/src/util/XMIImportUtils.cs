@@ -214,15 +214,15 @@ namespace Elrevia.Together.XMIExchange.util
 						return fqn;
 					}
 					
-					Entity type2 = InterchangeUtils.findElementByFQN(typeName, anchor);
-					if (type2 == null)
+					Entity foundType = InterchangeUtils.findElementByFQN(typeName, anchor);
+					if (foundType == null)
 					{
 						// dataType may be not imortet yet
 						return typeName;
 					}
 					else
 					{
-						return InterchangeUtils.getFQN(type2);
+						return InterchangeUtils.getFQN(foundType);
 					}
 				}
 				else
