@@ -24,9 +24,9 @@ namespace Elrevia.Together.XMIExchange.handlers
         protected internal XMIElement parentXMIElement;
         protected internal string myNamespaceUml;
 
-        public abstract void endElement(string param1, string param2, string param3);
+        public abstract void endElement(string uri, string localName, string qName);
 
-        public abstract XMLParserHandler startElement(string param1, string param2, string param3);
+        public abstract XMLParserHandler startElement(string uri, string localName, string qName);
 
         public abstract void setAttrLIst(Hashtable list);
 
