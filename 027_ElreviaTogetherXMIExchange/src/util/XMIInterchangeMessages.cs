@@ -52,7 +52,7 @@ namespace Elrevia.Together.XMIExchange.util
 			{
 				arg = "";
 			}
-			return System.String.Format(msg, (Object[])(new System.Object[]{arg}));
+			return System.String.Format(msg, new System.Object[]{arg});
 		}
 		public static System.String getFormattedString(System.String key, System.Object arg1, System.Object arg2)
 		{
@@ -65,7 +65,7 @@ namespace Elrevia.Together.XMIExchange.util
 			{
 				arg2 = "";
 			}
-			return System.String.Format(msg, (Object[])(new System.Object[]{arg1, arg2}));
+			return System.String.Format(msg, new System.Object[]{arg1, arg2});
 		}
 		
 		public static System.String getFormattedString(System.String key, System.Object arg1, System.Object arg2, System.Object arg3)
@@ -83,7 +83,7 @@ namespace Elrevia.Together.XMIExchange.util
 			{
 				arg3 = "";
 			}
-			return System.String.Format(msg, (Object[])(new System.Object[]{arg1, arg2, arg3}));
+			return System.String.Format(msg, new System.Object[]{arg1, arg2, arg3});
 		}
 		
 		public static System.String getFormattedString(System.String key, System.Object arg1, System.Object arg2, System.Object arg3, System.Object arg4)
@@ -105,12 +105,12 @@ namespace Elrevia.Together.XMIExchange.util
 			{
 				arg4 = "";
 			}
-			return System.String.Format(msg, (Object[])(new System.Object[]{arg1, arg2, arg3, arg4}));
+			return System.String.Format(msg, new System.Object[]{arg1, arg2, arg3, arg4});
 		}
 		public static System.String getFormattedString(System.String key, bool arg)
 		{
 			System.String msg = getStringFromResource(key);
-			return System.String.Format(msg, (Object[])(new System.Object[]{arg}));
+			return System.String.Format(msg, new System.Object[]{arg});
 		}
 		public static System.String getFormattedString(System.String key, System.Object[] arg)
 		{
