@@ -57,7 +57,7 @@ namespace com.elrevia.refactoring.plugins.changer {
 
     /// Take current pointer.getNext() and text() (N-th usage) and changes it to the given
     /// <code>newText</code>. Parameter <code>toTraverse</code> is a sci usages enumerator. 
-    void changeFutureReference(SciElementGetter toTraverse, int num, System.String newText);
+    void changeFutureReference(SciElementGetter toTraverse, int referenceIndex, System.String newText);
 
     /// <summary>This method is used it we are doing signature changes and constructor is not called
     /// explicitely.

@@ -52,7 +52,7 @@ namespace com.elrevia.refactoring.plugins.changer
 
         public abstract void commit();
 
-        public abstract void changeFutureReference(SciElementGetter sciElementGetter, int offset, String name);
+        public abstract void changeFutureReference(SciElementGetter sciElementGetter, int referenceIndex, String name);
 
         public abstract SciTextPositions changeReference(SciReference refer, String name);
 

@@ -265,9 +265,9 @@ namespace com.elrevia.refactoring.plugins.changer
 		}
 		
 		
-		public override void changeFutureReference(SciElementGetter toTraverse, int num, System.String newText)
+		public override void changeFutureReference(SciElementGetter toTraverse, int referenceIndex, System.String newText)
 		{
-			FutureReferenceChange futChange = new FutureReferenceChange(this, toTraverse, num, newText);
+			FutureReferenceChange futChange = new FutureReferenceChange(this, toTraverse, referenceIndex, newText);
 			sciDeepChanges.Add(futChange);
 		}
 
@@ -798,15 +798,15 @@ namespace com.elrevia.refactoring.plugins.changer
 
             private NonDeepChangerImpl enclosingInstance;
             private SciElementGetter toTraverse;
-            private int num;
+            private int referenceIndex;
             private System.String newText;
 
-            internal FutureReferenceChange(NonDeepChangerImpl enclosingInstance, SciElementGetter toTraverse, int num,
+            internal FutureReferenceChange(NonDeepChangerImpl enclosingInstance, SciElementGetter toTraverse, int referenceIndex,
                                          System.String newText)
             {
                 this.enclosingInstance = enclosingInstance;
                 this.toTraverse = toTraverse;
-                this.num = num;
+                this.referenceIndex = referenceIndex;
                 this.newText = newText;
             }
 
@@ -823,7 +823,7 @@ namespace com.elrevia.refactoring.plugins.changer
             {
                 private SciReference[] refToChange;
                 /// <summary>
-                /// Starts at -1 so that the first visited reference has index 0. num is zero-based,
+                /// Starts at -1 so that the first visited reference has index 0. referenceIndex is zero-based,
                 /// and if it is out of range the slot stays null.
                 /// </summary>
                 private int count = -1;
@@ -843,7 +843,7 @@ namespace com.elrevia.refactoring.plugins.changer
                 public void visitReference(SciReference refer)
                 {
                     count++;
-                    if (enclosingInstance.num == count)
+                    if (enclosingInstance.referenceIndex == count)
                     {
                         refToChange[0] = refer;
                     }
