@@ -120,11 +120,11 @@ internal class ClassStaticContext : ClassContext {
         if (type == null) {
             return false;
         }
-        bool flag = type.QualifiedName == this.Clazz.QualifiedName || this.ParentClassContexts.ContainsKey(type.QualifiedName);
-        if (!flag) {
-            for (System.Collections.IEnumerator i = (System.Collections.IEnumerator)this.ParentClassContexts.Values.GetEnumerator(); !flag && i.MoveNext(); flag = ((ClassStaticContext)i.Current).IsThisOrBaseType(type)) {}
+        bool isThisOrBase = type.QualifiedName == this.Clazz.QualifiedName || this.ParentClassContexts.ContainsKey(type.QualifiedName);
+        if (!isThisOrBase) {
+            for (System.Collections.IEnumerator i = this.ParentClassContexts.Values.GetEnumerator(); !isThisOrBase && i.MoveNext(); isThisOrBase = ((ClassStaticContext)i.Current).IsThisOrBaseType(type)) {}
         }
-        return flag;
+        return isThisOrBase;
     }
 
     internal override bool IsThisType(SciClass type) {
