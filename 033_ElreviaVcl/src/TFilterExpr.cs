@@ -44,16 +44,16 @@ namespace Elrevia.Vcl
 		{
 			int low = 0;
 			int high = ((Data != null) ? Data.Length : 0) - 1;
-			int i2 = low;
-			if (high >= i2)
+			int index = low;
+			if (high >= index)
 			{
 				high++;
 				do
 				{
-					FExprBuffer[Pos + i2] = Data[i2];
-					i2++;
+					FExprBuffer[Pos + index] = Data[index];
+					index++;
 				}
-				while (i2 != high);
+				while (index != high);
 			}
 			Pos += ((Data != null) ? Data.Length : 0);
 		}
@@ -88,42 +88,39 @@ namespace Elrevia.Vcl
 		/// </summary>
 		internal int GetExprData(int Pos, int Size)
 		{
-			TFilterExpr tFilterExpr = this;
-			byte[] fExprBuffer = FExprBuffer;
-			int num = FExprBufSize + Size;
-			byte[] array = fExprBuffer;
-			int num2 = num;
-			if (num < 0)
+			byte[] oldBuffer = FExprBuffer;
+			int newSize = FExprBufSize + Size;
+			int length = newSize;
+			if (newSize < 0)
 			{
-				num2 = 0;
+				length = 0;
 			}
-			byte[] array2 = new byte[num2];
-			byte[] array3 = array2;
-			if (num > 0 && array != null)
+			byte[] newBuffer = new byte[length];
+			if (newSize > 0 && oldBuffer != null)
 			{
-				int num3;
-				if ((num3 = array.Length) > num)
+				int copyCount;
+				if ((copyCount = oldBuffer.Length) > newSize)
 				{
-					num3 = num;
+					copyCount = newSize;
 				}
-				if (num3 > 0)
+				if (copyCount > 0)
 				{
-					Array.Copy(array, array3, num3);
+					Array.Copy(oldBuffer, newBuffer, copyCount);
 				}
 			}
-			tFilterExpr.FExprBuffer = array2;
+			FExprBuffer = newBuffer;
 			// Copies from the top down so that no byte is overwritten before it has been moved.
-			int num4 = FExprBufSize - 1;
+			int index = FExprBufSize - 1;
 			int i = Pos;
-			if (i <= num4)
+			if (i <= index)
 			{
 				i--;
 				do
 				{
-					FExprBuffer[num4 + Size] = FExprBuffer[num4];
-					num4--;
+					FExprBuffer[index + Size] = FExprBuffer[index];
+					index--;
 				}
-				while (num4 != i);
+				while (index != i);
 			}
 			FExprBufSize += Size;
 			return Pos;
@@ -164,8 +161,8 @@ namespace Elrevia.Vcl
 		{
 			TDateTime dateTime = VariantHelper.op_Implicit(Value);
 			// Date-times are stored as total milliseconds in 8 bytes.
-			long num = SysUtils.TimeStampToMSecs(SysUtils.DateTimeToTimeStamp(dateTime));
-			return PutConstNode(TFieldType.ftDateTime, BitConverter.GetBytes(num), 8);
+			long milliseconds = SysUtils.TimeStampToMSecs(SysUtils.DateTimeToTimeStamp(dateTime));
+			return PutConstNode(TFieldType.ftDateTime, BitConverter.GetBytes(milliseconds), 8);
 		}
 
 		internal int PutConstSQLTimeStamp([In, Variant] object Value)
@@ -187,28 +184,28 @@ namespace Elrevia.Vcl
 
 		internal int PutConstInt(TFieldType DataType, [In, Variant] object Value)
 		{
-			int num = VariantHelper.op_Implicit(Value);
+			int value = VariantHelper.op_Implicit(Value);
 			// Smallint, Word, Shortint and Byte constants are stored in 2 bytes and the other
 			// integer types in 4. PutData copies only the first Size bytes of the 4-byte value.
-			int num2 = 2;
+			int size = 2;
 			switch (DataType)
 			{
 			case TFieldType.ftSmallint:
 				// A value outside the range of the target type raises a range error before any
 				// node is written.
-				if (num < -32768 || num > 32767)
+				if (value < -32768 || value > 32767)
 				{
 					Db.DatabaseError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Vcl.Units.DBConsts), "Elrevia.Vcl.DBConsts:SExprRangeError"), null);
 				}
 				break;
 			case TFieldType.ftWord:
-				if (num < 0 || num > 65535)
+				if (value < 0 || value > 65535)
 				{
 					Db.DatabaseError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Vcl.Units.DBConsts), "Elrevia.Vcl.DBConsts:SExprRangeError"), null);
 				}
 				break;
 			case TFieldType.ftShortint:
-				if (num < -128 || num > 127)
+				if (value < -128 || value > 127)
 				{
 					Db.DatabaseError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Vcl.Units.DBConsts), "Elrevia.Vcl.DBConsts:SExprRangeError"), null);
 				}
@@ -216,18 +213,18 @@ namespace Elrevia.Vcl
 			default:
 				if (DataType == TFieldType.ftByte)
 				{
-					if (num < 0 || num > 255)
+					if (value < 0 || value > 255)
 					{
 						Db.DatabaseError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Vcl.Units.DBConsts), "Elrevia.Vcl.DBConsts:SExprRangeError"), null);
 					}
 				}
 				else
 				{
-					num2 = 4;
+					size = 4;
 				}
 				break;
 			}
-			return PutConstNode(DataType, BitConverter.GetBytes(num), num2);
+			return PutConstNode(DataType, BitConverter.GetBytes(value), size);
 		}
 
 		internal int PutConstInt64(TFieldType DataType, [In, Variant] object Value)
@@ -238,13 +235,13 @@ namespace Elrevia.Vcl
 
 		internal int PutConstNode(TFieldType DataType, [In] byte[] Data, int Size)
 		{
-			int num = PutNode(NODEClass.nodeCONST, TCANOperator.coCONST2, 3);
+			int nodeOffset = PutNode(NODEClass.nodeCONST, TCANOperator.coCONST2, 3);
 			// Operand 0 is the engine's type code, looked up from the field type's ordinal in the
 			// 52-entry map.
-			SetNodeOp(num, 0, FFieldMap[(int)(byte)DataType]);
-			SetNodeOp(num, 1, Size);
-			SetNodeOp(num, 2, PutData(Data, Size));
-			return num;
+			SetNodeOp(nodeOffset, 0, FFieldMap[(int)(byte)DataType]);
+			SetNodeOp(nodeOffset, 1, Size);
+			SetNodeOp(nodeOffset, 2, PutData(Data, Size));
+			return nodeOffset;
 		}
 
 		/// <summary>
@@ -287,18 +284,18 @@ namespace Elrevia.Vcl
 		{
 			int fExprDataSize = FExprDataSize;
 			int exprData = GetExprData(FExprBufSize, Size);
-			int num = 0;
-			int num2 = Size - 1;
-			int i = num;
-			if (num2 >= i)
+			int low = 0;
+			int high = Size - 1;
+			int i = low;
+			if (high >= i)
 			{
-				num2++;
+				high++;
 				do
 				{
 					FExprBuffer[exprData + i] = Data[i];
 					i++;
 				}
-				while (i != num2);
+				while (i != high);
 			}
 			FExprDataSize += Size;
 			return fExprDataSize;
@@ -306,7 +303,7 @@ namespace Elrevia.Vcl
 
 		internal int PutExprNode(TExprNode Node, TCANOperator ParentOp)
 		{
-			int num = 0;
+			int nodeOffset = 0;
 			switch (Node.FKind)
 			{
 			case TExprNodeKind.enField:
@@ -318,69 +315,69 @@ namespace Elrevia.Vcl
 				{
 					if (tField.DataType != TFieldType.ftBoolean)
 					{
-						num = PutFieldNode(tField, Node);
+						nodeOffset = PutFieldNode(tField, Node);
 						break;
 					}
-					num = PutNode(NODEClass.nodeBINARY, TCANOperator.coNE, 2);
-					SetNodeOp(num, 0, PutFieldNode(tField, Node));
-					SetNodeOp(num, 1, PutConstNode(TFieldType.ftBoolean, BitConverter.GetBytes(Elrevia.Vcl.Units.DBCommon.BoolFalse), 2));
+					nodeOffset = PutNode(NODEClass.nodeBINARY, TCANOperator.coNE, 2);
+					SetNodeOp(nodeOffset, 0, PutFieldNode(tField, Node));
+					SetNodeOp(nodeOffset, 1, PutConstNode(TFieldType.ftBoolean, BitConverter.GetBytes(Elrevia.Vcl.Units.DBCommon.BoolFalse), 2));
 				}
 				else
 				{
-					num = PutFieldNode(tField, Node);
+					nodeOffset = PutFieldNode(tField, Node);
 				}
 				break;
 			}
 			case TExprNodeKind.enConst:
-				num = PutConstant(Node);
+				nodeOffset = PutConstant(Node);
 				break;
 			case TExprNodeKind.enOperator:
 				switch (Node.FOperator)
 				{
 				case TCANOperator.coIN:
 				{
-					num = PutNode(NODEClass.nodeBINARY, TCANOperator.coIN, 2);
-					SetNodeOp(num, 0, PutExprNode(Node.FLeft, Node.FOperator));
+					nodeOffset = PutNode(NODEClass.nodeBINARY, TCANOperator.coIN, 2);
+					SetNodeOp(nodeOffset, 0, PutExprNode(Node.FLeft, Node.FOperator));
 					// IN values form a chain of list-element nodes. Operand 0 holds the value node
 					// and operand 1 holds the next element, with 0 ending the chain.
-					int num8 = PutNode(NODEClass.nodeLISTELEM, TCANOperator.coLISTELEM2, 2);
-					SetNodeOp(num, 1, num8);
-					int num9 = num8;
-					int num10 = 0;
-					int num11 = Node.FArgs.Count - 1;
-					int num12 = num10;
-					if (num11 >= num12)
+					int listNode = PutNode(NODEClass.nodeLISTELEM, TCANOperator.coLISTELEM2, 2);
+					SetNodeOp(nodeOffset, 1, listNode);
+					int prevListNode = listNode;
+					int low = 0;
+					int high = Node.FArgs.Count - 1;
+					int argIndex = low;
+					if (high >= argIndex)
 					{
-						num11++;
+						high++;
 						do
 						{
-							int data2 = PutExprNode(Node.FArgs.get_Items(num12) as TExprNode, Node.FOperator);
-							if (num12 == 0)
+							int data2 = PutExprNode(Node.FArgs.get_Items(argIndex) as TExprNode, Node.FOperator);
+							if (argIndex == 0)
 							{
 								// The first element reuses the list node already made, so an empty
 								// argument list leaves that node's operands unset.
-								SetNodeOp(num9, 0, data2);
-								SetNodeOp(num9, 1, 0);
+								SetNodeOp(prevListNode, 0, data2);
+								SetNodeOp(prevListNode, 1, 0);
 							}
 							else
 							{
-								num8 = PutNode(NODEClass.nodeLISTELEM, TCANOperator.coLISTELEM2, 2);
-								SetNodeOp(num8, 0, data2);
-								SetNodeOp(num8, 1, 0);
-								SetNodeOp(num9, 1, num8);
-								num9 = num8;
+								listNode = PutNode(NODEClass.nodeLISTELEM, TCANOperator.coLISTELEM2, 2);
+								SetNodeOp(listNode, 0, data2);
+								SetNodeOp(listNode, 1, 0);
+								SetNodeOp(prevListNode, 1, listNode);
+								prevListNode = listNode;
 							}
-							num12++;
+							argIndex++;
 						}
-						while (num12 != num11);
+						while (argIndex != high);
 					}
 					break;
 				}
 				case TCANOperator.coISBLANK:
 				case TCANOperator.coNOTBLANK:
 				case TCANOperator.coNOT:
-					num = PutNode(NODEClass.nodeUNARY, Node.FOperator, 1);
-					SetNodeOp(num, 0, PutExprNode(Node.FLeft, Node.FOperator));
+					nodeOffset = PutNode(NODEClass.nodeUNARY, Node.FOperator, 1);
+					SetNodeOp(nodeOffset, 0, PutExprNode(Node.FLeft, Node.FOperator));
 					break;
 				case TCANOperator.coEQ:
 				case TCANOperator.coNE:
@@ -397,91 +394,91 @@ namespace Elrevia.Vcl
 				case TCANOperator.coLIKE:
 				case TCANOperator.coASSIGN:
 				{
-					TCANOperator tCANOperator = Node.FOperator;
-					TExprNode fLeft = Node.FLeft;
-					TExprNode tExprNode = Node.FRight;
-					if (tCANOperator >= TCANOperator.coEQ && tCANOperator <= TCANOperator.coLE && tExprNode.FKind == TExprNodeKind.enField && fLeft.FKind != TExprNodeKind.enField)
+					TCANOperator op = Node.FOperator;
+					TExprNode left = Node.FLeft;
+					TExprNode right = Node.FRight;
+					if (op >= TCANOperator.coEQ && op <= TCANOperator.coLE && right.FKind == TExprNodeKind.enField && left.FKind != TExprNodeKind.enField)
 					{
-						TExprNode tExprNode2 = fLeft;
-						fLeft = tExprNode;
-						tExprNode = tExprNode2;
+						TExprNode oldLeft = left;
+						left = right;
+						right = oldLeft;
 						// Swaps "const op field" into "field op const" so the null and
 						// string-compare handling below only has to check the left side. The
 						// reversed operator is looked up with the operator's ordinal shifted down
 						// by 3. This relies on coEQ..coLE being consecutive in the enum.
-						tCANOperator = Elrevia.Vcl.Units.DBCommon.ReverseOperator[(byte)tCANOperator - 3];
+						op = Elrevia.Vcl.Units.DBCommon.ReverseOperator[(byte)op - 3];
 					}
-					num = 0;
-					if (fLeft.FKind == TExprNodeKind.enField && tExprNode.FKind == TExprNodeKind.enConst && (Node.FOperator == TCANOperator.coEQ || Node.FOperator == TCANOperator.coNE || Node.FOperator == TCANOperator.coLIKE))
+					nodeOffset = 0;
+					if (left.FKind == TExprNodeKind.enField && right.FKind == TExprNodeKind.enConst && (Node.FOperator == TCANOperator.coEQ || Node.FOperator == TCANOperator.coNE || Node.FOperator == TCANOperator.coLIKE))
 					{
 						// Comparing with a null constant becomes a blank test: = becomes ISBLANK,
 						// <> becomes NOTBLANK, and LIKE null raises an error.
-						if (Variants.VarIsNull(tExprNode.FData))
+						if (Variants.VarIsNull(right.FData))
 						{
 							switch (Node.FOperator)
 							{
 							case TCANOperator.coEQ:
-								tCANOperator = TCANOperator.coISBLANK;
+								op = TCANOperator.coISBLANK;
 								break;
 							case TCANOperator.coNE:
-								tCANOperator = TCANOperator.coNOTBLANK;
+								op = TCANOperator.coNOTBLANK;
 								break;
 							default:
 								Db.DatabaseError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Vcl.Units.DBConsts), "Elrevia.Vcl.DBConsts:SExprBadNullTest"), null);
 								break;
 							}
-							num = PutNode(NODEClass.nodeUNARY, tCANOperator, 1);
-							SetNodeOp(num, 0, PutExprNode(fLeft, Node.FOperator));
+							nodeOffset = PutNode(NODEClass.nodeUNARY, op, 1);
+							SetNodeOp(nodeOffset, 0, PutExprNode(left, Node.FOperator));
 						}
 						else
 						{
-							TFieldType fDataType = tExprNode.FDataType;
-							if ((fDataType == TFieldType.ftString || (fDataType >= TFieldType.ftFixedChar && fDataType <= TFieldType.ftWideString) || fDataType == TFieldType.ftGuid) && Variants.VarToStr(tExprNode.FData) is string text && text.Length > 0)
+							TFieldType fDataType = right.FDataType;
+							if ((fDataType == TFieldType.ftString || (fDataType >= TFieldType.ftFixedChar && fDataType <= TFieldType.ftWideString) || fDataType == TFieldType.ftGuid) && Variants.VarToStr(right.FData) is string text && text.Length > 0)
 							{
 								// Operand 0 of a compare node is 1 for a case-insensitive
 								// comparison and 0 otherwise.
 								int val = (((FOptions & TFilterOptions.foCaseInsensitive) != 0) ? 1 : 0);
-								int num2 = 0;
+								int partialLength = 0;
 								if (Node.FPartial)
 								{
-									num2 = text.Length;
+									partialLength = text.Length;
 								}
 								else if ((FOptions & TFilterOptions.foNoPartialCompare) == 0 && text.Length > 1 && text[text.Length - 1] == '*')
 								{
 									Elrevia.Delphi.Units.System.__n69a0037439630d3c9fbaef53(ref text, text.Length, 1);
-									num2 = text.Length;
+									partialLength = text.Length;
 								}
 								// A compare node is written only when case folding or a partial
-								// length applies. Otherwise num stays 0 and a plain binary node is
+								// length applies. Otherwise nodeOffset stays 0 and a plain binary node is
 								// written below.
-								if (val != 0 || num2 != 0)
+								if (val != 0 || partialLength != 0)
 								{
-									num = PutNode(NODEClass.nodeCOMPARE, tCANOperator, 4);
-									SetNodeOp(num, 0, val);
+									nodeOffset = PutNode(NODEClass.nodeCOMPARE, op, 4);
+									SetNodeOp(nodeOffset, 0, val);
 									// The partial length is the number of leading characters to
 									// compare. 0 means the whole value.
-									SetNodeOp(num, 1, num2);
-									SetNodeOp(num, 2, PutExprNode(fLeft, Node.FOperator));
-									SetNodeOp(num, 3, PutConstStr(text));
+									SetNodeOp(nodeOffset, 1, partialLength);
+									SetNodeOp(nodeOffset, 2, PutExprNode(left, Node.FOperator));
+									SetNodeOp(nodeOffset, 3, PutConstStr(text));
 								}
 							}
 						}
 					}
-					if (num == 0)
+					if (nodeOffset == 0)
 					{
-						if (tCANOperator == TCANOperator.coISBLANK || tCANOperator == TCANOperator.coNOTBLANK)
+						if (op == TCANOperator.coISBLANK || op == TCANOperator.coNOTBLANK)
 						{
-							num = PutNode(NODEClass.nodeUNARY, tCANOperator, 1);
-							int data = PutExprNode(fLeft, Node.FOperator);
-							SetNodeOp(num, 0, data);
+							nodeOffset = PutNode(NODEClass.nodeUNARY, op, 1);
+							int data = PutExprNode(left, Node.FOperator);
+							SetNodeOp(nodeOffset, 0, data);
 						}
 						else
 						{
-							num = PutNode(NODEClass.nodeBINARY, tCANOperator, 2);
-							int data2 = PutExprNode(fLeft, Node.FOperator);
-							int data3 = PutExprNode(tExprNode, Node.FOperator);
-							SetNodeOp(num, 0, data2);
-							SetNodeOp(num, 1, data3);
+							nodeOffset = PutNode(NODEClass.nodeBINARY, op, 2);
+							int data2 = PutExprNode(left, Node.FOperator);
+							int data3 = PutExprNode(right, Node.FOperator);
+							SetNodeOp(nodeOffset, 0, data2);
+							SetNodeOp(nodeOffset, 1, data3);
 						}
 					}
 					break;
@@ -490,52 +487,52 @@ namespace Elrevia.Vcl
 				break;
 			case TExprNodeKind.enFunc:
 			{
-				num = PutNode(NODEClass.nodeFUNC, TCANOperator.coFUNC2, 2);
-				string text2 = Variants.VarToStr(Node.FData);
+				nodeOffset = PutNode(NODEClass.nodeFUNC, TCANOperator.coFUNC2, 2);
+				string funcName = Variants.VarToStr(Node.FData);
 				// The function name is stored NUL-terminated in the data area.
-				byte[] array = Elrevia.Delphi.Units.System.BytesOf(text2 + "\0");
-				SetNodeOp(num, 0, PutData(array, array?.Length ?? 0));
+				byte[] nameBytes = Elrevia.Delphi.Units.System.BytesOf(funcName + "\0");
+				SetNodeOp(nodeOffset, 0, PutData(nameBytes, nameBytes?.Length ?? 0));
 				if (Node.FArgs != null)
 				{
-					int num5 = PutNode(NODEClass.nodeLISTELEM, TCANOperator.coLISTELEM2, 2);
-					SetNodeOp(num, 1, num5);
-					int num6 = num5;
-					int num7 = 0;
-					int num11 = Node.FArgs.Count - 1;
-					int num12 = num7;
-					if (num11 >= num12)
+					int listNode = PutNode(NODEClass.nodeLISTELEM, TCANOperator.coLISTELEM2, 2);
+					SetNodeOp(nodeOffset, 1, listNode);
+					int prevListNode = listNode;
+					int low = 0;
+					int high = Node.FArgs.Count - 1;
+					int argIndex = low;
+					if (high >= argIndex)
 					{
-						num11++;
+						high++;
 						do
 						{
-							int data2 = PutExprNode(Node.FArgs.get_Items(num12) as TExprNode, Node.FOperator);
-							if (num12 == 0)
+							int data2 = PutExprNode(Node.FArgs.get_Items(argIndex) as TExprNode, Node.FOperator);
+							if (argIndex == 0)
 							{
-								SetNodeOp(num6, 0, data2);
-								SetNodeOp(num6, 1, 0);
+								SetNodeOp(prevListNode, 0, data2);
+								SetNodeOp(prevListNode, 1, 0);
 							}
 							else
 							{
-								num5 = PutNode(NODEClass.nodeLISTELEM, TCANOperator.coLISTELEM2, 2);
-								SetNodeOp(num5, 0, data2);
-								SetNodeOp(num5, 1, 0);
-								SetNodeOp(num6, 1, num5);
-								num6 = num5;
+								listNode = PutNode(NODEClass.nodeLISTELEM, TCANOperator.coLISTELEM2, 2);
+								SetNodeOp(listNode, 0, data2);
+								SetNodeOp(listNode, 1, 0);
+								SetNodeOp(prevListNode, 1, listNode);
+								prevListNode = listNode;
 							}
-							num12++;
+							argIndex++;
 						}
-						while (num12 != num11);
+						while (argIndex != high);
 					}
 				}
 				else
 				{
 					// An operand of 0 in place of a list marks a call with no arguments.
-					SetNodeOp(num, 1, 0);
+					SetNodeOp(nodeOffset, 1, 0);
 				}
 				break;
 			}
 			}
-			return num;
+			return nodeOffset;
 		}
 
 		internal int PutFieldNode(TField Field, TExprNode Node)
@@ -552,13 +549,13 @@ namespace Elrevia.Vcl
 				FDataSet.Translate(Variants.VarToStr(Node.FData), ref value, true);
 			}
 			value += "\0";
-			int num = PutNode(NODEClass.nodeFIELD, TCANOperator.coFIELD2, 2);
+			int nodeOffset = PutNode(NODEClass.nodeFIELD, TCANOperator.coFIELD2, 2);
 			// Operand 0 is the field number and operand 1 is the data offset of the translated,
 			// NUL-terminated field name.
-			SetNodeOp(num, 0, Field.FieldNo);
+			SetNodeOp(nodeOffset, 0, Field.FieldNo);
 			byte[] data = Elrevia.Delphi.Units.System.BytesOf(value);
-			SetNodeOp(num, 1, PutData(data, data?.Length ?? 0));
-			return num;
+			SetNodeOp(nodeOffset, 1, PutData(data, data?.Length ?? 0));
+			return nodeOffset;
 		}
 
 		internal int PutNode(NODEClass NodeType, TCANOperator OpType, int OpCount)
@@ -667,23 +664,23 @@ namespace Elrevia.Vcl
 			{
 				// Matches on the original name taken from each field's Origin first. If nothing
 				// matches, it falls back to the ordinary name lookup below.
-				int num = 0;
-				int num2 = FDataSet.FieldCount - 1;
-				int num3 = num;
-				if (num2 >= num3)
+				int low = 0;
+				int high = FDataSet.FieldCount - 1;
+				int index = low;
+				if (high >= index)
 				{
-					num2++;
+					high++;
 					do
 					{
-						TField tField2 = FDataSet.Fields[num3];
+						TField tField2 = FDataSet.Fields[index];
 						if (Elrevia.Vcl.Units.DBCommon.GetFieldInfo(tField2.Origin, ref AFieldInfo) && SysUtils.AnsiCompareStr(Name, AFieldInfo.OriginalFieldName) == 0)
 						{
 							tField = tField2;
 							return tField;
 						}
-						num3++;
+						index++;
 					}
-					while (num3 != num2);
+					while (index != high);
 				}
 			}
 			if (tField == null)
@@ -738,23 +735,21 @@ namespace Elrevia.Vcl
 			{
 				return;
 			}
-			TFilterExpr tFilterExpr = this;
-			byte[] fExprBuffer = FExprBuffer;
-			byte[] array = new byte[0];
-			byte[] array2 = array;
-			if (fExprBuffer != null)
+			byte[] oldBuffer = FExprBuffer;
+			byte[] newBuffer = new byte[0];
+			if (oldBuffer != null)
 			{
-				int num;
-				if ((num = fExprBuffer.Length) > 0)
+				int copyCount;
+				if ((copyCount = oldBuffer.Length) > 0)
 				{
-					num = 0;
+					copyCount = 0;
 				}
-				if (num > 0)
+				if (copyCount > 0)
 				{
-					Array.Copy(fExprBuffer, array2, num);
+					Array.Copy(oldBuffer, newBuffer, copyCount);
 				}
 			}
-			tFilterExpr.FExprBuffer = array;
+			FExprBuffer = newBuffer;
 			// Frees every node created through NewNode, and each node's argument list with it.
 			while (FNodes != null)
 			{
@@ -834,30 +829,27 @@ namespace Elrevia.Vcl
 		public byte[] GetFilterData(TExprNode Root)
 		{
 			FExprBufSize = 10;
-			TFilterExpr tFilterExpr = this;
-			byte[] fExprBuffer = FExprBuffer;
-			int val = FExprBufSize;
-			byte[] array = fExprBuffer;
-			int num = val;
-			if (val < 0)
+			byte[] oldBuffer = FExprBuffer;
+			int newSize = FExprBufSize;
+			int length = newSize;
+			if (newSize < 0)
 			{
-				num = 0;
+				length = 0;
 			}
-			byte[] array2 = new byte[num];
-			byte[] array3 = array2;
-			if (val > 0 && array != null)
+			byte[] newBuffer = new byte[length];
+			if (newSize > 0 && oldBuffer != null)
 			{
-				int num2;
-				if ((num2 = array.Length) > val)
+				int copyCount;
+				if ((copyCount = oldBuffer.Length) > newSize)
 				{
-					num2 = val;
+					copyCount = newSize;
 				}
-				if (num2 > 0)
+				if (copyCount > 0)
 				{
-					Array.Copy(array, array3, num2);
+					Array.Copy(oldBuffer, newBuffer, copyCount);
 				}
 			}
-			tFilterExpr.FExprBuffer = array2;
+			FExprBuffer = newBuffer;
 			PutExprNode(Root, TCANOperator.coNOTDEFINED);
 			int Pos = 0;
 			// Header words: 2, then the total size, then 65535, then the node area start (10),
