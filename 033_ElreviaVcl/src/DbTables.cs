@@ -137,8 +137,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual bool GetConnected()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		/// <summary>
@@ -147,14 +146,12 @@ namespace Elrevia.Vcl
 		/// </summary>
 		protected internal virtual TDataSet GetDataSet(int Index)
 		{
-			TDataSet result = (TDataSet)this.FDataSets.get_Items(Index);
-			return result;
+			return (TDataSet)this.FDataSets.get_Items(Index);
 		}
 
 		protected internal virtual int GetDataSetCount()
 		{
-			int result = this.FDataSets.Count;
-			return result;
+			return this.FDataSets.Count;
 		}
 
 		/// <summary>
@@ -234,7 +231,7 @@ namespace Elrevia.Vcl
 				// deConnectChange data event carrying the new state as a boxed bool.
 				if (entry.Client is TDataSet)
 				{
-					((TDataSet)entry.Client).DataEvent(TDataEvent.deConnectChange, (object)Connecting);
+					((TDataSet)entry.Client).DataEvent(TDataEvent.deConnectChange, Connecting);
 				}
 			}
 		}
@@ -533,11 +530,11 @@ namespace Elrevia.Vcl
 				{
 					if (Elrevia.Vcl.Units.Classes.ApplicationHandleException != null)
 					{
-						Elrevia.Vcl.Units.Classes.ApplicationHandleException((object)Elrevia.Delphi.Units.System.ExceptObject());
+						Elrevia.Vcl.Units.Classes.ApplicationHandleException(Elrevia.Delphi.Units.System.ExceptObject());
 					}
 					else
 					{
-						SysUtils.ShowException((object)Elrevia.Delphi.Units.System.ExceptObject(), System.IntPtr.Zero);
+						SysUtils.ShowException(Elrevia.Delphi.Units.System.ExceptObject(), System.IntPtr.Zero);
 					}
 				}
 				else
@@ -558,16 +555,14 @@ namespace Elrevia.Vcl
 		[return: TComponentName]
 		protected internal System.String GetName()
 		{
-			System.String result = TComponentHelper.GetName((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetName((System.ComponentModel.Component)this);
 		}
 
 		[SpecialName]
 		[return: TComponentName]
 		public System.String get_Name()
 		{
-			System.String result = this.GetName();
-			return result;
+			return this.GetName();
 		}
 
 		protected internal virtual void SetName([In] [TComponentName] System.String NewName)
@@ -588,15 +583,13 @@ namespace Elrevia.Vcl
 
 		public System.Boolean stored_Name()
 		{
-			System.Boolean result = TComponentHelper.stored_Name((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.stored_Name((System.ComponentModel.Component)this);
 		}
 
 		[return: Variant]
 		protected internal System.Object GetTag()
 		{
-			System.Object result = TComponentHelper.GetTag((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetTag((System.ComponentModel.Component)this);
 		}
 
 		[Variant]
@@ -647,8 +640,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual System.ComponentModel.Component GetChildOwner()
 		{
-			System.ComponentModel.Component result = TComponentHelper.GetChildOwner((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetChildOwner((System.ComponentModel.Component)this);
 		}
 
 		System.ComponentModel.Component Elrevia.Vcl.IComponentProtected.GetChildOwner()
@@ -658,8 +650,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual System.ComponentModel.Component GetChildParent()
 		{
-			System.ComponentModel.Component result = TComponentHelper.GetChildParent((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetChildParent((System.ComponentModel.Component)this);
 		}
 
 		System.ComponentModel.Component Elrevia.Vcl.IComponentProtected.GetChildParent()
@@ -669,8 +660,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual System.MarshalByRefObject GetOwner()
 		{
-			System.MarshalByRefObject result = TComponentHelper.GetOwner((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetOwner((System.ComponentModel.Component)this);
 		}
 
 		System.MarshalByRefObject Elrevia.Vcl.IPersistentProtected.GetOwner()
@@ -680,8 +670,7 @@ namespace Elrevia.Vcl
 
 		protected internal TComponentSite GetSiteObject()
 		{
-			TComponentSite result = TComponentHelper.GetSiteObject((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetSiteObject((System.ComponentModel.Component)this);
 		}
 
 		protected internal void HandleDisposed(System.Object Sender, System.EventArgs Args)
@@ -821,14 +810,12 @@ namespace Elrevia.Vcl
 
 		public virtual System.Boolean ExecuteAction(Elrevia.Vcl.TBasicAction Action)
 		{
-			System.Boolean result = TComponentHelper.ExecuteAction((System.ComponentModel.Component)this, Action);
-			return result;
+			return TComponentHelper.ExecuteAction((System.ComponentModel.Component)this, Action);
 		}
 
 		public System.ComponentModel.Component FindComponent([In] System.String AName)
 		{
-			System.ComponentModel.Component result = TComponentHelper.FindComponent((System.ComponentModel.Component)this, AName);
-			return result;
+			return TComponentHelper.FindComponent((System.ComponentModel.Component)this, AName);
 		}
 
 		public void FreeNotification(System.ComponentModel.Component AComponent)
@@ -843,26 +830,22 @@ namespace Elrevia.Vcl
 
 		public Elrevia.Vcl.TComponentEnumerator GetEnumerator()
 		{
-			Elrevia.Vcl.TComponentEnumerator result = TComponentHelper.GetEnumerator((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetEnumerator((System.ComponentModel.Component)this);
 		}
 
 		public virtual System.ComponentModel.Component GetParentComponent()
 		{
-			System.ComponentModel.Component result = TComponentHelper.GetParentComponent((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetParentComponent((System.ComponentModel.Component)this);
 		}
 
 		public virtual System.String GetNamePath()
 		{
-			System.String result = TComponentHelper.GetNamePath((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetNamePath((System.ComponentModel.Component)this);
 		}
 
 		public virtual System.Boolean HasParent()
 		{
-			System.Boolean result = TComponentHelper.HasParent((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.HasParent((System.ComponentModel.Component)this);
 		}
 
 		public void InsertComponent(System.ComponentModel.Component AComponent)
@@ -887,20 +870,17 @@ namespace Elrevia.Vcl
 
 		public virtual System.Boolean UpdateAction(Elrevia.Vcl.TBasicAction Action)
 		{
-			System.Boolean result = TComponentHelper.UpdateAction((System.ComponentModel.Component)this, Action);
-			return result;
+			return TComponentHelper.UpdateAction((System.ComponentModel.Component)this, Action);
 		}
 
 		public System.Boolean IsImplementorOf([In] [Elrevia.Delphi.IInterface] System.Object I)
 		{
-			System.Boolean result = TComponentHelper.IsImplementorOf((System.ComponentModel.Component)this, I);
-			return result;
+			return TComponentHelper.IsImplementorOf((System.ComponentModel.Component)this, I);
 		}
 
 		public System.Boolean ReferenceInterface([In] [Elrevia.Delphi.IInterface] System.Object I, Elrevia.Vcl.TOperation Operation)
 		{
-			System.Boolean result = TComponentHelper.ReferenceInterface((System.ComponentModel.Component)this, I, Operation);
-			return result;
+			return TComponentHelper.ReferenceInterface((System.ComponentModel.Component)this, I, Operation);
 		}
 
 		public static void ChangeComponentName(System.ComponentModel.Component Instance, [In] System.String NewName)
@@ -930,81 +910,71 @@ namespace Elrevia.Vcl
 
 		public virtual Elrevia.Vcl.IDesignerNotify GetRootDesigner()
 		{
-			Elrevia.Vcl.IDesignerNotify result = TPersistentHelper.GetRootDesigner((System.MarshalByRefObject)this);
-			return result;
+			return TPersistentHelper.GetRootDesigner((System.MarshalByRefObject)this);
 		}
 
 		public void Free()
 		{
-			TObjectHelper.Free((System.Object)this);
+			TObjectHelper.Free(this);
 		}
 
 		[return: TAliasTypeAttribute(typeof(Elrevia.Delphi.TClass))]
 		public Elrevia.Delphi.TClass ClassType()
 		{
-			Elrevia.Delphi.TClass result = TObjectHelper.ClassType((System.Object)this);
-			return result;
+			return TObjectHelper.ClassType(this);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.String ClassName(TCustomConnection.MetaClass Self)
 		{
-			System.String result = TObjectHelper.ClassName((Elrevia.Delphi.TClass)Self);
-			return result;
+			return TObjectHelper.ClassName((Elrevia.Delphi.TClass)Self);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.Boolean ClassNameIs(TCustomConnection.MetaClass Self, [In] System.String Name)
 		{
-			System.Boolean result = TObjectHelper.ClassNameIs((Elrevia.Delphi.TClass)Self, Name);
-			return result;
+			return TObjectHelper.ClassNameIs((Elrevia.Delphi.TClass)Self, Name);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		[return: TAliasTypeAttribute(typeof(Elrevia.Delphi.TClass))]
 		public static Elrevia.Delphi.TClass ClassParent(TCustomConnection.MetaClass Self)
 		{
-			Elrevia.Delphi.TClass result = TObjectHelper.ClassParent((Elrevia.Delphi.TClass)Self);
-			return result;
+			return TObjectHelper.ClassParent((Elrevia.Delphi.TClass)Self);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.Type ClassInfo(TCustomConnection.MetaClass Self)
 		{
-			System.Type result = TObjectHelper.ClassInfo((Elrevia.Delphi.TClass)Self);
-			return result;
+			return TObjectHelper.ClassInfo((Elrevia.Delphi.TClass)Self);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.Boolean InheritsFrom(TCustomConnection.MetaClass Self, Elrevia.Delphi.TClass AClass)
 		{
-			System.Boolean result = TObjectHelper.InheritsFrom((Elrevia.Delphi.TClass)Self, AClass);
-			return result;
+			return TObjectHelper.InheritsFrom((Elrevia.Delphi.TClass)Self, AClass);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static MemberInfo MethodAddress(TCustomConnection.MetaClass Self, [In] System.String AName)
 		{
-			MemberInfo result = TObjectHelper.MethodAddress((Elrevia.Delphi.TClass)Self, AName);
-			return result;
+			return TObjectHelper.MethodAddress((Elrevia.Delphi.TClass)Self, AName);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.String MethodName(TCustomConnection.MetaClass Self, MemberInfo ACode)
 		{
-			System.String result = TObjectHelper.MethodName((Elrevia.Delphi.TClass)Self, ACode);
-			return result;
+			return TObjectHelper.MethodName((Elrevia.Delphi.TClass)Self, ACode);
 		}
 
 		public System.Object FieldAddress([In] System.String AName)
 		{
-			System.Object result = TObjectHelper.FieldAddress((System.Object)this, AName);
-			return result;
+			return TObjectHelper.FieldAddress(this, AName);
 		}
 
 		public void Dispatch(ref System.Object Message)
 		{
-			TObjectHelper.Dispatch((System.Object)this, ref Message);
+			TObjectHelper.Dispatch(this, ref Message);
 		}
 		
 		static TCustomConnection()
