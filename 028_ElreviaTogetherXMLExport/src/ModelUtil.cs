@@ -283,10 +283,10 @@ namespace Elrevia.Together.XMLExport
     {
       if (typedElement == null)
         typedElement = new TypedElement(elementName);
-      string propertyValue = propertyMap.getPropertyValue(XMLPropertySet.NAME);
+      string nameValue = propertyMap.getPropertyValue(XMLPropertySet.NAME);
       // Return values keep the default element name instead of a property name.
-      if (propertyValue != null && propertyValue.Length > 0 && !XMLPropertySet.RETURN_TYPE.Equals(typeProperty))
-        typedElement.setElementName(new XSString(propertyValue));
+      if (nameValue != null && nameValue.Length > 0 && !XMLPropertySet.RETURN_TYPE.Equals(typeProperty))
+        typedElement.setElementName(new XSString(nameValue));
       // This check comes after propertyMap has already been dereferenced, so a null map has failed
       // by this point.
       if (propertyMap != null)
@@ -300,36 +300,36 @@ namespace Elrevia.Together.XMLExport
       }
       if (propertyMap.hasProperty(XMLPropertySet.PARAM_MULTIPLICITY))
       {
-        string propertyValue1 = propertyMap.getPropertyValue(XMLPropertySet.PARAM_MULTIPLICITY);
-        if (propertyValue1 != null)
-          typedElement.setMultiplicity(new XSString(propertyValue1));
+        string multiplicity = propertyMap.getPropertyValue(XMLPropertySet.PARAM_MULTIPLICITY);
+        if (multiplicity != null)
+          typedElement.setMultiplicity(new XSString(multiplicity));
       }
       string scModifiers = getSCModifiers(propertyMap);
       if (scModifiers.Length > 0)
         typedElement.setModifiers(new XSString(scModifiers));
       if (propertyMap.hasProperty(XMLPropertySet.PARAM_DIRECTION))
       {
-        string propertyValue1 = propertyMap.getPropertyValue(XMLPropertySet.PARAM_DIRECTION);
-        if (propertyValue1 != null && !"undefined".Equals(propertyValue1))
-          typedElement.setDirection(new XSString(propertyValue1));
+        string direction = propertyMap.getPropertyValue(XMLPropertySet.PARAM_DIRECTION);
+        if (direction != null && !"undefined".Equals(direction))
+          typedElement.setDirection(new XSString(direction));
       }
       if (propertyMap.hasProperty(XMLPropertySet.PARAM_DEFAULTVALUE))
       {
-        string propertyValue1 = propertyMap.getPropertyValue(XMLPropertySet.PARAM_DEFAULTVALUE);
-        if (propertyValue1 != null)
-          typedElement.setDefaultValue(new XSString(propertyValue1));
+        string defaultValue = propertyMap.getPropertyValue(XMLPropertySet.PARAM_DEFAULTVALUE);
+        if (defaultValue != null)
+          typedElement.setDefaultValue(new XSString(defaultValue));
       }
       // The initial value, when present, overwrites any parameter default value set just above.
       if (propertyMap.hasProperty(XMLPropertySet.INITIAL_VALUE))
       {
-        string propertyValue1 = propertyMap.getPropertyValue(XMLPropertySet.INITIAL_VALUE);
-        if (propertyValue1 != null)
-          typedElement.setDefaultValue(new XSString(propertyValue1));
+        string initialValue = propertyMap.getPropertyValue(XMLPropertySet.INITIAL_VALUE);
+        if (initialValue != null)
+          typedElement.setDefaultValue(new XSString(initialValue));
       }
       if (propertyMap.hasProperty(XMLPropertySet.ATTR_IS_ORDERED))
       {
-        string propertyValue1 = propertyMap.getPropertyValue(XMLPropertySet.ATTR_IS_ORDERED);
-        if (propertyValue1 != null)
+        string isOrdered = propertyMap.getPropertyValue(XMLPropertySet.ATTR_IS_ORDERED);
+        if (isOrdered != null)
           typedElement.setIsOrdered(new XSBoolean("true"));
       }
       // A void type gets no type data at all.
@@ -351,9 +351,9 @@ namespace Elrevia.Together.XMLExport
       }
       else if (getContainingPackage(entityById).getPropertyValue(XMLPropertySet.LIBRARY_PACKAGE) != null)
       {
-        string propertyValue1 = entityById.getPropertyValue(XMLPropertySet.FULL_NAME);
-        if (propertyValue1 != null && propertyValue1.Length != 0)
-          typedElement.setType(new XSString(propertyValue1));
+        string fullName = entityById.getPropertyValue(XMLPropertySet.FULL_NAME);
+        if (fullName != null && fullName.Length != 0)
+          typedElement.setType(new XSString(fullName));
         else
           typedElement.setType(new XSString(type));
         // This lowers type, so it throws if type is null at this point.
