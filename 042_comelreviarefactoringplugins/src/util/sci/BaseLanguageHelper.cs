@@ -195,7 +195,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
 			return (PrimitiveTypeInfo) primitiveTypes[CaseSensitive ? type : type.ToLower()];
 		}
 		
-		public abstract SciElement resolveReference(System.String param1, SciScope param2, SciObject param3);
+		public abstract SciElement resolveReference(System.String name, SciScope scope, SciObject owner);
 
 		public virtual bool isPrimitiveType(System.String type)
 		{
@@ -219,9 +219,9 @@ namespace com.elrevia.refactoring.plugins.util.sci
 		{
 			return true;
 		}
-		public abstract bool canBeOverriden(SciMember param1);
+		public abstract bool canBeOverriden(SciMember member);
 		
-		public abstract bool canBeHiddenOrOverriden(SciMember param1);
+		public abstract bool canBeHiddenOrOverriden(SciMember member);
 
 		/// <summary>
 		/// False for a class with no constructors at all, so such a class still counts as
