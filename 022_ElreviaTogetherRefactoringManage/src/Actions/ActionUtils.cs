@@ -118,7 +118,7 @@ namespace Elrevia.Together.Refactoring.Manager.Actions
                 Elrevia.Together.OpenAPI3.Model.Enums.IIdCollection selectedElementIds =
                     (selection == null) ? null : selection.SelectedElementIds;
                 // An empty selection gives null rather than an empty context.
-                if (selectedElementIds == null || ((ICollection)selectedElementIds).Count == 0) {
+                if (selectedElementIds == null || selectedElementIds.Count == 0) {
                     return null;
                 }
 
@@ -134,7 +134,7 @@ namespace Elrevia.Together.Refactoring.Manager.Actions
                     if (entity == null) {
                         continue;
                     }
-                    SciElement sciElement = SciHelperAccess.SciHelper.FindSciElement((Element)entity);
+                    SciElement sciElement = SciHelperAccess.SciHelper.FindSciElement(entity);
                     if (sciElement != null) {
                         sciObjects.Add(sciElement);
                     }
@@ -154,9 +154,9 @@ namespace Elrevia.Together.Refactoring.Manager.Actions
         {
             ArrayList sciObjects = new ArrayList();
             Elrevia.Together.OpenAPI3.Model.Enums.IElementEnumerator elements = objContext.GetSubjects();
-            while (((IEnumerator)elements).MoveNext()) {
+            while (elements.MoveNext()) {
                 Entity entity = Elrevia.Together.OpenAPI3.Model.Utils.ModelSearchHelper.GetEntity(elements.CurrentElement);
-                SciElement sciElement = SciHelperAccess.SciHelper.FindSciElement((Element)entity);
+                SciElement sciElement = SciHelperAccess.SciHelper.FindSciElement(entity);
                 if (sciElement != null) {
                     sciObjects.Add(sciElement);
                 }
