@@ -325,7 +325,7 @@ namespace Elrevia.Together.Refactoring.Manager.Sfu
                 // The last argument lets the element itself count when it is a project.
                 Entity prj = ModelSearchHelper.FindParentByMetaclass((Entity)uh, "Project", true);
                 if ((prj != null))
-                    return ((Entity)prj).getPropertyValue("$language");
+                    return prj.getPropertyValue("$language");
                 return null;
             }
             else if (uh is IIdeProject)
