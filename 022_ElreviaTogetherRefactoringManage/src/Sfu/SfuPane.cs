@@ -117,7 +117,7 @@ namespace Elrevia.Together.Refactoring.Manager.Sfu
         {
           string pattern = first ? "sfu.pane.title.pattern.first" :
         "sfu.pane.title.pattern.mid";
-          sbTemp.Append(I18n.getInstance().loadString(pattern, getName((SciElement)(element))));
+          sbTemp.Append(I18n.getInstance().loadString(pattern, getName(element)));
           first = false;
         }
 
@@ -1055,7 +1055,7 @@ namespace Elrevia.Together.Refactoring.Manager.Sfu
         this.Tag = part;
         this.Text = Elrevia.Together.Refactoring.Manager.Util.SfuUtil.buildTextForClassPart(part);
         this.ImageIndex = this.SelectedImageIndex =
-          Elrevia.Together.Refactoring.Platform.UI.RefactoringImages.Instance.getElementImageIndex((SciElement)part.CorrespondingClass);
+          Elrevia.Together.Refactoring.Platform.UI.RefactoringImages.Instance.getElementImageIndex(part.CorrespondingClass);
       }
 
       #endregion
