@@ -51,7 +51,7 @@ namespace Elrevia.Together.Refactoring.Manager.Util {
 								// Only the pane whose project name matches the closed entity is
 								// removed; any failure here is swallowed so notification dispatch
 								// is not interrupted.
-								if (CurrentProject!=null && CurrentProject.Name==((PlatformEntity)Project).Name) {
+								if (CurrentProject!=null && CurrentProject.Name==Project.Name) {
 									MessagePaneManager.Instance.RemovePane(this,this.PaneType);
 								}
 							}
