@@ -124,7 +124,7 @@ namespace Elrevia.Together.Refactoring.Plugins.UI
         {
             if (usagesFound())
             {
-                DeleteSearchResults searchResults = (DeleteSearchResults)Parameters.getSearchResults();
+                DeleteSearchResults searchResults = Parameters.getSearchResults();
                 System.Text.StringBuilder result = new System.Text.StringBuilder();
 
                 result.Append(Resources.GetString("used.header"));
