@@ -101,7 +101,7 @@ namespace Elrevia.Together.Sdr.Gsd.Dsp
 		/// </summary>
 		internal virtual DspEventContext getVariableContext(String name)
 		{
-            String variableName = ((SciObject)Clazz).Language == SciCsDefs.LANGUAGE_DELPHI ? name.ToLower() : name;
+            String variableName = Clazz.Language == SciCsDefs.LANGUAGE_DELPHI ? name.ToLower() : name;
             if (myLocalNames != null && (myLocalNames.ContainsKey(variableName)))
             {
                 return this;
@@ -137,7 +137,7 @@ namespace Elrevia.Together.Sdr.Gsd.Dsp
 
 			if (name != null && myLocalNames != null)
 			{
-				String variableName = ((SciObject)Clazz).Language == SciCsDefs.LANGUAGE_DELPHI ? name.ToLower() : name;
+				String variableName = Clazz.Language == SciCsDefs.LANGUAGE_DELPHI ? name.ToLower() : name;
 				if (myLocalNames.ContainsKey(variableName))
 				{
 					result = VariableStorage.GetVariable(this, variableName);
@@ -158,7 +158,7 @@ namespace Elrevia.Together.Sdr.Gsd.Dsp
 				myLocalNames = new Dictionary<string, RefVariableContext>();
 			}
 
-			String variableName = ((SciObject)Clazz).Language == SciCsDefs.LANGUAGE_DELPHI ? name.ToLower() : name;
+			String variableName = Clazz.Language == SciCsDefs.LANGUAGE_DELPHI ? name.ToLower() : name;
 			VariableStorage.PutVariable(this, variableName, variable);
 			if (!myLocalNames.ContainsKey(variableName))
 			{
