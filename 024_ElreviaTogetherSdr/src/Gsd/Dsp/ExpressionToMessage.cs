@@ -255,7 +255,7 @@ namespace Elrevia.Together.Sdr.Gsd.Dsp
         {
             DspMessage msg = null;
 
-            SciElement elem = ((SciReference)exp).ReferencedElement;
+            SciElement elem = exp.ReferencedElement;
 
             if (elem == null)
                 return null;
@@ -349,7 +349,7 @@ namespace Elrevia.Together.Sdr.Gsd.Dsp
             if (myParamMessages == null)
                 this.myParamMessages = new List<DspMessage>();
 
-            SciCompoundMember p = ((SciReference)exp).ReferencedElement as SciCompoundMember;
+            SciCompoundMember p = exp.ReferencedElement as SciCompoundMember;
             if (p == null)
                 return null;
 
@@ -363,7 +363,7 @@ namespace Elrevia.Together.Sdr.Gsd.Dsp
             if (this.myAssignedRMessage != null)
                 this.myParamMessages.Add(this.myAssignedRMessage);
             
-            this.myMethodData = new SciOperationData(accessor, (SciMember)accessor.ContainingMember);
+            this.myMethodData = new SciOperationData(accessor, accessor.ContainingMember);
             DspMessage msg = null;
 
             // An accessor that stands for a plain field becomes a variable message instead of a
@@ -371,10 +371,10 @@ namespace Elrevia.Together.Sdr.Gsd.Dsp
             if (this.myMethodData != null && this.myMethodData.ReferencedMemberKind == SciElementKind.Variable)
             {
                 // we simple put a FakeMessage for an invoked attribute accessor:
-                string varName = ((SciElement)this.myMethodData.ReferencedMember).Name;
+                string varName = this.myMethodData.ReferencedMember.Name;
                 if (!hasIndexParams)
                     this.myParamMessages = null;
-                msg = this.createFakeMessageForVariable(varName, varName, (SciElement) this.myMethodData.ReferencedMember);
+                msg = this.createFakeMessageForVariable(varName, varName, this.myMethodData.ReferencedMember);
             }
             else
             {
