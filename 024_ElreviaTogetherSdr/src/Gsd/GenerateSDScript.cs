@@ -155,7 +155,7 @@ namespace Elrevia.Together.Sdr.Gsd {
                 return false;
             }
             try {
-                return ((Container)myContainingPackage).canCreateChildReferenceCollection("rc:Sequence Diagram", (Entity)null);
+                return myContainingPackage.canCreateChildReferenceCollection("rc:Sequence Diagram", null);
             } catch(Exception) {
                 return false;
             }
@@ -259,7 +259,7 @@ namespace Elrevia.Together.Sdr.Gsd {
                 // The hyperlink is attached to the traced operation and points at the new diagram.
                 // It is added only when the manager returns an item.
                 if(this.options.CreateHyperlink) {
-                    IUrlItem hlItem = HyperlinkManagerAccess.HyperlinkManager.CreateUrlItem((Element)correspondingDiagram);
+                    IUrlItem hlItem = HyperlinkManagerAccess.HyperlinkManager.CreateUrlItem(correspondingDiagram);
 
                     if(hlItem != null) {
                         HyperlinkManagerAccess.HyperlinkManager.AddHyperlink(messageElement, hlItem.Url);
