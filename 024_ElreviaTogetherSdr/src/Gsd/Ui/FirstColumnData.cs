@@ -22,7 +22,7 @@ namespace Elrevia.Together.Sdr.Gsd.Ui {
         /// A class with no source file comes from a compiled assembly.
         /// </summary>
         internal bool CompiledCode {
-            get { return Clazz != null && ((SciObject)Clazz).ContainingFile == null; }
+            get { return Clazz != null && Clazz.ContainingFile == null; }
         }
 
         public override String ToString() {
