@@ -8,12 +8,12 @@ namespace Elrevia.Together.Sdr.Utils {
     internal static class SciUtil {
         internal static bool IsPrimitiveType(this SciType type) {
             // Throws if no model is loaded; an unknown language gives false.
-            SciLanguageHelper sciLanguageHelper = SciModelAccess.Model.GetLanguageHelper(((SciObject)type).Language);
-            return (sciLanguageHelper != null) ? sciLanguageHelper.IsPrimitiveType(((SciObject)type).GetText()) : false;
+            SciLanguageHelper sciLanguageHelper = SciModelAccess.Model.GetLanguageHelper(type.Language);
+            return (sciLanguageHelper != null) ? sciLanguageHelper.IsPrimitiveType(type.GetText()) : false;
         }
 
         internal static bool IsPrimitiveClassType(SciClass classType) {
-            SciLanguageHelper sciLanguageHelper = SciModelAccess.Model.GetLanguageHelper(((SciObject)classType).Language);
+            SciLanguageHelper sciLanguageHelper = SciModelAccess.Model.GetLanguageHelper(classType.Language);
             return (sciLanguageHelper != null) ? sciLanguageHelper.IsPrimitiveType(classType.Name) : false;
         }
 
@@ -41,7 +41,7 @@ namespace Elrevia.Together.Sdr.Utils {
         /// following the first operand.
         /// </summary>
         internal static String getNameFromExpression(SciExpression exp) {
-            String txt = ((SciObject)exp).GetText();
+            String txt = exp.GetText();
             switch (exp.Kind) {
                 case SciExpressionKind.TYPE_CAST:
                     SciExpression tcexp = ((SciTypeCastExpression)exp).CastWhat;
