@@ -35,7 +35,7 @@ namespace Elrevia.Together.Sdr.Utils {
                 // back to the default config if there is no such project.
                 Element prj = ModelSearchHelper.FindParentByMetaclass(entity, new string[] { "Project" });
                 myConfig = (prj != null) ? TogetherConfigManagerAccess.Instance.GetConfigForProject(
-                        (string) prj.getPropertyValue("$name")) : TogetherConfigManagerAccess.Instance.GetDefaultConfig();
+                        prj.getPropertyValue("$name")) : TogetherConfigManagerAccess.Instance.GetDefaultConfig();
             }
             if (myConfig != null) {
                 IDesignerConfigItem item = myConfig.Items["SDR.CallDepth"];
