@@ -41,13 +41,13 @@ namespace Elrevia.Together.Transformations.TransformToSource
         /// </summary>
         private Entity getAssocAspect(Entity entity)
         {
-            EntityEnumeration ee = ((Container)entity).childEntities();
+            EntityEnumeration ee = entity.childEntities();
             while (ee.hasMoreElements())
             {
                 Entity child = ee.next();
                 if (child.getUniqueName().getMetaclass().Equals("AssociationClassConnectorAspect"))
                 {
-                    return ((Link)child).Destination as Entity;
+                    return child.Destination as Entity;
                 }
             }
             return null;
