@@ -14,8 +14,8 @@ namespace Elrevia.Together.Transformations.TransformToSource
 		protected override Entity createSingleEntity(Entity designEntity, ISCICreator creator)
 		{ 
 			// Throws InvalidCastException if designEntity is not a Link.
-			Entity source = creator.createSCIEntity((((Link)designEntity).Source) as Entity);
-			Entity destination = creator.createSCIEntity((((Link)designEntity).Destination) as Entity);
+			Entity source = creator.createSCIEntity((designEntity.Source) as Entity);
+			Entity destination = creator.createSCIEntity((designEntity.Destination) as Entity);
              
 			//lets take SCI parent
 			Entity sciParent = creator.createSCIEntity(designEntity.getParent());
