@@ -142,7 +142,7 @@ namespace Elrevia.Together.Transformations.TransformToSource.NameMapping
             EntityEnumeration children = packageEntity.childEntities();
             while (children.hasMoreElements()) 
             {
-                Entity childEntity = (Entity)children.next();
+                Entity childEntity = children.next();
                 if (isPackageEntity(childEntity)) 
                 {
                     initializeMappings(childEntity, map, false, mapFileName);
