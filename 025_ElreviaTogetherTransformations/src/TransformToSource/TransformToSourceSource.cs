@@ -655,7 +655,7 @@ namespace Elrevia.Together.Transformations.TransformToSource
     {
       Entity target = null;
       Entity association = null;
-      Link link = designEntity as Link;
+      Link link = designEntity;
       // Which end of the link is the association class depends on the source's registration class;
       // the other end is the target.
       if (link.Source.getPropertyValue("$registrationClass").Equals("rc:design:AssociationClassLinkAspect") ||
@@ -680,7 +680,7 @@ namespace Elrevia.Together.Transformations.TransformToSource
         // connector found under the association's copy; without one nothing is created.
         if (tmp.getUniqueName().getMetaclass().Equals("AssociationClassConnectorAspect"))
         {
-          connector = (tmp as Link).Destination as Entity;
+          connector = tmp.Destination as Entity;
           break;
         }
       }
