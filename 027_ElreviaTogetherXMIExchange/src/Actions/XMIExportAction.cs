@@ -101,7 +101,7 @@ namespace Elrevia.Together.XMIExchange.Actions
             // treat that as "not applicable".
             Entity entity = ModelSearchHelper.GetEntity(objContext.Subject);
             if(entity != null)
-                return (Entity)ModelSearchHelper.FindParentByMetaclass(entity, "Project", true);
+                return ModelSearchHelper.FindParentByMetaclass(entity, "Project", true);
             return null;
         }
 
