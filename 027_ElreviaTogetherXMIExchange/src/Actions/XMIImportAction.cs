@@ -98,7 +98,7 @@ namespace Elrevia.Together.XMIExchange.Actions
             // A subject that does not resolve to an entity yields null.
             Entity entity = ModelSearchHelper.GetEntity(objContext.Subject);
             if(entity != null)
-                return (Entity)ModelSearchHelper.FindParentByMetaclass(entity, "Project", true);
+                return ModelSearchHelper.FindParentByMetaclass(entity, "Project", true);
             return null;
         }
 
