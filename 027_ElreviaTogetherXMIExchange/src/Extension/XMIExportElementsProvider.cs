@@ -103,7 +103,7 @@ namespace Elrevia.Together.XMIExchange.Extension {
         public virtual void addxmielement( string element, TmpDiagramProvider prov ) {
             // Diagrams register with no parent, version or language; the cast picks the overload
             // that takes a provider so the diagram provider is stored as it is.
-            addxmielement( element, null, null, null, (TmpXMIElementProvider)prov );
+            addxmielement( element, null, null, null, prov );
         }
 
         /// <summary>Adds given XMI element information into the provider list.
