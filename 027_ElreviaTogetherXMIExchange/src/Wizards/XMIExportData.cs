@@ -190,7 +190,7 @@ namespace Elrevia.Together.XMIExchange.Wizards
 				if (pro != null) {
   				// This cast assumes every project found is a VFS.PlatformProject; any other type
   				// throws InvalidCastException.
-  				target = ((VFS.PlatformProject) pro).Folder;
+  				target = pro.Folder;
 				}
 				else {
 					target = System.Windows.Forms.Application.UserAppDataPath;
