@@ -43,8 +43,8 @@ namespace Elrevia.Together.XMIExchange.elements
             myID =  XMI11Export.getModelID(myElement);
 			myName = ASSOCIATION;
             
-            Entity s = (((Link) link).Source as Entity);
-            Entity d = (((Link) link).Destination as Entity);
+            Entity s = (link.Source as Entity);
+            Entity d = (link.Destination as Entity);
             
 			// A link is exported only when both ends are in the project and pass isRoseCompatible.
 			// Otherwise it is marked external, and writeXMI11Element then writes nothing for it.
@@ -210,7 +210,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				child = children.next();
 				if ("Association Link".Equals(child.getUniqueName().getMetaclass()))
 				{
-					OpenAPI3.Model.Elements.Element src = ((OpenAPI3.Model.Elements.Link) child).Source;
+					OpenAPI3.Model.Elements.Element src = child.Source;
 					if (src != null && src.getUniqueName().getID() == source)
 					{
 						return child;
@@ -270,8 +270,8 @@ namespace Elrevia.Together.XMIExchange.elements
             }
             
 			Diagnostic.print("XMIAssociation,creating RwiElement, end from: " + myEnd1.getReference() + " end to: " + myEnd2.getReference());
-			OpenAPI3.Model.Elements.Entity parent1 = (OpenAPI3.Model.Elements.Entity) XMIImportUtils.getRwiElement(myEnd1.getReference());
-			OpenAPI3.Model.Elements.Entity parent2 = (OpenAPI3.Model.Elements.Entity) XMIImportUtils.getRwiElement(myEnd2.getReference());
+			OpenAPI3.Model.Elements.Entity parent1 = XMIImportUtils.getRwiElement(myEnd1.getReference());
+			OpenAPI3.Model.Elements.Entity parent2 = XMIImportUtils.getRwiElement(myEnd2.getReference());
 			
 			if (parent1 == null)
 			{
