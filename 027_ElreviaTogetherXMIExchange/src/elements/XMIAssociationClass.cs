@@ -65,12 +65,12 @@ namespace Elrevia.Together.XMIExchange.elements
         /// <summary>write element to XMI1.1 UML content </summary>
         public override void writeXMI11Element()
         {
-            Diagnostic.print("Writing Class " + ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME));
+            Diagnostic.print("Writing Class " + myElement.getPropertyValue(XMIPropertySet.NAME));
             if (!isRoseCompatible())
             {
                 return;
             }
-            string file = ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.FILE);
+            string file = myElement.getPropertyValue(XMIPropertySet.FILE);
             // Classes whose file ends in ".exe" are not written.
             if (file != null && file.EndsWith(".exe"))
             {
@@ -89,7 +89,7 @@ namespace Elrevia.Together.XMIExchange.elements
             writeClassType();
             myWriter.writeStartTag("UML", myName);
             myWriter.writeAttribute("xmi.id", myID);
-            string cName = ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME);
+            string cName = myElement.getPropertyValue(XMIPropertySet.NAME);
             myWriter.writeAttribute("name", cName, true);
             myWriter.writeAttribute("visibility", visibilityValue());
             myWriter.writeAttribute("isSpecification", isSpecificationValue());
@@ -103,7 +103,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
 
             // A sealed class is written with changeability "frozen".
-            if (BooleanUtil.toPropertyValue(true).Equals(((PropertyMap)myElement).getPropertyValue(XMIPropertySet.SEALED)))
+            if (BooleanUtil.toPropertyValue(true).Equals(myElement.getPropertyValue(XMIPropertySet.SEALED)))
             {
                 myWriter.writeAttribute("changeability", "frozen");
             }
@@ -114,7 +114,7 @@ namespace Elrevia.Together.XMIExchange.elements
             if ("classifier".Equals(ownerScopeValue())) {
                 myWriter.writeAttribute("ownerScope", ownerScopeValue());
             }
-            string ns = ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAMESPACE);
+            string ns = myElement.getPropertyValue(XMIPropertySet.NAMESPACE);
             if (ns != null && ns.Length > 0)
             {
                 myWriter.writeAttribute("namespace", ns);
@@ -134,7 +134,7 @@ namespace Elrevia.Together.XMIExchange.elements
                 myWriter.writeEndTag("UML", "ModelElement.namespace");
             }
             // write any 'extends' reference
-            string extendedClassName = ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.EXTENDS);
+            string extendedClassName = myElement.getPropertyValue(XMIPropertySet.EXTENDS);
             Entity extendedClass = null;
             if (extendedClassName != null)
             {
@@ -200,7 +200,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
         private void writeAssociationNARY()
         {
-            Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Container)myElement).childEntities();
+            Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = myElement.childEntities();
             while (children.hasMoreElements())
             {
                 Entity linkUN = children.next();
@@ -209,34 +209,34 @@ namespace Elrevia.Together.XMIExchange.elements
                 // loop, so any further connectors are not written.
                 if ("AssociationClassConnectorAspect".Equals(linkUN.getUniqueName().getMetaclass()))
                 {
-                    Entity myConn = (Entity)((Link)linkUN).Destination;
+                    Entity myConn = (Entity)linkUN.Destination;
                     if (myConn != null)
                     {
                         // Each AssociationEnd child of the connector becomes one "supplier" end
                         // that refers back to this class through myID.
-                        Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration links = ((Container)myConn).childEntities();
+                        Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration links = myConn.childEntities();
                         while (links.hasMoreElements())
                         {
                             Entity linkEnd = links.next();
                             string linkEndMetaclass = linkEnd.getUniqueName().getMetaclass();
                             if (linkEnd != null && "AssociationEnd".Equals(linkEndMetaclass))
                             {
-                                Entity linkEndDest = (Entity)((Link)linkEnd).Destination;
+                                Entity linkEndDest = (Entity)linkEnd.Destination;
                                 if (linkEndDest != null)
                                 {
                                     string attributeRef = null;
-                                    string attributeName = ((PropertyMap)linkEnd).getPropertyValue(XMIPropertySet.NAME);
+                                    string attributeName = linkEnd.getPropertyValue(XMIPropertySet.NAME);
                                     // An end whose name matches an Attribute of this class is
                                     // written with that attribute's ID, which ties the end to the
                                     // attribute.
                                     if (attributeName != null)
                                     {
-                                        Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration attributes = ((Container)myElement).childEntities();
+                                        Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration attributes = myElement.childEntities();
                                         while (attributes.hasMoreElements())
                                         {
                                             Entity child = attributes.next();
                                             if ("Attribute".Equals(child.getUniqueName().getMetaclass())
-                                                    && attributeName.Equals(((PropertyMap)child).getPropertyValue(XMIPropertySet.NAME)))
+                                                    && attributeName.Equals(child.getPropertyValue(XMIPropertySet.NAME)))
                                             {
                                                 attributeRef = XMI11Export.findElementID(child);
                                                 break;
@@ -353,7 +353,7 @@ namespace Elrevia.Together.XMIExchange.elements
                 if (myElement != null)
                 {
                     Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '"
-                            + ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
+                            + myElement.getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
                 } else
                 {
                     Diagnostic.print("Failed to create RwiElement");
@@ -459,13 +459,13 @@ namespace Elrevia.Together.XMIExchange.elements
             try
             {
                 Diagnostic.print("try to search association connector");
-                Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Container)associationClass).childEntities();
+                Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = associationClass.childEntities();
                 while (children.hasMoreElements())
                 {
                     Entity linkUN = children.next();
                     if ("AssociationClassConnectorAspect".Equals(linkUN.getUniqueName().getMetaclass()))
                     {
-                        result = (Entity)((Link)linkUN).Destination;
+                        result = (Entity)linkUN.Destination;
                         Diagnostic.print("Connector found :" + result);
                         break;
                     }
