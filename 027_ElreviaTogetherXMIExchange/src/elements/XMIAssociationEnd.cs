@@ -83,7 +83,7 @@ namespace Elrevia.Together.XMIExchange.elements
     {
       base.writeXMI11Element();
     
-      Link rwiLink = myElement as Link;
+      Link rwiLink = myElement;
     
       Entity participant = null;
       string multiplicity = null; 
@@ -96,13 +96,13 @@ namespace Elrevia.Together.XMIExchange.elements
 
       // navigability
       if ("supplier".Equals(myWhatEnd)) {
-        string directed = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.DIRECTED);
+        string directed = myElement.getPropertyValue(XMIPropertySet.DIRECTED);
         if (BooleanUtil.toPropertyValue(true).Equals(directed)) {
           myNavigable = true;
         }
       }
       else if ("client".Equals(myWhatEnd)) {
-        if ((myElement as PropertyMap).hasPropertyValue("@backDirected", "directed")) {
+        if (myElement.hasPropertyValue("@backDirected", "directed")) {
           myNavigable = true;
         }
       }
@@ -115,12 +115,12 @@ namespace Elrevia.Together.XMIExchange.elements
         // When the link ends on an attribute, the attribute's owning element becomes the
         // participant, because only a classifier can be referenced as the end type.
         participant = (Entity)rwiLink.Destination;
-        if ("Attribute".Equals(((Element)participant).getUniqueName().getMetaclass())) {
-          participant = ((Element)participant).getParent();
+        if ("Attribute".Equals(participant.getUniqueName().getMetaclass())) {
+          participant = participant.getParent();
         }
       
         if (InterchangeUtils.isTemplate(myElement)) {
-          bindingValue = XMI11Export.addBinding((Link)myElement);
+          bindingValue = XMI11Export.addBinding(myElement);
         }
       
         // propertyName records which property the multiplicity belongs to. It is used when an
@@ -128,21 +128,21 @@ namespace Elrevia.Together.XMIExchange.elements
         propertyName = XMIPropertySet.SUPPLIER_CARDINALITY;
         // Lookup order is the end-specific cardinality, then the generic cardinality, then
         // multiplicity. The first property present wins, even if its value is empty.
-        if ((myElement as PropertyMap).hasProperty(XMIPropertySet.SUPPLIER_CARDINALITY)) {
-          multiplicity = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.SUPPLIER_CARDINALITY);
-        } else if ((myElement as PropertyMap).hasProperty(XMIPropertySet.CARDINALITY)) {
-          multiplicity = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.CARDINALITY);
-        } else if ((myElement as PropertyMap).hasProperty(XMIPropertySet.MULTIPLICITY)) {
-          multiplicity = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.MULTIPLICITY);
+        if (myElement.hasProperty(XMIPropertySet.SUPPLIER_CARDINALITY)) {
+          multiplicity = myElement.getPropertyValue(XMIPropertySet.SUPPLIER_CARDINALITY);
+        } else if (myElement.hasProperty(XMIPropertySet.CARDINALITY)) {
+          multiplicity = myElement.getPropertyValue(XMIPropertySet.CARDINALITY);
+        } else if (myElement.hasProperty(XMIPropertySet.MULTIPLICITY)) {
+          multiplicity = myElement.getPropertyValue(XMIPropertySet.MULTIPLICITY);
         }
 
         // The end-specific role takes precedence over the generic ROLE property. If neither is
         // present, myRoleName keeps any earlier value.
-        if ((myElement as PropertyMap).hasProperty(XMIPropertySet.SUPPLIER_ROLE)) {
-          myRoleName = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.SUPPLIER_ROLE);
+        if (myElement.hasProperty(XMIPropertySet.SUPPLIER_ROLE)) {
+          myRoleName = myElement.getPropertyValue(XMIPropertySet.SUPPLIER_ROLE);
         }
-        else if ((myElement as PropertyMap).hasProperty(XMIPropertySet.ROLE)) {
-          myRoleName = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.ROLE);
+        else if (myElement.hasProperty(XMIPropertySet.ROLE)) {
+          myRoleName = myElement.getPropertyValue(XMIPropertySet.ROLE);
         }  
       }
     
@@ -150,22 +150,22 @@ namespace Elrevia.Together.XMIExchange.elements
       else if ("client".Equals(myWhatEnd)) {
         // As on the supplier side, an attribute endpoint is replaced by its parent element.
         participant = (Entity)rwiLink.Source;
-        if ("Attribute".Equals(((Element)participant).getUniqueName().getMetaclass())) {
-          participant = ((Element)participant).getParent();
+        if ("Attribute".Equals(participant.getUniqueName().getMetaclass())) {
+          participant = participant.getParent();
         }
 
         propertyName = XMIPropertySet.CLIENT_CARDINALITY;
-        if ((myElement as PropertyMap).hasProperty(XMIPropertySet.CLIENT_CARDINALITY)) {
-          multiplicity = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.CLIENT_CARDINALITY);
-        } else if ((myElement as PropertyMap).hasProperty(XMIPropertySet.CARDINALITY)) {
-          multiplicity = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.CARDINALITY);
-        } else if ((myElement as PropertyMap).hasProperty(XMIPropertySet.MULTIPLICITY)) {
-          multiplicity = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.MULTIPLICITY);
+        if (myElement.hasProperty(XMIPropertySet.CLIENT_CARDINALITY)) {
+          multiplicity = myElement.getPropertyValue(XMIPropertySet.CLIENT_CARDINALITY);
+        } else if (myElement.hasProperty(XMIPropertySet.CARDINALITY)) {
+          multiplicity = myElement.getPropertyValue(XMIPropertySet.CARDINALITY);
+        } else if (myElement.hasProperty(XMIPropertySet.MULTIPLICITY)) {
+          multiplicity = myElement.getPropertyValue(XMIPropertySet.MULTIPLICITY);
         }      
 
         // Aggregation kind is set only on the client end, so the supplier end is always written as
         // "none". If the link type is neither aggregation nor composition, "none" stays.
-        string linktype = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.LINK_TYPE);
+        string linktype = myElement.getPropertyValue(XMIPropertySet.LINK_TYPE);
         if (XMIPropertySet.LINK_TYPE_AGGREGATION.Equals(linktype)) {
           myAggregation = "aggregate";
         }
@@ -173,11 +173,11 @@ namespace Elrevia.Together.XMIExchange.elements
           myAggregation = "composite";
         }
       
-        if ((myElement as PropertyMap).hasProperty(XMIPropertySet.CLIENT_ROLE)) {
-          myRoleName = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.CLIENT_ROLE);
+        if (myElement.hasProperty(XMIPropertySet.CLIENT_ROLE)) {
+          myRoleName = myElement.getPropertyValue(XMIPropertySet.CLIENT_ROLE);
         }
-        else if ((myElement as PropertyMap).hasProperty(XMIPropertySet.ROLE)) {
-          myRoleName = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.ROLE);
+        else if (myElement.hasProperty(XMIPropertySet.ROLE)) {
+          myRoleName = myElement.getPropertyValue(XMIPropertySet.ROLE);
         }  
       }
     
@@ -214,10 +214,10 @@ namespace Elrevia.Together.XMIExchange.elements
         }
         string supplierQualifier = null; 
         if ("client".Equals(myWhatEnd)) { 
-          if ((myElement as PropertyMap).hasProperty(XMIPropertySet.CLIENT_QUALIFIER)) {
-            supplierQualifier = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.CLIENT_QUALIFIER);
-          } else if ((myElement as PropertyMap).hasProperty(XMIPropertySet.QUALIFIER)) {
-            supplierQualifier = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.QUALIFIER);
+          if (myElement.hasProperty(XMIPropertySet.CLIENT_QUALIFIER)) {
+            supplierQualifier = myElement.getPropertyValue(XMIPropertySet.CLIENT_QUALIFIER);
+          } else if (myElement.hasProperty(XMIPropertySet.QUALIFIER)) {
+            supplierQualifier = myElement.getPropertyValue(XMIPropertySet.QUALIFIER);
           }  
           // Both ends store their qualifier under the SUPPLIER_QUALIFIER tag name, whichever end
           // it came from.
@@ -226,10 +226,10 @@ namespace Elrevia.Together.XMIExchange.elements
           }        
         }
         else if ("supplier".Equals(myWhatEnd)) {
-          if ((myElement as PropertyMap).hasProperty(XMIPropertySet.SUPPLIER_QUALIFIER)) {
-            supplierQualifier = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.SUPPLIER_QUALIFIER);
-          } else if ((myElement as PropertyMap).hasProperty(XMIPropertySet.QUALIFIER)) {
-            supplierQualifier = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.QUALIFIER);
+          if (myElement.hasProperty(XMIPropertySet.SUPPLIER_QUALIFIER)) {
+            supplierQualifier = myElement.getPropertyValue(XMIPropertySet.SUPPLIER_QUALIFIER);
+          } else if (myElement.hasProperty(XMIPropertySet.QUALIFIER)) {
+            supplierQualifier = myElement.getPropertyValue(XMIPropertySet.QUALIFIER);
           }    
           if (supplierQualifier != null) {
             XMI11Export.addTaggedValue(new XMITaggedValue(myWriter, endID, XMIPropertySet.SUPPLIER_QUALIFIER, supplierQualifier));
@@ -240,17 +240,17 @@ namespace Elrevia.Together.XMIExchange.elements
       if (XMI11Export.isRoseSpecificExport()) {
         string supplierQualifier = null; 
         if ("client".Equals(myWhatEnd)) { 
-          if ((myElement as PropertyMap).hasProperty(XMIPropertySet.CLIENT_QUALIFIER)) {
-            supplierQualifier = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.CLIENT_QUALIFIER);
-          } else if ((myElement as PropertyMap).hasProperty(XMIPropertySet.QUALIFIER)) {
-            supplierQualifier = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.QUALIFIER);
+          if (myElement.hasProperty(XMIPropertySet.CLIENT_QUALIFIER)) {
+            supplierQualifier = myElement.getPropertyValue(XMIPropertySet.CLIENT_QUALIFIER);
+          } else if (myElement.hasProperty(XMIPropertySet.QUALIFIER)) {
+            supplierQualifier = myElement.getPropertyValue(XMIPropertySet.QUALIFIER);
           }  
         }
         else if ("supplier".Equals(myWhatEnd)) {
-          if ((myElement as PropertyMap).hasProperty(XMIPropertySet.SUPPLIER_QUALIFIER)) {
-            supplierQualifier = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.SUPPLIER_QUALIFIER);
-          } else if ((myElement as PropertyMap).hasProperty(XMIPropertySet.QUALIFIER)) {
-            supplierQualifier = (myElement as PropertyMap).getPropertyValue(XMIPropertySet.QUALIFIER);
+          if (myElement.hasProperty(XMIPropertySet.SUPPLIER_QUALIFIER)) {
+            supplierQualifier = myElement.getPropertyValue(XMIPropertySet.SUPPLIER_QUALIFIER);
+          } else if (myElement.hasProperty(XMIPropertySet.QUALIFIER)) {
+            supplierQualifier = myElement.getPropertyValue(XMIPropertySet.QUALIFIER);
           }    
         }  
         if (supplierQualifier != null) {
@@ -273,7 +273,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
       // write multiplicty
       if (!XMIMultiplicity.isValidCardinality(multiplicity)) {
-        XMI11Export.addTaggedValue((Element)myElement, 
+        XMI11Export.addTaggedValue(myElement, 
                                    myWriter, 
                                    myParentID, 
                                    propertyName);
@@ -292,7 +292,7 @@ namespace Elrevia.Together.XMIExchange.elements
       // participants are referenced by their model ID and all other participants by their element
       // ID.
       if (idParticpant == null) {
-        idParticpant = "Object".Equals(((Element)participant).getUniqueName().getMetaclass()) || "Node".Equals(((Element)participant).getUniqueName().getMetaclass()) 
+        idParticpant = "Object".Equals(participant.getUniqueName().getMetaclass()) || "Node".Equals(participant.getUniqueName().getMetaclass()) 
             ? XMI11Export.getModelID(participant) : XMI11Export.getElementID(participant);
       }
 
