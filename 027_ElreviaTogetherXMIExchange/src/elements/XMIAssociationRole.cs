@@ -44,7 +44,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			}));
 			// The element must be a Link. Its two ends are cast to Entity, so any other kind of
 			// end fails the cast here.
-			Link link = (Link)this.myElement;
+			Link link = this.myElement;
 			Entity entity = (Entity)link.Source;
 			Entity entity2 = (Entity)link.Destination;
 			// A link with a missing end writes nothing at all, not even the start tag.
@@ -64,9 +64,9 @@ namespace Elrevia.Together.XMIExchange.elements
 				name = string.Concat(new object[]
 				{
 					"{",
-					((PropertyMap)entity2).getPropertyValue(XMIPropertySet.NAME),
+					entity2.getPropertyValue(XMIPropertySet.NAME),
 					'-',
-					((PropertyMap)entity).getPropertyValue(XMIPropertySet.NAME),
+					entity.getPropertyValue(XMIPropertySet.NAME),
 					"}"
 				});
 			}
@@ -78,7 +78,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			this.myWriter.writeCloseBrasket();
 			this.myWriter.writeStartTag("UML", "AssociationRole.multiplicity", true);
 			// An empty or missing cardinality is written as multiplicity "1".
-			string multiplicity = ((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.CARDINALITY);
+			string multiplicity = this.myElement.getPropertyValue(XMIPropertySet.CARDINALITY);
 			if (multiplicity == null || multiplicity.Length == 0)
 			{
 				multiplicity = "1";
@@ -105,20 +105,20 @@ namespace Elrevia.Together.XMIExchange.elements
 			if ("supplier".Equals(whatEnd))
 			{
 				entity = (Entity)link.Destination;
-				((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.SUPPLIER_CARDINALITY);
-				((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.SUPPLIER_ROLE);
+				this.myElement.getPropertyValue(XMIPropertySet.SUPPLIER_CARDINALITY);
+				this.myElement.getPropertyValue(XMIPropertySet.SUPPLIER_ROLE);
 			}
 			else
 			{
 				if ("client".Equals(whatEnd))
 				{
 					entity = (Entity)link.Source;
-					((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.CLIENT_CARDINALITY);
-					if (((PropertyMap)this.myElement).hasProperty(XMIPropertySet.LINK_TYPE_AGGREGATION))
+					this.myElement.getPropertyValue(XMIPropertySet.CLIENT_CARDINALITY);
+					if (this.myElement.hasProperty(XMIPropertySet.LINK_TYPE_AGGREGATION))
 					{
 						value = "aggregate";
 					}
-					((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.CLIENT_ROLE);
+					this.myElement.getPropertyValue(XMIPropertySet.CLIENT_ROLE);
 				}
 				else
 				{
