@@ -59,21 +59,21 @@ namespace Elrevia.Together.XMIExchange.elements
 			}
 			this.myWriter.writeStartTag("UML", this.myName);
 			this.myWriter.writeAttribute("xmi.id", this.myID);
-			string text = ((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.NAME);
+			string text = this.myElement.getPropertyValue(XMIPropertySet.NAME);
 			// A real-name property, when present, overrides the plain NAME value.
 			string realNameProperty = this.getRealNameProperty();
 			if (realNameProperty != null)
 			{
 				text = realNameProperty;
 			}
-			string propertyValue = ((PropertyMap)this.myElement).getPropertyValue("$registrationClass");
+			string propertyValue = this.myElement.getPropertyValue("$registrationClass");
 			// Elements registered as "rc:Property" are flagged with AttributeIsProperty. Their
 			// getter and setter references are written only when they are present.
 			if ("rc:Property".Equals(propertyValue))
 			{
 				this.myWriter.writeAttribute("AttributeIsProperty", "true");
-				string propertyValue2 = ((PropertyMap)this.myElement).getPropertyValue("getterReference");
-				string propertyValue3 = ((PropertyMap)this.myElement).getPropertyValue("setterReference");
+				string propertyValue2 = this.myElement.getPropertyValue("getterReference");
+				string propertyValue3 = this.myElement.getPropertyValue("setterReference");
 				if (propertyValue2 != null)
 				{
 					this.myWriter.writeAttribute("getterReference", propertyValue2);
@@ -95,10 +95,10 @@ namespace Elrevia.Together.XMIExchange.elements
 			XMIElement xMIElement = new XMIMultiplicity(this.myWriter, "1");
 			xMIElement.writeXMI11Element();
 			this.myWriter.writeEndTag("UML", "StructuralFeature.multiplicity");
-			string propertyValue4 = ((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.INITIAL_VALUE);
-			string propertyValue5 = ((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.LANGUAGE);
-			string propertyValue6 = ((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.TYPE);
-			string propertyValue7 = ((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.TYPE_REFERENCED_ELEMENT);
+			string propertyValue4 = this.myElement.getPropertyValue(XMIPropertySet.INITIAL_VALUE);
+			string propertyValue5 = this.myElement.getPropertyValue(XMIPropertySet.LANGUAGE);
+			string propertyValue6 = this.myElement.getPropertyValue(XMIPropertySet.TYPE);
+			string propertyValue7 = this.myElement.getPropertyValue(XMIPropertySet.TYPE_REFERENCED_ELEMENT);
 			// The initialValue element is written only for a non-empty initial value.
 			if (propertyValue4 != null && propertyValue4.Length != 0)
 			{
@@ -183,7 +183,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				{
 					this.myElement.getUniqueName().getMetaclass(),
 					" '",
-					((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.NAME),
+					this.myElement.getPropertyValue(XMIPropertySet.NAME),
 					"' created successfully: ",
 					this.myElement
 				}));
@@ -241,11 +241,11 @@ namespace Elrevia.Together.XMIExchange.elements
 		{
 			// Read-only maps to "frozen" except in design mode, and it takes precedence over
 			// const.
-			if (!InterchangeUtils.isDESIGN() && BooleanUtil.toPropertyValue(true).Equals(((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.READONLY)))
+			if (!InterchangeUtils.isDESIGN() && BooleanUtil.toPropertyValue(true).Equals(this.myElement.getPropertyValue(XMIPropertySet.READONLY)))
 			{
 				return "frozen";
 			}
-			if (BooleanUtil.toPropertyValue(true).Equals(((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.CONST)))
+			if (BooleanUtil.toPropertyValue(true).Equals(this.myElement.getPropertyValue(XMIPropertySet.CONST)))
 			{
 				return "const";
 			}
@@ -260,7 +260,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			Entity parent = this.myElement.getParent();
 			// The parent is dereferenced again after the null test, so a null parent reaches
 			// getUniqueName.
-			if ((parent != null && ((PropertyMap)parent).hasProperty(XMIPropertySet.IS_INTERFACE)) || parent.getUniqueName().getMetaclass().Equals("Interface"))
+			if ((parent != null && parent.hasProperty(XMIPropertySet.IS_INTERFACE)) || parent.getUniqueName().getMetaclass().Equals("Interface"))
 			{
 				XMI11Export.addIncompatibleElement(this.myElement, parent);
 				return false;
@@ -275,15 +275,15 @@ namespace Elrevia.Together.XMIExchange.elements
 			}
 			// Each true flag among new, read-only and const is queued as a tagged value under this
 			// attribute's id.
-			if (BooleanUtil.toPropertyValue(true).Equals(((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.NEW)))
+			if (BooleanUtil.toPropertyValue(true).Equals(this.myElement.getPropertyValue(XMIPropertySet.NEW)))
 			{
 				XMI11Export.addTaggedValue(new XMITaggedValue(this.myWriter, this.myID, XMIPropertySet.NEW, "true"));
 			}
-			if (BooleanUtil.toPropertyValue(true).Equals(((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.READONLY)))
+			if (BooleanUtil.toPropertyValue(true).Equals(this.myElement.getPropertyValue(XMIPropertySet.READONLY)))
 			{
 				XMI11Export.addTaggedValue(this.myElement, this.myWriter, this.myID, XMIPropertySet.READONLY);
 			}
-			if (BooleanUtil.toPropertyValue(true).Equals(((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.CONST)))
+			if (BooleanUtil.toPropertyValue(true).Equals(this.myElement.getPropertyValue(XMIPropertySet.CONST)))
 			{
 				XMI11Export.addTaggedValue(this.myElement, this.myWriter, this.myID, XMIPropertySet.CONST);
 			}
