@@ -42,7 +42,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			this.myArgument = "";
 			// The display name is built as the template's name followed by its arguments, for
 			// example "List<Integer>" or "Map<String,Object>".
-			this.myName = ((PropertyMap)((Link)this.myReason).Destination).getPropertyValue(XMIPropertySet.NAME) + "<";
+			this.myName = this.myReason.Destination.getPropertyValue(XMIPropertySet.NAME) + "<";
 			if (hashtable == null)
 			{
 				Diagnostic.print("!!!Invalid binding : parameters missed");
@@ -71,7 +71,7 @@ namespace Elrevia.Together.XMIExchange.elements
 						xMIParameter = new XMIParameter(this.myWriter, parameterName, argument, "in");
 					}
 					arrayList.Add(xMIParameter);
-					this.myName += ((entity != null) ? ((PropertyMap)entity).getPropertyValue(XMIPropertySet.NAME) : argument);
+					this.myName += ((entity != null) ? entity.getPropertyValue(XMIPropertySet.NAME) : argument);
 					// The argument attribute lists the parameter ids separated by single spaces.
 					this.myArgument += xMIParameter.getId();
 					if (hasMore)
