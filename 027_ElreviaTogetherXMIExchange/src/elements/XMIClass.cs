@@ -65,7 +65,7 @@ namespace Elrevia.Together.XMIExchange.elements
 		{
 			base.writeXMI11Element();
 
-			Diagnostic.print ("Writing Class " + ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME));
+			Diagnostic.print ("Writing Class " + myElement.getPropertyValue(XMIPropertySet.NAME));
 
 			// When the Rose-specific check rejects this element, nothing is written for it.
 			if (isRoseCompatible() == false)
@@ -73,7 +73,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				return;
 			}
 
-			string file = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.FILE);
+			string file = myElement.getPropertyValue(XMIPropertySet.FILE);
 
 			// Elements whose file property ends with ".exe" are not exported.
 			if (file != null && file.EndsWith(".exe") == true)
@@ -99,7 +99,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			myWriter.writeStartTag("UML", myName);
 			myWriter.writeAttribute("xmi.id", myID);
 
-			string name = ((PropertyMap) myElement) .getPropertyValue(XMIPropertySet.NAME);
+			string name = myElement .getPropertyValue(XMIPropertySet.NAME);
 			myWriter.writeAttribute("name", name, true);
 			myWriter.writeAttribute("visibility", visibilityValue());
 			myWriter.writeAttribute("isSpecification", isSpecificationValue());
@@ -107,12 +107,12 @@ namespace Elrevia.Together.XMIExchange.elements
 
 			if (XMI11Export.isTCCSpecificExport() && isAbstractValue().Equals("true"))
 			{
-				XMI11Export.addTaggedValue((Element) myElement, myWriter, myID, XMIPropertySet.ABSTRACT);
+				XMI11Export.addTaggedValue(myElement, myWriter, myID, XMIPropertySet.ABSTRACT);
 			}
 
 			// A sealed class is written with changeability="frozen", which setEntityProperties
 			// reads back on import.
-			if (BooleanUtil.toPropertyValue(true).Equals(((PropertyMap) myElement).getPropertyValue(XMIPropertySet.SEALED)))
+			if (BooleanUtil.toPropertyValue(true).Equals(myElement.getPropertyValue(XMIPropertySet.SEALED)))
 			{
 				myWriter.writeAttribute("changeability", "frozen");
 			}
@@ -125,7 +125,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			{
 				myWriter.writeAttribute("ownerScope", ownerScopeValue());
 			}
-			string namespaceProp = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAMESPACE);
+			string namespaceProp = myElement.getPropertyValue(XMIPropertySet.NAMESPACE);
 			if (namespaceProp != null && namespaceProp.Length > 0)
 			{
 				myWriter.writeAttribute("namespace", namespaceProp);
@@ -145,7 +145,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				myWriter.writeEndTag("UML", "ModelElement.namespace");
 			}
 
-			string extend = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.EXTENDS);
+			string extend = myElement.getPropertyValue(XMIPropertySet.EXTENDS);
 			writeTemplateParameters();
 
 			Entity parent = null;
@@ -153,7 +153,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			{
 				// When the qualified name is not found through the model lookup, a search by fully
 				// qualified name is tried next.
-				parent = SciHelperAccess.SciHelper.FindClassByFQName(extend, (Element) myElement);
+				parent = SciHelperAccess.SciHelper.FindClassByFQName(extend, myElement);
 				if (parent == null)
 				{
 					parent = InterchangeUtils.findElementByFQN(extend, myElement);
@@ -217,7 +217,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			}
 
 			Diagnostic.print ("Processing class parameters");
-			PropertyEnumeration genericParams = ((PropertyMap) myElement).properties(XMIPropertySet.GENERIC_PARAMS);
+			PropertyEnumeration genericParams = myElement.properties(XMIPropertySet.GENERIC_PARAMS);
 			myWriter.writeStartTag("UML", "ModelElement.templateParameter", true);
 			
 			ArrayList params1 = new ArrayList(10);
@@ -236,8 +236,8 @@ namespace Elrevia.Together.XMIExchange.elements
 					// Each template parameter is written with the type "<undefined>" and
 					// registered with the package that owns this class.
 					XMIParameter parm = new XMIParameter(myWriter, pname, "<undefined>");
-					XMI11Export.addBindingToPackage(parm, ((Element) myElement).getParent());
-					XMITemplateParameter tp = new XMITemplateParameter(myWriter, myID, parm.getId(), (string) null);
+					XMI11Export.addBindingToPackage(parm, myElement.getParent());
+					XMITemplateParameter tp = new XMITemplateParameter(myWriter, myID, parm.getId(), null);
 					tp.writeXMI11Element();
 				}
 			}
@@ -255,13 +255,13 @@ namespace Elrevia.Together.XMIExchange.elements
 			ArrayList nestedClasses = new ArrayList(10);
 			ArrayList extensionPoints = new ArrayList(10);
 			
-			EntityEnumeration children = ((Container) myElement).childEntities();
+			EntityEnumeration children = myElement.childEntities();
 
 			while (children.hasMoreElements())
 			{
 				Entity entity = children.next();
 				string metaclass = entity.getUniqueName().getMetaclass();
-				Diagnostic.print("  Processing class child " + metaclass + " " + ((PropertyMap) entity).getPropertyValue(XMIPropertySet.NAME));
+				Diagnostic.print("  Processing class child " + metaclass + " " + entity.getPropertyValue(XMIPropertySet.NAME));
 
 				if ("Generalization Link".Equals(metaclass) || "Implementation Link".Equals(metaclass))
 				{
@@ -387,7 +387,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			// property decides between the Interface and Class tags.
 			if (CLASS.Equals(metaclass))
 			{
-				bool isInterface = INTERFACE.Equals(myElement.getUniqueName().getMetaclass()) || ((PropertyMap) myElement).hasProperty(XMIPropertySet.IS_INTERFACE);
+				bool isInterface = INTERFACE.Equals(myElement.getUniqueName().getMetaclass()) || myElement.hasProperty(XMIPropertySet.IS_INTERFACE);
 
 				if (isInterface)
 				{
@@ -466,7 +466,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
 		protected internal virtual void writeInvariants()
 		{
-			XMI11Export.addTaggedValue((Element) myElement, myWriter, myID, XMIPropertySet.INVARIANTS);
+			XMI11Export.addTaggedValue(myElement, myWriter, myID, XMIPropertySet.INVARIANTS);
 		}
 
 		protected internal virtual void writeClassType()
@@ -477,7 +477,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				myName = CLASS;
 			}
 
-			PropertyEnumeration extStereotype = ((PropertyMap) myElement).properties(XMIPropertySet.EXTENDED_STEREOTYPE);
+			PropertyEnumeration extStereotype = myElement.properties(XMIPropertySet.EXTENDED_STEREOTYPE);
 
 			string stereotype = null;
 			string extStereotypeStr = null;
@@ -500,15 +500,15 @@ namespace Elrevia.Together.XMIExchange.elements
 				}
 			}
 			
-			if (((PropertyMap) myElement).hasProperty("$union") || ((PropertyMap) myElement).hasProperty("union"))
+			if (myElement.hasProperty("$union") || myElement.hasProperty("union"))
 			{
 				stereotype = "union";
 			}
-			else if (((PropertyMap) myElement).hasProperty("$valuetype"))
+			else if (myElement.hasProperty("$valuetype"))
 			{
 				stereotype = "valuetype";
 			}
-			else if (((PropertyMap) myElement).hasProperty("$exception"))
+			else if (myElement.hasProperty("$exception"))
 			{
 				stereotype = "exception";
 			}
@@ -519,7 +519,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			string parName = null;
 			if (myParent != null)
 			{
-				parName = ((PropertyMap) myParent).getPropertyValue(XMIPropertySet.FULL_NAME);
+				parName = myParent.getPropertyValue(XMIPropertySet.FULL_NAME);
 			}
 
 			// With no parent, or a parent whose full name is empty, the plain name is returned.
@@ -590,7 +590,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				if (myElement != null)
 				{
 					Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '" + 
-						((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME) + "' created successfully");
+						myElement.getPropertyValue(XMIPropertySet.NAME) + "' created successfully");
 				}
 				else
 				{
@@ -650,7 +650,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				if (myElement != null)
 				{
 					Diagnostic.print(myElement.getUniqueName().getMetaclass() 
-						+ " '" + ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME) 
+						+ " '" + myElement.getPropertyValue(XMIPropertySet.NAME) 
 						+ "' created successfully: " + myElement);
 				}
 				else
