@@ -167,7 +167,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
             XMI11Export.addExportedElement(this.myElement, this.myID);
 
-            String name = ((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.NAME);
+            String name = this.myElement.getPropertyValue(XMIPropertySet.NAME);
 
             Diagnostic.print("Writing out " + this.myName + ", name = " + name + ", id = " + this.myID);
 
@@ -193,7 +193,7 @@ namespace Elrevia.Together.XMIExchange.elements
             XMIMultiplicity multiplicity = null;
             // Multiplicity is "1..*" only for a Rose-specific export with the multiple-instance
             // property set; every other case writes "1", so multiplicity is always emitted.
-            if (XMI11Export.isRoseSpecificExport() && BooleanUtil.toPropertyValue(true).Equals(((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.MULTIPLE_INSTANCE)))
+            if (XMI11Export.isRoseSpecificExport() && BooleanUtil.toPropertyValue(true).Equals(this.myElement.getPropertyValue(XMIPropertySet.MULTIPLE_INSTANCE)))
             {
                 multiplicity = new XMIMultiplicity(this.myWriter, "1..*");
             }
@@ -274,11 +274,11 @@ namespace Elrevia.Together.XMIExchange.elements
 
             if (XMI11Export.isRoseSpecificExport())
             {
-                String stereotype = ((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.STEREOTYPE);
+                String stereotype = this.myElement.getPropertyValue(XMIPropertySet.STEREOTYPE);
 
                 // The base class stereotype is read only when the base class is in the project; an
                 // out-of-scope base counts as having none.
-                String baseClassStereotype = this.baseClass != null && InterchangeUtils.isInProject(this.baseClass) ? ((PropertyMap)this.baseClass).getPropertyValue(XMIPropertySet.STEREOTYPE) : null;
+                String baseClassStereotype = this.baseClass != null && InterchangeUtils.isInProject(this.baseClass) ? this.baseClass.getPropertyValue(XMIPropertySet.STEREOTYPE) : null;
 
                 if (stereotype != null && !stereotype.Equals(""))
                 {
@@ -607,7 +607,7 @@ namespace Elrevia.Together.XMIExchange.elements
            Diagnostic.print("writeMessages");
            // Building this association role gives the messages a shared association id; the object
            // itself is not kept.
-           XMIAssociationRole aRole = new XMIAssociationRole(this.myWriter, element, (XMIDiagram)null);
+           XMIAssociationRole aRole = new XMIAssociationRole(this.myWriter, element, null);
            String assoID = aRole.getId();
 
            EntityEnumeration children = element.childEntities();
