@@ -142,7 +142,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
             XMI11Export.addExportedElement(this.myElement, this.myID);
 
-            String text = ((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.NOTE_TEXT);
+            String text = this.myElement.getPropertyValue(XMIPropertySet.NOTE_TEXT);
 
             Diagnostic.print("Writing out " + this.myName + ", text = " + text + ", id = " + this.myID);
 
@@ -222,7 +222,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
             // Text-only notes are marked by a tagged value with an empty value; only its presence
             // carries meaning.
-            bool textOnly = ((PropertyMap)this.myElement).hasPropertyValue(XMIPropertySet.TEXT_ONLY, BooleanUtil.toPropertyValue(true));
+            bool textOnly = this.myElement.hasPropertyValue(XMIPropertySet.TEXT_ONLY, BooleanUtil.toPropertyValue(true));
             if (textOnly)
             {
                 XMITaggedValue tag = new XMITaggedValue(this.myWriter, this.myID, XMIPropertySet.TEXT_ONLY, string.Empty);
