@@ -27,8 +27,8 @@ namespace Elrevia.Together.XMIExchange.elements
 			// The element must be a Link, and its destination must also be a PropertyMap. The name
 			// attribute is built from the destination, for example "Connected to <destination> :
 			// <name>".
-			String text = "Connected to "+((Link)myElement).Destination+" : "+
-				((PropertyMap)((Link)myElement).Destination).getPropertyValue(XMIPropertySet.NAME);
+			String text = "Connected to "+myElement.Destination+" : "+
+				myElement.Destination.getPropertyValue(XMIPropertySet.NAME);
 
 			Diagnostic.print("Writing out "+ 
 				myName+", name = "+text+", id = "+myID);
