@@ -54,7 +54,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				return;
 			}
 			XMI11Export.addExportedElement(myElement,myID);
-			String name = ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME);
+			String name = myElement.getPropertyValue(XMIPropertySet.NAME);
 			Diagnostic.print("Writing out "+ myName +", name = "+name+", id = "+myID);
 			myWriter.writeStartTag("UML",myName);
 			myWriter.writeAttribute("xmi.id",myID);
@@ -68,7 +68,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			IEnumerator iterator;
 			// The element gets an open tag and a body only when it has children or a stereotype.
 			// Otherwise it becomes a single self-closing tag.
-			if(((Enumeration)((Container)myElement).childEntities()).hasMoreElements() || myStereotype != null)
+			if(myElement.childEntities().hasMoreElements() || myStereotype != null)
 			{
 				myWriter.writeCloseBrasket();
 				// Child content is written inside the component. Elements deferred by
@@ -100,8 +100,8 @@ namespace Elrevia.Together.XMIExchange.elements
 			myElement = XMIImportUtils.createChildThrow(metaclass, null,parent);
 			if(myElement != null)
 			{
-				Diagnostic.print(((Element)myElement).getUniqueName().getMetaclass()+" '"+
-					((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME) +"' created successfully: "+ 
+				Diagnostic.print(myElement.getUniqueName().getMetaclass()+" '"+
+					myElement.getPropertyValue(XMIPropertySet.NAME) +"' created successfully: "+ 
 					myElement);
 
 			}
@@ -125,20 +125,20 @@ namespace Elrevia.Together.XMIExchange.elements
 		/// </summary>
 		protected internal virtual IEnumerator writeXMI11Content()
 		{						
-			EntityEnumeration myEntityEnumeration = ((Container)myElement).childEntities();
+			EntityEnumeration myEntityEnumeration = myElement.childEntities();
 			Entity childEntity;
 			String childElementType;
 			ArrayList myOtherElements = new ArrayList(10);
-			while (((Enumeration)myEntityEnumeration).hasMoreElements())
+			while (myEntityEnumeration.hasMoreElements())
 			{
 				childEntity = myEntityEnumeration.next();										
-				childElementType = ((Element)childEntity).getUniqueName().getMetaclass();
+				childElementType = childEntity.getUniqueName().getMetaclass();
 				if ("Dependency Link".Equals(childElementType))
 				{
 					// Dependency links are dropped only for a Rose-specific export whose current
 					// diagram is a deployment diagram. In every other case they are recorded for
 					// the diagram and the export.
-					if ((! XMI11Export.isRoseSpecificExport()) || (! "Deployment Diagram".Equals(((Element)XMI11Export.getCurrentDiagram()).getUniqueName().getMetaclass())))
+					if ((! XMI11Export.isRoseSpecificExport()) || (! "Deployment Diagram".Equals(XMI11Export.getCurrentDiagram().getUniqueName().getMetaclass())))
 					{
 						if (myDiagram != null)
 						{
@@ -164,11 +164,11 @@ namespace Elrevia.Together.XMIExchange.elements
 					XMIElement element = null;
 					if (COMPONENT.Equals(childElementType))
 					{						
-						element = ElementWriter.writeElement(myWriter,childEntity,(XMIDiagram)null, false);
+						element = ElementWriter.writeElement(myWriter,childEntity,null, false);
 					}
 					else if ("Object".Equals(childElementType))
 					{								
-						element = new XMIClassifierRole (myWriter, childEntity, (XMIDiagram)null);
+						element = new XMIClassifierRole (myWriter, childEntity, null);
 					}
 					if (element != null)
 					{
@@ -177,24 +177,24 @@ namespace Elrevia.Together.XMIExchange.elements
 					else
 					{
 						Diagnostic.print("Unknown child: "+
-							((Element)childEntity).getUniqueName().getMetaclass()+"for component: "+
-							((Element)myElement).getUniqueName().getMetaclass());
+							childEntity.getUniqueName().getMetaclass()+"for component: "+
+							myElement.getUniqueName().getMetaclass());
 						myWriter.writeStartTag("UML","Namespace.ownedElement",true);
-						ElementWriter.writeElement(myWriter,childEntity, (XMIDiagram)null, true);
+						ElementWriter.writeElement(myWriter,childEntity, null, true);
 						myWriter.writeEndTag("UML","Namespace.ownedElement");
 					}
 				}
 				else if("Object".Equals(childElementType))
 				{
 					myWriter.writeStartTag("UML","Namespace.ownedElement", true);
-					XMIClassifierRole classClassfierRole = new XMIClassifierRole (myWriter, childEntity, (XMIDiagram)null);
+					XMIClassifierRole classClassfierRole = new XMIClassifierRole (myWriter, childEntity, null);
 					classClassfierRole.writeXMI11Element();
 					myWriter.writeEndTag("UML","Namespace.ownedElement");
 				}
 				else
 				{
 					myWriter.writeStartTag("UML","Namespace.ownedElement",true);
-					ElementWriter.writeElement(myWriter,childEntity,(XMIDiagram)null, true);
+					ElementWriter.writeElement(myWriter,childEntity,null, true);
 					myWriter.writeEndTag("UML","Namespace.ownedElement");
 				}
 			}
