@@ -111,13 +111,13 @@ namespace Elrevia.Together.XMIExchange.elements
 		private IEnumerator collectAnnotatedElements()
 		{
 			ArrayList annotatedElements = new ArrayList(10);
-			EntityEnumeration allEntities = ((Container)myElement).childEntities();		
-			if(((Enumeration)allEntities).hasMoreElements())
+			EntityEnumeration allEntities = myElement.childEntities();		
+			if(allEntities.hasMoreElements())
 			{
-				while (((Enumeration)allEntities).hasMoreElements())
+				while (allEntities.hasMoreElements())
 				{
 					Link currentLink = allEntities.next();
-					if ("ConstraintLink".Equals(((Element)(Entity)currentLink).getUniqueName().getMetaclass()))
+					if ("ConstraintLink".Equals(((Entity)currentLink).getUniqueName().getMetaclass()))
 					{
 						Entity source = (Entity)currentLink.Source;
 						if (source != null)
@@ -130,7 +130,7 @@ namespace Elrevia.Together.XMIExchange.elements
 									continue;
 								}
 							}
-							String linkedElementMetaclass = ((Element)source).getUniqueName().getMetaclass();
+							String linkedElementMetaclass = source.getUniqueName().getMetaclass();
 								
 							String modelId = null;
 
@@ -159,13 +159,13 @@ namespace Elrevia.Together.XMIExchange.elements
 		{
 			// The macro body is preferred, with the plain body as fallback. With neither, nothing
 			// is written and the element is not marked as exported.
-			string bodyValue = ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.CONSTRAINT_MACRO_BODY);
+			string bodyValue = myElement.getPropertyValue(XMIPropertySet.CONSTRAINT_MACRO_BODY);
 			if (bodyValue == null) 
 			{
-				bodyValue = ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.CONSTRAINT_BODY);
+				bodyValue = myElement.getPropertyValue(XMIPropertySet.CONSTRAINT_BODY);
 			}
 		
-			string language = ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.CONSTRAINT_LANGUAGE);
+			string language = myElement.getPropertyValue(XMIPropertySet.CONSTRAINT_LANGUAGE);
 			if(OCL.Equals(language)) 
 			{
 				language = OCL;
@@ -192,7 +192,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			myWriter.writeAttribute("isSpecification",isSpecificationValue());
 
 			IEnumerator annotatedElements = collectAnnotatedElements();
-			String name = ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME);
+			String name = myElement.getPropertyValue(XMIPropertySet.NAME);
 			if(name == null) 
 			{
 				name = "";
