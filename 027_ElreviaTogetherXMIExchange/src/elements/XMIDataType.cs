@@ -30,14 +30,14 @@ namespace Elrevia.Together.XMIExchange.elements
 		public XMIDataType(XMLWriter writer, Entity dataType) : base(writer,dataType)
 		{
 			myName = DATATYPE;
-			myDataTypeName = ((PropertyMap)dataType).getPropertyValue(XMIPropertySet.FULL_NAME);
+			myDataTypeName = dataType.getPropertyValue(XMIPropertySet.FULL_NAME);
 		}
 
 		/// <summary>
 		/// Built without an entity, so the exported ID is derived from the type name alone. Equal
 		/// names therefore give equal IDs.
 		/// </summary>
-		public XMIDataType(XMLWriter writer, String name) : base(writer,(Entity)null)
+		public XMIDataType(XMLWriter writer, String name) : base(writer,null)
 		{
 			myName = DATATYPE;
 			myDataTypeName = name;
