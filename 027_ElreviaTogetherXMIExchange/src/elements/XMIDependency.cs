@@ -164,7 +164,7 @@ public class XMIDependency : XMIElementImpl
 			// Only links of the kind named by ENTITY_KIND are cast to Link; the first child whose
 			// destination has the same unique name as the supplier is reused as the existing
 			// dependency.
-			Element dest = ((Link)child).Destination;
+			Element dest = child.Destination;
 			if(supplier.getUniqueName().Equals(dest.getUniqueName())){
 		            myElement = child;
 			    break;
