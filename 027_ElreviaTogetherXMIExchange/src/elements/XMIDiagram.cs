@@ -687,7 +687,7 @@ namespace Elrevia.Together.XMIExchange.elements
                 string rID = null;
                 if (type.Equals("Association Link"))
                 {
-                    string valClassAssociated = (string)((PropertyMap)originalUsed).getPropertyValue("@associationAsClass");
+                    string valClassAssociated = originalUsed.getPropertyValue("@associationAsClass");
 
                     if (valClassAssociated != null && valClassAssociated.Length > 0)
                     {
@@ -696,7 +696,7 @@ namespace Elrevia.Together.XMIExchange.elements
                         if (associationClass != null)
                         {
                             rID = XMI11Export.getElementID(associationClass);
-                            Reference reference1 = (Reference)((ReferenceCollection)myRwiDiagram).FindReferenceForOrigin(associationClass);
+                            Reference reference1 = ((ReferenceCollection)myRwiDiagram).FindReferenceForOrigin(associationClass);
                             if (reference1 != null)
                             {
                                 addElementView(associationClass, rID, reference1);
@@ -773,13 +773,13 @@ namespace Elrevia.Together.XMIExchange.elements
 			// container is made in the parent package and linked to the diagram.
 			if (XMI11Import.getPass() == 2 && diagram.getUniqueName().getMetaclass().Equals("Interaction Diagram"))
 			{
-				EntityEnumeration eEnum = ((Container) diagram).childEntities();
+				EntityEnumeration eEnum = diagram.childEntities();
 				if (eEnum.hasMoreElements())
 				{
-					Entity element = ((Container) diagram).childEntities().next();
+					Entity element = diagram.childEntities().next();
 					if (element.getUniqueName().getMetaclass().Equals("Interaction Container Link"))
 					{
-						Element destination = ((Link) element).Destination;
+						Element destination = element.Destination;
 						string type = destination.getUniqueName().getMetaclass();
 						if (type.Equals("Interaction Container"))
 						{
