@@ -11,7 +11,7 @@ namespace Elrevia.Together.XMIExchange.elements
 	/// </summary>
 	public class XMIDiagramCollector:util.ElementCollectorImpl
 	{
-		public XMIDiagramCollector():base((XMIDiagram) null, true)
+		public XMIDiagramCollector():base(null, true)
 		{
 		}
 		
@@ -28,7 +28,7 @@ namespace Elrevia.Together.XMIExchange.elements
 					ReferenceEnumeration refEnum = ((ReferenceCollection) obj).references();
 					while (refEnum.hasMoreElements())
 					{
-						Reference reference = (Reference) refEnum.next();
+						Reference reference = refEnum.next();
 						Entity ent = reference.getEntity();
 						if (ent != null && !util.XMI11Export.isExported(ent))
 						{
