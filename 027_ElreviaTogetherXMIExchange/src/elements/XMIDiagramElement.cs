@@ -236,7 +236,7 @@ namespace Elrevia.Together.XMIExchange.elements
             try
             {
                 Entity messageEntity = myReference.getEntity();
-                Element connectedElement = ((Link)myReference).Destination;
+                Element connectedElement = myReference.Destination;
                 String bounds = connectedElement.getPropertyValue(util.XMIPropertySet.BOUNDS);
                 String messageGeometry = myReference.getPropertyValue(util.XMIPropertySet.MSG_POINTS);
                 char[] comma = { ',' };
@@ -573,9 +573,9 @@ namespace Elrevia.Together.XMIExchange.elements
                     {
                         try
                         {
-                            if (((ReferenceCollection)myRwiDiagram).canAddReference(connector, (Reference)null))
+                            if (((ReferenceCollection)myRwiDiagram).canAddReference(connector, null))
                             {
-                                conReference = ((ReferenceCollection)myRwiDiagram).addReference(connector, (Reference)null);
+                                conReference = ((ReferenceCollection)myRwiDiagram).addReference(connector, null);
                             }
                         } catch (VetoException veto)
                         {
