@@ -124,7 +124,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			if (myElement == null)
 				return "";
 
-			string visibility = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.VISIBILTY);
+			string visibility = myElement.getPropertyValue(XMIPropertySet.VISIBILTY);
 			if (visibility == null)
 				return "public";
 
@@ -147,7 +147,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			if (myElement == null)
 				return null;
 
-			string elementProperty = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.STATIC);
+			string elementProperty = myElement.getPropertyValue(XMIPropertySet.STATIC);
 			if (BooleanUtil.toPropertyValue(true).Equals(elementProperty))
 				return "classifier";
 			else
@@ -168,7 +168,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			if (myElement == null)
 				return null;
 
-			string elementProperty = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.ABSTRACT);
+			string elementProperty = myElement.getPropertyValue(XMIPropertySet.ABSTRACT);
 			if (BooleanUtil.toPropertyValue(true).Equals(elementProperty))
 				return "true";
 			else
@@ -183,7 +183,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			if (myElement == null)
 				return null;
 
-			string elementProperty = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.ACTIVE);
+			string elementProperty = myElement.getPropertyValue(XMIPropertySet.ACTIVE);
 			bool active = BooleanUtil.toPropertyValue(true).Equals(elementProperty);
 			if (active)
 				return "true";
@@ -229,7 +229,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
 			// Now check each stereotype of the element
 			myStereotype = null;
-			PropertyEnum propertyEnumeration = ((PropertyMap) myElement).properties(XMIPropertySet.STEREOTYPE);
+			PropertyEnum propertyEnumeration = myElement.properties(XMIPropertySet.STEREOTYPE);
 			while (propertyEnumeration.hasMoreElements())
 			{
 				Property property = propertyEnumeration.next();
@@ -252,7 +252,7 @@ namespace Elrevia.Together.XMIExchange.elements
 		{
 			myWriter.writeStartTag("UML", myName);
 			myWriter.writeAttribute("xmi.id", myID);
-			myWriter.writeAttribute("name", ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.FULL_NAME));
+			myWriter.writeAttribute("name", myElement.getPropertyValue(XMIPropertySet.FULL_NAME));
 
 			myWriter.writeAttribute("visibility", visibilityValue());
 			myWriter.writeCloseBrasket();
@@ -286,7 +286,7 @@ namespace Elrevia.Together.XMIExchange.elements
 		{
 			if ("Object".Equals(myElement.getUniqueName().getMetaclass()))
 			{
-				string persValue = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.PERSISTENCE);
+				string persValue = myElement.getPropertyValue(XMIPropertySet.PERSISTENCE);
 				if (persValue != null)
 				{
 					XMITaggedValue tag = new XMITaggedValue(myWriter, myID, XMIPropertySet.PERSISTENCE, "");
@@ -296,7 +296,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			}
 			else
 			{
-				string persValue = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.PERSISTENT);
+				string persValue = myElement.getPropertyValue(XMIPropertySet.PERSISTENT);
 				// The null check is redundant given the Equals call, but it does no harm.
 				if (persValue != null && BooleanUtil.toPropertyValue(true).Equals(persValue))
 				{
@@ -319,7 +319,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
 		protected internal virtual void writeVolatile ()
 		{
-			if (((PropertyMap) myElement).hasProperty("$volatile"))
+			if (myElement.hasProperty("$volatile"))
 				XMI11Export.addTaggedValue(myElement, myWriter, myID, "$volatile");
 		}
 
@@ -335,13 +335,13 @@ namespace Elrevia.Together.XMIExchange.elements
 		{
 			try
 			{
-				if (((PropertyMap) myElement).hasProperty(XMIPropertySet.HYPERLINK))
+				if (myElement.hasProperty(XMIPropertySet.HYPERLINK))
 				{
 					Elrevia.Together.HyperLinks.IHyperlinkManager hyperlinkManager = XMI11Export.getHyperlinkManager();
 					// Without a manager the element's links are skipped, and a diagnostic message
 					// is the only trace left.
 					if (hyperlinkManager == null) {
-						Diagnostic.print("Can't find the hyperlink manager instance. hyperlinks for element " + ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME) + " are not exported");
+						Diagnostic.print("Can't find the hyperlink manager instance. hyperlinks for element " + myElement.getPropertyValue(XMIPropertySet.NAME) + " are not exported");
 						return;
 					}
 					IUrlItemEnumeration urlEnum = hyperlinkManager.GetHyperlinks(myElement);
@@ -411,15 +411,15 @@ namespace Elrevia.Together.XMIExchange.elements
 			XMI11Export.addTaggedValue(myElement, myWriter, myID, "@labelDirection");
 			// These two flags are written as a literal "true" only when set; a false or unset flag
 			// writes no tag.
-			if (BooleanUtil.toPropertyValue(true).Equals(((PropertyMap) myElement).getPropertyValue(XMIPropertySet.MULTIPLE_INSTANCE)))
+			if (BooleanUtil.toPropertyValue(true).Equals(myElement.getPropertyValue(XMIPropertySet.MULTIPLE_INSTANCE)))
 				XMI11Export.addTaggedValue(new XMITaggedValue(myWriter, myID, XMIPropertySet.MULTIPLE_INSTANCE, "true"));
-			if (BooleanUtil.toPropertyValue(true).Equals(((PropertyMap) myElement).getPropertyValue(XMIPropertySet.CONCURRENT)))
+			if (BooleanUtil.toPropertyValue(true).Equals(myElement.getPropertyValue(XMIPropertySet.CONCURRENT)))
 				XMI11Export.addTaggedValue(new XMITaggedValue(myWriter, myID, XMIPropertySet.CONCURRENT, "true"));
 			XMI11Export.addTaggedValue(myElement, myWriter, myID, XMIPropertySet.SYNC_CONDITION);
 
 			// TCC specifics
 			string metaclass = myElement.getUniqueName().getMetaclass();
-			string type = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.TAGS_TYPE);
+			string type = myElement.getPropertyValue(XMIPropertySet.TAGS_TYPE);
 			// Components always get a component_type tag holding the tags-type value, which may be
 			// null; TCC exports also get an empty instanceForm tag.
 			if ("Component".Equals(metaclass)) {
@@ -504,9 +504,9 @@ namespace Elrevia.Together.XMIExchange.elements
 		protected internal virtual string getRealNameProperty ()
 		{
 			string value = null;
-			if ("Attribute".Equals(((Element) myElement).getUniqueName().getMetaclass()) && ((PropertyMap) myElement).hasProperty(REAL_NAME_PROPERTY_FOR_SAP))
+			if ("Attribute".Equals(myElement.getUniqueName().getMetaclass()) && myElement.hasProperty(REAL_NAME_PROPERTY_FOR_SAP))
 			{
-				value = ((PropertyMap) myElement).getPropertyValue(REAL_NAME_PROPERTY_FOR_SAP);
+				value = myElement.getPropertyValue(REAL_NAME_PROPERTY_FOR_SAP);
 			}
 			return value;
 		}
@@ -520,7 +520,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			if (myElement == null)
 				return;
 
-			PropertyEnum enumeration = ((PropertyMap) myElement).properties();
+			PropertyEnum enumeration = myElement.properties();
 			while (enumeration.hasMoreElements())
 			{
 				Property property = enumeration.next();
@@ -530,7 +530,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				{
 					XMI11Export.addTaggedValue(myElement, myWriter, myID, name, true);
 					Diagnostic.print("FOUND Custom property for '" + myElement.getUniqueName().getMetaclass()
-							+ "' \"" + ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME) + "\": "
+							+ "' \"" + myElement.getPropertyValue(XMIPropertySet.NAME) + "\": "
 							+ name + " == " + property.getValue());
 				}
 			}
