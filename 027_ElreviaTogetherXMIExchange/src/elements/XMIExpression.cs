@@ -137,7 +137,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				Diagnostic.printError(e);
 				// The error text reads the entity's metaclass and name, so an entity that cannot
 				// be cast to Element or PropertyMap fails here as well.
-				throw new XMIException("xmi.import.error.unknown.in", ((OpenAPIElement) element).getUniqueName().getMetaclass() + " " + ((OpenAPIPropertyMap) element).getPropertyValue(XMIPropertySet.NAME));
+				throw new XMIException("xmi.import.error.unknown.in", element.getUniqueName().getMetaclass() + " " + element.getPropertyValue(XMIPropertySet.NAME));
 			}
 		}
 		public virtual string getType()
