@@ -57,7 +57,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			myWriter.writeStartTag("UML", myName);
 			myWriter.writeAttribute("xmi.id", myID);
 
-			string name = ((OpenAPIPropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME);
+			string name = myElement.getPropertyValue(XMIPropertySet.NAME);
 			myWriter.writeAttribute("name", name, true);
 			myWriter.writeAttribute("visibility", visibilityValue());
 			myWriter.writeAttribute("isSpecification", isSpecificationValue(), true);
@@ -80,7 +80,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			// template.
 			myElement = XMIImportUtils.createChildThrow("Extension Point", null, p);
 			if(myElement != null)
-				Diagnostic.print(((OpenAPIElement) myElement).getUniqueName().getMetaclass() + " '" + ((OpenAPIPropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
+				Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '" + myElement.getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
 			else
 			{
 				Diagnostic.print("Failed to create RwiElement");
