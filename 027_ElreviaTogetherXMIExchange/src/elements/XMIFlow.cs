@@ -63,9 +63,9 @@ namespace Elrevia.Together.XMIExchange.elements
 			// returns at the check above.
 			XMI11Export.addExportedElement(myElement, myID);
 
-			OpenAPILink link = (OpenAPILink) myElement;
+			OpenAPILink link = myElement;
 			// The flow's XMI name comes from the link's label, not from its name property.
-			string name = ((OpenAPIPropertyMap) myElement).getPropertyValue(XMIPropertySet.LABEL);  // name=label
+			string name = myElement.getPropertyValue(XMIPropertySet.LABEL);  // name=label
 			Diagnostic.print("Writing out "+myName+", name = "+name+", id = "+myID);
 			mySourceID = XMI11Export.getModelID(link.Source);
 			myTargetID =XMI11Export.getModelID(link.Destination );
@@ -191,19 +191,19 @@ namespace Elrevia.Together.XMIExchange.elements
 			OpenAPIEntity target = XMIImportUtils.getRwiElement(mySourceID);
 			if (target == null)
 				throw new XMIException("xmi.import.error.cannot.find.flow.source", mySourceID, myID);
-			string name = ((OpenAPIPropertyMap) target).getPropertyValue(XMIPropertySet.NAME);
-			string mname0 = ((OpenAPIElement) target).getUniqueName().getMetaclass();
+			string name = target.getPropertyValue(XMIPropertySet.NAME);
+			string mname0 = target.getUniqueName().getMetaclass();
 			Diagnostic.print("Object Flow source "+mySourceID+" " + mname0 + " " + name);
 			OpenAPIEntity target2 = XMIImportUtils.getRwiElement(myTargetID);
 			if (target2 == null)
 				throw new XMIException("xmi.import.error.cannot.find.flow.target", myTargetID, myID);
-			string name2 = ((OpenAPIPropertyMap) target2).getPropertyValue(XMIPropertySet.NAME);
-			string mname2 = ((OpenAPIElement) target2).getUniqueName().getMetaclass();
+			string name2 = target2.getPropertyValue(XMIPropertySet.NAME);
+			string mname2 = target2.getUniqueName().getMetaclass();
 			Diagnostic.print("Object Flow target "+myTargetID+" " + mname2 + " " + name2);
 			// Bind the two endpoints of the object flow to the template
-			OpenAPIEntity t = (OpenAPIEntity) ((OpenAPIElement)target2).getModel().createEntityTemplate();
-			string client = ( (OpenAPIElement) target).getUniqueName().getID().ToString();
-			string supplier = ((OpenAPIElement)target2).getUniqueName().getID().ToString();
+			OpenAPIEntity t = target2.getModel().createEntityTemplate();
+			string client = target.getUniqueName().getID().ToString();
+			string supplier = target2.getUniqueName().getID().ToString();
 			try
 			{
 				XMIImportUtils.setPropertySilent(t, XMIPropertySet.CLIENT, client);
