@@ -71,7 +71,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			// Allow visibility for Generalization (contrary to the standard)
 			
 			base.writeXMI11Element();
-			OpenAPILink link = (OpenAPILink) myElement;
+			OpenAPILink link = myElement;
 
 			
 			OpenAPIEntity destination = null;
@@ -111,7 +111,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
 			myWriter.writeStartTag("UML", myName);
 			myWriter.writeAttribute("xmi.id", myID);
-			myLabel = ((OpenAPIPropertyMap) myElement).getPropertyValue(XMIPropertySet.LABEL);  // name=label
+			myLabel = myElement.getPropertyValue(XMIPropertySet.LABEL);  // name=label
 			// A null label is written as an empty name.
 			if(myLabel == null || myLabel.Length == 0)
 				myLabel = "";
@@ -203,7 +203,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			if (target == null)
 				return null;
 			string mname0 = null;
-			try { mname0 = ((OpenAPIElement)target).getUniqueName().getMetaclass(); } catch (Exception e) {
+			try { mname0 = target.getUniqueName().getMetaclass(); } catch (Exception e) {
 				throw new XMIException("xmi.import.error.cannot.create.exc", "Generalization Link", e.Message);
 			}
 			OpenAPIEntity parentReference = XMIImportUtils.getRwiElement(myParentID);
@@ -211,11 +211,11 @@ namespace Elrevia.Together.XMIExchange.elements
 			// client and the parent as supplier.
 			if (parentReference != null)
 			{
-				string cid1 = ((OpenAPIElement)parentReference).getUniqueName().getID().ToString();
-				string cid2 = ((OpenAPIElement)target).getUniqueName().getID().ToString();
-				name = ((OpenAPIPropertyMap)parentReference).getPropertyValue(XMIPropertySet.NAME);
+				string cid1 = parentReference.getUniqueName().getID().ToString();
+				string cid2 = target.getUniqueName().getID().ToString();
+				name = parentReference.getPropertyValue(XMIPropertySet.NAME);
 				Diagnostic.print(">>> " + mname0);
-				OpenAPIEntity t = (OpenAPIEntity) ((OpenAPIElement)target).getModel().createEntityTemplate();
+				OpenAPIEntity t = target.getModel().createEntityTemplate();
 				XMIImportUtils.setPropertySilent(t, XMIPropertySet.CLIENT, cid2);
 				XMIImportUtils.setPropertySilent(t, XMIPropertySet.SUPPLIER, cid1);
 
@@ -223,7 +223,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				// the method then returns null.
 				myElement = XMIImportUtils.createChildLog("Generalization Link", t, target);
 				if (myElement != null)
-					Diagnostic.print(((OpenAPIElement) myElement).getUniqueName().getMetaclass() + " '" + ((OpenAPIPropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
+					Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '" + myElement.getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
 				else Diagnostic.print("Fails...");
 			} else
 			{
@@ -243,9 +243,9 @@ namespace Elrevia.Together.XMIExchange.elements
 					if ("Interface".Equals( n ))
 					{
 						Diagnostic.print("Setting IMPLEMENTS ** " + name);
-						if ( ((OpenAPIPropertyMap)target).canAddProperty(XMIPropertySet.IMPLEMENTS_TEXT, name ) )
+						if ( target.canAddProperty(XMIPropertySet.IMPLEMENTS_TEXT, name ) )
 						{
-							((OpenAPIPropertyMap)target).addProperty(XMIPropertySet.IMPLEMENTS_TEXT, name );
+							target.addProperty(XMIPropertySet.IMPLEMENTS_TEXT, name );
 						}
 						else
 						{
@@ -260,9 +260,9 @@ namespace Elrevia.Together.XMIExchange.elements
 						// In DESIGN mode extends text is added only where canAddProperty allows
 						// it, and refused otherwise; outside it, the property is set and any
 						// failure is thrown.
-						if(isDesign && ((OpenAPIPropertyMap)target).canAddProperty(XMIPropertySet.EXTENDS_TEXT, name))
+						if(isDesign && target.canAddProperty(XMIPropertySet.EXTENDS_TEXT, name))
 						{
-							((OpenAPIPropertyMap)target).addProperty(XMIPropertySet.EXTENDS_TEXT, name);
+							target.addProperty(XMIPropertySet.EXTENDS_TEXT, name);
 						}
 						else if(!isDesign)
 						{
@@ -283,9 +283,9 @@ namespace Elrevia.Together.XMIExchange.elements
 					if ("Interface".Equals( n ))
 					{
 						Diagnostic.print("Setting EXTENDS **** " + name);
-						if ( ((OpenAPIPropertyMap)target).canAddProperty(XMIPropertySet.EXTENDS_TEXT, name ) )
+						if ( target.canAddProperty(XMIPropertySet.EXTENDS_TEXT, name ) )
 						{
-							((OpenAPIPropertyMap)target).addProperty(XMIPropertySet.EXTENDS_TEXT, name );
+							target.addProperty(XMIPropertySet.EXTENDS_TEXT, name );
 						}
 						else
 						{
