@@ -65,7 +65,7 @@ namespace Elrevia.Together.XMIExchange.elements {
 
 		private Entity getMessageOperation() {
 			Entity operation = null;
-			EntityEnumeration children = ((Container)myElement).childEntities();
+			EntityEnumeration children = myElement.childEntities();
 
 			while (children.hasMoreElements())
 			{
@@ -73,7 +73,7 @@ namespace Elrevia.Together.XMIExchange.elements {
 				if("Dependency Link".Equals(child.getUniqueName().getMetaclass()))
 				{
 					// found dependency link for operation for this message
-					operation = ModelSearchHelper.GetEntity(((Link)child).Destination);
+					operation = ModelSearchHelper.GetEntity(child.Destination);
 					break;
 				}
 			}				
@@ -106,7 +106,7 @@ namespace Elrevia.Together.XMIExchange.elements {
 		public override void writeXMI11Element() {				
 			base.writeXMI11Element();
 
-			Link myMessage = (Link)myElement;
+			Link myMessage = myElement;
 			string targetName = myElement.getPropertyValue(XMIPropertySet.NAME);
 			Diagnostic.print("Writing out " + myName + ", name = " + targetName + ", id = " + myID);
 
@@ -423,21 +423,21 @@ namespace Elrevia.Together.XMIExchange.elements {
 			// The link's client is the parent activation when one was found, otherwise the sending
 			// object itself; the supplier is always the target object.
 			string sourceID = (parentActivation!=null)?
-				(((Element)parentActivation).getUniqueName().getID()).ToString():
-				(((Element)sourceObject).getUniqueName().getID()).ToString();
-			string destinationID = (((Element)targetObject).getUniqueName().getID()).ToString();
+				(parentActivation.getUniqueName().getID()).ToString():
+				(sourceObject.getUniqueName().getID()).ToString();
+			string destinationID = (targetObject.getUniqueName().getID()).ToString();
 
 			XMIImportUtils.setPropertyLog(template, XMIPropertySet.CLIENT, sourceID);
 			XMIImportUtils.setPropertyLog(template, XMIPropertySet.SUPPLIER, destinationID);
 			if(parentActivation == null) {
 				if(XMIImportUtils.canCreateChildEntity("Message Link", template, sourceObject)) {
-					destinationRwi = (Entity)XMIImportUtils.createChildLog("Message Link", 
+					destinationRwi = XMIImportUtils.createChildLog("Message Link", 
 						template, sourceObject);
 				}
 			}
 			else {
 				if(XMIImportUtils.canCreateChildEntity("Message Link", template, parentActivation)) {
-					destinationRwi = (Entity)XMIImportUtils.createChildLog(
+					destinationRwi = XMIImportUtils.createChildLog(
 						"Message Link", template, parentActivation);
 				}				
 			}
@@ -445,8 +445,8 @@ namespace Elrevia.Together.XMIExchange.elements {
 			// null and reports the failure.
 			if(destinationRwi == null) { return;}
 				
-			Diagnostic.print("createMessage(" + ((Element)sourceObject).getUniqueName().getName() + ", " + 
-				((Element)targetObject).getUniqueName().getName() + ") = " + destinationRwi);
+			Diagnostic.print("createMessage(" + sourceObject.getUniqueName().getName() + ", " + 
+				targetObject.getUniqueName().getName() + ") = " + destinationRwi);
 			myElement = destinationRwi;
 		}
 
@@ -520,7 +520,7 @@ namespace Elrevia.Together.XMIExchange.elements {
 			}
 
 			if (myElement != null) {
-				Diagnostic.print(((Element)myElement).getUniqueName().getMetaclass() + 
+				Diagnostic.print(myElement.getUniqueName().getMetaclass() + 
 					" '" + myElement.getPropertyValue(XMIPropertySet.NAME) + 
 					"' created successfully: " + myElement);
 			}
