@@ -36,7 +36,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			if (myElement == null || XMI11Export.isExported(myElement))
 				return;
 			XMI11Export.addExportedElement(myElement, myID);
-			string name = ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME);
+			string name = myElement.getPropertyValue(XMIPropertySet.NAME);
 			Diagnostic.print("Writing out " + myName + ", name = " + name + ", id = " + myID);
 
 			myWriter.writeStartTag("UML", myName);
@@ -45,7 +45,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			myWriter.writeAttribute("visibility", visibilityValue());
 			myWriter.writeAttribute("isSpecification", isSpecificationValue());
 			writeStereotype();
-			EntityEnumeration children = ((Container)myElement).childEntities();
+			EntityEnumeration children = myElement.childEntities();
 			if (!children.hasMoreElements())
 			{
 				myWriter.writeCloseBrasket(true);
