@@ -25,7 +25,7 @@ namespace Elrevia.Together.XMIExchange.elements
 		public XMINotInProjectElement(XMLWriter writer, Entity element) : base(writer, element)
 		{
 			bool isInterface = XMIClass.INTERFACE.Equals(element.getUniqueName().getMetaclass())
-				|| ((PropertyMap)element).hasProperty(XMIPropertySet.IS_INTERFACE);
+				|| element.hasProperty(XMIPropertySet.IS_INTERFACE);
 			myName = isInterface ? XMIClass.INTERFACE : XMIClass.CLASS;
 			myID = XMI11Export.getElementID(myElement);
 		}
