@@ -51,7 +51,7 @@ namespace Elrevia.Together.XMIExchange.elements{
 			myWriter.writeStartTag("UML", myName);
 			myWriter.writeAttribute("xmi.id", myID);
 			
-			System.String name = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME);
+			System.String name = myElement.getPropertyValue(XMIPropertySet.NAME);
 			myWriter.writeAttribute("name", name, true);
 			
 			myWriter.writeAttribute("visibility", visibilityValue());
@@ -59,7 +59,7 @@ namespace Elrevia.Together.XMIExchange.elements{
 			myWriter.writeAttribute("isAbstract", isAbstractValue(), true);
 			myWriter.writeAttribute("ownerScope", ownerScopeValue());
 			
-			System.String specification = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.SEMANTICS);
+			System.String specification = myElement.getPropertyValue(XMIPropertySet.SEMANTICS);
 			// An empty specification is left out rather than written as an empty attribute.
 			if (specification != null && specification.Length != 0)
 			{
@@ -93,7 +93,7 @@ namespace Elrevia.Together.XMIExchange.elements{
 		protected internal virtual void  writeTemplateParameters()
 		{
 			
-			String tpValue = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.GENERIC_PARAMETERS_TEXT);
+			String tpValue = myElement.getPropertyValue(XMIPropertySet.GENERIC_PARAMETERS_TEXT);
 			
 			if (tpValue == null || tpValue.Trim().Length == 0)
 				return ;
@@ -117,7 +117,7 @@ namespace Elrevia.Together.XMIExchange.elements{
 					// "<undefined>" type and bound to the operation's owner package before the
 					// templateParameter link refers to its id.
 					XMIParameter xmiparam = new XMIParameter(myWriter, elemName, "<undefined>");
-					XMI11Export.addBindingToPackage(xmiparam, ((Element) myElement).getParent());
+					XMI11Export.addBindingToPackage(xmiparam, myElement.getParent());
 					
 					XMITemplateParameter templateParam = new XMITemplateParameter(myWriter, myID, xmiparam.getId(), null);
 					templateParam.writeXMI11Element();
@@ -138,31 +138,31 @@ namespace Elrevia.Together.XMIExchange.elements{
 			String shortTypename = null;
 			
 			//name
-			String opName = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME);
+			String opName = myElement.getPropertyValue(XMIPropertySet.NAME);
 			// The return parameter is named after the operation, e.g. "getSize.Return".
 			name = opName + '.' + RETURN;
 			
 			//short type name
-			shortTypename = ((PropertyMap) myElement).hasProperty(XMIPropertySet.TYPE) ? ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.TYPE) : null;
-			if (shortTypename == null && ((PropertyMap) myElement).hasProperty(XMIPropertySet.SHORT_TYPENAME))
+			shortTypename = myElement.hasProperty(XMIPropertySet.TYPE) ? myElement.getPropertyValue(XMIPropertySet.TYPE) : null;
+			if (shortTypename == null && myElement.hasProperty(XMIPropertySet.SHORT_TYPENAME))
 			{
-				String val = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.SHORT_TYPENAME);
+				String val = myElement.getPropertyValue(XMIPropertySet.SHORT_TYPENAME);
 				if (val != null && val.Length > 0)
 					shortTypename = val;
 			}
 			
-			if (shortTypename == null && ((PropertyMap) myElement).hasProperty(XMIPropertySet.RETURN_TYPENAME))
-				shortTypename = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.RETURN_TYPENAME);
+			if (shortTypename == null && myElement.hasProperty(XMIPropertySet.RETURN_TYPENAME))
+				shortTypename = myElement.getPropertyValue(XMIPropertySet.RETURN_TYPENAME);
 			
 			//type reference
-			typeName = ((PropertyMap) myElement).hasProperty(XMIPropertySet.TYPE_REFERENCED_ELEMENT) ? ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.TYPE_REFERENCED_ELEMENT) : null;
+			typeName = myElement.hasProperty(XMIPropertySet.TYPE_REFERENCED_ELEMENT) ? myElement.getPropertyValue(XMIPropertySet.TYPE_REFERENCED_ELEMENT) : null;
 			// A model reference takes precedence over the short name, and TYPE_REFERENCED_ELEMENT
 			// is checked before RETURN_TYPE_REFERENCED_ELEMENT.
-			if (typeName == null && ((PropertyMap) myElement).hasProperty(XMIPropertySet.RETURN_TYPE_REFERENCED_ELEMENT))
-				typeName = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.RETURN_TYPE_REFERENCED_ELEMENT);
+			if (typeName == null && myElement.hasProperty(XMIPropertySet.RETURN_TYPE_REFERENCED_ELEMENT))
+				typeName = myElement.getPropertyValue(XMIPropertySet.RETURN_TYPE_REFERENCED_ELEMENT);
 			
 			if (typeName != null)
-				retType = (Entity) ((Element) myElement).getModel().findElement(typeName);
+				retType = (Entity) myElement.getModel().findElement(typeName);
 			
 			//set return parameter
 			if (retType != null)
@@ -189,8 +189,8 @@ namespace Elrevia.Together.XMIExchange.elements{
 			PropertyMap subprops = null;
 			System.String shrt_type_name = null;
 			//------
-			PropertyEnumeration props = ((PropertyMap) myElement).properties(XMIPropertySet.PARAMETERS);
-			while (((Enumeration) props).hasMoreElements())
+			PropertyEnumeration props = myElement.properties(XMIPropertySet.PARAMETERS);
+			while (props.hasMoreElements())
 			{
 				prop = props.next();
 				
@@ -225,7 +225,7 @@ namespace Elrevia.Together.XMIExchange.elements{
 					
 					paramType = null;
 					if (typeName != null)
-						paramType = (Entity) ((Element) myElement).getModel().findElement(typeName);
+						paramType = (Entity) myElement.getModel().findElement(typeName);
 					
 					//propagate parameter
 					if (paramType != null)
@@ -277,35 +277,35 @@ namespace Elrevia.Together.XMIExchange.elements{
 			System.String type = null;
 			System.String shrt_type_name = null;
 			
-			EntityEnumeration elements = ((Container) myElement).childEntities();
-			while (((Enumeration) elements).hasMoreElements())
+			EntityEnumeration elements = myElement.childEntities();
+			while (elements.hasMoreElements())
 			{
 				Entity e = elements.next();
 				
 				// Only children whose metaclass is "Parameter" are exported; any other child
 				// entity is skipped.
-				if ("Parameter".Equals(((Element) e).getUniqueName().getMetaclass()) && e != null)
+				if ("Parameter".Equals(e.getUniqueName().getMetaclass()) && e != null)
 				{
 					System.String multiplicity = null;
 					System.String direction = null;
 					System.String defaultValue = null;
 					
-					name = ((PropertyMap) e).getPropertyValue(XMIPropertySet.NAME);
-					type = ((PropertyMap) e).getPropertyValue(XMIPropertySet.TYPE);
-					shrt_type_name = ((PropertyMap) e).getPropertyValue(XMIPropertySet.TYPE_REFERENCED_ELEMENT);
+					name = e.getPropertyValue(XMIPropertySet.NAME);
+					type = e.getPropertyValue(XMIPropertySet.TYPE);
+					shrt_type_name = e.getPropertyValue(XMIPropertySet.TYPE_REFERENCED_ELEMENT);
 					
-					if (((PropertyMap) e).hasProperty(XMIPropertySet.PARAM_DIRECTION))
-						direction = ((PropertyMap) e).getPropertyValue(XMIPropertySet.PARAM_DIRECTION);
+					if (e.hasProperty(XMIPropertySet.PARAM_DIRECTION))
+						direction = e.getPropertyValue(XMIPropertySet.PARAM_DIRECTION);
 					
-					if (((PropertyMap) e).hasProperty(XMIPropertySet.PARAM_MULTIPLICITY))
-						multiplicity = ((PropertyMap) e).getPropertyValue(XMIPropertySet.PARAM_MULTIPLICITY);
+					if (e.hasProperty(XMIPropertySet.PARAM_MULTIPLICITY))
+						multiplicity = e.getPropertyValue(XMIPropertySet.PARAM_MULTIPLICITY);
 					
-					if (((PropertyMap) e).hasProperty(XMIPropertySet.PARAM_DEFAULTVALUE))
-						defaultValue = ((PropertyMap) e).getPropertyValue(XMIPropertySet.PARAM_DEFAULTVALUE);
+					if (e.hasProperty(XMIPropertySet.PARAM_DEFAULTVALUE))
+						defaultValue = e.getPropertyValue(XMIPropertySet.PARAM_DEFAULTVALUE);
 					
 					// The TYPE_REFERENCED_ELEMENT value is looked up in the model; if it does not
 					// resolve, the plain TYPE text is used instead.
-					Entity element = (shrt_type_name == null)?null:(Entity) ((Element) myElement).getModel().findElement(shrt_type_name);
+					Entity element = (shrt_type_name == null)?null:(Entity) myElement.getModel().findElement(shrt_type_name);
 					
 					if (element != null)
 						param = new XMIParameter(myWriter, name, element, direction, defaultValue, multiplicity);
@@ -326,25 +326,25 @@ namespace Elrevia.Together.XMIExchange.elements{
 			
 			// The flag properties are exported only when their value equals the stored form of
 			// true; any other value, including a missing one, writes nothing.
-			if (BooleanUtil.toPropertyValue(true).Equals(((PropertyMap) myElement).getPropertyValue(XMIPropertySet.EXTERN)))
+			if (BooleanUtil.toPropertyValue(true).Equals(myElement.getPropertyValue(XMIPropertySet.EXTERN)))
 			{
-				XMI11Export.addTaggedValue((Element) myElement, myWriter, myID, XMIPropertySet.EXTERN);
+				XMI11Export.addTaggedValue(myElement, myWriter, myID, XMIPropertySet.EXTERN);
 			}
-			if (BooleanUtil.toPropertyValue(true).Equals(((PropertyMap) myElement).getPropertyValue("$native")))
+			if (BooleanUtil.toPropertyValue(true).Equals(myElement.getPropertyValue("$native")))
 			{
-				XMI11Export.addTaggedValue((Element) myElement, myWriter, myID, "$native");
+				XMI11Export.addTaggedValue(myElement, myWriter, myID, "$native");
 			}
-			if (BooleanUtil.toPropertyValue(true).Equals(((PropertyMap) myElement).getPropertyValue("$synchronized")))
+			if (BooleanUtil.toPropertyValue(true).Equals(myElement.getPropertyValue("$synchronized")))
 			{
-				XMI11Export.addTaggedValue((Element) myElement, myWriter, myID, "$synchronized");
+				XMI11Export.addTaggedValue(myElement, myWriter, myID, "$synchronized");
 			}
-			if (BooleanUtil.toPropertyValue(true).Equals(((PropertyMap) myElement).getPropertyValue(XMIPropertySet.OVERRIDE)))
+			if (BooleanUtil.toPropertyValue(true).Equals(myElement.getPropertyValue(XMIPropertySet.OVERRIDE)))
 			{
 				XMI11Export.addTaggedValue(new XMITaggedValue(myWriter, myID, XMIPropertySet.OVERRIDE, "true"));
 			}
 			
-			PropertyEnumeration throws_Renamed = ((PropertyMap) myElement).properties(XMIPropertySet.THROWS);
-			while (((Enumeration) throws_Renamed).hasMoreElements())
+			PropertyEnumeration throws_Renamed = myElement.properties(XMIPropertySet.THROWS);
+			while (throws_Renamed.hasMoreElements())
 			{
 				Property prop = throws_Renamed.next();
 				System.String value_Renamed = prop.getValue();
@@ -354,9 +354,9 @@ namespace Elrevia.Together.XMIExchange.elements{
 					System.String refElem = pm.getPropertyValue(XMIPropertySet.REFERENCED_ELEMENT);
 					if (refElem != null)
 					{
-						Entity excep = (Entity) ((Element) myElement).getModel().findElement(refElem);
+						Entity excep = (Entity) myElement.getModel().findElement(refElem);
 						if (excep != null)
-							value_Renamed = ((PropertyMap) excep).getPropertyValue(XMIPropertySet.FULL_NAME);
+							value_Renamed = excep.getPropertyValue(XMIPropertySet.FULL_NAME);
 					}
 				}
 				if (value_Renamed != null && value_Renamed.Length != 0)
@@ -366,18 +366,18 @@ namespace Elrevia.Together.XMIExchange.elements{
 			}
 			
 			//write:
-			XMI11Export.addTaggedValue((Element) myElement, myWriter, myID, XMIPropertySet.PRECONDITION);
-			XMI11Export.addTaggedValue((Element) myElement, myWriter, myID, XMIPropertySet.POSTCONDITION);
-			XMI11Export.addTaggedValue((Element) myElement, myWriter, myID, XMIPropertySet.INPUT);
-			XMI11Export.addTaggedValue((Element) myElement, myWriter, myID, XMIPropertySet.OUTPUT);
-			XMI11Export.addTaggedValue((Element) myElement, myWriter, myID, XMIPropertySet.TIME);
+			XMI11Export.addTaggedValue(myElement, myWriter, myID, XMIPropertySet.PRECONDITION);
+			XMI11Export.addTaggedValue(myElement, myWriter, myID, XMIPropertySet.POSTCONDITION);
+			XMI11Export.addTaggedValue(myElement, myWriter, myID, XMIPropertySet.INPUT);
+			XMI11Export.addTaggedValue(myElement, myWriter, myID, XMIPropertySet.OUTPUT);
+			XMI11Export.addTaggedValue(myElement, myWriter, myID, XMIPropertySet.TIME);
 		}
 		
 		public virtual void  addParameter(XMIParameter param)
 		{
 			if (myParams == null)
 				myParams = new System.Collections.ArrayList();
-			myParams.Add((System.Object) param);
+			myParams.Add(param);
 		}
 		
 		public virtual void  setParametersVB()
@@ -542,9 +542,9 @@ namespace Elrevia.Together.XMIExchange.elements{
 		public virtual Entity createRwiElementDesign(Entity parent, System.String pattern)
 		{
 			Entity hostElement = parent;
-			String hostName = ((PropertyMap) parent).getPropertyValue(XMIPropertySet.NAME);
-			String beanName = ((PropertyMap) parent).getPropertyValue("originalName");
-			if (((Element) hostElement).isDeleted())
+			String hostName = parent.getPropertyValue(XMIPropertySet.NAME);
+			String beanName = parent.getPropertyValue("originalName");
+			if (hostElement.isDeleted())
 			{
 				//this should never happen
 				System.Console.Out.WriteLine("Class deleted !!!");
@@ -573,8 +573,8 @@ namespace Elrevia.Together.XMIExchange.elements{
 				// is applied at creation.
 				elementProperties.Add("$ExtStereotype", new_class_method_stereotype);
 				//create element template for operation
-				Entity elementTemplate = ((Element) parent).getModel().createEntityTemplate();
-				((Element) elementTemplate).setObjectPropertyValue("ElementProperties", elementProperties);
+				Entity elementTemplate = parent.getModel().createEntityTemplate();
+				elementTemplate.setObjectPropertyValue("ElementProperties", elementProperties);
 				//create operation
 				myElement = XMIImportUtils.createChildThrow(OPERATION, elementTemplate, hostElement);
 			}
@@ -583,7 +583,7 @@ namespace Elrevia.Together.XMIExchange.elements{
 				myElement = XMIImportUtils.createChildThrow(OPERATION, null, hostElement);
 			}
 			if (myElement != null)
-                Diagnostic.print(((Element) myElement).getUniqueName().getMetaclass() + " '" + ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
+                Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '" + myElement.getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
 			else
 			{
 				Diagnostic.print("Failed to create RwiElement");
@@ -601,9 +601,9 @@ namespace Elrevia.Together.XMIExchange.elements{
 				return null;
 			
 			Entity hostElement = parent;
-			String hostName = ((PropertyMap) parent).getPropertyValue(XMIPropertySet.NAME);
-			String beanName = ((PropertyMap) parent).getPropertyValue("originalName");
-			if (((Element) hostElement).isDeleted())
+			String hostName = parent.getPropertyValue(XMIPropertySet.NAME);
+			String beanName = parent.getPropertyValue("originalName");
+			if (hostElement.isDeleted())
 			{
 				//this should never happen
 				System.Console.Out.WriteLine("Class deleted !!!");
@@ -639,8 +639,8 @@ namespace Elrevia.Together.XMIExchange.elements{
 				Hashtable elementProperties = new Hashtable();
 				elementProperties.Add("$ExtStereotype", new_class_method_stereotype);
 				//create element template for operation
-				Entity elementTemplate = ((Element) parent).getModel().createEntityTemplate();
-				((Element) elementTemplate).setObjectPropertyValue("ElementProperties", elementProperties);
+				Entity elementTemplate = parent.getModel().createEntityTemplate();
+				elementTemplate.setObjectPropertyValue("ElementProperties", elementProperties);
 				//create operation
 				myElement = XMIImportUtils.createChildThrow(OPERATION, elementTemplate, hostElement);
 			}
@@ -649,7 +649,7 @@ namespace Elrevia.Together.XMIExchange.elements{
 				myElement = XMIImportUtils.createChildThrow(OPERATION, null, hostElement);
 			}
 			if (myElement != null)
-                Diagnostic.print(((Element) myElement).getUniqueName().getMetaclass() + " '" + ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME) + "' created successfully");
+                Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '" + myElement.getPropertyValue(XMIPropertySet.NAME) + "' created successfully");
 			else
 			{
 				Diagnostic.print("Failed to create RwiElement");
@@ -669,9 +669,9 @@ namespace Elrevia.Together.XMIExchange.elements{
                 myID = "S.339";
 			
 			Entity hostElement = parent;
-			String hostName = ((PropertyMap) parent).getPropertyValue(XMIPropertySet.NAME);
-			String beanName = ((PropertyMap) parent).getPropertyValue("originalName");
-			if (((Element) hostElement).isDeleted())
+			String hostName = parent.getPropertyValue(XMIPropertySet.NAME);
+			String beanName = parent.getPropertyValue("originalName");
+			if (hostElement.isDeleted())
 			{
 				//this should never happen
 				System.Console.Out.WriteLine("Class deleted !!!");
@@ -699,8 +699,8 @@ namespace Elrevia.Together.XMIExchange.elements{
 				Hashtable elementProperties = new Hashtable();
 				elementProperties.Add("$ExtStereotype", new_class_method_stereotype);
 				//create element template for operation
-				Entity elementTemplate = ((Element) parent).getModel().createEntityTemplate();
-				((Element) elementTemplate).setObjectPropertyValue("ElementProperties", elementProperties);
+				Entity elementTemplate = parent.getModel().createEntityTemplate();
+				elementTemplate.setObjectPropertyValue("ElementProperties", elementProperties);
 				//create operation
 				myElement = XMIImportUtils.createChildThrow(OPERATION, elementTemplate, hostElement);
 			}
@@ -714,13 +714,13 @@ namespace Elrevia.Together.XMIExchange.elements{
 				{
 					Hashtable elementProperties = new Hashtable();
 					elementProperties.Add(XMIPropertySet.IS_SUBROUTINE, BooleanUtil.toPropertyValue(true));
-					elementTemplate = ((Element) parent).getModel().createEntityTemplate();
-					((Element) elementTemplate).setObjectPropertyValue("ElementProperties", elementProperties);
+					elementTemplate = parent.getModel().createEntityTemplate();
+					elementTemplate.setObjectPropertyValue("ElementProperties", elementProperties);
 				}
 				myElement = XMIImportUtils.createChildThrow(OPERATION, elementTemplate, hostElement);
 			}
 			if (myElement != null)
-                Diagnostic.print(((Element) myElement).getUniqueName().getMetaclass() + " '" + ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME) + "' created successfully");
+                Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '" + myElement.getPropertyValue(XMIPropertySet.NAME) + "' created successfully");
 			else
 			{
 				Diagnostic.print("Failed to create RwiElement");
@@ -735,9 +735,9 @@ namespace Elrevia.Together.XMIExchange.elements{
 				return myElement;
 			
 			Entity hostElement = parent;
-			String hostName = ((PropertyMap) parent).getPropertyValue(XMIPropertySet.NAME);
-			String beanName = ((PropertyMap) parent).getPropertyValue("originalName");
-			if (((Element) hostElement).isDeleted())
+			String hostName = parent.getPropertyValue(XMIPropertySet.NAME);
+			String beanName = parent.getPropertyValue("originalName");
+			if (hostElement.isDeleted())
 			{
 				//this should never happen
 				System.Console.Out.WriteLine("Class deleted !!!");
@@ -763,8 +763,8 @@ namespace Elrevia.Together.XMIExchange.elements{
 				Hashtable elementProperties = new Hashtable();
 				elementProperties.Add("$ExtStereotype", new_class_method_stereotype);
 				//create element template for operation
-				Entity elementTemplate = ((Element) parent).getModel().createEntityTemplate();
-				((Element) elementTemplate).setObjectPropertyValue("ElementProperties", elementProperties);
+				Entity elementTemplate = parent.getModel().createEntityTemplate();
+				elementTemplate.setObjectPropertyValue("ElementProperties", elementProperties);
 				//create operation
 				myElement = XMIImportUtils.createChildThrow(OPERATION, elementTemplate, hostElement);
 			}
@@ -775,13 +775,13 @@ namespace Elrevia.Together.XMIExchange.elements{
 				{
 					Hashtable elementProperties = new Hashtable();
 					elementProperties.Add(XMIPropertySet.IS_SUBROUTINE, BooleanUtil.toPropertyValue(true));
-					elementTemplate = ((Element) parent).getModel().createEntityTemplate();
-					((Element) elementTemplate).setObjectPropertyValue("ElementProperties", elementProperties);
+					elementTemplate = parent.getModel().createEntityTemplate();
+					elementTemplate.setObjectPropertyValue("ElementProperties", elementProperties);
 				}
 				myElement = XMIImportUtils.createChildThrow(OPERATION, elementTemplate, hostElement);
 			}
 			if (myElement != null)
-                Diagnostic.print(((Element) myElement).getUniqueName().getMetaclass() + " '" + ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME) + "' created successfully");
+                Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '" + myElement.getPropertyValue(XMIPropertySet.NAME) + "' created successfully");
 			else
 			{
 				Diagnostic.print("Failed to create RwiElement");
@@ -796,9 +796,9 @@ namespace Elrevia.Together.XMIExchange.elements{
 				return myElement;
 			
 			Entity hostElement = parent;
-			String hostName = ((PropertyMap) parent).getPropertyValue(XMIPropertySet.NAME);
-			String beanName = ((PropertyMap) parent).getPropertyValue("originalName");
-			if (((Element) hostElement).isDeleted())
+			String hostName = parent.getPropertyValue(XMIPropertySet.NAME);
+			String beanName = parent.getPropertyValue("originalName");
+			if (hostElement.isDeleted())
 			{
 				//this should never happen
 				System.Console.Out.WriteLine("Class deleted !!!");
@@ -827,8 +827,8 @@ namespace Elrevia.Together.XMIExchange.elements{
 				Hashtable elementProperties = new Hashtable();
 				elementProperties.Add("$ExtStereotype", new_class_method_stereotype);
 				//create element template for operation
-				Entity elementTemplate = ((Element) parent).getModel().createEntityTemplate();
-				((Element) elementTemplate).setObjectPropertyValue("ElementProperties", elementProperties);
+				Entity elementTemplate = parent.getModel().createEntityTemplate();
+				elementTemplate.setObjectPropertyValue("ElementProperties", elementProperties);
 				//create operation
 				myElement = XMIImportUtils.createChildThrow(OPERATION, elementTemplate, hostElement);
 			}
@@ -837,7 +837,7 @@ namespace Elrevia.Together.XMIExchange.elements{
 				myElement = XMIImportUtils.createChildThrow(OPERATION, null, hostElement);
 			}
 			if (myElement != null)
-                Diagnostic.print(((Element) myElement).getUniqueName().getMetaclass() + " '" + ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME) + "' created successfully");
+                Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '" + myElement.getPropertyValue(XMIPropertySet.NAME) + "' created successfully");
 			else
 			{
 				Diagnostic.print("Failed to create RwiElement");
