@@ -51,7 +51,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			if (myElement == null || !needwrite || XMI11Export.isExported(myElement))
 				return;
 			XMI11Export.addExportedElement(myElement, myID);
-			string name = ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME);
+			string name = myElement.getPropertyValue(XMIPropertySet.NAME);
 			Diagnostic.print("Writing out " + myName + ", name = " + name + ", id = " + myID);
 
 			myWriter.writeStartTag("UML", myName);
@@ -62,7 +62,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			writeStereotype();
 			myWriter.writeCloseBrasket();
 			myWriter.writeStartTag("UML", "Namespace.ownedElement", true);
-			EntityEnumeration children = ((Container)myElement).childEntities();
+			EntityEnumeration children = myElement.childEntities();
 			while (children.hasMoreElements())
 			{
 				Entity child = children.next();
