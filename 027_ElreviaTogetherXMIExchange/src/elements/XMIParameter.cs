@@ -101,7 +101,7 @@ namespace Elrevia.Together.XMIExchange.elements
 		/// Constructs a XMIparameter object of the default kind for
 		/// the given type and name.
 		/// </summary>
-		public XMIParameter(XMLWriter writer, string name, string type) : base(writer, (Entity)null)
+		public XMIParameter(XMLWriter writer, string name, string type) : base(writer, null)
 		{
 			
 			init(name, type, KIND_INOUT, null, null);
@@ -119,7 +119,7 @@ namespace Elrevia.Together.XMIExchange.elements
 		/// <summary>
 		/// Constructs a XMIParameter object of the given kind for the given type and name.
 		/// </summary>
-		public XMIParameter(XMLWriter writer, string name, string type, string kind) : base(writer, (Entity)null)
+		public XMIParameter(XMLWriter writer, string name, string type, string kind) : base(writer, null)
 		{
 			
 			init(name, type, kind, null, null);
@@ -138,7 +138,7 @@ namespace Elrevia.Together.XMIExchange.elements
 		/// Constructs a XMIParameter object of the given kind for the given type and name.
 		/// If the parameter is a return type, no name needs to be provided.
 		/// </summary>
-		public XMIParameter(XMLWriter writer, string name, string type, string kind, string value) : base(writer, (Entity)null)
+		public XMIParameter(XMLWriter writer, string name, string type, string kind, string value) : base(writer, null)
 		{
 			
 			init(name, type, kind, value, null);
@@ -148,7 +148,7 @@ namespace Elrevia.Together.XMIExchange.elements
 		/// Constructs a XMIParameter object of the given kind for the given type and name.
 		/// If the parameter is a return type, no name needs to be provided.
 		/// </summary>
-		public XMIParameter(XMLWriter writer, string name, string type, string kind, string value, string multiplicity) : base(writer, (Entity)null)
+		public XMIParameter(XMLWriter writer, string name, string type, string kind, string value, string multiplicity) : base(writer, null)
 		{
 			
 			init(name, type, kind, value, multiplicity);
@@ -406,7 +406,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				// The non-return case assumes the operation entity is a Container and updates the
 				// first child Parameter whose name matches exactly. Unnamed children are skipped,
 				// and no match means nothing changes.
-				EntityEnumeration entities = ((Container)myParent).childEntities();
+				EntityEnumeration entities = myParent.childEntities();
 				while (entities.hasMoreElements())
 				{
 					Entity entity = entities.next();
