@@ -72,7 +72,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			
 			myWriter.writeStartTag(UML_PREFIX, myName);
 			myWriter.writeAttribute(XMI_ID, myID);
-			System.String name = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME);
+			System.String name = myElement.getPropertyValue(XMIPropertySet.NAME);
 			myWriter.writeAttribute(XMI_NAME, name);
 			myWriter.writeAttribute(XMI_VISIB, XMI_VISIB_PUBLIC);
 			myWriter.writeAttribute(XMI_SPECIF, XMI_SPECIF_FALSE);
@@ -85,7 +85,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			
 			if (myElement != null)
 			{
-				EntityEnumeration children = ((Container) myElement).childEntities();
+				EntityEnumeration children = myElement.childEntities();
 				Entity child = null;
 				
 				while (children.hasMoreElements())
@@ -123,7 +123,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			if (myElement != null)
 			{
 				
-				EntityEnumeration children = ((Container) myElement).childEntities();
+				EntityEnumeration children = myElement.childEntities();
 				while (children.hasMoreElements())
 				{
 					Entity child = children.next();
