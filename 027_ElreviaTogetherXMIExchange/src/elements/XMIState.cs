@@ -418,7 +418,7 @@ namespace Elrevia.Together.XMIExchange.elements
             myInnerObjects = new XMIElementCollector(true);
             myPartitions = new System.Collections.ArrayList(10);
 
-            Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration entities = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)myElement).childEntities();
+            Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration entities = myElement.childEntities();
             while (entities.hasMoreElements())
             {
                 System.Object obj = entities.nextElement();
@@ -443,12 +443,12 @@ namespace Elrevia.Together.XMIExchange.elements
 
                 if ("State".Equals(entityType) || "Start State".Equals(entityType) || "End State".Equals(entityType) || "Decision".Equals(entityType) || "Synchronization Bar".Equals(entityType) || "History".Equals(entityType))
                 {
-                    Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, inner State found " + (System.String) (entity.getPropertyValue(XMIPropertySet.NAME)));
+                    Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, inner State found " + (entity.getPropertyValue(XMIPropertySet.NAME)));
                     myInnerStates.addXMIElement(new XMIState(myWriter, entity, myDiagram));
                 }
                 else if ("Activity".Equals(entityType))
                 {
-                    Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, inner Action State found " + (System.String) (entity.getPropertyValue(XMIPropertySet.NAME)));
+                    Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, inner Action State found " + (entity.getPropertyValue(XMIPropertySet.NAME)));
 
                     myInnerStates.addXMIElement(new XMIActionState(myWriter, entity, myDiagram));
                 }
@@ -462,7 +462,7 @@ namespace Elrevia.Together.XMIExchange.elements
                     }
                     else
                     {
-                        Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, inner Action State found " + (System.String) (entity.getPropertyValue(XMIPropertySet.NAME)));
+                        Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, inner Action State found " + (entity.getPropertyValue(XMIPropertySet.NAME)));
                         myInnerStates.addXMIElement(new XMIActionState(myWriter, entity, myDiagram));
                     }
                 }
@@ -472,12 +472,12 @@ namespace Elrevia.Together.XMIExchange.elements
                 }
                 else if ("Object".Equals(entityType))
                 {
-                    Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, inner Object found " + (System.String) (entity.getPropertyValue(XMIPropertySet.NAME)));
+                    Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, inner Object found " + (entity.getPropertyValue(XMIPropertySet.NAME)));
                     myInnerObjects.addXMIElement(new XMIClassifierRole(myWriter, entity, myDiagram));
                 }
                 else if ("Transition".Equals(entityType))
                 {
-                    Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, Transition found " + (System.String) (entity.getPropertyValue(XMIPropertySet.NAME)));
+                    Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, Transition found " + (entity.getPropertyValue(XMIPropertySet.NAME)));
 
                     XMI11Export.addTransition(new XMITransition(myWriter, entity, myDiagram));
 
@@ -504,7 +504,7 @@ namespace Elrevia.Together.XMIExchange.elements
                     }
                     else
                     {
-                        Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, internal transition found " + (System.String) (entity.getPropertyValue(XMIPropertySet.NAME)));
+                        Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, internal transition found " + (entity.getPropertyValue(XMIPropertySet.NAME)));
 
                         myInternalTransitionCollector.addXMIElement(new XMITransition(myWriter, entity, myDiagram));
                     }
@@ -517,14 +517,14 @@ namespace Elrevia.Together.XMIExchange.elements
                     }
                     else
                     {
-                        Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, deferred event found " + (System.String) (entity.getPropertyValue(XMIPropertySet.NAME)));
+                        Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, deferred event found " + (entity.getPropertyValue(XMIPropertySet.NAME)));
 
                         myDeferredEventCollector.addXMIElement(new XMITransition(myWriter, entity, myDiagram));
                     }
                 }
                 else
                 {
-                    Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, UNKNOWN found " + (System.String) (entity.getPropertyValue(XMIPropertySet.NAME)));
+                    Diagnostic.print("STATE " + myNameAtt + ": collecting Elements, UNKNOWN found " + (entity.getPropertyValue(XMIPropertySet.NAME)));
                 }
             }
         }
