@@ -296,7 +296,7 @@ namespace Elrevia.Together.XMIExchange.elements
 		
 		private void  setStereotypeInternal(Entity rwiElement, System.String name)
 		{
-			Diagnostic.print("Setting stereotype internal " + name + " to " + ((PropertyMap)rwiElement).getPropertyValue(XMIPropertySet.NAME));
+			Diagnostic.print("Setting stereotype internal " + name + " to " + rwiElement.getPropertyValue(XMIPropertySet.NAME));
 			
 			// Any casing of interface is reduced to "interface" before mapping.
 			if ("INTERFACE".Equals(name.ToUpper()))
@@ -315,7 +315,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			}
             name = getModelStereotypeValue(name);
 			// Checks first so re-applying a name adds no duplicate stereotype value.
-			if (!((PropertyMap)rwiElement).hasPropertyValue(XMIPropertySet.STEREOTYPE, name))
+			if (!rwiElement.hasPropertyValue(XMIPropertySet.STEREOTYPE, name))
 			{
 				XMIImportUtils.addPropertyThrow(rwiElement, XMIPropertySet.STEREOTYPE, name);
 			}
