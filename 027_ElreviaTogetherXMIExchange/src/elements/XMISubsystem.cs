@@ -51,7 +51,7 @@ namespace Elrevia.Together.XMIExchange.elements
          // Registered before the children are written, so a nested path back to this element finds
          // it exported and stops.
          XMI11Export.addExportedElement(myElement, myID);
-         string name = ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME);
+         string name = myElement.getPropertyValue(XMIPropertySet.NAME);
 
          Diagnostic.print("Writing out " + myName + ", name = " + name + ", id = " + myID);
 
@@ -81,7 +81,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
          if (myElement != null)
          {
-            Diagnostic.print(((Element)myElement).getUniqueName().getMetaclass() + " '" + ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
+            Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '" + myElement.getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
          }
          else
          {
@@ -102,10 +102,10 @@ namespace Elrevia.Together.XMIExchange.elements
 
          // Children are listed only when the element's own metaclass is Subsystem. For any other
          // metaclass an empty ownedElement block is written.
-         if (SUBSYSTEM.Equals(((Element)myElement).getUniqueName().getMetaclass()))
+         if (SUBSYSTEM.Equals(myElement.getUniqueName().getMetaclass()))
          {
             Entity child;
-            EntityEnumeration entities = ((Container)myElement).childEntities();
+            EntityEnumeration entities = myElement.childEntities();
 
             while (entities.hasMoreElements())
             {
@@ -123,18 +123,18 @@ namespace Elrevia.Together.XMIExchange.elements
             return;
          }
 
-         if (((Element)child).isDeleted())
+         if (child.isDeleted())
          {
             return;
          }
 
-         string type = ((Element)child).getUniqueName().getMetaclass();
+         string type = child.getUniqueName().getMetaclass();
 
          // A Class counts only when it has the interface property. Other classes and unknown
          // metaclasses are skipped.
          if ("Component".Equals(type) 
              || ("Class".Equals(type)
-                 && ((PropertyMap)child).hasProperty(XMIPropertySet.IS_INTERFACE)))
+                 && child.hasProperty(XMIPropertySet.IS_INTERFACE)))
          {
             new XMIComponent(myWriter, child, myDiagram)
                .writeXMI11Element();
