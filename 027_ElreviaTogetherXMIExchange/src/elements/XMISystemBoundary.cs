@@ -63,7 +63,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
          if (myWriteBoundaryTag)
          {
-            Diagnostic.print("Writing boundary " + ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME));
+            Diagnostic.print("Writing boundary " + myElement.getPropertyValue(XMIPropertySet.NAME));
 
             // When the element is already exported, this returns before anything is written, so
             // its children are not repeated either.
@@ -74,7 +74,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
             XMI11Export.addExportedElement(myElement, myID);
 
-            string name = ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME);
+            string name = myElement.getPropertyValue(XMIPropertySet.NAME);
 
             myWriter.writeStartTag("UML", myName);
             myWriter.writeAttribute("xmi.id", myID);
@@ -118,7 +118,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
          if (parent != null)
          {
-            EntityEnumeration entities = ((Container)parent).childEntities();
+            EntityEnumeration entities = parent.childEntities();
 
             while (entities.hasMoreElements())
             {
@@ -146,7 +146,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
          if (myElement != null)
          {
-            Diagnostic.print(((Element)myElement).getUniqueName().getMetaclass() + " '" + ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
+            Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '" + myElement.getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
          }
          else
          {
