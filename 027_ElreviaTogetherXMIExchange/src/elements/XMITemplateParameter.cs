@@ -45,7 +45,7 @@ namespace Elrevia.Together.XMIExchange.elements
 		
 		/// <summary>Export this relationship as relationship in model.</summary>
 		public XMITemplateParameter(XMLWriter writer, String templateId, String paramId, String defaultId)
-			: base(writer, (Entity)null)
+			: base(writer, null)
 		{
 			myTemplate = templateId;
 			myParameter = paramId;
