@@ -74,7 +74,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			// always written, even when it holds no action.
 			myXMIActionSequence = new XMIActionSequence(writer);
 			// reading constraint
-			string constraint = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.GUARD_CONDITION);
+			string constraint = myElement.getPropertyValue(XMIPropertySet.GUARD_CONDITION);
 			// An empty or missing guard leaves myXMIGuard null, and the Transition.guard block is
 			// then skipped.
 			if (constraint != null && constraint.Length != 0)
@@ -82,7 +82,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				myXMIGuard = new XMIGuard(writer, constraint);
 			}
 			// reading action expression
-			string actionExpression = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.ACTION_EXPRESSION);
+			string actionExpression = myElement.getPropertyValue(XMIPropertySet.ACTION_EXPRESSION);
 			if (actionExpression != null && actionExpression.Length != 0)
 			{
 				XMIAction action = new XMIAction(myWriter, "UninterpretedAction");
@@ -90,7 +90,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				myXMIActionSequence.addAction(action);
 			}
 			// reading send clause
-			string sendClause = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.SEND_CLAUSE);
+			string sendClause = myElement.getPropertyValue(XMIPropertySet.SEND_CLAUSE);
 			if (sendClause != null && sendClause.Length != 0)
 			{
 				XMIAction action = new XMISendAction(myWriter, sendClause);
@@ -111,10 +111,10 @@ namespace Elrevia.Together.XMIExchange.elements
 			if (XMI11Export.isExported(myElement))
 				return ;
 			XMI11Export.addExportedElement(myElement, myID);
-			Link element = (Link) myElement;
-			string name = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.NAME);
+			Link element = myElement;
+			string name = myElement.getPropertyValue(XMIPropertySet.NAME);
 			Diagnostic.print("Writing out " + myName + ", name = " + name + ", id = " + myID);
-			string label = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.LABEL);
+			string label = myElement.getPropertyValue(XMIPropertySet.LABEL);
 			// A non-empty label takes the place of the name in the written name attribute.
 			if (label != null && label.Length > 0)
 			{
@@ -142,8 +142,8 @@ namespace Elrevia.Together.XMIExchange.elements
 			
 			Diagnostic.print(myName + " CLASS = " + element.GetType().Name);
 			Diagnostic.print("Writing out " + myName + " source and target");
-			string eventName = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.EVENT_NAME);
-			string eventArgs = ((PropertyMap) myElement).getPropertyValue(XMIPropertySet.EVENT_ARGUMENTS);
+			string eventName = myElement.getPropertyValue(XMIPropertySet.EVENT_NAME);
+			string eventArgs = myElement.getPropertyValue(XMIPropertySet.EVENT_ARGUMENTS);
 			// default value
 			if (eventName == null || eventName.Length == 0)
 			{
@@ -267,17 +267,17 @@ namespace Elrevia.Together.XMIExchange.elements
 				{
 					throw new XMIException("xmi.import.error.cannot.find.transition.source", mySourceID, myLabel);
 				}
-				string sourceName = ((PropertyMap) source).getPropertyValue(XMIPropertySet.NAME);
+				string sourceName = source.getPropertyValue(XMIPropertySet.NAME);
 				string sourceClass = source.getUniqueName().getMetaclass();
-				Diagnostic.print("Transition source " + mySourceID + " " + source.getUniqueName().getMetaclass() + " " + ((PropertyMap) source).getPropertyValue(XMIPropertySet.NAME));
+				Diagnostic.print("Transition source " + mySourceID + " " + source.getUniqueName().getMetaclass() + " " + source.getPropertyValue(XMIPropertySet.NAME));
 				Entity target = XMIImportUtils.getRwiElement(myTargetID);
 				if (target == null)
 				{
 					throw new XMIException("xmi.import.error.cannot.find.transition.target", myTargetID, myLabel);
 				}
-				string targetName = ((PropertyMap) target).getPropertyValue(XMIPropertySet.NAME);
+				string targetName = target.getPropertyValue(XMIPropertySet.NAME);
 				string targetClass = target.getUniqueName().getMetaclass();
-				Diagnostic.print("Transition target " + myTargetID + " " + target.getUniqueName().getMetaclass() + " " + ((PropertyMap) target).getPropertyValue(XMIPropertySet.NAME));
+				Diagnostic.print("Transition target " + myTargetID + " " + target.getUniqueName().getMetaclass() + " " + target.getPropertyValue(XMIPropertySet.NAME));
 				// The template holds the ids of both ends, as client and supplier, and is passed
 				// to the child creation that happens under the source.
 				Entity linkTemplate = target.getModel().createEntityTemplate();
@@ -375,7 +375,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
             if (myElement != null)
             {
-                Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '" + ((PropertyMap)myElement).getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
+                Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '" + myElement.getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
             }
             else
             {
