@@ -18,7 +18,7 @@ namespace Elrevia.Together.XMIExchange.handlers
 			added = false;
 			base.init(parent, xmiElement);
 			// The parent is cast to Element, so a parent of another type throws here.
-			if (XMI11Import.isRoseCompatible() && "Model".Equals(((Element)parent).getUniqueName().getMetaclass()))
+			if (XMI11Import.isRoseCompatible() && "Model".Equals(parent.getUniqueName().getMetaclass()))
 			{
 				myXMIElement = new XMIPackage();
 				return ;
