@@ -14,12 +14,12 @@ public class AttributesImpl
    {
       // Integer division drops a trailing partial group, so 12 entries give 2 attributes and the
       // last two strings are ignored.
-      length = ((int) propertiesList.Count) / 5;
+      length = propertiesList.Count / 5;
       
       list = new string[length * 5];
       
       // Copies only whole groups; with 12 entries the first 10 are copied.
-      propertiesList.CopyTo(0, (Array)list, 0, 5 * length);
+      propertiesList.CopyTo(0, list, 0, 5 * length);
    }
 
    public int getLength()
