@@ -36,13 +36,13 @@ namespace Elrevia.Together.XMIExchange.updaters
 					// The parameter text comes from the language subclass, so the same binding
 					// yields "A,B" for C# and "Of A,B" for VB.NET.
 					propSet.Add(XMIPropertySet.GENERIC_PARAMETERS_TEXT, getGenericParamsString(binding));
-					((Elrevia.Together.OpenAPI3.Model.Elements.Element) templateLink).setObjectPropertyValue(XMIPropertySet.TEMPLATE_PROPERTIES, propSet);
+					templateLink.setObjectPropertyValue(XMIPropertySet.TEMPLATE_PROPERTIES, propSet);
 					// The binding is registered as created only when the dependency link child
 					// exists.
 					if (XMIImportUtils.createChildThrow("Dependency Link", templateLink, boundInstanciated) != null)
 					{
 						XMIImportUtils.addRwiElement(element);
-						Diagnostic.print("Dependency Linkfrom " + ((Elrevia.Together.OpenAPI3.Model.Elements.Element) boundInstanciated).getUniqueName().getUin() + "to " + ((Elrevia.Together.OpenAPI3.Model.Elements.Element) boundTemplate).getUniqueName().getUin() + "created successfully");
+						Diagnostic.print("Dependency Linkfrom " + boundInstanciated.getUniqueName().getUin() + "to " + boundTemplate.getUniqueName().getUin() + "created successfully");
 					}
 				}
 			}
