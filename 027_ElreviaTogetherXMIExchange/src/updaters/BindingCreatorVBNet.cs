@@ -30,7 +30,7 @@ namespace Elrevia.Together.XMIExchange.updaters
 					}
 					else if (xmiArgument.getRwiElement() != null)
 					{
-						result += ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap) xmiArgument.getRwiElement()).getPropertyValue(XMIPropertySet.FULL_NAME);
+						result += xmiArgument.getRwiElement().getPropertyValue(XMIPropertySet.FULL_NAME);
 					}
 					else
 					{
