@@ -29,14 +29,14 @@ namespace Elrevia.Together.XMIExchange.updaters
 				{
 					System.String constrElemID = (System.String) enumerator.Current;
 					Elrevia.Together.OpenAPI3.Model.Elements.Entity constrainedElement = XMIImportUtils.getRwiElement(constrElemID);
-					Diagnostic.print("Creating Constraint Entity to " + constrElemID + "(" + (constrainedElement == null ? "null" : ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap) constrainedElement).getPropertyValue(XMIPropertySet.NAME)) + ")");
+					Diagnostic.print("Creating Constraint Entity to " + constrElemID + "(" + (constrainedElement == null ? "null" : constrainedElement.getPropertyValue(XMIPropertySet.NAME)) + ")");
 					// Ids that resolve to no entity are logged with "null" and skipped, so the
 					// other links are still made.
 					if (constrainedElement != null)
 					{
-						Elrevia.Together.OpenAPI3.Model.Elements.Entity relation = ((Elrevia.Together.OpenAPI3.Model.Elements.Element) mine).getModel().createEntityTemplate();
-						System.String idConstrainedElement = ((Elrevia.Together.OpenAPI3.Model.Elements.Element) constrainedElement).getUniqueName().getID().ToString();
-						System.String idConstraint = ((Elrevia.Together.OpenAPI3.Model.Elements.Element) mine).getUniqueName().getID().ToString();
+						Elrevia.Together.OpenAPI3.Model.Elements.Entity relation = mine.getModel().createEntityTemplate();
+						System.String idConstrainedElement = constrainedElement.getUniqueName().getID().ToString();
+						System.String idConstraint = mine.getUniqueName().getID().ToString();
 						// Supplier and client are set by the numeric ids of the unique names
 						// before the link is created under the constraint.
 						XMIImportUtils.setPropertyThrow(relation, XMIPropertySet.SUPPLIER, idConstrainedElement);
