@@ -21,7 +21,7 @@ namespace Elrevia.Together.XMIExchange.updaters
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity rwiElement = element.getRwiElement();
 			// Operations with no entity, or whose entity was deleted, are left alone.
-			if (rwiElement == null || ((Elrevia.Together.OpenAPI3.Model.Elements.Element) rwiElement).isDeleted())
+			if (rwiElement == null || rwiElement.isDeleted())
 			{
 				return ;
 			}
