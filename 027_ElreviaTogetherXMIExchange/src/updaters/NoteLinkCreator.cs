@@ -29,14 +29,14 @@ namespace Elrevia.Together.XMIExchange.updaters
 				{
 					System.String annotElemID = (System.String) iter.Current;
 					Elrevia.Together.OpenAPI3.Model.Elements.Entity annotatedElement = XMIImportUtils.getRwiElement(annotElemID);
-					Diagnostic.print("Creating Note Entity to " + annotElemID + "(" + (annotatedElement == null ? "null" : ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap) annotatedElement).getPropertyValue(XMIPropertySet.NAME)) + ")");
+					Diagnostic.print("Creating Note Entity to " + annotElemID + "(" + (annotatedElement == null ? "null" : annotatedElement.getPropertyValue(XMIPropertySet.NAME)) + ")");
 					// Ids that resolve to no entity are logged with "null" and skipped, so the
 					// other links are still made.
 					if (annotatedElement != null)
 					{
-						Elrevia.Together.OpenAPI3.Model.Elements.Entity relation = ((Elrevia.Together.OpenAPI3.Model.Elements.Element) mine).getModel().createEntityTemplate();
-						System.String idAnnotatedElement = ((Elrevia.Together.OpenAPI3.Model.Elements.Element) annotatedElement).getUniqueName().getID().ToString();
-						System.String idNote = ((Elrevia.Together.OpenAPI3.Model.Elements.Element) mine).getUniqueName().getID().ToString();
+						Elrevia.Together.OpenAPI3.Model.Elements.Entity relation = mine.getModel().createEntityTemplate();
+						System.String idAnnotatedElement = annotatedElement.getUniqueName().getID().ToString();
+						System.String idNote = mine.getUniqueName().getID().ToString();
 						// Supplier and client are set by the numeric ids of the unique names
 						// before the link is created under the note.
 						XMIImportUtils.setPropertyThrow(relation, XMIPropertySet.SUPPLIER, idAnnotatedElement);
