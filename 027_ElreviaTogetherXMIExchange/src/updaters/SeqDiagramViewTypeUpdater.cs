@@ -16,7 +16,7 @@ namespace Elrevia.Together.XMIExchange.updaters
 			XMIElement diag = (XMIDiagram) element;
 			System.String type = ((XMIDiagram) diag).getDiagramType();
 			// The current value is read first so the property is written only when it differs.
-			System.String viewtype = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap) ((XMIAbstractElement) diag).getRwiElement()).getPropertyValue(XMIPropertySet.INTERACTION_VIEWTYPE);
+			System.String viewtype = ((XMIAbstractElement) diag).getRwiElement().getPropertyValue(XMIPropertySet.INTERACTION_VIEWTYPE);
 			// Diagram types other than sequence and collaboration keep their view type.
 			if ("SequenceDiagram".Equals(type))
 			{
