@@ -71,7 +71,7 @@ namespace Elrevia.Together.XMIExchange.util {
             if ("Interaction Container".Equals(metaClass)) {
                 EntityEnumeration childs = element.childEntities();
                 while (childs.hasMoreElements()) {
-                    Entity child = (Entity)childs.next();
+                    Entity child = childs.next();
                     writeElement(writer, child, diagram, false);
                 }
             }
