@@ -76,7 +76,7 @@ namespace Elrevia.Together.XMIExchange.util {
 			while(rce.hasMoreElements()){
 			    ReferenceEnumeration re= rce.next().references();
 			    while(re.hasMoreElements()){
-			         Reference r =(Reference)re.next();
+			         Reference r =re.next();
 			         // Matching is by object identity, not by Equals.
 			         if(r.getEntity()==element) {	return r;}
 			         }
@@ -295,7 +295,7 @@ namespace Elrevia.Together.XMIExchange.util {
 		public static bool isInProject(Entity element) {
 			// Compares against the export project, so this needs export data to be set even during
 			// import.
-			return (element != null && ((Entity) ModelSearchHelper.FindParentByMetaclass(element, new String[] { "Project" } )) == exportData.getProject());
+			return (element != null && ModelSearchHelper.FindParentByMetaclass(element, new String[] { "Project" } ) == exportData.getProject());
 		} 
 
 		public static bool isLink(Entity element) {
