@@ -1162,7 +1162,7 @@ namespace Elrevia.Together.XMIExchange.util
 							else
 							{
 								if (parent != null)
-									Diagnostic.printError(XMIInterchangeMessages.getFormattedString("xmi.export.warning.element.unsupported", elMetaclassString, elName), ((Elrevia.Together.OpenAPI3.Model.Elements.Element) parent.getModel()).getUniqueName(), el.getUniqueName());
+									Diagnostic.printError(XMIInterchangeMessages.getFormattedString("xmi.export.warning.element.unsupported", elMetaclassString, elName), parent.getModel().getUniqueName(), el.getUniqueName());
 								else
 									Diagnostic.printError(XMIInterchangeMessages.getFormattedString("xmi.export.warning.element.unsupported", elMetaclassString, elName), null, null);
 							}
