@@ -309,7 +309,7 @@ namespace Elrevia.Together.XMIExchange.util
             ArrayList properties = new ArrayList(10);
 
             // The element must also be a PropertyMap, or this cast throws InvalidCastException.
-            PropertyEnumeration prop_enum = ((PropertyMap)element).properties();
+            PropertyEnumeration prop_enum = element.properties();
             while (prop_enum.hasMoreElements())
             {
                 Property prop = prop_enum.next();
@@ -396,7 +396,7 @@ namespace Elrevia.Together.XMIExchange.util
 
         public static Entity getDefaultReferenceCollection(Entity element)
         {
-            ReferenceCollectionEnumeration enum1 = ((Container)element).childReferenceCollections();
+            ReferenceCollectionEnumeration enum1 = element.childReferenceCollections();
             while (enum1.hasMoreElements())
             {
                 ReferenceCollection ref1 = enum1.next();
@@ -411,8 +411,8 @@ namespace Elrevia.Together.XMIExchange.util
             Diagnostic.print("New XMI11import.createRwiDiagram() " + shapeType); //$NON-NLS-1$
             Entity result = null;
             try
-            { if (((Container)rwiOwner).canCreateChildReferenceCollection(shapeType, null))
-                    result = ((Container)rwiOwner).createChildReferenceCollection(shapeType, null); }
+            { if (rwiOwner.canCreateChildReferenceCollection(shapeType, null))
+                    result = rwiOwner.createChildReferenceCollection(shapeType, null); }
             catch (VetoException e)
             { Diagnostic.printMessage("xmi.import.error.cannot.create.element.veto", e.Message); } //$NON-NLS-1$
             return result;
@@ -430,12 +430,12 @@ namespace Elrevia.Together.XMIExchange.util
                 template = rwiOwner.getModel().createEntityTemplate();
                 Hashtable properties = new Hashtable();
                 properties.Add(XMIPropertySet.NAME, tryName);
-                ((Element_)template).setObjectPropertyValue("ElementProperties", properties); //$NON-NLS-1$
+                template.setObjectPropertyValue("ElementProperties", properties); //$NON-NLS-1$
             }
             try
             {
-                if (((Container)rwiOwner).canCreateChildReferenceCollection(shapeType, template))
-                    result = ((Container)rwiOwner).createChildReferenceCollection(shapeType, template);
+                if (rwiOwner.canCreateChildReferenceCollection(shapeType, template))
+                    result = rwiOwner.createChildReferenceCollection(shapeType, template);
                 else
                     return createRwiDiagram(rwiOwner, shapeType);
 
@@ -578,7 +578,7 @@ namespace Elrevia.Together.XMIExchange.util
                     {
                         // The parent activation is the destination of the link created for the
                         // parent message, so the parent message must already have been created.
-                        return (Entity)((Link)msg.getRwiElement()).Destination;
+                        return (Entity)(msg.getRwiElement()).Destination;
                     }
                 }
             }
