@@ -321,7 +321,7 @@ namespace Elrevia.Together.XMIExchange.util
 							Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration elements = element.children();
 							if (elements.hasMoreElements())
 							{
-								((Element) elements.next()).delete();
+								elements.next().delete();
 							}
 						}
 					}
