@@ -117,7 +117,7 @@ namespace Elrevia.Together.XMIExchange.util
 			System.String msg = getStringFromResource(key);
 			// The array is passed as is; fewer entries than the placeholders in the text makes
 			// String.Format throw FormatException.
-			return System.String.Format(msg, (Object[]) arg);
+			return System.String.Format(msg, arg);
 		}
 	}
 }
