@@ -148,7 +148,7 @@ namespace Elrevia.Together.XMIExchange.util
 		protected internal virtual System.String composeLabel(System.String label)
 		{
 			// With the default format, step 2 of 4 labelled "Read" shows "Step 2 of 4: Read".
-			return System.String.Format(labelFormat, (Object[]) new System.Object[]{System.Convert.ToString(curStepNumber), System.Convert.ToString(stepsCount), label});
+			return System.String.Format(labelFormat, new System.Object[]{System.Convert.ToString(curStepNumber), System.Convert.ToString(stepsCount), label});
 		}
 		
         /// <summary>
