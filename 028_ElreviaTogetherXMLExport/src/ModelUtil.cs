@@ -120,7 +120,7 @@ namespace Elrevia.Together.XMLExport
     public static bool isSubroutine(Element element)
     {
       // Compares without case, so "True" also counts.
-      return element.hasProperty("$issubroutine") && "true".Equals(((PropertyMap)element).getPropertyValue("$issubroutine").ToLower());
+      return element.hasProperty("$issubroutine") && "true".Equals(element.getPropertyValue("$issubroutine").ToLower());
     }
 
     /// <summary>
@@ -191,17 +191,17 @@ namespace Elrevia.Together.XMLExport
         while (childEntities.hasMoreElements())
         {
           Entity entity = childEntities.next();
-          if ("Parameter".Equals(metaclass((Element)entity)))
+          if ("Parameter".Equals(metaclass(entity)))
           {
-            TypedElement typedElement = fillTypedElement(operation.getModel(), entity, XMLPropertySet.TYPE, (TypedElement)null, "Parameter", (Element)operation);
-            arrayList.Add((object)typedElement);
+            TypedElement typedElement = fillTypedElement(operation.getModel(), entity, XMLPropertySet.TYPE, null, "Parameter", operation);
+            arrayList.Add(typedElement);
           }
         }
       }
       catch (Exception ex)
       {
-        Tracer.error("Problem with parameters " + ex.Message + "\n" + ex.StackTrace, (object)null);
-        return (TypedElement[])null;
+        Tracer.error("Problem with parameters " + ex.Message + "\n" + ex.StackTrace, null);
+        return null;
       }
       TypedElement[] typedElementArray = new TypedElement[arrayList.Count];
       for (int index = 0; index < typedElementArray.Length; ++index)
@@ -222,14 +222,14 @@ namespace Elrevia.Together.XMLExport
         while (enumeration != null && enumeration.hasMoreElements())
         {
           PropertyMap subproperties = enumeration.next().getSubproperties();
-          TypedElement typedElement = fillTypedElement(operation.getModel(), subproperties, XMLPropertySet.TYPE, (TypedElement)null, "Parameter", (Element)operation);
-          arrayList.Add((object)typedElement);
+          TypedElement typedElement = fillTypedElement(operation.getModel(), subproperties, XMLPropertySet.TYPE, null, "Parameter", operation);
+          arrayList.Add(typedElement);
         }
       }
       catch (Exception ex)
       {
-        Tracer.error("Problem with parameters " + ex.Message + " \n" + ex.StackTrace, (object)null);
-        return (TypedElement[])null;
+        Tracer.error("Problem with parameters " + ex.Message + " \n" + ex.StackTrace, null);
+        return null;
       }
       TypedElement[] typedElementArray = new TypedElement[arrayList.Count];
       for (int index = 0; index < typedElementArray.Length; ++index)
@@ -243,7 +243,7 @@ namespace Elrevia.Together.XMLExport
     /// </summary>
     public static string getType(PropertyMap element)
     {
-      string str = (string)null;
+      string str = null;
       if (element.hasProperty(XMLPropertySet.SHORT_TYPENAME))
         str = element.getPropertyValue(XMLPropertySet.SHORT_TYPENAME);
       if ((str == null || str.Length <= 0) && element.hasProperty(XMLPropertySet.RETURN_TYPE))
@@ -343,7 +343,7 @@ namespace Elrevia.Together.XMLExport
         type = type.Substring(0, type.Length - 2);
       }
       // When no referenced element resolves, the text type is written as a primitive.
-      Entity entityById = typeReferencedElement == null ? (Entity)null : findEntity(typeReferencedElement);
+      Entity entityById = typeReferencedElement == null ? null : findEntity(typeReferencedElement);
       if (entityById == null)
       {
         typedElement.setType(new XSString(type));
@@ -370,7 +370,7 @@ namespace Elrevia.Together.XMLExport
       else
       {
         // Model types get a typeref pointing at the referenced element's ID.
-        typedElement.setTyperef(new XSString(getID((Element)entityById)));
+        typedElement.setTyperef(new XSString(getID(entityById)));
         typedElement.setType(new XSString(type));
         typedElement.setIsPrimitive(new XSBoolean(false));
       }
@@ -395,10 +395,10 @@ namespace Elrevia.Together.XMLExport
         if (element != null)
         {
           if (parent != null)
-            return "ID3=" + ((object)parent).GetHashCode().ToString() + "_" + ((object)element).GetHashCode().ToString();
-          return "ID2=" + ((object)element).GetHashCode().ToString();
+            return "ID3=" + parent.GetHashCode().ToString() + "_" + element.GetHashCode().ToString();
+          return "ID2=" + element.GetHashCode().ToString();
         }
-        return (string)null;
+        return null;
       }
       return getID(element as Element);
     }
@@ -425,9 +425,9 @@ namespace Elrevia.Together.XMLExport
             str += propertyValue;
           }
         }
-        return "ID4=" + ((object)parent).GetHashCode().ToString() + "_" + ((object)str).GetHashCode().ToString();
+        return "ID4=" + parent.GetHashCode().ToString() + "_" + str.GetHashCode().ToString();
       }
-      return (string)null;
+      return null;
     }
 
     public static Entity getEntityByID(string ID)
@@ -439,7 +439,7 @@ namespace Elrevia.Together.XMLExport
         string id = ID.Substring(3);
         return findEntity(id);
       }
-      return (Entity)null;
+      return null;
     }
 
     public static bool isDiagram(Element element)
@@ -470,9 +470,9 @@ namespace Elrevia.Together.XMLExport
     public static Entity getContainingPackage(Entity modelEntity)
     {
       if (modelEntity == null)
-        return (Entity)null;
+        return null;
       Entity parent;
-      for (parent = modelEntity.getParent(); parent != null && !"Package".Equals(metaclass((Element)parent)) && !"Project".Equals(metaclass((Element)parent)); parent = parent.getParent())
+      for (parent = modelEntity.getParent(); parent != null && !"Package".Equals(metaclass(parent)) && !"Project".Equals(metaclass(parent)); parent = parent.getParent())
         ;
       return parent;
     }
@@ -483,7 +483,7 @@ namespace Elrevia.Together.XMLExport
     /// </summary>
     public static Entity findEntity(string id)
     {
-      Entity entity = (Entity)null;
+      Entity entity = null;
       try
       {
         if (id != null)
@@ -496,10 +496,10 @@ namespace Elrevia.Together.XMLExport
       }
       catch (Exception ex)
       {
-        Tracer.error(ex, (object)null);
-        return (Entity)null;
+        Tracer.error(ex, null);
+        return null;
       }
-      return (Entity)null;
+      return null;
     }
 
     /// <summary>
@@ -511,7 +511,7 @@ namespace Elrevia.Together.XMLExport
         return false;
       for (Entity parent = descendantEntity; parent != null; parent = parent.getParent())
       {
-        if (parent.getUniqueName().Equals((object)ancestorEntity.getUniqueName()))
+        if (parent.getUniqueName().Equals(ancestorEntity.getUniqueName()))
           return true;
       }
       return false;
@@ -519,7 +519,7 @@ namespace Elrevia.Together.XMLExport
 
     public static bool isActivation(Element item)
     {
-      return "Activation" == metaclass((Element)item);
+      return "Activation" == metaclass(item);
     }
 
     public static bool isSpecial(Element item)
@@ -527,7 +527,7 @@ namespace Elrevia.Together.XMLExport
       // A null item counts as special.
       if (item == null)
         return true;
-      string regClass = ModelUtil.regClass((Element)item);
+      string regClass = ModelUtil.regClass(item);
       if (regClass != null)
       {
         if ("rc:design:AssociationClassLinkAspect".Equals(regClass) || "rc:design:AssociationClassConnectorAspect".Equals(regClass) || "rc:design:AssociationClassConnectorAspect20".Equals(regClass) || "rc:design:AssociationClassLinkAspect20".Equals(regClass) || "rc:AssociationClassLinkAspect".Equals(regClass) || "rc:sc:AssociationClassConnectorAspect".Equals(regClass) || ("Interaction Container".Equals(regClass) || "Interaction Container Link".Equals(regClass) || ("SequenceDiagram20_LinkToInteraction".Equals(regClass) || "ValueSpecification".Equals(regClass) || "CollaborationOccurrenceOwningClassifierLink20".Equals(regClass))) || "UML20:Collaborations:CollaborationOccurrence:+type".Equals(regClass))
@@ -554,7 +554,7 @@ namespace Elrevia.Together.XMLExport
     {
       if (element == null)
         return false;
-      PropertyEnumeration enumeration = ((PropertyMap)element).properties("$generic_parameters");
+      PropertyEnumeration enumeration = element.properties("$generic_parameters");
       if (enumeration == null)
         return false;
       while (enumeration.hasMoreElements())
