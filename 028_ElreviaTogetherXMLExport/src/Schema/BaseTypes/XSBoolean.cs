@@ -9,7 +9,7 @@ public class XSBoolean : XSType
 {
 	private bool myValue;
 
-	public XSBoolean() : this((string) null) {}
+	public XSBoolean() : this(null) {}
 
 	/// <summary>
 	/// Only the exact lowercase "true" gives true; any other non-null text gives false, and null
