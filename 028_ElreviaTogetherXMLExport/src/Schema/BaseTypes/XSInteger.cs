@@ -9,7 +9,7 @@ public class XSInteger : XSType
 {
 	private int myValue;
 
-	public XSInteger() : this((String) null) {}
+	public XSInteger() : this(null) {}
 	
 	public XSInteger(String value) 
 	{
