@@ -18,7 +18,7 @@ public class XMLNode
 	public XMLNode()
 	{}
 
-	public XMLNode(String name) : this((String) null, name) {}
+	public XMLNode(String name) : this(null, name) {}
 
 	public XMLNode(String nsURI, String nodeName)
 	{ 
