@@ -52,7 +52,7 @@ namespace Elrevia.Together.XMLExport
                         .info(
                                 "XMLExport Report, Starting export"
                                         + ModelUtil.metaclass(model) + " "
-                                        + ((PropertyMap)model).getPropertyValue(XMLPropertySet.NAME),
+                                        + model.getPropertyValue(XMLPropertySet.NAME),
                                 this);
                 ModelExporter exporter = new ModelExporter(model, options);
                 exporter.export(file);
@@ -73,7 +73,7 @@ namespace Elrevia.Together.XMLExport
             try
             {
                 Tracer.init();
-                Tracer.info("XMLExport Report, Starting export" + ModelUtil.metaclass(model) + " " + ((PropertyMap)model).getPropertyValue(XMLPropertySet.NAME), this);
+                Tracer.info("XMLExport Report, Starting export" + ModelUtil.metaclass(model) + " " + model.getPropertyValue(XMLPropertySet.NAME), this);
                 ModelExporter exporter = new ModelExporter(model, options);
                 exporter.addExportListener(listener);
                 exporter.export(file);
