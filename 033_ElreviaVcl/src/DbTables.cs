@@ -90,7 +90,7 @@ namespace Elrevia.Vcl
 			
 			protected internal virtual void UpdateRegistry(bool Register, [In] System.String ClassID, [In] System.String ProgID)
 			{
-				TComponentHelper.UpdateRegistry((Elrevia.Delphi.TClass)this, Register, ClassID, ProgID);
+				TComponentHelper.UpdateRegistry(this, Register, ClassID, ProgID);
 			}
 		}
 		
@@ -100,7 +100,7 @@ namespace Elrevia.Vcl
 		/// </summary>
 		public TCustomConnection(System.ComponentModel.Component AOwner) : base()
 		{
-			TComponentHelper.Create((System.ComponentModel.Component)this, AOwner);
+			TComponentHelper.Create(this, AOwner);
 			// The dataset list does not own its items, while the client list does. Each dataset is
 			// held in both lists, and only the TClientEntry wrappers are freed with the
 			// connection.
@@ -174,7 +174,7 @@ namespace Elrevia.Vcl
 			// only recorded in FStreamedConnected; Loaded() replays it once loading finishes. A
 			// request to disconnect during loading is not deferred and falls through to the normal
 			// path.
-			if (((int)TComponentHelper.get_ComponentState((System.ComponentModel.Component)this) & 2) != 0 && Value)
+			if (((int)TComponentHelper.get_ComponentState(this) & 2) != 0 && Value)
 			{
 				this.FStreamedConnected = true;
 			}
@@ -358,7 +358,7 @@ namespace Elrevia.Vcl
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void set_AfterConnect(TNotifyEvent Value)
 		{
-			FAfterConnect = (TNotifyEvent)Value;
+			FAfterConnect = Value;
 		}
 		#endregion
 		
@@ -390,7 +390,7 @@ namespace Elrevia.Vcl
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void set_BeforeConnect(TNotifyEvent Value)
 		{
-			FBeforeConnect = (TNotifyEvent)Value;
+			FBeforeConnect = Value;
 		}
 		#endregion
 		
@@ -435,7 +435,7 @@ namespace Elrevia.Vcl
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void set_AfterDisconnect(TNotifyEvent Value)
 		{
-			FAfterDisconnect = (TNotifyEvent)Value;
+			FAfterDisconnect = Value;
 		}
 		#endregion
 		
@@ -467,7 +467,7 @@ namespace Elrevia.Vcl
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void set_BeforeDisconnect(TNotifyEvent Value)
 		{
-			FBeforeDisconnect = (TNotifyEvent)Value;
+			FBeforeDisconnect = Value;
 		}
 		#endregion
 		
@@ -499,13 +499,13 @@ namespace Elrevia.Vcl
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void set_OnLogin(TLoginEvent Value)
 		{
-			FOnLogin = (TLoginEvent)Value;
+			FOnLogin = Value;
 		}
 		#endregion
 
 		protected internal virtual void Loaded()
 		{
-			TComponentHelper.Loaded((System.ComponentModel.Component)this);
+			TComponentHelper.Loaded(this);
 			try
 			{
 				// Connects only if SetConnected recorded a connect request while the component was
@@ -526,7 +526,7 @@ namespace Elrevia.Vcl
 				// shown through the application's exception handler, or through ShowException if
 				// none is set, and loading carries on. Otherwise the exception is rethrown to the
 				// caller.
-				if (((int)TComponentHelper.get_ComponentState((System.ComponentModel.Component)this) & 16) != 0)
+				if (((int)TComponentHelper.get_ComponentState(this) & 16) != 0)
 				{
 					if (Elrevia.Vcl.Units.Classes.ApplicationHandleException != null)
 					{
@@ -555,7 +555,7 @@ namespace Elrevia.Vcl
 		[return: TComponentName]
 		protected internal System.String GetName()
 		{
-			return TComponentHelper.GetName((System.ComponentModel.Component)this);
+			return TComponentHelper.GetName(this);
 		}
 
 		[SpecialName]
@@ -567,7 +567,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void SetName([In] [TComponentName] System.String NewName)
 		{
-			TComponentHelper.SetName((System.ComponentModel.Component)this, NewName);
+			TComponentHelper.SetName(this, NewName);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.SetName(System.String NewName)
@@ -583,13 +583,13 @@ namespace Elrevia.Vcl
 
 		public System.Boolean stored_Name()
 		{
-			return TComponentHelper.stored_Name((System.ComponentModel.Component)this);
+			return TComponentHelper.stored_Name(this);
 		}
 
 		[return: Variant]
 		protected internal System.Object GetTag()
 		{
-			return TComponentHelper.GetTag((System.ComponentModel.Component)this);
+			return TComponentHelper.GetTag(this);
 		}
 
 		[Variant]
@@ -610,17 +610,17 @@ namespace Elrevia.Vcl
 
 		protected internal void SetTag([Variant] System.Object Value)
 		{
-			TComponentHelper.SetTag((System.ComponentModel.Component)this, Value);
+			TComponentHelper.SetTag(this, Value);
 		}
 
 		protected internal void ChangeName([In] [TComponentName] System.String NewName)
 		{
-			TComponentHelper.ChangeName((System.ComponentModel.Component)this, NewName);
+			TComponentHelper.ChangeName(this, NewName);
 		}
 
 		protected internal virtual void DefineProperties(Elrevia.Vcl.TFiler Filer)
 		{
-			TComponentHelper.DefineProperties((System.ComponentModel.Component)this, Filer);
+			TComponentHelper.DefineProperties(this, Filer);
 		}
 
 		void Elrevia.Vcl.IPersistentProtected.DefineProperties(Elrevia.Vcl.TFiler Filer)
@@ -630,7 +630,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void GetChildren(Elrevia.Vcl.TGetChildProc Proc, System.ComponentModel.Component Root)
 		{
-			TComponentHelper.GetChildren((System.ComponentModel.Component)this, Proc, Root);
+			TComponentHelper.GetChildren(this, Proc, Root);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.GetChildren(Elrevia.Vcl.TGetChildProc Proc, System.ComponentModel.Component Root)
@@ -640,7 +640,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual System.ComponentModel.Component GetChildOwner()
 		{
-			return TComponentHelper.GetChildOwner((System.ComponentModel.Component)this);
+			return TComponentHelper.GetChildOwner(this);
 		}
 
 		System.ComponentModel.Component Elrevia.Vcl.IComponentProtected.GetChildOwner()
@@ -650,7 +650,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual System.ComponentModel.Component GetChildParent()
 		{
-			return TComponentHelper.GetChildParent((System.ComponentModel.Component)this);
+			return TComponentHelper.GetChildParent(this);
 		}
 
 		System.ComponentModel.Component Elrevia.Vcl.IComponentProtected.GetChildParent()
@@ -660,7 +660,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual System.MarshalByRefObject GetOwner()
 		{
-			return TComponentHelper.GetOwner((System.ComponentModel.Component)this);
+			return TComponentHelper.GetOwner(this);
 		}
 
 		System.MarshalByRefObject Elrevia.Vcl.IPersistentProtected.GetOwner()
@@ -670,17 +670,17 @@ namespace Elrevia.Vcl
 
 		protected internal TComponentSite GetSiteObject()
 		{
-			return TComponentHelper.GetSiteObject((System.ComponentModel.Component)this);
+			return TComponentHelper.GetSiteObject(this);
 		}
 
 		protected internal void HandleDisposed(System.Object Sender, System.EventArgs Args)
 		{
-			TComponentHelper.HandleDisposed((System.ComponentModel.Component)this, Sender, Args);
+			TComponentHelper.HandleDisposed(this, Sender, Args);
 		}
 
 		protected internal virtual void Notification(System.ComponentModel.Component AComponent, Elrevia.Vcl.TOperation Operation)
 		{
-			TComponentHelper.Notification((System.ComponentModel.Component)this, AComponent, Operation);
+			TComponentHelper.Notification(this, AComponent, Operation);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.Notification(System.ComponentModel.Component AComponent, Elrevia.Vcl.TOperation Operation)
@@ -690,7 +690,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void PaletteCreated()
 		{
-			TComponentHelper.PaletteCreated((System.ComponentModel.Component)this);
+			TComponentHelper.PaletteCreated(this);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.PaletteCreated()
@@ -700,7 +700,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void ReadState(Elrevia.Vcl.TReader Reader)
 		{
-			TComponentHelper.ReadState((System.ComponentModel.Component)this, Reader);
+			TComponentHelper.ReadState(this, Reader);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.ReadState(Elrevia.Vcl.TReader Reader)
@@ -710,27 +710,27 @@ namespace Elrevia.Vcl
 
 		protected internal void SetAncestor(System.Boolean Value)
 		{
-			TComponentHelper.SetAncestor((System.ComponentModel.Component)this, Value);
+			TComponentHelper.SetAncestor(this, Value);
 		}
 
 		protected internal void SetDesigning(System.Boolean Value, [DefaultParameterValue(true)] System.Boolean SetChildren)
 		{
-			TComponentHelper.SetDesigning((System.ComponentModel.Component)this, Value, SetChildren);
+			TComponentHelper.SetDesigning(this, Value, SetChildren);
 		}
 
 		protected internal void SetInline(System.Boolean Value)
 		{
-			TComponentHelper.SetInline((System.ComponentModel.Component)this, Value);
+			TComponentHelper.SetInline(this, Value);
 		}
 
 		protected internal void SetDesignInstance(System.Boolean Value)
 		{
-			TComponentHelper.SetDesignInstance((System.ComponentModel.Component)this, Value);
+			TComponentHelper.SetDesignInstance(this, Value);
 		}
 
 		protected internal virtual void SetChildOrder(System.ComponentModel.Component Child, System.Int32 Order)
 		{
-			TComponentHelper.SetChildOrder((System.ComponentModel.Component)this, Child, Order);
+			TComponentHelper.SetChildOrder(this, Child, Order);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.SetChildOrder(System.ComponentModel.Component Child, System.Int32 Order)
@@ -740,7 +740,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void Updating()
 		{
-			TComponentHelper.Updating((System.ComponentModel.Component)this);
+			TComponentHelper.Updating(this);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.Updating()
@@ -750,7 +750,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void Updated()
 		{
-			TComponentHelper.Updated((System.ComponentModel.Component)this);
+			TComponentHelper.Updated(this);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.Updated()
@@ -760,7 +760,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void ValidateRename(System.ComponentModel.Component AComponent, [In] System.String CurName, [In] System.String NewName)
 		{
-			TComponentHelper.ValidateRename((System.ComponentModel.Component)this, AComponent, CurName, NewName);
+			TComponentHelper.ValidateRename(this, AComponent, CurName, NewName);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.ValidateRename(System.ComponentModel.Component AComponent, System.String CurName, System.String NewName)
@@ -770,7 +770,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void ValidateContainer(System.ComponentModel.Component AComponent)
 		{
-			TComponentHelper.ValidateContainer((System.ComponentModel.Component)this, AComponent);
+			TComponentHelper.ValidateContainer(this, AComponent);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.ValidateContainer(System.ComponentModel.Component AComponent)
@@ -780,7 +780,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void ValidateInsert(System.ComponentModel.Component AComponent)
 		{
-			TComponentHelper.ValidateInsert((System.ComponentModel.Component)this, AComponent);
+			TComponentHelper.ValidateInsert(this, AComponent);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.ValidateInsert(System.ComponentModel.Component AComponent)
@@ -790,7 +790,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void WriteState(Elrevia.Vcl.TWriter Writer)
 		{
-			TComponentHelper.WriteState((System.ComponentModel.Component)this, Writer);
+			TComponentHelper.WriteState(this, Writer);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.WriteState(Elrevia.Vcl.TWriter Writer)
@@ -800,87 +800,87 @@ namespace Elrevia.Vcl
 
 		public void DestroyComponents()
 		{
-			TComponentHelper.DestroyComponents((System.ComponentModel.Component)this);
+			TComponentHelper.DestroyComponents(this);
 		}
 
 		public void Destroying()
 		{
-			TComponentHelper.Destroying((System.ComponentModel.Component)this);
+			TComponentHelper.Destroying(this);
 		}
 
 		public virtual System.Boolean ExecuteAction(Elrevia.Vcl.TBasicAction Action)
 		{
-			return TComponentHelper.ExecuteAction((System.ComponentModel.Component)this, Action);
+			return TComponentHelper.ExecuteAction(this, Action);
 		}
 
 		public System.ComponentModel.Component FindComponent([In] System.String AName)
 		{
-			return TComponentHelper.FindComponent((System.ComponentModel.Component)this, AName);
+			return TComponentHelper.FindComponent(this, AName);
 		}
 
 		public void FreeNotification(System.ComponentModel.Component AComponent)
 		{
-			TComponentHelper.FreeNotification((System.ComponentModel.Component)this, AComponent);
+			TComponentHelper.FreeNotification(this, AComponent);
 		}
 
 		public void RemoveFreeNotification(System.ComponentModel.Component AComponent)
 		{
-			TComponentHelper.RemoveFreeNotification((System.ComponentModel.Component)this, AComponent);
+			TComponentHelper.RemoveFreeNotification(this, AComponent);
 		}
 
 		public Elrevia.Vcl.TComponentEnumerator GetEnumerator()
 		{
-			return TComponentHelper.GetEnumerator((System.ComponentModel.Component)this);
+			return TComponentHelper.GetEnumerator(this);
 		}
 
 		public virtual System.ComponentModel.Component GetParentComponent()
 		{
-			return TComponentHelper.GetParentComponent((System.ComponentModel.Component)this);
+			return TComponentHelper.GetParentComponent(this);
 		}
 
 		public virtual System.String GetNamePath()
 		{
-			return TComponentHelper.GetNamePath((System.ComponentModel.Component)this);
+			return TComponentHelper.GetNamePath(this);
 		}
 
 		public virtual System.Boolean HasParent()
 		{
-			return TComponentHelper.HasParent((System.ComponentModel.Component)this);
+			return TComponentHelper.HasParent(this);
 		}
 
 		public void InsertComponent(System.ComponentModel.Component AComponent)
 		{
-			TComponentHelper.InsertComponent((System.ComponentModel.Component)this, AComponent);
+			TComponentHelper.InsertComponent(this, AComponent);
 		}
 
 		public void RemoveComponent(System.ComponentModel.Component AComponent)
 		{
-			TComponentHelper.RemoveComponent((System.ComponentModel.Component)this, AComponent);
+			TComponentHelper.RemoveComponent(this, AComponent);
 		}
 
 		public virtual void SetParentComponent(System.ComponentModel.Component Value)
 		{
-			TComponentHelper.SetParentComponent((System.ComponentModel.Component)this, Value);
+			TComponentHelper.SetParentComponent(this, Value);
 		}
 
 		public void SetSubComponent(System.Boolean IsSubComponent)
 		{
-			TComponentHelper.SetSubComponent((System.ComponentModel.Component)this, IsSubComponent);
+			TComponentHelper.SetSubComponent(this, IsSubComponent);
 		}
 
 		public virtual System.Boolean UpdateAction(Elrevia.Vcl.TBasicAction Action)
 		{
-			return TComponentHelper.UpdateAction((System.ComponentModel.Component)this, Action);
+			return TComponentHelper.UpdateAction(this, Action);
 		}
 
 		public System.Boolean IsImplementorOf([In] [Elrevia.Delphi.IInterface] System.Object I)
 		{
-			return TComponentHelper.IsImplementorOf((System.ComponentModel.Component)this, I);
+			return TComponentHelper.IsImplementorOf(this, I);
 		}
 
 		public System.Boolean ReferenceInterface([In] [Elrevia.Delphi.IInterface] System.Object I, Elrevia.Vcl.TOperation Operation)
 		{
-			return TComponentHelper.ReferenceInterface((System.ComponentModel.Component)this, I, Operation);
+			return TComponentHelper.ReferenceInterface(this, I, Operation);
 		}
 
 		public static void ChangeComponentName(System.ComponentModel.Component Instance, [In] System.String NewName)
@@ -895,7 +895,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void AssignTo(System.MarshalByRefObject Dest)
 		{
-			TPersistentHelper.AssignTo((System.MarshalByRefObject)this, Dest);
+			TPersistentHelper.AssignTo(this, Dest);
 		}
 
 		void Elrevia.Vcl.IPersistentProtected.AssignTo(System.MarshalByRefObject Dest)
@@ -905,12 +905,12 @@ namespace Elrevia.Vcl
 
 		public virtual void Assign(System.MarshalByRefObject Source)
 		{
-			TPersistentHelper.Assign((System.MarshalByRefObject)this, Source);
+			TPersistentHelper.Assign(this, Source);
 		}
 
 		public virtual Elrevia.Vcl.IDesignerNotify GetRootDesigner()
 		{
-			return TPersistentHelper.GetRootDesigner((System.MarshalByRefObject)this);
+			return TPersistentHelper.GetRootDesigner(this);
 		}
 
 		public void Free()
@@ -927,44 +927,44 @@ namespace Elrevia.Vcl
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.String ClassName(TCustomConnection.MetaClass Self)
 		{
-			return TObjectHelper.ClassName((Elrevia.Delphi.TClass)Self);
+			return TObjectHelper.ClassName(Self);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.Boolean ClassNameIs(TCustomConnection.MetaClass Self, [In] System.String Name)
 		{
-			return TObjectHelper.ClassNameIs((Elrevia.Delphi.TClass)Self, Name);
+			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		[return: TAliasTypeAttribute(typeof(Elrevia.Delphi.TClass))]
 		public static Elrevia.Delphi.TClass ClassParent(TCustomConnection.MetaClass Self)
 		{
-			return TObjectHelper.ClassParent((Elrevia.Delphi.TClass)Self);
+			return TObjectHelper.ClassParent(Self);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.Type ClassInfo(TCustomConnection.MetaClass Self)
 		{
-			return TObjectHelper.ClassInfo((Elrevia.Delphi.TClass)Self);
+			return TObjectHelper.ClassInfo(Self);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.Boolean InheritsFrom(TCustomConnection.MetaClass Self, Elrevia.Delphi.TClass AClass)
 		{
-			return TObjectHelper.InheritsFrom((Elrevia.Delphi.TClass)Self, AClass);
+			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static MemberInfo MethodAddress(TCustomConnection.MetaClass Self, [In] System.String AName)
 		{
-			return TObjectHelper.MethodAddress((Elrevia.Delphi.TClass)Self, AName);
+			return TObjectHelper.MethodAddress(Self, AName);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.String MethodName(TCustomConnection.MetaClass Self, MemberInfo ACode)
 		{
-			return TObjectHelper.MethodName((Elrevia.Delphi.TClass)Self, ACode);
+			return TObjectHelper.MethodName(Self, ACode);
 		}
 
 		public System.Object FieldAddress([In] System.String AName)
