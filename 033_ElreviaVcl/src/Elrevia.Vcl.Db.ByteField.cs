@@ -57,7 +57,7 @@ namespace Elrevia.Vcl
 				result = this.GetData(intPtr, true);
 				if (result)
 				{
-					Value = (int)Marshal.ReadByte(intPtr);
+					Value = Marshal.ReadByte(intPtr);
 				}
 			}
 			finally
@@ -74,11 +74,11 @@ namespace Elrevia.Vcl
 			// bits.
 			if (this.FMinValue != 0 || this.FMaxValue != 0)
 			{
-				this.CheckRange(Value, (int)this.FMinValue, (int)this.FMaxValue);
+				this.CheckRange(Value, this.FMinValue, this.FMaxValue);
 			}
 			else
 			{
-				this.CheckRange(Value, (int)this.FMinRange, (int)this.FMaxRange);
+				this.CheckRange(Value, this.FMinRange, this.FMaxRange);
 			}
 			IntPtr intPtr = Marshal.AllocHGlobal(1);
 			try
