@@ -38,7 +38,7 @@ namespace Elrevia.Vcl
 
         protected internal override double GetAsFloat()
         {
-            double Result = (double) GetAsInteger();
+            double Result = GetAsInteger();
             return Result;
         }
 
@@ -52,7 +52,7 @@ namespace Elrevia.Vcl
 
         protected internal override long GetAsLargeInt()
         {
-            long Result = (long) GetAsInteger();
+            long Result = GetAsInteger();
             return Result;
         }
 
@@ -100,7 +100,7 @@ namespace Elrevia.Vcl
                 if (DelphiSystem.WStrCmp(FormatStr, "") == 0)
                     Text = SysUtils.IntToStr(Value);
                 else
-                    Text = SysUtils.FormatFloat(FormatStr, (double) Value);
+                    Text = SysUtils.FormatFloat(FormatStr, Value);
             }
             else
                 Text = "";
@@ -180,7 +180,7 @@ namespace Elrevia.Vcl
         {
             // A long outside the int range is rejected before the cast, which keeps the low 32 bits.
             if ((Value < int.MinValue) || (Value > int.MaxValue))
-                RangeError((double) Value, (double) int.MinValue, (double) int.MaxValue);
+                RangeError(Value, int.MinValue, int.MaxValue);
             SetAsInteger((int) Value);
         }
 
@@ -195,7 +195,7 @@ namespace Elrevia.Vcl
                 // Parse failure raises a database error naming the value and the field, so
                 // SetAsInteger below runs only on a parsed number.
                 if (!SysUtils.TryStrToInt(Value, out Temp))
-                    Db.DatabaseErrorFmt(DelphiSystem.LoadResString(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidIntegerValue"), new object[] { (object) Value, (object) DisplayName }, null);
+                    Db.DatabaseErrorFmt(DelphiSystem.LoadResString(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidIntegerValue"), new object[] { Value, DisplayName }, null);
                 SetAsInteger(Temp);
             }
         }
@@ -455,7 +455,7 @@ namespace Elrevia.Vcl
                 try
                 {
                     if (GetData(Temp, true))
-                        Result = (Marshal.ReadInt16(Temp) != (short) 0);
+                        Result = (Marshal.ReadInt16(Temp) != 0);
                     else
                         Result = false;
                 }
@@ -486,7 +486,7 @@ namespace Elrevia.Vcl
                     // Native text picks caption 1 for a nonzero word and caption 0 for zero. A
                     // null value gives an empty string.
                     if (GetData(Buffer, true))
-                        Result = FTextValues[Marshal.ReadInt16(Buffer) != (short) 0 ? 1 : 0];
+                        Result = FTextValues[Marshal.ReadInt16(Buffer) != 0 ? 1 : 0];
                     else
                         Result = "";
                 }
@@ -511,7 +511,7 @@ namespace Elrevia.Vcl
                 try
                 {
                     if (GetData(Buffer, true))
-                        Result = Marshal.ReadInt16(Buffer) != (short) 0;
+                        Result = Marshal.ReadInt16(Buffer) != 0;
                     else
                         Result = Variants.Null();
                 }
@@ -565,9 +565,9 @@ namespace Elrevia.Vcl
                     // Always writes 1 or 0, so a native value written here reads back as exactly
                     // one of the two captions.
                     if (Value)
-                        Marshal.WriteInt16(Buffer, (short) 1);
+                        Marshal.WriteInt16(Buffer, 1);
                     else
-                        Marshal.WriteInt16(Buffer, (short) 0);
+                        Marshal.WriteInt16(Buffer, 0);
                     SetData(Buffer, true);
                 }
                 finally
@@ -606,7 +606,7 @@ namespace Elrevia.Vcl
             else if (SysUtils.SameText(Value, DelphiSystem.Copy(FTextValues[1], 1, l)))
                 SetAsBoolean(true);
             else
-                Db.DatabaseErrorFmt(DelphiSystem.LoadResString(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidBoolValue"), new object[] { (object) Value, (object) DisplayName }, null);
+                Db.DatabaseErrorFmt(DelphiSystem.LoadResString(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidBoolValue"), new object[] { Value, DisplayName }, null);
         }
 
         protected internal override void SetVarValue([In] [Variant] object Value)
@@ -723,7 +723,7 @@ namespace Elrevia.Vcl
                 Value = 15;
             if (FPrecision != Value)
             {
-                FPrecision = (int)Value;
+                FPrecision = Value;
                 PropertyChanged(false);
             }
         }
@@ -735,7 +735,7 @@ namespace Elrevia.Vcl
         internal void UpdateCheckRange()
         {
             TFloatField Self = this;
-            Self.FCheckRange = ((FMinValue != ((double) 0)) || (FMaxValue != ((double) 0)));
+            Self.FCheckRange = ((FMinValue != (0)) || (FMaxValue != (0)));
         }
 
         protected internal override double GetAsFloat()
@@ -910,7 +910,7 @@ namespace Elrevia.Vcl
 
         protected internal override void SetAsInteger(int Value)
         {
-            SetAsFloat((double) Value);
+            SetAsFloat(Value);
         }
 
         protected internal override void SetAsLargeInt(long Value)
@@ -934,7 +934,7 @@ namespace Elrevia.Vcl
                 // Parsing uses the current locale's decimal separator. Bad text raises a database
                 // error before SetAsFloat is reached.
                 if (!SysUtils.TryStrToFloat(Value, out Temp))
-                    Db.DatabaseErrorFmt(DelphiSystem.LoadResString(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidFloatValue"), new object[] { (object) Value, (object) DisplayName }, null);
+                    Db.DatabaseErrorFmt(DelphiSystem.LoadResString(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidFloatValue"), new object[] { Value, DisplayName }, null);
                 SetAsFloat(Temp);
             }
         }
@@ -1322,7 +1322,7 @@ namespace Elrevia.Vcl
         {
             if (DataSet.IsManaged)
             {
-                SetData((object) Value, true);
+                SetData(Value, true);
             }
             else
             {
