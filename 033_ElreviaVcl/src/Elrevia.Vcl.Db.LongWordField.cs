@@ -46,7 +46,7 @@ namespace Elrevia.Vcl
 		{
 			if (Value < Min || Value > Max)
 			{
-				this.RangeError(Value, (double)Min, (double)Max);
+				this.RangeError(Value, Min, Max);
 			}
 		}
 
@@ -108,7 +108,7 @@ namespace Elrevia.Vcl
 
 		protected internal override double GetAsFloat()
 		{
-			double result = (double)this.GetAsLongWord();
+			double result = this.GetAsLongWord();
 			return result;
 		}
 
@@ -125,7 +125,7 @@ namespace Elrevia.Vcl
 			}
 			else if (uInt > 2147483647u)
 			{
-				this.RangeError((double)uInt, 0.0, 2147483647.0);
+				this.RangeError(uInt, 0.0, 2147483647.0);
 			}
 			int result = (int)uInt;
 			return result;
@@ -216,7 +216,7 @@ namespace Elrevia.Vcl
 				}
 				else
 				{
-					Text = SysUtils.FormatFloat(format, (double)u);
+					Text = SysUtils.FormatFloat(format, u);
 				}
 			}
 			else
@@ -267,7 +267,7 @@ namespace Elrevia.Vcl
 			{
 				if (Value < 0)
 				{
-					this.RangeError((double)Value, (double)this.FMinValue, (double)this.FMaxValue);
+					this.RangeError(Value, this.FMinValue, this.FMaxValue);
 				}
 				this.CheckRange((uint)Value, this.FMinValue, this.FMaxValue);
 			}
@@ -275,7 +275,7 @@ namespace Elrevia.Vcl
 			{
 				if (Value < 0)
 				{
-					this.RangeError((double)Value, (double)this.FMinRange, (double)this.FMaxRange);
+					this.RangeError(Value, this.FMinRange, this.FMaxRange);
 				}
 				this.CheckRange((uint)Value, this.FMinRange, this.FMaxRange);
 			}
@@ -299,27 +299,27 @@ namespace Elrevia.Vcl
 			// are rejected before the uint cast, which truncates to the low 32 bits.
 			if (this.FMinValue != 0u || this.FMaxValue != 0u)
 			{
-				if (Value < 0L || Value > (long)uint.MaxValue)
+				if (Value < 0L || Value > uint.MaxValue)
 				{
-					double value = (double)Value;
+					double value = Value;
 					if (double.IsInfinity(value) || double.IsNaN(value))
 					{
 						throw new OverflowException();
 					}
-					this.RangeError(value, (double)this.FMinValue, (double)this.FMaxValue);
+					this.RangeError(value, this.FMinValue, this.FMaxValue);
 				}
 				this.CheckRange((uint)Value, this.FMinValue, this.FMaxValue);
 			}
 			else
 			{
-				if (Value < 0L || Value > (long)uint.MaxValue)
+				if (Value < 0L || Value > uint.MaxValue)
 				{
-					double value2 = (double)Value;
+					double value2 = Value;
 					if (double.IsInfinity(value2) || double.IsNaN(value2))
 					{
 						throw new OverflowException();
 					}
-					this.RangeError(value2, (double)this.FMinRange, (double)this.FMaxRange);
+					this.RangeError(value2, this.FMinRange, this.FMaxRange);
 				}
 				this.CheckRange((uint)Value, this.FMinRange, this.FMaxRange);
 			}
