@@ -210,7 +210,7 @@ namespace Elrevia.Vcl
 		{
 			if (base.DataSet.IsManaged)
 			{
-				this.SetData((object)Value, true);
+				this.SetData(Value, true);
 			}
 			else
 			{
