@@ -73,11 +73,11 @@ namespace Elrevia.Vcl
 			// check must come first because the byte cast below silently truncates.
 			if (this.FMinValue != 0 || this.FMaxValue != 0)
 			{
-				this.CheckRange(Value, (int)this.FMinValue, (int)this.FMaxValue);
+				this.CheckRange(Value, this.FMinValue, this.FMaxValue);
 			}
 			else
 			{
-				this.CheckRange(Value, (int)this.FMinRange, (int)this.FMaxRange);
+				this.CheckRange(Value, this.FMinRange, this.FMaxRange);
 			}
 			IntPtr intPtr = Marshal.AllocHGlobal(1);
 			try
