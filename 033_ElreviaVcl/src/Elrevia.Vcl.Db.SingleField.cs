@@ -306,7 +306,7 @@ namespace Elrevia.Vcl
 				if (this.GetData(out obj, true))
 				{
 					float asFloat = VariantHelper.op_Implicit(obj);
-					Text = Db.FormatFloatText(asFloat, format, (int)this.FPrecision, this.FCurrency, DisplayText);
+					Text = Db.FormatFloatText(asFloat, format, this.FPrecision, this.FCurrency, DisplayText);
 				}
 				else
 				{
@@ -323,7 +323,7 @@ namespace Elrevia.Vcl
 						byte[] array = new byte[4];
 						Marshal.Copy(intPtr, array, 0, 4);
 						float asFloat2 = BitConverter.ToSingle(array, 0);
-						Text = Db.FormatFloatText(asFloat2, format, (int)this.FPrecision, this.FCurrency, DisplayText);
+						Text = Db.FormatFloatText(asFloat2, format, this.FPrecision, this.FCurrency, DisplayText);
 					}
 					else
 					{
@@ -341,9 +341,9 @@ namespace Elrevia.Vcl
 		{
 			// The comparison is done in double. With checking active, both limits apply, including
 			// the default 0 for whichever limit was not set.
-			if (this.FCheckRange && ((double)Value < (double)this.FMinValue || (double)Value > (double)this.FMaxValue))
+			if (this.FCheckRange && ((double)Value < this.FMinValue || (double)Value > this.FMaxValue))
 			{
-				this.RangeError((double)Value, (double)this.FMinValue, (double)this.FMaxValue);
+				this.RangeError((double)Value, this.FMinValue, this.FMaxValue);
 			}
 			if (base.DataSet.IsManaged)
 			{
@@ -382,7 +382,7 @@ namespace Elrevia.Vcl
 
 		protected internal override void SetAsInteger(int Value)
 		{
-			float value = (float)Value;
+			float value = Value;
 			if (float.IsInfinity(value) || float.IsNaN(value))
 			{
 				throw new OverflowException();
@@ -396,7 +396,7 @@ namespace Elrevia.Vcl
 		/// </summary>
 		protected internal override void SetAsLargeInt(long Value)
 		{
-			float value = (float)Value;
+			float value = Value;
 			if (float.IsInfinity(value) || float.IsNaN(value))
 			{
 				throw new OverflowException();
