@@ -12,7 +12,7 @@ using Elrevia.Vcl.Units;
 namespace Elrevia.Vcl
 {
 
-  [System.ComponentModel.Design.Serialization.RootDesignerSerializer((string)null, (string)null, false)]
+  [System.ComponentModel.Design.Serialization.RootDesignerSerializer(null, (string)null, false)]
   [Elrevia.Delphi.TUnitNameAttribute(@"Elrevia.Vcl.Db")]
   public partial class TDataSource : System.ComponentModel.Component, System.IDisposable, Elrevia.Vcl.__n9de0807717f490d4afbefe37, Elrevia.Vcl.__neb70b04d85fa9a24b0641a1a
   {
@@ -60,7 +60,7 @@ namespace Elrevia.Vcl
     /// </summary>
     internal void AddDataLink(TDataLink DataLink)
     {
-      ((TList)FDataLinks).Add(DataLink);
+      FDataLinks.Add(DataLink);
       DataLink.FDataSource = this;
       if (DataSet != null)
         DataSet.UpdateBufferCount();
@@ -117,7 +117,7 @@ namespace Elrevia.Vcl
     {
       // Walks the list from the last link down to the first. If a link removes itself during its
       // DataEvent, the lower indices still to be visited stay valid.
-      int J = ((TList)FDataLinks).Count - 1;
+      int J = FDataLinks.Count - 1;
       // An empty list gives J = -1. The do-while would otherwise read index -1 before testing, so
       // it must not be entered.
       if (J >= 0)
@@ -139,7 +139,7 @@ namespace Elrevia.Vcl
     internal void RemoveDataLink(TDataLink DataLink)
     {
       DataLink.FDataSource = null;
-      ((TList)FDataLinks).Remove(DataLink);
+      FDataLinks.Remove(DataLink);
       DataLink.UpdateState();
       if (DataSet != null)
         DataSet.UpdateBufferCount();
@@ -233,8 +233,8 @@ namespace Elrevia.Vcl
         {
           // Always takes the last link, so each removal is cheap and the loop ends when the list
           // is empty.
-          while (((TList)FDataLinks).Count > 0)
-            RemoveDataLink(((TList)FDataLinks).Last() as TDataLink);
+          while (FDataLinks.Count > 0)
+            RemoveDataLink(FDataLinks.Last() as TDataLink);
           object DataLinksObject = FDataLinks;
           Elrevia.Vcl.Units.SysUtils.FreeAndNil(ref DataLinksObject);
           FDataLinks = DataLinksObject as TObjectList;
@@ -938,11 +938,11 @@ namespace Elrevia.Vcl
         FNestedDataSet.Close();
         FNestedDataSet.FDataSetField = null;
         if (DataSet != null)
-          ((TList)DataSet.NestedDataSets).Remove(FNestedDataSet);
+          DataSet.NestedDataSets.Remove(FNestedDataSet);
       }
       if (Value != null)
       {
-        ((TList)DataSet.NestedDataSets).Add(Value);
+        DataSet.NestedDataSets.Add(Value);
         // With a nested dataset, this field's subfields are the nested dataset's fields. With
         // null, it falls back to its own field list.
         FFields = Value.Fields;
