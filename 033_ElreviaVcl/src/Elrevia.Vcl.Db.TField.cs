@@ -139,7 +139,7 @@ namespace Elrevia.Vcl
         public virtual void Clear()
         {
             if (IsManaged)
-                SetData((object) null, true);
+                SetData(null, true);
             else
                 SetData(IntPtr.Zero, true);
         }
