@@ -158,13 +158,13 @@ namespace Elrevia.Vcl {
             if (Value < Min || Value > Max) {
                 // The bounds are passed as doubles for the error message. Longs above 2^53 may
                 // show rounded there.
-                RangeError(checked( (double)Value ), checked( (double)Min ), checked( (double)Max ));
+                RangeError(checked( Value ), checked( Min ), checked( Max ));
             }
         }
 
 
         protected internal override double GetAsFloat() {
-            double Result = checked( (double)GetAsLargeInt() );
+            double Result = checked( GetAsLargeInt() );
             return Result;
         }
 
@@ -240,7 +240,7 @@ namespace Elrevia.Vcl {
                 } else {
                     // The value goes through double, so integers above 2^53 in magnitude may
                     // format with their low digits changed.
-                    Text = Elrevia.Vcl.Units.SysUtils.FormatFloat(Format, checked( (double)V ));
+                    Text = Elrevia.Vcl.Units.SysUtils.FormatFloat(Format, checked( V ));
                 }
             } else {
                 Text = "";
@@ -541,7 +541,7 @@ namespace Elrevia.Vcl {
 
 
         public override void Assign(System.MarshalByRefObject Source) {
-            if ((object)Source is Elrevia.Vcl.TDataSet) {
+            if (Source is Elrevia.Vcl.TDataSet) {
                 // Assigning a whole dataset copies from its first field.
                 base.Assign(((Elrevia.Vcl.TDataSet)Source).Fields[0]);
             } else {
