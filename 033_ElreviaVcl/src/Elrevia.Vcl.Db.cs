@@ -12,7 +12,7 @@ namespace Elrevia.Vcl {
     [TUnitNameAttribute("Elrevia.Vcl.Db")]
     public abstract partial class TDataSet : System.ComponentModel.Component, IProviderSupport, System.IDisposable, __n9de0807717f490d4afbefe37, __neb70b04d85fa9a24b0641a1a {
         internal void AddDataSource(TDataSource DataSource) {
-            ((TList)(FDataSources)).Add((object)(DataSource));
+            FDataSources.Add(DataSource);
             DataSource.FDataSet = this;
             UpdateBufferCount();
             DataSource.UpdateState();
@@ -73,7 +73,7 @@ namespace Elrevia.Vcl {
         }
         internal void CheckCanModify() {
             if (CanModify == false) {
-                Db.DatabaseError(DBConsts.SDataSetReadOnly, ( TDataSet)(this));
+                Db.DatabaseError(DBConsts.SDataSetReadOnly, this);
             }
         }
         /// <summary>
@@ -153,7 +153,7 @@ namespace Elrevia.Vcl {
             // Defaults set by OnNewRecord do not count as edits. Without this reset,
             // CheckBrowseMode would post an untouched new row.
             FModified = false;
-            DataEvent(TDataEvent.deDataSetChange, (object)(0));
+            DataEvent(TDataEvent.deDataSetChange, 0);
             DoAfterInsert();
             DoAfterScroll();
         }
@@ -181,17 +181,17 @@ namespace Elrevia.Vcl {
                 TObjectList vList = new TObjectList(false);
                 try {
                     GetFieldList(vList, FieldName);
-                    object vResult = System.Array.CreateInstance(typeof(object), ((TList)(vList)).Count);
+                    object vResult = System.Array.CreateInstance(typeof(object), vList.Count);
                     {
-                        int stop16 = (((TList)(vList)).Count - 1);
+                        int stop16 = (vList.Count - 1);
                         for (int I = 0; I <= stop16; I ++) {
-                            VariantHelper.set_Items(vResult, new int[]{I}, ((TField)(((TList)(vList)).get_Items(I))).Value);
+                            VariantHelper.set_Items(vResult, new int[]{I}, ((TField)(vList.get_Items(I))).Value);
                         }
                     }
                     return vResult;
                 }
                 finally {
-                    ((TList)(vList)).Free();
+                    vList.Free();
                 }
             }
             else
@@ -237,7 +237,7 @@ namespace Elrevia.Vcl {
         }
         internal void RemoveDataSource(TDataSource DataSource) {
             DataSource.FDataSet = null;
-            ((TList)(FDataSources)).Remove((object)(DataSource));
+            FDataSources.Remove(DataSource);
             DataSource.UpdateState();
             UpdateBufferCount();
         }
@@ -286,7 +286,7 @@ namespace Elrevia.Vcl {
             FConstraints.Assign(Value);
         }
         internal void SetFieldDefs(TFieldDefs Value) {
-            ((TCollection)(FieldDefs)).Assign(Value);
+            FieldDefs.Assign(Value);
         }
         internal void SetFieldValue([In] string FieldName, [In] [Variant]  object Value) {
             // For a multi-field name, Value must index like an array in the same order as the
@@ -296,14 +296,14 @@ namespace Elrevia.Vcl {
                 try {
                     GetFieldList(vList, FieldName);
                     {
-                        int stop20 = (((TList)(vList)).Count - 1);
+                        int stop20 = (vList.Count - 1);
                         for (int I = 0; I <= stop20; I ++) {
-                            (((TList)(vList)).get_Items(I) as TField).Value = VariantHelper.get_Items(Value, new int[]{I});
+                            (vList.get_Items(I) as TField).Value = VariantHelper.get_Items(Value, new int[]{I});
                         }
                     }
                 }
                 finally {
-                    ((TList)(vList)).Free();
+                    vList.Free();
                 }
             }
             else
@@ -319,14 +319,14 @@ namespace Elrevia.Vcl {
             this.PSEndTransaction(Commit);
         }
         protected internal virtual void PSExecute() {
-            Db.DatabaseError(DBConsts.SProviderExecuteNotSupported, ( TDataSet)(this));
+            Db.DatabaseError(DBConsts.SProviderExecuteNotSupported, this);
         }
         void Elrevia.Vcl.IProviderSupport.PSExecute() {
             this.PSExecute();
         }
         protected internal virtual int PSExecuteStatement([In] string ASQL, TParams AParams, ref object ResultSet) {
             int result = 0;
-            Db.DatabaseError(DBConsts.SProviderSQLNotSupported, ( TDataSet)(this));
+            Db.DatabaseError(DBConsts.SProviderSQLNotSupported, this);
             return result;
         }
         int Elrevia.Vcl.IProviderSupport.PSExecuteStatement(string ASQL, TParams AParams, ref object ResultSet) {
@@ -524,7 +524,7 @@ namespace Elrevia.Vcl {
         }
         protected internal void CheckBiDirectional() {
             if ((IsUniDirectional)) {
-                Db.DatabaseError(DBConsts.SDataSetUnidirectional, ( TDataSet)(this));
+                Db.DatabaseError(DBConsts.SDataSetUnidirectional, this);
             }
         }
         protected internal virtual void CheckFieldCompatibility(TField Field, TFieldDef FieldDef) {
@@ -608,11 +608,11 @@ namespace Elrevia.Vcl {
             }
             else {
                 {
-                    int stop24 = (((TStrings)(FieldDefList)).Count - 1);
+                    int stop24 = (FieldDefList.Count - 1);
                     for (int I = 0; I <= stop24; I ++) {
                         TFieldDef F = FieldDefList[I];
                         if (F.DataType != TFieldType.ftUnknown && (F.DataType < TFieldType.ftADT || F.DataType > TFieldType.ftDataSet) && ((F.Attributes & TFieldAttributes.faHiddenCol) == 0 || FieldDefs.HiddenFields)) {
-                            F.CreateField(this, null, ((TStrings)(FieldDefList)).get_Strings(I), true);
+                            F.CreateField(this, null, FieldDefList.get_Strings(I), true);
                         }
                     }
                 }
@@ -667,7 +667,7 @@ namespace Elrevia.Vcl {
                     if (ToNative) {
                         // A native datetime is stored as a double of milliseconds. An infinite or
                         // NaN result raises OverflowException instead of being stored.
-                        double dtValue = (double)SysUtils.TimeStampToMSecs(SysUtils.DateTimeToTimeStamp((TDateTime)(System.BitConverter.Int64BitsToDouble(System.Runtime.InteropServices.Marshal.ReadInt64(Source)))));
+                        double dtValue = SysUtils.TimeStampToMSecs(SysUtils.DateTimeToTimeStamp((TDateTime)(System.BitConverter.Int64BitsToDouble(System.Runtime.InteropServices.Marshal.ReadInt64(Source)))));
                         if (double.IsInfinity(dtValue) || double.IsNaN(dtValue)) {
                             throw new System.OverflowException();
                         }
@@ -789,7 +789,7 @@ namespace Elrevia.Vcl {
                     // deDisabledStateChange with the active flag as Info.
                     if ((ControlsDisabled())) {
                         vLocalEvent.Event = TDataEvent.deDisabledStateChange;
-                        vLocalEvent.Info = (bool)(State != TDataSetState.dsInactive);
+                        vLocalEvent.Info = (State != TDataSetState.dsInactive);
                         skipPass = true;
                         FEnableEvent = TDataEvent.deLayoutChange;
                     }
@@ -798,9 +798,9 @@ namespace Elrevia.Vcl {
             }
             if ((skipPass)) {
                 {
-                    int stop27 = (((TList)(FDataSources)).Count - 1);
+                    int stop27 = (FDataSources.Count - 1);
                     for (int i = 0; i <= stop27; i ++) {
-                        (((TList)(FDataSources)).get_Items(i) as TDataSource).DataEvent(vLocalEvent.Event, vLocalEvent.Info);
+                        (FDataSources.get_Items(i) as TDataSource).DataEvent(vLocalEvent.Event, vLocalEvent.Info);
                     }
                 }
                 if ((FDesigner != null)) {
@@ -813,7 +813,7 @@ namespace Elrevia.Vcl {
         protected internal virtual void DestroyFields() {
             FFields.Clear();
             if ((FNestedDataSets != null)) {
-                ((TList)(FNestedDataSets)).Clear();
+                FNestedDataSets.Clear();
             }
         }
         protected internal virtual void DoAfterCancel() {
@@ -956,7 +956,7 @@ namespace Elrevia.Vcl {
                 // reads back as a fixed-length string.
                 System.IntPtr b = System.Runtime.InteropServices.Marshal.AllocHGlobal(BookmarkSize);
                 try {
-                    DBCommon.InitializeBuffer(b, BookmarkSize, (byte)0);
+                    DBCommon.InitializeBuffer(b, BookmarkSize, 0);
                     GetBookmarkData(ActiveBuffer(), ref(b));
                     return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(b, BookmarkSize);
                 }
@@ -1051,14 +1051,14 @@ namespace Elrevia.Vcl {
             TIndexDefs result = null;
             try {
                 IndexDefs.Update();
-                if ((((TCollection)(IndexDefs)).Count == 0)) {
+                if ((IndexDefs.Count == 0)) {
                     return null;
                 }
                 else {
-                    result = GetIndexDefsClass().__n44d8890f883820620ec58307(((TDataSet)(null))) as TIndexDefs;
-                    ((TCollection)(result)).Assign(IndexDefs);
+                    result = GetIndexDefsClass().__n44d8890f883820620ec58307(null) as TIndexDefs;
+                    result.Assign(IndexDefs);
                     {
-                        int stop29 = (((TCollection)(result)).Count - 1);
+                        int stop29 = (result.Count - 1);
                         // The loop walks backward because freeing an item removes it from the
                         // collection.
                         for (int i = stop29; i >= 0; i --) {
@@ -1082,8 +1082,8 @@ namespace Elrevia.Vcl {
                     result.Clear();
                 }
             }
-            if (result != null && (((TCollection)(result)).Count == 0)) {
-                ((TCollection)(result)).Free();
+            if (result != null && (result.Count == 0)) {
+                result.Free();
                 result = null;
             }
             return result;
@@ -1191,14 +1191,14 @@ namespace Elrevia.Vcl {
             }
         }
         protected internal void InitFieldDefsFromFields() {
-            if ((((TCollection)(FieldDefs)).Count == 0)) {
+            if ((FieldDefs.Count == 0)) {
                 FieldDefs.FInternalUpdateCount ++;
-                ((TCollection)(FieldDefs)).BeginUpdate();
+                FieldDefs.BeginUpdate();
                 try {
                     AddFieldDefs(FFields, FieldDefs);
                 }
                 finally {
-                    ((TCollection)(FieldDefs)).EndUpdate();
+                    FieldDefs.EndUpdate();
                     FieldDefs.FInternalUpdateCount --;
                 }
             }
@@ -1462,7 +1462,7 @@ namespace Elrevia.Vcl {
                 if ((Value != null)) {
                     // A set cannot be nested in itself or in a set that takes its data from it.
                     if ((System.Object.Equals(Value.DataSet, this) || (Value.DataSet.GetDataSource() != null && System.Object.Equals(Value.DataSet.GetDataSource().DataSet, this)))) {
-                        Db.DatabaseError(DBConsts.SCircularDataLink, ( TDataSet)(this));
+                        Db.DatabaseError(DBConsts.SCircularDataLink, this);
                     }
                 }
                 // A nested set must be of the class the parent's dataset declares for nested sets.
@@ -1592,15 +1592,15 @@ namespace Elrevia.Vcl {
                 int BufferCount = 1;
                 FFirstDataLink = null;
                 {
-                    int i = (((TList)(FDataSources)).Count - 1);
+                    int i = (FDataSources.Count - 1);
                     if (i >= 0) {
                         do  {
-                            TDataSource DS = ((TList)(FDataSources)).get_Items(i) as TDataSource;
+                            TDataSource DS = FDataSources.get_Items(i) as TDataSource;
                             {
-                                int j = (((TList)(DS.FDataLinks)).Count - 1);
+                                int j = (DS.FDataLinks.Count - 1);
                                 if (j >= 0) {
                                     do  {
-                                        TDataLink DL = (TDataLink)(((TList)(DS.FDataLinks)).get_Items(j));
+                                        TDataLink DL = (TDataLink)(DS.FDataLinks.get_Items(j));
                                         // Links are prepended while walking backward, so the chain
                                         // ends up in the same order as the sources and their
                                         // links.
@@ -1855,8 +1855,8 @@ namespace Elrevia.Vcl {
                 if ((FDataSources != null)) {
                     // Sources are detached one at a time from the end, so each is told that its
                     // dataset is gone.
-                    while (((TList)(FDataSources)).Count > 0) {
-                        RemoveDataSource((TDataSource)(((TList)(FDataSources)).Last()));
+                    while (FDataSources.Count > 0) {
+                        RemoveDataSource((TDataSource)(FDataSources.Last()));
                     }
                 }
                 {
@@ -1930,7 +1930,7 @@ namespace Elrevia.Vcl {
             EndInsertAppend();
         }
         public void AppendRecord([In] params object[] Values) {
-            AddRecord((object[])Values, (true));
+            AddRecord(Values, (true));
         }
         public virtual bool BookmarkValid([In] System.IntPtr Bookmark) {
             bool result = false;
@@ -1951,7 +1951,7 @@ namespace Elrevia.Vcl {
                     DoBeforeCancel();
                     // Only cancelling an insert moves the visible row, so only that case fires the
                     // scroll events.
-                    bool vInserting = (bool)(State == TDataSetState.dsInsert);
+                    bool vInserting = (State == TDataSetState.dsInsert);
                     if ((vInserting)) {
                         DoBeforeScroll();
                     }
@@ -1996,7 +1996,7 @@ namespace Elrevia.Vcl {
         public void ClearFields() {
             TDataSetState vState = State;
             if (vState != TDataSetState.dsEdit && vState != TDataSetState.dsInsert && vState != TDataSetState.dsSetKey) {
-                Db.DatabaseError(DBConsts.SNotEditing, ( TDataSet)(this));
+                Db.DatabaseError(DBConsts.SNotEditing, this);
             }
             DataEvent(TDataEvent.deCheckBrowseMode, null);
             FreeFieldBuffers();
@@ -2054,7 +2054,7 @@ namespace Elrevia.Vcl {
             // This runs after the insert and setkey cases above, so an empty set raises
             // SDataSetEmpty only in browse or edit.
             if ((FRecordCount == 0)) {
-                Db.DatabaseError(DBConsts.SDataSetEmpty, ( TDataSet)(this));
+                Db.DatabaseError(DBConsts.SDataSetEmpty, this);
             }
             DataEvent(TDataEvent.deCheckBrowseMode, null);
             DoBeforeDelete();
@@ -2113,7 +2113,7 @@ namespace Elrevia.Vcl {
                         DataEvent(TDataEvent.deUpdateState, null);
                     }
                     if ((FDisableState != TDataSetState.dsInactive) && FState != TDataSetState.dsInactive) {
-                        DataEvent(FEnableEvent, (object)(0));
+                        DataEvent(FEnableEvent, 0);
                     }
                 }
             }
@@ -2121,7 +2121,7 @@ namespace Elrevia.Vcl {
         public TField FieldByName([In] string FieldName) {
             TField result = FindField(FieldName);
             if ((result == null)) {
-                Db.DatabaseErrorFmt(DBConsts.SFieldNotFound, new object[]{FieldName}, ( TDataSet)(this));
+                Db.DatabaseErrorFmt(DBConsts.SFieldNotFound, new object[]{FieldName}, this);
             }
             return result;
         }
@@ -2177,7 +2177,7 @@ namespace Elrevia.Vcl {
             finally {
                 // BOF is forced and controls are notified even if positioning throws.
                 FBOF = true;
-                DataEvent(TDataEvent.deDataSetChange, (object)(0));
+                DataEvent(TDataEvent.deDataSetChange, 0);
                 DoAfterScroll();
             }
         }
@@ -2227,19 +2227,19 @@ namespace Elrevia.Vcl {
         /// are excluded.
         /// </summary>
         public virtual void GetDetailDataSets(TObjectList List) {
-            ((TList)(List)).Clear();
+            List.Clear();
             {
-                int i = (((TList)(FDataSources)).Count - 1);
+                int i = (FDataSources.Count - 1);
                 if (i >= 0) {
                     do  {
-                        TDataSource DataSource = ((TList)(FDataSources)).get_Items(i) as TDataSource;
+                        TDataSource DataSource = FDataSources.get_Items(i) as TDataSource;
                         {
-                            int j = (((TList)(DataSource.FDataLinks)).Count - 1);
+                            int j = (DataSource.FDataLinks.Count - 1);
                             if (j >= 0) {
                                 do  {
-                                    TDetailDataLink vLink = ((TList)(DataSource.FDataLinks)).get_Items(j) as TDetailDataLink;
+                                    TDetailDataLink vLink = (DataSource.FDataLinks).get_Items(j) as TDetailDataLink;
                                     if (vLink != null && vLink.DetailDataSet != null && vLink.DetailDataSet.DataSetField == null) {
-                                        ((TList)(List)).Add((object)(vLink.DetailDataSet));
+                                        List.Add(vLink.DetailDataSet);
                                     }
                                 }
                                 while (--j != -1);
@@ -2337,7 +2337,7 @@ namespace Elrevia.Vcl {
                 while (pos <= stop34) {
                     TField Field = FieldByName((Db.ExtractFieldName(FieldNames, ref(pos))));
                     if ((List != null)) {
-                        ((TList)(List)).Add((object)(Field));
+                        List.Add(Field);
                     }
                 }
             }
@@ -2385,7 +2385,7 @@ namespace Elrevia.Vcl {
             EndInsertAppend();
         }
         public void InsertRecord([In] params object[] Values) {
-            AddRecord((object[])Values, (false));
+            AddRecord(Values, (false));
         }
         /// <summary>
         /// Empty means the active index is not a buffered row. After ClearBuffers both are 0, so
@@ -2431,7 +2431,7 @@ namespace Elrevia.Vcl {
             finally {
                 // EOF is forced and controls are notified even if positioning throws.
                 FEOF = true;
-                DataEvent(TDataEvent.deDataSetChange, (object)(0));
+                DataEvent(TDataEvent.deDataSetChange, 0);
                 DoAfterScroll();
             }
         }
@@ -2441,7 +2441,7 @@ namespace Elrevia.Vcl {
         }
         [return: Variant]
         public virtual object Lookup([In] string KeyFields, [In] [Variant]  object KeyValues, [In] string ResultFields) {
-            object result = (object)(VariantHelper.op_Implicit(false));
+            object result = (VariantHelper.op_Implicit(false));
             return result;
         }
         public int MoveBy(int Distance) {
@@ -2535,10 +2535,10 @@ namespace Elrevia.Vcl {
                     // The finally block still notifies links and fires AfterScroll when a fetch
                     // throws part way, so controls never miss a partial move.
                     if ((FRecordCount) != CalcBookmarks) {
-                        DataEvent(TDataEvent.deDataSetChange, (object)(0));
+                        DataEvent(TDataEvent.deDataSetChange, 0);
                     }
                     else
-                        DataEvent(TDataEvent.deDataSetScroll, (object)(s));
+                        DataEvent(TDataEvent.deDataSetScroll, s);
                     DoAfterScroll();
                 }
             }
@@ -2595,13 +2595,13 @@ namespace Elrevia.Vcl {
                 if ((Mode & TResyncMode.rmExact) != 0) {
                     CursorPosChanged();
                     if (IsManaged == false && GetRecord(FBuffers[FRecordCount], TGetMode.gmCurrent, true) != TGetResult.grOK) {
-                        Db.DatabaseError(DBConsts.SRecordNotFound, ( TDataSet)(this));
+                        Db.DatabaseError(DBConsts.SRecordNotFound, this);
                     }
                 }
                 else
                     if (IsManaged == false && GetRecord(FBuffers[FRecordCount], TGetMode.gmCurrent, false) != TGetResult.grOK && GetRecord(FBuffers[FRecordCount], TGetMode.gmNext, false) != TGetResult.grOK && GetRecord(FBuffers[FRecordCount], TGetMode.gmPrior, false) != TGetResult.grOK) {
                         ClearBuffers();
-                        DataEvent(TDataEvent.deDataSetChange, (object)(0));
+                        DataEvent(TDataEvent.deDataSetChange, 0);
                         return;
                     }
                 int CalcBookmarks;
@@ -2624,7 +2624,7 @@ namespace Elrevia.Vcl {
                     GetPriorRecords();
                 }
                 finally {
-                    DataEvent(TDataEvent.deDataSetChange, (object)(0));
+                    DataEvent(TDataEvent.deDataSetChange, 0);
                 }
             }
         }
@@ -2704,7 +2704,7 @@ namespace Elrevia.Vcl {
                     break;
                 }
                 default: {
-                    Db.DatabaseError(DBConsts.SNotEditing, ( TDataSet)(this));
+                    Db.DatabaseError(DBConsts.SNotEditing, this);
                     break;
                 }
             }
@@ -3865,9 +3865,9 @@ namespace Elrevia.Vcl {
                     Self.UpdateCursorPos();
                 }
                 {
-                    int stop41 = (((TList)(Self.FNestedDataSets)).Count - 1);
+                    int stop41 = (Self.FNestedDataSets.Count - 1);
                     for (int I = 0; I <= stop41; I ++) {
-                        TDataSet NestedDataSet = ((TList)(Self.FNestedDataSets)).get_Items(I) as TDataSet;
+                        TDataSet NestedDataSet = (Self.FNestedDataSets).get_Items(I) as TDataSet;
                         if ((NestedDataSet.Active)) {
                             NestedDataSet.DataEvent(TDataEvent.deParentScroll, null);
                         }
@@ -3876,9 +3876,9 @@ namespace Elrevia.Vcl {
             }
             if ((Self.State == TDataSetState.dsBlockRead)) {
                 {
-                    int stop42 = (((TList)(Self.FDataSources)).Count - 1);
+                    int stop42 = (Self.FDataSources.Count - 1);
                     for (int I = 0; I <= stop42; I ++) {
-                        (((TList)(Self.FDataSources)).get_Items(I) as TDataSource).NotifyLinkTypes(p.Event, p.Info, false);
+                        (Self.FDataSources.get_Items(I) as TDataSource).NotifyLinkTypes(p.Event, p.Info, false);
                     }
                 }
             }
@@ -3886,9 +3886,9 @@ namespace Elrevia.Vcl {
         private static void CheckNestedBrowseMode([In] TDataSet Self) {
             if ((Self.FNestedDataSets != null)) {
                 {
-                    int stop43 = (((TList)(Self.FNestedDataSets)).Count - 1);
+                    int stop43 = (Self.FNestedDataSets.Count - 1);
                     for (int I = 0; I <= stop43; I ++) {
-                        TDataSet NestedDataSet = ((TList)(Self.FNestedDataSets)).get_Items(I) as TDataSet;
+                        TDataSet NestedDataSet = (Self.FNestedDataSets).get_Items(I) as TDataSet;
                         if (NestedDataSet.Active) {
                             NestedDataSet.CheckBrowseMode();
                         }
@@ -3913,9 +3913,9 @@ namespace Elrevia.Vcl {
         private static void CancelNestedDataSets([In] TDataSet Self) {
             if ((Self.FNestedDataSets != null)) {
                 {
-                    int stop44 = (((TList)(Self.FNestedDataSets)).Count - 1);
+                    int stop44 = (Self.FNestedDataSets.Count - 1);
                     for (int I = 0; I <= stop44; I ++) {
-                        TDataSet NestedDataSet = ((TList)(Self.FNestedDataSets)).get_Items(I) as TDataSet;
+                        TDataSet NestedDataSet = (Self.FNestedDataSets).get_Items(I) as TDataSet;
                         if (NestedDataSet.Active) {
                             NestedDataSet.Cancel();
                         }
