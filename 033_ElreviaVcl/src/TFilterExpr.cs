@@ -238,7 +238,7 @@ namespace Elrevia.Vcl
 			int nodeOffset = PutNode(NODEClass.nodeCONST, TCANOperator.coCONST2, 3);
 			// Operand 0 is the engine's type code, looked up from the field type's ordinal in the
 			// 52-entry map.
-			SetNodeOp(nodeOffset, 0, FFieldMap[(int)(byte)DataType]);
+			SetNodeOp(nodeOffset, 0, FFieldMap[(byte)DataType]);
 			SetNodeOp(nodeOffset, 1, Size);
 			SetNodeOp(nodeOffset, 2, PutData(Data, Size));
 			return nodeOffset;
