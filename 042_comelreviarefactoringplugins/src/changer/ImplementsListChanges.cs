@@ -18,7 +18,7 @@ namespace com.elrevia.refactoring.plugins.changer
         {
             set
             {
-                ((SciLanguageHelper)helper).GetInterfaceMemberList(member).SetText(value.ToString());
+                helper.GetInterfaceMemberList(member).SetText(value.ToString());
             }
 
         }
@@ -56,7 +56,7 @@ namespace com.elrevia.refactoring.plugins.changer
         override protected internal String createOldText()
         {
 
-            String retval = ((SciLanguageHelper)helper).GetInterfaceMemberList(member).GetText();
+            String retval = helper.GetInterfaceMemberList(member).GetText();
             return retval;
         }
 
@@ -66,7 +66,7 @@ namespace com.elrevia.refactoring.plugins.changer
         override protected internal int calculateBaseOffset()
         {
             int minStartOffset = -1;
-            foreach (SciInterfaceMemberSpecifier im in ((SciLanguageHelper)helper).GetInterfaceMemberList(member).InterfaceMemeberSpecifiers)
+            foreach (SciInterfaceMemberSpecifier im in helper.GetInterfaceMemberList(member).InterfaceMemeberSpecifiers)
             {
                 int startOffset = im.Positions.StartOffset;
                 if (minStartOffset == -1 || minStartOffset > startOffset)
