@@ -386,7 +386,7 @@ namespace com.elrevia.refactoring.plugins.changer
 			// name of its own inherits the new name of that class.
 			if (newName == null && element.Kind == SciElementKind.FUNCTION)
 			{
-				SciClass owner = ((SciMember) (SciMethod) element).ContainingClass;
+				SciClass owner = ((SciMethod) element).ContainingClass;
 				if (String.Equals(element.Name, owner.Name, LanguageHelperAccess.getLanguageHelper(element).CaseSensitive ? StringComparison.Ordinal : StringComparison.InvariantCultureIgnoreCase))
 				{
 					newName = (System.String) newElementNames[owner];
