@@ -19,7 +19,7 @@ namespace com.elrevia.refactoring.plugins.changes
 
 		public VariableInitializerChange(SciReferenceExpression refer, SciExpression parent, SciExpression topExpression, SciVariable variable, string newText)
 		{
-			expression = parent == null ? (SciExpression)refer : parent;
+			expression = parent == null ? refer : parent;
 			this.topExpression = topExpression;
 			topExpressionText = topExpression.GetText();
 			this.variable = variable;
