@@ -87,7 +87,7 @@ namespace com.elrevia.refactoring.plugins.changes
 		/// The base class gets no signature and no owner, so every base member that uses them is
 		/// overridden here to work on the accessor itself.
 		/// </summary>
-		public AccessorVisibilityChange(SciAccessor acc, SciProperty visibility) : base((string) null, (SciClass) null, visibility)
+		public AccessorVisibilityChange(SciAccessor acc, SciProperty visibility) : base(null, null, visibility)
 		{
             elem = acc;
 		}
