@@ -61,12 +61,12 @@ namespace com.elrevia.refactoring.plugins.changesign
 			SciMember member = SciUtil.findMemberBySignature(cls, method.Signature);
 			if (member is SciMethod)
 			{
-				if (!((SciObject)member).Project.Equals(((SciObject)method).Project))
+				if (!member.Project.Equals(method.Project))
 					fromOtherProjects.Add(member);
 				else
 				{
 					overrides.Add(member);
-					LanguageHelper helper = LanguageHelperAccess.getLanguageHelper((SciObject)member);
+					LanguageHelper helper = LanguageHelperAccess.getLanguageHelper(member);
 					if (helper != null && helper.doesOverride(member))
 						overridesToCheck.Add(member);
 				}
