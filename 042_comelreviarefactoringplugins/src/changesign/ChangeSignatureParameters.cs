@@ -25,7 +25,7 @@ namespace com.elrevia.refactoring.plugins.changesign
 
 		public override SciProject Project
 		{
-			get { return ((SciObject)operation).Project; }
+			get { return operation.Project; }
 		}
 
 		public SciMethod Operation
@@ -72,7 +72,7 @@ namespace com.elrevia.refactoring.plugins.changesign
 			internal ParamInfoSet(SciMethod operation)
 			{
 				int order = 0;
-				foreach (SciParameter parameter in ((SciFunction)operation).ParameterList.Parameters)
+				foreach (SciParameter parameter in operation.ParameterList.Parameters)
 					infos.Add(new OldParamInfo(parameter, order++));
 				oldCount = order;
 			}
