@@ -40,7 +40,7 @@ namespace com.elrevia.refactoring.plugins.changesign {
 		private SciElement[] ParametersToSearch {
 			get {
 				List<SciElement> searchList = new List<SciElement>();
-                IEnumerable params_ = ((SciFunction)Operation).ParameterList.Parameters;
+                IEnumerable params_ = Operation.ParameterList.Parameters;
                 foreach (SciParameter p in params_) {
 					searchList.Add(p);
 				}
