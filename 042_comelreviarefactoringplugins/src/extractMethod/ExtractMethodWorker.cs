@@ -141,7 +141,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
                 string signatureTypeName = type.GetText();
                 // This assumes every parameter type is a SciReference; any other type would make
                 // the cast throw.
-                SciElement referencedScope = ((SciReference) type).ReferencedElement;
+                SciElement referencedScope = type.ReferencedElement;
                 if (referencedScope != null)
                     signatureTypeName = referencedScope.QualifiedName;
                 buidler.Append(signatureTypeName);
@@ -172,7 +172,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
             createMethod();
             try
             {
-                SciCodeBlock codeBlock = ((SciObject) this.cls).Project.GetGenericFactory().NewCodeBlock(newBodyText);
+                SciCodeBlock codeBlock = this.cls.Project.GetGenericFactory().NewCodeBlock(newBodyText);
                 // The whole body of the containing routine is swapped for a freshly parsed block;
                 // it is not edited in place.
                 ContainingBody = codeBlock;
@@ -188,7 +188,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
             try
             {
                 string newMethodDeclaration = createMethodDeclarationText();
-                SciGenericFactory factory = ((SciObject) this.cls).Project.GetGenericFactory();
+                SciGenericFactory factory = this.cls.Project.GetGenericFactory();
                 SciMember newMethod = factory.NewMember(newMethodDeclaration, cls);
                 SciCodeBlock newMethodBodyBlock = factory.NewCodeBlock(createMethodBodyText((SciMethod) newMethod));
                 ((SciMethod) newMethod).Body = newMethodBodyBlock;
@@ -355,7 +355,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
             if (!containingRoutine.SciProperties[SciProperty.ANONYMOUSROUTINE])
                 return containingRoutine;
             isAnonymousMethodBeingExtracted = true;
-            SciObject codeBlockOrRoutine = ((SciCodeBlock) ((SciObject) containingRoutine).ContainingScope).Owner;
+            SciObject codeBlockOrRoutine = ((SciCodeBlock) containingRoutine.ContainingScope).Owner;
             while (!(codeBlockOrRoutine is SciRoutine) || ((SciRoutine) codeBlockOrRoutine).SciProperties[SciProperty.ANONYMOUSROUTINE])
                 codeBlockOrRoutine = ((SciCodeBlock) codeBlockOrRoutine.ContainingScope).Owner;
             return (SciRoutine) codeBlockOrRoutine;
