@@ -126,9 +126,9 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 					// does not mark the variable as assigned for the whole if.
 					int[] oldModes = myCurrRefMode;
 					int[] thenModes = new int[myCurrRefMode.Length];
-					System.Array.Copy(myCurrRefMode, 0, (System.Array) thenModes, 0, myCurrRefMode.Length);
+					System.Array.Copy(myCurrRefMode, 0, thenModes, 0, myCurrRefMode.Length);
 					int[] elseModes = new int[myCurrRefMode.Length];
-					System.Array.Copy(elseModes, 0, (System.Array) thenModes, 0, myCurrRefMode.Length);
+					System.Array.Copy(elseModes, 0, thenModes, 0, myCurrRefMode.Length);
 					
 					myMaxLvl++;
 					
