@@ -88,7 +88,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 						SciExpression lValue = ((SciAssignmentExpression) expr).LValue;
 						// Assigning to a routine name, as in a function-result assignment, is
 						// treated as leaving the selection.
-						if (lValue.Kind == SciExpressionKind.SciREFERENCE && ((SciReference) ((SciReferenceExpression) lValue)).ReferencedElement is SciRoutine)
+						if (lValue.Kind == SciExpressionKind.SciREFERENCE && ((SciReferenceExpression) lValue).ReferencedElement is SciRoutine)
 						{
 							jumpOut = stmt;
 							return ;
