@@ -28,7 +28,7 @@ namespace com.elrevia.refactoring.plugins.introduce
 				}
 				var type = expr.Type;
 				var helper = LanguageHelperAccess.getLanguageHelper(file);
-				var elt = ((SciReference) type).ReferencedElement;
+				var elt = type.ReferencedElement;
 				var fullTypeName = elt != null ? elt.QualifiedName : type.GetCanonicalText();
 				fullTypeName = helper.getPrimitiveType(fullTypeName);
 				return I18n.getInstance().loadString("IntroduceVariable.typeText", type == null ? "" : helper.decorateType(fullTypeName, type));
