@@ -197,7 +197,7 @@ namespace com.elrevia.refactoring.plugins.introduce
 			{
 				throw new RefactoringException(I18n.getInstance().loadString("Cant.recognize.expression.type.ex", expr.GetText()));
 			}
-			var referenced = ((SciReference) type).ReferencedElement;
+			var referenced = type.ReferencedElement;
 			if (referenced == null)
 			{
 				throw new RefactoringException(I18n.getInstance().loadString("Cant.resolve.expression.type", expr.GetText()));
