@@ -91,7 +91,7 @@ namespace com.elrevia.refactoring.plugins.movemem
 			{
 				if (!inheritance.Implementation)
 				{
-					ancestor = ((SciReference) inheritance).ReferencedElement as SciClass;
+					ancestor = inheritance.ReferencedElement as SciClass;
 					break;
 				}
 			}
