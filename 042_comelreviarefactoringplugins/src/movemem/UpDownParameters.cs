@@ -61,7 +61,7 @@ namespace com.elrevia.refactoring.plugins.movemem
 			foreach (SciInheritance inheritance in cls.Inheritances)
 			{
 				if (!inheritance.Implementation)
-					return ((SciReference) inheritance).ReferencedElement as SciClass;
+					return inheritance.ReferencedElement as SciClass;
 			}
 			return null;
 		}
