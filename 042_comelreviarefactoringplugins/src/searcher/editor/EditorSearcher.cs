@@ -155,7 +155,7 @@ namespace com.elrevia.refactoring.plugins.searcher.editor {
         public virtual SciClass findClass(SciFile file, int selStart, int selEnd) {
             try {
                 foreach (SciClass cls in file.Classes) {
-                    SciTextPositions positions = ((SciObject) cls).Positions;
+                    SciTextPositions positions = cls.Positions;
 
                     // The comparisons are strict, so a selection that touches a class's first or
                     // last offset does not count as inside it.
@@ -169,7 +169,7 @@ namespace com.elrevia.refactoring.plugins.searcher.editor {
                 foreach (SciObject ns in file.Objects) {
                     if (ns is SciNamespaceDeclaration) {
                         foreach (SciClass cls in ((SciNamespaceDeclaration) ns).Classes) {
-                            SciTextPositions positions = ((SciObject) cls).Positions;
+                            SciTextPositions positions = cls.Positions;
 
                             if (positions.StartOffset < selStart && selEnd < positions.EndOffset) {
                                 SciClass innerCls = this.findInnerClass(cls, selStart, selEnd);
@@ -193,7 +193,7 @@ namespace com.elrevia.refactoring.plugins.searcher.editor {
         /// </summary>
         private SciClass findInnerClass(SciClass cls, int selStart, int selEnd) {
             foreach (SciClass innerCls in cls.Classes) {
-                SciTextPositions positions = ((SciObject) innerCls).Positions;
+                SciTextPositions positions = innerCls.Positions;
                 int start = positions.StartOffset;
                 int end = positions.EndOffset;
 
@@ -301,7 +301,7 @@ namespace com.elrevia.refactoring.plugins.searcher.editor {
                             // variable. An offset inside the variable's type name then resolves to
                             // that type.
                             if (type != null && isOffsetWithinObject(type, offset)) {
-                                return ((SciReference) type).ReferencedElement;
+                                return type.ReferencedElement;
                             }
                         }
                     }
@@ -440,8 +440,8 @@ namespace com.elrevia.refactoring.plugins.searcher.editor {
                         return param;
                     }
 
-                    SciElement elClass = ((SciReference) param.Type).ReferencedElement;
-                    if (isOffsetWithinName(((SciReference) param.Type).ReferenceText, offset, fileText, csensitive)) {
+                    SciElement elClass = param.Type.ReferencedElement;
+                    if (isOffsetWithinName(param.Type.ReferenceText, offset, fileText, csensitive)) {
                         return elClass;
                     }
 
@@ -453,12 +453,12 @@ namespace com.elrevia.refactoring.plugins.searcher.editor {
 
             SciType type = op.ReturnType;
             if (isOffsetWithinObject(type, offset)) {
-                return ((SciReference) type).ReferencedElement;
+                return type.ReferencedElement;
             }
 
             // The return type's name is only accepted before the body starts, so that the same
             // identifier used inside the body is not mistaken for the return type.
-            SciElement element = ((SciReference) type).ReferencedElement;
+            SciElement element = type.ReferencedElement;
             if (element != null && isOffsetWithinName(element.Name, offset, fileText, csensitive)
                 && offset < getBodyStart(op)
             ) {
@@ -487,14 +487,14 @@ namespace com.elrevia.refactoring.plugins.searcher.editor {
 
             SciType type = op.ReturnType;
             if (isOffsetWithinObject(type, offset)) {
-                return ((SciReference) type).ReferencedElement;
+                return type.ReferencedElement;
             }
 
             if (isOffsetWithinName(op.Name, offset, fileText, csensitive)) {
                 return op;
             }
 
-            SciElement element = ((SciReference) type).ReferencedElement;
+            SciElement element = type.ReferencedElement;
             if (element != null && isOffsetWithinName(element.Name, offset, fileText, csensitive)
                 && offset < getBodyStart(op)
             ) {
@@ -631,7 +631,7 @@ namespace com.elrevia.refactoring.plugins.searcher.editor {
                 if (i == 0) {
                     realStart = 0;
                 }
-                else if (!this.IsDelphiIdentifierPart((char) text[i])) {
+                else if (!this.IsDelphiIdentifierPart(text[i])) {
                     realStart = i + 1;
                     break;
                 }
@@ -778,7 +778,7 @@ namespace com.elrevia.refactoring.plugins.searcher.editor {
 
                 if (expr is SciReferenceExpression) {
                     SciReference refer = (SciReference) expr;
-                    SciElement result = ((SciReference) (SciReferenceExpression) expr).ReferencedElement;
+                    SciElement result = ((SciReferenceExpression) expr).ReferencedElement;
                     if (result == null) {
                         result = com.elrevia.refactoring.plugins.util.sci.SciHelper.getClassReferencedInNew(refer);
                     }
@@ -811,7 +811,7 @@ namespace com.elrevia.refactoring.plugins.searcher.editor {
 
                 SciType type = var.Type;
                 if (type != null) {
-                    SciElement element = ((SciReference) type).ReferencedElement;
+                    SciElement element = type.ReferencedElement;
                     string text = this.Text;
                     // The type is tried as written, and then by both its short name and its
                     // qualified name.
