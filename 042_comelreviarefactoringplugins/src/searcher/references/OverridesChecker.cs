@@ -39,7 +39,7 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 					{
 						membersToCheck.Add(member);
 						SciClass cls = member.ContainingClass;
-						String clsQname = ((SciElement) cls).QualifiedName;
+						String clsQname = cls.QualifiedName;
 						Bunch bunch = (Bunch) classToBunchMap[clsQname];
 						if (bunch == null)
 						{
@@ -298,13 +298,13 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 			{
 				signatureToMember[mem.Signature] = mem;
 				SciClass cls = mem.ContainingClass;
-				if (((SciElement) cls).Kind == SciElementKind.InterfaceElementKind)
+				if (cls.Kind == SciElementKind.InterfaceElementKind)
 				{
 					// Interface members are also stored under the interface name and qualified
 					// name prefixed to the signature, so explicit implementations whose signature
 					// carries that prefix still match.
-					signatureToMember[((SciElement) cls).Name + '.' + mem.Signature] = mem;
-					signatureToMember[((SciElement) cls).QualifiedName + '.' + mem.Signature] = mem;
+					signatureToMember[cls.Name + '.' + mem.Signature] = mem;
+					signatureToMember[cls.QualifiedName + '.' + mem.Signature] = mem;
 				}
 			}
 			
