@@ -305,7 +305,7 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 			}
 			else
 			{
-				findAliases(((SciFile) cls.ContainingFile).Objects);
+				findAliases(cls.ContainingFile.Objects);
 			}
 		}
 
@@ -317,7 +317,7 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 			{
 				foreach (SciParameter par in plist.Parameters)
 				{
-					visitReference(((SciVariable) par).Type);
+					visitReference(par.Type);
 				}
 			}
 			visitReference(delegat.ReturnType);
