@@ -138,7 +138,7 @@ namespace com.elrevia.refactoring.plugins.searcher.selection
 				owner = selScope is SciCodeBlock ? ((SciCodeBlock)selScope).Owner : null;
 			}
 			// A routine body outside its declaration (Delphi's implementation section) stands for its member.
-			containingElement = owner is SciMemberDefinition ? (SciElement)((SciMemberDefinition)owner).Member : (SciElement)owner;
+			containingElement = owner is SciMemberDefinition ? ((SciMemberDefinition)owner).Member : (SciElement)owner;
 			lastProcessedRoutine = (containingElement is SciRoutine) ? (SciRoutine)containingElement : null;
 			containingBlock = cb;
 			// find a class: a member's own (a Delphi routine body lies in the unit's implementation,
