@@ -227,9 +227,9 @@ namespace com.elrevia.refactoring.plugins.sfu
 						// classes, overridable members and namespaces.
 						Boolean abstractSearch = false;
 						if (elem is SciClass)
-							abstractSearch = LanguageHelperAccess.getLanguageHelper((SciObject)elem).canBeInherited((SciClass)elem);
+							abstractSearch = LanguageHelperAccess.getLanguageHelper(elem).canBeInherited((SciClass)elem);
 						else if (elem is SciMember)
-							abstractSearch = LanguageHelperAccess.getLanguageHelper((SciObject)elem).canBeHiddenOrOverriden((SciMember)elem);
+							abstractSearch = LanguageHelperAccess.getLanguageHelper(elem).canBeHiddenOrOverriden((SciMember)elem);
 						else if (elem is SciNamespace)
 							abstractSearch = true;
 
@@ -300,7 +300,7 @@ namespace com.elrevia.refactoring.plugins.sfu
 			}
 			for (int i1 = 0; i1 < roots.Count; i1++)
 			{
-				addSearchRoot((SciObject)roots[i1]);
+				addSearchRoot(roots[i1]);
 			}
 		}
 
@@ -684,7 +684,7 @@ namespace com.elrevia.refactoring.plugins.sfu
 					{
 						if (!inhTable.ContainsKey(clazz))
 							inhTable.Add(clazz, refElem);
-						return (SciClass)refClass; // We were told to return on match.
+						return refClass; // We were told to return on match.
 					}
 				}
 			}
