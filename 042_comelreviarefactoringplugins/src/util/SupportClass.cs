@@ -279,7 +279,7 @@ namespace com.elrevia.refactoring.plugins.util
 					try
 					{
 						//Clonning elements to the new array
-						collectionClone = (System.Collections.ArrayList) (new System.Collections.ArrayList(Collection));
+						collectionClone = (new System.Collections.ArrayList(Collection));
 						//sorting the collection
 						collectionClone.Sort();
 					}
@@ -290,7 +290,7 @@ namespace com.elrevia.refactoring.plugins.util
 						throw (new System.InvalidCastException(ex.Message));
 					}
 					// An empty collection makes this index -1, so the indexer throws.
-					return (System.Object) collectionClone[Collection.Count - 1];
+					return collectionClone[Collection.Count - 1];
 				}
 					//Using IComparer interface
 				else
@@ -300,7 +300,7 @@ namespace com.elrevia.refactoring.plugins.util
 					try
 					{
 						//Clonning elements to the new array
-						collectionComparerClone = (System.Collections.ArrayList) (new System.Collections.ArrayList(Collection));
+						collectionComparerClone = (new System.Collections.ArrayList(Collection));
 						//Sorting the collection
 						collectionComparerClone.Sort(Comparator);
 					}
@@ -308,7 +308,7 @@ namespace com.elrevia.refactoring.plugins.util
 					{
 						throw (new System.InvalidCastException(ex.Message));
 					}
-					return (System.Object) collectionComparerClone[Collection.Count - 1];
+					return collectionComparerClone[Collection.Count - 1];
 				}
 			}
 
@@ -341,7 +341,7 @@ namespace com.elrevia.refactoring.plugins.util
 					try
 					{
 						//Clonning elements to the new array
-						collectionClone = (System.Collections.ArrayList) (new System.Collections.ArrayList(Collection));
+						collectionClone = (new System.Collections.ArrayList(Collection));
 						//sorting the collection
 						collectionClone.Sort();
 					}
@@ -352,7 +352,7 @@ namespace com.elrevia.refactoring.plugins.util
 
 					// After an ascending sort the smallest element is first; an empty collection
 					// throws here.
-					return (System.Object) collectionClone[0];
+					return collectionClone[0];
 				}
 					//Using IComparer interface
 				else
@@ -364,7 +364,7 @@ namespace com.elrevia.refactoring.plugins.util
 					try
 					{
 						//Clonning elements to the new array
-						collectionCompClone = (System.Collections.ArrayList) (new System.Collections.ArrayList(Collection));
+						collectionCompClone = (new System.Collections.ArrayList(Collection));
 						//sorting the collection
 						collectionCompClone.Sort(Comparator);
 					}
@@ -372,7 +372,7 @@ namespace com.elrevia.refactoring.plugins.util
 					{
 						throw (new System.InvalidCastException(ex.Message));
 					}
-					return (System.Object) collectionCompClone[0];
+					return collectionCompClone[0];
 				}
 			}
 
