@@ -332,7 +332,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
 			// Members of interfaces count as overridable even without virtual, abstract or
 			// override.
 			return canBeHiddenOrOverriden(member) && (member.SciProperties[SciProperty.VIRTUAL] || member.SciProperties[SciProperty.ABSTRACT] || member.SciProperties[SciProperty.OVERRIDE] ||
-				((SciClass) member.ContainingClass).Kind == SciElementKind.INTERFACE_KIND);
+				member.ContainingClass.Kind == SciElementKind.INTERFACE_KIND);
 		}
 		
 		/// <summary> Checks whether the member in question is an override (i.e it's virtual, abstract or
@@ -867,13 +867,13 @@ namespace com.elrevia.refactoring.plugins.util.sci
 
 		public override SciElement resolveReference(System.String name, SciScope scope, SciObject owner)
 		{
-			SciDelphiHelper helper = (SciDelphiHelper)((SciObject)scope).Project.GetLanguageHelper();
+			SciDelphiHelper helper = (SciDelphiHelper)scope.Project.GetLanguageHelper();
 			return helper.ResolveType(name, scope);
 		}
 
 		public override SciMember getAccessorMember(SciAccessor accessor)
 		{
-			SciDelphiHelper helper = (SciDelphiHelper)((SciObject)accessor).Project.GetLanguageHelper();
+			SciDelphiHelper helper = (SciDelphiHelper)accessor.Project.GetLanguageHelper();
 			return helper.GetAccessorMember(accessor);
 		}
 
@@ -1076,7 +1076,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
                     && !referencedFile.ReadOnly)
 				{
 					//loop through all objects of the referenced file and see where we find the namespaceDeclaration
-                    SciContainer container = (SciContainer)referencedFile;
+                    SciContainer container = referencedFile;
 					System.String namespaceName = ((SciNamespaceDeclaration)containingScope).Namespace.QualifiedName;
 					foreach (SciObject obj in container.Objects)
 					{
