@@ -115,7 +115,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
 			if (member is SciScope && withBody)
 				((SciScope)member).VisitReferences(visitor);
 			else if (member is SciField && ((SciField)member).Type is SciReference)
-				visitor((SciReference)((SciField)member).Type);
+				visitor(((SciField)member).Type);
 		}
 
 		/// <summary>
@@ -152,7 +152,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
 				int mode = helper.getDirectivePastingMode(name, destination.ContainingFile);
 				SciDirective directive = mode == 0 ? null : helper.createUsingDirective(name, destination.Project, mode);
 				if (directive != null)
-					((SciContainer)scope).Paste(directive, null, false);
+					scope.Paste(directive, null, false);
 			}
 		}
 
