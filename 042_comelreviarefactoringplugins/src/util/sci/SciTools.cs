@@ -776,7 +776,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
         {
             // A Visual Basic type with empty reference text is treated as a placeholder rather
             // than a real written type; the cast assumes every such type is a reference.
-            return type != null && type.Language.Equals("vbnet") && ((SciReference)type).ReferenceText.Equals("");
+            return type != null && type.Language.Equals("vbnet") && type.ReferenceText.Equals("");
         }
 
         public static bool isInlineType(SciReference refer)
