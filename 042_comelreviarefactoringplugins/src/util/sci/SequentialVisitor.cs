@@ -252,7 +252,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
         {
             SciParameter param = cs.Parameter;
             if (param != null)
-                processConceptVar((Elrevia.SCI.SciParameter) param);
+                processConceptVar(param);
             processCodeBlock(cs.CodeBlock);
         }
 
