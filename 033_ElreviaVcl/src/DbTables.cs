@@ -174,7 +174,7 @@ namespace Elrevia.Vcl
 			// only recorded in FStreamedConnected; Loaded() replays it once loading finishes. A
 			// request to disconnect during loading is not deferred and falls through to the normal
 			// path.
-			if (((int)TComponentHelper.get_ComponentState(this) & 2) != 0 && Value)
+			if (((int)TComponentHelper.get_ComponentState(this) & (int)TComponentState.csReading) != 0 && Value)
 			{
 				this.FStreamedConnected = true;
 			}
@@ -526,7 +526,7 @@ namespace Elrevia.Vcl
 				// shown through the application's exception handler, or through ShowException if
 				// none is set, and loading carries on. Otherwise the exception is rethrown to the
 				// caller.
-				if (((int)TComponentHelper.get_ComponentState(this) & 16) != 0)
+				if (((int)TComponentHelper.get_ComponentState(this) & (int)TComponentState.csDesigning) != 0)
 				{
 					if (Elrevia.Vcl.Units.Classes.ApplicationHandleException != null)
 					{
