@@ -168,19 +168,19 @@ namespace Elrevia.Vcl
 			float result;
 			if (this.IsManaged)
 			{
-				object obj;
-				this.GetData(out obj, true);
-				result = VariantHelper.op_Implicit(obj);
+				object data;
+				this.GetData(out data, true);
+				result = VariantHelper.op_Implicit(data);
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				IntPtr buffer = Marshal.AllocHGlobal(4);
 				try
 				{
-					if (this.GetData(intPtr, true))
+					if (this.GetData(buffer, true))
 					{
 						byte[] src = new byte[4];
-						Marshal.Copy(intPtr, src, 0, 4);
+						Marshal.Copy(buffer, src, 0, 4);
 						result = BitConverter.ToSingle(src, 0);
 					}
 					else
@@ -190,7 +190,7 @@ namespace Elrevia.Vcl
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 			return result;
@@ -223,20 +223,20 @@ namespace Elrevia.Vcl
 			string result;
 			if (this.IsManaged)
 			{
-				object obj;
-				this.GetData(out obj, true);
-				result = VariantHelper.op_Implicit(obj);
+				object data;
+				this.GetData(out data, true);
+				result = VariantHelper.op_Implicit(data);
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				IntPtr buffer = Marshal.AllocHGlobal(4);
 				try
 				{
-					if (this.GetData(intPtr, true))
+					if (this.GetData(buffer, true))
 					{
-						byte[] array = new byte[4];
-						Marshal.Copy(intPtr, array, 0, 4);
-						result = SysUtils.FloatToStr((double)BitConverter.ToSingle(array, 0));
+						byte[] bytes = new byte[4];
+						Marshal.Copy(buffer, bytes, 0, 4);
+						result = SysUtils.FloatToStr((double)BitConverter.ToSingle(bytes, 0));
 					}
 					else
 					{
@@ -245,7 +245,7 @@ namespace Elrevia.Vcl
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 			return result;
@@ -261,14 +261,14 @@ namespace Elrevia.Vcl
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				IntPtr buffer = Marshal.AllocHGlobal(4);
 				try
 				{
-					if (this.GetData(intPtr, true))
+					if (this.GetData(buffer, true))
 					{
-						byte[] array = new byte[4];
-						Marshal.Copy(intPtr, array, 0, 4);
-						result = VariantHelper.op_Implicit(BitConverter.ToSingle(array, 0));
+						byte[] bytes = new byte[4];
+						Marshal.Copy(buffer, bytes, 0, 4);
+						result = VariantHelper.op_Implicit(BitConverter.ToSingle(bytes, 0));
 					}
 					else
 					{
@@ -277,7 +277,7 @@ namespace Elrevia.Vcl
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 			return result;
@@ -302,10 +302,10 @@ namespace Elrevia.Vcl
 			}
 			if (this.IsManaged)
 			{
-				object obj;
-				if (this.GetData(out obj, true))
+				object data;
+				if (this.GetData(out data, true))
 				{
-					float asFloat = VariantHelper.op_Implicit(obj);
+					float asFloat = VariantHelper.op_Implicit(data);
 					Text = Db.FormatFloatText(asFloat, format, this.FPrecision, this.FCurrency, DisplayText);
 				}
 				else
@@ -315,15 +315,15 @@ namespace Elrevia.Vcl
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				IntPtr buffer = Marshal.AllocHGlobal(4);
 				try
 				{
-					if (this.GetData(intPtr, true))
+					if (this.GetData(buffer, true))
 					{
-						byte[] array = new byte[4];
-						Marshal.Copy(intPtr, array, 0, 4);
-						float asFloat2 = BitConverter.ToSingle(array, 0);
-						Text = Db.FormatFloatText(asFloat2, format, this.FPrecision, this.FCurrency, DisplayText);
+						byte[] bytes = new byte[4];
+						Marshal.Copy(buffer, bytes, 0, 4);
+						float asFloat = BitConverter.ToSingle(bytes, 0);
+						Text = Db.FormatFloatText(asFloat, format, this.FPrecision, this.FCurrency, DisplayText);
 					}
 					else
 					{
@@ -332,7 +332,7 @@ namespace Elrevia.Vcl
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 		}
@@ -351,17 +351,17 @@ namespace Elrevia.Vcl
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				IntPtr buffer = Marshal.AllocHGlobal(4);
 				try
 				{
 					// The float's bit pattern is written as an int so the buffer holds the raw
 					// IEEE single bytes that GetAsSingle decodes.
-					Marshal.WriteInt32(intPtr, BitConverter.ToInt32(BitConverter.GetBytes(Value), 0));
-					this.SetData(intPtr, true);
+					Marshal.WriteInt32(buffer, BitConverter.ToInt32(BitConverter.GetBytes(Value), 0));
+					this.SetData(buffer, true);
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 		}
@@ -418,12 +418,12 @@ namespace Elrevia.Vcl
 				if (!SysUtils.TryStrToFloat(Value, out Value2))
 				{
 					string sInvalidFloatValue = System.__n1ed976cf218efd4876055e6d(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidFloatValue");
-					object[] array = new object[2];
-					array[0] = Value;
+					object[] args = new object[2];
+					args[0] = Value;
 					int index = 1;
-					object obj = this.DisplayName;
-					array[index] = obj;
-					Db.DatabaseErrorFmt(sInvalidFloatValue, array, null);
+					object displayName = this.DisplayName;
+					args[index] = displayName;
+					Db.DatabaseErrorFmt(sInvalidFloatValue, args, null);
 				}
 				this.SetAsSingle(Value2);
 			}
