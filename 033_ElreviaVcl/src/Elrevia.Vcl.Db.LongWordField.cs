@@ -118,29 +118,29 @@ namespace Elrevia.Vcl
 		/// </summary>
 		protected internal override int GetAsInteger()
 		{
-			uint uInt = 0u;
-			if (!this.GetValue(ref uInt))
+			uint value = 0u;
+			if (!this.GetValue(ref value))
 			{
-				uInt = 0u;
+				value = 0u;
 			}
-			else if (uInt > 2147483647u)
+			else if (value > 2147483647u)
 			{
-				this.RangeError(uInt, 0.0, 2147483647.0);
+				this.RangeError(value, 0.0, 2147483647.0);
 			}
-			int result = (int)uInt;
+			int result = (int)value;
 			return result;
 		}
 
 		protected internal override long GetAsLargeInt()
 		{
-			uint uInt = 0u;
-			if (!this.GetValue(ref uInt))
+			uint value = 0u;
+			if (!this.GetValue(ref value))
 			{
-				uInt = 0u;
+				value = 0u;
 			}
 			// The cast goes through ulong so the value is zero-extended: 4294967295 becomes
 			// 4294967295L, not -1.
-			long result = (long)((ulong)uInt);
+			long result = (long)((ulong)value);
 			return result;
 		}
 
@@ -157,11 +157,11 @@ namespace Elrevia.Vcl
 		protected internal override string GetAsString()
 		{
 			string result;
-			uint uInt = 0u;
-			if (this.GetValue(ref uInt))
+			uint value = 0u;
+			if (this.GetValue(ref value))
 			{
 				// Widening to long keeps values above int.MaxValue positive in the text.
-				result = System.__nab6c5ba10483b66f2ce26dfd((long)((ulong)uInt));
+				result = System.__nab6c5ba10483b66f2ce26dfd((long)((ulong)value));
 			}
 			else
 			{
@@ -173,11 +173,11 @@ namespace Elrevia.Vcl
 		[return: Variant]
 		protected internal override object GetAsVariant()
 		{
-			uint uInt = 0u;
+			uint value = 0u;
 			object result;
-			if (this.GetValue(ref uInt))
+			if (this.GetValue(ref value))
 			{
-				result = VariantHelper.op_Implicit(uInt);
+				result = VariantHelper.op_Implicit(value);
 			}
 			else
 			{
@@ -198,8 +198,8 @@ namespace Elrevia.Vcl
 		/// </summary>
 		protected internal override void GetText(ref string Text, bool DisplayText)
 		{
-			uint u = 0u;
-			if (this.GetValue(ref u))
+			uint value = 0u;
+			if (this.GetValue(ref value))
 			{
 				string format;
 				if (DisplayText || System.__n5c13c701d68c16d38d30a747(this.FEditFormat, "") == 0)
@@ -212,11 +212,11 @@ namespace Elrevia.Vcl
 				}
 				if (System.__n5c13c701d68c16d38d30a747(format, "") == 0)
 				{
-					Text = System.__nab6c5ba10483b66f2ce26dfd((long)((ulong)u));
+					Text = System.__nab6c5ba10483b66f2ce26dfd((long)((ulong)value));
 				}
 				else
 				{
-					Text = SysUtils.FormatFloat(format, u);
+					Text = SysUtils.FormatFloat(format, value);
 				}
 			}
 			else
@@ -233,18 +233,18 @@ namespace Elrevia.Vcl
 		protected internal virtual bool GetValue(ref uint Value)
 		{
 			bool result;
-			IntPtr intPtr = Marshal.AllocHGlobal(sizeof(int));
+			IntPtr buffer = Marshal.AllocHGlobal(sizeof(int));
 			try
 			{
-				result = this.GetData(intPtr, true);
+				result = this.GetData(buffer, true);
 				if (result)
 				{
-					Value = (uint)Marshal.ReadInt32(intPtr);
+					Value = (uint)Marshal.ReadInt32(buffer);
 				}
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 			return result;
 		}
@@ -281,15 +281,15 @@ namespace Elrevia.Vcl
 			}
 			// The int is stored bit for bit, so after passing the range check the stored bytes
 			// equal the uint value.
-			IntPtr intPtr = Marshal.AllocHGlobal(4);
+			IntPtr buffer = Marshal.AllocHGlobal(4);
 			try
 			{
-				Marshal.WriteInt32(intPtr, Value);
-				this.SetData(intPtr, true);
+				Marshal.WriteInt32(buffer, Value);
+				this.SetData(buffer, true);
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 		}
 
@@ -323,17 +323,17 @@ namespace Elrevia.Vcl
 				}
 				this.CheckRange((uint)Value, this.FMinRange, this.FMaxRange);
 			}
-			IntPtr intPtr = Marshal.AllocHGlobal(4);
+			IntPtr buffer = Marshal.AllocHGlobal(4);
 			try
 			{
 				// The long-to-int cast keeps only the low 32 bits, which is the same bit pattern
 				// as the uint already range-checked above.
-				Marshal.WriteInt32(intPtr, (int)Value);
-				this.SetData(intPtr, true);
+				Marshal.WriteInt32(buffer, (int)Value);
+				this.SetData(buffer, true);
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 		}
 
@@ -349,15 +349,15 @@ namespace Elrevia.Vcl
 			{
 				this.CheckRange(Value, this.FMinRange, this.FMaxRange);
 			}
-			IntPtr intPtr = Marshal.AllocHGlobal(4);
+			IntPtr buffer = Marshal.AllocHGlobal(4);
 			try
 			{
-				Marshal.WriteInt32(intPtr, (int)Value);
-				this.SetData(intPtr, true);
+				Marshal.WriteInt32(buffer, (int)Value);
+				this.SetData(buffer, true);
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 		}
 
