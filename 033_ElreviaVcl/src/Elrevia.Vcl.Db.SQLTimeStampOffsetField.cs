@@ -47,27 +47,27 @@ namespace Elrevia.Vcl
 			bool result;
 			if (this.IsManaged)
 			{
-				object obj;
-				result = this.GetData(out obj, true);
+				object data;
+				result = this.GetData(out data, true);
 				if (result)
 				{
-					Value = TSQLTimeStampOffset.op_Implicit(obj);
+					Value = TSQLTimeStampOffset.op_Implicit(data);
 				}
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(TSQLTimeStampOffset)));
+				IntPtr buffer = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(TSQLTimeStampOffset)));
 				try
 				{
-					result = this.GetData(intPtr, false);
+					result = this.GetData(buffer, false);
 					if (result)
 					{
-						Value = (TSQLTimeStampOffset)Marshal.PtrToStructure(intPtr, typeof(TSQLTimeStampOffset));
+						Value = (TSQLTimeStampOffset)Marshal.PtrToStructure(buffer, typeof(TSQLTimeStampOffset));
 					}
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 			return result;
@@ -214,15 +214,15 @@ namespace Elrevia.Vcl
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(TSQLTimeStampOffset)));
+				IntPtr buffer = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(TSQLTimeStampOffset)));
 				try
 				{
-					Marshal.StructureToPtr(Value, intPtr, false);
-					this.SetData(intPtr, false);
+					Marshal.StructureToPtr(Value, buffer, false);
+					this.SetData(buffer, false);
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 		}
