@@ -51,18 +51,18 @@ namespace Elrevia.Vcl
 		protected internal override bool GetValue(ref int Value)
 		{
 			bool result;
-			IntPtr intPtr = Marshal.AllocHGlobal(4);
+			IntPtr buffer = Marshal.AllocHGlobal(4);
 			try
 			{
-				result = this.GetData(intPtr, true);
+				result = this.GetData(buffer, true);
 				if (result)
 				{
-					Value = (sbyte)Marshal.ReadByte(intPtr);
+					Value = (sbyte)Marshal.ReadByte(buffer);
 				}
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 			return result;
 		}
@@ -79,17 +79,17 @@ namespace Elrevia.Vcl
 			{
 				this.CheckRange(Value, this.FMinRange, this.FMaxRange);
 			}
-			IntPtr intPtr = Marshal.AllocHGlobal(1);
+			IntPtr buffer = Marshal.AllocHGlobal(1);
 			try
 			{
 				// The cast keeps the low byte, so -1 is stored as 0xFF and reads back as -1
 				// through the sbyte cast in GetValue.
-				Marshal.WriteByte(intPtr, (byte)Value);
-				this.SetData(intPtr, true);
+				Marshal.WriteByte(buffer, (byte)Value);
+				this.SetData(buffer, true);
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 		}
 
