@@ -51,18 +51,18 @@ namespace Elrevia.Vcl
 		protected internal override bool GetValue(ref int Value)
 		{
 			bool result;
-			IntPtr intPtr = Marshal.AllocHGlobal(4);
+			IntPtr buffer = Marshal.AllocHGlobal(4);
 			try
 			{
-				result = this.GetData(intPtr, true);
+				result = this.GetData(buffer, true);
 				if (result)
 				{
-					Value = Marshal.ReadByte(intPtr);
+					Value = Marshal.ReadByte(buffer);
 				}
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 			return result;
 		}
@@ -80,15 +80,15 @@ namespace Elrevia.Vcl
 			{
 				this.CheckRange(Value, this.FMinRange, this.FMaxRange);
 			}
-			IntPtr intPtr = Marshal.AllocHGlobal(1);
+			IntPtr buffer = Marshal.AllocHGlobal(1);
 			try
 			{
-				Marshal.WriteByte(intPtr, (byte)Value);
-				this.SetData(intPtr, true);
+				Marshal.WriteByte(buffer, (byte)Value);
+				this.SetData(buffer, true);
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 		}
 
