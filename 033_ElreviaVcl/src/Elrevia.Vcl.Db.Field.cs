@@ -38,8 +38,7 @@ namespace Elrevia.Vcl
 
         protected internal override double GetAsFloat()
         {
-            double Result = GetAsInteger();
-            return Result;
+            return GetAsInteger();
         }
 
         protected internal override int GetAsInteger()
@@ -52,8 +51,7 @@ namespace Elrevia.Vcl
 
         protected internal override long GetAsLargeInt()
         {
-            long Result = GetAsInteger();
-            return Result;
+            return GetAsInteger();
         }
 
         protected internal override string GetAsString()
@@ -81,8 +79,7 @@ namespace Elrevia.Vcl
 
         protected internal override int GetDataSize()
         {
-            int Result = 4;
-            return Result;
+            return 4;
         }
 
         protected internal override void GetText(ref string Text, bool DisplayText)
@@ -210,8 +207,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                int Result = GetAsInteger();
-                return Result;
+                return GetAsInteger();
             }
             set
             {
@@ -225,8 +221,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                int Result = FMaxValue;
-                return Result;
+                return FMaxValue;
             }
             set
             {
@@ -240,8 +235,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                int Result = FMinValue;
-                return Result;
+                return FMinValue;
             }
             set
             {
@@ -289,8 +283,7 @@ namespace Elrevia.Vcl
             /// </summary>
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TIntegerField(AOwner);
-                return Result;
+                return new TIntegerField(AOwner);
             }
         }
 
@@ -303,8 +296,7 @@ namespace Elrevia.Vcl
         /// </summary>
         protected internal override int GetDataSize()
         {
-            int Result = 2;
-            return Result;
+            return 2;
         }
 
         protected internal override void SetAsInteger(int Value)
@@ -389,8 +381,7 @@ namespace Elrevia.Vcl
 
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TWordField(AOwner);
-                return Result;
+                return new TWordField(AOwner);
             }
         }
 
@@ -525,8 +516,7 @@ namespace Elrevia.Vcl
 
         protected internal override int GetDataSize()
         {
-            int Result = 2;
-            return Result;
+            return 2;
         }
 
         /// <summary>
@@ -628,8 +618,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                bool Result = GetAsBoolean();
-                return Result;
+                return GetAsBoolean();
             }
             set
             {
@@ -642,8 +631,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                string Result = FDisplayValues;
-                return Result;
+                return FDisplayValues;
             }
             [param:In]
             set
@@ -677,8 +665,7 @@ namespace Elrevia.Vcl
 
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TBooleanField(AOwner);
-                return Result;
+                return new TBooleanField(AOwner);
             }
         }
 
@@ -771,14 +758,12 @@ namespace Elrevia.Vcl
         {
             // Rounds with banker's rounding (2.5 gives 2, 3.5 gives 4). A result beyond the long
             // range throws OverflowException.
-            int Result = (int) checked((long) System.Math.Round((double) GetAsFloat()));
-            return Result;
+            return (int) checked((long) System.Math.Round((double) GetAsFloat()));
         }
 
         protected internal override long GetAsLargeInt()
         {
-            long Result = checked((long) System.Math.Round((double) GetAsFloat()));
-            return Result;
+            return checked((long) System.Math.Round((double) GetAsFloat()));
         }
 
         protected internal override string GetAsString()
@@ -836,8 +821,7 @@ namespace Elrevia.Vcl
 
         protected internal override int GetDataSize()
         {
-            int Result = 8;
-            return Result;
+            return 8;
         }
 
         protected internal override void GetText(ref string Text, bool DisplayText)
@@ -961,8 +945,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                double Result = GetAsFloat();
-                return Result;
+                return GetAsFloat();
             }
             set
             {
@@ -979,8 +962,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                bool Result = FCurrency;
-                return Result;
+                return FCurrency;
             }
             set
             {
@@ -993,8 +975,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                double Result = FMaxValue;
-                return Result;
+                return FMaxValue;
             }
             set
             {
@@ -1007,8 +988,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                double Result = FMinValue;
-                return Result;
+                return FMinValue;
             }
             set
             {
@@ -1022,8 +1002,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                int Result = FPrecision;
-                return Result;
+                return FPrecision;
             }
             set
             {
@@ -1056,8 +1035,7 @@ namespace Elrevia.Vcl
 
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TFloatField(AOwner);
-                return Result;
+                return new TFloatField(AOwner);
             }
         }
 
@@ -1084,8 +1062,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                bool Result = base.currency;
-                return Result;
+                return base.currency;
             }
             set
             {
@@ -1116,8 +1093,7 @@ namespace Elrevia.Vcl
 
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TCurrencyField(AOwner);
-                return Result;
+                return new TCurrencyField(AOwner);
             }
         }
     }
@@ -1129,8 +1105,7 @@ namespace Elrevia.Vcl
         /// </summary>
         protected internal override int GetDataSize()
         {
-            int Result = 4;
-            return Result;
+            return 4;
         }
 
         public TDateField(Component AOwner)
@@ -1164,8 +1139,7 @@ namespace Elrevia.Vcl
 
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TDateField(AOwner);
-                return Result;
+                return new TDateField(AOwner);
             }
         }
 
@@ -1238,8 +1212,7 @@ namespace Elrevia.Vcl
 
         protected internal override double GetAsFloat()
         {
-            double Result = (double) GetAsDateTime();
-            return Result;
+            return (double) GetAsDateTime();
         }
 
         protected internal override string GetAsString()
@@ -1265,16 +1238,14 @@ namespace Elrevia.Vcl
 
         protected internal override unsafe int GetDataSize()
         {
-            int Result = sizeof(TDateTime);
-            return Result;
+            return sizeof(TDateTime);
         }
 
         protected internal override int GetDefaultWidth()
         {
             // Width is two characters per data byte plus two: 18 for an 8-byte date-time, 10 for a
             // 4-byte TDateField.
-            int Result = (DataSize << 1) + 2;
-            return Result;
+            return (DataSize << 1) + 2;
         }
 
         protected internal override void GetText(ref string Text, bool DisplayText)
@@ -1392,8 +1363,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                TDateTime Result = GetAsDateTime();
-                return Result;
+                return GetAsDateTime();
             }
             set
             {
@@ -1406,8 +1376,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                string Result = FDisplayFormat;
-                return Result;
+                return FDisplayFormat;
             }
             [param:In]
             set
@@ -1427,8 +1396,7 @@ namespace Elrevia.Vcl
             [return:TEditMask]
             get
             {
-                string Result = base.EditMask;
-                return Result;
+                return base.EditMask;
             }
             [param:In]
             [param:TEditMask]
@@ -1462,8 +1430,7 @@ namespace Elrevia.Vcl
 
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TDateTimeField(AOwner);
-                return Result;
+                return new TDateTimeField(AOwner);
             }
         }
 
