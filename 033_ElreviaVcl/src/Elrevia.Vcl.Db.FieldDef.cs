@@ -135,8 +135,7 @@ public partial class TFieldDef : TNamedItem
         // to avoid creating them.
         if (FChildDefs == null)
             FChildDefs = GetChildDefsClass().Create(this) as TFieldDefs;
-        TFieldDefs result = FChildDefs;
-        return result;
+        return FChildDefs;
     }
     internal TField.TFieldClass GetFieldClass()
     {
@@ -160,13 +159,11 @@ public partial class TFieldDef : TNamedItem
     }
     internal TFieldDef GetParentDef()
     {
-        TFieldDef result = (Collection as TFieldDefs).ParentDef;
-        return result;
+        return (Collection as TFieldDefs).ParentDef;
     }
     internal bool GetRequired()
     {
-        bool result = (Attributes&TFieldAttributes.faRequired) != 0;
-        return result;
+        return (Attributes&TFieldAttributes.faRequired) != 0;
     }
     internal int GetSize()
     {
@@ -262,8 +259,7 @@ public partial class TFieldDef : TNamedItem
     }
     public TFieldDef AddChild()
     {
-        TFieldDef result = get_ChildDefs().AddFieldDef();
-        return result;
+        return get_ChildDefs().AddFieldDef();
     }
     public override void Assign(MarshalByRefObject Source)
     {
@@ -336,8 +332,7 @@ public partial class TFieldDef : TNamedItem
     }
     public bool HasChildDefs()
     {
-        bool result = FChildDefs != null && FChildDefs.Count > 0;
-        return result;
+        return FChildDefs != null && FChildDefs.Count > 0;
     }
     [Browsable(false)]
     public TField.TFieldClass FieldClass
@@ -351,8 +346,7 @@ public partial class TFieldDef : TNamedItem
     /// </summary>
     public bool stored_FieldNo()
     {
-        bool result = false;
-        return result;
+        return false;
     }
     [Browsable(false)]
     public bool InternalCalcField
@@ -382,8 +376,7 @@ public partial class TFieldDef : TNamedItem
     public void set_ChildDefs(TFieldDefs Value) { SetChildDefs(Value); }
     public bool stored_ChildDefs()
     {
-        bool result = HasChildDefs();
-        return result;
+        return HasChildDefs();
     }
     [DefaultValue((Int16)0)]
     [Browsable(true)]
@@ -600,13 +593,11 @@ public abstract partial class TFlatList : TStringList
     {
         if (!Updated)
             Update();
-        int result = base.GetCount();
-        return result;
+        return base.GetCount();
     }
     protected internal virtual bool GetUpdated()
     {
-        bool result = FUpdated;
-        return result;
+        return FUpdated;
     }
     protected internal bool Updated
     {
@@ -661,8 +652,7 @@ public partial class TFieldList : TFlatList
     {
         if (!Updated)
             Update();
-        TField result = (get_Objects(Index)) as TField;
-        return result;
+        return (get_Objects(Index)) as TField;
     }
     protected internal override void UpdateList()
     {
@@ -670,13 +660,11 @@ public partial class TFieldList : TFlatList
     }
     public TField FieldByName([ In ] String Name)
     {
-        TField result = (TField)FindItem(Name, true);
-        return result;
+        return (TField)FindItem(Name, true);
     }
     public TField Find([In] String Name)
     {
-        TField result = (TField)FindItem(Name, false);
-        return result;
+        return (TField)FindItem(Name, false);
     }
     [IndexerName("Fields")]
     [Browsable(false)]
