@@ -33,8 +33,7 @@ namespace Elrevia.Vcl
 
 			public override object __n44d8890f883820620ec58307(Component AOwner)
 			{
-				object result = new TLongWordField(AOwner);
-				return result;
+				return new TLongWordField(AOwner);
 			}
 		}
 
@@ -55,8 +54,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				uint result = this.GetAsLongWord();
-				return result;
+				return this.GetAsLongWord();
 			}
 			set
 			{
@@ -69,8 +67,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				uint result = this.FMaxValue;
-				return result;
+				return this.FMaxValue;
 			}
 			set
 			{
@@ -83,8 +80,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				uint result = this.FMinValue;
-				return result;
+				return this.FMinValue;
 			}
 			set
 			{
@@ -108,8 +104,7 @@ namespace Elrevia.Vcl
 
 		protected internal override double GetAsFloat()
 		{
-			double result = this.GetAsLongWord();
-			return result;
+			return this.GetAsLongWord();
 		}
 
 		/// <summary>
@@ -127,8 +122,7 @@ namespace Elrevia.Vcl
 			{
 				this.RangeError(value, 0.0, 2147483647.0);
 			}
-			int result = (int)value;
-			return result;
+			return (int)value;
 		}
 
 		protected internal override long GetAsLargeInt()
@@ -140,8 +134,7 @@ namespace Elrevia.Vcl
 			}
 			// The cast goes through ulong so the value is zero-extended: 4294967295 becomes
 			// 4294967295L, not -1.
-			long result = (long)((ulong)value);
-			return result;
+			return (long)((ulong)value);
 		}
 
 		protected internal virtual uint GetAsLongWord()
@@ -188,8 +181,7 @@ namespace Elrevia.Vcl
 
 		protected internal override int GetDataSize()
 		{
-			int result = 4;
-			return result;
+			return 4;
 		}
 
 		/// <summary>
