@@ -33,8 +33,7 @@ namespace Elrevia.Vcl
 
 			public override object __n44d8890f883820620ec58307(Component AOwner)
 			{
-				object result = new TSQLTimeStampOffsetField(AOwner);
-				return result;
+				return new TSQLTimeStampOffsetField(AOwner);
 			}
 		}
 
@@ -146,8 +145,7 @@ namespace Elrevia.Vcl
 		/// </summary>
 		protected internal override unsafe int GetDataSize()
 		{
-			int result = sizeof(TSQLTimeStampOffset);
-			return result;
+			return sizeof(TSQLTimeStampOffset);
 		}
 
 		protected internal override void GetText(ref string Text, bool DisplayText)
@@ -247,8 +245,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				TSQLTimeStampOffset result = this.GetAsSqlTimeStampOffset();
-				return result;
+				return this.GetAsSqlTimeStampOffset();
 			}
 			[param: In]
 			set
