@@ -33,15 +33,13 @@ namespace Elrevia.Vcl
 
 			public override object __n44d8890f883820620ec58307(Component AOwner)
 			{
-				object result = new TShortintField(AOwner);
-				return result;
+				return new TShortintField(AOwner);
 			}
 		}
 
 		protected internal override int GetDataSize()
 		{
-			int result = 1;
-			return result;
+			return 1;
 		}
 
 		/// <summary>
