@@ -33,8 +33,7 @@ namespace Elrevia.Vcl
 
 			public override object __n44d8890f883820620ec58307(Component AOwner)
 			{
-				object result = new TSingleField(AOwner);
-				return result;
+				return new TSingleField(AOwner);
 			}
 		}
 
@@ -43,8 +42,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				float result = this.GetAsSingle();
-				return result;
+				return this.GetAsSingle();
 			}
 			set
 			{
@@ -57,8 +55,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				bool result = this.FCurrency;
-				return result;
+				return this.FCurrency;
 			}
 			set
 			{
@@ -71,8 +68,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				float result = this.FMaxValue;
-				return result;
+				return this.FMaxValue;
 			}
 			set
 			{
@@ -85,8 +81,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				float result = this.FMinValue;
-				return result;
+				return this.FMinValue;
 			}
 			set
 			{
@@ -99,8 +94,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				int result = this.FPrecision;
-				return result;
+				return this.FPrecision;
 			}
 			set
 			{
@@ -198,8 +192,7 @@ namespace Elrevia.Vcl
 
 		protected internal override double GetAsFloat()
 		{
-			double result = (double)this.GetAsSingle();
-			return result;
+			return (double)this.GetAsSingle();
 		}
 
 		/// <summary>
@@ -208,14 +201,12 @@ namespace Elrevia.Vcl
 		/// </summary>
 		protected internal override int GetAsInteger()
 		{
-			int result = (int)checked((long)Math.Round((double)this.GetAsSingle()));
-			return result;
+			return (int)checked((long)Math.Round((double)this.GetAsSingle()));
 		}
 
 		protected internal override long GetAsLargeInt()
 		{
-			long result = checked((long)Math.Round((double)this.GetAsSingle()));
-			return result;
+			return checked((long)Math.Round((double)this.GetAsSingle()));
 		}
 
 		protected internal override string GetAsString()
@@ -285,8 +276,7 @@ namespace Elrevia.Vcl
 
 		protected internal override int GetDataSize()
 		{
-			int result = 4;
-			return result;
+			return 4;
 		}
 
 		protected internal override void GetText(ref string Text, bool DisplayText)
