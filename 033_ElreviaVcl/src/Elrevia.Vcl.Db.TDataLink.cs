@@ -487,8 +487,7 @@ namespace Elrevia.Vcl {
     {
       get
       {
-        TDataSource Result = FDataSource;
-        return Result;
+        return FDataSource;
       }
       set
       {
