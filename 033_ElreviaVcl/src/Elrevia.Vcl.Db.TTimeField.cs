@@ -96,8 +96,7 @@ namespace Elrevia.Vcl {
         [DefaultValue(unchecked((short)(-1)))]
         public new bool Transliterate {
             get {
-                bool Result = base.Transliterate;
-                return Result;
+                return base.Transliterate;
             }
 
             set {
@@ -164,8 +163,7 @@ namespace Elrevia.Vcl {
 
 
         protected internal override double GetAsFloat() {
-            double Result = checked( GetAsLargeInt() );
-            return Result;
+            return checked( GetAsLargeInt() );
         }
 
 
@@ -327,8 +325,7 @@ namespace Elrevia.Vcl {
         [Browsable(false)]
         public long Value {
             get {
-                long Result = GetAsLargeInt();
-                return Result;
+                return GetAsLargeInt();
             }
 
             set {
@@ -341,8 +338,7 @@ namespace Elrevia.Vcl {
         [Browsable(true)]
         public long MaxValue {
             get {
-                long Result = FMaxValue;
-                return Result;
+                return FMaxValue;
             }
 
             set {
@@ -355,8 +351,7 @@ namespace Elrevia.Vcl {
         [DefaultValue(0L)]
         public long MinValue {
             get {
-                long Result = FMinValue;
-                return Result;
+                return FMinValue;
             }
 
             set {
@@ -396,8 +391,7 @@ namespace Elrevia.Vcl {
             if (FTotalSize == 0) {
                 AddFieldCount(FFields, ref FTotalSize);
             }
-            int Result = FTotalSize;
-            return Result;
+            return FTotalSize;
         }
 
 
@@ -481,8 +475,7 @@ namespace Elrevia.Vcl {
         [Browsable(false)]
         public new int Size {
             get {
-                int Result = base.Size;
-                return Result;
+                return base.Size;
             }
 
             set {
@@ -553,8 +546,7 @@ namespace Elrevia.Vcl {
         [Browsable(true)]
         public string ReferenceTableName {
             get {
-                string Result = FReferenceTableName;
-                return Result;
+                return FReferenceTableName;
             }
 
             set {
@@ -567,8 +559,7 @@ namespace Elrevia.Vcl {
         [DefaultValue(0)]
         public new int Size {
             get {
-                int Result = base.Size;
-                return Result;
+                return base.Size;
             }
 
             set {
@@ -631,8 +622,7 @@ namespace Elrevia.Vcl {
         [Browsable(false)]
         public System.Guid AsGuid {
             get {
-                System.Guid Result = GetAsGuid();
-                return Result;
+                return GetAsGuid();
             }
 
             [param: In]
@@ -851,8 +841,7 @@ namespace Elrevia.Vcl {
         [Browsable(false)]
         public TSQLTimeStamp Value {
             get {
-                TSQLTimeStamp Result = GetAsSqlTimeStamp();
-                return Result;
+                return GetAsSqlTimeStamp();
             }
 
             [param: In]
@@ -865,8 +854,7 @@ namespace Elrevia.Vcl {
         [Browsable(true)]
         public string DisplayFormat {
             get {
-                string Result = FDisplayFormat;
-                return Result;
+                return FDisplayFormat;
             }
 
             [param: In]
@@ -881,8 +869,7 @@ namespace Elrevia.Vcl {
         public new string EditMask {
             [return: TEditMask]
             get {
-                string Result = base.EditMask;
-                return Result;
+                return base.EditMask;
             }
 
             [param: In]
