@@ -338,22 +338,19 @@ namespace Elrevia.Vcl {
             this.PSGetAttributes(List);
         }
         protected internal virtual string PSGetCommandText() {
-            string result = "";
-            return result;
+            return "";
         }
         string Elrevia.Vcl.IProviderSupport.PSGetCommandText() {
             return this.PSGetCommandText();
         }
         protected internal virtual TPSCommandType PSGetCommandType() {
-            TPSCommandType result = TPSCommandType.ctUnknown;
-            return result;
+            return TPSCommandType.ctUnknown;
         }
         TPSCommandType Elrevia.Vcl.IProviderSupport.PSGetCommandType() {
             return this.PSGetCommandType();
         }
         protected internal virtual TIndexDef PSGetDefaultOrder() {
-            TIndexDef result = null;
-            return result;
+            return null;
         }
         TIndexDef Elrevia.Vcl.IProviderSupport.PSGetDefaultOrder() {
             return this.PSGetDefaultOrder();
@@ -380,29 +377,25 @@ namespace Elrevia.Vcl {
             return this.PSGetKeyFields();
         }
         protected internal virtual TParams PSGetParams() {
-            TParams result = null;
-            return result;
+            return null;
         }
         TParams Elrevia.Vcl.IProviderSupport.PSGetParams() {
             return this.PSGetParams();
         }
         protected internal virtual string PSGetQuoteChar() {
-            string result = "";
-            return result;
+            return "";
         }
         string Elrevia.Vcl.IProviderSupport.PSGetQuoteChar() {
             return this.PSGetQuoteChar();
         }
         protected internal virtual string PSGetTableName() {
-            string result = "";
-            return result;
+            return "";
         }
         string Elrevia.Vcl.IProviderSupport.PSGetTableName() {
             return this.PSGetTableName();
         }
         protected internal virtual TIndexDefs PSGetIndexDefs(TIndexOptions IndexTypes) {
-            TIndexDefs result = null;
-            return result;
+            return null;
         }
         TIndexDefs Elrevia.Vcl.IProviderSupport.PSGetIndexDefs(TIndexOptions IndexTypes) {
             return this.PSGetIndexDefs(IndexTypes);
@@ -417,22 +410,19 @@ namespace Elrevia.Vcl {
             return this.PSGetUpdateException(E, Prev);
         }
         protected internal virtual bool PSInTransaction() {
-            bool result = false;
-            return result;
+            return false;
         }
         bool Elrevia.Vcl.IProviderSupport.PSInTransaction() {
             return this.PSInTransaction();
         }
         protected internal virtual bool PSIsSQLBased() {
-            bool result = false;
-            return result;
+            return false;
         }
         bool Elrevia.Vcl.IProviderSupport.PSIsSQLBased() {
             return this.PSIsSQLBased();
         }
         protected internal virtual bool PSIsSQLSupported() {
-            bool result = false;
-            return result;
+            return false;
         }
         bool Elrevia.Vcl.IProviderSupport.PSIsSQLSupported() {
             return this.PSIsSQLSupported();
@@ -458,8 +448,7 @@ namespace Elrevia.Vcl {
             this.PSStartTransaction();
         }
         protected internal virtual bool PSUpdateRecord(TUpdateKind UpdateKind, TDataSet Delta) {
-            bool result = false;
-            return result;
+            return false;
         }
         bool Elrevia.Vcl.IProviderSupport.PSUpdateRecord(TUpdateKind UpdateKind, TDataSet Delta) {
             return this.PSUpdateRecord(UpdateKind, Delta);
@@ -923,8 +912,7 @@ namespace Elrevia.Vcl {
             return FFields.FieldByNumber(FieldNo);
         }
         protected internal virtual bool FindRecord(bool Restart, bool GoForward) {
-            bool result = false;
-            return result;
+            return false;
         }
         protected internal virtual void FreeFieldBuffers() {
             {
@@ -936,12 +924,10 @@ namespace Elrevia.Vcl {
         }
         [return: Variant]
         protected internal virtual object GetAggregateValue(TField Field) {
-            object result = (Variants.Null());
-            return result;
+            return (Variants.Null());
         }
         protected internal virtual int GetAggRecordCount(TGroupPosInd Grp) {
-            int result = 0;
-            return result;
+            return 0;
         }
         protected internal virtual void ActivateBuffers() {
             FRecordCount = 1;
@@ -992,20 +978,16 @@ namespace Elrevia.Vcl {
             }
         }
         protected internal virtual bool GetCanModify() {
-            bool result = (true);
-            return result;
+            return (true);
         }
         protected internal virtual TDataSource GetDataSource() {
-            TDataSource result = (null);
-            return result;
+            return (null);
         }
         protected internal virtual TField.ad GetFieldClass(TFieldType FieldType) {
-            TField.ad result = (Db.DefaultFieldClasses[(int)FieldType]);
-            return result;
+            return (Db.DefaultFieldClasses[(int)FieldType]);
         }
         protected internal virtual TField.ad GetFieldClass(TFieldDef FieldDef) {
-            TField.ad result = ( (GetFieldClass((FieldDef.DataType))));
-            return result;
+            return ( (GetFieldClass((FieldDef.DataType))));
         }
         protected internal virtual string GetFieldFullName(TField Field) {
             string result = (Field.FieldName);
@@ -1039,8 +1021,7 @@ namespace Elrevia.Vcl {
             return result;
         }
         protected internal virtual bool GetIsIndexField(TField Field) {
-            bool result = false;
-            return result;
+            return false;
         }
         /// <summary>
         /// This returns a copy of the index definitions that keeps only entries matching
@@ -1168,12 +1149,10 @@ namespace Elrevia.Vcl {
             return result;
         }
         protected internal virtual int GetRecordCount() {
-            int result = (-1);
-            return result;
+            return (-1);
         }
         protected internal virtual int GetRecNo() {
-            int result = (-1);
-            return result;
+            return (-1);
         }
         protected internal virtual void InitFieldDefs() {
             // Field definitions are read from the open cursor when possible. Otherwise the cursor
@@ -1707,20 +1686,17 @@ namespace Elrevia.Vcl {
             }
         }
         protected internal virtual System.IntPtr AllocRecordBuffer() {
-            System.IntPtr Result = System.IntPtr.Zero;
-            return Result;
+            return System.IntPtr.Zero;
         }
         protected internal virtual void FreeRecordBuffer(ref System.IntPtr Buffer) {
         }
         protected internal virtual void GetBookmarkData(System.IntPtr Buffer, ref System.IntPtr Bookmark) {
         }
         protected internal virtual TBookmarkFlag GetBookmarkFlag(System.IntPtr Buffer) {
-            TBookmarkFlag result = TBookmarkFlag.bfCurrent;
-            return result;
+            return TBookmarkFlag.bfCurrent;
         }
         protected internal virtual ushort GetRecordSize() {
-            ushort result = (0);
-            return result;
+            return (0);
         }
         protected internal virtual void InternalAddRecord(System.IntPtr Buffer, bool Append) {
         }
@@ -1789,36 +1765,28 @@ namespace Elrevia.Vcl {
             }
         }
         protected internal virtual TFieldDefs.aj GetFieldDefsClass() {
-            TFieldDefs.aj result = (Db.DefaultFieldDefsClass);
-            return result;
+            return (Db.DefaultFieldDefsClass);
         }
         protected internal virtual TFieldDefList.aq GetFieldDefListClass() {
-            TFieldDefList.aq result = (Db.DefaultFieldDefListClass);
-            return result;
+            return (Db.DefaultFieldDefListClass);
         }
         protected internal virtual TFields.af GetFieldsClass() {
-            TFields.af result = (Db.DefaultFieldsClass);
-            return result;
+            return (Db.DefaultFieldsClass);
         }
         protected internal virtual TFieldList.at GetFieldListClass() {
-            TFieldList.at result = (Db.DefaultFieldListClass);
-            return result;
+            return (Db.DefaultFieldListClass);
         }
         protected internal virtual TCheckConstraints.ax GetCheckConstraintsClass() {
-            TCheckConstraints.ax result = (Db.DefaultCheckConstraintsClass);
-            return result;
+            return (Db.DefaultCheckConstraintsClass);
         }
         protected internal virtual TFields.af GetAggFieldsClass() {
-            TFields.af result = (GetFieldsClass());
-            return result;
+            return (GetFieldsClass());
         }
         protected internal virtual TIndexDefs.bf GetIndexDefsClass() {
-            TIndexDefs.bf result = (Db.DefaultIndexDefsClass);
-            return result;
+            return (Db.DefaultIndexDefsClass);
         }
         protected internal virtual TParams.az GetParamsClass() {
-            TParams.az result = (Db.DefaultParamsClass);
-            return result;
+            return (Db.DefaultParamsClass);
         }
         public TDataSet(System.ComponentModel.Component AOwner) {
             TComponentHelper.Create(this, AOwner);
@@ -1933,8 +1901,7 @@ namespace Elrevia.Vcl {
             AddRecord(Values, (true));
         }
         public virtual bool BookmarkValid([In] System.IntPtr Bookmark) {
-            bool result = false;
-            return result;
+            return false;
         }
         /// <summary>
         /// Cancel does nothing outside edit and insert states.
@@ -2013,8 +1980,7 @@ namespace Elrevia.Vcl {
             return FDisableCount != 0;
         }
         public virtual int CompareBookmarks([In] System.IntPtr Bookmark1, [In] System.IntPtr Bookmark2) {
-            int result = 0;
-            return result;
+            return 0;
         }
         public virtual int CompareBookmarkStr([In] string Item1, [In] string Item2) {
             int result;
@@ -2036,8 +2002,7 @@ namespace Elrevia.Vcl {
             return result;
         }
         public virtual TStream CreateBlobStream(TField Field, TBlobStreamMode Mode) {
-            TStream result = null;
-            return result;
+            return null;
         }
         public void CursorPosChanged() {
             FCurrentRecord = -1;
@@ -2136,20 +2101,16 @@ namespace Elrevia.Vcl {
             return result;
         }
         public bool FindFirst() {
-            bool result = FindRecord((true), (true));
-            return result;
+            return FindRecord((true), (true));
         }
         public bool FindLast() {
-            bool result = FindRecord((true), (false));
-            return result;
+            return FindRecord((true), (false));
         }
         public bool FindNext() {
-            bool result = FindRecord((false), (true));
-            return result;
+            return FindRecord((false), (true));
         }
         public bool FindPrior() {
-            bool result = FindRecord((false), (false));
-            return result;
+            return FindRecord((false), (false));
         }
         public void First() {
             CheckBrowseMode();
@@ -2219,8 +2180,7 @@ namespace Elrevia.Vcl {
             return result;
         }
         public virtual bool GetCurrentRecord(System.IntPtr Buffer) {
-            bool result = false;
-            return result;
+            return false;
         }
         /// <summary>
         /// Only detail sets linked through data sources are listed. Nested sets with a DataSetField
@@ -2276,12 +2236,10 @@ namespace Elrevia.Vcl {
             return result;
         }
         public virtual bool GetFieldData(TField Field, System.IntPtr Buffer) {
-            bool result = false;
-            return result;
+            return false;
         }
         public virtual bool GetFieldData(int FieldNo, System.IntPtr Buffer) {
-            bool result = GetFieldData((FieldByNumber(FieldNo)), Buffer);
-            return result;
+            return GetFieldData((FieldByNumber(FieldNo)), Buffer);
         }
         public virtual bool GetFieldData(TField Field, System.IntPtr Buffer, bool NativeFormat) {
             bool result;
@@ -2308,12 +2266,10 @@ namespace Elrevia.Vcl {
         }
         public virtual bool GetFieldData(TField Field, [Variant, Out]  out object Buffer) {
             Buffer = null;
-            bool result = false;
-            return result;
+            return false;
         }
         public virtual bool GetFieldData(int FieldNo, [Variant, Out]  out object Buffer) {
-            bool result = GetFieldData((FieldByNumber(FieldNo)), out(Buffer));
-            return result;
+            return GetFieldData((FieldByNumber(FieldNo)), out(Buffer));
         }
         public virtual bool GetFieldData(TField Field, [Variant, Out]  out object Buffer, bool NativeFormat) {
             bool result;
@@ -2415,8 +2371,7 @@ namespace Elrevia.Vcl {
             return false;
         }
         public virtual bool IsSequenced() {
-            bool result = true;
-            return result;
+            return true;
         }
         public void Last() {
             CheckBiDirectional();
@@ -2436,13 +2391,11 @@ namespace Elrevia.Vcl {
             }
         }
         public virtual bool Locate([In] string KeyFields, [In] [Variant]  object KeyValues, TLocateOptions Options) {
-            bool result = false;
-            return result;
+            return false;
         }
         [return: Variant]
         public virtual object Lookup([In] string KeyFields, [In] [Variant]  object KeyValues, [In] string ResultFields) {
-            object result = (VariantHelper.op_Implicit(false));
-            return result;
+            return (VariantHelper.op_Implicit(false));
         }
         public int MoveBy(int Distance) {
             CheckBrowseMode();
@@ -2711,8 +2664,7 @@ namespace Elrevia.Vcl {
             DataEvent(TDataEvent.deUpdateRecord, null);
         }
         public virtual TUpdateStatus UpdateStatus() {
-            TUpdateStatus result = TUpdateStatus.usUnmodified;
-            return result;
+            return TUpdateStatus.usUnmodified;
         }
         [Browsable(false)]
         public TFields AggFields {
@@ -3416,8 +3368,7 @@ namespace Elrevia.Vcl {
             }
         }
         public bool stored_Name() {
-            bool result = TComponentHelper.stored_Name(this);
-            return result;
+            return TComponentHelper.stored_Name(this);
         }
         [return: Variant]
         protected internal object GetTag() {
@@ -3448,29 +3399,25 @@ namespace Elrevia.Vcl {
             this.DefineProperties(Filer);
         }
         protected internal virtual System.ComponentModel.Component GetChildOwner() {
-            System.ComponentModel.Component result = (TComponentHelper.GetChildOwner(this));
-            return result;
+            return (TComponentHelper.GetChildOwner(this));
         }
         System.ComponentModel.Component Elrevia.Vcl.__n9de0807717f490d4afbefe37.GetChildOwner() {
             return this.GetChildOwner();
         }
         protected internal virtual System.ComponentModel.Component GetChildParent() {
-            System.ComponentModel.Component result = (TComponentHelper.GetChildParent(this));
-            return result;
+            return (TComponentHelper.GetChildParent(this));
         }
         System.ComponentModel.Component Elrevia.Vcl.__n9de0807717f490d4afbefe37.GetChildParent() {
             return this.GetChildParent();
         }
         protected internal virtual System.MarshalByRefObject GetOwner() {
-            System.MarshalByRefObject result = (TComponentHelper.GetOwner(this));
-            return result;
+            return (TComponentHelper.GetOwner(this));
         }
         System.MarshalByRefObject Elrevia.Vcl.__neb70b04d85fa9a24b0641a1a.GetOwner() {
             return this.GetOwner();
         }
         protected internal TComponentSite GetSiteObject() {
-            TComponentSite result = (TComponentHelper.GetSiteObject(this));
-            return result;
+            return (TComponentHelper.GetSiteObject(this));
         }
         protected internal void HandleDisposed(object Sender, System.EventArgs Args) {
             TComponentHelper.HandleDisposed(this, Sender, Args);
@@ -3548,12 +3495,10 @@ namespace Elrevia.Vcl {
             TComponentHelper.Destroying(this);
         }
         public virtual bool ExecuteAction(TBasicAction Action) {
-            bool result = TComponentHelper.ExecuteAction(this, Action);
-            return result;
+            return TComponentHelper.ExecuteAction(this, Action);
         }
         public System.ComponentModel.Component FindComponent([In] string AName) {
-            System.ComponentModel.Component result = (TComponentHelper.FindComponent(this, AName));
-            return result;
+            return (TComponentHelper.FindComponent(this, AName));
         }
         public void FreeNotification(System.ComponentModel.Component AComponent) {
             TComponentHelper.FreeNotification(this, AComponent);
@@ -3562,20 +3507,16 @@ namespace Elrevia.Vcl {
             TComponentHelper.RemoveFreeNotification(this, AComponent);
         }
         public TComponentEnumerator GetEnumerator() {
-            TComponentEnumerator result = TComponentHelper.GetEnumerator(this);
-            return result;
+            return TComponentHelper.GetEnumerator(this);
         }
         public virtual System.ComponentModel.Component GetParentComponent() {
-            System.ComponentModel.Component result = (TComponentHelper.GetParentComponent(this));
-            return result;
+            return (TComponentHelper.GetParentComponent(this));
         }
         public virtual string GetNamePath() {
-            string result = TComponentHelper.GetNamePath(this);
-            return result;
+            return TComponentHelper.GetNamePath(this);
         }
         public virtual bool HasParent() {
-            bool result = TComponentHelper.HasParent(this);
-            return result;
+            return TComponentHelper.HasParent(this);
         }
         public void InsertComponent(System.ComponentModel.Component AComponent) {
             TComponentHelper.InsertComponent(this, AComponent);
@@ -3590,16 +3531,13 @@ namespace Elrevia.Vcl {
             TComponentHelper.SetSubComponent(this, IsSubComponent);
         }
         public virtual bool UpdateAction(TBasicAction Action) {
-            bool result = TComponentHelper.UpdateAction(this, Action);
-            return result;
+            return TComponentHelper.UpdateAction(this, Action);
         }
         public bool IsImplementorOf([In] [IInterface]  System.Object I) {
-            bool result = TComponentHelper.IsImplementorOf(this, I);
-            return result;
+            return TComponentHelper.IsImplementorOf(this, I);
         }
         public bool ReferenceInterface([In] [IInterface]  object I, TOperation Operation) {
-            bool result = TComponentHelper.ReferenceInterface(this, I, Operation);
-            return result;
+            return TComponentHelper.ReferenceInterface(this, I, Operation);
         }
         public static void ChangeComponentName(System.ComponentModel.Component Instance, [In] string NewName) {
             TComponentHelper.ChangeComponentName(Instance, NewName);
@@ -3617,56 +3555,46 @@ namespace Elrevia.Vcl {
             TPersistentHelper.Assign(this, Source);
         }
         public virtual IDesignerNotify GetRootDesigner() {
-            IDesignerNotify result = (TPersistentHelper.GetRootDesigner(this));
-            return result;
+            return (TPersistentHelper.GetRootDesigner(this));
         }
         public void Free() {
             TObjectHelper.Free(this);
         }
         [return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
         public __na21253d601aa31a4612b438b ClassType() {
-            __na21253d601aa31a4612b438b result = (__na21253d601aa31a4612b438b)TObjectHelper.ClassType(this);
-            return result;
+            return (__na21253d601aa31a4612b438b)TObjectHelper.ClassType(this);
         }
         [TMethod(4u)]
         public static string ClassName(TDataSet.ae Self) {
-            string result = TObjectHelper.ClassName(Self);
-            return result;
+            return TObjectHelper.ClassName(Self);
         }
         [TMethod(4u)]
         public static bool ClassNameIs(TDataSet.ae Self, [In] string Name) {
-            bool result = TObjectHelper.ClassNameIs(Self, Name);
-            return result;
+            return TObjectHelper.ClassNameIs(Self, Name);
         }
         [TMethod(4u)]
         [return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
         public static __na21253d601aa31a4612b438b ClassParent(TDataSet.ae Self) {
-            __na21253d601aa31a4612b438b result = (__na21253d601aa31a4612b438b)TObjectHelper.ClassParent(Self);
-            return result;
+            return (__na21253d601aa31a4612b438b)TObjectHelper.ClassParent(Self);
         }
         [TMethod(4u)]
         public static System.Type ClassInfo(TDataSet.ae Self) {
-            System.Type result = TObjectHelper.ClassInfo(Self);
-            return result;
+            return TObjectHelper.ClassInfo(Self);
         }
         [TMethod(4u)]
         public static bool InheritsFrom(TDataSet.ae Self, __na21253d601aa31a4612b438b AClass) {
-            bool result = TObjectHelper.InheritsFrom(Self, AClass);
-            return result;
+            return TObjectHelper.InheritsFrom(Self, AClass);
         }
         [TMethod(4u)]
         public static System.Reflection.MemberInfo MethodAddress(TDataSet.ae Self, [In] string AName) {
-            System.Reflection.MemberInfo result = TObjectHelper.MethodAddress(Self, AName);
-            return result;
+            return TObjectHelper.MethodAddress(Self, AName);
         }
         [TMethod(4u)]
         public static string MethodName(TDataSet.ae Self, System.Reflection.MemberInfo ACode) {
-            string result = TObjectHelper.MethodName(Self, ACode);
-            return result;
+            return TObjectHelper.MethodName(Self, ACode);
         }
         public object FieldAddress([In] string AName) {
-            object result = TObjectHelper.FieldAddress(this, AName);
-            return result;
+            return TObjectHelper.FieldAddress(this, AName);
         }
         public void Dispatch(ref object Message) {
             TObjectHelper.Dispatch(this, ref(Message));
@@ -3933,8 +3861,7 @@ namespace Elrevia.Vcl {
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TDataSet).TypeHandle);
             }
             public virtual object __n44d8890f883820620ec58307(System.ComponentModel.Component AOwner) {
-                object result = (null);
-                return result;
+                return (null);
             }
             protected internal virtual void UpdateRegistry(bool Register, [In] string ClassID, [In] string ProgID) {
                 TComponentHelper.UpdateRegistry(this, Register, ClassID, ProgID);
