@@ -93,8 +93,7 @@ namespace Elrevia.Vcl
         
         internal virtual object GetHandle()
         {
-            object Result = FHandle;
-            return Result;
+            return FHandle;
         }
         
         /// <summary>
@@ -210,15 +209,13 @@ namespace Elrevia.Vcl
         {
             // The value is fetched from the owning dataset on every read rather than cached in the
             // field, so DataSet must be assigned before reading.
-            string Result = Variants.VarToStr(DataSet.GetAggregateValue(this));
-            return Result;
+            return Variants.VarToStr(DataSet.GetAggregateValue(this));
         }
         
         [return: Variant]
         protected internal override object GetAsVariant()
         {
-            object Result = DataSet.GetAggregateValue(this);
-            return Result;
+            return DataSet.GetAggregateValue(this);
         }
         
         /// <summary>
@@ -388,8 +385,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                object Result = GetHandle();
-                return Result;
+                return GetHandle();
             }
             set
             {
@@ -402,8 +398,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                TFieldType Result = FResultType;
-                return Result;
+                return FResultType;
             }
             // This is assigned directly with no Reset or PropertyChanged. Changing the result type
             // alone does not refresh the display.
@@ -419,8 +414,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                bool Result = FActive;
-                return Result;
+                return FActive;
             }
             set
             {
@@ -434,8 +428,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                bool Result = FCurrency;
-                return Result;
+                return FCurrency;
             }
             set
             {
@@ -448,8 +441,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                string Result = FDisplayName;
-                return Result;
+                return FDisplayName;
             }
             set
             {
@@ -462,8 +454,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                string Result = FDisplayFormat;
-                return Result;
+                return FDisplayFormat;
             }
             [param: In]
             set
@@ -477,8 +468,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                string Result = FExpression;
-                return Result;
+                return FExpression;
             }
             set
             {
@@ -492,8 +482,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                TFieldKind Result = base.FieldKind;
-                return Result;
+                return base.FieldKind;
             }
             set
             {
@@ -507,8 +496,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                int Result = FGroupingLevel;
-                return Result;
+                return FGroupingLevel;
             }
             set
             {
@@ -521,8 +509,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                string Result = FIndexName;
-                return Result;
+                return FIndexName;
             }
             set
             {
@@ -536,8 +523,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                int Result = FPrecision;
-                return Result;
+                return FPrecision;
             }
             set
             {
@@ -551,8 +537,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                bool Result = base.Visible;
-                return Result;
+                return base.Visible;
             }
             set
             {
@@ -684,8 +669,7 @@ namespace Elrevia.Vcl
         
         protected internal override TDataSet GetDetailDataSet()
         {
-            TDataSet Result = FDataSet;
-            return Result;
+            return FDataSet;
         }
         
         /// <summary>
@@ -745,8 +729,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                string Result = FFieldNames;
-                return Result;
+                return FFieldNames;
             }
             [param: In]
             set
@@ -760,16 +743,14 @@ namespace Elrevia.Vcl
         {
             get
             {
-                TObjectList Result = FFields;
-                return Result;
+                return FFields;
             }
         }
         
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TNotifyEvent get_OnMasterChange()
         {
-            TNotifyEvent Result = FOnMasterChange;
-            return Result;
+            return FOnMasterChange;
         }
         
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -802,8 +783,7 @@ namespace Elrevia.Vcl
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TNotifyEvent get_OnMasterDisable()
         {
-            TNotifyEvent Result = FOnMasterDisable;
-            return Result;
+            return FOnMasterDisable;
         }
         
         [MethodImpl(MethodImplOptions.Synchronized)]
