@@ -296,42 +296,42 @@ namespace Elrevia.Together.XMIExchange.elements
         public override void setProperties(System.Collections.Hashtable attributes)
         {
             base.setProperties(attributes);
-            string value_Renamed = (string)attributes[GEOMETRY];
-            if (value_Renamed != null)
+            string value = (string)attributes[GEOMETRY];
+            if (value != null)
             {
-                myGeometry = value_Renamed;
+                myGeometry = value;
             }
-            value_Renamed = (string)attributes[STYLE];
-            if (value_Renamed != null)
+            value = (string)attributes[STYLE];
+            if (value != null)
             {
-                myStyle = value_Renamed;
+                myStyle = value;
             }
-            value_Renamed = (string)attributes[DLOOK];
-            if (value_Renamed != null)
+            value = (string)attributes[DLOOK];
+            if (value != null)
             {
-                myDlook = value_Renamed;
+                myDlook = value;
             }
             // Presence is recorded separately, so an explicit false can be told apart from a
             // missing attribute.
-            value_Renamed = (string)attributes[SHORTCUT];
-            if (value_Renamed != null)
+            value = (string)attributes[SHORTCUT];
+            if (value != null)
             {
                 myShortcutPresent = true;
-                if (BooleanUtil.toString(true).Equals(value_Renamed))
+                if (BooleanUtil.toString(true).Equals(value))
                 {
                     myShortcut = true;
                 }
             }
-            value_Renamed = (string)attributes["xmi.idref"];
-            if (value_Renamed != null)
+            value = (string)attributes["xmi.idref"];
+            if (value != null)
             {
-                myIdref = value_Renamed;
+                myIdref = value;
             }
             // When both are present, "subject" overrides "xmi.idref" because it is read last.
-            value_Renamed = (string)attributes[SUBJECT];
-            if (value_Renamed != null)
+            value = (string)attributes[SUBJECT];
+            if (value != null)
             {
-                myIdref = value_Renamed;
+                myIdref = value;
             }
         }
 
@@ -623,14 +623,14 @@ namespace Elrevia.Together.XMIExchange.elements
             int index = style.LastIndexOf(findStr);
             if (index > -1)
             {
-                string value_Renamed = style.Substring(index + findStr.Length);
-                int eqIndex = value_Renamed.IndexOf('=');
+                string value = style.Substring(index + findStr.Length);
+                int eqIndex = value.IndexOf('=');
                 if (eqIndex > -1)
                 {
-                    int comIndex = value_Renamed.IndexOf(",");
+                    int comIndex = value.IndexOf(",");
                     if (comIndex > -1)
                     {
-                        str = value_Renamed.Substring(eqIndex + 1, comIndex - (eqIndex + 1)).Trim();
+                        str = value.Substring(eqIndex + 1, comIndex - (eqIndex + 1)).Trim();
                     }
                 }
             }
