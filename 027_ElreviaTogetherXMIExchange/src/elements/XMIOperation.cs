@@ -246,14 +246,14 @@ namespace Elrevia.Together.XMIExchange.elements{
 					{
 						Diagnostic.print("Exception!!! subproperties = null");
 						System.String direction = "inout";
-						System.String value_Renamed = prop.getValue();
+						System.String value = prop.getValue();
 						// Fallback for a parameter stored as plain text like "int count": the last
 						// space splits type from name, so this gives type "int" and name "count".
 						// With no space LastIndexOf gives -1 and Substring throws, so the
 						// parameter is dropped by the catch below.
-						int index = value_Renamed.LastIndexOf(' ');
-						name = value_Renamed.Substring(index).Trim();
-						shrt_type_name = value_Renamed.Substring(0, (index) - (0)).Trim();
+						int index = value.LastIndexOf(' ');
+						name = value.Substring(index).Trim();
+						shrt_type_name = value.Substring(0, (index) - (0)).Trim();
 						param = new XMIParameter(myWriter, name, shrt_type_name, direction);
 						param.writeXMI11Element();
 					}
@@ -343,11 +343,11 @@ namespace Elrevia.Together.XMIExchange.elements{
 				XMI11Export.addTaggedValue(new XMITaggedValue(myWriter, myID, XMIPropertySet.OVERRIDE, "true"));
 			}
 			
-			PropertyEnumeration throws_Renamed = myElement.properties(XMIPropertySet.THROWS);
-			while (throws_Renamed.hasMoreElements())
+			PropertyEnumeration throwsProperties = myElement.properties(XMIPropertySet.THROWS);
+			while (throwsProperties.hasMoreElements())
 			{
-				Property prop = throws_Renamed.next();
-				System.String value_Renamed = prop.getValue();
+				Property prop = throwsProperties.next();
+				System.String value = prop.getValue();
 				PropertyMap pm = prop.getSubproperties();
 				if (pm != null)
 				{
@@ -356,12 +356,12 @@ namespace Elrevia.Together.XMIExchange.elements{
 					{
 						Entity excep = (Entity) myElement.getModel().findElement(refElem);
 						if (excep != null)
-							value_Renamed = excep.getPropertyValue(XMIPropertySet.FULL_NAME);
+							value = excep.getPropertyValue(XMIPropertySet.FULL_NAME);
 					}
 				}
-				if (value_Renamed != null && value_Renamed.Length != 0)
+				if (value != null && value.Length != 0)
 				{
-					XMI11Export.addTaggedValue(new XMITaggedValue(myWriter, myID, XMIPropertySet.THROWS, value_Renamed));
+					XMI11Export.addTaggedValue(new XMITaggedValue(myWriter, myID, XMIPropertySet.THROWS, value));
 				}
 			}
 			
