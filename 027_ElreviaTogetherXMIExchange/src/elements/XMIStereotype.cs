@@ -324,19 +324,19 @@ namespace Elrevia.Together.XMIExchange.elements
 		public static System.String getXMIStereotypeValue(System.String modelValue)
 		{
 			// Names without a mapping, and null, pass through unchanged.
-			System.String value_Renamed = (modelValue == null)?null:(System.String) ourStereotypes[modelValue];
-			if (value_Renamed != null)
+			System.String value = (modelValue == null)?null:(System.String) ourStereotypes[modelValue];
+			if (value != null)
 			{
-				return value_Renamed;
+				return value;
 			}
 			return modelValue;
 		}
 		public static System.String getModelStereotypeValue(System.String xmiValue)
 		{
-			System.String value_Renamed = (xmiValue == null)?null:(System.String) ourStereotypesReverse[xmiValue];
-			if (value_Renamed != null)
+			System.String value = (xmiValue == null)?null:(System.String) ourStereotypesReverse[xmiValue];
+			if (value != null)
 			{
-				return value_Renamed;
+				return value;
 			}
 			return xmiValue;
 		}
