@@ -33,9 +33,9 @@ namespace Elrevia.Together.XMIExchange.handlers
 
 			try
 			{
-				System.String namespace_Renamed = XMI11Import.getNamespace(qName);
+				System.String ns = XMI11Import.getNamespace(qName);
 
-				if (myNamespaceUml.Equals(namespace_Renamed))
+				if (myNamespaceUml.Equals(ns))
 				{
 					if ("Flow.source".Equals(localName))
 					{
