@@ -21,9 +21,9 @@ namespace Elrevia.Together.XMIExchange.handlers
 		{
 			try
 			{
-				System.String namespace_Renamed = XMI11Import.getNamespace(qName);
+				System.String ns = XMI11Import.getNamespace(qName);
 
-				if (myNamespaceUml.Equals(namespace_Renamed))
+				if (myNamespaceUml.Equals(ns))
 				{
 					// Role 1 is the parent and role 2 the child; these tags and
 					// GeneralizableElement are consumed here and not passed to the base handler.
@@ -68,9 +68,9 @@ namespace Elrevia.Together.XMIExchange.handlers
 			{
 				Diagnostic.print("XMIGeneralizationHandler.endElement " + qName);
 
-				System.String namespace_Renamed = XMI11Import.getNamespace(qName);
+				System.String ns = XMI11Import.getNamespace(qName);
 
-				if (myNamespaceUml.Equals(namespace_Renamed))
+				if (myNamespaceUml.Equals(ns))
 				{
 					// Leaving a parent or child tag clears the role so later references are not
 					// misassigned.
