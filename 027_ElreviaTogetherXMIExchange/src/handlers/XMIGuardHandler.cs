@@ -21,8 +21,8 @@ namespace Elrevia.Together.XMIExchange.handlers
             // The base handler runs first so the returned child handler already holds the
             // expression element.
             XMLParserHandler returnHandler = base.startElement(uri, localName, qName);
-            System.String namespace_Renamed = XMI11Import.getNamespace(qName);
-            if (myNamespaceUml.Equals(namespace_Renamed) && "BooleanExpression".Equals(localName))
+            System.String ns = XMI11Import.getNamespace(qName);
+            if (myNamespaceUml.Equals(ns) && "BooleanExpression".Equals(localName))
             {
                 try
                 {
