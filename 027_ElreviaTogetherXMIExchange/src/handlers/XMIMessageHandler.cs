@@ -31,8 +31,8 @@ namespace Elrevia.Together.XMIExchange.handlers
             {
                 myCurrentElement = localName;
 
-                System.String namespace_Renamed = XMI11Import.getNamespace(qName);
-                if (myNamespaceUml.Equals(namespace_Renamed))
+                System.String ns = XMI11Import.getNamespace(qName);
+                if (myNamespaceUml.Equals(ns))
                 {
                     // Roles: 1 sender, 2 receiver, 3 communication connection, 4 action; 0 means
                     // none.
@@ -74,8 +74,8 @@ namespace Elrevia.Together.XMIExchange.handlers
         {
             try
             {
-                System.String namespace_Renamed = XMI11Import.getNamespace(qName);
-                if (myNamespaceUml.Equals(namespace_Renamed))
+                System.String ns = XMI11Import.getNamespace(qName);
+                if (myNamespaceUml.Equals(ns))
                 {
                     // Every role tag resets the role to 0 on close, so references outside a role
                     // tag are not given one.
