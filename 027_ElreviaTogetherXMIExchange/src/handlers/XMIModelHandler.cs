@@ -31,8 +31,8 @@ namespace Elrevia.Together.XMIExchange.handlers
 			// Inside such a model every other child is skipped by returning this handler.
 			if (myNotInProject)
 			{
-				System.String namespace_Renamed = XMI11Import.getNamespace(qName);
-				if (myNamespaceUml.Equals(namespace_Renamed))
+				System.String ns = XMI11Import.getNamespace(qName);
+				if (myNamespaceUml.Equals(ns))
 				{
 					try
 					{
@@ -41,7 +41,7 @@ namespace Elrevia.Together.XMIExchange.handlers
 						if ("Class".Equals(localName) || "Interface".Equals(localName))
 						{
 							XMIHandler handler = new XMINotInProjectElementHandler();
-							handler.setHandledNamespace(namespace_Renamed);
+							handler.setHandledNamespace(ns);
 							handler.setHandledTag(localName);
 							handler.setParentHandler(this);
 							handler.setErrorHandler(myErrorHandler);
