@@ -29,9 +29,9 @@ namespace Elrevia.Together.XMIExchange.handlers
 		{
 			try
 			{
-				System.String namespace_Renamed = XMI11Import.getNamespace(qName);
+				System.String ns = XMI11Import.getNamespace(qName);
 
-				if (myNamespaceUml.Equals(namespace_Renamed))
+				if (myNamespaceUml.Equals(ns))
 				{
 					// Type tags pass on to the base handler after enabling the type; only
 					// defaultValue is consumed here.
@@ -67,9 +67,9 @@ namespace Elrevia.Together.XMIExchange.handlers
 		{
 			try
 			{
-				System.String namespace_Renamed = XMI11Import.getNamespace(qName);
+				System.String ns = XMI11Import.getNamespace(qName);
 
-				if (myNamespaceUml.Equals(namespace_Renamed))
+				if (myNamespaceUml.Equals(ns))
 				{
 					// Closing the type tag only logs; the type flag stays enabled.
 					if ("Parameter.type".Equals(localName))
