@@ -18,8 +18,8 @@ namespace Elrevia.Together.XMIExchange.handlers
 
 		public override XMLParserHandler startElement(System.String uri, System.String localName, System.String qName)
 		{
-			System.String namespace_Renamed = XMI11Import.getNamespace(qName);
-			if (myNamespaceUml.Equals(namespace_Renamed) && "Partition.contents".Equals(localName))
+			System.String ns = XMI11Import.getNamespace(qName);
+			if (myNamespaceUml.Equals(ns) && "Partition.contents".Equals(localName))
 			{
 				((XMIPartition)myXMIElement).allowContent(true);
 			}
@@ -31,8 +31,8 @@ namespace Elrevia.Together.XMIExchange.handlers
 		/// </summary>
 		public override void endElement(System.String utl, System.String localName, System.String qName)
 		{
-			System.String namespace_Renamed = XMI11Import.getNamespace(qName);
-			if (myNamespaceUml.Equals(namespace_Renamed) && "Partition.contents".Equals(localName))
+			System.String ns = XMI11Import.getNamespace(qName);
+			if (myNamespaceUml.Equals(ns) && "Partition.contents".Equals(localName))
 			{
 				((XMIPartition)myXMIElement).allowContent(false);
 			}
