@@ -21,9 +21,9 @@ namespace Elrevia.Together.XMIExchange.handlers
 		{
 			try
 			{
-				System.String namespace_Renamed = XMI11Import.getNamespace(qName);
+				System.String ns = XMI11Import.getNamespace(qName);
 
-				if (myNamespaceUml.Equals(namespace_Renamed))
+				if (myNamespaceUml.Equals(ns))
 				{
 					// Only Stereotype.extendedElement is consumed; other tags go to the base
 					// handler for child dispatch.
@@ -60,8 +60,8 @@ namespace Elrevia.Together.XMIExchange.handlers
 		{
 			try
 			{
-				System.String namespace_Renamed = XMI11Import.getNamespace(qName);
-				if (myNamespaceUml.Equals(namespace_Renamed) && "Stereotype.extendedElement".Equals(localName))
+				System.String ns = XMI11Import.getNamespace(qName);
+				if (myNamespaceUml.Equals(ns) && "Stereotype.extendedElement".Equals(localName))
 				{
 					((XMIStereotype)myXMIElement).allowReference(false);
 				}
