@@ -26,9 +26,9 @@ namespace Elrevia.Together.XMIExchange.handlers
 
 			try
 			{
-				System.String namespace_Renamed = XMI11Import.getNamespace(qName);
+				System.String ns = XMI11Import.getNamespace(qName);
 
-				if (myNamespaceUml.Equals(namespace_Renamed))
+				if (myNamespaceUml.Equals(ns))
 				{
 					if ("TaggedValue.modelElement".Equals(localName))
 					{
@@ -57,8 +57,8 @@ namespace Elrevia.Together.XMIExchange.handlers
 		{
 			try
 			{
-				System.String namespace_Renamed = XMI11Import.getNamespace(qName);
-				if (myNamespaceUml.Equals(namespace_Renamed) && "TaggedValue.modelElement".Equals(localName))
+				System.String ns = XMI11Import.getNamespace(qName);
+				if (myNamespaceUml.Equals(ns) && "TaggedValue.modelElement".Equals(localName))
 				{
 					((XMITaggedValue)myXMIElement).allowReference(false);
 				}
