@@ -23,8 +23,8 @@ namespace Elrevia.Together.XMIExchange.handlers
 			try
 			{
 				myCurrentElement = localName;
-				System.String namespace_Renamed = XMI11Import.getNamespace(qName);
-				if (myNamespaceUml.Equals(namespace_Renamed))
+				System.String ns = XMI11Import.getNamespace(qName);
+				if (myNamespaceUml.Equals(ns))
 				{
 					if ("TemplateArgument.modelElement".Equals(localName))
 					{
@@ -53,8 +53,8 @@ namespace Elrevia.Together.XMIExchange.handlers
 		{
 			try
 			{
-				System.String namespace_Renamed = XMI11Import.getNamespace(qName);
-				if (myNamespaceUml.Equals(namespace_Renamed))
+				System.String ns = XMI11Import.getNamespace(qName);
+				if (myNamespaceUml.Equals(ns))
 				{
 					if ("TemplateArgument.modelElement".Equals(localName))
 					{
