@@ -20,8 +20,8 @@ namespace Elrevia.Together.XMIExchange.handlers
             try
             {
                 myCurrentElement = localName;
-                System.String namespace_Renamed = XMI11Import.getNamespace(qName);
-                if (myNamespaceUml.Equals(namespace_Renamed))
+                System.String ns = XMI11Import.getNamespace(qName);
+                if (myNamespaceUml.Equals(ns))
                 {
                     // The template tag enables the template slot; parameter and defaultElement
                     // both enable the parameter slot.
@@ -57,8 +57,8 @@ namespace Elrevia.Together.XMIExchange.handlers
         {
             try
             {
-                System.String namespace_Renamed = XMI11Import.getNamespace(qName);
-                if (myNamespaceUml.Equals(namespace_Renamed))
+                System.String ns = XMI11Import.getNamespace(qName);
+                if (myNamespaceUml.Equals(ns))
                 {
                     if ("TemplateParameter.template".Equals(localName))
                     {
