@@ -338,8 +338,8 @@ namespace Elrevia.Together.XMIExchange.handlers {
 					if (!"xmi:type".Equals(attributes.getQName(i)))
 					{
 						System.String attrName = attributes.getLocalName(i);
-						System.String value_Renamed = attributes.getValue(i);
-						table[attrName] = value_Renamed;
+						System.String value = attributes.getValue(i);
+						table[attrName] = value;
 					}
 				}
 
