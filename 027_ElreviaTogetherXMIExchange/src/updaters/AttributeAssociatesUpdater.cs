@@ -14,13 +14,13 @@ namespace Elrevia.Together.XMIExchange.updaters
 			{
 				System.String xmiRef = taggedVal.getReference();
 				Elrevia.Together.OpenAPI3.Model.Elements.Entity rwiEl = Elrevia.Together.XMIExchange.util.XMIImportUtils.getRwiElement(xmiRef);
-				System.String value_Renamed = taggedVal.getValue();
+				System.String value = taggedVal.getValue();
 				// An unresolved reference or a missing value is skipped without an error.
-				if (rwiEl != null && value_Renamed != null)
+				if (rwiEl != null && value != null)
 				{
 					// The stored value is the name returned by Renamer.getNewFqn, not the raw
 					// tagged value.
-					System.String val = Elrevia.Together.XMIExchange.util.Renamer.getNewFqn(value_Renamed);
+					System.String val = Elrevia.Together.XMIExchange.util.Renamer.getNewFqn(value);
 					Elrevia.Together.XMIExchange.util.XMIImportUtils.setPropertyThrow(rwiEl, Elrevia.Together.XMIExchange.util.XMIPropertySet.ASSOCIATES, val);
 				}
 			}
