@@ -120,17 +120,17 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 		}
 		
 		/// <summary> Processes the if statements </summary>
-		public override void  processIfStmt(SciIfStatement is_Renamed)
+		public override void  processIfStmt(SciIfStatement ifs)
 		{
 			// Once the selection lies wholly inside the then branch, the else branch cannot affect
 			// it and is skipped.
-			processExpression(is_Renamed.Condition);
+			processExpression(ifs.Condition);
 			
-			SciStatement then = is_Renamed.ThenStatement;
+			SciStatement then = ifs.ThenStatement;
 			processStatement(then);
 			if (!isSelectionInside(then))
 			{
-				processStatement(is_Renamed.ElseStatement);
+				processStatement(ifs.ElseStatement);
 			}
 		}
 		
