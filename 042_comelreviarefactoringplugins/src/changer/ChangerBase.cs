@@ -48,7 +48,7 @@ namespace com.elrevia.refactoring.plugins.changer
 
         public abstract SciTextPositions changeReference(SciReference refer, SciElement el2change);
 
-        public abstract void moveClass(SciClass class_Renamed, SciNamespace namespace_Renamed);
+        public abstract void moveClass(SciClass sourceClass, SciNamespace destinationNamespace);
 
         public abstract void commit();
 
@@ -119,18 +119,18 @@ namespace com.elrevia.refactoring.plugins.changer
             {
                 return project.RootNamespace;
             }
-            SciNamespace namespace_Renamed = SciGateAccess.Gate.findNamespace(project, namespaceQualifiedName);
-            if (namespace_Renamed == null)
+            SciNamespace ns = SciGateAccess.Gate.findNamespace(project, namespaceQualifiedName);
+            if (ns == null)
             {
-                namespace_Renamed = SciGateAccess.Gate.createNamespace(project, namespaceQualifiedName);
-                if (namespace_Renamed == null)
+                ns = SciGateAccess.Gate.createNamespace(project, namespaceQualifiedName);
+                if (ns == null)
                 {
                     throw new RefactoringException(
                         I18n.getInstance().loadString("ChangerBase.cant.create.namespace", namespaceQualifiedName));
                 }
             }
 
-            return namespace_Renamed;
+            return ns;
         }
 
         /// <summary>
