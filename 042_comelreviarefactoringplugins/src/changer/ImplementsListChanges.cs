@@ -41,10 +41,10 @@ namespace com.elrevia.refactoring.plugins.changer
         public ImplementsListChanges(SciMember member)
         {
             this.member = member;
-            SciLanguageHelper helper_Renamed = member.Project.GetLanguageHelper();
-            if (helper_Renamed is SciVBNetHelper)
+            SciLanguageHelper languageHelper = member.Project.GetLanguageHelper();
+            if (languageHelper is SciVBNetHelper)
             {
-                this.helper = (SciVBNetHelper)helper_Renamed;
+                this.helper = (SciVBNetHelper)languageHelper;
             }
             else
             {
