@@ -307,7 +307,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
 			return false;
 		}
 		
-		public virtual void  makeOverride(SciMember member, bool override_Renamed)
+		public virtual void  makeOverride(SciMember member, bool turnOn)
 		{
 		}
 		

@@ -77,7 +77,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
 			return canOverride(member);
 		}
 		
-		public override void  makeOverride(SciMember member, bool override_Renamed)
+		public override void  makeOverride(SciMember member, bool turnOn)
 		{
 		}
 		

@@ -189,7 +189,7 @@ namespace com.elrevia.refactoring.plugins.util.sci
 		/// <summary>
 		/// Makes a member from an inherited class override an ancestor's member
 		/// </summary>
-		void makeOverride(SciMember member, bool override_Renamed);
+		void makeOverride(SciMember member, bool turnOn);
 
 		/// <summary>
 		/// Makes an inherited member abstract
