@@ -59,7 +59,7 @@ public class RegistryCash
 		}
 	}
 	
-	public virtual System.Object get_Renamed(System.Object[] keys)
+	public virtual System.Object get(System.Object[] keys)
 	{
 		if (idx == 0)
 		{

@@ -104,7 +104,7 @@ namespace Elrevia.Together.XMIExchange.Registry
 			updaterTmp[3] = lang;
 			// A cache hit skips the registry search. Only non-null results are cached, so a lookup
 			// that finds nothing is searched again on every call.
-			IXMIElementUpdater result = (IXMIElementUpdater)updaterCash.get_Renamed(updaterTmp);
+			IXMIElementUpdater result = (IXMIElementUpdater)updaterCash.get(updaterTmp);
 			if (result != null)
 			{
 				return result;
@@ -136,7 +136,7 @@ namespace Elrevia.Together.XMIExchange.Registry
 			updatersTmp[2] = parentType;
 			updatersTmp[3] = lang;
 			// The result is null both on a cache miss and when the cached search found nothing.
-			result = (IXMIElementUpdater[])updatersCash.get_Renamed(updatersTmp);
+			result = (IXMIElementUpdater[])updatersCash.get(updatersTmp);
 			if (result != null)
 			{
 				return result;
@@ -179,7 +179,7 @@ namespace Elrevia.Together.XMIExchange.Registry
 			creatorsTmp[2] = elementType;
 			creatorsTmp[3] = parentType;
 			creatorsTmp[4] = lang;
-			object result = creatorsCash.get_Renamed(creatorsTmp);
+			object result = creatorsCash.get(creatorsTmp);
 			if (result != null)
 			{
 				return result;
@@ -240,7 +240,7 @@ namespace Elrevia.Together.XMIExchange.Registry
 			handlersTmp[0] = fullName;
 			handlersTmp[1] = p_fullName;
 			// The cache holds the provider, not the handler, so every hit calls GetHandler again.
-			result = (TmpHandlerProvider)handlersCash.get_Renamed(handlersTmp);
+			result = (TmpHandlerProvider)handlersCash.get(handlersTmp);
 			if (result != null)
 			{
 				return result.GetHandler();

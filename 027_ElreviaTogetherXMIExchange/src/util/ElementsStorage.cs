@@ -94,7 +94,7 @@ namespace Elrevia.Together.XMIExchange.util
 				rwiElementsReverse.Add(newElement, xmiid);
 				rwiElements[xmiid] = newElement;
 				
-				XMIElement element = get_Renamed(xmiid, false);
+				XMIElement element = get(xmiid, false);
 				if (element != null)
 				{
 					element.setRwiElement(newElement);
@@ -113,7 +113,7 @@ namespace Elrevia.Together.XMIExchange.util
 			Entity result = (Entity) rwiElements[xmiid];
 			if (result == null)
 			{
-				XMIElement element = get_Renamed(xmiid, false);
+				XMIElement element = get(xmiid, false);
 				if (element == null)
 				{
 					if (throwError)
@@ -133,7 +133,7 @@ namespace Elrevia.Together.XMIExchange.util
 			return result;
 		}
 
-		public virtual XMIElement get_Renamed(System.String xmiid, bool throwError)
+		public virtual XMIElement get(System.String xmiid, bool throwError)
 		{
 			if (xmiid == null)
 			{

@@ -128,7 +128,7 @@ namespace Elrevia.Together.XMIExchange.util
 			{
 				// A missing id is logged as an error and null returned; use storage directly with
 				// throwError false to look up quietly.
-				return ElementsStorage.instance().get_Renamed(xmiid, true);
+				return ElementsStorage.instance().get(xmiid, true);
 			}
 			catch (XMIException e)
 			{
