@@ -28,7 +28,7 @@ namespace com.elrevia.refactoring.plugins.changer
 
         public abstract SciTextPositions replaceExpression(SciExpression exp, String exprText);
 
-        public abstract void changeParameters(SciMethod method, String[] params_Renamed);
+        public abstract void changeParameters(SciMethod method, String[] parameters);
 
         public abstract bool renameElement(SciElement element, String newName);
 
