@@ -261,10 +261,10 @@ namespace com.elrevia.refactoring.plugins.inline
 				}
 			}
 			
-			System.Collections.IEnumerator enum_Renamed = refs.GetEnumerator();
-			while (enum_Renamed.MoveNext())
+			System.Collections.IEnumerator refEnumerator = refs.GetEnumerator();
+			while (refEnumerator.MoveNext())
 			{
-				SciReference refer = (SciReference) enum_Renamed.Current;
+				SciReference refer = (SciReference) refEnumerator.Current;
 				if (!filter(refer))
 				{
 					// refCount ends as the number of references that will be replaced.
