@@ -36,7 +36,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 			}
 			
 		}
-		private bool mayBeStatic_Renamed_Field = true;
+		private bool staticPossible = true;
 		
 		private bool returnFound;
 		private SciStatement jumpOut;
@@ -152,9 +152,9 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 			SciElement target = expr.ReferencedElement;
 			// The flag only ever goes from true to false, on the first reference in the selection
 			// that the static checker rejects.
-			if (isInsideSelection(expr) && mayBeStatic_Renamed_Field && !staticChecker.canBeStatic(expr))
+			if (isInsideSelection(expr) && staticPossible && !staticChecker.canBeStatic(expr))
 			{
-				mayBeStatic_Renamed_Field = false;
+				staticPossible = false;
 			}
 			if (target is SciParameter || SciTools.isLocalVariable(target))
 			{
@@ -348,7 +348,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 		
 		public virtual bool mayBeStatic()
 		{
-			return mayBeStatic_Renamed_Field;
+			return staticPossible;
 		}
 	}
 }
