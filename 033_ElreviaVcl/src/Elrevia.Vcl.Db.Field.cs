@@ -38,8 +38,7 @@ namespace Elrevia.Vcl
 
         protected internal override double GetAsFloat()
         {
-            double Result = (double) GetAsInteger();
-            return Result;
+            return GetAsInteger();
         }
 
         protected internal override int GetAsInteger()
@@ -52,8 +51,7 @@ namespace Elrevia.Vcl
 
         protected internal override long GetAsLargeInt()
         {
-            long Result = (long) GetAsInteger();
-            return Result;
+            return GetAsInteger();
         }
 
         protected internal override string GetAsString()
@@ -81,8 +79,7 @@ namespace Elrevia.Vcl
 
         protected internal override int GetDataSize()
         {
-            int Result = 4;
-            return Result;
+            return 4;
         }
 
         protected internal override void GetText(ref string Text, bool DisplayText)
@@ -100,7 +97,7 @@ namespace Elrevia.Vcl
                 if (DelphiSystem.WStrCmp(FormatStr, "") == 0)
                     Text = SysUtils.IntToStr(Value);
                 else
-                    Text = SysUtils.FormatFloat(FormatStr, (double) Value);
+                    Text = SysUtils.FormatFloat(FormatStr, Value);
             }
             else
                 Text = "";
@@ -180,7 +177,7 @@ namespace Elrevia.Vcl
         {
             // A long outside the int range is rejected before the cast, which keeps the low 32 bits.
             if ((Value < int.MinValue) || (Value > int.MaxValue))
-                RangeError((double) Value, (double) int.MinValue, (double) int.MaxValue);
+                RangeError(Value, int.MinValue, int.MaxValue);
             SetAsInteger((int) Value);
         }
 
@@ -195,7 +192,7 @@ namespace Elrevia.Vcl
                 // Parse failure raises a database error naming the value and the field, so
                 // SetAsInteger below runs only on a parsed number.
                 if (!SysUtils.TryStrToInt(Value, out Temp))
-                    Db.DatabaseErrorFmt(DelphiSystem.LoadResString(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidIntegerValue"), new object[] { (object) Value, (object) DisplayName }, null);
+                    Db.DatabaseErrorFmt(DelphiSystem.LoadResString(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidIntegerValue"), new object[] { Value, DisplayName }, null);
                 SetAsInteger(Temp);
             }
         }
@@ -210,8 +207,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                int Result = GetAsInteger();
-                return Result;
+                return GetAsInteger();
             }
             set
             {
@@ -225,8 +221,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                int Result = FMaxValue;
-                return Result;
+                return FMaxValue;
             }
             set
             {
@@ -240,8 +235,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                int Result = FMinValue;
-                return Result;
+                return FMinValue;
             }
             set
             {
@@ -289,8 +283,7 @@ namespace Elrevia.Vcl
             /// </summary>
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TIntegerField(AOwner);
-                return Result;
+                return new TIntegerField(AOwner);
             }
         }
 
@@ -303,8 +296,7 @@ namespace Elrevia.Vcl
         /// </summary>
         protected internal override int GetDataSize()
         {
-            int Result = 2;
-            return Result;
+            return 2;
         }
 
         protected internal override void SetAsInteger(int Value)
@@ -389,8 +381,7 @@ namespace Elrevia.Vcl
 
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TWordField(AOwner);
-                return Result;
+                return new TWordField(AOwner);
             }
         }
 
@@ -455,7 +446,7 @@ namespace Elrevia.Vcl
                 try
                 {
                     if (GetData(Temp, true))
-                        Result = (Marshal.ReadInt16(Temp) != (short) 0);
+                        Result = (Marshal.ReadInt16(Temp) != 0);
                     else
                         Result = false;
                 }
@@ -486,7 +477,7 @@ namespace Elrevia.Vcl
                     // Native text picks caption 1 for a nonzero word and caption 0 for zero. A
                     // null value gives an empty string.
                     if (GetData(Buffer, true))
-                        Result = FTextValues[Marshal.ReadInt16(Buffer) != (short) 0 ? 1 : 0];
+                        Result = FTextValues[Marshal.ReadInt16(Buffer) != 0 ? 1 : 0];
                     else
                         Result = "";
                 }
@@ -511,7 +502,7 @@ namespace Elrevia.Vcl
                 try
                 {
                     if (GetData(Buffer, true))
-                        Result = Marshal.ReadInt16(Buffer) != (short) 0;
+                        Result = Marshal.ReadInt16(Buffer) != 0;
                     else
                         Result = Variants.Null();
                 }
@@ -525,8 +516,7 @@ namespace Elrevia.Vcl
 
         protected internal override int GetDataSize()
         {
-            int Result = 2;
-            return Result;
+            return 2;
         }
 
         /// <summary>
@@ -565,9 +555,9 @@ namespace Elrevia.Vcl
                     // Always writes 1 or 0, so a native value written here reads back as exactly
                     // one of the two captions.
                     if (Value)
-                        Marshal.WriteInt16(Buffer, (short) 1);
+                        Marshal.WriteInt16(Buffer, 1);
                     else
-                        Marshal.WriteInt16(Buffer, (short) 0);
+                        Marshal.WriteInt16(Buffer, 0);
                     SetData(Buffer, true);
                 }
                 finally
@@ -606,7 +596,7 @@ namespace Elrevia.Vcl
             else if (SysUtils.SameText(Value, DelphiSystem.Copy(FTextValues[1], 1, l)))
                 SetAsBoolean(true);
             else
-                Db.DatabaseErrorFmt(DelphiSystem.LoadResString(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidBoolValue"), new object[] { (object) Value, (object) DisplayName }, null);
+                Db.DatabaseErrorFmt(DelphiSystem.LoadResString(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidBoolValue"), new object[] { Value, DisplayName }, null);
         }
 
         protected internal override void SetVarValue([In] [Variant] object Value)
@@ -628,8 +618,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                bool Result = GetAsBoolean();
-                return Result;
+                return GetAsBoolean();
             }
             set
             {
@@ -642,8 +631,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                string Result = FDisplayValues;
-                return Result;
+                return FDisplayValues;
             }
             [param:In]
             set
@@ -677,8 +665,7 @@ namespace Elrevia.Vcl
 
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TBooleanField(AOwner);
-                return Result;
+                return new TBooleanField(AOwner);
             }
         }
 
@@ -723,7 +710,7 @@ namespace Elrevia.Vcl
                 Value = 15;
             if (FPrecision != Value)
             {
-                FPrecision = (int)Value;
+                FPrecision = Value;
                 PropertyChanged(false);
             }
         }
@@ -735,7 +722,7 @@ namespace Elrevia.Vcl
         internal void UpdateCheckRange()
         {
             TFloatField Self = this;
-            Self.FCheckRange = ((FMinValue != ((double) 0)) || (FMaxValue != ((double) 0)));
+            Self.FCheckRange = ((FMinValue != (0)) || (FMaxValue != (0)));
         }
 
         protected internal override double GetAsFloat()
@@ -771,14 +758,12 @@ namespace Elrevia.Vcl
         {
             // Rounds with banker's rounding (2.5 gives 2, 3.5 gives 4). A result beyond the long
             // range throws OverflowException.
-            int Result = (int) checked((long) System.Math.Round((double) GetAsFloat()));
-            return Result;
+            return (int) checked((long) System.Math.Round((double) GetAsFloat()));
         }
 
         protected internal override long GetAsLargeInt()
         {
-            long Result = checked((long) System.Math.Round((double) GetAsFloat()));
-            return Result;
+            return checked((long) System.Math.Round((double) GetAsFloat()));
         }
 
         protected internal override string GetAsString()
@@ -836,8 +821,7 @@ namespace Elrevia.Vcl
 
         protected internal override int GetDataSize()
         {
-            int Result = 8;
-            return Result;
+            return 8;
         }
 
         protected internal override void GetText(ref string Text, bool DisplayText)
@@ -910,7 +894,7 @@ namespace Elrevia.Vcl
 
         protected internal override void SetAsInteger(int Value)
         {
-            SetAsFloat((double) Value);
+            SetAsFloat(Value);
         }
 
         protected internal override void SetAsLargeInt(long Value)
@@ -934,7 +918,7 @@ namespace Elrevia.Vcl
                 // Parsing uses the current locale's decimal separator. Bad text raises a database
                 // error before SetAsFloat is reached.
                 if (!SysUtils.TryStrToFloat(Value, out Temp))
-                    Db.DatabaseErrorFmt(DelphiSystem.LoadResString(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidFloatValue"), new object[] { (object) Value, (object) DisplayName }, null);
+                    Db.DatabaseErrorFmt(DelphiSystem.LoadResString(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidFloatValue"), new object[] { Value, DisplayName }, null);
                 SetAsFloat(Temp);
             }
         }
@@ -961,8 +945,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                double Result = GetAsFloat();
-                return Result;
+                return GetAsFloat();
             }
             set
             {
@@ -979,8 +962,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                bool Result = FCurrency;
-                return Result;
+                return FCurrency;
             }
             set
             {
@@ -993,8 +975,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                double Result = FMaxValue;
-                return Result;
+                return FMaxValue;
             }
             set
             {
@@ -1007,8 +988,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                double Result = FMinValue;
-                return Result;
+                return FMinValue;
             }
             set
             {
@@ -1022,8 +1002,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                int Result = FPrecision;
-                return Result;
+                return FPrecision;
             }
             set
             {
@@ -1056,8 +1035,7 @@ namespace Elrevia.Vcl
 
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TFloatField(AOwner);
-                return Result;
+                return new TFloatField(AOwner);
             }
         }
 
@@ -1084,8 +1062,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                bool Result = base.currency;
-                return Result;
+                return base.currency;
             }
             set
             {
@@ -1116,8 +1093,7 @@ namespace Elrevia.Vcl
 
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TCurrencyField(AOwner);
-                return Result;
+                return new TCurrencyField(AOwner);
             }
         }
     }
@@ -1129,8 +1105,7 @@ namespace Elrevia.Vcl
         /// </summary>
         protected internal override int GetDataSize()
         {
-            int Result = 4;
-            return Result;
+            return 4;
         }
 
         public TDateField(Component AOwner)
@@ -1164,8 +1139,7 @@ namespace Elrevia.Vcl
 
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TDateField(AOwner);
-                return Result;
+                return new TDateField(AOwner);
             }
         }
 
@@ -1238,8 +1212,7 @@ namespace Elrevia.Vcl
 
         protected internal override double GetAsFloat()
         {
-            double Result = (double) GetAsDateTime();
-            return Result;
+            return (double) GetAsDateTime();
         }
 
         protected internal override string GetAsString()
@@ -1265,16 +1238,14 @@ namespace Elrevia.Vcl
 
         protected internal override unsafe int GetDataSize()
         {
-            int Result = sizeof(TDateTime);
-            return Result;
+            return sizeof(TDateTime);
         }
 
         protected internal override int GetDefaultWidth()
         {
             // Width is two characters per data byte plus two: 18 for an 8-byte date-time, 10 for a
             // 4-byte TDateField.
-            int Result = (DataSize << 1) + 2;
-            return Result;
+            return (DataSize << 1) + 2;
         }
 
         protected internal override void GetText(ref string Text, bool DisplayText)
@@ -1322,7 +1293,7 @@ namespace Elrevia.Vcl
         {
             if (DataSet.IsManaged)
             {
-                SetData((object) Value, true);
+                SetData(Value, true);
             }
             else
             {
@@ -1392,8 +1363,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                TDateTime Result = GetAsDateTime();
-                return Result;
+                return GetAsDateTime();
             }
             set
             {
@@ -1406,8 +1376,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                string Result = FDisplayFormat;
-                return Result;
+                return FDisplayFormat;
             }
             [param:In]
             set
@@ -1427,8 +1396,7 @@ namespace Elrevia.Vcl
             [return:TEditMask]
             get
             {
-                string Result = base.EditMask;
-                return Result;
+                return base.EditMask;
             }
             [param:In]
             [param:TEditMask]
@@ -1462,8 +1430,7 @@ namespace Elrevia.Vcl
 
             public override object CreateInstance(Component AOwner)
             {
-                object Result = new TDateTimeField(AOwner);
-                return Result;
+                return new TDateTimeField(AOwner);
             }
         }
 

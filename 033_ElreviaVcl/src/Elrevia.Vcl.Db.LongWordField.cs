@@ -33,8 +33,7 @@ namespace Elrevia.Vcl
 
 			public override object __n44d8890f883820620ec58307(Component AOwner)
 			{
-				object result = new TLongWordField(AOwner);
-				return result;
+				return new TLongWordField(AOwner);
 			}
 		}
 
@@ -46,7 +45,7 @@ namespace Elrevia.Vcl
 		{
 			if (Value < Min || Value > Max)
 			{
-				this.RangeError(Value, (double)Min, (double)Max);
+				this.RangeError(Value, Min, Max);
 			}
 		}
 
@@ -55,8 +54,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				uint result = this.GetAsLongWord();
-				return result;
+				return this.GetAsLongWord();
 			}
 			set
 			{
@@ -69,8 +67,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				uint result = this.FMaxValue;
-				return result;
+				return this.FMaxValue;
 			}
 			set
 			{
@@ -83,8 +80,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				uint result = this.FMinValue;
-				return result;
+				return this.FMinValue;
 			}
 			set
 			{
@@ -108,8 +104,7 @@ namespace Elrevia.Vcl
 
 		protected internal override double GetAsFloat()
 		{
-			double result = (double)this.GetAsLongWord();
-			return result;
+			return this.GetAsLongWord();
 		}
 
 		/// <summary>
@@ -118,30 +113,28 @@ namespace Elrevia.Vcl
 		/// </summary>
 		protected internal override int GetAsInteger()
 		{
-			uint uInt = 0u;
-			if (!this.GetValue(ref uInt))
+			uint value = 0u;
+			if (!this.GetValue(ref value))
 			{
-				uInt = 0u;
+				value = 0u;
 			}
-			else if (uInt > 2147483647u)
+			else if (value > 2147483647u)
 			{
-				this.RangeError((double)uInt, 0.0, 2147483647.0);
+				this.RangeError(value, 0.0, 2147483647.0);
 			}
-			int result = (int)uInt;
-			return result;
+			return (int)value;
 		}
 
 		protected internal override long GetAsLargeInt()
 		{
-			uint uInt = 0u;
-			if (!this.GetValue(ref uInt))
+			uint value = 0u;
+			if (!this.GetValue(ref value))
 			{
-				uInt = 0u;
+				value = 0u;
 			}
 			// The cast goes through ulong so the value is zero-extended: 4294967295 becomes
 			// 4294967295L, not -1.
-			long result = (long)((ulong)uInt);
-			return result;
+			return (long)((ulong)value);
 		}
 
 		protected internal virtual uint GetAsLongWord()
@@ -157,11 +150,11 @@ namespace Elrevia.Vcl
 		protected internal override string GetAsString()
 		{
 			string result;
-			uint uInt = 0u;
-			if (this.GetValue(ref uInt))
+			uint value = 0u;
+			if (this.GetValue(ref value))
 			{
 				// Widening to long keeps values above int.MaxValue positive in the text.
-				result = System.__nab6c5ba10483b66f2ce26dfd((long)((ulong)uInt));
+				result = System.__nab6c5ba10483b66f2ce26dfd((long)((ulong)value));
 			}
 			else
 			{
@@ -173,11 +166,11 @@ namespace Elrevia.Vcl
 		[return: Variant]
 		protected internal override object GetAsVariant()
 		{
-			uint uInt = 0u;
+			uint value = 0u;
 			object result;
-			if (this.GetValue(ref uInt))
+			if (this.GetValue(ref value))
 			{
-				result = VariantHelper.op_Implicit(uInt);
+				result = VariantHelper.op_Implicit(value);
 			}
 			else
 			{
@@ -188,8 +181,7 @@ namespace Elrevia.Vcl
 
 		protected internal override int GetDataSize()
 		{
-			int result = 4;
-			return result;
+			return 4;
 		}
 
 		/// <summary>
@@ -198,8 +190,8 @@ namespace Elrevia.Vcl
 		/// </summary>
 		protected internal override void GetText(ref string Text, bool DisplayText)
 		{
-			uint u = 0u;
-			if (this.GetValue(ref u))
+			uint value = 0u;
+			if (this.GetValue(ref value))
 			{
 				string format;
 				if (DisplayText || System.__n5c13c701d68c16d38d30a747(this.FEditFormat, "") == 0)
@@ -212,11 +204,11 @@ namespace Elrevia.Vcl
 				}
 				if (System.__n5c13c701d68c16d38d30a747(format, "") == 0)
 				{
-					Text = System.__nab6c5ba10483b66f2ce26dfd((long)((ulong)u));
+					Text = System.__nab6c5ba10483b66f2ce26dfd((long)((ulong)value));
 				}
 				else
 				{
-					Text = SysUtils.FormatFloat(format, (double)u);
+					Text = SysUtils.FormatFloat(format, value);
 				}
 			}
 			else
@@ -233,18 +225,18 @@ namespace Elrevia.Vcl
 		protected internal virtual bool GetValue(ref uint Value)
 		{
 			bool result;
-			IntPtr intPtr = Marshal.AllocHGlobal(sizeof(int));
+			IntPtr buffer = Marshal.AllocHGlobal(sizeof(int));
 			try
 			{
-				result = this.GetData(intPtr, true);
+				result = this.GetData(buffer, true);
 				if (result)
 				{
-					Value = (uint)Marshal.ReadInt32(intPtr);
+					Value = (uint)Marshal.ReadInt32(buffer);
 				}
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 			return result;
 		}
@@ -267,7 +259,7 @@ namespace Elrevia.Vcl
 			{
 				if (Value < 0)
 				{
-					this.RangeError((double)Value, (double)this.FMinValue, (double)this.FMaxValue);
+					this.RangeError(Value, this.FMinValue, this.FMaxValue);
 				}
 				this.CheckRange((uint)Value, this.FMinValue, this.FMaxValue);
 			}
@@ -275,21 +267,21 @@ namespace Elrevia.Vcl
 			{
 				if (Value < 0)
 				{
-					this.RangeError((double)Value, (double)this.FMinRange, (double)this.FMaxRange);
+					this.RangeError(Value, this.FMinRange, this.FMaxRange);
 				}
 				this.CheckRange((uint)Value, this.FMinRange, this.FMaxRange);
 			}
 			// The int is stored bit for bit, so after passing the range check the stored bytes
 			// equal the uint value.
-			IntPtr intPtr = Marshal.AllocHGlobal(4);
+			IntPtr buffer = Marshal.AllocHGlobal(4);
 			try
 			{
-				Marshal.WriteInt32(intPtr, Value);
-				this.SetData(intPtr, true);
+				Marshal.WriteInt32(buffer, Value);
+				this.SetData(buffer, true);
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 		}
 
@@ -299,41 +291,41 @@ namespace Elrevia.Vcl
 			// are rejected before the uint cast, which truncates to the low 32 bits.
 			if (this.FMinValue != 0u || this.FMaxValue != 0u)
 			{
-				if (Value < 0L || Value > (long)uint.MaxValue)
+				if (Value < 0L || Value > uint.MaxValue)
 				{
-					double value = (double)Value;
+					double value = Value;
 					if (double.IsInfinity(value) || double.IsNaN(value))
 					{
 						throw new OverflowException();
 					}
-					this.RangeError(value, (double)this.FMinValue, (double)this.FMaxValue);
+					this.RangeError(value, this.FMinValue, this.FMaxValue);
 				}
 				this.CheckRange((uint)Value, this.FMinValue, this.FMaxValue);
 			}
 			else
 			{
-				if (Value < 0L || Value > (long)uint.MaxValue)
+				if (Value < 0L || Value > uint.MaxValue)
 				{
-					double value2 = (double)Value;
+					double value2 = Value;
 					if (double.IsInfinity(value2) || double.IsNaN(value2))
 					{
 						throw new OverflowException();
 					}
-					this.RangeError(value2, (double)this.FMinRange, (double)this.FMaxRange);
+					this.RangeError(value2, this.FMinRange, this.FMaxRange);
 				}
 				this.CheckRange((uint)Value, this.FMinRange, this.FMaxRange);
 			}
-			IntPtr intPtr = Marshal.AllocHGlobal(4);
+			IntPtr buffer = Marshal.AllocHGlobal(4);
 			try
 			{
 				// The long-to-int cast keeps only the low 32 bits, which is the same bit pattern
 				// as the uint already range-checked above.
-				Marshal.WriteInt32(intPtr, (int)Value);
-				this.SetData(intPtr, true);
+				Marshal.WriteInt32(buffer, (int)Value);
+				this.SetData(buffer, true);
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 		}
 
@@ -349,15 +341,15 @@ namespace Elrevia.Vcl
 			{
 				this.CheckRange(Value, this.FMinRange, this.FMaxRange);
 			}
-			IntPtr intPtr = Marshal.AllocHGlobal(4);
+			IntPtr buffer = Marshal.AllocHGlobal(4);
 			try
 			{
-				Marshal.WriteInt32(intPtr, (int)Value);
-				this.SetData(intPtr, true);
+				Marshal.WriteInt32(buffer, (int)Value);
+				this.SetData(buffer, true);
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 		}
 

@@ -44,7 +44,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			}));
 			// The element must be a Link. Its two ends are cast to Entity, so any other kind of
 			// end fails the cast here.
-			Link link = (Link)this.myElement;
+			Link link = this.myElement;
 			Entity entity = (Entity)link.Source;
 			Entity entity2 = (Entity)link.Destination;
 			// A link with a missing end writes nothing at all, not even the start tag.
@@ -56,21 +56,21 @@ namespace Elrevia.Together.XMIExchange.elements
 			this.myWriter.writeAttribute("xmi.id", this.myID);
 			// With naming turned off, the name attribute is written as an empty string rather than
 			// left out.
-			string text = "";
+			string name = "";
 			if (this.myNeedName)
 			{
 				// The name is destination then source, for example "{Order-Customer}" for a link
 				// from Customer to Order.
-				text = string.Concat(new object[]
+				name = string.Concat(new object[]
 				{
 					"{",
-					((PropertyMap)entity2).getPropertyValue(XMIPropertySet.NAME),
+					entity2.getPropertyValue(XMIPropertySet.NAME),
 					'-',
-					((PropertyMap)entity).getPropertyValue(XMIPropertySet.NAME),
+					entity.getPropertyValue(XMIPropertySet.NAME),
 					"}"
 				});
 			}
-			this.myWriter.writeAttribute("name", text, true);
+			this.myWriter.writeAttribute("name", name, true);
 			this.myWriter.writeAttribute("visibility", this.visibilityValue());
 			this.myWriter.writeAttribute("isSpecification", this.isSpecificationValue());
 			this.myWriter.writeAttribute("isAbstract", this.isAbstractValue(), true);
@@ -78,12 +78,12 @@ namespace Elrevia.Together.XMIExchange.elements
 			this.myWriter.writeCloseBrasket();
 			this.myWriter.writeStartTag("UML", "AssociationRole.multiplicity", true);
 			// An empty or missing cardinality is written as multiplicity "1".
-			string text2 = ((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.CARDINALITY);
-			if (text2 == null || text2.Length == 0)
+			string multiplicity = this.myElement.getPropertyValue(XMIPropertySet.CARDINALITY);
+			if (multiplicity == null || multiplicity.Length == 0)
 			{
-				text2 = "1";
+				multiplicity = "1";
 			}
-			new XMIMultiplicity(this.myWriter, text2).writeXMI11Element();
+			new XMIMultiplicity(this.myWriter, multiplicity).writeXMI11Element();
 			this.myWriter.writeEndTag("UML", "AssociationRole.multiplicity");
 			this.myWriter.writeStartTag("UML", "Association.connection", true);
 			// Supplier is written before client, so the destination end always comes first in
@@ -105,20 +105,20 @@ namespace Elrevia.Together.XMIExchange.elements
 			if ("supplier".Equals(whatEnd))
 			{
 				entity = (Entity)link.Destination;
-				((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.SUPPLIER_CARDINALITY);
-				((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.SUPPLIER_ROLE);
+				this.myElement.getPropertyValue(XMIPropertySet.SUPPLIER_CARDINALITY);
+				this.myElement.getPropertyValue(XMIPropertySet.SUPPLIER_ROLE);
 			}
 			else
 			{
 				if ("client".Equals(whatEnd))
 				{
 					entity = (Entity)link.Source;
-					((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.CLIENT_CARDINALITY);
-					if (((PropertyMap)this.myElement).hasProperty(XMIPropertySet.LINK_TYPE_AGGREGATION))
+					this.myElement.getPropertyValue(XMIPropertySet.CLIENT_CARDINALITY);
+					if (this.myElement.hasProperty(XMIPropertySet.LINK_TYPE_AGGREGATION))
 					{
 						value = "aggregate";
 					}
-					((PropertyMap)this.myElement).getPropertyValue(XMIPropertySet.CLIENT_ROLE);
+					this.myElement.getPropertyValue(XMIPropertySet.CLIENT_ROLE);
 				}
 				else
 				{

@@ -28,7 +28,7 @@ namespace com.elrevia.refactoring.plugins.changer
 
         public abstract SciTextPositions replaceExpression(SciExpression exp, String exprText);
 
-        public abstract void changeParameters(SciMethod method, String[] params_Renamed);
+        public abstract void changeParameters(SciMethod method, String[] parameters);
 
         public abstract bool renameElement(SciElement element, String newName);
 
@@ -48,11 +48,11 @@ namespace com.elrevia.refactoring.plugins.changer
 
         public abstract SciTextPositions changeReference(SciReference refer, SciElement el2change);
 
-        public abstract void moveClass(SciClass class_Renamed, SciNamespace namespace_Renamed);
+        public abstract void moveClass(SciClass sourceClass, SciNamespace destinationNamespace);
 
         public abstract void commit();
 
-        public abstract void changeFutureReference(SciElementGetter sciElementGetter, int offset, String name);
+        public abstract void changeFutureReference(SciElementGetter sciElementGetter, int referenceIndex, String name);
 
         public abstract SciTextPositions changeReference(SciReference refer, String name);
 
@@ -119,18 +119,18 @@ namespace com.elrevia.refactoring.plugins.changer
             {
                 return project.RootNamespace;
             }
-            SciNamespace namespace_Renamed = SciGateAccess.Gate.findNamespace(project, namespaceQualifiedName);
-            if (namespace_Renamed == null)
+            SciNamespace ns = SciGateAccess.Gate.findNamespace(project, namespaceQualifiedName);
+            if (ns == null)
             {
-                namespace_Renamed = SciGateAccess.Gate.createNamespace(project, namespaceQualifiedName);
-                if (namespace_Renamed == null)
+                ns = SciGateAccess.Gate.createNamespace(project, namespaceQualifiedName);
+                if (ns == null)
                 {
                     throw new RefactoringException(
                         I18n.getInstance().loadString("ChangerBase.cant.create.namespace", namespaceQualifiedName));
                 }
             }
 
-            return namespace_Renamed;
+            return ns;
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 			}
 			
 		}
-		private bool mayBeStatic_Renamed_Field = true;
+		private bool staticPossible = true;
 		
 		private bool returnFound;
 		private SciStatement jumpOut;
@@ -88,7 +88,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 						SciExpression lValue = ((SciAssignmentExpression) expr).LValue;
 						// Assigning to a routine name, as in a function-result assignment, is
 						// treated as leaving the selection.
-						if (lValue.Kind == SciExpressionKind.SciREFERENCE && ((SciReference) ((SciReferenceExpression) lValue)).ReferencedElement is SciRoutine)
+						if (lValue.Kind == SciExpressionKind.SciREFERENCE && ((SciReferenceExpression) lValue).ReferencedElement is SciRoutine)
 						{
 							jumpOut = stmt;
 							return ;
@@ -120,17 +120,17 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 		}
 		
 		/// <summary> Processes the if statements </summary>
-		public override void  processIfStmt(SciIfStatement is_Renamed)
+		public override void  processIfStmt(SciIfStatement ifs)
 		{
 			// Once the selection lies wholly inside the then branch, the else branch cannot affect
 			// it and is skipped.
-			processExpression(is_Renamed.Condition);
+			processExpression(ifs.Condition);
 			
-			SciStatement then = is_Renamed.ThenStatement;
+			SciStatement then = ifs.ThenStatement;
 			processStatement(then);
 			if (!isSelectionInside(then))
 			{
-				processStatement(is_Renamed.ElseStatement);
+				processStatement(ifs.ElseStatement);
 			}
 		}
 		
@@ -152,9 +152,9 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 			SciElement target = expr.ReferencedElement;
 			// The flag only ever goes from true to false, on the first reference in the selection
 			// that the static checker rejects.
-			if (isInsideSelection(expr) && mayBeStatic_Renamed_Field && !staticChecker.canBeStatic(expr))
+			if (isInsideSelection(expr) && staticPossible && !staticChecker.canBeStatic(expr))
 			{
-				mayBeStatic_Renamed_Field = false;
+				staticPossible = false;
 			}
 			if (target is SciParameter || SciTools.isLocalVariable(target))
 			{
@@ -348,7 +348,7 @@ namespace com.elrevia.refactoring.plugins.extractMethod
 		
 		public virtual bool mayBeStatic()
 		{
-			return mayBeStatic_Renamed_Field;
+			return staticPossible;
 		}
 	}
 }
