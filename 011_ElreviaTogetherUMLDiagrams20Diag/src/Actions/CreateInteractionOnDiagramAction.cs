@@ -14,7 +14,6 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Actions
     // is not the same as the defaut one: the reference/entity is aggregated 
     // to the Interaction but it should not be used in model analysis 
     // (otherwise, it will appear in the model tree)
-    // Refer to DV #113660  
     internal class CreateInteractionOnDiagramAction : BaseCreateNodeAction
     {
         public CreateInteractionOnDiagramAction(AbstractAction.ActionInitializer initializer)
