@@ -16,7 +16,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			// activation handling.
 			if ( InteractionModelUtil.IsStandardPaste( template ) )
 			{
-				// #1115096 handle standard paste
+				// handle standard paste
 				return base.Create( parent, childMetaclass, template, source, destination );
 			}
 
@@ -57,7 +57,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			}
 			int nsrcOrder = Convert.ToInt32(((OpenAPI3.Model.Elements.PropertyMap)template).getPropertyValue( "Source_Order" ));
 			
-			#region #1158919
+			#region Source activation and link template
 			// A source order of 0 marks a message drawn from the Object itself instead of from a
 			// placed activation.
 			bool bTrueRecursive = nsrcOrder == 0;
@@ -111,7 +111,6 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 				string strDestOrder= ((OpenAPI3.Model.Elements.PropertyMap)template).getPropertyValue("Destination_Order");
 				((OpenAPI3.Model.Elements.PropertyMap)linkTemplate).setPropertyValue("Destination_Order", strDestOrder );
 				((OpenAPI3.Model.Elements.PropertyMap)linkTemplate).setPropertyValue("Source_Order", nsrcOrder.ToString() );
-				// #1046597
 				((OpenAPI3.Model.Elements.PropertyMap)linkTemplate).setPropertyValue("Ref_Chain_Number", ((OpenAPI3.Model.Elements.PropertyMap)template).getPropertyValue("Ref_Chain_Number") );
 				((OpenAPI3.Model.Elements.PropertyMap)linkTemplate).setPropertyValue("Actual_Diagram_Id", ((OpenAPI3.Model.Elements.PropertyMap)template).getPropertyValue("Actual_Diagram_Id") );
 			}
