@@ -34,7 +34,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 				{
 					value = SignatureProcessor.Instance.GetOperationSignature( opElement, true, true );
 
-					// #1122201 update in case of non-template (subbrowser, etc)
+					// update in case of non-template (subbrowser, etc)
 					string storedValue = base.GetValue( element, propName );
 					// The stored value is rewritten only when it differs from the template form,
 					// which keeps a plain read from marking the element changed every time.
@@ -223,7 +223,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 		private Entity CreateDependencyLink ( Entity message, Entity method )
 		{
 			Entity template = TemplateHelper.CreateTemplateForLink( message, method );
-			// #1028680 process non-supported metaclass
+			// process non-supported metaclass
 			Entity link = message.createChildEntity( "rc:design:DependencyLink", template );
 			if ( link != null )
 			{
@@ -262,7 +262,6 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 				while (enumActivation.hasMoreElements())
 				{
 					Entity linkEntity = enumActivation.next();
-					// #1028680
 					if ( !linkEntity.isDeleted() && ActionUtil.IsLinkSupplierOperation( linkEntity ) )
 					{
 						linkEntity.delete();
