@@ -227,7 +227,6 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 		/// </summary>
 		internal void objectsReshaped ()
 		{
-			//bug 8157
 			validateObjectPlacement();
 
 			//validate objects on x-w dimensions.
@@ -250,7 +249,6 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 				return;
 			}
 
-			//bug 8157
 			validateObjectPlacement();
 
 			//validate objects on x-w dimensions.
@@ -979,7 +977,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 			{
 				// The return uses the lower of the source bottom and the branched bottom, so it
 				// clears both.
-				yPos = yPos > yPos2 ? yPos : yPos2;//bug 7981
+				yPos = yPos > yPos2 ? yPos : yPos2;
 			}
 			else // if return link destination is statement and this is not the chain end (AnchorActivation.isPresent())
 			{
@@ -993,7 +991,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 					Reference link2SourceRef = myRC.FindReferenceForOrigin(ent3);
 					link2SourceShape = getShapeForReference(link2SourceRef) as INodeShape;
 					int yPos3 = getBranchedActivationsBottom(ent3, null);
-					yPos = yPos > yPos3 ? yPos : yPos3;//bug 8145
+					yPos = yPos > yPos3 ? yPos : yPos3;
 				}
 			}
 		
