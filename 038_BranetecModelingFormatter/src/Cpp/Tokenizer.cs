@@ -126,19 +126,19 @@ namespace Branetec.Modeling.Formatter.Cpp
 				if (num > 0) {
 					return this.nextQuotedToken(num);
 				}
-				int num2 = 0;
+				int patternLength = 0;
 				num = 0;
 				// A pattern match is not returned here. Its length is passed to tryWord, which
 				// makes the pattern the head of a word token; for example, a pattern followed by
 				// "abc" becomes one WORD.
 				while (num < Token.PATTERN_DATA_LEN) {
 					if (this.test(Token.PatternData[num], this.m_pos)) {
-						num2 = Token.PatternData[num].Length;
+						patternLength = Token.PatternData[num].Length;
 						break;
 					}
 					num++;
 				}
-				if (num2 == 0) {
+				if (patternLength == 0) {
 					char ch2 = this.getChar(this.m_pos + 1);
 					num = 0;
 					while (num < Token.CPP_DATA_LEN) {
@@ -177,7 +177,7 @@ namespace Branetec.Modeling.Formatter.Cpp
 						return token;
 					}
 				}
-				token = this.tryWord(num2);
+				token = this.tryWord(patternLength);
 				if (token != null) {
 					return token;
 				}
@@ -202,49 +202,49 @@ namespace Branetec.Modeling.Formatter.Cpp
 					return null;
 				}
 			}
-			bool flag = false;
-			bool flag2 = false;
-			bool flag3 = false;
+			bool hasDot = false;
+			bool hasExponent = false;
+			bool signAllowed = false;
 			TokenType i = TokenType.NUMBER;
 			if (ch == '.') {
-				flag = true;
+				hasDot = true;
 				i = TokenType.NUMBER;
 			}
-			int num;
-			for (num = this.m_pos + 1; num < this.m_strLen; num++) {
-				ch = this.getChar(num);
+			int end;
+			for (end = this.m_pos + 1; end < this.m_strLen; end++) {
+				ch = this.getChar(end);
 				if (this.isDigit(ch)) {
-					flag3 = false;
+					signAllowed = false;
 				} else {
 					// Only one exponent marker is allowed. The sign flag stays set only directly
 					// after the marker, so "1e+5" is one number but "1+5" is not.
-					if (!flag2 && (ch == 'd' || ch == 'D' || ch == 'e' || ch == 'E')) {
-						flag2 = true;
-						flag3 = true;
+					if (!hasExponent && (ch == 'd' || ch == 'D' || ch == 'e' || ch == 'E')) {
+						hasExponent = true;
+						signAllowed = true;
 					} else {
-						if (flag3 && (ch == '+' || ch == '-')) {
-							flag3 = false;
+						if (signAllowed && (ch == '+' || ch == '-')) {
+							signAllowed = false;
 							continue;
 						}
 						// A second '.' ends the number, and so does any '.' after an exponent. A
 						// '.' followed by another '.' also ends it, so "1..2" stops before the
 						// dots.
-						if (flag || flag2 || ch != '.' || this.getChar(num + 1) == '.') {
+						if (hasDot || hasExponent || ch != '.' || this.getChar(end + 1) == '.') {
 							break;
 						}
-						flag = true;
+						hasDot = true;
 					}
 				}
 			}
 			// The longer of the float suffix and the integer suffix is used. For example, "10ul"
 			// takes the two-character integer suffix over the one-character float suffix.
-			int num2 = this.floatingSuffixLength(num);
-			int num3 = this.intSuffixLength(num);
-			if (num2 > num3) {
-				num3 = num2;
+			int floatSuffixLength = this.floatingSuffixLength(end);
+			int suffixLength = this.intSuffixLength(end);
+			if (floatSuffixLength > suffixLength) {
+				suffixLength = floatSuffixLength;
 			}
-			num += num3;
-			return this.buildNewToken(i, this.m_pos, num);
+			end += suffixLength;
+			return this.buildNewToken(i, this.m_pos, end);
 		}
 
 		private bool isDigit(char ch)
@@ -254,58 +254,58 @@ namespace Branetec.Modeling.Formatter.Cpp
 
 		private int intSuffixLength(int pos)
 		{
-			bool flag = false;
-			bool flag2 = false;
-			int num = 0;
+			bool hasWidth = false;
+			bool hasLong = false;
+			int length = 0;
 			while (pos < this.m_strLen) {
 				char ch = this.getChar(pos);
 				char ch2 = this.getChar(pos + 1);
 				if (ch == 'u' || ch == 'U') {
-					num++;
+					length++;
 					pos++;
-				} else if (!flag2 && (ch == 'l' || ch == 'L') && (ch2 == 'l' || ch2 == 'L')) {
-					flag2 = true;
-					num += 2;
+				} else if (!hasLong && (ch == 'l' || ch == 'L') && (ch2 == 'l' || ch2 == 'L')) {
+					hasLong = true;
+					length += 2;
 					pos += 2;
-				} else if (!flag2 && (ch == 'l' || ch == 'L')) {
-					flag2 = true;
-					num++;
+				} else if (!hasLong && (ch == 'l' || ch == 'L')) {
+					hasLong = true;
+					length++;
 					pos++;
 				} else {
 					// Width suffixes "i8", "i16", "i32", "i64" and "ii" are accepted once. An 'i'
 					// with no valid width after it ends the suffix.
-					if (flag || (ch != 'i' && ch != 'I')) {
+					if (hasWidth || (ch != 'i' && ch != 'I')) {
 						break;
 					}
-					flag = true;
+					hasWidth = true;
 					if (ch2 == 'i' || ch2 == 'I') {
-						num += 2;
+						length += 2;
 						pos += 2;
 					} else if (this.test("64", pos + 1) || this.test("32", pos + 1) || this.test("16", pos + 1)) {
-						num += 3;
+						length += 3;
 						pos += 3;
 					} else {
 						if (!this.test("8", pos + 1)) {
 							break;
 						}
-						num += 2;
+						length += 2;
 						pos += 2;
 					}
 				}
 			}
-			return num;
+			return length;
 		}
 
 		private int potentSuffixLength(int pos)
 		{
-			int num = 0;
+			int length = 0;
 			char ch = this.getChar(pos);
 			char ch2 = this.getChar(pos + 1);
 			if (ch == 'd' || ch == 'D' || ch == 'e' || ch == 'E') {
-				num++;
+				length++;
 				pos++;
 				if (ch2 == '+' || ch2 == '-') {
-					num++;
+					length++;
 					pos++;
 				}
 			}
@@ -314,10 +314,10 @@ namespace Branetec.Modeling.Formatter.Cpp
 				if (!this.isDigit(ch)) {
 					break;
 				}
-				num++;
+				length++;
 				pos++;
 			}
-			return num;
+			return length;
 		}
 
 		private int floatingSuffixLength(int pos)
@@ -341,19 +341,19 @@ namespace Branetec.Modeling.Formatter.Cpp
 			if (ch != '0' || (c != 'x' && c != 'X')) {
 				return null;
 			}
-			int num = 0;
+			int length = 0;
 			while (true) {
 				// Reads past the end return '\0', which is not a hex digit. This ends the loop at
 				// the end of the text.
-				ch = this.getChar(this.m_pos + 2 + num);
+				ch = this.getChar(this.m_pos + 2 + length);
 				if (!Uri.IsHexDigit(ch)) {
 					break;
 				}
-				num++;
+				length++;
 			}
-			int num2 = this.intSuffixLength(this.m_pos + 2 + num);
-			num += num2;
-			return this.buildNewToken(TokenType.NUMBER, this.m_pos, this.m_pos + 2 + num);
+			int suffixLength = this.intSuffixLength(this.m_pos + 2 + length);
+			length += suffixLength;
+			return this.buildNewToken(TokenType.NUMBER, this.m_pos, this.m_pos + 2 + length);
 		}
 
 		private Token tryWhiteSpace()
@@ -376,18 +376,18 @@ namespace Branetec.Modeling.Formatter.Cpp
 
 		private Token tryWord(int patternLength)
 		{
-			int num = this.m_pos + patternLength;
-			bool flag = this.isCppIdentifierStart(num);
-			if (patternLength == 0 && !flag) {
+			int end = this.m_pos + patternLength;
+			bool startsIdentifier = this.isCppIdentifierStart(end);
+			if (patternLength == 0 && !startsIdentifier) {
 				return null;
 			}
-			if (flag) {
-				num++;
-				while (num < this.m_strLen && this.isCppIdentifierPart(num)) {
-					num++;
+			if (startsIdentifier) {
+				end++;
+				while (end < this.m_strLen && this.isCppIdentifierPart(end)) {
+					end++;
 				}
 			}
-			Token token = this.buildNewToken(TokenType.WORD, this.m_pos, num);
+			Token token = this.buildNewToken(TokenType.WORD, this.m_pos, end);
 			string textSource = token.textSource;
 			for (int i = 0; i < Token.CPP_KEYWORDS_NUM; i++) {
 				if (textSource.Equals(Token.cppKeyWordData[i].entry)) {
@@ -418,32 +418,32 @@ namespace Branetec.Modeling.Formatter.Cpp
 			if (this.getChar(this.m_pos) != '\\') {
 				return null;
 			}
-			int num = 1;
+			int length = 1;
 			TokenType i = TokenType.ESC_SEQUENCE;
 			char c = this.getChar(this.m_pos + 1);
 			if (EscChars.IndexOf(c) >= 0) {
-				num = 2;
+				length = 2;
 			} else {
-				int num2 = 0;
+				int digitCount = 0;
 				if (this.isOctalDigit(c)) {
 					// Up to four more octal digits after the first are taken, for example "\1234".
 					// Hex escapes allow up to five digits after the 'x'.
-					while (num2 < 4) {
-						num++;
-						c = this.getChar(this.m_pos + num);
+					while (digitCount < 4) {
+						length++;
+						c = this.getChar(this.m_pos + length);
 						if (!this.isOctalDigit(c)) {
 							break;
 						}
-						num2++;
+						digitCount++;
 					}
 				} else if (c == 'x' || c == 'X') {
-					while (num2 < 5) {
-						num++;
-						c = this.getChar(this.m_pos + num);
+					while (digitCount < 5) {
+						length++;
+						c = this.getChar(this.m_pos + length);
 						if (!Uri.IsHexDigit(c)) {
 							break;
 						}
-						num2++;
+						digitCount++;
 					}
 				} else {
 					// A backslash followed by anything other than an escape letter, digit, 'x' or
@@ -454,10 +454,10 @@ namespace Branetec.Modeling.Formatter.Cpp
 					i = TokenType.LINE_CONTIN;
 					// A line continuation covers the backslash and its line break: three
 					// characters for "\r\n" and two for a single '\r' or '\n'.
-					num = (this.test("\r\n", this.m_pos + 1) ? 3 : 2);
+					length = (this.test("\r\n", this.m_pos + 1) ? 3 : 2);
 				}
 			}
-			return this.buildNewToken(i, this.m_pos, this.m_pos + num);
+			return this.buildNewToken(i, this.m_pos, this.m_pos + length);
 		}
 
 		/// <summary>
@@ -490,15 +490,15 @@ namespace Branetec.Modeling.Formatter.Cpp
 
 		public Token nextStringToken(int i)
 		{
-			for (int num = this.m_pos + i; num < this.m_strLen; num++) {
+			for (int pos = this.m_pos + i; pos < this.m_strLen; pos++) {
 				// A backslash skips the next character, so an escaped quote does not end the
 				// string.
-				if (this.test("\\", num)) {
-					num++;
+				if (this.test("\\", pos)) {
+					pos++;
 				} else {
-					int num2 = this.stringEndTokenLength(num);
-					if (num2 > 0) {
-						return this.buildNewToken(TokenType.STRING, this.m_pos, num + num2);
+					int endLength = this.stringEndTokenLength(pos);
+					if (endLength > 0) {
+						return this.buildNewToken(TokenType.STRING, this.m_pos, pos + endLength);
 					}
 				}
 			}
@@ -509,13 +509,13 @@ namespace Branetec.Modeling.Formatter.Cpp
 
 		private Token nextQuotedToken(int i)
 		{
-			for (int num = this.m_pos + i; num < this.m_strLen; num++) {
-				if (this.test("\\", num)) {
-					num++;
+			for (int pos = this.m_pos + i; pos < this.m_strLen; pos++) {
+				if (this.test("\\", pos)) {
+					pos++;
 				} else {
-					int num2 = this.quoteEndTokenLength(num);
-					if (num2 > 0) {
-						return this.buildNewToken(TokenType.QUOTED, this.m_pos, num + num2);
+					int endLength = this.quoteEndTokenLength(pos);
+					if (endLength > 0) {
+						return this.buildNewToken(TokenType.QUOTED, this.m_pos, pos + endLength);
 					}
 				}
 			}
@@ -584,59 +584,59 @@ namespace Branetec.Modeling.Formatter.Cpp
 
 		private Token nextCommentLine()
 		{
-			int num = this.m_pos;
+			int end = this.m_pos;
 			Token token = null;
 			if (this.current1.commentType == CommentType.C || this.current1.commentType == CommentType.DOC) {
-				while (num < this.m_strLen) {
-					if (this.test("*/", num)) {
-						token = this.buildNewToken(TokenType.COMMENT_FINISH, this.m_pos, num + 2);
+				while (end < this.m_strLen) {
+					if (this.test("*/", end)) {
+						token = this.buildNewToken(TokenType.COMMENT_FINISH, this.m_pos, end + 2);
 						// The type of comment being closed is copied before the state is reset.
 						// The token built here still shows it.
 						token.commentType = this.current1.commentType;
 						this.current1.commentType = CommentType.NONE;
 						return token;
 					}
-					if (this.ch_source[num] != '*') {
+					if (this.ch_source[end] != '*') {
 						break;
 					}
-					num++;
+					end++;
 				}
-				num = this.m_pos;
-				while (num < this.m_strLen) {
-					if (this.isEOL(num) || this.test("*/", num)) {
+				end = this.m_pos;
+				while (end < this.m_strLen) {
+					if (this.isEOL(end) || this.test("*/", end)) {
 						break;
 					}
-					num++;
+					end++;
 				}
-				token = this.buildNewToken(TokenType.COMMENT_LINE, this.m_pos, num);
+				token = this.buildNewToken(TokenType.COMMENT_LINE, this.m_pos, end);
 			} else if (this.current1.commentType == CommentType.INLINE || this.current1.commentType == CommentType.INLINE_DOC) {
-				while (num < this.m_strLen && !this.isEOL(num)) {
-					if (this.test("\\", num) && this.isEOL(num + 1)) {
-						num += 2;
-						if (this.test("\r\n", num)) {
-							num++;
+				while (end < this.m_strLen && !this.isEOL(end)) {
+					if (this.test("\\", end) && this.isEOL(end + 1)) {
+						end += 2;
+						if (this.test("\r\n", end)) {
+							end++;
 						}
 						break;
 					}
-					num++;
+					end++;
 				}
-				token = this.buildNewToken(TokenType.COMMENT_LINE, this.m_pos, num);
+				token = this.buildNewToken(TokenType.COMMENT_LINE, this.m_pos, end);
 			} else if (this.current1.commentType == CommentType.PREPROC) {
-				while (num < this.m_strLen) {
-					if (this.isEOL(num)) {
+				while (end < this.m_strLen) {
+					if (this.isEOL(end)) {
 						break;
 					}
-					if (this.test("\\", num) && this.isEOL(num + 1)) {
-						num++;
-						if (this.test("\r\n", num)) {
-							num++;
+					if (this.test("\\", end) && this.isEOL(end + 1)) {
+						end++;
+						if (this.test("\r\n", end)) {
+							end++;
 						}
-						num++;
+						end++;
 						break;
 					}
-					num++;
+					end++;
 				}
-				token = this.buildNewToken(TokenType.PREPROC_LINE, this.m_pos, num);
+				token = this.buildNewToken(TokenType.PREPROC_LINE, this.m_pos, end);
 				string text = token.textSource.Trim();
 				// Only the first text after '#' is classified. Later lines of the same directive,
 				// joined by a backslash, are not classified again.
@@ -644,34 +644,34 @@ namespace Branetec.Modeling.Formatter.Cpp
 					this.m_firstPreprocWord = false;
 					// This is the default code for a directive word not in the table. It is
 					// replaced only when a table entry matches.
-					token.keyWord = 599;
-					int num2 = 0;
-					while (num2 < Token.PREPROC_DATA_LEN) {
-						string entry = Token.preprocData[num2].entry;
+					token.keyWord = Token.D_OTHER;
+					int index = 0;
+					while (index < Token.PREPROC_DATA_LEN) {
+						string entry = Token.preprocData[index].entry;
 						// A prefix matches only when a space, tab, line end or backslash follows
 						// it. This stops a short directive name from matching the start of a
 						// longer word.
 						if (text.Equals(entry) || (text.StartsWith(entry) && this.isSpaceOrEOLForPreproc(this.getChar(text, entry.Length)))) {
-							token.keyWord = Token.preprocData[num2].i;
+							token.keyWord = Token.preprocData[index].i;
 							break;
 						}
-						num2++;
+						index++;
 					}
 					int keyWord = token.keyWord;
 					// Each of these three keyword codes saves a copy of the current nesting state.
 					// The first branch of a conditional and its alternatives can then all start
 					// from the same brace, bracket and comment state.
-					if (keyWord == 506 || keyWord == 507 || keyWord == 508) {
+					if (keyWord == Token.D_IF || keyWord == Token.D_IFDEF || keyWord == Token.D_IFNDEF) {
 						this.m_cur.Push((Tokenizer.Current1)this.current1.Clone());
 					} else if (this.m_cur.Count > 0) {
-						if (keyWord == 503) {
+						if (keyWord == Token.D_ELSE) {
 							// An alternative branch restarts from the state saved at the
 							// conditional's opening. Braces left open in the previous branch
 							// therefore do not count twice.
 							this.current1 = (Tokenizer.Current1)this.m_cur.Peek().Clone();
-						} else if (keyWord == 502) {
+						} else if (keyWord == Token.D_ELIF) {
 							this.current1 = (Tokenizer.Current1)this.m_cur.Peek().Clone();
-						} else if (keyWord == 504) {
+						} else if (keyWord == Token.D_ENDIF) {
 							// Closing the conditional drops the saved state but keeps the levels
 							// reached in the last branch. With no saved state, these codes change
 							// nothing.
