@@ -532,7 +532,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		/// pointer mark is not one either, so "(*p)" is not read as a binary expression.
 		/// </summary>
 		private bool isLeftBynaryOperand(Token t, Token prev) {
-			if(t.type == TokenType.WORD && t.keyWord == 0
+			if(t.type == TokenType.WORD && t.keyWord == Token.NONE
 				|| t.type == TokenType.NUMBER
 				|| t.type == TokenType.CLOSING_BRACKET && (prev.type != TokenType.POINTER1 && prev.type != TokenType.POINTER2)
 				|| t.type == TokenType.CLOSING_SQBRACKET
@@ -546,7 +546,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		}
 
 		private bool isRightBynaryOperand(Token t) {
-			if(t.type == TokenType.WORD && t.keyWord == 0
+			if(t.type == TokenType.WORD && t.keyWord == Token.NONE
 				|| t.type == TokenType.NUMBER
 				|| t.type == TokenType.OPENING_BRACKET
 				|| t.type == TokenType.SCOPE_ACCESS
@@ -586,7 +586,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			if(token.type != TokenType.WORD && token.type != TokenType.POINTER2) // *a;
 				return false;
 			int i;
-			if(token.keyWord != 0) { // double *a; --- ( const double *a; )
+			if(token.keyWord != Token.NONE) { // double *a; --- ( const double *a; )
 				for(i = 0; i < Token.CPP_TYPES; i++) {
 					if(token.keyWord == Token.cppTypes[i])
 						return true;
@@ -619,17 +619,17 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				else {
 					if(token.type == TokenType.OPENING_BRACKET) {
 						Token prevTok = Utils.getPrevTokenNoSpace(token);
-						if(prevTok.keyWord == 118) { // catch(Exception* x) {
+						if(prevTok.keyWord == Token.CATCH) { // catch(Exception* x) {
 							return true;
 						}
 					}
 
 					if(isConditionalOperator) { // x ? a++ : a++;
-						if(token.keyWord == 213) //private
+						if(token.keyWord == Token.PUBLIC) //private
 							continue;
-						if(token.keyWord == 212) //protected
+						if(token.keyWord == Token.PROTECTED) //protected
 							continue;
-						if(token.keyWord == 211) //public
+						if(token.keyWord == Token.PRIVATE) //public
 							continue;
 						return false;
 					}
@@ -775,12 +775,12 @@ namespace Branetec.Modeling.Formatter.Cpp {
 							if(handledMacro1)
 								continue;
 						}
-						if(m_token.keyWord == 254) {
+						if(m_token.keyWord == Token.USING) {
 							m_token.typeElement = TypeElement.USING;
 							m_token.statementType = Statement.USING;
 
 						}
-						else if(m_token.keyWord == 198) {
+						else if(m_token.keyWord == Token.NAMESPACE) {
 
 							// namespace mynamespace = namespace1.sub1; << not a namespace statement. Semicolon is needed before
 							Token prev = getPrevMainToken(m_token);
@@ -791,7 +791,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 								m_token.statementType = Statement.NAMESPACE;
 							}
 						}
-						else if(m_token.keyWord == 238 || m_token.keyWord == 164) {
+						else if(m_token.keyWord == Token.TEMPLATE || m_token.keyWord == Token.GENERIC) {
 							m_token.typeElement = TypeElement.TEMPLATE;
 							m_token.statementType = Statement.TEMPLATE;
 							handleTemplateKeyword(m_token);
@@ -821,17 +821,17 @@ namespace Branetec.Modeling.Formatter.Cpp {
 								}
 							}
 
-							if(m_token.keyWord == 161) {
+							if(m_token.keyWord == Token.FOR) {
 								m_token.typeElement = TypeElement.FOR_LOOP;
 								m_token.statementType = Statement.FOR_LOOP;
 								forceBracesAfterCondition(m_token);
 							}
-							else if(m_token.keyWord == 135) {
+							else if(m_token.keyWord == Token.DO) {
 								m_token.typeElement = TypeElement.DO_LOOP;
 								m_token.statementType = Statement.DO_LOOP;
 								forceBraces(m_token);
 							}
-							else if(m_token.keyWord == 261) {
+							else if(m_token.keyWord == Token.WHILE) {
 								// Distinguish 2 types of while: if (a) while(xxx); and while(xxx);
 								Token doWhileToken = getPrevMainStatementToken(m_token);
 								if(doWhileToken.statementType == Statement.DO_LOOP
@@ -851,11 +851,11 @@ namespace Branetec.Modeling.Formatter.Cpp {
 								bool bCloseBraceBefore = tp.type == TokenType.CLOSING_BRACE;
 								//else-if-catch-finally
 
-								if(m_token.keyWord == 169) {
+								if(m_token.keyWord == Token.IF) {
 									// An if right after else is the second half of "else if".
 									// Whether it gets its own line depends on
 									// NewLineBetweenElseAndIf.
-									if(tp.keyWord != 140) { // !else
+									if(tp.keyWord != Token.ELSE) { // !else
 										m_token.typeElement = TypeElement.IF;
 										m_token.statementType = Statement.IF;
 										forceBracesAfterCondition(m_token);
@@ -865,7 +865,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 										forceBracesAfterCondition(m_token);
 									}
 								}
-								else if(m_token.keyWord == 140) {
+								else if(m_token.keyWord == Token.ELSE) {
 									Token tnm = getTokenMainAfter(m_token);
 									// else stays on the closing brace's line unless there is no
 									// brace before it, the option asks for a new line always, or
@@ -879,7 +879,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 									// "else if" kept on one line is typed ELSEIF. No braces are
 									// forced here, because the if that follows forces its own.
-									if(tnm.keyWord == 169 && !bNewLineBetweenElseAndIf) {
+									if(tnm.keyWord == Token.IF && !bNewLineBetweenElseAndIf) {
 										m_token.typeElement = TypeElement.ELSEIF;
 										if(bNewLineBeforeElse)
 											m_token.statementType = Statement.ELSEIF;
@@ -896,7 +896,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 
 								}
-								else if(m_token.keyWord == 246 || m_token.keyWord == 247) {
+								else if(m_token.keyWord == Token.TRY || m_token.keyWord == Token.TRY2) {
 									m_token.typeElement = TypeElement.TRY;
 									m_token.statementType = Statement.TRY;
 								}
@@ -905,26 +905,26 @@ namespace Branetec.Modeling.Formatter.Cpp {
 										|| Options.NewLineAfterBraceBeforeCatch == LF_CASE.ALWAYS
 										|| (Options.NewLineAfterBraceBeforeCatch == LF_CASE.BEFORECLOSEIN && Utils.isFirstTokenInLine(m_token));
 
-									if(m_token.keyWord == 118 || m_token.keyWord == 144 || m_token.keyWord == 145) {
+									if(m_token.keyWord == Token.CATCH || m_token.keyWord == Token.EXCEPT || m_token.keyWord == Token.EXCEPT2) {
 										m_token.typeElement = TypeElement.CATCH;
 										if(bNewLineBeforeCatch) {
 											m_token.statementType = Statement.CATCH;
 										}
 										else m_token.statementType = Statement.NONE;
 									}
-									else if(m_token.keyWord == 158 || m_token.keyWord == 159) {
+									else if(m_token.keyWord == Token.FINALLY || m_token.keyWord == Token.FINALLY2) {
 										m_token.typeElement = TypeElement.FINALLY;
 										if(bNewLineBeforeCatch) {
 											m_token.statementType = Statement.FINALLY;
 										}
 										else m_token.statementType = Statement.NONE;
 									}
-									else if(m_token.keyWord == 236) {
+									else if(m_token.keyWord == Token.SWITCH) {
 										m_token.typeElement = TypeElement.SWITCH;
 										m_token.statementType = Statement.SWITCH;
 
 									} //else-if-catch-finally
-									else if(m_token.keyWord == 116 || m_token.keyWord == 131) {
+									else if(m_token.keyWord == Token.CASE || m_token.keyWord == Token.DEFAULT) {
 										m_token.typeElement = TypeElement.CASE;
 										m_token.statementType = Statement.CASE;
 
@@ -947,7 +947,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 											Token prevLabelToken = getPrevMainToken(m_token);  //Must be WORD
 											Token tp2 = getPrevMainToken(prevLabelToken);
 											Token tn2 = getNextNoBracketsMainToken(m_token);
-											if(prevLabelToken.type == TokenType.WORD && prevLabelToken.keyWord != 131 && tp2.keyWord != 116) { // != case
+											if(prevLabelToken.type == TokenType.WORD && prevLabelToken.keyWord != Token.DEFAULT && tp2.keyWord != Token.CASE) { // != case
 												if(tp2.type == TokenType.OPENING_BRACE || tp2.type == TokenType.CLOSING_BRACE || tp2.type == TokenType.SEMICOLON
 													|| Utils.isVisibilityLabel(prevLabelToken)
 													|| tp2.type == TokenType.LABEL_COLON) {
@@ -1184,7 +1184,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 													// can then stay on the brace's line.
 													if(psc.typeElement == TypeElement.IF || psc.typeElement == TypeElement.ELSEIF || psc.typeElement == TypeElement.ELSE || psc.typeElement == TypeElement.CATCH || psc.typeElement == TypeElement.FINALLY) {
 														Token tnm = getNextNoBracketsMainToken(tob);
-														if(tnm != null && tnm.keyWord != 140 && tnm.keyWord != 118 && tnm.keyWord != 144 && tnm.keyWord != 145 && tnm.keyWord != 158 && tnm.keyWord != 159) {
+														if(tnm != null && tnm.keyWord != Token.ELSE && tnm.keyWord != Token.CATCH && tnm.keyWord != Token.EXCEPT && tnm.keyWord != Token.EXCEPT2 && tnm.keyWord != Token.FINALLY && tnm.keyWord != Token.FINALLY2) {
 															markNextStatementAndTypeElement(tob);
 														}
 													}
@@ -1194,7 +1194,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 									}
 								}
 							}
-						}//if(m_token.keyWord == 254) ...
+						}//if(m_token.keyWord == Token.USING) ...
 					}//no comments
 				}//for
 			} catch(Exception ) {
@@ -1212,16 +1212,16 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			bool firstOpeningBracket = true;
 			for(Token token = tok; token != null; token = token.nextToken) {
 				if(token.commentType == CommentType.PREPROC) {
-					if(token.keyWord == 502 //elif
-						|| token.keyWord == 503 //else
-						|| token.keyWord == 504 //endif
-						|| token.keyWord == 506 //if
-						|| token.keyWord == 507 //ifdef
-						|| token.keyWord == 508 //ifndef
+					if(token.keyWord == Token.D_ELIF //elif
+						|| token.keyWord == Token.D_ELSE //else
+						|| token.keyWord == Token.D_ENDIF //endif
+						|| token.keyWord == Token.D_IF //if
+						|| token.keyWord == Token.D_IFDEF //ifdef
+						|| token.keyWord == Token.D_IFNDEF //ifndef
 						) {
 						break;
 					}
-					else if(token.keyWord == 509) { //define
+					else if(token.keyWord == Token.D_INCLUDE) { //define
 						return;
 					}
 				}
@@ -1260,16 +1260,16 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					oneOperator = true;
 				}
 				if(token.commentType == CommentType.PREPROC) {
-					if(token.keyWord == 502 //elif
-						|| token.keyWord == 503 //else
-						|| token.keyWord == 504 //endif
-						|| token.keyWord == 506 //if
-						|| token.keyWord == 507 //ifdef
-						|| token.keyWord == 508 //ifndef
+					if(token.keyWord == Token.D_ELIF //elif
+						|| token.keyWord == Token.D_ELSE //else
+						|| token.keyWord == Token.D_ENDIF //endif
+						|| token.keyWord == Token.D_IF //if
+						|| token.keyWord == Token.D_IFDEF //ifdef
+						|| token.keyWord == Token.D_IFNDEF //ifndef
 						) {
 						break;
 					}
-					else if(token.keyWord == 509) { //define
+					else if(token.keyWord == Token.D_INCLUDE) { //define
 						return;
 					}
 				}
@@ -1287,9 +1287,9 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if(token.bracesLevel <= tok.bracesLevel) {
 					Token tnm = Utils.getNextNoSpaceNoComment(token);
 					Token tnn = Utils.getNextNoSpaceNoComment(tnm);
-					bool bIf = token.keyWord == 169;
-					bool bElse = token.keyWord == 140;
-					bool bElseIf = bElse && tnm != null && tnm.keyWord == 169;
+					bool bIf = token.keyWord == Token.IF;
+					bool bElse = token.keyWord == Token.ELSE;
+					bool bElseIf = bElse && tnm != null && tnm.keyWord == Token.IF;
 					bool tnmArg = tnm != null && tnm.type == TokenType.OPENING_BRACKET;
 					bool tnnArg = tnn != null && tnn.type == TokenType.OPENING_BRACKET;
 					if(bIf){
@@ -1322,7 +1322,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 						if(Options.ForceBraces == FORCE_BRACES.ONLYBRACES && !oneOperator)
 							return;
 
-						bool isElse = tnm != null && tnm.keyWord == 140; // else
+						bool isElse = tnm != null && tnm.keyWord == Token.ELSE; // else
 						if(!isElse || nestedLevel <= 0) {
 							Token tp1 = Utils.getNextNoSpaceNoComment(tok);
 							if(tp1 == null || tp1.type == TokenType.OPENING_BRACE) {
@@ -2626,8 +2626,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 			// Nothing around "::" when the name is not a keyword, e.g. "A::f" and "A::~A".
 			if(
-				(tokenFirst.type == TokenType.SCOPE_ACCESS && (tokenNext.type == TokenType.WORD || tokenNext.textSource.Equals("~")) && tokenNext.keyWord == 0)
-			 || (tokenFirst.keyWord == 0 && (tokenFirst.type == TokenType.WORD || tokenFirst.textSource.Equals("~")) && tokenNext.type == TokenType.SCOPE_ACCESS)) {
+				(tokenFirst.type == TokenType.SCOPE_ACCESS && (tokenNext.type == TokenType.WORD || tokenNext.textSource.Equals("~")) && tokenNext.keyWord == Token.NONE)
+			 || (tokenFirst.keyWord == Token.NONE && (tokenFirst.type == TokenType.WORD || tokenFirst.textSource.Equals("~")) && tokenNext.type == TokenType.SCOPE_ACCESS)) {
 				return false;
 			}
 
@@ -2656,11 +2656,11 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				}
 			}
 
-			if(tokenFirst.keyWord == 169 // if
-				|| tokenFirst.keyWord == 161 // for
-				|| tokenFirst.keyWord == 261 // while
-				|| tokenFirst.keyWord == 236 // switch
-				|| tokenFirst.keyWord == 118 // catch
+			if(tokenFirst.keyWord == Token.IF // if
+				|| tokenFirst.keyWord == Token.FOR // for
+				|| tokenFirst.keyWord == Token.WHILE // while
+				|| tokenFirst.keyWord == Token.SWITCH // switch
+				|| tokenFirst.keyWord == Token.CATCH // catch
 			   ) {
 				// && binds tighter than ||, so NOFORSCOPE_RES removes the space only when no token
 				// lies between keyword and '('.
@@ -2699,7 +2699,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			}
 
 			//Function call formatting
-			if(tokenFirst.keyWord == 218 && tokenNext.type == TokenType.OPENING_BRACKET) {
+			if(tokenFirst.keyWord == Token.RETURN && tokenNext.type == TokenType.OPENING_BRACKET) {
 				return true;
 			}
 
@@ -2770,7 +2770,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			if(name.bracketLevel != 0 || name.sqbracketLevel != 0 || name.templateLevel != 0)
 				return false;
 			// function can't be a keyword
-			if(name.keyWord != 0)
+			if(name.keyWord != Token.NONE)
 				return false;
 			Token prev = name;
 			while(true) {
@@ -3196,27 +3196,27 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				m_cur3.DirectiveEndif();
 			}
 
-			if(keyWord == 161) {
+			if(keyWord == Token.FOR) {
 				tok.typeElement = TypeElement.FOR_LOOP;
 				tok.statementType = Statement.FOR_LOOP;
 				handleStatementAndCondition(true, Statement.FOR_LOOP, bodyLevel, incrementEnd);
 			}
-			else if(keyWord == 261) {
+			else if(keyWord == Token.WHILE) {
 				tok.typeElement = TypeElement.WHILE_LOOP;
 				tok.statementType = Statement.WHILE_LOOP;
 				handleStatementAndCondition(true, Statement.WHILE_LOOP, bodyLevel, incrementEnd);
 			}
-			else if(keyWord == 169) {
+			else if(keyWord == Token.IF) {
 				tok.typeElement = TypeElement.IF;
 				tok.statementType = Statement.IF;
 				handleStatementAndCondition(true, Statement.IF, bodyLevel, incrementEnd);
 			}
-			else if(keyWord == 236) {
+			else if(keyWord == Token.SWITCH) {
 				tok.typeElement = TypeElement.SWITCH;
 				tok.statementType = Statement.SWITCH;
 				handleStatementAndCondition(true, Statement.SWITCH, bodyLevel, incrementEnd);
 			}
-			else if(keyWord == 140) {
+			else if(keyWord == Token.ELSE) {
 				Token tp = getTokenMainBefore(tok);
 				bool bPrevBrace = tp.type == TokenType.CLOSING_BRACE;
 				bool bNewLineBeforeElse = !bPrevBrace
@@ -3226,7 +3226,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 				bool bNewLineBetweenElseAndIf = Options.NewLineBetweenElseAndIf == LF_CASE.ALWAYS
 				|| (Utils.isFirstTokenInLine(tok1) && Options.NewLineBetweenElseAndIf == LF_CASE.BEFORECLOSEIN);
-				if(tok1.keyWord == 169 // if
+				if(tok1.keyWord == Token.IF // if
 					&& !bNewLineBetweenElseAndIf) {
 
 					tok.typeElement = TypeElement.ELSEIF;
@@ -3252,7 +3252,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					handleStatementAndCondition(false, Statement.ELSE, bodyLevel, incrementEnd);
 				}
 			}
-			else if(keyWord == 135) {
+			else if(keyWord == Token.DO) {
 				tok.typeElement = TypeElement.DO_LOOP;
 				tok.statementType = Statement.DO_LOOP;
 				handleStatementAndCondition(false, Statement.DO_LOOP, bodyLevel, incrementEnd);
@@ -3371,7 +3371,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 							// When the next token after an if body is else, the else is walked
 							// here at the same level, so it does not end up one level deeper.
 							if(type == Statement.IF || type == Statement.ELSEIF) {
-								if(tnm.keyWord == 140 // else
+								if(tnm.keyWord == Token.ELSE // else
 									) {
 									setBodyLevel(current3.bodyLevel, current3.incrementEnd);
 									break;
@@ -3379,7 +3379,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 							}
 							// The while after a do body is its condition, not a new loop. It is
 							// typed so and walked at the do's level.
-							if(type == Statement.DO_LOOP && tnm.keyWord == 261) { // while
+							if(type == Statement.DO_LOOP && tnm.keyWord == Token.WHILE) { // while
 								tnm.typeElement = TypeElement.DO_WHILE_CONDITION;
 								tnm.statementType = Statement.DO_WHILE_CONDITION;
 								setBodyLevel(current3.bodyLevel, current3.incrementEnd);
@@ -3400,13 +3400,13 @@ namespace Branetec.Modeling.Formatter.Cpp {
 						if(m_token.type == TokenType.SEMICOLON || m_token.type == TokenType.CLOSING_BRACE) {
 							Token tnm = getTokenMainAfter(m_token);
 							if(type == Statement.IF || type == Statement.ELSEIF) {
-								if(tnm.keyWord == 140 // else
+								if(tnm.keyWord == Token.ELSE // else
 									) {
 									setBodyLevel(current3.bodyLevel, false);
 									break;
 								}
 							}
-							if(type == Statement.DO_LOOP && tnm.keyWord == 261) { // while
+							if(type == Statement.DO_LOOP && tnm.keyWord == Token.WHILE) { // while
 								tnm.typeElement = TypeElement.DO_WHILE_CONDITION;
 								tnm.statementType = Statement.DO_WHILE_CONDITION;
 								setBodyLevel(current3.bodyLevel, false);
@@ -3495,7 +3495,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 						}
 
 						// typedefs
-						if(Options.AlignTypeDefs && m_token.keyWord == 248) { // typedef
+						if(Options.AlignTypeDefs && m_token.keyWord == Token.TYPEDEF) { // typedef
 							handleTypedefsAlign(m_token);
 						}
 
@@ -3637,7 +3637,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 							continue;
 						}
 						else if(tok1.type == TokenType.WORD) {
-							if(tok1.keyWord == 0) {
+							if(tok1.keyWord == Token.NONE) {
 								if(isStarted) {
 									if(m_modification.start <= tok1.pos && tok1.pos <= m_modification.end) {
 										tok1.alignType = AlignType.TYPEDEF;
@@ -3926,7 +3926,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					&& tn.templateLevel <= 0
 					&& tn.type != TokenType.SPACE && tn.type != TokenType.EOL) {
 
-					if(tn.keyWord == 205) {
+					if(tn.keyWord == Token._OPERATOR) {
 						return true;
 					}
 
@@ -3949,7 +3949,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 						}
 						else if("\"C\"".Equals(tn.textSource)) { // extern "C"
 						}
-						else if(tn.type == TokenType.WORD && tn.keyWord == 0) {
+						else if(tn.type == TokenType.WORD && tn.keyWord == Token.NONE) {
 							bTildaOperator = true;
 							wordsBeforeOpeningBracket++;
 						}
@@ -4021,7 +4021,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 						else if(bEqualFound) {
 							if(tn.type == TokenType.CLOSING_SQBRACKET || tn.type == TokenType.OPENING_SQBRACKET)
 								bTildaOperator = false;
-							else if(tn.type == TokenType.WORD && tn.keyWord == 0) {
+							else if(tn.type == TokenType.WORD && tn.keyWord == Token.NONE) {
 								bTildaOperator = true;
 							}
 							else if(tn.type == TokenType.SCOPE_ACCESS || tn.type == TokenType.POINTER || tn.type == TokenType.POINTER1 || tn.type == TokenType.POINTER2) {
@@ -4038,7 +4038,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 							}
 							else if("\"C\"".Equals(tn.textSource)) { // extern "C"
 							}
-							else if(tn.type == TokenType.WORD && tn.keyWord == 0) {
+							else if(tn.type == TokenType.WORD && tn.keyWord == Token.NONE) {
 								bTildaOperator = true;
 								wordsBeforeOpeningBracket++;
 							}
@@ -4233,17 +4233,17 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					if(t.type == TokenType.SEMICOLON
 						|| t.type == TokenType.CLOSING_BRACE)
 						return false;
-					else if(t.keyWord == 198 // namespace
-						|| t.keyWord == 123 // class
-						|| t.keyWord == 187 // interface
-						|| t.keyWord == 234 // struct       // typedef struct _XXX {} YYY;
-						|| t.keyWord == 141 // enum           // typedef enum _XXX {} YYY;
-						|| t.keyWord == 252 // union           // typedef union _XXX {} YYY;
+					else if(t.keyWord == Token.NAMESPACE // namespace
+						|| t.keyWord == Token.CLASS // class
+						|| t.keyWord == Token.INTERFACE // interface
+						|| t.keyWord == Token.STRUCT // struct       // typedef struct _XXX {} YYY;
+						|| t.keyWord == Token.ENUM // enum           // typedef enum _XXX {} YYY;
+						|| t.keyWord == Token.UNION // union           // typedef union _XXX {} YYY;
 						) {
 						if(wordsBeforeOpeningBrace > 0)
 							return true;
 					}
-					if(t.type == TokenType.WORD && t.keyWord == 0) {
+					if(t.type == TokenType.WORD && t.keyWord == Token.NONE) {
 						wordsBeforeOpeningBrace++;
 					}
 				}
@@ -4310,7 +4310,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					if(tnw.type != TokenType.WORD)
 						return;
 
-					if(tnw.keyWord != 211 && tnw.keyWord != 212 && tnw.keyWord != 213 && tnw.keyWord != 265) { //public, protected, private, signals
+					if(tnw.keyWord != Token.PRIVATE && tnw.keyWord != Token.PROTECTED && tnw.keyWord != Token.PUBLIC && tnw.keyWord != Token.PUBLISHED) { //public, protected, private, signals
 						return;
 					}
 					Token tnc = getNextNoBracketsMainToken1(tnw);
@@ -4640,35 +4640,35 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			}
 			bool isBrackets = Options.IndentBrackets || Options.IndentSqBrackets; // no new indent if indentBrackets is off
 			bool isSqBrackets = isBrackets;
-			int num = 0;
+			int indent = 0;
 			if(!((tn.commentType == CommentType.C || tn.commentType == CommentType.DOC)
 				|| (tn.commentType == CommentType.INLINE || tn.commentType == CommentType.INLINE_DOC)
 				) || Options.IndentComments != INDENT_COMMENTS.NOINDENT) {
 
 				if(Options.IndentBracesContents) {
-					num += tn.bracesLevel - tn.namespaceLevel;
+					indent += tn.bracesLevel - tn.namespaceLevel;
 				}
 				if(Options.IndentNamespaceContents) {
-					num += tn.namespaceLevel;
+					indent += tn.namespaceLevel;
 				}
 				if(Options.IndentBraces) {
-					num += tn.bracesLevel;
+					indent += tn.bracesLevel;
 					if(tok.type == TokenType.OPENING_BRACE || tok.type == TokenType.CLOSING_BRACE) {
-						num++;
+						indent++;
 					}
 				}
 				if(isBrackets)
-					num += tn.bracketLevel;
+					indent += tn.bracketLevel;
 				if(isSqBrackets)
-					num += tn.sqbracketLevel;
-				num += tn.bodyLevel;
+					indent += tn.sqbracketLevel;
+				indent += tn.bodyLevel;
 			}
 
 
 			//Labels indention
 			if(Utils.isVisibilityLabel(tn)) {
 				if(Options.DecreaseVisibilityLabels == UNINDENT.LEFTDECREASE) {
-					num -= 1;
+					indent -= 1;
 				}
 				else if(Options.DecreaseVisibilityLabels == UNINDENT.UNINDENT) {
 					return 0;
@@ -4676,7 +4676,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			}
 			else if(tn.statementType == Statement.LABEL) {
 				if(Options.DecreaseLabelsIndent == UNINDENT.LEFTDECREASE) {
-					num -= 1;
+					indent -= 1;
 				}
 				else if(Options.DecreaseLabelsIndent == UNINDENT.UNINDENT) {
 					return 0;
@@ -4684,7 +4684,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			}
 			else if(tn.statementType == Statement.CASE) {
 				if(Options.DecreaseCaseLabelsIndent == UNINDENT.LEFTDECREASE) {
-					num -= 1;
+					indent -= 1;
 				}
 				else if(Options.DecreaseCaseLabelsIndent == UNINDENT.UNINDENT) {
 					return 0;
@@ -4694,14 +4694,14 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if(Options.IndentComments == INDENT_COMMENTS.INDENT_ONLY_INSIDE_BODIES
 					&& (tn.commentType == CommentType.C || tn.commentType == CommentType.DOC
 					|| tn.commentType == CommentType.INLINE || tn.commentType == CommentType.INLINE_DOC)) {
-					num += 1;
+					indent += 1;
 				}
 			}
 			else {
 				if(Options.AdditionalIndentTemplate) {
 					Token tt = getPrevMainStatementToken(tn);
 					if(tt.statementType == Statement.TEMPLATE) {
-						num += 1;
+						indent += 1;
 					}
 				}
 			}
@@ -4709,10 +4709,10 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 			// Example: level 3 with IndentSize 4 and diff 2 gives 14. The result is never
 			// negative.
-			num *= Options.IndentSize;
-			num += diff;
-			if(num < 0)
-				num = 0;
+			indent *= Options.IndentSize;
+			indent += diff;
+			if(indent < 0)
+				indent = 0;
 
 
 			Token tokenPreBefore = getTokenMainBefore(tok);
@@ -4726,13 +4726,13 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if(tn.statementType == Statement.UNKNOWN_CONTINUATION
 					|| tn.statementType == Statement.INHERITANCE_CONTINUATION
 					|| tn.statementType == Statement.INITIALIZER_CONTINUATION) {
-					num += Options.ContinuationIndent;
+					indent += Options.ContinuationIndent;
 				}
 				else if(tn.statementType == Statement.PARAM_CONTINUATION
 					|| tn.statementType == Statement.PARAM_CONTINUATION_DECLARATION
 					|| tn.statementType == Statement.PARAM_CONTINUATION_USAGE) {
 					if(!(isBrackets)) {
-						num += Options.ContinuationIndent;
+						indent += Options.ContinuationIndent;
 					}
 				}
 				else if((tn.statementType != Statement.ARRAY_ELEMENT)
@@ -4749,21 +4749,21 @@ namespace Branetec.Modeling.Formatter.Cpp {
 							&& (typeOb != TypeElement.OPENBR_CLASS && typeOb != TypeElement.OPENBR)
 							&& (tn.type != TokenType.OPENING_BRACE && tn.type != TokenType.CLOSING_BRACE)) {
 
-							num += Options.ContinuationIndent;
+							indent += Options.ContinuationIndent;
 						}
 					}
 					else if(tn.statementType == Statement.NONE) {
 						if ((!isBrackets
 							|| m_lastStatementLineToken.bracketLevel + m_lastStatementLineToken.sqbracketLevel == tn.bracketLevel + tn.sqbracketLevel)
 							&& (tn.type != TokenType.OPENING_BRACE && tn.type != TokenType.CLOSING_BRACE)) {
-							num += Options.ContinuationIndent;
+							indent += Options.ContinuationIndent;
 						}
 					}
 					else if(!isStatement) {
 						m_lastStatementLineToken = tn;
 					}
 					else {
-						num += Options.ContinuationIndent;
+						indent += Options.ContinuationIndent;
 					}
 				}
 			}
@@ -4773,11 +4773,11 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			if(Options.IndentComments != INDENT_COMMENTS.NOINDENT) {
 				if(tn.commentType == CommentType.C || tn.commentType == CommentType.DOC) {
 					if(!tn.textSource.StartsWith("/*"))
-						num += 1;
+						indent += 1;
 				}
 			}
 
-			return num;
+			return indent;
 		}
 
 
@@ -5000,16 +5000,16 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			Token ppd = tok.nextToken;
 			if(ppd != null) {
 				//PPD preprocessor stack operations
-				if(ppd.keyWord == 506 /*if*/  || ppd.keyWord == 507 /*ifdef*/  || ppd.keyWord == 508 /*ifndef*/) {
+				if(ppd.keyWord == Token.D_IF /*if*/  || ppd.keyWord == Token.D_IFDEF /*ifdef*/  || ppd.keyWord == Token.D_IFNDEF /*ifndef*/) {
 					saveStackDirectiveIf();
 				}
-				else if(ppd.keyWord == 503 /*else */) {
+				else if(ppd.keyWord == Token.D_ELSE /*else */) {
 					saveStackDirectiveElse();
 				}
-				else if(ppd.keyWord == 502 /*elif */) {
+				else if(ppd.keyWord == Token.D_ELIF /*elif */) {
 					saveStackDirectiveElseIf();
 				}
-				else if(ppd.keyWord == 504 /*endif*/) {
+				else if(ppd.keyWord == Token.D_ENDIF /*endif*/) {
 					saveStackDirectiveEndif();
 				}
 			}
@@ -5096,16 +5096,16 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 			Token ppd = tok.nextToken;
 			if(ppd != null) {
-				if(ppd.keyWord == 506 /*if*/  || ppd.keyWord == 507 /*ifdef*/  || ppd.keyWord == 508 /*ifndef*/) {
+				if(ppd.keyWord == Token.D_IF /*if*/  || ppd.keyWord == Token.D_IFDEF /*ifdef*/  || ppd.keyWord == Token.D_IFNDEF /*ifndef*/) {
 					saveStackDirectiveIf3();
 				}
-				else if(ppd.keyWord == 503 /*else */) {
+				else if(ppd.keyWord == Token.D_ELSE /*else */) {
 					saveStackDirectiveElse3();
 				}
-				else if(ppd.keyWord == 502 /*elif */) {
+				else if(ppd.keyWord == Token.D_ELIF /*elif */) {
 					saveStackDirectiveElseIf3();
 				}
-				else if(ppd.keyWord == 504 /*endif*/) {
+				else if(ppd.keyWord == Token.D_ENDIF /*endif*/) {
 					saveStackDirectiveEndif3();
 				}
 			}
