@@ -787,14 +787,14 @@ namespace Branetec.Modeling.Formatter.Delphi
 
                         // Keyword 104 switches on asm mode; from here until it ends, every token
                         // built is marked ASM_COMMENT.
-                        if (t.keyWord == 104)
+                        if (t.keyWord == Token.ASM)
                         {
                             current1.asmCode = true;
                             t.commentType = CommentType.ASM_COMMENT;
                             t.type = TokenType.ASM_START;
                             t.statementType = Statement.ASM;
                         }
-                        else if (t.keyWord == 116 && current1.asmCode && t.prevToken.type != TokenType.ADDRESS)
+                        else if (t.keyWord == Token.END && current1.asmCode && t.prevToken.type != TokenType.ADDRESS)
                         {
                             current1.asmCode = false;
                             t.type = TokenType.ASM_FINISH;
@@ -805,7 +805,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             }
 
             // parse unit naming
-            if (handleNamespace && t.keyWord != 146 && t.keyWord != 161 && t.keyWord != 135 && t.keyWord != 243)
+            if (handleNamespace && t.keyWord != Token.PROGRAM && t.keyWord != Token.UNIT && t.keyWord != Token.LIBRARY && t.keyWord != Token.DEPRECATED)
             {
                 if (!namespaces.ContainsKey(text_low))
                     namespaces[text_low] = text;
@@ -816,7 +816,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             // later ones do not start recording again.
             if (!namespaceHandled)
             {
-                if (t.keyWord == 146 || t.keyWord == 161 || t.keyWord == 135)
+                if (t.keyWord == Token.PROGRAM || t.keyWord == Token.UNIT || t.keyWord == Token.LIBRARY)
                 {
                     handleNamespace = true;
                     namespaceHandled = true;
