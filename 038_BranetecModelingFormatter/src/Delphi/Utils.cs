@@ -89,11 +89,11 @@ namespace Branetec.Modeling.Formatter.Delphi
         public static bool isFunctionOrProcedure(int keyWord)
         {
             if (
-                    (keyWord == 123)
-                    || (keyWord == 145)
-                    || (keyWord == 109)
-                    || (keyWord == 110)
-                    || (keyWord == 170)
+                    (keyWord == Token.FUNCTION)
+                    || (keyWord == Token.PROCEDURE)
+                    || (keyWord == Token.CONSTRUCTOR)
+                    || (keyWord == Token.DESTRUCTOR)
+                    || (keyWord == Token.OPERATOR)
                     )
             {
                 return true;
@@ -733,7 +733,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                         // A keyword can begin the call only when it is in Token.delphiFunctions.
                         // Setting wasAssign afterwards stops a later ':=' from being taken as the
                         // assignment.
-                        if (t.keyWord != 0)
+                        if (t.keyWord != Token.NONE)
                         {
                             bool isFunctionKeyword = false;
                             for (int i = 0; i < Token.delphiFunctions.Length; i++)
@@ -810,7 +810,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             bool wasAssing = true;
             bool checkAlternateDirectives = false;
             int alternateDirectivesLevel = 0;
-            if (tok.keyWord == 147)
+            if (tok.keyWord == Token.PROPERTY)
             {
                 return true;
             }
@@ -818,20 +818,20 @@ namespace Branetec.Modeling.Formatter.Delphi
             {
                 if ((t.commentType == CommentType.DIRECTIVE) || (t.commentType == CommentType.ALTERNATE_DIRECTIVE))
                 {
-                    if (t.keyWord == 501)
+                    if (t.keyWord == Token.D_IF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel--;
                     }
-                    else if (t.keyWord == 502)
+                    else if (t.keyWord == Token.D_ELSE)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 503)
+                    else if (t.keyWord == Token.D_ELIF)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 504)
+                    else if (t.keyWord == Token.D_ENDIF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel++;
@@ -849,7 +849,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     // this is not a simple element.
                     if (
                         (isFunctionOrProcedure && (!wasColon))
-                        || (t.keyWord == 105)
+                        || (t.keyWord == Token.BEGIN)
                         )
                     {
                         return false;
@@ -912,20 +912,20 @@ namespace Branetec.Modeling.Formatter.Delphi
                 // here. Plain DIRECTIVE comments do not.
                 if (t.commentType == CommentType.ALTERNATE_DIRECTIVE)
                 {
-                    if (t.keyWord == 501)
+                    if (t.keyWord == Token.D_IF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel--;
                     }
-                    else if (t.keyWord == 502)
+                    else if (t.keyWord == Token.D_ELSE)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 503)
+                    else if (t.keyWord == Token.D_ELIF)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 504)
+                    else if (t.keyWord == Token.D_ENDIF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel++;
@@ -939,12 +939,12 @@ namespace Branetec.Modeling.Formatter.Delphi
                         bool isFunctionOrProcedure = Utils.isFunctionOrProcedure(t.keyWord);
                         if (
                         (isFunctionOrProcedure && (!wasColon))
-                        || (t.keyWord == 105)
+                        || (t.keyWord == Token.BEGIN)
                         )
                         {
                             break;
                         }
-                        if (t.keyWord == 147)
+                        if (t.keyWord == Token.PROPERTY)
                         {
                             wasAssignment = true;
                         }
@@ -999,7 +999,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                         // After the first ';' only keyword 207 may follow before the closing ';'.
                         // Any other significant token ends the extension and keeps the earlier
                         // end.
-                        if ((t.keyWord != 207) && (t.type != TokenType.SEMICOLON))
+                        if ((t.keyWord != Token.DEFAULT) && (t.type != TokenType.SEMICOLON))
                         {
                             break;
                         }
@@ -1018,7 +1018,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 // With NewLineInPropertyDeclaration set, each top-level property selector word (in
                 // Options.propertyKeywords) inside the declaration is marked UNKNOWN_CONTINUATION.
                 // This lets a later pass break the line before it.
-                if (Options.NewLineInPropertyDeclaration && (tok.keyWord == 147))
+                if (Options.NewLineInPropertyDeclaration && (tok.keyWord == Token.PROPERTY))
                 {
                     Token tok11 = tok;
                     while (tok11 != null)
@@ -1064,11 +1064,11 @@ namespace Branetec.Modeling.Formatter.Delphi
                     if ((tokProc != null) && (tokFinish != null))
                     {
                         if (
-                            (tokProc.keyWord == 135) ||
-                            (tokProc.keyWord == 244) ||
-                            (tokProc.keyWord == 235) ||
-                            (tokProc.keyWord == 209) ||
-                            (tokProc.keyWord == 299)
+                            (tokProc.keyWord == Token.LIBRARY) ||
+                            (tokProc.keyWord == Token.LOCAL) ||
+                            (tokProc.keyWord == Token.STATIC) ||
+                            (tokProc.keyWord == Token.DYNAMIC) ||
+                            (tokProc.keyWord == Token.FUNC_SUFFIX)
                             )
                         {
                             if (tokFinish.type == TokenType.SEMICOLON)
@@ -1083,22 +1083,22 @@ namespace Branetec.Modeling.Formatter.Delphi
                     {
                         break;
                     }
-                    if (tokProc.keyWord == 211)
+                    if (tokProc.keyWord == Token.EXTERNAL)
                     {
                     }
-                    else if (tokProc.keyWord == 208)
+                    else if (tokProc.keyWord == Token.DISPID)
                     {
                     }
-                    else if (tokProc.keyWord == 216)
+                    else if (tokProc.keyWord == Token.MESSAGE)
                     {
                     }
-                    else if (tokProc.keyWord == 243)
+                    else if (tokProc.keyWord == Token.DEPRECATED)
                     {
                     }
-                    else if (tokProc.keyWord == 242)
+                    else if (tokProc.keyWord == Token.PLATFORM)
                     {
                     }
-                    else if (tokProc.keyWord == 203)
+                    else if (tokProc.keyWord == Token.ASSEMBLER)
                     {
                     }
                     else
@@ -1146,20 +1146,20 @@ namespace Branetec.Modeling.Formatter.Delphi
             {
                 if (t.commentType == CommentType.ALTERNATE_DIRECTIVE)
                 {
-                    if (t.keyWord == 501)
+                    if (t.keyWord == Token.D_IF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel--;
                     }
-                    else if (t.keyWord == 502)
+                    else if (t.keyWord == Token.D_ELSE)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 503)
+                    else if (t.keyWord == Token.D_ELIF)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 504)
+                    else if (t.keyWord == Token.D_ENDIF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel++;
@@ -1173,12 +1173,12 @@ namespace Branetec.Modeling.Formatter.Delphi
                         bool isFunctionOrProcedure = Utils.isFunctionOrProcedure(t.keyWord);
                         if (
                         (isFunctionOrProcedure && (!wasColon))
-                        || (t.keyWord == 105)
+                        || (t.keyWord == Token.BEGIN)
                         )
                         {
                             break;
                         }
-                        if (t.keyWord == 147)
+                        if (t.keyWord == Token.PROPERTY)
                         {
                             wasAssignment = true;
                         }
@@ -1263,7 +1263,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     bool aidpsOK = Utils.isSignificantMain(t, llevel, lsq_level) && (t.templateLevel == 0);
                     if (aidpsOK)
                     {
-                        if ((t.keyWord != 207) && (t.type != TokenType.SEMICOLON))
+                        if ((t.keyWord != Token.DEFAULT) && (t.type != TokenType.SEMICOLON))
                         {
                             break;
                         }
@@ -1279,7 +1279,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     return tokEnd;
                 }
-                if (Options.NewLineInPropertyDeclaration && (tok.keyWord == 147))
+                if (Options.NewLineInPropertyDeclaration && (tok.keyWord == Token.PROPERTY))
                 {
                     Token tok11 = tok;
                     while (tok11 != null)
@@ -1321,11 +1321,11 @@ namespace Branetec.Modeling.Formatter.Delphi
                     if ((tokProc != null) && (tokFinish != null))
                     {
                         if (
-                            (tokProc.keyWord == 135) ||
-                            (tokProc.keyWord == 244) ||
-                            (tokProc.keyWord == 235) ||
-                            (tokProc.keyWord == 209) ||
-                            (tokProc.keyWord == 299)
+                            (tokProc.keyWord == Token.LIBRARY) ||
+                            (tokProc.keyWord == Token.LOCAL) ||
+                            (tokProc.keyWord == Token.STATIC) ||
+                            (tokProc.keyWord == Token.DYNAMIC) ||
+                            (tokProc.keyWord == Token.FUNC_SUFFIX)
                             )
                         {
                             if (tokFinish.type == TokenType.SEMICOLON)
@@ -1340,22 +1340,22 @@ namespace Branetec.Modeling.Formatter.Delphi
                     {
                         break;
                     }
-                    if (tokProc.keyWord == 211)
+                    if (tokProc.keyWord == Token.EXTERNAL)
                     {
                     }
-                    else if (tokProc.keyWord == 208)
+                    else if (tokProc.keyWord == Token.DISPID)
                     {
                     }
-                    else if (tokProc.keyWord == 216)
+                    else if (tokProc.keyWord == Token.MESSAGE)
                     {
                     }
-                    else if (tokProc.keyWord == 243)
+                    else if (tokProc.keyWord == Token.DEPRECATED)
                     {
                     }
-                    else if (tokProc.keyWord == 242)
+                    else if (tokProc.keyWord == Token.PLATFORM)
                     {
                     }
-                    else if (tokProc.keyWord == 203)
+                    else if (tokProc.keyWord == Token.ASSEMBLER)
                     {
                     }
                     else
@@ -1407,20 +1407,20 @@ namespace Branetec.Modeling.Formatter.Delphi
             {
                 if (t.commentType == CommentType.ALTERNATE_DIRECTIVE)
                 {
-                    if (t.keyWord == 501)
+                    if (t.keyWord == Token.D_IF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel--;
                     }
-                    else if (t.keyWord == 502)
+                    else if (t.keyWord == Token.D_ELSE)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 503)
+                    else if (t.keyWord == Token.D_ELIF)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 504)
+                    else if (t.keyWord == Token.D_ENDIF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel++;
@@ -1451,11 +1451,11 @@ namespace Branetec.Modeling.Formatter.Delphi
                     }
                     else if (progress == 2)
                     {
-                        if (t.keyWord == 149)
+                        if (t.keyWord == Token.RECORD)
                         {
                             return true;
                         }
-                        if (t.keyWord != 144)
+                        if (t.keyWord != Token.PACKED)
                         {
                             break;
                         }
@@ -1463,7 +1463,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     }
                     else
                     {
-                        if (t.keyWord == 149)
+                        if (t.keyWord == Token.RECORD)
                         {
                             return true;
                         }
@@ -1491,20 +1491,20 @@ namespace Branetec.Modeling.Formatter.Delphi
             {
                 if (t.commentType == CommentType.ALTERNATE_DIRECTIVE)
                 {
-                    if (t.keyWord == 501)
+                    if (t.keyWord == Token.D_IF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel--;
                     }
-                    else if (t.keyWord == 502)
+                    else if (t.keyWord == Token.D_ELSE)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 503)
+                    else if (t.keyWord == Token.D_ELIF)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 504)
+                    else if (t.keyWord == Token.D_ENDIF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel++;
@@ -1535,11 +1535,11 @@ namespace Branetec.Modeling.Formatter.Delphi
                     }
                     else if (progress == 2)
                     {
-                        if (t.keyWord == 149)
+                        if (t.keyWord == Token.RECORD)
                         {
                             return t;
                         }
-                        if (t.keyWord != 144)
+                        if (t.keyWord != Token.PACKED)
                         {
                             return null;
                         }
@@ -1547,7 +1547,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     }
                     else
                     {
-                        if (t.keyWord == 149)
+                        if (t.keyWord == Token.RECORD)
                         {
                             return t;
                         }
@@ -1575,20 +1575,20 @@ namespace Branetec.Modeling.Formatter.Delphi
             {
                 if ((t.commentType == CommentType.DIRECTIVE) || (t.commentType == CommentType.ALTERNATE_DIRECTIVE))
                 {
-                    if (t.keyWord == 501)
+                    if (t.keyWord == Token.D_IF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel--;
                     }
-                    else if (t.keyWord == 502)
+                    else if (t.keyWord == Token.D_ELSE)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 503)
+                    else if (t.keyWord == Token.D_ELIF)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 504)
+                    else if (t.keyWord == Token.D_ENDIF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel++;
@@ -1604,7 +1604,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     // Note that keyword 105 is tested on tok, the start token, not on t.
                     if (
                         (isFunctionOrProcedure(t.keyWord)) ||
-                        (tok.keyWord == 105)
+                        (tok.keyWord == Token.BEGIN)
                         )
                     {
                         return false;
@@ -1755,11 +1755,11 @@ namespace Branetec.Modeling.Formatter.Delphi
             }
             int keyWord = tok.keyWord;
             if (
-                (keyWord == 163) ||
-                (keyWord == 134) ||
-                (keyWord == 118) ||
-                (keyWord == 232) ||
-                (keyWord == 206)
+                (keyWord == Token.USES) ||
+                (keyWord == Token.LABEL) ||
+                (keyWord == Token.EXPORTS) ||
+                (keyWord == Token.REQUIRES) ||
+                (keyWord == Token.CONTAINS)
                 )
             {
                 return true;
@@ -2038,7 +2038,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 (t.type == TokenType.SEMICOLON) ||
                 (t.type == TokenType.OPENING_BRACKET) ||
                 (t.type == TokenType.COMMA) ||
-                (t.keyWord == 105)
+                (t.keyWord == Token.BEGIN)
                 )
             {
                 return true;
@@ -2064,20 +2064,20 @@ namespace Branetec.Modeling.Formatter.Delphi
                 }
                 if ((t.commentType == CommentType.DIRECTIVE) || (t.commentType == CommentType.ALTERNATE_DIRECTIVE))
                 {
-                    if (t.keyWord == 501)
+                    if (t.keyWord == Token.D_IF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel--;
                     }
-                    else if (t.keyWord == 502)
+                    else if (t.keyWord == Token.D_ELSE)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 503)
+                    else if (t.keyWord == Token.D_ELIF)
                     {
                         checkAlternateDirectives = true;
                     }
-                    else if (t.keyWord == 504)
+                    else if (t.keyWord == Token.D_ENDIF)
                     {
                         checkAlternateDirectives = false;
                         alternateDirectivesLevel++;
@@ -2087,15 +2087,15 @@ namespace Branetec.Modeling.Formatter.Delphi
             if (
                 (t.type == TokenType.SEMICOLON) ||
                 (t.type == TokenType.OPENING_BRACKET) ||
-                (t.keyWord == 156) ||
-                (t.keyWord == 159) ||
-                (t.keyWord == 117) ||
-                (t.keyWord == 121) ||
-                (t.keyWord == 150) ||
-                (t.keyWord == 164) ||
-                (t.keyWord == 108) ||
+                (t.keyWord == Token.THEN) ||
+                (t.keyWord == Token.TRY) ||
+                (t.keyWord == Token.EXCEPT) ||
+                (t.keyWord == Token.FINALLY) ||
+                (t.keyWord == Token.REPEAT) ||
+                (t.keyWord == Token.VAR) ||
+                (t.keyWord == Token.CONST) ||
                 (t.type == TokenType.COMMA) ||
-                (t.keyWord == 105)
+                (t.keyWord == Token.BEGIN)
                 )
             {
                 return true;
@@ -2162,7 +2162,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     if (wasVar)
                     {
-                        if (t.keyWord != 164)
+                        if (t.keyWord != Token.VAR)
                         {
                             break;
                         }
@@ -2203,7 +2203,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             }
             if (tok.type == TokenType.WORD)
             {
-                if (tok.keyWord == 105)
+                if (tok.keyWord == Token.BEGIN)
                 {
                     return false;
                 }
@@ -2220,7 +2220,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             if (tok.type == TokenType.WORD)
             {
-                if (tok.keyWord == 105)
+                if (tok.keyWord == Token.BEGIN)
                 {
                     return false;
                 }
@@ -2253,7 +2253,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             if (tok.type == TokenType.WORD)
             {
-                if (tok.keyWord == 105)
+                if (tok.keyWord == Token.BEGIN)
                 {
                     return false;
                 }
@@ -2274,7 +2274,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 }
                 if ((t.commentType == CommentType.NONE) && (t.bracketLevel == tok.bracketLevel) && (t.sqbracketLevel == tok.sqbracketLevel) && (t.templateLevel == 0))
                 {
-                    if (t.keyWord == 162)
+                    if (t.keyWord == Token.UNTIL)
                     {
                         break;
                     }
@@ -2282,7 +2282,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     {
                         return false;
                     }
-                    if ((t.keyWord == 156) || (t.keyWord == 113) || (t.keyWord == 105) || (t.keyWord == 116))
+                    if ((t.keyWord == Token.THEN) || (t.keyWord == Token.DO) || (t.keyWord == Token.BEGIN) || (t.keyWord == Token.END))
                     {
                         return false;
                     }
@@ -2306,11 +2306,11 @@ namespace Branetec.Modeling.Formatter.Delphi
                 }
                 if ((t.commentType == CommentType.NONE) && (t.bracketLevel == tok.bracketLevel) && (t.sqbracketLevel == tok.sqbracketLevel) && (t.templateLevel == 0))
                 {
-                    if ((t.type == TokenType.SEMICOLON) || (t.keyWord == 105) || (t.keyWord == 116) || (t.keyWord == 156) || (t.keyWord == 113))
+                    if ((t.type == TokenType.SEMICOLON) || (t.keyWord == Token.BEGIN) || (t.keyWord == Token.END) || (t.keyWord == Token.THEN) || (t.keyWord == Token.DO))
                     {
                         return false;
                     }
-                    if (t.keyWord == 150)
+                    if (t.keyWord == Token.REPEAT)
                     {
                         break;
                     }
@@ -2344,7 +2344,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             if (tok.type == TokenType.WORD)
             {
-                if (tok.keyWord == 105)
+                if (tok.keyWord == Token.BEGIN)
                 {
                     return false;
                 }
@@ -2363,7 +2363,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 }
                 if ((t.commentType == CommentType.NONE) && (t.bracketLevel == tok.bracketLevel) && (t.sqbracketLevel == tok.sqbracketLevel) && (t.templateLevel == 0))
                 {
-                    if ((t.keyWord == 116) || (t.keyWord == 117) || (t.keyWord == 121))
+                    if ((t.keyWord == Token.END) || (t.keyWord == Token.EXCEPT) || (t.keyWord == Token.FINALLY))
                     {
                         break;
                     }
@@ -2371,7 +2371,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     {
                         return false;
                     }
-                    if ((t.keyWord == 156) || (t.keyWord == 113))
+                    if ((t.keyWord == Token.THEN) || (t.keyWord == Token.DO))
                     {
                         return false;
                     }
@@ -2395,11 +2395,11 @@ namespace Branetec.Modeling.Formatter.Delphi
                 }
                 if ((t.commentType == CommentType.NONE) && (t.bracketLevel == tok.bracketLevel) && (t.sqbracketLevel == tok.sqbracketLevel) && (t.templateLevel == 0))
                 {
-                    if ((t.type == TokenType.SEMICOLON) || (t.keyWord == 105) || (t.keyWord == 116) || (t.keyWord == 156) || (t.keyWord == 113))
+                    if ((t.type == TokenType.SEMICOLON) || (t.keyWord == Token.BEGIN) || (t.keyWord == Token.END) || (t.keyWord == Token.THEN) || (t.keyWord == Token.DO))
                     {
                         return false;
                     }
-                    if ((t.keyWord == 159) || (t.keyWord == 117) || (t.keyWord == 121))
+                    if ((t.keyWord == Token.TRY) || (t.keyWord == Token.EXCEPT) || (t.keyWord == Token.FINALLY))
                     {
                         break;
                     }
@@ -2441,7 +2441,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     if (wasVar)
                     {
-                        if (t.keyWord != 164)
+                        if (t.keyWord != Token.VAR)
                         {
                             break;
                         }
