@@ -1072,7 +1072,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             {
                 // Any entry whose code is 510 matches regardless of text, so a directive that
                 // matches nothing earlier in the table takes the first 510 entry's code.
-                if (Token.preprocData[i].entry.Equals(text_low) || Token.preprocData[i].i == 510)
+                if (Token.preprocData[i].entry.Equals(text_low) || Token.preprocData[i].i == Token.D_OTHER)
                 {
                     t.keyWord = Token.preprocData[i].i;
 
@@ -1080,7 +1080,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     // 501 saves the bracket, comment and asm state so that later 502 or 503
                     // directives can restore it; each branch then tokenizes from the same starting
                     // state.
-                    if (cur_kw == 501)
+                    if (cur_kw == Token.D_IF)
                     {
                         m_cur.Push(current1.Clone() as Current1);
                         break;
@@ -1089,19 +1089,19 @@ namespace Branetec.Modeling.Formatter.Delphi
                     {
                         break;
                     }
-                    else if (cur_kw == 502)
+                    else if (cur_kw == Token.D_ELSE)
                     {
                         // A clone is taken so that tokenizing this branch does not alter the saved
                         // state still needed by a later 503 or by 504.
                         current1 = m_cur.Peek().Clone() as Current1;
                         break;
                     }
-                    else if (cur_kw == 503)
+                    else if (cur_kw == Token.D_ELIF)
                     {
                         current1 = m_cur.Peek().Clone() as Current1;
                         break;
                     }
-                    else if (cur_kw == 504)
+                    else if (cur_kw == Token.D_ENDIF)
                     {
                         // 504 only discards the saved state; the state reached at the end of the
                         // last branch stays current.
