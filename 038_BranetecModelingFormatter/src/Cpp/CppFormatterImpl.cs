@@ -3183,16 +3183,16 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 			int ppd = m_token.keyWord;
 			//PPD preprocessor stack operations
-			if(ppd == 506 /*if*/  || ppd == 507 /*ifdef*/  || ppd == 508 /*ifndef*/) {
+			if(ppd == Token.D_IF /*if*/  || ppd == Token.D_IFDEF /*ifdef*/  || ppd == Token.D_IFNDEF /*ifndef*/) {
 				m_cur3.DirectiveIf(current3.Clone() as Current3);
 			}
-			else if(ppd == 502 /*elif */) {
+			else if(ppd == Token.D_ELIF /*elif */) {
 				current3 = m_cur3.DirectiveElseIf();
 			}
-			else if(ppd == 503 /*else */) {
+			else if(ppd == Token.D_ELSE /*else */) {
 				current3 = m_cur3.DirectiveElse();
 			}
-			else if(ppd == 504 /*endif*/) {
+			else if(ppd == Token.D_ENDIF /*endif*/) {
 				m_cur3.DirectiveEndif();
 			}
 
