@@ -29,7 +29,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			{
 				case "Object":
 				{
-					int num = 1;
+					int nextChainNumber = 1;
 					IList chainMessages = InteractionModelUtil.GetChainMessages(InteractionModelUtil.GetInteractionContainer(parent));
 					{
 						foreach (Entity current in chainMessages)
@@ -49,15 +49,15 @@ namespace Elrevia.Together.DiagramInteraction.Util
 										arrayList.Sort(new ChainSorter());
 										chainNumber = InteractionModelUtil.GetChainNumber(arrayList[arrayList.Count - 1] as Entity);
 									}
-									if (num <= chainNumber)
+									if (nextChainNumber <= chainNumber)
 									{
-										num = chainNumber + 1;
+										nextChainNumber = chainNumber + 1;
 									}
 								}
 							}
 						}
 					}
-					result = num;
+					result = nextChainNumber;
 					break;
 				}
 				case "Conditional Block":
@@ -104,7 +104,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				{
 					if (sourcePointY > diagramLink.LinkShape.SourcePoint.Y)
 					{
-						int num = InteractionModelUtil.GetChainNumber(reference);
+						int chainNumber = InteractionModelUtil.GetChainNumber(reference);
 						ArrayList arrayList = InteractionModelUtil.GetBranchedMessages(reference.getEntity()) as ArrayList;
 						if (arrayList != null)
 						{
@@ -117,14 +117,14 @@ namespace Elrevia.Together.DiagramInteraction.Util
 								Reference reference2 = diagram.DiagramReference.FindReferenceForOrigin(entity);
 								if (reference2 != null)
 								{
-									num = InteractionModelUtil.GetChainNumber(reference2);
+									chainNumber = InteractionModelUtil.GetChainNumber(reference2);
 									break;
 								}
 							}
 						}
-						if (result <= num)
+						if (result <= chainNumber)
 						{
-							result = num + 1;
+							result = chainNumber + 1;
 						}
 					}
 				}
@@ -138,18 +138,16 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		public static void defineActivationsOrderEnt(ref int sourceOrder, ref int destinationOrder, Entity source, Entity destination, IDiagramDrawing diagram, int sourcePointY)
 		{
 			string text = source.getUniqueName().getMetaclass();
-			string text2 = text;
-			if (text2 != null && text2 == "Object")
+			if (text != null && text == "Object")
 			{
 				InteractionToolUtil.defineActivationOrderEnt(ref sourceOrder, source, sourcePointY, diagram);
 			}
 			text = destination.getUniqueName().getMetaclass();
-			string text3;
-			if ((text3 = text) != null)
+			if (text != null)
 			{
-				if (!(text3 == "Object"))
+				if (!(text == "Object"))
 				{
-					if (!(text3 == "Activation") && !(text3 == "Conditional Block"))
+					if (!(text == "Activation") && !(text == "Conditional Block"))
 					{
 						return;
 					}
@@ -185,10 +183,10 @@ namespace Elrevia.Together.DiagramInteraction.Util
 					{
 						if (sourcePointY > diagramElement.Y)
 						{
-							int num = Convert.ToInt32(entity.getPropertyValue("@OrderNumber"));
-							if (num >= orderNumber)
+							int activationOrder = Convert.ToInt32(entity.getPropertyValue("@OrderNumber"));
+							if (activationOrder >= orderNumber)
 							{
-								orderNumber = num + 1;
+								orderNumber = activationOrder + 1;
 							}
 						}
 					}
@@ -203,22 +201,22 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		public static int defineStatementOrderEnt(Entity parent, int topPosition, int msgOrderNum, IDiagramDrawing diagram)
 		{
 			IList activationStatementBlocks = InteractionModelUtil.GetActivationStatementBlocks(parent, false);
-			int num = 2147483647;
+			int nearestDistance = int.MaxValue;
 			int result = 1;
 			foreach (Entity entity in activationStatementBlocks)
 			{
 				string propertyValue = entity.getPropertyValue("@OrderNumber");
 				string propertyValue2 = entity.getPropertyValue("@StmtOrderNumber");
-				int num2 = Convert.ToInt32(propertyValue);
-				int num3 = Convert.ToInt32(propertyValue2);
-				if (num2 == msgOrderNum)
+				int orderNumber = Convert.ToInt32(propertyValue);
+				int stmtOrderNumber = Convert.ToInt32(propertyValue2);
+				if (orderNumber == msgOrderNum)
 				{
 					IDiagramElement diagramElement = InteractionDiagramUtil.FindShapeForEntity(diagram, entity);
-					int num4 = diagramElement == null ? 0 : topPosition - diagramElement.Y;
-					if (num4 > 0 && num4 < num)
+					int distance = diagramElement == null ? 0 : topPosition - diagramElement.Y;
+					if (distance > 0 && distance < nearestDistance)
 					{
-						result = num3 + 1;
-						num = num4;
+						result = stmtOrderNumber + 1;
+						nearestDistance = distance;
 					}
 				}
 			}
@@ -243,32 +241,32 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		private static bool changeMessageOrderEnt(IDiagramDrawing diagram, Entity myMessage, int oldY, int newY)
 		{
 			bool result = false;
-			bool flag = newY > oldY;
+			bool downward = newY > oldY;
 			Entity entity = ((Link)myMessage).Source as Entity;
-			bool flag2 = InteractionModelUtil.IsChainMessage(myMessage);
-			int num = 0;
-			if (flag2)
+			bool isChain = InteractionModelUtil.IsChainMessage(myMessage);
+			int oldNumber = 0;
+			if (isChain)
 			{
 				// A chain message is numbered against the object that owns its source. That makes
 				// defineMessageOrderEnt take its "Object" branch.
 				entity = entity.getParent();
-				num = InteractionModelUtil.GetChainNumber(myMessage);
+				oldNumber = InteractionModelUtil.GetChainNumber(myMessage);
 			}
 			else
 			{
-				num = InteractionModelUtil.GetOrderNumber(myMessage);
+				oldNumber = InteractionModelUtil.GetOrderNumber(myMessage);
 			}
-			int num2 = InteractionToolUtil.defineMessageOrderEnt(entity, diagram, newY);
-			if (flag)
+			int newNumber = InteractionToolUtil.defineMessageOrderEnt(entity, diagram, newY);
+			if (downward)
 			{
 				// Moving down, the message itself still sits above newY and was counted, so the
 				// slot is one less. Example: messages 1 to 4, with #2 dragged below #4. The count
 				// gives 5, minus 1 gives 4. Then #3 and #4 become #2 and #3, and the dragged
 				// message becomes #4.
-				num2--;
+				newNumber--;
 			}
 			IList list;
-			if (flag2)
+			if (isChain)
 			{
 				Entity interactionContainer = InteractionModelUtil.GetInteractionContainer(entity);
 				list = InteractionModelUtil.GetChainMessages(interactionContainer);
@@ -290,18 +288,18 @@ namespace Elrevia.Together.DiagramInteraction.Util
 					Reference link = diagram.DiagramReference.FindReferenceForOrigin(entity2);
 					if (link != null)
 					{
-						if (flag2)
+						if (isChain)
 						{
-							int num3 = InteractionModelUtil.GetChainNumber(entity2);
+							int chainNumber = InteractionModelUtil.GetChainNumber(entity2);
 							// The range is inclusive at both ends and runs between the old and the
 							// new number in either direction. The moved message is left out of
-							// this loop and is assigned num2 only after it.
-							if (InteractionToolUtil.isNumberBetweenTwoOtherNumbers(num3, num, num2, true, true))
+							// this loop and is assigned newNumber only after it.
+							if (InteractionToolUtil.isNumberBetweenTwoOtherNumbers(chainNumber, oldNumber, newNumber, true, true))
 							{
-								num3 = (flag ? (num3 - 1) : (num3 + 1));
+								chainNumber = (downward ? (chainNumber - 1) : (chainNumber + 1));
 								try
 								{
-									((PropertyMap)entity2).setPropertyValue("@ChainNumber", num3.ToString());
+									((PropertyMap)entity2).setPropertyValue("@ChainNumber", chainNumber.ToString());
 								}
 								catch (VetoException)
 								{
@@ -328,13 +326,13 @@ namespace Elrevia.Together.DiagramInteraction.Util
 						}
 						else
 						{
-							int num4 = InteractionModelUtil.GetOrderNumber(entity2);
-							if (InteractionToolUtil.isNumberBetweenTwoOtherNumbers(num4, num, num2, true, true))
+							int orderNumber = InteractionModelUtil.GetOrderNumber(entity2);
+							if (InteractionToolUtil.isNumberBetweenTwoOtherNumbers(orderNumber, oldNumber, newNumber, true, true))
 							{
-								num4 = (flag ? (num4 - 1) : (num4 + 1));
+								orderNumber = (downward ? (orderNumber - 1) : (orderNumber + 1));
 								try
 								{
-									((PropertyMap)entity2).setPropertyValue("@OrderNumber", num4.ToString());
+									((PropertyMap)entity2).setPropertyValue("@OrderNumber", orderNumber.ToString());
 								}
 								catch (VetoException)
 								{
@@ -361,11 +359,11 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			}
 			if (result)
 			{
-				if (flag2)
+				if (isChain)
 				{
 					try
 					{
-						((PropertyMap)myMessage).setPropertyValue("@ChainNumber", num2.ToString());
+						((PropertyMap)myMessage).setPropertyValue("@ChainNumber", newNumber.ToString());
 					}
 					catch (VetoException)
 					{
@@ -376,7 +374,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				{
 					try
 					{
-						((PropertyMap)myMessage).setPropertyValue("@OrderNumber", num2.ToString());
+						((PropertyMap)myMessage).setPropertyValue("@OrderNumber", newNumber.ToString());
 					}
 					catch (VetoException)
 					{
@@ -396,24 +394,24 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				catch (VetoException)
 				{
 				}
-				if (flag2)
+				if (isChain)
 				{
-					InteractionToolUtil.changeActivationsOrder(((Link)myMessage).Source as Entity, oldY, newY, flag, diagram);
+					InteractionToolUtil.changeActivationsOrder(((Link)myMessage).Source as Entity, oldY, newY, downward, diagram);
 				}
-				InteractionToolUtil.changeActivationsOrder(((Link)myMessage).Destination as Entity, oldY, newY, flag, diagram);
+				InteractionToolUtil.changeActivationsOrder(((Link)myMessage).Destination as Entity, oldY, newY, downward, diagram);
 			}
 			return result;
 		}
 		private static void changeMessageChainRef(IDiagramDrawing diagram, Reference myMessage, int oldY, int newY)
 		{
-			bool flag = newY > oldY;
-			int num = InteractionModelUtil.GetChainNumber(myMessage);
-			int num2 = InteractionToolUtil.defineMessageChainRef(diagram, newY);
-			if (flag)
+			bool downward = newY > oldY;
+			int oldNumber = InteractionModelUtil.GetChainNumber(myMessage);
+			int newNumber = InteractionToolUtil.defineMessageChainRef(diagram, newY);
+			if (downward)
 			{
 				// This gives the same one-less adjustment as the model-level reorder when dragging
 				// downward.
-				num2--;
+				newNumber--;
 			}
 			ReferenceCollection referenceCollection = ModelSearchHelper.FindParentDiagram(myMessage);
 			IList list = ((Element)referenceCollection).getObjectPropertyValue("Chain_Sequence") as IList;
@@ -421,13 +419,13 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			{
 				if (myMessage != reference)
 				{
-					int num3 = InteractionModelUtil.GetChainNumber(reference);
-					if (InteractionToolUtil.isNumberBetweenTwoOtherNumbers(num3, num, num2, true, true))
+					int chainNumber = InteractionModelUtil.GetChainNumber(reference);
+					if (InteractionToolUtil.isNumberBetweenTwoOtherNumbers(chainNumber, oldNumber, newNumber, true, true))
 					{
-						num3 = (flag ? (num3 - 1) : (num3 + 1));
+						chainNumber = (downward ? (chainNumber - 1) : (chainNumber + 1));
 						try
 						{
-							((PropertyMap)reference).setPropertyValue("@ChainNumber", num3.ToString());
+							((PropertyMap)reference).setPropertyValue("@ChainNumber", chainNumber.ToString());
 						}
 						catch (VetoException)
 						{
@@ -437,7 +435,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			}
 			try
 			{
-				((PropertyMap)myMessage).setPropertyValue("@ChainNumber", num2.ToString());
+				((PropertyMap)myMessage).setPropertyValue("@ChainNumber", newNumber.ToString());
 			}
 			catch (VetoException)
 			{
@@ -451,7 +449,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		/// </summary>
 		private static void changeActivationsOrder(Entity activation, int oldY, int newY, bool downward, IDiagramDrawing diagram)
 		{
-			int num = Convert.ToInt32(activation.getPropertyValue("@OrderNumber"));
+			int orderNumber = Convert.ToInt32(activation.getPropertyValue("@OrderNumber"));
 			Entity parent = activation.getParent();
 			EntityEnumeration entityEnumeration = parent.childEntities();
 			while (entityEnumeration.hasMoreElements())
@@ -464,20 +462,20 @@ namespace Elrevia.Together.DiagramInteraction.Util
 					{
 						if (diagramElement != null && InteractionToolUtil.isNumberBetweenTwoOtherNumbers(diagramElement.Y, oldY, newY, false, false))
 						{
-							int num2 = Convert.ToInt32(entity.getPropertyValue("@OrderNumber"));
+							int otherOrderNumber = Convert.ToInt32(entity.getPropertyValue("@OrderNumber"));
 							if (downward)
 							{
-								num++;
-								num2--;
+								orderNumber++;
+								otherOrderNumber--;
 							}
 							else
 							{
-								num--;
-								num2++;
+								orderNumber--;
+								otherOrderNumber++;
 							}
 							try
 							{
-								((PropertyMap)entity).setPropertyValue("@OrderNumber", num2.ToString());
+								((PropertyMap)entity).setPropertyValue("@OrderNumber", otherOrderNumber.ToString());
 							}
 							catch (VetoException)
 							{
@@ -488,7 +486,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			}
 			try
 			{
-				((PropertyMap)activation).setPropertyValue("@OrderNumber", num.ToString());
+				((PropertyMap)activation).setPropertyValue("@OrderNumber", orderNumber.ToString());
 			}
 			catch (VetoException)
 			{
@@ -524,7 +522,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		{
 			Entity entity = ((Link)link).Source as Entity;
 			Entity entity2 = ((Link)link).Destination as Entity;
-			bool flag = !InteractionModelUtil.HasPredecessor(entity);
+			bool sourceHasNoPredecessor = !InteractionModelUtil.HasPredecessor(entity);
 			if (!changeDest)
 			{
 				if (newParticipant == entity)
@@ -537,7 +535,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 					Entity entity3 = InteractionModelUtil.FindParentByMetaclass(entity, "Object", true);
 					// The first message of an activation cannot be moved back onto the object that
 					// already owns its source.
-					if (flag && newParticipant == entity3)
+					if (sourceHasNoPredecessor && newParticipant == entity3)
 					{
 						return false;
 					}
@@ -568,15 +566,15 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			{
 				return false;
 			}
-			string text2 = newParticipant.getUniqueName().getMetaclass();
-			if ("Object".Equals(text2))
+			string metaclass = newParticipant.getUniqueName().getMetaclass();
+			if ("Object".Equals(metaclass))
 			{
 				if (!InteractionToolUtil.IsNewMessageSupplierObjectValid(entity, newParticipant))
 				{
 					return false;
 				}
 			}
-			else if ("Activation".Equals(text2))
+			else if ("Activation".Equals(metaclass))
 			{
 				if (newParticipant == entity2 || newParticipant == entity2.getParent() || !InteractionToolUtil.IsNewMessageSupplierActivationValid(entity, newParticipant))
 				{
@@ -585,7 +583,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			}
 			else
 			{
-				if (!"Conditional Block".Equals(text2))
+				if (!"Conditional Block".Equals(metaclass))
 				{
 					return false;
 				}
@@ -608,23 +606,20 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			{
 				return false;
 			}
-			IList list = InteractionModelUtil.CollectMessagesFromActivation(entity);
-			bool result;
-			foreach (Entity message2 in list)
+			IList messages = InteractionModelUtil.CollectMessagesFromActivation(entity);
+			foreach (Entity message2 in messages)
 			{
 				if (!InteractionToolUtil.IsNewMessageClientValid(message2, newClient))
 				{
-					result = false;
-					return result;
+					return false;
 				}
 			}
-			IList list2 = InteractionModelUtil.CollectStatementsOnParent(entity, true);
-			foreach (Entity entity2 in list2)
+			IList statements = InteractionModelUtil.CollectStatementsOnParent(entity, true);
+			foreach (Entity entity2 in statements)
 			{
 				if (entity2 == newClient)
 				{
-					result = false;
-					return result;
+					return false;
 				}
 			}
 			return true;
@@ -736,8 +731,8 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			Entity entity = ((Link)collab).Source as Entity;
 			Entity entity2 = ((Link)collab).Destination as Entity;
 			Entity oldObj = chDest ? entity2 : entity;
-			bool flag = InteractionToolUtil.RerouteMessageByMessage(entity, entity2, oldObj, newObj, collab);
-			if (flag)
+			bool allMoved = InteractionToolUtil.RerouteMessageByMessage(entity, entity2, oldObj, newObj, collab);
+			if (allMoved)
 			{
 				((Element)collab).setObjectPropertyValue("DeleteCategory", 8);
 				try
@@ -751,8 +746,8 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		}
 		private static bool RerouteMessageByMessage(Entity obj1, Entity obj2, Entity oldObj, Entity newObj, Entity collab)
 		{
-			bool flag = true;
-			while (flag)
+			bool allMoved = true;
+			while (allMoved)
 			{
 				// Each pass takes the current top message, and a moved message is deleted, so the
 				// next pass finds the next one. The loop stops as soon as a copy fails.
@@ -765,25 +760,25 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				// are copied with the new object on the client side.
 				if (oldObj.Equals(InteractionModelUtil.FindParentByMetaclass(((Link)topMessageBetweenObjects).Destination as Entity, "Object", true)))
 				{
-					flag = (null != InteractionModelUtil.CopyMessageWithNewSupplier(topMessageBetweenObjects, newObj, true));
+					allMoved = (null != InteractionModelUtil.CopyMessageWithNewSupplier(topMessageBetweenObjects, newObj, true));
 				}
 				else
 				{
-					flag = (null != InteractionModelUtil.CopyMessage(topMessageBetweenObjects, newObj, false, true, true));
+					allMoved = (null != InteractionModelUtil.CopyMessage(topMessageBetweenObjects, newObj, false, true, true));
 				}
 				try
 				{
-					if (flag)
+					if (allMoved)
 					{
 						((Element)topMessageBetweenObjects).delete();
 					}
 				}
 				catch (VetoException)
 				{
-					flag = false;
+					allMoved = false;
 				}
 			}
-			return flag;
+			return allMoved;
 		}
 		private static Entity GetTopMessageBetweenObjects(Entity obj1, Entity obj2, Entity collab)
 		{
