@@ -100,7 +100,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model {
       /// the node top.
       /// </summary>
       public int getPointOffset() {
-        return ((LMSimpleLifeLineBracket)mySimpleLifelineBracket).getBracketMetaObject().getTopOutSpace();
+        return mySimpleLifelineBracket.getBracketMetaObject().getTopOutSpace();
       }
       /// <summary>
       /// Example: Height 40, top out-space 6, bottom out-space 10 gives 56; a total below 15 is
