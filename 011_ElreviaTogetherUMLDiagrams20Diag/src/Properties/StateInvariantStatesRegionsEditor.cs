@@ -37,7 +37,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
             // The current value is parsed into elements so the chooser opens with them already
             // selected.
             IList curList = StateInvariantStatesRegionsHelper.ParseStatesRegions(stateInvariant, val, true);
-            IElementCollection curCol = (IElementCollection)new ElementCollection(ArrayList.Adapter((IList)curList));
+            IElementCollection curCol = new ElementCollection(ArrayList.Adapter(curList));
 
             // The chooser is rooted at the enclosing project, so any state or region in the
             // project can be picked.
