@@ -86,14 +86,14 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 				position = ((Rectangle)bounds).Location;
 			}
 			Entity realSubject = GetRealSubject(context);
-			int num = InteractionToolUtil.defineMessageOrderEnt(realSubject, drw, position.Y);
+			int orderNumber = InteractionToolUtil.defineMessageOrderEnt(realSubject, drw, position.Y);
 			// The block takes the order number just before the first message found at that Y
 			// position, and its statement order is computed from that adjusted number.
-			num--;
-			int num2 = InteractionToolUtil.defineStatementOrderEnt(realSubject, position.Y, num, drw);
+			orderNumber--;
+			int stmtOrderNumber = InteractionToolUtil.defineStatementOrderEnt(realSubject, position.Y, orderNumber, drw);
 			AddElementPropertyToContext(context, "@StatementType", blockType);
-			AddElementPropertyToContext(context, "@OrderNumber", num.ToString());
-			AddElementPropertyToContext(context, "@StmtOrderNumber", num2.ToString());
+			AddElementPropertyToContext(context, "@OrderNumber", orderNumber.ToString());
+			AddElementPropertyToContext(context, "@StmtOrderNumber", stmtOrderNumber.ToString());
 			return base.Apply(context);
 		}
 	}
