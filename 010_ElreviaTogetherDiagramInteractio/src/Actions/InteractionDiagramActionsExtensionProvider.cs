@@ -327,15 +327,15 @@ namespace Elrevia.Together.DiagramInteraction.Actions
         }
         private int GetCreateStatementBlockPriority(string blockType)
         {
-            int num = 230;
+            int priority = 230;
             string[] statementTypes = InteractionModelUtil.GetStatementTypes();
             // The priority is 230 plus the one-based position of blockType in GetStatementTypes(),
             // so the per-type items keep that list's order in the menu. For example, the first
             // type gets 230 + 1 + 0 = 231 and the third gets 230 + 1 + 2 = 233. A type missing
             // from the list gets IndexOf -1, giving 230 + 1 - 1 = 230, one below the first listed
             // type.
-            num += 1 + System.Array.IndexOf<string>(statementTypes, blockType);
-            return num;
+            priority += 1 + System.Array.IndexOf<string>(statementTypes, blockType);
+            return priority;
         }
         private IAction CreateShowAsCollaborationAction()
         {
