@@ -213,9 +213,9 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             parentNumber[parent] = 2;
             return 1;
         } else {
-            int num = (int)parentNumber[parent];
-            parentNumber[parent] = num + 1;
-            return num;
+            int number = (int)parentNumber[parent];
+            parentNumber[parent] = number + 1;
+            return number;
         }
     }
 
