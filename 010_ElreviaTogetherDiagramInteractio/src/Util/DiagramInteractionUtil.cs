@@ -135,9 +135,9 @@ namespace Elrevia.Together.DiagramInteraction.Util
                       
             Entity entity1 = elem1 as Entity;
             Entity entity2 = elem2 as Entity;
-            int num1 = System.Convert.ToInt32(entity1.getPropertyValue("@ChainNumber"));
-            int num2 = System.Convert.ToInt32(entity2.getPropertyValue("@ChainNumber"));
-            return num1 > num2 ? 1 : -1; 
+            int chainNumber1 = System.Convert.ToInt32(entity1.getPropertyValue("@ChainNumber"));
+            int chainNumber2 = System.Convert.ToInt32(entity2.getPropertyValue("@ChainNumber"));
+            return chainNumber1 > chainNumber2 ? 1 : -1; 
         }
     }
 
