@@ -141,7 +141,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 		/// </summary>
 		private void AddSequenceDiagram20Properties()
 		{
-			string[] array = new string[] 
+			string[] properties = new string[] 
 			{
 				"$property.common.alias", 
 				"$property.common.name", 
@@ -152,7 +152,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 				"$property.common.diagram_stereotype"
 			};
 			// The second argument is the element type key that the list is attached to.
-			base.AddPropertyInfo(array, "SequenceDiagram20");
+			base.AddPropertyInfo(properties, "SequenceDiagram20");
 		}
 		/// <summary>
 		/// The interaction entries combine common properties with the context, specification,
@@ -160,7 +160,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 		/// </summary>
 		private void AddInteractionProperties()
 		{
-			string[] array = new string[] 
+			string[] properties = new string[] 
 			{
 				"$property.common.name", 
 				"$property.common.qname", 
@@ -175,7 +175,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 				"$property.interaction20.interaction.parameters", 
 				"$property.interaction20.interaction.returnValue"
 			};
-			base.AddPropertyInfo(array, "SD20_Interaction");
+			base.AddPropertyInfo(properties, "SD20_Interaction");
 		}
 		/// <summary>
 		/// Lifeline entries include the full set of color and gradient properties, unlike the other
@@ -183,7 +183,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 		/// </summary>
 		private void AddLifelineProperties()
 		{
-			string[] array = new string[]
+			string[] properties = new string[]
 			{
 				"$property.common.name", 
 				"$property.common.qname", 
@@ -204,14 +204,14 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 				"$property.interaction20.lifeline.represents", 
 				"$property.interaction20.lifeline.selector"
 			};
-			base.AddPropertyInfo(array, "SD20_Lifeline");
+			base.AddPropertyInfo(properties, "SD20_Lifeline");
 		}
 		/// <summary>
 		/// The trailing comma in the initializer below is legal in C# and adds no extra element.
 		/// </summary>
 		private void AddExecutionProperties()
 		{
-			string[] array = new string[] 
+			string[] properties = new string[] 
 			{
 				"$property.common.name", 
 				"$property.common.backgroundcolor", 
@@ -227,7 +227,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 			};
 			// The execution specification shares its return link attribute with invocations and
 			// messages.
-			base.AddPropertyInfo(array, "SD20_ExecutionSpecification");
+			base.AddPropertyInfo(properties, "SD20_ExecutionSpecification");
 		}
 		/// <summary>
 		/// The invocation list names a signature id that no plain factory here declares, so it must
@@ -235,7 +235,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 		/// </summary>
 		private void AddInvocationProperties()
 		{
-			string[] array = new string[]
+			string[] properties = new string[]
 			{
 				"$property.common.name", 
 				"$property.common.qname", 
@@ -252,7 +252,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 				"$property.interaction20.invocation.sort", 
 				"$property.interaction20.invocation.retValue"
 			};
-			base.AddPropertyInfo(array, "SD20_Int_InvocationSpecification");
+			base.AddPropertyInfo(properties, "SD20_Int_InvocationSpecification");
 		}
 		/// <summary>
 		/// The state invariant kind uses the editor id "$interaction20.editor.stateInvariant.kind"
@@ -260,7 +260,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 		/// </summary>
 		private void AddStateInvariantProperties()
 		{
-			string[] array = new string[]
+			string[] properties = new string[]
 			{
 				"$property.common.name", 
 				"$property.common.backgroundcolor", 
@@ -271,11 +271,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 				"$property.interaction20.stateInvariant.statesRegions", 
 				"$property.interaction20.stateInvariant.constraintText"
 			};
-			base.AddPropertyInfo(array, "SD20_StateInvariant");
+			base.AddPropertyInfo(properties, "SD20_StateInvariant");
 		}
 		private void AddActionExecutionSpecificationProperties()
 		{
-			string[] array = new string[] 
+			string[] properties = new string[] 
 			{
 				"$property.common.name", 
 				"$property.common.backgroundcolor", 
@@ -286,11 +286,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 				"$property.common.stereotype", 
 				"$property.interaction20.aes.action"
 			};
-			base.AddPropertyInfo(array, "SD20_ActionExecutionSpecification");
+			base.AddPropertyInfo(properties, "SD20_ActionExecutionSpecification");
 		}
 		private void AddCombinedFragmentProperties()
 		{
-			string[] array = new string[] 
+			string[] properties = new string[] 
 			{
 				"$property.common.name", 
 				"$property.common.backgroundcolor", 
@@ -299,7 +299,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 				"$property.common.custom_property", 
 				"$property.interaction20.combinedFragment.operators"
 			};
-			base.AddPropertyInfo(array, "SD20_CombinedFragment");
+			base.AddPropertyInfo(properties, "SD20_CombinedFragment");
 		}
 		/// <summary>
 		/// An operand shows no color properties, only its name, description, custom properties and
@@ -307,14 +307,14 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 		/// </summary>
 		private void AddInteractionOperandProperties()
 		{
-			string[] array = new string[]
+			string[] properties = new string[]
 			{
 				"$property.common.name", 
 				"$property.common.description", 
 				"$property.common.custom_property", 
 				"$property.interaction20.interactionOperand.constraintText"
 			};
-			base.AddPropertyInfo(array, "SD20_InteractionOperand");
+			base.AddPropertyInfo(properties, "SD20_InteractionOperand");
 		}
 		/// <summary>
 		/// The method and resource names say "Occurence", but the element type key is
@@ -323,7 +323,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 		/// </summary>
 		private void AddInteractionOccurenceProperties()
 		{
-			string[] array = new string[]
+			string[] properties = new string[]
 			{
 				"$property.common.name", 
 				"$property.common.backgroundcolor", 
@@ -337,11 +337,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 				"$property.interaction20.interactionOccurence.interactionName", 
 				"$property.interaction20.interactionOccurence.returnValue"
 			};
-			base.AddPropertyInfo(array, "SD20_InteractionUse");
+			base.AddPropertyInfo(properties, "SD20_InteractionUse");
 		}
 		private void AddInteractionConstraintProperties()
 		{
-			string[] array = new string[] 
+			string[] properties = new string[] 
 			{
 				"$property.common.name", 
 				"$property.common.backgroundcolor", 
@@ -350,7 +350,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 				"$property.common.custom_property", 
 				"$property.interaction20.interactionConstraint.text"
 			};
-			base.AddPropertyInfo(array, "SD20_InteractionConstraint");
+			base.AddPropertyInfo(properties, "SD20_InteractionConstraint");
 		}
 		/// <summary>
 		/// Message entries use message-specific ids for description and stereotype instead of the
@@ -358,7 +358,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 		/// </summary>
 		private void AddMessageProperties()
 		{
-			string[] array = new string[] 
+			string[] properties = new string[] 
 			{
 				"$property.common.name", 
 				"$property.common.qname", 
@@ -373,7 +373,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 				"$property.interaction20.message.attribute", 
 				"$property.interaction20.message.retValue"
 			};
-			base.AddPropertyInfo(array, "SD20_Message");
+			base.AddPropertyInfo(properties, "SD20_Message");
 		}
 		/// <summary>
 		/// The return list has no common name or qname entries; every id in it belongs to the
@@ -381,7 +381,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 		/// </summary>
 		private void AddReturnProperties()
 		{
-			string[] array = new string[]
+			string[] properties = new string[]
 			{
 				"$property.interaction20.return.description", 
 				"$property.interaction20.return.stereotype", 
@@ -392,7 +392,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 				"$property.interaction20.return.attribute", 
 				"$property.interaction20.return.retValue"
 			};
-			base.AddPropertyInfo(array, "SD20_return");
+			base.AddPropertyInfo(properties, "SD20_return");
 		}
 		/// <summary>
 		/// The communication link shows supplier and client from the common properties and defines
@@ -400,7 +400,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 		/// </summary>
 		private void AddCommunicationProperties()
 		{
-			string[] array = new string[]
+			string[] properties = new string[]
 			{
 				"$property.common.name", 
 				"$property.common.qname", 
@@ -409,7 +409,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 				"$property.common.client", 
 				"$property.common.custom_property"
 			};
-			base.AddPropertyInfo(array, "SD20_Int_CommunicationLink");
+			base.AddPropertyInfo(properties, "SD20_Int_CommunicationLink");
 		}
 	}
 }
