@@ -16,9 +16,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Horizontal {
         /// </summary>
         public class COMPARATOR : IComparer {
 
-            public int Compare(Object arg1, Object arg2) {
-                int x1 = getLifeLineMiddlePosition((ComparableVerticalElement)arg1);
-                int x2 = getLifeLineMiddlePosition((ComparableVerticalElement)arg2);
+            public int Compare(Object x, Object y) {
+                int x1 = getLifeLineMiddlePosition((ComparableVerticalElement)x);
+                int x2 = getLifeLineMiddlePosition((ComparableVerticalElement)y);
 
                 if (x1 == x2) {
                     return 0;
