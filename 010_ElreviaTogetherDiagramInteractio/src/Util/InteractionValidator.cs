@@ -87,7 +87,7 @@ public class InteractionValidator
 			}
 			if (branchedActivations.Count == 0)
 			{
-				((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).setObjectPropertyValue("Branched_Activations", (object)null);
+				((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).setObjectPropertyValue("Branched_Activations", null);
 			}
 		}
 		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)activation).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
@@ -103,12 +103,12 @@ public class InteractionValidator
 					// link rebuilt later.
 					if (anchorActivation == null)
 					{
-						branchedMessages.Add((object)child);
+						branchedMessages.Add(child);
 					}
 				}
 				else if (anchorActivation != null)
 				{
-					((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).setObjectPropertyValue("Anchor_Activation", (object)null);
+					((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).setObjectPropertyValue("Anchor_Activation", null);
 				}
 				continue;
 			}
@@ -140,9 +140,9 @@ public class InteractionValidator
 				catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException)
 				{
 				}
-				if (!oldUinMessages.Contains((object)message))
+				if (!oldUinMessages.Contains(message))
 				{
-					oldUinMessages.Add((object)message);
+					oldUinMessages.Add(message);
 				}
 				anchor = message;
 				break;
@@ -201,7 +201,7 @@ public class InteractionValidator
 				}
 			}
 		}
-		((Elrevia.Together.OpenAPI3.Model.Elements.Element)refColl).setObjectPropertyValue("Chain_Sequence", (object)chainList);
+		((Elrevia.Together.OpenAPI3.Model.Elements.Element)refColl).setObjectPropertyValue("Chain_Sequence", chainList);
 	}
 
 	private static bool isSequenceDiagram(Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl)
@@ -254,7 +254,7 @@ public class InteractionValidator
 				Elrevia.Together.OpenAPI3.Model.Elements.Reference reference = refColl.FindReferenceForOrigin(child);
 				if (reference != null)
 				{
-					chainList.Add((object)reference);
+					chainList.Add(reference);
 				}
 			}
 		}
@@ -293,7 +293,7 @@ public class InteractionValidator
 			// Conditional blocks get no Predecessor_Id of their own.
 			if (!isConditional && activationReference != null && predecessorReference != null)
 			{
-				((Elrevia.Together.OpenAPI3.Model.Elements.Element)activationReference).setObjectPropertyValue("Predecessor_Id", (object)((Elrevia.Together.OpenAPI3.Model.Elements.Element)predecessorReference).getUniqueName().getID());
+				((Elrevia.Together.OpenAPI3.Model.Elements.Element)activationReference).setObjectPropertyValue("Predecessor_Id", ((Elrevia.Together.OpenAPI3.Model.Elements.Element)predecessorReference).getUniqueName().getID());
 			}
 		}
 		object anchorActivation = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).getObjectPropertyValue("Anchor_Activation");
@@ -318,7 +318,7 @@ public class InteractionValidator
 					if (elementReference != null)
 					{
 						references[element] = elementReference;
-						ordered.Add((object)element);
+						ordered.Add(element);
 					}
 				}
 			}
@@ -350,12 +350,12 @@ public class InteractionValidator
 						statementOrderNumber = 0;
 						if (!Elrevia.Together.DiagramInteraction.Util.InteractionValidator.isSequenceDiagram(refColl) && predecessorReference != null)
 						{
-							((Elrevia.Together.OpenAPI3.Model.Elements.Element)elementReference).setObjectPropertyValue("Predecessor_Id", (object)((Elrevia.Together.OpenAPI3.Model.Elements.Element)predecessorReference).getUniqueName().getID());
+							((Elrevia.Together.OpenAPI3.Model.Elements.Element)elementReference).setObjectPropertyValue("Predecessor_Id", ((Elrevia.Together.OpenAPI3.Model.Elements.Element)predecessorReference).getUniqueName().getID());
 						}
 					}
 					else if ("Conditional Block".Equals(metaclass))
 					{
-						((Elrevia.Together.OpenAPI3.Model.Elements.Element)elementReference).setObjectPropertyValue("@OrderNumber", (object)orderNumber);
+						((Elrevia.Together.OpenAPI3.Model.Elements.Element)elementReference).setObjectPropertyValue("@OrderNumber", orderNumber);
 						((Elrevia.Together.OpenAPI3.Model.Elements.Element)elementReference).setObjectPropertyValue("@StmtOrderNumber", (object)(statementOrderNumber = statementOrderNumber + 1));
 					}
 				}
