@@ -49,10 +49,10 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
                 // Only whether the enumeration has at least one element matters here, not how many
                 // links there are.
                 if (participatingEnum.MoveNext()) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.Element)refer).setObjectPropertyValue("$autohidden", (object)null);
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.Element)refer).setObjectPropertyValue("$autohidden", null);
                     validateAutoVisibility(refer, refColl);
                 } else {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.Element)refer).setObjectPropertyValue("$autohidden", (object)true);
+                    ((Elrevia.Together.OpenAPI3.Model.Elements.Element)refer).setObjectPropertyValue("$autohidden", true);
                 }
 
                 ((object)refer as Elrevia.Together.OpenAPI3.Model.Extension.Cache.PropertyCache).ClearPropertyCache((string)null, true);
