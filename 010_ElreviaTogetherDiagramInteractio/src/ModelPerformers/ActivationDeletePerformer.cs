@@ -28,10 +28,10 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			
 			// delete sub-children
 			bool isOwnDeletion =
-				InteractionModelUtil.CheckDeleteCategory(activation, 1) == false;
+				InteractionModelUtil.CheckDeleteCategory(activation, DeleteBehaviors.SRC_ACT) == false;
 			// delete also the outgoing messages from the statement
 			bool isDependentDeletion =
-				InteractionModelUtil.CheckDeleteCategory(activation, 2) == false;
+				InteractionModelUtil.CheckDeleteCategory(activation, DeleteBehaviors.ACTIVATION) == false;
 			
 			// Each child deleted here is marked with category 2, so its own deletion knows what
 			// triggered it.
@@ -43,7 +43,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 					Entity subNode = en.next();
 					if("Activation" != subNode.getUniqueName().getMetaclass() && ((Element)subNode).isDeleted() == false)
 					{
-						((Element) subNode).setObjectPropertyValue("DeleteCategory", 2);
+						((Element) subNode).setObjectPropertyValue("DeleteCategory", DeleteBehaviors.ACTIVATION);
 						((Element) subNode).delete();
 					}
 				}
@@ -57,7 +57,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 				Entity prevMessage = (Entity) InteractionModelUtil.GetPredecessorMessage(activation);
 				if(prevMessage != null && ((Element)prevMessage).isDeleted() == false)
 				{
-					((Element)prevMessage).setObjectPropertyValue("DeleteCategory", 1);
+					((Element)prevMessage).setObjectPropertyValue("DeleteCategory", DeleteBehaviors.SRC_ACT);
 					((Element)prevMessage).delete();
 				}
 			}

@@ -24,7 +24,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			bool isDeleted = base.Delete(collabLink);
 			
 			bool isDependentDeletion =
-				InteractionModelUtil.CheckDeleteCategory(collabLink, 8) == false;
+				InteractionModelUtil.CheckDeleteCategory(collabLink, InteractionDeleteCategory.NO_MESSAGES) == false;
 			
 			// the messages of my objects and messages of parents can be deleted
 			if(isDependentDeletion)
@@ -37,7 +37,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 					Entity message = betweenMessages[i] as Entity;
 					if(((Element) message).isDeleted() == false)
 					{
-						((Element) message).setObjectPropertyValue("DeleteCategory", 4);
+						((Element) message).setObjectPropertyValue("DeleteCategory", InteractionDeleteCategory.NO_COLLABORATION);
 						((Element) message).delete();
 					}
 				}

@@ -734,7 +734,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			bool allMoved = InteractionToolUtil.RerouteMessageByMessage(entity, entity2, oldObj, newObj, collab);
 			if (allMoved)
 			{
-				((Element)collab).setObjectPropertyValue("DeleteCategory", 8);
+				((Element)collab).setObjectPropertyValue("DeleteCategory", InteractionDeleteCategory.NO_MESSAGES);
 				try
 				{
 					((Element)collab).delete();
