@@ -2929,24 +2929,24 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 			// Is keyWord?
 			switch(tok.keyWord) {
-				case 118:
-				case 126:
-				case 131:
-				case 262:
+				case Token.CATCH:
+				case Token.CONTINUE:
+				case Token.DEFAULT:
+				case Token.XALLOC:
 					return USE_SPACE_EX.BeforeOnly;
 
-				case 116:
-				case 124:
-				case 135:
-				case 140:
-				case 144:
-				case 145:
-				case 161:
-				case 165:
-				case 169:
-				case 246:
-				case 247:
-				case 261:
+				case Token.CASE:
+				case Token.CONST:
+				case Token.DO:
+				case Token.ELSE:
+				case Token.EXCEPT:
+				case Token.EXCEPT2:
+				case Token.FOR:
+				case Token.GOTO:
+				case Token.IF:
+				case Token.TRY:
+				case Token.TRY2:
+				case Token.WHILE:
 					return USE_SPACE_EX.BeforeAndAfter;
 			}
 
