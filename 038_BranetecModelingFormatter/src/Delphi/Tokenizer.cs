@@ -377,17 +377,17 @@ namespace Branetec.Modeling.Formatter.Delphi
                 // Codes 101–200 and 201–300 both use keyword capitalization, and 301–500 uses the
                 // other-words setting. Codes of 501 and above, or below 101 but not 0, are
                 // returned as written.
-                if (kw >= 101)
+                if (kw >= Token.reserved_offset)
                 {
-                    if (kw < 201)
+                    if (kw < Token.directives_offset)
                     {
                         return convertCapitalization(Options.KeywordsCapitalization, text, true);
                     }
-                    if (kw < 301)
+                    if (kw < Token.additional_offset)
                     {
                         return convertCapitalization(Options.KeywordsCapitalization, text, true);
                     }
-                    if (kw < 501)
+                    if (kw < Token.preproc_offset)
                     {
                         return convertCapitalization(Options.OtherWordsCapitalization, text, true);
                     }
@@ -412,7 +412,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 int kw = tok.keyWord;
                 // Directive words are WORD tokens with codes 201–300, not the DIRECTIVE tokens
                 // that nextDirective builds.
-                if (tok.type == TokenType.WORD && kw >= 201 && kw < 301)
+                if (tok.type == TokenType.WORD && kw >= Token.directives_offset && kw < Token.additional_offset)
                     return true;
             }
 
