@@ -305,7 +305,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 			Entity receiveExecution = InteractionModelHelper.GetReceiveExecution(parent);
 			// The reply flag is compared to "True" as text; a missing property value would throw
 			// here.
-			if (receiveExecution != null && ((string)parent.getPropertyValue("sd20_reply_message_exists")).Equals(bool.TrueString))
+			if (receiveExecution != null && parent.getPropertyValue("sd20_reply_message_exists").Equals(bool.TrueString))
 			{
 				MSElement el = MessageStorageAccess.Storage.getReturn(parent);
 				childEntities.Add(new ReturnUniqueNameDescriptorAdapter(el));
