@@ -293,11 +293,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
 
 				if(itemFound)
 				{
-					if(invSN.CompareTo(oc) == 1) anchor = (Entity)invExSpec;
+					if(invSN.CompareTo(oc) == 1) anchor = invExSpec;
 				}
 				else
 				{
-					if(invSN.CompareTo(oc) != -1) anchor = (Entity)invExSpec;
+					if(invSN.CompareTo(oc) != -1) anchor = invExSpec;
 				}
 
 				
