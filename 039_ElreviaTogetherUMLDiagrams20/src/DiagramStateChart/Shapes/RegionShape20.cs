@@ -100,15 +100,15 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
                 // Regions draw neither border nor shadow; the state machine's frame and the
                 // sliders mark them out.
                 table = new Hashtable(3, 1F);
-                table[ShapeStyleProperties.DrawBorder] = ((bool)(false));
-                table[ShapeStyleProperties.DrawShadow] = ((bool)(false));
+                table[ShapeStyleProperties.DrawBorder] = false;
+                table[ShapeStyleProperties.DrawShadow] = false;
             }
 
             protected override Hashtable getInitialState()
             {
                 // Every region shares this one static table, so changes made to it affect all
                 // regions.
-                return (Hashtable)table;
+                return table;
             }
         }
     }
