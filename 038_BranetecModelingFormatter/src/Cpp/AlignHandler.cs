@@ -260,11 +260,11 @@ namespace Branetec.Modeling.Formatter.Cpp
 			int newPos = 0;
 		    bool found = false;
 		    TokenAlign tok;
-    		TokenAlign[] array = linej.alignArray;
-            for (int m = 0; m < array.Length; m++)
+    		TokenAlign[] lineTokens = linej.alignArray;
+            for (int m = 0; m < lineTokens.Length; m++)
             {
-                tok = (TokenAlign)array[m];
-                if ((array[m].alignType & alignKey) != 0)
+                tok = lineTokens[m];
+                if ((lineTokens[m].alignType & alignKey) != 0)
                 {
                     if (!found)
                     {
