@@ -2220,7 +2220,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if(t.type == TokenType.SPACE && t.keyWord == -1 && !Utils.isFirstTokenInLine(t)) {
 					t.textSource = Options.EOL;
 					t.type = TokenType.EOL;
-					t.keyWord = 0;
+					t.keyWord = Token.NONE;
 					tokenFirst = t;
 					posInTheLine = 0;
 				}

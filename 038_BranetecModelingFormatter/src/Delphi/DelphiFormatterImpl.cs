@@ -1778,7 +1778,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 			foreach (Item it in m_code)
 			{
 				if (it.type == TokenType.WORD && it.kw >= Token.ABSTRACT && it.kw < Token.additional_offset && !it.directiveUse)
-					it.tok.keyWord = 0;
+					it.tok.keyWord = Token.NONE;
 				if (it.lf == LF_UNSET)
 				{
 					it.lf = LF_ASIS;
