@@ -319,23 +319,23 @@ namespace Branetec.Modeling.Formatter.Cpp
 
 		public class TypeTable
 		{
-			public TokenType i;
+			public TokenType type;
 
 			public string entry;
 
 			/// <summary>
 			/// Pairs a token category with its source spelling.
 			/// </summary>
-			internal TypeTable(TokenType i0, string entry0)
+			internal TypeTable(TokenType type0, string entry0)
 			{
-				i = i0;
+				type = type0;
 				entry = entry0;
 			}
 		}
 
 		public class Table
 		{
-			public int i;
+			public int id;
 
 			public string entry;
 
@@ -343,9 +343,9 @@ namespace Branetec.Modeling.Formatter.Cpp
 			/// Pairs a numeric id with its spelling. The same id may appear under several
 			/// spellings.
 			/// </summary>
-			internal Table(int i0, string entry0)
+			internal Table(int id0, string entry0)
 			{
-				i = i0;
+				id = id0;
 				entry = entry0;
 			}
 		}

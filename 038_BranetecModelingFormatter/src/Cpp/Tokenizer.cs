@@ -144,7 +144,7 @@ namespace Branetec.Modeling.Formatter.Cpp
 					while (num < Token.CPP_DATA_LEN) {
 						string entry = Token.CppData[num].entry;
 						if (this.test(entry, this.m_pos)) {
-							TokenType i = Token.CppData[num].i;
+							TokenType i = Token.CppData[num].type;
 							// Closing levels are lowered before the token is built, so a closing
 							// brace carries the same level as its opening brace. Opening levels
 							// are raised only after building, with the same effect.
@@ -391,7 +391,7 @@ namespace Branetec.Modeling.Formatter.Cpp
 			string textSource = token.textSource;
 			for (int i = 0; i < Token.CPP_KEYWORDS_NUM; i++) {
 				if (textSource.Equals(Token.cppKeyWordData[i].entry)) {
-					token.keyWord = Token.cppKeyWordData[i].i;
+					token.keyWord = Token.cppKeyWordData[i].id;
 					break;
 				}
 			}
@@ -652,7 +652,7 @@ namespace Branetec.Modeling.Formatter.Cpp
 						// it. This stops a short directive name from matching the start of a
 						// longer word.
 						if (text.Equals(entry) || (text.StartsWith(entry) && this.isSpaceOrEOLForPreproc(this.getChar(text, entry.Length)))) {
-							token.keyWord = Token.preprocData[index].i;
+							token.keyWord = Token.preprocData[index].id;
 							break;
 						}
 						index++;

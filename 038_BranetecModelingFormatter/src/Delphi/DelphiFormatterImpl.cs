@@ -578,7 +578,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 		private static string keywordName(int kw)
 		{
 			foreach (Token.Table t in Token.delphiKeyWordData)
-				if (t.i == kw)
+				if (t.id == kw)
 					return t.entry;
 			return kw.ToString();
 		}

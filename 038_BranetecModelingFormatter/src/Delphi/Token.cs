@@ -376,12 +376,12 @@ namespace Branetec.Modeling.Formatter.Delphi
 
 		public class Table
 		{
-			public int i;
+			public int id;
 			public string entry;
 
-			internal Table(int i0, string entry0)
+			internal Table(int id0, string entry0)
 			{
-				i = i0;
+				id = id0;
 				entry = entry0;
 			}
 		}
@@ -395,12 +395,12 @@ namespace Branetec.Modeling.Formatter.Delphi
 
 		public class TypeTable
 		{
-			public TokenType i;
+			public TokenType type;
 			public string entry;
 
-			internal TypeTable(TokenType i0, string entry0)
+			internal TypeTable(TokenType type0, string entry0)
 			{
-				i = i0;
+				type = type0;
 				entry = entry0;
 			}
 		}

@@ -225,7 +225,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     string st = Token.DelphiData[i].entry;
                     if (test(st, m_pos))
                     {
-                        TokenType t = Token.DelphiData[i].i;
+                        TokenType t = Token.DelphiData[i].type;
                         if (t == TokenType.SEMICOLON)
                             handleNamespace = false;
 
@@ -783,7 +783,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     if (Token.delphiKeyWordData[i].entry.Equals(text_low))
                     {
-                        t.keyWord = Token.delphiKeyWordData[i].i;
+                        t.keyWord = Token.delphiKeyWordData[i].id;
 
                         // Keyword 104 switches on asm mode; from here until it ends, every token
                         // built is marked ASM_COMMENT.
@@ -1072,9 +1072,9 @@ namespace Branetec.Modeling.Formatter.Delphi
             {
                 // Any entry whose code is 510 matches regardless of text, so a directive that
                 // matches nothing earlier in the table takes the first 510 entry's code.
-                if (Token.preprocData[i].entry.Equals(text_low) || Token.preprocData[i].i == Token.D_OTHER)
+                if (Token.preprocData[i].entry.Equals(text_low) || Token.preprocData[i].id == Token.D_OTHER)
                 {
-                    t.keyWord = Token.preprocData[i].i;
+                    t.keyWord = Token.preprocData[i].id;
 
                     int cur_kw = t.keyWord;
                     // 501 saves the bracket, comment and asm state so that later 502 or 503
