@@ -144,27 +144,27 @@ namespace Branetec.Modeling.Formatter.Cpp
 					while (num < Token.CPP_DATA_LEN) {
 						string entry = Token.CppData[num].entry;
 						if (this.test(entry, this.m_pos)) {
-							TokenType i = Token.CppData[num].type;
+							TokenType type = Token.CppData[num].type;
 							// Closing levels are lowered before the token is built, so a closing
 							// brace carries the same level as its opening brace. Opening levels
 							// are raised only after building, with the same effect.
-							if (i == TokenType.CLOSING_BRACE) {
+							if (type == TokenType.CLOSING_BRACE) {
 								this.current1.bracesLevel--;
-							} else if (i == TokenType.CLOSING_BRACKET) {
+							} else if (type == TokenType.CLOSING_BRACKET) {
 								this.current1.bracketLevel--;
-							} else if (i == TokenType.CLOSING_SQBRACKET) {
+							} else if (type == TokenType.CLOSING_SQBRACKET) {
 								this.current1.sqbracketLevel--;
 							}
 							// A '.' followed by a digit is the start of a number such as ".5", so
 							// it is not emitted as punctuation. The closing-level decrements above
 							// run before this check, and none of them apply to '.'.
 							if (!entry.Equals(".") || !this.isDigit(ch2)) {
-								Token token2 = this.buildNewToken(i, entry);
-								if (i == TokenType.OPENING_BRACE) {
+								Token token2 = this.buildNewToken(type, entry);
+								if (type == TokenType.OPENING_BRACE) {
 									this.current1.bracesLevel++;
-								} else if (i == TokenType.OPENING_BRACKET) {
+								} else if (type == TokenType.OPENING_BRACKET) {
 									this.current1.bracketLevel++;
-								} else if (i == TokenType.OPENING_SQBRACKET) {
+								} else if (type == TokenType.OPENING_SQBRACKET) {
 									this.current1.sqbracketLevel++;
 								}
 								return token2;
@@ -205,10 +205,10 @@ namespace Branetec.Modeling.Formatter.Cpp
 			bool hasDot = false;
 			bool hasExponent = false;
 			bool signAllowed = false;
-			TokenType i = TokenType.NUMBER;
+			TokenType type = TokenType.NUMBER;
 			if (ch == '.') {
 				hasDot = true;
-				i = TokenType.NUMBER;
+				type = TokenType.NUMBER;
 			}
 			int end;
 			for (end = this.m_pos + 1; end < this.m_strLen; end++) {
@@ -244,7 +244,7 @@ namespace Branetec.Modeling.Formatter.Cpp
 				suffixLength = floatSuffixLength;
 			}
 			end += suffixLength;
-			return this.buildNewToken(i, this.m_pos, end);
+			return this.buildNewToken(type, this.m_pos, end);
 		}
 
 		private bool isDigit(char ch)
@@ -419,7 +419,7 @@ namespace Branetec.Modeling.Formatter.Cpp
 				return null;
 			}
 			int length = 1;
-			TokenType i = TokenType.ESC_SEQUENCE;
+			TokenType type = TokenType.ESC_SEQUENCE;
 			char c = this.getChar(this.m_pos + 1);
 			if (EscChars.IndexOf(c) >= 0) {
 				length = 2;
@@ -451,13 +451,13 @@ namespace Branetec.Modeling.Formatter.Cpp
 					if (!this.isEOL(this.m_pos + 1)) {
 						return null;
 					}
-					i = TokenType.LINE_CONTIN;
+					type = TokenType.LINE_CONTIN;
 					// A line continuation covers the backslash and its line break: three
 					// characters for "\r\n" and two for a single '\r' or '\n'.
 					length = (this.test("\r\n", this.m_pos + 1) ? 3 : 2);
 				}
 			}
-			return this.buildNewToken(i, this.m_pos, this.m_pos + length);
+			return this.buildNewToken(type, this.m_pos, this.m_pos + length);
 		}
 
 		/// <summary>
@@ -488,9 +488,9 @@ namespace Branetec.Modeling.Formatter.Cpp
 			return '\0';
 		}
 
-		public Token nextStringToken(int i)
+		public Token nextStringToken(int startLength)
 		{
-			for (int pos = this.m_pos + i; pos < this.m_strLen; pos++) {
+			for (int pos = this.m_pos + startLength; pos < this.m_strLen; pos++) {
 				// A backslash skips the next character, so an escaped quote does not end the
 				// string.
 				if (this.test("\\", pos)) {
@@ -507,9 +507,9 @@ namespace Branetec.Modeling.Formatter.Cpp
 			return this.buildNewToken(TokenType.STRING, this.m_pos, this.m_strLen);
 		}
 
-		private Token nextQuotedToken(int i)
+		private Token nextQuotedToken(int startLength)
 		{
-			for (int pos = this.m_pos + i; pos < this.m_strLen; pos++) {
+			for (int pos = this.m_pos + startLength; pos < this.m_strLen; pos++) {
 				if (this.test("\\", pos)) {
 					pos++;
 				} else {
