@@ -326,7 +326,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
             {
                 if (instantiates == null ||
                     !instantiates.Equals
-                        (((PropertyMap)clazz).getPropertyValue("$qualified_name")))
+                        (clazz.getPropertyValue("$qualified_name")))
                 {
                     try
                     {

@@ -108,7 +108,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 				// Members marked internal count as visible within the same project, or in any
 				// project whose language is delphi.
 				internalAccess = clazzPrj.Equals(callerClassPrj) ||
-											 ((PropertyMap)clazzPrj).getPropertyValue("$language") == "delphi";
+											 clazzPrj.getPropertyValue("$language") == "delphi";
 				// Protected access needs the same class or a caller that inherits from the class.
 				protectedAccess = isOwner || ActionUtil.IsInherit(caller,clazz);
 					

@@ -21,19 +21,19 @@ namespace Elrevia.Together.DiagramInteraction.Actions
         {
             bool rs = false;
             Element element = GetRealSubject(context);
-            string registrationClass = ((PropertyMap)myOperation).getPropertyValue("$registrationClass");
+            string registrationClass = myOperation.getPropertyValue("$registrationClass");
             if (element != null)
             {
                 try
                 {
                     if (registrationClass == "rc:Constructor") // constructor
                     {
-                        rs = ((PropertyMap)element).canSetPropertyValue("@Creation", Boolean.TrueString);
+                        rs = element.canSetPropertyValue("@Creation", Boolean.TrueString);
                     }
                     else // destructor
                         if (registrationClass == "rc:Destructor")
                     {
-                        rs = ((PropertyMap)element).canSetPropertyValue("@Destruction", Boolean.TrueString);
+                        rs = element.canSetPropertyValue("@Destruction", Boolean.TrueString);
                     }
                     else
                     {
@@ -53,7 +53,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
             if (element != null)
             {
                 try {
-                    ((PropertyMap)element).setPropertyValue("@OperationId", ((Element)myOperation).getUniqueName().getID().ToString());
+                    element.setPropertyValue("@OperationId", myOperation.getUniqueName().getID().ToString());
                 }
                 catch (VetoException ex)
                 {}

@@ -26,7 +26,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
         {
             // can notbe applied to read-only models
             Element subject = context.Subject;
-            return subject != null && !bool.TrueString.Equals( ((PropertyMap)subject).getPropertyValue("$ReadOnly") );
+            return subject != null && !bool.TrueString.Equals( subject.getPropertyValue("$ReadOnly") );
         }
 
         public override bool Apply(IActionContext objContext)

@@ -44,7 +44,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
                     Entity pkg = ModelSearchHelper.FindParentPackage(clazz);
                     // Disabled for classes in packages carrying $libraryImport; a class with no
                     // package is allowed.
-                    rs = (pkg == null || !((PropertyMap)pkg).hasProperty("$libraryImport"));
+                    rs = (pkg == null || !pkg.hasProperty("$libraryImport"));
                 }
             }
             return rs;

@@ -44,7 +44,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
                 {
                     // Disabled when the operation's project carries $libraryImport.
                     Entity prj = ModelSearchHelper.FindParentByMetaclass(operation, "Project" , true);
-                    rs = !((PropertyMap)prj).hasProperty("$libraryImport");
+                    rs = !prj.hasProperty("$libraryImport");
                 }
             }
             return rs;

@@ -51,7 +51,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
                     // reference that Apply will add; without the mark the check could allow what
                     // the addition vetoes.
                     Reference myRef = ModelAccess.getInstance().createReferenceTemplate();
-                    ((PropertyMap)myRef).setPropertyValue("$imported",bool.TrueString);
+                    myRef.setPropertyValue("$imported",bool.TrueString);
                     try
                     {
                         // A veto from the model means the addition is refused, so it is swallowed
@@ -85,7 +85,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
                 if (instantiatedClass != null && refColl != null)
                 {
                     Reference myRef = ModelAccess.getInstance().createReferenceTemplate();
-                    ((PropertyMap)myRef).setPropertyValue("$imported",bool.TrueString);
+                    myRef.setPropertyValue("$imported",bool.TrueString);
 
                     Reference newRef = null;
                     try

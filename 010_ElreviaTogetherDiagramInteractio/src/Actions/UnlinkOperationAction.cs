@@ -22,7 +22,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 		public override bool CanApply(IActionContext context)
 		{
 			Entity link = base.GetRealSubject(context);
-			return link != null && !System.Boolean.TrueString.Equals(((PropertyMap)link).getPropertyValue("$ReadOnly"))
+			return link != null && !System.Boolean.TrueString.Equals(link.getPropertyValue("$ReadOnly"))
 				&& ActionUtil.FindBindedOperation(link) != null;
 		}
 
@@ -34,7 +34,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 				// A null value drops the dependency link to the operation (MessagePropertyPerformer).
 				try
 				{
-					((PropertyMap)link).setPropertyValue("@Operation", null);
+					link.setPropertyValue("@Operation", null);
 				}
 				catch (VetoException)
 				{
