@@ -22,17 +22,17 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			// in interaction model elements have to be recreated
 			if(template != null)
 			{
-				string isCopyingInProgress = ((PropertyMap)template).getPropertyValue("Copying_Un_Progress");
+				string isCopyingInProgress = template.getPropertyValue("Copying_Un_Progress");
 				if(isCopyingInProgress != null)
 					return true;
 				
 				if(InteractionModelUtil.IsStandardPaste(template) == true) // paste performers are not interested in instantiating the model element
 					return true;
 				
-				if(((Element)template).getObjectPropertyValue("setParticipant") != null)
+				if(template.getObjectPropertyValue("setParticipant") != null)
 					return true;
 				
-				if(((Element)template).getObjectPropertyValue("DSElement") != null) // reinstantiation from sequence
+				if(template.getObjectPropertyValue("DSElement") != null) // reinstantiation from sequence
 					return true;
 			}
 			
@@ -46,7 +46,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 				isValid = false;
 			
 			// if message is pointing to an executing activation in the bottom of the fragment
-			else if(((Element)parent).getObjectPropertyValue("Anchor_Activation") != null)
+			else if(parent.getObjectPropertyValue("Anchor_Activation") != null)
 				isValid = false;
 			
 			// checks validity of new message link according to destination
@@ -91,7 +91,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			
 			// Objects that exchange messages need a collaboration link, so one is added unless it
 			// already exists or the message is being re-created.
-			if(((Element)template).getObjectPropertyValue("DSElement") == null
+			if(template.getObjectPropertyValue("DSElement") == null
 			   && InteractionModelUtil.CheckForCollaborationLink(sourceObject, destinationObject) == false)
 				// creates a collab link automatically
 				sourceObject.createChildEntity("Collaboration Link", CreateLinkTemplate(sourceObject, destinationObject));
@@ -112,7 +112,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			Entity link = ((Link)newEntity).Destination as Entity;
 			try
 			{
-				((PropertyMap)link).setPropertyValue("@PredecessorUin", ((Element)newEntity).getUniqueName().getUin());
+				link.setPropertyValue("@PredecessorUin", newEntity.getUniqueName().getUin());
 			}
 			catch(VetoException)
 			{
@@ -120,7 +120,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			
             base.BeforeCommit(newEntity, template);
 
-            Hashtable properties = (template != null) ? ((Element)template).getObjectPropertyValue("ElementProperties") as Hashtable : null;
+            Hashtable properties = (template != null) ? template.getObjectPropertyValue("ElementProperties") as Hashtable : null;
             if (properties == null)
                 properties = new Hashtable();
 
@@ -154,7 +154,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             int sourceNumber;
             if(isChainMessage) // then also activations have set their executions
             {
-	            sourceNumber = System.Convert.ToInt32(((PropertyMap)template).getPropertyValue("Source_Order"));
+	            sourceNumber = System.Convert.ToInt32(template.getPropertyValue("Source_Order"));
             	// A source order of 0 or less leaves the activation numbers unchanged.
             	if(sourceNumber > 0) // after new model import source order may not have always a value - e.g. for sender
             	{
@@ -163,7 +163,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             	}            		                
             }
             
-            int destinationNumber = System.Convert.ToInt32(((PropertyMap)template).getPropertyValue("Destination_Order"));
+            int destinationNumber = System.Convert.ToInt32(template.getPropertyValue("Destination_Order"));
             if(destinationNumber > 0) // after new model import destination order may not have always a value - e.g. for sender
             {
             	Entity destination = ((Link)newEntity).Destination as Entity;
@@ -187,11 +187,11 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             if (sourceAsObject == ((Element) link).getParent())
                 InteractionModelUtil.ValidateCreationDestructionProperties(sourceAsObject);
 
-            string actualDiagramID = ((PropertyMap)template).getPropertyValue("Ref_Chain_Number");
+            string actualDiagramID = template.getPropertyValue("Ref_Chain_Number");
             if (actualDiagramID != null)
             {
-            	((Element)newEntity).setObjectPropertyValue("Ref_Chain_Number", actualDiagramID);
-            	((Element)newEntity).setObjectPropertyValue("Actual_Diagram_Id", ((PropertyMap)template).getPropertyValue("Actual_Diagram_Id"));
+            	newEntity.setObjectPropertyValue("Ref_Chain_Number", actualDiagramID);
+            	newEntity.setObjectPropertyValue("Actual_Diagram_Id", template.getPropertyValue("Actual_Diagram_Id"));
             }
 		}
 		
@@ -201,17 +201,17 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 		/// </summary>
 		UniqueNameDescriptor CreateMessage(Entity parent, string childMetaclass, Entity template, Entity source, Entity destination)
 		{
-			if(((Element)template).getObjectPropertyValue("DSElement") != null) // reinstantiation from sequence
+			if(template.getObjectPropertyValue("DSElement") != null) // reinstantiation from sequence
 				return base.Create (parent, childMetaclass, template, source, destination);
 			
-			object destOrderNumberStr = ((PropertyMap)template).getPropertyValue("Destination_Order");
+			object destOrderNumberStr = template.getPropertyValue("Destination_Order");
 			// -1 is passed when the template gives no destination order.
 			int destOrderNumber = -1;
 			if(destOrderNumberStr != null)
 				destOrderNumber = Convert.ToInt32(destOrderNumberStr);
 			
 			Entity destActivation = InteractionModelUtil.CreateDestinationActivation(destination, parent, ref destOrderNumber);
-			((PropertyMap)template).setPropertyValue("Destination_Order", destOrderNumber.ToString()); // commit order
+			template.setPropertyValue("Destination_Order", destOrderNumber.ToString()); // commit order
 			
 			return base.Create (parent, childMetaclass, template, source, destActivation);
 		}

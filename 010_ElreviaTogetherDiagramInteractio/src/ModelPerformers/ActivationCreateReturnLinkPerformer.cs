@@ -18,7 +18,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			
 			if(isValid == true && InteractionModelUtil.IsStandardPaste(template) == false) // paste performers are not interested in instantiating the model element
 			{
-				if(((Element)template).getObjectPropertyValue("setParticipant") != null)
+				if(template.getObjectPropertyValue("setParticipant") != null)
 					return true;
 				
 				// A return is only allowed for an activation that has an incoming message and no
@@ -62,11 +62,11 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 				Entity link = (Entity) InteractionModelUtil.GetPredecessorMessage(messageSource);
 				// Marks the starting message as having a return arrow; the value is only written
 				// when it is not already true, and a veto is ignored.
-				if(false == bool.TrueString.Equals(((PropertyMap)link).getPropertyValue("@ReturnArrow")))
+				if(false == bool.TrueString.Equals(link.getPropertyValue("@ReturnArrow")))
 				{
 					try
 					{
-						((PropertyMap)link).setPropertyValue("@ReturnArrow", bool.TrueString);
+						link.setPropertyValue("@ReturnArrow", bool.TrueString);
 					}
 					catch(VetoException)
 					{

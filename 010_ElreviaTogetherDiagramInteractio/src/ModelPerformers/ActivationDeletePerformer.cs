@@ -13,7 +13,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 	{
 		protected override bool Delete(Entity activation)
 		{
-			if(activation == null || ((Element)activation).isDeleted() == true)
+			if(activation == null || activation.isDeleted() == true)
 				return true;
 			
 			// removes references for ExtendedActivation if there is not deletion of main activation
@@ -41,7 +41,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 				while(en.hasMoreElements() == true)
 				{
 					Entity subNode = en.next();
-					if("Activation" != subNode.getUniqueName().getMetaclass() && ((Element)subNode).isDeleted() == false)
+					if("Activation" != subNode.getUniqueName().getMetaclass() && subNode.isDeleted() == false)
 					{
 						((Element) subNode).setObjectPropertyValue("DeleteCategory", DeleteBehaviors.ACTIVATION);
 						((Element) subNode).delete();
@@ -50,15 +50,15 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			}
 			
 			// messages are not deleted if they're implicated objects of other messages
-			if(isDependentDeletion == true && ((Element)activation).getObjectPropertyValue("Anchor_Activation") == null) // just outgoing messages of statement ( "null" needed to skip activation of ExtendedMessages)
+			if(isDependentDeletion == true && activation.getObjectPropertyValue("Anchor_Activation") == null) // just outgoing messages of statement ( "null" needed to skip activation of ExtendedMessages)
 			{
 				// The incoming message is marked with category 1 before deletion so it can tell it
 				// was deleted because of its activation.
 				Entity prevMessage = (Entity) InteractionModelUtil.GetPredecessorMessage(activation);
-				if(prevMessage != null && ((Element)prevMessage).isDeleted() == false)
+				if(prevMessage != null && prevMessage.isDeleted() == false)
 				{
-					((Element)prevMessage).setObjectPropertyValue("DeleteCategory", DeleteBehaviors.SRC_ACT);
-					((Element)prevMessage).delete();
+					prevMessage.setObjectPropertyValue("DeleteCategory", DeleteBehaviors.SRC_ACT);
+					prevMessage.delete();
 				}
 			}
 			

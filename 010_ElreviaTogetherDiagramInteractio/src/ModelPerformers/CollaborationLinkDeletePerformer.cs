@@ -14,11 +14,11 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 	{
 		protected override bool Delete(Entity collabLink)
 		{
-			if(collabLink == null || ((Element)collabLink).isDeleted())
+			if(collabLink == null || collabLink.isDeleted())
 				return true;
 			
 			// Both ends are read before the base deletion because the link is gone afterwards.
-			Entity updateRootSource = ((Element)collabLink).getParent();
+			Entity updateRootSource = collabLink.getParent();
 			Entity updateRootDest = ((Link)collabLink).Destination as Entity;
 			
 			bool isDeleted = base.Delete(collabLink);

@@ -45,14 +45,14 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             // Only "Activation" and "Object" references are handled. Every other metaclass is
             // skipped, along with everything beneath it.
             if ("Activation".Equals(entityType)) {
-                System.Collections.IEnumerator participatingEnum = (System.Collections.IEnumerator)refColl.getLinkReferencesByParticipant(((Elrevia.Together.OpenAPI3.Model.Elements.Element)refer).getUniqueName().getID());
+                System.Collections.IEnumerator participatingEnum = (System.Collections.IEnumerator)refColl.getLinkReferencesByParticipant(refer.getUniqueName().getID());
                 // Only whether the enumeration has at least one element matters here, not how many
                 // links there are.
                 if (participatingEnum.MoveNext()) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.Element)refer).setObjectPropertyValue("$autohidden", null);
+                    refer.setObjectPropertyValue("$autohidden", null);
                     validateAutoVisibility(refer, refColl);
                 } else {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.Element)refer).setObjectPropertyValue("$autohidden", true);
+                    refer.setObjectPropertyValue("$autohidden", true);
                 }
 
                 ((object)refer as Elrevia.Together.OpenAPI3.Model.Extension.Cache.PropertyCache).ClearPropertyCache((string)null, true);
@@ -73,7 +73,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
         Elrevia.Together.OpenAPI3.Model.Elements.Entity entity;
         while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)entities).hasMoreElements()) {
             entity = entities.next();
-            if (((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("seq_bounds") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("col_bounds") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("seq_Left") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("col_Left") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Seq_bounds") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Collab_bounds") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Seq_Left") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Collab_Left") != null) {
+            if (entity.getPropertyValue("seq_bounds") != null || entity.getPropertyValue("col_bounds") != null || entity.getPropertyValue("seq_Left") != null || entity.getPropertyValue("col_Left") != null || entity.getPropertyValue("Seq_bounds") != null || entity.getPropertyValue("Collab_bounds") != null || entity.getPropertyValue("Seq_Left") != null || entity.getPropertyValue("Collab_Left") != null) {
                 return true;
             }
         }
@@ -84,7 +84,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
 
         while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)references).hasMoreElements()) {
             Elrevia.Together.OpenAPI3.Model.Elements.Reference refer = references.next();
-            if (((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)refer).getPropertyValue("seq_Left") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)refer).getPropertyValue("col_Left") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)refer).getPropertyValue("Seq_Left") != null || ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)refer).getPropertyValue("Collab_Left") != null) {
+            if (refer.getPropertyValue("seq_Left") != null || refer.getPropertyValue("col_Left") != null || refer.getPropertyValue("Seq_Left") != null || refer.getPropertyValue("Collab_Left") != null) {
                 return true;
             }
         }
@@ -106,7 +106,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
         while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)childEntities).hasMoreElements()) {
             objectEntity = childEntities.next();
             Elrevia.Together.OpenAPI3.Model.Elements.Reference objectReference = refColl.FindReferenceForOrigin(objectEntity);
-            string objEntityType = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)objectEntity).getUniqueName().getMetaclass();
+            string objEntityType = objectEntity.getUniqueName().getMetaclass();
             // Only objects are searched for links and activations. Every other top-level entity is
             // treated as a plain node.
             if ("Object".Equals(objEntityType)) {
@@ -115,7 +115,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
 
                 while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)insideEntities).hasMoreElements()) {
                     Elrevia.Together.OpenAPI3.Model.Elements.Entity entity = insideEntities.next();
-                    string entityType = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)entity).getUniqueName().getMetaclass();
+                    string entityType = entity.getUniqueName().getMetaclass();
                     if ("Collaboration Link".Equals(entityType)) {
                         Elrevia.Together.OpenAPI3.Model.Elements.Reference reference = refColl.FindReferenceForOrigin(entity);
                         convertLinkToNewFormat(entity, reference);
@@ -127,7 +127,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
 
                         while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)messageEntities).hasMoreElements()) {
                             Elrevia.Together.OpenAPI3.Model.Elements.Entity messageEnity = messageEntities.next();
-                            string messageType = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)messageEnity).getUniqueName().getMetaclass();
+                            string messageType = messageEnity.getUniqueName().getMetaclass();
                             // Only chain-head messages seed the later walk. Other messages are
                             // reached recursively from the activations those heads lead to.
                             if ("Message Link".Equals(messageType) && checkIsOldMessageChain(messageEnity)) {
@@ -181,23 +181,23 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             // cleared and a missing value reads as 0.
             if (checkIsOldMessageChain(message)) {
                 Elrevia.Together.OpenAPI3.Model.Elements.Entity source = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
-                parent = (Elrevia.Together.OpenAPI3.Model.Elements.Entity)((Elrevia.Together.OpenAPI3.Model.Elements.Element)source).getParent();
+                parent = (Elrevia.Together.OpenAPI3.Model.Elements.Entity)source.getParent();
                 // Source and destination share one counter per parent. For example, if a chain
                 // head's source and destination both sit on the same object, they get 1 and 2.
                 sorted = this.getNumberOnParent(parentNumber, parent);
 
                 try {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)source).setPropertyValue("@OrderNumber", sorted.ToString());
+                    source.setPropertyValue("@OrderNumber", sorted.ToString());
                 } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
                 }
             }
 
             Elrevia.Together.OpenAPI3.Model.Elements.Entity dest = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
-            parent = (Elrevia.Together.OpenAPI3.Model.Elements.Entity)((Elrevia.Together.OpenAPI3.Model.Elements.Element)dest).getParent();
+            parent = (Elrevia.Together.OpenAPI3.Model.Elements.Entity)dest.getParent();
             sorted = this.getNumberOnParent(parentNumber, parent);
 
             try {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)dest).setPropertyValue("@OrderNumber", sorted.ToString());
+                dest.setPropertyValue("@OrderNumber", sorted.ToString());
             } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
             }
         }
@@ -253,27 +253,27 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
         try {
             if (this.checkIsOldMessageChain(message)) {
                 if (messageRef != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).setPropertyValue("@OrderNumber", (string)null);
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)messageRef).setPropertyValue("@ChainNumber", ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).getPropertyValue("@ChainNumber"));
+                    message.setPropertyValue("@OrderNumber", (string)null);
+                    messageRef.setPropertyValue("@ChainNumber", message.getPropertyValue("@ChainNumber"));
                 }
 
                 Elrevia.Together.OpenAPI3.Model.Elements.Entity activation = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
                 // This is a provisional number. recoverActivationOrderNumbers replaces it after
                 // all chains are walked.
-                int activationNumber = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetAvailableActivationOrder(((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).getParent());
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)activation).setPropertyValue("@OrderNumber", activationNumber.ToString());
+                int activationNumber = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetAvailableActivationOrder(activation.getParent());
+                activation.setPropertyValue("@OrderNumber", activationNumber.ToString());
                 Elrevia.Together.OpenAPI3.Model.Elements.Reference activationRef = refColl.FindReferenceForOrigin(activation);
                 this.convertNodeToNewFormat(activation, activationRef);
             } else {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).setPropertyValue("@ChainNumber", (string)null);
+                message.setPropertyValue("@ChainNumber", (string)null);
             }
 
             Elrevia.Together.OpenAPI3.Model.Elements.Entity ent = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
-            int number = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetAvailableActivationOrder(((Elrevia.Together.OpenAPI3.Model.Elements.Element)ent).getParent());
-            ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)ent).setPropertyValue("@OrderNumber", number.ToString());
+            int number = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetAvailableActivationOrder(ent.getParent());
+            ent.setPropertyValue("@OrderNumber", number.ToString());
             Elrevia.Together.OpenAPI3.Model.Elements.Reference entRef = refColl.FindReferenceForOrigin(ent);
             this.convertNodeToNewFormat(ent, entRef);
-            ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)ent).setPropertyValue("@PredecessorUin", ((Elrevia.Together.OpenAPI3.Model.Elements.Element)message).getUniqueName().getUin());
+            ent.setPropertyValue("@PredecessorUin", message.getUniqueName().getUin());
             // Messages starting from this activation are walked in sorted order, so nested calls
             // get numbers in the same sequence.
             System.Collections.IList sortedMessage = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.CollectSortedMessagesFromActivation(ent, false);
@@ -286,7 +286,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
 
             while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)entityEnum).hasMoreElements()) {
                 Elrevia.Together.OpenAPI3.Model.Elements.Entity child = entityEnum.next();
-                string type = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)child).getUniqueName().getMetaclass();
+                string type = child.getUniqueName().getMetaclass();
                 // Return links are only converted when they are children of a destination
                 // activation that was visited in this walk.
                 if ("Return Link".Equals(type)) {
@@ -301,7 +301,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
 
             while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)entityEnum).hasMoreElements()) {
                 Elrevia.Together.OpenAPI3.Model.Elements.Entity depObj = entityEnum.next();
-                if ("Dependency Link".Equals(((Elrevia.Together.OpenAPI3.Model.Elements.Element)depObj).getUniqueName().getMetaclass())) {
+                if ("Dependency Link".Equals(depObj.getUniqueName().getMetaclass())) {
                     this.convertMessageDependencyLinkToNewFormat(message, depObj);
                 }
             }
@@ -319,7 +319,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             string sig = Elrevia.Together.DiagramInteraction.Signature.SignatureProcessor.Instance.GetOperationSignature((Elrevia.Together.OpenAPI3.Model.Elements.Element)target, true, true);
 
             try {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).setPropertyValue("@Operation", sig);
+                message.setPropertyValue("@Operation", sig);
             } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
             }
         }
@@ -336,16 +336,16 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
     /// ("True"). "True", "False" and any other value are left unchanged.
     /// </summary>
     private void convertBooleanProperty(Elrevia.Together.OpenAPI3.Model.Elements.Entity entity, string propName) {
-        string value = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(propName);
+        string value = entity.getPropertyValue(propName);
         if (value != null) {
             if (!bool.TrueString.Equals(value) && !bool.FalseString.Equals(value)) {
                 try {
                     if ("0".Equals(value)) {
-                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(propName, (string)null);
+                        entity.setPropertyValue(propName, (string)null);
                     }
 
                     if ("1".Equals(value)) {
-                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(propName, bool.TrueString);
+                        entity.setPropertyValue(propName, bool.TrueString);
                     }
                 } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
                 }
@@ -358,7 +358,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
     /// value, including one that is already a name, is written back unchanged.
     /// </summary>
     private void convertSynchronizationProperty(Elrevia.Together.OpenAPI3.Model.Elements.Entity entity) {
-        string value = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("@Synchronization");
+        string value = entity.getPropertyValue("@Synchronization");
         if (value != null) {
             switch (value) {
             case "0":
@@ -379,7 +379,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             }
 
             try {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue("@Synchronization", value);
+                entity.setPropertyValue("@Synchronization", value);
             } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
             }
         }
@@ -392,8 +392,8 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
     /// "10,20,100,40". A missing part adds nothing, so a missing Top gives "10,,100,40".
     /// </summary>
     private void convertNodeToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.Entity entity, Elrevia.Together.OpenAPI3.Model.Elements.Reference reference) {
-        string seq_left = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Seq_Left");
-        string col_left = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Collab_Left");
+        string seq_left = entity.getPropertyValue("Seq_Left");
+        string col_left = entity.getPropertyValue("Collab_Left");
         string sequenceKeyStart = "seq_";
         string collaborationKeyStart = "col_";
         // A single capitalised Left key switches both prefixes, so the sequence and collaboration
@@ -403,12 +403,12 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             collaborationKeyStart = "Collab_";
         }
 
-        string seq_bounds = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "bounds");
-        string col_bounds = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "bounds");
+        string seq_bounds = entity.getPropertyValue(sequenceKeyStart + "bounds");
+        string col_bounds = entity.getPropertyValue(collaborationKeyStart + "bounds");
         if (seq_left != null) {
-            string seq_top = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "Top");
-            string seq_width = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "Width");
-            string seq_height = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "Height");
+            string seq_top = entity.getPropertyValue(sequenceKeyStart + "Top");
+            string seq_width = entity.getPropertyValue(sequenceKeyStart + "Width");
+            string seq_height = entity.getPropertyValue(sequenceKeyStart + "Height");
             System.Text.StringBuilder bounds = new System.Text.StringBuilder(seq_left);
             bounds.Append(",");
             bounds.Append(seq_top);
@@ -420,9 +420,9 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
         }
 
         if (col_left != null) {
-            string col_top = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "Top");
-            string col_width = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "Width");
-            string col_height = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "Height");
+            string col_top = entity.getPropertyValue(collaborationKeyStart + "Top");
+            string col_width = entity.getPropertyValue(collaborationKeyStart + "Width");
+            string col_height = entity.getPropertyValue(collaborationKeyStart + "Height");
             System.Text.StringBuilder bounds = new System.Text.StringBuilder(col_left);
             bounds.Append(",");
             bounds.Append(col_top);
@@ -433,12 +433,12 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             col_bounds = bounds.ToString();
         }
 
-        string seq_isUIUserSize = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "UserSize");
-        string col_isUIUserSize = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "UserSize");
-        string seq_backgroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "background_color");
-        string col_backgroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "background_color");
-        string seq_foregroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(sequenceKeyStart + "foreground_color");
-        string col_foregroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue(collaborationKeyStart + "foreground_color");
+        string seq_isUIUserSize = entity.getPropertyValue(sequenceKeyStart + "UserSize");
+        string col_isUIUserSize = entity.getPropertyValue(collaborationKeyStart + "UserSize");
+        string seq_backgroundColor = entity.getPropertyValue(sequenceKeyStart + "background_color");
+        string col_backgroundColor = entity.getPropertyValue(collaborationKeyStart + "background_color");
+        string seq_foregroundColor = entity.getPropertyValue(sequenceKeyStart + "foreground_color");
+        string col_foregroundColor = entity.getPropertyValue(collaborationKeyStart + "foreground_color");
         // Named colours are converted to the comma form before they are stored on the reference.
         seq_backgroundColor = this.verifyColor(seq_backgroundColor);
         col_backgroundColor = this.verifyColor(col_backgroundColor);
@@ -450,84 +450,84 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
         // later step in this block.
         try {
             if (seq_bounds != null) {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "bounds", (string)null);
+                entity.setPropertyValue(sequenceKeyStart + "bounds", (string)null);
             }
 
             if (col_bounds != null) {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "bounds", (string)null);
+                entity.setPropertyValue(collaborationKeyStart + "bounds", (string)null);
             }
 
             if (seq_isUIUserSize != null) {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "UserSize", (string)null);
+                entity.setPropertyValue(sequenceKeyStart + "UserSize", (string)null);
             }
 
             if (col_isUIUserSize != null) {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "UserSize", (string)null);
+                entity.setPropertyValue(collaborationKeyStart + "UserSize", (string)null);
             }
 
             if (seq_backgroundColor != null) {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "background_color", (string)null);
+                entity.setPropertyValue(sequenceKeyStart + "background_color", (string)null);
             }
 
             if (col_backgroundColor != null) {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "background_color", (string)null);
+                entity.setPropertyValue(collaborationKeyStart + "background_color", (string)null);
             }
 
             if (seq_foregroundColor != null) {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "foreground_color", (string)null);
+                entity.setPropertyValue(sequenceKeyStart + "foreground_color", (string)null);
             }
 
             if (col_foregroundColor != null) {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "foreground_color", (string)null);
+                entity.setPropertyValue(collaborationKeyStart + "foreground_color", (string)null);
             }
 
             if (seq_left != null) {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "Left", (string)null);
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "Top", (string)null);
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "Width", (string)null);
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(sequenceKeyStart + "Height", (string)null);
+                entity.setPropertyValue(sequenceKeyStart + "Left", (string)null);
+                entity.setPropertyValue(sequenceKeyStart + "Top", (string)null);
+                entity.setPropertyValue(sequenceKeyStart + "Width", (string)null);
+                entity.setPropertyValue(sequenceKeyStart + "Height", (string)null);
             }
 
             if (col_left != null) {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "Left", (string)null);
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "Top", (string)null);
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "Width", (string)null);
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue(collaborationKeyStart + "Height", (string)null);
+                entity.setPropertyValue(collaborationKeyStart + "Left", (string)null);
+                entity.setPropertyValue(collaborationKeyStart + "Top", (string)null);
+                entity.setPropertyValue(collaborationKeyStart + "Width", (string)null);
+                entity.setPropertyValue(collaborationKeyStart + "Height", (string)null);
             }
 
             // The reference always receives lowercase "seq_"/"col_" keys, whichever prefix the
             // entity used.
             if (reference != null) {
                 if (seq_bounds != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_bounds", seq_bounds);
+                    reference.setPropertyValue("seq_bounds", seq_bounds);
                 }
 
                 if (col_bounds != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_bounds", col_bounds);
+                    reference.setPropertyValue("col_bounds", col_bounds);
                 }
 
                 if (seq_isUIUserSize != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_UserSize", seq_isUIUserSize);
+                    reference.setPropertyValue("seq_UserSize", seq_isUIUserSize);
                 }
 
                 if (col_isUIUserSize != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_UserSize", col_isUIUserSize);
+                    reference.setPropertyValue("col_UserSize", col_isUIUserSize);
                 }
 
                 if (seq_backgroundColor != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_background_color", seq_backgroundColor);
+                    reference.setPropertyValue("seq_background_color", seq_backgroundColor);
                 }
 
                 if (col_backgroundColor != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_background_color", col_backgroundColor);
+                    reference.setPropertyValue("col_background_color", col_backgroundColor);
                 }
 
                 if (seq_foregroundColor != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_foreground_color", seq_foregroundColor);
+                    reference.setPropertyValue("seq_foreground_color", seq_foregroundColor);
                 }
 
                 if (col_foregroundColor != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_foreground_color", col_foregroundColor);
+                    reference.setPropertyValue("col_foreground_color", col_foregroundColor);
                 }
             }
         } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
@@ -539,9 +539,9 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
     /// that convertNodeToNewFormat has just copied from the entity.
     /// </summary>
     private void convertRefNodeToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.Reference reference) {
-        if (((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue("seq_bounds") == null) {
-            string seq_left = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue("Seq_Left");
-            string col_left = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue("Collab_Left");
+        if (reference.getPropertyValue("seq_bounds") == null) {
+            string seq_left = reference.getPropertyValue("Seq_Left");
+            string col_left = reference.getPropertyValue("Collab_Left");
             string sequenceKeyStart = "seq_";
             string collaborationKeyStart = "col_";
             // Same prefix rule as convertNodeToNewFormat. A capitalised Left key on either side
@@ -551,12 +551,12 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
                 collaborationKeyStart = "Collab_";
             }
 
-            string seq_bounds = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "bounds");
-            string col_bounds = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "bounds");
+            string seq_bounds = reference.getPropertyValue(sequenceKeyStart + "bounds");
+            string col_bounds = reference.getPropertyValue(collaborationKeyStart + "bounds");
             if (seq_left != null) {
-                string seq_top = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "Top");
-                string seq_width = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "Width");
-                string seq_height = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "Height");
+                string seq_top = reference.getPropertyValue(sequenceKeyStart + "Top");
+                string seq_width = reference.getPropertyValue(sequenceKeyStart + "Width");
+                string seq_height = reference.getPropertyValue(sequenceKeyStart + "Height");
                 System.Text.StringBuilder bounds = new System.Text.StringBuilder(seq_left);
                 bounds.Append(",");
                 bounds.Append(seq_top);
@@ -568,9 +568,9 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             }
 
             if (col_left != null) {
-                string col_top = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "Top");
-                string col_width = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "Width");
-                string col_height = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "Height");
+                string col_top = reference.getPropertyValue(collaborationKeyStart + "Top");
+                string col_width = reference.getPropertyValue(collaborationKeyStart + "Width");
+                string col_height = reference.getPropertyValue(collaborationKeyStart + "Height");
                 System.Text.StringBuilder bounds = new System.Text.StringBuilder(col_left);
                 bounds.Append(",");
                 bounds.Append(col_top);
@@ -581,12 +581,12 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
                 col_bounds = bounds.ToString();
             }
 
-            string seq_isUIUserSize = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "UserSize");
-            string col_isUIUserSize = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "UserSize");
-            string seq_backgroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "background_color");
-            string col_backgroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "background_color");
-            string seq_foregroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(sequenceKeyStart + "foreground_color");
-            string col_foregroundColor = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).getPropertyValue(collaborationKeyStart + "foreground_color");
+            string seq_isUIUserSize = reference.getPropertyValue(sequenceKeyStart + "UserSize");
+            string col_isUIUserSize = reference.getPropertyValue(collaborationKeyStart + "UserSize");
+            string seq_backgroundColor = reference.getPropertyValue(sequenceKeyStart + "background_color");
+            string col_backgroundColor = reference.getPropertyValue(collaborationKeyStart + "background_color");
+            string seq_foregroundColor = reference.getPropertyValue(sequenceKeyStart + "foreground_color");
+            string col_foregroundColor = reference.getPropertyValue(collaborationKeyStart + "foreground_color");
             seq_backgroundColor = this.verifyColor(seq_backgroundColor);
             col_backgroundColor = this.verifyColor(col_backgroundColor);
             seq_foregroundColor = this.verifyColor(seq_foregroundColor);
@@ -598,84 +598,84 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
                 // is skipped.
                 if (!"seq_".Equals(sequenceKeyStart)) {
                     if (seq_bounds != null) {
-                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "bounds", (string)null);
+                        reference.setPropertyValue(sequenceKeyStart + "bounds", (string)null);
                     }
 
                     if (col_bounds != null) {
-                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "bounds", (string)null);
+                        reference.setPropertyValue(collaborationKeyStart + "bounds", (string)null);
                     }
 
                     if (seq_isUIUserSize != null) {
-                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "UserSize", (string)null);
+                        reference.setPropertyValue(sequenceKeyStart + "UserSize", (string)null);
                     }
 
                     if (col_isUIUserSize != null) {
-                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "UserSize", (string)null);
+                        reference.setPropertyValue(collaborationKeyStart + "UserSize", (string)null);
                     }
 
                     if (seq_backgroundColor != null) {
-                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "background_color", (string)null);
+                        reference.setPropertyValue(sequenceKeyStart + "background_color", (string)null);
                     }
 
                     if (col_backgroundColor != null) {
-                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "background_color", (string)null);
+                        reference.setPropertyValue(collaborationKeyStart + "background_color", (string)null);
                     }
 
                     if (seq_foregroundColor != null) {
-                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "foreground_color", (string)null);
+                        reference.setPropertyValue(sequenceKeyStart + "foreground_color", (string)null);
                     }
 
                     if (col_foregroundColor != null) {
-                        ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "foreground_color", (string)null);
+                        reference.setPropertyValue(collaborationKeyStart + "foreground_color", (string)null);
                     }
                 }
 
                 if (seq_left != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "Left", (string)null);
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "Top", (string)null);
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "Width", (string)null);
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(sequenceKeyStart + "Height", (string)null);
+                    reference.setPropertyValue(sequenceKeyStart + "Left", (string)null);
+                    reference.setPropertyValue(sequenceKeyStart + "Top", (string)null);
+                    reference.setPropertyValue(sequenceKeyStart + "Width", (string)null);
+                    reference.setPropertyValue(sequenceKeyStart + "Height", (string)null);
                 }
 
                 if (col_left != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "Left", (string)null);
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "Top", (string)null);
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "Width", (string)null);
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue(collaborationKeyStart + "Height", (string)null);
+                    reference.setPropertyValue(collaborationKeyStart + "Left", (string)null);
+                    reference.setPropertyValue(collaborationKeyStart + "Top", (string)null);
+                    reference.setPropertyValue(collaborationKeyStart + "Width", (string)null);
+                    reference.setPropertyValue(collaborationKeyStart + "Height", (string)null);
                 }
 
                 // From here on the reference holds only lowercase keys. Capitalised values have
                 // been removed above and are rewritten below under the new names.
                 if (seq_bounds != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_bounds", seq_bounds);
+                    reference.setPropertyValue("seq_bounds", seq_bounds);
                 }
 
                 if (col_bounds != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_bounds", col_bounds);
+                    reference.setPropertyValue("col_bounds", col_bounds);
                 }
 
                 if (seq_isUIUserSize != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_UserSize", seq_isUIUserSize);
+                    reference.setPropertyValue("seq_UserSize", seq_isUIUserSize);
                 }
 
                 if (col_isUIUserSize != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_UserSize", col_isUIUserSize);
+                    reference.setPropertyValue("col_UserSize", col_isUIUserSize);
                 }
 
                 if (seq_backgroundColor != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_background_color", seq_backgroundColor);
+                    reference.setPropertyValue("seq_background_color", seq_backgroundColor);
                 }
 
                 if (col_backgroundColor != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_background_color", col_backgroundColor);
+                    reference.setPropertyValue("col_background_color", col_backgroundColor);
                 }
 
                 if (seq_foregroundColor != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_foreground_color", seq_foregroundColor);
+                    reference.setPropertyValue("seq_foreground_color", seq_foregroundColor);
                 }
 
                 if (col_foregroundColor != null) {
-                    ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_foreground_color", col_foregroundColor);
+                    reference.setPropertyValue("col_foreground_color", col_foregroundColor);
                 }
             } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
             }
@@ -706,33 +706,33 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
     /// from the entity, whether or not a reference exists.
     /// </summary>
     private void convertLinkToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.Entity entity, Elrevia.Together.OpenAPI3.Model.Elements.Reference reference) {
-        string seq_points = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("seq_LinkPoints");
-        string col_points = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("col_LinkPoints");
+        string seq_points = entity.getPropertyValue("seq_LinkPoints");
+        string col_points = entity.getPropertyValue("col_LinkPoints");
         if (seq_points == null) {
-            seq_points = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Seq_LinkPoints");
+            seq_points = entity.getPropertyValue("Seq_LinkPoints");
         }
 
         if (col_points == null) {
-            col_points = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).getPropertyValue("Collab_LinkPoints");
+            col_points = entity.getPropertyValue("Collab_LinkPoints");
         }
 
         try {
             if (reference != null) {
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("seq_LinkPoints", seq_points);
-                ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference).setPropertyValue("col_LinkPoints", col_points);
+                reference.setPropertyValue("seq_LinkPoints", seq_points);
+                reference.setPropertyValue("col_LinkPoints", col_points);
             }
 
-            ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue("seq_LinkPoints", (string)null);
-            ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue("col_LinkPoints", (string)null);
-            ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue("Seq_LinkPoints", (string)null);
-            ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity).setPropertyValue("Collab_LinkPoints", (string)null);
+            entity.setPropertyValue("seq_LinkPoints", (string)null);
+            entity.setPropertyValue("col_LinkPoints", (string)null);
+            entity.setPropertyValue("Seq_LinkPoints", (string)null);
+            entity.setPropertyValue("Collab_LinkPoints", (string)null);
         } catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) {
         }
     }
 
     private bool checkIsOldMessageChain(Elrevia.Together.OpenAPI3.Model.Elements.Entity message) {
-        string chainNumber = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).getPropertyValue("@ChainNumber");
-        string orderNumber = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).getPropertyValue("@OrderNumber");
+        string chainNumber = message.getPropertyValue("@ChainNumber");
+        string orderNumber = message.getPropertyValue("@OrderNumber");
         return System.Convert.ToInt32(chainNumber) > 0 && System.Convert.ToInt32(orderNumber) == 0;
     }
 }

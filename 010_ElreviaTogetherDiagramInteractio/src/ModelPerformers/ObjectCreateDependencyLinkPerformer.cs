@@ -63,7 +63,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 						// template asks not to; a veto leaves the link without these values.
 						template.setObjectPropertyValue( ObjectPropertyPerformer.DEP_LINK_SUPPLIER, instClass );
 
-						((OpenAPI3.Model.Elements.PropertyMap) parent).setPropertyValue("$Instantiates",((OpenAPI3.Model.Elements.PropertyMap)instClass).getPropertyValue("$qualified_name"));
+						((OpenAPI3.Model.Elements.PropertyMap) parent).setPropertyValue("$Instantiates",instClass.getPropertyValue("$qualified_name"));
 					}
 					catch ( VetoException ) {}
 				}

@@ -55,7 +55,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			{
 				elementProperties = new Hashtable();
 			}
-			int nsrcOrder = Convert.ToInt32(((OpenAPI3.Model.Elements.PropertyMap)template).getPropertyValue( "Source_Order" ));
+			int nsrcOrder = Convert.ToInt32(template.getPropertyValue( "Source_Order" ));
 			
 			#region Source activation and link template
 			// A source order of 0 marks a message drawn from the Object itself instead of from a
@@ -108,11 +108,11 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 
 				linkTemplate = CreateLinkTemplate( activation, destination );
 				linkTemplate.setObjectPropertyValue("ElementProperties",elementProperties);
-				string strDestOrder= ((OpenAPI3.Model.Elements.PropertyMap)template).getPropertyValue("Destination_Order");
+				string strDestOrder= template.getPropertyValue("Destination_Order");
 				((OpenAPI3.Model.Elements.PropertyMap)linkTemplate).setPropertyValue("Destination_Order", strDestOrder );
 				((OpenAPI3.Model.Elements.PropertyMap)linkTemplate).setPropertyValue("Source_Order", nsrcOrder.ToString() );
-				((OpenAPI3.Model.Elements.PropertyMap)linkTemplate).setPropertyValue("Ref_Chain_Number", ((OpenAPI3.Model.Elements.PropertyMap)template).getPropertyValue("Ref_Chain_Number") );
-				((OpenAPI3.Model.Elements.PropertyMap)linkTemplate).setPropertyValue("Actual_Diagram_Id", ((OpenAPI3.Model.Elements.PropertyMap)template).getPropertyValue("Actual_Diagram_Id") );
+				((OpenAPI3.Model.Elements.PropertyMap)linkTemplate).setPropertyValue("Ref_Chain_Number", template.getPropertyValue("Ref_Chain_Number") );
+				((OpenAPI3.Model.Elements.PropertyMap)linkTemplate).setPropertyValue("Actual_Diagram_Id", template.getPropertyValue("Actual_Diagram_Id") );
 			}
 			#endregion
 			

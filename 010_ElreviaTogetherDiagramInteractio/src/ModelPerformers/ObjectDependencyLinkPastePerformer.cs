@@ -30,15 +30,15 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			while (children.hasMoreElements())
 			{
 				Entity child = children.next();
-				if (((Element)child).isDeleted())
+				if (child.isDeleted())
 					continue;
 				// The link just moved is skipped, so only other instantiates links of the target
 				// object are removed and the moved one wins.
-				if (((Element)child).getUniqueName().getUin()==uin.getUin())
+				if (child.getUniqueName().getUin()==uin.getUin())
 					continue;
-				if ("Dependency Link".Equals(((Element)child).getUniqueName().getMetaclass()) && ActionUtil.CheckInstantiatesLink(child))
+				if ("Dependency Link".Equals(child.getUniqueName().getMetaclass()) && ActionUtil.CheckInstantiatesLink(child))
 				{					
-					((Element)child).delete();					
+					child.delete();					
 				}
 			}
 			// Messages are unlinked on both the old parent and the new container, then rebound on

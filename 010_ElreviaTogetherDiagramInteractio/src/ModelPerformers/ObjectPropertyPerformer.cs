@@ -242,12 +242,12 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                 while (children.hasMoreElements())
                 {
                     Entity child = children.next();
-                    if (((Element)child).isDeleted())
+                    if (child.isDeleted())
                         continue;
                     // Only the first live instantiates link is deleted.
                     if (ActionUtil.CheckInstantiatesLink(child))
                     {
-                        ((Element)child).delete();
+                        child.delete();
                         return;
                     }
                 }
@@ -263,7 +263,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                 while (children.hasMoreElements())
                 {
                     Entity child = children.next();
-                    if (((Element)child).isDeleted())
+                    if (child.isDeleted())
                         continue;
                     if (ActionUtil.CheckInstantiatesLink(child))
                     {

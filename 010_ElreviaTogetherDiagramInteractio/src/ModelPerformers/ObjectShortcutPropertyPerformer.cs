@@ -22,7 +22,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
         {
             Entity entity = ModelSearchHelper.GetEntity(element);
 
-            string parentRC = ((Element)((Element)entity).getParent()).getMetaInfo().TheRegistrationClass;
+            string parentRC = ((Element)entity.getParent()).getMetaInfo().TheRegistrationClass;
             // An object outside an interaction container always reports itself as imported.
             if (!"Interaction Container".Equals(parentRC))
             {
@@ -33,7 +33,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                 ReferenceCollection refCollection = (element as Reference).getReferenceCollection();
                 // An object in this diagram's own interaction container reads as not imported
                 // (null); otherwise the base value applies.
-                return (object)InteractionModelUtil.GetInteractionContainerSafe(refCollection) == (object)((Element)entity).getParent() ? null : base.GetValue(element, propName);
+                return (object)InteractionModelUtil.GetInteractionContainerSafe(refCollection) == (object)entity.getParent() ? null : base.GetValue(element, propName);
             }
         }
     }

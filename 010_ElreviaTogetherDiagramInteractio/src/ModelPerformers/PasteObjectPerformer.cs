@@ -24,7 +24,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
         protected override Element Copy(Element element, Entity container, IClipboardBuffer buffer, Entity template)
         {
             Entity copyContainer;
-            string containerID = ((Element)container).getUniqueName().getMetaclass();
+            string containerID = container.getUniqueName().getMetaclass();
             if ("Interaction Diagram".Equals(containerID))
             {
                 // When pasting onto a diagram, the copy goes into its interaction container; with
@@ -60,8 +60,8 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                 Entity entity = ModelSearchHelper.GetEntity(elem);
                 try
                 {
-                    ((PropertyMap)entity).setPropertyValue("@Constructed", null);
-                    ((PropertyMap)entity).setPropertyValue("@Destructed", null);
+                    entity.setPropertyValue("@Constructed", null);
+                    entity.setPropertyValue("@Destructed", null);
                 }
                 catch (VetoException)
                 { }
@@ -76,14 +76,14 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
         {
             Entity copyContainer;
 
-            string metaclass = ((Element)container).getUniqueName().getMetaclass();
+            string metaclass = container.getUniqueName().getMetaclass();
             if ("Interaction Diagram".Equals(metaclass))
             { 
                 if (InteractionModelUtil.IsStandardPaste(template))
                 {
                     // A standard paste onto a diagram takes the target container from the
                     // template's "new_interaction_container" value instead of looking it up.
-                    copyContainer = ((Element)template).getObjectPropertyValue("new_interaction_container") as Entity;
+                    copyContainer = template.getObjectPropertyValue("new_interaction_container") as Entity;
                 }
                 else
                 {

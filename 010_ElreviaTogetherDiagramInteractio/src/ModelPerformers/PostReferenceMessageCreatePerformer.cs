@@ -26,7 +26,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                 {
                     try
                     {
-                        ((PropertyMap)child).setPropertyValue("@ChainNumber", chainNumber);
+                        child.setPropertyValue("@ChainNumber", chainNumber);
                     }
                     catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException)
                     {

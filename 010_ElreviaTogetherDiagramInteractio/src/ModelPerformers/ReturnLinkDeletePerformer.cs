@@ -21,12 +21,12 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             {
                 // After the return link is gone, the call's return arrow flag is turned off; a
                 // veto leaves it as it was.
-                bool returnArrow = bool.TrueString.Equals(((PropertyMap)callLink).getPropertyValue("@ReturnArrow"));
+                bool returnArrow = bool.TrueString.Equals(callLink.getPropertyValue("@ReturnArrow"));
                 if (returnArrow)
                 {
                     try
                     {
-                        ((PropertyMap)callLink).setPropertyValue("@ReturnArrow", bool.FalseString);
+                        callLink.setPropertyValue("@ReturnArrow", bool.FalseString);
                     }
                     catch (VetoException)
                     { }

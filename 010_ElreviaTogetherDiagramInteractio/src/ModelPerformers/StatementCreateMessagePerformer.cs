@@ -152,7 +152,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             // requested slot rather than being shifted itself.
             try
             {
-                ((PropertyMap)newEntity).setPropertyValue("@OrderNumber", orderNumberStr);
+                newEntity.setPropertyValue("@OrderNumber", orderNumberStr);
             } catch( VetoException ) {}
         }
 
@@ -167,7 +167,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                 return base.Create(parent, childMetaclass, template, source, destination);
             }
 
-            int orderNumber = Convert.ToInt32(((PropertyMap)template).getPropertyValue("Destination_Order"));
+            int orderNumber = Convert.ToInt32(template.getPropertyValue("Destination_Order"));
             Entity destinationParent = InteractionModelUtil.CreateDestinationActivation(destination, parent, ref orderNumber);
 
             return base.Create(parent, childMetaclass, template, source, destinationParent);

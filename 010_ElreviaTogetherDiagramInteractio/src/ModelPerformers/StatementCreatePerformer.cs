@@ -64,10 +64,10 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             }
             else
             {
-                string orderStr = ((PropertyMap)newEntity).getPropertyValue("@OrderNumber");
+                string orderStr = newEntity.getPropertyValue("@OrderNumber");
                 orderNumber = Convert.ToInt32(orderStr);
 
-                string stmtOrderStr = ((PropertyMap)newEntity).getPropertyValue("@StmtOrderNumber");
+                string stmtOrderStr = newEntity.getPropertyValue("@StmtOrderNumber");
                 stmtOrderNumber = Convert.ToInt32(stmtOrderStr);
             }
 
@@ -79,8 +79,8 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             {
                 if (!childStatement.Equals(newEntity))
                 {
-                    int childOrderNumber = Convert.ToInt32(((PropertyMap)childStatement).getPropertyValue("@OrderNumber"));
-                    int childStmtOrderNumber = Convert.ToInt32(((PropertyMap)childStatement).getPropertyValue("@StmtOrderNumber"));
+                    int childOrderNumber = Convert.ToInt32(childStatement.getPropertyValue("@OrderNumber"));
+                    int childStmtOrderNumber = Convert.ToInt32(childStatement.getPropertyValue("@StmtOrderNumber"));
 
                     if (childOrderNumber == orderNumber && childStmtOrderNumber >= stmtOrderNumber)
                     {
@@ -88,7 +88,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 
                         try
                         {
-                            ((PropertyMap)childStatement).setPropertyValue("@StmtOrderNumber", childStmtOrderNumber.ToString());
+                            childStatement.setPropertyValue("@StmtOrderNumber", childStmtOrderNumber.ToString());
                         }
                         catch (VetoException) { }
                     }                    

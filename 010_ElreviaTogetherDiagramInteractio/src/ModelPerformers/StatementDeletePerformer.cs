@@ -48,15 +48,15 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             // The numbers are read before the base delete removes the statement.
             Entity parent = statement.getParent();
             int orderNumber = InteractionModelUtil.GetOrderNumber(statement);
-            int stmtOrderNumber = Convert.ToInt32(((PropertyMap)statement).getPropertyValue("@StmtOrderNumber"));
+            int stmtOrderNumber = Convert.ToInt32(statement.getPropertyValue("@StmtOrderNumber"));
             
             IList statementBlocks = InteractionModelUtil.GetActivationStatementBlocks(parent, false);
             foreach (Entity childStatement in statementBlocks)
             {
                 if (!childStatement.Equals(statement))
                 {
-                    int childOrderNumber = Convert.ToInt32(((PropertyMap)childStatement).getPropertyValue("@OrderNumber"));
-                    int childStmtOrderNumber = Convert.ToInt32(((PropertyMap)childStatement).getPropertyValue("@StmtOrderNumber"));
+                    int childOrderNumber = Convert.ToInt32(childStatement.getPropertyValue("@OrderNumber"));
+                    int childStmtOrderNumber = Convert.ToInt32(childStatement.getPropertyValue("@StmtOrderNumber"));
 
                     // Only higher numbers move down. Example: deleting 2 of 1, 2, 3 and 4 leaves
                     // 1, 2 and 3.
@@ -66,7 +66,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                         
                         try
                         {
-                            ((PropertyMap)childStatement).setPropertyValue("@StmtOrderNumber", childStmtOrderNumber.ToString());
+                            childStatement.setPropertyValue("@StmtOrderNumber", childStmtOrderNumber.ToString());
                         }
                         catch (VetoException) { }
                     }
