@@ -113,7 +113,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 
 			result = null;
 			int opId = - 1;
-			string opIdString = ((PropertyMap)link).getPropertyValue("@OperationId");
+			string opIdString = link.getPropertyValue("@OperationId");
 			if (opIdString != null && opIdString.Trim().Length > 0)
 			{
 				try
@@ -191,7 +191,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		public static string GetDesignOperationSignature(Element element, bool includeType)
 		{
 			Entity entity = ModelSearchHelper.GetEntity(element);
-			string name = ((PropertyMap)entity).getPropertyValue("$qualified_name");
+			string name = entity.getPropertyValue("$qualified_name");
 			// Cuts at the first "(" so that dots inside parameter types are not taken as qualifier
 			// separators. For example, "A.B.op(x.Y p)" becomes "op(x.Y p)".
 			int idx = name.IndexOf("(");
@@ -220,7 +220,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			// "op(int):int".
 			if (includeType)
 			{
-				string retVal = ((PropertyMap)entity).getPropertyValue("$ReturnTypeName");
+				string retVal = entity.getPropertyValue("$ReturnTypeName");
 				if (retVal != null && retVal.Trim().Length > 0)
 				{
 					name = name + ":" + retVal;
@@ -234,7 +234,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			Entity entity = ModelSearchHelper.GetEntity(element);
 			// Only the exact string "True" selects the source-code path. Any other value,
 			// including null, uses the design signature with its return type.
-			if (System.Boolean.TrueString==((PropertyMap)entity).getPropertyValue("$isSourceCode"))
+			if (System.Boolean.TrueString==entity.getPropertyValue("$isSourceCode"))
 			{
 				return GetSciOperationSignature(entity);
 			}
@@ -309,7 +309,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				while (children.hasMoreElements() && result == null)
 				{
 					Entity child = (Entity)children.next();
-					if (!((Element)child).isDeleted() && "Dependency Link".Equals((child.getUniqueName()).getMetaclass()))
+					if (!child.isDeleted() && "Dependency Link".Equals((child.getUniqueName()).getMetaclass()))
 					{
 						Element e = ((Link)child).Destination;
 						if (e != null && ActionUtil.IsOperation(e) && !e.isDeleted())
@@ -353,9 +353,9 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			System.Collections.IList messages=(InteractionModelUtil.CollectMessagesToObject(objectElement));
 			foreach(Entity message in messages) 
 			{
-				if (message != null && !((Element)message).isDeleted())
+				if (message != null && !message.isDeleted())
 				{
-					string opSignature = ((PropertyMap)message).getPropertyValue("@Operation");
+					string opSignature = message.getPropertyValue("@Operation");
 					if (opSignature != null && opSignature.Trim().Length != 0)
 					{
 						bool isTempl = false;
@@ -369,11 +369,11 @@ namespace Elrevia.Together.DiagramInteraction.Util
 						{
 							if (op != null)
 							{
-								((PropertyMap)message).setPropertyValue("@Operation", opSignature);
+								message.setPropertyValue("@Operation", opSignature);
 							}
 							else if (!isTempl)
 							{
-								((PropertyMap)message).setPropertyValue("@Operation", ActionUtil.GetTemplate(opSignature));
+								message.setPropertyValue("@Operation", ActionUtil.GetTemplate(opSignature));
 							}
 						}
 						catch (VetoException)
@@ -412,7 +412,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			System.Collections.IList lst=InteractionModelUtil.CollectMessagesToObject(entity);
 			foreach(Entity message in lst)
 			{
-				if (message != null && !((Element)message).isDeleted())
+				if (message != null && !message.isDeleted())
 				{
 					Entity bindedOp = ActionUtil.FindBindedOperation(message);
 					if (bindedOp != null)
@@ -451,10 +451,10 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			{
 				foreach(Entity message in toMakeTemplate)
 				{
-					string opTemplate=ActionUtil.GetTemplate(((PropertyMap)message).getPropertyValue("@Operation"));
+					string opTemplate=ActionUtil.GetTemplate(message.getPropertyValue("@Operation"));
 					try
 					{
-					((PropertyMap)message).setPropertyValue("@Operation", opTemplate);
+					message.setPropertyValue("@Operation", opTemplate);
 					}catch (VetoException)
 					{
 					}
@@ -463,7 +463,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				{
 					try
 					{
-						((PropertyMap)message).setPropertyValue("@Operation", null);
+						message.setPropertyValue("@Operation", null);
 					}
 					catch (VetoException)
 					{
@@ -475,7 +475,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				{
 					try
 					{
-						((PropertyMap)entity).setPropertyValue("$Instantiates", "");
+						entity.setPropertyValue("$Instantiates", "");
 					}
 					catch (VetoException)
 					{
@@ -556,7 +556,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				while (children.hasMoreElements())
 				{
 					Entity child = (Entity)children.next();
-					if (!((Element)child).isDeleted() && CheckInstantiatesLink(child) == true)
+					if (!child.isDeleted() && CheckInstantiatesLink(child) == true)
 					{
 						clazz = ((Link)child).Destination as Entity;
 						instantiationLink = child;

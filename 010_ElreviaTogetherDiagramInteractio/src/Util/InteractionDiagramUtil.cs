@@ -27,7 +27,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			{
 				return null;
 			}
-			return diagram.getDiagramElement(((Element)reference).getUniqueName().getID());
+			return diagram.getDiagramElement(reference.getUniqueName().getID());
 		}
 	}
 }

@@ -299,7 +299,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 								chainNumber = (downward ? (chainNumber - 1) : (chainNumber + 1));
 								try
 								{
-									((PropertyMap)entity2).setPropertyValue("@ChainNumber", chainNumber.ToString());
+									entity2.setPropertyValue("@ChainNumber", chainNumber.ToString());
 								}
 								catch (VetoException)
 								{
@@ -309,14 +309,14 @@ namespace Elrevia.Together.DiagramInteraction.Util
 								InteractionModelUtil.UpdateMessageOrderNumbers(((Link)entity2).Destination as Entity);
 								try
 								{
-									((PropertyMap)entity2).setPropertyValue("@Creation", bool.FalseString);
+									entity2.setPropertyValue("@Creation", bool.FalseString);
 								}
 								catch (VetoException)
 								{
 								}
 								try
 								{
-									((PropertyMap)entity2).setPropertyValue("@Destruction", bool.FalseString);
+									entity2.setPropertyValue("@Destruction", bool.FalseString);
 								}
 								catch (VetoException)
 								{
@@ -332,21 +332,21 @@ namespace Elrevia.Together.DiagramInteraction.Util
 								orderNumber = (downward ? (orderNumber - 1) : (orderNumber + 1));
 								try
 								{
-									((PropertyMap)entity2).setPropertyValue("@OrderNumber", orderNumber.ToString());
+									entity2.setPropertyValue("@OrderNumber", orderNumber.ToString());
 								}
 								catch (VetoException)
 								{
 								}
 								try
 								{
-									((PropertyMap)entity2).setPropertyValue("@Creation", bool.FalseString);
+									entity2.setPropertyValue("@Creation", bool.FalseString);
 								}
 								catch (VetoException)
 								{
 								}
 								try
 								{
-									((PropertyMap)entity2).setPropertyValue("@Destruction", bool.FalseString);
+									entity2.setPropertyValue("@Destruction", bool.FalseString);
 								}
 								catch (VetoException)
 								{
@@ -363,7 +363,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				{
 					try
 					{
-						((PropertyMap)myMessage).setPropertyValue("@ChainNumber", newNumber.ToString());
+						myMessage.setPropertyValue("@ChainNumber", newNumber.ToString());
 					}
 					catch (VetoException)
 					{
@@ -374,7 +374,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				{
 					try
 					{
-						((PropertyMap)myMessage).setPropertyValue("@OrderNumber", newNumber.ToString());
+						myMessage.setPropertyValue("@OrderNumber", newNumber.ToString());
 					}
 					catch (VetoException)
 					{
@@ -382,14 +382,14 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				}
 				try
 				{
-					((PropertyMap)myMessage).setPropertyValue("@Creation", bool.FalseString);
+					myMessage.setPropertyValue("@Creation", bool.FalseString);
 				}
 				catch (VetoException)
 				{
 				}
 				try
 				{
-					((PropertyMap)myMessage).setPropertyValue("@Destruction", bool.FalseString);
+					myMessage.setPropertyValue("@Destruction", bool.FalseString);
 				}
 				catch (VetoException)
 				{
@@ -425,7 +425,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 						chainNumber = (downward ? (chainNumber - 1) : (chainNumber + 1));
 						try
 						{
-							((PropertyMap)reference).setPropertyValue("@ChainNumber", chainNumber.ToString());
+							reference.setPropertyValue("@ChainNumber", chainNumber.ToString());
 						}
 						catch (VetoException)
 						{
@@ -435,7 +435,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			}
 			try
 			{
-				((PropertyMap)myMessage).setPropertyValue("@ChainNumber", newNumber.ToString());
+				myMessage.setPropertyValue("@ChainNumber", newNumber.ToString());
 			}
 			catch (VetoException)
 			{
@@ -475,7 +475,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 							}
 							try
 							{
-								((PropertyMap)entity).setPropertyValue("@OrderNumber", otherOrderNumber.ToString());
+								entity.setPropertyValue("@OrderNumber", otherOrderNumber.ToString());
 							}
 							catch (VetoException)
 							{
@@ -486,7 +486,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			}
 			try
 			{
-				((PropertyMap)activation).setPropertyValue("@OrderNumber", orderNumber.ToString());
+				activation.setPropertyValue("@OrderNumber", orderNumber.ToString());
 			}
 			catch (VetoException)
 			{
@@ -734,10 +734,10 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			bool allMoved = InteractionToolUtil.RerouteMessageByMessage(entity, entity2, oldObj, newObj, collab);
 			if (allMoved)
 			{
-				((Element)collab).setObjectPropertyValue("DeleteCategory", InteractionDeleteCategory.NO_MESSAGES);
+				collab.setObjectPropertyValue("DeleteCategory", InteractionDeleteCategory.NO_MESSAGES);
 				try
 				{
-					((Element)collab).delete();
+					collab.delete();
 				}
 				catch (VetoException)
 				{
@@ -770,7 +770,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				{
 					if (allMoved)
 					{
-						((Element)topMessageBetweenObjects).delete();
+						topMessageBetweenObjects.delete();
 					}
 				}
 				catch (VetoException)

@@ -20,12 +20,12 @@ public class InteractionValidator
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity obj = objects.next();
 			// Only activations directly under an Object are walked here; validateActivation
 			// recurses from them.
-			if ("Object".Equals(((Elrevia.Together.OpenAPI3.Model.Elements.Element)obj).getUniqueName().getMetaclass()))
+			if ("Object".Equals(obj.getUniqueName().getMetaclass()))
 			{
 				for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)obj).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
 				{
 					Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
-					if ("Activation".Equals(((Elrevia.Together.OpenAPI3.Model.Elements.Element)child).getUniqueName().getMetaclass()))
+					if ("Activation".Equals(child.getUniqueName().getMetaclass()))
 					{
 						Elrevia.Together.DiagramInteraction.Util.InteractionValidator.validateActivation(child, branchedMessages);
 					}
@@ -54,7 +54,7 @@ public class InteractionValidator
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity oldUinMessage = (Elrevia.Together.OpenAPI3.Model.Elements.Entity)enumerator2.Current;
 			try
 			{
-				((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)oldUinMessage).setPropertyValue("@oldUIN", (string)null);
+				oldUinMessage.setPropertyValue("@oldUIN", (string)null);
 			}
 			catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException)
 			{
@@ -73,30 +73,30 @@ public class InteractionValidator
 	/// </summary>
 	private static void validateActivation(Elrevia.Together.OpenAPI3.Model.Elements.Entity activation, global::System.Collections.IList branchedMessages)
 	{
-		global::System.Collections.IList branchedActivations = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).getObjectPropertyValue("Branched_Activations") as global::System.Collections.IList;
+		global::System.Collections.IList branchedActivations = activation.getObjectPropertyValue("Branched_Activations") as global::System.Collections.IList;
 		if (branchedActivations != null)
 		{
 			// Walks backwards so RemoveAt does not shift entries that have not been visited yet.
 			for (int index = branchedActivations.Count - 1; index >= 0; index--)
 			{
 				Elrevia.Together.OpenAPI3.Model.Elements.Entity branchedActivation = branchedActivations[index] as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
-				if (((Elrevia.Together.OpenAPI3.Model.Elements.Element)branchedActivation).isDeleted())
+				if (branchedActivation.isDeleted())
 				{
 					branchedActivations.RemoveAt(index);
 				}
 			}
 			if (branchedActivations.Count == 0)
 			{
-				((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).setObjectPropertyValue("Branched_Activations", null);
+				activation.setObjectPropertyValue("Branched_Activations", null);
 			}
 		}
 		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)activation).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
-			if ("Message Link".Equals(((Elrevia.Together.OpenAPI3.Model.Elements.Element)child).getUniqueName().getMetaclass()))
+			if ("Message Link".Equals(child.getUniqueName().getMetaclass()))
 			{
-				string anchorUid = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)child).getPropertyValue("@branchingAnchorUid");
-				object anchorActivation = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).getObjectPropertyValue("Anchor_Activation");
+				string anchorUid = child.getPropertyValue("@branchingAnchorUid");
+				object anchorActivation = activation.getObjectPropertyValue("Anchor_Activation");
 				if (anchorUid != null)
 				{
 					// An anchored message on an activation that has no anchor needs its branch
@@ -108,11 +108,11 @@ public class InteractionValidator
 				}
 				else if (anchorActivation != null)
 				{
-					((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).setObjectPropertyValue("Anchor_Activation", null);
+					activation.setObjectPropertyValue("Anchor_Activation", null);
 				}
 				continue;
 			}
-			if ("Activation".Equals(((Elrevia.Together.OpenAPI3.Model.Elements.Element)child).getUniqueName().getMetaclass()) || "Conditional Block".Equals(((Elrevia.Together.OpenAPI3.Model.Elements.Element)child).getUniqueName().getMetaclass()))
+			if ("Activation".Equals(child.getUniqueName().getMetaclass()) || "Conditional Block".Equals(child.getUniqueName().getMetaclass()))
 			{
 				Elrevia.Together.DiagramInteraction.Util.InteractionValidator.validateActivation(child, branchedMessages);
 			}
@@ -121,21 +121,21 @@ public class InteractionValidator
 
 	private static Elrevia.Together.OpenAPI3.Model.Elements.Entity FindRealAnchorAndCorrectProperties(Elrevia.Together.OpenAPI3.Model.Elements.Entity branchedMessage, Elrevia.Together.OpenAPI3.Model.Elements.Entity interactionContainer, global::System.Collections.IList oldUinMessages)
 	{
-		Elrevia.Together.OpenAPI3.Model.Elements.Entity anchor = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)branchedMessage).getModel().findElement(((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)branchedMessage).getPropertyValue("@branchingAnchorUid")) as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+		Elrevia.Together.OpenAPI3.Model.Elements.Entity anchor = branchedMessage.getModel().findElement(branchedMessage.getPropertyValue("@branchingAnchorUid")) as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
 		if (anchor == null || !((object)interactionContainer).Equals(Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetInteractionContainer(anchor)))
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity sourceObject = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)branchedMessage).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity)!, "Object", false);
 			global::System.Collections.IList messages = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.CollectMessagesFromParent(sourceObject);
 			foreach (Elrevia.Together.OpenAPI3.Model.Elements.Entity message in messages)
 			{
-				string oldUin = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)message).getPropertyValue("@oldUIN");
-				if (oldUin == null || !oldUin.Equals(((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)branchedMessage).getPropertyValue("@branchingAnchorUid")))
+				string oldUin = message.getPropertyValue("@oldUIN");
+				if (oldUin == null || !oldUin.Equals(branchedMessage.getPropertyValue("@branchingAnchorUid")))
 				{
 					continue;
 				}
 				try
 				{
-					((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)branchedMessage).setPropertyValue("@branchingAnchorUid", ((Elrevia.Together.OpenAPI3.Model.Elements.Element)message).getUniqueName().getUin());
+					branchedMessage.setPropertyValue("@branchingAnchorUid", message.getUniqueName().getUin());
 				}
 				catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException)
 				{
@@ -169,11 +169,11 @@ public class InteractionValidator
 		for (Elrevia.Together.OpenAPI3.Model.Enums.ReferenceEnumeration references = ((Elrevia.Together.OpenAPI3.Model.Elements.Reference)refColl).references(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)references).hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Reference reference = references.next();
-			if (((Elrevia.Together.OpenAPI3.Model.Elements.Element)reference).isDeleted())
+			if (reference.isDeleted())
 			{
 				continue;
 			}
-			string metaclass = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)reference).getUniqueName().getMetaclass();
+			string metaclass = reference.getUniqueName().getMetaclass();
 			if ("Object".Equals(metaclass))
 			{
 				Elrevia.Together.DiagramInteraction.Util.InteractionValidator.validateObject(reference, refColl, chainList);
@@ -194,7 +194,7 @@ public class InteractionValidator
 					Elrevia.Together.OpenAPI3.Model.Elements.Reference target = chainReference;
 					string name = "@ChainNumber";
 					int number = chainNumber++;
-					((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)target).setPropertyValue(name, number.ToString());
+					target.setPropertyValue(name, number.ToString());
 				}
 				catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException)
 				{
@@ -220,7 +220,7 @@ public class InteractionValidator
 		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)objectEntity).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
-			string metaclass = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)child).getUniqueName().getMetaclass();
+			string metaclass = child.getUniqueName().getMetaclass();
 			if ("Activation".Equals(metaclass))
 			{
 				bool hasIncoming = Elrevia.Together.DiagramInteraction.Util.InteractionValidator.hasIncoming(child, refColl);
@@ -248,7 +248,7 @@ public class InteractionValidator
 		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)activation).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
-			string metaclass = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)child).getUniqueName().getMetaclass();
+			string metaclass = child.getUniqueName().getMetaclass();
 			if ("Message Link".Equals(metaclass))
 			{
 				Elrevia.Together.OpenAPI3.Model.Elements.Reference reference = refColl.FindReferenceForOrigin(child);
@@ -266,22 +266,22 @@ public class InteractionValidator
 
 	private static void validateActivation(Elrevia.Together.OpenAPI3.Model.Elements.Entity activation, bool deep, Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl)
 	{
-		bool isConditional = "Conditional Block".Equals(((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).getUniqueName().getMetaclass());
+		bool isConditional = "Conditional Block".Equals(activation.getUniqueName().getMetaclass());
 		string predecessorUin = null;
 		if (isConditional)
 		{
-			Elrevia.Together.OpenAPI3.Model.Elements.Entity parent = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).getParent();
+			Elrevia.Together.OpenAPI3.Model.Elements.Entity parent = activation.getParent();
 			// Assumes an Activation ancestor exists; otherwise the walk reaches a null parent and
 			// throws.
-			while (!"Activation".Equals(((Elrevia.Together.OpenAPI3.Model.Elements.Element)parent).getUniqueName().getMetaclass()))
+			while (!"Activation".Equals(parent.getUniqueName().getMetaclass()))
 			{
-				parent = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)parent).getParent();
+				parent = parent.getParent();
 			}
-			predecessorUin = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)parent).getPropertyValue("@PredecessorUin");
+			predecessorUin = parent.getPropertyValue("@PredecessorUin");
 		}
 		else
 		{
-			predecessorUin = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)activation).getPropertyValue("@PredecessorUin");
+			predecessorUin = activation.getPropertyValue("@PredecessorUin");
 		}
 		Elrevia.Together.OpenAPI3.Model.Elements.Reference predecessorReference = null;
 		Elrevia.Together.OpenAPI3.Model.Elements.Reference activationReference = null;
@@ -293,10 +293,10 @@ public class InteractionValidator
 			// Conditional blocks get no Predecessor_Id of their own.
 			if (!isConditional && activationReference != null && predecessorReference != null)
 			{
-				((Elrevia.Together.OpenAPI3.Model.Elements.Element)activationReference).setObjectPropertyValue("Predecessor_Id", ((Elrevia.Together.OpenAPI3.Model.Elements.Element)predecessorReference).getUniqueName().getID());
+				activationReference.setObjectPropertyValue("Predecessor_Id", predecessorReference.getUniqueName().getID());
 			}
 		}
-		object anchorActivation = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)activation).getObjectPropertyValue("Anchor_Activation");
+		object anchorActivation = activation.getObjectPropertyValue("Anchor_Activation");
 		// Branched activations (with an Anchor_Activation) keep their numbers.
 		if (anchorActivation == null)
 		{
@@ -309,7 +309,7 @@ public class InteractionValidator
 			children.AddRange((global::System.Collections.ICollection)Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.CollectStatementsOnParent(activation));
 			foreach (Elrevia.Together.OpenAPI3.Model.Elements.Entity element in children)
 			{
-				string metaclass = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)element).getUniqueName().getMetaclass();
+				string metaclass = element.getUniqueName().getMetaclass();
 				// Elements with no reference in this diagram are left out, so numbering counts
 				// only what the diagram shows.
 				if ("Message Link".Equals(metaclass) || "Conditional Block".Equals(metaclass))
@@ -330,16 +330,16 @@ public class InteractionValidator
 				foreach (Elrevia.Together.OpenAPI3.Model.Elements.Entity element in ordered)
 				{
 					Elrevia.Together.OpenAPI3.Model.Elements.Reference elementReference = references[element] as Elrevia.Together.OpenAPI3.Model.Elements.Reference;
-					string metaclass = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)elementReference).getUniqueName().getMetaclass();
+					string metaclass = elementReference.getUniqueName().getMetaclass();
 					if ("Message Link".Equals(metaclass))
 					{
 						if (!isConditional)
 						{
-							((Elrevia.Together.OpenAPI3.Model.Elements.Element)elementReference).setObjectPropertyValue("@OrderNumber", (object)(orderNumber = orderNumber + 1));
+							elementReference.setObjectPropertyValue("@OrderNumber", (object)(orderNumber = orderNumber + 1));
 						}
 						else
 						{
-							object storedOrder = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)elementReference).getObjectPropertyValue("@OrderNumber");
+							object storedOrder = elementReference.getObjectPropertyValue("@OrderNumber");
 							if (storedOrder != null)
 							{
 								orderNumber = (int)storedOrder;
@@ -350,13 +350,13 @@ public class InteractionValidator
 						statementOrderNumber = 0;
 						if (!Elrevia.Together.DiagramInteraction.Util.InteractionValidator.isSequenceDiagram(refColl) && predecessorReference != null)
 						{
-							((Elrevia.Together.OpenAPI3.Model.Elements.Element)elementReference).setObjectPropertyValue("Predecessor_Id", ((Elrevia.Together.OpenAPI3.Model.Elements.Element)predecessorReference).getUniqueName().getID());
+							elementReference.setObjectPropertyValue("Predecessor_Id", predecessorReference.getUniqueName().getID());
 						}
 					}
 					else if ("Conditional Block".Equals(metaclass))
 					{
-						((Elrevia.Together.OpenAPI3.Model.Elements.Element)elementReference).setObjectPropertyValue("@OrderNumber", orderNumber);
-						((Elrevia.Together.OpenAPI3.Model.Elements.Element)elementReference).setObjectPropertyValue("@StmtOrderNumber", (object)(statementOrderNumber = statementOrderNumber + 1));
+						elementReference.setObjectPropertyValue("@OrderNumber", orderNumber);
+						elementReference.setObjectPropertyValue("@StmtOrderNumber", (object)(statementOrderNumber = statementOrderNumber + 1));
 					}
 				}
 			}
@@ -376,7 +376,7 @@ public class InteractionValidator
 		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)activation).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
-			string metaclass = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)child).getUniqueName().getMetaclass();
+			string metaclass = child.getUniqueName().getMetaclass();
 			if ("Activation".Equals(metaclass) || "Conditional Block".Equals(metaclass))
 			{
 				Elrevia.Together.DiagramInteraction.Util.InteractionValidator.validateActivation(child, deep: true, refColl);
@@ -395,7 +395,7 @@ public class InteractionValidator
 
 	private static bool hasIncoming(Elrevia.Together.OpenAPI3.Model.Elements.Entity activation, Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl)
 	{
-		string predecessorUin = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)activation).getPropertyValue("@PredecessorUin");
+		string predecessorUin = activation.getPropertyValue("@PredecessorUin");
 		if (predecessorUin != null)
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity predecessor = Elrevia.Together.OpenAPI3.Model.Elements.ModelAccess.getInstance().findElement(predecessorUin) as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
@@ -413,7 +413,7 @@ public class InteractionValidator
 		for (Elrevia.Together.OpenAPI3.Model.Enums.ReferenceEnumeration references = activation.references(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)references).hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Reference reference = references.next();
-			string metaclass = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)reference).getUniqueName().getMetaclass();
+			string metaclass = reference.getUniqueName().getMetaclass();
 			if ("Message Link".Equals(metaclass))
 			{
 				return true;
@@ -427,7 +427,7 @@ public class InteractionValidator
 		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)activation).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
-			string metaclass = ((Elrevia.Together.OpenAPI3.Model.Elements.Element)child).getUniqueName().getMetaclass();
+			string metaclass = child.getUniqueName().getMetaclass();
 			if ("Message Link".Equals(metaclass))
 			{
 				Elrevia.Together.OpenAPI3.Model.Elements.Reference reference = refColl.FindReferenceForOrigin(child);
@@ -474,8 +474,8 @@ public class InteractionValidator
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity entity2 = reference2.getEntity();
 			if (FromSameReferenceCollection(entity1, entity2))
 			{
-				int chain1 = global::System.Convert.ToInt32(((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity1).getPropertyValue("@ChainNumber"));
-				int chain2 = global::System.Convert.ToInt32(((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)entity2).getPropertyValue("@ChainNumber"));
+				int chain1 = global::System.Convert.ToInt32(entity1.getPropertyValue("@ChainNumber"));
+				int chain2 = global::System.Convert.ToInt32(entity2.getPropertyValue("@ChainNumber"));
 				// Never returns 0 for distinct items, so equal numbers get an arbitrary and
 				// possibly inconsistent order.
 				if (chain1 > chain2)
@@ -486,8 +486,8 @@ public class InteractionValidator
 			}
 			int refNum1 = refNumInit;
 			int refNum2 = refNumInit;
-			string chainValue1 = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference1).getPropertyValue("@ChainNumber");
-			string chainValue2 = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)reference2).getPropertyValue("@ChainNumber");
+			string chainValue1 = reference1.getPropertyValue("@ChainNumber");
+			string chainValue2 = reference2.getPropertyValue("@ChainNumber");
 			if (chainValue1 != null)
 			{
 				refNum1 = global::System.Convert.ToInt32(chainValue1);
@@ -507,10 +507,10 @@ public class InteractionValidator
 					Elrevia.Together.OpenAPI3.Model.Elements.Entity destination1 = (((Elrevia.Together.OpenAPI3.Model.Elements.Link)reference1).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!.getEntity();
 					Elrevia.Together.OpenAPI3.Model.Elements.Entity source2 = (((Elrevia.Together.OpenAPI3.Model.Elements.Link)reference2).Source as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!.getEntity();
 					Elrevia.Together.OpenAPI3.Model.Elements.Entity destination2 = (((Elrevia.Together.OpenAPI3.Model.Elements.Link)reference2).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!.getEntity();
-					int sourceOrder1 = global::System.Convert.ToInt32(((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)source1).getPropertyValue("@OrderNumber"));
-					int destinationOrder1 = global::System.Convert.ToInt32(((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)destination1).getPropertyValue("@OrderNumber"));
-					int sourceOrder2 = global::System.Convert.ToInt32(((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)source2).getPropertyValue("@OrderNumber"));
-					int destinationOrder2 = global::System.Convert.ToInt32(((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)destination2).getPropertyValue("@OrderNumber"));
+					int sourceOrder1 = global::System.Convert.ToInt32(source1.getPropertyValue("@OrderNumber"));
+					int destinationOrder1 = global::System.Convert.ToInt32(destination1.getPropertyValue("@OrderNumber"));
+					int sourceOrder2 = global::System.Convert.ToInt32(source2.getPropertyValue("@OrderNumber"));
+					int destinationOrder2 = global::System.Convert.ToInt32(destination2.getPropertyValue("@OrderNumber"));
 					int order1 = 0;
 					int order2 = 0;
 					switch (commonParticipants)

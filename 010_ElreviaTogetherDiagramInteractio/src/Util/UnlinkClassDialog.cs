@@ -26,7 +26,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			ClientSize = new Size(360, 150);
 
 			Label label = new Label();
-			label.Text = "Message \"" + ((PropertyMap)message).getPropertyValue("@Operation") + "\" is linked to an operation of the class.";
+			label.Text = "Message \"" + message.getPropertyValue("@Operation") + "\" is linked to an operation of the class.";
 			label.SetBounds(8, 8, 344, 32);
 			mySaveText.Text = "Keep the operation text on the message";
 			mySaveText.SetBounds(8, 42, 344, 20);
