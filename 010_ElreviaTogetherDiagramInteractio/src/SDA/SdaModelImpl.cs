@@ -86,7 +86,7 @@ namespace Elrevia.Together.DiagramInteraction.SDA
             if ("Activation".Equals(element.getUniqueName().getMetaclass()))
             {
                 //an Activation with a PredecessorUin is mapped through its predecessor
-                String predProp = ((PropertyMap)element).getPropertyValue("@PredecessorUin");
+                String predProp = element.getPropertyValue("@PredecessorUin");
                 if (predProp != null)
                 {
                     Element pred = ModelAccess.getInstance().findElement(predProp);
@@ -230,7 +230,7 @@ namespace Elrevia.Together.DiagramInteraction.SDA
                 }
                 else 
                 {
-                    String stmt = ((PropertyMap)event_node).getPropertyValue("@StatementType");
+                    String stmt = event_node.getPropertyValue("@StatementType");
                     // A null statement type reaches the default branch without an exception. Any
                     // unlisted type leaves newEvent null.
                     switch (stmt)
@@ -293,7 +293,7 @@ namespace Elrevia.Together.DiagramInteraction.SDA
         private IList getSubEvents(Reference subj)
         {
             ArrayList subEvents = new ArrayList();
-            string metaclass = ((Element)subj).getUniqueName().getMetaclass();
+            string metaclass = subj.getUniqueName().getMetaclass();
             if ("Message Link".Equals(metaclass))
             {//if the parent is a Message Link than the destination Activation is the parent for all messageLinks
                 // For a Message Link the children are read from its destination Activation, not
@@ -305,7 +305,7 @@ namespace Elrevia.Together.DiagramInteraction.SDA
             while (refs.hasMoreElements())
             {//all sub-elements of activations can only be created with CTX-menu
                 sub = refs.next();
-                metaclass = ((Element)sub).getUniqueName().getMetaclass();
+                metaclass = sub.getUniqueName().getMetaclass();
                 // Only Message Links and Conditional Blocks become sub events. Any other child
                 // reference is ignored here.
                 if ("Message Link".Equals(metaclass) || "Conditional Block".Equals(metaclass))

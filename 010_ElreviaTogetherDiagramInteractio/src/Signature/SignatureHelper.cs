@@ -35,7 +35,7 @@ namespace Elrevia.Together.DiagramInteraction.Signature
 			while (children.hasMoreElements())
 			{
 				Entity child = children.next();
-				if (((Element)child).isDeleted() || !ActionUtil.IsOperation(child))
+				if (child.isDeleted() || !ActionUtil.IsOperation(child))
 				{
 					continue;
 				}
@@ -67,7 +67,7 @@ namespace Elrevia.Together.DiagramInteraction.Signature
 
 		public override bool CanRenameMethod(Entity method, string signature)
 		{
-			return method != null && !((Element)method).isDeleted() && IsValidSignature(signature, method.getParent());
+			return method != null && !method.isDeleted() && IsValidSignature(signature, method.getParent());
 		}
 
 		public override string GetCreateOperationLabel(string signature, Entity clazz)
