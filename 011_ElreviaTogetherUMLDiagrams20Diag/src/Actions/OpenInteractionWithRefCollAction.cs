@@ -80,7 +80,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Actions
 		/// </summary>
 		private string GenRefCollName(Entity interaction, string refCollMeta)
 		{
-			string interactionName = ((PropertyMap)interaction).getPropertyValue("$name");
+			string interactionName = interaction.getPropertyValue("$name");
 			string prefix = "";
 			if ("SequenceDiagram20".Equals(refCollMeta))
 			{

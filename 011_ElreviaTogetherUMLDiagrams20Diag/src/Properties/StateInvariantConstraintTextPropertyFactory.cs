@@ -34,7 +34,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
             protected override bool IsHidden()
             {
                 Entity statInv = ModelSearchHelper.GetEntity(this.ModelElement);
-                string kindString = ((PropertyMap)statInv).getPropertyValue("_invariant_kind");
+                string kindString = statInv.getPropertyValue("_invariant_kind");
                 //visible if kind is oclExpression
                 return !"oclExpression".Equals(kindString);
             }

@@ -37,7 +37,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
             protected override bool IsHidden()
             {
                 Entity statInv = ModelSearchHelper.GetEntity(this.ModelElement);
-                string kindString = ((PropertyMap)statInv).getPropertyValue("_invariant_kind");
+                string kindString = statInv.getPropertyValue("_invariant_kind");
                 //visible if kind is statesRegions
                 return !"statesRegions".Equals(kindString);
             }

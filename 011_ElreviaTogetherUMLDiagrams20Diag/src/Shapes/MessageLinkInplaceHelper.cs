@@ -53,11 +53,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes
 
         internal virtual string GetDisplayString(Entity message, bool replyShown)
         {
-            string attr = ((PropertyMap)message).getPropertyValue("attribute");
-            string ret = ((PropertyMap)message).getPropertyValue("returnValue");
-            string args = ((PropertyMap)message).getPropertyValue("_messageArguments");
+            string attr = message.getPropertyValue("attribute");
+            string ret = message.getPropertyValue("returnValue");
+            string args = message.getPropertyValue("_messageArguments");
             string sign = ((PropertyMap) message).getPropertyValue("signalOrOperationName");
-            string comm = ((PropertyMap)message).getPropertyValue("call_commentary");
+            string comm = message.getPropertyValue("call_commentary");
             return GetDisplayString(replyShown, attr, ret, args, sign, comm);
         }
 

@@ -12,11 +12,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes
     {
         internal override string GetDisplayString(Entity reply, bool replyShown)
         {
-            string attr = ((PropertyMap)reply).getPropertyValue("attribute");
-            string ret = ((PropertyMap)reply).getPropertyValue("returnValue");
-            string args = ((PropertyMap)reply).getPropertyValue("_messageArguments");
-            string sign = ((PropertyMap)reply).getPropertyValue("signalOrOperationName");
-            string comm = ((PropertyMap)reply).getPropertyValue("reply_commentary");
+            string attr = reply.getPropertyValue("attribute");
+            string ret = reply.getPropertyValue("returnValue");
+            string args = reply.getPropertyValue("_messageArguments");
+            string sign = reply.getPropertyValue("signalOrOperationName");
+            string comm = reply.getPropertyValue("reply_commentary");
             return GetDisplayString(replyShown, attr, ret, args, sign, comm);
         }
 

@@ -24,13 +24,13 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
     protected override void routeLink()
     {
       Reference tmpLinkRef = ((IDiagramElement)(myDiagramLink)).ElementReference;
-      ICopyHelper copyHelp = ((Element)tmpLinkRef).getModel().getCopyHelper();
+      ICopyHelper copyHelp = tmpLinkRef.getModel().getCopyHelper();
 
       // myChangeDest picks which end is moved: the destination end or the source end.
       Reference tmpMoved = (myChangeDest) ? (Reference)((Link)tmpLinkRef).Destination : (Reference)((Link)tmpLinkRef).Source;
       Reference tmpDestination = this.NewNode.ElementReference;
 
-      Entity template = ((Element)tmpLinkRef).getModel().createEntityTemplate();
+      Entity template = tmpLinkRef.getModel().createEntityTemplate();
       // The new node's reference becomes the parent reference of the moved end on the diagram.
       template.setObjectPropertyValue("ParentReference", tmpDestination);
 
@@ -47,13 +47,13 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
     {
       Reference tmpLinkRef = ((IDiagramElement)(this.myDiagramLink)).ElementReference;
       Entity tmpDestination = node.ElementEntity;
-      ICopyHelper copyHelp = ((Element)tmpLinkRef).getModel().getCopyHelper();
+      ICopyHelper copyHelp = tmpLinkRef.getModel().getCopyHelper();
 
       Reference tmpMoved = (myChangeDest) ? (Reference)((Link)tmpLinkRef).Destination : (Reference)((Link)tmpLinkRef).Source;
       Reference tmpDestRef = node.ElementReference;
 
 
-      Entity template = ((Element)tmpLinkRef).getModel().createEntityTemplate();
+      Entity template = tmpLinkRef.getModel().createEntityTemplate();
       template.setObjectPropertyValue("ParentReference", tmpDestRef);
 
 

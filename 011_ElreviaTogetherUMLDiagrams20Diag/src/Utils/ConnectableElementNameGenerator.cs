@@ -40,7 +40,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
             IList lifelines = ModelSearchHelper.FindChildEntitiesByMetaclass(interaction, "SD20_Lifeline", false);
             foreach (Entity lifeline in lifelines)
             {
-                string cName = ((PropertyMap)lifeline).getPropertyValue("connectableElementName");
+                string cName = lifeline.getPropertyValue("connectableElementName");
                 if(cName!=null)
                     existNames.Add(cName);
             }

@@ -76,7 +76,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication
 			{
 				IDiagramElement messageElement = 
 					this.Diagram.getDiagramElement(
-						((Element)message).getUniqueName().getID());
+						message.getUniqueName().getID());
 				
 				if ( messageElement != null )
 				{

@@ -118,7 +118,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model
 
             public bool matches(Entity entity) {
                 // Casts the entity to Element; an entity of another type throws here.
-                return myMetaclass.Equals(((Element)entity).getUniqueName().getMetaclass());
+                return myMetaclass.Equals(entity.getUniqueName().getMetaclass());
             }
 
             private readonly string myMetaclass;
