@@ -41,7 +41,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
         {
             // Frame notation is decided once, here. The swimlane boxes below exist only when it is
             // on, and ActivityViewmap triggers a rebuild when the property changes.
-            myUseFrameNotation = !((PropertyMap)reference).hasProperty("$annotation_view");
+            myUseFrameNotation = !reference.hasProperty("$annotation_view");
 
             myParameterContainer = new SimpleLayoutableShapeContainer(this, null, LCFlags.ALL);
             base.addShapeContainer(myParameterContainer);
@@ -144,8 +144,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
             // Partitions should be placed to one of the Partition Boxes according
             // to their orientation, other children do not need offset calculation
             Point p = Point.Empty;
-            bool isHorizontal = "horizontal" == ((PropertyMap)child).getPropertyValue("$orientation");
-            String childMetaclass = ((Element)child).getUniqueName().getMetaclass();
+            bool isHorizontal = "horizontal" == child.getPropertyValue("$orientation");
+            String childMetaclass = child.getUniqueName().getMetaclass();
             switch (childMetaclass)
             {
                 case "ActivityPartition":
@@ -278,7 +278,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
                     Reference partitionReference = ActivityUtils.Model.GetPartitionReference(e, this.ElementReference);
                     if (partitionReference != null)
                     {
-                        contId.Add(((Element)partitionReference).getUniqueName().getUin());
+                        contId.Add(partitionReference.getUniqueName().getUin());
                     }
                 }
             }

@@ -53,7 +53,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
         public override Point getChildOffset(Reference child)
         {
             Point offset = Point.Empty;
-            string metaclass = ((Element)child).getUniqueName().getMetaclass();
+            string metaclass = child.getUniqueName().getMetaclass();
             if ("OutputPin20".Equals(metaclass) || "InputPin20".Equals(metaclass) || "ValuePin20".Equals(metaclass))
             {
                 // Pin positions are relative to the shape's own location, unlike the other

@@ -140,11 +140,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Util
             List<int> ids = new List<int>();
             foreach (Reference partition in partitions)
             {
-                IDiagramElement shape = diagram.getDiagramElement(((Element)partition).getUniqueName().getID());
+                IDiagramElement shape = diagram.getDiagramElement(partition.getUniqueName().getID());
                 if (shape != null)
                 {
                     HighlightUtil.addHighlight(null, shape);
-                    ids.Add(shape.ElementReference == null ? ((Element)partition).getUniqueName().getID() : ((Element)shape.ElementReference).getUniqueName().getID());
+                    ids.Add(shape.ElementReference == null ? partition.getUniqueName().getID() : ((Element)shape.ElementReference).getUniqueName().getID());
                 }
             }
             return ids;
@@ -286,7 +286,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Util
                 Entity entity = child.getEntity();
                 if (entity != null && ActivityUtils.PARTITION == entity.getPropertyValue("$registrationClass"))
                 {
-                    IDiagramElement shape = diagram.getDiagramElement(((Element)child).getUniqueName().getID());
+                    IDiagramElement shape = diagram.getDiagramElement(child.getUniqueName().getID());
                     if (shape != null)
                     {
                         result.Add(shape);

@@ -96,9 +96,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
     {
         public static string getTransitionValue(Entity entity)
         {
-            string trigg = ((PropertyMap)entity).getPropertyValue("@__trigger");
-            string eff = ((PropertyMap)entity).getPropertyValue("@__effect");
-            string guard = ((PropertyMap)entity).getPropertyValue("@guard");
+            string trigg = entity.getPropertyValue("@__trigger");
+            string eff = entity.getPropertyValue("@__effect");
+            string guard = entity.getPropertyValue("@guard");
 
             System.Text.StringBuilder result = new System.Text.StringBuilder();
             if (trigg != null && trigg.Trim().Length != 0)

@@ -244,7 +244,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes {
 		 * @return the Point where we should put our new Part
 		 */
 		public override Point getChildOffset(Reference child) {
-			string metaclass = ((Element)child).getUniqueName().getMetaclass();
+			string metaclass = child.getUniqueName().getMetaclass();
 			if ("Region20".Equals(metaclass)) {
 				return myRegionBox.Location;
 			}

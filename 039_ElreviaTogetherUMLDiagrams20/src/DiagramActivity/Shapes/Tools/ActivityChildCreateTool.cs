@@ -72,7 +72,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes.Tools
                 // When the pointer is over a partition, highlighting is based on its owning
                 // activity's shape.
                 Reference activityRef = ActivityUtils.Model.GetParentActivityReference(FutureParent.ElementReference);
-                IDiagramElement activityShape = Diagram.getDiagramElement(((Element)activityRef).getUniqueName().getID());
+                IDiagramElement activityShape = Diagram.getDiagramElement(activityRef.getUniqueName().getID());
 
                 DrawingView.Cursor = Cursors.Cross;
                 myHighlightUtil.highlightOnParentFound(x, y, activityShape);
