@@ -352,7 +352,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
                 if ("Generalization Link" == metaType ||
                     "Implementation Link" == metaType)
                 {
-                    Entity child_class = ((Link)child).Destination as Entity;
+                    Entity child_class = child.Destination as Entity;
                     if (child_class != null)
                     {
                         base_class_flag = true;

@@ -34,8 +34,8 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 			{
 				return null;
 			}			
-			Reference sourceRef = ((Link)link).Source as Reference;
-			Reference destRef = ((Link)link).Destination as Reference;
+			Reference sourceRef = link.Source as Reference;
+			Reference destRef = link.Destination as Reference;
 			Reference collaborationRef = InteractionModelUtil.FindCollaboration(sourceRef, destRef, ref forward);
 			CollaborationLinkShape collaboration = null;
 			if (collaborationRef != null)

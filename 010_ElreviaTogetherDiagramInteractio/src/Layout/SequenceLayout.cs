@@ -834,7 +834,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 				}
 				
 				// the previously branched messages should also be validated
-				Entity anchorActivation = ((Link)anchor).Source as Entity;
+				Entity anchorActivation = anchor.Source as Entity;
 				IList precendingBranchedActivations = anchorActivation.getObjectPropertyValue("Branched_Activations") as IList;
 				if (precendingBranchedActivations != null)
 				{
@@ -2143,12 +2143,12 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 
 		private Reference getMessageSuccessor (Reference msg)
 		{
-			return ((Link)msg).Destination as Reference;
+			return msg.Destination as Reference;
 		}
 	
 		private Reference getMessagePredecessor (Reference msg)
 		{
-			return ((Link)msg).Source as Reference;
+			return msg.Source as Reference;
 		}
 	
 

@@ -109,7 +109,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			
 			// The destination activation records the new message as its predecessor; a veto leaves
 			// it unset and creation still goes on.
-			Entity link = ((Link)newEntity).Destination as Entity;
+			Entity link = newEntity.Destination as Entity;
 			try
 			{
 				link.setPropertyValue("@PredecessorUin", newEntity.getUniqueName().getUin());
@@ -158,7 +158,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             	// A source order of 0 or less leaves the activation numbers unchanged.
             	if(sourceNumber > 0) // after new model import source order may not have always a value - e.g. for sender
             	{
-	            	Entity source = ((Link)newEntity).Source as Entity;
+	            	Entity source = newEntity.Source as Entity;
 	            	InteractionModelUtil.ValidateActivationOrderNumbers(source, sourceNumber, true);
             	}            		                
             }
@@ -166,7 +166,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             int destinationNumber = System.Convert.ToInt32(template.getPropertyValue("Destination_Order"));
             if(destinationNumber > 0) // after new model import destination order may not have always a value - e.g. for sender
             {
-            	Entity destination = ((Link)newEntity).Destination as Entity;
+            	Entity destination = newEntity.Destination as Entity;
 	            InteractionModelUtil.ValidateActivationOrderNumbers(destination, destinationNumber, true);            	
             }
 

@@ -40,7 +40,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			Entity predMessage = (Entity) InteractionModelUtil.GetPredecessorMessage(parent);
 			// The return always ends at the predecessor message's source; a destination that
 			// matches it leaves the target unchanged.
-			Entity predMessageSource = ((Link)predMessage).Source as Entity;
+			Entity predMessageSource = predMessage.Source as Entity;
 			// valid cases: only select predecessor message, only select source activation
 			if(destination != null)
 				if(destination == predMessageSource)
@@ -58,7 +58,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			
 			if(newEntity != null)
 			{
-				Entity messageSource = ((Link)newEntity).Source as Entity;
+				Entity messageSource = newEntity.Source as Entity;
 				Entity link = (Entity) InteractionModelUtil.GetPredecessorMessage(messageSource);
 				// Marks the starting message as having a return arrow; the value is only written
 				// when it is not already true, and a veto is ignored.

@@ -19,7 +19,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			
 			// Both ends are read before the base deletion because the link is gone afterwards.
 			Entity updateRootSource = collabLink.getParent();
-			Entity updateRootDest = ((Link)collabLink).Destination as Entity;
+			Entity updateRootDest = collabLink.Destination as Entity;
 			
 			bool isDeleted = base.Delete(collabLink);
 			

@@ -36,7 +36,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                 if (refEntity != null)
                 {
                     //create a new Entity at 'newParent'
-                    newEntity = ((Container)newParent).createChildEntity("Interaction Container", template);
+                    newEntity = newParent.createChildEntity("Interaction Container", template);
                     if (newEntity != null)
                     {
                         // The old-to-new id mapping is recorded before the children are pasted, so

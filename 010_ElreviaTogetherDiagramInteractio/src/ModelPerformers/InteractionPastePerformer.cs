@@ -93,8 +93,8 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             // instead.
             if (outerCall)
             {
-                Entity fromObj = InteractionModelUtil.FindParentByMetaclass(((Link)oldMessage).Source as Entity, "Object", false);
-                Entity toObj = InteractionModelUtil.FindParentByMetaclass(((Link)oldMessage).Destination as Entity, "Object", false);
+                Entity fromObj = InteractionModelUtil.FindParentByMetaclass(oldMessage.Source as Entity, "Object", false);
+                Entity toObj = InteractionModelUtil.FindParentByMetaclass(oldMessage.Destination as Entity, "Object", false);
 
                 int newIDOfFromObj = buffer.getCreatedId(fromObj.getUniqueName().getID());
                 int newIDOfToObj = buffer.getCreatedId(toObj.getUniqueName().getID());
@@ -117,7 +117,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             }
             else
             {
-                Entity fromObj = ((Link)oldMessage).Source as Entity;
+                Entity fromObj = oldMessage.Source as Entity;
                 // A nested message may hang off a conditional block's branch; its anchor
                 // activation is the real sender that must be mapped.
                 object old_anchor_act = fromObj.getObjectPropertyValue("Anchor_Activation");
@@ -125,7 +125,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                 {
                     fromObj = ModelAccess.getInstance().findElement((int)old_anchor_act) as Entity;
                 }
-                Entity toObj = InteractionModelUtil.FindParentByMetaclass(((Link)oldMessage).Destination as Entity, "Object", false);
+                Entity toObj = InteractionModelUtil.FindParentByMetaclass(oldMessage.Destination as Entity, "Object", false);
 
                 int newIDOfFromObj = buffer.getCreatedId(fromObj.getUniqueName().getID());
                 int newIDOfToObj = buffer.getCreatedId(toObj.getUniqueName().getID());
@@ -150,14 +150,14 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 
             CopyMessageProperties(oldMessage, newMessage, buffer, branchedList);
 
-            Entity oldSubEntity = ((Link)oldMessage).Destination as Entity;
-            Entity newSubEntity = ((Link)newMessage).Destination as Entity;
+            Entity oldSubEntity = oldMessage.Destination as Entity;
+            Entity newSubEntity = newMessage.Destination as Entity;
 
             // The destination activation is mapped before its submessages are copied, because they
             // resolve their sender through this mapping.
             buffer.setCreatedId(oldSubEntity.getUniqueName().getID(), newSubEntity.getUniqueName().getID());
 
-            CopySubmessages(((Link)oldMessage).Destination as Entity, buffer, refColl, branchedList);
+            CopySubmessages(oldMessage.Destination as Entity, buffer, refColl, branchedList);
             CopyMessageDependencyLinks(oldMessage, newMessage);
             // The message itself is recorded last, so a message reached again later through
             // another route is not copied twice.
@@ -182,8 +182,8 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                     {
                         if (newMessage.canSetPropertyValue("@Creation", Boolean.TrueString))
                         {
-                            Entity fromObj = ModelSearchHelper.FindParentByMetaclass(((Link)oldMessage).Destination as Entity, "Object");
-                            Entity toObj = ModelSearchHelper.FindParentByMetaclass(((Link)newMessage).Destination as Entity, "Object");
+                            Entity fromObj = ModelSearchHelper.FindParentByMetaclass(oldMessage.Destination as Entity, "Object");
+                            Entity toObj = ModelSearchHelper.FindParentByMetaclass(newMessage.Destination as Entity, "Object");
                             if (fromObj == toObj)
                             {
                                 oldMessage.setPropertyValue("@Creation", (string)null);
@@ -195,8 +195,8 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                     {
                         if (newMessage.canSetPropertyValue("@Destruction", Boolean.TrueString))
                         {
-                            Entity fromObj = ModelSearchHelper.FindParentByMetaclass(((Link)oldMessage).Destination as Entity, "Object");
-                            Entity toObj = ModelSearchHelper.FindParentByMetaclass(((Link)newMessage).Destination as Entity, "Object");
+                            Entity fromObj = ModelSearchHelper.FindParentByMetaclass(oldMessage.Destination as Entity, "Object");
+                            Entity toObj = ModelSearchHelper.FindParentByMetaclass(newMessage.Destination as Entity, "Object");
                             if (fromObj == toObj)
                             {
                                 oldMessage.setPropertyValue("@Destruction", (string)null);
@@ -298,7 +298,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
         private void CopySubmessages(Entity parent, IClipboardBuffer buffer, ReferenceCollection refColl, Hashtable branchedList)
         {
             ArrayList messages = new ArrayList();
-            EntityEnumeration eEnu = ((Container)parent).childEntities();
+            EntityEnumeration eEnu = parent.childEntities();
             Entity entity;
             string metaClass;
             while (eEnu.hasMoreElements())

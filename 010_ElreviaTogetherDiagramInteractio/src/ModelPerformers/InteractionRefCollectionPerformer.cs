@@ -111,7 +111,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             // treated as a plain node.
             if ("Object".Equals(objEntityType)) {
                 convertObjectToNewFormat(objectEntity, objectReference);
-                Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration insideEntities = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)objectEntity).childEntities();
+                Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration insideEntities = objectEntity.childEntities();
 
                 while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)insideEntities).hasMoreElements()) {
                     Elrevia.Together.OpenAPI3.Model.Elements.Entity entity = insideEntities.next();
@@ -123,7 +123,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
                         Elrevia.Together.OpenAPI3.Model.Elements.Reference reference = refColl.FindReferenceForOrigin(entity);
                         convertObjectDependencyLinkToNewFormat(entity, reference);
                     } else if ("Activation".Equals(entityType)) {
-                        Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration messageEntities = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)entity).childEntities();
+                        Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration messageEntities = entity.childEntities();
 
                         while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)messageEntities).hasMoreElements()) {
                             Elrevia.Together.OpenAPI3.Model.Elements.Entity messageEnity = messageEntities.next();
@@ -180,7 +180,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             // This still holds for chain heads after conversion, because their @OrderNumber was
             // cleared and a missing value reads as 0.
             if (checkIsOldMessageChain(message)) {
-                Elrevia.Together.OpenAPI3.Model.Elements.Entity source = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+                Elrevia.Together.OpenAPI3.Model.Elements.Entity source = message.Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
                 parent = (Elrevia.Together.OpenAPI3.Model.Elements.Entity)source.getParent();
                 // Source and destination share one counter per parent. For example, if a chain
                 // head's source and destination both sit on the same object, they get 1 and 2.
@@ -192,7 +192,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
                 }
             }
 
-            Elrevia.Together.OpenAPI3.Model.Elements.Entity dest = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+            Elrevia.Together.OpenAPI3.Model.Elements.Entity dest = message.Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
             parent = (Elrevia.Together.OpenAPI3.Model.Elements.Entity)dest.getParent();
             sorted = this.getNumberOnParent(parentNumber, parent);
 
@@ -257,7 +257,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
                     messageRef.setPropertyValue("@ChainNumber", message.getPropertyValue("@ChainNumber"));
                 }
 
-                Elrevia.Together.OpenAPI3.Model.Elements.Entity activation = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+                Elrevia.Together.OpenAPI3.Model.Elements.Entity activation = message.Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
                 // This is a provisional number. recoverActivationOrderNumbers replaces it after
                 // all chains are walked.
                 int activationNumber = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetAvailableActivationOrder(activation.getParent());
@@ -268,7 +268,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
                 message.setPropertyValue("@ChainNumber", (string)null);
             }
 
-            Elrevia.Together.OpenAPI3.Model.Elements.Entity ent = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)message).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+            Elrevia.Together.OpenAPI3.Model.Elements.Entity ent = message.Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
             int number = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetAvailableActivationOrder(ent.getParent());
             ent.setPropertyValue("@OrderNumber", number.ToString());
             Elrevia.Together.OpenAPI3.Model.Elements.Reference entRef = refColl.FindReferenceForOrigin(ent);
@@ -282,7 +282,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
                 this.convertMessagesAndActivationsToNewFormat(childMessage, refColl, messages);
             }
 
-            Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration entityEnum = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)ent).childEntities();
+            Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration entityEnum = ent.childEntities();
 
             while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)entityEnum).hasMoreElements()) {
                 Elrevia.Together.OpenAPI3.Model.Elements.Entity child = entityEnum.next();
@@ -297,7 +297,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
 
             // Dependency links hang off the message itself. Their target decides the message's
             // @Operation.
-            entityEnum = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)message).childEntities();
+            entityEnum = message.childEntities();
 
             while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)entityEnum).hasMoreElements()) {
                 Elrevia.Together.OpenAPI3.Model.Elements.Entity depObj = entityEnum.next();
@@ -310,11 +310,11 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
     }
 
     private void convertObjectDependencyLinkToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.Entity entity, Elrevia.Together.OpenAPI3.Model.Elements.Reference reference) {
-        Elrevia.Together.OpenAPI3.Model.Elements.Entity target = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)entity).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+        Elrevia.Together.OpenAPI3.Model.Elements.Entity target = entity.Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
     }
 
     private void convertMessageDependencyLinkToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.Entity message, Elrevia.Together.OpenAPI3.Model.Elements.Entity dependency) {
-        Elrevia.Together.OpenAPI3.Model.Elements.Entity target = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)dependency).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+        Elrevia.Together.OpenAPI3.Model.Elements.Entity target = dependency.Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
         if (target != null) {
             string sig = Elrevia.Together.DiagramInteraction.Signature.SignatureProcessor.Instance.GetOperationSignature((Elrevia.Together.OpenAPI3.Model.Elements.Element)target, true, true);
 

@@ -51,7 +51,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			//handling instantiates link
 			if ( ActionUtil.CheckInstantiatesLink( newEntity ) )
 			{
-				Element instClass = ((Link)newEntity).Destination;
+				Element instClass = newEntity.Destination;
 				// An object instantiates a single class, so older instantiates links are removed,
 				// except the one just created.
 				DeleteOldDependencyLinks(parent, newEntity.getUniqueName().getID());

@@ -124,7 +124,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                 return;
             }
 
-            Entity destinationObject = ((Link)newEntity).Destination as Entity;
+            Entity destinationObject = newEntity.Destination as Entity;
 
             try
             {

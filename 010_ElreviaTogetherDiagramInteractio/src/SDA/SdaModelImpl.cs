@@ -192,9 +192,9 @@ namespace Elrevia.Together.DiagramInteraction.SDA
                 foreach (Reference refMessage in chain)
                 {
                     Entity messageNode = refMessage.getEntity();
-                    Entity src = InteractionModelUtil.FindParentByMetaclass(((Link)messageNode).Source as Entity, "Object", false);
+                    Entity src = InteractionModelUtil.FindParentByMetaclass(messageNode.Source as Entity, "Object", false);
                     SdaObjectImpl srcObject = getObject(src) as SdaObjectImpl;
-                    Entity dest = InteractionModelUtil.FindParentByMetaclass(((Link)messageNode).Destination as Entity, "Object", false);
+                    Entity dest = InteractionModelUtil.FindParentByMetaclass(messageNode.Destination as Entity, "Object", false);
                     SdaObjectImpl destObject = getObject(dest) as SdaObjectImpl;
                     SdaMessage sdaMessage = new SdaMessageImpl(messageNode, srcObject, destObject);//src Object in correspondingTable is not set, therefor do not use other ctr!
                     //add link to SdaModelTable
@@ -222,7 +222,7 @@ namespace Elrevia.Together.DiagramInteraction.SDA
                 String metaclass = event_node.getUniqueName().getMetaclass();
                 if("Message Link".Equals(metaclass))
                 {
-                    Entity dest = InteractionModelUtil.FindParentByMetaclass(((Link)event_node).Destination as Entity, "Object", false);
+                    Entity dest = InteractionModelUtil.FindParentByMetaclass(event_node.Destination as Entity, "Object", false);
                     SdaObjectImpl destObject = getObject(dest) as SdaObjectImpl;
                     // A nested message gets the enclosing event as its source instead of an
                     // object, which is how the call nesting is recorded.
@@ -298,7 +298,7 @@ namespace Elrevia.Together.DiagramInteraction.SDA
             {//if the parent is a Message Link than the destination Activation is the parent for all messageLinks
                 // For a Message Link the children are read from its destination Activation, not
                 // from the link itself.
-                subj = ((Link)subj).Destination as Reference;
+                subj = subj.Destination as Reference;
             }
             ReferenceEnumeration refs = subj.references();
             Reference sub;

@@ -91,7 +91,7 @@ namespace Elrevia.Together.DiagramInteraction.Shapes
             {
                 IDiagramElement diagElem = Diagram.getDiagramElement(link.getUniqueName().getID());
                 if (diagElem != null)
-                    assignMessage(diagElem, ((Link)ElementReference).Source == ((Link)link).Source);
+                    assignMessage(diagElem, ((Link)ElementReference).Source == link.Source);
             }
         }
 

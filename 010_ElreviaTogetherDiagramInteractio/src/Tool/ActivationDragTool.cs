@@ -70,7 +70,7 @@ namespace Elrevia.Together.DiagramInteraction.Tool
             Entity entMessage = message.getEntity();
             // Whether the dragged activation is the message's destination decides which end of the
             // message is being rerouted.
-            bool toDestination = ((Link)entMessage).Destination.Equals(activation);
+            bool toDestination = entMessage.Destination.Equals(activation);
             return InteractionToolUtil.CanRouteMessage(entMessage, newParentEnt, toDestination);
         }
 
@@ -82,10 +82,10 @@ namespace Elrevia.Together.DiagramInteraction.Tool
             Entity entMessage = message == null ? null : message.getEntity();
             if (entMessage == null) return;
 
-            Entity sOrigSource = ((Link)entMessage).Source as Entity;
-            Entity sOrigDest = ((Link)entMessage).Destination as Entity;
+            Entity sOrigSource = entMessage.Source as Entity;
+            Entity sOrigDest = entMessage.Destination as Entity;
 
-            bool toDestination = ((Link)entMessage).Destination.Equals(element.ElementEntity);
+            bool toDestination = entMessage.Destination.Equals(element.ElementEntity);
 
             int pOrdNumber = InteractionModelUtil.GetOrderNumber(entMessage);
             int sSourceOrd = InteractionModelUtil.GetOrderNumber(sOrigSource);
@@ -101,11 +101,11 @@ namespace Elrevia.Together.DiagramInteraction.Tool
                 // Object rather than an activation, and the message keeps its order number.
                 if ("Object".Equals(sOrigSource.getUniqueName().getMetaclass()))
                 {
-                    sOrigDest = InteractionModelUtil.FindParentByMetaclass(((Link)entMessage).Destination as Entity, "Object", false);
+                    sOrigDest = InteractionModelUtil.FindParentByMetaclass(entMessage.Destination as Entity, "Object", false);
                 }
                 else
                 {
-                    sOrigDest = InteractionModelUtil.FindDestinationActivation(((Link)entMessage).Destination as Entity, sOrigSource);
+                    sOrigDest = InteractionModelUtil.FindDestinationActivation(entMessage.Destination as Entity, sOrigSource);
                     // For an activation sender, the message order is taken again from the drop
                     // height recorded in MouseUp.
                     pOrdNumber = InteractionToolUtil.defineMessageOrderEnt(sOrigSource, Diagram, DragPoint.Y); // change order value
@@ -117,7 +117,7 @@ namespace Elrevia.Together.DiagramInteraction.Tool
 
             else// normal drag drop
             {
-                sOrigSource = ((Link)entMessage).Source as Entity;
+                sOrigSource = entMessage.Source as Entity;
                 sOrigDest = InteractionModelUtil.FindDestinationActivation(newParent.ElementEntity, sOrigSource);
 
                 // Only the destination activation's order changes here; the source and the message
@@ -149,7 +149,7 @@ namespace Elrevia.Together.DiagramInteraction.Tool
                 IList sequence = InteractionModelUtil.GetChainSequence(Diagram.DiagramReference);
                 foreach (Reference message in sequence)
                 {
-                    if ((((Link)message).Source as Reference) == activation) {
+                    if ((message.Source as Reference) == activation) {
                         reference = message;
                         break;
                     }

@@ -37,7 +37,7 @@ namespace Elrevia.Together.DiagramInteraction.Tool
             Elrevia.Together.OpenAPI3.Model.Elements.Entity newNode = node.ElementEntity;
             // Dropping the moved end onto the node it is already attached to is rejected, so a
             // reroute always changes something.
-            if (myChangeDest && ((Elrevia.Together.OpenAPI3.Model.Elements.Link)link).Destination == newNode || !myChangeDest && ((Elrevia.Together.OpenAPI3.Model.Elements.Link)link).Source == newNode)
+            if (myChangeDest && link.Destination == newNode || !myChangeDest && link.Source == newNode)
             {
                 return false;
             }

@@ -26,8 +26,8 @@ namespace Elrevia.Together.DiagramInteraction.Tool
             Entity element = myDiagramLink.ElementEntity;
 
             // get model element source and destination
-            Entity ms = ((Link)element).Source as Entity;
-            Entity md = ((Link)element).Destination as Entity;
+            Entity ms = element.Source as Entity;
+            Entity md = element.Destination as Entity;
 
             // All three orders start from the current model values so that whichever end is not
             // moved keeps its existing numbers.
@@ -45,11 +45,11 @@ namespace Elrevia.Together.DiagramInteraction.Tool
                 {
                     // A collaboration object carries no order number, so the destination is lifted
                     // to its enclosing Object instead of an activation.
-                    md = InteractionModelUtil.FindParentByMetaclass(((Link)element).Destination as Entity, "Object", false);
+                    md = InteractionModelUtil.FindParentByMetaclass(element.Destination as Entity, "Object", false);
                 }
                 else
                 {
-                    md = InteractionModelUtil.FindDestinationActivation(((Link)element).Destination as Entity, ms);
+                    md = InteractionModelUtil.FindDestinationActivation(element.Destination as Entity, ms);
                 }
 
                 // calculate order numbers
@@ -63,7 +63,7 @@ namespace Elrevia.Together.DiagramInteraction.Tool
             else
             {
                 // set new destination
-                ms = ((Link)element).Source as Entity;
+                ms = element.Source as Entity;
                 // Only the destination changes here, so the message and source orders stay as they
                 // were and just the destination activation order is recalculated.
                 md = InteractionModelUtil.FindDestinationActivation(myNewNode.ElementEntity, ms);

@@ -12,8 +12,8 @@ namespace Elrevia.Together.DiagramInteraction.Update
     {
         public override void resolveParticipantReferenceEntities(Entity origin, ReferenceCollection refColl, ref Entity source, ref Entity destination)
         {
-            source = ((Link)origin).Source as Entity;
-            destination = ((Link)origin).Destination as Entity;
+            source = origin.Source as Entity;
+            destination = origin.Destination as Entity;
 
             string viewType = refColl.getPropertyValue("@ViewType");
             if ("Collaboration" == viewType)
@@ -45,8 +45,8 @@ namespace Elrevia.Together.DiagramInteraction.Update
             // ends; true is returned only when a source or destination reference was replaced.
             if ("Sequence" == viewType)
             {
-                Entity source = ((Link)origin).Source as Entity;
-                Entity destination = ((Link)origin).Destination as Entity;
+                Entity source = origin.Source as Entity;
+                Entity destination = origin.Destination as Entity;
 
                 if (sourceRef == null || sourceRef.getEntity() != source)
                 {

@@ -67,7 +67,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			Entity link = objElement as Entity;
 			if (link != null)
 			{
-				Entity dest = ((Link)link).Destination as Entity;
+				Entity dest = link.Destination as Entity;
 				if (dest != null)
 				{
 					Entity owner = ModelSearchHelper.FindParentByMetaclass(dest, "Object");
@@ -156,7 +156,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				string mt= (child.getUniqueName()).getMetaclass();
 				if (( mt== "Generalization Link") || (mt == "Implementation Link"))
 				{
-					Entity temp2 = ((Link)child).Destination as Entity;
+					Entity temp2 = child.Destination as Entity;
 					if (temp2 != null)
 					{
 						result = class2.Equals(temp2);
@@ -311,7 +311,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 					Entity child = (Entity)children.next();
 					if (!child.isDeleted() && "Dependency Link".Equals((child.getUniqueName()).getMetaclass()))
 					{
-						Element e = ((Link)child).Destination;
+						Element e = child.Destination;
 						if (e != null && ActionUtil.IsOperation(e) && !e.isDeleted())
 						{
 							result = e as Entity;
@@ -328,7 +328,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			if (link != null)
 			{
 				Entity instObject = null;
-				Entity dest = ((Link)link).Destination as Entity;
+				Entity dest = link.Destination as Entity;
 				if (dest != null)
 				{
 					string meta = (dest.getUniqueName()).getMetaclass();
@@ -520,15 +520,15 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		/// </summary>
 		internal static void ResolveParticipants(Entity link, ref int client, ref int supplier)
 		{
-			Element endpoint1 = ((Link)link).Source;
+			Element endpoint1 = link.Source;
 			if (endpoint1 != null)
 			{
-				client = (((Link)link).Source.getUniqueName()).getID();
+				client = (link.Source.getUniqueName()).getID();
 			}
-			Element endpoint2 = ((Link)link).Destination;
+			Element endpoint2 = link.Destination;
 			if (endpoint2 != null)
 			{
-				supplier = (((Link)link).Destination.getUniqueName()).getID();
+				supplier = (link.Destination.getUniqueName()).getID();
 			}
 		}
 	
@@ -558,7 +558,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 					Entity child = (Entity)children.next();
 					if (!child.isDeleted() && CheckInstantiatesLink(child) == true)
 					{
-						clazz = ((Link)child).Destination as Entity;
+						clazz = child.Destination as Entity;
 						instantiationLink = child;
 						break;
 					}
@@ -574,7 +574,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			// CanBeInstantiateByObject.
 			if (link != null && "Dependency Link".Equals((link.getUniqueName()).getMetaclass()))
 			{
-				Element dest = ((Link)link).Destination;
+				Element dest = link.Destination;
 				if (dest != null)
 				{
 					result = CanBeInstantiateByObject(dest);

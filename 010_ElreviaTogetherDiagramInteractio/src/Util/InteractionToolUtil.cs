@@ -242,7 +242,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		{
 			bool result = false;
 			bool downward = newY > oldY;
-			Entity entity = ((Link)myMessage).Source as Entity;
+			Entity entity = myMessage.Source as Entity;
 			bool isChain = InteractionModelUtil.IsChainMessage(myMessage);
 			int oldNumber = 0;
 			if (isChain)
@@ -306,7 +306,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 								}
 								// After a chain number changes, the order numbers under the
 								// destination are rebuilt so they stay consistent with the chain.
-								InteractionModelUtil.UpdateMessageOrderNumbers(((Link)entity2).Destination as Entity);
+								InteractionModelUtil.UpdateMessageOrderNumbers(entity2.Destination as Entity);
 								try
 								{
 									entity2.setPropertyValue("@Creation", bool.FalseString);
@@ -368,7 +368,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 					catch (VetoException)
 					{
 					}
-					InteractionModelUtil.UpdateMessageOrderNumbers(((Link)myMessage).Destination as Entity);
+					InteractionModelUtil.UpdateMessageOrderNumbers(myMessage.Destination as Entity);
 				}
 				else
 				{
@@ -396,9 +396,9 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				}
 				if (isChain)
 				{
-					InteractionToolUtil.changeActivationsOrder(((Link)myMessage).Source as Entity, oldY, newY, downward, diagram);
+					InteractionToolUtil.changeActivationsOrder(myMessage.Source as Entity, oldY, newY, downward, diagram);
 				}
-				InteractionToolUtil.changeActivationsOrder(((Link)myMessage).Destination as Entity, oldY, newY, downward, diagram);
+				InteractionToolUtil.changeActivationsOrder(myMessage.Destination as Entity, oldY, newY, downward, diagram);
 			}
 			return result;
 		}
@@ -520,8 +520,8 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		/// </summary>
 		public static bool CanRouteMessage(Entity link, Entity newParticipant, bool changeDest)
 		{
-			Entity entity = ((Link)link).Source as Entity;
-			Entity entity2 = ((Link)link).Destination as Entity;
+			Entity entity = link.Source as Entity;
+			Entity entity2 = link.Destination as Entity;
 			bool sourceHasNoPredecessor = !InteractionModelUtil.HasPredecessor(entity);
 			if (!changeDest)
 			{
@@ -601,7 +601,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		/// </summary>
 		public static bool IsNewMessageClientValid(Entity message, Entity newClient)
 		{
-			Entity entity = ((Link)message).Destination as Entity;
+			Entity entity = message.Destination as Entity;
 			if (newClient == entity)
 			{
 				return false;
@@ -640,7 +640,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			ArrayList arrayList = new ArrayList();
 			while (true)
 			{
-				Entity entity2 = (entity != null) ? (((Link)entity).Source as Entity) : client;
+				Entity entity2 = (entity != null) ? (entity.Source as Entity) : client;
 				Entity entity3 = ModelSearchHelper.FindParentByMetaclass(entity2, new string[]
 				{
 					"Object"
@@ -687,7 +687,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			ArrayList arrayList = new ArrayList();
 			while (true)
 			{
-				Entity entity2 = (entity != null) ? (((Link)entity).Source as Entity) : client;
+				Entity entity2 = (entity != null) ? (entity.Source as Entity) : client;
 				Entity entity3 = ModelSearchHelper.FindParentByMetaclass(entity2, new string[]
 				{
 					"Object"
@@ -728,8 +728,8 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		/// </summary>
 		public static void RerouteCollaboration(Entity collab, Entity newObj, bool chDest)
 		{
-			Entity entity = ((Link)collab).Source as Entity;
-			Entity entity2 = ((Link)collab).Destination as Entity;
+			Entity entity = collab.Source as Entity;
+			Entity entity2 = collab.Destination as Entity;
 			Entity oldObj = chDest ? entity2 : entity;
 			bool allMoved = InteractionToolUtil.RerouteMessageByMessage(entity, entity2, oldObj, newObj, collab);
 			if (allMoved)
@@ -758,7 +758,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				}
 				// Messages arriving at the old object get the new object as supplier. All others
 				// are copied with the new object on the client side.
-				if (oldObj.Equals(InteractionModelUtil.FindParentByMetaclass(((Link)topMessageBetweenObjects).Destination as Entity, "Object", true)))
+				if (oldObj.Equals(InteractionModelUtil.FindParentByMetaclass(topMessageBetweenObjects.Destination as Entity, "Object", true)))
 				{
 					allMoved = (null != InteractionModelUtil.CopyMessageWithNewSupplier(topMessageBetweenObjects, newObj, true));
 				}

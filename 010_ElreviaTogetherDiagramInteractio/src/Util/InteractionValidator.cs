@@ -15,14 +15,14 @@ public class InteractionValidator
 		{
 			return;
 		}
-		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration objects = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)interactionContainer).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)objects).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration objects = interactionContainer.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)objects).hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity obj = objects.next();
 			// Only activations directly under an Object are walked here; validateActivation
 			// recurses from them.
 			if ("Object".Equals(obj.getUniqueName().getMetaclass()))
 			{
-				for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)obj).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
+				for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = obj.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
 				{
 					Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
 					if ("Activation".Equals(child.getUniqueName().getMetaclass()))
@@ -90,7 +90,7 @@ public class InteractionValidator
 				activation.setObjectPropertyValue("Branched_Activations", null);
 			}
 		}
-		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)activation).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = activation.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
 			if ("Message Link".Equals(child.getUniqueName().getMetaclass()))
@@ -124,7 +124,7 @@ public class InteractionValidator
 		Elrevia.Together.OpenAPI3.Model.Elements.Entity anchor = branchedMessage.getModel().findElement(branchedMessage.getPropertyValue("@branchingAnchorUid")) as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
 		if (anchor == null || !((object)interactionContainer).Equals(Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.GetInteractionContainer(anchor)))
 		{
-			Elrevia.Together.OpenAPI3.Model.Elements.Entity sourceObject = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)branchedMessage).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity)!, "Object", false);
+			Elrevia.Together.OpenAPI3.Model.Elements.Entity sourceObject = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((branchedMessage.Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity)!, "Object", false);
 			global::System.Collections.IList messages = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.CollectMessagesFromParent(sourceObject);
 			foreach (Elrevia.Together.OpenAPI3.Model.Elements.Entity message in messages)
 			{
@@ -157,9 +157,9 @@ public class InteractionValidator
 	/// </summary>
 	private static void CreateBranchLinks(Elrevia.Together.OpenAPI3.Model.Elements.Entity branchedMessage, Elrevia.Together.OpenAPI3.Model.Elements.Entity interactionContainer, global::System.Collections.IList oldUinMessages)
 	{
-		Elrevia.Together.OpenAPI3.Model.Elements.Entity source = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)branchedMessage).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+		Elrevia.Together.OpenAPI3.Model.Elements.Entity source = branchedMessage.Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
 		Elrevia.Together.OpenAPI3.Model.Elements.Entity anchor = Elrevia.Together.DiagramInteraction.Util.InteractionValidator.FindRealAnchorAndCorrectProperties(branchedMessage, interactionContainer, oldUinMessages);
-		Elrevia.Together.OpenAPI3.Model.Elements.Entity anchorSource = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)anchor).Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
+		Elrevia.Together.OpenAPI3.Model.Elements.Entity anchorSource = anchor.Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
 		Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.BranchActivation(anchorSource, source, false);
 	}
 
@@ -217,7 +217,7 @@ public class InteractionValidator
 	private static void validateObject(Elrevia.Together.OpenAPI3.Model.Elements.Reference obj, Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl, global::System.Collections.ArrayList chainList)
 	{
 		Elrevia.Together.OpenAPI3.Model.Elements.Entity objectEntity = obj.getEntity();
-		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)objectEntity).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = objectEntity.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
 			string metaclass = child.getUniqueName().getMetaclass();
@@ -245,7 +245,7 @@ public class InteractionValidator
 	/// </summary>
 	private static void validateChainActivation(Elrevia.Together.OpenAPI3.Model.Elements.Entity activation, bool deep, Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl, global::System.Collections.ArrayList chainList)
 	{
-		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)activation).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = activation.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
 			string metaclass = child.getUniqueName().getMetaclass();
@@ -373,7 +373,7 @@ public class InteractionValidator
 
 	private static void validateEntireActivation(Elrevia.Together.OpenAPI3.Model.Elements.Entity activation, Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl)
 	{
-		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)activation).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = activation.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
 			string metaclass = child.getUniqueName().getMetaclass();
@@ -424,7 +424,7 @@ public class InteractionValidator
 
 	private static bool hasOutgoing(Elrevia.Together.OpenAPI3.Model.Elements.Entity activation, Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl)
 	{
-		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)activation).childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = activation.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
 			string metaclass = child.getUniqueName().getMetaclass();
@@ -503,10 +503,10 @@ public class InteractionValidator
 				int commonParticipants = GetCommonParticipants(reference1, reference2);
 				if (commonParticipants != 0)
 				{
-					Elrevia.Together.OpenAPI3.Model.Elements.Entity source1 = (((Elrevia.Together.OpenAPI3.Model.Elements.Link)reference1).Source as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!.getEntity();
-					Elrevia.Together.OpenAPI3.Model.Elements.Entity destination1 = (((Elrevia.Together.OpenAPI3.Model.Elements.Link)reference1).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!.getEntity();
-					Elrevia.Together.OpenAPI3.Model.Elements.Entity source2 = (((Elrevia.Together.OpenAPI3.Model.Elements.Link)reference2).Source as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!.getEntity();
-					Elrevia.Together.OpenAPI3.Model.Elements.Entity destination2 = (((Elrevia.Together.OpenAPI3.Model.Elements.Link)reference2).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!.getEntity();
+					Elrevia.Together.OpenAPI3.Model.Elements.Entity source1 = (reference1.Source as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!.getEntity();
+					Elrevia.Together.OpenAPI3.Model.Elements.Entity destination1 = (reference1.Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!.getEntity();
+					Elrevia.Together.OpenAPI3.Model.Elements.Entity source2 = (reference2.Source as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!.getEntity();
+					Elrevia.Together.OpenAPI3.Model.Elements.Entity destination2 = (reference2.Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!.getEntity();
 					int sourceOrder1 = global::System.Convert.ToInt32(source1.getPropertyValue("@OrderNumber"));
 					int destinationOrder1 = global::System.Convert.ToInt32(destination1.getPropertyValue("@OrderNumber"));
 					int sourceOrder2 = global::System.Convert.ToInt32(source2.getPropertyValue("@OrderNumber"));
@@ -555,10 +555,10 @@ public class InteractionValidator
 		/// </summary>
 		private int GetCommonParticipants(Elrevia.Together.OpenAPI3.Model.Elements.Reference ref1, Elrevia.Together.OpenAPI3.Model.Elements.Reference ref2)
 		{
-			Elrevia.Together.OpenAPI3.Model.Elements.Reference sourceObject1 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)ref1).Source as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", false);
-			Elrevia.Together.OpenAPI3.Model.Elements.Reference destinationObject1 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)ref1).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", false);
-			Elrevia.Together.OpenAPI3.Model.Elements.Reference sourceObject2 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)ref2).Source as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", false);
-			Elrevia.Together.OpenAPI3.Model.Elements.Reference destinationObject2 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((((Elrevia.Together.OpenAPI3.Model.Elements.Link)ref2).Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", false);
+			Elrevia.Together.OpenAPI3.Model.Elements.Reference sourceObject1 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((ref1.Source as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", false);
+			Elrevia.Together.OpenAPI3.Model.Elements.Reference destinationObject1 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((ref1.Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", false);
+			Elrevia.Together.OpenAPI3.Model.Elements.Reference sourceObject2 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((ref2.Source as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", false);
+			Elrevia.Together.OpenAPI3.Model.Elements.Reference destinationObject2 = Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.FindParentByMetaclass((ref2.Destination as Elrevia.Together.OpenAPI3.Model.Elements.Reference)!, "Object", false);
 			if ((object)sourceObject1 == sourceObject2)
 			{
 				return S1S2;

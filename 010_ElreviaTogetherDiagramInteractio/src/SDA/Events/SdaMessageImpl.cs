@@ -45,7 +45,7 @@ namespace Elrevia.Together.DiagramInteraction.SDA.Events
             Entity e = source.CorrespondingElement;
             if ("Message Link".Equals(e.getUniqueName().getMetaclass()))
             {
-                e = ((Link)e).Destination as Entity;
+                e = e.Destination as Entity;
             }
             CorrespondingElement = message;
         }
@@ -83,7 +83,7 @@ namespace Elrevia.Together.DiagramInteraction.SDA.Events
             // the source, so numbering starts from the receiving side.
             if ("Message Link".Equals(e.getUniqueName().getMetaclass()))
             {
-                e = ((Link)e).Destination as Entity;
+                e = e.Destination as Entity;
             }
             CorrespondingElement = createCorrespondingElement(e,
                 destiantion.CorrespondingElement, false);
