@@ -53,7 +53,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 			if (linkToOperation != null)
 			{
 
-				Entity operation = ((Link)linkToOperation).Destination as Entity;
+				Entity operation = linkToOperation.Destination as Entity;
 				int operationId = operation.getUniqueName().getID();
 				Entity message = InteractionModelHelper.GetInvocationMessage(invocation);
 				Entity reply = InteractionModelHelper.GetInvocationReturn(invocation);

@@ -11,7 +11,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers {
 		/// </summary>
 		protected override bool Delete(Entity mountingLink)
 		{
-			Entity st = ((Link)mountingLink).Source as Entity;
+			Entity st = mountingLink.Source as Entity;
 			if(st != null && !st.isDeleted())
 			{
 				if(st.canDelete())

@@ -27,7 +27,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
       ICopyHelper copyHelp = tmpLinkRef.getModel().getCopyHelper();
 
       // myChangeDest picks which end is moved: the destination end or the source end.
-      Reference tmpMoved = (myChangeDest) ? (Reference)((Link)tmpLinkRef).Destination : (Reference)((Link)tmpLinkRef).Source;
+      Reference tmpMoved = (myChangeDest) ? (Reference)tmpLinkRef.Destination : (Reference)tmpLinkRef.Source;
       Reference tmpDestination = this.NewNode.ElementReference;
 
       Entity template = tmpLinkRef.getModel().createEntityTemplate();
@@ -49,7 +49,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
       Entity tmpDestination = node.ElementEntity;
       ICopyHelper copyHelp = tmpLinkRef.getModel().getCopyHelper();
 
-      Reference tmpMoved = (myChangeDest) ? (Reference)((Link)tmpLinkRef).Destination : (Reference)((Link)tmpLinkRef).Source;
+      Reference tmpMoved = (myChangeDest) ? (Reference)tmpLinkRef.Destination : (Reference)tmpLinkRef.Source;
       Reference tmpDestRef = node.ElementReference;
 
 

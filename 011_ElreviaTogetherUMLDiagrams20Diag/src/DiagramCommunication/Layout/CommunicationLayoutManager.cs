@@ -40,8 +40,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication
             }
 
             // The casts assume a message reference is a link.
-            Reference o1 = ((Link)message).Source as Reference;
-            Reference o2 = ((Link)message).Destination as Reference;
+            Reference o1 = message.Source as Reference;
+            Reference o2 = message.Destination as Reference;
             Reference diag = InteractionModelHelper.GetCommunication(o1, o2, ref forward);
 
             CommunicationShape diagramShape

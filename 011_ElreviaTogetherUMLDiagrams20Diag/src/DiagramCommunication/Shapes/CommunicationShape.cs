@@ -82,7 +82,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication
 				{
 					this.assignMessage(
 						messageElement,
-						((Link)this.ElementReference).Source == ((Link)message).Source);
+						((Link)this.ElementReference).Source == message.Source);
 				}
 			}
 		}

@@ -17,8 +17,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication
         /// </summary>
         public override void resolveParticipantReferenceEntities(Entity origin, ReferenceCollection refColl, ref Entity source, ref Entity destination) {
 
-            source = ((Link)origin).Source as Entity;
-            destination = ((Link)origin).Destination as Entity;
+            source = origin.Source as Entity;
+            destination = origin.Destination as Entity;
 
             source = ModelSearchHelper.FindParentByMetaclass(source, new string[] { "SD20_Lifeline" });
             destination = ModelSearchHelper.FindParentByMetaclass(destination, new string[] { "SD20_Lifeline" });
@@ -42,8 +42,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication
         /// </summary>
         protected override bool validateLinkReference(Entity origin, ReferenceCollection refColl, ref Reference parentRef, ref Reference sourceRef, ref Reference destRef){
 
-            Entity source = ((Link)origin).Source as Entity;
-            Entity destination = ((Link)origin).Destination as Entity;
+            Entity source = origin.Source as Entity;
+            Entity destination = origin.Destination as Entity;
 
             source = ModelSearchHelper.FindParentByMetaclass(source, new string[] { "SD20_Lifeline" });
             destination = ModelSearchHelper.FindParentByMetaclass(destination, new string[] { "SD20_Lifeline" });
