@@ -99,8 +99,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers
                 {
                     // Ends are compared by reference, and direction matters: A to B does not match
                     // B to A.
-                    if (((Elrevia.Together.OpenAPI3.Model.Elements.Link)child).Source == source
-                        && ((Elrevia.Together.OpenAPI3.Model.Elements.Link)child).Destination == destination)
+                    if (child.Source == source
+                        && child.Destination == destination)
                     {
                         found = true;
                         break;
@@ -173,7 +173,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers
                 string metaclass = child.getUniqueName().getMetaclass();
                 if ("Generalization20" == metaclass || "Implementation20" == metaclass)
                 {
-                    if (superClass.Equals(((Elrevia.Together.OpenAPI3.Model.Elements.Link)child).Destination))
+                    if (superClass.Equals(child.Destination))
                     {
                         found = true;
                     }
@@ -181,7 +181,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers
                     {
                         // A destination that is not an Entity becomes null, and the null check
                         // above then ends that branch.
-                        found = IsInheritanceExists (((Elrevia.Together.OpenAPI3.Model.Elements.Link)child).Destination as Entity, superClass, classes);
+                        found = IsInheritanceExists (child.Destination as Entity, superClass, classes);
                     }
                 }
             }

@@ -21,7 +21,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Actions
             Entity created = base.CreateEntity(parent, metaclass, template, context);
             if (created != null && NeedsRegion)
             {
-                ((Container)created).createChildEntity("Region20", null);
+                created.createChildEntity("Region20", null);
             }
             return created;
         }

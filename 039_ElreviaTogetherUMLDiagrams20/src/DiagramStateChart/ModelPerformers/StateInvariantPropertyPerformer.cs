@@ -40,7 +40,7 @@ internal class StateInvariantPropertyPerformer : Elrevia.Together.ModelBasics.De
         Entity child = ModelSearchHelper.FindFirstChildEntityByMetaclass(entity, "Constraint");
         if ( child == null)
         {
-            child = ((Container)entity).createChildEntity("Constraint", null);
+            child = entity.createChildEntity("Constraint", null);
             child.setPropertyValue("$name", "State Invariant");
         }
 

@@ -88,7 +88,7 @@ internal class StatePropertiesPerformer : Elrevia.Together.ModelBasics.DesignPer
     private int GetChildCount(Entity entity, string metaclass)
     {
         int childCount = 0;
-        EntityEnumeration children = ((Container)entity).children();
+        EntityEnumeration children = entity.children();
         while (children.hasMoreElements())
         {
            if (children.next().getUniqueName().getMetaclass() == metaclass)
@@ -106,7 +106,7 @@ internal class StatePropertiesPerformer : Elrevia.Together.ModelBasics.DesignPer
     private int GetChildCount(Entity entity, string[] metaclasses)
     {
         int childCount = 0;
-        EntityEnumeration children = ((Container)entity).children();
+        EntityEnumeration children = entity.children();
         while (children.hasMoreElements())
         {
             string mc = children.next().getUniqueName().getMetaclass();

@@ -39,7 +39,7 @@ internal class TransitionGuardPropertyPerformer : Elrevia.Together.ModelBasics.D
         Entity child = ModelSearchHelper.FindFirstChildEntityByMetaclass(entity, "Constraint");
         if ( child == null && propValue != null)
         {
-            child = ((Container)entity).createChildEntity("Constraint", null);
+            child = entity.createChildEntity("Constraint", null);
             child.setPropertyValue("$name", "guard");
         }
 

@@ -29,11 +29,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers.Create
             IDSElement dsElem = DMPerformerUtil.FindDSElement(child);
             // Caches the destination's qualified name on the link so the target can be found later
             // by name.
-            dsElem.setProperty("@mod__cachedBaseName", ((Elrevia.Together.OpenAPI3.Model.Elements.Link)child).Destination.getPropertyValue("$qualified_name"));
+            dsElem.setProperty("@mod__cachedBaseName", child.Destination.getPropertyValue("$qualified_name"));
             IDSElement dsParent = DMPerformerUtil.FindDSElement(parent);
             // Adds a new "@classifier" entry to the parent; the delete and retarget performers
             // later find it by this qualified name.
-            dsParent.addProperty("@classifier", ((Elrevia.Together.OpenAPI3.Model.Elements.Link)child).Destination.getPropertyValue("$qualified_name"));
+            dsParent.addProperty("@classifier", child.Destination.getPropertyValue("$qualified_name"));
         }
     }
 }

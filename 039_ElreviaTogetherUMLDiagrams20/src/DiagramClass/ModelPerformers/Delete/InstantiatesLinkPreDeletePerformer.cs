@@ -30,7 +30,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers.Delete
 				
 			// Entries are matched by the destination's current qualified name; if that name has
 			// changed since creation, nothing matches.
-			string target = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)link).Destination.getPropertyValue("$qualified_name");		
+			string target = link.Destination.getPropertyValue("$qualified_name");		
 			foreach(IDSProperty property in dsElemParent.GetProperties("@classifier"))
 			{
 				// Only the first matching entry is cleared, so two links to the same target remove

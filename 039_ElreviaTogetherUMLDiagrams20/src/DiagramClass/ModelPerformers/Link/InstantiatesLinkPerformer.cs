@@ -31,7 +31,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers.Link
 				return false;
 			// The old destination is read before the base call, because after it the link points
 			// at the new one.
-			Entity oldDestination = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)link).Destination as Entity;
+			Entity oldDestination = link.Destination as Entity;
     
             bool retVal = base.SetParticipants (link, newSource, newDestination);
             
