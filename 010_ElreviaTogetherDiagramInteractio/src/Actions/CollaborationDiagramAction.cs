@@ -18,7 +18,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 		protected override bool CheckViewType(ReferenceCollection diagram)
 		{
 			bool rs = false;
-			string viewType = ((PropertyMap)diagram).getPropertyValue("@ViewType");
+			string viewType = diagram.getPropertyValue("@ViewType");
 			// A diagram with no @ViewType is also treated as a collaboration diagram.
 			rs = viewType == null || "Collaboration".Equals(viewType); // cannot add to sequence diagram
 			DebugMonitor.Trace(this, string.Concat(new object[] { "<<<< Collaboration Diagram action ", base.Id, " + viewType:", viewType, " result:", rs, "Sequence" }));

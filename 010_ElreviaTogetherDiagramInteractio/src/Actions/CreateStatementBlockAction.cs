@@ -33,7 +33,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 				ReferenceCollection diagram = context.Diagram;
 				if (diagram != null)
 				{
-					string viewType = ((PropertyMap)diagram).getPropertyValue("@ViewType");
+					string viewType = diagram.getPropertyValue("@ViewType");
 					// Only sequence diagrams; without a diagram or context the tool stays enabled.
 					rs = "Sequence".Equals(viewType);
 				}

@@ -45,7 +45,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
                 // The diagram counts as read-only only when "$ReadOnly" equals bool.TrueString
                 // exactly; a missing or differently cased value leaves it writable.
                 if (instantiatedClass != null && refColl != null 
-                    && !bool.TrueString.Equals(((PropertyMap)refColl).getPropertyValue("$ReadOnly")))
+                    && !bool.TrueString.Equals(refColl.getPropertyValue("$ReadOnly")))
                 {
                     // The template is marked "$imported" so the model judges the same kind of
                     // reference that Apply will add; without the mark the check could allow what

@@ -17,7 +17,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 		protected override bool CheckViewType(ReferenceCollection diagram)
 		{
 			bool rs = false;
-			string viewType = ((PropertyMap)diagram).getPropertyValue("@ViewType");
+			string viewType = diagram.getPropertyValue("@ViewType");
 			rs = "Sequence".Equals(viewType);
 			DebugMonitor.Trace(this, string.Concat(new object[] { "<<<< Sequenece Diagram action ", base.Id, " viewType:", viewType, " result:", rs, "Sequence" }));
 			return rs;

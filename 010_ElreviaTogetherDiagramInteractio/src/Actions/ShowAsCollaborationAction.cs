@@ -96,7 +96,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 					}
 
 					// Switch the toolbox to the panel matching this diagram's new view.
-					ActionsUtil.SelectToolboxPanel(((Element)thisTypeDiag).getUniqueName().getID());
+					ActionsUtil.SelectToolboxPanel(thisTypeDiag.getUniqueName().getID());
 					IdeService.Instance.ToolBox_ForceSelectCurrentTab();
 				}
 			}

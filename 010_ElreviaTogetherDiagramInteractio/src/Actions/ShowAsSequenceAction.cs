@@ -79,7 +79,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
 				if (diagrDrawing != null)
 				{
 					// Toolbox sync happens only when a drawing is open for this diagram.
-					ActionsUtil.SelectToolboxPanel(((Element)thisTypeDiag).getUniqueName().getID());
+					ActionsUtil.SelectToolboxPanel(thisTypeDiag.getUniqueName().getID());
 						IdeService.Instance.ToolBox_ForceSelectCurrentTab();
 				}
 			}

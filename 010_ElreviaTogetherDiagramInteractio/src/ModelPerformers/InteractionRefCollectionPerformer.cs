@@ -39,7 +39,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
     private void validateAutoVisibility(Elrevia.Together.OpenAPI3.Model.Elements.Reference parent, Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl) {
         Elrevia.Together.OpenAPI3.Model.Enums.ReferenceEnumeration nested = parent.references();
 
-        while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)nested).hasMoreElements()) {
+        while (nested.hasMoreElements()) {
             Elrevia.Together.OpenAPI3.Model.Elements.Reference refer = nested.next();
             string entityType = refer.getEntity().getUniqueName().getMetaclass();
             // Only "Activation" and "Object" references are handled. Every other metaclass is
@@ -68,10 +68,10 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
     /// top-level reference has a Left key. Bounds on a reference alone do not trigger conversion.
     /// </summary>
     private bool checkForOldFormat(Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl) {
-        Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration entities = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)refColl).childEntities();
+        Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration entities = refColl.childEntities();
 
         Elrevia.Together.OpenAPI3.Model.Elements.Entity entity;
-        while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)entities).hasMoreElements()) {
+        while (entities.hasMoreElements()) {
             entity = entities.next();
             if (entity.getPropertyValue("seq_bounds") != null || entity.getPropertyValue("col_bounds") != null || entity.getPropertyValue("seq_Left") != null || entity.getPropertyValue("col_Left") != null || entity.getPropertyValue("Seq_bounds") != null || entity.getPropertyValue("Collab_bounds") != null || entity.getPropertyValue("Seq_Left") != null || entity.getPropertyValue("Collab_Left") != null) {
                 return true;
@@ -80,9 +80,9 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
 
         // Only top-level references are checked here. Nested references are converted later by
         // convertReferences, but they do not make the diagram count as old.
-        Elrevia.Together.OpenAPI3.Model.Enums.ReferenceEnumeration references = ((Elrevia.Together.OpenAPI3.Model.Elements.Reference)refColl).references();
+        Elrevia.Together.OpenAPI3.Model.Enums.ReferenceEnumeration references = refColl.references();
 
-        while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)references).hasMoreElements()) {
+        while (references.hasMoreElements()) {
             Elrevia.Together.OpenAPI3.Model.Elements.Reference refer = references.next();
             if (refer.getPropertyValue("seq_Left") != null || refer.getPropertyValue("col_Left") != null || refer.getPropertyValue("Seq_Left") != null || refer.getPropertyValue("Collab_Left") != null) {
                 return true;
@@ -100,10 +100,10 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
     /// </summary>
     private void convertToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl) {
         System.Collections.ArrayList messages = new System.Collections.ArrayList();
-        Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration childEntities = ((Elrevia.Together.OpenAPI3.Model.Elements.Container)refColl).childEntities();
+        Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration childEntities = refColl.childEntities();
 
         Elrevia.Together.OpenAPI3.Model.Elements.Entity objectEntity;
-        while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)childEntities).hasMoreElements()) {
+        while (childEntities.hasMoreElements()) {
             objectEntity = childEntities.next();
             Elrevia.Together.OpenAPI3.Model.Elements.Reference objectReference = refColl.FindReferenceForOrigin(objectEntity);
             string objEntityType = objectEntity.getUniqueName().getMetaclass();
@@ -113,7 +113,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
                 convertObjectToNewFormat(objectEntity, objectReference);
                 Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration insideEntities = objectEntity.childEntities();
 
-                while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)insideEntities).hasMoreElements()) {
+                while (insideEntities.hasMoreElements()) {
                     Elrevia.Together.OpenAPI3.Model.Elements.Entity entity = insideEntities.next();
                     string entityType = entity.getUniqueName().getMetaclass();
                     if ("Collaboration Link".Equals(entityType)) {
@@ -125,7 +125,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
                     } else if ("Activation".Equals(entityType)) {
                         Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration messageEntities = entity.childEntities();
 
-                        while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)messageEntities).hasMoreElements()) {
+                        while (messageEntities.hasMoreElements()) {
                             Elrevia.Together.OpenAPI3.Model.Elements.Entity messageEnity = messageEntities.next();
                             string messageType = messageEnity.getUniqueName().getMetaclass();
                             // Only chain-head messages seed the later walk. Other messages are
@@ -146,7 +146,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
         // Entities that were already converted have had their old keys cleared, so converting them
         // again here changes nothing. This pass catches nested nodes that the child-entity walk
         // did not reach, and it also converts values stored on the references themselves.
-        convertReferences(((Elrevia.Together.OpenAPI3.Model.Elements.Reference)refColl).references());
+        convertReferences(refColl.references());
         // Chains are processed in ChainSorter order. The activations list below is filled in the
         // same order.
         messages.Sort(new Elrevia.Together.DiagramInteraction.Util.ChainSorter());
@@ -224,7 +224,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
     /// on its entity, then has its own old-style keys rewritten.
     /// </summary>
     private void convertReferences(Elrevia.Together.OpenAPI3.Model.Enums.ReferenceEnumeration rn) {
-        while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)rn).hasMoreElements()) {
+        while (rn.hasMoreElements()) {
             Elrevia.Together.OpenAPI3.Model.Elements.Reference message = rn.next();
             Elrevia.Together.OpenAPI3.Model.Elements.Entity entity = message.getEntity();
             convertNodeToNewFormat(entity, message);
@@ -284,7 +284,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
 
             Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration entityEnum = ent.childEntities();
 
-            while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)entityEnum).hasMoreElements()) {
+            while (entityEnum.hasMoreElements()) {
                 Elrevia.Together.OpenAPI3.Model.Elements.Entity child = entityEnum.next();
                 string type = child.getUniqueName().getMetaclass();
                 // Return links are only converted when they are children of a destination
@@ -299,7 +299,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             // @Operation.
             entityEnum = message.childEntities();
 
-            while (((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)entityEnum).hasMoreElements()) {
+            while (entityEnum.hasMoreElements()) {
                 Elrevia.Together.OpenAPI3.Model.Elements.Entity depObj = entityEnum.next();
                 if ("Dependency Link".Equals(depObj.getUniqueName().getMetaclass())) {
                     this.convertMessageDependencyLinkToNewFormat(message, depObj);

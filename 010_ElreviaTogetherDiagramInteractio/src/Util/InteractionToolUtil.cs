@@ -414,7 +414,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				newNumber--;
 			}
 			ReferenceCollection referenceCollection = ModelSearchHelper.FindParentDiagram(myMessage);
-			IList list = ((Element)referenceCollection).getObjectPropertyValue("Chain_Sequence") as IList;
+			IList list = referenceCollection.getObjectPropertyValue("Chain_Sequence") as IList;
 			foreach (Reference reference in list)
 			{
 				if (myMessage != reference)
@@ -710,17 +710,17 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			// redrawn.
 			if (!InteractionModelUtil.IsBranchedMessage(message) && !InteractionModelUtil.HasBranchedMessages(message))
 			{
-				InteractionToolUtil.changeMessageOrder(diagram, message, ((LinkShape)shape).SourcePoint.Y, sourcePoint.Y);
+				InteractionToolUtil.changeMessageOrder(diagram, message, shape.SourcePoint.Y, sourcePoint.Y);
 			}
-			((Shape)shape).willChange();
-			((Shape)shape).EventsLocked = true;
-			((LinkShape)shape).setPoints(new Point[]
+			shape.willChange();
+			shape.EventsLocked = true;
+			shape.setPoints(new Point[]
 			{
 				sourcePoint,
 				destPoint
 			});
-			((Shape)shape).EventsLocked = false;
-			((Shape)shape).changed();
+			shape.EventsLocked = false;
+			shape.changed();
 		}
 		/// <summary>
 		/// The collaboration link is deleted only if every message between its two objects was

@@ -15,14 +15,14 @@ public class InteractionValidator
 		{
 			return;
 		}
-		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration objects = interactionContainer.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)objects).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration objects = interactionContainer.childEntities(); objects.hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity obj = objects.next();
 			// Only activations directly under an Object are walked here; validateActivation
 			// recurses from them.
 			if ("Object".Equals(obj.getUniqueName().getMetaclass()))
 			{
-				for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = obj.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
+				for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = obj.childEntities(); children.hasMoreElements(); )
 				{
 					Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
 					if ("Activation".Equals(child.getUniqueName().getMetaclass()))
@@ -90,7 +90,7 @@ public class InteractionValidator
 				activation.setObjectPropertyValue("Branched_Activations", null);
 			}
 		}
-		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = activation.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = activation.childEntities(); children.hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
 			if ("Message Link".Equals(child.getUniqueName().getMetaclass()))
@@ -166,7 +166,7 @@ public class InteractionValidator
 	public static void validateReferences(Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl)
 	{
 		global::System.Collections.ArrayList chainList = new global::System.Collections.ArrayList();
-		for (Elrevia.Together.OpenAPI3.Model.Enums.ReferenceEnumeration references = ((Elrevia.Together.OpenAPI3.Model.Elements.Reference)refColl).references(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)references).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.ReferenceEnumeration references = refColl.references(); references.hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Reference reference = references.next();
 			if (reference.isDeleted())
@@ -201,12 +201,12 @@ public class InteractionValidator
 				}
 			}
 		}
-		((Elrevia.Together.OpenAPI3.Model.Elements.Element)refColl).setObjectPropertyValue("Chain_Sequence", chainList);
+		refColl.setObjectPropertyValue("Chain_Sequence", chainList);
 	}
 
 	private static bool isSequenceDiagram(Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl)
 	{
-		string viewType = ((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)refColl).getPropertyValue("@ViewType");
+		string viewType = refColl.getPropertyValue("@ViewType");
 		if (viewType != null)
 		{
 			return "Sequence".Equals(viewType);
@@ -217,7 +217,7 @@ public class InteractionValidator
 	private static void validateObject(Elrevia.Together.OpenAPI3.Model.Elements.Reference obj, Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl, global::System.Collections.ArrayList chainList)
 	{
 		Elrevia.Together.OpenAPI3.Model.Elements.Entity objectEntity = obj.getEntity();
-		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = objectEntity.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = objectEntity.childEntities(); children.hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
 			string metaclass = child.getUniqueName().getMetaclass();
@@ -245,7 +245,7 @@ public class InteractionValidator
 	/// </summary>
 	private static void validateChainActivation(Elrevia.Together.OpenAPI3.Model.Elements.Entity activation, bool deep, Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl, global::System.Collections.ArrayList chainList)
 	{
-		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = activation.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = activation.childEntities(); children.hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
 			string metaclass = child.getUniqueName().getMetaclass();
@@ -373,7 +373,7 @@ public class InteractionValidator
 
 	private static void validateEntireActivation(Elrevia.Together.OpenAPI3.Model.Elements.Entity activation, Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl)
 	{
-		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = activation.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = activation.childEntities(); children.hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
 			string metaclass = child.getUniqueName().getMetaclass();
@@ -410,7 +410,7 @@ public class InteractionValidator
 
 	private static bool hasOutgoing(Elrevia.Together.OpenAPI3.Model.Elements.Reference activation)
 	{
-		for (Elrevia.Together.OpenAPI3.Model.Enums.ReferenceEnumeration references = activation.references(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)references).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.ReferenceEnumeration references = activation.references(); references.hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Reference reference = references.next();
 			string metaclass = reference.getUniqueName().getMetaclass();
@@ -424,7 +424,7 @@ public class InteractionValidator
 
 	private static bool hasOutgoing(Elrevia.Together.OpenAPI3.Model.Elements.Entity activation, Elrevia.Together.OpenAPI3.Model.Elements.ReferenceCollection refColl)
 	{
-		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = activation.childEntities(); ((Elrevia.Together.OpenAPI3.Model.Enums.Enumeration)children).hasMoreElements(); )
+		for (Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration children = activation.childEntities(); children.hasMoreElements(); )
 		{
 			Elrevia.Together.OpenAPI3.Model.Elements.Entity child = children.next();
 			string metaclass = child.getUniqueName().getMetaclass();
