@@ -130,8 +130,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
             // location after a move.
             if (UseFrameNotation)
             {
-                ((ContainerNodeShape)myHPartitionBox).DefaultContainer.sort(ShapeYXPositionComparer.Instance);
-                ((ContainerNodeShape)myVPartitionBox).DefaultContainer.sort(ShapeYXPositionComparer.Instance);
+                myHPartitionBox.DefaultContainer.sort(ShapeYXPositionComparer.Instance);
+                myVPartitionBox.DefaultContainer.sort(ShapeYXPositionComparer.Instance);
             }
         }
 
@@ -189,11 +189,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
                     bool isHorizontal = "horizontal" == ((PropertyMap)diagel.ElementReference).getPropertyValue("$orientation");
                     if (isHorizontal)
                     {
-                        ((ContainerNodeShape)myHPartitionBox).DefaultContainer.add(diagel, new StackLayout.Constraints(StackLayout.Constraints.USEEXTRASPACE));
+                        myHPartitionBox.DefaultContainer.add(diagel, new StackLayout.Constraints(StackLayout.Constraints.USEEXTRASPACE));
                     }
                     else
                     {
-                        ((ContainerNodeShape)myVPartitionBox).DefaultContainer.add(diagel, new StackLayout.Constraints(StackLayout.Constraints.USEEXTRASPACE));
+                        myVPartitionBox.DefaultContainer.add(diagel, new StackLayout.Constraints(StackLayout.Constraints.USEEXTRASPACE));
                     }
                     added = true;
                     break;
@@ -236,8 +236,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
                 case "ActivityPartition":
                     // The orientation may have changed since the partition was added, so it is
                     // removed from whichever box holds it.
-                    if (!(removed = ((ContainerNodeShape)myHPartitionBox).DefaultContainer.remove(diagel)))
-                        removed = ((ContainerNodeShape)myVPartitionBox).DefaultContainer.remove(diagel);
+                    if (!(removed = myHPartitionBox.DefaultContainer.remove(diagel)))
+                        removed = myVPartitionBox.DefaultContainer.remove(diagel);
                     break;
 
                 case "ActivityParameterNode20":

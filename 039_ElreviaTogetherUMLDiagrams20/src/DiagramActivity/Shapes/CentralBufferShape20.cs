@@ -52,7 +52,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
 
         protected override void doSpecificUpdate()
         {
-            ((TextShape)myPartitionShape).Text = ActivityUtils.Diagram.BuildAssociatedPartitionsText(this);
+            myPartitionShape.Text = ActivityUtils.Diagram.BuildAssociatedPartitionsText(this);
         }
 
         protected override void OnSelected(bool selected)
