@@ -316,7 +316,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
     private void convertMessageDependencyLinkToNewFormat(Elrevia.Together.OpenAPI3.Model.Elements.Entity message, Elrevia.Together.OpenAPI3.Model.Elements.Entity dependency) {
         Elrevia.Together.OpenAPI3.Model.Elements.Entity target = dependency.Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
         if (target != null) {
-            string sig = Elrevia.Together.DiagramInteraction.Signature.SignatureProcessor.Instance.GetOperationSignature((Elrevia.Together.OpenAPI3.Model.Elements.Element)target, true, true);
+            string sig = Elrevia.Together.DiagramInteraction.Signature.SignatureProcessor.Instance.GetOperationSignature(target, true, true);
 
             try {
                 message.setPropertyValue("@Operation", sig);

@@ -69,7 +69,7 @@ namespace Elrevia.Together.DiagramInteraction.Shapes
             DefaultContainer.add(myArrow, new GridBagConstraints(0, 0, 1, 1, 1, 1, 10, 1, new Elrevia.Together.DrawingSurface.Insets(0, 0, 0, 0), 0, 0));
             DefaultContainer.add(myLabel, new GridBagConstraints(1, 0, 1, 1, 1, 1, 10, 1, new Elrevia.Together.DrawingSurface.Insets(0, 0, 0, 0), 0, 0));
 
-            myLabelInplace = new MessageLinkInplace(this, (INodeShape)myLabel);
+            myLabelInplace = new MessageLinkInplace(this, myLabel);
         }
 
         public override IShapeInplace BaseShapeInplace { get { return myLabelInplace; } }

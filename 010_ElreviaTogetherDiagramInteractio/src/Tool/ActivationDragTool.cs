@@ -53,7 +53,7 @@ namespace Elrevia.Together.DiagramInteraction.Tool
         protected override bool canCreateNode(DrawingSurface.IShape shape)
         {
             IDiagramElement newParent = shape as IDiagramElement;
-            if (!base.canCreateNode((DrawingSurface.IShape)newParent)) return false;
+            if (!base.canCreateNode(newParent)) return false;
 
             Entity newParentEnt = newParent.ElementEntity;
 
