@@ -65,14 +65,14 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes
 
         public Boolean addDiagramElement(IDiagramElement diagElem)
         {
-            myNoLayoutContainer.add((IShape)diagElem);
+            myNoLayoutContainer.add(diagElem);
             // Reports success without checking whether the add took effect.
             return true;
         }
 
         public Boolean removeDiagramElement(IDiagramElement diagElem)
         {
-            return myNoLayoutContainer.remove((IShape)diagElem);
+            return myNoLayoutContainer.remove(diagElem);
         }
 
         protected ILayoutableShapeContainer NoLayoutContainer

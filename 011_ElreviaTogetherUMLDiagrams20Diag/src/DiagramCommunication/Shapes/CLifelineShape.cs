@@ -35,7 +35,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication
 			// ref line.
 			DefaultContainer.add((IShape)StereotypeShape);
 			DefaultContainer.add((IShape)NameLabelShape);
-			DefaultContainer.add((IShape)decompLabel);
+			DefaultContainer.add(decompLabel);
 
 			NameInplace = new LifelineInplace(this, NameLabelShape);
 		}
