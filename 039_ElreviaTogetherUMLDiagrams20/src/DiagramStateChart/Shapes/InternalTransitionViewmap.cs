@@ -129,9 +129,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
 
             // All three properties are checked before anything is written, so a vetoed one leaves
             // the other two unchanged.
-            return InplaceUtils.canSetPropertyValue((Element)entity, "@__trigger", trigg, null)
-                && InplaceUtils.canSetPropertyValue((Element)entity, "@__effect", eff, null)
-                && InplaceUtils.canSetPropertyValue((Element)entity, "@guard", guard, null);
+            return InplaceUtils.canSetPropertyValue(entity, "@__trigger", trigg, null)
+                && InplaceUtils.canSetPropertyValue(entity, "@__effect", eff, null)
+                && InplaceUtils.canSetPropertyValue(entity, "@guard", guard, null);
         }
 
         public static void setTransitionValue(string display, Reference reference)

@@ -192,19 +192,19 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes {
 			bool b = false;
 			string metaclass = diagel.getMetaclass();
 			if ("Region20".Equals(metaclass)) {
-				((ShapeContainer)myRegionBox).DefaultContainer.add((IShape)diagel, new StackLayout.Constraints(StackLayout.Constraints.USEEXTRASPACE));
+				((ShapeContainer)myRegionBox).DefaultContainer.add(diagel, new StackLayout.Constraints(StackLayout.Constraints.USEEXTRASPACE));
 				b = true;
 			} else if ("PseudoState20".Equals(metaclass)) {
 				string kind = ((PropertyMap)diagel.ElementEntity).getPropertyValue("@$kind");
 				if ("entryPoint".Equals(kind) || "exitPoint".Equals(kind)) {
-					myEntryExitPointContainer.add((IShape)diagel);
+					myEntryExitPointContainer.add(diagel);
 					b = true;
 				}
 			} else if ("ConnectionPointReference".Equals(metaclass)) {
-				myEntryExitPointContainer.add((IShape)diagel);
+				myEntryExitPointContainer.add(diagel);
 				b = true;
 			} else if ("TransitionLink20".Equals(metaclass)) {
-				myLinkContainer.add((IShape)diagel);
+				myLinkContainer.add(diagel);
 				b = true;
 			} else {
 				b = base.addDiagramElement(diagel);
@@ -225,13 +225,13 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes {
 			bool b = false;
 			string metaclass = diagel.getMetaclass();
 			if ("Region20".Equals(metaclass)) {
-				b = ((ShapeContainer)myRegionBox).DefaultContainer.remove((IShape)diagel);
+				b = ((ShapeContainer)myRegionBox).DefaultContainer.remove(diagel);
 			} else if ("PseudoState20".Equals(metaclass)) {
-				b = myEntryExitPointContainer.remove((IShape)diagel);
+				b = myEntryExitPointContainer.remove(diagel);
 			} else if ("ConnectionPointReference".Equals(metaclass)) {
-				b = myEntryExitPointContainer.remove((IShape)diagel);
+				b = myEntryExitPointContainer.remove(diagel);
 			} else if ("TransitionLink20".Equals(metaclass)) {
-				b = myLinkContainer.remove((IShape)diagel);
+				b = myLinkContainer.remove(diagel);
 			}
 			if (!b) {
 				b = base.removeDiagramElement(diagel);
