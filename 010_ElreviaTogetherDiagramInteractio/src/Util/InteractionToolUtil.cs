@@ -281,16 +281,16 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			{
 				return result;
 			}
-			foreach (Entity entity2 in list)
+			foreach (Entity otherMessage in list)
 			{
-				if (myMessage != entity2)
+				if (myMessage != otherMessage)
 				{
-					Reference link = diagram.DiagramReference.FindReferenceForOrigin(entity2);
+					Reference link = diagram.DiagramReference.FindReferenceForOrigin(otherMessage);
 					if (link != null)
 					{
 						if (isChain)
 						{
-							int chainNumber = InteractionModelUtil.GetChainNumber(entity2);
+							int chainNumber = InteractionModelUtil.GetChainNumber(otherMessage);
 							// The range is inclusive at both ends and runs between the old and the
 							// new number in either direction. The moved message is left out of
 							// this loop and is assigned newNumber only after it.
@@ -299,24 +299,24 @@ namespace Elrevia.Together.DiagramInteraction.Util
 								chainNumber = (downward ? (chainNumber - 1) : (chainNumber + 1));
 								try
 								{
-									entity2.setPropertyValue("@ChainNumber", chainNumber.ToString());
+									otherMessage.setPropertyValue("@ChainNumber", chainNumber.ToString());
 								}
 								catch (VetoException)
 								{
 								}
 								// After a chain number changes, the order numbers under the
 								// destination are rebuilt so they stay consistent with the chain.
-								InteractionModelUtil.UpdateMessageOrderNumbers(entity2.Destination as Entity);
+								InteractionModelUtil.UpdateMessageOrderNumbers(otherMessage.Destination as Entity);
 								try
 								{
-									entity2.setPropertyValue("@Creation", bool.FalseString);
+									otherMessage.setPropertyValue("@Creation", bool.FalseString);
 								}
 								catch (VetoException)
 								{
 								}
 								try
 								{
-									entity2.setPropertyValue("@Destruction", bool.FalseString);
+									otherMessage.setPropertyValue("@Destruction", bool.FalseString);
 								}
 								catch (VetoException)
 								{
@@ -326,27 +326,27 @@ namespace Elrevia.Together.DiagramInteraction.Util
 						}
 						else
 						{
-							int orderNumber = InteractionModelUtil.GetOrderNumber(entity2);
+							int orderNumber = InteractionModelUtil.GetOrderNumber(otherMessage);
 							if (InteractionToolUtil.isNumberBetweenTwoOtherNumbers(orderNumber, oldNumber, newNumber, true, true))
 							{
 								orderNumber = (downward ? (orderNumber - 1) : (orderNumber + 1));
 								try
 								{
-									entity2.setPropertyValue("@OrderNumber", orderNumber.ToString());
+									otherMessage.setPropertyValue("@OrderNumber", orderNumber.ToString());
 								}
 								catch (VetoException)
 								{
 								}
 								try
 								{
-									entity2.setPropertyValue("@Creation", bool.FalseString);
+									otherMessage.setPropertyValue("@Creation", bool.FalseString);
 								}
 								catch (VetoException)
 								{
 								}
 								try
 								{
-									entity2.setPropertyValue("@Destruction", bool.FalseString);
+									otherMessage.setPropertyValue("@Destruction", bool.FalseString);
 								}
 								catch (VetoException)
 								{
@@ -520,22 +520,22 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		/// </summary>
 		public static bool CanRouteMessage(Entity link, Entity newParticipant, bool changeDest)
 		{
-			Entity entity = link.Source as Entity;
-			Entity entity2 = link.Destination as Entity;
-			bool sourceHasNoPredecessor = !InteractionModelUtil.HasPredecessor(entity);
+			Entity source = link.Source as Entity;
+			Entity destination = link.Destination as Entity;
+			bool sourceHasNoPredecessor = !InteractionModelUtil.HasPredecessor(source);
 			if (!changeDest)
 			{
-				if (newParticipant == entity)
+				if (newParticipant == source)
 				{
 					return false;
 				}
 				string text = newParticipant.getUniqueName().getMetaclass();
 				if ("Object".Equals(text))
 				{
-					Entity entity3 = InteractionModelUtil.FindParentByMetaclass(entity, "Object", true);
+					Entity sourceObject = InteractionModelUtil.FindParentByMetaclass(source, "Object", true);
 					// The first message of an activation cannot be moved back onto the object that
 					// already owns its source.
-					if (sourceHasNoPredecessor && newParticipant == entity3)
+					if (sourceHasNoPredecessor && newParticipant == sourceObject)
 					{
 						return false;
 					}
@@ -560,7 +560,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				}
 				return true;
 			}
-			Entity interactionContainer = InteractionModelUtil.GetInteractionContainer(InteractionModelUtil.GetEntity(entity));
+			Entity interactionContainer = InteractionModelUtil.GetInteractionContainer(InteractionModelUtil.GetEntity(source));
 			Entity interactionContainer2 = InteractionModelUtil.GetInteractionContainer(InteractionModelUtil.GetEntity(newParticipant));
 			if (interactionContainer != interactionContainer2)
 			{
@@ -569,14 +569,14 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			string metaclass = newParticipant.getUniqueName().getMetaclass();
 			if ("Object".Equals(metaclass))
 			{
-				if (!InteractionToolUtil.IsNewMessageSupplierObjectValid(entity, newParticipant))
+				if (!InteractionToolUtil.IsNewMessageSupplierObjectValid(source, newParticipant))
 				{
 					return false;
 				}
 			}
 			else if ("Activation".Equals(metaclass))
 			{
-				if (newParticipant == entity2 || newParticipant == entity2.getParent() || !InteractionToolUtil.IsNewMessageSupplierActivationValid(entity, newParticipant))
+				if (newParticipant == destination || newParticipant == destination.getParent() || !InteractionToolUtil.IsNewMessageSupplierActivationValid(source, newParticipant))
 				{
 					return false;
 				}
@@ -587,7 +587,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				{
 					return false;
 				}
-				if (!InteractionToolUtil.IsNewMessageSupplierActivationValid(entity, newParticipant))
+				if (!InteractionToolUtil.IsNewMessageSupplierActivationValid(source, newParticipant))
 				{
 					return false;
 				}
@@ -601,12 +601,12 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		/// </summary>
 		public static bool IsNewMessageClientValid(Entity message, Entity newClient)
 		{
-			Entity entity = message.Destination as Entity;
-			if (newClient == entity)
+			Entity destination = message.Destination as Entity;
+			if (newClient == destination)
 			{
 				return false;
 			}
-			IList messages = InteractionModelUtil.CollectMessagesFromActivation(entity);
+			IList messages = InteractionModelUtil.CollectMessagesFromActivation(destination);
 			foreach (Entity message2 in messages)
 			{
 				if (!InteractionToolUtil.IsNewMessageClientValid(message2, newClient))
@@ -614,10 +614,10 @@ namespace Elrevia.Together.DiagramInteraction.Util
 					return false;
 				}
 			}
-			IList statements = InteractionModelUtil.CollectStatementsOnParent(entity, true);
-			foreach (Entity entity2 in statements)
+			IList statements = InteractionModelUtil.CollectStatementsOnParent(destination, true);
+			foreach (Entity statement in statements)
 			{
-				if (entity2 == newClient)
+				if (statement == newClient)
 				{
 					return false;
 				}
@@ -636,32 +636,32 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			{
 				return true;
 			}
-			Entity entity = null;
-			ArrayList arrayList = new ArrayList();
+			Entity predecessorMessage = null;
+			ArrayList seenObjects = new ArrayList();
 			while (true)
 			{
-				Entity entity2 = (entity != null) ? (entity.Source as Entity) : client;
-				Entity entity3 = ModelSearchHelper.FindParentByMetaclass(entity2, new string[]
+				Entity activation = (predecessorMessage != null) ? (predecessorMessage.Source as Entity) : client;
+				Entity owningObject = ModelSearchHelper.FindParentByMetaclass(activation, new string[]
 				{
 					"Object"
 				});
-				if (entity2 == newSupplier)
+				if (activation == newSupplier)
 				{
-					if (!arrayList.Contains(entity3))
+					if (!seenObjects.Contains(owningObject))
 					{
 						return true;
 					}
 				}
-				else if (InteractionModelUtil.GetPredecessor(entity2) == null && !InteractionModelUtil.HasOutgoingChainMessages(entity2))
+				else if (InteractionModelUtil.GetPredecessor(activation) == null && !InteractionModelUtil.HasOutgoingChainMessages(activation))
 				{
 					return true;
 				}
-				arrayList.Add(entity3);
-				if (InteractionModelUtil.GetPredecessor(entity2) == null)
+				seenObjects.Add(owningObject);
+				if (InteractionModelUtil.GetPredecessor(activation) == null)
 				{
 					break;
 				}
-				entity = InteractionModelUtil.GetPredecessorMessage(entity2);
+				predecessorMessage = InteractionModelUtil.GetPredecessorMessage(activation);
 			}
 			return false;
 		}
@@ -683,26 +683,26 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			{
 				return true;
 			}
-			Entity entity = null;
-			ArrayList arrayList = new ArrayList();
+			Entity predecessorMessage = null;
+			ArrayList seenObjects = new ArrayList();
 			while (true)
 			{
-				Entity entity2 = (entity != null) ? (entity.Source as Entity) : client;
-				Entity entity3 = ModelSearchHelper.FindParentByMetaclass(entity2, new string[]
+				Entity activation = (predecessorMessage != null) ? (predecessorMessage.Source as Entity) : client;
+				Entity owningObject = ModelSearchHelper.FindParentByMetaclass(activation, new string[]
 				{
 					"Object"
 				});
-				if (!arrayList.Contains(entity3))
+				if (!seenObjects.Contains(owningObject))
 				{
-					arrayList.Add(entity3);
+					seenObjects.Add(owningObject);
 				}
-				if (InteractionModelUtil.GetPredecessor(entity2) == null)
+				if (InteractionModelUtil.GetPredecessor(activation) == null)
 				{
 					break;
 				}
-				entity = InteractionModelUtil.GetPredecessorMessage(entity2);
+				predecessorMessage = InteractionModelUtil.GetPredecessorMessage(activation);
 			}
-			return !arrayList.Contains(newSupplier);
+			return !seenObjects.Contains(newSupplier);
 		}
 		public static void MoveMessage(IDiagramDrawing diagram, Reference message, SMessageLinkShape shape, Point sourcePoint, Point destPoint)
 		{
@@ -728,10 +728,10 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		/// </summary>
 		public static void RerouteCollaboration(Entity collab, Entity newObj, bool chDest)
 		{
-			Entity entity = collab.Source as Entity;
-			Entity entity2 = collab.Destination as Entity;
-			Entity oldObj = chDest ? entity2 : entity;
-			bool allMoved = InteractionToolUtil.RerouteMessageByMessage(entity, entity2, oldObj, newObj, collab);
+			Entity source = collab.Source as Entity;
+			Entity destination = collab.Destination as Entity;
+			Entity oldObj = chDest ? destination : source;
+			bool allMoved = InteractionToolUtil.RerouteMessageByMessage(source, destination, oldObj, newObj, collab);
 			if (allMoved)
 			{
 				collab.setObjectPropertyValue("DeleteCategory", InteractionDeleteCategory.NO_MESSAGES);
