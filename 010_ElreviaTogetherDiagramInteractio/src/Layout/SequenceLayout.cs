@@ -823,7 +823,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 		private void validateRelatedReturnLinks (Reference block)
 		{			
 			//make sure the message is branched
-			String anchorUid = (String)block.getEntity().getPropertyValue("@branchingAnchorUid");
+			String anchorUid = block.getEntity().getPropertyValue("@branchingAnchorUid");
 			if (anchorUid != null)
 			{
 				Entity anchor = block.getModel().findElement(anchorUid) as Entity;
@@ -1130,7 +1130,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 						Entity child = children.next();
 						if ("Message Link".Equals(child.getUniqueName().getMetaclass()))
 						{
-							String branchingAnchorUid = (String)child.getPropertyValue("@branchingAnchorUid");
+							String branchingAnchorUid = child.getPropertyValue("@branchingAnchorUid");
 							// A null anchorMessage matches every branched message, which is how
 							// the Anchor_Activation path asks for the overall lowest.
 							bool sameAnchor = (anchorMessage == null || anchorMessage.getUniqueName().getUin().Equals(branchingAnchorUid));
@@ -1970,7 +1970,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 		/// <param name="block">the block we need to adjust.</param>
 		private void updateConnectorsOfBranchedBlocks (Reference block)
 		{
-			Entity predecessor = ((Link)block.getEntity()).Source as Entity;
+			Entity predecessor = block.getEntity().Source as Entity;
 			IList branchedActivations = predecessor.getObjectPropertyValue("Branched_Activations") as IList;
 			
 			if (branchedActivations != null)

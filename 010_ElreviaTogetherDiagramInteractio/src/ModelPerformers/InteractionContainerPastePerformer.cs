@@ -64,7 +64,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             EntityEnumeration iter = newEntity.childEntities();
             while (iter.hasMoreElements())
             {
-                Entity activation = (Entity)iter.next();
+                Entity activation = iter.next();
                 string MetaClass = activation.getMetaInfo().TheRegistrationClass;
                 if ("Activation".Equals(MetaClass))
                 {

@@ -45,7 +45,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             // Only "Activation" and "Object" references are handled. Every other metaclass is
             // skipped, along with everything beneath it.
             if ("Activation".Equals(entityType)) {
-                System.Collections.IEnumerator participatingEnum = (System.Collections.IEnumerator)refColl.getLinkReferencesByParticipant(refer.getUniqueName().getID());
+                System.Collections.IEnumerator participatingEnum = refColl.getLinkReferencesByParticipant(refer.getUniqueName().getID());
                 // Only whether the enumeration has at least one element matters here, not how many
                 // links there are.
                 if (participatingEnum.MoveNext()) {
@@ -181,7 +181,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             // cleared and a missing value reads as 0.
             if (checkIsOldMessageChain(message)) {
                 Elrevia.Together.OpenAPI3.Model.Elements.Entity source = message.Source as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
-                parent = (Elrevia.Together.OpenAPI3.Model.Elements.Entity)source.getParent();
+                parent = source.getParent();
                 // Source and destination share one counter per parent. For example, if a chain
                 // head's source and destination both sit on the same object, they get 1 and 2.
                 sorted = this.getNumberOnParent(parentNumber, parent);
@@ -193,7 +193,7 @@ public class InteractionRefCollectionPerformer : Elrevia.Together.ModelBasics.Ba
             }
 
             Elrevia.Together.OpenAPI3.Model.Elements.Entity dest = message.Destination as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
-            parent = (Elrevia.Together.OpenAPI3.Model.Elements.Entity)dest.getParent();
+            parent = dest.getParent();
             sorted = this.getNumberOnParent(parentNumber, parent);
 
             try {

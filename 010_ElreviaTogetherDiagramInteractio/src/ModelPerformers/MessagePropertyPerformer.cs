@@ -74,7 +74,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 				{
 					// The class is the operation's parent; with no bound operation this branch
 					// falls through to return null.
-					return ((PropertyMap)opElement.getParent()).getPropertyValue( "$qualified_name");
+					return opElement.getParent().getPropertyValue( "$qualified_name");
 				}
 			}
 			else if (propName == "$Client")

@@ -39,7 +39,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                     if (supplier != null)
                     {
                         // For a module supplier the parent's qualified name is used.
-                        value = (supplier.getMetaInfo().TheRegistrationClass == "rc:Module") ? ((Entity)supplier.getParent()).getPropertyValue("$qualified_name") :
+                        value = (supplier.getMetaInfo().TheRegistrationClass == "rc:Module") ? supplier.getParent().getPropertyValue("$qualified_name") :
                                     supplier.getPropertyValue("$qualified_name");
                         if (value != null)
                         {

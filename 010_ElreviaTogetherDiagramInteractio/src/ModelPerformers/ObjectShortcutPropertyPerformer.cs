@@ -22,7 +22,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
         {
             Entity entity = ModelSearchHelper.GetEntity(element);
 
-            string parentRC = ((Element)entity.getParent()).getMetaInfo().TheRegistrationClass;
+            string parentRC = entity.getParent().getMetaInfo().TheRegistrationClass;
             // An object outside an interaction container always reports itself as imported.
             if (!"Interaction Container".Equals(parentRC))
             {

@@ -25,7 +25,7 @@ namespace Elrevia.Together.DiagramInteraction.Tool
             IDiagramNode element = Elements[0] as IDiagramNode;
             Reference message = getMessageByActivation(element.ElementReference);
             if (message == null) return;
-            Link entMessage = (Link)message.getEntity();
+            Link entMessage = message.getEntity();
 
             // A message whose destination activation sits directly on its own source is a self
             // message, and it is left where it is.

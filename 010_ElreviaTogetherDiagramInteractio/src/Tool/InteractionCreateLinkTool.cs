@@ -44,7 +44,7 @@ namespace Elrevia.Together.DiagramInteraction.Tool
             {
                 if (SourceNode != null)
                 {
-                    Entity sender = ((Link)InteractionModelUtil.GetPredecessorMessage(SourceNode.ElementEntity)).Source as Entity;
+                    Entity sender = InteractionModelUtil.GetPredecessorMessage(SourceNode.ElementEntity).Source as Entity;
                     Reference referenceMessage = Diagram.DiagramReference.FindReferenceForOrigin(sender);
                     DestNode = Diagram.getDiagramElement(referenceMessage.getUniqueName().getID()) as Elrevia.Together.Diagram.Basics.Diagram.IDiagramNode;
                     endCreation(evt.X, evt.Y);

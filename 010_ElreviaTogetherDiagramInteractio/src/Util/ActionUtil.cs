@@ -152,7 +152,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 
 			while (children.hasMoreElements())
 			{
-				Entity child = (Entity)children.next();
+				Entity child = children.next();
 				string mt= (child.getUniqueName()).getMetaclass();
 				if (( mt== "Generalization Link") || (mt == "Implementation Link"))
 				{
@@ -308,7 +308,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				EntityEnumeration children = owner.children();
 				while (children.hasMoreElements() && result == null)
 				{
-					Entity child = (Entity)children.next();
+					Entity child = children.next();
 					if (!child.isDeleted() && "Dependency Link".Equals((child.getUniqueName()).getMetaclass()))
 					{
 						Element e = child.Destination;
@@ -555,7 +555,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 
 				while (children.hasMoreElements())
 				{
-					Entity child = (Entity)children.next();
+					Entity child = children.next();
 					if (!child.isDeleted() && CheckInstantiatesLink(child) == true)
 					{
 						clazz = child.Destination as Entity;

@@ -305,8 +305,8 @@ public class InteractionValidator
 			global::System.Collections.ArrayList ordered = new global::System.Collections.ArrayList();
 			global::System.Collections.Hashtable references = new global::System.Collections.Hashtable();
 			global::System.Collections.ArrayList children = new global::System.Collections.ArrayList();
-			children.AddRange((global::System.Collections.ICollection)Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.CollectMessagesFromActivation(activation));
-			children.AddRange((global::System.Collections.ICollection)Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.CollectStatementsOnParent(activation));
+			children.AddRange(Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.CollectMessagesFromActivation(activation));
+			children.AddRange(Elrevia.Together.DiagramInteraction.Util.InteractionModelUtil.CollectStatementsOnParent(activation));
 			foreach (Elrevia.Together.OpenAPI3.Model.Elements.Entity element in children)
 			{
 				string metaclass = element.getUniqueName().getMetaclass();
