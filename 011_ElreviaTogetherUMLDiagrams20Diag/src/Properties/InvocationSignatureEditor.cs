@@ -29,7 +29,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
                 Entity proj = InteractionModelHelper.GetType(this.GetDestLifeline((Entity)myEntity));
                 if (proj == null)
                 {
-                    proj = (Entity)ModelSearchHelper.FindParentByMetaclass(this.myEntity, "Project");
+                    proj = ModelSearchHelper.FindParentByMetaclass(this.myEntity, "Project");
                 }
                 return proj;
             }
@@ -43,12 +43,12 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
         private Entity GetDestLifeline(Entity entity)
         {
             if ((myEntity.getUniqueName().getMetaclass().Equals("SD20_Message")) || (myEntity.getUniqueName().getMetaclass().Equals("SD20_return")))
-                return (Entity)ModelSearchHelper.FindParentByMetaclass(((Link)myEntity).Destination as Entity, "SD20_Lifeline", true);
+                return ModelSearchHelper.FindParentByMetaclass(((Link)myEntity).Destination as Entity, "SD20_Lifeline", true);
             else //myEntity is an occurence specification
             {
                 Entity executionSpec = InteractionModelHelper.GetReceiveExecution(myEntity);
 
-                return (Entity)ModelSearchHelper.FindParentByMetaclass(executionSpec, "SD20_Lifeline", true);
+                return ModelSearchHelper.FindParentByMetaclass(executionSpec, "SD20_Lifeline", true);
             }
         }
     }

@@ -30,7 +30,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
         {
             get
             {
-                return (Entity)ModelSearchHelper.FindParentByMetaclass(this.myEntity, "Project");
+                return ModelSearchHelper.FindParentByMetaclass(this.myEntity, "Project");
             }
         }
 

@@ -41,7 +41,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
 
             // The chooser is rooted at the enclosing project, so any state or region in the
             // project can be picked.
-            Entity project = (Entity)ModelSearchHelper.FindParentByMetaclass(this.stateInvariant, "Project");
+            Entity project = ModelSearchHelper.FindParentByMetaclass(this.stateInvariant, "Project");
 
             StatesRegionsChooser chooser = new StatesRegionsChooser(project, curCol, myLocalizedTitle, 15039);
             // The flag stays set for as long as the modal dialog is open, and the finally block

@@ -37,7 +37,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes
         /// </summary>
         public override Reference resolveContainer(Reference reference, IDiagramDrawing diagram)
         {
-            if (((Element)reference.getParentReference()).getUniqueName().getMetaclass().Equals("SD20_Interaction"))
+            if (reference.getParentReference().getUniqueName().getMetaclass().Equals("SD20_Interaction"))
             {
                 return diagram.DiagramReference;
             }

@@ -82,7 +82,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Shapes {
 		// **************************************************************************
 		
 		private bool IsFoundInvocation(Entity invocation) {
-			string metaclass = ((Element)invocation.getParent()).getUniqueName().getMetaclass();
+			string metaclass = invocation.getParent().getUniqueName().getMetaclass();
 			if("SD20_Interaction".Equals(metaclass) || "SD20_InteractionOperand".Equals(metaclass)) {
 				return true;
 			}

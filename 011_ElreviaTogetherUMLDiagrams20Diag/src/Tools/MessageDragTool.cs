@@ -73,7 +73,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
         {
           ICopyHelper copyHelp = tmpParent.getModel().getCopyHelper();
           // Moves the element within its own parent, so only its position in the order changes.
-          copyHelp.MoveTo(new Element[] { tmpFoundRef }, (Entity)tmpParent.getParent(), tmpTemplate);
+          copyHelp.MoveTo(new Element[] { tmpFoundRef }, tmpParent.getParent(), tmpTemplate);
         }
         catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) { }
       }

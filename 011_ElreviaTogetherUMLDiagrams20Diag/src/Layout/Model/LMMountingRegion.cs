@@ -42,7 +42,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model
 
         public override void setHorizontalPosition(int newPos)
         {
-            ((IVisibleObject)getDiagramNode()).X = newPos;
+            getDiagramNode().X = newPos;
             if (myMountingLink != null)
             {
                 // The link sits 10 to the right of the region, e.g. a region at X = 100 puts the
