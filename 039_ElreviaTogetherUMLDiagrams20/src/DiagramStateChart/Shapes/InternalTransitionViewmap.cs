@@ -36,7 +36,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
         internal string createNameLabelText()
         {
             System.Text.StringBuilder result = new System.Text.StringBuilder();
-            result.Append(((PropertyMap)ElementReference.getEntity()).getPropertyValue("$name"));
+            result.Append(ElementReference.getEntity().getPropertyValue("$name"));
 
             String attributes = TransitionInplaceUtil.getTransitionValue(this.ElementEntity);
             if (attributes != null && attributes.Trim().Length > 0)

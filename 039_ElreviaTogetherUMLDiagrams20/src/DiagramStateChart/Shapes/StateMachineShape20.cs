@@ -99,7 +99,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
             {
                 // getChildOffset gets called during add to container, 
                 // at this time this.DefaultContainer is empty
-                string pseudo = ((PropertyMap)child.getEntity()).getPropertyValue("@$kind");
+                string pseudo = child.getEntity().getPropertyValue("@$kind");
                 // Entry and exit points are positioned relative to the state machine itself, since
                 // they sit on its border; other pseudostates fall through to the base offset.
                 if ("entryPoint".Equals(pseudo) || "exitPoint".Equals(pseudo))

@@ -40,7 +40,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes {
 			// children under a non-top view are not drawn.
 			if ("Top".Equals(parent.ShapeView)) {
 				string shapeViewForChild = "Top";
-				string metaclass = ((Element)reference.getEntity()).getUniqueName().getMetaclass();
+				string metaclass = reference.getEntity().getUniqueName().getMetaclass();
 				// Internal transitions are listed as text rows in the compartment, so they take
 				// the "Inner" view; every other child keeps the full "Top" view.
 				if ("InternalTransition20".Equals(metaclass)) {
@@ -251,7 +251,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes {
 			// Entry and exit points are placed relative to the state's own location, since they
 			// sit on its border and not inside a region.
 			if ("PseudoState20".Equals(metaclass)) {
-				string kind = ((PropertyMap)child.getEntity()).getPropertyValue("@$kind");
+				string kind = child.getEntity().getPropertyValue("@$kind");
 				if ("entryPoint".Equals(kind) || "exitPoint".Equals(kind)) {
 					return Location;
 				}
@@ -259,7 +259,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes {
 			if ("ConnectionPointReference".Equals(metaclass)) {
 				// A connection point reference is checked through the kind of the pseudostate it
 				// references, not through its own kind.
-				string kind = ((PropertyMap)child.getEntity()).getPropertyValue("@referenced_pseudostate_kind");
+				string kind = child.getEntity().getPropertyValue("@referenced_pseudostate_kind");
 				if ("entryPoint".Equals(kind) || "exitPoint".Equals(kind)) {
 					return Location;
 				}
@@ -361,7 +361,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes {
 				// Split at ':' mirrors resolveNameLabelText. Only the first two parts are used, so
 				// "a:b:c" sets the name to "a" and the submachine to "b".
 				string[] parts = newValue.Split(':');
-				string alias = ((PropertyMap)Reference.getEntity()).getPropertyValue("Alias");
+				string alias = Reference.getEntity().getPropertyValue("Alias");
 				if (alias == null || alias.Trim().Length == 0) {
 					// The edited name goes to whichever property the label showed: the alias if
 					// one is set, otherwise the model name.

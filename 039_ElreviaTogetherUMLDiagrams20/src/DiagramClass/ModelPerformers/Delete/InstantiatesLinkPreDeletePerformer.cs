@@ -23,7 +23,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers.Delete
         protected override void PreDelete (Entity link)
         {
             // The classifier entries are kept on the link's parent, not on the link.
-            Element parent = (Element)link.getParent();
+            Element parent = link.getParent();
 			IDSElement dsElemParent = DMPerformerUtil.FindDSElement(parent);
 			if(dsElemParent == null)
 				return;

@@ -26,7 +26,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers.Link
 			if(dsElemLink == null)
 				return false;
 
-			IDSElement dsElemParent = DMPerformerUtil.FindDSElement((Element)link.getParent());
+			IDSElement dsElemParent = DMPerformerUtil.FindDSElement(link.getParent());
 			if(dsElemParent == null)
 				return false;
 			// The old destination is read before the base call, because after it the link points
