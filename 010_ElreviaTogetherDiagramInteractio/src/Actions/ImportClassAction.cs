@@ -45,13 +45,13 @@ namespace Elrevia.Together.DiagramInteraction.Actions
                 // The diagram counts as read-only only when "$ReadOnly" equals bool.TrueString
                 // exactly; a missing or differently cased value leaves it writable.
                 if (instantiatedClass != null && refColl != null 
-                    && !bool.TrueString.Equals(((PropertyMap)refColl).getPropertyValue("$ReadOnly")))
+                    && !bool.TrueString.Equals(refColl.getPropertyValue("$ReadOnly")))
                 {
                     // The template is marked "$imported" so the model judges the same kind of
                     // reference that Apply will add; without the mark the check could allow what
                     // the addition vetoes.
                     Reference myRef = ModelAccess.getInstance().createReferenceTemplate();
-                    ((PropertyMap)myRef).setPropertyValue("$imported",bool.TrueString);
+                    myRef.setPropertyValue("$imported",bool.TrueString);
                     try
                     {
                         // A veto from the model means the addition is refused, so it is swallowed
@@ -85,7 +85,7 @@ namespace Elrevia.Together.DiagramInteraction.Actions
                 if (instantiatedClass != null && refColl != null)
                 {
                     Reference myRef = ModelAccess.getInstance().createReferenceTemplate();
-                    ((PropertyMap)myRef).setPropertyValue("$imported",bool.TrueString);
+                    myRef.setPropertyValue("$imported",bool.TrueString);
 
                     Reference newRef = null;
                     try

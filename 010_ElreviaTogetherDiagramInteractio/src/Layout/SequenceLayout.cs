@@ -227,7 +227,6 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 		/// </summary>
 		internal void objectsReshaped ()
 		{
-			//bug 8157
 			validateObjectPlacement();
 
 			//validate objects on x-w dimensions.
@@ -250,7 +249,6 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 				return;
 			}
 
-			//bug 8157
 			validateObjectPlacement();
 
 			//validate objects on x-w dimensions.
@@ -825,7 +823,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 		private void validateRelatedReturnLinks (Reference block)
 		{			
 			//make sure the message is branched
-			String anchorUid = (String)block.getEntity().getPropertyValue("@branchingAnchorUid");
+			String anchorUid = block.getEntity().getPropertyValue("@branchingAnchorUid");
 			if (anchorUid != null)
 			{
 				Entity anchor = block.getModel().findElement(anchorUid) as Entity;
@@ -836,7 +834,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 				}
 				
 				// the previously branched messages should also be validated
-				Entity anchorActivation = ((Link)anchor).Source as Entity;
+				Entity anchorActivation = anchor.Source as Entity;
 				IList precendingBranchedActivations = anchorActivation.getObjectPropertyValue("Branched_Activations") as IList;
 				if (precendingBranchedActivations != null)
 				{
@@ -979,7 +977,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 			{
 				// The return uses the lower of the source bottom and the branched bottom, so it
 				// clears both.
-				yPos = yPos > yPos2 ? yPos : yPos2;//bug 7981
+				yPos = yPos > yPos2 ? yPos : yPos2;
 			}
 			else // if return link destination is statement and this is not the chain end (AnchorActivation.isPresent())
 			{
@@ -993,7 +991,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 					Reference link2SourceRef = myRC.FindReferenceForOrigin(ent3);
 					link2SourceShape = getShapeForReference(link2SourceRef) as INodeShape;
 					int yPos3 = getBranchedActivationsBottom(ent3, null);
-					yPos = yPos > yPos3 ? yPos : yPos3;//bug 8145
+					yPos = yPos > yPos3 ? yPos : yPos3;
 				}
 			}
 		
@@ -1132,7 +1130,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 						Entity child = children.next();
 						if ("Message Link".Equals(child.getUniqueName().getMetaclass()))
 						{
-							String branchingAnchorUid = (String)child.getPropertyValue("@branchingAnchorUid");
+							String branchingAnchorUid = child.getPropertyValue("@branchingAnchorUid");
 							// A null anchorMessage matches every branched message, which is how
 							// the Anchor_Activation path asks for the overall lowest.
 							bool sameAnchor = (anchorMessage == null || anchorMessage.getUniqueName().getUin().Equals(branchingAnchorUid));
@@ -1972,7 +1970,7 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 		/// <param name="block">the block we need to adjust.</param>
 		private void updateConnectorsOfBranchedBlocks (Reference block)
 		{
-			Entity predecessor = ((Link)block.getEntity()).Source as Entity;
+			Entity predecessor = block.getEntity().Source as Entity;
 			IList branchedActivations = predecessor.getObjectPropertyValue("Branched_Activations") as IList;
 			
 			if (branchedActivations != null)
@@ -2145,12 +2143,12 @@ namespace Elrevia.Together.DiagramInteraction.Layout
 
 		private Reference getMessageSuccessor (Reference msg)
 		{
-			return ((Link)msg).Destination as Reference;
+			return msg.Destination as Reference;
 		}
 	
 		private Reference getMessagePredecessor (Reference msg)
 		{
-			return ((Link)msg).Source as Reference;
+			return msg.Source as Reference;
 		}
 	
 

@@ -18,7 +18,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			
 			if(isValid == true && InteractionModelUtil.IsStandardPaste(template) == false) // paste performers are not interested in instantiating the model element
 			{
-				if(((Element)template).getObjectPropertyValue("setParticipant") != null)
+				if(template.getObjectPropertyValue("setParticipant") != null)
 					return true;
 				
 				// A return is only allowed for an activation that has an incoming message and no
@@ -40,7 +40,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			Entity predMessage = (Entity) InteractionModelUtil.GetPredecessorMessage(parent);
 			// The return always ends at the predecessor message's source; a destination that
 			// matches it leaves the target unchanged.
-			Entity predMessageSource = ((Link)predMessage).Source as Entity;
+			Entity predMessageSource = predMessage.Source as Entity;
 			// valid cases: only select predecessor message, only select source activation
 			if(destination != null)
 				if(destination == predMessageSource)
@@ -58,15 +58,15 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			
 			if(newEntity != null)
 			{
-				Entity messageSource = ((Link)newEntity).Source as Entity;
+				Entity messageSource = newEntity.Source as Entity;
 				Entity link = (Entity) InteractionModelUtil.GetPredecessorMessage(messageSource);
 				// Marks the starting message as having a return arrow; the value is only written
 				// when it is not already true, and a veto is ignored.
-				if(false == bool.TrueString.Equals(((PropertyMap)link).getPropertyValue("@ReturnArrow")))
+				if(false == bool.TrueString.Equals(link.getPropertyValue("@ReturnArrow")))
 				{
 					try
 					{
-						((PropertyMap)link).setPropertyValue("@ReturnArrow", bool.TrueString);
+						link.setPropertyValue("@ReturnArrow", bool.TrueString);
 					}
 					catch(VetoException)
 					{

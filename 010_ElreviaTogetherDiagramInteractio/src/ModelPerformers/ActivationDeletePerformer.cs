@@ -13,7 +13,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 	{
 		protected override bool Delete(Entity activation)
 		{
-			if(activation == null || ((Element)activation).isDeleted() == true)
+			if(activation == null || activation.isDeleted() == true)
 				return true;
 			
 			// removes references for ExtendedActivation if there is not deletion of main activation
@@ -28,10 +28,10 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			
 			// delete sub-children
 			bool isOwnDeletion =
-				InteractionModelUtil.CheckDeleteCategory(activation, 1) == false;
+				InteractionModelUtil.CheckDeleteCategory(activation, DeleteBehaviors.SRC_ACT) == false;
 			// delete also the outgoing messages from the statement
 			bool isDependentDeletion =
-				InteractionModelUtil.CheckDeleteCategory(activation, 2) == false;
+				InteractionModelUtil.CheckDeleteCategory(activation, DeleteBehaviors.ACTIVATION) == false;
 			
 			// Each child deleted here is marked with category 2, so its own deletion knows what
 			// triggered it.
@@ -41,24 +41,24 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 				while(en.hasMoreElements() == true)
 				{
 					Entity subNode = en.next();
-					if("Activation" != subNode.getUniqueName().getMetaclass() && ((Element)subNode).isDeleted() == false)
+					if("Activation" != subNode.getUniqueName().getMetaclass() && subNode.isDeleted() == false)
 					{
-						((Element) subNode).setObjectPropertyValue("DeleteCategory", 2);
+						((Element) subNode).setObjectPropertyValue("DeleteCategory", DeleteBehaviors.ACTIVATION);
 						((Element) subNode).delete();
 					}
 				}
 			}
 			
 			// messages are not deleted if they're implicated objects of other messages
-			if(isDependentDeletion == true && ((Element)activation).getObjectPropertyValue("Anchor_Activation") == null) // just outgoing messages of statement ( "null" needed to skip activation of ExtendedMessages)
+			if(isDependentDeletion == true && activation.getObjectPropertyValue("Anchor_Activation") == null) // just outgoing messages of statement ( "null" needed to skip activation of ExtendedMessages)
 			{
 				// The incoming message is marked with category 1 before deletion so it can tell it
 				// was deleted because of its activation.
 				Entity prevMessage = (Entity) InteractionModelUtil.GetPredecessorMessage(activation);
-				if(prevMessage != null && ((Element)prevMessage).isDeleted() == false)
+				if(prevMessage != null && prevMessage.isDeleted() == false)
 				{
-					((Element)prevMessage).setObjectPropertyValue("DeleteCategory", 1);
-					((Element)prevMessage).delete();
+					prevMessage.setObjectPropertyValue("DeleteCategory", DeleteBehaviors.SRC_ACT);
+					prevMessage.delete();
 				}
 			}
 			

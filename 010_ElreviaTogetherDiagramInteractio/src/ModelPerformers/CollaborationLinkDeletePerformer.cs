@@ -14,17 +14,17 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 	{
 		protected override bool Delete(Entity collabLink)
 		{
-			if(collabLink == null || ((Element)collabLink).isDeleted())
+			if(collabLink == null || collabLink.isDeleted())
 				return true;
 			
 			// Both ends are read before the base deletion because the link is gone afterwards.
-			Entity updateRootSource = ((Element)collabLink).getParent();
-			Entity updateRootDest = ((Link)collabLink).Destination as Entity;
+			Entity updateRootSource = collabLink.getParent();
+			Entity updateRootDest = collabLink.Destination as Entity;
 			
 			bool isDeleted = base.Delete(collabLink);
 			
 			bool isDependentDeletion =
-				InteractionModelUtil.CheckDeleteCategory(collabLink, 8) == false;
+				InteractionModelUtil.CheckDeleteCategory(collabLink, InteractionDeleteCategory.NO_MESSAGES) == false;
 			
 			// the messages of my objects and messages of parents can be deleted
 			if(isDependentDeletion)
@@ -37,7 +37,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 					Entity message = betweenMessages[i] as Entity;
 					if(((Element) message).isDeleted() == false)
 					{
-						((Element) message).setObjectPropertyValue("DeleteCategory", 4);
+						((Element) message).setObjectPropertyValue("DeleteCategory", InteractionDeleteCategory.NO_COLLABORATION);
 						((Element) message).delete();
 					}
 				}

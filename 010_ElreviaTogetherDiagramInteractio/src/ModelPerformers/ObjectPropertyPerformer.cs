@@ -39,7 +39,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                     if (supplier != null)
                     {
                         // For a module supplier the parent's qualified name is used.
-                        value = (supplier.getMetaInfo().TheRegistrationClass == "rc:Module") ? ((Entity)supplier.getParent()).getPropertyValue("$qualified_name") :
+                        value = (supplier.getMetaInfo().TheRegistrationClass == "rc:Module") ? supplier.getParent().getPropertyValue("$qualified_name") :
                                     supplier.getPropertyValue("$qualified_name");
                         if (value != null)
                         {
@@ -242,12 +242,12 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                 while (children.hasMoreElements())
                 {
                     Entity child = children.next();
-                    if (((Element)child).isDeleted())
+                    if (child.isDeleted())
                         continue;
                     // Only the first live instantiates link is deleted.
                     if (ActionUtil.CheckInstantiatesLink(child))
                     {
-                        ((Element)child).delete();
+                        child.delete();
                         return;
                     }
                 }
@@ -263,7 +263,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                 while (children.hasMoreElements())
                 {
                     Entity child = children.next();
-                    if (((Element)child).isDeleted())
+                    if (child.isDeleted())
                         continue;
                     if (ActionUtil.CheckInstantiatesLink(child))
                     {

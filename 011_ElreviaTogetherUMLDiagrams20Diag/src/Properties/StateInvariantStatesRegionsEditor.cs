@@ -37,11 +37,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
             // The current value is parsed into elements so the chooser opens with them already
             // selected.
             IList curList = StateInvariantStatesRegionsHelper.ParseStatesRegions(stateInvariant, val, true);
-            IElementCollection curCol = (IElementCollection)new ElementCollection(ArrayList.Adapter((IList)curList));
+            IElementCollection curCol = new ElementCollection(ArrayList.Adapter(curList));
 
             // The chooser is rooted at the enclosing project, so any state or region in the
             // project can be picked.
-            Entity project = (Entity)ModelSearchHelper.FindParentByMetaclass(this.stateInvariant, "Project");
+            Entity project = ModelSearchHelper.FindParentByMetaclass(this.stateInvariant, "Project");
 
             StatesRegionsChooser chooser = new StatesRegionsChooser(project, curCol, myLocalizedTitle, 15039);
             // The flag stays set for as long as the modal dialog is open, and the finally block

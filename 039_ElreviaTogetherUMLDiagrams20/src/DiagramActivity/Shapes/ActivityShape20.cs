@@ -41,7 +41,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
         {
             // Frame notation is decided once, here. The swimlane boxes below exist only when it is
             // on, and ActivityViewmap triggers a rebuild when the property changes.
-            myUseFrameNotation = !((PropertyMap)reference).hasProperty("$annotation_view");
+            myUseFrameNotation = !reference.hasProperty("$annotation_view");
 
             myParameterContainer = new SimpleLayoutableShapeContainer(this, null, LCFlags.ALL);
             base.addShapeContainer(myParameterContainer);
@@ -130,8 +130,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
             // location after a move.
             if (UseFrameNotation)
             {
-                ((ContainerNodeShape)myHPartitionBox).DefaultContainer.sort(ShapeYXPositionComparer.Instance);
-                ((ContainerNodeShape)myVPartitionBox).DefaultContainer.sort(ShapeYXPositionComparer.Instance);
+                myHPartitionBox.DefaultContainer.sort(ShapeYXPositionComparer.Instance);
+                myVPartitionBox.DefaultContainer.sort(ShapeYXPositionComparer.Instance);
             }
         }
 
@@ -144,8 +144,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
             // Partitions should be placed to one of the Partition Boxes according
             // to their orientation, other children do not need offset calculation
             Point p = Point.Empty;
-            bool isHorizontal = "horizontal" == ((PropertyMap)child).getPropertyValue("$orientation");
-            String childMetaclass = ((Element)child).getUniqueName().getMetaclass();
+            bool isHorizontal = "horizontal" == child.getPropertyValue("$orientation");
+            String childMetaclass = child.getUniqueName().getMetaclass();
             switch (childMetaclass)
             {
                 case "ActivityPartition":
@@ -189,11 +189,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
                     bool isHorizontal = "horizontal" == ((PropertyMap)diagel.ElementReference).getPropertyValue("$orientation");
                     if (isHorizontal)
                     {
-                        ((ContainerNodeShape)myHPartitionBox).DefaultContainer.add(diagel, new StackLayout.Constraints(StackLayout.Constraints.USEEXTRASPACE));
+                        myHPartitionBox.DefaultContainer.add(diagel, new StackLayout.Constraints(StackLayout.Constraints.USEEXTRASPACE));
                     }
                     else
                     {
-                        ((ContainerNodeShape)myVPartitionBox).DefaultContainer.add(diagel, new StackLayout.Constraints(StackLayout.Constraints.USEEXTRASPACE));
+                        myVPartitionBox.DefaultContainer.add(diagel, new StackLayout.Constraints(StackLayout.Constraints.USEEXTRASPACE));
                     }
                     added = true;
                     break;
@@ -236,8 +236,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
                 case "ActivityPartition":
                     // The orientation may have changed since the partition was added, so it is
                     // removed from whichever box holds it.
-                    if (!(removed = ((ContainerNodeShape)myHPartitionBox).DefaultContainer.remove(diagel)))
-                        removed = ((ContainerNodeShape)myVPartitionBox).DefaultContainer.remove(diagel);
+                    if (!(removed = myHPartitionBox.DefaultContainer.remove(diagel)))
+                        removed = myVPartitionBox.DefaultContainer.remove(diagel);
                     break;
 
                 case "ActivityParameterNode20":
@@ -278,7 +278,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
                     Reference partitionReference = ActivityUtils.Model.GetPartitionReference(e, this.ElementReference);
                     if (partitionReference != null)
                     {
-                        contId.Add(((Element)partitionReference).getUniqueName().getUin());
+                        contId.Add(partitionReference.getUniqueName().getUin());
                     }
                 }
             }

@@ -36,7 +36,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
         internal string createNameLabelText()
         {
             System.Text.StringBuilder result = new System.Text.StringBuilder();
-            result.Append(((PropertyMap)ElementReference.getEntity()).getPropertyValue("$name"));
+            result.Append(ElementReference.getEntity().getPropertyValue("$name"));
 
             String attributes = TransitionInplaceUtil.getTransitionValue(this.ElementEntity);
             if (attributes != null && attributes.Trim().Length > 0)
@@ -96,9 +96,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
     {
         public static string getTransitionValue(Entity entity)
         {
-            string trigg = ((PropertyMap)entity).getPropertyValue("@__trigger");
-            string eff = ((PropertyMap)entity).getPropertyValue("@__effect");
-            string guard = ((PropertyMap)entity).getPropertyValue("@guard");
+            string trigg = entity.getPropertyValue("@__trigger");
+            string eff = entity.getPropertyValue("@__effect");
+            string guard = entity.getPropertyValue("@guard");
 
             System.Text.StringBuilder result = new System.Text.StringBuilder();
             if (trigg != null && trigg.Trim().Length != 0)
@@ -129,9 +129,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
 
             // All three properties are checked before anything is written, so a vetoed one leaves
             // the other two unchanged.
-            return InplaceUtils.canSetPropertyValue((Element)entity, "@__trigger", trigg, null)
-                && InplaceUtils.canSetPropertyValue((Element)entity, "@__effect", eff, null)
-                && InplaceUtils.canSetPropertyValue((Element)entity, "@guard", guard, null);
+            return InplaceUtils.canSetPropertyValue(entity, "@__trigger", trigg, null)
+                && InplaceUtils.canSetPropertyValue(entity, "@__effect", eff, null)
+                && InplaceUtils.canSetPropertyValue(entity, "@guard", guard, null);
         }
 
         public static void setTransitionValue(string display, Reference reference)
