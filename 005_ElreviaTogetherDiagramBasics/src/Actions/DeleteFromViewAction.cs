@@ -385,8 +385,6 @@ namespace Elrevia.Together.Diagram.Basics.Actions
 
 			{
 
-				//Code used for OBE-50682
-
 				if (subject.getUniqueName().getMetaclass() == "AssociationClass")
 
 				{
@@ -446,8 +444,6 @@ namespace Elrevia.Together.Diagram.Basics.Actions
 					}
 
 				}
-
-				// end of the code used for OBE-50682
 
 				subject.delete();
 
