@@ -126,7 +126,7 @@ namespace Elrevia.Together.ModelPerformers.Link
 					}
 					if(newDest != null)
 					{						
-						// fix for Jbuilder bug 10069: Implicit packages : Conversion client crashed if set invalid link				
+						// Implicit packages: Conversion client crashed if set invalid link				
                         Entity linkOwner = link.getParent();
 						// Both the circular-inheritance check and the creation check must pass,
 						// with the link's owner taken as the inheritor.
@@ -150,7 +150,6 @@ namespace Elrevia.Together.ModelPerformers.Link
 				SciElement theTargetSciElement = SciHelperAccess.SciHelper.FindSciElement((Element)newDest);
 				SciInheritance theGeneralizationLink = SciHelperAccess.SciHelper.FindSciElement(link) as SciInheritance;
 				SciClass theInheritor = theGeneralizationLink.Inheritor;
-				// Bug 6059
 				if(!theGeneralizationLink.CanDelete())
 				{
 					myErrorExplanation = "Cannot delete old inheritance";

@@ -105,7 +105,6 @@ namespace Elrevia.Together.ModelPerformers.Link
 			// beforehand.
 			SciClass theInheritor = theImplementationLink.Inheritor;
 			SciElement theReferencedElement = theImplementationLink.ReferencedElement;
-			// Bug 6059
 			if(!theImplementationLink.CanDelete())
 			{
 				myErrorExplanation = "Cannot delete old inheritance";
