@@ -424,9 +424,9 @@ namespace Elrevia.Together.ModelPerformers
 					
 						if (el is SciMember)
 						{
-                            // Bug 82263: Protect properties are now treated as class properties by suchannel
-                            //            so whenever a protect property acces:x is changed we needs to update class
-							// Bug 78665: update "$interfaceConstructor" of the parent in case of del/add on interface bodies
+                            // Protect properties are now treated as class properties by suchannel
+                            // so whenever a protect property acces:x is changed we needs to update class
+							// Update "$interfaceConstructor" of the parent in case of del/add on interface bodies
 							mySciDelta.registerChanged(delta, ((SciMember) el).ContainingClass);                            
 						}
 						else if (el is SciTypeDef)
@@ -437,12 +437,11 @@ namespace Elrevia.Together.ModelPerformers
 						}
 						else if (el is SciClass)
 						{
-                            // Bug 82263: Add class to change set so typedefs can be added to packages whose only content is a typedef
+                            // Add class to change set so typedefs can be added to packages whose only content is a typedef
 						    SciClass containingClass = ((SciClass) el).ContainingClass;
                             if (containingClass != null)
 						        mySciDelta.registerChanged(delta, containingClass);
 
-							// handle ticket #92142
 							bool elIsAssociationClass = SciUtils.IsAssociationClass((SciClass)el);
 							bool itemHasStereotypeAssociationClass = false;
 							Entity item = SciHelperAccess.SciHelper.FindModelNode((SciObject)el) as Entity;
@@ -519,7 +518,7 @@ namespace Elrevia.Together.ModelPerformers
 							mySciDelta.registerAdded(el);
 							mySciDelta.registerChanged(delta, ((SciInheritance) el).Inheritor);
 							break;
-                        //typedef must be handled same as classifiers; bug 28956
+                        //typedef must be handled same as classifiers
 						case SciElementKind.SciClass:
 						case SciElementKind.SciInterface:
 						case SciElementKind.SciStruct:

@@ -129,7 +129,7 @@ namespace Elrevia.Together.ModelPerformers.Properties
         {
             bool updated = false;
 
-            // bug #4726: all properties are stripped of leading / trailing blanks since blanks are invalid
+            // All properties are stripped of leading / trailing blanks since blanks are invalid
             // in language model element names and that is what consumes the values later on.
             string newPropValue = propValue.Trim();
 
