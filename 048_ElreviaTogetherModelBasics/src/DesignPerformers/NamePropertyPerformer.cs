@@ -33,7 +33,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 
         protected override bool CanSetValue(Element element, string propName, string propValue, Element template)
         {
-            if(propValue != null) // issue 215108:[Report Engine] The main menu is crash when i input the content of the model name is java keyword and operation name is blank.            
+            if(propValue != null)
                 propValue = propValue.Trim();
                 
             bool okToSet = base.CanSetValue( element, propName, propValue, template );

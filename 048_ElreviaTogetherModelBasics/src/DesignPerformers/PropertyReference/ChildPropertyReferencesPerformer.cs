@@ -63,7 +63,6 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers.PropertyReference
                             break;
                         }
 
-                        // ******************************* Issue 234326 ******************************** //
                         // In EE, you cannot rename a referential object.                               //
                         // So for property-references we will find those that are             		    //
                         // already resolved and refers to an object with the same $name                 //
@@ -111,7 +110,6 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers.PropertyReference
                         ret.Add(propertyProxyDescriptor);
                     }
                 }
-                // ***************************************** End Issue 234326 *************************************** //
             }
             return ret;
         }
