@@ -683,11 +683,11 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
                     myHidden = value;
                     if (myHidden)
                     {
-                        this.updateEventCategory(131200);
+                        this.updateEventCategory(EventCategory.INVISIBLE | ExtendedEventCategory.HIDDEN);
                     }
                     else
                     {
-                        this.updateEventCategory(65600);
+                        this.updateEventCategory(EventCategory.VISIBLE | ExtendedEventCategory.SHOWN);
                     }
                     this.changed();
                 }
@@ -709,11 +709,11 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 
             if (hidden)
             {
-                this.updateEventCategory(131072);
+                this.updateEventCategory(ExtendedEventCategory.HIDDEN);
             }
             else
             {
-                this.updateEventCategory(65536);
+                this.updateEventCategory(ExtendedEventCategory.SHOWN);
             }
 
             this.changed();

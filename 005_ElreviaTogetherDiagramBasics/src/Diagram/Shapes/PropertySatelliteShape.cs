@@ -210,7 +210,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 			if (flag || string.Compare(this.LabelShape.Text, text) != 0)
 			{
 				this.myTextShape.Text = text;
-				this.updateEventCategory(2);
+				this.updateEventCategory(EventCategory.SIZE);
 			}
 		}
 		public override System.Collections.Specialized.StringCollection getLabelCollection()

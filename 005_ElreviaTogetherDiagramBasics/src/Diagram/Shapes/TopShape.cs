@@ -572,7 +572,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes {
                 // same category is used by Selected.
                 willChange();
                 myBackgroundArea = value;
-                changed(4);
+                changed(EventCategory.STYLE);
             }
         }
 
@@ -709,7 +709,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes {
                     mySelected = value;
                     willChange();
                     OnSelected(mySelected);
-                    changed(4);
+                    changed(EventCategory.STYLE);
                     if (selectionChanged != null) {
                         selectionChanged(this);
                     }
@@ -758,9 +758,9 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes {
                 if (value != myHidden) {
                     myHidden = value;
                     if (myHidden) {
-                        updateEventCategory(131200);
+                        updateEventCategory(EventCategory.INVISIBLE | ExtendedEventCategory.HIDDEN);
                     } else {
-                        updateEventCategory(65600);
+                        updateEventCategory(EventCategory.VISIBLE | ExtendedEventCategory.SHOWN);
                     }
                     this.changed();
                 }
@@ -778,7 +778,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes {
                     // just clears the flag.
                     if (value) {
                         Diagram.moveNodeToBack(this);
-                        updateEventCategory(24);
+                        updateEventCategory(EventCategory.ADD_REMOVE);
                     }
                 }
             }
@@ -794,23 +794,23 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes {
         protected void checkVisibilityCategories(int category) {
             // The hide bits take precedence over the show bits in each pair. Show bits are passed
             // on only when this shape is itself visible.
-            if (checkCategory(category, 128)) {
-                updateEventCategory(128);
-            } else if (checkCategory(category, 64) && Visible) {
-                updateEventCategory(64);
+            if (checkCategory(category, EventCategory.INVISIBLE)) {
+                updateEventCategory(EventCategory.INVISIBLE);
+            } else if (checkCategory(category, EventCategory.VISIBLE) && Visible) {
+                updateEventCategory(EventCategory.VISIBLE);
             }
 
-            if (checkCategory(category, 131072)) {
-                updateEventCategory(131072);
-            } else if (checkCategory(category, 65536) && Visible) {
-                updateEventCategory(65536);
+            if (checkCategory(category, ExtendedEventCategory.HIDDEN)) {
+                updateEventCategory(ExtendedEventCategory.HIDDEN);
+            } else if (checkCategory(category, ExtendedEventCategory.SHOWN) && Visible) {
+                updateEventCategory(ExtendedEventCategory.SHOWN);
             }
         }
 
         protected override bool checkForLayoutDemand(int category) {
             // Categories 131072 and 65536 (sum 196608), raised by Hidden, also require layout.
             return base.checkForLayoutDemand(category)
-                || checkCategory(category, 196608);
+                || checkCategory(category, ExtendedEventCategory.SHOWN | ExtendedEventCategory.HIDDEN);
         }
 
         public virtual bool IsBoundsPersistent {

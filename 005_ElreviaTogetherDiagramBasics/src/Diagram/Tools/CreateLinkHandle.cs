@@ -40,7 +40,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
                 // handle areas are both invalidated.
                 myHandle.Owner.willChange();
                 myHandle.PositionSide = NewPosition;
-                myHandle.Owner.changed(4);
+                myHandle.Owner.changed(EventCategory.STYLE);
             }
             public Position NewPosition { get { return myPosition; } set { myPosition = value; } }
         }
@@ -423,7 +423,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
                     if (DynamicPosition) {
                         //make changes to repaint gui
                         Owner.willChange();
-                        Owner.changed(4);
+                        Owner.changed(EventCategory.STYLE);
                     }
                 }
             }

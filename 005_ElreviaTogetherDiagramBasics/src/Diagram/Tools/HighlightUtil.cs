@@ -12,7 +12,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
         public static void addHighlight(IDiagramView diagram, IDiagramElement node) {
             if ((node != null) && (!node.Highlighted)) {
                 node.Highlighted = true;
-                node.changed(4);
+                node.changed(EventCategory.STYLE);
             }
             if (diagram != null) {
                 diagram.repaintImmediately();
@@ -21,7 +21,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
         public static void removeHighlight(IDiagramView diagram, IDiagramElement node) {
             if ((node != null) && (node.Highlighted)) {
                 node.Highlighted = false;
-                node.changed(4);
+                node.changed(EventCategory.STYLE);
             }
             if (diagram != null) {
                 diagram.repaintImmediately();
