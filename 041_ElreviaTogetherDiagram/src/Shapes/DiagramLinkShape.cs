@@ -282,7 +282,7 @@ namespace Elrevia.Together.Diagram.Shapes
                     }
                 }
             }
-            this.changed(4);
+            this.changed(EventCategory.STYLE);
         }
 
 
@@ -320,7 +320,7 @@ namespace Elrevia.Together.Diagram.Shapes
                     this.selected = value;
                     this.willChange();
                     this.OnSelected(selected);
-                    this.changed(4);
+                    this.changed(EventCategory.STYLE);
                     if (SelectionChanged != null)
                         SelectionChanged(this);
                 }
@@ -429,14 +429,14 @@ namespace Elrevia.Together.Diagram.Shapes
         {
             // Participant changes outside categories 131072 and 65536 become a 512 update, but
             // only while the link is visible.
-            if (this.checkCategory(category, 3) && !this.checkCategory(category, 131072) && !this.checkCategory(category, 65536) && this.Visible)
+            if (this.checkCategory(category, EventCategory.BOUNDS) && !this.checkCategory(category, ExtendedEventCategory.HIDDEN) && !this.checkCategory(category, ExtendedEventCategory.SHOWN) && this.Visible)
             {
-                this.updateEventCategory(512);
+                this.updateEventCategory(EventCategory.LINK_PARTICIPANT_CHANGED);
             }
             this.checkVisibilityCategories(category);
             // An end hidden or shown takes the link out of the layout or back in at once, as a
             // parent's change does; else it is told only with the link's next change.
-            if (this.checkCategory(category, 196608))
+            if (this.checkCategory(category, ExtendedEventCategory.SHOWN | ExtendedEventCategory.HIDDEN))
                 this.changed();
         }
 
@@ -448,22 +448,22 @@ namespace Elrevia.Together.Diagram.Shapes
         {
             // Just in case some attributes are set before constructing the view,
             // and the view is not set after that ==> no one will update the layout
-            if (this.checkCategory(category, 128))
+            if (this.checkCategory(category, EventCategory.INVISIBLE))
             {
-                this.updateEventCategory(128);
+                this.updateEventCategory(EventCategory.INVISIBLE);
             }
-            else if (this.checkCategory(category, 64) && this.Visible)
+            else if (this.checkCategory(category, EventCategory.VISIBLE) && this.Visible)
             {
-                this.updateEventCategory(64);
+                this.updateEventCategory(EventCategory.VISIBLE);
             }
 
-            if (this.checkCategory(category, 131072))
+            if (this.checkCategory(category, ExtendedEventCategory.HIDDEN))
             {
-                this.updateEventCategory(131072);
+                this.updateEventCategory(ExtendedEventCategory.HIDDEN);
             }
-            else if (this.checkCategory(category, 65536) && this.Visible)
+            else if (this.checkCategory(category, ExtendedEventCategory.SHOWN) && this.Visible)
             {
-                this.updateEventCategory(65536);
+                this.updateEventCategory(ExtendedEventCategory.SHOWN);
             }
 
         }

@@ -23,11 +23,11 @@ namespace Elrevia.Together.Diagram.Shapes
          {
             // 131200 is 131072 + 128, the two categories taken over on hiding; 65600 below is
             // 65536 + 64 for showing.
-            shape.updateEventCategory(131200);
+            shape.updateEventCategory(EventCategory.INVISIBLE | ExtendedEventCategory.HIDDEN);
          }
          else
          {
-            shape.updateEventCategory(65600);
+            shape.updateEventCategory(EventCategory.VISIBLE | ExtendedEventCategory.SHOWN);
          }
          if (shape is IDElementContainerSet)
          {

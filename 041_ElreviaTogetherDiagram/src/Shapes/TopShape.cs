@@ -585,7 +585,7 @@ namespace Elrevia.Together.Diagram.Shapes
             // repainted.
             willChange();
             backgroundPropertyArea = value;
-            changed(4);
+            changed(EventCategory.STYLE);
          }
       }
 
@@ -787,7 +787,7 @@ namespace Elrevia.Together.Diagram.Shapes
                isSelected = value;
                willChange();
                OnSelected(isSelected);
-               changed(4);
+               changed(EventCategory.STYLE);
                if (onSelectionChanged != null)
                {
                   onSelectionChanged(this);
@@ -880,7 +880,7 @@ namespace Elrevia.Together.Diagram.Shapes
                if (value)
                {
                   Diagram.moveNodeToBack(this);
-                  updateEventCategory(24);
+                  updateEventCategory(EventCategory.ADD_REMOVE);
                }
             }
          }
@@ -906,32 +906,32 @@ namespace Elrevia.Together.Diagram.Shapes
       protected void checkVisibilityCategories(int category)
       {
          //visibility issues
-         if (checkCategory(category, 128))
+         if (checkCategory(category, EventCategory.INVISIBLE))
          {
-            updateEventCategory(128);
+            updateEventCategory(EventCategory.INVISIBLE);
          }
          else
          {
-            if (checkCategory(category, 64))
+            if (checkCategory(category, EventCategory.VISIBLE))
             {
                if (Visible)
                {
-                  updateEventCategory(64);
+                  updateEventCategory(EventCategory.VISIBLE);
                }
             }
          }
 
-         if (checkCategory(category, 131072))
+         if (checkCategory(category, ExtendedEventCategory.HIDDEN))
          {
-            updateEventCategory(131072);
+            updateEventCategory(ExtendedEventCategory.HIDDEN);
          }
          else
          {
-            if (checkCategory(category, 65536))
+            if (checkCategory(category, ExtendedEventCategory.SHOWN))
             {
                if (Visible)
                {
-                  updateEventCategory(65536);
+                  updateEventCategory(ExtendedEventCategory.SHOWN);
                }
             }
          }
@@ -941,7 +941,7 @@ namespace Elrevia.Together.Diagram.Shapes
       protected override bool checkForLayoutDemand(int category)
       {
          // 196608 is 131072 + 65536, so either of those categories also requires a layout.
-         return base.checkForLayoutDemand(category) || checkCategory(category, 196608);
+         return base.checkForLayoutDemand(category) || checkCategory(category, ExtendedEventCategory.SHOWN | ExtendedEventCategory.HIDDEN);
       }
       #endregion
 

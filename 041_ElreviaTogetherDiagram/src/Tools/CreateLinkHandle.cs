@@ -503,7 +503,7 @@ namespace Elrevia.Together.Diagram.Tools
 						Owner.willChange();
 						// With a dynamic position the handle slides along its side, so the owner
 						// is redrawn on every move.
-						Owner.changed(4);
+						Owner.changed(EventCategory.STYLE);
 					}
 				}
 			}
@@ -649,7 +649,7 @@ namespace Elrevia.Together.Diagram.Tools
 				handle.CurrentPosition = NewPosition;
 				// Owner.willChange and Owner.changed bracket the position change so the owner
 				// redraws with the handle on its new side.
-				handle.Owner.changed(4);
+				handle.Owner.changed(EventCategory.STYLE);
 			}
 
 			public Position NewPosition 
