@@ -1437,7 +1437,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             finally
             {
                 dstLink.EventsLocked = false;
-				dstLink.changed(3);
+				dstLink.changed(EventCategory.BOUNDS);
             }
             return true;
         }
