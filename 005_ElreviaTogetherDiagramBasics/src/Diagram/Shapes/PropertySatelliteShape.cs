@@ -191,23 +191,23 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 			}
 			// Set when the wrap width changes, so the text is reassigned and relaid out even if
 			// the string is the same.
-			bool flag = false;
+			bool wrapWidthChanged = false;
 			object option = this.Diagram.getOption("Diagram.LinksLabelsWrap");
 			if (option != null)
 			{
 				// The options are unboxed directly, so they must be stored as bool and int; the
 				// width is read only when wrapping is configured.
 				this.myTextShape.WordWrap = ((bool)option);
-				object option2 = this.Diagram.getOption("Diagram.LinksLabelsWrapWidth");
-				if (option2 != null)
+				object wrapWidthOption = this.Diagram.getOption("Diagram.LinksLabelsWrapWidth");
+				if (wrapWidthOption != null)
 				{
-					flag = (this.myTextShape.WordWrapWidth != ((int)option2));
-					this.myTextShape.WordWrapWidth = ((int)option2);
+					wrapWidthChanged = (this.myTextShape.WordWrapWidth != ((int)wrapWidthOption));
+					this.myTextShape.WordWrapWidth = ((int)wrapWidthOption);
 				}
 			}
 			// string.Compare treats null as less than any string, so a null value differs from an
 			// empty label and triggers an update.
-			if (flag || string.Compare(this.LabelShape.Text, text) != 0)
+			if (wrapWidthChanged || string.Compare(this.LabelShape.Text, text) != 0)
 			{
 				this.myTextShape.Text = text;
 				this.updateEventCategory(EventCategory.SIZE);
