@@ -106,7 +106,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 		protected override Size getOptimizedPreferredSize(Size size)
 		{
 			Size result = base.getOptimizedPreferredSize(size);
-			int num = 0;
+			int widestDecorator = 0;
 			if (base.Decorators != null)
 			{
 				IDictionaryEnumerator enumerator = (base.Decorators.GetEnumerator() as IDictionaryEnumerator);
@@ -115,11 +115,11 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 					// Only decorators whose value is true count toward the extra width.
 					if ((bool)enumerator.Value)
 					{
-						num = System.Math.Max(num, (enumerator.Key as IShapeDecorator).getBounds((IShape)this).Width);
+						widestDecorator = System.Math.Max(widestDecorator, (enumerator.Key as IShapeDecorator).getBounds((IShape)this).Width);
 					}
 				}
 			}
-			result.Width += num;
+			result.Width += widestDecorator;
 			return result;
 		}
 		public INodeShape NodeShape
