@@ -51,7 +51,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub {
 			    // Formattable values use the invariant culture so numbers like 1.5 are never
 			    // written as "1,5".
 			    if ( item.Value is IFormattable ){
-				    result = ((IFormattable)(object)item.Value).ToString(null, CultureInfo.InvariantCulture);
+				    result = ((IFormattable)item.Value).ToString(null, CultureInfo.InvariantCulture);
 			    }else {
 				    result = toString(item.Value);
 			    }
