@@ -335,7 +335,7 @@ namespace Elrevia.Together.ModelPerformers.scihelper
 				SciUserData ud = sciObject.UserData;
 				if (ud != null)
 				{
-					object myid = (object)ud[KEY_LINK_MODELID];
+					object myid = ud[KEY_LINK_MODELID];
 					if (myid != null)
 					{
 						ret = (int)myid;
