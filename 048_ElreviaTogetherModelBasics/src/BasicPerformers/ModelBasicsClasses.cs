@@ -107,7 +107,7 @@ namespace Elrevia.Together.ModelBasics.BasicPerformers
 					}
 				}
 			}
-			((PropertyCache)(object)entity).ClearPropertyCache(null, true);
+			((PropertyCache)entity).ClearPropertyCache(null, true);
 		}
 
 		protected string getLocalizedMetaclassName(string regClass)
