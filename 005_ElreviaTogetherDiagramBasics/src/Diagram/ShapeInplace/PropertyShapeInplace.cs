@@ -73,8 +73,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace
         string value = ((PropertyMap) Reference.getEntity()).getPropertyValue (PropertyName);
         // A converter can hide a value: ExcludeConverter shows null for its excluded value, which
         // then counts as empty.
-        string display = (PropertyConverter == null) ? value : PropertyConverter.ConvertToDisplayValue(value);
-        return display;
+        return (PropertyConverter == null) ? value : PropertyConverter.ConvertToDisplayValue(value);
       }
     }
 
