@@ -35,8 +35,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
         /// </summary>
         public override Point getChildOffset(Reference child) 
         {
-            Point offset = ((Elrevia.Together.DrawingSurface.Shapes.Shape) ContentShape).Location;
-            return offset;
+            return ((Elrevia.Together.DrawingSurface.Shapes.Shape) ContentShape).Location;
         }
 
         public ContainerNodeShape ContentShape 
