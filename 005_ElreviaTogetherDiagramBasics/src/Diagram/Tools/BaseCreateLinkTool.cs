@@ -458,8 +458,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools
 				VisibleElement.Checker, 
 				applicableShape
 			};
-			Elrevia.Together.Diagram.Basics.Diagram.IDiagramElement diagramElement = this.Diagram.findElement(this.Diagram.RootDiagramNode, x, y, shapes);
-			return diagramElement;
+			return this.Diagram.findElement(this.Diagram.RootDiagramNode, x, y, shapes);
 		}
 		private bool IsNodeSuitableAsParticipant(Elrevia.Together.DrawingSurface.IShape shape, bool sourceKind)
 		{
@@ -486,8 +485,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools
 			IDiagramElement diagramElement = data[0] as IDiagramElement;
 			Entity elementEntity = diagramElement.ElementEntity;
 			// The tool's own hook runs first and short-circuits the action's check.
-			bool result = this.CanAcceptDestination(this.myContext, diagramElement, this.LastActualPoint) && this.myAction.CanAcceptDestination(this.myContext, elementEntity);
-			return result;
+			return this.CanAcceptDestination(this.myContext, diagramElement, this.LastActualPoint) && this.myAction.CanAcceptDestination(this.myContext, elementEntity);
 		}
 		protected virtual bool CanAcceptDestination(IActionContext context, IDiagramElement dst, Point atPoint)
 		{
