@@ -347,8 +347,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
 		#endregion
 
 		private IDiagramElement findSuitableNewNode(int x,int y) {
-			IDiagramElement node = Diagram.findElement(Diagram.RootDiagramNode,x,y,new ApplicableShape[] { SkipReferencedPropertyElement.Checker,IsSuitableNewNode});
-			return node;
+			return Diagram.findElement(Diagram.RootDiagramNode,x,y,new ApplicableShape[] { SkipReferencedPropertyElement.Checker,IsSuitableNewNode});
 		}
 
 		private bool IsSuitableNewNode(IShape shape) {
@@ -366,8 +365,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools {
 			// moves, and the end node otherwise.
 			IDiagramElement node = (myChangeDest ? myStartNode : myEndNode) as IDiagramElement;
 
-			Point point = node.getConnectionPoint(dragPoint);
-			return point;
+			return node.getConnectionPoint(dragPoint);
 		}
 
 		#region IAutoScrollClient members
