@@ -15,8 +15,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Tools
 
 	public ITool createTool()
 	{
-	  ITool tool = new BaseSelectAreaTool();
-	  return tool;
+	  return new BaseSelectAreaTool();
 	}
   }
 }
