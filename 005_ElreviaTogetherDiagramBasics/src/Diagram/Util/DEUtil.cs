@@ -154,8 +154,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Util {
 			// Another element with the same Id on the diagram makes this false; only the very
 			// instance registered under that Id counts.
 			IDiagramElement tmpDiagEl = diagel.Diagram.getDiagramElement(diagel.Id);
-			bool result = tmpDiagEl != null && object.ReferenceEquals(diagel, tmpDiagEl);
-			return result;
+			return tmpDiagEl != null && object.ReferenceEquals(diagel, tmpDiagEl);
 		}
 
 
