@@ -69,8 +69,7 @@ namespace Elrevia.Together.Diagram.Basics.Toolbar
 		{
 			object val = ConfigUtil.GetConfigOptionValue(myConfig, "Diagram.DetailLevel");
 			// A missing value or one of another type falls back to Medium.
-			DiagramDetail result = (val == null || !(val is DiagramDetail)) ? DiagramDetail.Medium : (DiagramDetail)val;
-			return result;
+			return (val == null || !(val is DiagramDetail)) ? DiagramDetail.Medium : (DiagramDetail)val;
 		}
 	}
 }
