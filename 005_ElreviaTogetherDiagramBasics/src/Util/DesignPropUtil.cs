@@ -308,8 +308,7 @@ namespace Elrevia.Together.Diagram.Basics.Util
         public static Rectangle GetNodeBounds(Reference reference)
         {
             string bounds = ((PropertyMap)reference).getPropertyValue("bounds");
-            Rectangle rnode = createPositionsFromBounds(bounds);
-            return rnode;
+            return createPositionsFromBounds(bounds);
         }
 
         public static void Save(IDiagramElement elem)
@@ -559,8 +558,7 @@ namespace Elrevia.Together.Diagram.Basics.Util
         {
             string strValue1 = ((PropertyMap)reference).getPropertyValue("order" + propSuffix);
             // A missing "order"+propSuffix property means the compartment is not ordered.
-            bool value_ordered = strValue1 != null && Convert.ToBoolean(strValue1);
-            return value_ordered;
+            return strValue1 != null && Convert.ToBoolean(strValue1);
         }
 
         public static void SaveCompartmentOrdered(Reference reference, string propSuffix, bool value)
