@@ -481,8 +481,7 @@ namespace Elrevia.Together.Diagram.Core
 
         public Boolean IsDirty()
         {
-            Boolean dirty = DesignModelAccess.Model.IsDirty(this.DiagramID);
-            return dirty;
+            return DesignModelAccess.Model.IsDirty(this.DiagramID);
         }
 
 
@@ -726,15 +725,13 @@ namespace Elrevia.Together.Diagram.Core
 
         private IActionContext getActionContext()
         {
-            IActionContext result = ActionsAccess.ContextCreator.CreateContext(ActionUseArea.SELECTION, true);
-            return result;
+            return ActionsAccess.ContextCreator.CreateContext(ActionUseArea.SELECTION, true);
         }
 
 
         private IAction getAction(string actionId)
         {
-            IAction action = ActionsAccess.ActionRegistry.GetAction(actionId);
-            return action;
+            return ActionsAccess.ActionRegistry.GetAction(actionId);
         }
 
 
