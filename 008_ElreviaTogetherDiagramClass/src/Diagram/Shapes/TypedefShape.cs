@@ -65,8 +65,7 @@ namespace Elrevia.Together.DiagramClass.Diagram.Shapes
 		{
 			// The label shows the element's "$inplace_string" property; the reference must be a
 			// PropertyMap, or the cast throws.
-			String inplString = ((PropertyMap)this.ElementReference).getPropertyValue("$inplace_string");			
-			return inplString;
+			return ((PropertyMap)this.ElementReference).getPropertyValue("$inplace_string");
 		}
 
 		/// <summary>
