@@ -49,8 +49,7 @@ namespace Elrevia.Together.DiagramClass.ModelPerformers.Properties
         protected override bool CanSetValue(Element element, string propName, string propValue, Element template)
         {
             // The value is derived from the unique name, so it can never be set.
-            bool canSet = false;
-            return canSet;
+            return false;
         }
 
         protected override Property SetValue(Element element, string propName, string propValue, Element template)
