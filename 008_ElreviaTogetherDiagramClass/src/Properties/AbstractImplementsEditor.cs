@@ -80,8 +80,7 @@ namespace Elrevia.Together.DiagramClass.Properties
         /// <returns>An instance of an interface chooser</returns>
         protected virtual InterfacesChooser CreateInterfaceChooser(AbstractImplementsEditor abstractImplementsEditor, string p1, IElementCollection enumeration, int myHelpKeyword, string myPropertyName, Element myElement)
         {
-            InterfacesChooser res = new InterfacesChooser(this, GetTitle(), enumeration, myHelpKeyword, myPropertyName, myElement);
-            return res;
+            return new InterfacesChooser(this, GetTitle(), enumeration, myHelpKeyword, myPropertyName, myElement);
         }
 
         /// <summary>
