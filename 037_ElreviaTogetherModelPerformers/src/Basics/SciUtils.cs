@@ -1558,8 +1558,7 @@ namespace Elrevia.Together.ModelPerformers.Basics
 
     public static SciElement FindDependencyLinkPropertyStorage(Element link)
     {
-        SciElement sciLink = SciHelper.FindSciElement(link);
-        return sciLink;
+        return SciHelper.FindSciElement(link);
     }
 
     public static bool IsAutoDependencyLink(Element link)
@@ -2328,8 +2327,7 @@ namespace Elrevia.Together.ModelPerformers.Basics
         string qualName = ns.QualifiedName;
         // Example: namespace "A.B" under "root" on Windows gives "root\A\B".
         string relativePath = qualName.Replace( ".", System.IO.Path.DirectorySeparatorChar.ToString() );
-        string folder = System.IO.Path.Combine( projectFolder, relativePath );
-        return folder;
+        return System.IO.Path.Combine( projectFolder, relativePath );
         
     }
 
