@@ -64,14 +64,12 @@ namespace Elrevia.Together.ModelPerformers.Properties
         /// </summary>
         protected override bool CanSetValue(Element element, string propName, string propValue, Element template)
         {
-            bool canSet = false;
-            return canSet;
+            return false;
         }
 
         protected override PropertyEnumeration Properties(Element element, string propName)
         {
-            PropertyEnumeration enumeration = base.Properties(element, propName);
-            return enumeration;
+            return base.Properties(element, propName);
         }
 
         /// <summary>
