@@ -103,8 +103,7 @@ namespace Elrevia.Together.ModelPerformers.Properties.Inplace
                                     : getUmlFormatString(detail);
             // Any detail level not matched in the switch leaves the format null, and String.Format
             // would then throw.
-            String res = System.String.Format(formatString, parameters);
-            return res;
+            return System.String.Format(formatString, parameters);
         }
 
         private static string getUmlFormatString(DiagramDetail detail)
