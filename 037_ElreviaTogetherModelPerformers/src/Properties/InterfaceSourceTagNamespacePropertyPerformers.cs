@@ -525,8 +525,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
                   private DesignModel.DSModel.IDSElement FindPackageRef(Element thePackage) {
                           OpenAPI3.Model.Elements.Entity entity = ModelSearchHelper.GetEntity(thePackage);
                           // The cast throws if the design element found is not an IDSPackage.
-                          DesignModel.DSModel.IDSPackage dsPackage = (DesignModel.DSModel.IDSPackage)DMPerformerUtil.FindDSElement(entity);
-                          return dsPackage;
+                          return (DesignModel.DSModel.IDSPackage)DMPerformerUtil.FindDSElement(entity);
                   }
 
                   private string GetDSProperty(Element element, string propName){
