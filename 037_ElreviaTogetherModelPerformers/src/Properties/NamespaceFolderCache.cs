@@ -49,8 +49,7 @@ namespace Elrevia.Together.ModelPerformers.Properties{
 				return null;
 			}
 			Hashtable folderTable = getFolderTable(project);
-			string result = (string)folderTable[qualifiedName];
-			return result;
+			return (string)folderTable[qualifiedName];
 		}
 
 		public string getProjectRoot(string projectName)
