@@ -299,8 +299,7 @@ namespace Elrevia.Together.ModelPerformers.Properties{
 					diagPart=refCol.properties(propName);
 				}
 			}
-			PropertyEnumeration result=(diagPart==null)?propEnum: PropertyEnumerationMerger.createMerged(new PropertyEnumeration[] { propEnum, diagPart});
-			return result;
+			return (diagPart==null)?propEnum: PropertyEnumerationMerger.createMerged(new PropertyEnumeration[] { propEnum, diagPart});
 		}
 
 		/// <summary>
