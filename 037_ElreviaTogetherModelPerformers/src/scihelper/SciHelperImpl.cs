@@ -21,8 +21,7 @@ namespace Elrevia.Together.ModelPerformers.scihelper
         public UniqueName getLinkedDescriptor (SciObject sciObject)
         {
             // Returns null when nothing is stored or the stored value is not a UniqueName.
-            UniqueName descr = sciObject.UserData[LINKED_DESCRIPTOR] as UniqueName;
-            return descr;
+            return sciObject.UserData[LINKED_DESCRIPTOR] as UniqueName;
         }
 
         public void setLinkedDescriptor (SciObject sciObject, UniqueName descriptor)
@@ -549,8 +548,7 @@ namespace Elrevia.Together.ModelPerformers.scihelper
 		{
 			// References are resolved to the entity they point to, so callers see the target
 			// rather than the reference.
-			Entity entity = element is Reference ? ((Reference) element).getEntity() : element as Entity;
-			return entity;
+			return element is Reference ? ((Reference) element).getEntity() : element as Entity;
 		}
 
 		/// <summary>
