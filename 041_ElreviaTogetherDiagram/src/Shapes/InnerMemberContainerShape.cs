@@ -202,8 +202,7 @@ public abstract class InnerMemberContainerShape : ContainerNodeShape, IDNode, ID
 
   protected virtual ILayoutableShapeContainer createDefaultShapeContainer()
   {
-    SimpleLayoutableShapeContainer container = new SimpleLayoutableShapeContainer(this, new StackLayout(), new LCFlags());
-    return container;
+    return new SimpleLayoutableShapeContainer(this, new StackLayout(), new LCFlags());
   }
 
   /// <summary>
