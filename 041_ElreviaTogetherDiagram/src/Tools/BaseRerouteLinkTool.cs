@@ -221,8 +221,7 @@ namespace Elrevia.Together.Diagram.Tools
 			// The glue point lies on the end that stays fixed: the source when the destination
 			// moves, and the destination when the source moves.
 			IDElement ce = myChangeDest ? myStartNode : myEndNode;
-			Point p = ce.getConnectionPoint(dragPoint);
-			return p;
+			return ce.getConnectionPoint(dragPoint);
 		}
 
 		protected IDDrawing Diagram 
