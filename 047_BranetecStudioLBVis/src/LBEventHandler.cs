@@ -119,8 +119,7 @@ namespace Branetec.Studio.LBVis
                             string actionId = LBDiagramMenu.getAttributeValue(item.Attributes["actionId"]);
                             // A matching item without an actionId makes int.Parse throw, so the
                             // search returns -1.
-                            int iActionId = int.Parse(actionId);
-                            return iActionId;
+                            return int.Parse(actionId);
                         }
                     }
                 }
