@@ -643,8 +643,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers.Adapters
 
 		public override bool canSetParameterValue(string uin)
 		{
-			bool ret = false;
-			return ret;
+			return false;
 		}
 
 		public override string ParameterConstraintText
