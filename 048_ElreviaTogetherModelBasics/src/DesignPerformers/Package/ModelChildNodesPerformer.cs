@@ -73,8 +73,7 @@ public class ModelChildNodesPerformer : ChildPackagesPerformer
     
     
     private Elrevia.Together.OpenAPI3.Model.Elements.Entity findModelProject(Elrevia.SCI.SciProject project){
-    	Elrevia.Together.OpenAPI3.Model.Elements.Entity entity = Elrevia.Together.OpenAPI3.Model.Elements.ModelAccess.getInstance().findElement(Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper.getUin(project)) as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
-    	return entity;
+    	return Elrevia.Together.OpenAPI3.Model.Elements.ModelAccess.getInstance().findElement(Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper.getUin(project)) as Elrevia.Together.OpenAPI3.Model.Elements.Entity;
     }
 }
 }
