@@ -17,8 +17,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers.Package
         
             IDSPackage package = (IDSPackage) DesignModelAccess.Model.FindByUid(primaryDescriptor.getUin());
 			// Null when the design package no longer exists under that Uin.
-			UniqueNameDescriptor result = (package != null) ? new DesignUniqueNameDescriptorAdapter(package) : null;
-            return result;
+            return (package != null) ? new DesignUniqueNameDescriptorAdapter(package) : null;
         }
     }
 }
