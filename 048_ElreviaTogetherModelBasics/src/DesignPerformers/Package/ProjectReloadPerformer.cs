@@ -11,8 +11,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers.Package
         {          
             IDSPackage compartment = (IDSPackage) DesignModelAccess.Model.FindByUid(entity.getUniqueName().getUin());
             // Null when no design package matches the entity's Uin.
-            UniqueNameDescriptor result = (compartment != null) ? new DesignUniqueNameDescriptorAdapter(compartment) : null;
-            return result;
+            return (compartment != null) ? new DesignUniqueNameDescriptorAdapter(compartment) : null;
         }
     }
 }
