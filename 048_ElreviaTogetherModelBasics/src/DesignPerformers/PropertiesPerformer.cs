@@ -93,8 +93,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 		protected override ICollection PropertyNames (Element element)
 		{
             IDSElement el = DMPerformerUtil.FindDSElement(element);
-            ICollection propNames = DSUtils.GetDSPropertyNames(el);
-            return propNames;
+            return DSUtils.GetDSPropertyNames(el);
         }
 
 		protected virtual bool IsPropertyReadOnly (Element element, string propName)
