@@ -58,8 +58,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
             {
                 // Only the design element is deleted here; the outcome of Delete() is returned as
                 // the result.
-                bool result = dsreference.Delete();
-                return result;
+                return dsreference.Delete();
             }
             // A reference that has no design element has nothing left to delete (ReferenceCreatePerformer.Create
             // deletes the one whose look it gives to the link's new reference), so the delete succeeds.
