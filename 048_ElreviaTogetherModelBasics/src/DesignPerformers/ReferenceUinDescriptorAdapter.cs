@@ -94,8 +94,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
             ReferenceUinDescriptorAdapter otherE = other as ReferenceUinDescriptorAdapter;
             // Equality and the hash code both depend only on the wrapped design element, so
             // adapters for the same element are equal.
-            bool result = otherE != null && this.DesignElement.Equals(otherE.DesignElement);
-            return result;
+            return otherE != null && this.DesignElement.Equals(otherE.DesignElement);
         }
 
         /// <summary>Returns the hash code for this instance.</summary>
