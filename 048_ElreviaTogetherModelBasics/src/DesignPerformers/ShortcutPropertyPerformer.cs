@@ -46,8 +46,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 
         protected override Property AddProperty(Element element, string propName, string propValue)
         {
-            Property property = SetValue(element, propName, propValue, null);
-			return property;
+			return SetValue(element, propName, propValue, null);
         }
 
         protected override PropertyEnumeration Properties(Element element, string propName)
