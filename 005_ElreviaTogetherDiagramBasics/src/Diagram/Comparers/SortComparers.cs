@@ -90,17 +90,17 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Comparers
 
 			// If either value is not an integer, parsing stops and the unparsed side stays -1;
 			// when o1 fails, both stay -1 and compare equal.
-			int num1 = -1;
-			int num2 = -1;
+			int parsed1 = -1;
+			int parsed2 = -1;
 			try
 			{
-				num1 = System.Int32.Parse(o1);
-				num2 = System.Int32.Parse(o2);
+				parsed1 = System.Int32.Parse(o1);
+				parsed2 = System.Int32.Parse(o2);
 			}
 			catch
 			{
 			}
-			return num1.CompareTo(num2);
+			return parsed1.CompareTo(parsed2);
 		}
 
 		private IComparer myNotOrderedComparer;
@@ -228,9 +228,9 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Comparers
 			if (byVisibility)
 			{
 
-				int num1 = getVisNum(e1.getPropertyValue("@visibility"));
-				int num2 = getVisNum(e2.getPropertyValue("@visibility"));
-				comp = num1.CompareTo(num2);
+				int visibilityRank1 = getVisNum(e1.getPropertyValue("@visibility"));
+				int visibilityRank2 = getVisNum(e2.getPropertyValue("@visibility"));
+				comp = visibilityRank1.CompareTo(visibilityRank2);
 
 				if (comp == 0 && byAlpha)
 				{
