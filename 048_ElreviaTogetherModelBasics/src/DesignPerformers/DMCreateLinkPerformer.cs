@@ -29,12 +29,12 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 
 			// process packages as sources or destinations: actually allow connecting classifiers only because 
 			// cross diagram connection using package isn't implemented at the moment    
-			if("Package" == (string)source.getPropertyValue("$metaclass"))
+			if("Package" == source.getPropertyValue("$metaclass"))
             {
 				source = ModelSearchHelper.FindDefaultClassDiagram(source);
             }
 
-			if("Package" == (string)destination.getPropertyValue("$metaclass"))
+			if("Package" == destination.getPropertyValue("$metaclass"))
 			{
 				destination = ModelSearchHelper.FindDefaultClassDiagram(destination);
 			}
