@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
@@ -179,7 +180,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
         private IAction CreateRenameElementAction()
         {
             //D2.0
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 50, 113);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 50, (int)Keys.F2);
 
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_rename", ResProvider);
             actionDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_rename_description", ResProvider); //D2.0
@@ -202,7 +203,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
         private IAction CreateRenameElementActionInMV()
         {
             //D2.0
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 50, 113);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 50, (int)Keys.F2);
 
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_rename", ResProvider);
             actionDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_rename_description", ResProvider); //D2.0
@@ -224,7 +225,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
         private IAction CreateRenameDiagramAction()
         {
             //D2.0
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 50, 113);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 50, (int)Keys.F2);
 
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_rename", ResProvider);
             actionDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_rename_description", ResProvider); //D2.0
@@ -606,7 +607,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
         /// </summary>
         private IAction CreateZoomInAction()
         {
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$diagram.basic.zoom", 10, 107);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$diagram.basic.zoom", 10, (int)Keys.Add);
             //D2.0
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_zoom_in", ResProvider);
 
@@ -624,7 +625,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
 
         private IAction CreateZoomOutAction()
         {
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$diagram.basic.zoom", 20, 109);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$diagram.basic.zoom", 20, (int)Keys.Subtract);
 
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_zoom_out", ResProvider);
             actionDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_zoom_out",
@@ -641,7 +642,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
 
         private IAction CreateToActualSizeAction()
         {
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$diagram.basic.zoom", 30, 111);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$diagram.basic.zoom", 30, (int)Keys.Divide);
 
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_to_actual_size", ResProvider);
             actionDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_to_actual_size",
@@ -659,7 +660,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
 
         private IAction CreateFitInWindowAction()
         {
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$diagram.basic.zoom", 40, 106);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$diagram.basic.zoom", 40, (int)Keys.Multiply);
 
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_fit_in_window", ResProvider);
             actionDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_fit_in_window",
@@ -679,7 +680,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
         /// </summary>
         private IAction CreateUpdateDiagramAction()
         {
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$diagram.basic.update", 10, 116);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$diagram.basic.update", 10, (int)Keys.F5);
 
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_update_diagram", ResProvider);
             actionDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_update_diagram",
@@ -725,7 +726,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
         private IAction CreateDeleteLinkPointAction()
         {
             //D2.0
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 47, 46);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 47, (int)Keys.Delete);
 
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_delete_link_point", ResProvider);
             actionDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_delete_link_point",
@@ -817,7 +818,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
         private IAction CreateSelectAllAction()
         {
             //D2.0
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 50, 131137);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 50, (int)(Keys.Control | Keys.A));
 
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_select_all", ResProvider);
             actionDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_text_select_all",
@@ -841,7 +842,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
         private IAction CreateAddDiagramItemAction()
         {
             //D2.0
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$diagram.basic.create_other_diagram", 60, 196676);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$diagram.basic.create_other_diagram", 60, (int)(Keys.Control | Keys.Shift | Keys.D));
 
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_add_new_diagram", ResProvider);
             actionDescriptor.SetUIResourceImage(ActionUIResource.IMAGE, "tp_project16", ResProvider);
@@ -991,7 +992,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
         //D2.0
         private IAction CreateCutAction()
         {
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 10, 131160);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 10, (int)(Keys.Control | Keys.X));
 
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_cut", this.CoreResourceProvider);
             actionDescriptor.SetUIResourceImage(ActionUIResource.IMAGE, "mn_cut", this.CoreResourceProvider);
@@ -1011,7 +1012,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
 
         private IAction CreateCopyAction()
         {
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 20, 131139);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 20, (int)(Keys.Control | Keys.C));
 
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_copy", this.CoreResourceProvider);
             actionDescriptor.SetUIResourceImage(ActionUIResource.IMAGE, "mn_copy", this.CoreResourceProvider);
@@ -1032,7 +1033,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
         private IAction CreatePasteAction()
         {
             //D2.0
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 30, 131158);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 30, (int)(Keys.Control | Keys.V));
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_paste", this.CoreResourceProvider);
             // Description key uses a different naming style ("Paste.Description") and comes from
             // ResProvider, not the core provider.
@@ -1055,7 +1056,7 @@ namespace Elrevia.Together.Diagram.Basics.Actions
         //D2.0
         private IAction CreateDeleteAction()
         {
-            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 40, 46);
+            IActionUIDescriptorEx actionDescriptor = new ActionUIDescriptor("$edit", 40, (int)Keys.Delete);
             actionDescriptor.SetUIResourceText(ActionUIResource.MENU, "menu_text_delete", this.CoreResourceProvider);
             actionDescriptor.SetUIResourceImage(ActionUIResource.IMAGE, "mn_delete", this.CoreResourceProvider);
             actionDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "Delete.Description",
