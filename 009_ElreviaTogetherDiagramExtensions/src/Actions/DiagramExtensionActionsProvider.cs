@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using Elrevia.Together.OpenAPI3.Actions;
 using Elrevia.Together.OpenAPI3.Actions.Utils;
 using Elrevia.Together.OpenAPI3.ModuleManager.Basics;
@@ -96,7 +97,7 @@ namespace Elrevia.Together.DiagramExtensions.Actions
             ActionUIDescriptor actionUIDescriptor;
 
             // The third argument is passed as given, in addition to the group id and position.
-            actionUIDescriptor = new ActionUIDescriptor("$diagram.extension.shortcuts", 2000, 196685);
+            actionUIDescriptor = new ActionUIDescriptor("$diagram.extension.shortcuts", 2000, (int)(Keys.Control | Keys.Shift | Keys.M));
 
             actionUIDescriptor.SetUIResourceText(ActionUIResource.NAME, "dcm_text_shortcuts", ResProvider);
             actionUIDescriptor.SetUIResourceText(ActionUIResource.DESCRIPTION, "action_description_shortcuts", ResProvider);
