@@ -126,15 +126,15 @@ namespace Elrevia.Together.Diagram.Core.Update
 			var elementsToUpdate = new Elrevia.Together.InternalAPI.Util.Hashset();
 			IDiagramElement diagramElement = null;
 			// first delete all elements
-			Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator idEnum2 = delta.getDeletedElements();
-			while(idEnum2.MoveNext()) {
-				deleteElement(idEnum2.CurrentId, elementsToUpdate);
+			Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator deletedIds = delta.getDeletedElements();
+			while(deletedIds.MoveNext()) {
+				deleteElement(deletedIds.CurrentId, elementsToUpdate);
 			}			
 
 			// then all new elements
-			var idEnum1 = delta.getNewElements();
-			while(idEnum1.MoveNext()) {
-				diagramElement = addElement(idEnum1.CurrentId);					
+			var newIds = delta.getNewElements();
+			while(newIds.MoveNext()) {
+				diagramElement = addElement(newIds.CurrentId);					
 				if(diagramElement != null) {
 					elementsToUpdate.Add(diagramElement.Parent);
 				}
