@@ -556,9 +556,9 @@ namespace Elrevia.Together.Diagram.Basics.Util
         //Collection handling
         public static bool LoadCompartmentOrdered(Reference reference, string propSuffix)
         {
-            string strValue1 = ((PropertyMap)reference).getPropertyValue("order" + propSuffix);
+            string orderValue = ((PropertyMap)reference).getPropertyValue("order" + propSuffix);
             // A missing "order"+propSuffix property means the compartment is not ordered.
-            return strValue1 != null && Convert.ToBoolean(strValue1);
+            return orderValue != null && Convert.ToBoolean(orderValue);
         }
 
         public static void SaveCompartmentOrdered(Reference reference, string propSuffix, bool value)
