@@ -1501,16 +1501,16 @@ namespace Elrevia.Together.ModelPerformers.Basics
       // Results are cached per input string in a static table that never shrinks, so every
       // distinct key passed here stays in memory for the life of the process. Example:
       // "@$clientQualifier" becomes "clientQualifier" and the pair is stored.
-      string ws2 = ourQuick2xml [sSource] as string;
-      if (ws2 == null)
+      string xmlName = ourQuick2xml [sSource] as string;
+      if (xmlName == null)
       {
         // Only '@' and '$' are stripped, because doc-comment tag names cannot carry them. All
         // other characters pass through unchanged.
-        ws2 = sSource.Replace("@", "");
-        ws2 = ws2.Replace("$", "");
-        ourQuick2xml [sSource] = ws2;
+        xmlName = sSource.Replace("@", "");
+        xmlName = xmlName.Replace("$", "");
+        ourQuick2xml [sSource] = xmlName;
       }
-      return ws2;
+      return xmlName;
     }
 
     public static string EscapeString(string sSource)
