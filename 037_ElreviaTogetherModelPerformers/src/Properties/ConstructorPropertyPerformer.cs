@@ -146,12 +146,12 @@ namespace Elrevia.Together.ModelPerformers.Properties
                             break;
                         }                        
 
-                        string s1 = ((PropertyMap)element).getPropertyValue("$Params");
+                        string paramsText = ((PropertyMap)element).getPropertyValue("$Params");
                         string parentName = ((PropertyMap)element.getParent()).getPropertyValue("$name");
 
                         // Making a constructor static, or non-static, is refused while it has
                         // parameters. Whitespace-only text counts as none.
-                        if (s1 != null && s1.Trim().Length > 0)
+                        if (paramsText != null && paramsText.Trim().Length > 0)
                         {
                             val = false;
                             throw new VetoException(STATIC_CONSTRUCTOR_CANT_HAVE_PARAMS);
@@ -310,8 +310,8 @@ namespace Elrevia.Together.ModelPerformers.Properties
 
 				if (child.getMetaInfo().TheRegistrationClass == "rc:Constructor")
 				{
-					string s1 = ((PropertyMap)child).getPropertyValue("$Params");
-					if (s1 == null || s1.Trim().Length == 0)
+					string paramsText = ((PropertyMap)child).getPropertyValue("$Params");
+					if (paramsText == null || paramsText.Trim().Length == 0)
 					{
 						string val = ((PropertyMap)child).getPropertyValue("@Static");
 
