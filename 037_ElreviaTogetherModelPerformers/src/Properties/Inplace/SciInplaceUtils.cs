@@ -175,24 +175,22 @@ namespace Elrevia.Together.ModelPerformers.Properties.Inplace
                     {
                         argType = pair.Trim();
                     }
-                    string argName1 = argName;
-                    string argType1 = argType;
 
-                    SciParameter inParam = SciInplaceUtils.FindParameterInList(sciParamList, argType1, argName1);
+                    SciParameter inParam = SciInplaceUtils.FindParameterInList(sciParamList, argType, argName);
                     if (inParam == null)
                     {
                         inParam = sciElement.Project.GetFactory().NewParameter();
                         SciType testType = inParam.Type;
-                        if (!testType.CanSetText(argType1))
+                        if (!testType.CanSetText(argType))
                         {
                             return false;
                         }
-                        testType.SetText(argType1);
-                        if (!inParam.CanSetName(argName1))
+                        testType.SetText(argType);
+                        if (!inParam.CanSetName(argName))
                         {
                             return false;
                         }
-                        inParam.Name = argName1;
+                        inParam.Name = argName;
                     }
                     buffer.Append(inParam.GetText());
                     buffer.Append(",");
