@@ -835,22 +835,22 @@ namespace Elrevia.Together.ModelPerformers.Basics
     /// </summary>
     public static void SortProperties(ArrayList propNames, ArrayList propValues, Hashtable propMap)
     {
-        Hashtable temp = propMap.Clone() as Hashtable;
-        AddProperty( "$name", propNames, propValues, temp );
-        AddProperty( "$elementType", propNames, propValues, temp );
-        AddProperty( "$typeName", propNames, propValues, temp );
-        AddProperty( "$shortType", propNames, propValues, temp );
-        AddProperty( "$TypeRefElement", propNames, propValues, temp );
-        AddProperty( "$ReturnTypeName", propNames, propValues, temp );
-        AddProperty( "$ReturnTypeRefElement", propNames, propValues, temp );
-        AddProperty( "$abstract", propNames, propValues, temp );
-        AddProperty( "@Static", propNames, propValues, temp );
-        AddProperty( "$Const", propNames, propValues, temp );
-        AddProperty( "$Virtual", propNames, propValues, temp );
-        AddProperty( "$ReadOnlyModifier", propNames, propValues, temp );
-        AddProperty( "$InitialValue", propNames, propValues, temp );
+        Hashtable remaining = propMap.Clone() as Hashtable;
+        AddProperty( "$name", propNames, propValues, remaining );
+        AddProperty( "$elementType", propNames, propValues, remaining );
+        AddProperty( "$typeName", propNames, propValues, remaining );
+        AddProperty( "$shortType", propNames, propValues, remaining );
+        AddProperty( "$TypeRefElement", propNames, propValues, remaining );
+        AddProperty( "$ReturnTypeName", propNames, propValues, remaining );
+        AddProperty( "$ReturnTypeRefElement", propNames, propValues, remaining );
+        AddProperty( "$abstract", propNames, propValues, remaining );
+        AddProperty( "@Static", propNames, propValues, remaining );
+        AddProperty( "$Const", propNames, propValues, remaining );
+        AddProperty( "$Virtual", propNames, propValues, remaining );
+        AddProperty( "$ReadOnlyModifier", propNames, propValues, remaining );
+        AddProperty( "$InitialValue", propNames, propValues, remaining );
 
-        IDictionaryEnumerator enumerator = temp.GetEnumerator();
+        IDictionaryEnumerator enumerator = remaining.GetEnumerator();
         while (enumerator.MoveNext())
         {
             propNames.Add(enumerator.Key);
