@@ -235,10 +235,10 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Find
 				return;
 
 			
-			ArrayList temp = new ArrayList(containerSet.getDiagramElements());
+			ArrayList sortedElements = new ArrayList(containerSet.getDiagramElements());
 
-			temp.Sort(ShapeYXPositionComparer.Instance);
-			foreach (IDiagramElement diagel in temp)
+			sortedElements.Sort(ShapeYXPositionComparer.Instance);
+			foreach (IDiagramElement diagel in sortedElements)
 			{
 				myElements.Add(diagel);
 				addElements(diagel.ElementContainer);
