@@ -30,15 +30,15 @@ namespace Elrevia.Together.ModelPerformers.Properties {
     public static void syncParameterList2(SciObject master, SciFunction getter, SciFunction setter) {
         SciDelegate sciDelegate = master as SciDelegate;
         if (sciDelegate != null) {
-            ParamsUtil.syncParameterList3(sciDelegate, getter, setter);
+            ParamsUtil.syncAccessorParameterLists(sciDelegate, getter, setter);
             return;
         }
         SciFunction sciFunction = master as SciFunction;
         if (sciFunction != null)
-            ParamsUtil.syncParameterList3(sciFunction, getter, setter);
+            ParamsUtil.syncAccessorParameterLists(sciFunction, getter, setter);
     }
 
-    private static void syncParameterList3(SciFunction master, SciFunction getter, SciFunction setter) {
+    private static void syncAccessorParameterLists(SciFunction master, SciFunction getter, SciFunction setter) {
       string getterParamText = master.ParameterList.Text;
       if (getter != null) {
         getter.ParameterList.Text = getterParamText;
@@ -54,7 +54,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
       }
     }
 
-    public static void syncParameterList3(SciDelegate master, SciFunction getter, SciFunction setter) {
+    public static void syncAccessorParameterLists(SciDelegate master, SciFunction getter, SciFunction setter) {
       string getterParamText = master.ParameterList.Text;
       if (getter != null) {
         getter.ParameterList.Text = getterParamText;
