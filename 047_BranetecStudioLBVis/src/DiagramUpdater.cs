@@ -264,7 +264,7 @@ namespace Branetec.Studio.LBVis
             parent.addChildElement(nodeel);
 
             // register shape before setting custom bounds
-            int registrationmode = 8192;
+            int registrationmode = ExtendedEventCategory.ADDED;
             if (nodeel.IsBoundsPersistent)
             {
                 string coord = diagram.Model.getProperty(nodeId, LBModelProperties.Coordinates);
@@ -272,7 +272,7 @@ namespace Branetec.Studio.LBVis
                 // keeps a default position and the diagram is flagged for layout.
                 if (DesignPropUtil.SetNodeBounds(coord, (IDNode)nodeel).IsEmpty)
                 {
-                    registrationmode = 32768;
+                    registrationmode = ExtendedEventCategory.ADDED_LAYOUT_REQUIRED;
                     diagram.NeedLayout = true; // default position used
                 }
             }
@@ -358,7 +358,7 @@ namespace Branetec.Studio.LBVis
                 LBSubNodeShape.ConnectorShape cs =
                     new LBSubNodeShape.ConnectorShape(diagram.NextId(-1), srcDie);
                 ((ILBElement)srcDie).addChildElement(cs);
-                diagram.registerDiagramElement(cs, 32768);
+                diagram.registerDiagramElement(cs, ExtendedEventCategory.ADDED_LAYOUT_REQUIRED);
                 srcDie = cs;
             }
             if (dstDie.Kind == LBElementKind.Subnode)
@@ -366,7 +366,7 @@ namespace Branetec.Studio.LBVis
                 LBSubNodeShape.ConnectorShape cs =
                     new LBSubNodeShape.ConnectorShape(diagram.NextId(-1), dstDie);
                 ((ILBElement)dstDie).addChildElement(cs);
-                diagram.registerDiagramElement(cs, 32768);
+                diagram.registerDiagramElement(cs, ExtendedEventCategory.ADDED_LAYOUT_REQUIRED);
                 dstDie = cs;
             }
             LBLinkShape linkel = new LBLinkShape(diagram.NextId(linkId), linkId,
