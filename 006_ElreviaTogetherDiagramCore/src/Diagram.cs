@@ -980,7 +980,7 @@ namespace Elrevia.Together.Diagram.Core
             
             // Flag 16384 records the removal in the pending event before the element leaves the
             // index.
-            addToDiagramEvent (diagel, 16384);
+            addToDiagramEvent (diagel, ExtendedEventCategory.REMOVED);
 			
 			m_allDiagElements.Remove (diagel.Id);
 		}
@@ -1179,15 +1179,15 @@ namespace Elrevia.Together.Diagram.Core
             		// and 17) asks for layout, bits 1 or 2 ask for the default notification, and
             		// bit 1024 asks for the properties to be saved. A change with none of these
             		// bits records nothing and notifies no one.
-            		if (isChangeIn(causeFlags, 196608))
+            		if (isChangeIn(causeFlags, ExtendedEventCategory.SHOWN | ExtendedEventCategory.HIDDEN))
             		{
             			notifyMode = DiagramNotifyMode.LAYOUT;
             		}
-            		if (isChangeIn(causeFlags, 3))
+            		if (isChangeIn(causeFlags, EventCategory.BOUNDS))
             		{
             			notifyMode |= DiagramNotifyMode.DEFAULT;
             		}
-            		if (isChangeIn(causeFlags, 1024)) 
+            		if (isChangeIn(causeFlags, EventCategory.PROPERTY_CHANGED)) 
             		{
             			notifyMode |= DiagramNotifyMode.SAVE_PROPERTIES;
             		}

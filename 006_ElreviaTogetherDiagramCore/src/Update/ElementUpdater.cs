@@ -421,17 +421,17 @@ namespace Elrevia.Together.Diagram.Core.Update {
 
 					if (diagel.Hidden)
 
-						reasonMask = 131072;
+						reasonMask = ExtendedEventCategory.HIDDEN;
 
 					else if (container != null && container.ShapeContainer[LCFlags.HIDDEN_POSITION]) {
 
 						if (!hasBounds || container.ShapeContainer[LCFlags.FORCED_LAYOUT])
 
-							reasonMask = 32768;
+							reasonMask = ExtendedEventCategory.ADDED_LAYOUT_REQUIRED;
 
 						else
 
-							reasonMask = 8192;
+							reasonMask = ExtendedEventCategory.ADDED;
 
 					}
 
