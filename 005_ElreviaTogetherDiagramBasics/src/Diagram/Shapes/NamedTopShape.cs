@@ -144,7 +144,7 @@ public abstract class NamedTopShape : TopShape {
 
     protected override void putChildren( ILayerSet ls, IDrawingGraphics g, int parentLayer ) {
       // Children are drawn only when bit 8 of the graphics mode is clear.
-      if( ( g.Mode & 8 ) == 0 ) {
+      if( ( g.Mode & PaintMode.NO_CHILDS ) == 0 ) {
         base.putChildren( ls, g, parentLayer );
       }
     }
