@@ -574,7 +574,7 @@ namespace Elrevia.Together.Diagram.Shapes
             base.putPaint(ls, g, parentLayer);
 
             // Paint handles if selected
-            if ((g.Mode & 1) == 0 && this.Selected)
+            if ((g.Mode & PaintMode.NO_SELECTION) == 0 && this.Selected)
             {
                 ArrayList handles = new ArrayList();
                 this.addHandles(handles);

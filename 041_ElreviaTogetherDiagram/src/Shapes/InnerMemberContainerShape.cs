@@ -541,7 +541,7 @@ public abstract class InnerMemberContainerShape : ContainerNodeShape, IDNode, ID
   public override void putPaint(ILayerSet ls, IDrawingGraphics g, int parentLayer)
   {
     base.putPaint(ls, g, parentLayer);
-    if ((g.Mode & 1) == 0)
+    if ((g.Mode & PaintMode.NO_SELECTION) == 0)
     {
       ArrayList handles = new ArrayList();
       addSelfHandles(handles);

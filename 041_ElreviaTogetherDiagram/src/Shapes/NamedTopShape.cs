@@ -139,7 +139,7 @@ namespace Elrevia.Together.Diagram.Shapes
       protected override void putChildren(ILayerSet ls, IDrawingGraphics g, int parentLayer)
       {
          // Children are skipped when bit 8 of the graphics mode is set.
-         if ((g.Mode & 8) == 0)
+         if ((g.Mode & PaintMode.NO_CHILDS) == 0)
          {
             base.putChildren(ls, g, parentLayer);
          }

@@ -623,7 +623,7 @@ namespace Elrevia.Together.Diagram.Shapes
       {
          base.putPaint(ls, g, parentLayer);
          // Handles are painted only when bit 1 of the graphics mode is clear.
-         if ((g.Mode & 1) == 0)
+         if ((g.Mode & PaintMode.NO_SELECTION) == 0)
          {
             ArrayList selfHandles = new ArrayList();
             addSelfHandles(selfHandles);
