@@ -381,7 +381,7 @@ namespace Branetec.Studio.LBVis
             {
                 diagram.NeedLayout = true; // default position used
             }
-            diagram.registerDiagramElement(linkel, 32768);
+            diagram.registerDiagramElement(linkel, ExtendedEventCategory.ADDED_LAYOUT_REQUIRED);
             linkel.EventsLocked = true;
             linkel.updateView();
             linkel.EventsLocked = false;
