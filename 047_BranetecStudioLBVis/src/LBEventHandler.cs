@@ -151,8 +151,8 @@ namespace Branetec.Studio.LBVis
                 elementId = ((IDElement)element).Id;
             }
             // 65536 and 131072 are the Keys.Shift and Keys.Control bits.
-            bool shift = (((int)Control.ModifierKeys) & 65536) == 65536;
-            bool ctrl = (((int)Control.ModifierKeys) & 131072) == 131072;
+            bool shift = (Control.ModifierKeys & Keys.Shift) == Keys.Shift;
+            bool ctrl = (Control.ModifierKeys & Keys.Control) == Keys.Control;
             return ((LBDiagram)Diagram).Model.keyPressed((int)keys, shift, ctrl, elementId);
         }
 
