@@ -77,17 +77,17 @@ namespace Elrevia.Together.ModelPerformers.Properties {
     /// Types are compared by referenced element text where resolved, otherwise by raw reference
     /// text.
     /// </summary>
-    public static bool isAGoodGetter(SciFunction property, SciFunction hmm) {
-      return (getReferenceText(property.ReturnType) == getReferenceText(hmm.ReturnType));
+    public static bool isAGoodGetter(SciFunction property, SciFunction getter) {
+      return (getReferenceText(property.ReturnType) == getReferenceText(getter.ReturnType));
     }
     /// <summary>
     /// A setter is good only if its last parameter's type matches the property's return type; a
     /// setter with no parameters never is.
     /// </summary>
-    public static bool isAGoodSetter(SciFunction property, SciFunction hmm) {
+    public static bool isAGoodSetter(SciFunction property, SciFunction setter) {
       bool ret = false;
       SciParameter lastPar = null;
-      foreach (SciParameter par in hmm.ParameterList.Parameters) {
+      foreach (SciParameter par in setter.ParameterList.Parameters) {
         lastPar = par;
       }
       if (lastPar != null) {
