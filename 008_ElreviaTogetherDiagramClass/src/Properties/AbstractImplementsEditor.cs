@@ -78,7 +78,7 @@ namespace Elrevia.Together.DiagramClass.Properties
         /// Subclasses must return a new instance of an interface chooser here.
         /// </summary>
         /// <returns>An instance of an interface chooser</returns>
-        protected virtual InterfacesChooser CreateInterfaceChooser(AbstractImplementsEditor abstractImplementsEditor, string p1, IElementCollection enumeration, int myHelpKeyword, string myPropertyName, Element myElement)
+        protected virtual InterfacesChooser CreateInterfaceChooser(AbstractImplementsEditor abstractImplementsEditor, string title, IElementCollection enumeration, int myHelpKeyword, string myPropertyName, Element myElement)
         {
             return new InterfacesChooser(this, GetTitle(), enumeration, myHelpKeyword, myPropertyName, myElement);
         }
