@@ -120,7 +120,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             this.myIdGenerator = LayoutAccess.LayoutFactoryManager.IdentificationFactory.createIdGenerator();
             this.myLayoutManager.IdGenerator = (myIdGenerator);
             this.myPlaceLabelsInstruction = LayoutAccess.LayoutFactoryManager.EventFactory.createEdgeReshapeInstructions();
-            this.myPlaceLabelsInstruction.setConstraint(1, true);
+            this.myPlaceLabelsInstruction.setConstraint(EdgeReshapeInstructionConstants.TO_PLACE_LABELS, true);
         }
 		
 
@@ -457,9 +457,9 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                 {
                     VertexInfo actVertexInfo = (VertexInfo) actInfo;
                     // Only vertices with constraint 1 set get constraint 3 reset.
-                    if (actVertexInfo.Constraints.getBoolConstraint(1))
+                    if (actVertexInfo.Constraints.getBoolConstraint(VertexConstraints.EXTERNAL_CHILD))
                     {
-                        actVertexInfo.Constraints.setConstraint(3, 4d);
+                        actVertexInfo.Constraints.setConstraint(VertexConstraints.POSITION_PRESCRIPTION, VertexConstraints.PARENT_RELATIVE_POSITION_PRESCRIPTION);
                     }
                 }
             }
@@ -830,8 +830,8 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             d2g[container] = newInfo;
             g2d[newInfo.Id] = container;
             ConstraintSet cs = newInfo.Constraints;
-            cs.setConstraint(4, true);
-            cs.setConstraint(32, true);
+            cs.setConstraint(VertexConstraints.CHILDREN_ARE_FREE, true);
+            cs.setConstraint(VertexConstraints.CAN_BE_OVERLAPPED, true);
             result.Add(newInfo);
             return result;
         }
@@ -939,21 +939,21 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             d2g[node] = newInfo;
             g2d[newInfo.Id] = node;
             ConstraintSet cs = newInfo.Constraints;
-            cs.setConstraint(4, false);
+            cs.setConstraint(VertexConstraints.CHILDREN_ARE_FREE, false);
             string isCircle = node.ElementReference.getPropertyValue("$circleView");
             // The circle view property is compared to "true" without regard to case.
             if (isCircle != null && Boolean.TrueString.ToLower().Equals(isCircle.ToLower()))
             {
-                cs.setConstraint(8, true);
+                cs.setConstraint(VertexConstraints.IS_CIRCULAR, true);
             }
             // Referenced children with coordinates that are not valid get the same constraint 3
             // value that resetDefaultPositions restores.
             if (parent != null && parent.isReferencedChild)
             {
-                cs.setConstraint(1, true);
+                cs.setConstraint(VertexConstraints.EXTERNAL_CHILD, true);
                 if (!validCoordinates)
                 {
-                	cs.setConstraint(3, 4d);
+                	cs.setConstraint(VertexConstraints.POSITION_PRESCRIPTION, VertexConstraints.PARENT_RELATIVE_POSITION_PRESCRIPTION);
                 }
             }
             else
@@ -961,8 +961,8 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                 string actMetaClass = node.getMetaclass();
                 if (actMetaClass.Equals("ActivityParameterNode20"))
                 {
-                    cs.setConstraint(2, true);
-                	cs.setConstraint(1, 0.5);
+                    cs.setConstraint(VertexConstraints.SIDE_AFFIXED_CHILD, true);
+                	cs.setConstraint(VertexConstraints.SIDE_RELATIVE_ALIGN, 0.5);
                 }
                 else
                 {
@@ -970,24 +970,24 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                         actMetaClass.Equals("OutputPin20") ||
                         actMetaClass.Equals("ValuePin20"))
                 	{
-                        cs.setConstraint(2, true);
-                		cs.setConstraint(1, 1d);
+                        cs.setConstraint(VertexConstraints.SIDE_AFFIXED_CHILD, true);
+                		cs.setConstraint(VertexConstraints.SIDE_RELATIVE_ALIGN, 1d);
                 	}
                 	else
                 	{
                         if ( actMetaClass.Equals("Port20"))
                         {
                             // Ports shouldn't be override by predecessors.
-                            cs.setConstraint(2, true);
-                            cs.setConstraint(1, 0.5);
+                            cs.setConstraint(VertexConstraints.SIDE_AFFIXED_CHILD, true);
+                            cs.setConstraint(VertexConstraints.SIDE_RELATIVE_ALIGN, 0.5);
                         }
                         else if (actMetaClass.Equals("PseudoState20"))
                         {
                             String kind = ((PropertyMap) ((IDiagramElement) node).ElementEntity).getPropertyValue("@$kind");
                             if ("entryPoint".Equals(kind) || "exitPoint".Equals(kind))
                             {
-                                cs.setConstraint(2, true);
-                                cs.setConstraint(1, 0.5);
+                                cs.setConstraint(VertexConstraints.SIDE_AFFIXED_CHILD, true);
+                                cs.setConstraint(VertexConstraints.SIDE_RELATIVE_ALIGN, 0.5);
                             }
                         }
                         else if (actMetaClass.Equals("ConnectionPointReference"))
@@ -995,8 +995,8 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                             String kind = ((PropertyMap) ((IDiagramElement) node).ElementEntity).getPropertyValue("@referenced_pseudostate_kind");
                             if ("entryPoint".Equals(kind) || "exitPoint".Equals(kind))
                             {
-                                cs.setConstraint(2, true);
-                                cs.setConstraint(1, 0.5);
+                                cs.setConstraint(VertexConstraints.SIDE_AFFIXED_CHILD, true);
+                                cs.setConstraint(VertexConstraints.SIDE_RELATIVE_ALIGN, 0.5);
                             }
                         }
                 	}
@@ -1004,7 +1004,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             }
             // Constraint 4 always ends up equal to constraint 2. The earlier false only matters
             // for nodes that never set constraint 2.
-            cs.setConstraint(4, cs.getBoolConstraint(2));
+            cs.setConstraint(VertexConstraints.CHILDREN_ARE_FREE, cs.getBoolConstraint(VertexConstraints.SIDE_AFFIXED_CHILD));
             retVal.Add(newInfo);
             return retVal;
         }
@@ -1068,8 +1068,8 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                 if (myInheritanceRectilinear)
                 {
                     ConstraintSet cs = newInfo.Constraints;
-                    cs.setConstraint(1, true);
-                    cs.setConstraint(64, false);
+                    cs.setConstraint(EdgeConstraints.HIERARCHICAL, true);
+                    cs.setConstraint(EdgeConstraints.LINEAR_REPRESENTATION, false);
                 }
             }
 
@@ -1108,7 +1108,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             // whatever value it already has.
             if (setDefaultPositionPrescription)
             {
-                newConstraints.setConstraint(3, 8d);
+                newConstraints.setConstraint(VertexConstraints.POSITION_PRESCRIPTION, VertexConstraints.DEFAULT_POSITION_PRESCRIPTION);
             }
         }
 
@@ -1204,7 +1204,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             }
 
             ConstraintSet cs = dstInfo.Constraints;
-            cs.setConstraint(128, setUserEdited);
+            cs.setConstraint(EdgeConstraints.USER_EDITED, setUserEdited);
 
             // The start decoration is inserted at 0 before the source box is. The source box
             // therefore ends up first and the decoration second, the order that the write-back and
@@ -1265,11 +1265,11 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                 // automatically.
                 if (labelInfo.getLabel().UserLocation)
                 {
-                    labelCs.setConstraint(1, 8d);
+                    labelCs.setConstraint(LabelConstraints.POSITION_PRESCRIPTION, LabelConstraints.SIMPLE_FIXATION_POSITION_PRESCRIPTION);
                 }
                 else
                 {
-                    labelCs.setConstraint(1, 4d);
+                    labelCs.setConstraint(LabelConstraints.POSITION_PRESCRIPTION, LabelConstraints.NO_POSITION_PRESCRIPTION);
                 }
 
                 // Each label position pairs a value for constraint 0 with an on/off value for
@@ -1278,39 +1278,39 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                 {
                     case 0: 
                                                         
-                        labelCs.setConstraint(0, 3d);
-                        labelCs.setConstraint(4, true);
+                        labelCs.setConstraint(LabelConstraints.AFFIXMENT_GROUP, LabelConstraints.START_AFFIXMENT_GROUP);
+                        labelCs.setConstraint(LabelConstraints.OVER_EDGE_POSITIONING, true);
                         break;
 
 
                     case 1:
 
-                        labelCs.setConstraint(0, 3d);
-                        labelCs.setConstraint(4, false);
+                        labelCs.setConstraint(LabelConstraints.AFFIXMENT_GROUP, LabelConstraints.START_AFFIXMENT_GROUP);
+                        labelCs.setConstraint(LabelConstraints.OVER_EDGE_POSITIONING, false);
                         break;
 
                     case 2:
 
-                        labelCs.setConstraint(0, 16d);
-                        labelCs.setConstraint(4, true);
+                        labelCs.setConstraint(LabelConstraints.AFFIXMENT_GROUP, LabelConstraints.NO_AFFIXMENT_GROUP);
+                        labelCs.setConstraint(LabelConstraints.OVER_EDGE_POSITIONING, true);
                         break;
 
                     case 3:
 
-                        labelCs.setConstraint(0, 16d);
-                        labelCs.setConstraint(4, false);
+                        labelCs.setConstraint(LabelConstraints.AFFIXMENT_GROUP, LabelConstraints.NO_AFFIXMENT_GROUP);
+                        labelCs.setConstraint(LabelConstraints.OVER_EDGE_POSITIONING, false);
                         break;
 
                     case 4:
 
-                        labelCs.setConstraint(0, 6d);
-                        labelCs.setConstraint(4, true);
+                        labelCs.setConstraint(LabelConstraints.AFFIXMENT_GROUP, LabelConstraints.END_AFFIXMENT_GROUP);
+                        labelCs.setConstraint(LabelConstraints.OVER_EDGE_POSITIONING, true);
                         break;
 
                     case 5:
 
-                        labelCs.setConstraint(0, 6d);
-                        labelCs.setConstraint(4, false);
+                        labelCs.setConstraint(LabelConstraints.AFFIXMENT_GROUP, LabelConstraints.END_AFFIXMENT_GROUP);
+                        labelCs.setConstraint(LabelConstraints.OVER_EDGE_POSITIONING, false);
                         break;
                 }
                 labels.Add(labelDesc);
@@ -1464,7 +1464,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                         {
                             com.tormera.modules.nlayout.graph.edge.Label label = (com.tormera.modules.nlayout.graph.edge.Label) it.Current;
                             var desc = label.getDescriptor();
-                            desc.Constraints.setConstraint(1, 4d);
+                            desc.Constraints.setConstraint(LabelConstraints.POSITION_PRESCRIPTION, LabelConstraints.NO_POSITION_PRESCRIPTION);
                         }
                     }
                 }
@@ -1535,8 +1535,8 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                 if (actEdgeInfo != null)
                 {
                     ConstraintSet cs = actEdgeInfo.Constraints;
-                    cs.setConstraint(1, myInheritanceRectilinear);
-                    cs.setConstraint(64, !myInheritanceRectilinear);
+                    cs.setConstraint(EdgeConstraints.HIERARCHICAL, myInheritanceRectilinear);
+                    cs.setConstraint(EdgeConstraints.LINEAR_REPRESENTATION, !myInheritanceRectilinear);
                     System.Collections.ArrayList newBody = new System.Collections.ArrayList();
                     System.Collections.IList oldBody = actEdgeInfo.Body;
                     bool notFirst = true;
