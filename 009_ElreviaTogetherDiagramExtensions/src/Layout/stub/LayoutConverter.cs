@@ -1213,7 +1213,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             {
                 EdgeSegmentRotatedBox sourceBox = LayoutAccess.LayoutFactoryManager.GraphElementFactory.createEdgeSegmentRotatedBox();
                 sourceBox.setSize(dstLinkShape.LinkStyle.AutomaticStartDecoration.getOriginalSize().ToSize());
-                sourceBox.Affixment = 1;
+                sourceBox.Affixment = EdgeSegmentRotatedBoxConstants.START_AFFIXMENT;
                 points.Insert(0, sourceBox);
             }
             System.Drawing.Size sourceSize = srcLink.SourceBoxSize;
@@ -1229,7 +1229,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             {
                 EdgeSegmentRotatedBox sourceBox = LayoutAccess.LayoutFactoryManager.GraphElementFactory.createEdgeSegmentRotatedBox();
                 sourceBox.setSize(dstLinkShape.LinkStyle.AutomaticEndDecoration.getOriginalSize().ToSize());
-                sourceBox.Affixment = 2;
+                sourceBox.Affixment = EdgeSegmentRotatedBoxConstants.END_AFFIXMENT;
                 points.Add(sourceBox);
             }
             if (!srcLink.DestinationBoxSize.IsEmpty)
