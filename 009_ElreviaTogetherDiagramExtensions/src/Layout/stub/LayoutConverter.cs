@@ -1545,7 +1545,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                     for (int i = 0; i < oldBody.Count; ++i)
                     {
                         EdgeSegment es = (EdgeSegment) oldBody[i];
-                        if (es.Type == 5)
+                        if (es.Type == EdgeSegmentConstants.LINE)
                         {
                             if (notFirst)
                             {
