@@ -115,7 +115,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 					// Only decorators whose value is true count toward the extra width.
 					if ((bool)enumerator.Value)
 					{
-						widestDecorator = System.Math.Max(widestDecorator, (enumerator.Key as IShapeDecorator).getBounds((IShape)this).Width);
+						widestDecorator = System.Math.Max(widestDecorator, (enumerator.Key as IShapeDecorator).getBounds(this).Width);
 					}
 				}
 			}
