@@ -522,8 +522,8 @@ namespace Elrevia.Together.Diagram.Core {
                 // instead of returning the open ones, so they can be expensive and the results are
                 // not registered.
                 case DiagramScope.ALL_IN_MODEL: // all diagram in model
-                    ReferenceCollection[] ref1colls = findAllModelReferenceColections();
-                    result = createDiagrams(ref1colls);
+                    ReferenceCollection[] modelCollections = findAllModelReferenceColections();
+                    result = createDiagrams(modelCollections);
                     break;
                 case DiagramScope.ACTIVE_WITH_NEIGHBOUR: // all diagram in folder
                     if (ActiveDiagram != null) {
@@ -533,8 +533,8 @@ namespace Elrevia.Together.Diagram.Core {
                         // Only diagrams held directly in a Package, Model or Project folder are
                         // collected, non-recursively; for any other parent the result is empty.
                         if ("Package".Equals(mcontainer) || "Model".Equals(mcontainer) || "Project".Equals(mcontainer)) {
-                            ReferenceCollection[] ref2colls = findContainerReferenceColections(container, false);
-                            result = createDiagrams(ref2colls);
+                            ReferenceCollection[] containerCollections = findContainerReferenceColections(container, false);
+                            result = createDiagrams(containerCollections);
                         }
                     }
                     break;
