@@ -2762,8 +2762,8 @@ namespace Elrevia.Together.ModelPerformers.Basics
         Element modelElement1;
         if (sciTemplate is SciTemplateInstantiation)
         {
-            SciTemplate sciTmpl2 = ((SciTemplateInstantiation)sciTemplate).InstantiatedTemplate;
-            modelElement1 = SciHelper.FindModelNode(sciTmpl2);
+            SciTemplate instantiatedTemplate = ((SciTemplateInstantiation)sciTemplate).InstantiatedTemplate;
+            modelElement1 = SciHelper.FindModelNode(instantiatedTemplate);
         }
         else
         {
@@ -3047,8 +3047,8 @@ namespace Elrevia.Together.ModelPerformers.Basics
                     {
                         try
                         {
-                            SciType sciType3 = genfactory.NewType(type);
-                            types1.Add(sciType3);
+                            SciType parsedType = genfactory.NewType(type);
+                            types1.Add(parsedType);
                         }
                         catch (Exception)
                         {
