@@ -364,8 +364,8 @@ namespace Elrevia.Together.Diagram.Layout {
                     Rectangle rect = new Rectangle(vertex.X, vertex.Y, vertex.Width, vertex.Height);
                     Rectangle nodeBounds = rect;
                     if(dobj != null && dobj is IDNode) {
-                        Rectangle b1 = ((IDNode)dobj).LayoutItem.getBounds();
-                        if(!b1.Equals(nodeBounds))
+                        Rectangle currentBounds = ((IDNode)dobj).LayoutItem.getBounds();
+                        if(!currentBounds.Equals(nodeBounds))
                             reshapedElements.Add(dobj);
                     } else if(dobj != null && dobj is ILayoutableShapeContainer) {
                         if(!((ILayoutableShapeContainer)dobj).getBounds().Equals(nodeBounds))
