@@ -57,8 +57,8 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 			IDSElement dsElement = DMPerformerUtil.FindDSElement(element);
 			if (dsElement != null)
 			{
-				string temp = dsElement.getProperty(InnerPropertyName);
-				value = DMPerformerUtil.IsTrueValue(temp);
+				string storedValue = dsElement.getProperty(InnerPropertyName);
+				value = DMPerformerUtil.IsTrueValue(storedValue);
 			}
 			// The result is bool.ToString(), so "True" or "False"; HasProperty relies on this
 			// form.
