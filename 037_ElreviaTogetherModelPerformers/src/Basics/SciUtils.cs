@@ -2759,21 +2759,21 @@ namespace Elrevia.Together.ModelPerformers.Basics
     public static string GetTypeReferencedElement(SciType sciType)
     {
         SciElement sciTemplate = sciType.ReferencedElement;
-        Element modelElement1;
+        Element modelElement;
         if (sciTemplate is SciTemplateInstantiation)
         {
             SciTemplate instantiatedTemplate = ((SciTemplateInstantiation)sciTemplate).InstantiatedTemplate;
-            modelElement1 = SciHelper.FindModelNode(instantiatedTemplate);
+            modelElement = SciHelper.FindModelNode(instantiatedTemplate);
         }
         else
         {
-            modelElement1 = SciHelper.FindModelNode( sciType.ReferencedElement );
+            modelElement = SciHelper.FindModelNode( sciType.ReferencedElement );
         }
-        if ( modelElement1 == null )
+        if ( modelElement == null )
         {
             return "-1";
         }
-        return modelElement1.getUniqueName().getID().ToString();
+        return modelElement.getUniqueName().getID().ToString();
     }
 
     public static bool CanSetTypeReferencedElement( SciType sciType, string type )
@@ -3028,13 +3028,13 @@ namespace Elrevia.Together.ModelPerformers.Basics
             {
                 genfactory = source.Project.GetGenericFactory();
             }
-            List<SciType> types1 = new List<SciType>();
+            List<SciType> typeArguments = new List<SciType>();
             if (types == null)
             {
                 foreach (var param in target.TemplateParameterList.Parameters)
                 {
-                    SciType sciType2 = genfactory.NewType("System.Object");
-                    types1.Add(sciType2);
+                    SciType objectType = genfactory.NewType("System.Object");
+                    typeArguments.Add(objectType);
                 }
             } else
             {
@@ -3048,7 +3048,7 @@ namespace Elrevia.Together.ModelPerformers.Basics
                         try
                         {
                             SciType parsedType = genfactory.NewType(type);
-                            types1.Add(parsedType);
+                            typeArguments.Add(parsedType);
                         }
                         catch (Exception)
                         {
@@ -3058,14 +3058,14 @@ namespace Elrevia.Together.ModelPerformers.Basics
                     {
                         foreach (var param in target.TemplateParameterList.Parameters)
                         {
-                            SciType sciType2 = genfactory.NewType("System.Object");
-                            types1.Add(sciType2);
+                            SciType objectType = genfactory.NewType("System.Object");
+                            typeArguments.Add(objectType);
                         }
                         break;
                     }
                 }
             }
-            return ((SciTemplateEx)target).getInstantiation(null, types1);
+            return ((SciTemplateEx)target).getInstantiation(null, typeArguments);
         }
 
         internal static SciTemplateInstantiation instantiateTemplate(string templateQualifiedName, SciElement anchor)
