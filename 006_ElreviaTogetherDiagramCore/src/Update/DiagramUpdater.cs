@@ -141,15 +141,15 @@ namespace Elrevia.Together.Diagram.Core.Update
 			}
 			
 			// then all moved elements
-			Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator idEnum = delta.getMovedElements();
+			Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator movedIds = delta.getMovedElements();
             // Moved elements are deleted here and re-added below in a second pass over the same
             // enumerator, so that every move is removed before any is re-inserted under its new
             // parent.
             Elrevia.Together.InternalAPI.Util.Hashset movedDiagramElements = new Elrevia.Together.InternalAPI.Util.Hashset();
-			while(idEnum.MoveNext()) {
-				diagramElement = diagram.getDiagramElement(idEnum.CurrentId);
+			while(movedIds.MoveNext()) {
+				diagramElement = diagram.getDiagramElement(movedIds.CurrentId);
 				movedDiagramElements.Add(diagramElement);
-				deleteElement(idEnum.CurrentId, elementsToUpdate);
+				deleteElement(movedIds.CurrentId, elementsToUpdate);
 			}
             // A link whose source or destination moved points at a removed diagram element, so it
             // is torn down and rebuilt; addElement defers it to LinksToUpdate when it is a plain
@@ -167,19 +167,19 @@ namespace Elrevia.Together.Diagram.Core.Update
                 }
             }
             
-            Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator idEnumS3 = delta.getMovedElements();
-			while(idEnumS3.MoveNext()) {
-				IDiagramElement die = addElement(idEnumS3.CurrentId);					
+            Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator readdedIds = delta.getMovedElements();
+			while(readdedIds.MoveNext()) {
+				IDiagramElement die = addElement(readdedIds.CurrentId);					
 				if(die != null) {
 					elementsToUpdate.Add(die.Parent);
 				}
 			}
 
 			// now all modified elements
-            Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator idEnum4 = delta.getChangedElements();
+            Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator changedIds = delta.getChangedElements();
             Elrevia.Together.InternalAPI.Util.Hashset modifiedDiagramElements = new Elrevia.Together.InternalAPI.Util.Hashset();
-			while(idEnum4.MoveNext()) {
-				diagramElement = modifyElement(idEnum4.CurrentId, elementsToUpdate);
+			while(changedIds.MoveNext()) {
+				diagramElement = modifyElement(changedIds.CurrentId, elementsToUpdate);
 				if(diagramElement != null) {
                     modifiedDiagramElements.Add(diagramElement);
 					elementsToUpdate.Add(diagramElement.Parent);
