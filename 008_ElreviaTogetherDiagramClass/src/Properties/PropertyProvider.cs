@@ -166,13 +166,13 @@ namespace Elrevia.Together.DiagramClass.Properties {
             // This second provider is built from the assembly that holds ClassDiagramProperties,
             // not from the caller. The two qualifier factories below resolve their Property.Link
             // keys there, so those keys must exist in that assembly's resources.
-            IResProvider resourceProvider1 = ResourcesAccess.ResManager.AssemblyResourceProvider(typeof (ClassDiagramProperties).Assembly);
+            IResProvider assemblyResourceProvider = ResourcesAccess.ResManager.AssemblyResourceProvider(typeof (ClassDiagramProperties).Assembly);
             AddPropertyFactory(new QualifierLinkPropertyFactory("$property.class.supplier_qualifier", "@$supplierQualifier",
                 "$property.category.supplier", "Property.Link.SQualifier.DisplayName",
-                "Property.Link.SQualifier.Description", resourceProvider1));
+                "Property.Link.SQualifier.Description", assemblyResourceProvider));
             AddPropertyFactory(new QualifierLinkPropertyFactory("$property.class.client_qualifier", "@$clientQualifier",
                 "$property.category.client", "Property.Link.CQualifier.DisplayName",
-                "Property.Link.CQualifier.Description", resourceProvider1));
+                "Property.Link.CQualifier.Description", assemblyResourceProvider));
             AddPropertyFactory(new TestPropertyFactory());
         }
 
