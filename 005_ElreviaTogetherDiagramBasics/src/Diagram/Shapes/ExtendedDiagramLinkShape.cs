@@ -251,7 +251,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 					return;
 				}
 			}
-			Elrevia.Together.DrawingSurface.Shapes.Node.TextShape textShape2 = null;
+			Elrevia.Together.DrawingSurface.Shapes.Node.TextShape qualifierShape = null;
 			// Paired with changed(SIZE) below so every mutation in this method falls between
 			// the two calls.
 			this.willChange();
@@ -271,33 +271,33 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 			}
 			else
 			{
-				textShape2 = ((!source) ? this.myDestQualifierShape : this.mySourceQualifierShape);
-				if (textShape2 == null)
+				qualifierShape = ((!source) ? this.myDestQualifierShape : this.mySourceQualifierShape);
+				if (qualifierShape == null)
 				{
-					textShape2 = new Elrevia.Together.DrawingSurface.Shapes.Node.TextShape();
-					textShape2.Style = new ExtendedDiagramLinkShape.QualifierLabelStyle();
+					qualifierShape = new Elrevia.Together.DrawingSurface.Shapes.Node.TextShape();
+					qualifierShape.Style = new ExtendedDiagramLinkShape.QualifierLabelStyle();
 					// The label follows the link's style as its owner, with its own defaults of a
 					// white opaque background, a border and no shadow.
-					textShape2.Style.setOwnerStyle(base.Style, true);
-					textShape2.Text = propertyValue;
-					base.updateLabelSize(textShape2);
+					qualifierShape.Style.setOwnerStyle(base.Style, true);
+					qualifierShape.Text = propertyValue;
+					base.updateLabelSize(qualifierShape);
 					// The handler is attached and events are unlocked only after the initial text
 					// and size are set.
-					textShape2.ShapeChanged += base.myLabelChanged;
-					textShape2.EventsLocked = false;
+					qualifierShape.ShapeChanged += base.myLabelChanged;
+					qualifierShape.EventsLocked = false;
 					if (source)
 					{
-						this.mySourceQualifierShape = textShape2;
+						this.mySourceQualifierShape = qualifierShape;
 					}
 					else
 					{
-						this.myDestQualifierShape = textShape2;
+						this.myDestQualifierShape = qualifierShape;
 					}
 				}
 				else
 				{
-					textShape2.Text = propertyValue;
-					base.updateLabelSize(textShape2);
+					qualifierShape.Text = propertyValue;
+					base.updateLabelSize(qualifierShape);
 				}
 			}
 			this.changed(Elrevia.Together.DrawingSurface.EventCategory.SIZE);
