@@ -108,8 +108,8 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Viewmap
 					// --------------------
 					//    resolve parent
 					// --------------------
-					IDiagramElement source1 = null;
-					IDiagramElement dest1 = null;
+					IDiagramElement sourceChild = null;
+					IDiagramElement destChild = null;
 					// Both ends climb together until they meet, recording the children just below
 					// the meeting point.
 					for (int i = 0; i < minLevel; i++) 
@@ -118,15 +118,15 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Viewmap
 						{
 							break;
 						}
-						source1 = beginDiag;
-						dest1 = endDiag;
+						sourceChild = beginDiag;
+						destChild = endDiag;
 						beginDiag = beginDiag.Parent;
 						endDiag = endDiag.Parent;
 					}
-					ILayoutableDiagramElementContainer beginParent = beginDiag.ElementContainer.getDiagramElementContainer(source1);
+					ILayoutableDiagramElementContainer beginParent = beginDiag.ElementContainer.getDiagramElementContainer(sourceChild);
 					// Both lookups use beginDiag's container; if the two children sit in the same
 					// inner container, the common element holds the link.
-					ILayoutableDiagramElementContainer endParent = beginDiag.ElementContainer.getDiagramElementContainer(dest1);
+					ILayoutableDiagramElementContainer endParent = beginDiag.ElementContainer.getDiagramElementContainer(destChild);
 					if (beginParent == endParent) 
 					{
 						parent = beginDiag;
