@@ -302,9 +302,9 @@ namespace Elrevia.Together.Diagram.Basics.Actions {
       ReferenceCollection refCollection = parentReference.getReferenceCollection();
       // Several references to the same entity may sit in one collection; only the one whose parent
       // is parentReference counts.
-      ReferenceEnumeration enum1 = refCollection.FindReferencesForOrigin(entity, refCollection.AcceptEntityReferences);
-      while (enum1.hasMoreElements()) {
-        Reference childRef = enum1.next();
+      ReferenceEnumeration originRefs = refCollection.FindReferencesForOrigin(entity, refCollection.AcceptEntityReferences);
+      while (originRefs.hasMoreElements()) {
+        Reference childRef = originRefs.next();
         if (childRef.getParentReference() == parentReference) {
           reference = childRef;
           break;
