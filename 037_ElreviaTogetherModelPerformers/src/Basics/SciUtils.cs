@@ -600,9 +600,9 @@ namespace Elrevia.Together.ModelPerformers.Basics
                 }
 
                 SciGenericFactory factory = parent.Project.GetGenericFactory();
-                SciObject method2 = factory.NewMember(declaration, parent);
-                if (method2 != null && parent.CanPaste(method2, null, false)) {
-                    newMethod = parent.Paste(method2, null, false) as SciMethod;
+                SciObject operatorMember = factory.NewMember(declaration, parent);
+                if (operatorMember != null && parent.CanPaste(operatorMember, null, false)) {
+                    newMethod = parent.Paste(operatorMember, null, false) as SciMethod;
                 }
             } catch (Exception e)
             {
