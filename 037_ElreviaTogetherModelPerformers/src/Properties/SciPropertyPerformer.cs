@@ -511,13 +511,13 @@ namespace Elrevia.Together.ModelPerformers.Properties
 		protected override bool CanAddProperty(Element element, string propName, string propValue)
 		{
 			bool can = false;
-			SciElement element2 = SciUtils.FindCodeElement(element);
+			SciElement sciElement = SciUtils.FindCodeElement(element);
 
 			try
 			{
 				// A missing code element makes this throw; the exception is logged and false is
 				// returned.
-				can = !element2.ReadOnly && canSetDocComment(element2, propName, propValue);
+				can = !sciElement.ReadOnly && canSetDocComment(sciElement, propName, propValue);
 			}
 			catch (Exception e)
 			{
@@ -802,13 +802,13 @@ namespace Elrevia.Together.ModelPerformers.Properties
 
 		protected void ClearTypePropertiesCache(Element element)
 		{
-			PropertyCache element2 = element as PropertyCache;
-			if (element2 != null)
+			PropertyCache propertyCache = element as PropertyCache;
+			if (propertyCache != null)
 			{
-				element2.ClearPropertyCache(Constants.PROP_TYPE_NAME, true);
-				element2.ClearPropertyCache(Constants.PROP_SHORT_TYPE, true);
-				element2.ClearPropertyCache(Constants.PROP_TYPE_REF_ELEMENT, true);
-				element2.ClearPropertyCache(Constants.PROP_RETURN_TYPE_NAME, true);
+				propertyCache.ClearPropertyCache(Constants.PROP_TYPE_NAME, true);
+				propertyCache.ClearPropertyCache(Constants.PROP_SHORT_TYPE, true);
+				propertyCache.ClearPropertyCache(Constants.PROP_TYPE_REF_ELEMENT, true);
+				propertyCache.ClearPropertyCache(Constants.PROP_RETURN_TYPE_NAME, true);
 			}
 		}
 
