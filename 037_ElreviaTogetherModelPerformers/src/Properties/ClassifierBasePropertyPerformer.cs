@@ -38,9 +38,9 @@ namespace Elrevia.Together.ModelPerformers.Properties {
                         // virtual member stays on a class that is no longer abstract.
                         if (! (((Elrevia.Together.OpenAPI3.Model.Elements.PropertyMap)element).getPropertyValue("$language") == "delphi")) {
                             if (System.Boolean.FalseString.Equals(propValue)) {
-                                SciClass sc1 = SciUtils.FindCodeElement(element) as SciClass;
-                                if (sc1 != null) {
-                                    foreach (SciMember mem in sc1.Members)
+                                SciClass sciClass = SciUtils.FindCodeElement(element) as SciClass;
+                                if (sciClass != null) {
+                                    foreach (SciMember mem in sciClass.Members)
                                         SciUtils.SetSciProperty(mem, SciProperty.Pure_virtual, false);
                                 }
                             }
@@ -87,29 +87,29 @@ namespace Elrevia.Together.ModelPerformers.Properties {
         /// raw reference text when the referenced class has no model node.
         /// </summary>
         protected virtual Elrevia.Together.OpenAPI3.Model.Elements.Property wrapInheritance(string propertyName, SciInheritance sciInheritance) {
-            string u2UN = "-1";
-            string u2Name = null;
+            string baseId = "-1";
+            string baseName = null;
             SciClass sc = null;
             sc = sciInheritance.ReferencedElement as SciClass;
             if (sc != null) {
-                Element u2 = null;
+                Element baseNode = null;
                 // For a template instantiation, the node looked up is the template itself, so a
                 // base like List<int> links to the List model node.
                 if (sc is SciTemplateInstantiation) {
-                    u2 = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper.FindModelNode(((SciTemplateInstantiation)sc).InstantiatedTemplate);
+                    baseNode = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper.FindModelNode(((SciTemplateInstantiation)sc).InstantiatedTemplate);
                 }
                 else {
-                    u2 = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper.FindModelNode(sc);
+                    baseNode = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper.FindModelNode(sc);
                 }
-                if (u2 != null) {
-                    u2UN = u2.getUniqueName().getID().ToString();
-                    u2Name = ((SciElement)sc).QualifiedName;
+                if (baseNode != null) {
+                    baseId = baseNode.getUniqueName().getID().ToString();
+                    baseName = ((SciElement)sc).QualifiedName;
                 }
             }
-            if (u2Name == null) {
-                u2Name = sciInheritance.ReferenceText;
+            if (baseName == null) {
+                baseName = sciInheritance.ReferenceText;
             }
-            return new ExtendsImplementsPropertyAdapter(propertyName, u2UN, u2Name);
+            return new ExtendsImplementsPropertyAdapter(propertyName, baseId, baseName);
         }   
         #endregion
     }
