@@ -86,9 +86,9 @@ namespace Elrevia.Together.ModelPerformers.Properties {
 							SciInheritance inher = enumItems.Current as SciInheritance;
 							SciClass result = inher.ReferencedElement as SciClass;
 							if (result != null) {
-								Element u2 = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper.FindModelNode(result);
-								if (u2 != null) {
-									retVal = u2.getUniqueName().getID().ToString();
+								Element baseNode = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper.FindModelNode(result);
+								if (baseNode != null) {
+									retVal = baseNode.getUniqueName().getID().ToString();
 								}
 							}
 						}
@@ -99,9 +99,9 @@ namespace Elrevia.Together.ModelPerformers.Properties {
 							SciInheritance inher = enumItem.Current as SciInheritance;
 							SciClass result = inher.ReferencedElement as SciClass;
 							if (result != null) {
-								Element u2 = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper.FindModelNode(result);
-								if (u2 != null) {
-									retVal = u2.getUniqueName().getID().ToString();
+								Element baseNode = Elrevia.Together.OpenAPI3.SCI.SciHelperAccess.SciHelper.FindModelNode(result);
+								if (baseNode != null) {
+									retVal = baseNode.getUniqueName().getID().ToString();
 								}
 							}
 						}
