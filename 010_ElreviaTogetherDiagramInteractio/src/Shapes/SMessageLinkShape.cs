@@ -151,7 +151,7 @@ namespace Elrevia.Together.DiagramInteraction.Shapes
 			return SdaConstants.GetDefaultConstructorCaption(Language).Equals(operation);
 		}
 		
-		protected override void updateEventCategoryOnParticipantCahnged(IShape shape, int category)
+		protected override void updateEventCategoryOnParticipantChanged(IShape shape, int category)
 		{
 			// Category 131072 takes priority. When it matches, 65536 is not checked.
 			if (checkCategory(category, 131072))

@@ -425,7 +425,7 @@ namespace Elrevia.Together.Diagram.Shapes
             }
         }
 
-        protected override void updateEventCategoryOnParticipantCahnged(IShape shape, int category)
+        protected override void updateEventCategoryOnParticipantChanged(IShape shape, int category)
         {
             // Participant changes outside categories 131072 and 65536 become a 512 update, but
             // only while the link is visible.

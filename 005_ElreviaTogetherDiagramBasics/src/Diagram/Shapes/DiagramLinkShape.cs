@@ -478,7 +478,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
             }
         }
 
-        protected override void updateEventCategoryOnParticipantCahnged(
+        protected override void updateEventCategoryOnParticipantChanged(
             IShape shape, int category)
         {
             // A design change on a participant counts as an attachment change only for a visible

@@ -551,14 +551,14 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Link
 
 		protected virtual void processParticipantChanged(IShape shape, int category)
 		{
-			updateEventCategoryOnParticipantCahnged(shape, category);
+			updateEventCategoryOnParticipantChanged(shape, category);
 		}
 
 		/// <summary>
 		/// Bounds changes (3) raise 512 only while the link is visible. 128 takes precedence over
 		/// 64, and 64 is also raised only while visible.
 		/// </summary>
-		protected virtual void updateEventCategoryOnParticipantCahnged(IShape shape, int category)
+		protected virtual void updateEventCategoryOnParticipantChanged(IShape shape, int category)
 		{
 			if (checkCategory(category, EventCategory.BOUNDS))
 			{
