@@ -278,7 +278,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
       SciElement useGetter = ((getter != null) ? getter : PropertyPropertyPerformer.GetAccessorReferencedElement(mySciParameter.Owner as SciCompoundMember, SciElementKind.Function_Get));
       SciElement useSetter = ((setter != null) ? setter : PropertyPropertyPerformer.GetAccessorReferencedElement(mySciParameter.Owner as SciCompoundMember, SciElementKind.Function_Set));
       // The casts throw if a found accessor is not a SciFunction.
-      ParamsUtil.syncParameterList2(mySciParameter.Owner, (SciFunction)useGetter, (SciFunction)useSetter);
+      ParamsUtil.syncAccessorParameterLists(mySciParameter.Owner, (SciFunction)useGetter, (SciFunction)useSetter);
     }
 
     public virtual PropertyMap getSubproperties() {

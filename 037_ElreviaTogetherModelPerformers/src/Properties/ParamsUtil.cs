@@ -27,7 +27,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
     /// Dispatches on the master's runtime type; a master that is neither a delegate nor a function
     /// is left alone.
     /// </summary>
-    public static void syncParameterList2(SciObject master, SciFunction getter, SciFunction setter) {
+    public static void syncAccessorParameterLists(SciObject master, SciFunction getter, SciFunction setter) {
         SciDelegate sciDelegate = master as SciDelegate;
         if (sciDelegate != null) {
             ParamsUtil.syncAccessorParameterLists(sciDelegate, getter, setter);

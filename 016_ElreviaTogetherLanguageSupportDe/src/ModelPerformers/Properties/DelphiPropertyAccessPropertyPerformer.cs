@@ -109,7 +109,7 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties
          // call; existing accessors are left as they are.
          if ((getter_Member is SciFunction) && (setter_Member is SciFunction))
          {
-            ParamsUtil.syncParameterList2(property, (SciFunction)getter_Member, (SciFunction)setter_Member);
+            ParamsUtil.syncAccessorParameterLists(property, (SciFunction)getter_Member, (SciFunction)setter_Member);
          }
 
          return new PropertyAdapter(propName, propValue, element);
