@@ -37,7 +37,7 @@ namespace Elrevia.SCI.Impl.Delphi {
 
       base.SetReferenceElement(value);
 
-      // ensure instantiation data visisbility  if needed [bug 105028]
+      // ensure instantiation data visisbility  if needed
 
       SourceClassPart owner = (SourceClassPart) Owner;
 
