@@ -8,7 +8,6 @@ using Elrevia.SCI.Impl.Common.Tuples;
 
 namespace Elrevia.SCI.Impl.Common
 {
-    // See bug #409557: Dragging a namespace in the Class pane isn't recording the dependent project changes.
     // Helper class for updating reference to inner symbols and to inheritance.
     internal class OnMoveReferenceUpdater
     {
