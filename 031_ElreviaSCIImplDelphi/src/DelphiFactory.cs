@@ -35,7 +35,7 @@ namespace Elrevia.SCI.Impl.Delphi
             string text = null;
             if (SciElementKind.Property == kind)
             {
-                string str2 = @"unit Untitled;
+                string unitText = @"unit Untitled;
 interface
     type Class1 = class
         procedure SetProperty1(val: Integer);
@@ -52,7 +52,7 @@ implementation
         end;
 end.
 ";
-                SciFile file = this.GenericFactory.NewFile(str2);
+                SciFile file = this.GenericFactory.NewFile(unitText);
                 // A property cannot be parsed on its own, so a whole unit with a class, accessor
                 // methods and their bodies is parsed and the property is taken back out of the
                 // resulting class.
@@ -64,10 +64,10 @@ end.
                     // reach the declared class.
                     return (o is SciClassPart) && !(o is DelphiUnitClass);
                 });
-                SciClass class2 = AbstractGenericFactory.CreateClass(this.project, part);
+                SciClass templateClass = AbstractGenericFactory.CreateClass(this.project, part);
                 // The first compound member in the class is returned; this relies on the property
                 // being the first compound member found in the template class.
-                SciMember member = (SciMember) AlgUtil.Find(class2.Objects, delegate (object o) {
+                SciMember member = (SciMember) AlgUtil.Find(templateClass.Objects, delegate (object o) {
                     return o is SciCompoundMember;
                 });
                 return member;
@@ -102,7 +102,7 @@ end.
                     default:
                         return null;
                 }
-                SciMember member2 = this.NewMember(text);
+                SciMember member = this.NewMember(text);
                 // Only constructors and destructors get a body, so the new routine chains to the
                 // inherited routine of the same name.
                 switch (kind) {
@@ -110,18 +110,18 @@ end.
                         {
                             // The indent string comes from the member's own project, so the
                             // inserted body follows that project's indentation setting.
-                            SciCodeBlock body = this.GenericFactory.NewCodeBlock("begin\n" + DelphiCodeDecorator.getIndentString(member2.Project as SourceProject) + "inherited Create;\nend;\n");
-                            ((SciRoutine) member2).Body = body;
+                            SciCodeBlock body = this.GenericFactory.NewCodeBlock("begin\n" + DelphiCodeDecorator.getIndentString(member.Project as SourceProject) + "inherited Create;\nend;\n");
+                            ((SciRoutine) member).Body = body;
                             break;
                         }
                     case SciElementKind.Destructor:
                         {
-                            SciCodeBlock block = this.GenericFactory.NewCodeBlock("begin\n" + DelphiCodeDecorator.getIndentString(member2.Project as SourceProject) + "inherited Destroy;\nend;\n");
-                            ((SciRoutine) member2).Body = block;
+                            SciCodeBlock block = this.GenericFactory.NewCodeBlock("begin\n" + DelphiCodeDecorator.getIndentString(member.Project as SourceProject) + "inherited Destroy;\nend;\n");
+                            ((SciRoutine) member).Body = block;
                             break;
                         }
                 }
-                return member2;
+                return member;
             }
         }
 
@@ -186,12 +186,12 @@ end.
         {
             // The ancestor name is a placeholder; only the inheritance entry is kept and the class
             // that carries it is discarded.
-            SciClass class2 = this.GenericFactory.NewClass(@"Class1 = class(Unknown)
+            SciClass templateClass = this.GenericFactory.NewClass(@"Class1 = class(Unknown)
 end;
 ");
             // The template declares exactly one ancestor, so index 0 is the only inheritance
             // present.
-            return (SciInheritance) AlgUtil.Nth(class2.Inheritances, 0);
+            return (SciInheritance) AlgUtil.Nth(templateClass.Inheritances, 0);
         }
         
         SciMember SciFactory.NewMember(SciElementKind kind)
@@ -216,8 +216,7 @@ end;
 
         SciParameter SciFactory.NewParameter()
         {
-            string text = "param1:Integer";
-            return this.GenericFactory.NewParameter(text);
+            return this.GenericFactory.NewParameter("param1:Integer");
         }
 
         SciField SciFactory.NewField()
