@@ -50,18 +50,18 @@ namespace Elrevia.SCI.Impl.Common
             this.movedElement.VisitReferences(this.SelfMoveVisitor);
 
             // Collect references from other project (inheritance )
-            foreach (SciProject project2 in SciModelAccess.Model.GetDependants(this.movedElement.Project))
+            foreach (SciProject dependant in SciModelAccess.Model.GetDependants(this.movedElement.Project))
             {
-                project2.RootNamespace.VisitReferences(this.MoveVisitor);
+                dependant.RootNamespace.VisitReferences(this.MoveVisitor);
             }
         }
 
         private bool IsChildOfMovedElement(SciReference r)
         {
             // Walks up the ownership chain from the reference; stops when GetOwner yields null.
-            for (SciObject obj2 = r; obj2 != null; obj2 = GetOwner(obj2))
+            for (SciObject current = r; current != null; current = GetOwner(current))
             {
-                if (obj2.Equals(this.movedElement))
+                if (current.Equals(this.movedElement))
                 {
                     return true;
                 }
