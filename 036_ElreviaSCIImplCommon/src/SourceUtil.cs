@@ -153,15 +153,14 @@ public class SourceUtil
       ;
     int start = i + 1;
 
-    string sign = prevName.Substring(0, start);
-    int j = 0;
+    string prefix = prevName.Substring(0, start);
+    int number = 0;
     if (start < prevName.Length)
     {
-      string num = prevName.Substring(start);
-      j = Int32.Parse(num);
+      number = Int32.Parse(prevName.Substring(start));
     }
-    j++;
-    return sign + j;
+    number++;
+    return prefix + number;
   }
   
   public static string GetDocComentText(INode n, IFileUpdater fu, Helper h)
