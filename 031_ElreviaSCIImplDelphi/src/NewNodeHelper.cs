@@ -1227,14 +1227,14 @@ namespace Elrevia.SCI.Impl.Delphi
                 Node t = fu.Get(member).Convert();
                 if( t.kind == Node.Kind.FakeCaseField )
                     return;
-                Node t_1 = t;
-                if( t_1 is FakeFieldNode )
-                    t_1 = ( (FakeFieldNode)t_1 ).field;
-                else if( t_1 is FakeNode )
-                    t_1 = ( (FakeNode)t_1 ).innerNode;
+                Node unwrapped = t;
+                if( unwrapped is FakeFieldNode )
+                    unwrapped = ( (FakeFieldNode)unwrapped ).field;
+                else if( unwrapped is FakeNode )
+                    unwrapped = ( (FakeNode)unwrapped ).innerNode;
                 ClassSectionNode SectionNode = t.GetClassSection(container);
                 Node before, after;
-                AlgUtil.FindSibling(SectionNode, t_1, out before, out after);
+                AlgUtil.FindSibling(SectionNode, unwrapped, out before, out after);
                 ClassSectionNode NewSection = null;
                 if( before == null )
                 {
@@ -1248,8 +1248,8 @@ namespace Elrevia.SCI.Impl.Delphi
                         {
                             // The visibility keyword goes in front of the member's comment, so the
                             // comment stays with the member.
-                            int pos = ( t_1.comment != null ) ? t_1.comment.startLoc : t_1.startLoc;
-                            if( t_1.comment != null )
+                            int pos = ( unwrapped.comment != null ) ? unwrapped.comment.startLoc : unwrapped.startLoc;
+                            if( unwrapped.comment != null )
                                 insert += "\n";
                             fu.Replace(pos, pos, insert);
                         }
@@ -1271,13 +1271,13 @@ namespace Elrevia.SCI.Impl.Delphi
                     string insert = "" + DelphiStrings.GetPropertyText(new_visibility, true, false) + " ";
                     if( SectionNode.sectionType != SectionType.Undefined )
                         NewSection = SectionNode;
-                    Node position = ( t_1.comment != null ) ? t_1.comment : t_1;
-                    if( t_1.comment != null )
+                    Node position = ( unwrapped.comment != null ) ? unwrapped.comment : unwrapped;
+                    if( unwrapped.comment != null )
                         insert += "\n";
 
                     if( member.Kind == SciElementKind.Field )
                     {
-                        Node type_section_keyword = GetFieldKeyword(t_1, SectionNode);
+                        Node type_section_keyword = GetFieldKeyword(unwrapped, SectionNode);
                         if( type_section_keyword != null )
                             position = type_section_keyword;
                         else
@@ -1295,7 +1295,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     string insert = "\n" + DelphiStrings.GetPropertyText(old_visibility, true, false) + " ";
                     if( NewSection != null )
                         insert += SectionToString(NewSection) + " ";
-                    fu.Replace(t_1.endLoc, t_1.endLoc, insert);
+                    fu.Replace(unwrapped.endLoc, unwrapped.endLoc, insert);
                 }
             }
         }
@@ -2074,11 +2074,10 @@ namespace Elrevia.SCI.Impl.Delphi
                                         ret.Add(new SPos(n.startLoc, n.endLoc));
                                         continue;
                                     }
-                                    Node t_1 = n;
                                     bool multiple_classes = true;
                                     foreach(FakeFieldNode elem in part_names)
                                     {
-                                        if( elem.field == t_1 )
+                                        if( elem.field == n )
                                         {
                                             if( AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(tmp => ( (FakeFieldNode)((INode)tmp).Convert()).name == elem.name )) == null )
                                             {
@@ -2104,7 +2103,7 @@ namespace Elrevia.SCI.Impl.Delphi
                                         int state = 0; // no variables yet encountered
                                         foreach(FakeFieldNode elem in part_names)
                                         {
-                                            if( elem.field == t_1 )
+                                            if( elem.field == n )
                                             {
                                                 bool used = AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(tmp => ((FakeFieldNode)( ((INode)tmp).Convert() )).name == elem.name )) != null;
                                                 switch( state )
