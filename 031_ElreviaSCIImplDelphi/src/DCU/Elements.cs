@@ -382,8 +382,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU {
         }
 
         public override string GetText() {
-            string text = ReferenceText;
-            return text;
+            return ReferenceText;
         }
 
         /// <summary>
