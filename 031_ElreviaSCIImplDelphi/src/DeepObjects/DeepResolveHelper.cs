@@ -134,8 +134,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects
             if (p == null) return null;
             VFS.PlatformProject platformProject = p.platformProject;
             if (platformProject == null) return null;
-            IProjectParseManager manager = platformProject.GetService(typeof(IProjectParseManager)) as IProjectParseManager;
-            return manager;
+            return platformProject.GetService(typeof(IProjectParseManager)) as IProjectParseManager;
         }
         /// <summary>
         /// The file argument is not used; the node is handed back as it is.
