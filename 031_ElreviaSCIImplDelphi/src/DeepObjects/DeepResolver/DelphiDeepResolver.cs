@@ -192,8 +192,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 
 			SciCodeBlock block = ((DelphiExpressionBase) expr).BodyBlock;
 
-			SciFunction  function =  block!= null ? block.Owner as SciFunction : null;
-			return function;
+			return block!= null ? block.Owner as SciFunction : null;
 		}
 
 		//Testa se o membro é named constructor default
@@ -1082,8 +1081,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					return null;
 			
 				// when identifier a[i] indexer is referenced
-                SciType attemptedArrayType = GetDefaultIndexedPropertyType(rr);
-                return attemptedArrayType;
+                return GetDefaultIndexedPropertyType(rr);
             }
 
             SciType elementType = createdArrayType.BaseType;
@@ -1204,8 +1202,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					SciExpression arg_1 = ImplUtils.GetNthExpression(exp.Operands, 0);
 					if (arg_1 == null)
 						return null;
-					SciType t = arg_1.Type;
-					return t;
+					return arg_1.Type;
 				}
 
 				case SciExpressionKind.akAddr:
