@@ -58,8 +58,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects
 				return String.Empty;
 			}
             Node node = (Node)MyNode;
-			string text = file.GetText().Substring(node.startLoc, node.endLoc - node.startLoc);
-			return text;
+			return file.GetText().Substring(node.startLoc, node.endLoc - node.startLoc);
 		}
 
 		public override SciTextPositions GetPositions()
