@@ -25,8 +25,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
 		protected override SourceClass CloneTo(VirtualElement p, SourceProject project)
 		{
-			SourceClass c = new DelphiClass(name, p, project);
-			return c;
+			return new DelphiClass(name, p, project);
 		}
 
 		/// <summary>
@@ -289,8 +288,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
             SourceFile sourceFile = (SourceFile)c.Parts[0].ContainingFile;
 
-            bool res = sourceFile.project.platformProject.NotifyRename(sourceFile.platformFile.FullName, packageName, oldName, newName, "SY_TYPE", "type", fullClassName, string.Empty, string.Empty);
-            return res;
+            return sourceFile.project.platformProject.NotifyRename(sourceFile.platformFile.FullName, packageName, oldName, newName, "SY_TYPE", "type", fullClassName, string.Empty, string.Empty);
         }
         
         protected override void SetName(string newName)
