@@ -237,8 +237,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
         Elrevia.SCI.SciElement Helper.Resolve(Elrevia.SCI.SciType tn, Elrevia.SCI.SciScope s, Elrevia.SCI.SciObject o)
         {
-            Elrevia.SCI.SciElement ret = NewResolver.Resolve((SourceAbstractType)tn);
-            return ret;
+            return NewResolver.Resolve((SourceAbstractType)tn);
         }
 
         Elrevia.SCI.SciElement Helper.Resolve(String tn, Elrevia.SCI.SciScope s)
