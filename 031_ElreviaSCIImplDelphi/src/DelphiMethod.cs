@@ -996,8 +996,7 @@ namespace Elrevia.SCI.Impl.Delphi
       else
         parameters = string.Empty;
 
-      bool retVal = file.project.platformProject.NotifyRename(file.platformFile.FullName, ns, oldName, newName, "SY_METHOD", "method", qClassName, parameters, string.Empty);
-      return retVal;
+      return file.project.platformProject.NotifyRename(file.platformFile.FullName, ns, oldName, newName, "SY_METHOD", "method", qClassName, parameters, string.Empty);
     }
 
 
