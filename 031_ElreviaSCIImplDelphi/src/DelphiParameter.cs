@@ -128,8 +128,7 @@ internal sealed class DelphiParameter : SourceParameter, IHasAssociatedTypes {
 		}
 
 		public override string GetText() {
-			string result = base.GetText();
-			return result;
+			return base.GetText();
 		}
 
 		/// <summary>
