@@ -130,8 +130,7 @@ namespace Elrevia.SCI.Impl.Delphi
       } else {
         compilename = ( ( (Elrevia.Delphi.NamedNode)compiledNode ).name );
       }
-      string compilenodename = Elrevia.Delphi.Node.NameOf( compilename );
-      return compilenodename;
+      return Elrevia.Delphi.Node.NameOf( compilename );
     }
 
     // removes the rightmost id, if any
@@ -141,8 +140,7 @@ namespace Elrevia.SCI.Impl.Delphi
       if ( !DelphiStrings.IsDottedName( name ) ) {
         return name;
       }
-      string s2 = name.Substring( 0, name.LastIndexOf( "." ) );
-      return s2;
+      return name.Substring( 0, name.LastIndexOf( "." ) );
     }
 
     // Returns the name of this node
