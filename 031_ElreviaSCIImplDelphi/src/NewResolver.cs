@@ -75,8 +75,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 return null;
             if (st == null)
                 st = n.symbol.SymType;
-            var res = ResolveRec(proj, n.symbol, st, t);
-            return res;
+            return ResolveRec(proj, n.symbol, st, t);
         }
 
         internal static SciElement ResolveType(SciProject proj, Node node, SourceObjectBase t)
@@ -354,8 +353,7 @@ namespace Elrevia.SCI.Impl.Delphi
                                                 // SciVariable. A different element kind throws here,
                                                 // and ResolveRec's catch turns that into null.
                                                 var v = (SciVariable)el;
-                                                var res3 = v != null ? ((SciReference)v.Type).ReferencedElement : null;
-                                                return res3;
+                                                return v != null ? ((SciReference)v.Type).ReferencedElement : null;
                                             }
                                         }
                                     }
