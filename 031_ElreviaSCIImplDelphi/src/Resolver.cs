@@ -458,12 +458,10 @@ namespace Elrevia.SCI.Impl.Delphi {
 					// Aliases with the Delphi prefix live in the system unit; all others are
 					// looked up as known classes by their qualified name.
 					if (q.StartsWith(DelphiLanguage.TYPE_DELPHI_PREFIX)) {
-						SciElement e = SearchTypeInSystemUnit(q.Substring(DelphiLanguage.TYPE_DELPHI_PREFIX.Length), project);
-						return e; // e is  null if type doesn't exist in System.
+						return SearchTypeInSystemUnit(q.Substring(DelphiLanguage.TYPE_DELPHI_PREFIX.Length), project); // null if type doesn't exist in System.
 					}
 					else {
-						SciElement e = project.FindKnownClass(q);
-						return e;
+						return project.FindKnownClass(q);
 					}
 				}
 				catch {
