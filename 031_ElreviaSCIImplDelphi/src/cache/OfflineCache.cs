@@ -101,8 +101,7 @@ namespace Elrevia.SCI.Impl.Delphi.cache
         {
             byte[] buffer = new byte[4];
             readStream.Read(buffer, 0, 4);
-            int ret = (buffer[0] << 24) | (buffer[1] << 16) | (buffer[2] << 8) | (buffer[3] << 0);
-            return ret;
+            return (buffer[0] << 24) | (buffer[1] << 16) | (buffer[2] << 8) | (buffer[3] << 0);
         }
 
         private void Int_Write(Stream writeStream, int data)
@@ -141,8 +140,7 @@ namespace Elrevia.SCI.Impl.Delphi.cache
             int charCount = Encoding.UTF8.GetDecoder().GetCharCount(bytes, 0, length);
             char[] chars = new char[charCount];
             Encoding.UTF8.GetDecoder().GetChars(bytes, 0, length, chars, 0);
-            string ret = new string(chars);
-            return ret;
+            return new string(chars);
         }
 
         private void String_Write(Stream writeStream, string data)
