@@ -47,15 +47,13 @@ namespace Elrevia.SCI.Impl.Common
               return indexedName + '[' + parms + ']';
             }
 
-            var name = h.Characteristics.GetName( n );
-            return name;
+            return h.Characteristics.GetName( n );
           }
         case SciElementKind.Destructor:
         case SciElementKind.Field:
         case SciElementKind.Event:
           {
-            var name = h.Characteristics.GetName( n );
-            return name;
+            return h.Characteristics.GetName( n );
           }
         case SciElementKind.Indexer:
           {
