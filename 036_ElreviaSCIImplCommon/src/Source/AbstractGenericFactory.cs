@@ -243,8 +243,7 @@ namespace Elrevia.SCI.Impl.Common.Source
       SourceFile file = CreateFile(wrap);
       CheckFile(file);
       // Only the first class is returned. Use NewClasses when the snippet holds several.
-      SciClass res = GetClass(file);
-      return res;
+      return GetClass(file);
     }
 
     System.Collections.IEnumerable SciGenericFactory.NewClasses(string text)
@@ -262,8 +261,7 @@ namespace Elrevia.SCI.Impl.Common.Source
       string wrap = WrapClass(text);
       SourceFile file = CreateFile(wrap);
       CheckFile(file);
-      SciTypeDef res = GetTypeDef(file);
-      return res;
+      return GetTypeDef(file);
     }
 
     SciClrAttribute SciGenericFactory.NewClrAttribute(string text)
@@ -346,8 +344,7 @@ namespace Elrevia.SCI.Impl.Common.Source
       SciClass @class = GetClass(file);
       if (@class == null)
         return null;
-      SciMember member = GetMember(@class);
-      return member;
+      return GetMember(@class);
     }
 
     SciMemberDefinition SciGenericFactory.NewMemberDefinition(string text)
@@ -377,8 +374,7 @@ namespace Elrevia.SCI.Impl.Common.Source
         return null;
       // A direct cast, so this throws when the first member is not a method.
       SciMethod @method = (SciMethod)GetMember(@class);
-      SciParameter param = GetParameter(@method);
-      return param;
+      return GetParameter(@method);
     }
 
     SciStatement SciGenericFactory.NewStatement(string text)
@@ -402,8 +398,7 @@ namespace Elrevia.SCI.Impl.Common.Source
       // The type is read from the declared type of the wrapper field, so the wrapped first member
       // must be a field.
       SciField field = (SciField)GetMember(@class);
-      SciType type = GetSciType(field);
-      return type;
+      return GetSciType(field);
     }
 
     SciTemplateNonSpecializedParameterList SciGenericFactory.NewTemplateParameterList(string text)
