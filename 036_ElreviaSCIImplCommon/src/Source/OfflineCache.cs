@@ -130,8 +130,7 @@ namespace Elrevia.SCI.Impl.Common.Source
       int charCount = System.Text.Encoding.UTF8.GetDecoder().GetCharCount( bytes, 0, len );
       var chars = new char[charCount];
       System.Text.Encoding.UTF8.GetDecoder().GetChars( bytes, 0, len, chars, 0 );
-      string result = new string( chars );
-      return result;
+      return new string( chars );
     }
 
     private void String_Write( Stream writeStream, string data )
