@@ -340,8 +340,7 @@ public class SourceAbstractType : SourceLightObject, SciType, SciReference, Sour
 			{
 				return new SciTextPositions(0, 0);
 			}
-			SciTextPositions tp = file.Helper.Characteristics.GetPositions(node);
-			return tp;
+			return file.Helper.Characteristics.GetPositions(node);
 		}
 	}
 
@@ -370,8 +369,7 @@ public class SourceAbstractType : SourceLightObject, SciType, SciReference, Sour
 		get
 		{
 			INode sourceTypeNode = GetTypedNode();
-			bool isSet = file.Helper.Characteristics.GetTypeNode(sourceTypeNode) != null;
-			return isSet;
+			return file.Helper.Characteristics.GetTypeNode(sourceTypeNode) != null;
 		}
 	}
 
@@ -428,8 +426,7 @@ public class SourceAbstractType : SourceLightObject, SciType, SciReference, Sour
 				case SourceTypeKind.Pointer:
 				case SourceTypeKind.Nulable:
 				{
-					INode ret = file.Helper.Characteristics.GetTypeBase(n);
-					return ret;
+					return file.Helper.Characteristics.GetTypeBase(n);
 				}
 				case SourceTypeKind.ParametrizedType:
 				{
