@@ -354,8 +354,7 @@ public abstract class SourceMethod : SourceMember, GenericParametersHolder, Para
     {
         get
         {
-            SciCodeBlock body = GetBody();
-            return body;
+            return GetBody();
         }
         set
         {
