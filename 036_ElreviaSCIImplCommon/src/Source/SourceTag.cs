@@ -72,8 +72,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 		}
 		public override SciTextPositions GetPositions()
 		{
-			SciTextPositions p = new SciTextPositions();
-			return p;
+			return new SciTextPositions();
 		}
 		/// <summary>
 		/// Despite the name, this checks the argument as letters and digits only, so a value with
