@@ -192,8 +192,7 @@ namespace Elrevia.SCI.Impl.Common
         /// </summary>
         SciElement SciElement.MoveTo(SciContainer targetContainer, SciObject anchor, bool before)
         {
-            SciElement ret = doMoveTo(targetContainer);
-            return ret;
+            return doMoveTo(targetContainer);
         }
 
         SciTagList SciElement.TagList { get { return GetTagList(); } }
