@@ -102,8 +102,7 @@ namespace Elrevia.SCI.Impl.MSIL
 				sciQNameBldr.Append('>');
 			}
 
-			string sciQName = sciQNameBldr.ToString();
-			return sciQName;
+			return sciQNameBldr.ToString();
 		}
 
 		/// <summary>
