@@ -105,8 +105,7 @@ namespace Elrevia.SCI.Impl.MSIL
       get
       {
         // Returns a copy so the stored list stays unchanged.
-        System.Collections.ArrayList x = new System.Collections.ArrayList(_accessors);
-        return x;
+        return new System.Collections.ArrayList(_accessors);
       }
     }
 
