@@ -153,8 +153,7 @@ namespace Elrevia.SCI.Impl.MSIL
       get
       {
         // A copy is returned so callers cannot change the stored accessor list.
-        System.Collections.ArrayList x = new System.Collections.ArrayList(_accessors);
-        return x;
+        return new System.Collections.ArrayList(_accessors);
       }
     }
 
