@@ -161,8 +161,7 @@ namespace Elrevia.SCI.Impl.MSIL
 
 			private IEnumerable GetOperands()
 			{
-				ArrayList operands = new ArrayList();
-				return operands;
+				return new ArrayList();
 			}
 
 			protected internal override ClsObjectLibSite Site
@@ -292,8 +291,7 @@ namespace Elrevia.SCI.Impl.MSIL
 		{
 			// Nested type names from reflection use '+'; it is turned into '.' to match qualified
 			// names in the model.
-			string result = fi.Name.Replace("+", ".");
-			return result;
+			return fi.Name.Replace("+", ".");
 		}
 
 		private SciType CreateType(FieldInfo fi)
