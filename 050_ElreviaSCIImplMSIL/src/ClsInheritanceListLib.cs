@@ -145,8 +145,7 @@ namespace Elrevia.SCI.Impl.MSIL
 			get
 			{
 				// A copy is returned so callers cannot change the stored list.
-				ArrayList result = new ArrayList(_inheritances);
-				return result;
+				return new ArrayList(_inheritances);
 			}
 		}
 	
