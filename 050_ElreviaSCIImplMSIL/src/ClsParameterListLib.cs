@@ -68,8 +68,7 @@ namespace Elrevia.SCI.Impl.MSIL
 		{
 			get 
 			{
-				ArrayList results = new ArrayList(_parameters);
-				return results;
+				return new ArrayList(_parameters);
 			}
 		}
 
