@@ -256,8 +256,7 @@ namespace Elrevia.SCI.Impl.MSIL
 
           case SciTypeKind.Class:
             ClrQn baseQn = qualifiedName.BaseType;
-            SciClass ownerType = GetClassByQn( baseQn );
-            return ownerType;
+            return GetClassByQn( baseQn );
 
           case SciTypeKind.GenericType:
             ClrQn baseQnT = qualifiedName.BaseType;
