@@ -1107,10 +1107,10 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					SciExpression owner = exp.Owner as SciExpression;
 					if (owner != null && owner.Kind == SciExpressionKind.akOperation)
 					{
-						SciExpression arg_1 = ImplUtils.GetNthExpression(owner.Operands, 0);
-						if (arg_1 == null)
+						SciExpression firstOperand = ImplUtils.GetNthExpression(owner.Operands, 0);
+						if (firstOperand == null)
 							return null;
-						return arg_1.Type;
+						return firstOperand.Type;
 					}
 					if (exp.Owner is SciVariable)
 						return (exp.Owner as SciVariable).Type;
@@ -1121,16 +1121,16 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					//
 				case SciExpressionKind.akIs:
 				{
-					SciExpression arg_1 = ImplUtils.GetNthExpression(exp.Operands, 0);
+					SciExpression asExpression = ImplUtils.GetNthExpression(exp.Operands, 0);
 					// The type is produced only for the "(x as T) is ..." shape: the class that
 					// contains the field x. Any other shape yields null.
-					if (arg_1.Kind != SciExpressionKind.akAs)
+					if (asExpression.Kind != SciExpressionKind.akAs)
 						return null;
-					SciExpression targ_1 = ImplUtils.GetNthExpression(arg_1.Operands, 0);
-					if (targ_1.Kind != SciExpressionKind.akIdent
-                        && targ_1.Kind != SciExpressionKind.akSimpleName)
+					SciExpression target = ImplUtils.GetNthExpression(asExpression.Operands, 0);
+					if (target.Kind != SciExpressionKind.akIdent
+                        && target.Kind != SciExpressionKind.akSimpleName)
 						return null;
-					SciElement p = ((SciReference)targ_1).ReferencedElement;
+					SciElement p = ((SciReference)target).ReferencedElement;
 					if (p == null)
 						return null;
 					if (!(p is SciField))
@@ -1146,11 +1146,11 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					//
 				case SciExpressionKind.akAs:
 				{
-					SciExpression targ_1 = ImplUtils.GetNthExpression(exp.Operands, 0);
-					if (targ_1.Kind != SciExpressionKind.akIdent
-                        && targ_1.Kind != SciExpressionKind.akSimpleName)
+					SciExpression target = ImplUtils.GetNthExpression(exp.Operands, 0);
+					if (target.Kind != SciExpressionKind.akIdent
+                        && target.Kind != SciExpressionKind.akSimpleName)
 						return null ;
-					SciElement p = ((SciReference)targ_1).ReferencedElement;
+					SciElement p = ((SciReference)target).ReferencedElement;
 					if (p == null)
 						return null;
 					if (!(p is SciVariable))
@@ -1161,18 +1161,18 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					//Delphi
 				case SciExpressionKind.akDereference:
 				{
-					SciExpression arg_1 = ImplUtils.GetNthExpression(exp.Operands, 0);
-					if (arg_1 == null)
+					SciExpression operand = ImplUtils.GetNthExpression(exp.Operands, 0);
+					if (operand == null)
 						return null;
-					SciType type_arg1 = arg_1.Type;
-					if (type_arg1 == null)
+					SciType operandType = operand.Type;
+					if (operandType == null)
 						return null;
 
 					// A property access written with brackets already carries the property type in
 					// its first operand, so it must not be dereferenced again as an array.
 					if (exp is DelphiExpressionArrayAccess && (exp as DelphiExpressionArrayAccess).IsPropertyAccess)
                         // property access is not dereferenced
-						return type_arg1;
+						return operandType;
 
 					// Operands hold the indexed expression followed by one entry per index, so
 					// a[i] has two operands and one level to dereference. Fewer than two operands
@@ -1181,9 +1181,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					if (level < 2)
 						return null;
 
-                    SciType drefArrayType = DerefArrayType(new DelphiDeepTypeCreationContext(exp), type_arg1, level - 1);
-                   
-					return drefArrayType;
+					return DerefArrayType(new DelphiDeepTypeCreationContext(exp), operandType, level - 1);
 				}
 
 				case SciExpressionKind.akCast:
@@ -1199,18 +1197,18 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 
 				case SciExpressionKind.akNot:
 				{
-					SciExpression arg_1 = ImplUtils.GetNthExpression(exp.Operands, 0);
-					if (arg_1 == null)
+					SciExpression operand = ImplUtils.GetNthExpression(exp.Operands, 0);
+					if (operand == null)
 						return null;
-					return arg_1.Type;
+					return operand.Type;
 				}
 
 				case SciExpressionKind.akAddr:
 				{
-					SciExpression arg_0 = ImplUtils.GetNthExpression(exp.Operands, 0);
-					if (arg_0 == null)
+					SciExpression operand = ImplUtils.GetNthExpression(exp.Operands, 0);
+					if (operand == null)
 						return null;
-					return MakePointerType(new DelphiDeepTypeCreationContext(exp), arg_0.Type);
+					return MakePointerType(new DelphiDeepTypeCreationContext(exp), operand.Type);
 				}
 
 				case SciExpressionKind.akOperation:
@@ -1228,29 +1226,29 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 				case SciExpressionKind.akPostIncrement:
 				case SciExpressionKind.akPostDecrement:
 				{
-					SciExpression arg_0 = ImplUtils.GetNthExpression(exp.Operands, 0);
-					if (arg_0 == null)
+					SciExpression operand = ImplUtils.GetNthExpression(exp.Operands, 0);
+					if (operand == null)
 						return null;
-					return arg_0.Type;
+					return operand.Type;
 				}
 
 				case SciExpressionKind.akAdd:
 				case SciExpressionKind.akSub:
 				case SciExpressionKind.akMultiply:
 				{
-					SciExpression arg_0 = ImplUtils.GetNthExpression(exp.Operands, 0);
-					if (arg_0 == null)
+					SciExpression left = ImplUtils.GetNthExpression(exp.Operands, 0);
+					if (left == null)
 						return null;
-					SciType ntype_0 = arg_0.Type;
-					SciExpression arg_1 = ImplUtils.GetNthExpression(exp.Operands, 1);
-					if (arg_1 == null)
+					SciType leftType = left.Type;
+					SciExpression right = ImplUtils.GetNthExpression(exp.Operands, 1);
+					if (right == null)
 						return null;
-					SciType ntype_1 = arg_1.Type;
+					SciType rightType = right.Type;
 					// Add, subtract and multiply widen to Extended if either side is real.
 					// Otherwise the left operand's type is used, so Integer + Int64 gives Integer.
-					if (IsRealType(ntype_0) || IsRealType(ntype_1))
+					if (IsRealType(leftType) || IsRealType(rightType))
 						return DelphiDeepTypeFactory.Instance.CreateExtendedType(new DelphiDeepTypeCreationContext(exp));
-					return arg_0.Type;
+					return left.Type;
 
 				}
 
@@ -1319,13 +1317,13 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 						}
 					}
 
-					SciExpression arg_0 = ImplUtils.GetNthExpression(exp.Operands, 0);
-					if (arg_0 == null)
+					SciExpression firstElement = ImplUtils.GetNthExpression(exp.Operands, 0);
+					if (firstElement == null)
 						return null;
-					SciType returnType = arg_0.Type;
+					SciType elementType = firstElement.Type;
 					// Otherwise the literal is typed as a set of its first element's type. An
 					// empty literal yields null.
-					return DelphiDeepTypeFactory.Instance.CreateSetOfType(new DelphiDeepTypeCreationContext(exp), returnType);
+					return DelphiDeepTypeFactory.Instance.CreateSetOfType(new DelphiDeepTypeCreationContext(exp), elementType);
 				}
 
 				default:
