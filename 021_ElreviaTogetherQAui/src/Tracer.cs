@@ -17,7 +17,7 @@ namespace Elrevia.Together.QAui
 			{
 				Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.Trace(
 					0,
-					"QA","QA",(object)"QA",text);
+					"QA","QA","QA",text);
 			}
 		}
 		public static void Trace(int severity,String text,String detail)
@@ -26,7 +26,7 @@ namespace Elrevia.Together.QAui
 			{
 				Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.Trace(
 					0,
-					"QA","QA",(object)"QA",text,detail);
+					"QA","QA","QA",text,detail);
 			}
 		}
 		public static bool Debug
@@ -55,7 +55,7 @@ namespace Elrevia.Together.QAui
 			{
 				Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.TraceException(
 					"QA",
-					(object)"QA",e);
+					"QA",e);
 			}
 		}
 		public static void Trace(int severity,String text, Exception e)
@@ -64,7 +64,7 @@ namespace Elrevia.Together.QAui
 			{
 				Elrevia.Together.InternalAPI.Diagnostics.GlobalLog.Instance.TraceException(
 					"QA",
-					(object)"QA",e,text);
+					"QA",e,text);
 			}
 			
 		}
