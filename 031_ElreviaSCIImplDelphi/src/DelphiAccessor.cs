@@ -31,7 +31,7 @@ namespace Elrevia.SCI.Impl.Delphi
 						read = AlgUtil.Find<Elrevia.Delphi.Node>(prop.specifiers.keywords,
 							delegate(Elrevia.Delphi.Node n)
 							{
-								return (int)n.kind == (int)Elrevia.Delphi.Node.Kind.read ;
+								return n.kind == Elrevia.Delphi.Node.Kind.read ;
 							}) ;
 						start = read.startLoc ;
 						// Read clause range runs from the read keyword up to the write keyword, so
@@ -41,7 +41,7 @@ namespace Elrevia.SCI.Impl.Delphi
 							write = AlgUtil.Find<Elrevia.Delphi.Node>(prop.specifiers.keywords,
 								delegate(Elrevia.Delphi.Node n)
 								{
-									return (int)n.kind == (int)Elrevia.Delphi.Node.Kind.write ;
+									return n.kind == Elrevia.Delphi.Node.Kind.write ;
 								});
 						}
 						catch
@@ -65,7 +65,7 @@ namespace Elrevia.SCI.Impl.Delphi
 							write = AlgUtil.Find<Elrevia.Delphi.Node>(prop.specifiers.keywords,
 								delegate(Elrevia.Delphi.Node n)
 								{
-									return (int)n.kind == (int)Elrevia.Delphi.Node.Kind.write ;
+									return n.kind == Elrevia.Delphi.Node.Kind.write ;
 								});
 							start = write.startLoc ;
 						}
