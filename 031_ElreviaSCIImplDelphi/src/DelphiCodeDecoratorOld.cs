@@ -688,7 +688,7 @@ namespace Elrevia.SCI.Impl.Delphi
 				case Node.Kind.DispInterfaceType:
 					// Aggregates with members and a known paste position get separate formatting
 					// for their start and end. Others are formatted as a single line.
-					if (((AggregateNode) (object) n).members != null && AggregateNode_Helper.EndClassPastePosition ((AggregateNode) (object) n) > 0)
+					if (((AggregateNode) n).members != null && AggregateNode_Helper.EndClassPastePosition ((AggregateNode) n) > 0)
 					{
 						return NodeType.Aggregate;
 					}
@@ -830,7 +830,7 @@ namespace Elrevia.SCI.Impl.Delphi
 			switch (GetNodeType (n))
 			{
 				case NodeType.Aggregate:
-					int End = SkipDelim (AggregateNode_Helper.EndClassPastePosition ((AggregateNode) (object) n), n.endLoc);
+					int End = SkipDelim (AggregateNode_Helper.EndClassPastePosition ((AggregateNode) n), n.endLoc);
 					if ((style & FormatStyle.Start) != 0)
 					{
 						FormatAttributeNodeStart (DeclStart, has_attrib, false);
@@ -1090,7 +1090,7 @@ namespace Elrevia.SCI.Impl.Delphi
 			// and never removes them.
 			if (!nodes_to_format.ContainsKey (n))
 			{
-				nodes_to_format [n] = (object) s;
+				nodes_to_format [n] = s;
 			}
 			else
 			{
