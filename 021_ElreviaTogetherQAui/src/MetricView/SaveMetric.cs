@@ -109,22 +109,22 @@ namespace Elrevia.Together.QAui.MetricView
                 {
                     return false;
                 }
-                ArrayList list_1 = null;
-                int num_1 = this.scopeBox.SelectedIndex;
-                if (num_1 == SaveMetric.ACTIVE_VEIW)
+                ArrayList rows = null;
+                int scope = this.scopeBox.SelectedIndex;
+                if (scope == SaveMetric.ACTIVE_VEIW)
                 {
-                    list_1 = this.m_objTable.CurrentListView;
+                    rows = this.m_objTable.CurrentListView;
                 }
-                else if (num_1 == SaveMetric.SELECTED_ROWS)
+                else if (scope == SaveMetric.SELECTED_ROWS)
                 {
-                    list_1 = this.m_objTable.SelectedRows;
+                    rows = this.m_objTable.SelectedRows;
                 }
                 if (File.Exists(fileName))
                 {
-                    string text_1 = QAResources.GetString("audit.save.message.save", fileName);
-                    string text_2 = QAResources.GetString("audit.save.message.confirm");
-                    DialogResult result_1 = MessageBox.Show(this, text_1, text_2, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-                    if (DialogResult.No == result_1)
+                    string message = QAResources.GetString("audit.save.message.save", fileName);
+                    string caption = QAResources.GetString("audit.save.message.confirm");
+                    DialogResult answer = MessageBox.Show(this, message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    if (DialogResult.No == answer)
                     {
                         return false;
                     }
@@ -139,94 +139,94 @@ namespace Elrevia.Together.QAui.MetricView
                         Directory.CreateDirectory(fileDirectory);
                     }
                 }
-                XDocument document_1 = new XDocument(fileName, "root", "UTF-8");
-                document_1.Clear();
-                MetricRunModel model_1 = this.m_objTable.MetricRunModel;
-                string projectName_1 = model_1.Project.ProjectName;
-                XDocNode node_1 = document_1.Root.AddNode("docs");
-                node_1.SetAttribute("path", "file://" + FolderGate.GetInstance().GetQAApplicationHome());
-                node_1 = document_1.Root.AddNode("project");
+                XDocument document = new XDocument(fileName, "root", "UTF-8");
+                document.Clear();
+                MetricRunModel runModel = this.m_objTable.MetricRunModel;
+                string projectName = runModel.Project.ProjectName;
+                XDocNode node = document.Root.AddNode("docs");
+                node.SetAttribute("path", "file://" + FolderGate.GetInstance().GetQAApplicationHome());
+                node = document.Root.AddNode("project");
                 // The trailing backslash makes the prefix test below match only files inside the
                 // root folder and leaves no leading separator in the stored url, e.g. root C:\Proj
                 // and file C:\Proj\src\A.cs give "src\A.cs".
-                string folderPath_1 = this.getProjectRootFolder() + "\\";
-                node_1.SetAttribute("path", folderPath_1);
-                string language_1 = this.m_objTable.RunModel.Language;
-                node_1.SetAttribute("language", language_1);
-                node_1 = document_1.Root.AddNode("header");
-                node_1.SetAttribute("title", QAResources.GetString("metric.save.list.title", projectName_1));
-                node_1.SetAttribute("name", QAResources.GetString("metric.save.list.name"));
-                MetricTreeModel model_2 = model_1.List.Model;
-                for (int x = 0; x < model_2.MetricCount; x++)
+                string folderPath = this.getProjectRootFolder() + "\\";
+                node.SetAttribute("path", folderPath);
+                string language = this.m_objTable.RunModel.Language;
+                node.SetAttribute("language", language);
+                node = document.Root.AddNode("header");
+                node.SetAttribute("title", QAResources.GetString("metric.save.list.title", projectName));
+                node.SetAttribute("name", QAResources.GetString("metric.save.list.name"));
+                MetricTreeModel treeModel = runModel.List.Model;
+                for (int x = 0; x < treeModel.MetricCount; x++)
                 {
-                    IMetric metric_1 = model_2.getMetric(x);
-                    string id_1 = metric_1.getDescriptor().Id;
-                    XDocNode node_2 = node_1.AddNode("column");
-                    node_2.SetAttribute("metric-id", id_1);
-                    node_2.SetAttribute("name", metric_1.getDescriptor().Name);
-                    string locale_1 = Opener.getLocale(metric_1.getDescriptor(), language_1, "html");
-                    node_2.SetAttribute("locale", locale_1);
+                    IMetric metric = treeModel.getMetric(x);
+                    string metricId = metric.getDescriptor().Id;
+                    XDocNode columnNode = node.AddNode("column");
+                    columnNode.SetAttribute("metric-id", metricId);
+                    columnNode.SetAttribute("name", metric.getDescriptor().Name);
+                    string locale = Opener.getLocale(metric.getDescriptor(), language, "html");
+                    columnNode.SetAttribute("locale", locale);
                 }
-                for (int x = 0; x < list_1.Count; x++)
+                for (int x = 0; x < rows.Count; x++)
                 {
-                    // Entries are expected to be MetricTreeItem; any other type leaves item_1 null
+                    // Entries are expected to be MetricTreeItem; any other type leaves item null
                     // and the next line throws into the catch.
-                    MetricTreeItem item_1 = list_1[x] as MetricTreeItem;
-                    XDocNode node_2 = document_1.Root.AddNode("subject");
-                    node_2.SetAttribute("name", item_1.Subject.Name);
-                    node_2.SetAttribute("fullName", item_1.SubjectFQN);
+                    MetricTreeItem item = rows[x] as MetricTreeItem;
+                    XDocNode subjectNode = document.Root.AddNode("subject");
+                    subjectNode.SetAttribute("name", item.Subject.Name);
+                    subjectNode.SetAttribute("fullName", item.SubjectFQN);
                     // A subject that is not an AptObject throws here and aborts the whole save,
                     // not just this row.
-                    AptObject apt_1 = (AptObject)item_1.Subject;
-                    if (apt_1.hasSources())
+                    AptObject aptObject = (AptObject)item.Subject;
+                    if (aptObject.hasSources())
                     {
-                        SciObject sciObject_1 = apt_1.getUnderlyingObject() as SciObject;
-                        if (sciObject_1 != null && sciObject_1.ContainingFile != null)
+                        SciObject sciObject = aptObject.getUnderlyingObject() as SciObject;
+                        if (sciObject != null && sciObject.ContainingFile != null)
                         {
-                            string sourceFile_1 = sciObject_1.ContainingFile.QualifiedName;
+                            string sourceFile = sciObject.ContainingFile.QualifiedName;
                             //如果文件路径在工程路径中
-                            if (sourceFile_1.StartsWith(folderPath_1))
+                            if (sourceFile.StartsWith(folderPath))
                             {
-                                node_2.SetAttribute("url", sourceFile_1.Substring(folderPath_1.Length));
+                                subjectNode.SetAttribute("url", sourceFile.Substring(folderPath.Length));
                             }
                             else
                             {
-                                node_2.SetAttribute("url", sourceFile_1);
+                                subjectNode.SetAttribute("url", sourceFile);
                             }
                         }
                     }
 
                     // Index j must follow the same metric order as the model's columns built
                     // above, because the empty-result branch looks the id up in the model by j.
-                    for (int j = 0; j < item_1.MetricCount; j++)
+                    for (int j = 0; j < item.MetricCount; j++)
                     {
-                        IMetricResult res = item_1.getMetricResult(j);
+                        IMetricResult res = item.getMetricResult(j);
                         if (res != null)
                         {
-                            int num5 = res.getValue();
-                            string id_2 = res.Metric.getDescriptor().Id;
-                            XDocNode node_3 = node_2.AddNode("metric");
-                            node_3.SetAttribute("metric-id", id_2);
-                            node_3.SetAttribute("value", "" + num5);
+                            int value = res.getValue();
+                            string metricId = res.Metric.getDescriptor().Id;
+                            XDocNode metricNode = subjectNode.AddNode("metric");
+                            metricNode.SetAttribute("metric-id", metricId);
+                            metricNode.SetAttribute("value", "" + value);
 
-                            node_3.SetAttribute("lowerLimit", "" + item_1.getLowerLimit(j));
-                            node_3.SetAttribute("upperLimit", "" + item_1.getUpperLimit(j));
+                            metricNode.SetAttribute("lowerLimit", "" + item.getLowerLimit(j));
+                            metricNode.SetAttribute("upperLimit", "" + item.getUpperLimit(j));
                         }
                         else
                         {
                             // A missing result still gets a metric element with an empty value, so
                             // every subject has one metric element per header column and position
                             // j lines up with the column for metric j.
-                            string id_3 = model_2.getMetric(j).getDescriptor().Id;
-                            XDocNode node_4 = node_2.AddNode("metric");
-                            node_4.SetAttribute("metric-id", id_3);
-                            node_4.SetAttribute("value", "");
+                            string metricId = treeModel.getMetric(j).getDescriptor().Id;
+                            XDocNode metricNode = subjectNode.AddNode("metric");
+                            metricNode.SetAttribute("metric-id", metricId);
+                            metricNode.SetAttribute("value", "");
                         }
                     }
                 }
                 if (this.formatBox.SelectedIndex == FORMAT_XML)
                 {
-                    return document_1.Save();
+                    return document.Save();
                 }
                 else if (this.formatBox.SelectedIndex == FORMAT_HTML)
                 {
@@ -235,11 +235,11 @@ namespace Elrevia.Together.QAui.MetricView
                     // over the simple one.
                     if (this.chk_Description.Checked)
                     {
-                        return document_1.Save("file://" + FolderGate.GetInstance().GetQAApplicationHome() + "\\transform\\metric_url_report.xsl", Encoding.UTF8);
+                        return document.Save("file://" + FolderGate.GetInstance().GetQAApplicationHome() + "\\transform\\metric_url_report.xsl", Encoding.UTF8);
                     }
                     else
                     {
-                        return document_1.Save("file://" + FolderGate.GetInstance().GetQAApplicationHome() + "\\transform\\metric_simple_report.xsl", Encoding.UTF8);
+                        return document.Save("file://" + FolderGate.GetInstance().GetQAApplicationHome() + "\\transform\\metric_simple_report.xsl", Encoding.UTF8);
                     }
                 }
             }
@@ -611,38 +611,38 @@ namespace Elrevia.Together.QAui.MetricView
         {
             try
             {
-                string fileName_1 = txt_FileName.Text;
+                string fileName = txt_FileName.Text;
                 // The launch option counts only while the box is enabled, which the format handler
                 // allows for HTML only.
-                bool open_1 = chk_Launch.Enabled && chk_Launch.Checked;
-                if (this.SaveSetToFile(fileName_1))
+                bool launch = chk_Launch.Enabled && chk_Launch.Checked;
+                if (this.SaveSetToFile(fileName))
                 {
                     this.DialogResult = DialogResult.OK;
                     // Dispose runs before the browser opens, which is why the file name and the
                     // launch choice were read into locals first; no control is touched after this
                     // point.
                     this.Dispose(true);
-                    if (open_1)
+                    if (launch)
                     {
-                        Opener.OpenBrowser("file://" + fileName_1);
+                        Opener.OpenBrowser("file://" + fileName);
                     }
                 }
                 else
                 {
-                    IIdeOutputPane pane_1 = IdeCoreAccess.IdeOutput.Add("metric");
-                    string text_1 = QAResources.GetString("metric.save.list.error", txt_FileName.Text);
-                    pane_1.OutputText(text_1, true);
+                    IIdeOutputPane pane = IdeCoreAccess.IdeOutput.Add("metric");
+                    string message = QAResources.GetString("metric.save.list.error", txt_FileName.Text);
+                    pane.OutputText(message, true);
                     // The message, stack trace and any inner exception are written to the "metric"
                     // output pane after the general error line.
                     if (this.lastError != null)
                     {
-                        pane_1.OutputText(lastError.Message, true);
-                        pane_1.OutputText(lastError.StackTrace, true);
+                        pane.OutputText(lastError.Message, true);
+                        pane.OutputText(lastError.StackTrace, true);
 
                         if (lastError.InnerException != null)
                         {
-                            pane_1.OutputText(lastError.InnerException.Message, true);
-                            pane_1.OutputText(lastError.InnerException.StackTrace, true);
+                            pane.OutputText(lastError.InnerException.Message, true);
+                            pane.OutputText(lastError.InnerException.StackTrace, true);
                         }
                     }
                 }
@@ -657,50 +657,50 @@ namespace Elrevia.Together.QAui.MetricView
         }
         private void btn_Browse_Click(object sender, EventArgs eventArgs)
         {
-            string text_1 = txt_FileName.Text;
-            string filename_1 = txt_FileName.Text;
+            string initialDirectory = txt_FileName.Text;
+            string fileName = txt_FileName.Text;
             try
             {
-                FileInfo file_1 = new FileInfo(txt_FileName.Text);
-                filename_1 = file_1.Name;
-                DirectoryInfo dir_1 = file_1.Directory;
+                FileInfo file = new FileInfo(txt_FileName.Text);
+                fileName = file.Name;
+                DirectoryInfo directory = file.Directory;
                 // Walk up to the nearest existing ancestor so the dialog opens in a real folder.
                 // If the path cannot be parsed, both the folder and the name fall back to the raw
                 // text.
-                while (!dir_1.Exists && dir_1.Parent != null)
+                while (!directory.Exists && directory.Parent != null)
                 {
-                    dir_1 = dir_1.Parent;
+                    directory = directory.Parent;
                 }
-                text_1 = dir_1.FullName;
+                initialDirectory = directory.FullName;
             }
             catch
             {
             }
             try
             {
-                using (var fileDialog_1 = new OpenFileDialog())
+                using (var fileDialog = new OpenFileDialog())
                 {
                     // An open dialog serves as the save picker, so the check is off to allow
                     // naming a file that does not exist yet.
-                    fileDialog_1.CheckFileExists = false;
-                    fileDialog_1.RestoreDirectory = true;
-                    fileDialog_1.InitialDirectory = text_1;
-                    fileDialog_1.FileName = filename_1;
+                    fileDialog.CheckFileExists = false;
+                    fileDialog.RestoreDirectory = true;
+                    fileDialog.InitialDirectory = initialDirectory;
+                    fileDialog.FileName = fileName;
                     if (this.formatBox.SelectedIndex == FORMAT_XML)
                     {
-                        fileDialog_1.Filter = QAResources.GetString("audit.list.xml.extension");
+                        fileDialog.Filter = QAResources.GetString("audit.list.xml.extension");
                     }
                     else if (this.formatBox.SelectedIndex == FORMAT_HTML)
                     {
-                        fileDialog_1.Filter = QAResources.GetString("audit.list.html.extension");
+                        fileDialog.Filter = QAResources.GetString("audit.list.html.extension");
                     }
-                    fileDialog_1.FilterIndex = 1;
-                    if (fileDialog_1.ShowDialog(this) == DialogResult.OK)
+                    fileDialog.FilterIndex = 1;
+                    if (fileDialog.ShowDialog(this) == DialogResult.OK)
                     {
-                        this.txt_FileName.Text = fileDialog_1.FileName;
+                        this.txt_FileName.Text = fileDialog.FileName;
                         // Stored on the table so the next dialog for this table starts with the
                         // same file.
-                        m_objTable.SaveDirectory = fileDialog_1.FileName;
+                        m_objTable.SaveDirectory = fileDialog.FileName;
                     }
                 }
             }
@@ -716,43 +716,43 @@ namespace Elrevia.Together.QAui.MetricView
         {
             try
             {
-                string text_1 = txt_FileName.Text;
+                string fileName = txt_FileName.Text;
                 if (this.formatBox.SelectedIndex == FORMAT_XML)
                 {
                     // Only a lowercase ".html" suffix is replaced here, while the HTML branch
                     // lowercases before testing. Example: "C:\QA\measure.xml" becomes
                     // "C:\QA\measure.html"; 5 and 4 are the suffix lengths.
-                    if (text_1.EndsWith(".html"))
+                    if (fileName.EndsWith(".html"))
                     {
-                        text_1 = text_1.Substring(0, text_1.Length - 5) + ".xml";
+                        fileName = fileName.Substring(0, fileName.Length - 5) + ".xml";
                     }
                     chk_Launch.Enabled = false;
                     chk_Description.Enabled = false;
                 }
                 else if (this.formatBox.SelectedIndex == FORMAT_HTML)
                 {
-                    if (text_1.ToLower().EndsWith(".xml"))
+                    if (fileName.ToLower().EndsWith(".xml"))
                     {
-                        text_1 = text_1.Substring(0, text_1.Length - 4) + ".html";
+                        fileName = fileName.Substring(0, fileName.Length - 4) + ".html";
                     }
                     chk_Launch.Enabled = true;
                     chk_Description.Enabled = true;
                 }
-                txt_FileName.Text = text_1;
+                txt_FileName.Text = fileName;
             }
-            catch (Exception exception_1)
+            catch (Exception exception)
             {
                 if (Tracer.Debug && Tracer.MIN_LEVEL >= Tracer.ERROR)
                 {
-                    Tracer.Trace(Tracer.ERROR, exception_1);
+                    Tracer.Trace(Tracer.ERROR, exception);
                 }
             }
         }
         private void ShowHelp()
         {
-            var service_1 = (IOTAHelpServices)ElreviaIDE.GetService(typeof(IOTAHelpServices));
-            if (service_1 != null)
-                service_1.ShowContextHelp(15022);
+            var helpServices = (IOTAHelpServices)ElreviaIDE.GetService(typeof(IOTAHelpServices));
+            if (helpServices != null)
+                helpServices.ShowContextHelp(15022);
         }
         protected override void OnHelpRequested(HelpEventArgs hevent)
         {
