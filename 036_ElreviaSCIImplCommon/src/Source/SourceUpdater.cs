@@ -246,9 +246,9 @@ public class SourceUpdater :
           ns = ((SourceClassPart) tt.t1).GetCorrespondingClass();
         if (ns != null && pch != null)
           pch.FixChanged(ns);
-        ChildsHolder oldNode_1 = tt.t1 as ChildsHolder;
-        if (oldNode_1 != null)
-          this.Phase_I(oldNode_1, t.t1, phase_II_front, file, pch);
+        ChildsHolder childHolder = tt.t1 as ChildsHolder;
+        if (childHolder != null)
+          this.Phase_I(childHolder, t.t1, phase_II_front, file, pch);
       }
       else
       {
@@ -268,9 +268,9 @@ public class SourceUpdater :
         }
         else if (ns != null && pch != null)
           pch.FixAdded(ns);
-        ChildsHolder oldNode_1 = sourceObject as ChildsHolder;
-        if (oldNode_1 != null)
-          this.Phase_I(oldNode_1, t.t1, phase_II_front, file, pch);
+        ChildsHolder childHolder = sourceObject as ChildsHolder;
+        if (childHolder != null)
+          this.Phase_I(childHolder, t.t1, phase_II_front, file, pch);
       }
     }
     foreach (Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> t in (IEnumerable) oldChilds)
