@@ -216,10 +216,10 @@ namespace Elrevia.Together.QAui.QADialog
                     // and the loop stops; e.g. eight entities show six names and then the
                     // ellipsis.
                     StringBuilder sb = new StringBuilder();
-                    string item2 = null;
+                    string scopeName = null;
                     if (modelSelection[0] is Elrevia.Together.OpenAPI3.Model.Elements.Element)
                     {
-                        item2 = QAResources.GetString("audit.scope.item.model");
+                        scopeName = QAResources.GetString("audit.scope.item.model");
                         
                         for (int i = 0; i < modelSelection.Count; i++)
                         {
@@ -262,14 +262,14 @@ namespace Elrevia.Together.QAui.QADialog
                               
                             }
                         }
-                      item2 = QAResources.GetString("audit.scope.item.project", sciProjectName);
+                      scopeName = QAResources.GetString("audit.scope.item.project", sciProjectName);
                     }
                     cmbx_Scope.Items.Add(QAResources.GetString("audit.scope.item.selection", "(" + sb.ToString() + ")"));
                     scopeTag.Add(modelSelection);
-                    cmbx_Scope.Items.Add(item2);
-                    List<object> item3 = new List<object>();
-                    item3.Add(getProject());
-                    scopeTag.Add(item3);
+                    cmbx_Scope.Items.Add(scopeName);
+                    List<object> projectTag = new List<object>();
+                    projectTag.Add(getProject());
+                    scopeTag.Add(projectTag);
                 }
                 else
                 {
@@ -301,11 +301,10 @@ namespace Elrevia.Together.QAui.QADialog
                             var sciProject = dsProject.GetSciProject(false);
                             if (sciProject != null)
                             {
-                                string str2 = QAResources.GetString("audit.scope.item.project", activeDSprojectName);
-                                cmbx_Scope.Items.Add(str2);
-                                List<object> item4 = new List<object>();
-                                item4.Add(sciProject);
-                                scopeTag.Add(item4);
+                                cmbx_Scope.Items.Add(QAResources.GetString("audit.scope.item.project", activeDSprojectName));
+                                List<object> projectTag = new List<object>();
+                                projectTag.Add(sciProject);
+                                scopeTag.Add(projectTag);
                             }
                         }
                     }
