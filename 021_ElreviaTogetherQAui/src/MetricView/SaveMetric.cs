@@ -81,8 +81,8 @@ namespace Elrevia.Together.QAui.MetricView
 			// This fires formatBox_SelectedIndexChanged, which is wired in InitializeComponent, so
 			// it must come after that call; the XML branch disables the launch and description
 			// boxes and swaps a ".html" suffix for ".xml".
-			formatBox.SelectedIndex = 0;
-			scopeBox.SelectedIndex = 1;
+			formatBox.SelectedIndex = FORMAT_XML;
+			scopeBox.SelectedIndex = ACTIVE_VEIW;
 		}
 		#endregion
 		private string getProjectRootFolder()
