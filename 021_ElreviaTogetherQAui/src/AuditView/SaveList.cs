@@ -84,7 +84,7 @@ namespace Elrevia.Together.QAui.AuditView
 			//init report format
 			formatBox.SelectedIndex = SaveList.FORMAT_XML;
 			//set the scope selection to first entry
-			scopeBox.SelectedIndex = 0;
+			scopeBox.SelectedIndex = SaveList.ALL_RESULTS;
 
 			// Hide the sorted list when it equal to all list
 			if ( ! m_objTable.isGroupped() )
