@@ -209,9 +209,9 @@ namespace Elrevia.SCI.Impl.Delphi
                                 if (res_ext == null || !(res_ext is SciClass))
                                     return null;
                                 var originalName = adjustNameIfTemplate(symArg0.Name);
-                                var bla = FindN((SciClass)res_ext, originalName);
-                                if (bla is SciTemplateEx)
-                                    template = (SciTemplateEx)bla;
+                                var found = FindN((SciClass)res_ext, originalName);
+                                if (found is SciTemplateEx)
+                                    template = (SciTemplateEx)found;
                             }
 
 
@@ -609,11 +609,11 @@ namespace Elrevia.SCI.Impl.Delphi
 
         internal static int GetGenericParamNum(Symbol sym)
         {
-            var xxx = sym.SymType as CompilerObjectType;
-            if (xxx != null)
+            var compiledType = sym.SymType as CompilerObjectType;
+            if (compiledType != null)
             {
-                var arr = xxx.TypeParams;
-                return arr == null ? 0 : arr.Count;
+                var typeParams = compiledType.TypeParams;
+                return typeParams == null ? 0 : typeParams.Count;
             }
             // The parameter count is taken from three sources in turn: the compiled type's
             // TypeParams, then the parser node's GenericParms, then the number after a backtick in
@@ -681,33 +681,33 @@ namespace Elrevia.SCI.Impl.Delphi
             // outer template.
             for (SourceObjectBase item = t; item != null; item = item.Owner)
             {
-                var template1 = item as SciTemplate;
-                if (template1 != null)
+                var itemTemplate = item as SciTemplate;
+                if (itemTemplate != null)
                 {
-                    var r0 = FindTemplateParameterByName(template1, sym.Name);
-                    if (r0 != null)
-                        return r0;
+                    var parameter = FindTemplateParameterByName(itemTemplate, sym.Name);
+                    if (parameter != null)
+                        return parameter;
                 }
 
                 if (item is SciClassPart)
                 {
                     var cl = ((SciClassPart)item).CorrespondingClass;
-                    var template2 = cl as SciTemplate;
+                    var classTemplate = cl as SciTemplate;
 
-                    if (template2 != null)
+                    if (classTemplate != null)
                     {
-                        var r1 = FindTemplateParameterByName(template2, sym.Name);
-                        if (r1 != null)
-                            return r1;
+                        var parameter = FindTemplateParameterByName(classTemplate, sym.Name);
+                        if (parameter != null)
+                            return parameter;
                     }
                 }
             }
 
             if (template != null)
             {
-                var r2 = FindTemplateParameterByName(template, sym.Name);
-                if (r2 != null)
-                    return r2;
+                var parameter = FindTemplateParameterByName(template, sym.Name);
+                if (parameter != null)
+                    return parameter;
             }
 
             return null;
@@ -800,9 +800,9 @@ namespace Elrevia.SCI.Impl.Delphi
                 SciElement el;
                 if ((sm = o as SciMember) != null)
                 {
-                    string xxx = sm.Signature;
+                    string signature = sm.Signature;
                     //если сигнатура совпала, то вернем ее
-                    if (xxx.Equals(p, StringComparison.InvariantCultureIgnoreCase))
+                    if (signature.Equals(p, StringComparison.InvariantCultureIgnoreCase))
                         return true;
                     // For a generic method, an exact signature mismatch is tolerated when the name
                     // part matches as a prefix. Each argument is then checked against the
@@ -813,12 +813,12 @@ namespace Elrevia.SCI.Impl.Delphi
                         var pc = (sm as SciTemplate).TemplateParameterList.Count;
                         if (pc > 0)
                         {
-                            var lb_index = xxx.IndexOf('(');
-                            var xxx_s = lb_index > 0 ?
-                                xxx.Substring(0, lb_index) : xxx;
-                            if (xxx_s.IndexOf('<') > 0)
+                            var lb_index = signature.IndexOf('(');
+                            var signatureName = lb_index > 0 ?
+                                signature.Substring(0, lb_index) : signature;
+                            if (signatureName.IndexOf('<') > 0)
                             {
-                                if (p.StartsWith(xxx_s, StringComparison.InvariantCultureIgnoreCase))
+                                if (p.StartsWith(signatureName, StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     lb_index = p.IndexOf('(');
                                     if (lb_index > 0)
@@ -862,8 +862,8 @@ namespace Elrevia.SCI.Impl.Delphi
                 //проверим это не шаблон, у которого не совпали сигнатуры
                 if ((el = o as SciElement) != null)
                 {
-                    var xxx = el.Name;
-                    if (p.StartsWith(xxx, StringComparison.InvariantCultureIgnoreCase))
+                    var name = el.Name;
+                    if (p.StartsWith(name, StringComparison.InvariantCultureIgnoreCase))
                     {
                         if (el is SciTemplate)
                         {
@@ -873,10 +873,10 @@ namespace Elrevia.SCI.Impl.Delphi
                                 // A non-member template matches only under its arity-decorated
                                 // name, for example "TList<1>". This is the same format
                                 // adjustNameIfTemplate produces.
-                                xxx += ("<" + pc.ToString() + ">");
+                                name += ("<" + pc.ToString() + ">");
                             }
                         }
-                        return xxx.Equals(p, StringComparison.InvariantCultureIgnoreCase);
+                        return name.Equals(p, StringComparison.InvariantCultureIgnoreCase);
                     }
                     return false;
                 }
@@ -942,10 +942,10 @@ namespace Elrevia.SCI.Impl.Delphi
                             SciCodeBlock block = GetMethodBody(func,null);
                             return block != null ? FindInsideClass(sub_name, block) : null;
                         }
-                        SciVariable var1 = e as SciVariable;
-                        if (var1 != null)
+                        SciVariable variable = e as SciVariable;
+                        if (variable != null)
                         {
-                            SciType st = var1.Type;
+                            SciType st = variable.Type;
                             if (st != null)
                                 sub_container = st.ReferencedElement as DelphiInlineClass;
                             return sub_container != null ? FindInsideClass(sub_name, sub_container) : null;
