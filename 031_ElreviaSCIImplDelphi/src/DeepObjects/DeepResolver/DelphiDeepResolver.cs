@@ -771,8 +771,8 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 		{
             if (refElement is SciVariable)
 			{
-				SciType hmm = ((SciVariable)refElement).Type;
-				if (hmm == null)
+				SciType variableType = ((SciVariable)refElement).Type;
+				if (variableType == null)
 					return null;
 				return DelphiDeepTypeFactory.Instance.CreateTypeFromType(context, ((SciVariable)refElement).Type);
 			}
