@@ -40,10 +40,10 @@ namespace Elrevia.SCI.Impl.Delphi
 		#region Do property actions
 		protected override void doDelete()
 		{
-			using (IFileUpdater fuuu = file.GetUpdater())
+			using (IFileUpdater updater = file.GetUpdater())
 			{
-				Node node = NewParserHelper.Convert(fuuu.Get(this));
-				NewNodeHelper.DeleteNode(node, fuuu);
+				Node node = NewParserHelper.Convert(updater.Get(this));
+				NewNodeHelper.DeleteNode(node, updater);
 			}
 		}
 		protected override void doSetProperty(SciProperty p) { }
