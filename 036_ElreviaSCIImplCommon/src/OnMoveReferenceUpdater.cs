@@ -129,25 +129,25 @@ namespace Elrevia.SCI.Impl.Common
 
         private static SciElement GetElementByRef(SciReference sciReference)
         {
-            SciElement element2 = null;
+            SciElement element = null;
             // Climbs nested references until the owner is no longer a reference; that owner is the
             // element whose type slot holds the reference.
-            for (SciReference reference2 = sciReference; reference2 != null; reference2 = (SciReference)reference2.Owner)
+            for (SciReference reference = sciReference; reference != null; reference = (SciReference)reference.Owner)
             {
                 // This tests the starting reference, not the current one, so an inheritance is
                 // itself returned on the first pass.
                 if (sciReference is SciInheritance)
                 {
-                    element2 = (SciElement)reference2;
+                    element = (SciElement)reference;
                     break;
                 }
-                if (!(reference2.Owner is SciReference))
+                if (!(reference.Owner is SciReference))
                 {
-                    element2 = (SciElement)reference2.Owner;
+                    element = (SciElement)reference.Owner;
                     break;
                 }
             }
-            return element2;
+            return element;
         }
         private bool IsContainRef(SciElement o)
         {
@@ -182,21 +182,21 @@ namespace Elrevia.SCI.Impl.Common
         {
             // Must fold in the same order as BeforeMove; the two lists are assumed to be equally
             // long and aligned, so a mismatch throws on index or on a duplicate key.
-            ArrayList ml = AlgUtil.Fold(new ArrayList() { e }, new ArrayList(), COLLECT_ELEMENTS);
-            var i2i = new Dictionary<SciElement, SciElement>();
+            ArrayList movedList = AlgUtil.Fold(new ArrayList() { e }, new ArrayList(), COLLECT_ELEMENTS);
+            var newByOld = new Dictionary<SciElement, SciElement>();
             for (int i = 0; i < this.oldList.Count; i++)
             {
-                i2i.Add((SciElement)this.oldList[i], (SciElement)ml[i]);
+                newByOld.Add((SciElement)this.oldList[i], (SciElement)movedList[i]);
             }
 
             foreach (T<SciElement, SciElement> refElem in innerRef)
             {
                 // Targets inside the moved tree are rebuilt against their new copies; targets
                 // outside it map to themselves.
-                SciElement target = GenerateNewElement(i2i, refElem.t2);
+                SciElement target = GenerateNewElement(newByOld, refElem.t2);
                 // The holder itself may have moved too, so it is looked up in the old-to-new map
                 // before its type slot is rewritten.
-                SciReference type = GetSciType(GetElement(i2i, refElem.t1));
+                SciReference type = GetSciType(GetElement(newByOld, refElem.t1));
                 if (type != null)
                     type.ReferencedElement = target;
             }
