@@ -47,12 +47,12 @@ namespace Elrevia.SCI.Impl.Common
           SciElement v = ( SciElement ) en.Current;
           if ( v != null )
           {
-            SciElement v2 = Map( v );
-            if ( !( v2 is SciTemplateNonSpecializedParameter ) )
+            SciElement mapped = Map( v );
+            if ( !( mapped is SciTemplateNonSpecializedParameter ) )
             {
-              if ( r.CanSetReferencedElement( v2 ) )
+              if ( r.CanSetReferencedElement( mapped ) )
               {
-                r.ReferencedElement = v2;
+                r.ReferencedElement = mapped;
               }
             }
           }
