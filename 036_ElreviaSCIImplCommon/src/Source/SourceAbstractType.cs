@@ -196,12 +196,12 @@ public class SourceAbstractType : SourceLightObject, SciType, SciReference, Sour
 					break;
 				case SourceTypeKind.Ordinary:
 				case SourceTypeKind.GenericParameter:
-					String tName2 = file.Helper.Characteristics.GetTypeNameEx(node);
+					String typeNameEx = file.Helper.Characteristics.GetTypeNameEx(node);
 					// A null name leaves typeName null, and lookup then returns no element instead
 					// of resolving an empty name.
-					if (tName2 != null)
+					if (typeNameEx != null)
 					{
-						typeName = string.Intern(tName2);
+						typeName = string.Intern(typeNameEx);
 						INode m = file.Helper.Characteristics.GetTypeMemberAcess(node);
 						if (m != null)
 						{
