@@ -437,7 +437,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 		
 		protected internal virtual SciInheritance PasteInheritance(SciObject obj, SciObject anchor, bool before, bool isImplements){
 			using(IFileUpdater updater = file.GetUpdater()){
-				SourceInheritance si2 = (SourceInheritance)((SourceInheritance)obj).CloneTo(file, this);
+				SourceInheritance pastedInheritance = (SourceInheritance)((SourceInheritance)obj).CloneTo(file, this);
 				INode rootNode = updater.Get(this);
 				string text = file.Helper.LanguageType.ConvertToLanguage((SciReference)obj, this);
 				string fromAlias = ((SciProject)this.file.project).GetLanguageHelper().GetAliasByQN(text);
@@ -464,11 +464,11 @@ namespace Elrevia.SCI.Impl.Common.Source
 				// Implemented interfaces are appended, while an extends entry goes to the front of
 				// the list, so the base type stays first.
 				if(isImplements)
-					inheritances.Add(si2);
+					inheritances.Add(pastedInheritance);
 				else
-					inheritances.AddFist(si2);
-				si2.FixAdded();
-				return si2;
+					inheritances.AddFist(pastedInheritance);
+				pastedInheritance.FixAdded();
+				return pastedInheritance;
 			}
 		}
 
@@ -504,7 +504,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 			
 			// Non-element objects take the same paste path, using an explicit try/finally. A
 			// pasted class part also gets its doc tags copied under a separate updater.
-			IFileUpdater updater2 = file.GetUpdater();
+			IFileUpdater pasteUpdater = file.GetUpdater();
 			
 			SourceObject source;
 			SourceObject clone;
@@ -514,24 +514,24 @@ namespace Elrevia.SCI.Impl.Common.Source
 				if(source is SourceClassPart)
 					textToPaste = AddTypePreffix(textToPaste);
 				clone = source.CloneTo(file, this);
-				INode rootNode = updater2.Get(this);
+				INode rootNode = pasteUpdater.Get(this);
 				int at = file.Helper.Write.GetDefaultPositionToPasteTo(rootNode);
-				updater2.Replace(at, at, textToPaste+"\n");
+				pasteUpdater.Replace(at, at, textToPaste+"\n");
 				childs.Add(clone);
-				updater2.AddToAdjustList(clone);
+				pasteUpdater.AddToAdjustList(clone);
 			}
 			finally {
-				if(updater2 != null)
-					updater2.Dispose();
+				if(pasteUpdater != null)
+					pasteUpdater.Dispose();
 			}
 			if(clone is SourceClassPart){
-				IFileUpdater updater3 = file.GetUpdater();
+				IFileUpdater tagUpdater = file.GetUpdater();
 				try {
 					((SourceClassPart)clone).tagList.SetTextExternal(((SourceClassPart)obj).tagList.GetText());
 				}
 				finally {
-					if(updater3 != null)
-						updater3.Dispose();
+					if(tagUpdater != null)
+						tagUpdater.Dispose();
 				}
 			}
 			return clone;
