@@ -178,11 +178,11 @@ namespace Elrevia.SCI.Impl.Common.Source
         /// </summary>
         protected virtual void TryRenameFile(string newName)
         {
-            ArrayList stage1 = new ArrayList();
-            ArrayList stage2 = new ArrayList();
-            stage1.Add(file);
-            AlgUtil.Fold(stage1, stage2, OnMoveReferenceUpdater.COLLECT_ELEMENTS);
-            if (stage2.Count >= 1 && stage2[0] == this)
+            ArrayList roots = new ArrayList();
+            ArrayList elements = new ArrayList();
+            roots.Add(file);
+            AlgUtil.Fold(roots, elements, OnMoveReferenceUpdater.COLLECT_ELEMENTS);
+            if (elements.Count >= 1 && elements[0] == this)
             {
                 file.SetName(newName);
             }
