@@ -638,15 +638,15 @@ namespace Elrevia.SCI.Impl.Common.Source
 						if (qualifiedName.StartsWith(name + '.'))
 						{
 
-							SciContainer container1 = sciElement as SciContainer;
+							SciContainer subContainer = sciElement as SciContainer;
 							// A method is not a container, but its body is searched so that
 							// elements declared inside it can be found.
-							if (container1 == null)
+							if (subContainer == null)
 								if (sciElement is SciMethod)
-									container1 = ((SciMethod) sciElement).Body;
+									subContainer = ((SciMethod) sciElement).Body;
 
-							if (container1 != null)
-								return Find(qualifiedName, container1);
+							if (subContainer != null)
+								return Find(qualifiedName, subContainer);
 
 							return null;
 						}
