@@ -215,9 +215,9 @@ namespace Elrevia.SCI.Impl.Common.Source
       {
         for (var index = 0; index < PropertiesConstraint.incompatibleProps.GetLength(0); ++index)
         {
-          var local1 = PropertiesConstraint.incompatibleProps[index, 0];
-          var local2 = PropertiesConstraint.incompatibleProps[index, 1];
-          if (local1 == p1 && local2 == p2 || local1 == p2 && local2 == p1)
+          var first = PropertiesConstraint.incompatibleProps[index, 0];
+          var second = PropertiesConstraint.incompatibleProps[index, 1];
+          if (first == p1 && second == p2 || first == p2 && second == p1)
             return true;
         }
         return false;
