@@ -62,9 +62,9 @@ public class SourceUpdater :
     foreach (Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, IList, INode> t in phase_II_front)
     {
       IList list = AlgUtil.Map(AlgUtil.Filter(t.list, Filters.MEMBER), SourceUpdater.SOURCE_SIGNATURE);
-      IList list2 = AlgUtil.Map2(this.GetChilds_Phase_II(t.second, file.Helper), SourceUpdater.NODE_SIGNATURE, t.first);
+      IList newChilds = AlgUtil.Map2(this.GetChilds_Phase_II(t.second, file.Helper), SourceUpdater.NODE_SIGNATURE, t.first);
       int index = 0;
-      foreach (Elrevia.SCI.Impl.Common.Tuples.T<INode, string> nodetuple in list2)
+      foreach (Elrevia.SCI.Impl.Common.Tuples.T<INode, string> nodetuple in newChilds)
       {
         string str = nodetuple.t2;
         // Children with a null signature are not members and are skipped, but index still advances
@@ -88,13 +88,13 @@ public class SourceUpdater :
           }
           else
           {
-            SourceElement sourceElement1 = file.Helper.IElementFactory.CreateElement(nodetuple.t1, file, t.first) as SourceElement;
+            SourceElement addedElement = file.Helper.IElementFactory.CreateElement(nodetuple.t1, file, t.first) as SourceElement;
             Childs childs = ((ChildsHolder) t.first).GetChilds();
-            childs.Insert(index, sourceElement1);
-            ((SourceMember) sourceElement1).UpdateSig();
-            if (sourceElement1 != null && pch != null)
+            childs.Insert(index, addedElement);
+            ((SourceMember) addedElement).UpdateSig();
+            if (addedElement != null && pch != null)
             {
-              pch.FixAdded(sourceElement1);
+              pch.FixAdded(addedElement);
             }
           }
         }
@@ -217,18 +217,18 @@ public class SourceUpdater :
     if (oldNode_.GetChilds() is LazyChilds && !((LazyChilds) oldNode_.GetChilds()).IsFiled())
       return;
     IList oldChilds = AlgUtil.Map(this.GetChilds_Phase_I(oldNode_), SourceUpdater.SOURCE_NAME);
-    IList list1 = AlgUtil.Map2(this.GetChilds_Phase_I(newNode, file.Helper), SourceUpdater.NODE_NAME, file.Helper);
+    IList newChilds = AlgUtil.Map2(this.GetChilds_Phase_I(newNode, file.Helper), SourceUpdater.NODE_NAME, file.Helper);
     SourceObject oldNode = oldNode_ as SourceObject;
     if (oldNode != null && this.isPhase_I_to_II_front(oldNode))
     {
-      IList list2 = oldNode_.GetChilds().AsCollection as IList;
-      phase_II_front.Add(new Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, IList, INode>(oldNode, list2, newNode));
-      AlgUtil.Map(AlgUtil.Filter(list2, Filters.MEMBER), SourceUpdater.SOURCE_SIGNATURE);
+      IList childList = oldNode_.GetChilds().AsCollection as IList;
+      phase_II_front.Add(new Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, IList, INode>(oldNode, childList, newNode));
+      AlgUtil.Map(AlgUtil.Filter(childList, Filters.MEMBER), SourceUpdater.SOURCE_SIGNATURE);
     }
     // Children are cleared and re-added in new-tree order; oldChilds keeps the unmatched
     // leftovers, which are deleted at the end.
     oldNode_.GetChilds().DropChilds();
-    foreach (Elrevia.SCI.Impl.Common.Tuples.T<INode, string> t in list1)
+    foreach (Elrevia.SCI.Impl.Common.Tuples.T<INode, string> t in newChilds)
     {
       string str = t.t2;
       Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> tt = this.Find(oldChilds, str);
