@@ -88,23 +88,23 @@ namespace Elrevia.SCI.Impl.Delphi
 							// A class has one superclass; a second extend is allowed only while
 							// the current one is a root-object type, which the new one will
 							// replace.
-							SciInheritance extend1 = (SciInheritance)AlgUtil.Nth(((SciClass)this).ExtendsList.Inheritences, 0);
+							SciInheritance currentExtend = (SciInheritance)AlgUtil.Nth(((SciClass)this).ExtendsList.Inheritences, 0);
 
 							//If the current class being modified has already an "extends" Element
 							//It can only be extended by Delphi Class, Interfaces,TInterfacedObject and " System.Object"
 							//Any new Extension beside these type, won't be applied with respect to Delphi language rules
-							if (extend1 != null)
+							if (currentExtend != null)
 							{
 								String QualifiedRef = null;
-								if (extend1.ReferencedElement != null)
+								if (currentExtend.ReferencedElement != null)
 								{
-									QualifiedRef = extend1.ReferencedElement.QualifiedName;
+									QualifiedRef = currentExtend.ReferencedElement.QualifiedName;
 								}
 								else
 								{
 									// Falls back to the written text when the current superclass
 									// does not resolve.
-									QualifiedRef = extend1.ReferenceText;
+									QualifiedRef = currentExtend.ReferenceText;
 								}
 								if (QualifiedRef != "System.Object" && QualifiedRef != "TInterfacedObject" && QualifiedRef != "System.TInterfacedObject" && QualifiedRef != "Elrevia.Delphi.System.TObject")
 									return false;
