@@ -520,8 +520,8 @@ namespace Elrevia.SCI.Impl.Delphi
                 Node n = NewParserHelper.Convert(o);
                 ArrayList objects = new ArrayList();
 
-                Node uses1 = null;
-                Node uses2 = null;
+                Node usesList = null;
+                Node nextUsesList = null;
 
                 if (n == null)
                     return objects;
@@ -531,31 +531,31 @@ namespace Elrevia.SCI.Impl.Delphi
                     case Node.Kind.program:
                         if (((ProgramNode)n).block.kind == Node.Kind.block && ((ProgramNode)n).block.uses != null && ((ProgramNode)n).block.uses.kind == Node.Kind.uses)
                         {
-                            uses1 = ((ProgramNode)n).block.uses.usesList;
+                            usesList = ((ProgramNode)n).block.uses.usesList;
                         }
                         break;
                     case Node.Kind.library:
                         if (((LibraryNode)n).block.kind == Node.Kind.block && ((LibraryNode)n).block.uses != null && ((LibraryNode)n).block.uses.kind == Node.Kind.uses)
                         {
-                            uses1 = ((LibraryNode)n).block.uses.usesList;
+                            usesList = ((LibraryNode)n).block.uses.usesList;
                         }
                         break;
                     case Node.Kind.unit:
                         UnitNode un = ((UnitNode)n);
                         if (un.interfaceSection.kind == Node.Kind.interfaceSection && un.interfaceSection.usesClause != null && un.interfaceSection.usesClause.kind == Node.Kind.uses)
                         {
-                            uses1 = un.interfaceSection.usesClause.usesList;
+                            usesList = un.interfaceSection.usesClause.usesList;
                         }
                         if (un.implementationSection != null && un.implementationSection.kind == Node.Kind.implementationSection && un.implementationSection.usesClause != null && un.implementationSection.usesClause.kind == Node.Kind.uses)
                         {
-                            uses2 = un.implementationSection.usesClause.usesList;
+                            nextUsesList = un.implementationSection.usesClause.usesList;
                         }
                         // When a unit has no interface uses clause, the implementation clause is
                         // moved into the first slot so the loop below still reaches it.
-                        if (uses1 == null)
+                        if (usesList == null)
                         {
-                            uses1 = uses2;
-                            uses2 = null;
+                            usesList = nextUsesList;
+                            nextUsesList = null;
                         }
                         break;
                 }
@@ -563,21 +563,21 @@ namespace Elrevia.SCI.Impl.Delphi
                 // Each uses list is a left-nested comma chain, e.g. ((a, b), c), so walking it
                 // yields c, b, a. The loop runs at most twice: interface clause first, then
                 // implementation clause. Empty slots ('noneNode') are skipped.
-                for (int i = 0; i < 2 && uses1 != null; i++)
+                for (int i = 0; i < 2 && usesList != null; i++)
                 {
-                    while (uses1.kind == Elrevia.Delphi.Node.Kind.commaList)
+                    while (usesList.kind == Elrevia.Delphi.Node.Kind.commaList)
                     {
-                        if (((BinaryOp)uses1).right.kind != Elrevia.Delphi.Node.Kind.noneNode)
+                        if (((BinaryOp)usesList).right.kind != Elrevia.Delphi.Node.Kind.noneNode)
                         {
-                            objects.Add(((BinaryOp)uses1).right);
+                            objects.Add(((BinaryOp)usesList).right);
                         }
-                        uses1 = ((BinaryOp)uses1).left;
+                        usesList = ((BinaryOp)usesList).left;
                     }
-                    if (uses1.kind != Elrevia.Delphi.Node.Kind.noneNode)
+                    if (usesList.kind != Elrevia.Delphi.Node.Kind.noneNode)
                     {
-                        objects.Add(uses1);
+                        objects.Add(usesList);
                     }
-                    uses1 = uses2;
+                    usesList = nextUsesList;
                 }
                 // The reversal restores source order within each clause but puts the second clause
                 // first. Interface "a, b, c" with implementation "d, e" ends up as d, e, a, b, c.
