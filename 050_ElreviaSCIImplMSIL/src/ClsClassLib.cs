@@ -457,9 +457,9 @@ class ClsClassLib : ClsElementLib, SciClass, SciContainer, SciTemplateEx
     // gets its members.
     try
     {
-      MemberInfo[] mthodis = myType.GetMethods(bf);
-      for (int i = 0; i < mthodis.Length; i++)
-        memberInfos.Add(mthodis[i]);
+      MemberInfo[] methods = myType.GetMethods(bf);
+      for (int i = 0; i < methods.Length; i++)
+        memberInfos.Add(methods[i]);
     }
     catch (Exception)
     {
@@ -470,9 +470,9 @@ class ClsClassLib : ClsElementLib, SciClass, SciContainer, SciTemplateEx
     // Declared only does not work for constructors - why?
     try
     {
-      ConstructorInfo[] cmis = myType.GetConstructors(bfc);
-      for (int i = 0; i < cmis.Length; i++)
-        memberInfos.Add(cmis[i]);
+      ConstructorInfo[] constructors = myType.GetConstructors(bfc);
+      for (int i = 0; i < constructors.Length; i++)
+        memberInfos.Add(constructors[i]);
     }
     catch
     {
