@@ -664,10 +664,10 @@ namespace Elrevia.SCI.Impl.MSIL
       Type[] types = null;
       try
       {
-        Assembly ass = this.ReferencedAssembly;
-        if (null != ass)
+        Assembly assembly = this.ReferencedAssembly;
+        if (null != assembly)
         {
-          types = GetTypes(ass);
+          types = GetTypes(assembly);
 
           for (int i = 0; i < types.Length; i++)
           {
