@@ -14,9 +14,9 @@ namespace Elrevia.SCI.Impl.MSIL
 		public ClsParameterLib(ClsObjectLibSite site, SciElement owner, ParameterInfo pi) : base(site)
 		{
 			_owner = owner;
-			String namef = pi.Name;
+			String parameterName = pi.Name;
 			// Interned because many parameters share the same names; a null name stays null.
-			name = (namef != null ? string.Intern(namef) : null);
+			name = (parameterName != null ? string.Intern(parameterName) : null);
 			type = new ClsTypeLib(Site, this, pi.ParameterType);
 			prop = new ClsParameterPropertiesLib(this, pi);
 		}
