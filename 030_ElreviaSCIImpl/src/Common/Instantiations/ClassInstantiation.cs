@@ -41,14 +41,14 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
 		{
 			return AlgUtil.Map(list, delegate(object o)
 			{
-				SciInheritance inh1 = (SciInheritance)o;
-				SciInheritance inh = (SciInheritance)inheritances[inh1];
-				if (inh == null)
+				SciInheritance templateInheritance = (SciInheritance)o;
+				SciInheritance wrapper = (SciInheritance)inheritances[templateInheritance];
+				if (wrapper == null)
 				{
-					inh = new InstantiationChildInheritance(this, inh1);
-					inheritances[inh1] = inh;
+					wrapper = new InstantiationChildInheritance(this, templateInheritance);
+					inheritances[templateInheritance] = wrapper;
 				}
-				return inh;
+				return wrapper;
 			});
 		}
 		#region InheritanceContainer
@@ -75,17 +75,17 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
 				{
 					if (o is SciElement)
 					{
-						SciElement e1 = (SciElement)o;
-						SciElement e = (SciElement)childs[e1];
+						SciElement templateElement = (SciElement)o;
+						SciElement wrapper = (SciElement)childs[templateElement];
 						// Kinds that have no wrapper produce null. Null is never cached, so such
 						// kinds are retried on each read and always left out of the list.
-						if (e == null)
+						if (wrapper == null)
 						{
-							e = CreateInstantiationChild(e1, this);
-							childs[e1] = e;
+							wrapper = CreateInstantiationChild(templateElement, this);
+							childs[templateElement] = wrapper;
 						}
-						if (e != null)
-							list.Add(e);
+						if (wrapper != null)
+							list.Add(wrapper);
 					}
 				}
 				return list;
