@@ -276,26 +276,26 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
                     return st == null ? null : ((SciReference)st).ReferencedElement;
 
                 case SciTypeKind.SCI_INSTANTIATION:
-                    SciElement el2 = ((SciReference)type).ReferencedElement;
+                    SciElement referenced = ((SciReference)type).ReferencedElement;
                     ClassInstantiation ci = null;
                     // An already-instantiated class is rebuilt with each argument re-resolved
                     // against startPoint. Its parent is kept only when it is an instantiation or a
                     // child instantiation, and is null otherwise.
-                    if (el2 is SciTemplateInstantiation) { //internal
-                        SciClass template = (SciClass)((SciTemplateInstantiation)el2).InstantiatedTemplate;
-                        SciElement parant = template.ContainingClass as SciTemplateInstantiation;
-                        if (parant == null)
-                            parant = (SciElement)(template.ContainingClass as SciTemplateChildInstantiation);
+                    if (referenced is SciTemplateInstantiation) { //internal
+                        SciClass template = (SciClass)((SciTemplateInstantiation)referenced).InstantiatedTemplate;
+                        SciElement parent = template.ContainingClass as SciTemplateInstantiation;
+                        if (parent == null)
+                            parent = (SciElement)(template.ContainingClass as SciTemplateChildInstantiation);
                         List<SciType> param = new List<SciType>();
-                        foreach(SciTemplateSpecializedParameter tp in ((SciTemplateInstantiation)el2).SpecializedParameters)
+                        foreach(SciTemplateSpecializedParameter tp in ((SciTemplateInstantiation)referenced).SpecializedParameters)
                         {
                             param.Add(InstantiationType.Create(this, startPoint, (SciType)tp.Value));
                         }
-                        ci = new ClassInstantiation(parant, (SciTemplate)template, param);
+                        ci = new ClassInstantiation(parent, (SciTemplate)template, param);
                     }
-                    else if (el2 is SciTemplate) // Template<dependent type>
+                    else if (referenced is SciTemplate) // Template<dependent type>
                     {
-                        ci = new ClassInstantiation(null, (SciTemplate)el2, ((SourceReferenceEx)this).Parameters);
+                        ci = new ClassInstantiation(null, (SciTemplate)referenced, ((SourceReferenceEx)this).Parameters);
                     }
                     return ci;
                 default:
