@@ -296,10 +296,10 @@ namespace Elrevia.SCI.Impl.Delphi
             // declarations are visited.
             if (!inDeclarationsOnly)
             {
-                SciExpression dem = ((SciVariable)this).InitialValue;
-                if (dem != null)
+                SciExpression initialValue = ((SciVariable)this).InitialValue;
+                if (initialValue != null)
                 {
-                    dem.VisitReferences(visitor);
+                    initialValue.VisitReferences(visitor);
                 }
             }
         }
