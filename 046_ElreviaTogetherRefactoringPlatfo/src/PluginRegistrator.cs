@@ -100,18 +100,18 @@ namespace Elrevia.Together.Refactoring.Platform
 		/// </summary>
 		public IRefactoring[] getRegisteredPlugins()
 		{
-			IRefactoring[] ploginsArray = (IRefactoring[])plugins.ToArray(typeof(IRefactoring));
+			IRefactoring[] pluginsArray = (IRefactoring[])plugins.ToArray(typeof(IRefactoring));
 
-			string[] weightsArray = new string[ploginsArray.Length];
-			for (int i = 0; i < ploginsArray.Length ; i++)
+			string[] weightsArray = new string[pluginsArray.Length];
+			for (int i = 0; i < pluginsArray.Length ; i++)
 			{
-				weightsArray[i] = (string)weights[ploginsArray[i]];
+				weightsArray[i] = (string)weights[pluginsArray[i]];
 			}
 			// Orders are compared as strings, not numbers, so "10" sorts before "9". The sort is
 			// not stable, so plugins with equal order can come back in any order.
-			Array.Sort(weightsArray, ploginsArray);
+			Array.Sort(weightsArray, pluginsArray);
 
-			return ploginsArray;
+			return pluginsArray;
 		}
 
 		public override IRefactoring[] getRefactoringList()
