@@ -295,7 +295,7 @@ namespace Elrevia.Together.QAui.AuditView
 				return;
 			}
 			
-			int position = (int)sciObject.Positions.StartOffset;
+			int position = sciObject.Positions.StartOffset;
 			ChartoUTF8PosConverter pc = new ChartoUTF8PosConverter(sciObject);
 			pc.Convert(ref position);
 		
@@ -309,24 +309,24 @@ namespace Elrevia.Together.QAui.AuditView
 		
 		public static void Open(IAuditMessage message)
 		{
-			AptDeclaration qad = null;
+			AptDeclaration scope = null;
 			if (message.Position != null)
 			{
-				qad = message.Position.Scope;
+				scope = message.Position.Scope;
 			}
-			if (qad == null)
+			if (scope == null)
 			{
 				return;
 			}
 
-			SciObject sciObject = qad.getUnderlyingObject() as SciObject;
+			SciObject sciObject = scope.getUnderlyingObject() as SciObject;
 			if (sciObject == null)
 			{
 				return;
 			}
 			
-			int startPosition = (int) message.Position.StartOffset;
-			int endPosition = (int) message.Position.EndOffset;
+			int startPosition = message.Position.StartOffset;
+			int endPosition = message.Position.EndOffset;
 			// With linked sub-messages the selection is widened to the end of the last
 			// sub-message, so the whole chain is highlighted.
 			if (message.LinkedSubMessages)
@@ -334,7 +334,7 @@ namespace Elrevia.Together.QAui.AuditView
 				IAuditMessage[] messages = message.SubMessages;
 				if (messages.Length > 0)
 				{
-					endPosition = (int)messages[messages.Length - 1].Position.EndOffset;
+					endPosition = messages[messages.Length - 1].Position.EndOffset;
 				}
 			}
 
