@@ -129,7 +129,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects
 			foreach (SciStatement s in AsSciCodeBlock.Statements)
 			{
 				SciTextPositions pos = s.Positions;
-				if (((int)pos.StartOffset <= offset) && ((int)pos.EndOffset >= offset))
+				if ((pos.StartOffset <= offset) && (pos.EndOffset >= offset))
 				{
 					return ((DelphiStatementBase)s).ObjectAtPosition(offset);
 				}
