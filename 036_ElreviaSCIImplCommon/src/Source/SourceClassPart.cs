@@ -449,8 +449,8 @@ namespace Elrevia.SCI.Impl.Common.Source
 						int lastDot = text.LastIndexOf('.');
 						if(lastDot > 0) {
 							string wn =  text.Substring(lastDot + 1);
-							SciElement el2 = this.file.Helper.ResolveInheritance(wn, this);
-							if(el2 == el) {
+							SciElement shortNameElement = this.file.Helper.ResolveInheritance(wn, this);
+							if(shortNameElement == el) {
 								text = wn;
 							}
 						}
