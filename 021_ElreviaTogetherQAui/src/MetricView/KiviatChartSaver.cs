@@ -76,9 +76,9 @@ namespace Elrevia.Together.QAui.MetricView
 								IMetricResult r = survey.getResult(id);
 								if(r != null)
 								{
-									int vv = r.getValue();
-									int uu = r.UpperLimit;
-									if(vv > uu)
+									int childValue = r.getValue();
+									int childUpper = r.UpperLimit;
+									if(childValue > childUpper)
 									{
 										b.Append(survey.Subject.QualifiedName).Append(" ");
 									}
