@@ -38,7 +38,7 @@ namespace Elrevia.Together.QAui.AuditView
 		void addFile(Hashtable files, AptClass cls) {
 			if (cls.getUnderlyingObject() is Elrevia.SCI.SciElement)
 			{
-				Elrevia.SCI.SciElement element = (cls as AptClass).getUnderlyingObject() as Elrevia.SCI.SciElement;
+				Elrevia.SCI.SciElement element = cls.getUnderlyingObject() as Elrevia.SCI.SciElement;
 				if (element is Elrevia.SCI.SciClass) 
 				{
 					Elrevia.SCI.SciClass sciclass = element as Elrevia.SCI.SciClass;
