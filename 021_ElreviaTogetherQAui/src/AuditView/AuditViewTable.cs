@@ -924,7 +924,7 @@ namespace Elrevia.Together.QAui.AuditView
 				{
 					return CurrentListView;
 				}
-				TreeNode parentNode = tree.Nodes[0] as TreeNode;
+				TreeNode parentNode = tree.Nodes[0];
 
 				AuditListModel model = new AuditListModel(null);
 				AuditListItems items = new AuditListItems(model);
