@@ -451,7 +451,7 @@ namespace Elrevia.Together.QAui.AuditView
 		/// </summary>
 		public static string getInspectorPath(IAnalyzerDescriptor descriptor)
 		{
-			string uri = ((IExtensionDescriptor) descriptor.Inspector).Location.AbsoluteUri;  
+			string uri = descriptor.Inspector.Location.AbsoluteUri;  
 			uri = FolderGate.trimLastSlash(uri);
 			if (uri.EndsWith("audit"))
 			{
