@@ -221,7 +221,7 @@ namespace Elrevia.Together.QAui.Core.ListModel
 
 			for (int i = 0; i < this.Count; i++)
 			{
-				AuditListItem item = (AuditListItem)this[i];
+				AuditListItem item = this[i];
 				this.m_objModel.GetListItem (item).ImageIndex = (i < this.Count - 1) ? SUBITEM : LAST;
 			}
 		}
@@ -278,14 +278,14 @@ namespace Elrevia.Together.QAui.Core.ListModel
 
 			for (int i = 0; i < this.Count; i++)
 			{
-				AuditListItem item = this[i] as AuditListItem;
+				AuditListItem item = this[i];
 				item.Sort (col, direction);
 			}
 
 			this.m_arrChildren.Sort (new AuditItemComparer (col, direction));
 			for (int i = 0; i < this.Count; i++)
 			{
-				AuditListItem item = (AuditListItem)this[i];
+				AuditListItem item = this[i];
 				this.m_objModel.GetListItem (item).ImageIndex = (i < this.Count - 1) ? SUBITEM : LAST;
 			}
 		}
@@ -407,7 +407,7 @@ namespace Elrevia.Together.QAui.Core.ListModel
             }
             for (int i = 0; i < Count; i++)
 			{
-				AuditListItem child = this[i] as AuditListItem;
+				AuditListItem child = this[i];
 				child.AddNode (node, path, lang);
 			}
 			return node;
