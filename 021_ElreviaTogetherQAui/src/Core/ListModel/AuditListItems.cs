@@ -124,7 +124,7 @@ namespace Elrevia.Together.QAui.Core.ListModel
 
 			for (int i = 0; i < Count; i++)
 			{
-				ProcessItem (list, this[i] as AuditListItem);
+				ProcessItem (list, this[i]);
 			}
 			return list;
 		}
@@ -133,7 +133,7 @@ namespace Elrevia.Together.QAui.Core.ListModel
 		{
 			for (int i = 0; i < this.Count; i++)
 			{
-				AuditListItem item = this[i] as AuditListItem;
+				AuditListItem item = this[i];
 				item.Sort (col, direction);
 			}
 			// The children are sorted before the top level, which is the same order
@@ -148,7 +148,7 @@ namespace Elrevia.Together.QAui.Core.ListModel
 			{
 				for (int i = 0; i < item.Count; i++)
 				{
-					ProcessItem (list, item[i] as AuditListItem);
+					ProcessItem (list, item[i]);
 				}
 			}
 		}
