@@ -123,7 +123,7 @@ namespace Elrevia.Together.QAui.Core.Registry
 		{
 			get
 			{
-				return (String)m_sDisplayName;
+				return m_sDisplayName;
 			}
 			set
 			{
