@@ -54,7 +54,7 @@ namespace Elrevia.Together.QAui.Core.TreeModel
 						res1 = mr1.getMetricResult(this.col-1);
 						if ( res1 != null )
 						{
-							ic1 = (IComparable)res1.getValue();
+							ic1 = res1.getValue();
 						}
 						else
 						{
@@ -66,7 +66,7 @@ namespace Elrevia.Together.QAui.Core.TreeModel
 						res2 = mr2.getMetricResult(this.col-1);
 						if ( res2 != null )
 						{
-							ic2 = (IComparable)res2.getValue();
+							ic2 = res2.getValue();
 						}
 						else
 						{
