@@ -62,7 +62,7 @@ namespace Elrevia.Together.QAui.Gate {
 
             IIdeProject ideProject = IdeCoreAccess.ProjectManager.SupportedGroup.GetProject(project.Name);
             if (ideProject != null) {
-                projectFolderPath = ((VFS.PlatformProject)ideProject).Folder;
+                projectFolderPath = ideProject.Folder;
             }
             else {
                 // When no IDE project has this name, the shared libraries folder is used as the
