@@ -177,7 +177,7 @@ namespace Elrevia.Together.QAui.MetricView
                     subjectNode.SetAttribute("fullName", item.SubjectFQN);
                     // A subject that is not an AptObject throws here and aborts the whole save,
                     // not just this row.
-                    AptObject aptObject = (AptObject)item.Subject;
+                    AptObject aptObject = item.Subject;
                     if (aptObject.hasSources())
                     {
                         SciObject sciObject = aptObject.getUnderlyingObject() as SciObject;
