@@ -1009,7 +1009,7 @@ namespace Elrevia.Together.QAui.QADialog
                 var prj = Elrevia.Together.OpenAPI3.IDECore.Project.ProjectManagerAccess.Instance.IdeGroup.GetProject(getActiveProjectName());
                 if (prj != null)
                 {
-                    return ((VFS.PlatformProject)prj).Language;
+                    return prj.Language;
                 }
             }
             return null;
