@@ -71,7 +71,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
 			get 
 			{
 				ArrayList list = new ArrayList();
-				foreach (SciObject o in ((SciContainer)Template).Objects)
+				foreach (SciObject o in Template.Objects)
 				{
 					if (o is SciElement)
 					{
