@@ -204,7 +204,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
             switch (type.Kind)
             {
                 case SciTypeKind.SCI_NAMEUSE:
-                    SciElement el = ((SciReference)type).ReferencedElement;
+                    SciElement el = type.ReferencedElement;
                     if (el == null)
                         return null;
 
@@ -232,7 +232,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
                                     {
                                         // Arguments are matched by parameter name, not by
                                         // position.
-                                        if (pair.Name.Equals(((SciElement)non).Name))
+                                        if (pair.Name.Equals(non.Name))
                                         {
                                             return ((SciReference)pair.Value).ReferencedElement;
                                         }
@@ -273,10 +273,10 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
                 case SciTypeKind.SCI_POINTER:
                     // Arrays and pointers resolve to the element of their wrapped base type.
                     SciType st = InstantiationType.Create(this, startPoint, type.BaseType);
-                    return st == null ? null : ((SciReference)st).ReferencedElement;
+                    return st == null ? null : st.ReferencedElement;
 
                 case SciTypeKind.SCI_INSTANTIATION:
-                    SciElement referenced = ((SciReference)type).ReferencedElement;
+                    SciElement referenced = type.ReferencedElement;
                     ClassInstantiation ci = null;
                     // An already-instantiated class is rebuilt with each argument re-resolved
                     // against startPoint. Its parent is kept only when it is an instantiation or a
@@ -401,7 +401,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
 
         string SciReference.ReferenceText {
             get {
-                return ((SciReference)type).ReferenceText;
+                return type.ReferenceText;
             }
             set {
                 throw new Exception("The method or operation is not implemented.");
