@@ -71,7 +71,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
 		SciType SciFunction.ReturnType
 		{
 			// The return type is wrapped again through InstantiationType on every read.
-			get { return InstantiationType.Create((SciObject)this, TemplateAsFunction.ReturnType); }
+			get { return InstantiationType.Create(this, TemplateAsFunction.ReturnType); }
 			set { throw new Exception("The method or operation is not implemented.");}
 		}
 		SciParameterList SciFunction.ParameterList
@@ -190,7 +190,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
 		SciType SciCompoundMember.Type
 		{
 			// The type is wrapped through InstantiationType with this property as context.
-			get { return InstantiationType.Create((SciObject)this, Element.Type);}
+			get { return InstantiationType.Create(this, Element.Type);}
 			set { throw new Exception("The method or operation is not implemented.");}
 		}
 		bool SciCompoundMember.CanSetType(SciType value)
