@@ -173,8 +173,8 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
 			get 
 			{
 				ArrayList list = new ArrayList();
-				IEnumerator typeEnum = (IEnumerator)paramseters.GetEnumerator();
-				IEnumerator templateEnum = (IEnumerator)template.TemplateParameterList.Parameters.GetEnumerator();
+				IEnumerator typeEnum = paramseters.GetEnumerator();
+				IEnumerator templateEnum = template.TemplateParameterList.Parameters.GetEnumerator();
 				// Arguments and template parameters are paired by position. The loop stops at the
 				// shorter sequence, so extra entries on either side are left out. A new list is
 				// built on every read.
