@@ -73,7 +73,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
 
                 // Only children that are elements are wrapped; other objects in the container are
                 // skipped.
-                foreach (SciObject child in ((SciContainer)Element).Objects) {
+                foreach (SciObject child in Element.Objects) {
                     if (child is SciElement element) {
                         SciElement realChild = element;
                         SciElement inst = null;
@@ -287,7 +287,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
                         b.Append(",");
                     }
                     else { isFirst = false; }
-                    b.Append(((SciElement)param).Name);
+                    b.Append(param.Name);
                 }
                 return b.ToString();
             }
@@ -378,7 +378,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
             SciTemplateNonSpecializedParameter SciTemplateParameterConstraint.TemplateParameter {
                 get {
                     foreach (SciTemplateNonSpecializedParameter param in owner.Owner.TemplateParameterList.Parameters) {
-                        if (((SciElement)param).Name.Equals(realConstraint.TemplateParameterName)) {
+                        if (param.Name.Equals(realConstraint.TemplateParameterName)) {
                             return param;
                         }
                     }
@@ -423,8 +423,8 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
                         // A reference to a template instantiation is rebuilt with every
                         // specialized argument mapped into the context of the owning template, so
                         // constraints refer to the instantiated types.
-                        if (((SciReference)rci).ReferencedElement is SciTemplateInstantiation instantiation) {
-                            SciClass template = (SciClass)((SciTemplateInstantiation)instantiation).InstantiatedTemplate;
+                        if (rci.ReferencedElement is SciTemplateInstantiation instantiation) {
+                            SciClass template = (SciClass)instantiation.InstantiatedTemplate;
                             // The parent is the containing class when it is an instantiation, or
                             // otherwise when it is a child of one; it may be null when it is
                             // neither.
@@ -433,13 +433,13 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
                                 parent = (SciElement)(template.ContainingClass as SciTemplateChildInstantiation);
                             }
                             ArrayList parameters = new ArrayList();
-                            foreach (SciTemplateSpecializedParameter param in ((SciTemplateInstantiation)instantiation).SpecializedParameters) {
-                                parameters.Add(InstantiationType.Create(this, (SciElement)owner.owner.Owner, (SciType)param.Value));
+                            foreach (SciTemplateSpecializedParameter param in instantiation.SpecializedParameters) {
+                                parameters.Add(InstantiationType.Create(this, owner.owner.Owner, (SciType)param.Value));
                             }
                             return new ClassInstantiation(parent, (SciTemplate)template, parameters);
                         }
                         // References that are not instantiations pass through unchanged.
-                        return ((SciReference)rci).ReferencedElement;
+                        return rci.ReferencedElement;
                     }
                     set => throw new System.Exception("The method or operation is not implemented.");
                 }
