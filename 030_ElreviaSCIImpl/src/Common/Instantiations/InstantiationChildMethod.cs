@@ -34,7 +34,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
         public IEnumerable GetParameters() {
             // Parameter wrappers are cached per original parameter, so signatures and callers see
             // stable objects.
-            return AlgUtil.Map(((SciFunction)Element).ParameterList.Parameters, new AlgUtil.To(o => {
+            return AlgUtil.Map(Element.ParameterList.Parameters, new AlgUtil.To(o => {
                 SciParameter p = (SciParameter)o;
                 SciParameter v = null;
                 parameters.TryGetValue(p, out v);
@@ -67,22 +67,22 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
                 isFirst = false;
                 // ref takes precedence: a parameter marked both ref and out gets only the "ref@"
                 // prefix.
-                if (((SciElement)param).SciProperties[SciProperty.IS_REF]) {
+                if (param.SciProperties[SciProperty.IS_REF]) {
                     builder.Append("ref@");
                 }
-                else if (((SciElement)param).SciProperties[SciProperty.IS_OUT]) {
+                else if (param.SciProperties[SciProperty.IS_OUT]) {
                     builder.Append("out@");
                 }
                 // Types come from the instantiated parameters, so type arguments appear
                 // substituted.
-                builder.Append(((SciVariable)param).Type.GetCanonicalText());
+                builder.Append(param.Type.GetCanonicalText());
             }
             builder.Append(")");
             return builder.ToString();
         }
 
         SciType SciFunction.ReturnType {
-            get => InstantiationType.Create(this, ((SciFunction)Element).ReturnType);
+            get => InstantiationType.Create(this, Element.ReturnType);
             set => throw new System.Exception("The method or operation is not implemented.");
         }
 
