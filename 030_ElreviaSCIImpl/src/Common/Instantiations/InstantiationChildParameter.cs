@@ -23,7 +23,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
         { 
             // Wraps the template parameter's declared type with this parameter as context, so the
             // type is resolved for the instantiation.
-            get { return Elrevia.SCI.Impl.Common.Instantiations.InstantiationType.Create(this, ((Elrevia.SCI.SciVariable) Element).Type); }
+            get { return Elrevia.SCI.Impl.Common.Instantiations.InstantiationType.Create(this, Element.Type); }
 			set { throw new System.Exception ("The method or operation is not implemented."); }
         }
 
