@@ -28,11 +28,11 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
         }
 
         protected override string GetSignature(){
-                return ((SciMember)Template).Signature;
+                return Template.Signature;
         }
 
         protected override SciElement Owner {
-            get { return ((SciMember)Template).ContainingClass; }
+            get { return Template.ContainingClass; }
         }
 
         #region ParameterContainer Members
@@ -41,7 +41,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
         /// enumerates.
         /// </summary>
         internal IEnumerable GetParameters() {
-            return AlgUtil.Map(((SciFunction)Template).ParameterList.Parameters, delegate (object o){
+            return AlgUtil.Map(Template.ParameterList.Parameters, delegate (object o){
                 SciParameter p = (SciParameter)o;
                 SciParameter newP;
                 //look if the instance is made already, if, use the old one, else make new one
@@ -85,7 +85,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
         SciType SciFunction.ReturnType {
             get {                
                 // The return type is resolved with this method as both owner and lookup start.
-                return InstantiationType.Create(this, ((SciFunction)Template).ReturnType);
+                return InstantiationType.Create(this, Template.ReturnType);
             }
             set {
                 throw new Exception("The method or operation is not implemented.");
