@@ -39,7 +39,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
         public TypeOnRE(SciType t) {
             // The source type must also be a SciReference; its base chain is copied recursively
             // into TypeOnRE objects.
-            re = ((SciReference)t).ReferencedElement;
+            re = t.ReferencedElement;
             if (re == null){
                 ct = t.GetCanonicalText();
             }
@@ -58,7 +58,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
                 baseType = baseType_;
                 // When a base type is given, the referenced element is taken from the base type
                 // and the referencedelement argument is ignored.
-                re = ((SciReference)baseType_).ReferencedElement;
+                re = baseType_.ReferencedElement;
                 arrayRank = arrayRank_;
             }
             else{
