@@ -644,7 +644,7 @@ namespace Elrevia.SCI.Impl
     {
       foreach (VFS.PlatformProject pp in this.projectsFromDependency.Keys)
       {
-        if (((VFS.PlatformEntity)pp).Name.Equals("mscorlib"))
+        if (pp.Name.Equals("mscorlib"))
           return (SciProject)this.projectsFromDependency[pp];
       }
       return null;
