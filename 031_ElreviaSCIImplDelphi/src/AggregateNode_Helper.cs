@@ -118,7 +118,7 @@ namespace Elrevia.SCI.Impl.Delphi
 				// New record members go before the variant part, since nothing may follow it.
 				return rcrd.variantSection.startLoc;
 			}
-			return ((AggregateNode)rcrd).members.endLoc;
+			return rcrd.members.endLoc;
 		}
 
 		/// A start location of the body.
