@@ -163,7 +163,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 			if (project.ContainsUnit (qualified))
             {
                 DcuFile dfile = (DcuFile)project.GetUnitFile(qualified);
-                res = (SciElement)dfile.declaration.Find(signature);
+                res = dfile.declaration.Find(signature);
             }
 			if (res == null && UnitClass != null)
 				 res = UnitClass.Find (signature);
