@@ -66,7 +66,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 			signature = signature.ToLower();
 			if (children != null && children.ContainsKey (signature))
 			{
-				result = (SciElement)children [signature];
+				result = children [signature];
 				if (result == null)
 				{
 					IEnumerable objects = ((SciContainer)this).Objects;
