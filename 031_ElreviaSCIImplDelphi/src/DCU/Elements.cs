@@ -156,7 +156,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU {
             this.kind = SciElementKind.Parameter;
             this.type = type;
 
-            SciPropertiesAsFlags pf = (SciPropertiesAsFlags)0;
+            SciPropertiesAsFlags pf = 0;
             // Only the Var and Out bits decide the mode; any other flag bits are masked off before
             // the switch.
             switch (flags & (DelphiSymFlags.Var | DelphiSymFlags.Out)) {
@@ -323,10 +323,10 @@ namespace Elrevia.SCI.Impl.Delphi.DCU {
                         SetType st = (SetType)type;
                         // An enumeration without an explicit base type is given the integer type
                         // as its base.
-                        if (((BaseOrdType)st).BaseType == null)
+                        if (st.BaseType == null)
                             bt = (SymType)file.Helper.GetInteger();
                         else
-                            bt = ((BaseOrdType)st).BaseType;
+                            bt = st.BaseType;
                         break;
                     }
                 case TypeForm.tfPointer: {
@@ -342,7 +342,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU {
                         }
                         // Only synthetic array types, whose names start with "$", expose their
                         // element type as a base; named arrays report none.
-                        if (((SymType)at).Name.StartsWith("$")) {
+                        if (at.Name.StartsWith("$")) {
                             //synthetic complex type
                             bt = at.ElementType;
                         }
@@ -430,7 +430,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU {
                 // A type with a base resolves to what the base refers to, so a pointer or
                 // enumeration leads to its underlying element.
                 if (x != null)
-                    return ((SciReference)x).ReferencedElement;
+                    return x.ReferencedElement;
                 string qname = ReferenceText;
                 // Empty text means the type is the declared name itself or has no text, and then
                 // no lookup is made.
@@ -453,7 +453,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU {
             get {
                 // Text from the helper is compared case-insensitively with the declaration's
                 // signature, since Pascal names ignore case.
-                string text = file.Helper.GetTypeString((IDelphiSymType)type);
+                string text = file.Helper.GetTypeString(type);
             //remove from im name if the type name is the same as real name
             if (declaration_symbol != null){
                     string sig = file.Helper.GetSymbolSignature(declaration_symbol);
@@ -502,7 +502,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU {
         /// Only visibility is reported for a typedef; no other property flags are combined in.
         /// </summary>
         protected override SciPropertiesAsFlags GetPropertiesAsFlags() {
-            SciPropertiesAsFlags ps = (SciPropertiesAsFlags)0;
+            SciPropertiesAsFlags ps = 0;
             ps |= GetVisibility();
             return ps;
         }
@@ -540,13 +540,13 @@ namespace Elrevia.SCI.Impl.Delphi.DCU {
                 case SciElementKind.Interface:
                 // For an interface owner, a parent that is not found, or is found but is not an
                 // interface, counts as an implementation.
-                SciElement elem = ((SciReference)type).ReferencedElement;
+                SciElement elem = type.ReferencedElement;
                     return elem == null || elem.Kind != SciElementKind.Interface;
                 case SciElementKind.Class:
                 // A class implements a parent that resolves to an interface and extends any other;
                 // records are always treated as extending; an Object owner always as
                 // implementing; any other kind as extending.
-                    elem = ((SciReference)type).ReferencedElement;
+                    elem = type.ReferencedElement;
                     return elem != null && elem.Kind == SciElementKind.Interface;
                 case SciElementKind.Record:
                     return false;
@@ -571,7 +571,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU {
 
         SciElement SciReference.ReferencedElement {
             get {
-                return ((SciReference)type).ReferencedElement;
+                return type.ReferencedElement;
             }
             set {
             }
@@ -583,7 +583,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU {
 
         string SciReference.ReferenceText {
             get {
-                return ((SciReference)type).ReferenceText;
+                return type.ReferenceText;
             }
             set {
             }
