@@ -1050,7 +1050,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 			SciType createdArrayType = arrayType;
 			if (createdArrayType.Kind == SciTypeKind.stClass)
 			{
-				SciElement pGlobalScope = ((SciReference)createdArrayType).ReferencedElement;
+				SciElement pGlobalScope = createdArrayType.ReferencedElement;
 				if (pGlobalScope == null)
 					return null;
 
@@ -1076,7 +1076,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
             // "items", whatever dimensions remain.
             if (createdArrayType.Kind != SciTypeKind.stArray)
             {
-                rr = ((SciReference)createdArrayType).ReferencedElement;
+                rr = createdArrayType.ReferencedElement;
 				if(rr == null)
 					return null;
 			
