@@ -549,7 +549,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					}
 					// The wrapped type must also implement SciReference, or this cast throws
 					// InvalidCastException.
-					return ((SciReference)type).ReferencedElement;
+					return type.ReferencedElement;
 				}
 
 				// The setter ignores the value, matching CanSetReferencedElement returning false.
@@ -577,7 +577,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					if (type != null)
 					{
 						// The wrapped type must implement SciReference, as in ReferencedElement.
-						return ((SciReference)type).ReferenceText;
+						return type.ReferenceText;
 					}
 					else
 					{
@@ -830,7 +830,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					}
 					// The element type must implement SciReference, or this cast throws
 					// InvalidCastException. A set with no element type has no referenced element.
-					return ((SciReference)of_type).ReferencedElement;
+					return of_type.ReferencedElement;
 				}
 
 				set
