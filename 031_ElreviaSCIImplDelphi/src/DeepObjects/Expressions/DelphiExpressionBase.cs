@@ -175,7 +175,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
                         case SciTypeKind.TypedPointer:
                             return t;
                         default:
-                            e = ((SciReference)t).ReferencedElement;
+                            e = t.ReferencedElement;
                             t = null;
                             break;
                     }
@@ -218,8 +218,8 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
                 result = (element as SciTypeDef).OriginalType;
                 if (result.Kind != SciTypeKind.Unknown)
                 {
-                    ce = NewResolver.FindLibraryElement((result as SciReference).ReferencedElement);
-                    if (ce != (result as SciReference).ReferencedElement)
+                    ce = NewResolver.FindLibraryElement(result.ReferencedElement);
+                    if (ce != result.ReferencedElement)
                     {
                         result = null; // this is temporary hack for Diana build.
                     }
