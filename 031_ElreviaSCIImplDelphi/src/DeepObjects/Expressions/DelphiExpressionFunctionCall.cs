@@ -107,7 +107,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
           // method whose return type is then taken.
           SciType functionType = ((SciMemberAccessExpression)function).Type;
           if(functionType != null) {
-            SciMethod methodElem = ((SciReference)functionType).ReferencedElement as SciMethod;
+            SciMethod methodElem = functionType.ReferencedElement as SciMethod;
             if(methodElem != null) {
               referredElement = ((SciReference)((SciFunction)methodElem).ReturnType).ReferencedElement;
             }
@@ -234,10 +234,10 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
         if(expression == null) {
           return null;
         }
-        SciType type = (SciType)expression.Type;
+        SciType type = expression.Type;
         _type=type;
         if(type!=null) {
-          SciElement refElem =  ((SciReference)type).ReferencedElement;
+          SciElement refElem =  type.ReferencedElement;
           // When the function's type is a delegate, the call's type is the delegate's return type
           // instead.
           if(type != null && refElem!=null && SciElementKind.Delegate==refElem.Kind) {
