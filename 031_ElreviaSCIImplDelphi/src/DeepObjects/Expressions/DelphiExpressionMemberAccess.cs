@@ -97,10 +97,10 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions {
               SciField memberField=(SciField)refElement;
               // Assumes a field's type is itself a reference; a non-reference type would throw an
               // invalid cast here.
-              referredElement = ((SciReference)memberField.Type).ReferencedElement;
+              referredElement = memberField.Type.ReferencedElement;
             } else if(refElement is SciCompoundMember) {
               SciCompoundMember member = (SciCompoundMember)refElement;
-              referredElement = ((SciReference)member.Type).ReferencedElement;
+              referredElement = member.Type.ReferencedElement;
             }
           }
         }
