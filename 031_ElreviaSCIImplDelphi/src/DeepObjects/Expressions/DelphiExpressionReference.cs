@@ -208,7 +208,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
             case SciTypeKind.UnsupportedType:
               return _type;
             default:
-              referredElement = ((SciReference)_type).ReferencedElement;
+              referredElement = _type.ReferencedElement;
               _type = null;
               break;
           }
@@ -227,7 +227,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
     }
     void SciExpression.VisitReferences(SciReferenceVisitor visitor)
     {
-      visitor((SciReference)this);
+      visitor(this);
     }
     private SciReference AsSciReference
     {
