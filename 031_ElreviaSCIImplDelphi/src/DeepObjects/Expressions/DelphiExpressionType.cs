@@ -251,7 +251,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
 				// The resolved type is assumed to implement SciReference; if it does not, the cast
 				// throws.
 				if (ReferencedType != null)
-					return ((SciReference)ReferencedType).ReferencedElement;
+					return ReferencedType.ReferencedElement;
 				else
 					return null;
 			}
