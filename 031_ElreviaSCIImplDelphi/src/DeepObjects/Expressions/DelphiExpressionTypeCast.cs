@@ -116,7 +116,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
 		{
 			get
 			{
-				return (SciTypeCastExpression)this;
+				return this;
 			}
 		}
 		#endregion
