@@ -77,7 +77,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Factories
 
       // Array creation has no syntax node of its own. The null is cast to IDelphiNode so the
       // element-type overload of DelphiExpressionNew is chosen.
-      result = new DelphiExpressionNew((IDelphiNode)null, context, arrayElementType, paramNode);
+      result = new DelphiExpressionNew(null, context, arrayElementType, paramNode);
       return result;
     }
 
