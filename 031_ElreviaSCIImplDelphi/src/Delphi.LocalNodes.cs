@@ -614,7 +614,7 @@ namespace Elrevia.SCI.Impl.Delphi
         private Node varnode;
 
         internal DelphiInlineClass(SciElementKind kind, SourceFile file, SciType container)
-            : base(kind, file, (SourceObject)null)
+            : base(kind, file, null)
         // after creating classref.ViewScope is null, directly we can't call GetView() insted VirtualView created.
         // do not use classref.GetView().Owner
         {
@@ -661,7 +661,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 }
                 else
                 {
-                    return NewParserHelper.Convert(this.varnode) as INode;
+                    return NewParserHelper.Convert(this.varnode);
                 }
             }
         }
@@ -708,7 +708,7 @@ namespace Elrevia.SCI.Impl.Delphi
     internal class DelphiLocalRecord : DelphiInlineClass
     {
         internal DelphiLocalRecord(SciElementKind kind, Node varnode, SourceFile file, SourceObjectBase owner)
-            : base(kind, varnode, file, (SourceObject)null)
+            : base(kind, varnode, file, null)
         {
             this.Owner = owner;
         }
