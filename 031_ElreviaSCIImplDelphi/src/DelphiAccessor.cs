@@ -232,7 +232,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		{
 			get
 			{
-				return this as SciReference;
+				return this;
 			}
 		}
 		SciElement SciReference.ReferencedElement
@@ -276,7 +276,7 @@ namespace Elrevia.SCI.Impl.Delphi
 				if (enumer.MoveNext())
 				{
 					SciInheritance i = enumer.Current as SciInheritance ;
-					return ((SciReference)i).ReferencedElement as SciClass;
+					return i.ReferencedElement as SciClass;
 				}
 			}
 			return null ;
