@@ -219,23 +219,23 @@ namespace Elrevia.SCI.Impl.Delphi
 					// except if we're changing the type of our superclass from System.Object to something else.
 					if (extend != null)
 					{
-						SciElement re = ((SciReference)si).ReferencedElement;
+						SciElement re = si.ReferencedElement;
 						// Pasting System.Object only drops the existing extend and adds nothing,
 						// so callers get null.
 						if (re != null && re.QualifiedName.Equals("System.Object"))
 						{
-							((SciObject)extend).Delete();
+							extend.Delete();
 							return null;
 						}
                         if (re != null )
                         {
                             // Remove Class Inheritance because a new class Inheritante will be add just after.
-                            ((SciObject)extend).Delete();
+                            extend.Delete();
                             return base.PasteInheritance(obj, anchor, before, isImplements);                        
                         }
                         // An unresolved target only changes the text of the existing extend, and
                         // that existing object is returned; an empty text leaves it as it was.
-                        if (((SciReference)si).ReferenceText != string.Empty)
+                        if (si.ReferenceText != string.Empty)
                             ((SciReference)extend).ReferenceText = ((SciReference)si).ReferenceText; // unknown type, such as from another language
 						return extend;
 					}
@@ -247,7 +247,7 @@ namespace Elrevia.SCI.Impl.Delphi
 					if (extend == null)
 					{ // create a new extend inheritance
 						SciInheritance newSI = ((SciProject)project).GetFactory().NewInheritance();
-						((SciReference)newSI).ReferenceText = DelphiStrings.GetRootObjectName(((DelphiProject)project));
+						newSI.ReferenceText = DelphiStrings.GetRootObjectName(((DelphiProject)project));
 						((SciContainer)((SciClass)this).ExtendsList).Paste(newSI, null, false);						
 					}
 				}
