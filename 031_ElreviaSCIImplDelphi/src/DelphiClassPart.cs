@@ -61,7 +61,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		protected override SciInheritance PasteInheritance(SciObject obj, SciObject anchor, bool before, bool isImplements)
 		{
 			SciInheritance pasted = base.PasteInheritance(obj, anchor, before, isImplements);
-			SciClass used = pasted == null ? null : ((SciReference)pasted).ReferencedElement as SciClass;
+			SciClass used = pasted == null ? null : pasted.ReferencedElement as SciClass;
 			DelphiClassPart usedPart = used == null || used.IsSingleParted ? null : used.Parts[0] as DelphiClassPart;
 			if (usedPart != null && usedPart.file == file && usedPart.Owner == Owner && usedPart.DeclarationPosition > DeclarationPosition)
 			{
