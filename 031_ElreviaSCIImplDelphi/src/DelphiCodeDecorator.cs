@@ -135,9 +135,9 @@ namespace Elrevia.SCI.Impl.Delphi
 
 			try 
 			{
-				string useTabChar = ((IOTAOptions)ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue("UseTabCharacter").ToString();
-				string indentSize = ((IOTAOptions)ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue("BlockIndent").ToString();
-				string tabSize = ((IOTAOptions)ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue("TabStops").ToString();
+				string useTabChar = ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue("UseTabCharacter").ToString();
+				string indentSize = ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue("BlockIndent").ToString();
+				string tabSize = ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue("TabStops").ToString();
 
 				bool keeptabs = bool.Parse(useTabChar);
 				int tabsize = int.Parse(tabSize);
