@@ -21,9 +21,9 @@ namespace Elrevia.SCI.Impl.Delphi
 			// default is returned instead.
 			try
 			{
-				string sDUT = ((ToolsAPI.IOTAOptions) Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue ("UseTabCharacter").ToString ();
-				string sSpc = ((ToolsAPI.IOTAOptions) Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue ("BlockIndent").ToString ();
-				string sTS = ((ToolsAPI.IOTAOptions) Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue ("TabStops").ToString ();
+				string sDUT = Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue ("UseTabCharacter").ToString ();
+				string sSpc = Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue ("BlockIndent").ToString ();
+				string sTS = Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue ("TabStops").ToString ();
 				bool bDUT = bool.Parse (sDUT);
 				int TS = int.Parse (sTS);
 				int spaces = int.Parse (sSpc);
@@ -59,9 +59,9 @@ namespace Elrevia.SCI.Impl.Delphi
 			// keep whatever values they already had.
 			try
 			{
-				string sDUT = ((ToolsAPI.IOTAOptions) Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue ("UseTabCharacter").ToString ();
-				string sSpc = ((ToolsAPI.IOTAOptions) Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue ("BlockIndent").ToString ();
-				string sTS = ((ToolsAPI.IOTAOptions) Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue ("TabStops").ToString ();
+				string sDUT = Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue ("UseTabCharacter").ToString ();
+				string sSpc = Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue ("BlockIndent").ToString ();
+				string sTS = Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue ("TabStops").ToString ();
 				defaults.KeepTabs = bool.Parse (sDUT);
 				defaults.TabSize  = int.Parse (sTS);
 				defaults.IndentSize = int.Parse (sSpc);
@@ -494,7 +494,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
 		private bool LineSeparatedAttrubutes (AttributableNode n)
 		{
-			switch (((Node) n).kind)
+			switch (n.kind)
 			{
 				case Node.Kind.ClassType:
 				case Node.Kind.InterfaceType:
@@ -1614,7 +1614,7 @@ namespace Elrevia.SCI.Impl.Delphi
 						}
 						retval.Add (vis);
 					}
-					if (cs.sectionType == SectionType.Declaration && ((NodeList) cs).Count > 0)
+					if (cs.sectionType == SectionType.Declaration && cs.Count > 0)
 					{
 						// Despite the name, this is false when a switch-comment keyword already
 						// exists. Only then is the synthetic marker skipped.
