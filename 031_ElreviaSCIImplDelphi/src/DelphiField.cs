@@ -61,7 +61,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		{
 			DelphiField result = new DelphiField(file, owner);
 			CloneTo(result);
-			return (SourceObject)result;
+			return result;
 		}
 
 		private Unresolved GetFieldNameNode(Node field)
@@ -202,7 +202,7 @@ namespace Elrevia.SCI.Impl.Delphi
 							if (next != null)
 								updater.Replace(prev.startLoc, next.startLoc, "");
 							else
-								updater.Replace(prev.startLoc, ((Node)l).endLoc, "");
+								updater.Replace(prev.startLoc, l.endLoc, "");
 						}
 						else
 						{
@@ -259,7 +259,7 @@ namespace Elrevia.SCI.Impl.Delphi
 									if (nextNode == null || NewNodeHelper.GetFieldKeyword(nextNode, pRealSection) != null || nextNode.kind != Node.Kind.Field)
 									{
 										// find class visibility section
-                                        if ((((NodeList)pClassSection).Count == 1)
+                                        if ((pClassSection.Count == 1)
                                             && (nextClassSection == null || (nextClassSection != null && ClassSectionNode_Helper.HasExplicitVisibility(nextClassSection) && nextClassSection.visibility != pClassSection.visibility)))
 										{
 											// The visibility section holds only this member and
