@@ -28,7 +28,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		/// </summary>
 		protected override SCI.SciTypeDef GetTypeDef(SCI.SciFile file)
 		{
-			foreach (SCI.SciObject sciObject in ((SCI.SciScope)file).DeclaredElements)
+			foreach (SCI.SciObject sciObject in file.DeclaredElements)
 			{
 				SourceImpl.SourceNamespaceDeclaration nsDecl = sciObject as SourceImpl.SourceNamespaceDeclaration;
 				if (nsDecl != null)
@@ -51,7 +51,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		/// </summary>
 		protected override SCI.SciClass GetClass(SCI.SciFile file)
 		{
-			foreach (SCI.SciObject sciObject in ((SCI.SciScope)file).DeclaredElements)
+			foreach (SCI.SciObject sciObject in file.DeclaredElements)
 			{
 				SourceImpl.SourceNamespaceDeclaration nsDecl = sciObject as SourceImpl.SourceNamespaceDeclaration;
 				if (nsDecl != null)
