@@ -44,7 +44,7 @@ namespace Elrevia.SCI.Impl.Delphi
 				Elrevia.Delphi.ClassNode clsNode = NewParserHelper.Convert(updater.Get(Owner)) as Elrevia.Delphi.ClassNode;
 				if( clsNode != null )
 				{
-					foreach( TypeParamNode typeParamNode in ((Elrevia.Delphi.NamedNode)clsNode).name.GenericParms )
+					foreach( TypeParamNode typeParamNode in clsNode.name.GenericParms )
 					{
 						foreach( TypeParameterItemNode typeParamItemNode in typeParamNode )
 						{
@@ -72,7 +72,7 @@ namespace Elrevia.SCI.Impl.Delphi
 					Elrevia.Delphi.ClassNode clsNode = NewParserHelper.Convert(updater.Get(Owner)) as Elrevia.Delphi.ClassNode;
 					if( clsNode != null )
 					{
-						foreach( TypeParamNode typeParamNode in ((Elrevia.Delphi.NamedNode)clsNode).name.GenericParms )
+						foreach( TypeParamNode typeParamNode in clsNode.name.GenericParms )
 						{
 							foreach( TypeParameterItemNode typeParamItemNode in typeParamNode )
 							{
