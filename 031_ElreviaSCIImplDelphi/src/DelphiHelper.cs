@@ -371,7 +371,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     // prefixed. This keeps the two apart, e.g. "Shapes.pas" gives "Shapes.TShape".
                     if (GetFile(value) != GetFile(ownerObject))
                     {
-                        SciNamespaceDeclaration nsDecl = (SciNamespaceDeclaration)AlgUtil.Find(((SciContainer)GetFile(ownerObject)).Objects, delegate(object o) { return o is SciNamespaceDeclaration; });
+                        SciNamespaceDeclaration nsDecl = (SciNamespaceDeclaration)AlgUtil.Find(GetFile(ownerObject).Objects, delegate(object o) { return o is SciNamespaceDeclaration; });
                         bool isSinglePartSameNameType = false;
                         foreach (SciObject part in nsDecl.Objects)
                         {
@@ -961,7 +961,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     return true;
                 // Every ancestor of an interface is extended. For other kinds, only the entry at
                 // index 0 of the ancestor list is the base class, and the rest are implemented.
-                if (((SourceClassPart)((SourceObjectBase)inh).Owner).inheritances.Find(inh) == 0)
+                if (((SourceClassPart)inh.Owner).inheritances.Find(inh) == 0)
                     return true;
                 return false;
             }
