@@ -213,7 +213,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 else if (anchor is DelphiAttributeSection)
                 {
                     DelphiAttributeSection att = (DelphiAttributeSection)anchor;
-                    SourceObjectBase sciObj = (SourceObjectBase)att.Owner;
+                    SourceObjectBase sciObj = att.Owner;
                     // This branch uses try/finally instead of using, and still disposes the
                     // updater on every return path.
                     IFileUpdater upd = sciObj.file.GetUpdater();
@@ -334,10 +334,10 @@ namespace Elrevia.SCI.Impl.Delphi
         /// </summary>
         public void AddComment(SciElement sciElement, string text)
         {
-            SourceFile sf = ((SciObject)sciElement).ContainingFile as SourceFile;
+            SourceFile sf = sciElement.ContainingFile as SourceFile;
             if (sf == null)
                 return;
-            SciTextPositions poss = ((SciObject)sciElement).Positions;
+            SciTextPositions poss = sciElement.Positions;
             if (text != null && text.Length > 0)
             {
                 using (IFileUpdater file = sf.GetUpdater())
@@ -356,7 +356,7 @@ namespace Elrevia.SCI.Impl.Delphi
         /// </summary>
         public bool DoesCommentExist(SciElement sciElement, string text)
         {
-            SourceFile sf = ((SciObject)sciElement).ContainingFile as SourceFile;
+            SourceFile sf = sciElement.ContainingFile as SourceFile;
             if (sf == null)
                 return false;
             if (text != null && text.Length > 0)
@@ -586,7 +586,7 @@ namespace Elrevia.SCI.Impl.Delphi
                                                     {
                                                         // The setter assigns from its last parameter, or
                                                         // from "value" when it has none.
-                                                        SciParameter param = AlgUtil.Last(((SciFunction)m).ParameterList.Parameters) as SciParameter;
+                                                        SciParameter param = AlgUtil.Last(m.ParameterList.Parameters) as SciParameter;
                                                         m.Body = dest.Project.GetGenericFactory().NewCodeBlock("begin\n" + DelphiCodeDecorator.getIndentString(dest.Project as Elrevia.SCI.Impl.Common.Source.SourceProject) + field.Name + " := " + (param != null ? param.Name : "value") + ";\nend;");
                                                     }
                                                     break;
@@ -776,7 +776,7 @@ namespace Elrevia.SCI.Impl.Delphi
             DelphiAccessor acc = null;
             foreach (DelphiAccessor a in dp.accessors)
             {
-                if (((SourceElement)a).Kind == accessorKind)
+                if (a.Kind == accessorKind)
                 {
                     acc = a;
                     break;
@@ -794,7 +794,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 using (IFileUpdater upd = file.GetUpdater())
                 {
                     PropertyNode phelper = NewParserHelper.Convert(upd.Get(property)) as PropertyNode;
-                    int insPos = ((Node)phelper.specifiers).startLoc;
+                    int insPos = phelper.specifiers.startLoc;
                     // Spaces on both sides keep the clause apart from surrounding tokens. A write
                     // clause goes after an existing read identifier so that read stays first.
                     // Otherwise it goes at the start of the specifiers.
@@ -834,11 +834,11 @@ namespace Elrevia.SCI.Impl.Delphi
         {
             if (type is DelphiType)
                 return ((DelphiType)type).GetQualifiedText(replace_element);
-            SciElement elem = ((SciReference)type).ReferencedElement;
+            SciElement elem = type.ReferencedElement;
             if (elem is SciTypeDef)
                 elem = ((SciReference)((SciTypeDef)elem).OriginalType).ReferencedElement; // special case for type definitions
 
-            string qname = elem != null ? elem.QualifiedName : ((SciReference)type).ReferenceText;
+            string qname = elem != null ? elem.QualifiedName : type.ReferenceText;
             if (replace_element != null)
                 qname = replace_element;
             if (qname == null || qname.Length == 0)
@@ -1076,7 +1076,7 @@ namespace Elrevia.SCI.Impl.Delphi
         /// </summary>
         public string getDispid(SciMember sciMember)
         {
-            var memberKind = ((SciElement)sciMember).Kind;
+            var memberKind = sciMember.Kind;
             if (memberKind != SciElementKind.Method && memberKind != SciElementKind.Property)
                 return null;
             string dispid = null;
@@ -1117,7 +1117,7 @@ namespace Elrevia.SCI.Impl.Delphi
         /// </summary>
         public void setDispid(SciMember sciMember, string value)
         {
-            var memberKind = ((SciElement)sciMember).Kind;
+            var memberKind = sciMember.Kind;
             if (memberKind != SciElementKind.Method && memberKind != SciElementKind.Property)
                 return;
             bool isBlank = value == null || value.Trim().Length == 0;
