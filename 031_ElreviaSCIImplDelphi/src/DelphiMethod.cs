@@ -651,7 +651,7 @@ namespace Elrevia.SCI.Impl.Delphi
       // A return type is appended only to real functions, not to constructors or destructors.
       if (!addMethodKind && !(returnType is DelphiWrongType) &&
           Kind != SciElementKind.ekConstructor && Kind != SciElementKind.ekDestructor)
-        sb.Insert(0, kind).Append(": ").Append(((SciObject)returnType).GetText()).Append(';');
+        sb.Insert(0, kind).Append(": ").Append(returnType.GetText()).Append(';');
       else
         sb.Insert(0, kind).Append(';');
       // "class" goes in front of whatever kind keyword was chosen.
