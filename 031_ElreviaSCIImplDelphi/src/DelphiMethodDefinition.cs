@@ -198,7 +198,7 @@ namespace Elrevia.SCI.Impl.Delphi
 						method = NewParserHelper.Convert(updater.Get(meth)) as MethodNode;
 						string sig = buildSignature(method, null);
 						if(method != null && String.Compare(sig, sgn, true) == 0)
-							return (SciMethod)meth;
+							return meth;
 					}
 				}
 			}
@@ -267,13 +267,13 @@ namespace Elrevia.SCI.Impl.Delphi
 		  set { throw new Exception("The method or operation is not implemented."); }
 		}
 		public bool CanSetBody(SciCodeBlock block) { throw new Exception("The method or operation is not implemented."); }
-		public string QualifiedName { get { return ((SciElement)Member).QualifiedName; } }
-		public SciElementKind Kind { get { return ((SciElement)Member).Kind; } }
+		public string QualifiedName { get { return Member.QualifiedName; } }
+		public SciElementKind Kind { get { return Member.Kind; } }
 		public string Name {
-		  get { return ((SciElement)Member).Name; }
+		  get { return Member.Name; }
 		  set { throw new Exception("The method or operation is not implemented."); }
 		}
-		public SciProperties SciProperties { get { return ((SciElement)Member).SciProperties; } }
+		public SciProperties SciProperties { get { return Member.SciProperties; } }
 		public string DeclarationText { get { throw new Exception("The method or operation is not implemented."); } }
 		public bool Deleted { get { throw new Exception("The method or operation is not implemented."); } }
 		public long TimeStamp { get { throw new Exception("The method or operation is not implemented."); } }
@@ -285,6 +285,6 @@ namespace Elrevia.SCI.Impl.Delphi
 		public bool CanMoveTo(SciContainer targetContainer, SciObject anchor, bool before) { throw new Exception("The method or operation is not implemented."); }
 		public SciElement MoveTo(SciContainer targetContainer, SciObject anchor, bool before) { throw new Exception("The method or operation is not implemented."); }
 
-		public bool IsPersistent { get { return ((SciElement)Member).IsPersistent; } }
+		public bool IsPersistent { get { return Member.IsPersistent; } }
 	}
 }
