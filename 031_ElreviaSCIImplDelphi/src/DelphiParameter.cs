@@ -148,7 +148,7 @@ internal sealed class DelphiParameter : SourceParameter, IHasAssociatedTypes {
 			}
 			builder.Append(this.GetName());
 			builder.Append(" : ");
-			builder.Append(((SourceObjectBase) this.Type).GetText());
+			builder.Append(this.Type.GetText());
 			return builder.ToString();
 		}
 
@@ -323,7 +323,7 @@ internal sealed class DelphiParameter : SourceParameter, IHasAssociatedTypes {
 							return true;
 						var nd = (ParametersHolder)Owner;
 						var parms = fu.File.Helper.ChildPerformer.Parameters(NewParserHelper.Convert(def));
-						INode rl = (INode) parms.Nth(((ChildBase) nd.GetParameters()).Find(this));
+						INode rl = (INode) parms.Nth(nd.GetParameters().Find(this));
 						Node real = NewParserHelper.Convert(fu.File.Helper.Characteristics.GetTypeNode(rl));
 						if (real != null)
 							fu.Replace(real.startLoc, real.endLoc, text);
@@ -331,10 +331,10 @@ internal sealed class DelphiParameter : SourceParameter, IHasAssociatedTypes {
 					else if (this.Owner is DelphiProperty) {
 						var prop = (DelphiProperty) this.Owner;
 						var nd = (ParametersHolder)Owner;
-						int index = ((ChildBase) nd.GetParameters()).Find(this);
+						int index = nd.GetParameters().Find(this);
 						// For a property, each accessor method's parameter at the same index gets
 						// the new type name.
-						foreach (DelphiAccessor acc in ((SourceCompoundMember) prop).accessors) {
+						foreach (DelphiAccessor acc in prop.accessors) {
 							SciMember accessor = acc.GetReferencedMember();
 							if (accessor != null && accessor.Kind == SciElementKind.METHOD) {
 								SciMethod definerAccessor = (SciMethod)accessor;
