@@ -340,7 +340,7 @@ namespace Elrevia.SCI.Impl.Delphi {
 
             // The kind is transformed first; the base collision handling only runs when the name
             // would change after pasting.
-            if (GetName() != GuessNameAfterPaste((SciContainer)container))
+            if (GetName() != GuessNameAfterPaste(container))
                 base.resolveColision(container);
         }
 
