@@ -50,7 +50,7 @@ namespace Elrevia.SCI.Impl.Delphi
             string docCommentText = null;
             try
             {
-                using (IFileUpdater updater = ((SourceObjectBase)Owner).file.GetUpdater())
+                using (IFileUpdater updater = Owner.file.GetUpdater())
                 {
                     INode member = updater.Get(Owner);
                     docCommentText = GetDocCommentText(member, true);
@@ -67,7 +67,7 @@ namespace Elrevia.SCI.Impl.Delphi
             string defCommentText = "<doc></doc>";
             try
             {
-                using (IFileUpdater updater = ((SourceObjectBase)Owner).file.GetUpdater())
+                using (IFileUpdater updater = Owner.file.GetUpdater())
                 {
                     if (Owner is DelphiMethod)
                     {
@@ -165,7 +165,7 @@ namespace Elrevia.SCI.Impl.Delphi
             {
                 return;
             }
-            using (IFileUpdater fuuu = ((SourceObjectBase)Owner).file.GetUpdater())
+            using (IFileUpdater fuuu = Owner.file.GetUpdater())
             {
                 string cmt = "";
                 if (!value.Equals("<doc/>")) // handle special case first
@@ -186,14 +186,14 @@ namespace Elrevia.SCI.Impl.Delphi
                         // Convert back to Delphi specific xml comment (eg ///)
                         if (value.Length > 0)
                         {
-                            cmt = ((SourceObjectBase)Owner).file.Helper.Characteristics.GetComentRawText(value);
+                            cmt = Owner.file.Helper.Characteristics.GetComentRawText(value);
                         }
                     }
                 }
                 if (cmt != null)
                 {
                     INode element = getElementNode(fuuu, location);
-                    T<int, int> cmtLoc = ((SourceObjectBase)Owner).file.Helper.Characteristics.GetComentPos(element, fuuu);
+                    T<int, int> cmtLoc = Owner.file.Helper.Characteristics.GetComentPos(element, fuuu);
                     fuuu.Replace(cmtLoc.t1, cmtLoc.t2, cmt);
                 }
             }
