@@ -55,7 +55,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 }
                 else
                 {
-                    return NewResolver.Resolve((SciProject)file.project,
+                    return NewResolver.Resolve(file.project,
                                     node,
                                     this);
 
