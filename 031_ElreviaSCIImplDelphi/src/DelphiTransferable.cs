@@ -20,7 +20,7 @@ namespace Elrevia.SCI.Impl.Delphi
             Hashtable ownMapper = new Hashtable();
             foreach (SciElement sciElement in this.list)
             {
-                SciObject copy = ((SciObject)sciElement).Copy();
+                SciObject copy = sciElement.Copy();
                 container.Paste(copy, null, false);
                 ownMapper[sciElement] = copy;
             }
@@ -41,7 +41,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
             foreach (SciElement sciElement in this.list)
             {
-                SciObject cut = ((SciObject)sciElement).Cut();
+                SciObject cut = sciElement.Cut();
                 container.Paste(cut, null, false);
 
                 ownMapper[sciElement] = cut;
