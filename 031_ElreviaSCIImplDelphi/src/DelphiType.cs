@@ -36,7 +36,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
 				using(IFileUpdater updater = file.GetUpdater())
 				{
-					Node owner_node = NewParserHelper.Convert(updater.Get((SciObject)Owner));
+					Node owner_node = NewParserHelper.Convert(updater.Get(Owner));
 
 					if (owner_node != null)
 						return NewNodeHelper.GetTypeNode(owner_node);
@@ -112,7 +112,7 @@ namespace Elrevia.SCI.Impl.Delphi
 					Node bn = GetBaseNode(Type);
 
 					if (bn != null)
-						cashed_base = (DelphiType)TypeBuilder.NewType(file, this, bn);
+						cashed_base = TypeBuilder.NewType(file, this, bn);
 				}
 				
 				return cashed_base;
