@@ -221,7 +221,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     updater.Replace(pos, pos, str + "\n");
                     // The model child is inserted at the same offset as the text so child order
                     // follows source order.
-                    this.childs.InsertAtPos(pos, (SourceObject)res);
+                    this.childs.InsertAtPos(pos, res);
                     if (res is SourceMember)
                     {
                         updater.AddToAdjustList((SciObject)((SourceMember)res));
