@@ -268,7 +268,7 @@ namespace Elrevia.SCI.Impl.Delphi
         /// </summary>
         static string CreateForwardText(SourceClassPart used)
         {
-            switch ((SciElementKind)used.kind)
+            switch (used.kind)
             {
                 case SciElementKind.eskClass:
                     return used.GetName() + " = class;\n";
@@ -798,7 +798,7 @@ namespace Elrevia.SCI.Impl.Delphi
             using (IFileUpdater fu = (used.ContainingFile as SourceFile).GetUpdater())
             {
 				RemoveForwards(used, fu);
-				fu.AddToAdjustList((SciObject)used.ContainingScope);
+				fu.AddToAdjustList(used.ContainingScope);
             }			
 
             // Insert new forward.
@@ -812,7 +812,7 @@ namespace Elrevia.SCI.Impl.Delphi
 					if (fwdPos <= user.Positions.StartOffset || user.Positions.StartOffset == 0)
 					{
 						fu.Replace(fwdPos, fwdPos, "\n" + forwardTxt);
-						fu.AddToAdjustList((SciObject)used.ContainingScope);
+						fu.AddToAdjustList(used.ContainingScope);
 					}
 				}
             }
