@@ -29,7 +29,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		public static bool isProcedure(Elrevia.Delphi.MethodNode thiss)
 		{
 			// A missing type counts as a procedure; otherwise the IsFunction flag decides.
-			return thiss.type == null || (((ProcedureType)thiss.type).Flags & ProcedureType.Flag.IsFunction) == (ProcedureType.Flag)0;
+			return thiss.type == null || (((ProcedureType)thiss.type).Flags & ProcedureType.Flag.IsFunction) == 0;
 		}
 
 		/// <summary>
