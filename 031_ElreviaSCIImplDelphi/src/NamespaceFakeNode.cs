@@ -71,7 +71,7 @@ namespace Elrevia.SCI.Impl.Delphi
       if ( this.compiledNode is Elrevia.Delphi.ProgramNode ) {
         name = ( this.compiledNode as Elrevia.Delphi.ProgramNode ).titleNode.title;
       } else {
-        name = ( (Elrevia.Delphi.NamedNode)compiledNode ).name;
+        name = compiledNode.name;
       }
       // A dotted name is a left-nested chain of Dot nodes. It is walked from the right and then
       // reversed, so "A.B.C" gives [A, B, C].
@@ -128,7 +128,7 @@ namespace Elrevia.SCI.Impl.Delphi
       if ( compiledNode is Elrevia.Delphi.ProgramNode ) {
         compilename = ( compiledNode as Elrevia.Delphi.ProgramNode ).titleNode.title;
       } else {
-        compilename = ( ( (Elrevia.Delphi.NamedNode)compiledNode ).name );
+        compilename = compiledNode.name;
       }
       return Elrevia.Delphi.Node.NameOf( compilename );
     }
