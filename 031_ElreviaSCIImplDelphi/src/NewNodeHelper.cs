@@ -559,7 +559,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 if( p == SciProperty.Static )
                 {
                     text = text + " ";
-                    return ((AttributableNode)node).nonAttrStart;
+                    return node.nonAttrStart;
                 }
 
                 int end = node.endLoc;              // offset in text to place property
@@ -604,7 +604,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     if( node is PropertyNode && p == SciProperty.Static )
                     {
                         text = text + " ";
-                        return ((AttributableNode)node).nonAttrStart;
+                        return node.nonAttrStart;
                     }
                     else
                     {
@@ -692,7 +692,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 if( ( ( (long)m1 ) & ( 1L << (int)p ) ) != 0 )
                     return;
             }
-            string text = DelphiStrings.GetPropertyText((SciProperty)p, h.Identification.isMember(nn.Convert()), nn.kind == Node.Kind.VarsDeclaration);
+            string text = DelphiStrings.GetPropertyText(p, h.Identification.isMember(nn.Convert()), nn.kind == Node.Kind.VarsDeclaration);
             Modifier m2 = modifier_to_replace(nn, p);
             if( m2 != null )
             {
@@ -1364,7 +1364,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 else
                 {
                     object prev_node, next_node;
-                    AlgUtil.FindSibling(csn, (object)sect, out prev_node, out next_node);
+                    AlgUtil.FindSibling(csn, sect, out prev_node, out next_node);
                     if( next_node != null )
                     {
                         Node type_section_keyword = GetFieldKeyword((Node)next_node, csn);
@@ -1386,7 +1386,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 // Joins only when the previous section has the same visibility and ends with a
                 // type section. The visibility word and this section's type keyword are then
                 // removed, so its types continue the earlier type block.
-                Node last = (Node)AlgUtil.Last((ClassSectionNode)prevSection);
+                Node last = AlgUtil.Last((ClassSectionNode)prevSection);
                 if( last.kind == Node.Kind.TypeSection )
                 {
                     // Sections can be joined
