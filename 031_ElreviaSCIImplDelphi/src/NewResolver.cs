@@ -137,7 +137,7 @@ namespace Elrevia.SCI.Impl.Delphi
         {
             foreach (SciClass item in n.Classes)
             {
-                if (((SciElement)item).Kind == SciElementKind.Program)
+                if (item.Kind == SciElementKind.Program)
                     return FindN(item, sig);
             }
             return null;
@@ -353,7 +353,7 @@ namespace Elrevia.SCI.Impl.Delphi
                                                 // SciVariable. A different element kind throws here,
                                                 // and ResolveRec's catch turns that into null.
                                                 var v = (SciVariable)el;
-                                                return v != null ? ((SciReference)v.Type).ReferencedElement : null;
+                                                return v != null ? v.Type.ReferencedElement : null;
                                             }
                                         }
                                     }
@@ -773,7 +773,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 var xx = ret.Owner as SciMemberDefinition;
                 if (ret.Owner == e || ((xx != null) && (xx.Member == e)))
                     break;
-                ret = ((SciObject)ret).ContainingScope as SciCodeBlock;
+                ret = ret.ContainingScope as SciCodeBlock;
             }
             return ret ?? ((SciMethod)e).Body;
         }
@@ -1088,7 +1088,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 // as A=B, B=A, by returning the first repeated element.
                 while (typeDef != null)
                 {
-                    SciElement referenced = ((SciReference)typeDef.OriginalType).ReferencedElement;
+                    SciElement referenced = typeDef.OriginalType.ReferencedElement;
                     if (referenced == null)
                         break;
                     result = referenced;
