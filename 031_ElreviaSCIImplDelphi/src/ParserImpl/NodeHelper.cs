@@ -664,7 +664,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 
 		#region PropertyInsert Operations
 		internal static void ClearProperty(NamedNode node, SciProperty p, IFileUpdater fu) {
-			for (Modifier m = node.directives; m != null; m = (Modifier)m.next) {
+			for (Modifier m = node.directives; m != null; m = m.next) {
 				SciPropertiesAsFlags n = NodeModifierToProperty(m);
 				// A property number p matches bit p of the modifier's flags, so both enums must
 				// keep the same bit order.
@@ -754,7 +754,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 					int newp = ModifierPriority(SciPropertyToModifiers(p));
 					text = text + ";";
 					if (newp > 0) {
-						for (Modifier m = node.directives; m != null; m = (Modifier)m.next) {
+						for (Modifier m = node.directives; m != null; m = m.next) {
 							int mod = ModifierPriority(m.modifier);
 							// The new directive goes before the first existing one of equal or
 							// higher priority; if there is none it goes at the node end.
@@ -791,7 +791,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 				return null;
 			}
 
-			for (Modifier m = nn.directives; m != null; m = (Modifier)m.next) {
+			for (Modifier m = nn.directives; m != null; m = m.next) {
 				SciPropertiesAsFlags flag = NodeModifierToProperty(m);
 				// A class has at most one of final and abstract, and a method one of virtual and
 				// dynamic, so the new one replaces the old in place.
@@ -808,7 +808,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 		internal static void InsertProperty(NamedNode nn, SciProperty p, Helper h, IFileUpdater fu) 
 		{
 			// Nothing is done when the property is already set.
-			for (Modifier m = nn.directives; m != null; m = (Modifier)m.next) {
+			for (Modifier m = nn.directives; m != null; m = m.next) {
 				SciPropertiesAsFlags flag = NodeModifierToProperty(m);
 				if (((ulong)flag & (0x1UL << (int)p)) != 0)
 					return;
