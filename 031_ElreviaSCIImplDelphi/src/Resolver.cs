@@ -366,7 +366,7 @@ namespace Elrevia.SCI.Impl.Delphi {
 						// class is returned instead of the part.
 						if (node is SciClassPart) {
 							SciClassPart part = (SciClassPart)node;
-							if (string.Compare(((SciElement)part.CorrespondingClass).Name, name, true) == 0)
+							if (string.Compare(part.CorrespondingClass.Name, name, true) == 0)
 								return part.CorrespondingClass;
 						}
 					}
@@ -385,7 +385,7 @@ namespace Elrevia.SCI.Impl.Delphi {
 				}
 				if (obj is SciClassPart) {
 					SciClassPart part = (SciClassPart)obj;
-					if (string.Compare(((SciElement)part.CorrespondingClass).Name, name, true) == 0)
+					if (string.Compare(part.CorrespondingClass.Name, name, true) == 0)
 						return part.CorrespondingClass;
 				}
 			}
