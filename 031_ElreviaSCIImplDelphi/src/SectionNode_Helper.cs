@@ -26,9 +26,9 @@ namespace Elrevia.SCI.Impl.Delphi
 			{
 				position = Math.Min(position, firstNode.attributes[0].startLoc);
 			}
-			if (((Node)firstNode).comment != null)
+			if (firstNode.comment != null)
 			{
-				position = Math.Min(position, ((Node)firstNode).comment.startLoc);
+				position = Math.Min(position, firstNode.comment.startLoc);
 			}
 			return position;
 		}
