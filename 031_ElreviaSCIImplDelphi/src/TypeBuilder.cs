@@ -493,7 +493,7 @@ namespace Elrevia.SCI.Impl.Delphi
         {
             get
             {
-                return NewResolver.Resolve((SciProject)this.file.project, node, this);
+                return NewResolver.Resolve(this.file.project, node, this);
             }
             set
             {
