@@ -63,7 +63,7 @@ namespace Elrevia.SCI.Impl.Common
 				if(obj is SourceClassPart)
 					Clean((SourceClassPart)obj);
 				else
-					Clean((SourceObject)obj);
+					Clean(obj);
 			}
 			// The part is detached from its class only after its inheritances and children are
 			// cleaned.
