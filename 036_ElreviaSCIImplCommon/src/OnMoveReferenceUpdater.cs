@@ -312,7 +312,7 @@ namespace Elrevia.SCI.Impl.Common
                 case SciTypeKind.eSPECIAL_REF_TYPE:
                 case SciTypeKind.eTYPE_REF:
                     {
-                        SciElement oldElement = ((SciReference)oldType).ReferencedElement;
+                        SciElement oldElement = oldType.ReferencedElement;
                         if (oldElement != null)
                         {
                             SciElement target = GenerateNewElement(map, oldElement);
