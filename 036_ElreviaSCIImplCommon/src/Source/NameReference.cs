@@ -157,7 +157,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 		{
 			get
 			{
-				return (SciReference)this;
+				return this;
 			}
 		}
 		
@@ -165,7 +165,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 		{
 			get
 			{
-				return (SciObject)this;
+				return this;
 			}
 		}
 
