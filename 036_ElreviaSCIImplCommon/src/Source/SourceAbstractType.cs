@@ -430,7 +430,7 @@ public class SourceAbstractType : SourceLightObject, SciType, SciReference, Sour
 				}
 				case SourceTypeKind.ParametrizedType:
 				{
-					if ((object)child == memberAccess)
+					if (child == memberAccess)
 					{
 						return file.Helper.Characteristics.GetTypeMemberAcess(n);
 					}
@@ -972,7 +972,7 @@ public class SourceAbstractType : SourceLightObject, SciType, SciReference, Sour
 				case SourceTypeKind.Array:
 				case SourceTypeKind.Pointer:
 				{
-					return (SciType)parameters[0];
+					return parameters[0];
 				}
 				default:
 					return null;
