@@ -318,7 +318,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 		
 		protected void CloneChildsTo(SourceClassPart clone, SourceFile file){
 			foreach (SourceInheritance inh in this.inheritances)	
-				clone.inheritances.Add(inh.CloneTo(file, (SourceObject)clone));			
+				clone.inheritances.Add(inh.CloneTo(file, clone));			
 		}
 
 		internal bool CanSetName(string newName)
@@ -487,7 +487,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 					SciElementKind elementKind = ((SciElement)element).Kind;
 					if(elementKind == SciElementKind.NestedClass || elementKind == SciElementKind.NestedInterface)
 						textToPaste = AddTypePreffix(textToPaste);
-					pastedElement = (SourceElement)element.CloneTo(file, (SourceObject)this);
+					pastedElement = (SourceElement)element.CloneTo(file, this);
 					INode rootNode = updater.Get(this);
 					int at = file.Helper.Write.GetDefaultPositionToPasteTo(rootNode);
 					updater.Replace(at, at, textToPaste+"\n");
