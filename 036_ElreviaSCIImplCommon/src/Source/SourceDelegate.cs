@@ -388,7 +388,7 @@ namespace Elrevia.SCI.Impl.Common.Source
             }
 
 
-            DelegateInstantiation dInstantiation = new DelegateInstantiation(owner, (SciDelegate)this, resolved);
+            DelegateInstantiation dInstantiation = new DelegateInstantiation(owner, this, resolved);
             foreach (TypeOnRE t in resolved)
                 t.SetOwner(dInstantiation);
 
