@@ -288,13 +288,13 @@ namespace Elrevia.SCI.Impl.Common.Source
 			if (!inDeclarationsOnly)
 			{
 				// Attribute references are skipped when only declarations are requested.
-				SciLanguageHelper lh = ((SciObject)this.AsSciElement).Project.GetLanguageHelper();
+				SciLanguageHelper lh = this.AsSciElement.Project.GetLanguageHelper();
 				SciAttributeSection section = lh.GetAttributeSection(this, true);
 				while (section != null)
 				{
 					// Each attribute reports its class reference first, then the references in its
 					// arguments. Attributes without an argument list report only the class.
-					foreach (SciClrAttribute a in section.Attributes as System.Collections.IEnumerable)
+					foreach (SciClrAttribute a in section.Attributes)
 					{
 						visitor(a.AttributeClassRef);
 
