@@ -160,7 +160,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 		{
 			get
 			{
-				return (SciVariable) this;
+				return this;
 			}
 		}
 		#endregion
