@@ -722,7 +722,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 			if(obj is SciDirective)
 				return PasteDirective((SciDirective)obj,anchor, before);
 			else if(obj is SourceObject)
-				return (SourceObjectBase)PasteObject((SourceObject)obj,anchor, before);
+				return PasteObject((SourceObject)obj,anchor, before);
 			else
 				return null;
 		}
@@ -737,7 +737,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 				childs.Add (nsd);
 				project.AddNamespaceDeclaration (nsd,false);
 				updater.AddToAdjustList (nsd);
-				updater.AddToAdjustList ((SciObject)this);
+				updater.AddToAdjustList (this);
 				return nsd;
 			}
 		}
