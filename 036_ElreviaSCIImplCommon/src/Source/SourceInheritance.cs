@@ -300,7 +300,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 		{
 			// Rebuilds name, qualifier and type arguments from the parse node. Each field is
 			// reset, so stale data from an earlier node cannot survive.
-			INode baseType = (INode)file.Helper.Characteristics.GetInheritanceTypeNode(inhnode);
+			INode baseType = file.Helper.Characteristics.GetInheritanceTypeNode(inhnode);
 			
 			SourceTypeKind tkind = file.Helper.Characteristics.GetTypeKind(baseType);
 
@@ -406,7 +406,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 
 		protected internal override void Visit(SciReferenceVisitor visitor, bool inDelarationsOnly)
 		{
-			visitor((SciReference)this);
+			visitor(this);
 		}
 
 		public override SciObject  ObjectAtPosition(SciObjectAtPositionLevel level, int offset)
