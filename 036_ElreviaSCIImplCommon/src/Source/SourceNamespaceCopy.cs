@@ -75,7 +75,7 @@ namespace Elrevia.SCI.Impl.Common.Source
     
     private static SciNamespace Copy(SciNamespace ns, SciNamespace to, Dictionary<SciClass, SciClass> map)
     {
-      SciNamespace newNS = ((SciObject) to).Project.GetFactory().NewNamesapce();
+      SciNamespace newNS = to.Project.GetFactory().NewNamesapce();
       ((SciElement) newNS).Name = ((SciElement) ns).Name;
       // The new namespace is pasted first, because classes and sub-namespaces must be pasted into
       // the object that Paste returns.
@@ -98,27 +98,27 @@ namespace Elrevia.SCI.Impl.Common.Source
     }
 
  
-    IEnumerable SciNamespace.Namespaces => (IEnumerable) null;
+    IEnumerable SciNamespace.Namespaces => null;
 
-    IEnumerable SciNamespace.NamespaceDeclarations => (IEnumerable) null;
+    IEnumerable SciNamespace.NamespaceDeclarations => null;
 
-    IEnumerable SciNamespace.Classes => (IEnumerable) null;
+    IEnumerable SciNamespace.Classes => null;
 
-    SciNamespace SciNamespace.ParentNamespace() => (SciNamespace) null;
+    SciNamespace SciNamespace.ParentNamespace() => null;
 
     SciElementKind SciElement.Kind => SciElementKind.ekNamespaceRef;
 
-    SciElement SciElement.MoveTo(SciContainer targetContainer, SciObject anchor, bool before) => (SciElement) null;
+    SciElement SciElement.MoveTo(SciContainer targetContainer, SciObject anchor, bool before) => null;
 
-    SciTagList SciElement.TagList => (SciTagList) new SourceTagListStub();
+    SciTagList SciElement.TagList => new SourceTagListStub();
 
-    SciProperties SciElement.SciProperties => (SciProperties) new SourcePropertiesEmpty();
+    SciProperties SciElement.SciProperties => new SourcePropertiesEmpty();
 
     long SciElement.TimeStamp => 0;
 
     string SciElement.Name
     {
-      get => (string) null;
+      get => null;
       set
       {
       }
@@ -126,11 +126,11 @@ namespace Elrevia.SCI.Impl.Common.Source
 
     bool SciElement.Deleted => false;
 
-    string SciElement.DeclarationText => (string) null;
+    string SciElement.DeclarationText => null;
 
     bool SciElement.CanMoveTo(SciContainer targetContainer, SciObject anchor, bool before) => false;
 
-    string SciElement.QualifiedName => (string) null;
+    string SciElement.QualifiedName => null;
 
     bool SciElement.CanSetName(string name) => true;
 
@@ -152,17 +152,17 @@ namespace Elrevia.SCI.Impl.Common.Source
 
     SciTextPositions SciObject.Positions => new SciTextPositions();
 
-    SciObject SciObject.Copy() => (SciObject) null;
+    SciObject SciObject.Copy() => null;
 
-    SciScope SciObject.ContainingScope => (SciScope) null;
+    SciScope SciObject.ContainingScope => null;
 
-    SciFile SciObject.ContainingFile => (SciFile) null;
+    SciFile SciObject.ContainingFile => null;
 
     bool SciObject.CanReplace(SciObject newObj) => false;
 
-    SciObject SciObject.Replace(SciObject newObj) => (SciObject) null;
+    SciObject SciObject.Replace(SciObject newObj) => null;
 
-    SciObject SciObject.Cut() => (SciObject) null;
+    SciObject SciObject.Cut() => null;
 
     bool SciObject.CanDelete() => true;
 
@@ -182,29 +182,29 @@ namespace Elrevia.SCI.Impl.Common.Source
       {
         if (this.userData == null)
           this.userData = new UserData();
-        return (SciUserData) this.userData;
+        return this.userData;
       }
     }
 
-    SciProject SciObject.Project => (SciProject) null;
+    SciProject SciObject.Project => null;
 
-    string SciObject.GetText() => (string) null;
+    string SciObject.GetText() => null;
 
-    string SciObject.Language => ((SciObject) this.referencedNamespace).Language;
+    string SciObject.Language => this.referencedNamespace.Language;
 
     bool SciContainer.CanPaste(SciObject obj, SciObject anchor, bool before) => true;
 
-    SciObject SciContainer.Paste(SciObject obj, SciObject anchor, bool before) => (SciObject) null;
+    SciObject SciContainer.Paste(SciObject obj, SciObject anchor, bool before) => null;
 
-    IEnumerable SciContainer.Objects => (IEnumerable) null;
+    IEnumerable SciContainer.Objects => null;
 
-    private SciObject AsSciObject => (SciObject) this;
+    private SciObject AsSciObject => this;
 
-    private SciElement AsSciElement => (SciElement) this;
+    private SciElement AsSciElement => this;
 
-    private SciNamespace AsSciNamespace => (SciNamespace) this;
+    private SciNamespace AsSciNamespace => this;
 
-    private SciContainer AsSciContainer => (SciContainer) this;
+    private SciContainer AsSciContainer => this;
     
     private class Collector
     {
