@@ -77,7 +77,7 @@ namespace Elrevia.SCI.Impl.Common.Source
       // a property on.
       if (((SciObject) this.element).Language == "csharp")
       {
-        if (value && !SourceProperties.PropertiesConstraint.CanSet(property, (SciProperties) this))
+        if (value && !SourceProperties.PropertiesConstraint.CanSet(property, this))
           return false;
       }
       return this.element.CanSetProperty(property, value);
