@@ -41,7 +41,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 				return;
 			}
 
-			visitor((SciReference)type);
+			visitor(type);
 		}
 
 		protected override bool CanSetName(string name)
