@@ -317,7 +317,7 @@ public class SourceUpdater :
     if (node == null)
       return new ArrayList();
     if (helper.Identification.isClass(node))
-      return AlgUtil.FilterNot<INode>((IEnumerable) helper.ChildPerformer.Class(node), new AlgUtil.To<INode, bool>(helper.Identification.isMember));
+      return AlgUtil.FilterNot<INode>(helper.ChildPerformer.Class(node), new AlgUtil.To<INode, bool>(helper.Identification.isMember));
     if (helper.Identification.isFileOrNamespace(node))
       return helper.ChildPerformer.FileOrNamespaceElements(node);
     return null;
@@ -326,7 +326,7 @@ public class SourceUpdater :
   private ArrayList GetChilds_Phase_I(ChildsHolder oldNode)
   {
     ArrayList arrayList = new ArrayList();
-    foreach (object obj in AlgUtil.Filter((IEnumerable) oldNode.GetChilds(), Filters.NOTMEMBER))
+    foreach (object obj in AlgUtil.Filter(oldNode.GetChilds(), Filters.NOTMEMBER))
       arrayList.Add(obj);
     return arrayList;
   }
