@@ -78,7 +78,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 			// rather than being merged with other unresolved ones.
 			if (tci.Kind == SciTemplateConstraintItemKind.TYPE)
 			{
-				referenced = ((SciReference)tci).ReferencedElement;
+				referenced = tci.ReferencedElement;
 				if (referenced == null)
 					return null;
 			}
@@ -92,7 +92,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 					continue;
 				if (tci.Kind == SciTemplateConstraintItemKind.TYPE)
 				{
-					SciElement candidateElement = ((SciReference)candidate).ReferencedElement;
+					SciElement candidateElement = candidate.ReferencedElement;
 					if (!referenced.Equals(candidateElement))
 						continue;
 				}
@@ -134,7 +134,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 			{
 				get
 				{ 
-					return ((SciReference)parts[0]).ReferencedElement;
+					return parts[0].ReferencedElement;
 				}
 				set
 				{
