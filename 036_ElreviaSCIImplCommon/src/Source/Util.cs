@@ -406,7 +406,7 @@ namespace Elrevia.SCI.Impl.Common.Source {
         /// </summary>
         internal static DummyType CreateNoLeftSideType(SciType t) {
             var sr = (SourceReferenceEx)t;
-            return new DummyType(sr.ReferenceName.ReferenceText,((SciReference)t).Owner, t.BaseType, t.Kind, t.ArrayRank, sr.Parameters);
+            return new DummyType(sr.ReferenceName.ReferenceText,t.Owner, t.BaseType, t.Kind, t.ArrayRank, sr.Parameters);
         }
 
         /// <summary>
