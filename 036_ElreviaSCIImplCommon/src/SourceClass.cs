@@ -793,7 +793,7 @@ namespace Elrevia.SCI.Impl.Common {
         return parts;
       } else {
         if (anchor != null) {
-          return ((SciContainer)anchor.ContainingScope).Paste(obj, anchor, before);
+          return anchor.ContainingScope.Paste(obj, anchor, before);
         } else
           return classParts[0].Paste(obj, anchor, before);
       }
