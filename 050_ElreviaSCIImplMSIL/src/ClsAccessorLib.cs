@@ -37,7 +37,7 @@ namespace Elrevia.SCI.Impl.MSIL
       _kind = kind;
       name = mi.Name.Replace("+", ".");
       // The containing member must not be null here, though ContainingScope checks for null.
-      qualifiedName = ((SciElement)_containingMember).QualifiedName + '.' + mi.Name;
+      qualifiedName = _containingMember.QualifiedName + '.' + mi.Name;
     }
     #endregion
 
@@ -332,7 +332,7 @@ namespace Elrevia.SCI.Impl.MSIL
     {
       get
       {
-        return _containingMember == null ? null : ((SciObject)_containingMember).ContainingScope;
+        return _containingMember == null ? null : _containingMember.ContainingScope;
       }
     }
 
