@@ -1232,7 +1232,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return (owner as SciObject).ContainingFile;
+      return owner.ContainingFile;
     }
   }
 
@@ -1240,7 +1240,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return (owner as SciObject).ContainingScope;
+      return owner.ContainingScope;
     }
   }
 
@@ -1248,20 +1248,20 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciObject)owner).Positions;
+      return owner.Positions;
     }
   }
 
   public String GetText()
   {
-    return ((SciObject)owner).GetText();
+    return owner.GetText();
   }
 
   public bool ReadOnly
   {
     get
     {
-      return ((SciObject)owner).ReadOnly;
+      return owner.ReadOnly;
     }
   }
 
@@ -1269,7 +1269,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciObject)owner).UserData;
+      return owner.UserData;
     }
   }
 
@@ -1315,7 +1315,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciElement)owner).QualifiedName;
+      return owner.QualifiedName;
     }
   }
 
@@ -1331,7 +1331,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciElement)owner).Name;
+      return owner.Name;
     }
     set
     {
@@ -1342,7 +1342,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciElement)owner).TagList;
+      return owner.TagList;
     }
   }
 
@@ -1350,7 +1350,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciElement)owner).SciProperties;
+      return owner.SciProperties;
     }
   }
 
@@ -1358,7 +1358,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciElement)owner).DeclarationText;
+      return owner.DeclarationText;
     }
   }
 
@@ -1374,7 +1374,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciElement)owner).TimeStamp;
+      return owner.TimeStamp;
     }
   }
 
@@ -1433,7 +1433,7 @@ class StructImplicitConstructor : SciMethod
     get
     {
       // Built from the owner's qualified name, with no parameters, e.g. "N.S" gives "N.S()".
-      return ((SciElement)owner).QualifiedName + "()";
+      return owner.QualifiedName + "()";
     }
   }
 
