@@ -23,7 +23,7 @@ namespace Elrevia.SCI.Impl.MSIL
    
       name = ei.Name.Replace("+", ".");
       // This uses the raw reflection name, so a '+' kept here is replaced only in Name.
-      qualifiedName = ((SciElement)_owner).QualifiedName + '.' + ei.Name;
+      qualifiedName = _owner.QualifiedName + '.' + ei.Name;
       
       type = new ClsTypeLib(Site, this, ei.EventHandlerType);
       
