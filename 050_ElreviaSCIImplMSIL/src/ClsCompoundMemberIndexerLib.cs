@@ -162,7 +162,7 @@ namespace Elrevia.SCI.Impl.MSIL
     {
       get
       {
-        return (SciFunction)this;
+        return this;
       }
     }
 
