@@ -95,7 +95,7 @@ namespace Elrevia.SCI.Impl.MSIL
 			{
 				// The scope of a member is the class that owns it, which may be null if the
 				// constructor got a null owner.
-				return ((SciMember)AsSciCompoundMember).ContainingClass;
+				return AsSciCompoundMember.ContainingClass;
 			}
 		}
 
@@ -132,7 +132,7 @@ namespace Elrevia.SCI.Impl.MSIL
 		{
 			get
 			{
-				return (SciCompoundMember)this;
+				return this;
 			}
 		}
 
@@ -140,7 +140,7 @@ namespace Elrevia.SCI.Impl.MSIL
 		{
 			get
 			{
-				return (SciElement)this;
+				return this;
 			}
 		}
 
@@ -148,7 +148,7 @@ namespace Elrevia.SCI.Impl.MSIL
 		{
 			get
 			{
-				return (SciMember)this;
+				return this;
 			}
 		}
 
@@ -156,7 +156,7 @@ namespace Elrevia.SCI.Impl.MSIL
 		{
 			get
 			{
-				return (SciContainer)this;
+				return this;
 			}
 		}
 		#endregion
