@@ -204,7 +204,7 @@ namespace Elrevia.SCI.Impl.MSIL
     public override string GetQualifiedName()
     {
       // Built on each call from the owner's qualified name and Name.
-      return ((SciElement)_owner).QualifiedName + "." + Name;
+      return _owner.QualifiedName + "." + Name;
     }
 
     private readonly SciType type;
