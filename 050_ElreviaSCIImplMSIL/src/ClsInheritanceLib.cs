@@ -104,7 +104,7 @@ namespace Elrevia.SCI.Impl.MSIL
 					if (AsSciReference.Owner != null)
 						project = AsSciReference.Owner.Project;
 					else
-						project = ((SciObject)AsSciReference).Project;
+						project = AsSciReference.Project;
 					result = ClsLibrarian.Instance.FindClassInAllLibs(
 						thisClassQn, project, assemblyFullName);
 				}
@@ -272,7 +272,7 @@ namespace Elrevia.SCI.Impl.MSIL
 		{
 			get
 			{
-				SciClass inheritor = (SciClass)AsSciInheritance.Inheritor;
+				SciClass inheritor = AsSciInheritance.Inheritor;
 				SciElement referencedElement = AsSciReference.ReferencedElement;
 
 				if (referencedElement != null) 
