@@ -70,7 +70,7 @@ namespace Elrevia.SCI.Impl.MSIL
 							}
 							// Interfaces already implemented by the base type are skipped too, abstract or not,
 							// so inherited ones are not listed as this type's own.
-							if ((Type) null != t.BaseType && ifs[i].IsAssignableFrom(t.BaseType))
+							if (null != t.BaseType && ifs[i].IsAssignableFrom(t.BaseType))
 							{  continue;  }
 
 							result.Add(new ClsInheritanceLib(this, ifs[i]));
@@ -122,7 +122,7 @@ namespace Elrevia.SCI.Impl.MSIL
 				else
 				{
 					// Object and interface types have no base type, which gives an empty list.
-					if ((Type) null != t.BaseType)
+					if (null != t.BaseType)
 					{
 						result.Add(new ClsInheritanceLib(this, t.BaseType));
 					}
