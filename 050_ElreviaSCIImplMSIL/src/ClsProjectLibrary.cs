@@ -176,7 +176,7 @@ namespace Elrevia.SCI.Impl.MSIL
 
       if (propertyInfo != null)
       {
-        PropertyInfo p = propertyInfo as PropertyInfo;
+        PropertyInfo p = propertyInfo;
         // Visibility of a property comes from the accessor returned here, not from the
         // PropertyInfo itself.
         MethodInfo m = ClsCompoundMemberPropertyLib.getAccessorToReadProps(p);
