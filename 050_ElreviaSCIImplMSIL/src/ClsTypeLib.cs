@@ -252,7 +252,7 @@ namespace Elrevia.SCI.Impl.MSIL
         {
           case SciTypeKind.Array:
           case SciTypeKind.Pointer:
-            return ( (SciReference)parameters[ 0 ] ).ReferencedElement;
+            return parameters[ 0 ].ReferencedElement;
 
           case SciTypeKind.Class:
             ClrQn baseQn = qualifiedName.BaseType;
@@ -289,7 +289,7 @@ namespace Elrevia.SCI.Impl.MSIL
         if( AsSciReference.Owner != null )
           project = AsSciReference.Owner.Project;
         else
-          project = ( (SciObject)AsSciReference ).Project;
+          project = AsSciReference.Project;
         c = l.FindClassInAllLibs( qn, project, assemblyName );  // search in all referenced libraries (in the case type was not found in the current one)
       }
       return c;
@@ -309,7 +309,7 @@ namespace Elrevia.SCI.Impl.MSIL
 
       set
       {
-        ( (SciType)AsSciType ).SetText( value );
+        AsSciType.SetText( value );
       }
     }
 
