@@ -14,7 +14,7 @@ namespace Elrevia.SCI.Impl.MSIL
       {
         get
         {
-          return (System.Collections.IEnumerable)StubEmptyEnumerable.Instance;
+          return StubEmptyEnumerable.Instance;
         }
       }
 
@@ -42,7 +42,7 @@ namespace Elrevia.SCI.Impl.MSIL
       {
         get
         {
-          return (System.Collections.IEnumerable)StubEmptyEnumerable.Instance;
+          return StubEmptyEnumerable.Instance;
         }
       }
 
@@ -62,7 +62,7 @@ namespace Elrevia.SCI.Impl.MSIL
       {
         get
         {
-          return (SciTemplateParameterConstraintsList)this;
+          return this;
         }
       }
   }
