@@ -248,7 +248,7 @@ namespace Elrevia.SCI.Impl.Delphi
 					{ // create a new extend inheritance
 						SciInheritance newSI = ((SciProject)project).GetFactory().NewInheritance();
 						newSI.ReferenceText = DelphiStrings.GetRootObjectName(((DelphiProject)project));
-						((SciContainer)((SciClass)this).ExtendsList).Paste(newSI, null, false);						
+						((SciClass)this).ExtendsList.Paste(newSI, null, false);						
 					}
 				}
 			}
