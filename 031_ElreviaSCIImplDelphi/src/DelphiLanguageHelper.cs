@@ -836,7 +836,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 return ((DelphiType)type).GetQualifiedText(replace_element);
             SciElement elem = type.ReferencedElement;
             if (elem is SciTypeDef)
-                elem = ((SciReference)((SciTypeDef)elem).OriginalType).ReferencedElement; // special case for type definitions
+                elem = ((SciTypeDef)elem).OriginalType.ReferencedElement; // special case for type definitions
 
             string qname = elem != null ? elem.QualifiedName : type.ReferenceText;
             if (replace_element != null)
