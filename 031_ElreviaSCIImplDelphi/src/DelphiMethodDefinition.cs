@@ -256,14 +256,14 @@ namespace Elrevia.SCI.Impl.Delphi
 		public SciType ReturnType {
 		  // These forwarding members cast Member to the method interfaces, so they rely on the
 		  // match being a method.
-		  get { return ((SciFunction)(SciMethod)Member).ReturnType; }
+		  get { return ((SciMethod)Member).ReturnType; }
 		  set { throw new Exception("The method or operation is not implemented."); }
 		}
-		public SciParameterList ParameterList { get { return ((SciFunction)(SciMethod)Member).ParameterList; } }
-		public SciThrowList ThrowList { get { return ((SciFunction)(SciMethod)Member).ThrowList; } }
+		public SciParameterList ParameterList { get { return ((SciMethod)Member).ParameterList; } }
+		public SciThrowList ThrowList { get { return ((SciMethod)Member).ThrowList; } }
 		public bool StateCorrect { get { throw new Exception("The method or operation is not implemented."); } }
 		public SciCodeBlock Body {
-		  get { return ((SciRoutine)(SciMethod)Member).Body; }
+		  get { return ((SciMethod)Member).Body; }
 		  set { throw new Exception("The method or operation is not implemented."); }
 		}
 		public bool CanSetBody(SciCodeBlock block) { throw new Exception("The method or operation is not implemented."); }
