@@ -71,7 +71,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 {
                     if (Owner is DelphiMethod)
                     {
-                        INode definition = NewParserHelper.Convert((Node)((DelphiMethod)Owner).GetDefinitionNode());
+                        INode definition = NewParserHelper.Convert(((DelphiMethod)Owner).GetDefinitionNode());
                         if (definition != null)
                         {
                             defCommentText = GetDocCommentText(definition, true);
@@ -144,7 +144,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 case TagLocation.DEFINITION:
                     if (Owner is DelphiMethod)
                     {
-                        element = NewParserHelper.Convert((Node)((DelphiMethod)Owner).GetDefinitionNode());
+                        element = NewParserHelper.Convert(((DelphiMethod)Owner).GetDefinitionNode());
                     }
                     else
                     {
