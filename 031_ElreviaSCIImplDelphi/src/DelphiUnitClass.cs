@@ -224,7 +224,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     this.childs.InsertAtPos(pos, res);
                     if (res is SourceMember)
                     {
-                        updater.AddToAdjustList((SciObject)((SourceMember)res));
+                        updater.AddToAdjustList((SourceMember)res);
                     }
                 }
                 else
