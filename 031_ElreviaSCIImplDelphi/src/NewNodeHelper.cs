@@ -175,10 +175,10 @@ namespace Elrevia.SCI.Impl.Delphi
                 return null;
 
             if( o is FakeNode )
-                o = (Node)((FakeNode)o).innerNode;
+                o = ((FakeNode)o).innerNode;
 
             if( o is VirtualTypeHolder.SpecTypeNode )
-                return (Node)((VirtualTypeHolder.SpecTypeNode)o).n;
+                return ((VirtualTypeHolder.SpecTypeNode)o).n;
 
             if( o is MethodNode )
             {
