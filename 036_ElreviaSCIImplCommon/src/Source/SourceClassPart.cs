@@ -303,7 +303,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 			string text = this.GetTextToPaste(SciElementKind.None);
 			// The copy is produced by re-parsing this part's text as a new class and taking its
 			// first part.
-			return (SourceClassPart)((SourceClass)this.file.project.GetGenericFactory().NewClass(text)).classParts[0]; 
+			return ((SourceClass)this.file.project.GetGenericFactory().NewClass(text)).classParts[0]; 
 		}
 
 		public override void CloneTo(SourceObject obj)
@@ -444,7 +444,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 				// When no alias differs from the qualified name, the short name is used only if it
 				// resolves to the same element from this part. Otherwise the alias is used.
 				if(text == fromAlias) {
-					SciElement el = ((SciReference)(SciInheritance)obj).ReferencedElement;
+					SciElement el = ((SciInheritance)obj).ReferencedElement;
 					if(el != null) {
 						int lastDot = text.LastIndexOf('.');
 						if(lastDot > 0) {
