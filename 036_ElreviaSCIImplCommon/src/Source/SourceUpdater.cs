@@ -176,7 +176,7 @@ public class SourceUpdater :
 
   private static object GetObjectSignature(object o)
   {
-    return new Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string>((SourceObject) (SourceElement) o, ((SourceMember) o).Signature);
+    return new Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string>((SourceElement) o, ((SourceMember) o).Signature);
   }
 
   /// <summary>
