@@ -198,7 +198,7 @@ namespace Elrevia.SCI.Impl.Common.Source {
             // This requires the direct Owner to be a SourceNamespaceDeclaration. Any other owner
             // makes the cast throw. It does not walk up the owner chain the way
             // ContainingNamespace does.
-            get { return ((SciElement)((SourceNamespaceDeclaration)Owner).GetNamespace()).QualifiedName; }
+            get { return ((SourceNamespaceDeclaration)Owner).GetNamespace().QualifiedName; }
         }
 
         bool SciClass.IsSingleParted {
