@@ -16,7 +16,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
         {
             // Resolves the field's declared type against the owning instantiation on every read,
             // with the owner as the context.
-            get { return InstantiationType.Create((SciObject)owner, ((SciVariable)Element).Type); }
+            get { return InstantiationType.Create(owner, Element.Type); }
             set { throw new Exception("The method or operation is not implemented."); }
         }
 
