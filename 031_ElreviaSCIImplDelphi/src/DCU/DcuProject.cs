@@ -479,7 +479,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
       // A dictionary is used as a set, so each project appears once.
       Dictionary<SciProject, SciProject> result=new Dictionary<SciProject, SciProject>();
       foreach (SciFile file in myUnitToFile.Values) {
-        result[((SciObject)file).Project]=((SciObject)file).Project;
+        result[file.Project]=file.Project;
       }
       return result.Values;
     }
