@@ -95,7 +95,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
           if(methodElem != null) {
             // Method references yield their declared return type; delegate references yield the
             // delegate return type directly and skip element-based type creation.
-            referredElement = ((SciReference)((SciFunction)methodElem).ReturnType).ReferencedElement;
+            referredElement = ((SciReference)methodElem.ReturnType).ReferencedElement;
           } else {
             SciDelegate delegateElem = refElem as SciDelegate;
             if(delegateElem != null) {
@@ -109,7 +109,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
           if(functionType != null) {
             SciMethod methodElem = functionType.ReferencedElement as SciMethod;
             if(methodElem != null) {
-              referredElement = ((SciReference)((SciFunction)methodElem).ReturnType).ReferencedElement;
+              referredElement = ((SciReference)methodElem.ReturnType).ReferencedElement;
             }
           }
         }
