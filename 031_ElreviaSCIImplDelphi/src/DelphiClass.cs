@@ -236,7 +236,7 @@ namespace Elrevia.SCI.Impl.Delphi
                         // An unresolved target only changes the text of the existing extend, and
                         // that existing object is returned; an empty text leaves it as it was.
                         if (si.ReferenceText != string.Empty)
-                            ((SciReference)extend).ReferenceText = ((SciReference)si).ReferenceText; // unknown type, such as from another language
+                            extend.ReferenceText = si.ReferenceText; // unknown type, such as from another language
 						return extend;
 					}
 				}
