@@ -207,7 +207,7 @@ namespace Elrevia.SCI.Impl.Delphi
 						else
 						{
 							// The only branch is left, so the whole variant part is removed.
-							updater.Replace(((Node)r.variantSection).startLoc, ((Node)r.variantSection).endLoc, "");
+							updater.Replace(r.variantSection.startLoc, r.variantSection.endLoc, "");
 						}
 
 					}
@@ -266,7 +266,7 @@ namespace Elrevia.SCI.Impl.Delphi
 											// nothing after it depends on it. The next section is
 											// absent or restates a different visibility, so the
 											// whole section goes.
-											updater.Replace(((Node)pClassSection).startLoc, ((Node)pClassSection).endLoc, string.Empty);
+											updater.Replace(pClassSection.startLoc, pClassSection.endLoc, string.Empty);
 										}
 										else
 										{
