@@ -758,7 +758,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 {
                     // the property is declared earlier than the accessor => insert the property after the accessor
                     // but don't forget about attribute sections!
-                    ((SciMember)property).ContainingClass.Paste(((SciObject)property).Cut(), m, false);
+                    property.ContainingClass.Paste(property.Cut(), m, false);
                 }
             }
         }
