@@ -223,7 +223,7 @@ namespace Elrevia.SCI.Impl.Delphi
         int ordinalNo;
         bool isValid = true;
         public DelphiTag(DelphiTagList owner, XmlNode node, int ordinalNo, TagLocation location)
-            : base(((SourceObjectBase)owner.Owner).file, (SourceObjectBase)owner.Owner)
+            : base(owner.Owner.file, owner.Owner)
         {
             tagList = owner;
             tagName = node.Name;
