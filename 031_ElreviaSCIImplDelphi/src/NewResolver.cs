@@ -177,7 +177,7 @@ namespace Elrevia.SCI.Impl.Delphi
             {
                 case SymKind.GenericTypeParameter:
                     {
-                        var cont = ResolveRec(proj, (symType.Container as SymType).Symbol, (symType.Container as SymType), t);
+                        var cont = ResolveRec(proj, symType.Container.Symbol, symType.Container, t);
                         return ResolveTemplateParameter(proj, sym, (SciTemplate)cont, t);
                     }
                 case SymKind.GenericType:
