@@ -371,7 +371,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 
         SciTemplateInstantiation SciTemplateEx.getInstantiation(SciElement owner, IEnumerable<SciType> parameters)
         {
-            return new DelegateInstantiation(owner, (SciDelegate)this, (IEnumerable)parameters);
+            return new DelegateInstantiation(owner, this, parameters);
         }
 
         /// <summary>
