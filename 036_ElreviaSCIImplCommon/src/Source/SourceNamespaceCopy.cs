@@ -76,11 +76,11 @@ namespace Elrevia.SCI.Impl.Common.Source
     private static SciNamespace Copy(SciNamespace ns, SciNamespace to, Dictionary<SciClass, SciClass> map)
     {
       SciNamespace newNS = to.Project.GetFactory().NewNamesapce();
-      ((SciElement) newNS).Name = ((SciElement) ns).Name;
+      newNS.Name = ns.Name;
       // The new namespace is pasted first, because classes and sub-namespaces must be pasted into
       // the object that Paste returns.
-      newNS = (SciNamespace)((SciContainer) to).Paste((SciObject) newNS, (SciObject) null, true);
-      ((SciObject) newNS).UserData["namespace_origin_qn"] = (object) ((SciElement) ns).QualifiedName;
+      newNS = (SciNamespace)to.Paste(newNS, null, true);
+      newNS.UserData["namespace_origin_qn"] = (object) ns.QualifiedName;
       foreach (SciClass source1 in ns.Classes)
       {
         var source = source1 as SourceClass;
@@ -88,7 +88,7 @@ namespace Elrevia.SCI.Impl.Common.Source
         // never enters the map.
         if (source != null)
         {
-          var newClass = (SciClass) ((SciContainer) newNS).Paste(((SciObject) source).Copy(), (SciObject) null, false);
+          var newClass = (SciClass) newNS.Paste(((SciObject) source).Copy(), null, false);
           map.Add(source, newClass);
         }
       }
