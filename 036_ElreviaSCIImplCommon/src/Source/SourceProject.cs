@@ -586,8 +586,8 @@ namespace Elrevia.SCI.Impl.Common.Source
 				{
 					// A class that is not single-parted stays valid while one of its files still
 					// exists, so only single-parted classes are dropped with a deleted file.
-					if ((!(sciElement is SciClass) && ((SciObject) sciElement).ContainingFile != null  && ((SciFile) ((SciObject) sciElement).ContainingFile).IsDeleted) ||
-						(sciElement is SciClass && ((SciClass) sciElement).IsSingleParted && ((SciFile) ((SciObject) sciElement).ContainingFile).IsDeleted)) 
+					if ((!(sciElement is SciClass) && sciElement.ContainingFile != null  && ((SciFile) sciElement.ContainingFile).IsDeleted) ||
+						(sciElement is SciClass && ((SciClass) sciElement).IsSingleParted && ((SciFile) sciElement.ContainingFile).IsDeleted)) 
 						elementCash.Remove(qualifiedName);
 					else
 						return sciElement;
