@@ -130,13 +130,13 @@ namespace Elrevia.Together.QAui.AuditView
 
 				switch (scope)
 				{
-					case (int) SaveList.ACTIVE_VEIW :
+					case SaveList.ACTIVE_VEIW :
 						objElementArray = m_objTable.CurrentListView;
 						break;
-					case (int) SaveList.ALL_RESULTS :
+					case SaveList.ALL_RESULTS :
 						objElementArray = m_objTable.AllListView;
 						break;
-					case (int) SaveList.SELECTED_ROWS :
+					case SaveList.SELECTED_ROWS :
 						objElementArray = m_objTable.SelectedRows;
 						break;
 				}
