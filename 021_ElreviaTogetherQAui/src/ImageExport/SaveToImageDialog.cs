@@ -345,7 +345,7 @@ namespace Elrevia.Together.QAui.ImageExport
             }
             else
             {
-                int diag = (int)System.Math.Pow(2.0, (double)this.scaleBar.Value);
+                int diag = (int)System.Math.Pow(2.0, this.scaleBar.Value);
                 this.scaleLabel.Text = Elrevia.Together.OpenAPI3.Resources.ResourcesAccess.ResManager.CallerResourceProvider().GetString("SaveToImageDialog.zoom1") + " (1:" + diag + ")";
                 this.unsetAutoScale();
             }
@@ -391,7 +391,7 @@ namespace Elrevia.Together.QAui.ImageExport
             System.Drawing.Size doZoom = this.doZoom(this.localZoom);
 
             //bar zoom
-            float barZoom = (float)(1.0 / System.Math.Pow(2.0, (double)this.scaleBar.Value));
+            float barZoom = (float)(1.0 / System.Math.Pow(2.0, this.scaleBar.Value));
 
             //to pint it in the window
             System.Drawing.Size size = ZoomHelper.roundScale(doZoom, barZoom);
@@ -402,7 +402,7 @@ namespace Elrevia.Together.QAui.ImageExport
             while (System.Math.Max(size.Width, size.Height) > this.maxImagePaneSize && this.scaleBar.Value < this.scaleBar.Maximum)
             {
                 this.scaleBar.Value = System.Math.Min(this.scaleBar.Value + this.scaleBar.TickFrequency, this.scaleBar.Maximum);
-                barZoom = (float)(1.0 / System.Math.Pow(2.0, (double)this.scaleBar.Value));
+                barZoom = (float)(1.0 / System.Math.Pow(2.0, this.scaleBar.Value));
                 size = ZoomHelper.roundScale(doZoom, barZoom);
                 changed = true;
             }
@@ -410,7 +410,7 @@ namespace Elrevia.Together.QAui.ImageExport
             // ratio actually shown.
             if (changed)
             {
-                int diag = (int)System.Math.Pow(2.0, (double)this.scaleBar.Value);
+                int diag = (int)System.Math.Pow(2.0, this.scaleBar.Value);
                 this.scaleLabel.Text = Elrevia.Together.OpenAPI3.Resources.ResourcesAccess.ResManager.CallerResourceProvider().GetString("SaveToImageDialog.zoom1") + " (1:" + diag + ")";
             }
             this.imagePane.Size = size;
