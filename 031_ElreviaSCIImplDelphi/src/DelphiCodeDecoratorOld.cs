@@ -21,9 +21,9 @@ namespace Elrevia.SCI.Impl.Delphi
 			// default is returned instead.
 			try
 			{
-				string sDUT = ((ToolsAPI.IOTAOptions) Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue ("UseTabCharacter").ToString ();
-				string sSpc = ((ToolsAPI.IOTAOptions) Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue ("BlockIndent").ToString ();
-				string sTS = ((ToolsAPI.IOTAOptions) Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue ("TabStops").ToString ();
+				string sDUT = Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue ("UseTabCharacter").ToString ();
+				string sSpc = Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue ("BlockIndent").ToString ();
+				string sTS = Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue ("TabStops").ToString ();
 				bool bDUT = bool.Parse (sDUT);
 				int TS = int.Parse (sTS);
 				int spaces = int.Parse (sSpc);
@@ -59,9 +59,9 @@ namespace Elrevia.SCI.Impl.Delphi
 			// keep whatever values they already had.
 			try
 			{
-				string sDUT = ((ToolsAPI.IOTAOptions) Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue ("UseTabCharacter").ToString ();
-				string sSpc = ((ToolsAPI.IOTAOptions) Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue ("BlockIndent").ToString ();
-				string sTS = ((ToolsAPI.IOTAOptions) Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue ("TabStops").ToString ();
+				string sDUT = Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue ("UseTabCharacter").ToString ();
+				string sSpc = Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue ("BlockIndent").ToString ();
+				string sTS = Elrevia.Studio.ToolsAPI.ElreviaIDE.OTAService.EnvironmentOptions.GetOptionValue ("TabStops").ToString ();
 				defaults.KeepTabs = bool.Parse (sDUT);
 				defaults.TabSize  = int.Parse (sTS);
 				defaults.IndentSize = int.Parse (sSpc);
@@ -494,7 +494,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
 		private bool LineSeparatedAttrubutes (AttributableNode n)
 		{
-			switch (((Node) n).kind)
+			switch (n.kind)
 			{
 				case Node.Kind.ClassType:
 				case Node.Kind.InterfaceType:
@@ -688,7 +688,7 @@ namespace Elrevia.SCI.Impl.Delphi
 				case Node.Kind.DispInterfaceType:
 					// Aggregates with members and a known paste position get separate formatting
 					// for their start and end. Others are formatted as a single line.
-					if (((AggregateNode) (object) n).members != null && AggregateNode_Helper.EndClassPastePosition ((AggregateNode) (object) n) > 0)
+					if (((AggregateNode) n).members != null && AggregateNode_Helper.EndClassPastePosition ((AggregateNode) n) > 0)
 					{
 						return NodeType.Aggregate;
 					}
@@ -830,7 +830,7 @@ namespace Elrevia.SCI.Impl.Delphi
 			switch (GetNodeType (n))
 			{
 				case NodeType.Aggregate:
-					int End = SkipDelim (AggregateNode_Helper.EndClassPastePosition ((AggregateNode) (object) n), n.endLoc);
+					int End = SkipDelim (AggregateNode_Helper.EndClassPastePosition ((AggregateNode) n), n.endLoc);
 					if ((style & FormatStyle.Start) != 0)
 					{
 						FormatAttributeNodeStart (DeclStart, has_attrib, false);
@@ -1090,7 +1090,7 @@ namespace Elrevia.SCI.Impl.Delphi
 			// and never removes them.
 			if (!nodes_to_format.ContainsKey (n))
 			{
-				nodes_to_format [n] = (object) s;
+				nodes_to_format [n] = s;
 			}
 			else
 			{
@@ -1614,7 +1614,7 @@ namespace Elrevia.SCI.Impl.Delphi
 						}
 						retval.Add (vis);
 					}
-					if (cs.sectionType == SectionType.Declaration && ((NodeList) cs).Count > 0)
+					if (cs.sectionType == SectionType.Declaration && cs.Count > 0)
 					{
 						// Despite the name, this is false when a switch-comment keyword already
 						// exists. Only then is the synthetic marker skipped.

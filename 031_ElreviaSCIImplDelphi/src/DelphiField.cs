@@ -61,7 +61,7 @@ namespace Elrevia.SCI.Impl.Delphi
 		{
 			DelphiField result = new DelphiField(file, owner);
 			CloneTo(result);
-			return (SourceObject)result;
+			return result;
 		}
 
 		private Unresolved GetFieldNameNode(Node field)
@@ -202,12 +202,12 @@ namespace Elrevia.SCI.Impl.Delphi
 							if (next != null)
 								updater.Replace(prev.startLoc, next.startLoc, "");
 							else
-								updater.Replace(prev.startLoc, ((Node)l).endLoc, "");
+								updater.Replace(prev.startLoc, l.endLoc, "");
 						}
 						else
 						{
 							// The only branch is left, so the whole variant part is removed.
-							updater.Replace(((Node)r.variantSection).startLoc, ((Node)r.variantSection).endLoc, "");
+							updater.Replace(r.variantSection.startLoc, r.variantSection.endLoc, "");
 						}
 
 					}
@@ -259,14 +259,14 @@ namespace Elrevia.SCI.Impl.Delphi
 									if (nextNode == null || NewNodeHelper.GetFieldKeyword(nextNode, pRealSection) != null || nextNode.kind != Node.Kind.Field)
 									{
 										// find class visibility section
-                                        if ((((NodeList)pClassSection).Count == 1)
+                                        if ((pClassSection.Count == 1)
                                             && (nextClassSection == null || (nextClassSection != null && ClassSectionNode_Helper.HasExplicitVisibility(nextClassSection) && nextClassSection.visibility != pClassSection.visibility)))
 										{
 											// The visibility section holds only this member and
 											// nothing after it depends on it. The next section is
 											// absent or restates a different visibility, so the
 											// whole section goes.
-											updater.Replace(((Node)pClassSection).startLoc, ((Node)pClassSection).endLoc, string.Empty);
+											updater.Replace(pClassSection.startLoc, pClassSection.endLoc, string.Empty);
 										}
 										else
 										{

@@ -366,7 +366,7 @@ namespace Elrevia.SCI.Impl.Delphi {
 						// class is returned instead of the part.
 						if (node is SciClassPart) {
 							SciClassPart part = (SciClassPart)node;
-							if (string.Compare(((SciElement)part.CorrespondingClass).Name, name, true) == 0)
+							if (string.Compare(part.CorrespondingClass.Name, name, true) == 0)
 								return part.CorrespondingClass;
 						}
 					}
@@ -385,7 +385,7 @@ namespace Elrevia.SCI.Impl.Delphi {
 				}
 				if (obj is SciClassPart) {
 					SciClassPart part = (SciClassPart)obj;
-					if (string.Compare(((SciElement)part.CorrespondingClass).Name, name, true) == 0)
+					if (string.Compare(part.CorrespondingClass.Name, name, true) == 0)
 						return part.CorrespondingClass;
 				}
 			}
@@ -458,12 +458,10 @@ namespace Elrevia.SCI.Impl.Delphi {
 					// Aliases with the Delphi prefix live in the system unit; all others are
 					// looked up as known classes by their qualified name.
 					if (q.StartsWith(DelphiLanguage.TYPE_DELPHI_PREFIX)) {
-						SciElement e = SearchTypeInSystemUnit(q.Substring(DelphiLanguage.TYPE_DELPHI_PREFIX.Length), project);
-						return e; // e is  null if type doesn't exist in System.
+						return SearchTypeInSystemUnit(q.Substring(DelphiLanguage.TYPE_DELPHI_PREFIX.Length), project); // null if type doesn't exist in System.
 					}
 					else {
-						SciElement e = project.FindKnownClass(q);
-						return e;
+						return project.FindKnownClass(q);
 					}
 				}
 				catch {

@@ -23,7 +23,7 @@ namespace Elrevia.SCI.Impl.MSIL
    
       name = ei.Name.Replace("+", ".");
       // This uses the raw reflection name, so a '+' kept here is replaced only in Name.
-      qualifiedName = ((SciElement)_owner).QualifiedName + '.' + ei.Name;
+      qualifiedName = _owner.QualifiedName + '.' + ei.Name;
       
       type = new ClsTypeLib(Site, this, ei.EventHandlerType);
       
@@ -105,8 +105,7 @@ namespace Elrevia.SCI.Impl.MSIL
       get
       {
         // Returns a copy so the stored list stays unchanged.
-        System.Collections.ArrayList x = new System.Collections.ArrayList(_accessors);
-        return x;
+        return new System.Collections.ArrayList(_accessors);
       }
     }
 

@@ -153,8 +153,7 @@ namespace Elrevia.SCI.Impl.MSIL
       get
       {
         // A copy is returned so callers cannot change the stored accessor list.
-        System.Collections.ArrayList x = new System.Collections.ArrayList(_accessors);
-        return x;
+        return new System.Collections.ArrayList(_accessors);
       }
     }
 
@@ -205,7 +204,7 @@ namespace Elrevia.SCI.Impl.MSIL
     public override string GetQualifiedName()
     {
       // Built on each call from the owner's qualified name and Name.
-      return ((SciElement)_owner).QualifiedName + "." + Name;
+      return _owner.QualifiedName + "." + Name;
     }
 
     private readonly SciType type;

@@ -176,7 +176,7 @@ namespace Elrevia.SCI.Impl.MSIL
 
       if (propertyInfo != null)
       {
-        PropertyInfo p = propertyInfo as PropertyInfo;
+        PropertyInfo p = propertyInfo;
         // Visibility of a property comes from the accessor returned here, not from the
         // PropertyInfo itself.
         MethodInfo m = ClsCompoundMemberPropertyLib.getAccessorToReadProps(p);
@@ -664,10 +664,10 @@ namespace Elrevia.SCI.Impl.MSIL
       Type[] types = null;
       try
       {
-        Assembly ass = this.ReferencedAssembly;
-        if (null != ass)
+        Assembly assembly = this.ReferencedAssembly;
+        if (null != assembly)
         {
-          types = GetTypes(ass);
+          types = GetTypes(assembly);
 
           for (int i = 0; i < types.Length; i++)
           {

@@ -178,11 +178,11 @@ namespace Elrevia.SCI.Impl.Common.Source
         /// </summary>
         protected virtual void TryRenameFile(string newName)
         {
-            ArrayList stage1 = new ArrayList();
-            ArrayList stage2 = new ArrayList();
-            stage1.Add(file);
-            AlgUtil.Fold(stage1, stage2, OnMoveReferenceUpdater.COLLECT_ELEMENTS);
-            if (stage2.Count >= 1 && stage2[0] == this)
+            ArrayList roots = new ArrayList();
+            ArrayList elements = new ArrayList();
+            roots.Add(file);
+            AlgUtil.Fold(roots, elements, OnMoveReferenceUpdater.COLLECT_ELEMENTS);
+            if (elements.Count >= 1 && elements[0] == this)
             {
                 file.SetName(newName);
             }
@@ -371,7 +371,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 
         SciTemplateInstantiation SciTemplateEx.getInstantiation(SciElement owner, IEnumerable<SciType> parameters)
         {
-            return new DelegateInstantiation(owner, (SciDelegate)this, (IEnumerable)parameters);
+            return new DelegateInstantiation(owner, this, parameters);
         }
 
         /// <summary>
@@ -388,7 +388,7 @@ namespace Elrevia.SCI.Impl.Common.Source
             }
 
 
-            DelegateInstantiation dInstantiation = new DelegateInstantiation(owner, (SciDelegate)this, resolved);
+            DelegateInstantiation dInstantiation = new DelegateInstantiation(owner, this, resolved);
             foreach (TypeOnRE t in resolved)
                 t.SetOwner(dInstantiation);
 

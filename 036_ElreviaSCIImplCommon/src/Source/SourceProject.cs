@@ -586,8 +586,8 @@ namespace Elrevia.SCI.Impl.Common.Source
 				{
 					// A class that is not single-parted stays valid while one of its files still
 					// exists, so only single-parted classes are dropped with a deleted file.
-					if ((!(sciElement is SciClass) && ((SciObject) sciElement).ContainingFile != null  && ((SciFile) ((SciObject) sciElement).ContainingFile).IsDeleted) ||
-						(sciElement is SciClass && ((SciClass) sciElement).IsSingleParted && ((SciFile) ((SciObject) sciElement).ContainingFile).IsDeleted)) 
+					if ((!(sciElement is SciClass) && sciElement.ContainingFile != null  && ((SciFile) sciElement.ContainingFile).IsDeleted) ||
+						(sciElement is SciClass && ((SciClass) sciElement).IsSingleParted && ((SciFile) sciElement.ContainingFile).IsDeleted)) 
 						elementCash.Remove(qualifiedName);
 					else
 						return sciElement;
@@ -638,15 +638,15 @@ namespace Elrevia.SCI.Impl.Common.Source
 						if (qualifiedName.StartsWith(name + '.'))
 						{
 
-							SciContainer container1 = sciElement as SciContainer;
+							SciContainer subContainer = sciElement as SciContainer;
 							// A method is not a container, but its body is searched so that
 							// elements declared inside it can be found.
-							if (container1 == null)
+							if (subContainer == null)
 								if (sciElement is SciMethod)
-									container1 = ((SciMethod) sciElement).Body;
+									subContainer = ((SciMethod) sciElement).Body;
 
-							if (container1 != null)
-								return Find(qualifiedName, container1);
+							if (subContainer != null)
+								return Find(qualifiedName, subContainer);
 
 							return null;
 						}
