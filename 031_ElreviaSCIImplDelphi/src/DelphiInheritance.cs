@@ -50,7 +50,7 @@ namespace Elrevia.SCI.Impl.Delphi {
           ((value is SciClass) && !((SciClass)value).IsSingleParted && ((SciClass)value).Parts[0].ContainingFile == owner.file)
         )
       ) {
-        ForwardHelper.EnsureDeclarationBeneath_2(value, owner, owner);
+        ForwardHelper.EnsureDeclarationBeneath(value, owner, owner);
       }
     }
 

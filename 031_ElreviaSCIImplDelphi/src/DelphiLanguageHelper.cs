@@ -982,9 +982,9 @@ namespace Elrevia.SCI.Impl.Delphi
             return baseClass;
         }
 
-        public void EnsureDeclarationBeneath_2(SciClass usedClass, SciClassPart userClassPart, SciObject fromObject)
+        public void EnsureDeclarationBeneath(SciClass usedClass, SciClassPart userClassPart, SciObject fromObject)
         {
-            ForwardHelper.EnsureDeclarationBeneath_2(usedClass, userClassPart as SourceClassPart, fromObject as SourceObject);
+            ForwardHelper.EnsureDeclarationBeneath(usedClass, userClassPart as SourceClassPart, fromObject as SourceObject);
         }
 
         SciType SciLanguageHelper.MakeArrayType(SciType type, int rank)

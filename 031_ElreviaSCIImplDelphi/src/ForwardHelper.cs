@@ -69,7 +69,7 @@ namespace Elrevia.SCI.Impl.Delphi
             return (t.Owner as T); 
         }
 
-        public static void EnsureDeclarationBeneath_2(SciObject usedClass, SourceClassPart userClassPart, SourceObject fromObject)
+        public static void EnsureDeclarationBeneath(SciObject usedClass, SourceClassPart userClassPart, SourceObject fromObject)
         {
             SourceObject fromObjectActual, toObjectActual;
             CalculateActualObjects(usedClass, userClassPart, fromObject, out fromObjectActual, out toObjectActual);
@@ -731,7 +731,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     // and the general reorder path handles that case.
                     if (userActual != GetSourceObject(used))
                     {
-                        EnsureDeclarationBeneath_2(used, user.ContainingScope as SourceClassPart, (SourceObject)user);
+                        EnsureDeclarationBeneath(used, user.ContainingScope as SourceClassPart, (SourceObject)user);
                         return;
                     }
                 }
@@ -744,18 +744,18 @@ namespace Elrevia.SCI.Impl.Delphi
                     
                     if (userActual != GetSourceObject(used))
                     {
-                        EnsureDeclarationBeneath_2(used, user.ContainingScope as SourceClassPart, (SourceObject)user);
+                        EnsureDeclarationBeneath(used, user.ContainingScope as SourceClassPart, (SourceObject)user);
                         return;
                     }
                 }
                 else
                 {
-                    EnsureDeclarationBeneath_2(used, user.ContainingScope as SourceClassPart, (SourceObject)user);
+                    EnsureDeclarationBeneath(used, user.ContainingScope as SourceClassPart, (SourceObject)user);
                     return;
                 }
                 break;
             default:
-                EnsureDeclarationBeneath_2(used, user.ContainingScope as SourceClassPart, (SourceObject)user);
+                EnsureDeclarationBeneath(used, user.ContainingScope as SourceClassPart, (SourceObject)user);
                 return;
             }
 

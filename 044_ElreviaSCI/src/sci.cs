@@ -347,7 +347,7 @@ namespace Elrevia.SCI {
         bool IsInlineType(SciReference refer);
         SciExpression GetExpressionFromType(SciType sciType);
         SciClass GetBaseClassForHelper(SciClass classHelper);
-        void EnsureDeclarationBeneath_2(SciClass usedClass, SciClassPart userClassPart, SciObject fromObject);
+        void EnsureDeclarationBeneath(SciClass usedClass, SciClassPart userClassPart, SciObject fromObject);
     }
 
 #pragma warning disable 0661

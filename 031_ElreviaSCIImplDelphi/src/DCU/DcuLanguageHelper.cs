@@ -169,7 +169,7 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
             return null;
         }
 
-        void Elrevia.SCI.SciDelphiHelper.EnsureDeclarationBeneath_2(Elrevia.SCI.SciClass usedClass, Elrevia.SCI.SciClassPart userClassPart, Elrevia.SCI.SciObject fromObject)
+        void Elrevia.SCI.SciDelphiHelper.EnsureDeclarationBeneath(Elrevia.SCI.SciClass usedClass, Elrevia.SCI.SciClassPart userClassPart, Elrevia.SCI.SciObject fromObject)
         {
         }
 

@@ -997,7 +997,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
               Elrevia.SCI.SciClass sciClient = Elrevia.Together.DesignPatterns.Core.Code.SciModelBridge.FindSciElement(client) as Elrevia.SCI.SciClass;
               Elrevia.SCI.SciClass sciSupplier = Elrevia.Together.DesignPatterns.Core.Code.SciModelBridge.FindSciElement(supplier) as Elrevia.SCI.SciClass;
               Elrevia.SCI.SciClassPart classPart = sciClient.Parts[0];
-              dh.EnsureDeclarationBeneath_2(sciSupplier, classPart, classPart);
+              dh.EnsureDeclarationBeneath(sciSupplier, classPart, classPart);
             }
           }
         } catch { }
