@@ -25,7 +25,7 @@ namespace VFS
     /// </summary>
     public class VFSCanNotException : Exception
     {
-        public VFSCanNotException(string mesage) : base(mesage) { }
+        public VFSCanNotException(string message) : base(message) { }
     }
     /// <summary>
     /// Has no message or file name, so callers must know the path themselves.
