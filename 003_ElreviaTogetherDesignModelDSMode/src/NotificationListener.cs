@@ -579,8 +579,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
 		public void EntityRemoved(PlatformEntity entity){}
 		public void EntityChanged(PlatformEntity entity){}
 		public void EntityRenamed(PlatformEntity entity, string oldName){}
-		public void ReferenceAdded(PlatformReference refererence){}
-		public void ReferenceRemoved(PlatformReference refererence){}
+		public void ReferenceAdded(PlatformReference reference){}
+		public void ReferenceRemoved(PlatformReference reference){}
 		public void EntityAddedExternaly(PlatformEntity entity){}
 		public void EntityRemovedExternaly(PlatformEntity entity){}
 		public void EntityChangedExternaly(PlatformEntity entity){}

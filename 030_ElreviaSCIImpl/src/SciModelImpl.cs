@@ -674,14 +674,14 @@ namespace Elrevia.SCI.Impl
         }
       }
 
-      public void ReferenceAdded(VFS.PlatformReference refererence)
+      public void ReferenceAdded(VFS.PlatformReference reference)
       {
-        model.ReferenceAdded(refererence);
+        model.ReferenceAdded(reference);
       }
 
-      public void ReferenceRemoved(VFS.PlatformReference refererence)
+      public void ReferenceRemoved(VFS.PlatformReference reference)
       {
-        model.ReferenceRemoved(refererence);
+        model.ReferenceRemoved(reference);
       }
 
       public void PropertyChanged(VFS.PlatformProjectProperty p)

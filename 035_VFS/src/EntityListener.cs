@@ -10,8 +10,8 @@ namespace VFS
         /// </summary>
         void EntityRenamed(PlatformEntity entity, string oldName);
     
-        void ReferenceAdded(PlatformReference refererence);
-        void ReferenceRemoved(PlatformReference refererence);
+        void ReferenceAdded(PlatformReference reference);
+        void ReferenceRemoved(PlatformReference reference);
 
         /// <summary>
         /// The Externaly variants mirror the four entity callbacks above for changes reported

@@ -186,11 +186,11 @@ namespace Elrevia.SCI.Impl.Common.Source
 				EntityAdded (entity);
 			}
 
-			public void ReferenceAdded (PlatformReference refererence)
+			public void ReferenceAdded (PlatformReference reference)
 			{
 			}
 
-			public void ReferenceRemoved (PlatformReference refererence)
+			public void ReferenceRemoved (PlatformReference reference)
 			{
 			}
 		}

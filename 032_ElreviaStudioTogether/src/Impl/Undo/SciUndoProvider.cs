@@ -269,13 +269,13 @@ namespace Elrevia.Studio.Together.Impl.Undo
 		/// <summary>
 		/// event that occurs after the references has been changed
 		/// </summary>
-		/// <param name="refererence"></param>
-		public void ReferenceAdded(PlatformReference refererence) {}
+		/// <param name="reference"></param>
+		public void ReferenceAdded(PlatformReference reference) {}
 		/// <summary>
 		/// event that occurs before the references has been deleted
 		/// </summary>
-		/// <param name="refererence"></param>
-		public void ReferenceRemoved( PlatformReference refererence){}
+		/// <param name="reference"></param>
+		public void ReferenceRemoved( PlatformReference reference){}
 
 		/// <summary>
 		/// Keeps three disjoint sets keyed by lowercased full path, so a file is at most in one of
