@@ -625,11 +625,11 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					}
 
 					if(isConditionalOperator) { // x ? a++ : a++;
-						if(token.keyWord == Token.PUBLIC) //private
+						if(token.keyWord == Token.PUBLIC)
 							continue;
-						if(token.keyWord == Token.PROTECTED) //protected
+						if(token.keyWord == Token.PROTECTED)
 							continue;
-						if(token.keyWord == Token.PRIVATE) //public
+						if(token.keyWord == Token.PRIVATE)
 							continue;
 						return false;
 					}
@@ -1221,7 +1221,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 						) {
 						break;
 					}
-					else if(token.keyWord == Token.D_INCLUDE) { //define
+					else if(token.keyWord == Token.D_INCLUDE) {
 						return;
 					}
 				}
@@ -1269,7 +1269,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 						) {
 						break;
 					}
-					else if(token.keyWord == Token.D_INCLUDE) { //define
+					else if(token.keyWord == Token.D_INCLUDE) {
 						return;
 					}
 				}
