@@ -40,27 +40,27 @@ namespace Elrevia.Together.DrawingSurface
         {
             add
             {
-                StyleChangedHandler handler1 = this.onStyleChanged;
-                StyleChangedHandler handler2;
+                StyleChangedHandler current = this.onStyleChanged;
+                StyleChangedHandler expected;
                 do
                 {
-                    handler2 = handler1;
-                    StyleChangedHandler handler3 = (StyleChangedHandler) System.Delegate.Combine(handler2, value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<StyleChangedHandler>(ref this.onStyleChanged, handler3, handler2);
+                    expected = current;
+                    StyleChangedHandler updated = (StyleChangedHandler) System.Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<StyleChangedHandler>(ref this.onStyleChanged, updated, expected);
                 }
-                while (handler1 != handler2);
+                while (current != expected);
             }
             remove
             {
-                StyleChangedHandler handler1 = this.onStyleChanged;
-                StyleChangedHandler handler2;
+                StyleChangedHandler current = this.onStyleChanged;
+                StyleChangedHandler expected;
                 do
                 {
-                    handler2 = handler1;
-                    StyleChangedHandler handler3 = (StyleChangedHandler) System.Delegate.Remove(handler2, value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<StyleChangedHandler>(ref this.onStyleChanged, handler3, handler2);
+                    expected = current;
+                    StyleChangedHandler updated = (StyleChangedHandler) System.Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<StyleChangedHandler>(ref this.onStyleChanged, updated, expected);
                 }
-                while (handler1 != handler2);
+                while (current != expected);
             }
         }
 
@@ -217,9 +217,9 @@ namespace Elrevia.Together.DrawingSurface
             get {
                 // Effective size is base size plus the difference, for example 10 + 2 gives a 12
                 // pixel font.
-                float num = (float) this.getStyleProperty(ShapeStyleProperties.FontSize);
-                float num2 = (float) this.getStyleProperty(ShapeStyleProperties.FontSizeDiff);
-                return num + num2;
+                float baseSize = (float) this.getStyleProperty(ShapeStyleProperties.FontSize);
+                float sizeDiff = (float) this.getStyleProperty(ShapeStyleProperties.FontSizeDiff);
+                return baseSize + sizeDiff;
             }
 
             // The change flag is set only when IsChanged sees a new value; FontSizeDiffPX sets it

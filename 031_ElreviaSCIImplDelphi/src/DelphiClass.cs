@@ -25,8 +25,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
 		protected override SourceClass CloneTo(VirtualElement p, SourceProject project)
 		{
-			SourceClass c = new DelphiClass(name, p, project);
-			return c;
+			return new DelphiClass(name, p, project);
 		}
 
 		/// <summary>
@@ -89,23 +88,23 @@ namespace Elrevia.SCI.Impl.Delphi
 							// A class has one superclass; a second extend is allowed only while
 							// the current one is a root-object type, which the new one will
 							// replace.
-							SciInheritance extend1 = (SciInheritance)AlgUtil.Nth(((SciClass)this).ExtendsList.Inheritences, 0);
+							SciInheritance currentExtend = (SciInheritance)AlgUtil.Nth(((SciClass)this).ExtendsList.Inheritences, 0);
 
 							//If the current class being modified has already an "extends" Element
 							//It can only be extended by Delphi Class, Interfaces,TInterfacedObject and " System.Object"
 							//Any new Extension beside these type, won't be applied with respect to Delphi language rules
-							if (extend1 != null)
+							if (currentExtend != null)
 							{
 								String QualifiedRef = null;
-								if (extend1.ReferencedElement != null)
+								if (currentExtend.ReferencedElement != null)
 								{
-									QualifiedRef = extend1.ReferencedElement.QualifiedName;
+									QualifiedRef = currentExtend.ReferencedElement.QualifiedName;
 								}
 								else
 								{
 									// Falls back to the written text when the current superclass
 									// does not resolve.
-									QualifiedRef = extend1.ReferenceText;
+									QualifiedRef = currentExtend.ReferenceText;
 								}
 								if (QualifiedRef != "System.Object" && QualifiedRef != "TInterfacedObject" && QualifiedRef != "System.TInterfacedObject" && QualifiedRef != "Elrevia.Delphi.System.TObject")
 									return false;
@@ -220,24 +219,24 @@ namespace Elrevia.SCI.Impl.Delphi
 					// except if we're changing the type of our superclass from System.Object to something else.
 					if (extend != null)
 					{
-						SciElement re = ((SciReference)si).ReferencedElement;
+						SciElement re = si.ReferencedElement;
 						// Pasting System.Object only drops the existing extend and adds nothing,
 						// so callers get null.
 						if (re != null && re.QualifiedName.Equals("System.Object"))
 						{
-							((SciObject)extend).Delete();
+							extend.Delete();
 							return null;
 						}
                         if (re != null )
                         {
                             // Remove Class Inheritance because a new class Inheritante will be add just after.
-                            ((SciObject)extend).Delete();
+                            extend.Delete();
                             return base.PasteInheritance(obj, anchor, before, isImplements);                        
                         }
                         // An unresolved target only changes the text of the existing extend, and
                         // that existing object is returned; an empty text leaves it as it was.
-                        if (((SciReference)si).ReferenceText != string.Empty)
-                            ((SciReference)extend).ReferenceText = ((SciReference)si).ReferenceText; // unknown type, such as from another language
+                        if (si.ReferenceText != string.Empty)
+                            extend.ReferenceText = si.ReferenceText; // unknown type, such as from another language
 						return extend;
 					}
 				}
@@ -248,8 +247,8 @@ namespace Elrevia.SCI.Impl.Delphi
 					if (extend == null)
 					{ // create a new extend inheritance
 						SciInheritance newSI = ((SciProject)project).GetFactory().NewInheritance();
-						((SciReference)newSI).ReferenceText = DelphiStrings.GetRootObjectName(((DelphiProject)project));
-						((SciContainer)((SciClass)this).ExtendsList).Paste(newSI, null, false);						
+						newSI.ReferenceText = DelphiStrings.GetRootObjectName(((DelphiProject)project));
+						((SciClass)this).ExtendsList.Paste(newSI, null, false);						
 					}
 				}
 			}
@@ -289,8 +288,7 @@ namespace Elrevia.SCI.Impl.Delphi
 
             SourceFile sourceFile = (SourceFile)c.Parts[0].ContainingFile;
 
-            bool res = sourceFile.project.platformProject.NotifyRename(sourceFile.platformFile.FullName, packageName, oldName, newName, "SY_TYPE", "type", fullClassName, string.Empty, string.Empty);
-            return res;
+            return sourceFile.project.platformProject.NotifyRename(sourceFile.platformFile.FullName, packageName, oldName, newName, "SY_TYPE", "type", fullClassName, string.Empty, string.Empty);
         }
         
         protected override void SetName(string newName)

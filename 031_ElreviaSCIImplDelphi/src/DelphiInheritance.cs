@@ -37,7 +37,7 @@ namespace Elrevia.SCI.Impl.Delphi {
 
       base.SetReferenceElement(value);
 
-      // ensure instantiation data visisbility  if needed [bug 105028]
+      // ensure instantiation data visisbility  if needed
 
       SourceClassPart owner = (SourceClassPart) Owner;
 
@@ -50,7 +50,7 @@ namespace Elrevia.SCI.Impl.Delphi {
           ((value is SciClass) && !((SciClass)value).IsSingleParted && ((SciClass)value).Parts[0].ContainingFile == owner.file)
         )
       ) {
-        ForwardHelper.EnsureDeclarationBeneath_2(value, owner, owner);
+        ForwardHelper.EnsureDeclarationBeneath(value, owner, owner);
       }
     }
 

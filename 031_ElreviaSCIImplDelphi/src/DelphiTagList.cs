@@ -50,7 +50,7 @@ namespace Elrevia.SCI.Impl.Delphi
             string docCommentText = null;
             try
             {
-                using (IFileUpdater updater = ((SourceObjectBase)Owner).file.GetUpdater())
+                using (IFileUpdater updater = Owner.file.GetUpdater())
                 {
                     INode member = updater.Get(Owner);
                     docCommentText = GetDocCommentText(member, true);
@@ -67,11 +67,11 @@ namespace Elrevia.SCI.Impl.Delphi
             string defCommentText = "<doc></doc>";
             try
             {
-                using (IFileUpdater updater = ((SourceObjectBase)Owner).file.GetUpdater())
+                using (IFileUpdater updater = Owner.file.GetUpdater())
                 {
                     if (Owner is DelphiMethod)
                     {
-                        INode definition = NewParserHelper.Convert((Node)((DelphiMethod)Owner).GetDefinitionNode());
+                        INode definition = NewParserHelper.Convert(((DelphiMethod)Owner).GetDefinitionNode());
                         if (definition != null)
                         {
                             defCommentText = GetDocCommentText(definition, true);
@@ -144,7 +144,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 case TagLocation.DEFINITION:
                     if (Owner is DelphiMethod)
                     {
-                        element = NewParserHelper.Convert((Node)((DelphiMethod)Owner).GetDefinitionNode());
+                        element = NewParserHelper.Convert(((DelphiMethod)Owner).GetDefinitionNode());
                     }
                     else
                     {
@@ -165,7 +165,7 @@ namespace Elrevia.SCI.Impl.Delphi
             {
                 return;
             }
-            using (IFileUpdater fuuu = ((SourceObjectBase)Owner).file.GetUpdater())
+            using (IFileUpdater fuuu = Owner.file.GetUpdater())
             {
                 string cmt = "";
                 if (!value.Equals("<doc/>")) // handle special case first
@@ -186,14 +186,14 @@ namespace Elrevia.SCI.Impl.Delphi
                         // Convert back to Delphi specific xml comment (eg ///)
                         if (value.Length > 0)
                         {
-                            cmt = ((SourceObjectBase)Owner).file.Helper.Characteristics.GetComentRawText(value);
+                            cmt = Owner.file.Helper.Characteristics.GetComentRawText(value);
                         }
                     }
                 }
                 if (cmt != null)
                 {
                     INode element = getElementNode(fuuu, location);
-                    T<int, int> cmtLoc = ((SourceObjectBase)Owner).file.Helper.Characteristics.GetComentPos(element, fuuu);
+                    T<int, int> cmtLoc = Owner.file.Helper.Characteristics.GetComentPos(element, fuuu);
                     fuuu.Replace(cmtLoc.t1, cmtLoc.t2, cmt);
                 }
             }
@@ -223,7 +223,7 @@ namespace Elrevia.SCI.Impl.Delphi
         int ordinalNo;
         bool isValid = true;
         public DelphiTag(DelphiTagList owner, XmlNode node, int ordinalNo, TagLocation location)
-            : base(((SourceObjectBase)owner.Owner).file, (SourceObjectBase)owner.Owner)
+            : base(owner.Owner.file, owner.Owner)
         {
             tagList = owner;
             tagName = node.Name;

@@ -75,8 +75,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 return null;
             if (st == null)
                 st = n.symbol.SymType;
-            var res = ResolveRec(proj, n.symbol, st, t);
-            return res;
+            return ResolveRec(proj, n.symbol, st, t);
         }
 
         internal static SciElement ResolveType(SciProject proj, Node node, SourceObjectBase t)
@@ -138,7 +137,7 @@ namespace Elrevia.SCI.Impl.Delphi
         {
             foreach (SciClass item in n.Classes)
             {
-                if (((SciElement)item).Kind == SciElementKind.Program)
+                if (item.Kind == SciElementKind.Program)
                     return FindN(item, sig);
             }
             return null;
@@ -178,7 +177,7 @@ namespace Elrevia.SCI.Impl.Delphi
             {
                 case SymKind.GenericTypeParameter:
                     {
-                        var cont = ResolveRec(proj, (symType.Container as SymType).Symbol, (symType.Container as SymType), t);
+                        var cont = ResolveRec(proj, symType.Container.Symbol, symType.Container, t);
                         return ResolveTemplateParameter(proj, sym, (SciTemplate)cont, t);
                     }
                 case SymKind.GenericType:
@@ -210,9 +209,9 @@ namespace Elrevia.SCI.Impl.Delphi
                                 if (res_ext == null || !(res_ext is SciClass))
                                     return null;
                                 var originalName = adjustNameIfTemplate(symArg0.Name);
-                                var bla = FindN((SciClass)res_ext, originalName);
-                                if (bla is SciTemplateEx)
-                                    template = (SciTemplateEx)bla;
+                                var found = FindN((SciClass)res_ext, originalName);
+                                if (found is SciTemplateEx)
+                                    template = (SciTemplateEx)found;
                             }
 
 
@@ -354,8 +353,7 @@ namespace Elrevia.SCI.Impl.Delphi
                                                 // SciVariable. A different element kind throws here,
                                                 // and ResolveRec's catch turns that into null.
                                                 var v = (SciVariable)el;
-                                                var res3 = v != null ? ((SciReference)v.Type).ReferencedElement : null;
-                                                return res3;
+                                                return v != null ? v.Type.ReferencedElement : null;
                                             }
                                         }
                                     }
@@ -611,11 +609,11 @@ namespace Elrevia.SCI.Impl.Delphi
 
         internal static int GetGenericParamNum(Symbol sym)
         {
-            var xxx = sym.SymType as CompilerObjectType;
-            if (xxx != null)
+            var compiledType = sym.SymType as CompilerObjectType;
+            if (compiledType != null)
             {
-                var arr = xxx.TypeParams;
-                return arr == null ? 0 : arr.Count;
+                var typeParams = compiledType.TypeParams;
+                return typeParams == null ? 0 : typeParams.Count;
             }
             // The parameter count is taken from three sources in turn: the compiled type's
             // TypeParams, then the parser node's GenericParms, then the number after a backtick in
@@ -683,33 +681,33 @@ namespace Elrevia.SCI.Impl.Delphi
             // outer template.
             for (SourceObjectBase item = t; item != null; item = item.Owner)
             {
-                var template1 = item as SciTemplate;
-                if (template1 != null)
+                var itemTemplate = item as SciTemplate;
+                if (itemTemplate != null)
                 {
-                    var r0 = FindTemplateParameterByName(template1, sym.Name);
-                    if (r0 != null)
-                        return r0;
+                    var parameter = FindTemplateParameterByName(itemTemplate, sym.Name);
+                    if (parameter != null)
+                        return parameter;
                 }
 
                 if (item is SciClassPart)
                 {
                     var cl = ((SciClassPart)item).CorrespondingClass;
-                    var template2 = cl as SciTemplate;
+                    var classTemplate = cl as SciTemplate;
 
-                    if (template2 != null)
+                    if (classTemplate != null)
                     {
-                        var r1 = FindTemplateParameterByName(template2, sym.Name);
-                        if (r1 != null)
-                            return r1;
+                        var parameter = FindTemplateParameterByName(classTemplate, sym.Name);
+                        if (parameter != null)
+                            return parameter;
                     }
                 }
             }
 
             if (template != null)
             {
-                var r2 = FindTemplateParameterByName(template, sym.Name);
-                if (r2 != null)
-                    return r2;
+                var parameter = FindTemplateParameterByName(template, sym.Name);
+                if (parameter != null)
+                    return parameter;
             }
 
             return null;
@@ -775,7 +773,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 var xx = ret.Owner as SciMemberDefinition;
                 if (ret.Owner == e || ((xx != null) && (xx.Member == e)))
                     break;
-                ret = ((SciObject)ret).ContainingScope as SciCodeBlock;
+                ret = ret.ContainingScope as SciCodeBlock;
             }
             return ret ?? ((SciMethod)e).Body;
         }
@@ -802,9 +800,9 @@ namespace Elrevia.SCI.Impl.Delphi
                 SciElement el;
                 if ((sm = o as SciMember) != null)
                 {
-                    string xxx = sm.Signature;
+                    string signature = sm.Signature;
                     //если сигнатура совпала, то вернем ее
-                    if (xxx.Equals(p, StringComparison.InvariantCultureIgnoreCase))
+                    if (signature.Equals(p, StringComparison.InvariantCultureIgnoreCase))
                         return true;
                     // For a generic method, an exact signature mismatch is tolerated when the name
                     // part matches as a prefix. Each argument is then checked against the
@@ -815,12 +813,12 @@ namespace Elrevia.SCI.Impl.Delphi
                         var pc = (sm as SciTemplate).TemplateParameterList.Count;
                         if (pc > 0)
                         {
-                            var lb_index = xxx.IndexOf('(');
-                            var xxx_s = lb_index > 0 ?
-                                xxx.Substring(0, lb_index) : xxx;
-                            if (xxx_s.IndexOf('<') > 0)
+                            var lb_index = signature.IndexOf('(');
+                            var signatureName = lb_index > 0 ?
+                                signature.Substring(0, lb_index) : signature;
+                            if (signatureName.IndexOf('<') > 0)
                             {
-                                if (p.StartsWith(xxx_s, StringComparison.InvariantCultureIgnoreCase))
+                                if (p.StartsWith(signatureName, StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     lb_index = p.IndexOf('(');
                                     if (lb_index > 0)
@@ -864,8 +862,8 @@ namespace Elrevia.SCI.Impl.Delphi
                 //проверим это не шаблон, у которого не совпали сигнатуры
                 if ((el = o as SciElement) != null)
                 {
-                    var xxx = el.Name;
-                    if (p.StartsWith(xxx, StringComparison.InvariantCultureIgnoreCase))
+                    var name = el.Name;
+                    if (p.StartsWith(name, StringComparison.InvariantCultureIgnoreCase))
                     {
                         if (el is SciTemplate)
                         {
@@ -875,10 +873,10 @@ namespace Elrevia.SCI.Impl.Delphi
                                 // A non-member template matches only under its arity-decorated
                                 // name, for example "TList<1>". This is the same format
                                 // adjustNameIfTemplate produces.
-                                xxx += ("<" + pc.ToString() + ">");
+                                name += ("<" + pc.ToString() + ">");
                             }
                         }
-                        return xxx.Equals(p, StringComparison.InvariantCultureIgnoreCase);
+                        return name.Equals(p, StringComparison.InvariantCultureIgnoreCase);
                     }
                     return false;
                 }
@@ -944,10 +942,10 @@ namespace Elrevia.SCI.Impl.Delphi
                             SciCodeBlock block = GetMethodBody(func,null);
                             return block != null ? FindInsideClass(sub_name, block) : null;
                         }
-                        SciVariable var1 = e as SciVariable;
-                        if (var1 != null)
+                        SciVariable variable = e as SciVariable;
+                        if (variable != null)
                         {
-                            SciType st = var1.Type;
+                            SciType st = variable.Type;
                             if (st != null)
                                 sub_container = st.ReferencedElement as DelphiInlineClass;
                             return sub_container != null ? FindInsideClass(sub_name, sub_container) : null;
@@ -1090,7 +1088,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 // as A=B, B=A, by returning the first repeated element.
                 while (typeDef != null)
                 {
-                    SciElement referenced = ((SciReference)typeDef.OriginalType).ReferencedElement;
+                    SciElement referenced = typeDef.OriginalType.ReferencedElement;
                     if (referenced == null)
                         break;
                     result = referenced;

@@ -90,7 +90,7 @@ namespace Elrevia.Vcl
 			
 			protected internal virtual void UpdateRegistry(bool Register, [In] System.String ClassID, [In] System.String ProgID)
 			{
-				TComponentHelper.UpdateRegistry((Elrevia.Delphi.TClass)this, Register, ClassID, ProgID);
+				TComponentHelper.UpdateRegistry(this, Register, ClassID, ProgID);
 			}
 		}
 		
@@ -100,7 +100,7 @@ namespace Elrevia.Vcl
 		/// </summary>
 		public TCustomConnection(System.ComponentModel.Component AOwner) : base()
 		{
-			TComponentHelper.Create((System.ComponentModel.Component)this, AOwner);
+			TComponentHelper.Create(this, AOwner);
 			// The dataset list does not own its items, while the client list does. Each dataset is
 			// held in both lists, and only the TClientEntry wrappers are freed with the
 			// connection.
@@ -137,8 +137,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual bool GetConnected()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		/// <summary>
@@ -147,14 +146,12 @@ namespace Elrevia.Vcl
 		/// </summary>
 		protected internal virtual TDataSet GetDataSet(int Index)
 		{
-			TDataSet result = (TDataSet)this.FDataSets.get_Items(Index);
-			return result;
+			return (TDataSet)this.FDataSets.get_Items(Index);
 		}
 
 		protected internal virtual int GetDataSetCount()
 		{
-			int result = this.FDataSets.Count;
-			return result;
+			return this.FDataSets.Count;
 		}
 
 		/// <summary>
@@ -177,7 +174,7 @@ namespace Elrevia.Vcl
 			// only recorded in FStreamedConnected; Loaded() replays it once loading finishes. A
 			// request to disconnect during loading is not deferred and falls through to the normal
 			// path.
-			if (((int)TComponentHelper.get_ComponentState((System.ComponentModel.Component)this) & 2) != 0 && Value)
+			if (((int)TComponentHelper.get_ComponentState(this) & (int)TComponentState.csReading) != 0 && Value)
 			{
 				this.FStreamedConnected = true;
 			}
@@ -234,7 +231,7 @@ namespace Elrevia.Vcl
 				// deConnectChange data event carrying the new state as a boxed bool.
 				if (entry.Client is TDataSet)
 				{
-					((TDataSet)entry.Client).DataEvent(TDataEvent.deConnectChange, (object)Connecting);
+					((TDataSet)entry.Client).DataEvent(TDataEvent.deConnectChange, Connecting);
 				}
 			}
 		}
@@ -361,7 +358,7 @@ namespace Elrevia.Vcl
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void set_AfterConnect(TNotifyEvent Value)
 		{
-			FAfterConnect = (TNotifyEvent)Value;
+			FAfterConnect = Value;
 		}
 		#endregion
 		
@@ -393,7 +390,7 @@ namespace Elrevia.Vcl
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void set_BeforeConnect(TNotifyEvent Value)
 		{
-			FBeforeConnect = (TNotifyEvent)Value;
+			FBeforeConnect = Value;
 		}
 		#endregion
 		
@@ -438,7 +435,7 @@ namespace Elrevia.Vcl
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void set_AfterDisconnect(TNotifyEvent Value)
 		{
-			FAfterDisconnect = (TNotifyEvent)Value;
+			FAfterDisconnect = Value;
 		}
 		#endregion
 		
@@ -470,7 +467,7 @@ namespace Elrevia.Vcl
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void set_BeforeDisconnect(TNotifyEvent Value)
 		{
-			FBeforeDisconnect = (TNotifyEvent)Value;
+			FBeforeDisconnect = Value;
 		}
 		#endregion
 		
@@ -502,13 +499,13 @@ namespace Elrevia.Vcl
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void set_OnLogin(TLoginEvent Value)
 		{
-			FOnLogin = (TLoginEvent)Value;
+			FOnLogin = Value;
 		}
 		#endregion
 
 		protected internal virtual void Loaded()
 		{
-			TComponentHelper.Loaded((System.ComponentModel.Component)this);
+			TComponentHelper.Loaded(this);
 			try
 			{
 				// Connects only if SetConnected recorded a connect request while the component was
@@ -529,15 +526,15 @@ namespace Elrevia.Vcl
 				// shown through the application's exception handler, or through ShowException if
 				// none is set, and loading carries on. Otherwise the exception is rethrown to the
 				// caller.
-				if (((int)TComponentHelper.get_ComponentState((System.ComponentModel.Component)this) & 16) != 0)
+				if (((int)TComponentHelper.get_ComponentState(this) & (int)TComponentState.csDesigning) != 0)
 				{
 					if (Elrevia.Vcl.Units.Classes.ApplicationHandleException != null)
 					{
-						Elrevia.Vcl.Units.Classes.ApplicationHandleException((object)Elrevia.Delphi.Units.System.ExceptObject());
+						Elrevia.Vcl.Units.Classes.ApplicationHandleException(Elrevia.Delphi.Units.System.ExceptObject());
 					}
 					else
 					{
-						SysUtils.ShowException((object)Elrevia.Delphi.Units.System.ExceptObject(), System.IntPtr.Zero);
+						SysUtils.ShowException(Elrevia.Delphi.Units.System.ExceptObject(), System.IntPtr.Zero);
 					}
 				}
 				else
@@ -558,21 +555,19 @@ namespace Elrevia.Vcl
 		[return: TComponentName]
 		protected internal System.String GetName()
 		{
-			System.String result = TComponentHelper.GetName((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetName(this);
 		}
 
 		[SpecialName]
 		[return: TComponentName]
 		public System.String get_Name()
 		{
-			System.String result = this.GetName();
-			return result;
+			return this.GetName();
 		}
 
 		protected internal virtual void SetName([In] [TComponentName] System.String NewName)
 		{
-			TComponentHelper.SetName((System.ComponentModel.Component)this, NewName);
+			TComponentHelper.SetName(this, NewName);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.SetName(System.String NewName)
@@ -588,15 +583,13 @@ namespace Elrevia.Vcl
 
 		public System.Boolean stored_Name()
 		{
-			System.Boolean result = TComponentHelper.stored_Name((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.stored_Name(this);
 		}
 
 		[return: Variant]
 		protected internal System.Object GetTag()
 		{
-			System.Object result = TComponentHelper.GetTag((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetTag(this);
 		}
 
 		[Variant]
@@ -617,17 +610,17 @@ namespace Elrevia.Vcl
 
 		protected internal void SetTag([Variant] System.Object Value)
 		{
-			TComponentHelper.SetTag((System.ComponentModel.Component)this, Value);
+			TComponentHelper.SetTag(this, Value);
 		}
 
 		protected internal void ChangeName([In] [TComponentName] System.String NewName)
 		{
-			TComponentHelper.ChangeName((System.ComponentModel.Component)this, NewName);
+			TComponentHelper.ChangeName(this, NewName);
 		}
 
 		protected internal virtual void DefineProperties(Elrevia.Vcl.TFiler Filer)
 		{
-			TComponentHelper.DefineProperties((System.ComponentModel.Component)this, Filer);
+			TComponentHelper.DefineProperties(this, Filer);
 		}
 
 		void Elrevia.Vcl.IPersistentProtected.DefineProperties(Elrevia.Vcl.TFiler Filer)
@@ -637,7 +630,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void GetChildren(Elrevia.Vcl.TGetChildProc Proc, System.ComponentModel.Component Root)
 		{
-			TComponentHelper.GetChildren((System.ComponentModel.Component)this, Proc, Root);
+			TComponentHelper.GetChildren(this, Proc, Root);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.GetChildren(Elrevia.Vcl.TGetChildProc Proc, System.ComponentModel.Component Root)
@@ -647,8 +640,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual System.ComponentModel.Component GetChildOwner()
 		{
-			System.ComponentModel.Component result = TComponentHelper.GetChildOwner((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetChildOwner(this);
 		}
 
 		System.ComponentModel.Component Elrevia.Vcl.IComponentProtected.GetChildOwner()
@@ -658,8 +650,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual System.ComponentModel.Component GetChildParent()
 		{
-			System.ComponentModel.Component result = TComponentHelper.GetChildParent((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetChildParent(this);
 		}
 
 		System.ComponentModel.Component Elrevia.Vcl.IComponentProtected.GetChildParent()
@@ -669,8 +660,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual System.MarshalByRefObject GetOwner()
 		{
-			System.MarshalByRefObject result = TComponentHelper.GetOwner((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetOwner(this);
 		}
 
 		System.MarshalByRefObject Elrevia.Vcl.IPersistentProtected.GetOwner()
@@ -680,18 +670,17 @@ namespace Elrevia.Vcl
 
 		protected internal TComponentSite GetSiteObject()
 		{
-			TComponentSite result = TComponentHelper.GetSiteObject((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetSiteObject(this);
 		}
 
 		protected internal void HandleDisposed(System.Object Sender, System.EventArgs Args)
 		{
-			TComponentHelper.HandleDisposed((System.ComponentModel.Component)this, Sender, Args);
+			TComponentHelper.HandleDisposed(this, Sender, Args);
 		}
 
 		protected internal virtual void Notification(System.ComponentModel.Component AComponent, Elrevia.Vcl.TOperation Operation)
 		{
-			TComponentHelper.Notification((System.ComponentModel.Component)this, AComponent, Operation);
+			TComponentHelper.Notification(this, AComponent, Operation);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.Notification(System.ComponentModel.Component AComponent, Elrevia.Vcl.TOperation Operation)
@@ -701,7 +690,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void PaletteCreated()
 		{
-			TComponentHelper.PaletteCreated((System.ComponentModel.Component)this);
+			TComponentHelper.PaletteCreated(this);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.PaletteCreated()
@@ -711,7 +700,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void ReadState(Elrevia.Vcl.TReader Reader)
 		{
-			TComponentHelper.ReadState((System.ComponentModel.Component)this, Reader);
+			TComponentHelper.ReadState(this, Reader);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.ReadState(Elrevia.Vcl.TReader Reader)
@@ -721,27 +710,27 @@ namespace Elrevia.Vcl
 
 		protected internal void SetAncestor(System.Boolean Value)
 		{
-			TComponentHelper.SetAncestor((System.ComponentModel.Component)this, Value);
+			TComponentHelper.SetAncestor(this, Value);
 		}
 
 		protected internal void SetDesigning(System.Boolean Value, [DefaultParameterValue(true)] System.Boolean SetChildren)
 		{
-			TComponentHelper.SetDesigning((System.ComponentModel.Component)this, Value, SetChildren);
+			TComponentHelper.SetDesigning(this, Value, SetChildren);
 		}
 
 		protected internal void SetInline(System.Boolean Value)
 		{
-			TComponentHelper.SetInline((System.ComponentModel.Component)this, Value);
+			TComponentHelper.SetInline(this, Value);
 		}
 
 		protected internal void SetDesignInstance(System.Boolean Value)
 		{
-			TComponentHelper.SetDesignInstance((System.ComponentModel.Component)this, Value);
+			TComponentHelper.SetDesignInstance(this, Value);
 		}
 
 		protected internal virtual void SetChildOrder(System.ComponentModel.Component Child, System.Int32 Order)
 		{
-			TComponentHelper.SetChildOrder((System.ComponentModel.Component)this, Child, Order);
+			TComponentHelper.SetChildOrder(this, Child, Order);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.SetChildOrder(System.ComponentModel.Component Child, System.Int32 Order)
@@ -751,7 +740,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void Updating()
 		{
-			TComponentHelper.Updating((System.ComponentModel.Component)this);
+			TComponentHelper.Updating(this);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.Updating()
@@ -761,7 +750,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void Updated()
 		{
-			TComponentHelper.Updated((System.ComponentModel.Component)this);
+			TComponentHelper.Updated(this);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.Updated()
@@ -771,7 +760,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void ValidateRename(System.ComponentModel.Component AComponent, [In] System.String CurName, [In] System.String NewName)
 		{
-			TComponentHelper.ValidateRename((System.ComponentModel.Component)this, AComponent, CurName, NewName);
+			TComponentHelper.ValidateRename(this, AComponent, CurName, NewName);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.ValidateRename(System.ComponentModel.Component AComponent, System.String CurName, System.String NewName)
@@ -781,7 +770,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void ValidateContainer(System.ComponentModel.Component AComponent)
 		{
-			TComponentHelper.ValidateContainer((System.ComponentModel.Component)this, AComponent);
+			TComponentHelper.ValidateContainer(this, AComponent);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.ValidateContainer(System.ComponentModel.Component AComponent)
@@ -791,7 +780,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void ValidateInsert(System.ComponentModel.Component AComponent)
 		{
-			TComponentHelper.ValidateInsert((System.ComponentModel.Component)this, AComponent);
+			TComponentHelper.ValidateInsert(this, AComponent);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.ValidateInsert(System.ComponentModel.Component AComponent)
@@ -801,7 +790,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void WriteState(Elrevia.Vcl.TWriter Writer)
 		{
-			TComponentHelper.WriteState((System.ComponentModel.Component)this, Writer);
+			TComponentHelper.WriteState(this, Writer);
 		}
 
 		void Elrevia.Vcl.IComponentProtected.WriteState(Elrevia.Vcl.TWriter Writer)
@@ -811,96 +800,87 @@ namespace Elrevia.Vcl
 
 		public void DestroyComponents()
 		{
-			TComponentHelper.DestroyComponents((System.ComponentModel.Component)this);
+			TComponentHelper.DestroyComponents(this);
 		}
 
 		public void Destroying()
 		{
-			TComponentHelper.Destroying((System.ComponentModel.Component)this);
+			TComponentHelper.Destroying(this);
 		}
 
 		public virtual System.Boolean ExecuteAction(Elrevia.Vcl.TBasicAction Action)
 		{
-			System.Boolean result = TComponentHelper.ExecuteAction((System.ComponentModel.Component)this, Action);
-			return result;
+			return TComponentHelper.ExecuteAction(this, Action);
 		}
 
 		public System.ComponentModel.Component FindComponent([In] System.String AName)
 		{
-			System.ComponentModel.Component result = TComponentHelper.FindComponent((System.ComponentModel.Component)this, AName);
-			return result;
+			return TComponentHelper.FindComponent(this, AName);
 		}
 
 		public void FreeNotification(System.ComponentModel.Component AComponent)
 		{
-			TComponentHelper.FreeNotification((System.ComponentModel.Component)this, AComponent);
+			TComponentHelper.FreeNotification(this, AComponent);
 		}
 
 		public void RemoveFreeNotification(System.ComponentModel.Component AComponent)
 		{
-			TComponentHelper.RemoveFreeNotification((System.ComponentModel.Component)this, AComponent);
+			TComponentHelper.RemoveFreeNotification(this, AComponent);
 		}
 
 		public Elrevia.Vcl.TComponentEnumerator GetEnumerator()
 		{
-			Elrevia.Vcl.TComponentEnumerator result = TComponentHelper.GetEnumerator((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetEnumerator(this);
 		}
 
 		public virtual System.ComponentModel.Component GetParentComponent()
 		{
-			System.ComponentModel.Component result = TComponentHelper.GetParentComponent((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetParentComponent(this);
 		}
 
 		public virtual System.String GetNamePath()
 		{
-			System.String result = TComponentHelper.GetNamePath((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.GetNamePath(this);
 		}
 
 		public virtual System.Boolean HasParent()
 		{
-			System.Boolean result = TComponentHelper.HasParent((System.ComponentModel.Component)this);
-			return result;
+			return TComponentHelper.HasParent(this);
 		}
 
 		public void InsertComponent(System.ComponentModel.Component AComponent)
 		{
-			TComponentHelper.InsertComponent((System.ComponentModel.Component)this, AComponent);
+			TComponentHelper.InsertComponent(this, AComponent);
 		}
 
 		public void RemoveComponent(System.ComponentModel.Component AComponent)
 		{
-			TComponentHelper.RemoveComponent((System.ComponentModel.Component)this, AComponent);
+			TComponentHelper.RemoveComponent(this, AComponent);
 		}
 
 		public virtual void SetParentComponent(System.ComponentModel.Component Value)
 		{
-			TComponentHelper.SetParentComponent((System.ComponentModel.Component)this, Value);
+			TComponentHelper.SetParentComponent(this, Value);
 		}
 
 		public void SetSubComponent(System.Boolean IsSubComponent)
 		{
-			TComponentHelper.SetSubComponent((System.ComponentModel.Component)this, IsSubComponent);
+			TComponentHelper.SetSubComponent(this, IsSubComponent);
 		}
 
 		public virtual System.Boolean UpdateAction(Elrevia.Vcl.TBasicAction Action)
 		{
-			System.Boolean result = TComponentHelper.UpdateAction((System.ComponentModel.Component)this, Action);
-			return result;
+			return TComponentHelper.UpdateAction(this, Action);
 		}
 
 		public System.Boolean IsImplementorOf([In] [Elrevia.Delphi.IInterface] System.Object I)
 		{
-			System.Boolean result = TComponentHelper.IsImplementorOf((System.ComponentModel.Component)this, I);
-			return result;
+			return TComponentHelper.IsImplementorOf(this, I);
 		}
 
 		public System.Boolean ReferenceInterface([In] [Elrevia.Delphi.IInterface] System.Object I, Elrevia.Vcl.TOperation Operation)
 		{
-			System.Boolean result = TComponentHelper.ReferenceInterface((System.ComponentModel.Component)this, I, Operation);
-			return result;
+			return TComponentHelper.ReferenceInterface(this, I, Operation);
 		}
 
 		public static void ChangeComponentName(System.ComponentModel.Component Instance, [In] System.String NewName)
@@ -915,7 +895,7 @@ namespace Elrevia.Vcl
 
 		protected internal virtual void AssignTo(System.MarshalByRefObject Dest)
 		{
-			TPersistentHelper.AssignTo((System.MarshalByRefObject)this, Dest);
+			TPersistentHelper.AssignTo(this, Dest);
 		}
 
 		void Elrevia.Vcl.IPersistentProtected.AssignTo(System.MarshalByRefObject Dest)
@@ -925,86 +905,76 @@ namespace Elrevia.Vcl
 
 		public virtual void Assign(System.MarshalByRefObject Source)
 		{
-			TPersistentHelper.Assign((System.MarshalByRefObject)this, Source);
+			TPersistentHelper.Assign(this, Source);
 		}
 
 		public virtual Elrevia.Vcl.IDesignerNotify GetRootDesigner()
 		{
-			Elrevia.Vcl.IDesignerNotify result = TPersistentHelper.GetRootDesigner((System.MarshalByRefObject)this);
-			return result;
+			return TPersistentHelper.GetRootDesigner(this);
 		}
 
 		public void Free()
 		{
-			TObjectHelper.Free((System.Object)this);
+			TObjectHelper.Free(this);
 		}
 
 		[return: TAliasTypeAttribute(typeof(Elrevia.Delphi.TClass))]
 		public Elrevia.Delphi.TClass ClassType()
 		{
-			Elrevia.Delphi.TClass result = TObjectHelper.ClassType((System.Object)this);
-			return result;
+			return TObjectHelper.ClassType(this);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.String ClassName(TCustomConnection.MetaClass Self)
 		{
-			System.String result = TObjectHelper.ClassName((Elrevia.Delphi.TClass)Self);
-			return result;
+			return TObjectHelper.ClassName(Self);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.Boolean ClassNameIs(TCustomConnection.MetaClass Self, [In] System.String Name)
 		{
-			System.Boolean result = TObjectHelper.ClassNameIs((Elrevia.Delphi.TClass)Self, Name);
-			return result;
+			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		[return: TAliasTypeAttribute(typeof(Elrevia.Delphi.TClass))]
 		public static Elrevia.Delphi.TClass ClassParent(TCustomConnection.MetaClass Self)
 		{
-			Elrevia.Delphi.TClass result = TObjectHelper.ClassParent((Elrevia.Delphi.TClass)Self);
-			return result;
+			return TObjectHelper.ClassParent(Self);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.Type ClassInfo(TCustomConnection.MetaClass Self)
 		{
-			System.Type result = TObjectHelper.ClassInfo((Elrevia.Delphi.TClass)Self);
-			return result;
+			return TObjectHelper.ClassInfo(Self);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.Boolean InheritsFrom(TCustomConnection.MetaClass Self, Elrevia.Delphi.TClass AClass)
 		{
-			System.Boolean result = TObjectHelper.InheritsFrom((Elrevia.Delphi.TClass)Self, AClass);
-			return result;
+			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static MemberInfo MethodAddress(TCustomConnection.MetaClass Self, [In] System.String AName)
 		{
-			MemberInfo result = TObjectHelper.MethodAddress((Elrevia.Delphi.TClass)Self, AName);
-			return result;
+			return TObjectHelper.MethodAddress(Self, AName);
 		}
 
 		[Elrevia.Delphi.TMethodAttribute(4u)]
 		public static System.String MethodName(TCustomConnection.MetaClass Self, MemberInfo ACode)
 		{
-			System.String result = TObjectHelper.MethodName((Elrevia.Delphi.TClass)Self, ACode);
-			return result;
+			return TObjectHelper.MethodName(Self, ACode);
 		}
 
 		public System.Object FieldAddress([In] System.String AName)
 		{
-			System.Object result = TObjectHelper.FieldAddress((System.Object)this, AName);
-			return result;
+			return TObjectHelper.FieldAddress(this, AName);
 		}
 
 		public void Dispatch(ref System.Object Message)
 		{
-			TObjectHelper.Dispatch((System.Object)this, ref Message);
+			TObjectHelper.Dispatch(this, ref Message);
 		}
 		
 		static TCustomConnection()

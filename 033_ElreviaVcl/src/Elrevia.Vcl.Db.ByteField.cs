@@ -33,15 +33,13 @@ namespace Elrevia.Vcl
 
 			public override object __n44d8890f883820620ec58307(Component AOwner)
 			{
-				object result = new TByteField(AOwner);
-				return result;
+				return new TByteField(AOwner);
 			}
 		}
 
 		protected internal override int GetDataSize()
 		{
-			int result = 1;
-			return result;
+			return 1;
 		}
 
 		/// <summary>
@@ -51,18 +49,18 @@ namespace Elrevia.Vcl
 		protected internal override bool GetValue(ref int Value)
 		{
 			bool result;
-			IntPtr intPtr = Marshal.AllocHGlobal(4);
+			IntPtr buffer = Marshal.AllocHGlobal(4);
 			try
 			{
-				result = this.GetData(intPtr, true);
+				result = this.GetData(buffer, true);
 				if (result)
 				{
-					Value = (int)Marshal.ReadByte(intPtr);
+					Value = Marshal.ReadByte(buffer);
 				}
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 			return result;
 		}
@@ -74,21 +72,21 @@ namespace Elrevia.Vcl
 			// bits.
 			if (this.FMinValue != 0 || this.FMaxValue != 0)
 			{
-				this.CheckRange(Value, (int)this.FMinValue, (int)this.FMaxValue);
+				this.CheckRange(Value, this.FMinValue, this.FMaxValue);
 			}
 			else
 			{
-				this.CheckRange(Value, (int)this.FMinRange, (int)this.FMaxRange);
+				this.CheckRange(Value, this.FMinRange, this.FMaxRange);
 			}
-			IntPtr intPtr = Marshal.AllocHGlobal(1);
+			IntPtr buffer = Marshal.AllocHGlobal(1);
 			try
 			{
-				Marshal.WriteByte(intPtr, (byte)Value);
-				this.SetData(intPtr, true);
+				Marshal.WriteByte(buffer, (byte)Value);
+				this.SetData(buffer, true);
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 		}
 

@@ -33,8 +33,7 @@ namespace Elrevia.Vcl
 
 			public override object __n44d8890f883820620ec58307(Component AOwner)
 			{
-				object result = new TSQLTimeStampOffsetField(AOwner);
-				return result;
+				return new TSQLTimeStampOffsetField(AOwner);
 			}
 		}
 
@@ -47,27 +46,27 @@ namespace Elrevia.Vcl
 			bool result;
 			if (this.IsManaged)
 			{
-				object obj;
-				result = this.GetData(out obj, true);
+				object data;
+				result = this.GetData(out data, true);
 				if (result)
 				{
-					Value = TSQLTimeStampOffset.op_Implicit(obj);
+					Value = TSQLTimeStampOffset.op_Implicit(data);
 				}
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(TSQLTimeStampOffset)));
+				IntPtr buffer = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(TSQLTimeStampOffset)));
 				try
 				{
-					result = this.GetData(intPtr, false);
+					result = this.GetData(buffer, false);
 					if (result)
 					{
-						Value = (TSQLTimeStampOffset)Marshal.PtrToStructure(intPtr, typeof(TSQLTimeStampOffset));
+						Value = (TSQLTimeStampOffset)Marshal.PtrToStructure(buffer, typeof(TSQLTimeStampOffset));
 					}
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 			return result;
@@ -146,8 +145,7 @@ namespace Elrevia.Vcl
 		/// </summary>
 		protected internal override unsafe int GetDataSize()
 		{
-			int result = sizeof(TSQLTimeStampOffset);
-			return result;
+			return sizeof(TSQLTimeStampOffset);
 		}
 
 		protected internal override void GetText(ref string Text, bool DisplayText)
@@ -210,19 +208,19 @@ namespace Elrevia.Vcl
 		{
 			if (base.DataSet.IsManaged)
 			{
-				this.SetData((object)Value, true);
+				this.SetData(Value, true);
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(TSQLTimeStampOffset)));
+				IntPtr buffer = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(TSQLTimeStampOffset)));
 				try
 				{
-					Marshal.StructureToPtr(Value, intPtr, false);
-					this.SetData(intPtr, false);
+					Marshal.StructureToPtr(Value, buffer, false);
+					this.SetData(buffer, false);
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 		}
@@ -247,8 +245,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				TSQLTimeStampOffset result = this.GetAsSqlTimeStampOffset();
-				return result;
+				return this.GetAsSqlTimeStampOffset();
 			}
 			[param: In]
 			set

@@ -33,8 +33,7 @@ namespace Elrevia.Vcl
 
 			public override object __n44d8890f883820620ec58307(Component AOwner)
 			{
-				object result = new TSingleField(AOwner);
-				return result;
+				return new TSingleField(AOwner);
 			}
 		}
 
@@ -43,8 +42,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				float result = this.GetAsSingle();
-				return result;
+				return this.GetAsSingle();
 			}
 			set
 			{
@@ -57,8 +55,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				bool result = this.FCurrency;
-				return result;
+				return this.FCurrency;
 			}
 			set
 			{
@@ -71,8 +68,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				float result = this.FMaxValue;
-				return result;
+				return this.FMaxValue;
 			}
 			set
 			{
@@ -85,8 +81,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				float result = this.FMinValue;
-				return result;
+				return this.FMinValue;
 			}
 			set
 			{
@@ -99,8 +94,7 @@ namespace Elrevia.Vcl
 		{
 			get
 			{
-				int result = this.FPrecision;
-				return result;
+				return this.FPrecision;
 			}
 			set
 			{
@@ -168,19 +162,19 @@ namespace Elrevia.Vcl
 			float result;
 			if (this.IsManaged)
 			{
-				object obj;
-				this.GetData(out obj, true);
-				result = VariantHelper.op_Implicit(obj);
+				object data;
+				this.GetData(out data, true);
+				result = VariantHelper.op_Implicit(data);
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				IntPtr buffer = Marshal.AllocHGlobal(4);
 				try
 				{
-					if (this.GetData(intPtr, true))
+					if (this.GetData(buffer, true))
 					{
 						byte[] src = new byte[4];
-						Marshal.Copy(intPtr, src, 0, 4);
+						Marshal.Copy(buffer, src, 0, 4);
 						result = BitConverter.ToSingle(src, 0);
 					}
 					else
@@ -190,7 +184,7 @@ namespace Elrevia.Vcl
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 			return result;
@@ -198,8 +192,7 @@ namespace Elrevia.Vcl
 
 		protected internal override double GetAsFloat()
 		{
-			double result = (double)this.GetAsSingle();
-			return result;
+			return (double)this.GetAsSingle();
 		}
 
 		/// <summary>
@@ -208,14 +201,12 @@ namespace Elrevia.Vcl
 		/// </summary>
 		protected internal override int GetAsInteger()
 		{
-			int result = (int)checked((long)Math.Round((double)this.GetAsSingle()));
-			return result;
+			return (int)checked((long)Math.Round((double)this.GetAsSingle()));
 		}
 
 		protected internal override long GetAsLargeInt()
 		{
-			long result = checked((long)Math.Round((double)this.GetAsSingle()));
-			return result;
+			return checked((long)Math.Round((double)this.GetAsSingle()));
 		}
 
 		protected internal override string GetAsString()
@@ -223,20 +214,20 @@ namespace Elrevia.Vcl
 			string result;
 			if (this.IsManaged)
 			{
-				object obj;
-				this.GetData(out obj, true);
-				result = VariantHelper.op_Implicit(obj);
+				object data;
+				this.GetData(out data, true);
+				result = VariantHelper.op_Implicit(data);
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				IntPtr buffer = Marshal.AllocHGlobal(4);
 				try
 				{
-					if (this.GetData(intPtr, true))
+					if (this.GetData(buffer, true))
 					{
-						byte[] array = new byte[4];
-						Marshal.Copy(intPtr, array, 0, 4);
-						result = SysUtils.FloatToStr((double)BitConverter.ToSingle(array, 0));
+						byte[] bytes = new byte[4];
+						Marshal.Copy(buffer, bytes, 0, 4);
+						result = SysUtils.FloatToStr((double)BitConverter.ToSingle(bytes, 0));
 					}
 					else
 					{
@@ -245,7 +236,7 @@ namespace Elrevia.Vcl
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 			return result;
@@ -261,14 +252,14 @@ namespace Elrevia.Vcl
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				IntPtr buffer = Marshal.AllocHGlobal(4);
 				try
 				{
-					if (this.GetData(intPtr, true))
+					if (this.GetData(buffer, true))
 					{
-						byte[] array = new byte[4];
-						Marshal.Copy(intPtr, array, 0, 4);
-						result = VariantHelper.op_Implicit(BitConverter.ToSingle(array, 0));
+						byte[] bytes = new byte[4];
+						Marshal.Copy(buffer, bytes, 0, 4);
+						result = VariantHelper.op_Implicit(BitConverter.ToSingle(bytes, 0));
 					}
 					else
 					{
@@ -277,7 +268,7 @@ namespace Elrevia.Vcl
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 			return result;
@@ -285,8 +276,7 @@ namespace Elrevia.Vcl
 
 		protected internal override int GetDataSize()
 		{
-			int result = 4;
-			return result;
+			return 4;
 		}
 
 		protected internal override void GetText(ref string Text, bool DisplayText)
@@ -302,11 +292,11 @@ namespace Elrevia.Vcl
 			}
 			if (this.IsManaged)
 			{
-				object obj;
-				if (this.GetData(out obj, true))
+				object data;
+				if (this.GetData(out data, true))
 				{
-					float asFloat = VariantHelper.op_Implicit(obj);
-					Text = Db.FormatFloatText(asFloat, format, (int)this.FPrecision, this.FCurrency, DisplayText);
+					float asFloat = VariantHelper.op_Implicit(data);
+					Text = Db.FormatFloatText(asFloat, format, this.FPrecision, this.FCurrency, DisplayText);
 				}
 				else
 				{
@@ -315,15 +305,15 @@ namespace Elrevia.Vcl
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				IntPtr buffer = Marshal.AllocHGlobal(4);
 				try
 				{
-					if (this.GetData(intPtr, true))
+					if (this.GetData(buffer, true))
 					{
-						byte[] array = new byte[4];
-						Marshal.Copy(intPtr, array, 0, 4);
-						float asFloat2 = BitConverter.ToSingle(array, 0);
-						Text = Db.FormatFloatText(asFloat2, format, (int)this.FPrecision, this.FCurrency, DisplayText);
+						byte[] bytes = new byte[4];
+						Marshal.Copy(buffer, bytes, 0, 4);
+						float asFloat = BitConverter.ToSingle(bytes, 0);
+						Text = Db.FormatFloatText(asFloat, format, this.FPrecision, this.FCurrency, DisplayText);
 					}
 					else
 					{
@@ -332,7 +322,7 @@ namespace Elrevia.Vcl
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 		}
@@ -341,9 +331,9 @@ namespace Elrevia.Vcl
 		{
 			// The comparison is done in double. With checking active, both limits apply, including
 			// the default 0 for whichever limit was not set.
-			if (this.FCheckRange && ((double)Value < (double)this.FMinValue || (double)Value > (double)this.FMaxValue))
+			if (this.FCheckRange && ((double)Value < this.FMinValue || (double)Value > this.FMaxValue))
 			{
-				this.RangeError((double)Value, (double)this.FMinValue, (double)this.FMaxValue);
+				this.RangeError((double)Value, this.FMinValue, this.FMaxValue);
 			}
 			if (base.DataSet.IsManaged)
 			{
@@ -351,17 +341,17 @@ namespace Elrevia.Vcl
 			}
 			else
 			{
-				IntPtr intPtr = Marshal.AllocHGlobal(4);
+				IntPtr buffer = Marshal.AllocHGlobal(4);
 				try
 				{
 					// The float's bit pattern is written as an int so the buffer holds the raw
 					// IEEE single bytes that GetAsSingle decodes.
-					Marshal.WriteInt32(intPtr, BitConverter.ToInt32(BitConverter.GetBytes(Value), 0));
-					this.SetData(intPtr, true);
+					Marshal.WriteInt32(buffer, BitConverter.ToInt32(BitConverter.GetBytes(Value), 0));
+					this.SetData(buffer, true);
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(buffer);
 				}
 			}
 		}
@@ -382,7 +372,7 @@ namespace Elrevia.Vcl
 
 		protected internal override void SetAsInteger(int Value)
 		{
-			float value = (float)Value;
+			float value = Value;
 			if (float.IsInfinity(value) || float.IsNaN(value))
 			{
 				throw new OverflowException();
@@ -396,7 +386,7 @@ namespace Elrevia.Vcl
 		/// </summary>
 		protected internal override void SetAsLargeInt(long Value)
 		{
-			float value = (float)Value;
+			float value = Value;
 			if (float.IsInfinity(value) || float.IsNaN(value))
 			{
 				throw new OverflowException();
@@ -418,12 +408,12 @@ namespace Elrevia.Vcl
 				if (!SysUtils.TryStrToFloat(Value, out Value2))
 				{
 					string sInvalidFloatValue = System.__n1ed976cf218efd4876055e6d(typeof(DBConsts), "Elrevia.Vcl.DBConsts:SInvalidFloatValue");
-					object[] array = new object[2];
-					array[0] = Value;
+					object[] args = new object[2];
+					args[0] = Value;
 					int index = 1;
-					object obj = this.DisplayName;
-					array[index] = obj;
-					Db.DatabaseErrorFmt(sInvalidFloatValue, array, null);
+					object displayName = this.DisplayName;
+					args[index] = displayName;
+					Db.DatabaseErrorFmt(sInvalidFloatValue, args, null);
 				}
 				this.SetAsSingle(Value2);
 			}

@@ -12,7 +12,7 @@ namespace Elrevia.Vcl {
     [TUnitNameAttribute("Elrevia.Vcl.Db")]
     public abstract partial class TDataSet : System.ComponentModel.Component, IProviderSupport, System.IDisposable, __n9de0807717f490d4afbefe37, __neb70b04d85fa9a24b0641a1a {
         internal void AddDataSource(TDataSource DataSource) {
-            ((TList)(FDataSources)).Add((object)(DataSource));
+            FDataSources.Add(DataSource);
             DataSource.FDataSet = this;
             UpdateBufferCount();
             DataSource.UpdateState();
@@ -73,7 +73,7 @@ namespace Elrevia.Vcl {
         }
         internal void CheckCanModify() {
             if (CanModify == false) {
-                Db.DatabaseError(DBConsts.SDataSetReadOnly, ( TDataSet)(this));
+                Db.DatabaseError(DBConsts.SDataSetReadOnly, this);
             }
         }
         /// <summary>
@@ -153,7 +153,7 @@ namespace Elrevia.Vcl {
             // Defaults set by OnNewRecord do not count as edits. Without this reset,
             // CheckBrowseMode would post an untouched new row.
             FModified = false;
-            DataEvent(TDataEvent.deDataSetChange, (object)(0));
+            DataEvent(TDataEvent.deDataSetChange, 0);
             DoAfterInsert();
             DoAfterScroll();
         }
@@ -181,17 +181,17 @@ namespace Elrevia.Vcl {
                 TObjectList vList = new TObjectList(false);
                 try {
                     GetFieldList(vList, FieldName);
-                    object vResult = System.Array.CreateInstance(typeof(object), ((TList)(vList)).Count);
+                    object vResult = System.Array.CreateInstance(typeof(object), vList.Count);
                     {
-                        int stop16 = (((TList)(vList)).Count - 1);
+                        int stop16 = (vList.Count - 1);
                         for (int I = 0; I <= stop16; I ++) {
-                            VariantHelper.set_Items(vResult, new int[]{I}, ((TField)(((TList)(vList)).get_Items(I))).Value);
+                            VariantHelper.set_Items(vResult, new int[]{I}, ((TField)(vList.get_Items(I))).Value);
                         }
                     }
                     return vResult;
                 }
                 finally {
-                    ((TList)(vList)).Free();
+                    vList.Free();
                 }
             }
             else
@@ -237,7 +237,7 @@ namespace Elrevia.Vcl {
         }
         internal void RemoveDataSource(TDataSource DataSource) {
             DataSource.FDataSet = null;
-            ((TList)(FDataSources)).Remove((object)(DataSource));
+            FDataSources.Remove(DataSource);
             DataSource.UpdateState();
             UpdateBufferCount();
         }
@@ -286,7 +286,7 @@ namespace Elrevia.Vcl {
             FConstraints.Assign(Value);
         }
         internal void SetFieldDefs(TFieldDefs Value) {
-            ((TCollection)(FieldDefs)).Assign(Value);
+            FieldDefs.Assign(Value);
         }
         internal void SetFieldValue([In] string FieldName, [In] [Variant]  object Value) {
             // For a multi-field name, Value must index like an array in the same order as the
@@ -296,14 +296,14 @@ namespace Elrevia.Vcl {
                 try {
                     GetFieldList(vList, FieldName);
                     {
-                        int stop20 = (((TList)(vList)).Count - 1);
+                        int stop20 = (vList.Count - 1);
                         for (int I = 0; I <= stop20; I ++) {
-                            (((TList)(vList)).get_Items(I) as TField).Value = VariantHelper.get_Items(Value, new int[]{I});
+                            (vList.get_Items(I) as TField).Value = VariantHelper.get_Items(Value, new int[]{I});
                         }
                     }
                 }
                 finally {
-                    ((TList)(vList)).Free();
+                    vList.Free();
                 }
             }
             else
@@ -319,14 +319,14 @@ namespace Elrevia.Vcl {
             this.PSEndTransaction(Commit);
         }
         protected internal virtual void PSExecute() {
-            Db.DatabaseError(DBConsts.SProviderExecuteNotSupported, ( TDataSet)(this));
+            Db.DatabaseError(DBConsts.SProviderExecuteNotSupported, this);
         }
         void Elrevia.Vcl.IProviderSupport.PSExecute() {
             this.PSExecute();
         }
         protected internal virtual int PSExecuteStatement([In] string ASQL, TParams AParams, ref object ResultSet) {
             int result = 0;
-            Db.DatabaseError(DBConsts.SProviderSQLNotSupported, ( TDataSet)(this));
+            Db.DatabaseError(DBConsts.SProviderSQLNotSupported, this);
             return result;
         }
         int Elrevia.Vcl.IProviderSupport.PSExecuteStatement(string ASQL, TParams AParams, ref object ResultSet) {
@@ -338,22 +338,19 @@ namespace Elrevia.Vcl {
             this.PSGetAttributes(List);
         }
         protected internal virtual string PSGetCommandText() {
-            string result = "";
-            return result;
+            return "";
         }
         string Elrevia.Vcl.IProviderSupport.PSGetCommandText() {
             return this.PSGetCommandText();
         }
         protected internal virtual TPSCommandType PSGetCommandType() {
-            TPSCommandType result = TPSCommandType.ctUnknown;
-            return result;
+            return TPSCommandType.ctUnknown;
         }
         TPSCommandType Elrevia.Vcl.IProviderSupport.PSGetCommandType() {
             return this.PSGetCommandType();
         }
         protected internal virtual TIndexDef PSGetDefaultOrder() {
-            TIndexDef result = null;
-            return result;
+            return null;
         }
         TIndexDef Elrevia.Vcl.IProviderSupport.PSGetDefaultOrder() {
             return this.PSGetDefaultOrder();
@@ -380,29 +377,25 @@ namespace Elrevia.Vcl {
             return this.PSGetKeyFields();
         }
         protected internal virtual TParams PSGetParams() {
-            TParams result = null;
-            return result;
+            return null;
         }
         TParams Elrevia.Vcl.IProviderSupport.PSGetParams() {
             return this.PSGetParams();
         }
         protected internal virtual string PSGetQuoteChar() {
-            string result = "";
-            return result;
+            return "";
         }
         string Elrevia.Vcl.IProviderSupport.PSGetQuoteChar() {
             return this.PSGetQuoteChar();
         }
         protected internal virtual string PSGetTableName() {
-            string result = "";
-            return result;
+            return "";
         }
         string Elrevia.Vcl.IProviderSupport.PSGetTableName() {
             return this.PSGetTableName();
         }
         protected internal virtual TIndexDefs PSGetIndexDefs(TIndexOptions IndexTypes) {
-            TIndexDefs result = null;
-            return result;
+            return null;
         }
         TIndexDefs Elrevia.Vcl.IProviderSupport.PSGetIndexDefs(TIndexOptions IndexTypes) {
             return this.PSGetIndexDefs(IndexTypes);
@@ -417,22 +410,19 @@ namespace Elrevia.Vcl {
             return this.PSGetUpdateException(E, Prev);
         }
         protected internal virtual bool PSInTransaction() {
-            bool result = false;
-            return result;
+            return false;
         }
         bool Elrevia.Vcl.IProviderSupport.PSInTransaction() {
             return this.PSInTransaction();
         }
         protected internal virtual bool PSIsSQLBased() {
-            bool result = false;
-            return result;
+            return false;
         }
         bool Elrevia.Vcl.IProviderSupport.PSIsSQLBased() {
             return this.PSIsSQLBased();
         }
         protected internal virtual bool PSIsSQLSupported() {
-            bool result = false;
-            return result;
+            return false;
         }
         bool Elrevia.Vcl.IProviderSupport.PSIsSQLSupported() {
             return this.PSIsSQLSupported();
@@ -458,8 +448,7 @@ namespace Elrevia.Vcl {
             this.PSStartTransaction();
         }
         protected internal virtual bool PSUpdateRecord(TUpdateKind UpdateKind, TDataSet Delta) {
-            bool result = false;
-            return result;
+            return false;
         }
         bool Elrevia.Vcl.IProviderSupport.PSUpdateRecord(TUpdateKind UpdateKind, TDataSet Delta) {
             return this.PSUpdateRecord(UpdateKind, Delta);
@@ -524,7 +513,7 @@ namespace Elrevia.Vcl {
         }
         protected internal void CheckBiDirectional() {
             if ((IsUniDirectional)) {
-                Db.DatabaseError(DBConsts.SDataSetUnidirectional, ( TDataSet)(this));
+                Db.DatabaseError(DBConsts.SDataSetUnidirectional, this);
             }
         }
         protected internal virtual void CheckFieldCompatibility(TField Field, TFieldDef FieldDef) {
@@ -608,11 +597,11 @@ namespace Elrevia.Vcl {
             }
             else {
                 {
-                    int stop24 = (((TStrings)(FieldDefList)).Count - 1);
+                    int stop24 = (FieldDefList.Count - 1);
                     for (int I = 0; I <= stop24; I ++) {
                         TFieldDef F = FieldDefList[I];
                         if (F.DataType != TFieldType.ftUnknown && (F.DataType < TFieldType.ftADT || F.DataType > TFieldType.ftDataSet) && ((F.Attributes & TFieldAttributes.faHiddenCol) == 0 || FieldDefs.HiddenFields)) {
-                            F.CreateField(this, null, ((TStrings)(FieldDefList)).get_Strings(I), true);
+                            F.CreateField(this, null, FieldDefList.get_Strings(I), true);
                         }
                     }
                 }
@@ -667,7 +656,7 @@ namespace Elrevia.Vcl {
                     if (ToNative) {
                         // A native datetime is stored as a double of milliseconds. An infinite or
                         // NaN result raises OverflowException instead of being stored.
-                        double dtValue = (double)SysUtils.TimeStampToMSecs(SysUtils.DateTimeToTimeStamp((TDateTime)(System.BitConverter.Int64BitsToDouble(System.Runtime.InteropServices.Marshal.ReadInt64(Source)))));
+                        double dtValue = SysUtils.TimeStampToMSecs(SysUtils.DateTimeToTimeStamp((TDateTime)(System.BitConverter.Int64BitsToDouble(System.Runtime.InteropServices.Marshal.ReadInt64(Source)))));
                         if (double.IsInfinity(dtValue) || double.IsNaN(dtValue)) {
                             throw new System.OverflowException();
                         }
@@ -789,7 +778,7 @@ namespace Elrevia.Vcl {
                     // deDisabledStateChange with the active flag as Info.
                     if ((ControlsDisabled())) {
                         vLocalEvent.Event = TDataEvent.deDisabledStateChange;
-                        vLocalEvent.Info = (bool)(State != TDataSetState.dsInactive);
+                        vLocalEvent.Info = (State != TDataSetState.dsInactive);
                         skipPass = true;
                         FEnableEvent = TDataEvent.deLayoutChange;
                     }
@@ -798,9 +787,9 @@ namespace Elrevia.Vcl {
             }
             if ((skipPass)) {
                 {
-                    int stop27 = (((TList)(FDataSources)).Count - 1);
+                    int stop27 = (FDataSources.Count - 1);
                     for (int i = 0; i <= stop27; i ++) {
-                        (((TList)(FDataSources)).get_Items(i) as TDataSource).DataEvent(vLocalEvent.Event, vLocalEvent.Info);
+                        (FDataSources.get_Items(i) as TDataSource).DataEvent(vLocalEvent.Event, vLocalEvent.Info);
                     }
                 }
                 if ((FDesigner != null)) {
@@ -813,7 +802,7 @@ namespace Elrevia.Vcl {
         protected internal virtual void DestroyFields() {
             FFields.Clear();
             if ((FNestedDataSets != null)) {
-                ((TList)(FNestedDataSets)).Clear();
+                FNestedDataSets.Clear();
             }
         }
         protected internal virtual void DoAfterCancel() {
@@ -923,8 +912,7 @@ namespace Elrevia.Vcl {
             return FFields.FieldByNumber(FieldNo);
         }
         protected internal virtual bool FindRecord(bool Restart, bool GoForward) {
-            bool result = false;
-            return result;
+            return false;
         }
         protected internal virtual void FreeFieldBuffers() {
             {
@@ -936,12 +924,10 @@ namespace Elrevia.Vcl {
         }
         [return: Variant]
         protected internal virtual object GetAggregateValue(TField Field) {
-            object result = (Variants.Null());
-            return result;
+            return (Variants.Null());
         }
         protected internal virtual int GetAggRecordCount(TGroupPosInd Grp) {
-            int result = 0;
-            return result;
+            return 0;
         }
         protected internal virtual void ActivateBuffers() {
             FRecordCount = 1;
@@ -956,7 +942,7 @@ namespace Elrevia.Vcl {
                 // reads back as a fixed-length string.
                 System.IntPtr b = System.Runtime.InteropServices.Marshal.AllocHGlobal(BookmarkSize);
                 try {
-                    DBCommon.InitializeBuffer(b, BookmarkSize, (byte)0);
+                    DBCommon.InitializeBuffer(b, BookmarkSize, 0);
                     GetBookmarkData(ActiveBuffer(), ref(b));
                     return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(b, BookmarkSize);
                 }
@@ -992,20 +978,16 @@ namespace Elrevia.Vcl {
             }
         }
         protected internal virtual bool GetCanModify() {
-            bool result = (true);
-            return result;
+            return (true);
         }
         protected internal virtual TDataSource GetDataSource() {
-            TDataSource result = (null);
-            return result;
+            return (null);
         }
         protected internal virtual TField.ad GetFieldClass(TFieldType FieldType) {
-            TField.ad result = (Db.DefaultFieldClasses[(int)FieldType]);
-            return result;
+            return (Db.DefaultFieldClasses[(int)FieldType]);
         }
         protected internal virtual TField.ad GetFieldClass(TFieldDef FieldDef) {
-            TField.ad result = ( (GetFieldClass((FieldDef.DataType))));
-            return result;
+            return ( (GetFieldClass((FieldDef.DataType))));
         }
         protected internal virtual string GetFieldFullName(TField Field) {
             string result = (Field.FieldName);
@@ -1039,8 +1021,7 @@ namespace Elrevia.Vcl {
             return result;
         }
         protected internal virtual bool GetIsIndexField(TField Field) {
-            bool result = false;
-            return result;
+            return false;
         }
         /// <summary>
         /// This returns a copy of the index definitions that keeps only entries matching
@@ -1051,14 +1032,14 @@ namespace Elrevia.Vcl {
             TIndexDefs result = null;
             try {
                 IndexDefs.Update();
-                if ((((TCollection)(IndexDefs)).Count == 0)) {
+                if ((IndexDefs.Count == 0)) {
                     return null;
                 }
                 else {
-                    result = GetIndexDefsClass().__n44d8890f883820620ec58307(((TDataSet)(null))) as TIndexDefs;
-                    ((TCollection)(result)).Assign(IndexDefs);
+                    result = GetIndexDefsClass().__n44d8890f883820620ec58307(null) as TIndexDefs;
+                    result.Assign(IndexDefs);
                     {
-                        int stop29 = (((TCollection)(result)).Count - 1);
+                        int stop29 = (result.Count - 1);
                         // The loop walks backward because freeing an item removes it from the
                         // collection.
                         for (int i = stop29; i >= 0; i --) {
@@ -1082,8 +1063,8 @@ namespace Elrevia.Vcl {
                     result.Clear();
                 }
             }
-            if (result != null && (((TCollection)(result)).Count == 0)) {
-                ((TCollection)(result)).Free();
+            if (result != null && (result.Count == 0)) {
+                result.Free();
                 result = null;
             }
             return result;
@@ -1168,12 +1149,10 @@ namespace Elrevia.Vcl {
             return result;
         }
         protected internal virtual int GetRecordCount() {
-            int result = (-1);
-            return result;
+            return (-1);
         }
         protected internal virtual int GetRecNo() {
-            int result = (-1);
-            return result;
+            return (-1);
         }
         protected internal virtual void InitFieldDefs() {
             // Field definitions are read from the open cursor when possible. Otherwise the cursor
@@ -1191,14 +1170,14 @@ namespace Elrevia.Vcl {
             }
         }
         protected internal void InitFieldDefsFromFields() {
-            if ((((TCollection)(FieldDefs)).Count == 0)) {
+            if ((FieldDefs.Count == 0)) {
                 FieldDefs.FInternalUpdateCount ++;
-                ((TCollection)(FieldDefs)).BeginUpdate();
+                FieldDefs.BeginUpdate();
                 try {
                     AddFieldDefs(FFields, FieldDefs);
                 }
                 finally {
-                    ((TCollection)(FieldDefs)).EndUpdate();
+                    FieldDefs.EndUpdate();
                     FieldDefs.FInternalUpdateCount --;
                 }
             }
@@ -1462,7 +1441,7 @@ namespace Elrevia.Vcl {
                 if ((Value != null)) {
                     // A set cannot be nested in itself or in a set that takes its data from it.
                     if ((System.Object.Equals(Value.DataSet, this) || (Value.DataSet.GetDataSource() != null && System.Object.Equals(Value.DataSet.GetDataSource().DataSet, this)))) {
-                        Db.DatabaseError(DBConsts.SCircularDataLink, ( TDataSet)(this));
+                        Db.DatabaseError(DBConsts.SCircularDataLink, this);
                     }
                 }
                 // A nested set must be of the class the parent's dataset declares for nested sets.
@@ -1592,15 +1571,15 @@ namespace Elrevia.Vcl {
                 int BufferCount = 1;
                 FFirstDataLink = null;
                 {
-                    int i = (((TList)(FDataSources)).Count - 1);
+                    int i = (FDataSources.Count - 1);
                     if (i >= 0) {
                         do  {
-                            TDataSource DS = ((TList)(FDataSources)).get_Items(i) as TDataSource;
+                            TDataSource DS = FDataSources.get_Items(i) as TDataSource;
                             {
-                                int j = (((TList)(DS.FDataLinks)).Count - 1);
+                                int j = (DS.FDataLinks.Count - 1);
                                 if (j >= 0) {
                                     do  {
-                                        TDataLink DL = (TDataLink)(((TList)(DS.FDataLinks)).get_Items(j));
+                                        TDataLink DL = (TDataLink)(DS.FDataLinks.get_Items(j));
                                         // Links are prepended while walking backward, so the chain
                                         // ends up in the same order as the sources and their
                                         // links.
@@ -1707,20 +1686,17 @@ namespace Elrevia.Vcl {
             }
         }
         protected internal virtual System.IntPtr AllocRecordBuffer() {
-            System.IntPtr Result = System.IntPtr.Zero;
-            return Result;
+            return System.IntPtr.Zero;
         }
         protected internal virtual void FreeRecordBuffer(ref System.IntPtr Buffer) {
         }
         protected internal virtual void GetBookmarkData(System.IntPtr Buffer, ref System.IntPtr Bookmark) {
         }
         protected internal virtual TBookmarkFlag GetBookmarkFlag(System.IntPtr Buffer) {
-            TBookmarkFlag result = TBookmarkFlag.bfCurrent;
-            return result;
+            return TBookmarkFlag.bfCurrent;
         }
         protected internal virtual ushort GetRecordSize() {
-            ushort result = (0);
-            return result;
+            return (0);
         }
         protected internal virtual void InternalAddRecord(System.IntPtr Buffer, bool Append) {
         }
@@ -1789,36 +1765,28 @@ namespace Elrevia.Vcl {
             }
         }
         protected internal virtual TFieldDefs.aj GetFieldDefsClass() {
-            TFieldDefs.aj result = (Db.DefaultFieldDefsClass);
-            return result;
+            return (Db.DefaultFieldDefsClass);
         }
         protected internal virtual TFieldDefList.aq GetFieldDefListClass() {
-            TFieldDefList.aq result = (Db.DefaultFieldDefListClass);
-            return result;
+            return (Db.DefaultFieldDefListClass);
         }
         protected internal virtual TFields.af GetFieldsClass() {
-            TFields.af result = (Db.DefaultFieldsClass);
-            return result;
+            return (Db.DefaultFieldsClass);
         }
         protected internal virtual TFieldList.at GetFieldListClass() {
-            TFieldList.at result = (Db.DefaultFieldListClass);
-            return result;
+            return (Db.DefaultFieldListClass);
         }
         protected internal virtual TCheckConstraints.ax GetCheckConstraintsClass() {
-            TCheckConstraints.ax result = (Db.DefaultCheckConstraintsClass);
-            return result;
+            return (Db.DefaultCheckConstraintsClass);
         }
         protected internal virtual TFields.af GetAggFieldsClass() {
-            TFields.af result = (GetFieldsClass());
-            return result;
+            return (GetFieldsClass());
         }
         protected internal virtual TIndexDefs.bf GetIndexDefsClass() {
-            TIndexDefs.bf result = (Db.DefaultIndexDefsClass);
-            return result;
+            return (Db.DefaultIndexDefsClass);
         }
         protected internal virtual TParams.az GetParamsClass() {
-            TParams.az result = (Db.DefaultParamsClass);
-            return result;
+            return (Db.DefaultParamsClass);
         }
         public TDataSet(System.ComponentModel.Component AOwner) {
             TComponentHelper.Create(this, AOwner);
@@ -1855,8 +1823,8 @@ namespace Elrevia.Vcl {
                 if ((FDataSources != null)) {
                     // Sources are detached one at a time from the end, so each is told that its
                     // dataset is gone.
-                    while (((TList)(FDataSources)).Count > 0) {
-                        RemoveDataSource((TDataSource)(((TList)(FDataSources)).Last()));
+                    while (FDataSources.Count > 0) {
+                        RemoveDataSource((TDataSource)(FDataSources.Last()));
                     }
                 }
                 {
@@ -1930,11 +1898,10 @@ namespace Elrevia.Vcl {
             EndInsertAppend();
         }
         public void AppendRecord([In] params object[] Values) {
-            AddRecord((object[])Values, (true));
+            AddRecord(Values, (true));
         }
         public virtual bool BookmarkValid([In] System.IntPtr Bookmark) {
-            bool result = false;
-            return result;
+            return false;
         }
         /// <summary>
         /// Cancel does nothing outside edit and insert states.
@@ -1951,7 +1918,7 @@ namespace Elrevia.Vcl {
                     DoBeforeCancel();
                     // Only cancelling an insert moves the visible row, so only that case fires the
                     // scroll events.
-                    bool vInserting = (bool)(State == TDataSetState.dsInsert);
+                    bool vInserting = (State == TDataSetState.dsInsert);
                     if ((vInserting)) {
                         DoBeforeScroll();
                     }
@@ -1996,7 +1963,7 @@ namespace Elrevia.Vcl {
         public void ClearFields() {
             TDataSetState vState = State;
             if (vState != TDataSetState.dsEdit && vState != TDataSetState.dsInsert && vState != TDataSetState.dsSetKey) {
-                Db.DatabaseError(DBConsts.SNotEditing, ( TDataSet)(this));
+                Db.DatabaseError(DBConsts.SNotEditing, this);
             }
             DataEvent(TDataEvent.deCheckBrowseMode, null);
             FreeFieldBuffers();
@@ -2013,8 +1980,7 @@ namespace Elrevia.Vcl {
             return FDisableCount != 0;
         }
         public virtual int CompareBookmarks([In] System.IntPtr Bookmark1, [In] System.IntPtr Bookmark2) {
-            int result = 0;
-            return result;
+            return 0;
         }
         public virtual int CompareBookmarkStr([In] string Item1, [In] string Item2) {
             int result;
@@ -2036,8 +2002,7 @@ namespace Elrevia.Vcl {
             return result;
         }
         public virtual TStream CreateBlobStream(TField Field, TBlobStreamMode Mode) {
-            TStream result = null;
-            return result;
+            return null;
         }
         public void CursorPosChanged() {
             FCurrentRecord = -1;
@@ -2054,7 +2019,7 @@ namespace Elrevia.Vcl {
             // This runs after the insert and setkey cases above, so an empty set raises
             // SDataSetEmpty only in browse or edit.
             if ((FRecordCount == 0)) {
-                Db.DatabaseError(DBConsts.SDataSetEmpty, ( TDataSet)(this));
+                Db.DatabaseError(DBConsts.SDataSetEmpty, this);
             }
             DataEvent(TDataEvent.deCheckBrowseMode, null);
             DoBeforeDelete();
@@ -2113,7 +2078,7 @@ namespace Elrevia.Vcl {
                         DataEvent(TDataEvent.deUpdateState, null);
                     }
                     if ((FDisableState != TDataSetState.dsInactive) && FState != TDataSetState.dsInactive) {
-                        DataEvent(FEnableEvent, (object)(0));
+                        DataEvent(FEnableEvent, 0);
                     }
                 }
             }
@@ -2121,7 +2086,7 @@ namespace Elrevia.Vcl {
         public TField FieldByName([In] string FieldName) {
             TField result = FindField(FieldName);
             if ((result == null)) {
-                Db.DatabaseErrorFmt(DBConsts.SFieldNotFound, new object[]{FieldName}, ( TDataSet)(this));
+                Db.DatabaseErrorFmt(DBConsts.SFieldNotFound, new object[]{FieldName}, this);
             }
             return result;
         }
@@ -2136,20 +2101,16 @@ namespace Elrevia.Vcl {
             return result;
         }
         public bool FindFirst() {
-            bool result = FindRecord((true), (true));
-            return result;
+            return FindRecord((true), (true));
         }
         public bool FindLast() {
-            bool result = FindRecord((true), (false));
-            return result;
+            return FindRecord((true), (false));
         }
         public bool FindNext() {
-            bool result = FindRecord((false), (true));
-            return result;
+            return FindRecord((false), (true));
         }
         public bool FindPrior() {
-            bool result = FindRecord((false), (false));
-            return result;
+            return FindRecord((false), (false));
         }
         public void First() {
             CheckBrowseMode();
@@ -2177,7 +2138,7 @@ namespace Elrevia.Vcl {
             finally {
                 // BOF is forced and controls are notified even if positioning throws.
                 FBOF = true;
-                DataEvent(TDataEvent.deDataSetChange, (object)(0));
+                DataEvent(TDataEvent.deDataSetChange, 0);
                 DoAfterScroll();
             }
         }
@@ -2219,27 +2180,26 @@ namespace Elrevia.Vcl {
             return result;
         }
         public virtual bool GetCurrentRecord(System.IntPtr Buffer) {
-            bool result = false;
-            return result;
+            return false;
         }
         /// <summary>
         /// Only detail sets linked through data sources are listed. Nested sets with a DataSetField
         /// are excluded.
         /// </summary>
         public virtual void GetDetailDataSets(TObjectList List) {
-            ((TList)(List)).Clear();
+            List.Clear();
             {
-                int i = (((TList)(FDataSources)).Count - 1);
+                int i = (FDataSources.Count - 1);
                 if (i >= 0) {
                     do  {
-                        TDataSource DataSource = ((TList)(FDataSources)).get_Items(i) as TDataSource;
+                        TDataSource DataSource = FDataSources.get_Items(i) as TDataSource;
                         {
-                            int j = (((TList)(DataSource.FDataLinks)).Count - 1);
+                            int j = (DataSource.FDataLinks.Count - 1);
                             if (j >= 0) {
                                 do  {
-                                    TDetailDataLink vLink = ((TList)(DataSource.FDataLinks)).get_Items(j) as TDetailDataLink;
+                                    TDetailDataLink vLink = (DataSource.FDataLinks).get_Items(j) as TDetailDataLink;
                                     if (vLink != null && vLink.DetailDataSet != null && vLink.DetailDataSet.DataSetField == null) {
-                                        ((TList)(List)).Add((object)(vLink.DetailDataSet));
+                                        List.Add(vLink.DetailDataSet);
                                     }
                                 }
                                 while (--j != -1);
@@ -2276,12 +2236,10 @@ namespace Elrevia.Vcl {
             return result;
         }
         public virtual bool GetFieldData(TField Field, System.IntPtr Buffer) {
-            bool result = false;
-            return result;
+            return false;
         }
         public virtual bool GetFieldData(int FieldNo, System.IntPtr Buffer) {
-            bool result = GetFieldData((FieldByNumber(FieldNo)), Buffer);
-            return result;
+            return GetFieldData((FieldByNumber(FieldNo)), Buffer);
         }
         public virtual bool GetFieldData(TField Field, System.IntPtr Buffer, bool NativeFormat) {
             bool result;
@@ -2308,12 +2266,10 @@ namespace Elrevia.Vcl {
         }
         public virtual bool GetFieldData(TField Field, [Variant, Out]  out object Buffer) {
             Buffer = null;
-            bool result = false;
-            return result;
+            return false;
         }
         public virtual bool GetFieldData(int FieldNo, [Variant, Out]  out object Buffer) {
-            bool result = GetFieldData((FieldByNumber(FieldNo)), out(Buffer));
-            return result;
+            return GetFieldData((FieldByNumber(FieldNo)), out(Buffer));
         }
         public virtual bool GetFieldData(TField Field, [Variant, Out]  out object Buffer, bool NativeFormat) {
             bool result;
@@ -2337,7 +2293,7 @@ namespace Elrevia.Vcl {
                 while (pos <= stop34) {
                     TField Field = FieldByName((Db.ExtractFieldName(FieldNames, ref(pos))));
                     if ((List != null)) {
-                        ((TList)(List)).Add((object)(Field));
+                        List.Add(Field);
                     }
                 }
             }
@@ -2385,7 +2341,7 @@ namespace Elrevia.Vcl {
             EndInsertAppend();
         }
         public void InsertRecord([In] params object[] Values) {
-            AddRecord((object[])Values, (false));
+            AddRecord(Values, (false));
         }
         /// <summary>
         /// Empty means the active index is not a buffered row. After ClearBuffers both are 0, so
@@ -2415,8 +2371,7 @@ namespace Elrevia.Vcl {
             return false;
         }
         public virtual bool IsSequenced() {
-            bool result = true;
-            return result;
+            return true;
         }
         public void Last() {
             CheckBiDirectional();
@@ -2431,18 +2386,16 @@ namespace Elrevia.Vcl {
             finally {
                 // EOF is forced and controls are notified even if positioning throws.
                 FEOF = true;
-                DataEvent(TDataEvent.deDataSetChange, (object)(0));
+                DataEvent(TDataEvent.deDataSetChange, 0);
                 DoAfterScroll();
             }
         }
         public virtual bool Locate([In] string KeyFields, [In] [Variant]  object KeyValues, TLocateOptions Options) {
-            bool result = false;
-            return result;
+            return false;
         }
         [return: Variant]
         public virtual object Lookup([In] string KeyFields, [In] [Variant]  object KeyValues, [In] string ResultFields) {
-            object result = (object)(VariantHelper.op_Implicit(false));
-            return result;
+            return (VariantHelper.op_Implicit(false));
         }
         public int MoveBy(int Distance) {
             CheckBrowseMode();
@@ -2535,10 +2488,10 @@ namespace Elrevia.Vcl {
                     // The finally block still notifies links and fires AfterScroll when a fetch
                     // throws part way, so controls never miss a partial move.
                     if ((FRecordCount) != CalcBookmarks) {
-                        DataEvent(TDataEvent.deDataSetChange, (object)(0));
+                        DataEvent(TDataEvent.deDataSetChange, 0);
                     }
                     else
-                        DataEvent(TDataEvent.deDataSetScroll, (object)(s));
+                        DataEvent(TDataEvent.deDataSetScroll, s);
                     DoAfterScroll();
                 }
             }
@@ -2595,13 +2548,13 @@ namespace Elrevia.Vcl {
                 if ((Mode & TResyncMode.rmExact) != 0) {
                     CursorPosChanged();
                     if (IsManaged == false && GetRecord(FBuffers[FRecordCount], TGetMode.gmCurrent, true) != TGetResult.grOK) {
-                        Db.DatabaseError(DBConsts.SRecordNotFound, ( TDataSet)(this));
+                        Db.DatabaseError(DBConsts.SRecordNotFound, this);
                     }
                 }
                 else
                     if (IsManaged == false && GetRecord(FBuffers[FRecordCount], TGetMode.gmCurrent, false) != TGetResult.grOK && GetRecord(FBuffers[FRecordCount], TGetMode.gmNext, false) != TGetResult.grOK && GetRecord(FBuffers[FRecordCount], TGetMode.gmPrior, false) != TGetResult.grOK) {
                         ClearBuffers();
-                        DataEvent(TDataEvent.deDataSetChange, (object)(0));
+                        DataEvent(TDataEvent.deDataSetChange, 0);
                         return;
                     }
                 int CalcBookmarks;
@@ -2624,7 +2577,7 @@ namespace Elrevia.Vcl {
                     GetPriorRecords();
                 }
                 finally {
-                    DataEvent(TDataEvent.deDataSetChange, (object)(0));
+                    DataEvent(TDataEvent.deDataSetChange, 0);
                 }
             }
         }
@@ -2704,15 +2657,14 @@ namespace Elrevia.Vcl {
                     break;
                 }
                 default: {
-                    Db.DatabaseError(DBConsts.SNotEditing, ( TDataSet)(this));
+                    Db.DatabaseError(DBConsts.SNotEditing, this);
                     break;
                 }
             }
             DataEvent(TDataEvent.deUpdateRecord, null);
         }
         public virtual TUpdateStatus UpdateStatus() {
-            TUpdateStatus result = TUpdateStatus.usUnmodified;
-            return result;
+            return TUpdateStatus.usUnmodified;
         }
         [Browsable(false)]
         public TFields AggFields {
@@ -3416,8 +3368,7 @@ namespace Elrevia.Vcl {
             }
         }
         public bool stored_Name() {
-            bool result = TComponentHelper.stored_Name(this);
-            return result;
+            return TComponentHelper.stored_Name(this);
         }
         [return: Variant]
         protected internal object GetTag() {
@@ -3448,29 +3399,25 @@ namespace Elrevia.Vcl {
             this.DefineProperties(Filer);
         }
         protected internal virtual System.ComponentModel.Component GetChildOwner() {
-            System.ComponentModel.Component result = (TComponentHelper.GetChildOwner(this));
-            return result;
+            return (TComponentHelper.GetChildOwner(this));
         }
         System.ComponentModel.Component Elrevia.Vcl.__n9de0807717f490d4afbefe37.GetChildOwner() {
             return this.GetChildOwner();
         }
         protected internal virtual System.ComponentModel.Component GetChildParent() {
-            System.ComponentModel.Component result = (TComponentHelper.GetChildParent(this));
-            return result;
+            return (TComponentHelper.GetChildParent(this));
         }
         System.ComponentModel.Component Elrevia.Vcl.__n9de0807717f490d4afbefe37.GetChildParent() {
             return this.GetChildParent();
         }
         protected internal virtual System.MarshalByRefObject GetOwner() {
-            System.MarshalByRefObject result = (TComponentHelper.GetOwner(this));
-            return result;
+            return (TComponentHelper.GetOwner(this));
         }
         System.MarshalByRefObject Elrevia.Vcl.__neb70b04d85fa9a24b0641a1a.GetOwner() {
             return this.GetOwner();
         }
         protected internal TComponentSite GetSiteObject() {
-            TComponentSite result = (TComponentHelper.GetSiteObject(this));
-            return result;
+            return (TComponentHelper.GetSiteObject(this));
         }
         protected internal void HandleDisposed(object Sender, System.EventArgs Args) {
             TComponentHelper.HandleDisposed(this, Sender, Args);
@@ -3548,12 +3495,10 @@ namespace Elrevia.Vcl {
             TComponentHelper.Destroying(this);
         }
         public virtual bool ExecuteAction(TBasicAction Action) {
-            bool result = TComponentHelper.ExecuteAction(this, Action);
-            return result;
+            return TComponentHelper.ExecuteAction(this, Action);
         }
         public System.ComponentModel.Component FindComponent([In] string AName) {
-            System.ComponentModel.Component result = (TComponentHelper.FindComponent(this, AName));
-            return result;
+            return (TComponentHelper.FindComponent(this, AName));
         }
         public void FreeNotification(System.ComponentModel.Component AComponent) {
             TComponentHelper.FreeNotification(this, AComponent);
@@ -3562,20 +3507,16 @@ namespace Elrevia.Vcl {
             TComponentHelper.RemoveFreeNotification(this, AComponent);
         }
         public TComponentEnumerator GetEnumerator() {
-            TComponentEnumerator result = TComponentHelper.GetEnumerator(this);
-            return result;
+            return TComponentHelper.GetEnumerator(this);
         }
         public virtual System.ComponentModel.Component GetParentComponent() {
-            System.ComponentModel.Component result = (TComponentHelper.GetParentComponent(this));
-            return result;
+            return (TComponentHelper.GetParentComponent(this));
         }
         public virtual string GetNamePath() {
-            string result = TComponentHelper.GetNamePath(this);
-            return result;
+            return TComponentHelper.GetNamePath(this);
         }
         public virtual bool HasParent() {
-            bool result = TComponentHelper.HasParent(this);
-            return result;
+            return TComponentHelper.HasParent(this);
         }
         public void InsertComponent(System.ComponentModel.Component AComponent) {
             TComponentHelper.InsertComponent(this, AComponent);
@@ -3590,16 +3531,13 @@ namespace Elrevia.Vcl {
             TComponentHelper.SetSubComponent(this, IsSubComponent);
         }
         public virtual bool UpdateAction(TBasicAction Action) {
-            bool result = TComponentHelper.UpdateAction(this, Action);
-            return result;
+            return TComponentHelper.UpdateAction(this, Action);
         }
         public bool IsImplementorOf([In] [IInterface]  System.Object I) {
-            bool result = TComponentHelper.IsImplementorOf(this, I);
-            return result;
+            return TComponentHelper.IsImplementorOf(this, I);
         }
         public bool ReferenceInterface([In] [IInterface]  object I, TOperation Operation) {
-            bool result = TComponentHelper.ReferenceInterface(this, I, Operation);
-            return result;
+            return TComponentHelper.ReferenceInterface(this, I, Operation);
         }
         public static void ChangeComponentName(System.ComponentModel.Component Instance, [In] string NewName) {
             TComponentHelper.ChangeComponentName(Instance, NewName);
@@ -3617,56 +3555,46 @@ namespace Elrevia.Vcl {
             TPersistentHelper.Assign(this, Source);
         }
         public virtual IDesignerNotify GetRootDesigner() {
-            IDesignerNotify result = (TPersistentHelper.GetRootDesigner(this));
-            return result;
+            return (TPersistentHelper.GetRootDesigner(this));
         }
         public void Free() {
             TObjectHelper.Free(this);
         }
         [return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
         public __na21253d601aa31a4612b438b ClassType() {
-            __na21253d601aa31a4612b438b result = (__na21253d601aa31a4612b438b)TObjectHelper.ClassType(this);
-            return result;
+            return (__na21253d601aa31a4612b438b)TObjectHelper.ClassType(this);
         }
         [TMethod(4u)]
         public static string ClassName(TDataSet.ae Self) {
-            string result = TObjectHelper.ClassName(Self);
-            return result;
+            return TObjectHelper.ClassName(Self);
         }
         [TMethod(4u)]
         public static bool ClassNameIs(TDataSet.ae Self, [In] string Name) {
-            bool result = TObjectHelper.ClassNameIs(Self, Name);
-            return result;
+            return TObjectHelper.ClassNameIs(Self, Name);
         }
         [TMethod(4u)]
         [return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
         public static __na21253d601aa31a4612b438b ClassParent(TDataSet.ae Self) {
-            __na21253d601aa31a4612b438b result = (__na21253d601aa31a4612b438b)TObjectHelper.ClassParent(Self);
-            return result;
+            return (__na21253d601aa31a4612b438b)TObjectHelper.ClassParent(Self);
         }
         [TMethod(4u)]
         public static System.Type ClassInfo(TDataSet.ae Self) {
-            System.Type result = TObjectHelper.ClassInfo(Self);
-            return result;
+            return TObjectHelper.ClassInfo(Self);
         }
         [TMethod(4u)]
         public static bool InheritsFrom(TDataSet.ae Self, __na21253d601aa31a4612b438b AClass) {
-            bool result = TObjectHelper.InheritsFrom(Self, AClass);
-            return result;
+            return TObjectHelper.InheritsFrom(Self, AClass);
         }
         [TMethod(4u)]
         public static System.Reflection.MemberInfo MethodAddress(TDataSet.ae Self, [In] string AName) {
-            System.Reflection.MemberInfo result = TObjectHelper.MethodAddress(Self, AName);
-            return result;
+            return TObjectHelper.MethodAddress(Self, AName);
         }
         [TMethod(4u)]
         public static string MethodName(TDataSet.ae Self, System.Reflection.MemberInfo ACode) {
-            string result = TObjectHelper.MethodName(Self, ACode);
-            return result;
+            return TObjectHelper.MethodName(Self, ACode);
         }
         public object FieldAddress([In] string AName) {
-            object result = TObjectHelper.FieldAddress(this, AName);
-            return result;
+            return TObjectHelper.FieldAddress(this, AName);
         }
         public void Dispatch(ref object Message) {
             TObjectHelper.Dispatch(this, ref(Message));
@@ -3865,9 +3793,9 @@ namespace Elrevia.Vcl {
                     Self.UpdateCursorPos();
                 }
                 {
-                    int stop41 = (((TList)(Self.FNestedDataSets)).Count - 1);
+                    int stop41 = (Self.FNestedDataSets.Count - 1);
                     for (int I = 0; I <= stop41; I ++) {
-                        TDataSet NestedDataSet = ((TList)(Self.FNestedDataSets)).get_Items(I) as TDataSet;
+                        TDataSet NestedDataSet = (Self.FNestedDataSets).get_Items(I) as TDataSet;
                         if ((NestedDataSet.Active)) {
                             NestedDataSet.DataEvent(TDataEvent.deParentScroll, null);
                         }
@@ -3876,9 +3804,9 @@ namespace Elrevia.Vcl {
             }
             if ((Self.State == TDataSetState.dsBlockRead)) {
                 {
-                    int stop42 = (((TList)(Self.FDataSources)).Count - 1);
+                    int stop42 = (Self.FDataSources.Count - 1);
                     for (int I = 0; I <= stop42; I ++) {
-                        (((TList)(Self.FDataSources)).get_Items(I) as TDataSource).NotifyLinkTypes(p.Event, p.Info, false);
+                        (Self.FDataSources.get_Items(I) as TDataSource).NotifyLinkTypes(p.Event, p.Info, false);
                     }
                 }
             }
@@ -3886,9 +3814,9 @@ namespace Elrevia.Vcl {
         private static void CheckNestedBrowseMode([In] TDataSet Self) {
             if ((Self.FNestedDataSets != null)) {
                 {
-                    int stop43 = (((TList)(Self.FNestedDataSets)).Count - 1);
+                    int stop43 = (Self.FNestedDataSets.Count - 1);
                     for (int I = 0; I <= stop43; I ++) {
-                        TDataSet NestedDataSet = ((TList)(Self.FNestedDataSets)).get_Items(I) as TDataSet;
+                        TDataSet NestedDataSet = (Self.FNestedDataSets).get_Items(I) as TDataSet;
                         if (NestedDataSet.Active) {
                             NestedDataSet.CheckBrowseMode();
                         }
@@ -3913,9 +3841,9 @@ namespace Elrevia.Vcl {
         private static void CancelNestedDataSets([In] TDataSet Self) {
             if ((Self.FNestedDataSets != null)) {
                 {
-                    int stop44 = (((TList)(Self.FNestedDataSets)).Count - 1);
+                    int stop44 = (Self.FNestedDataSets.Count - 1);
                     for (int I = 0; I <= stop44; I ++) {
-                        TDataSet NestedDataSet = ((TList)(Self.FNestedDataSets)).get_Items(I) as TDataSet;
+                        TDataSet NestedDataSet = (Self.FNestedDataSets).get_Items(I) as TDataSet;
                         if (NestedDataSet.Active) {
                             NestedDataSet.Cancel();
                         }
@@ -3933,8 +3861,7 @@ namespace Elrevia.Vcl {
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TDataSet).TypeHandle);
             }
             public virtual object __n44d8890f883820620ec58307(System.ComponentModel.Component AOwner) {
-                object result = (null);
-                return result;
+                return (null);
             }
             protected internal virtual void UpdateRegistry(bool Register, [In] string ClassID, [In] string ProgID) {
                 TComponentHelper.UpdateRegistry(this, Register, ClassID, ProgID);

@@ -457,9 +457,9 @@ class ClsClassLib : ClsElementLib, SciClass, SciContainer, SciTemplateEx
     // gets its members.
     try
     {
-      MemberInfo[] mthodis = myType.GetMethods(bf);
-      for (int i = 0; i < mthodis.Length; i++)
-        memberInfos.Add(mthodis[i]);
+      MemberInfo[] methods = myType.GetMethods(bf);
+      for (int i = 0; i < methods.Length; i++)
+        memberInfos.Add(methods[i]);
     }
     catch (Exception)
     {
@@ -470,9 +470,9 @@ class ClsClassLib : ClsElementLib, SciClass, SciContainer, SciTemplateEx
     // Declared only does not work for constructors - why?
     try
     {
-      ConstructorInfo[] cmis = myType.GetConstructors(bfc);
-      for (int i = 0; i < cmis.Length; i++)
-        memberInfos.Add(cmis[i]);
+      ConstructorInfo[] constructors = myType.GetConstructors(bfc);
+      for (int i = 0; i < constructors.Length; i++)
+        memberInfos.Add(constructors[i]);
     }
     catch
     {
@@ -1232,7 +1232,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return (owner as SciObject).ContainingFile;
+      return owner.ContainingFile;
     }
   }
 
@@ -1240,7 +1240,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return (owner as SciObject).ContainingScope;
+      return owner.ContainingScope;
     }
   }
 
@@ -1248,20 +1248,20 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciObject)owner).Positions;
+      return owner.Positions;
     }
   }
 
   public String GetText()
   {
-    return ((SciObject)owner).GetText();
+    return owner.GetText();
   }
 
   public bool ReadOnly
   {
     get
     {
-      return ((SciObject)owner).ReadOnly;
+      return owner.ReadOnly;
     }
   }
 
@@ -1269,7 +1269,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciObject)owner).UserData;
+      return owner.UserData;
     }
   }
 
@@ -1315,7 +1315,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciElement)owner).QualifiedName;
+      return owner.QualifiedName;
     }
   }
 
@@ -1331,7 +1331,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciElement)owner).Name;
+      return owner.Name;
     }
     set
     {
@@ -1342,7 +1342,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciElement)owner).TagList;
+      return owner.TagList;
     }
   }
 
@@ -1350,7 +1350,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciElement)owner).SciProperties;
+      return owner.SciProperties;
     }
   }
 
@@ -1358,7 +1358,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciElement)owner).DeclarationText;
+      return owner.DeclarationText;
     }
   }
 
@@ -1374,7 +1374,7 @@ class StructImplicitConstructor : SciMethod
   {
     get
     {
-      return ((SciElement)owner).TimeStamp;
+      return owner.TimeStamp;
     }
   }
 
@@ -1433,7 +1433,7 @@ class StructImplicitConstructor : SciMethod
     get
     {
       // Built from the owner's qualified name, with no parameters, e.g. "N.S" gives "N.S()".
-      return ((SciElement)owner).QualifiedName + "()";
+      return owner.QualifiedName + "()";
     }
   }
 

@@ -308,8 +308,7 @@ namespace Elrevia.Together.Diagram.Basics.Util
         public static Rectangle GetNodeBounds(Reference reference)
         {
             string bounds = ((PropertyMap)reference).getPropertyValue("bounds");
-            Rectangle rnode = createPositionsFromBounds(bounds);
-            return rnode;
+            return createPositionsFromBounds(bounds);
         }
 
         public static void Save(IDiagramElement elem)
@@ -557,10 +556,9 @@ namespace Elrevia.Together.Diagram.Basics.Util
         //Collection handling
         public static bool LoadCompartmentOrdered(Reference reference, string propSuffix)
         {
-            string strValue1 = ((PropertyMap)reference).getPropertyValue("order" + propSuffix);
+            string orderValue = ((PropertyMap)reference).getPropertyValue("order" + propSuffix);
             // A missing "order"+propSuffix property means the compartment is not ordered.
-            bool value_ordered = strValue1 != null && Convert.ToBoolean(strValue1);
-            return value_ordered;
+            return orderValue != null && Convert.ToBoolean(orderValue);
         }
 
         public static void SaveCompartmentOrdered(Reference reference, string propSuffix, bool value)

@@ -126,30 +126,30 @@ namespace Elrevia.Together.Diagram.Core.Update
 			var elementsToUpdate = new Elrevia.Together.InternalAPI.Util.Hashset();
 			IDiagramElement diagramElement = null;
 			// first delete all elements
-			Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator idEnum2 = delta.getDeletedElements();
-			while(idEnum2.MoveNext()) {
-				deleteElement(idEnum2.CurrentId, elementsToUpdate);
+			Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator deletedIds = delta.getDeletedElements();
+			while(deletedIds.MoveNext()) {
+				deleteElement(deletedIds.CurrentId, elementsToUpdate);
 			}			
 
 			// then all new elements
-			var idEnum1 = delta.getNewElements();
-			while(idEnum1.MoveNext()) {
-				diagramElement = addElement(idEnum1.CurrentId);					
+			var newIds = delta.getNewElements();
+			while(newIds.MoveNext()) {
+				diagramElement = addElement(newIds.CurrentId);					
 				if(diagramElement != null) {
 					elementsToUpdate.Add(diagramElement.Parent);
 				}
 			}
 			
 			// then all moved elements
-			Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator idEnum = delta.getMovedElements();
+			Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator movedIds = delta.getMovedElements();
             // Moved elements are deleted here and re-added below in a second pass over the same
             // enumerator, so that every move is removed before any is re-inserted under its new
             // parent.
             Elrevia.Together.InternalAPI.Util.Hashset movedDiagramElements = new Elrevia.Together.InternalAPI.Util.Hashset();
-			while(idEnum.MoveNext()) {
-				diagramElement = diagram.getDiagramElement(idEnum.CurrentId);
+			while(movedIds.MoveNext()) {
+				diagramElement = diagram.getDiagramElement(movedIds.CurrentId);
 				movedDiagramElements.Add(diagramElement);
-				deleteElement(idEnum.CurrentId, elementsToUpdate);
+				deleteElement(movedIds.CurrentId, elementsToUpdate);
 			}
             // A link whose source or destination moved points at a removed diagram element, so it
             // is torn down and rebuilt; addElement defers it to LinksToUpdate when it is a plain
@@ -167,19 +167,19 @@ namespace Elrevia.Together.Diagram.Core.Update
                 }
             }
             
-            Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator idEnumS3 = delta.getMovedElements();
-			while(idEnumS3.MoveNext()) {
-				IDiagramElement die = addElement(idEnumS3.CurrentId);					
+            Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator readdedIds = delta.getMovedElements();
+			while(readdedIds.MoveNext()) {
+				IDiagramElement die = addElement(readdedIds.CurrentId);					
 				if(die != null) {
 					elementsToUpdate.Add(die.Parent);
 				}
 			}
 
 			// now all modified elements
-            Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator idEnum4 = delta.getChangedElements();
+            Elrevia.Together.OpenAPI3.Model.Enums.IIdEnumerator changedIds = delta.getChangedElements();
             Elrevia.Together.InternalAPI.Util.Hashset modifiedDiagramElements = new Elrevia.Together.InternalAPI.Util.Hashset();
-			while(idEnum4.MoveNext()) {
-				diagramElement = modifyElement(idEnum4.CurrentId, elementsToUpdate);
+			while(changedIds.MoveNext()) {
+				diagramElement = modifyElement(changedIds.CurrentId, elementsToUpdate);
 				if(diagramElement != null) {
                     modifiedDiagramElements.Add(diagramElement);
 					elementsToUpdate.Add(diagramElement.Parent);

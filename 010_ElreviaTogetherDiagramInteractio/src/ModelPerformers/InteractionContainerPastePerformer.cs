@@ -36,7 +36,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
                 if (refEntity != null)
                 {
                     //create a new Entity at 'newParent'
-                    newEntity = ((Container)newParent).createChildEntity("Interaction Container", template);
+                    newEntity = newParent.createChildEntity("Interaction Container", template);
                     if (newEntity != null)
                     {
                         // The old-to-new id mapping is recorded before the children are pasted, so
@@ -64,7 +64,7 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             EntityEnumeration iter = newEntity.childEntities();
             while (iter.hasMoreElements())
             {
-                Entity activation = (Entity)iter.next();
+                Entity activation = iter.next();
                 string MetaClass = activation.getMetaInfo().TheRegistrationClass;
                 if ("Activation".Equals(MetaClass))
                 {

@@ -296,7 +296,7 @@ namespace Elrevia.Together.XMIExchange.elements
 		
 		private void  setStereotypeInternal(Entity rwiElement, System.String name)
 		{
-			Diagnostic.print("Setting stereotype internal " + name + " to " + ((PropertyMap)rwiElement).getPropertyValue(XMIPropertySet.NAME));
+			Diagnostic.print("Setting stereotype internal " + name + " to " + rwiElement.getPropertyValue(XMIPropertySet.NAME));
 			
 			// Any casing of interface is reduced to "interface" before mapping.
 			if ("INTERFACE".Equals(name.ToUpper()))
@@ -315,7 +315,7 @@ namespace Elrevia.Together.XMIExchange.elements
 			}
             name = getModelStereotypeValue(name);
 			// Checks first so re-applying a name adds no duplicate stereotype value.
-			if (!((PropertyMap)rwiElement).hasPropertyValue(XMIPropertySet.STEREOTYPE, name))
+			if (!rwiElement.hasPropertyValue(XMIPropertySet.STEREOTYPE, name))
 			{
 				XMIImportUtils.addPropertyThrow(rwiElement, XMIPropertySet.STEREOTYPE, name);
 			}
@@ -324,19 +324,19 @@ namespace Elrevia.Together.XMIExchange.elements
 		public static System.String getXMIStereotypeValue(System.String modelValue)
 		{
 			// Names without a mapping, and null, pass through unchanged.
-			System.String value_Renamed = (modelValue == null)?null:(System.String) ourStereotypes[modelValue];
-			if (value_Renamed != null)
+			System.String value = (modelValue == null)?null:(System.String) ourStereotypes[modelValue];
+			if (value != null)
 			{
-				return value_Renamed;
+				return value;
 			}
 			return modelValue;
 		}
 		public static System.String getModelStereotypeValue(System.String xmiValue)
 		{
-			System.String value_Renamed = (xmiValue == null)?null:(System.String) ourStereotypesReverse[xmiValue];
-			if (value_Renamed != null)
+			System.String value = (xmiValue == null)?null:(System.String) ourStereotypesReverse[xmiValue];
+			if (value != null)
 			{
-				return value_Renamed;
+				return value;
 			}
 			return xmiValue;
 		}

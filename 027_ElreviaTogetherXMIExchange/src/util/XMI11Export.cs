@@ -711,8 +711,8 @@ namespace Elrevia.Together.XMIExchange.util
 			// Uses the current count as a suffix. For example, with 3 dummy classes stored the
 			// next one is "_DummyClass3_". If a named dummy class already has that text, the ID is
 			// reused and the entry is overwritten.
-			System.Int32 num = ourDummyClasses.Count;
-			System.String uid = "_DummyClass" + num + "_";
+			System.Int32 count = ourDummyClasses.Count;
+			System.String uid = "_DummyClass" + count + "_";
 			System.String id = getElementID(uid);
 			ourDummyClasses[id] = uid;
 			return id;
@@ -1162,7 +1162,7 @@ namespace Elrevia.Together.XMIExchange.util
 							else
 							{
 								if (parent != null)
-									Diagnostic.printError(XMIInterchangeMessages.getFormattedString("xmi.export.warning.element.unsupported", elMetaclassString, elName), ((Elrevia.Together.OpenAPI3.Model.Elements.Element) parent.getModel()).getUniqueName(), el.getUniqueName());
+									Diagnostic.printError(XMIInterchangeMessages.getFormattedString("xmi.export.warning.element.unsupported", elMetaclassString, elName), parent.getModel().getUniqueName(), el.getUniqueName());
 								else
 									Diagnostic.printError(XMIInterchangeMessages.getFormattedString("xmi.export.warning.element.unsupported", elMetaclassString, elName), null, null);
 							}

@@ -128,7 +128,7 @@ namespace Elrevia.Together.XMIExchange.util
 			{
 				// A missing id is logged as an error and null returned; use storage directly with
 				// throwError false to look up quietly.
-				return ElementsStorage.instance().get_Renamed(xmiid, true);
+				return ElementsStorage.instance().get(xmiid, true);
 			}
 			catch (XMIException e)
 			{
@@ -214,15 +214,15 @@ namespace Elrevia.Together.XMIExchange.util
 						return fqn;
 					}
 					
-					Entity type2 = InterchangeUtils.findElementByFQN(typeName, anchor);
-					if (type2 == null)
+					Entity foundType = InterchangeUtils.findElementByFQN(typeName, anchor);
+					if (foundType == null)
 					{
 						// dataType may be not imortet yet
 						return typeName;
 					}
 					else
 					{
-						return InterchangeUtils.getFQN(type2);
+						return InterchangeUtils.getFQN(foundType);
 					}
 				}
 				else
@@ -321,7 +321,7 @@ namespace Elrevia.Together.XMIExchange.util
 							Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration elements = element.children();
 							if (elements.hasMoreElements())
 							{
-								((Element) elements.next()).delete();
+								elements.next().delete();
 							}
 						}
 					}

@@ -196,12 +196,12 @@ public class SourceAbstractType : SourceLightObject, SciType, SciReference, Sour
 					break;
 				case SourceTypeKind.Ordinary:
 				case SourceTypeKind.GenericParameter:
-					String tName2 = file.Helper.Characteristics.GetTypeNameEx(node);
+					String typeNameEx = file.Helper.Characteristics.GetTypeNameEx(node);
 					// A null name leaves typeName null, and lookup then returns no element instead
 					// of resolving an empty name.
-					if (tName2 != null)
+					if (typeNameEx != null)
 					{
-						typeName = string.Intern(tName2);
+						typeName = string.Intern(typeNameEx);
 						INode m = file.Helper.Characteristics.GetTypeMemberAcess(node);
 						if (m != null)
 						{
@@ -340,8 +340,7 @@ public class SourceAbstractType : SourceLightObject, SciType, SciReference, Sour
 			{
 				return new SciTextPositions(0, 0);
 			}
-			SciTextPositions tp = file.Helper.Characteristics.GetPositions(node);
-			return tp;
+			return file.Helper.Characteristics.GetPositions(node);
 		}
 	}
 
@@ -370,8 +369,7 @@ public class SourceAbstractType : SourceLightObject, SciType, SciReference, Sour
 		get
 		{
 			INode sourceTypeNode = GetTypedNode();
-			bool isSet = file.Helper.Characteristics.GetTypeNode(sourceTypeNode) != null;
-			return isSet;
+			return file.Helper.Characteristics.GetTypeNode(sourceTypeNode) != null;
 		}
 	}
 
@@ -428,12 +426,11 @@ public class SourceAbstractType : SourceLightObject, SciType, SciReference, Sour
 				case SourceTypeKind.Pointer:
 				case SourceTypeKind.Nulable:
 				{
-					INode ret = file.Helper.Characteristics.GetTypeBase(n);
-					return ret;
+					return file.Helper.Characteristics.GetTypeBase(n);
 				}
 				case SourceTypeKind.ParametrizedType:
 				{
-					if ((object)child == memberAccess)
+					if (child == memberAccess)
 					{
 						return file.Helper.Characteristics.GetTypeMemberAcess(n);
 					}
@@ -975,7 +972,7 @@ public class SourceAbstractType : SourceLightObject, SciType, SciReference, Sour
 				case SourceTypeKind.Array:
 				case SourceTypeKind.Pointer:
 				{
-					return (SciType)parameters[0];
+					return parameters[0];
 				}
 				default:
 					return null;

@@ -303,7 +303,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 			string text = this.GetTextToPaste(SciElementKind.None);
 			// The copy is produced by re-parsing this part's text as a new class and taking its
 			// first part.
-			return (SourceClassPart)((SourceClass)this.file.project.GetGenericFactory().NewClass(text)).classParts[0]; 
+			return ((SourceClass)this.file.project.GetGenericFactory().NewClass(text)).classParts[0]; 
 		}
 
 		public override void CloneTo(SourceObject obj)
@@ -318,7 +318,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 		
 		protected void CloneChildsTo(SourceClassPart clone, SourceFile file){
 			foreach (SourceInheritance inh in this.inheritances)	
-				clone.inheritances.Add(inh.CloneTo(file, (SourceObject)clone));			
+				clone.inheritances.Add(inh.CloneTo(file, clone));			
 		}
 
 		internal bool CanSetName(string newName)
@@ -437,20 +437,20 @@ namespace Elrevia.SCI.Impl.Common.Source
 		
 		protected internal virtual SciInheritance PasteInheritance(SciObject obj, SciObject anchor, bool before, bool isImplements){
 			using(IFileUpdater updater = file.GetUpdater()){
-				SourceInheritance si2 = (SourceInheritance)((SourceInheritance)obj).CloneTo(file, this);
+				SourceInheritance pastedInheritance = (SourceInheritance)((SourceInheritance)obj).CloneTo(file, this);
 				INode rootNode = updater.Get(this);
 				string text = file.Helper.LanguageType.ConvertToLanguage((SciReference)obj, this);
 				string fromAlias = ((SciProject)this.file.project).GetLanguageHelper().GetAliasByQN(text);
 				// When no alias differs from the qualified name, the short name is used only if it
 				// resolves to the same element from this part. Otherwise the alias is used.
 				if(text == fromAlias) {
-					SciElement el = ((SciReference)(SciInheritance)obj).ReferencedElement;
+					SciElement el = ((SciInheritance)obj).ReferencedElement;
 					if(el != null) {
 						int lastDot = text.LastIndexOf('.');
 						if(lastDot > 0) {
 							string wn =  text.Substring(lastDot + 1);
-							SciElement el2 = this.file.Helper.ResolveInheritance(wn, this);
-							if(el2 == el) {
+							SciElement shortNameElement = this.file.Helper.ResolveInheritance(wn, this);
+							if(shortNameElement == el) {
 								text = wn;
 							}
 						}
@@ -464,11 +464,11 @@ namespace Elrevia.SCI.Impl.Common.Source
 				// Implemented interfaces are appended, while an extends entry goes to the front of
 				// the list, so the base type stays first.
 				if(isImplements)
-					inheritances.Add(si2);
+					inheritances.Add(pastedInheritance);
 				else
-					inheritances.AddFist(si2);
-				si2.FixAdded();
-				return si2;
+					inheritances.AddFist(pastedInheritance);
+				pastedInheritance.FixAdded();
+				return pastedInheritance;
 			}
 		}
 
@@ -487,7 +487,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 					SciElementKind elementKind = ((SciElement)element).Kind;
 					if(elementKind == SciElementKind.NestedClass || elementKind == SciElementKind.NestedInterface)
 						textToPaste = AddTypePreffix(textToPaste);
-					pastedElement = (SourceElement)element.CloneTo(file, (SourceObject)this);
+					pastedElement = (SourceElement)element.CloneTo(file, this);
 					INode rootNode = updater.Get(this);
 					int at = file.Helper.Write.GetDefaultPositionToPasteTo(rootNode);
 					updater.Replace(at, at, textToPaste+"\n");
@@ -504,7 +504,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 			
 			// Non-element objects take the same paste path, using an explicit try/finally. A
 			// pasted class part also gets its doc tags copied under a separate updater.
-			IFileUpdater updater2 = file.GetUpdater();
+			IFileUpdater pasteUpdater = file.GetUpdater();
 			
 			SourceObject source;
 			SourceObject clone;
@@ -514,24 +514,24 @@ namespace Elrevia.SCI.Impl.Common.Source
 				if(source is SourceClassPart)
 					textToPaste = AddTypePreffix(textToPaste);
 				clone = source.CloneTo(file, this);
-				INode rootNode = updater2.Get(this);
+				INode rootNode = pasteUpdater.Get(this);
 				int at = file.Helper.Write.GetDefaultPositionToPasteTo(rootNode);
-				updater2.Replace(at, at, textToPaste+"\n");
+				pasteUpdater.Replace(at, at, textToPaste+"\n");
 				childs.Add(clone);
-				updater2.AddToAdjustList(clone);
+				pasteUpdater.AddToAdjustList(clone);
 			}
 			finally {
-				if(updater2 != null)
-					updater2.Dispose();
+				if(pasteUpdater != null)
+					pasteUpdater.Dispose();
 			}
 			if(clone is SourceClassPart){
-				IFileUpdater updater3 = file.GetUpdater();
+				IFileUpdater tagUpdater = file.GetUpdater();
 				try {
 					((SourceClassPart)clone).tagList.SetTextExternal(((SourceClassPart)obj).tagList.GetText());
 				}
 				finally {
-					if(updater3 != null)
-						updater3.Dispose();
+					if(tagUpdater != null)
+						tagUpdater.Dispose();
 				}
 			}
 			return clone;

@@ -62,9 +62,9 @@ public class SourceUpdater :
     foreach (Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, IList, INode> t in phase_II_front)
     {
       IList list = AlgUtil.Map(AlgUtil.Filter(t.list, Filters.MEMBER), SourceUpdater.SOURCE_SIGNATURE);
-      IList list2 = AlgUtil.Map2(this.GetChilds_Phase_II(t.second, file.Helper), SourceUpdater.NODE_SIGNATURE, t.first);
+      IList newChilds = AlgUtil.Map2(this.GetChilds_Phase_II(t.second, file.Helper), SourceUpdater.NODE_SIGNATURE, t.first);
       int index = 0;
-      foreach (Elrevia.SCI.Impl.Common.Tuples.T<INode, string> nodetuple in list2)
+      foreach (Elrevia.SCI.Impl.Common.Tuples.T<INode, string> nodetuple in newChilds)
       {
         string str = nodetuple.t2;
         // Children with a null signature are not members and are skipped, but index still advances
@@ -88,13 +88,13 @@ public class SourceUpdater :
           }
           else
           {
-            SourceElement sourceElement1 = file.Helper.IElementFactory.CreateElement(nodetuple.t1, file, t.first) as SourceElement;
+            SourceElement addedElement = file.Helper.IElementFactory.CreateElement(nodetuple.t1, file, t.first) as SourceElement;
             Childs childs = ((ChildsHolder) t.first).GetChilds();
-            childs.Insert(index, sourceElement1);
-            ((SourceMember) sourceElement1).UpdateSig();
-            if (sourceElement1 != null && pch != null)
+            childs.Insert(index, addedElement);
+            ((SourceMember) addedElement).UpdateSig();
+            if (addedElement != null && pch != null)
             {
-              pch.FixAdded(sourceElement1);
+              pch.FixAdded(addedElement);
             }
           }
         }
@@ -176,7 +176,7 @@ public class SourceUpdater :
 
   private static object GetObjectSignature(object o)
   {
-    return new Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string>((SourceObject) (SourceElement) o, ((SourceMember) o).Signature);
+    return new Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string>((SourceElement) o, ((SourceMember) o).Signature);
   }
 
   /// <summary>
@@ -217,18 +217,18 @@ public class SourceUpdater :
     if (oldNode_.GetChilds() is LazyChilds && !((LazyChilds) oldNode_.GetChilds()).IsFiled())
       return;
     IList oldChilds = AlgUtil.Map(this.GetChilds_Phase_I(oldNode_), SourceUpdater.SOURCE_NAME);
-    IList list1 = AlgUtil.Map2(this.GetChilds_Phase_I(newNode, file.Helper), SourceUpdater.NODE_NAME, file.Helper);
+    IList newChilds = AlgUtil.Map2(this.GetChilds_Phase_I(newNode, file.Helper), SourceUpdater.NODE_NAME, file.Helper);
     SourceObject oldNode = oldNode_ as SourceObject;
     if (oldNode != null && this.isPhase_I_to_II_front(oldNode))
     {
-      IList list2 = oldNode_.GetChilds().AsCollection as IList;
-      phase_II_front.Add(new Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, IList, INode>(oldNode, list2, newNode));
-      AlgUtil.Map(AlgUtil.Filter(list2, Filters.MEMBER), SourceUpdater.SOURCE_SIGNATURE);
+      IList childList = oldNode_.GetChilds().AsCollection as IList;
+      phase_II_front.Add(new Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, IList, INode>(oldNode, childList, newNode));
+      AlgUtil.Map(AlgUtil.Filter(childList, Filters.MEMBER), SourceUpdater.SOURCE_SIGNATURE);
     }
     // Children are cleared and re-added in new-tree order; oldChilds keeps the unmatched
     // leftovers, which are deleted at the end.
     oldNode_.GetChilds().DropChilds();
-    foreach (Elrevia.SCI.Impl.Common.Tuples.T<INode, string> t in list1)
+    foreach (Elrevia.SCI.Impl.Common.Tuples.T<INode, string> t in newChilds)
     {
       string str = t.t2;
       Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> tt = this.Find(oldChilds, str);
@@ -246,9 +246,9 @@ public class SourceUpdater :
           ns = ((SourceClassPart) tt.t1).GetCorrespondingClass();
         if (ns != null && pch != null)
           pch.FixChanged(ns);
-        ChildsHolder oldNode_1 = tt.t1 as ChildsHolder;
-        if (oldNode_1 != null)
-          this.Phase_I(oldNode_1, t.t1, phase_II_front, file, pch);
+        ChildsHolder childHolder = tt.t1 as ChildsHolder;
+        if (childHolder != null)
+          this.Phase_I(childHolder, t.t1, phase_II_front, file, pch);
       }
       else
       {
@@ -268,9 +268,9 @@ public class SourceUpdater :
         }
         else if (ns != null && pch != null)
           pch.FixAdded(ns);
-        ChildsHolder oldNode_1 = sourceObject as ChildsHolder;
-        if (oldNode_1 != null)
-          this.Phase_I(oldNode_1, t.t1, phase_II_front, file, pch);
+        ChildsHolder childHolder = sourceObject as ChildsHolder;
+        if (childHolder != null)
+          this.Phase_I(childHolder, t.t1, phase_II_front, file, pch);
       }
     }
     foreach (Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> t in (IEnumerable) oldChilds)
@@ -317,7 +317,7 @@ public class SourceUpdater :
     if (node == null)
       return new ArrayList();
     if (helper.Identification.isClass(node))
-      return AlgUtil.FilterNot<INode>((IEnumerable) helper.ChildPerformer.Class(node), new AlgUtil.To<INode, bool>(helper.Identification.isMember));
+      return AlgUtil.FilterNot<INode>(helper.ChildPerformer.Class(node), new AlgUtil.To<INode, bool>(helper.Identification.isMember));
     if (helper.Identification.isFileOrNamespace(node))
       return helper.ChildPerformer.FileOrNamespaceElements(node);
     return null;
@@ -326,7 +326,7 @@ public class SourceUpdater :
   private ArrayList GetChilds_Phase_I(ChildsHolder oldNode)
   {
     ArrayList arrayList = new ArrayList();
-    foreach (object obj in AlgUtil.Filter((IEnumerable) oldNode.GetChilds(), Filters.NOTMEMBER))
+    foreach (object obj in AlgUtil.Filter(oldNode.GetChilds(), Filters.NOTMEMBER))
       arrayList.Add(obj);
     return arrayList;
   }

@@ -600,9 +600,9 @@ namespace Elrevia.Together.ModelPerformers.Basics
                 }
 
                 SciGenericFactory factory = parent.Project.GetGenericFactory();
-                SciObject method2 = factory.NewMember(declaration, parent);
-                if (method2 != null && parent.CanPaste(method2, null, false)) {
-                    newMethod = parent.Paste(method2, null, false) as SciMethod;
+                SciObject operatorMember = factory.NewMember(declaration, parent);
+                if (operatorMember != null && parent.CanPaste(operatorMember, null, false)) {
+                    newMethod = parent.Paste(operatorMember, null, false) as SciMethod;
                 }
             } catch (Exception e)
             {
@@ -835,22 +835,22 @@ namespace Elrevia.Together.ModelPerformers.Basics
     /// </summary>
     public static void SortProperties(ArrayList propNames, ArrayList propValues, Hashtable propMap)
     {
-        Hashtable temp = propMap.Clone() as Hashtable;
-        AddProperty( "$name", propNames, propValues, temp );
-        AddProperty( "$elementType", propNames, propValues, temp );
-        AddProperty( "$typeName", propNames, propValues, temp );
-        AddProperty( "$shortType", propNames, propValues, temp );
-        AddProperty( "$TypeRefElement", propNames, propValues, temp );
-        AddProperty( "$ReturnTypeName", propNames, propValues, temp );
-        AddProperty( "$ReturnTypeRefElement", propNames, propValues, temp );
-        AddProperty( "$abstract", propNames, propValues, temp );
-        AddProperty( "@Static", propNames, propValues, temp );
-        AddProperty( "$Const", propNames, propValues, temp );
-        AddProperty( "$Virtual", propNames, propValues, temp );
-        AddProperty( "$ReadOnlyModifier", propNames, propValues, temp );
-        AddProperty( "$InitialValue", propNames, propValues, temp );
+        Hashtable remaining = propMap.Clone() as Hashtable;
+        AddProperty( "$name", propNames, propValues, remaining );
+        AddProperty( "$elementType", propNames, propValues, remaining );
+        AddProperty( "$typeName", propNames, propValues, remaining );
+        AddProperty( "$shortType", propNames, propValues, remaining );
+        AddProperty( "$TypeRefElement", propNames, propValues, remaining );
+        AddProperty( "$ReturnTypeName", propNames, propValues, remaining );
+        AddProperty( "$ReturnTypeRefElement", propNames, propValues, remaining );
+        AddProperty( "$abstract", propNames, propValues, remaining );
+        AddProperty( "@Static", propNames, propValues, remaining );
+        AddProperty( "$Const", propNames, propValues, remaining );
+        AddProperty( "$Virtual", propNames, propValues, remaining );
+        AddProperty( "$ReadOnlyModifier", propNames, propValues, remaining );
+        AddProperty( "$InitialValue", propNames, propValues, remaining );
 
-        IDictionaryEnumerator enumerator = temp.GetEnumerator();
+        IDictionaryEnumerator enumerator = remaining.GetEnumerator();
         while (enumerator.MoveNext())
         {
             propNames.Add(enumerator.Key);
@@ -1501,16 +1501,16 @@ namespace Elrevia.Together.ModelPerformers.Basics
       // Results are cached per input string in a static table that never shrinks, so every
       // distinct key passed here stays in memory for the life of the process. Example:
       // "@$clientQualifier" becomes "clientQualifier" and the pair is stored.
-      string ws2 = ourQuick2xml [sSource] as string;
-      if (ws2 == null)
+      string xmlName = ourQuick2xml [sSource] as string;
+      if (xmlName == null)
       {
         // Only '@' and '$' are stripped, because doc-comment tag names cannot carry them. All
         // other characters pass through unchanged.
-        ws2 = sSource.Replace("@", "");
-        ws2 = ws2.Replace("$", "");
-        ourQuick2xml [sSource] = ws2;
+        xmlName = sSource.Replace("@", "");
+        xmlName = xmlName.Replace("$", "");
+        ourQuick2xml [sSource] = xmlName;
       }
-      return ws2;
+      return xmlName;
     }
 
     public static string EscapeString(string sSource)
@@ -1558,8 +1558,7 @@ namespace Elrevia.Together.ModelPerformers.Basics
 
     public static SciElement FindDependencyLinkPropertyStorage(Element link)
     {
-        SciElement sciLink = SciHelper.FindSciElement(link);
-        return sciLink;
+        return SciHelper.FindSciElement(link);
     }
 
     public static bool IsAutoDependencyLink(Element link)
@@ -2328,8 +2327,7 @@ namespace Elrevia.Together.ModelPerformers.Basics
         string qualName = ns.QualifiedName;
         // Example: namespace "A.B" under "root" on Windows gives "root\A\B".
         string relativePath = qualName.Replace( ".", System.IO.Path.DirectorySeparatorChar.ToString() );
-        string folder = System.IO.Path.Combine( projectFolder, relativePath );
-        return folder;
+        return System.IO.Path.Combine( projectFolder, relativePath );
         
     }
 
@@ -2761,21 +2759,21 @@ namespace Elrevia.Together.ModelPerformers.Basics
     public static string GetTypeReferencedElement(SciType sciType)
     {
         SciElement sciTemplate = sciType.ReferencedElement;
-        Element modelElement1;
+        Element modelElement;
         if (sciTemplate is SciTemplateInstantiation)
         {
-            SciTemplate sciTmpl2 = ((SciTemplateInstantiation)sciTemplate).InstantiatedTemplate;
-            modelElement1 = SciHelper.FindModelNode(sciTmpl2);
+            SciTemplate instantiatedTemplate = ((SciTemplateInstantiation)sciTemplate).InstantiatedTemplate;
+            modelElement = SciHelper.FindModelNode(instantiatedTemplate);
         }
         else
         {
-            modelElement1 = SciHelper.FindModelNode( sciType.ReferencedElement );
+            modelElement = SciHelper.FindModelNode( sciType.ReferencedElement );
         }
-        if ( modelElement1 == null )
+        if ( modelElement == null )
         {
             return "-1";
         }
-        return modelElement1.getUniqueName().getID().ToString();
+        return modelElement.getUniqueName().getID().ToString();
     }
 
     public static bool CanSetTypeReferencedElement( SciType sciType, string type )
@@ -3030,13 +3028,13 @@ namespace Elrevia.Together.ModelPerformers.Basics
             {
                 genfactory = source.Project.GetGenericFactory();
             }
-            List<SciType> types1 = new List<SciType>();
+            List<SciType> typeArguments = new List<SciType>();
             if (types == null)
             {
                 foreach (var param in target.TemplateParameterList.Parameters)
                 {
-                    SciType sciType2 = genfactory.NewType("System.Object");
-                    types1.Add(sciType2);
+                    SciType objectType = genfactory.NewType("System.Object");
+                    typeArguments.Add(objectType);
                 }
             } else
             {
@@ -3049,8 +3047,8 @@ namespace Elrevia.Together.ModelPerformers.Basics
                     {
                         try
                         {
-                            SciType sciType3 = genfactory.NewType(type);
-                            types1.Add(sciType3);
+                            SciType parsedType = genfactory.NewType(type);
+                            typeArguments.Add(parsedType);
                         }
                         catch (Exception)
                         {
@@ -3060,14 +3058,14 @@ namespace Elrevia.Together.ModelPerformers.Basics
                     {
                         foreach (var param in target.TemplateParameterList.Parameters)
                         {
-                            SciType sciType2 = genfactory.NewType("System.Object");
-                            types1.Add(sciType2);
+                            SciType objectType = genfactory.NewType("System.Object");
+                            typeArguments.Add(objectType);
                         }
                         break;
                     }
                 }
             }
-            return ((SciTemplateEx)target).getInstantiation(null, types1);
+            return ((SciTemplateEx)target).getInstantiation(null, typeArguments);
         }
 
         internal static SciTemplateInstantiation instantiateTemplate(string templateQualifiedName, SciElement anchor)

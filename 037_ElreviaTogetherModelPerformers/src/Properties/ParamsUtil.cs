@@ -27,18 +27,18 @@ namespace Elrevia.Together.ModelPerformers.Properties {
     /// Dispatches on the master's runtime type; a master that is neither a delegate nor a function
     /// is left alone.
     /// </summary>
-    public static void syncParameterList2(SciObject master, SciFunction getter, SciFunction setter) {
+    public static void syncAccessorParameterLists(SciObject master, SciFunction getter, SciFunction setter) {
         SciDelegate sciDelegate = master as SciDelegate;
         if (sciDelegate != null) {
-            ParamsUtil.syncParameterList3(sciDelegate, getter, setter);
+            ParamsUtil.syncAccessorParameterLists(sciDelegate, getter, setter);
             return;
         }
         SciFunction sciFunction = master as SciFunction;
         if (sciFunction != null)
-            ParamsUtil.syncParameterList3(sciFunction, getter, setter);
+            ParamsUtil.syncAccessorParameterLists(sciFunction, getter, setter);
     }
 
-    private static void syncParameterList3(SciFunction master, SciFunction getter, SciFunction setter) {
+    private static void syncAccessorParameterLists(SciFunction master, SciFunction getter, SciFunction setter) {
       string getterParamText = master.ParameterList.Text;
       if (getter != null) {
         getter.ParameterList.Text = getterParamText;
@@ -54,7 +54,7 @@ namespace Elrevia.Together.ModelPerformers.Properties {
       }
     }
 
-    public static void syncParameterList3(SciDelegate master, SciFunction getter, SciFunction setter) {
+    public static void syncAccessorParameterLists(SciDelegate master, SciFunction getter, SciFunction setter) {
       string getterParamText = master.ParameterList.Text;
       if (getter != null) {
         getter.ParameterList.Text = getterParamText;
@@ -77,17 +77,17 @@ namespace Elrevia.Together.ModelPerformers.Properties {
     /// Types are compared by referenced element text where resolved, otherwise by raw reference
     /// text.
     /// </summary>
-    public static bool isAGoodGetter(SciFunction property, SciFunction hmm) {
-      return (getReferenceText(property.ReturnType) == getReferenceText(hmm.ReturnType));
+    public static bool isAGoodGetter(SciFunction property, SciFunction getter) {
+      return (getReferenceText(property.ReturnType) == getReferenceText(getter.ReturnType));
     }
     /// <summary>
     /// A setter is good only if its last parameter's type matches the property's return type; a
     /// setter with no parameters never is.
     /// </summary>
-    public static bool isAGoodSetter(SciFunction property, SciFunction hmm) {
+    public static bool isAGoodSetter(SciFunction property, SciFunction setter) {
       bool ret = false;
       SciParameter lastPar = null;
-      foreach (SciParameter par in hmm.ParameterList.Parameters) {
+      foreach (SciParameter par in setter.ParameterList.Parameters) {
         lastPar = par;
       }
       if (lastPar != null) {

@@ -225,7 +225,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     string st = Token.DelphiData[i].entry;
                     if (test(st, m_pos))
                     {
-                        TokenType t = Token.DelphiData[i].i;
+                        TokenType t = Token.DelphiData[i].type;
                         if (t == TokenType.SEMICOLON)
                             handleNamespace = false;
 
@@ -377,17 +377,17 @@ namespace Branetec.Modeling.Formatter.Delphi
                 // Codes 101–200 and 201–300 both use keyword capitalization, and 301–500 uses the
                 // other-words setting. Codes of 501 and above, or below 101 but not 0, are
                 // returned as written.
-                if (kw >= 101)
+                if (kw >= Token.reserved_offset)
                 {
-                    if (kw < 201)
+                    if (kw < Token.directives_offset)
                     {
                         return convertCapitalization(Options.KeywordsCapitalization, text, true);
                     }
-                    if (kw < 301)
+                    if (kw < Token.additional_offset)
                     {
                         return convertCapitalization(Options.KeywordsCapitalization, text, true);
                     }
-                    if (kw < 501)
+                    if (kw < Token.preproc_offset)
                     {
                         return convertCapitalization(Options.OtherWordsCapitalization, text, true);
                     }
@@ -412,7 +412,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 int kw = tok.keyWord;
                 // Directive words are WORD tokens with codes 201–300, not the DIRECTIVE tokens
                 // that nextDirective builds.
-                if (tok.type == TokenType.WORD && kw >= 201 && kw < 301)
+                if (tok.type == TokenType.WORD && kw >= Token.directives_offset && kw < Token.additional_offset)
                     return true;
             }
 
@@ -783,18 +783,18 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     if (Token.delphiKeyWordData[i].entry.Equals(text_low))
                     {
-                        t.keyWord = Token.delphiKeyWordData[i].i;
+                        t.keyWord = Token.delphiKeyWordData[i].id;
 
                         // Keyword 104 switches on asm mode; from here until it ends, every token
                         // built is marked ASM_COMMENT.
-                        if (t.keyWord == 104)
+                        if (t.keyWord == Token.ASM)
                         {
                             current1.asmCode = true;
                             t.commentType = CommentType.ASM_COMMENT;
                             t.type = TokenType.ASM_START;
                             t.statementType = Statement.ASM;
                         }
-                        else if (t.keyWord == 116 && current1.asmCode && t.prevToken.type != TokenType.ADDRESS)
+                        else if (t.keyWord == Token.END && current1.asmCode && t.prevToken.type != TokenType.ADDRESS)
                         {
                             current1.asmCode = false;
                             t.type = TokenType.ASM_FINISH;
@@ -805,7 +805,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             }
 
             // parse unit naming
-            if (handleNamespace && t.keyWord != 146 && t.keyWord != 161 && t.keyWord != 135 && t.keyWord != 243)
+            if (handleNamespace && t.keyWord != Token.PROGRAM && t.keyWord != Token.UNIT && t.keyWord != Token.LIBRARY && t.keyWord != Token.DEPRECATED)
             {
                 if (!namespaces.ContainsKey(text_low))
                     namespaces[text_low] = text;
@@ -816,7 +816,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             // later ones do not start recording again.
             if (!namespaceHandled)
             {
-                if (t.keyWord == 146 || t.keyWord == 161 || t.keyWord == 135)
+                if (t.keyWord == Token.PROGRAM || t.keyWord == Token.UNIT || t.keyWord == Token.LIBRARY)
                 {
                     handleNamespace = true;
                     namespaceHandled = true;
@@ -1072,15 +1072,15 @@ namespace Branetec.Modeling.Formatter.Delphi
             {
                 // Any entry whose code is 510 matches regardless of text, so a directive that
                 // matches nothing earlier in the table takes the first 510 entry's code.
-                if (Token.preprocData[i].entry.Equals(text_low) || Token.preprocData[i].i == 510)
+                if (Token.preprocData[i].entry.Equals(text_low) || Token.preprocData[i].id == Token.D_OTHER)
                 {
-                    t.keyWord = Token.preprocData[i].i;
+                    t.keyWord = Token.preprocData[i].id;
 
                     int cur_kw = t.keyWord;
                     // 501 saves the bracket, comment and asm state so that later 502 or 503
                     // directives can restore it; each branch then tokenizes from the same starting
                     // state.
-                    if (cur_kw == 501)
+                    if (cur_kw == Token.D_IF)
                     {
                         m_cur.Push(current1.Clone() as Current1);
                         break;
@@ -1089,19 +1089,19 @@ namespace Branetec.Modeling.Formatter.Delphi
                     {
                         break;
                     }
-                    else if (cur_kw == 502)
+                    else if (cur_kw == Token.D_ELSE)
                     {
                         // A clone is taken so that tokenizing this branch does not alter the saved
                         // state still needed by a later 503 or by 504.
                         current1 = m_cur.Peek().Clone() as Current1;
                         break;
                     }
-                    else if (cur_kw == 503)
+                    else if (cur_kw == Token.D_ELIF)
                     {
                         current1 = m_cur.Peek().Clone() as Current1;
                         break;
                     }
-                    else if (cur_kw == 504)
+                    else if (cur_kw == Token.D_ENDIF)
                     {
                         // 504 only discards the saved state; the state reached at the end of the
                         // last branch stays current.

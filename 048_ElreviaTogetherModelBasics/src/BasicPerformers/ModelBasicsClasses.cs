@@ -107,7 +107,7 @@ namespace Elrevia.Together.ModelBasics.BasicPerformers
 					}
 				}
 			}
-			((PropertyCache)(object)entity).ClearPropertyCache(null, true);
+			((PropertyCache)entity).ClearPropertyCache(null, true);
 		}
 
 		protected string getLocalizedMetaclassName(string regClass)
@@ -643,8 +643,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers.Adapters
 
 		public override bool canSetParameterValue(string uin)
 		{
-			bool ret = false;
-			return ret;
+			return false;
 		}
 
 		public override string ParameterConstraintText

@@ -106,7 +106,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 		protected override Size getOptimizedPreferredSize(Size size)
 		{
 			Size result = base.getOptimizedPreferredSize(size);
-			int num = 0;
+			int widestDecorator = 0;
 			if (base.Decorators != null)
 			{
 				IDictionaryEnumerator enumerator = (base.Decorators.GetEnumerator() as IDictionaryEnumerator);
@@ -115,11 +115,11 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 					// Only decorators whose value is true count toward the extra width.
 					if ((bool)enumerator.Value)
 					{
-						num = System.Math.Max(num, (enumerator.Key as IShapeDecorator).getBounds((IShape)this).Width);
+						widestDecorator = System.Math.Max(widestDecorator, (enumerator.Key as IShapeDecorator).getBounds(this).Width);
 					}
 				}
 			}
-			result.Width += num;
+			result.Width += widestDecorator;
 			return result;
 		}
 		public INodeShape NodeShape
@@ -414,11 +414,11 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 					myHidden = value;
 					if (myHidden)
 					{
-						this.updateEventCategory(131200);
+						this.updateEventCategory(EventCategory.INVISIBLE | ExtendedEventCategory.HIDDEN);
 					}
 					else
 					{
-						this.updateEventCategory(65600);
+						this.updateEventCategory(EventCategory.VISIBLE | ExtendedEventCategory.SHOWN);
 					}
 					this.changed();
 				}
@@ -436,11 +436,11 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes
 			}
 			if (hidden)
 			{
-				this.updateEventCategory(131072);
+				this.updateEventCategory(ExtendedEventCategory.HIDDEN);
 			}
 			else
 			{
-				this.updateEventCategory(65536);
+				this.updateEventCategory(ExtendedEventCategory.SHOWN);
 			}
 			this.changed();
 		}

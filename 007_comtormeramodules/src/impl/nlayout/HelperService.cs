@@ -16,9 +16,9 @@ namespace com.tormera.modules.impl.nlayout
 	/// </summary>
 	public abstract class HelperService
 	{
-		private const sbyte EDGE_HELPER = (sbyte) (0);
-		private const sbyte VERTEX_HELPER = (sbyte) (1);
-		private const sbyte LABEL_HELPER = (sbyte) (2);
+		private const sbyte EDGE_HELPER = 0;
+		private const sbyte VERTEX_HELPER = 1;
+		private const sbyte LABEL_HELPER = 2;
 		
 		/// <summary>
 		/// Filled lazily by the properties below; there is no locking, so two threads reaching a
@@ -86,7 +86,7 @@ namespace com.tormera.modules.impl.nlayout
 				{
 					// Only the first registered service is tried; a failed creation returns null
 					// and falls through to the default.
-					ourEdgeHelper = (EdgeHelper) instanciateHelper((com.tormera.modules.nlayout.LService) iterator.Current, (sbyte) 0);
+					ourEdgeHelper = (EdgeHelper) instanciateHelper((com.tormera.modules.nlayout.LService) iterator.Current, EDGE_HELPER);
 				}
 			}
 			catch (NullPointerException)
@@ -107,7 +107,7 @@ namespace com.tormera.modules.impl.nlayout
 				System.Collections.IEnumerator iterator = LayoutAccess.ServiceManager.services(typeof(VertexHelper));
 				if (iterator.MoveNext())
 				{
-					ourVertexHelper = (VertexHelper) instanciateHelper((com.tormera.modules.nlayout.LService) iterator.Current, (sbyte) 1);
+					ourVertexHelper = (VertexHelper) instanciateHelper((com.tormera.modules.nlayout.LService) iterator.Current, VERTEX_HELPER);
 				}
 			}
 			catch (NullPointerException)
@@ -127,7 +127,7 @@ namespace com.tormera.modules.impl.nlayout
 				System.Collections.IEnumerator iterator = LayoutAccess.ServiceManager.services(typeof(LabelHelper));
 				if (iterator.MoveNext())
 				{
-					ourLabelHelper = (LabelHelper) instanciateHelper((com.tormera.modules.nlayout.LService) iterator.Current, (sbyte) 2);
+					ourLabelHelper = (LabelHelper) instanciateHelper((com.tormera.modules.nlayout.LService) iterator.Current, LABEL_HELPER);
 				}
 			}
 			catch (NullPointerException)
@@ -151,7 +151,7 @@ namespace com.tormera.modules.impl.nlayout
 				return null;
 			}
 			
-			System.Object obj = null;
+			System.Object helperInstance = null;
 			try
 			{
 				if (helper == EDGE_HELPER)
@@ -162,7 +162,7 @@ namespace com.tormera.modules.impl.nlayout
 						// assembly can be created.
 						myLoadedEdgeHelperServiceClass = service.ServiceClass;
 					}
-					obj = System.Activator.CreateInstance(myLoadedEdgeHelperServiceClass);
+					helperInstance = System.Activator.CreateInstance(myLoadedEdgeHelperServiceClass);
 				}
 				else if (helper == VERTEX_HELPER)
 				{
@@ -170,7 +170,7 @@ namespace com.tormera.modules.impl.nlayout
 					{
 						myLoadedVertexHelperServiceClass = service.ServiceClass;
 					}
-					obj = System.Activator.CreateInstance(myLoadedVertexHelperServiceClass);
+					helperInstance = System.Activator.CreateInstance(myLoadedVertexHelperServiceClass);
 				}
 				else if (helper == LABEL_HELPER)
 				{
@@ -178,15 +178,15 @@ namespace com.tormera.modules.impl.nlayout
 					{
 						myLoadedLabelHelperServiceClass = service.ServiceClass;
 					}
-					obj = System.Activator.CreateInstance(myLoadedLabelHelperServiceClass);
+					helperInstance = System.Activator.CreateInstance(myLoadedLabelHelperServiceClass);
 				}
 			}
 			catch (System.Exception)
 			{
 				// instanciating failed
-				obj = null;
+				helperInstance = null;
 			}
-			return obj;
+			return helperInstance;
 		}
 	}
 }

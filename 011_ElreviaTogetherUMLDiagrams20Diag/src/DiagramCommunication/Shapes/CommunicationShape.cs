@@ -76,13 +76,13 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication
 			{
 				IDiagramElement messageElement = 
 					this.Diagram.getDiagramElement(
-						((Element)message).getUniqueName().getID());
+						message.getUniqueName().getID());
 				
 				if ( messageElement != null )
 				{
 					this.assignMessage(
 						messageElement,
-						((Link)this.ElementReference).Source == ((Link)message).Source);
+						((Link)this.ElementReference).Source == message.Source);
 				}
 			}
 		}

@@ -7,7 +7,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class DCPC : AuditRuleImpl
 	{
-		public DCPC() : base(6)
+		public DCPC() : base(EXPRESSION_GRP | DECLARATION_GRP)
 		{
 		}
 
@@ -24,11 +24,11 @@ namespace com.elrevia.sapient.audit.plugin
 		/// Only the first place a class is copied is stored; later copies keep the position already
 		/// saved.
 		/// </summary>
-		private static void setCopyable(AptType type, AptObject ref_Renamed) {
+		private static void setCopyable(AptType type, AptObject reference) {
 			if (type.Class || type.Struct) {
 				AptClass cls = type.ReferencedClass;
 				if (cls != null && cls.getAuditData(typeof(Copyable)) == null) {
-					cls.setAuditData(new Copyable(ref_Renamed.Position));
+					cls.setAuditData(new Copyable(reference.Position));
 				} 
 			}
 		}
@@ -44,7 +44,7 @@ namespace com.elrevia.sapient.audit.plugin
 		}
 		
 		static private bool isDirectInit(AptExpression expr) {
-			return expr.Kind == 137
+			return expr.Kind == AptObject_Fields.METHOD_CALL_EXPRESSION
 				&& ((AptMethodCallExpression)expr).isDirectInitCall();
 		}
 		

@@ -28,7 +28,7 @@ namespace com.elrevia.sapient.audit.plugin
 		private int maxCasts;
 		
 		/// <summary>Constructor.</summary>
-		public DTC() : base(4100)
+		public DTC() : base(DECLARATION_GRP | DATAFLOW_REQ)
 		{
 		}
 		
@@ -178,7 +178,7 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				AptType type = v.getType();
 				// Only these three type kinds get an FSA; other variables are never tracked.
-				return type.Kind == 500 || type.Kind == 502 || type.Kind == 507;
+				return type.Kind == AptObject_Fields.CLASS_TYPE || type.Kind == AptObject_Fields.INTERFACE_TYPE || type.Kind == AptObject_Fields.POINTER_TYPE;
 			}
 		}
 		

@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin
 	public class ECNHS : AuditRuleImpl
 	{
 		/// <summary>Constructor.</summary>
-		public ECNHS() : base(4097)
+		public ECNHS() : base(STATEMENT_GRP | DATAFLOW_REQ)
 		{
 		}
 		
@@ -19,7 +19,7 @@ namespace com.elrevia.sapient.audit.plugin
 			AptExpression expr = stmt.Selector;
 			AptType type = expr.Type;
 			// Kind 145 is a cast; a switch on a cast of an enum operand is analysed as that enum.
-			if (expr.Kind == 145)
+			if (expr.Kind == AptObject_Fields.IMPLICIT_CAST_EXPRESSION)
 			{
 				AptCastExpression cexpr = (AptCastExpression) expr;
 				if (cexpr.Operand.Type.Enum)
@@ -45,7 +45,7 @@ namespace com.elrevia.sapient.audit.plugin
 			bool nonEnumCaseExists = false;
 			bool[] used = null;
 			AptVariable[] constants = null;
-			int base_Renamed = 0;
+			int baseValue = 0;
 			
 			AptCaseLabel[] labels = stmt.CaseLabels;
 			for (int i = 0; i < labels.Length; i++)
@@ -58,27 +58,27 @@ namespace com.elrevia.sapient.audit.plugin
 				}
 				// Labels may come from different constant groups; a change of group is checked
 				// here.
-				EnumData tmp = EnumData.locateEnum(condition);
-				if (data != tmp)
+				EnumData caseData = EnumData.locateEnum(condition);
+				if (data != caseData)
 				{
 					if (data != null || nonEnumCaseExists)
 					{
 						// Mixing groups, or an enum group with plain values, is reported only when
 						// one of them is an arithmetic progression.
-						if (data != null && data.ArithmeticalProgression || tmp != null && tmp.ArithmeticalProgression)
+						if (data != null && data.ArithmeticalProgression || caseData != null && caseData.ArithmeticalProgression)
 						{
 							message(labels[i], "AuditECNHS.1");
 							return ;
                         }
                     }
-                    data = tmp;
+                    data = caseData;
                     if (data != null && data.ArithmeticalProgression)
                     {
                         constants = data.Constants;
                         used = new bool[constants.Length];
                         // Values are mapped to slots by subtracting the first constant's value:
                         // with base 10, value 12 marks used[2].
-                        base_Renamed = EnumData .getValue(constants[0]);
+                        baseValue = EnumData .getValue(constants[0]);
                     }
                 }
 				if (data != null)
@@ -87,7 +87,7 @@ namespace com.elrevia.sapient.audit.plugin
 					{
 						AptVariable variable = condition.ReferencedVariable;
 						int j = EnumData.getValue(variable);
-						used[j - base_Renamed] = true;
+						used[j - baseValue] = true;
 						// Duplicates also increase count, so repeated labels can hide a missing
 						// constant.
 						count++;
@@ -153,14 +153,14 @@ namespace com.elrevia.sapient.audit.plugin
 				{
 					// Literal labels are matched against constants whose initial value is a
 					// literal of equal value.
-					long value_Renamed = ((AptLiteralExpression) caseExp).LongValue;
+					long labelValue = ((AptLiteralExpression) caseExp).LongValue;
 					for (j = 0; j < constants.Length; j++)
 					{
 						AptExpression exp = constants[j].InitValue;
 						if (exp is AptLiteralExpression)
 						{
 							long value1 = ((AptLiteralExpression) exp).LongValue;
-							if (value_Renamed == value1)
+							if (labelValue == value1)
 							{
 								if (!used[j])
 								{

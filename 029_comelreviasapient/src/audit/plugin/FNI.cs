@@ -4,7 +4,7 @@ namespace com.elrevia.sapient.audit.plugin
 {
 	public class FNI : AuditRuleImpl
 	{
-		public FNI() : base(4100)
+		public FNI() : base(DECLARATION_GRP | DATAFLOW_REQ)
 		{
 		}
 		/// <summary>
@@ -41,14 +41,14 @@ namespace com.elrevia.sapient.audit.plugin
 		public override void analyzeVariable(AptVariable var)
 		{
 			// Enum fields and fields of template classes in language 32 are skipped.
-			if (var.Kind == 306)
+			if (var.Kind == AptObject_Fields.FIELD_DECLARATION)
 			{
 				if (var.getType().Enum)
 				{
 					return;
 				}
 				AptClass declaringClass = var.DeclaringClass;
-				if (declaringClass != null && declaringClass.Language == 32 && declaringClass.getTemplateParameters().Length > 0)
+				if (declaringClass != null && declaringClass.Language == AptObject_Fields.CPP_LANGUAGE && declaringClass.getTemplateParameters().Length > 0)
 				{
 					return;
 				}

@@ -33,7 +33,7 @@ namespace com.elrevia.sapient.audit.plugin
 	{
         private long maxQualifiedImports;
 		private com.elrevia.sapient.apt.AptPackage javaLangPackage;
-		public ILC():base(6)
+		public ILC():base(EXPRESSION_GRP | DECLARATION_GRP)
 		{
 		}
 		
@@ -66,9 +66,9 @@ namespace com.elrevia.sapient.audit.plugin
 			addImport(att, att.AttributeClass);
 		}
 		
-		public override void  visitInstanceofExpression(com.elrevia.sapient.apt.AptInstanceofExpression is_Renamed)
+		public override void  visitInstanceofExpression(com.elrevia.sapient.apt.AptInstanceofExpression expr)
 		{
-			addImport(is_Renamed, is_Renamed.CheckedType.ReferencedDeclaration);
+			addImport(expr, expr.CheckedType.ReferencedDeclaration);
 		}
 
 		private static readonly com.elrevia.sapient.apt.AptDeclaration[] EMPTY_IMPORT_LIST = new AptDeclaration[0];
@@ -77,7 +77,7 @@ namespace com.elrevia.sapient.audit.plugin
 		{
             // Returns a copy of the recorded set, so callers cannot change the stored coupling.
             // Order follows Hashset enumeration.
-            ILC.ImportCoupling coupling = (ILC.ImportCoupling)(object)cls.getAuditData(typeof(ILC.ImportCoupling));
+            ILC.ImportCoupling coupling = (ILC.ImportCoupling)cls.getAuditData(typeof(ILC.ImportCoupling));
 			if (coupling != null)
 			{
 				return (AptDeclaration[]) coupling.imports.ToArray(typeof(AptDeclaration));
@@ -104,7 +104,7 @@ namespace com.elrevia.sapient.audit.plugin
 			// to itself.
 			if (accessedClass != null && declaringClass != null && accessedClass != declaringClass)
 			{
-				ILC.ImportCoupling coupling = (ILC.ImportCoupling)(object)declaringClass.getAuditData(typeof(ILC.ImportCoupling));
+				ILC.ImportCoupling coupling = (ILC.ImportCoupling)declaringClass.getAuditData(typeof(ILC.ImportCoupling));
 				// Coupling data is created on first use. A class with no references keeps none and
 				// reads back as EMPTY_IMPORT_LIST.
 				if (coupling == null)
@@ -289,25 +289,25 @@ namespace com.elrevia.sapient.audit.plugin
             return (nbOfOccurences > 0);
 		}
 		
-		private void  getCouplingSet(com.elrevia.sapient.apt.AptCompilationUnit decl, Hashset setas, com.elrevia.sapient.apt.AptClass cls)
+		private void  getCouplingSet(com.elrevia.sapient.apt.AptCompilationUnit decl, Hashset couplingSet, com.elrevia.sapient.apt.AptClass cls)
 		{
-			com.elrevia.sapient.apt.AptDeclaration[] candidats = ILC.getImportCoupling(cls);
+			com.elrevia.sapient.apt.AptDeclaration[] candidates = ILC.getImportCoupling(cls);
             int i = 0;
             com.elrevia.sapient.apt.AptPackage pack;
-			for (; i < candidats.Length; i++)
+			for (; i < candidates.Length; i++)
 			{
 				// Language 1 keeps the referenced class objects. Other languages keep package
 				// qualified names, because their imports name namespaces.
-				if (decl.Language == 1)
+				if (decl.Language == com.elrevia.sapient.apt.AptObject_Fields.JAVA_LANGUAGE)
 				{
-					setas.Add(candidats[i]);
+					couplingSet.Add(candidates[i]);
 				}
 				else
 				{
-					pack = candidats[i].getPackage();
+					pack = candidates[i].getPackage();
 					if (pack != null)
 					{
-						setas.Add(candidats[i].getPackage().QualifiedName);
+						couplingSet.Add(candidates[i].getPackage().QualifiedName);
 					}
 				}
 			}
@@ -316,18 +316,18 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				// Inner classes are walked recursively, so their references count toward the
 				// file's imports.
-				this.getCouplingSet(decl, setas, inners[j]);
+				this.getCouplingSet(decl, couplingSet, inners[j]);
 			}
 		}
 		
 		private void  checkIINU(com.elrevia.sapient.apt.AptCompilationUnit decl)
 		{
-			Hashset setas = new Hashset();
+			Hashset couplingSet = new Hashset();
 			com.elrevia.sapient.apt.AptClass[] declareds = decl.Classes;
             int i = 0;
 			for (; i < declareds.Length; i++)
 			{
-				this.getCouplingSet(decl, setas, declareds[i]);
+				this.getCouplingSet(decl, couplingSet, declareds[i]);
 			}
 			com.elrevia.sapient.apt.AptImport[] importeds = decl.Imports;
             i = 0;
@@ -339,7 +339,7 @@ namespace com.elrevia.sapient.audit.plugin
 				// An imported class is unused when no class in the file references it.
 				if ((val is AptClass))
 				{
-					if (!setas.Contains(val))
+					if (!couplingSet.Contains(val))
 					{
 						uselessImport("AuditILC.4", importeds[i]);
 					}
@@ -347,8 +347,8 @@ namespace com.elrevia.sapient.audit.plugin
 				else if ((val is AptPackage)) {
 					// Under language 1, package imports are skipped here. Only namespace-style
 					// imports are checked by qualified name.
-					if(decl.Language != 1) {
-						if (!setas.Contains(val.QualifiedName))
+					if(decl.Language != com.elrevia.sapient.apt.AptObject_Fields.JAVA_LANGUAGE) {
+						if (!couplingSet.Contains(val.QualifiedName))
 						{
 							uselessImport("AuditILC.4", importeds[i]);
 						}
@@ -360,17 +360,17 @@ namespace com.elrevia.sapient.audit.plugin
 		private void  checkRDI(com.elrevia.sapient.apt.AptCompilationUnit decl, com.elrevia.sapient.apt.AptImport[] imports)
 		{
 			// Applies to language 1 only. Inner classes are not walked here, unlike in checkIINU.
-			if (decl.Language == 1)
+			if (decl.Language == com.elrevia.sapient.apt.AptObject_Fields.JAVA_LANGUAGE)
 			{
-				Hashset setas = new Hashset();
+				Hashset couplingSet = new Hashset();
 				com.elrevia.sapient.apt.AptClass[] classes = decl.Classes;
                 int i = 0;
                 int nbOfImportedClasses;
                 for(; i < classes.Length; i++) {
-					com.elrevia.sapient.apt.AptDeclaration[] candidats = ILC.getImportCoupling(classes[i]);
-					for (int j = 0; j < candidats.Length; j++)
+					com.elrevia.sapient.apt.AptDeclaration[] candidates = ILC.getImportCoupling(classes[i]);
+					for (int j = 0; j < candidates.Length; j++)
 					{
-						setas.Add(candidats[j]);
+						couplingSet.Add(candidates[j]);
 					}
 				}
                 
@@ -382,10 +382,10 @@ namespace com.elrevia.sapient.audit.plugin
 					{
 						com.elrevia.sapient.apt.AptPackage importedPackage = (com.elrevia.sapient.apt.AptPackage) imports[i].ImportedDeclaration;
 						
-						IEnumerator enum_Renamed = setas.GetEnumerator();
-						while (enum_Renamed.MoveNext())
+						IEnumerator enumerator = couplingSet.GetEnumerator();
+						while (enumerator.MoveNext())
 						{
-							com.elrevia.sapient.apt.AptClass cls = (com.elrevia.sapient.apt.AptClass) enum_Renamed.Current;
+							com.elrevia.sapient.apt.AptClass cls = (com.elrevia.sapient.apt.AptClass) enumerator.Current;
 							if (cls.getPackage() == importedPackage)
 							{
 								nbOfImportedClasses++;

@@ -21,7 +21,7 @@ namespace com.elrevia.sapient.audit.plugin
 	{
         private System.Collections.Hashtable groups = new System.Collections.Hashtable();
         private Hashset violations = new Hashset();
-		public IMCM():base(4)
+		public IMCM():base(DECLARATION_GRP)
 		{
 		}
 		
@@ -42,11 +42,11 @@ namespace com.elrevia.sapient.audit.plugin
 			// Groups are cleared after each batch, so constructors never group with methods and
 			// classes never share groups.
 			groups.Clear();
-			IEnumerator enum_Renamed = violations.GetEnumerator();
+			IEnumerator enumerator = violations.GetEnumerator();
 			MethodGroup gr;
-			while (enum_Renamed.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				gr = (MethodGroup) enum_Renamed.Current;
+				gr = (MethodGroup) enumerator.Current;
 				gr.generateMessage(msg1, msg2);
 			}
 			this.violations.Clear();
@@ -226,7 +226,7 @@ namespace com.elrevia.sapient.audit.plugin
 				}
 				if (method.Internal)
 				{
-					return (method.Language == 1) ? "package" : "internal";
+					return (method.Language == com.elrevia.sapient.apt.AptObject_Fields.JAVA_LANGUAGE) ? "package" : "internal";
 				}
 				if (method.Private)
 				{

@@ -19,11 +19,9 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				// Exactly one automaton is supplied; a new instance is built on every read of the
 				// property.
-				FSA[] array = new FSA[1];
-				int num = 0;
-				NSR.NullSuspiciousFSA nullSuspiciousFSA = new NSR.NullSuspiciousFSA(this);
-				array[num] = nullSuspiciousFSA;
-				return array;
+				FSA[] automata = new FSA[1];
+				automata[0] = new NSR.NullSuspiciousFSA(this);
+				return automata;
 			}
 		}
 		/// <summary>
@@ -43,7 +41,7 @@ namespace com.elrevia.sapient.audit.plugin
 		internal static readonly NSR.VarState undefState = new NSR.VarState(1);
 		internal static readonly NSR.VarState validState = new NSR.VarState(5);
 
-		public NSR() : base(4100)
+		public NSR() : base(DECLARATION_GRP | DATAFLOW_REQ)
 		{
 		}
 
@@ -55,25 +53,25 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				AptVariable aptVariable = (AptVariable)dictionaryEntry.Key;
 				NSR.VarState varState = (NSR.VarState)dictionaryEntry.Value;
-				object[] array = new object[]
+				object[] args = new object[]
 				{
 					aptVariable.Name
 				};
-				IAuditMessage auditMessage = this.message(aptVariable, "AuditNSR.1", array);
+				IAuditMessage auditMessage = this.message(aptVariable, "AuditNSR.1", args);
 				if (auditMessage != null)
 				{
-					int num = varState.@checked.size();
-					for (int i = 0; i < num; i++)
+					int count = varState.@checked.size();
+					for (int i = 0; i < count; i++)
 					{
 						AptObject item = (AptObject)varState.@checked.getItem(i);
 						// A check that came from an assignment is reported with its own key, so
 						// the text can differ from an explicit comparison.
-						this.message(auditMessage, item, (!(item is AptAssignmentExpression)) ? "AuditNSR.3" : "AuditNSR.6", array);
+						this.message(auditMessage, item, (!(item is AptAssignmentExpression)) ? "AuditNSR.3" : "AuditNSR.6", args);
 					}
-					num = varState.dereferenced.size();
-					for (int j = 0; j < num; j++)
+					count = varState.dereferenced.size();
+					for (int j = 0; j < count; j++)
 					{
-						this.message(auditMessage, (AptObject)varState.dereferenced.getItem(j), "AuditNSR.5", array);
+						this.message(auditMessage, (AptObject)varState.dereferenced.getItem(j), "AuditNSR.5", args);
 					}
 				}
 			}
@@ -121,7 +119,7 @@ namespace com.elrevia.sapient.audit.plugin
 					AptAssignmentExpression aptAssignmentExpression = (AptAssignmentExpression)init;
 					// An initializer whose right side is of kind 124 counts as a check, so a later
 					// dereference makes the variable suspect.
-					if (aptAssignmentExpression.RightOperand.Kind == 124)
+					if (aptAssignmentExpression.RightOperand.Kind == AptObject_Fields.AS_EXPRESSION)
 					{
 						NSR.VarState varState = new NSR.VarState(2);
 						varState.@checked = new SafeArrayList();
@@ -177,7 +175,7 @@ namespace com.elrevia.sapient.audit.plugin
 									{
 										// The unary form only applies when the condition's
 										// language is 32.
-										if (cond.Language == 32)
+										if (cond.Language == AptObject_Fields.CPP_LANGUAGE)
 										{
 											return this.unaryCheckForNull(v, state, operand.ExpressionBeforeCast, false);
 										}
@@ -196,7 +194,7 @@ namespace com.elrevia.sapient.audit.plugin
 					}
 					else
 					{
-						if (cond.Language == 32)
+						if (cond.Language == AptObject_Fields.CPP_LANGUAGE)
 						{
 							return this.unaryCheckForNull(v, state, cond.ExpressionBeforeCast, true);
 						}
@@ -236,7 +234,7 @@ namespace com.elrevia.sapient.audit.plugin
 								{
 									if (kind == 145U)
 									{
-										if (cond.Language == 32)
+										if (cond.Language == AptObject_Fields.CPP_LANGUAGE)
 										{
 											return this.unaryCheckForNull(v, state, operand.ExpressionBeforeCast, true);
 										}
@@ -255,7 +253,7 @@ namespace com.elrevia.sapient.audit.plugin
 					}
 					else
 					{
-						if (cond.Language == 32)
+						if (cond.Language == AptObject_Fields.CPP_LANGUAGE)
 						{
 							return this.unaryCheckForNull(v, state, cond.ExpressionBeforeCast, false);
 						}
@@ -298,8 +296,8 @@ namespace com.elrevia.sapient.audit.plugin
 					if (varState.@checked != null)
 					{
 						int i = 0;
-						int num = varState.@checked.size();
-						while (i < num)
+						int count = varState.@checked.size();
+						while (i < count)
 						{
 							if (varState.@checked.getItem(i) == cond)
 							{
@@ -386,8 +384,8 @@ namespace com.elrevia.sapient.audit.plugin
 						if (varState.dereferenced != null)
 						{
 							int i = 0;
-							int num = varState.dereferenced.size();
-							while (i < num)
+							int count = varState.dereferenced.size();
+							while (i < count)
 							{
 								if (varState.dereferenced.getItem(i) == obj)
 								{
@@ -433,7 +431,7 @@ namespace com.elrevia.sapient.audit.plugin
 						AptAssignmentExpression aptAssignmentExpression = (AptAssignmentExpression)obj;
 						if (this.isSimpleAccessToVariable(aptAssignmentExpression.LeftOperand, v))
 						{
-							if (aptAssignmentExpression.RightOperand.Kind == 124)
+							if (aptAssignmentExpression.RightOperand.Kind == AptObject_Fields.AS_EXPRESSION)
 							{
 								NSR.VarState varState4 = new NSR.VarState(2);
 								varState4.@checked = new SafeArrayList();

@@ -47,7 +47,7 @@ namespace com.elrevia.sapient.audit.plugin
 			return result;
 		}
 
-		public ODCM() : base(4)
+		public ODCM() : base(DECLARATION_GRP)
 		{
 		}
 
@@ -58,21 +58,21 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				if (this.mode == 0)
 				{
-					object[] array = new object[]
+					object[] args = new object[]
 					{
 						aptDeclaration
 					};
-					this.message(aptDeclaration, "AuditODCM.1", array);
+					this.message(aptDeclaration, "AuditODCM.1", args);
 				}
 				else
 				{
 					if (this.mode == 1)
 					{
-						object[] array = new object[]
+						object[] args = new object[]
 						{
 							aptDeclaration
 						};
-						this.message(aptDeclaration, "AuditODCM.2", array);
+						this.message(aptDeclaration, "AuditODCM.2", args);
 					}
 				}
 			}
@@ -146,18 +146,18 @@ namespace com.elrevia.sapient.audit.plugin
 				{
 					if (b is AptMethod)
 					{
-						AptMethod aptMethod = (AptMethod)a;
-						AptMethod aptMethod2 = (AptMethod)b;
-						if (aptMethod.Constructor)
+						AptMethod methodA = (AptMethod)a;
+						AptMethod methodB = (AptMethod)b;
+						if (methodA.Constructor)
 						{
-							if (!aptMethod2.Constructor)
+							if (!methodB.Constructor)
 							{
 								return -1;
 							}
 						}
 						else
 						{
-							if (aptMethod2.Constructor)
+							if (methodB.Constructor)
 							{
 								return 1;
 							}
@@ -186,23 +186,23 @@ namespace com.elrevia.sapient.audit.plugin
 			if (this.mode == 0)
 			{
 				AptDeclaration[] members = type.getMembers();
-				AptDeclaration[] array = new AptDeclaration[members.Length];
-				int num = 0;
+				AptDeclaration[] candidates = new AptDeclaration[members.Length];
+				int count = 0;
 				for (int i = 0; i < members.Length; i++)
 				{
 					if (members[i] is AptMethod || members[i] is AptVariable)
 					{
-						array[num] = members[i];
-						num++;
+						candidates[count] = members[i];
+						count++;
 					}
 				}
-				for (int i = 1; i < num; i++)
+				for (int i = 1; i < count; i++)
 				{
-					if (this.swapIsNeeded(array[i - 1], array[i]))
+					if (this.swapIsNeeded(candidates[i - 1], candidates[i]))
 					{
 						// The second member of the first pair out of order is reported, and only
 						// one per class.
-						return array[i];
+						return candidates[i];
 					}
 				}
 			}

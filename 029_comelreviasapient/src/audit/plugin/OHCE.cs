@@ -9,48 +9,48 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
 	public class OHCE : AuditRuleImpl
 	{
-		public OHCE() : base(4)
+		public OHCE() : base(DECLARATION_GRP)
 		{
 		}
 
 		public override void visitClass(AptClass type)
 		{
-			bool flag = false;
-			bool flag2 = false;
-			if (type.Language == 1)
+			bool definesEquals = false;
+			bool definesHashCode = false;
+			if (type.Language == AptObject_Fields.JAVA_LANGUAGE)
 			{
-				AptMethod aptMethod = type.findMethod("equals(java.lang.Object)", false);
-				flag = (aptMethod != null && aptMethod.Public);
-				AptMethod aptMethod2 = type.findMethod("hashCode()", false);
-				flag2 = (aptMethod2 != null && aptMethod2.Public);
+				AptMethod equalsMethod = type.findMethod("equals(java.lang.Object)", false);
+				definesEquals = (equalsMethod != null && equalsMethod.Public);
+				AptMethod hashCodeMethod = type.findMethod("hashCode()", false);
+				definesHashCode = (hashCodeMethod != null && hashCodeMethod.Public);
 			}
-			else if (type.Language == 2 || type.Language == 4 || (type.Language == 16 && type.DotNetLanguage) || type.Language == 8)
+			else if (type.Language == AptObject_Fields.CSHARP_LANGUAGE || type.Language == AptObject_Fields.VBNET_LANGUAGE || (type.Language == AptObject_Fields.DELPHI_LANGUAGE && type.DotNetLanguage) || type.Language == AptObject_Fields.MSIL_LANGUAGE)
 			{
-				AptMethod aptMethod3 = type.findMethod("Equals(object)", false);
+				AptMethod equalsMethod = type.findMethod("Equals(object)", false);
 				// For .NET languages a method only counts when it overrides, so a "new" Equals is
 				// not treated as a definition.
-				flag = (aptMethod3 != null && aptMethod3.Public && aptMethod3.Override);
-				AptMethod aptMethod4 = type.findMethod("GetHashCode()", false);
-				flag2 = (aptMethod4 != null && aptMethod4.Public && aptMethod4.Override);
+				definesEquals = (equalsMethod != null && equalsMethod.Public && equalsMethod.Override);
+				AptMethod hashCodeMethod = type.findMethod("GetHashCode()", false);
+				definesHashCode = (hashCodeMethod != null && hashCodeMethod.Public && hashCodeMethod.Override);
 			}
-			if (flag && !flag2)
+			if (definesEquals && !definesHashCode)
 			{
-				string key = ((type.Language == 1) ? "AuditOHCE.1.1" : "AuditOHCE.1.2");
-				object[] array = new object[]
+				string key = ((type.Language == AptObject_Fields.JAVA_LANGUAGE) ? "AuditOHCE.1.1" : "AuditOHCE.1.2");
+				object[] args = new object[]
 				{
 					type
 				};
-				this.message(type, key, array);
+				this.message(type, key, args);
 				return;
 			}
-			if (!flag && flag2)
+			if (!definesEquals && definesHashCode)
 			{
-				string key = ((type.Language == 1) ? "AuditOHCE.2.1" : "AuditOHCE.2.2");
-				object[] array = new object[]
+				string key = ((type.Language == AptObject_Fields.JAVA_LANGUAGE) ? "AuditOHCE.2.1" : "AuditOHCE.2.2");
+				object[] args = new object[]
 				{
 					type
 				};
-				this.message(type, key, array);
+				this.message(type, key, args);
 			}
 		}
 	}

@@ -9,14 +9,14 @@ namespace com.elrevia.sapient.audit.plugin
 	/// </summary>
 	public class ONE : AuditRuleImpl
 	{
-		public ONE() : base(4098)
+		public ONE() : base(EXPRESSION_GRP | DATAFLOW_REQ)
 		{
 		}
 		private void checkBinaryOperation(AptExpression expr, AptExpression left, AptExpression right)
 		{
 			AptValueDomain domain = expr.Domain;
-			AptValueDomain domain2 = left.Domain;
-			AptValueDomain domain3 = right.Domain;
+			AptValueDomain leftDomain = left.Domain;
+			AptValueDomain rightDomain = right.Domain;
 			// An expression already known to be zero is skipped, as are operations that have a
 			// constant operand.
 			if (domain == null || !Util.isZero(domain))
@@ -26,85 +26,85 @@ namespace com.elrevia.sapient.audit.plugin
 					int kind = expr.Kind;
 					switch (kind)
 					{
-					case 107:
-					case 118:
-						if (Util.isZero(domain2) || Util.isZero(domain3))
+					case AptObject_Fields.ASSIGNMENT_ADD_EXPRESSION:
+					case AptObject_Fields.ADD_EXPRESSION:
+						if (Util.isZero(leftDomain) || Util.isZero(rightDomain))
 						{
-							object[] array = new object[2];
-							array[0] = 118;
+							object[] args = new object[2];
+							args[0] = AptObject_Fields.ADD_EXPRESSION;
 							// The second argument tells which operand is the neutral one: 1 for
 							// the left, 2 for the right.
-							array[1] = ((!Util.isZero(domain2)) ? 2 : 1);
-							this.message(expr, "AuditONE.1", array);
+							args[1] = ((!Util.isZero(leftDomain)) ? 2 : 1);
+							this.message(expr, "AuditONE.1", args);
 						}
 						return;
-					case 108:
-					case 119:
-						if (Util.isZero(domain3))
+					case AptObject_Fields.ASSIGNMENT_SUB_EXPRESSION:
+					case AptObject_Fields.SUB_EXPRESSION:
+						if (Util.isZero(rightDomain))
 						{
-							object[] array = new object[]
+							object[] args = new object[]
 							{
-								119
+								AptObject_Fields.SUB_EXPRESSION
 							};
-							this.message(expr, "AuditONE.1", array);
+							this.message(expr, "AuditONE.1", args);
 						}
 						return;
-					case 109:
-					case 110:
-					case 111:
-					case 112:
-					case 113:
-					case 114:
+					case AptObject_Fields.ASSIGNMENT_SL_EXPRESSION:
+					case AptObject_Fields.ASSIGNMENT_SR_EXPRESSION:
+					case AptObject_Fields.ASSIGNMENT_BSR_EXPRESSION:
+					case AptObject_Fields.ASSIGNMENT_BAND_EXPRESSION:
+					case AptObject_Fields.ASSIGNMENT_BXOR_EXPRESSION:
+					case AptObject_Fields.ASSIGNMENT_BOR_EXPRESSION:
 						return;
-					case 104:
-					case 115:
-						if (Util.isOne(domain2) || Util.isOne(domain3))
+					case AptObject_Fields.ASSIGNMENT_MUL_EXPRESSION:
+					case AptObject_Fields.MUL_EXPRESSION:
+						if (Util.isOne(leftDomain) || Util.isOne(rightDomain))
 						{
-							object[] array = new object[2];
-							array[0] = 115;
-							array[1] = ((!Util.isOne(domain2)) ? 2 : 1);
-							this.message(expr, "AuditONE.1", array);
+							object[] args = new object[2];
+							args[0] = AptObject_Fields.MUL_EXPRESSION;
+							args[1] = ((!Util.isOne(leftDomain)) ? 2 : 1);
+							this.message(expr, "AuditONE.1", args);
 						}
 						return;
-					case 105:
-					case 116:
-					case 168:
-						if (Util.isOne(domain3))
+					case AptObject_Fields.ASSIGNMENT_DIV_EXPRESSION:
+					case AptObject_Fields.DIV_EXPRESSION:
+					case AptObject_Fields.INT_DIV_EXPRESSION:
+						if (Util.isOne(rightDomain))
 						{
-							object[] array = new object[]
+							object[] args = new object[]
 							{
-								116
+								AptObject_Fields.DIV_EXPRESSION
 							};
-							this.message(expr, "AuditONE.1", array);
+							this.message(expr, "AuditONE.1", args);
 						}
 						return;
-					case 106:
-					case 117:
-						AptIntegralDomain integralDomain = ONE.getIntegralDomain(domain2);
-						AptIntegralDomain integralDomain2 = ONE.getIntegralDomain(domain3);
+					case AptObject_Fields.ASSIGNMENT_MOD_EXPRESSION:
+					case AptObject_Fields.MOD_EXPRESSION:
+						AptIntegralDomain leftIntegral = ONE.getIntegralDomain(leftDomain);
+						AptIntegralDomain rightIntegral = ONE.getIntegralDomain(rightDomain);
 						// Flags x % y when every x has a smaller magnitude than every y. For
 						// example, x in [-2,3] with y in [5,9] always gives back x.
-						if (integralDomain != null && integralDomain2 != null && !integralDomain.isEmpty() && !integralDomain2.isEmpty() && ((integralDomain2.LowValue > 0L && integralDomain.HighValue < integralDomain2.LowValue && integralDomain.LowValue > -integralDomain2.LowValue) || (integralDomain2.HighValue < 0L && (-integralDomain.HighValue > integralDomain2.HighValue && integralDomain.LowValue > integralDomain2.HighValue))))
+						if (leftIntegral != null && rightIntegral != null && !leftIntegral.isEmpty() && !rightIntegral.isEmpty() && ((rightIntegral.LowValue > 0L && leftIntegral.HighValue < rightIntegral.LowValue && leftIntegral.LowValue > -rightIntegral.LowValue) || (rightIntegral.HighValue < 0L && (-leftIntegral.HighValue > rightIntegral.HighValue && leftIntegral.LowValue > rightIntegral.HighValue))))
 						{
-							object[] array = new object[]
+							object[] args = new object[]
 							{
-								integralDomain,
-								integralDomain2
+								leftIntegral,
+								rightIntegral
 							};
-							this.message(expr, "AuditONE.1", array);
+							this.message(expr, "AuditONE.1", args);
 						}
 						return;
-					case 103:
+					case AptObject_Fields.ASSIGNMENT_EXPRESSION:
 						AptVariable referencedVariable = left.ReferencedVariable;
 						// Only a field compared with itself through an implicit "this" or an
 						// explicit kind-143 "this" reference counts.
 						if (referencedVariable != null && referencedVariable == right.ReferencedVariable && ONE.isThisReference(left) && ONE.isThisReference(right))
 						{
-							object[] array = new object[]
+							object[] args = new object[]
 							{
 								referencedVariable.Name
 							};
-							this.message(expr, "AuditONE.2", array);
+							this.message(expr, "AuditONE.2", args);
 						}
 						return;
 					}
@@ -137,7 +137,7 @@ namespace com.elrevia.sapient.audit.plugin
 				return false;
 			}
 			AptExpression reference = ((AptVariableAccessExpression)expr).Reference;
-			return reference == null || reference.Kind == 143;
+			return reference == null || reference.Kind == AptObject_Fields.THIS_EXPRESSION;
 		}
 	}
 }

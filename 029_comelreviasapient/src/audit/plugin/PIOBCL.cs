@@ -9,7 +9,7 @@ namespace com.elrevia.sapient.audit.plugin
 public class PIOBCL : AuditRuleImpl
 {
 	public PIOBCL()
-		: base(4098)
+		: base(EXPRESSION_GRP | DATAFLOW_REQ)
 	{
 	}
 	
@@ -21,9 +21,9 @@ public class PIOBCL : AuditRuleImpl
             int kind = operand.Kind;
             // Only these operand kinds qualify; the autofix below casts the operand to
             // AptBinaryExpression.
-            bool flag = kind == 118 || kind == 119 || kind == 115 || kind == 120;
+            bool mayOverflow = kind == AptObject_Fields.ADD_EXPRESSION || kind == AptObject_Fields.SUB_EXPRESSION || kind == AptObject_Fields.MUL_EXPRESSION || kind == AptObject_Fields.SL_EXPRESSION;
 			
-			if (!flag)
+			if (!mayOverflow)
 			{
 				return ;
 			}
@@ -34,7 +34,7 @@ public class PIOBCL : AuditRuleImpl
 			}
 			AptIntegralDomain integralDomain = getAsIntegral(operand.Domain);
 			// Reports only when dataflow gives the out-of-bounds state 2 for the int result.
-			if (integralDomain == null || integralDomain.getOutOfBounds() != 2)
+			if (integralDomain == null || integralDomain.getOutOfBounds() != AptIntegralDomain_Fields.MAY_BE_OUT_OF_BOUNDS)
 			{
 				return ;
 			}
@@ -65,7 +65,7 @@ public class PIOBCL : AuditRuleImpl
 			type = (AptType) type.getTemplateParameters()[0];
 		}
 		int kind = type.Kind;
-		return kind == 409 || kind == 410;
+		return kind == AptObject_Fields.LONG_TYPE || kind == AptObject_Fields.ULONG_TYPE;
 	}
 	
 	private static bool isTypeInt(AptType type)
@@ -75,7 +75,7 @@ public class PIOBCL : AuditRuleImpl
 			type = (AptType) type.getTemplateParameters()[0];
 		}
 		int kind = type.Kind;
-		return kind == 407 || kind == 408;
+		return kind == AptObject_Fields.INT_TYPE || kind == AptObject_Fields.UINT_TYPE;
 	}
 }
 }

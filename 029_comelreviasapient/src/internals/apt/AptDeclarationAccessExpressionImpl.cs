@@ -7,8 +7,8 @@ namespace com.elrevia.sapient.internals.apt
     */
     public class AptDeclarationAccessExpressionImpl : AptExpressionImpl, AptDeclarationAccessExpression
     {
-        private AptDeclarationReference refus;
-        private AptExpression baseka;
+        private AptDeclarationReference reference;
+        private AptExpression baseExpr;
 
         // answers null as an expression is non-assignable
         public AptExpression Reference
@@ -24,8 +24,8 @@ namespace com.elrevia.sapient.internals.apt
         {
             get
             {
-                // Reading this before the reference is set fails on refus.
-                return refus.Declaration;
+                // Reading this before the reference is set fails on reference.
+                return reference.Declaration;
             }
 
         }
@@ -34,16 +34,16 @@ namespace com.elrevia.sapient.internals.apt
         {
             get
             {
-                return baseka;
+                return baseExpr;
             }
 
         }
 
-        public AptDeclarationAccessExpressionImpl(int kind, object ast, AptType type, AptExpression baseka, AptDeclarationReference refus)
+        public AptDeclarationAccessExpressionImpl(int kind, object ast, AptType type, AptExpression baseExpr, AptDeclarationReference reference)
             : base(kind, ast, type)
         {
-            this.baseka = baseka;
-            this.refus = refus;
+            this.baseExpr = baseExpr;
+            this.reference = reference;
         }
 
         public override void visit(AptVisitor visitor)
@@ -53,9 +53,9 @@ namespace com.elrevia.sapient.internals.apt
 
         public override void visitChildren(AptVisitor visitor)
         {
-            if (baseka != null)
+            if (baseExpr != null)
             {
-                visitor.visitExpression(baseka);
+                visitor.visitExpression(baseExpr);
             }
         }
 
@@ -68,7 +68,7 @@ namespace com.elrevia.sapient.internals.apt
             if (o is AptDeclarationAccessExpressionImpl)
             {
                 AptDeclarationAccessExpressionImpl ad = (AptDeclarationAccessExpressionImpl)o;
-                return kind == ad.Kind && refus.Equals(ad.refus);
+                return kind == ad.Kind && reference.Equals(ad.reference);
             }
             else
                 return false;
@@ -76,7 +76,7 @@ namespace com.elrevia.sapient.internals.apt
 
         public override int GetHashCode()
         {
-            return kind ^ refus.GetHashCode();
+            return kind ^ reference.GetHashCode();
         }
     }
 

@@ -99,7 +99,7 @@ namespace com.elrevia.sapient.metric.plugin
 			// applies to an array of it.
 			if (type.NumberOfArrayDimensions > 0)
 				return arrayWeight;
-			if (type.Kind == 503)
+			if (type.Kind == AptObject_Fields.ENUM_TYPE)
 				return enumWeight;
 			
 			String typeName = type.getTypeName(field.Language);
@@ -120,7 +120,7 @@ namespace com.elrevia.sapient.metric.plugin
 				else
 				{
 					// if the language is case insensitive then do insensitive match
-					if (field.Language == 16)
+					if (field.Language == AptObject_Fields.DELPHI_LANGUAGE)
 					{
 						if (typeName.ToUpper().Equals(typeNames[i].ToUpper()))
 							return typeWeights[i];

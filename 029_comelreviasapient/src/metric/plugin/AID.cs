@@ -13,22 +13,22 @@ namespace com.elrevia.sapient.metric.plugin
 	{
 		public override void  measure(AptMethod method, IMetricResult result)
 		{
-			int num = 0;
+			int count = 0;
 			
 			AptClass thisType = method.DeclaringClass;
 			
 			if (thisType != null)
 			{
-				num += countReferences(thisType, getReferenceCache().getFieldReferences(method).GetEnumerator());
-				num += countReferences(thisType, getReferenceCache().getPropertyReferences(method).GetEnumerator());
+				count += countReferences(thisType, getReferenceCache().getFieldReferences(method).GetEnumerator());
+				count += countReferences(thisType, getReferenceCache().getPropertyReferences(method).GetEnumerator());
 			}			
-			result.setValue(num);
+			result.setValue(count);
 		}
 		
 		private static int countReferences(AptClass thisType, IEnumerator it)
 		{
 			// A set, so a field read several times in the method counts once.
-			Hashset setus = new Hashset();
+			Hashset set = new Hashset();
 			
 			while (it.MoveNext())
 			{
@@ -38,10 +38,10 @@ namespace com.elrevia.sapient.metric.plugin
 				// Fields of the class itself or of its ancestors are local, not imported, and are
 				// skipped.
 				if (declType != null && !thisType.isDerivedFrom(declType))
-					setus.Add(refer);
+					set.Add(refer);
 			}
 			
-			return setus.Count;
+			return set.Count;
 		}
 	}
 }

@@ -68,7 +68,7 @@ namespace com.elrevia.sapient.metric.plugin
             Quartet quartet = new Quartet(this);
             // For language 16 with kind 315 the class text itself is skipped and only the method
             // definitions below contribute.
-            if (cls.Language != 16 || cls.Kind != 315)
+            if (cls.Language != AptObject_Fields.DELPHI_LANGUAGE || cls.Kind != AptObject_Fields.MODULE_DECLARATION)
             {
                 AptClassPart[] parts = cls.getClassParts();
                 // A null parts array means the class is not split, so the whole class element is
@@ -85,7 +85,7 @@ namespace com.elrevia.sapient.metric.plugin
                     }
                 }
             }
-            if (cls.Language == 16 || cls.Language == 32)
+            if (cls.Language == AptObject_Fields.DELPHI_LANGUAGE || cls.Language == AptObject_Fields.CPP_LANGUAGE)
             {
                 // Constructors and the destructor are not among Methods; their bodies are out of
                 // line too.
@@ -115,7 +115,7 @@ namespace com.elrevia.sapient.metric.plugin
         public override void measure(AptMethod method, IMetricResult result)
         {
             Quartet quartet = countElement(method);
-            if (method.Language == 16 || method.Language == 32)
+            if (method.Language == AptObject_Fields.DELPHI_LANGUAGE || method.Language == AptObject_Fields.CPP_LANGUAGE)
             {
                 AptMethod definition = method.getDefinition();
                 if (definition != null)
@@ -126,9 +126,9 @@ namespace com.elrevia.sapient.metric.plugin
             setResult(quartet, result);
         }
 
-        private static string getText(AptObject objectus)
+        private static string getText(AptObject obj)
         {
-            AptCompilationUnit unit = objectus.CompilationUnit;
+            AptCompilationUnit unit = obj.CompilationUnit;
             if (unit != null)
             {
                 return unit.Text;
@@ -140,26 +140,26 @@ namespace com.elrevia.sapient.metric.plugin
         /// Splits the element's source range into code, comment, doc-comment and blank lines with a
         /// language-specific counter.
         /// </summary>
-        private Quartet countElement(AptObject objectus)
+        private Quartet countElement(AptObject obj)
         {
-            string text = getText(objectus);
+            string text = getText(obj);
             if (text == null)
             {
                 // Without source text every line in the position range is reported as blank, e.g.
                 // lines 10 to 14 give 5 blank lines.
-                return new Quartet(this, 0, 0, 0, objectus.Position.EndLine - objectus.Position.StartLine + 1);
+                return new Quartet(this, 0, 0, 0, obj.Position.EndLine - obj.Position.StartLine + 1);
             }
 
             LineCounterBase counter;
-            if (objectus.Language == 2 || objectus.Language == 16)
+            if (obj.Language == AptObject_Fields.CSHARP_LANGUAGE || obj.Language == AptObject_Fields.DELPHI_LANGUAGE)
             {
                 counter = new SharpLineCounter();
             }
-            else if (objectus.Language == 4)
+            else if (obj.Language == AptObject_Fields.VBNET_LANGUAGE)
             {
                 counter = new VBLineCounter();
             }
-            else if (objectus.Language == 1 || objectus.Language == 32)
+            else if (obj.Language == AptObject_Fields.JAVA_LANGUAGE || obj.Language == AptObject_Fields.CPP_LANGUAGE)
             {
                 counter = new LineCounter();
             }
@@ -167,17 +167,17 @@ namespace com.elrevia.sapient.metric.plugin
             {
                 // Unsupported languages fall back to the same all-blank count of the position
                 // range.
-                return new Quartet(this, 0, 0, 0, objectus.Position.EndLine - objectus.Position.StartLine + 1);
+                return new Quartet(this, 0, 0, 0, obj.Position.EndLine - obj.Position.StartLine + 1);
             }
 
-            int start = objectus.Position.StartOffset;
-            int end = objectus.Position.EndOffset;
+            int start = obj.Position.StartOffset;
+            int end = obj.Position.EndOffset;
             int length = text.Length;
             // Offsets outside the text or reversed would make the counter read past the buffer, so
             // the all-blank fallback is used instead.
             if (start < 0 || start >= length || end < 0 || end > length || end < start)
             {
-                return new Quartet(this, 0, 0, 0, objectus.Position.EndLine - objectus.Position.StartLine + 1);
+                return new Quartet(this, 0, 0, 0, obj.Position.EndLine - obj.Position.StartLine + 1);
             }
 
             // The counter may widen or narrow the raw offsets before counting; only the returned

@@ -16,13 +16,13 @@ namespace com.elrevia.sapient.metric.plugin
 	{
 		public override void measure(AptClass type,IMetricResult result)
 		{
-			Hashset setus = new Hashset();
-			Utilat.computeSubtypeClosure(setus,type);
+			Hashset set = new Hashset();
+			Utilat.computeSubtypeClosure(set,type);
 			double wrdD = 0.0;
 			AptVariable[] vars = type.Fields;
-			wrdD += countRDD(vars,setus);
+			wrdD += countRDD(vars,set);
 			AptMethod[] methods = type.ExecutableFragments;
-			wrdD += countRDD(methods,setus);
+			wrdD += countRDD(methods,set);
 			int nm = numUsableMembers(vars,methods);
 			if (nm > 0)
 			{
@@ -96,13 +96,13 @@ namespace com.elrevia.sapient.metric.plugin
 		/// </summary>
 		private static int numUsableMembers(AptVariable[] fields,AptMethod[] methods)
 		{
-			int num = 0;
+			int count = 0;
 			var fields_length = fields.Length;
 			for (int i = 0;i < fields_length;i++)
 			{
 				if (!fields[i].Private)
 				{
-					num++;
+					count++;
 				}
 			}
 			var methods_length = methods.Length;
@@ -110,10 +110,10 @@ namespace com.elrevia.sapient.metric.plugin
 			{
 				if (!(methods[i].Private || methods[i].isInitializer()))
 				{
-					num++;
+					count++;
 				}
 			}
-			return num;
+			return count;
 		}
 	}
 }

@@ -13,9 +13,7 @@ namespace Elrevia.Studio.Together.Impl.Project {
 		/// </summary>
 		internal static String[] CPP_EXTENSIONS={".cpp",".h",".hpp",".c",".cc",".cxx",".","",".hxx",".h++"};
 		internal static IOTAProject GetProjectByFilePath(String path) {
-			IOTAProject result=null;
-			result=ElreviaIDE.ModuleServices.FindProjectFromFileNameEntry(path);
-			return result;
+			return ElreviaIDE.ModuleServices.FindProjectFromFileNameEntry(path);
 		}
 		internal static IOTAModule GetModuleByFilePath(String filePath) {
 			return ElreviaIDE.ModuleServices.FindModule(filePath);
@@ -48,7 +46,6 @@ namespace Elrevia.Studio.Together.Impl.Project {
 			for(int i=0;owner==null && i<m.OwnerModuleCount;i++)
 				owner=m.GetOwnerModule(i) as IOTAProject;
 			if(owner==null) {
-				// bugID: 8784
 				IOTAModuleServices ms=ElreviaIDE.ModuleServices;
 				if(ms!=null)
 					owner=ms.FindProjectFromFileNameEntry(m.FileName);

@@ -319,8 +319,8 @@ namespace com.tormera.modules.impl.nlayout.graph
 		public static System.Collections.ArrayList cases()
 		{
 			System.Collections.ArrayList list = new System.Collections.ArrayList();
-			list.Add((System.SByte) VERTEX);
-			list.Add((System.SByte) EDGE);
+			list.Add(VERTEX);
+			list.Add(EDGE);
 			return list;
 		}
 
@@ -352,8 +352,7 @@ namespace com.tormera.modules.impl.nlayout.graph
 			graphElementsMapToString(myVertices, buffer);
 			buffer.Append("\nedges:");
 			graphElementsMapToString(myEdges, buffer);
-			System.String result = buffer.ToString();
-			return result;
+			return buffer.ToString();
 		}
 
 		private void  graphElementsMapToString(System.Collections.IDictionary geMap, System.Text.StringBuilder outStr)

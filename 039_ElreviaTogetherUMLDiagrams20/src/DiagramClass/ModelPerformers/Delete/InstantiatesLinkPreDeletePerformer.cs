@@ -23,14 +23,14 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers.Delete
         protected override void PreDelete (Entity link)
         {
             // The classifier entries are kept on the link's parent, not on the link.
-            Element parent = (Element)((Element)link).getParent();
+            Element parent = link.getParent();
 			IDSElement dsElemParent = DMPerformerUtil.FindDSElement(parent);
 			if(dsElemParent == null)
 				return;
 				
 			// Entries are matched by the destination's current qualified name; if that name has
 			// changed since creation, nothing matches.
-			string target = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)link).Destination.getPropertyValue("$qualified_name");		
+			string target = link.Destination.getPropertyValue("$qualified_name");		
 			foreach(IDSProperty property in dsElemParent.GetProperties("@classifier"))
 			{
 				// Only the first matching entry is cleared, so two links to the same target remove

@@ -26,12 +26,12 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers.Link
 			if(dsElemLink == null)
 				return false;
 
-			IDSElement dsElemParent = DMPerformerUtil.FindDSElement((Element)((Element)link).getParent());
+			IDSElement dsElemParent = DMPerformerUtil.FindDSElement(link.getParent());
 			if(dsElemParent == null)
 				return false;
 			// The old destination is read before the base call, because after it the link points
 			// at the new one.
-			Entity oldDestination = ((Elrevia.Together.OpenAPI3.Model.Elements.Link)link).Destination as Entity;
+			Entity oldDestination = link.Destination as Entity;
     
             bool retVal = base.SetParticipants (link, newSource, newDestination);
             

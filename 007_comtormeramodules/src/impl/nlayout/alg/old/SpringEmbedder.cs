@@ -250,7 +250,7 @@ namespace com.tormera.modules.impl.nlayout.alg.old
 			
 			// Averages over the edge count; a component with no edges falls back to 100 to avoid
 			// dividing by zero.
-			myMidCCEdgeLength[ccNo] = (myEdges[ccNo].Count == 0)?myDefaultEdgeLength:(int) myMidCCEdgeLength[ccNo]/myEdges[ccNo].Count;
+			myMidCCEdgeLength[ccNo] = (myEdges[ccNo].Count == 0)?myDefaultEdgeLength:myMidCCEdgeLength[ccNo]/myEdges[ccNo].Count;
 			
 			myVertices[ccNo] = new System.Collections.ArrayList(ccSubset.getCollection(1));
 			
@@ -284,21 +284,21 @@ namespace com.tormera.modules.impl.nlayout.alg.old
 		{
 			for (int ccNo = 0; ccNo < myCCs.Count; ccNo++)
 			{
-				int num = myVertices[ccNo].Count;
-				System.Drawing.Point[] force = new System.Drawing.Point[num];				
-				for (int counter = 0; counter < num; counter++)
+				int vertexCount = myVertices[ccNo].Count;
+				System.Drawing.Point[] force = new System.Drawing.Point[vertexCount];				
+				for (int counter = 0; counter < vertexCount; counter++)
 					force[counter] = new System.Drawing.Point(0, 0);
 				
-				int smallFactor = System.Math.Min((int)(num * 22.2), 700);
+				int smallFactor = System.Math.Min((int)(vertexCount * 22.2), 700);
 				for (int iter = 0; iter < smallFactor; iter++)
 				{
-					for (int counter = 0; counter < num; counter++)
+					for (int counter = 0; counter < vertexCount; counter++)
 					{
 						Vertex vertex = (Vertex) myVertices[ccNo][counter];
 						calculateForce(vertex, ccNo, ref force[counter]);
 					}
 					
-					for (int counter = 0; counter < num; counter++)
+					for (int counter = 0; counter < vertexCount; counter++)
 					{
 						Vertex vertex = (Vertex) myVertices[ccNo][counter];
 						// Each step moves a vertex by the force scaled by myMovementFactor and
@@ -333,8 +333,8 @@ namespace com.tormera.modules.impl.nlayout.alg.old
 			// myAuxLists are shared scratch lists and must be empty on entry; they are cleared at
 			// the end of this method.
 			System.Collections.ArrayList others = myAuxLists[0];
-			((System.Collections.ArrayList) others).AddRange(myVertices[ccNo]);
-			((System.Collections.ArrayList) others).Remove(vertex);
+			others.AddRange(myVertices[ccNo]);
+			others.Remove(vertex);
 			
 			// Duplicate edges to the same neighbour add only one spring, because a neighbour is
 			// counted once.

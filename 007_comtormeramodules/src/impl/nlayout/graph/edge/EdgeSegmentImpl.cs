@@ -37,7 +37,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
 		/// <summary>
 		/// The constructor always overwrites this default with the passed type.
 		/// </summary>
-		protected internal sbyte myType = (sbyte)LINE;
+		protected internal sbyte myType = LINE;
 		
 		public abstract EdgeSegment Template{get;}
 		public abstract EdgeSegment Copy{get;}
@@ -81,7 +81,7 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
 				}
 			return true;
 			}
-		public abstract void applyParallelTranslation(Point param);
+		public abstract void applyParallelTranslation(Point moveVector);
 		public abstract bool intersectsWithRectangle(Rectangle param);
 		}
 	}

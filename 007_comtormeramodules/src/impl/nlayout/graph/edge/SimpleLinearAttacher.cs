@@ -27,19 +27,19 @@ public class SimpleLinearAttacher : EdgeAttacher
     /// <summary>
     /// Layout cases stored in myCase. The values are distinct, and only OVERLAP is zero.
     /// </summary>
-    private const sbyte Y_INTERSECT = (sbyte)1;
-    private const sbyte LEFT_ANGLE = (sbyte)2;
-    private const sbyte X_INTERSECT = (sbyte)4;
-    private const sbyte RIGHT_ANGLE = (sbyte)16;
-    private const sbyte OVERLAP = (sbyte)0;
+    private const sbyte Y_INTERSECT = 1;
+    private const sbyte LEFT_ANGLE = 2;
+    private const sbyte X_INTERSECT = 4;
+    private const sbyte RIGHT_ANGLE = 16;
+    private const sbyte OVERLAP = 0;
 
     /// <summary>
     /// Indexes into the three-slot array filled by processInicdentEdgesForVertex, so they must stay
     /// 0, 1 and 2.
     /// </summary>
-    internal const sbyte LEFT_EDGE = (sbyte)0;
-    internal const sbyte CENTER_EDGE = (sbyte)1;
-    internal const sbyte RIGHT_EDGE = (sbyte)2;
+    internal const sbyte LEFT_EDGE = 0;
+    internal const sbyte CENTER_EDGE = 1;
+    internal const sbyte RIGHT_EDGE = 2;
 
     private const bool DIRECTION_TO_MIN = false;
     private const bool DIRECTION_TO_MAX = true;
@@ -273,8 +273,8 @@ public class SimpleLinearAttacher : EdgeAttacher
             // 12 and 16 below fit that order.
             if (myStartBox.Y < myEndBox.Y)
                 reverceBoxesAndMarkTheSituation();
-            myStartAttachSide = 12;
-            myEndAttachSide = 16;
+            myStartAttachSide = BoxInfo.TOP_SIDE;
+            myEndAttachSide = BoxInfo.BOTTOM_SIDE;
         }
         else if (xIntersection == null && yIntersection != null)
         {
@@ -283,13 +283,13 @@ public class SimpleLinearAttacher : EdgeAttacher
             // After this swap the start box always has the larger or equal X.
             if (myStartBox.X < myEndBox.X)
                 reverceBoxesAndMarkTheSituation();
-            myStartAttachSide = 18;
-            myEndAttachSide = 14;
+            myStartAttachSide = BoxInfo.LEFT_SIDE;
+            myEndAttachSide = BoxInfo.RIGHT_SIDE;
         }
         else
         {
-            myStartAttachSide = 12;
-            myEndAttachSide = 16;
+            myStartAttachSide = BoxInfo.TOP_SIDE;
+            myEndAttachSide = BoxInfo.BOTTOM_SIDE;
             // In the diagonal case the boxes are first ordered by Y. The X comparison then decides
             // whether this is a right or left angle.
             if (myStartBox.Y < myEndBox.Y)
@@ -355,8 +355,7 @@ public class SimpleLinearAttacher : EdgeAttacher
     /// </summary>
     private bool segmentCoversBox(bool coordinate, LineSegment segment, Rectangle box)
     {
-        bool result = (int)segment.Min == BoxInfo.getPointCoordinate(box.X, box.Y, coordinate) && (int)segment.Max == BoxInfo.getPointCoordinate(box.X + box.Width, box.Y + box.Height, coordinate);
-        return result;
+        return (int)segment.Min == BoxInfo.getPointCoordinate(box.X, box.Y, coordinate) && (int)segment.Max == BoxInfo.getPointCoordinate(box.X + box.Width, box.Y + box.Height, coordinate);
     }
 
     private bool isBoundingSegment(LineSegment segment, int start, int size)
@@ -387,8 +386,7 @@ public class SimpleLinearAttacher : EdgeAttacher
     {
         PlaneLine line = new PlaneLine();
         line.setGeneratrixPoints(p1, p2);
-        double result = Math.Abs(line.ctgPHY());
-        return result;
+        return Math.Abs(line.ctgPHY());
     }
     /// <summary>
     /// processes edges and sets corresponding edge list variables
@@ -653,14 +651,14 @@ public class SimpleLinearAttacher : EdgeAttacher
             {
                 // The new attach point sits MIN_EDGE_STEP past the widened bound but never beyond
                 // the next obstacle in that direction.
-                startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Min(startAvailableGuide.Max + 15, (int)startObstacleOnForMaxDirection));
-                endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Max(endAvailableGuide.Min - 15, (int)endObstackeOnForMinDirection));
+                startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Min(startAvailableGuide.Max + 15, startObstacleOnForMaxDirection));
+                endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Max(endAvailableGuide.Min - 15, endObstackeOnForMinDirection));
                 myBodySceleton = new PlaneSegment(startPoint, endPoint);
             }
             else if (minSegmentUsedForStartAreaCreation && maxSegmentUsedForEndAreaCreation)
             {
-                startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Max(startAvailableGuide.Min - 15, (int)startObstacleOnForMinDirection));
-                endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Min(endAvailableGuide.Max + 15, (int)endObtackeOnForMaxDirection));
+                startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Max(startAvailableGuide.Min - 15, startObstacleOnForMinDirection));
+                endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Min(endAvailableGuide.Max + 15, endObtackeOnForMaxDirection));
                 fillBodySceleton(startPoint, endPoint);
             }
             else
@@ -679,14 +677,14 @@ public class SimpleLinearAttacher : EdgeAttacher
                 // Ties pick the max direction.
                 if (currentDifferenceForMinDirection < currentDifferenceMaxDirection)
                 { //lets get first pair segments
-                    startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Max(startAvailableGuide.Min - 15, (int)startObstacleOnForMinDirection));
-                    endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Max(endAvailableGuide.Min - 15, (int)endObstackeOnForMinDirection));
+                    startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Max(startAvailableGuide.Min - 15, startObstacleOnForMinDirection));
+                    endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Max(endAvailableGuide.Min - 15, endObstackeOnForMinDirection));
                     fillBodySceleton(startPoint, endPoint);
                 }
                 else
                 {//lets get second pair segments
-                    startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Min(startAvailableGuide.Max + 15, (int)startObstacleOnForMaxDirection));
-                    endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Min(endAvailableGuide.Max + 15, (int)endObtackeOnForMaxDirection));
+                    startPoint = BoxInfo.getPointOnSide(myStartBox, myStartAttachSide, (int)Math.Min(startAvailableGuide.Max + 15, startObstacleOnForMaxDirection));
+                    endPoint = BoxInfo.getPointOnSide(myEndBox, myEndAttachSide, (int)Math.Min(endAvailableGuide.Max + 15, endObtackeOnForMaxDirection));
                     fillBodySceleton(startPoint, endPoint);
                 }
             }
@@ -726,7 +724,7 @@ public class SimpleLinearAttacher : EdgeAttacher
                 int currentLength = (int)segment.Length;
                 if (result == null || currentLength > maxLength)
                 {
-                    result = (LineSegment)segment;
+                    result = segment;
                     maxLength = currentLength;
                 }
             }
@@ -1261,8 +1259,8 @@ public class SimpleLinearAttacher : EdgeAttacher
         myEndBox = Rectangle.Empty;
         myStartAttachSideSegment = null;
         myEndAttachSideSegment = null;
-        myStartAttachSide = 77;
-        myEndAttachSide = 77;
+        myStartAttachSide = BoxInfo.COMMON_WRONG;
+        myEndAttachSide = BoxInfo.COMMON_WRONG;
         myEdgeIsReverced = false;
         myCase = 7;
         myIntersection = null;
