@@ -20,40 +20,40 @@ namespace Elrevia.Together.DrawingSurface
 
         internal override object getStyleProperty(String prop)
         {
-            object o = null;
+            object value = null;
 
             // Lookup order is current state, initial state, owner style (end-to-end properties
             // only), then the defaults.
-            if (myCurrentState == null || ((o = myCurrentState[prop]) == null)) {
+            if (myCurrentState == null || ((value = myCurrentState[prop]) == null)) {
                 Hashtable initialState = getInitialState();
-                if (initialState == null || ((o = initialState[prop]) == null)) {
+                if (initialState == null || ((value = initialState[prop]) == null)) {
                     if (ownerStyle != null && IsEndToEndProperty(prop)) {
-                        o = ownerStyle.getStyleProperty(prop);
+                        value = ownerStyle.getStyleProperty(prop);
                     } else
                     {
-                        o = DefaultStyle.getDefaultProperty(prop);
+                        value = DefaultStyle.getDefaultProperty(prop);
                     }
                 }
             }
-            return o;
+            return value;
         }
 
         public override object getInitialStyleProperty(String prop)
         {
-            object o = null;
+            object value = null;
             Hashtable initialState = getInitialState();
-            if (initialState == null || ((o = initialState[prop]) == null))
+            if (initialState == null || ((value = initialState[prop]) == null))
             {
                 if (ownerStyle != null && IsEndToEndProperty(prop))
                 {
-                    o = ownerStyle.getInitialStyleProperty(prop);
+                    value = ownerStyle.getInitialStyleProperty(prop);
                 } else
                 {
-                    o = DefaultStyle.getDefaultProperty(prop);
+                    value = DefaultStyle.getDefaultProperty(prop);
                 }
             }
 
-            return o;
+            return value;
         }
 
         /// <summary>
