@@ -184,17 +184,17 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 				// Containers that lay out outside the owner do not affect the owner's size.
 				if (!lc[LCFlags.LayoutOutsideOwner])
 				{
-					Insets tmp = this.GeomFigure.correctInsets(lc.Insets, size, false);
+					Insets insets = this.GeomFigure.correctInsets(lc.Insets, size, false);
 					Size newSize = size;
 					if (!size.IsEmpty)
 					{
-						newSize.Width -= tmp.width;
-						newSize.Height -= tmp.height;
+						newSize.Width -= insets.width;
+						newSize.Height -= insets.height;
 					}
 					Size layoutSize = lc.getMinimumLayoutSize(newSize);
-					tmp = this.GeomFigure.correctInsets(lc.Insets, layoutSize, true);
-					layoutSize.Width += tmp.width;
-					layoutSize.Height += tmp.height;
+					insets = this.GeomFigure.correctInsets(lc.Insets, layoutSize, true);
+					layoutSize.Width += insets.width;
+					layoutSize.Height += insets.height;
 					if (layoutSize.Width > minSize.Width)
 					{
 						minSize.Width = layoutSize.Width;
@@ -230,17 +230,17 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 			{
 				if (!lc[LCFlags.LayoutOutsideOwner])
 				{
-					Insets tmp = this.GeomFigure.correctInsets(lc.Insets, size, false);
+					Insets insets = this.GeomFigure.correctInsets(lc.Insets, size, false);
 					Size newSize = size;
 					if (!size.IsEmpty)
 					{
-						newSize.Width -= tmp.width;
-						newSize.Height -= tmp.height;
+						newSize.Width -= insets.width;
+						newSize.Height -= insets.height;
 					}
 					Size layoutSize = lc.getMaximumLayoutSize(newSize);
-					tmp = this.GeomFigure.correctInsets(lc.Insets, layoutSize, true);
-					layoutSize.Width += tmp.width;
-					layoutSize.Height += tmp.height;
+					insets = this.GeomFigure.correctInsets(lc.Insets, layoutSize, true);
+					layoutSize.Width += insets.width;
+					layoutSize.Height += insets.height;
 					if (layoutSize.Width > maxSize.Width)
 					{
 						maxSize.Width = layoutSize.Width;
@@ -261,17 +261,17 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 			{
 				if (!lc[LCFlags.LayoutOutsideOwner])
 				{
-					Insets tmp = this.GeomFigure.correctInsets(lc.Insets, size, false);
+					Insets insets = this.GeomFigure.correctInsets(lc.Insets, size, false);
 					Size newSize = size;
 					if (!size.IsEmpty)
 					{
-						newSize.Width -= tmp.width;
-						newSize.Height -= tmp.height;
+						newSize.Width -= insets.width;
+						newSize.Height -= insets.height;
 					}
 					Size layoutSize = lc.getPreferredLayoutSize(newSize);
-					tmp = this.GeomFigure.correctInsets(lc.Insets, layoutSize, true);
-					layoutSize.Width += tmp.width;
-					layoutSize.Height += tmp.height;
+					insets = this.GeomFigure.correctInsets(lc.Insets, layoutSize, true);
+					layoutSize.Width += insets.width;
+					layoutSize.Height += insets.height;
 					if (layoutSize.Width > prefSize.Width)
 					{
 						prefSize.Width = layoutSize.Width;
