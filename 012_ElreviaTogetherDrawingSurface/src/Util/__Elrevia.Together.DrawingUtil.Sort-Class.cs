@@ -68,22 +68,22 @@ namespace Elrevia.Together.DrawingSurface.Util
 		private static void merge(ArrayList a, int lb, int split, int ub, IComparer cmp)
 		{
 			int i = lb, j = split+1, k = 0;
-			object[] temp = new object[ub-lb+1];
+			object[] merged = new object[ub-lb+1];
 			/* merge a[lb..split] with a[split+1..ub] */
 			while ( i <= split && j <= ub) {
 				// Taking from the left half on ties keeps the sort stable.
-				if (cmp.Compare(a[i], a[j]) <= 0) temp[k++] = a[i++];
-				else temp[k++] = a[j++];
+				if (cmp.Compare(a[i], a[j]) <= 0) merged[k++] = a[i++];
+				else merged[k++] = a[j++];
 			}
 
 			while (j <= ub) {
-				temp[k++] = a[j++];
+				merged[k++] = a[j++];
 			}
 			while (i <= split) {
-				temp[k++] = a[i++];
+				merged[k++] = a[i++];
 			}
 			for (k = 0; k < ub-lb+1; k++) {
-				a[lb+k] = temp[k];
+				a[lb+k] = merged[k];
 			}
 		}
 		public static void MergeSort(object[] a, int lb, int ub, IComparer cmp)
@@ -99,22 +99,22 @@ namespace Elrevia.Together.DrawingSurface.Util
 		private static void merge(object[] a, int lb, int split, int ub, IComparer cmp)
 		{
 			int i = lb, j = split+1, k = 0;
-			object[] temp = new object[ub-lb+1];
+			object[] merged = new object[ub-lb+1];
 			/* merge a[lb..split] with a[split+1..ub] */
 			while ( i <= split && j <= ub) {
 				// Taking from the left half on ties keeps the sort stable.
-				if (cmp.Compare(a[i], a[j]) <= 0) temp[k++] = a[i++];
-				else temp[k++] = a[j++];
+				if (cmp.Compare(a[i], a[j]) <= 0) merged[k++] = a[i++];
+				else merged[k++] = a[j++];
 			}
 
 			while (j <= ub) {
-				temp[k++] = a[j++];
+				merged[k++] = a[j++];
 			}
 			while (i <= split) {
-				temp[k++] = a[i++];
+				merged[k++] = a[i++];
 			}
 			for (k = 0; k < ub-lb+1; k++) {
-				a[lb+k] = temp[k];
+				a[lb+k] = merged[k];
 			}
 		}
 	}
