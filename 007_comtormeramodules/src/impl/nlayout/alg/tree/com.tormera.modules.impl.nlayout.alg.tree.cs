@@ -737,9 +737,9 @@ namespace com.tormera.modules.impl.nlayout.alg.tree
                         // dropped.
                         if (segment != null && segment.Type == 5 && segment.Valid)
                         {
-                            Point in_Renamed = ((EdgeSegmentLine)segment).InPoint;
-                            Point out_Renamed = ((EdgeSegmentLine)segment).OutPoint;
-                            if (in_Renamed.Equals(out_Renamed))
+                            Point inPoint = ((EdgeSegmentLine)segment).InPoint;
+                            Point outPoint = ((EdgeSegmentLine)segment).OutPoint;
+                            if (inPoint.Equals(outPoint))
                             {
                                 segments.Remove(segment);
                             }
