@@ -340,7 +340,7 @@ namespace com.tormera.modules.nlayout.adjustment
         /// <summary>
         /// Checks the value against MinValue and MaxValue, which together set the accepted range.
         /// </summary>
-        bool valueIsInBounds(int value_Renamed);
+        bool valueIsInBounds(int value);
     }
 
     /// <summary>

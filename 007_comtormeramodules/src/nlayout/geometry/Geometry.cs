@@ -57,7 +57,7 @@ namespace com.tormera.modules.nlayout.geometry
         /// <returns> number of entries of default values, -1 in case of one of default values no from all possibles was
         /// be found or all elements are of default values.
         /// </returns>
-        int linearSearch(sbyte[] toBeSearchThrough, sbyte value_Renamed);
+        int linearSearch(sbyte[] toBeSearchThrough, sbyte value);
 
         /// <summary> Fills array with given value.
         /// 
@@ -66,7 +66,7 @@ namespace com.tormera.modules.nlayout.geometry
         /// </param>
         /// <param name="value">value to be set into array.
         /// </param>
-        void fill(int[] array, int value_Renamed);
+        void fill(int[] array, int value);
     }
 
     /// <summary>

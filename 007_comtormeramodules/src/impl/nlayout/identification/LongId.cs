@@ -30,9 +30,9 @@ namespace com.tormera.modules.impl.nlayout.identification
 		private long myId;
 		
 		
-		public LongId(long value_Renamed)
+		public LongId(long value)
 		{
-			myId = value_Renamed;
+			myId = value;
 		}
 		
 		

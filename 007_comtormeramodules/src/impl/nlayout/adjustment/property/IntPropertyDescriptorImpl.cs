@@ -63,9 +63,9 @@ namespace com.tormera.modules.impl.nlayout.adjustment.property
 		{
 		}
 		
-		public virtual bool valueIsInBounds(int value_Renamed)
+		public virtual bool valueIsInBounds(int value)
 		{
-			return myMinValue <= value_Renamed && value_Renamed <= myMaxValue;
+			return myMinValue <= value && value <= myMaxValue;
 		}
 		
 		/// <summary>
@@ -74,16 +74,16 @@ namespace com.tormera.modules.impl.nlayout.adjustment.property
 		/// </summary>
 		public override bool validateValue(string claimantOptionValue)
 		{
-			int value_Renamed;
+			int value;
 			try
 			{
-				value_Renamed = System.Int32.Parse(claimantOptionValue);
+				value = System.Int32.Parse(claimantOptionValue);
 			}
 			catch (System.FormatException)
 			{
 				return false;
 			}
-			return valueIsInBounds(value_Renamed);
+			return valueIsInBounds(value);
 		}
 		
 		/// <summary>
@@ -92,24 +92,24 @@ namespace com.tormera.modules.impl.nlayout.adjustment.property
 		/// </summary>
 		public override System.Object parseValue(string claimantOptionValue)
 		{
-			int value_Renamed = myDefaultValue;
+			int value = myDefaultValue;
 			try
 			{
-				value_Renamed = System.Int32.Parse(claimantOptionValue);
+				value = System.Int32.Parse(claimantOptionValue);
 			}
 			catch (System.FormatException)
 			{
 			}
-			return getValidatedValue(value_Renamed);
+			return getValidatedValue(value);
 		}
 		
-		private int getValidatedValue(int value_Renamed)
+		private int getValidatedValue(int value)
 		{
-			if (value_Renamed < myMinValue)
+			if (value < myMinValue)
 				return myMinValue;
-			if (value_Renamed > myMaxValue)
+			if (value > myMaxValue)
 				return myMaxValue;
-			return value_Renamed;
+			return value;
 		}
 		
 		public override string ToString()

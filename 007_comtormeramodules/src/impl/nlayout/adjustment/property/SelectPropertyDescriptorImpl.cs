@@ -71,12 +71,12 @@ namespace com.tormera.modules.impl.nlayout.adjustment.property
 			return true;
 		}
 		
-		public virtual bool valueIsValid(string value_Renamed)
+		public virtual bool valueIsValid(string value)
 		{
 			if (myValues == null)
 				return false;
 			
-			return myValues.Contains(value_Renamed);
+			return myValues.Contains(value);
 		}
 		
 		/// <summary>

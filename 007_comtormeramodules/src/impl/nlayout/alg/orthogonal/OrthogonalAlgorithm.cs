@@ -633,7 +633,7 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal
 	  {
 		return descriptor.Width == 0 && descriptor.Height == 0 ;
 	  }
-	  private void fillArray(bool[] array, bool value_Renamed)
+	  private void fillArray(bool[] array, bool value)
 	  {
 		if (array == null)
 		{
@@ -641,7 +641,7 @@ namespace com.tormera.modules.impl.nlayout.alg.orthogonal
 		}
 		for (int j = 0; j < array.Length; j++)
 		{
-		  array[j] = value_Renamed;
+		  array[j] = value;
 		}
 	  }
 	  private void destribute(Graph parentGraph, ArrayList vertices, bool[] vertexHasBeenTraversed, Vertex curRoot, OrthogonalVertexInfo curRootInfo, bool[] freeRows, bool[] freeColomns, Lattice lattice)
