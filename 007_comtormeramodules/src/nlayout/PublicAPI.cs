@@ -326,7 +326,7 @@ namespace com.tormera.modules.nlayout.adjustment
         /// <summary>
         /// Valid means the string is one of Values.
         /// </summary>
-        bool valueIsValid(String valua);
+        bool valueIsValid(String value);
     }
 
     /// <summary> Interface for representing contextsensitive information about the
@@ -361,7 +361,7 @@ namespace com.tormera.modules.nlayout.adjustment
         double MaxValue { get; set; }
         double MinValue { get; set; }
         double DefaultValue { get; set; }
-        bool valueIsInBounds(double valua);
+        bool valueIsInBounds(double value);
     }
 
     public struct DoublePropertyDescriptorConstants

@@ -95,12 +95,12 @@ namespace com.tormera.modules.nlayout.geometry
 		/// <summary>
 		/// Returns the sign of the double passed.
 		/// </summary>
-		/// <param name="valua"></param>
-		public static System.SByte sign(double valua)
+		/// <param name="value"></param>
+		public static System.SByte sign(double value)
 		{
-			if (valua > 0.0)
+			if (value > 0.0)
 				return 1;
-			else if (valua < 0.0)
+			else if (value < 0.0)
 				return - 1;
 			
 			return 0;

@@ -28,9 +28,9 @@ namespace com.tormera.modules.nlayout.util
 		{
 		}
 
-		public MutableInteger(int valua)
+		public MutableInteger(int value)
 		{
-			myValue = valua;
+			myValue = value;
 		}
 		
 		/// <summary>

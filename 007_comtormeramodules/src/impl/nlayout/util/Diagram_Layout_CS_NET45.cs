@@ -253,11 +253,11 @@ namespace com.tormera.modules.impl.nlayout
 			}
 		}
 		
-		private void  fill(double[] array, double valua)
+		private void  fill(double[] array, double value)
 		{
 			for (int i = 0; i < array.Length; i++)
 			{
-				array[i] = valua;
+				array[i] = value;
 			}
 		}
 		
@@ -587,14 +587,14 @@ namespace com.tormera.modules.impl.nlayout.util
 			return null;
 		}
 		
-		public static void  fillArray(double[] array, double valua)
+		public static void  fillArray(double[] array, double value)
 		{
 			if (array == null)
 			{
 				return ;
 			}
 			for (int i = 0; i < array.Length; i++)
-				array[i] = valua;
+				array[i] = value;
 		}
 		
 		public static bool listIsEmpty(System.Collections.IList array)

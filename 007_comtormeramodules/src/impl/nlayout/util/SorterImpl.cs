@@ -211,25 +211,25 @@ namespace com.tormera.modules.impl.nlayout.util
 		/// <summary>
 		/// Returns the first matching index, or -1 for a null array or no match.
 		/// </summary>
-		public virtual int linearSearch(System.SByte[] toBeSearchThrough, System.SByte valua)
+		public virtual int linearSearch(System.SByte[] toBeSearchThrough, System.SByte value)
 		{
 			if (toBeSearchThrough == null)
 				return - 1;
 			for (int i = 0; i < toBeSearchThrough.Length; i++)
 			{
-				if (toBeSearchThrough[i] == valua)
+				if (toBeSearchThrough[i] == value)
 					return i;
 			}
 			return - 1;
 		}
 		
-		public virtual void fill(int[] array, int valua)
+		public virtual void fill(int[] array, int value)
 		{
 			if (array == null)
 				return ;
 			for (int i = 0; i < array.Length; i++)
 			{
-				array[i] = valua;
+				array[i] = value;
 			}
 		}
 	}

@@ -63,9 +63,9 @@ namespace com.tormera.modules.impl.nlayout.adjustment.property
 		{
 		}
 		
-		public virtual bool valueIsInBounds(double valua)
+		public virtual bool valueIsInBounds(double value)
 		{
-			return myMinValue <= valua && valua <= myMaxValue;
+			return myMinValue <= value && value <= myMaxValue;
 		}
 		
 		/// <summary>
@@ -76,16 +76,16 @@ namespace com.tormera.modules.impl.nlayout.adjustment.property
 		{
 			if (claimantOptionValue == null)
 				return false;
-			double valua;
+			double value;
 			try
 			{
-				valua = System.Double.Parse(claimantOptionValue);
+				value = System.Double.Parse(claimantOptionValue);
 			}
 			catch (System.FormatException)
 			{
 				return false;
 			}
-			return valueIsInBounds(valua);
+			return valueIsInBounds(value);
 		}
 		
 		/// <summary>
@@ -114,13 +114,13 @@ namespace com.tormera.modules.impl.nlayout.adjustment.property
 		/// <summary>
 		/// Clamps rather than rejects, so with min 3 and max 100 an input of 500 becomes 100.
 		/// </summary>
-		private double getValidatedValue(double valua)
+		private double getValidatedValue(double value)
 		{
-			if (valua < myMinValue)
+			if (value < myMinValue)
 				return myMinValue;
-			if (valua > myMaxValue)
+			if (value > myMaxValue)
 				return myMaxValue;
-			return valua;
+			return value;
 		}
 		
 		public override string ToString()
