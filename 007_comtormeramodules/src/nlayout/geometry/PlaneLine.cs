@@ -431,9 +431,9 @@ namespace com.tormera.modules.nlayout.geometry
 			{
 				return false;
 			}
-			PlaneLine tmp = (PlaneLine) obj;
+			PlaneLine other = (PlaneLine) obj;
 			
-			if (!tmp.Valid || !Valid)
+			if (!other.Valid || !Valid)
 			{
 				return false;
 			}
@@ -442,20 +442,20 @@ namespace com.tormera.modules.nlayout.geometry
 			double thisYCoeff = getYCoeff();
 			double thisFreeTerm = getFreeTerm();
 			
-			double tmpXCoeff = tmp.getXCoeff();
-			double tmpYCoeff = tmp.getYCoeff();
-			double tmpFreeTerm = tmp.getFreeTerm();
+			double otherXCoeff = other.getXCoeff();
+			double otherYCoeff = other.getYCoeff();
+			double otherFreeTerm = other.getFreeTerm();
 			double standartRatio;
-			if (tmpXCoeff != 0)
+			if (otherXCoeff != 0)
 			{
-				standartRatio = thisXCoeff / tmpXCoeff;
+				standartRatio = thisXCoeff / otherXCoeff;
 			}
 			else
 			{
-				standartRatio = thisYCoeff / tmpYCoeff;
+				standartRatio = thisYCoeff / otherYCoeff;
 			}
 			
-			return rationIsKeptUtil(thisXCoeff, tmpXCoeff, standartRatio) && rationIsKeptUtil(thisYCoeff, tmpYCoeff, standartRatio) && rationIsKeptUtil(thisFreeTerm, tmpFreeTerm, standartRatio);
+			return rationIsKeptUtil(thisXCoeff, otherXCoeff, standartRatio) && rationIsKeptUtil(thisYCoeff, otherYCoeff, standartRatio) && rationIsKeptUtil(thisFreeTerm, otherFreeTerm, standartRatio);
 		}
 		
 		/// <summary>
