@@ -43,12 +43,12 @@ namespace com.tormera.modules.impl.nlayout.graph
                 {
                     myAuxSeg2.StartPoint = new Point(polygon.xpoints[b2], polygon.ypoints[b2]);
                     myAuxSeg2.EndPoint = new Point(polygon.xpoints[b2 + 1], polygon.ypoints[b2 + 1]);
-                    Point tmp = PlaneSegment.getIntersection(myAuxSeg1, myAuxSeg2);
+                    Point intersection = PlaneSegment.getIntersection(myAuxSeg1, myAuxSeg2);
                     // A real crossing exactly at the origin cannot be told apart from "no
                     // intersection".
-                    if (tmp != Point.Empty)
+                    if (intersection != Point.Empty)
                     {
-                        return tmp;
+                        return intersection;
                     }
                 }
             }
