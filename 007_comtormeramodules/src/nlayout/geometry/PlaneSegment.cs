@@ -251,7 +251,7 @@ namespace com.tormera.modules.nlayout.geometry
 		{
 			Point s1 = new Point(190, 330);
             Point e1 = new Point(130, 480);
-			PlaneSegment tmp = new PlaneSegment(s1, e1);
+			PlaneSegment seg1 = new PlaneSegment(s1, e1);
 			
 			System.Drawing.Point s2 = new Point(230, 242);
 			System.Drawing.Point e2 = new Point(190, 330);
@@ -268,7 +268,7 @@ namespace com.tormera.modules.nlayout.geometry
 			Point closest = Point.Empty;
 			
 			double dist;
-			dist = tmp.calculateClosestPointOnSegment(guide, ref closest);
+			dist = seg1.calculateClosestPointOnSegment(guide, ref closest);
 			System.Console.Error.WriteLine("\tclosest = " + closest + ", \t dist = " + dist);
 			dist = seg2.calculateClosestPointOnSegment(guide, ref closest);
 			System.Console.Error.WriteLine("\tclosest = " + closest + ", \t dist = " + dist);
