@@ -212,8 +212,8 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
                 Vertex vertex = (Vertex) element;
                 if (vertex.getDescriptor().Compound)
                 {
-                    Rectangle tmp = vertex.getDescriptor().Area.getBounds();
-                    storage = tmp;
+                    Rectangle bounds = vertex.getDescriptor().Area.getBounds();
+                    storage = bounds;
                 }
                 else
                 {
@@ -250,11 +250,11 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
             edgeBetweenNearestSides.calculateDefaultBody();
             // The structure copy is taken before the dummy vertex is removed, so the returned
             // segments outlive the temporary graph elements.
-            IList tmp0 = edgeBetweenNearestSides.Body.StructureCopy;
+            IList segments = edgeBetweenNearestSides.Body.StructureCopy;
             vertex.getDescriptor().Constraints = initialVertexContraints;
             // The temporary vertex is removed by id once the body has been copied.
             parentGraph.deleteStar(dummyVertex.Id, null);
-            return tmp0;
+            return segments;
         }
 
         /// <summary>
