@@ -1520,11 +1520,11 @@ public sealed class Geometer
 		// nRectanglesSpace is swapped temporarily so the rectangle check uses the generalized
 		// rectangle margin; it must be restored on every path, and an exception would leave it
 		// swapped.
-		int tmp = this.nRectanglesSpace;
+		int savedRectanglesSpace = this.nRectanglesSpace;
 		this.nRectanglesSpace = this.nGRectanglesSpace;
 		myRectangle.setCoords(gr_x, gr_y, grect.w, grect.h, null);
 		bool result = mayCombine(p, myRectangle);
-		this.nRectanglesSpace = tmp;
+		this.nRectanglesSpace = savedRectanglesSpace;
 		return result;
 		}
 
