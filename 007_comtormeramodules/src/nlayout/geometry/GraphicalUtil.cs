@@ -41,10 +41,10 @@ namespace com.tormera.modules.nlayout.geometry
 		/// <returns></returns>
 		public static double distance(int point1X, int point1Y, int point2X, int point2Y)
 		{
-			double tmp1 = point1X - point2X;
-			double tmp2 = point1Y - point2Y;
+			double dx = point1X - point2X;
+			double dy = point1Y - point2Y;
 			
-			return (System.Math.Sqrt(tmp1 * tmp1 + tmp2 * tmp2));
+			return (System.Math.Sqrt(dx * dx + dy * dy));
 		}
 		
 		/// <summary>Calculates length of the vector</summary>
