@@ -212,18 +212,18 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.geometry
 		}
 		
 		/// <summary>
-		/// Mirrors the shape across the diagonal. The old x is kept in temp because the new y needs
+		/// Mirrors the shape across the diagonal. The old x is kept in oldX because the new y needs
 		/// it after x has been overwritten. The new first corner is the old fourth corner with its
 		/// coordinates swapped.
 		/// </summary>
 		public override void  transponate()
 		{
-			int temp = this.x;
+			int oldX = this.x;
 			this.x = (int) System.Math.Round((this.y + this.h * this.cos), System.MidpointRounding.AwayFromZero);
-			this.y = (int) System.Math.Round((temp - this.h * this.sin), System.MidpointRounding.AwayFromZero);
-			double temp2 = this.sin;
+			this.y = (int) System.Math.Round((oldX - this.h * this.sin), System.MidpointRounding.AwayFromZero);
+			double oldSin = this.sin;
 			this.sin = this.cos;
-			this.cos = temp2;
+			this.cos = oldSin;
 		}
 		
 		public  override bool Equals(System.Object obj)
