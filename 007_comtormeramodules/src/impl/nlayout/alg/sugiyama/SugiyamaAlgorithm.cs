@@ -132,9 +132,9 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama {
 					}
 				}
 				// switch the element with the maximum incidence with element 0 => favouratism
-				object temp = ccVertices[rootNo];
+				object root = ccVertices[rootNo];
 				ccVertices.RemoveAt(rootNo);
-				ccVertices.Insert(0, temp);
+				ccVertices.Insert(0, root);
 			}
 		}
 
