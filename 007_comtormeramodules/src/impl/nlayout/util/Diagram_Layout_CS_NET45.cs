@@ -867,12 +867,12 @@ namespace com.tormera.modules.impl.nlayout.util
 			{
                 get
                 {
-                    int temp;
+                    int currentIndex;
                     // Current moves the cursor one step back on every read, so reading it twice
                     // skips an element; callers must read it exactly once per MoveNext, which
                     // itself never advances.
-                    myInternalIndex = (temp = myInternalIndex) - 1;
-                    return array[temp];
+                    myInternalIndex = (currentIndex = myInternalIndex) - 1;
+                    return array[currentIndex];
                 }
             }
 
