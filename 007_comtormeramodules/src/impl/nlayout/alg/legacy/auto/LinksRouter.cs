@@ -419,16 +419,16 @@ internal class LinksRouter
                     int j = 0;
                     for (int k = i; k < queue.NotProcessedList.Count; k++)
                     {
-                        Processible obj1 = (Processible) queue.NotProcessedList[j];
-                        Processible obj2 = (Processible) queue.NotProcessedList[k];
-                        int order = calculateStrongOrder(obj1, obj2);
+                        Processible first = (Processible) queue.NotProcessedList[j];
+                        Processible second = (Processible) queue.NotProcessedList[k];
+                        int order = calculateStrongOrder(first, second);
                         if (order > 0)
                         {
-                            queue.setOrder(obj1, obj2);
+                            queue.setOrder(first, second);
                         }
                         else if (order < 0)
                         {
-                            queue.setOrder(obj2, obj1);
+                            queue.setOrder(second, first);
                         }
                         j++;
                     }
@@ -478,13 +478,13 @@ internal class LinksRouter
                 int j = 0;
                 for (int k = i; k < queue.NotProcessedList.Count; k++)
                 {
-                    Processible obj1 = (Processible) queue.NotProcessedList[j];
-                    Processible obj2 = (Processible) queue.NotProcessedList[k];
+                    Processible first = (Processible) queue.NotProcessedList[j];
+                    Processible second = (Processible) queue.NotProcessedList[k];
                     // A needed order that the queue refuses (setOrder returns false, presumably
                     // because it would close a cycle) is treated as an internal error. This is why
                     // a strong order that might conflict is added first and checked with setOrder
                     // instead of throwing.
-                    if (needToOrder(obj1, obj2) && !queue.setOrder(obj1, obj2))
+                    if (needToOrder(first, second) && !queue.setOrder(first, second))
                     {
                         throw new SystemException();
                     }
@@ -495,25 +495,25 @@ internal class LinksRouter
         }
     }
 
-    private int calculateStrongOrder(Object obj1, Object obj2)
+    private int calculateStrongOrder(Object first, Object second)
     {
-        if (obj1 is EdgeL && obj2 is EdgeL)
+        if (first is EdgeL && second is EdgeL)
         {
-            return calculateStrongOrder((EdgeL) obj1, (EdgeL) obj2);
+            return calculateStrongOrder((EdgeL) first, (EdgeL) second);
         }
-        else if (obj1 is EdgeL && obj2 is EdgesGroup)
+        else if (first is EdgeL && second is EdgesGroup)
         {
-            return calculateStrongOrder((EdgeL) obj1, (EdgesGroup) obj2);
+            return calculateStrongOrder((EdgeL) first, (EdgesGroup) second);
         }
-        else if (obj1 is EdgesGroup && obj2 is EdgeL)
+        else if (first is EdgesGroup && second is EdgeL)
         {
             // The mixed case is computed from the edge's side and negated, so the result still
-            // means "obj1 before obj2".
-            return -calculateStrongOrder((EdgeL) obj2, (EdgesGroup) obj1);
+            // means "first before second".
+            return -calculateStrongOrder((EdgeL) second, (EdgesGroup) first);
         }
-        else if (obj1 is EdgesGroup && obj2 is EdgesGroup)
+        else if (first is EdgesGroup && second is EdgesGroup)
         {
-            return calculateStrongOrder((EdgesGroup) obj1, (EdgesGroup) obj2);
+            return calculateStrongOrder((EdgesGroup) first, (EdgesGroup) second);
         }
         else
         {
@@ -809,18 +809,18 @@ internal class LinksRouter
         }
     }
 
-    private bool needToOrder(Object obj1, Object obj2)
+    private bool needToOrder(Object first, Object second)
     {
-        if (obj1 is EdgeL && obj2 is EdgeL)
+        if (first is EdgeL && second is EdgeL)
         {
-            return needToOrder((EdgeL) obj1, (EdgeL) obj2);
+            return needToOrder((EdgeL) first, (EdgeL) second);
         }
         else
         {
             int min1, max1, min2, max2;
-            if (obj1 is EdgeL)
+            if (first is EdgeL)
             {
-                EdgeL edge1 = (EdgeL) obj1;
+                EdgeL edge1 = (EdgeL) first;
                 int srcX1 = edge1.SrcInjectionX;
                 int dstX1 = edge1.DstInjectionX;
                 min1 = System.Math.Min(srcX1, dstX1);
@@ -828,13 +828,13 @@ internal class LinksRouter
             }
             else
             {
-                EdgesGroup group1 = (EdgesGroup) obj1;
+                EdgesGroup group1 = (EdgesGroup) first;
                 min1 = group1.mostLeft;
                 max1 = group1.mostRight;
             }
-            if (obj2 is EdgeL)
+            if (second is EdgeL)
             {
-                EdgeL edge2 = (EdgeL) obj2;
+                EdgeL edge2 = (EdgeL) second;
                 int srcX2 = edge2.SrcInjectionX;
                 int dstX2 = edge2.DstInjectionX;
                 min2 = System.Math.Min(srcX2, dstX2);
@@ -842,7 +842,7 @@ internal class LinksRouter
             }
             else
             {
-                EdgesGroup group2 = (EdgesGroup) obj2;
+                EdgesGroup group2 = (EdgesGroup) second;
                 min2 = group2.mostLeft;
                 max2 = group2.mostRight;
             }
