@@ -230,27 +230,27 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 			}
 			return true;
 		}
-		public  int getOrder(Processible obj1, Processible obj2)
+		public  int getOrder(Processible first, Processible second)
 		{
 			// Asking for the order of an item with itself is an error, not 0.
-			if (obj1.Equals(obj2))
+			if (first.Equals(second))
 			{
 				throw new System.SystemException();
 			}
-			HashSet after = (HashSet) myAllFromMap[obj1];
+			HashSet after = (HashSet) myAllFromMap[first];
 			if (after != null)
 			{
-				if (after.Contains(obj2))
+				if (after.Contains(second))
 				{
-					// 1 means obj2 comes after obj1, -1 means it comes before, and 0 means no
+					// 1 means second comes after first, -1 means it comes before, and 0 means no
 					// order is recorded.
 					return 1;
 				}
 			}
-			HashSet before = (HashSet) myAllToMap[obj1];
+			HashSet before = (HashSet) myAllToMap[first];
 			if (before != null)
 			{
-				if (before.Contains(obj2))
+				if (before.Contains(second))
 				{
 					return - 1;
 				}
