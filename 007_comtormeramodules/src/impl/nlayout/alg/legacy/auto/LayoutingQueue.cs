@@ -195,16 +195,16 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 				ArrayList movedAfter = new ArrayList();
 				if (secondAfter != null)
 				{
-					foreach (System.Object o in myNotProcessedList)
+					foreach (System.Object item in myNotProcessedList)
 					{
-						if (secondAfter.Contains(o))
+						if (secondAfter.Contains(item))
 						{
-							movedAfter.Add(o);
+							movedAfter.Add(item);
 						}
 					}
-					foreach (System.Object o in movedAfter)
+					foreach (System.Object item in movedAfter)
 					{
-						myNotProcessedList.Remove(o);
+						myNotProcessedList.Remove(item);
 					}
 				}
 				if (!first.Processed)
@@ -223,9 +223,9 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 				{
 					insertIntoNotProcessedList(second);
 				}
-				foreach (System.Object o in movedAfter)
+				foreach (System.Object item in movedAfter)
 				{
-					insertIntoNotProcessedList(o);
+					insertIntoNotProcessedList(item);
 				}
 			}
 			return true;
