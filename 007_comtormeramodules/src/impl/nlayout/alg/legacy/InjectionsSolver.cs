@@ -228,9 +228,9 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy {
 		
 		private void useBestOffsets() {
 			for(int i = 0; i < myInjectionsArray.Count; i++) {
-				int o = ((Injection) myInjectionsArray[i]).bestOffset;
-				if(isValidInjection(i, o)) {
-					setInjection(i, o);
+				int bestOffset = ((Injection) myInjectionsArray[i]).bestOffset;
+				if(isValidInjection(i, bestOffset)) {
+					setInjection(i, bestOffset);
 				}
 			}
 		}
