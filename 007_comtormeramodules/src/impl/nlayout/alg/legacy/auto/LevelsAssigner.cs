@@ -46,9 +46,9 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 		public LevelsAssigner(Optioner optioner)
 		{
 			myOptioner = optioner;
-			int o = myOptioner.orientation ;
+			int orientation = myOptioner.orientation ;
 			// Orientations 2 and 4 flip the sense of iDirected for vertical edges.
-			inverseInheritances = o == 2 || o == 4;
+			inverseInheritances = orientation == 2 || orientation == 4;
 			myVerticalCyclesManager = new VerticalCyclesManager();
 		}
 		public virtual void  assignLevels(VertexL[] vertices, EdgeL[] edges)
