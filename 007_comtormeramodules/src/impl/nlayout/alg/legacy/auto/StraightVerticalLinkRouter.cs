@@ -385,8 +385,8 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
         /// </summary>
         private void correctIfPoint(com.tormera.modules.impl.nlayout.alg.legacy.geometry.Point p)
         {
-            object o = p.Object;
-            if (o is EdgeL && EdgesCrossPermitter.permitCrossing(edge, (EdgeL)o))
+            object pointOwner = p.Object;
+            if (pointOwner is EdgeL && EdgesCrossPermitter.permitCrossing(edge, (EdgeL)pointOwner))
             {
                 myPoint1.setCoords(p3.X, p3.Y, edge);
                 com.tormera.modules.impl.nlayout.alg.legacy.geometry.Point p3x = myPoint1;
@@ -410,7 +410,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                 }
                 if (p3x == null && p4x == null)
                 {
-                    if (o == null)
+                    if (pointOwner == null)
                         throw new System.SystemException("SVLR006");
                     throw new RelayoutException(p, myLine);
                 }
@@ -434,7 +434,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
             }
             else
             {
-                int whichToShift = whichPointToShift(o);
+                int whichToShift = whichPointToShift(pointOwner);
                 try
                 {
                     if (whichToShift == 3)
