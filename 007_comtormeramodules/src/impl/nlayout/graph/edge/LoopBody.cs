@@ -73,9 +73,9 @@ namespace com.tormera.modules.impl.nlayout.graph.edge
 
             if (incDescriptor.Compound)
             {
-                Rectangle o = incDescriptor.Area.getBounds();
+                Rectangle areaBounds = incDescriptor.Area.getBounds();
 
-                bounds = new Rectangle(o.X, o.Y, o.Width, o.Height);
+                bounds = new Rectangle(areaBounds.X, areaBounds.Y, areaBounds.Width, areaBounds.Height);
 
             }
             else
