@@ -101,14 +101,14 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 					EdgeL link=(EdgeL)myEdgesArray[j];
 					VertexL v1=link.vertex1;
 					VertexL v2=link.vertex2;
-					int k1=v1.myComponent;
-					int k2=v2.myComponent;
-					if(k1 != k2)
+					int component1=v1.myComponent;
+					int component2=v2.myComponent;
+					if(component1 != component2)
 					{
-						if(k1 < k2){ 
-							v2.myComponent=k1;
+						if(component1 < component2){ 
+							v2.myComponent=component1;
 						}else{
-							v1.myComponent=k2;
+							v1.myComponent=component2;
 						}
 						again=true;
 					}//if
