@@ -94,10 +94,10 @@ namespace com.tormera.modules.impl.nlayout.adjustment.property
 		/// </summary>
 		public override System.Object parseValue(string claimantOptionValue)
 		{
-			double val = myDefaultValue;
+			double value = myDefaultValue;
 			try
 			{
-				val = System.Double.Parse(claimantOptionValue);
+				value = System.Double.Parse(claimantOptionValue);
 			}
 			catch (System.FormatException)
 			{
@@ -108,7 +108,7 @@ namespace com.tormera.modules.impl.nlayout.adjustment.property
 			catch (System.NullReferenceException)
 			{
 			}
-			return getValidatedValue(val);
+			return getValidatedValue(value);
 		}
 		
 		/// <summary>
