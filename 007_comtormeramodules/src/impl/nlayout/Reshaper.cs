@@ -377,14 +377,14 @@ namespace com.tormera.modules.impl.nlayout
 			if (compoundNative != compoundDesired) // nonequal - true else false
 				return true;
 		
-			Rectangle dummyBox = nativeVert.Area.getBounds();
-			Rectangle dummy = info.Area.getBounds();
+			Rectangle nativeBox = nativeVert.Area.getBounds();
+			Rectangle desiredBox = info.Area.getBounds();
 			
-			if (dummyBox.Width != dummy.Width || dummyBox.Height != dummy.Height)
+			if (nativeBox.Width != desiredBox.Width || nativeBox.Height != desiredBox.Height)
 				return true;
 			
-			int dx = dummyBox.X - dummy.X;
-			int dy = dummyBox.Y - dummy.Y;
+			int dx = nativeBox.X - desiredBox.X;
+			int dy = nativeBox.Y - desiredBox.Y;
 			
 			int dnx = nativeVert.X - info.X;
 			int dny = nativeVert.Y - info.Y;
