@@ -62,10 +62,10 @@ namespace Elrevia.Together.DrawingSurface.Util
 			base.Clear();
 		}
 
-		public override void Remove(Object o)
+		public override void Remove(Object key)
 		{
-			base.Remove(o);
-			int index = myList.IndexOf(o);
+			base.Remove(key);
+			int index = myList.IndexOf(key);
 			if(index != -1)
 			{
 				myList.RemoveAt(index);
@@ -74,9 +74,9 @@ namespace Elrevia.Together.DrawingSurface.Util
 
 		public void RemoveAll(ICollection objects)
 		{
-			foreach(Object o in objects)
+			foreach(Object key in objects)
 			{
-				Remove(o);
+				Remove(key);
 			}
 		}
 
