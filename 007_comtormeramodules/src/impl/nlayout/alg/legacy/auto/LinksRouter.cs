@@ -441,28 +441,28 @@ internal class LinksRouter
             queue.freeze();
             for (int i = 0; i < queue.NotProcessedList.Count; i++)
             {
-                object o1 = queue.NotProcessedList[i];
+                object item1 = queue.NotProcessedList[i];
                 for (int j = i + 1; j < queue.NotProcessedList.Count; j++)
                 {
-                    object o2 = queue.NotProcessedList[j];
-                    if (o1 is EdgeL && o2 is EdgeL)
+                    object item2 = queue.NotProcessedList[j];
+                    if (item1 is EdgeL && item2 is EdgeL)
                     {
-                        processForNearInjections((EdgeL) o1, (EdgeL) o2);
+                        processForNearInjections((EdgeL) item1, (EdgeL) item2);
                         continue;
                     }
-                    if (o1 is EdgeL && o2 is EdgesGroup)
+                    if (item1 is EdgeL && item2 is EdgesGroup)
                     {
-                        processForNearInjections((EdgeL) o1, (EdgesGroup) o2);
+                        processForNearInjections((EdgeL) item1, (EdgesGroup) item2);
                         continue;
                     }
-                    if (o1 is EdgesGroup && o2 is EdgeL)
+                    if (item1 is EdgesGroup && item2 is EdgeL)
                     {
-                        processForNearInjections((EdgeL) o2, (EdgesGroup) o1);
+                        processForNearInjections((EdgeL) item2, (EdgesGroup) item1);
                         continue;
                     }
-                    if (o1 is EdgesGroup && o2 is EdgesGroup)
+                    if (item1 is EdgesGroup && item2 is EdgesGroup)
                     {
-                        processForNearInjections((EdgesGroup) o1, (EdgesGroup) o2);
+                        processForNearInjections((EdgesGroup) item1, (EdgesGroup) item2);
                         continue;
                     }
                     throw new SystemException();
@@ -933,24 +933,24 @@ internal class LinksRouter
     /// </summary>
     private void processForNearInjections(EdgeL edge1, EdgeL edge2)
     {
-        Processible o1 = edge1.myGroup != null ? (Processible) edge1.myGroup : edge1;
-        Processible o2 = edge2.myGroup != null ? (Processible) edge2.myGroup : edge2;
+        Processible item1 = edge1.myGroup != null ? (Processible) edge1.myGroup : edge1;
+        Processible item2 = edge2.myGroup != null ? (Processible) edge2.myGroup : edge2;
         bool differentLevels = edge1.vertex1.level != edge2.vertex1.level;
         int no1srcNO2src = calculateNearInjectionsOrder(edge1, true, edge2, !differentLevels);
         if (no1srcNO2src != 0)
         {
-            bool o12_ok;
+            bool orderSet;
             if (no1srcNO2src > 0)
             {
-                o12_ok = myLayoutingQueue3.setOrder(o1, o2);
+                orderSet = myLayoutingQueue3.setOrder(item1, item2);
             }
             else
             {
-                o12_ok = myLayoutingQueue3.setOrder(o2, o1);
+                orderSet = myLayoutingQueue3.setOrder(item2, item1);
             }
             // When the order cannot be set, the two ends are pushed apart. The first edge is tried
             // first, then the second.
-            if (!o12_ok && myOptioner.separateNearInjections)
+            if (!orderSet && myOptioner.separateNearInjections)
             {
                 separateInjections(edge1, true, edge2, !differentLevels);
             }
@@ -958,16 +958,16 @@ internal class LinksRouter
         int no1dstNO2dst = calculateNearInjectionsOrder(edge1, false, edge2, differentLevels);
         if (no1dstNO2dst != 0)
         {
-            bool o12_ok;
+            bool orderSet;
             if (no1dstNO2dst > 0)
             {
-                o12_ok = myLayoutingQueue3.setOrder(o1, o2);
+                orderSet = myLayoutingQueue3.setOrder(item1, item2);
             }
             else
             {
-                o12_ok = myLayoutingQueue3.setOrder(o2, o1);
+                orderSet = myLayoutingQueue3.setOrder(item2, item1);
             }
-            if (!o12_ok && myOptioner.separateNearInjections)
+            if (!orderSet && myOptioner.separateNearInjections)
             {
                 separateInjections(edge1, false, edge2, differentLevels);
             }
