@@ -15,50 +15,50 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 		/// </summary>
 		public bool ignoreConflict(Element e1, Element e2)
 		{
-			object o1 = e1.Object;
-			object o2 = e2.Object;
-			if (o1 is EdgeL && o2 is EdgeL)
-				return o1 == o2;
-			// Swap so that an icon, if present, is always o1.
-			if (o2 is Icon)
+			object owner1 = e1.Object;
+			object owner2 = e2.Object;
+			if (owner1 is EdgeL && owner2 is EdgeL)
+				return owner1 == owner2;
+			// Swap so that an icon, if present, is always owner1.
+			if (owner2 is Icon)
 			{
-				object o3 = o1;
-				o1 = o2;
-				o2 = o3;
+				object swap = owner1;
+				owner1 = owner2;
+				owner2 = swap;
 			}
-			if (o1 is Icon)
+			if (owner1 is Icon)
 			{
-				Icon icon = (Icon)o1;
-				if (o2 is EdgeL)
+				Icon icon = (Icon)owner1;
+				if (owner2 is EdgeL)
 				{
-					if (icon.Parent != o2)
+					if (icon.Parent != owner2)
 						return false;
-					EdgeL edge = (EdgeL)o2;
+					EdgeL edge = (EdgeL)owner2;
 					int segment = icon.Segment;
 					com.tormera.modules.impl.nlayout.alg.legacy.geometry.Point segp1 = edge.getPointAt(segment);
 					com.tormera.modules.impl.nlayout.alg.legacy.geometry.Point segp2 = edge.getPointAt(segment + 1);
 					// Picks the element that belongs to the edge, not the icon.
-					Element el = e1.Object == o2 ? e1 : e2;
+					Element el = e1.Object == owner2 ? e1 : e2;
 					if (el is Line)
 					{
 						Line l = (Line)el;
-						bool c1 = l.X1 == segp1.X & l.Y1 == segp1.Y;
-						bool c2 = l.X2 == segp2.X & l.Y2 == segp2.Y;
-						if (c1)
+						bool startAtSegStart = l.X1 == segp1.X & l.Y1 == segp1.Y;
+						bool endAtSegEnd = l.X2 == segp2.X & l.Y2 == segp2.Y;
+						if (startAtSegStart)
 						{
-							if (c2)
+							if (endAtSegEnd)
 								return true;
 						}
-						bool c3 = l.X1 == segp2.X & l.Y1 == segp2.Y;
-						bool c4 = l.X2 == segp1.X & l.Y2 == segp1.Y;
-						if (c3)
+						bool startAtSegEnd = l.X1 == segp2.X & l.Y1 == segp2.Y;
+						bool endAtSegStart = l.X2 == segp1.X & l.Y2 == segp1.Y;
+						if (startAtSegEnd)
 						{
-							if (c4)
+							if (endAtSegStart)
 								return true;
 						}
 						// A line sharing just one end with the icon's segment is ignored only if
 						// it does not cross the icon.
-						return (c1 || c3 || c4 || c2) && !Geometer.lineCrossGRectangle(l, icon);
+						return (startAtSegStart || startAtSegEnd || endAtSegStart || endAtSegEnd) && !Geometer.lineCrossGRectangle(l, icon);
 					}
 					if (el is com.tormera.modules.impl.nlayout.alg.legacy.geometry.Point)
 					{
@@ -66,27 +66,27 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 					}
 					throw new System.SystemException("STDI001");
 				}
-				if (o2 is VertexL)
+				if (owner2 is VertexL)
 				{
 					int hPos = icon.HorPos;
 					if (hPos == Icon.NearSrcPos)
-						return icon.Parent.vertex1 == o2;
+						return icon.Parent.vertex1 == owner2;
 					if (hPos == Icon.NearDstPos)
-						return icon.Parent.vertex2 == o2;
+						return icon.Parent.vertex2 == owner2;
 				}
 				else return false;
 			}
 			VertexL v;
 			EdgeL e;
-			if (o1 is VertexL && o2 is EdgeL)
+			if (owner1 is VertexL && owner2 is EdgeL)
 			{
-				v = (VertexL)o1;
-				e = (EdgeL)o2;
+				v = (VertexL)owner1;
+				e = (EdgeL)owner2;
 			}
-			else if (o1 is EdgeL && o2 is VertexL)
+			else if (owner1 is EdgeL && owner2 is VertexL)
 			{
-				v = (VertexL)o2;
-				e = (EdgeL)o1;
+				v = (VertexL)owner2;
+				e = (EdgeL)owner1;
 			}
 			else return false;
 			if (v == e.vertex1 || v == e.vertex2)
