@@ -35,12 +35,12 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 		/// order once, and current, process and unprocess are rejected.
 		/// </summary>
 		private bool isFrozen;
-		public  void  add(Processible obj)
+		public  void  add(Processible item)
 		{
-			obj.unprocess();
+			item.unprocess();
 			// New items go to the front, with no check against recorded order; a later setOrder or
 			// melt puts them in place.
-			myNotProcessedList.Insert(0, obj);
+			myNotProcessedList.Insert(0, item);
 		}
 		public  void  add(LayoutingQueue queue)
 		{
@@ -257,38 +257,38 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 			}
 			return 0;
 		}
-		public  ArrayList beforeObjects(Processible obj)
+		public  ArrayList beforeObjects(Processible item)
 		{
 			// Returns the live internal list, or null when no relation was recorded, so callers
 			// must check for null.
-			ArrayList before = (ArrayList) myToMap[obj];
+			ArrayList before = (ArrayList) myToMap[item];
 			if (before != null)
 			{
 				return before;
 			}
 			return null;
 		}
-		public  ArrayList afterObjects(Processible obj)
+		public  ArrayList afterObjects(Processible item)
 		{
-			ArrayList after = (ArrayList) myFromMap[obj];
+			ArrayList after = (ArrayList) myFromMap[item];
 			if (after != null)
 			{
 				return after;
 			}
 			return null;
 		}
-		public  System.Collections.IEnumerator allBeforeObjects(Processible obj)
+		public  System.Collections.IEnumerator allBeforeObjects(Processible item)
 		{
-			HashSet before = (HashSet) myAllToMap[obj];
+			HashSet before = (HashSet) myAllToMap[item];
 			if (before != null)
 			{
 				return before.GetEnumerator();
 			}
 			return null;
 		}
-		public  System.Collections.IEnumerator allAfterObjects(Processible obj)
+		public  System.Collections.IEnumerator allAfterObjects(Processible item)
 		{
-			HashSet after = (HashSet) myAllFromMap[obj];
+			HashSet after = (HashSet) myAllFromMap[item];
 			if (after != null)
 			{
 				return after.GetEnumerator();
@@ -319,15 +319,15 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 			p.process();
 			myProcessedList.Add(p);
 		}
-		public  void  unprocess(Processible obj)
+		public  void  unprocess(Processible item)
 		{
 			if (isFrozen)
 			{
 				throw new System.SystemException();
 			}
-			myProcessedList.Remove(obj);
-			obj.unprocess();
-			insertIntoNotProcessedList(obj);
+			myProcessedList.Remove(item);
+			item.unprocess();
+			insertIntoNotProcessedList(item);
 		}
 		public  void  unprocessAll()
 		{
@@ -352,19 +352,19 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 		{
 			return myNotProcessedList.Count;
 		}
-		private void  insertIntoNotProcessedList(System.Object obj)
+		private void  insertIntoNotProcessedList(System.Object item)
 		{
-			// myAllToMap holds the items that must come before obj.
-			HashSet predecessors = (HashSet) myAllToMap[obj];
+			// myAllToMap holds the items that must come before item.
+			HashSet predecessors = (HashSet) myAllToMap[item];
 			if (predecessors == null)
 			{
 				// no "after using" objects. move to top of the queue
-				myNotProcessedList.Insert(0, obj);
+				myNotProcessedList.Insert(0, item);
 			}
 			else
 			{
 				// The insert goes right after the last predecessor found, so every item that must
-				// precede obj sits ahead of it; with none found it goes to index 0.
+				// precede item sits ahead of it; with none found it goes to index 0.
 				int lastAfterIndex = 0;
 				int currentIndex = 0;
 				System.Collections.IEnumerator it = myNotProcessedList.GetEnumerator();
@@ -376,46 +376,46 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 					}
 					currentIndex++;
 				}
-				myNotProcessedList.Insert(lastAfterIndex, obj);
+				myNotProcessedList.Insert(lastAfterIndex, item);
 			}
 		}
-		private ArrayList getFromSet(System.Object obj)
+		private ArrayList getFromSet(System.Object item)
 		{
-			ArrayList from = (ArrayList) myFromMap[obj];
+			ArrayList from = (ArrayList) myFromMap[item];
 			if (from == null)
 			{
 				from = System.Collections.ArrayList.Synchronized(new System.Collections.ArrayList(10));
-				myFromMap[obj] = from;
+				myFromMap[item] = from;
 			}
 			return from;
 		}
-		private ArrayList getToSet(System.Object obj)
+		private ArrayList getToSet(System.Object item)
 		{
-			ArrayList to = (ArrayList) myToMap[obj];
+			ArrayList to = (ArrayList) myToMap[item];
 			if (to == null)
 			{
 				to = System.Collections.ArrayList.Synchronized(new System.Collections.ArrayList(10));
-				myToMap[obj] = to;
+				myToMap[item] = to;
 			}
 			return to;
 		}
-		private HashSet getAllFromSet(System.Object obj)
+		private HashSet getAllFromSet(System.Object item)
 		{
-			HashSet from = (HashSet) myAllFromMap[obj];
+			HashSet from = (HashSet) myAllFromMap[item];
 			if (from == null)
 			{
 				from = new HashSet(HashSetInitCapacity);
-				myAllFromMap[obj] = from;
+				myAllFromMap[item] = from;
 			}
 			return from;
 		}
-		private HashSet getAllToSet(System.Object obj)
+		private HashSet getAllToSet(System.Object item)
 		{
-			HashSet to = (HashSet) myAllToMap[obj];
+			HashSet to = (HashSet) myAllToMap[item];
 			if (to == null)
 			{
 				to = new HashSet(HashSetInitCapacity);
-				myAllToMap[obj] = to;
+				myAllToMap[item] = to;
 			}
 			return to;
 		}
