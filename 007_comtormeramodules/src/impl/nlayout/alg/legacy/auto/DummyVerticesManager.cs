@@ -217,12 +217,12 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                     EdgeL edge = myEdges[e];
                     VertexL src = edge.vertex1;
                     VertexL dst = edge.vertex2;
-                    VertexL while1 = null;
-                    VertexL while2 = null;
-                    while1 = dst;
-                    while (while1.isDummy)
+                    VertexL current = null;
+                    VertexL lastDummy = null;
+                    current = dst;
+                    while (current.isDummy)
                     {
-                        EdgeL bufEdge = while1.myLinks[0].myEdge;
+                        EdgeL bufEdge = current.myLinks[0].myEdge;
                         Point p = bufEdge.getPointAt(0);
                         Point pp = edge.getPointAt(edge.PointCount - 1);
                         // A shared end point is added only once, so the joined route has no
@@ -272,16 +272,16 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                                 throw new SystemException("DVM003"); // assert
                             }
                         }
-                        while2 = while1;
-                        while1 = while1.myLinks[0].myVertex; // Link[0] because the dummy is a dst
+                        lastDummy = current;
+                        current = current.myLinks[0].myVertex; // Link[0] because the dummy is a dst
                     }
-                    edge.vertex2 = while1;
+                    edge.vertex2 = current;
                     Link link = findLink(src, edge);
-                    link.myVertex = while1;
+                    link.myVertex = current;
                     link.myEdge = edge;
                     // The destination's link was pointing at the last dummy piece. It is pointed
                     // back at the source and the original edge.
-                    link = findLink(while1, while2.myLinks[0].myEdge);
+                    link = findLink(current, lastDummy.myLinks[0].myEdge);
                     link.myVertex = src;
                     link.myEdge = edge;
                 }
