@@ -74,18 +74,18 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 		/// Missing values count as equal; when only one side is defined on both, that side is
 		/// compared, otherwise the combined value is.
 		/// </summary>
-		public bool equalTo(Bary b)
+		public bool equalTo(Bary other)
 		{
-			if(((up < 0)) || ((b.up < 0))){
-				if(((down < 0)) || ((b.down < 0))){
+			if(((up < 0)) || ((other.up < 0))){
+				if(((down < 0)) || ((other.down < 0))){
 					return true;
 				}//if
-				return down == b.down;
+				return down == other.down;
 			}else{
-				if(((down < 0)) || ((b.down < 0))){
-					return up == b.up;
+				if(((down < 0)) || ((other.down < 0))){
+					return up == other.up;
 				}else{
-					return full == b.full;
+					return full == other.full;
 				}//if
 			}//if
 		}//equalTo
@@ -96,27 +96,27 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 		/// Returns false when no side is defined on both barycentres, so such vertices never
 		/// reorder.
 		/// </summary>
-		public bool lessThan(Bary b)
+		public bool lessThan(Bary other)
 		{
-			if(((up < 0)) || ((b.up < 0))){
-				if(((down >= 0)) && ((b.down >= 0))){
-					return down < b.down;
+			if(((up < 0)) || ((other.up < 0))){
+				if(((down >= 0)) && ((other.down >= 0))){
+					return down < other.down;
 				}
 				return false;
 			}else{
-				if(((down < 0)) || ((b.down < 0))){
-					return up < b.up;
+				if(((down < 0)) || ((other.down < 0))){
+					return up < other.up;
 				}else{
-					return full < b.full;
+					return full < other.full;
 				}//if
 			}//if
 		}//lessThan
 		
 		
 		
-		public bool greaterThan(Bary b)
+		public bool greaterThan(Bary other)
 		{
-			return b.lessThan(this);
+			return other.lessThan(this);
 		}//greaterThan
 		
 	}//Bary
