@@ -121,10 +121,10 @@ namespace com.tormera.modules.impl.nlayout
                     continue;
                 }
 
-                int dummyW, dummyH;
+                int currentWidth, currentHeight;
 
-                dummyW = vertex.getDescriptor().Width;
-                dummyH = vertex.getDescriptor().Height;
+                currentWidth = vertex.getDescriptor().Width;
+                currentHeight = vertex.getDescriptor().Height;
 
                 bool posIsValid = vertInfo.positionIsValid();
                 bool shapeIsCorrect = (!shapeIsGonnaBeChanged(vertex.getDescriptor(), vertInfo));
@@ -148,7 +148,7 @@ namespace com.tormera.modules.impl.nlayout
                 // overlap avoidance, a valid or validated position, an unchanged compound shape
                 // and the same width and height. Anything else goes to a resize list.
                 if (avoidOverlapping == false && posIsValid != false && shapeIsCorrect != false &&
-                    (vertInfo.Width == dummyW) && (vertInfo.Height == dummyH))
+                    (vertInfo.Width == currentWidth) && (vertInfo.Height == currentHeight))
                 {
                     int dx = vertInfo.X - vertex.getDescriptor().X;
                     int dy = vertInfo.Y - vertex.getDescriptor().Y;
