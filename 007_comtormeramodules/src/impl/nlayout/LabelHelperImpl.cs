@@ -140,12 +140,12 @@ namespace com.tormera.modules.impl.nlayout {
 					} else {
 						// Group index comes from constraint 0 and side index from constraint 4.
 						// See the two getIndex overloads for the mappings.
-						int groupFlag = getIndex((sbyte)cs.getFloatConstraint(0));
+						int groupIndex = getIndex((sbyte)cs.getFloatConstraint(0));
 						int type = getIndex(cs.getBoolConstraint(4)); 
-						IList group = myGroupedLabels[groupFlag][type];
+						IList group = myGroupedLabels[groupIndex][type];
 						if (group == null) {
 							group = new System.Collections.ArrayList();
-							myGroupedLabels[groupFlag][type] = group;
+							myGroupedLabels[groupIndex][type] = group;
 						}
 						group.Add(label);
 					}
