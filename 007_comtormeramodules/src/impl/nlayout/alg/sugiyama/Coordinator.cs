@@ -390,13 +390,13 @@ namespace com.tormera.modules.impl.nlayout.alg.sugiyama
 		private System.Drawing.Point avoidIntersection(IList layer, int fromIndex, bool isUpper, System.Drawing.Point upperAtt, System.Drawing.Point lowerAtt)
 		{
 			bool auxCoord = getAuxCoord();
-			int a = BoxInfo.getPointCoordinate(upperAtt, auxCoord);
-			int b = BoxInfo.getPointCoordinate(lowerAtt, auxCoord);
+			int upperCoord = BoxInfo.getPointCoordinate(upperAtt, auxCoord);
+			int lowerCoord = BoxInfo.getPointCoordinate(lowerAtt, auxCoord);
 			// This scans the layer from the node toward the other end of the edge. It stops at the
 			// first node lying past that end's position along the auxiliary axis.
-			int inBound = isUpper ? b : a;
-			int outBound = isUpper ? a : b;
-			bool left2right = isUpper ? a < b : a > b;
+			int inBound = isUpper ? lowerCoord : upperCoord;
+			int outBound = isUpper ? upperCoord : lowerCoord;
+			bool left2right = isUpper ? upperCoord < lowerCoord : upperCoord > lowerCoord;
 
 			int direction = left2right ? 1 : -1;
 
