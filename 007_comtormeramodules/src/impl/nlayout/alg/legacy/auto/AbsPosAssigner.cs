@@ -210,13 +210,13 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
             for (int p = 0; p < backV.Length; p++)
             {
                 int curPos = backV[p].absPos;
-                Bary b = v[curPos].myBary;
+                Bary bary = v[curPos].myBary;
                 int left;
                 // left and right end up bounding the contiguous run of vertices whose barycenter
                 // equals this vertex's. The vertex can only move inside that run.
                 for (left = curPos - 1; left >= 0; left--)
                 {
-                    if (!b.equalTo(v[left].myBary))
+                    if (!bary.equalTo(v[left].myBary))
                     {
                         break;
                     }
@@ -225,7 +225,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                 int right;
                 for (right = curPos + 1; right < v.Length; right++)
                 {
-                    if (!b.equalTo(v[right].myBary))
+                    if (!bary.equalTo(v[right].myBary))
                     {
                         break;
                     }
