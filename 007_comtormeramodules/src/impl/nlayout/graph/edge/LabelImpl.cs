@@ -99,18 +99,18 @@ namespace com.tormera.modules.impl.nlayout.graph.edge {
             if ((g == null)) {
                 return;
             }
-            Rectangle b = this.getBoundsTo(Rectangle.Empty);
+            Rectangle bounds = this.getBoundsTo(Rectangle.Empty);
             // The rotation centre c is one box corner; the other three corners turn around it
             // while c stays fixed.
-            System.Drawing.Point c = BoxInfo.getCornerTo(b, 11);
-            System.Drawing.Point g1 = BoxInfo.getCornerTo(b, 13);
-            System.Drawing.Point g2 = BoxInfo.getCornerTo(b, 15);
-            System.Drawing.Point g3 = BoxInfo.getCornerTo(b, 17);
-            ConstraintSet p = this.myDescriptor.Constraints;
+            System.Drawing.Point c = BoxInfo.getCornerTo(bounds, 11);
+            System.Drawing.Point g1 = BoxInfo.getCornerTo(bounds, 13);
+            System.Drawing.Point g2 = BoxInfo.getCornerTo(bounds, 15);
+            System.Drawing.Point g3 = BoxInfo.getCornerTo(bounds, 17);
+            ConstraintSet constraints = this.myDescriptor.Constraints;
             // Same constraint test as calculateRotation, so the outline is drawn rotated exactly
             // when the label is meant to follow its segment.
-            if ((p.getBoolConstraint(1) 
-                        || p.getBoolConstraint(2))) {
+            if ((constraints.getBoolConstraint(1) 
+                        || constraints.getBoolConstraint(2))) {
                 GraphicalUtil.rotate(ref g1, c, this.myDescriptor.Rotation);
                 GraphicalUtil.rotate(ref g2, c, this.myDescriptor.Rotation);
                 GraphicalUtil.rotate(ref g3, c, this.myDescriptor.Rotation);
