@@ -216,10 +216,10 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 				x2 = tt;
 			}
 
-			int a1 = y1 / step;
-			int a2 = y2 / step;
+			int firstBand = y1 / step;
+			int lastBand = y2 / step;
 			int res = System.Int32.MinValue;
-			for (int i = a1; i <= a2; i++)
+			for (int i = firstBand; i <= lastBand; i++)
 			{
 				int yy = x2 < x1 ? (i + 1) * step : i * step;
 				int xx = ((yy - y1) * x2 + (y2 - yy) * x1) / (y2 - y1);
@@ -275,9 +275,9 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 				y2 = newy2;
 			}
 
-			int a1 = y1 / step;
-			int a2 = y2 / step;
-			for (int i = a1; i <= a2; i++)
+			int firstBand = y1 / step;
+			int lastBand = y2 / step;
+			for (int i = firstBand; i <= lastBand; i++)
 			{
 				int xx;
 				if (x1 != x2)
