@@ -1488,9 +1488,9 @@ internal class LinksRouter
             while (iter.MoveNext())
             {
                 EdgeL edge = (EdgeL) (iter.Current);
-                int e1 = edge.SrcInjectionX;
-                int e2 = edge.DstInjectionX;
-                if (e1 <= min && e2 <= min || e1 >= max && e2 >= max)
+                int srcX = edge.SrcInjectionX;
+                int dstX = edge.DstInjectionX;
+                if (srcX <= min && dstX <= min || srcX >= max && dstX >= max)
                 {
                     continue;
                 }
@@ -1500,9 +1500,9 @@ internal class LinksRouter
             while (iter.MoveNext())
             {
                 EdgeL edge = (EdgeL) (iter.Current);
-                int e1 = edge.SrcInjectionX;
-                int e2 = edge.DstInjectionX;
-                if (e1 <= min && e2 <= min || e1 >= max && e2 >= max)
+                int srcX = edge.SrcInjectionX;
+                int dstX = edge.DstInjectionX;
+                if (srcX <= min && dstX <= min || srcX >= max && dstX >= max)
                 {
                     continue;
                 }
