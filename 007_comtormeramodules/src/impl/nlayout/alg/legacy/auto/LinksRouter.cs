@@ -325,10 +325,10 @@ internal class LinksRouter
         IEnumerator iter = myLayoutingQueue3.begin();
         while (iter.MoveNext())
         {
-            var obj = iter.Current;
-            if (obj is EdgesGroup)
+            var item = iter.Current;
+            if (item is EdgesGroup)
             {
-                EdgesGroup group = (EdgesGroup) obj;
+                EdgesGroup group = (EdgesGroup) item;
                 EdgeL[] edges = group.myEdges;
                 int most_left = group.vertex2.Left + group.dstOffset;
                 int most_right = most_left;
