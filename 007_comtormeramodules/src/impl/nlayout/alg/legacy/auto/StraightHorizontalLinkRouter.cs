@@ -232,8 +232,8 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 						throw new System.SystemException();
 					}
 					Element reason = myLinesManager.Reason;
-					System.Object obj = reason.Object;
-					if (obj is EdgeL)
+					System.Object reasonOwner = reason.Object;
+					if (reasonOwner is EdgeL)
 					{
 						throw new RelayoutException(reason, lastChecked);
 					}
@@ -499,12 +499,12 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 			{
 				for (int i = 0; i < objects.Count; i++)
 				{
-					Processible obj = (Processible) objects[i];
-					if (!obj.Processed || !(obj is EdgeL))
+					Processible item = (Processible) objects[i];
+					if (!item.Processed || !(item is EdgeL))
 					{
 						continue;
 					}
-					EdgeL e = (EdgeL) obj;
+					EdgeL e = (EdgeL) item;
 					// edge must be at the same level
 					if (e.vertex1.level != level || e.vertex2.level != level || e.PointCount <= 3)
 						continue;
