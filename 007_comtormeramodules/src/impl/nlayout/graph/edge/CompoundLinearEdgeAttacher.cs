@@ -707,8 +707,8 @@ namespace com.tormera.modules.impl.nlayout.graph.edge {
 		public virtual Point findClosestPointUtil(ICollection intersectionPoints, System.Drawing.Point guide) {
 			int maxDistance = System.Int32.MinValue;
 			IList points = new ArrayList();
-			foreach (object obj in intersectionPoints) {
-				points.Add(obj);
+			foreach (object point in intersectionPoints) {
+				points.Add(point);
 			}
 			
 			// first getting of the closest points
