@@ -21,7 +21,7 @@ namespace com.tormera.modules.impl.nlayout.util
 			System.Collections.ArrayList sorted = new System.Collections.ArrayList();
 			for (int i = 0; i < array.Length; i++)
 			{
-				int valu = array[i];
+				int value = array[i];
 				
 				int insertionPoint = 0;
 				// Stopping only on a strictly greater value places a duplicate after its equals,
@@ -29,14 +29,14 @@ namespace com.tormera.modules.impl.nlayout.util
 				while (insertionPoint < sorted.Count)
 				{
 					MutableInteger omi = (MutableInteger) sorted[insertionPoint];
-					if (omi.Value > valu)
+					if (omi.Value > value)
 						break;
 					insertionPoint++;
 				}
 				
 				MutableInteger mi = new MutableInteger();
 
-				mi.Value = valu;
+				mi.Value = value;
 
 				sorted.Insert(insertionPoint, mi);
 			}
