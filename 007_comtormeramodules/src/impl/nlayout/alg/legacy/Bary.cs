@@ -21,10 +21,10 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
  
 		
 		/// <summary>
-		/// A positive d uses only the level below, a negative d only the level above, and zero uses
-		/// both.
+		/// A positive direction uses only the level below, a negative direction only the level above, and
+		/// zero uses both.
 		/// </summary>
-		public void calculateFor(VertexL v,int d)
+		public void calculateFor(VertexL v,int direction)
 		{
 			
 			// -1 means no neighbours on that side; comparisons treat negative values as undefined.
@@ -47,10 +47,10 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 				int adjasentLevel=from.level;
 				
 				
-				if((d >= 0) && (adjasentLevel == level+1)){
+				if((direction >= 0) && (adjasentLevel == level+1)){
 					downsum+=from.absPos;
 					downcounter++;
-				}else if((d <= 0) && (adjasentLevel == level-1)){
+				}else if((direction <= 0) && (adjasentLevel == level-1)){
 					upsum+=from.absPos;
 					upcounter++;
 				}//if
