@@ -145,7 +145,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
         /// Sorts one level by barycenter, then optionally moves each vertex within its run of equal
         /// barycenters. Returns whether any vertex changed place.
         /// </summary>
-        private bool performPermutations(int i_Level, int d, bool horizontalOrdering, bool mixing, int counter)
+        private bool performPermutations(int i_Level, int direction, bool horizontalOrdering, bool mixing, int counter)
         {
             VertexL[] v = myLevels[i_Level];
             if (v.Length <= 1)
@@ -157,7 +157,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
             int i;
             for (i = 0; i < v.Length; i++)
             {
-                v[i].myBary.calculateFor(v[i], d);
+                v[i].myBary.calculateFor(v[i], direction);
             }
             int pos;
             VertexL border;
