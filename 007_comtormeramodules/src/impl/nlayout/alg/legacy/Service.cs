@@ -124,8 +124,8 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 				for (int i = 0; i < edges.Length; i++)
 				{
 					EdgeL e = edges[i];
-					int n = e.PointCount;
-					for (int j = 0; j < n - 1; j++)
+					int pointCount = e.PointCount;
+					for (int j = 0; j < pointCount - 1; j++)
 					{
 						com.tormera.modules.impl.nlayout.alg.legacy.geometry.Point p1 = e.getPointAt(j);
 						com.tormera.modules.impl.nlayout.alg.legacy.geometry.Point p2 = e.getPointAt(j + 1);
