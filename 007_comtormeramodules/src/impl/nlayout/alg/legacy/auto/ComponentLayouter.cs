@@ -537,7 +537,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
         private int chooseSegment(Icon icon)
         {
             EdgeL edge = icon.Parent;
-            int n = edge.PointCount;
+            int pointCount = edge.PointCount;
             if (icon.HorPos == ICONPOS_HOR_ANY)
             {
                 VertexL src = edge.vertex1;
@@ -550,11 +550,11 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                 {
                     return -1;
                 }
-                if (n < 2)
+                if (pointCount < 2)
                 {
                     throw new SystemException("CPLY002"); // assert
                 }
-                if (n == 2)
+                if (pointCount == 2)
                 {
                     return 0;
                 }
@@ -563,14 +563,14 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                     int ip;
                     // Between different levels in orthogonal mode, the first segment whose X
                     // changes is a horizontal one.
-                    for (ip = 0; ip < n - 1; ip++)
+                    for (ip = 0; ip < pointCount - 1; ip++)
                     {
                         if (edge.getPointAt(ip).X != edge.getPointAt(ip + 1).X)
                         {
                             break;
                         }
                     }
-                    if (ip == n - 1)
+                    if (ip == pointCount - 1)
                     {
                         throw new SystemException("CPLY003"); // assert
                     }
@@ -579,7 +579,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                 // On the same level, the icon goes on the horizontal segment in the middle. Routes
                 // of 3 to 6 points are the only shapes handled, and any other point count is
                 // treated as an error.
-                if (n == 3)
+                if (pointCount == 3)
                 {
                     Point p0 = edge.getPointAt(0);
                     Point p1 = edge.getPointAt(1);
@@ -593,14 +593,14 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                         return 1;
                     }
                 }
-                else if (n == 4)
+                else if (pointCount == 4)
                 {
                     if (edge.getPointAt(1).Y == edge.getPointAt(2).Y)
                     {
                         return 1;
                     }
                 }
-                else if (n == 5)
+                else if (pointCount == 5)
                 {
                     Point p1 = edge.getPointAt(1);
                     Point p2 = edge.getPointAt(2);
@@ -614,7 +614,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                         return 2;
                     }
                 }
-                else if (n == 6)
+                else if (pointCount == 6)
                 {
                     if (edge.getPointAt(2).Y == edge.getPointAt(3).Y)
                     {
