@@ -312,7 +312,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
 
         private int countDummyVerticesNeed()
         {
-            int n = 0;
+            int count = 0;
             for (int e = 0; e < myEdges.Length; e++)
             {
                 VertexL v1 = myEdges[e].vertex1;
@@ -325,11 +325,11 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                     int l = Math.Abs(l1 - l2); // levels between
                     if (l > 1)
                     {
-                        n += l - 1;
+                        count += l - 1;
                     }
                 }
             }
-            return n;
+            return count;
         }
 
         /// <summary>
