@@ -47,15 +47,15 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
             // per-level arrays are kept in step with absPos from here on.
             for (int level = 0; level < myLevels.Length; level++)
             {
-                int n = 0;
+                int vertexCount = 0;
                 for (int index = 0; index < myVertices.Length; index++)
                 {
                     if (myVertices[index].level == level)
                     {
-                        n++;
+                        vertexCount++;
                     }
                 }
-                VertexL[] verticesInLevel = new VertexL[n];
+                VertexL[] verticesInLevel = new VertexL[vertexCount];
                 int pos = 0;
                 for (int index = 0; index < myVertices.Length; index++)
                 {
