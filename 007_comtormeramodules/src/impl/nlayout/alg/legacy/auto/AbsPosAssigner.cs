@@ -47,15 +47,15 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
             // per-level arrays are kept in step with absPos from here on.
             for (int level = 0; level < myLevels.Length; level++)
             {
-                int n = 0;
+                int vertexCount = 0;
                 for (int index = 0; index < myVertices.Length; index++)
                 {
                     if (myVertices[index].level == level)
                     {
-                        n++;
+                        vertexCount++;
                     }
                 }
-                VertexL[] verticesInLevel = new VertexL[n];
+                VertexL[] verticesInLevel = new VertexL[vertexCount];
                 int pos = 0;
                 for (int index = 0; index < myVertices.Length; index++)
                 {
@@ -145,7 +145,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
         /// Sorts one level by barycenter, then optionally moves each vertex within its run of equal
         /// barycenters. Returns whether any vertex changed place.
         /// </summary>
-        private bool performPermutations(int i_Level, int d, bool horizontalOrdering, bool mixing, int counter)
+        private bool performPermutations(int i_Level, int direction, bool horizontalOrdering, bool mixing, int counter)
         {
             VertexL[] v = myLevels[i_Level];
             if (v.Length <= 1)
@@ -157,7 +157,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
             int i;
             for (i = 0; i < v.Length; i++)
             {
-                v[i].myBary.calculateFor(v[i], d);
+                v[i].myBary.calculateFor(v[i], direction);
             }
             int pos;
             VertexL border;
@@ -210,13 +210,13 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
             for (int p = 0; p < backV.Length; p++)
             {
                 int curPos = backV[p].absPos;
-                Bary b = v[curPos].myBary;
+                Bary bary = v[curPos].myBary;
                 int left;
                 // left and right end up bounding the contiguous run of vertices whose barycenter
                 // equals this vertex's. The vertex can only move inside that run.
                 for (left = curPos - 1; left >= 0; left--)
                 {
-                    if (!b.equalTo(v[left].myBary))
+                    if (!bary.equalTo(v[left].myBary))
                     {
                         break;
                     }
@@ -225,7 +225,7 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy.auto
                 int right;
                 for (right = curPos + 1; right < v.Length; right++)
                 {
-                    if (!b.equalTo(v[right].myBary))
+                    if (!bary.equalTo(v[right].myBary))
                     {
                         break;
                     }

@@ -325,10 +325,10 @@ internal class LinksRouter
         IEnumerator iter = myLayoutingQueue3.begin();
         while (iter.MoveNext())
         {
-            var obj = iter.Current;
-            if (obj is EdgesGroup)
+            var item = iter.Current;
+            if (item is EdgesGroup)
             {
-                EdgesGroup group = (EdgesGroup) obj;
+                EdgesGroup group = (EdgesGroup) item;
                 EdgeL[] edges = group.myEdges;
                 int most_left = group.vertex2.Left + group.dstOffset;
                 int most_right = most_left;
@@ -419,16 +419,16 @@ internal class LinksRouter
                     int j = 0;
                     for (int k = i; k < queue.NotProcessedList.Count; k++)
                     {
-                        Processible obj1 = (Processible) queue.NotProcessedList[j];
-                        Processible obj2 = (Processible) queue.NotProcessedList[k];
-                        int order = calculateStrongOrder(obj1, obj2);
+                        Processible first = (Processible) queue.NotProcessedList[j];
+                        Processible second = (Processible) queue.NotProcessedList[k];
+                        int order = calculateStrongOrder(first, second);
                         if (order > 0)
                         {
-                            queue.setOrder(obj1, obj2);
+                            queue.setOrder(first, second);
                         }
                         else if (order < 0)
                         {
-                            queue.setOrder(obj2, obj1);
+                            queue.setOrder(second, first);
                         }
                         j++;
                     }
@@ -441,28 +441,28 @@ internal class LinksRouter
             queue.freeze();
             for (int i = 0; i < queue.NotProcessedList.Count; i++)
             {
-                object o1 = queue.NotProcessedList[i];
+                object item1 = queue.NotProcessedList[i];
                 for (int j = i + 1; j < queue.NotProcessedList.Count; j++)
                 {
-                    object o2 = queue.NotProcessedList[j];
-                    if (o1 is EdgeL && o2 is EdgeL)
+                    object item2 = queue.NotProcessedList[j];
+                    if (item1 is EdgeL && item2 is EdgeL)
                     {
-                        processForNearInjections((EdgeL) o1, (EdgeL) o2);
+                        processForNearInjections((EdgeL) item1, (EdgeL) item2);
                         continue;
                     }
-                    if (o1 is EdgeL && o2 is EdgesGroup)
+                    if (item1 is EdgeL && item2 is EdgesGroup)
                     {
-                        processForNearInjections((EdgeL) o1, (EdgesGroup) o2);
+                        processForNearInjections((EdgeL) item1, (EdgesGroup) item2);
                         continue;
                     }
-                    if (o1 is EdgesGroup && o2 is EdgeL)
+                    if (item1 is EdgesGroup && item2 is EdgeL)
                     {
-                        processForNearInjections((EdgeL) o2, (EdgesGroup) o1);
+                        processForNearInjections((EdgeL) item2, (EdgesGroup) item1);
                         continue;
                     }
-                    if (o1 is EdgesGroup && o2 is EdgesGroup)
+                    if (item1 is EdgesGroup && item2 is EdgesGroup)
                     {
-                        processForNearInjections((EdgesGroup) o1, (EdgesGroup) o2);
+                        processForNearInjections((EdgesGroup) item1, (EdgesGroup) item2);
                         continue;
                     }
                     throw new SystemException();
@@ -478,13 +478,13 @@ internal class LinksRouter
                 int j = 0;
                 for (int k = i; k < queue.NotProcessedList.Count; k++)
                 {
-                    Processible obj1 = (Processible) queue.NotProcessedList[j];
-                    Processible obj2 = (Processible) queue.NotProcessedList[k];
+                    Processible first = (Processible) queue.NotProcessedList[j];
+                    Processible second = (Processible) queue.NotProcessedList[k];
                     // A needed order that the queue refuses (setOrder returns false, presumably
                     // because it would close a cycle) is treated as an internal error. This is why
                     // a strong order that might conflict is added first and checked with setOrder
                     // instead of throwing.
-                    if (needToOrder(obj1, obj2) && !queue.setOrder(obj1, obj2))
+                    if (needToOrder(first, second) && !queue.setOrder(first, second))
                     {
                         throw new SystemException();
                     }
@@ -495,25 +495,25 @@ internal class LinksRouter
         }
     }
 
-    private int calculateStrongOrder(Object obj1, Object obj2)
+    private int calculateStrongOrder(Object first, Object second)
     {
-        if (obj1 is EdgeL && obj2 is EdgeL)
+        if (first is EdgeL && second is EdgeL)
         {
-            return calculateStrongOrder((EdgeL) obj1, (EdgeL) obj2);
+            return calculateStrongOrder((EdgeL) first, (EdgeL) second);
         }
-        else if (obj1 is EdgeL && obj2 is EdgesGroup)
+        else if (first is EdgeL && second is EdgesGroup)
         {
-            return calculateStrongOrder((EdgeL) obj1, (EdgesGroup) obj2);
+            return calculateStrongOrder((EdgeL) first, (EdgesGroup) second);
         }
-        else if (obj1 is EdgesGroup && obj2 is EdgeL)
+        else if (first is EdgesGroup && second is EdgeL)
         {
             // The mixed case is computed from the edge's side and negated, so the result still
-            // means "obj1 before obj2".
-            return -calculateStrongOrder((EdgeL) obj2, (EdgesGroup) obj1);
+            // means "first before second".
+            return -calculateStrongOrder((EdgeL) second, (EdgesGroup) first);
         }
-        else if (obj1 is EdgesGroup && obj2 is EdgesGroup)
+        else if (first is EdgesGroup && second is EdgesGroup)
         {
-            return calculateStrongOrder((EdgesGroup) obj1, (EdgesGroup) obj2);
+            return calculateStrongOrder((EdgesGroup) first, (EdgesGroup) second);
         }
         else
         {
@@ -809,18 +809,18 @@ internal class LinksRouter
         }
     }
 
-    private bool needToOrder(Object obj1, Object obj2)
+    private bool needToOrder(Object first, Object second)
     {
-        if (obj1 is EdgeL && obj2 is EdgeL)
+        if (first is EdgeL && second is EdgeL)
         {
-            return needToOrder((EdgeL) obj1, (EdgeL) obj2);
+            return needToOrder((EdgeL) first, (EdgeL) second);
         }
         else
         {
             int min1, max1, min2, max2;
-            if (obj1 is EdgeL)
+            if (first is EdgeL)
             {
-                EdgeL edge1 = (EdgeL) obj1;
+                EdgeL edge1 = (EdgeL) first;
                 int srcX1 = edge1.SrcInjectionX;
                 int dstX1 = edge1.DstInjectionX;
                 min1 = System.Math.Min(srcX1, dstX1);
@@ -828,13 +828,13 @@ internal class LinksRouter
             }
             else
             {
-                EdgesGroup group1 = (EdgesGroup) obj1;
+                EdgesGroup group1 = (EdgesGroup) first;
                 min1 = group1.mostLeft;
                 max1 = group1.mostRight;
             }
-            if (obj2 is EdgeL)
+            if (second is EdgeL)
             {
-                EdgeL edge2 = (EdgeL) obj2;
+                EdgeL edge2 = (EdgeL) second;
                 int srcX2 = edge2.SrcInjectionX;
                 int dstX2 = edge2.DstInjectionX;
                 min2 = System.Math.Min(srcX2, dstX2);
@@ -842,7 +842,7 @@ internal class LinksRouter
             }
             else
             {
-                EdgesGroup group2 = (EdgesGroup) obj2;
+                EdgesGroup group2 = (EdgesGroup) second;
                 min2 = group2.mostLeft;
                 max2 = group2.mostRight;
             }
@@ -933,24 +933,24 @@ internal class LinksRouter
     /// </summary>
     private void processForNearInjections(EdgeL edge1, EdgeL edge2)
     {
-        Processible o1 = edge1.myGroup != null ? (Processible) edge1.myGroup : edge1;
-        Processible o2 = edge2.myGroup != null ? (Processible) edge2.myGroup : edge2;
+        Processible item1 = edge1.myGroup != null ? (Processible) edge1.myGroup : edge1;
+        Processible item2 = edge2.myGroup != null ? (Processible) edge2.myGroup : edge2;
         bool differentLevels = edge1.vertex1.level != edge2.vertex1.level;
         int no1srcNO2src = calculateNearInjectionsOrder(edge1, true, edge2, !differentLevels);
         if (no1srcNO2src != 0)
         {
-            bool o12_ok;
+            bool orderSet;
             if (no1srcNO2src > 0)
             {
-                o12_ok = myLayoutingQueue3.setOrder(o1, o2);
+                orderSet = myLayoutingQueue3.setOrder(item1, item2);
             }
             else
             {
-                o12_ok = myLayoutingQueue3.setOrder(o2, o1);
+                orderSet = myLayoutingQueue3.setOrder(item2, item1);
             }
             // When the order cannot be set, the two ends are pushed apart. The first edge is tried
             // first, then the second.
-            if (!o12_ok && myOptioner.separateNearInjections)
+            if (!orderSet && myOptioner.separateNearInjections)
             {
                 separateInjections(edge1, true, edge2, !differentLevels);
             }
@@ -958,16 +958,16 @@ internal class LinksRouter
         int no1dstNO2dst = calculateNearInjectionsOrder(edge1, false, edge2, differentLevels);
         if (no1dstNO2dst != 0)
         {
-            bool o12_ok;
+            bool orderSet;
             if (no1dstNO2dst > 0)
             {
-                o12_ok = myLayoutingQueue3.setOrder(o1, o2);
+                orderSet = myLayoutingQueue3.setOrder(item1, item2);
             }
             else
             {
-                o12_ok = myLayoutingQueue3.setOrder(o2, o1);
+                orderSet = myLayoutingQueue3.setOrder(item2, item1);
             }
-            if (!o12_ok && myOptioner.separateNearInjections)
+            if (!orderSet && myOptioner.separateNearInjections)
             {
                 separateInjections(edge1, false, edge2, differentLevels);
             }
@@ -1488,9 +1488,9 @@ internal class LinksRouter
             while (iter.MoveNext())
             {
                 EdgeL edge = (EdgeL) (iter.Current);
-                int e1 = edge.SrcInjectionX;
-                int e2 = edge.DstInjectionX;
-                if (e1 <= min && e2 <= min || e1 >= max && e2 >= max)
+                int srcX = edge.SrcInjectionX;
+                int dstX = edge.DstInjectionX;
+                if (srcX <= min && dstX <= min || srcX >= max && dstX >= max)
                 {
                     continue;
                 }
@@ -1500,9 +1500,9 @@ internal class LinksRouter
             while (iter.MoveNext())
             {
                 EdgeL edge = (EdgeL) (iter.Current);
-                int e1 = edge.SrcInjectionX;
-                int e2 = edge.DstInjectionX;
-                if (e1 <= min && e2 <= min || e1 >= max && e2 >= max)
+                int srcX = edge.SrcInjectionX;
+                int dstX = edge.DstInjectionX;
+                if (srcX <= min && dstX <= min || srcX >= max && dstX >= max)
                 {
                     continue;
                 }
