@@ -235,32 +235,32 @@ namespace com.elrevia.sapient.audit.impl
 			SortedList timering = new SortedList();
 
 			int rules = 0;
-			foreach (DictionaryEntry o in myPluginTimering)
+			foreach (DictionaryEntry entry in myPluginTimering)
 			{
-				Object key = o.Key;
+				Object key = entry.Key;
 				if (key is AuditRule)
 				{
 					rules++;
 					// Two rules with the same analyzer id share one key, so the later entry
 					// replaces the earlier in the listing and in the sum.
-					timering[((AuditRule) key).Analyzer.Id] = o.Value;
+					timering[((AuditRule) key).Analyzer.Id] = entry.Value;
 				}
 				else if (key is String)
 				{
-					timering[key] = o.Value;
+					timering[key] = entry.Value;
 				}
 				else
 				{
-					timering[key.GetType().FullName] = o.Value;
+					timering[key.GetType().FullName] = entry.Value;
 				}
 			}
 			long sum = 0L;
 			com.elrevia.sapient.util.ErrorLog.log(com.elrevia.sapient.util.ErrorLog.TIMERING, "===Audit===");
 			com.elrevia.sapient.util.ErrorLog.log(com.elrevia.sapient.util.ErrorLog.TIMERING, rules + "\tCount");
-			foreach (DictionaryEntry o in timering)
+			foreach (DictionaryEntry entry in timering)
 			{
-				String analyzer = (string)o.Key;
-				long t = (long) (o.Value);
+				String analyzer = (string)entry.Key;
+				long t = (long) (entry.Value);
 				sum += t;
 				com.elrevia.sapient.util.ErrorLog.log(com.elrevia.sapient.util.ErrorLog.TIMERING, Util.nanoToString(t) + "\t" + analyzer);
 			}
