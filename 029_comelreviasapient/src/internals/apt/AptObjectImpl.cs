@@ -117,10 +117,10 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				for (AptObject o = getParent(); o != null; o = o.getParent())
+				for (AptObject ancestor = getParent(); ancestor != null; ancestor = ancestor.getParent())
 				{
-					if (o is AptMethod)
-						return (AptMethod)o;
+					if (ancestor is AptMethod)
+						return (AptMethod)ancestor;
 				}
 				return null;
 			}
@@ -130,10 +130,10 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			get
 			{
-				for (AptObject o = getParent(); o != null; o = o.getParent())
+				for (AptObject ancestor = getParent(); ancestor != null; ancestor = ancestor.getParent())
 				{
-					if (o is AptClass)
-						return (AptClass)o;
+					if (ancestor is AptClass)
+						return (AptClass)ancestor;
 				}
 				return null;
 			}
@@ -295,10 +295,10 @@ namespace com.elrevia.sapient.internals.apt
 
 		public AptPackage getPackage()
 		{
-			for (AptObject o = getParent(); o != null; o = o.getParent())
+			for (AptObject ancestor = getParent(); ancestor != null; ancestor = ancestor.getParent())
 			{
-				if (o.Kind == com.elrevia.sapient.apt.AptObject_Fields.PACKAGE_DECLARATION)
-					return (AptPackage)o;
+				if (ancestor.Kind == com.elrevia.sapient.apt.AptObject_Fields.PACKAGE_DECLARATION)
+					return (AptPackage)ancestor;
 			}
 			return null;
 		}
