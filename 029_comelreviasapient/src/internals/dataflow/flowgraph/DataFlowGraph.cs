@@ -470,10 +470,10 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 							
 							for (System.Collections.IEnumerator e = v.GetEnumerator(); e.MoveNext(); )
 							{
-								System.Object o = e.Current;
-								if (!pred.methOut.Contains(o))
+								System.Object calledMethod = e.Current;
+								if (!pred.methOut.Contains(calledMethod))
 								{
-									tmpOut.Remove(o);
+									tmpOut.Remove(calledMethod);
 								}
 							}
 						}
@@ -531,10 +531,10 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 						System.Collections.ArrayList v = new System.Collections.ArrayList(exitMeths);
 						for (System.Collections.IEnumerator e = v.GetEnumerator(); e.MoveNext(); )
 						{
-							System.Object o = e.Current;
-							if (!bb.methOut.Contains(o))
+							System.Object calledMethod = e.Current;
+							if (!bb.methOut.Contains(calledMethod))
 							{
-								exitMeths.Remove(o);
+								exitMeths.Remove(calledMethod);
 							}
 						}
 					}
@@ -731,13 +731,13 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 					{
 						for (int i = 0; i < successors.Length; i++)
 						{
-							BasicBlock b = (BasicBlock) successors[i];
-							varOut.Or(b.varIn);
-							if (b.varOut != null)
+							BasicBlock successor = (BasicBlock) successors[i];
+							varOut.Or(successor.varIn);
+							if (successor.varOut != null)
 							{
-								BitSet set = (BitSet) b.varOut.Clone();
-								set.Or(b.varGen);
-								set.Xor(b.varGen);
+								BitSet set = (BitSet) successor.varOut.Clone();
+								set.Or(successor.varGen);
+								set.Xor(successor.varGen);
 								varOut.Or(set);
 							}
 						}
