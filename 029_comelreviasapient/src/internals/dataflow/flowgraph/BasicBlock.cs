@@ -191,9 +191,9 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 		private int countAsSuccessor(ITuple t){
 			if (t == null)
 				return 0;
-			BasicBlock b = (BasicBlock)t.basicBlock();
-			if (b != null && b.d.blockMark != this){
-				b.d.blockMark = this;
+			BasicBlock targetBlock = (BasicBlock)t.basicBlock();
+			if (targetBlock != null && targetBlock.d.blockMark != this){
+				targetBlock.d.blockMark = this;
 				return 1;
 			}
 			return 0;
@@ -201,13 +201,13 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 
 		private int addSuccessor(ITuple t, int idx){
 			if (t != null){
-				BasicBlock b = (BasicBlock)t.basicBlock();
+				BasicBlock targetBlock = (BasicBlock)t.basicBlock();
 				// Clearing the mark here makes a duplicate target skipped the second time,
 				// matching the count.
-				if (b != null && b.d.blockMark == this){
-					b.d.blockMark = null;
-					b.d.predCount++;
-					successors[idx] = b;
+				if (targetBlock != null && targetBlock.d.blockMark == this){
+					targetBlock.d.blockMark = null;
+					targetBlock.d.predCount++;
+					successors[idx] = targetBlock;
 					return idx+1;
 				}
 			}
@@ -229,15 +229,15 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph{
 			if (successors == null)
 				return;
 			for (int i = 0; i < successors.Length; i++){
-				BasicBlock b = (BasicBlock)successors[i];
-				b.predecessors[b.d.predCount ++] = this;
+				BasicBlock successor = (BasicBlock)successors[i];
+				successor.predecessors[successor.d.predCount ++] = this;
 			}
 		}
 
 		public void insertAfter(IBasicBlock prevBlock){
-			BasicBlock b = (BasicBlock)prevBlock;
-			next = b.NextBlock;
-			b.next = this;
+			BasicBlock previous = (BasicBlock)prevBlock;
+			next = previous.NextBlock;
+			previous.next = this;
 		}
 		
 		public string printBrief(){
