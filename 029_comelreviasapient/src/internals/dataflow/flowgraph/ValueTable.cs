@@ -384,16 +384,16 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 
         public string printBrief()
         {
-            StringBuilder temp = new StringBuilder();
-            temp.Append("Dump of variables table\n");
+            StringBuilder sb = new StringBuilder();
+            sb.Append("Dump of variables table\n");
             for (int i = 0; i < numberOfVars; i++)
             {
                 Var v = vars[i];
-                temp.Append(" . ");
-                temp.Append(v.printBrief());
-                temp.Append(" [idx = " + v.VarIndex + "]\n");
+                sb.Append(" . ");
+                sb.Append(v.printBrief());
+                sb.Append(" [idx = " + v.VarIndex + "]\n");
             }
-            return temp.ToString();
+            return sb.ToString();
         }
 
         public int numberOfSpecialVars()
@@ -413,9 +413,9 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
                 int delta = (vars.Length > 100) ? vars.Length / 10 : 10;
                 if (delta > 10000)
                     throw new OutOfMemoryException("Number of vars is too large: " + numberOfVars);
-                Var[] temp = new Var[vars.Length + delta];
-                Array.Copy(vars, 0, temp, 0, vars.Length);
-                vars = temp;
+                Var[] newVars = new Var[vars.Length + delta];
+                Array.Copy(vars, 0, newVars, 0, vars.Length);
+                vars = newVars;
             }
             vars[numberOfVars++] = v;
         }
