@@ -36,31 +36,31 @@ namespace com.elrevia.sapient.metric.plugin
 		public virtual IEnumerator getExportCouplings(AptClass cls)
 		{
 			init();
-			Hashset temp = (Hashset) exportCouplings[cls];
+			Hashset couplings = (Hashset) exportCouplings[cls];
 			// A shared empty enumerator is returned when a class has no entry, so callers never
 			// receive null.
-			return (temp != null) ? temp.GetEnumerator() : emptyIterator;
+			return (couplings != null) ? couplings.GetEnumerator() : emptyIterator;
 		}
 		
 		public virtual int numExportCouplings(AptClass cls)
 		{
 			init();
-			Hashset temp = (Hashset) exportCouplings[cls];
-			return (temp != null) ? temp.Count : 0;
+			Hashset couplings = (Hashset) exportCouplings[cls];
+			return (couplings != null) ? couplings.Count : 0;
 		}
 		
 		public virtual IEnumerator getImportCouplings(AptClass cls)
 		{
 			init();
-			Hashset temp = (Hashset) importCouplings[cls];
-			return (temp != null) ? temp.GetEnumerator() : emptyIterator;
+			Hashset couplings = (Hashset) importCouplings[cls];
+			return (couplings != null) ? couplings.GetEnumerator() : emptyIterator;
 		}
 		
 		public virtual int numImportCouplings(AptClass cls)
 		{
 			init();
-			Hashset temp = (Hashset) importCouplings[cls];
-			return (temp != null) ? temp.Count : 0;
+			Hashset couplings = (Hashset) importCouplings[cls];
+			return (couplings != null) ? couplings.Count : 0;
 		}
 		
 		public virtual Hashset getFieldReferences(AptDeclaration decl)
