@@ -69,10 +69,10 @@ namespace com.elrevia.sapient.internals.apt
 			{
 				// Makes a new array on every append, so arrays returned earlier by Labels are left
 				// as they were.
-				AptLabel[] tmp = new AptLabel[labels.Length + this.labels.Length];
-				Array.Copy(this.labels, 0, tmp, 0, this.labels.Length);
-				Array.Copy(labels, 0, tmp, this.labels.Length, labels.Length);
-				this.labels = tmp;
+				AptLabel[] merged = new AptLabel[labels.Length + this.labels.Length];
+				Array.Copy(this.labels, 0, merged, 0, this.labels.Length);
+				Array.Copy(labels, 0, merged, this.labels.Length, labels.Length);
+				this.labels = merged;
 			}
 		}
 
