@@ -415,12 +415,12 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			}
 			else
 			{
-				IJavaLoop[] tmp = new IJavaLoop[nested.Length + 1];
+				IJavaLoop[] grown = new IJavaLoop[nested.Length + 1];
 				for (int i = 0; i < nested.Length; i++)
 				{
-					tmp[i] = nested[i];
+					grown[i] = nested[i];
 				}//for
-				nested = tmp;
+				nested = grown;
 			}//else
 			nested[nested.Length - 1] = loop;
 		}//pushNestedLoop
