@@ -80,7 +80,7 @@ namespace com.elrevia.sapient.util
 			bool bModified = false;
 			// Kept items go into a new list, which replaces myList only if something was removed,
 			// so order stays and nothing shifts during the loop.
-			ArrayList temp = new ArrayList();
+			ArrayList kept = new ArrayList();
 			for (int i = 0; i < myList.Count; i++)
 			{
 				if (col.contains(myList[i]))
@@ -89,13 +89,13 @@ namespace com.elrevia.sapient.util
 				}
 				else
 				{
-					temp.Add(myList[i]);	 
+					kept.Add(myList[i]);	 
 				}
 			}
 			
 			if (bModified)
 			{
-				myList = temp;
+				myList = kept;
 			}
 			return bModified;
 		}
