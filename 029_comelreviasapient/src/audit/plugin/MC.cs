@@ -102,12 +102,12 @@ namespace com.elrevia.sapient.audit.plugin
 			packageSet.Add(thisPackage);
             for (int i = 0; i < imports.Length; i++)
             {
-                AptPackage temp = imports[i].getPackage();
-                if (temp == thisPackage)
+                AptPackage importPackage = imports[i].getPackage();
+                if (importPackage == thisPackage)
                 {
                     continue;
                 }
-                packageSet.Add(temp);
+                packageSet.Add(importPackage);
                 Count++;
             }
 			int totalImports = imports.Length;
