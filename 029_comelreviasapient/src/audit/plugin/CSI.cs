@@ -29,9 +29,9 @@ public class CSI : AuditRuleImpl {
                     allMeths.add(m);
                 }
             }
-            AptMethod[] tmp = (AptMethod[]) allMeths.toArray(new AptMethod[allMeths.size()]);
+            AptMethod[] methods = (AptMethod[]) allMeths.toArray(new AptMethod[allMeths.size()]);
 
-            if (ACD.containsDeclaration(tmp, AptObject_Fields.METHOD, true) 
+            if (ACD.containsDeclaration(methods, AptObject_Fields.METHOD, true) 
                 && ACD.containsDeclaration(type.AllFields, AptObject_Fields.VARIABLE, true)) { 
                 message(type, "AuditCSI.1", new object[] {type});
             }
