@@ -41,14 +41,14 @@ namespace com.elrevia.sapient.audit.plugin
             }
 
             // Nullable operands are unwrapped so that int? shifts are checked like int.
-            AptIntegralDomain b = getAsIntegral(expr.RightOperand.Domain);
-            if (b != null && !b.isEmpty())
+            AptIntegralDomain shiftCount = getAsIntegral(expr.RightOperand.Domain);
+            if (shiftCount != null && !shiftCount.isEmpty())
             {
                 // The shift width limit is 64 for long or ulong results and 32 for everything
                 // else.
                 int size = isTypeLong(expr.Type) ? 64 : 32;
-                long high = b.HighValue;
-                long low = b.LowValue;
+                long high = shiftCount.HighValue;
+                long low = shiftCount.LowValue;
                 bool inRange = true;
                 // The check applies only to a bounded count range that reaches into [0, size). An
                 // unknown full range or a span of 255 or more never produces a report.
@@ -60,7 +60,7 @@ namespace com.elrevia.sapient.audit.plugin
                 }
                 if (!inRange)
                 {
-                    message(expr, "AuditMSCOR.1", expr.Type, size, b);
+                    message(expr, "AuditMSCOR.1", expr.Type, size, shiftCount);
                 }
             }
         }
