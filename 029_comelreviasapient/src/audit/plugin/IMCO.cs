@@ -47,9 +47,9 @@ namespace com.elrevia.sapient.audit.plugin
 				}
                 // className is a field so that reportXmlError can name the class whose definition
                 // failed.
-                for (com.elrevia.sapient.util.XMLParser.Element o = parser.getElement("/class"); o != null; o = o.getNextElement("class"))
+                for (com.elrevia.sapient.util.XMLParser.Element classNode = parser.getElement("/class"); classNode != null; classNode = classNode.getNextElement("class"))
 				{
-					className = o.getAttribute("name");
+					className = classNode.getAttribute("name");
 					if (className == null)
 						reportXmlError(getMessageString("IMCO.noClassName"));
 
@@ -59,7 +59,7 @@ namespace com.elrevia.sapient.audit.plugin
 
 					// parsing the XML document
 					int sid = 0;
-                    for (com.elrevia.sapient.util.XMLParser.Element stateNode = o.getFirstElement("state"); stateNode != null; stateNode = stateNode.getNextElement("state"))
+                    for (com.elrevia.sapient.util.XMLParser.Element stateNode = classNode.getFirstElement("state"); stateNode != null; stateNode = stateNode.getNextElement("state"))
 					{
 						// State ids start at 1 and follow document order.
 						ObjectState state = new ObjectState(++sid);
@@ -80,9 +80,9 @@ namespace com.elrevia.sapient.audit.plugin
 
 						// The later duplicate replaces the earlier one before the error is thrown.
 						// The error is always thrown regardless.
-						System.Object temp = nameMap[state.name];
+						System.Object previous = nameMap[state.name];
 						nameMap[state.name] = state;
-						if (temp != null)
+						if (previous != null)
 							reportXmlError(getMessageString("IMCO.duplicatedStateName"));
 						
 						states.add(state);
@@ -96,7 +96,7 @@ namespace com.elrevia.sapient.audit.plugin
 					int i = 0;
 
 					// fill the object state transiction
-                    for (com.elrevia.sapient.util.XMLParser.Element stateNode = o.getFirstElement("state"); stateNode != null; stateNode = stateNode.getNextElement("state"))
+                    for (com.elrevia.sapient.util.XMLParser.Element stateNode = classNode.getFirstElement("state"); stateNode != null; stateNode = stateNode.getNextElement("state"))
 					{
 						ObjectState st = arrStates[i++];
 
