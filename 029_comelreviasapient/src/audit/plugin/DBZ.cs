@@ -59,15 +59,15 @@ namespace com.elrevia.sapient.audit.plugin
 				AptVariable varInDiv = rightOperand.ReferencedVariable;
 				AptMethod decMeth = expr.DeclaringMethod;
 				AptVariable[] pars = decMeth.getParameters();
-				for (int b = 0; b < pars.Length; b++)
+				for (int i = 0; i < pars.Length; i++)
 				{
-					AptVariable par = pars[b];
+					AptVariable par = pars[i];
 					if (par.Equals(varInDiv))
 					{
 						MethodGlobalData met = myGlobalData.createMethodData(decMeth);
 						// The bounds check skips parameters beyond the recorded parameter data.
-						if (b < met.parameters.Length)
-							getZeroAsDivisor(met.parameters[b]).Add(expr.Position);
+						if (i < met.parameters.Length)
+							getZeroAsDivisor(met.parameters[i]).Add(expr.Position);
 					}
 				}
 			}
