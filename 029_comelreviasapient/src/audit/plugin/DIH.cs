@@ -172,8 +172,8 @@ namespace com.elrevia.sapient.audit.plugin
 						// all the matched names if none exists.
 						AptMethod[] overriden = super.findMethodByName(method.Name, true);
 						AptMethod overridden = null;
-						for (int o = 0; o < overriden.Length; o++) {
-							AptMethod candidate = overriden[o];
+						for (int index = 0; index < overriden.Length; index++) {
+							AptMethod candidate = overriden[index];
 							if (candidate.Signature.Equals(method.Signature)) {
 								overridden = candidate;
 								break;
@@ -184,8 +184,8 @@ namespace com.elrevia.sapient.audit.plugin
 								reportHiddenMethod(method, overridden, subclass);
 							}
 						} else {
-							for (int o = 0; o < overriden.Length; o++) {
-								AptMethod candidate = overriden[o];
+							for (int index = 0; index < overriden.Length; index++) {
+								AptMethod candidate = overriden[index];
 								// this methods hides any virtual methods with the same name
 								if (!candidate.Signature.Equals(method.Signature) || !method.Virtual || !candidate.Virtual) {
 									reportHiddenMethod(method, candidate, subclass);
