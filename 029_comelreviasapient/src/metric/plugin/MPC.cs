@@ -30,20 +30,20 @@ namespace com.elrevia.sapient.metric.plugin
 			// references join the same pass.
 			refs.AddRange(cache.getDefaultConstructorReferences(method));
 			refs.AddRange(cache.getPropertyReferences(method));
-            AptObject o;
+            AptObject referenced;
 			foreach (var item in refs)
 			{
-			    o = (AptObject)item;
-				if (o is AptMethod)
+			    referenced = (AptObject)item;
+				if (referenced is AptMethod)
 				{
-					AptMethod m = (AptMethod) o;
+					AptMethod m = (AptMethod) referenced;
 					// A recursive call is not a sent message, so the method itself is skipped.
 					if (m != method)
 					{
 						res++;
 					}
 				}
-				else if (o is AptObjectCreationExpression)
+				else if (referenced is AptObjectCreationExpression)
 				{
 					res++;
 				}
