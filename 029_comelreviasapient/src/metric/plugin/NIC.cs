@@ -41,13 +41,13 @@ namespace com.elrevia.sapient.metric.plugin
             }
 
 			Hashset mrefs = getReferenceCache().getMethodReferences(method);
-			AptObject o;
+			AptObject referenced;
 			foreach (var item in mrefs)
 			{
-                o = ((AptObject)item);
-				if (o is AptMethod)
+                referenced = ((AptObject)item);
+				if (referenced is AptMethod)
 				{
-					AptMethod m = (AptMethod) o;
+					AptMethod m = (AptMethod) referenced;
 					if (m.Getter && !cls.isDerivedFrom(m.DeclaringClass))
 					{
 						classes.Add(m.DeclaringClass);
