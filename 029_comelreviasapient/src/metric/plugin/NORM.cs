@@ -26,13 +26,13 @@ namespace com.elrevia.sapient.metric.plugin
 				// fragment and is zero otherwise.
 				Hashset refs = getReferenceCache().getMethodReferences(subject);
                 refs.AddRange(getReferenceCache().getPropertyReferences(subject));
-                AptObject o;
+                AptObject referenced;
                 foreach (var item in refs)
 				{
-                    o = (AptObject)item;
-					if (o is AptMethod)
+                    referenced = (AptObject)item;
+					if (referenced is AptMethod)
 					{
-						AptMethod m = (AptMethod) o;
+						AptMethod m = (AptMethod) referenced;
 						if (!subject.isDerivedFrom(m.DeclaringClass))
 						{
 							set.Add(m);
