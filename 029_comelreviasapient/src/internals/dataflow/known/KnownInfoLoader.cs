@@ -364,13 +364,13 @@ namespace com.elrevia.sapient.internals.dataflow.known
                     {
                         // clear '[' at the last
                         string tname = name;
-                        bool array = false;
+                        bool isArray = false;
                         // For example, "System.String[]" becomes "System.String", and the
                         // parameter class becomes the string array type.
                         if (tname.IndexOf('[') > 0)
                         {
                             tname = tname.Substring(0, (tname.IndexOf('[')));
-                            array = true;
+                            isArray = true;
                         }
 
                         try
@@ -378,7 +378,7 @@ namespace com.elrevia.sapient.internals.dataflow.known
                             Type t = Type.GetType(tname);
                             if (t != null)
                             {
-                                if (array)
+                                if (isArray)
                                 {
                                     // toClass makes different classes for arrays
                                     operandClasses[j] = System.Array.CreateInstance(t, 0).GetType();
