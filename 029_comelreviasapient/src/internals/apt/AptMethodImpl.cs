@@ -109,10 +109,10 @@ namespace com.elrevia.sapient.internals.apt
 				else
 				{
 					// guess whether it's a getter or not
-					AptCompoundStatement b = getBody();
-					if (b != null)
+					AptCompoundStatement methodBody = getBody();
+					if (methodBody != null)
 					{
-						AptStatement[] s = b.Statements;
+						AptStatement[] s = methodBody.Statements;
 						if (s.Length == 1 && s[0] is AptReturnStatement)
 						{
 							AptExpression expr = ((AptReturnStatement) s[0]).ReturnExpression;
@@ -314,10 +314,10 @@ namespace com.elrevia.sapient.internals.apt
 		{
 			if (!isBodyInited)
 			{
-				AptCompoundStatement b = SourceAccessor.getMethodBody(this);
+				AptCompoundStatement methodBody = SourceAccessor.getMethodBody(this);
 				// setBody marks the body as loaded even when the accessor returns null, so a
 				// missing body is not fetched again.
-				setBody(b);
+				setBody(methodBody);
 			}
 			return body;
 		}
