@@ -208,9 +208,9 @@ namespace com.elrevia.sapient.audit.impl
 			AptDeclarationImpl aptDecl;
 			AptAnalyzer ar;
 			
-			foreach (Object obj in declarations)
+			foreach (Object declaration in declarations)
 			{
-				aptDecl = (AptDeclarationImpl)obj;
+				aptDecl = (AptDeclarationImpl)declaration;
 				for (int scanIndex = 0; scanIndex < myDeclarationAnalyzers.Length; scanIndex++)
 				{
 					ar = myDeclarationAnalyzers[scanIndex];
@@ -229,9 +229,9 @@ namespace com.elrevia.sapient.audit.impl
 				}
 			}
 
-			foreach (Object o in declarations)
+			foreach (Object declaration in declarations)
 			{
-				aptDecl = (AptDeclarationImpl)o;
+				aptDecl = (AptDeclarationImpl)declaration;
 				aptDecl.reset();
 			}
 		}
