@@ -73,10 +73,10 @@ public class UMM:AuditRuleImpl
 			getMessageString(classTypeName)});
 		}
 		else {
-	  StringBuilder b = new StringBuilder(mods[0]);
-	  for(int i=1; i<mods.Length; i++) b.Append(", ").Append(mods[i]);
+	  StringBuilder modList = new StringBuilder(mods[0]);
+	  for(int i=1; i<mods.Length; i++) modList.Append(", ").Append(mods[i]);
 	  msg = message(decls[j],"AuditUMM.2",new Object[]
-		{b.ToString(), getMessageString(memberName),
+		{modList.ToString(), getMessageString(memberName),
 			getMessageString(classTypeName)});
 		}
 		// The autofix is attached only when the message was actually produced.
