@@ -423,12 +423,12 @@ public class COCC : AuditRuleImpl {
                             return state;
                         }
                         ContainerState cs = (ContainerState)state;
-                        IEnumerator e2 = cs.types.GetEnumerator();
+                        IEnumerator storedTypes = cs.types.GetEnumerator();
                         // Array reads always use the heterogenous rule: one compatible stored type
                         // is enough.
                         if (cs.types.Count != 0) { 
-                            while (e2.MoveNext()) { 
-                                if (isCompatible(((TargetType)e2.Current).type, type)) { 
+                            while (storedTypes.MoveNext()) { 
+                                if (isCompatible(((TargetType)storedTypes.Current).type, type)) { 
                                     return state;
                                 }
                             }
@@ -438,9 +438,9 @@ public class COCC : AuditRuleImpl {
                         IAuditMessage msg = enclosingInstance.message(t, 
                                                                          "AuditCOCC.1", new Object[]{type});
                         if (msg != null) { 
-                            e2 = cs.types.GetEnumerator();
-                            while (e2.MoveNext()) { 
-                                TargetType ct = (TargetType)e2.Current;
+                            storedTypes = cs.types.GetEnumerator();
+                            while (storedTypes.MoveNext()) { 
+                                TargetType ct = (TargetType)storedTypes.Current;
                                 if (!isCompatible(ct.type, type)) { 
                                     enclosingInstance.message(msg, ct.pos, "AuditCOCC.2", new Object[]{ct.type});
                                 }
