@@ -42,9 +42,9 @@ namespace com.elrevia.sapient.internals.core
         /// </summary>
         public override bool removeParameter(string id)
         {
-            object tmp = parameterMap[id];
+            object removed = parameterMap[id];
             parameterMap.Remove(id);
-            return tmp != null;
+            return removed != null;
         }
 
         public override void clear()
