@@ -218,9 +218,9 @@ namespace com.elrevia.sapient.audit.dc
 							}
 							else
 							{
-								SafeArrayList tmp = new SafeArrayList();
-								tmp.add(oneInfo);
-								order.add(tmp);
+								SafeArrayList newGroup = new SafeArrayList();
+								newGroup.add(oneInfo);
+								order.add(newGroup);
 								ctxs.add(oneCtx);
 							}
 						}
