@@ -955,10 +955,10 @@ namespace com.elrevia.sapient.converter.sci
 
 		public virtual String getText(AptObjectImpl obj)
 		{
-			object o = obj.getUnderlyingObject();
-			if (o is SciObject)
+			object underlying = obj.getUnderlyingObject();
+			if (underlying is SciObject)
 			{
-				return ((SciObject) o).GetText();
+				return ((SciObject) underlying).GetText();
 			}
 			return null;
 		}
@@ -1225,8 +1225,8 @@ namespace com.elrevia.sapient.converter.sci
 				// Parameters without their own positions fall back to their owner's position.
 				if (sciObj is SciParameter)
 				{
-					SciObject o = ((SciParameter) sciObj).Owner;
-					pos = o.Positions;
+					SciObject owner = ((SciParameter) sciObj).Owner;
+					pos = owner.Positions;
 				}
 				if (pos.Equals(SciTextPositions.NULL))
 				{
