@@ -284,10 +284,10 @@ namespace com.elrevia.sapient.internals.apt
 				// type wins. Subclasses do not match.
 				while (--i >= 0)
 				{
-					object o = asdList.getItem(i);
-					if (o.GetType() == cls)
+					object specificDomain = asdList.getItem(i);
+					if (specificDomain.GetType() == cls)
 					{
-						return o;
+						return specificDomain;
 					}
 				}
 			}
