@@ -1471,9 +1471,9 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
             // Only an ObjectConstant whose payload is itself an integral domain is read as a
             // number; any other payload gives null.
             if (op0 is ObjectConstant) {
-                object tmp = ((ObjectConstant)op0).Value;
-                if (tmp is AptIntegralDomain) {
-                    return (AptIntegralDomain)tmp;
+                object payload = ((ObjectConstant)op0).Value;
+                if (payload is AptIntegralDomain) {
+                    return (AptIntegralDomain)payload;
                 }
             }
             return null;
