@@ -48,10 +48,10 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 				AptMethod[] overriders = aptMethod.getOverriders();
 				if (overriders.Length > 0)
 				{
-					AptDeclaration[] array = new AptDeclaration[overriders.Length + 1];
-					array[0] = aptMethod;
-					System.Array.Copy(overriders, 0, array, 1, overriders.Length);
-					return array;
+					AptDeclaration[] declarations = new AptDeclaration[overriders.Length + 1];
+					declarations[0] = aptMethod;
+					System.Array.Copy(overriders, 0, declarations, 1, overriders.Length);
+					return declarations;
 				}
 				return new AptDeclaration[1] { aptMethod };
 			}
