@@ -57,7 +57,7 @@ namespace com.elrevia.sapient.audit.sync
                 bool hasLoops = false;
                 do
                 {
-                    GraphVertex tmp = null;
+                    GraphVertex nextFront = null;
                     for (GraphVertex current = front; current != null; current = current.breadthFirst)
                     {
                         for (GraphEdge edge = current.edges; edge != null; edge = edge.next)
@@ -90,13 +90,13 @@ namespace com.elrevia.sapient.audit.sync
                             {
                                 vertex.pred = current;
                                 vertex.marker = step;
-                                vertex.breadthFirst = tmp;
-                                tmp = vertex;
+                                vertex.breadthFirst = nextFront;
+                                nextFront = vertex;
                                 vertex.backEdge = edge;
                             }
                         }
                     }
-                    front = tmp;
+                    front = nextFront;
                 } while (front != null && (!hasLoops || LockAnalyzer.reportAllLoops));
                 ++step;
             }
