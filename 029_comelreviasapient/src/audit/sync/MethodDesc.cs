@@ -89,7 +89,7 @@ namespace com.elrevia.sapient.audit.sync
             CallContext front = CallContext.entryPoint;
             do
             {
-                CallContext tmp = null;
+                CallContext nextFront = null;
                 for (CallContext current = front; current != null; current = current.breadthFirst)
                 {
                     MethodDesc method = current.inv.method;
@@ -125,13 +125,13 @@ namespace com.elrevia.sapient.audit.sync
                     }
                     for (CalleeDesc callee = method.callees; callee != null; callee = callee.next)
                     {
-                        CallContext newState = new CallContext(current, tmp, callee);
+                        CallContext newState = new CallContext(current, nextFront, callee);
                         // A context equal to one already seen for the callee is not explored
                         // again, so the walk ends even with recursion.
                         if (!callee.method.isProceeded(newState))
                         {
                             callee.method.addState(newState);
-                            tmp = newState;
+                            nextFront = newState;
                         }
                     }
                 }
@@ -143,7 +143,7 @@ namespace com.elrevia.sapient.audit.sync
                     cc = p;
                 }
 
-                front = tmp;
+                front = nextFront;
             } while (front != null);
             CallContext.entryPoint.inv = null;
         }
