@@ -20,11 +20,11 @@ namespace com.elrevia.sapient.audit.plugin
 			}
 			// Walks outward from the call to its enclosing method, looking for a foreach over the
 			// same collection; the loop stops at the first match.
-			for (AptObject obj = expr; (obj = obj.getParent()) != method; )
+			for (AptObject ancestor = expr; (ancestor = ancestor.getParent()) != method; )
 			{
-				if (obj is AptForeachStatement)
+				if (ancestor is AptForeachStatement)
 				{
-					AptExpression enumerable = ((AptForeachStatement) obj).EnumerableCollection;
+					AptExpression enumerable = ((AptForeachStatement) ancestor).EnumerableCollection;
 					if (target.Equals(enumerable))
 					{
 						AptMethod m = expr.Method;
