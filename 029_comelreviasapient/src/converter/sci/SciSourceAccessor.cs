@@ -1311,16 +1311,16 @@ namespace com.elrevia.sapient.converter.sci
 			// Walks up the parents. The outermost run of the listed kinds, directly below a kind
 			// 1, 300 or 315 ancestor, becomes the scope. Any other kind clears it, so the search
 			// starts over higher up.
-			for (apt.AptObject obj = aptObj; obj != null; obj = obj.getParent())
+			for (apt.AptObject ancestor = aptObj; ancestor != null; ancestor = ancestor.getParent())
 			{
-				switch (obj.Kind)
+				switch (ancestor.Kind)
 				{
 					case apt.AptObject_Fields.COMPILATION_UNIT:
 					case apt.AptObject_Fields.PACKAGE_DECLARATION:
 					case apt.AptObject_Fields.MODULE_DECLARATION:
 						if (scope == null)
 						{
-							return (apt.AptDeclaration) obj;
+							return (apt.AptDeclaration) ancestor;
 						}
 						return scope;
 					case apt.AptObject_Fields.CLASS_DECLARATION:
@@ -1338,7 +1338,7 @@ namespace com.elrevia.sapient.converter.sci
 					case apt.AptObject_Fields.CLASS_PART_DECLARATION:
 						if (scope == null)
 						{
-							scope = (apt.AptDeclaration) obj;
+							scope = (apt.AptDeclaration) ancestor;
 						}
 						break;
 					default:
