@@ -186,9 +186,9 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 				if (lastT == null)
 					return false;
 				
-				for (AptObject obj = lastT.AptObject; obj != null; obj = obj.getParent())
+				for (AptObject ancestor = lastT.AptObject; ancestor != null; ancestor = ancestor.getParent())
 				{
-					if (obj == switchStmt)
+					if (ancestor == switchStmt)
 						return true;
 				}
 			}
