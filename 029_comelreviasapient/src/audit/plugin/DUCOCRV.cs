@@ -60,13 +60,13 @@ namespace com.elrevia.sapient.audit.plugin
 			AptClass castedtype = expr.Type.ReferencedClass;
 			if (castedtype == null)
 				return ;
-			AptObject obj = expr;
-			AptObject lower = obj;
-			while ((obj = obj.getParent()) != null)
+			AptObject ancestor = expr;
+			AptObject lower = ancestor;
+			while ((ancestor = ancestor.getParent()) != null)
 			{
-				if (obj is AptIfStatement)
+				if (ancestor is AptIfStatement)
 				{
-					AptIfStatement ifs = (AptIfStatement) obj;
+					AptIfStatement ifs = (AptIfStatement) ancestor;
 					// Only a cast inside the then-branch is guarded by the condition; the
 					// else-branch and the condition itself are skipped.
 					if (lower == ifs.ThenStatement)
@@ -109,9 +109,9 @@ namespace com.elrevia.sapient.audit.plugin
 						}
 					}
 				}
-				else if (obj is AptSwitchGroup)
+				else if (ancestor is AptSwitchGroup)
 				{
-					AptSwitchGroup da = (AptSwitchGroup) obj;
+					AptSwitchGroup da = (AptSwitchGroup) ancestor;
 					AptSwitchStatement sw = (AptSwitchStatement) da.getParent();
 					AptExpression expr2 = sw.Selector;
 					AptCaseLabel[] cls = da.CaseLabels;
@@ -150,7 +150,7 @@ namespace com.elrevia.sapient.audit.plugin
 				}
 				// Records the node passed through so the then-branch test compares against the
 				// direct child of the if.
-				lower = obj;
+				lower = ancestor;
 			}
 		}
 	}
