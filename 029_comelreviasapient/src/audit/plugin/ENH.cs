@@ -132,15 +132,15 @@ namespace com.elrevia.sapient.audit.plugin
 				type = exp.Type;
 			else
 			{
-				AptObject obj = stmt;
+				AptObject ancestor = stmt;
 				do
 				{
-					obj = obj.getParent();
+					ancestor = ancestor.getParent();
 				}
-				while (obj != null && obj != method && !(obj is AptCatchClause));
-				if (obj == null)
+				while (ancestor != null && ancestor != method && !(ancestor is AptCatchClause));
+				if (ancestor == null)
 					return ;
-				AptVariable p = ((AptCatchClause) obj).Parameter;
+				AptVariable p = ((AptCatchClause) ancestor).Parameter;
 				if (p == null)
 					return ;
 				type = p.getType();
