@@ -133,18 +133,18 @@ namespace com.elrevia.sapient.audit.plugin
 			for (int i = 0; i < indexes.Length; i++)
 			{
 				AptExpression index = indexes[i];
-				AptObject obj = aref;
+				AptObject ancestor = aref;
 				AptObject prev = null;
 				AptExpression cond = null;
 				bool indexChecked = false;
 				// Walks outward through enclosing nodes; a loop counts only when the previous node
 				// was its body, so conditions and initializers of a loop do not count as enclosing
 				// the access.
-				while ((obj = obj.getParent()) != null)
+				while ((ancestor = ancestor.getParent()) != null)
 				{
-					if (obj is AptLoopStatement && ((AptLoopStatement) obj).getBody() == prev)
+					if (ancestor is AptLoopStatement && ((AptLoopStatement) ancestor).getBody() == prev)
 					{
-						AptExpression checkedCond = ((AptLoopStatement) obj).Condition;
+						AptExpression checkedCond = ((AptLoopStatement) ancestor).Condition;
 						if (checkedCond != null)
 						{
 							switch (checkArrayAccess(baseExpr, index, checkedCond, i))
@@ -170,7 +170,7 @@ namespace com.elrevia.sapient.audit.plugin
 							}
 						}
 					}
-					prev = obj;
+					prev = ancestor;
 				}
 
 
