@@ -527,10 +527,10 @@ namespace com.elrevia.sapient.converter.sci
 
 		public virtual String getName(AptDeclarationImpl aptObj)
 		{
-			object obj = aptObj.getUnderlyingObject();
-			if (obj is SciAccessor)
+			object underlying = aptObj.getUnderlyingObject();
+			if (underlying is SciAccessor)
 			{
-				var accessor = (SciAccessor) obj;
+				var accessor = (SciAccessor) underlying;
 				SciMember m = accessor.ContainingMember;
 				SciMember p = this.converter.getPropertyMember(accessor);
 				// Accessors are named after their member with a lowercase prefix, such as
@@ -554,18 +554,18 @@ namespace com.elrevia.sapient.converter.sci
 				}
 				return accessor.Name;
 			}
-			else if (obj is SciNamespace)
+			else if (underlying is SciNamespace)
 			{
-				var scoped = (SciNamespace) obj;
+				var scoped = (SciNamespace) underlying;
 				return scoped.QualifiedName;
 			}
-			else if (obj is SciElement)
+			else if (underlying is SciElement)
 			{
-				return ((SciElement) obj).Name;
+				return ((SciElement) underlying).Name;
 			}
-			else if (obj is SciFile)
+			else if (underlying is SciFile)
 			{
-				return ((SciFile) obj).Name;
+				return ((SciFile) underlying).Name;
 			}
 			return null;
 		}
@@ -615,8 +615,8 @@ namespace com.elrevia.sapient.converter.sci
 
 		public virtual String getQualifiedName(AptDeclarationImpl aptObj)
 		{
-			object obj = aptObj.getUnderlyingObject();
-			if (obj is SciElement)
+			object underlying = aptObj.getUnderlyingObject();
+			if (underlying is SciElement)
 			{
 				return getQualifiedName((SciElement) aptObj.getUnderlyingObject());
 			}
@@ -879,14 +879,14 @@ namespace com.elrevia.sapient.converter.sci
 
 		public virtual String getMethodSignature(AptMethodImpl method)
 		{
-			object obj = method.getUnderlyingObject();
-			if (obj is SciMethod)
+			object underlying = method.getUnderlyingObject();
+			if (underlying is SciMethod)
 			{
-				return ((SciMethod) obj).Signature;
+				return ((SciMethod) underlying).Signature;
 			}
-			else if (obj is SciAccessor)
+			else if (underlying is SciAccessor)
 			{
-				var a = (SciAccessor) obj;
+				var a = (SciAccessor) underlying;
 				String result = getName(method) + "(";
 				SciCompoundMember property = a.ContainingMember;
 				bool first = true;
@@ -924,9 +924,9 @@ namespace com.elrevia.sapient.converter.sci
 				result += ")";
 				return result;
 			}
-			else if (obj is SciFunction)
+			else if (underlying is SciFunction)
 			{
-				var fn = (SciFunction) obj;
+				var fn = (SciFunction) underlying;
 				var result = fn.Name;
 				SciParameterList pl = fn.ParameterList;
 				result += "(";
@@ -977,11 +977,11 @@ namespace com.elrevia.sapient.converter.sci
 
 		public virtual apt.AptComment getComment(apt.AptPosition pos, bool before)
 		{
-			apt.AptObject obj = pos.Scope;
-			if (obj is AptObjectImpl)
+			apt.AptObject scope = pos.Scope;
+			if (scope is AptObjectImpl)
 			{
-				AptObjectImpl aptObj = (AptObjectImpl) obj;
-				if (obj.Language == apt.AptConstants_Fields.CPP)
+				AptObjectImpl aptObj = (AptObjectImpl) scope;
+				if (scope.Language == apt.AptConstants_Fields.CPP)
 				{
 					apt.AptCompilationUnit f = getCompilationUnit(aptObj);
 					return extractCppComment(f, pos, before);
