@@ -130,17 +130,17 @@ namespace com.elrevia.sapient.audit.plugin
 							if (!match)
 							{
 								AptObject prev = call;
-								AptObject obj;
+								AptObject ancestor;
 								// A parameterised query inside any enclosing loop is reported at
 								// once and not recorded for the repeat check.
-								while ((obj = prev.getParent()) != null)
+								while ((ancestor = prev.getParent()) != null)
 								{
-									if (obj is AptLoopStatement)
+									if (ancestor is AptLoopStatement)
 									{
 										message(call, "AuditJDBC.1", null);
 										return ;
 									}
-									prev = obj;
+									prev = ancestor;
 								}
 								// Queries are grouped by their text with '?' placeholders, so
 								// calls differing only in values fall together.
