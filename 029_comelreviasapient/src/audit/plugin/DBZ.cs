@@ -98,9 +98,9 @@ namespace com.elrevia.sapient.audit.plugin
 					int c = 0;
 					while (true)
 					{
-						MethodGlobalData ret = myGlobalData.createMethodData(met);
-						if (a < ret.parameters.Length)
-							getZeroPassedFrom(ret.parameters[a]).Add(args[a].Position);
+						MethodGlobalData methodData = myGlobalData.createMethodData(met);
+						if (a < methodData.parameters.Length)
+							getZeroPassedFrom(methodData.parameters[a]).Add(args[a].Position);
 						
 						// Breaks after the last overrider. With no overriders, only the called
 						// method itself is recorded.
