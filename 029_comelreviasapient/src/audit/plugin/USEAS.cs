@@ -54,11 +54,11 @@ void visitVariable(AptVariable var)
 }
 
 private
-void check(AptCastExpression cast, AptObject o)
+void check(AptCastExpression cast, AptObject holder)
 {
   // Enclosing blocks are climbed so the cast is matched to an if statement even when nested in
   // braces inside its then branch.
-  AptObject curo = o.getParent();
+  AptObject curo = holder.getParent();
   AptObject scope = curo.getParent();
   while(scope is AptCompoundStatement) {
 	curo  = scope;
