@@ -294,13 +294,13 @@ namespace com.elrevia.sapient.internals.apt
 			return null;
 		}
 
-		public void addAuditSpecificDomain(object o)
+		public void addAuditSpecificDomain(object specificDomain)
 		{
 			if (asdList == null)
 			{
 				asdList = new SafeArrayList();
 			}
-			asdList.add(o);
+			asdList.add(specificDomain);
 		}
 
 		public void setNumberOfParentheses(int parentheseLevel)
