@@ -443,15 +443,15 @@ namespace com.elrevia.sapient.converter.sci
 			return false;
 		}
 
-		static private String getClassName(object o)
+		static private String getClassName(object underlying)
 		{
-			if (o is SciType)
+			if (underlying is SciType)
 			{
-				return ((SciType) o).GetCanonicalText();
+				return ((SciType) underlying).GetCanonicalText();
 			}
-			else if (o is SciElement)
+			else if (underlying is SciElement)
 			{
-				return ((SciElement) o).QualifiedName;
+				return ((SciElement) underlying).QualifiedName;
 			}
 			return null;
 		}
@@ -1562,15 +1562,15 @@ namespace com.elrevia.sapient.converter.sci
 		/// Soft mode holds the object through a weak reference, so it can still be collected. Hard
 		/// mode holds a strong reference. DontHoldDeep holds nothing.
 		/// </summary>
-		private void lockSciDeepObject(SciObject o)
+		private void lockSciDeepObject(SciObject deepObject)
 		{
 			if (myHoldDeep == IConverterConstants.HoldSoftDeep)
 			{
-				mySciDeepObject.Add(new MyReference(o));
+				mySciDeepObject.Add(new MyReference(deepObject));
 			}
 			else if (myHoldDeep == IConverterConstants.HoldHardDeep)
 			{
-				mySciDeepObject.Add(o);
+				mySciDeepObject.Add(deepObject);
 			}
 		}
 
