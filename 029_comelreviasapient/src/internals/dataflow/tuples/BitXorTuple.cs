@@ -102,31 +102,31 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 			case 7:
 			case 8:
 			{
-				AptIntegralDomain aptIntegralDomain = (AptIntegralDomain)val;
-				AptIntegralDomain aptIntegralDomain2 = (AptIntegralDomain)op0v;
-				AptIntegralDomain aptIntegralDomain3 = (AptIntegralDomain)op1v;
+				AptIntegralDomain resultDomain = (AptIntegralDomain)val;
+				AptIntegralDomain op0Domain = (AptIntegralDomain)op0v;
+				AptIntegralDomain otherDomain = (AptIntegralDomain)op1v;
 				// Needs both the other operand and the result to be single values, since XOR is
 				// then invertible.
-				if (aptIntegralDomain3.LowValue == aptIntegralDomain3.HighValue && aptIntegralDomain.LowValue == aptIntegralDomain.HighValue)
+				if (otherDomain.LowValue == otherDomain.HighValue && resultDomain.LowValue == resultDomain.HighValue)
 				{
 					// op0 = result ^ other. Example: result 6, other 3 gives op0 5.
-					long lowValue = aptIntegralDomain3.LowValue ^ aptIntegralDomain.LowValue;
+					long op0Value = otherDomain.LowValue ^ resultDomain.LowValue;
 					// Zero mask is the complement and ones mask the value itself, so every bit is
 					// fixed.
-					AptIntegralDomain val2 = IntegralDomain.build(op0.ValueType, lowValue, lowValue, ~lowValue, lowValue, 2);
-					constrainOperand(op0, val2.intersect(aptIntegralDomain2), coll);
+					AptIntegralDomain exactOp0 = IntegralDomain.build(op0.ValueType, op0Value, op0Value, ~op0Value, op0Value, 2);
+					constrainOperand(op0, exactOp0.intersect(op0Domain), coll);
 				}
 				break;
 			}
 			case 13:
 				if (val.Constant)
 				{
-					bool value = ((AptBooleanConstant)val).Value;
+					bool resultValue = ((AptBooleanConstant)val).Value;
 					if (op1v.Constant)
 					{
 						// Boolean XOR is invertible too: true ^ true gives op0 false.
-						bool val3 = value ^ ((AptBooleanConstant)op1v).Value;
-						constrainOperand(op0, BooleanConstant.forValue(val3), coll);
+						bool op0Value = resultValue ^ ((AptBooleanConstant)op1v).Value;
+						constrainOperand(op0, BooleanConstant.forValue(op0Value), coll);
 					}
 				}
 				break;
