@@ -16,8 +16,8 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 
 		public override void propagateValues()
 		{
-			AptValueDomain aptValueDomain = updateOperandValue(0);
-			AptValueDomain aptValueDomain2 = updateOperandValue(1);
+			AptValueDomain operand0 = updateOperandValue(0);
+			AptValueDomain operand1 = updateOperandValue(1);
 			if (voidValues())
 			{
 				return;
@@ -27,40 +27,40 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 			// nullable domain when the operands are nullable.
 			if (operand(0) is IVar && operand(1) is IVar && (hasSymbolicValue(operand(0), 1) || hasSymbolicValue(operand(1), 0)))
 			{
-				if (aptValueDomain is AptNullableDomain && aptValueDomain2 is AptNullableDomain)
+				if (operand0 is AptNullableDomain && operand1 is AptNullableDomain)
 				{
-					newResult = ObjectDomain.build(((AptNullableDomain)aptValueDomain).getMask(), ((AptNullableDomain)aptValueDomain).CompileTimeType, (AptValueDomain)IntegralDomain.build(((AptNullableDomain)aptValueDomain).ValDomain.ValueType, 0L, 0L, 0L, 0L, 0));
+					newResult = ObjectDomain.build(((AptNullableDomain)operand0).getMask(), ((AptNullableDomain)operand0).CompileTimeType, (AptValueDomain)IntegralDomain.build(((AptNullableDomain)operand0).ValDomain.ValueType, 0L, 0L, 0L, 0L, 0));
 				}
 				else
 				{
-					newResult = IntegralDomain.build(aptValueDomain.ValueType, 0L, 0L, 0L, 0L, 0);
+					newResult = IntegralDomain.build(operand0.ValueType, 0L, 0L, 0L, 0L, 0);
 				}
 			}
-			else if (aptValueDomain is AptIntegralDomain && aptValueDomain2 is AptIntegralDomain)
+			else if (operand0 is AptIntegralDomain && operand1 is AptIntegralDomain)
 			{
-				newResult = ((AptIntegralDomain)aptValueDomain).doBXOR((AptIntegralDomain)aptValueDomain2);
+				newResult = ((AptIntegralDomain)operand0).doBXOR((AptIntegralDomain)operand1);
 			}
-			else if (aptValueDomain is AptBooleanDomain && aptValueDomain2 is AptBooleanDomain)
+			else if (operand0 is AptBooleanDomain && operand1 is AptBooleanDomain)
 			{
-				newResult = ((AptBooleanDomain)aptValueDomain).doXOR((AptBooleanDomain)aptValueDomain2);
+				newResult = ((AptBooleanDomain)operand0).doXOR((AptBooleanDomain)operand1);
 			}
-			else if (aptValueDomain is AptNullableDomain && aptValueDomain2 is AptNullableDomain)
+			else if (operand0 is AptNullableDomain && operand1 is AptNullableDomain)
 			{
-				AptValueDomain valDomain = ((AptNullableDomain)aptValueDomain).ValDomain;
-				AptValueDomain valDomain2 = ((AptNullableDomain)aptValueDomain2).ValDomain;
-				if (valDomain is AptIntegralDomain && valDomain2 is AptIntegralDomain)
+				AptValueDomain operand0Val = ((AptNullableDomain)operand0).ValDomain;
+				AptValueDomain operand1Val = ((AptNullableDomain)operand1).ValDomain;
+				if (operand0Val is AptIntegralDomain && operand1Val is AptIntegralDomain)
 				{
-					newResult = ((AptNullableDomain)aptValueDomain).doBXOR((AptNullableDomain)aptValueDomain2);
+					newResult = ((AptNullableDomain)operand0).doBXOR((AptNullableDomain)operand1);
 				}
 				else
 				{
-					newResult = ((AptNullableDomain)aptValueDomain).doXOR((AptNullableDomain)aptValueDomain2);
+					newResult = ((AptNullableDomain)operand0).doXOR((AptNullableDomain)operand1);
 				}
 			}
 			else
 			{
 				// Mixed or unsupported domains fall back to the first operand's value unchanged.
-				newResult = aptValueDomain;
+				newResult = operand0;
 			}
 			setResultValue(newResult);
 		}
@@ -69,17 +69,17 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 		{
 			if (goodResult())
 			{
-				IVal iVal = operand(0);
-				AptValueDomain aptValueDomain = operandValue(0);
-				IVal iVal2 = operand(1);
-				AptValueDomain aptValueDomain2 = operandValue(1);
-				if (iVal is IVar)
+				IVal operand0 = operand(0);
+				AptValueDomain op0v = operandValue(0);
+				IVal operand1 = operand(1);
+				AptValueDomain op1v = operandValue(1);
+				if (operand0 is IVar)
 				{
-					constrain(val, (IVar)iVal, aptValueDomain, aptValueDomain2, coll);
+					constrain(val, (IVar)operand0, op0v, op1v, coll);
 				}
-				if (iVal2 is IVar)
+				if (operand1 is IVar)
 				{
-					constrain(val, (IVar)iVal2, aptValueDomain2, aptValueDomain, coll);
+					constrain(val, (IVar)operand1, op1v, op0v, coll);
 				}
 			}
 		}
