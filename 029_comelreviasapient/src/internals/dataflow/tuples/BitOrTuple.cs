@@ -16,8 +16,8 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 
 		public override void propagateValues()
 		{
-			AptValueDomain aptValueDomain = updateOperandValue(0);
-			AptValueDomain aptValueDomain2 = updateOperandValue(1);
+			AptValueDomain operand0 = updateOperandValue(0);
+			AptValueDomain operand1 = updateOperandValue(1);
 			if (voidValues())
 			{
 				return;
@@ -29,31 +29,31 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 			{
 				newResult = operandValue(0);
 			}
-			else if (aptValueDomain is AptIntegralDomain && aptValueDomain2 is AptIntegralDomain)
+			else if (operand0 is AptIntegralDomain && operand1 is AptIntegralDomain)
 			{
-				newResult = ((AptIntegralDomain)aptValueDomain).doBOR((AptIntegralDomain)aptValueDomain2);
+				newResult = ((AptIntegralDomain)operand0).doBOR((AptIntegralDomain)operand1);
 			}
-			else if (aptValueDomain is AptBooleanDomain && aptValueDomain2 is AptBooleanDomain)
+			else if (operand0 is AptBooleanDomain && operand1 is AptBooleanDomain)
 			{
-				newResult = ((AptBooleanDomain)aptValueDomain).doOR((AptBooleanDomain)aptValueDomain2);
+				newResult = ((AptBooleanDomain)operand0).doOR((AptBooleanDomain)operand1);
 			}
-			else if (aptValueDomain is AptNullableDomain && aptValueDomain2 is AptNullableDomain)
+			else if (operand0 is AptNullableDomain && operand1 is AptNullableDomain)
 			{
-				AptValueDomain valDomain = ((AptNullableDomain)aptValueDomain).ValDomain;
-				AptValueDomain valDomain2 = ((AptNullableDomain)aptValueDomain2).ValDomain;
-				if (valDomain is AptIntegralDomain && valDomain2 is AptIntegralDomain)
+				AptValueDomain operand0Val = ((AptNullableDomain)operand0).ValDomain;
+				AptValueDomain operand1Val = ((AptNullableDomain)operand1).ValDomain;
+				if (operand0Val is AptIntegralDomain && operand1Val is AptIntegralDomain)
 				{
-					newResult = ((AptNullableDomain)aptValueDomain).doBOR((AptNullableDomain)aptValueDomain2);
+					newResult = ((AptNullableDomain)operand0).doBOR((AptNullableDomain)operand1);
 				}
 				else
 				{
-					newResult = ((AptNullableDomain)aptValueDomain).doOR((AptNullableDomain)aptValueDomain2);
+					newResult = ((AptNullableDomain)operand0).doOR((AptNullableDomain)operand1);
 				}
 			}
 			else
 			{
 				// Mixed or unsupported domains fall back to the first operand's value unchanged.
-				newResult = aptValueDomain;
+				newResult = operand0;
 			}
 			setResultValue(newResult);
 		}
@@ -62,17 +62,17 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 		{
 			if (goodResult())
 			{
-				IVal iVal = operand(0);
-				AptValueDomain aptValueDomain = operandValue(0);
-				IVal iVal2 = operand(1);
-				AptValueDomain aptValueDomain2 = operandValue(1);
-				if (iVal is IVar)
+				IVal operand0 = operand(0);
+				AptValueDomain op0v = operandValue(0);
+				IVal operand1 = operand(1);
+				AptValueDomain op1v = operandValue(1);
+				if (operand0 is IVar)
 				{
-					constrain(val, (IVar)iVal, aptValueDomain, aptValueDomain2, coll);
+					constrain(val, (IVar)operand0, op0v, op1v, coll);
 				}
-				if (iVal2 is IVar)
+				if (operand1 is IVar)
 				{
-					constrain(val, (IVar)iVal2, aptValueDomain2, aptValueDomain, coll);
+					constrain(val, (IVar)operand1, op1v, op0v, coll);
 				}
 			}
 		}
@@ -93,26 +93,26 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 			case 7:
 			case 8:
 			{
-				AptIntegralDomain aptIntegralDomain = (AptIntegralDomain)val;
-				AptIntegralDomain aptIntegralDomain2 = (AptIntegralDomain)op0v;
-				AptIntegralDomain aptIntegralDomain3 = (AptIntegralDomain)op1v;
+				AptIntegralDomain resultDomain = (AptIntegralDomain)val;
+				AptIntegralDomain op0Domain = (AptIntegralDomain)op0v;
+				AptIntegralDomain otherDomain = (AptIntegralDomain)op1v;
 				// Only a single-valued other operand lets bits be narrowed; a range gives nothing
 				// here.
-				if (aptIntegralDomain3.LowValue == aptIntegralDomain3.HighValue)
+				if (otherDomain.LowValue == otherDomain.HighValue)
 				{
-					long lowValue = aptIntegralDomain3.LowValue;
+					long constantValue = otherDomain.LowValue;
 					// Bits set in the constant may have come from it alone, so they are cleared
 					// from the result's low bound. Example: result low 0b1110, constant 0b0110
 					// gives op0 low 0b1000.
-					long lowValue2 = aptIntegralDomain.LowValue & ~(lowValue & aptIntegralDomain2.maxTypeValue());
-					long highValue = aptIntegralDomain.HighValue;
+					long op0Low = resultDomain.LowValue & ~(constantValue & op0Domain.maxTypeValue());
+					long highValue = resultDomain.HighValue;
 					// Bits known to be one in the result are only forced in op0 where the constant
 					// lacks them.
-					long onesBitMask = aptIntegralDomain.OnesBitMask & ~lowValue;
-					long zeroBitMask = aptIntegralDomain.ZeroBitMask;
-					AptIntegralDomain val2 = IntegralDomain.build(op0.ValueType, lowValue2, highValue, zeroBitMask, onesBitMask, 2);
+					long onesBitMask = resultDomain.OnesBitMask & ~constantValue;
+					long zeroBitMask = resultDomain.ZeroBitMask;
+					AptIntegralDomain narrowed = IntegralDomain.build(op0.ValueType, op0Low, highValue, zeroBitMask, onesBitMask, 2);
 					// Intersecting with op0's current value keeps narrowing monotone.
-					constrainOperand(op0, val2.intersect(aptIntegralDomain2), coll);
+					constrainOperand(op0, narrowed.intersect(op0Domain), coll);
 				}
 				break;
 			}
@@ -130,11 +130,11 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 			case 21:
 				if (val.Constant)
 				{
-					AptValueDomain valDomain = ((NullableConstant)val).ValDomain;
-					AptValueDomain valDomain2 = op1v.Constant ? ((NullableConstant)op1v).ValDomain : BooleanConstant.forTrue();
+					AptValueDomain resultVal = ((NullableConstant)val).ValDomain;
+					AptValueDomain op1Val = op1v.Constant ? ((NullableConstant)op1v).ValDomain : BooleanConstant.forTrue();
 					// Narrowing is done unless both inner values are true or non-constant and the
 					// other operand is not a null-less value beside a null result.
-					if (!((!(valDomain is BooleanConstant) || ((BooleanConstant)valDomain).Value) && (!(valDomain2 is BooleanConstant) || ((BooleanConstant)valDomain2).Value) && (valDomain2 != null || valDomain == null)))
+					if (!((!(resultVal is BooleanConstant) || ((BooleanConstant)resultVal).Value) && (!(op1Val is BooleanConstant) || ((BooleanConstant)op1Val).Value) && (op1Val != null || resultVal == null)))
 					{
 						constrainOperand(op0, val, coll);
 					}
