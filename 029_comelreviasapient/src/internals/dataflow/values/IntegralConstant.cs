@@ -37,16 +37,16 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 				return (domain.doMUL(this));
 			}
 			
-			long val2 = domain.LowValue;
+			long multiplier = domain.LowValue;
 			
-			if (val2 == 0)
+			if (multiplier == 0)
 				return (domain);
 			
 			// we protect against overflows...
-			long result = val * val2;
+			long result = val * multiplier;
 			// For example, I1 values 100 and 2 give 200, above 127, so the result is marked out of
 			// bounds.
-			int outOfBounds = (IntegralDomain.canMultiply(val, val2) && result <= maxTypeValue() && result >= minTypeValue())?0:1;
+			int outOfBounds = (IntegralDomain.canMultiply(val, multiplier) && result <= maxTypeValue() && result >= minTypeValue())?0:1;
 			return (buildSelf(result, outOfBounds));
 		}
 		
@@ -57,17 +57,17 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 				return selfDomain.doDIV(domain);
 			}
 			
-			long val1 = this.LongValue;
-			long val2 = domain.LowValue;
+			long dividend = this.LongValue;
+			long divisor = domain.LowValue;
 			
 			// division by 0
-			if (val2 == 0) {
+			if (divisor == 0) {
 				return buildSelfEmptyDomain();
 			}
 			
 			// we protect against overflow...
-			int outOfBounds = (val1 == minTypeValue() && val2 == - 1)?1:0;
-			return buildSelf((val2 == - 1)?unchecked(- val1):val1 / val2, outOfBounds);
+			int outOfBounds = (dividend == minTypeValue() && divisor == - 1)?1:0;
+			return buildSelf((divisor == - 1)?unchecked(- dividend):dividend / divisor, outOfBounds);
 		}
 		
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doMOD(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
@@ -77,14 +77,14 @@ namespace com.elrevia.sapient.internals.dataflow.values {
 				return selfDomain.doMOD(domain);
 			}
 			
-			long val2 = domain.LowValue;
+			long divisor = domain.LowValue;
 			
-			if (val2 == 0) {
+			if (divisor == 0) {
 				return buildSelfEmptyDomain();
 			}
 			
 			// The remainder sign follows the dividend, as with the C# % operator.
-			return buildSelf((val2 == - 1)?0:LongValue % val2, 0);
+			return buildSelf((divisor == - 1)?0:LongValue % divisor, 0);
 		}
 		
 		public override com.elrevia.sapient.dataflow.values.AptIntegralDomain doShiftLeft(com.elrevia.sapient.dataflow.values.AptIntegralDomain domain) {
