@@ -66,29 +66,29 @@ namespace com.elrevia.sapient.internals.dataflow.values
 
 		/// <summary>
 		/// Reads the value from either a constant or an anti-constant. Other domain kinds leave
-		/// val2 null, so they match only a null constant.
+		/// otherValue null, so they match only a null constant.
 		/// </summary>
 		private bool isValueEquals(AptObjectDomain domain)
 		{
-			object val2 = null;
+			object otherValue = null;
 			if (domain is ObjectConstant)
 			{
-				val2 = ((ObjectConstant)domain).Value;
+				otherValue = ((ObjectConstant)domain).Value;
 			}
 			else if (domain is ObjectAntiConstant)
 			{
-				val2 = ((ObjectAntiConstant)domain).Value;
+				otherValue = ((ObjectAntiConstant)domain).Value;
 			}
 			if (val == null)
 			{
-				return (val == val2);
+				return (val == otherValue);
 			}
 			// Nested value domains compare by value, as in the anti-constant.
-			if (val is AptValueDomain && val2 is AptValueDomain)
-				return ((AptValueDomain)val).equalsValue((AptValueDomain)val2);
+			if (val is AptValueDomain && otherValue is AptValueDomain)
+				return ((AptValueDomain)val).equalsValue((AptValueDomain)otherValue);
 			// Other objects, strings included, compare by content, so two separately built but
 			// equal strings match, as do equal boxed values.
-			return val.Equals(val2);
+			return val.Equals(otherValue);
 		}
 
 		/// <summary>
