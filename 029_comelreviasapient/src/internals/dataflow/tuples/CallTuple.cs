@@ -43,7 +43,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 
 		public override void propagateValues()
 		{
-			AptValueDomain aptValueDomain = null;
+			AptValueDomain newResult = null;
 			if (operands() != null)
 			{
 				// Walks operands from last to first, refreshing each value.
@@ -62,15 +62,15 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
 			{
 				if (knownInfo != null)
 				{
-					aptValueDomain = knownInfo.propagateValues(this);
+					newResult = knownInfo.propagateValues(this);
 				}
-				if (aptValueDomain == null)
+				if (newResult == null)
 				{
 					// Without known info, a direct init yields an object domain of the referenced
 					// type and other calls the default for their type.
-					aptValueDomain = ((!isDirectInit) ? ValueDomain.getDefault(backEndType(), TypeReference) : ObjectDomain.build(10, TypeReference, TypeReference));
+					newResult = ((!isDirectInit) ? ValueDomain.getDefault(backEndType(), TypeReference) : ObjectDomain.build(10, TypeReference, TypeReference));
 				}
-				setResultValue(aptValueDomain);
+				setResultValue(newResult);
 			}
 		}
 
