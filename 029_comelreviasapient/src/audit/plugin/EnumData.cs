@@ -131,10 +131,10 @@ namespace com.elrevia.sapient.audit.plugin
 					}
 				}
 			}
-			AptIntegralDomain aptIntegralDomain = var.InitValue.Domain.asIntegral();
-			if (aptIntegralDomain != null && aptIntegralDomain.Constant)
+			AptIntegralDomain initDomain = var.InitValue.Domain.asIntegral();
+			if (initDomain != null && initDomain.Constant)
 			{
-				return (int)aptIntegralDomain.HighValue;
+				return (int)initDomain.HighValue;
 			}
 			return 0;
 		}
