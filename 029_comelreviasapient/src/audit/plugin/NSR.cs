@@ -368,15 +368,15 @@ namespace com.elrevia.sapient.audit.plugin
 			{
 				if (obj is AptAccessExpression)
 				{
-					AptAccessExpression aptAccessExpression = (AptAccessExpression)obj;
-					AptExpression reference = aptAccessExpression.Reference;
+					AptAccessExpression access = (AptAccessExpression)obj;
+					AptExpression reference = access.Reference;
 					if (this.isSimpleAccessToVariable(reference, v))
 					{
-						AptObjectDomain aptObjectDomain = reference.Domain.asObject();
+						AptObjectDomain referenceDomain = reference.Domain.asObject();
 						// Dereferences are ignored when the value is not an object, can never be
 						// null, or may already hold null; only "may be null but not known null"
 						// counts.
-						if (aptObjectDomain == null || !aptObjectDomain.mayBeNull() || aptObjectDomain.containsNull())
+						if (referenceDomain == null || !referenceDomain.mayBeNull() || referenceDomain.containsNull())
 						{
 							return state;
 						}
