@@ -53,13 +53,13 @@ namespace com.elrevia.sapient.audit.plugin
 			}
 			IEnumerator enumerator = references.GetEnumerator();
 			enumerator.MoveNext();
-			AptExpression aptExpression = (AptExpression)enumerator.Current;
-			AptExpression topExpression = OHSSE.getTopExpression(aptExpression);
+			AptExpression previous = (AptExpression)enumerator.Current;
+			AptExpression previousTop = OHSSE.getTopExpression(previous);
 			while (enumerator.MoveNext())
 			{
-				AptExpression aptExpression2 = (AptExpression)enumerator.Current;
-				AptExpression topExpression2 = OHSSE.getTopExpression(aptExpression2);
-				if (topExpression == topExpression2)
+				AptExpression current = (AptExpression)enumerator.Current;
+				AptExpression currentTop = OHSSE.getTopExpression(current);
+				if (previousTop == currentTop)
 				{
 					// Level 0 reports two writes in one expression. Level 1 reports a
 					// pre-increment or assignment followed by a write, and any post-increment
@@ -72,50 +72,50 @@ namespace com.elrevia.sapient.audit.plugin
 							{
 								continue;
 							}
-							if (aptExpression.LValue)
+							if (previous.LValue)
 							{
-								this.message(aptExpression, "AuditOHSSE.1", (object)null);
+								this.message(previous, "AuditOHSSE.1", (object)null);
 								continue;
 							}
-							aptExpression = aptExpression2;
-							topExpression = topExpression2;
+							previous = current;
+							previousTop = currentTop;
 							continue;
 						}
 						else
 						{
-							if (OHSSE.isPreSideEffectExpression(aptExpression))
+							if (OHSSE.isPreSideEffectExpression(previous))
 							{
-								if (aptExpression2.LValue)
+								if (current.LValue)
 								{
-									this.message(aptExpression, "AuditOHSSE.1", (object)null);
+									this.message(previous, "AuditOHSSE.1", (object)null);
 									continue;
 								}
 								continue;
 							}
 							else
 							{
-								if (OHSSE.isPostSideEffectExpression(aptExpression))
+								if (OHSSE.isPostSideEffectExpression(previous))
 								{
-									this.message(aptExpression, "AuditOHSSE.1", (object)null);
+									this.message(previous, "AuditOHSSE.1", (object)null);
 									continue;
 								}
 							}
-							aptExpression = aptExpression2;
-							topExpression = topExpression2;
+							previous = current;
+							previousTop = currentTop;
 							continue;
 						}
 					}
 					else
 					{
-						if (aptExpression2.LValue)
+						if (current.LValue)
 						{
-							if (aptExpression.LValue)
+							if (previous.LValue)
 							{
-								this.message(aptExpression, "AuditOHSSE.1", (object)null);
+								this.message(previous, "AuditOHSSE.1", (object)null);
 								continue;
 							}
-							aptExpression = aptExpression2;
-							topExpression = topExpression2;
+							previous = current;
+							previousTop = currentTop;
 							continue;
 						}
 						else
@@ -126,8 +126,8 @@ namespace com.elrevia.sapient.audit.plugin
 				}
 				// Moving to a different top-level expression restarts the comparison from the
 				// current reference.
-				aptExpression = aptExpression2;
-				topExpression = topExpression2;
+				previous = current;
+				previousTop = currentTop;
 			}
 		}
 
