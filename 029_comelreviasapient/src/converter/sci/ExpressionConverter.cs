@@ -926,28 +926,28 @@ namespace com.elrevia.sapient.converter.sci
 			if (leftIsNullable || rightIsNullable)
 			{
 				AptType aptTypeLeft = op1Type;
-				int aptLeftTypeKind1 = aptLeftTypeKind;
+				int unwrappedLeftKind = aptLeftTypeKind;
 				if (leftIsNullable)
 				{
 					aptTypeLeft = (AptType)op1Type.getTemplateParameters()[0];
-					aptLeftTypeKind1 = aptTypeLeft.Kind;
+					unwrappedLeftKind = aptTypeLeft.Kind;
 				}
 				AptType aptTypeRight = op2Type;
-				int aptRightTypeKind1 = aptRightTypeKind;
+				int unwrappedRightKind = aptRightTypeKind;
 				if (rightIsNullable)
 				{
 					aptTypeRight = (AptType)op2Type.getTemplateParameters()[0];
-					aptRightTypeKind1 = aptTypeRight.Kind;
+					unwrappedRightKind = aptTypeRight.Kind;
 				}
 				// Nullable operands are unwrapped to their template argument only when both sides
 				// are then numeric primitives in the I1..R8 range. In that case convertToNullable
 				// makes doCast wrap every inserted cast in the nullable form.
-				if (aptLeftTypeKind1 >= AptType_Fields.I1 && aptLeftTypeKind1 <= AptType_Fields.R8 && aptRightTypeKind1 >= AptType_Fields.I1 && aptRightTypeKind1 <= AptType_Fields.R8)
+				if (unwrappedLeftKind >= AptType_Fields.I1 && unwrappedLeftKind <= AptType_Fields.R8 && unwrappedRightKind >= AptType_Fields.I1 && unwrappedRightKind <= AptType_Fields.R8)
 				{
 					op1Type = aptTypeLeft;
 					op2Type = aptTypeRight;
-					aptLeftTypeKind = aptLeftTypeKind1;
-					aptRightTypeKind = aptRightTypeKind1;
+					aptLeftTypeKind = unwrappedLeftKind;
+					aptRightTypeKind = unwrappedRightKind;
 					convertToNullable = true;
 				}
 			}
