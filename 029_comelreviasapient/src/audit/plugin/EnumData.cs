@@ -196,8 +196,8 @@ namespace com.elrevia.sapient.audit.plugin
 				return null;
 			}
 			AptDeclaration[] components = var.DeclaringClass.Components;
-			EnumData enumData2 = null;
-			EnumData enumData3 = null;
+			EnumData currentGroup = null;
+			EnumData varGroup = null;
 			// Scans the class members in order. A run of constants ends at any other member, or
 			// when a value falls below the previous one, which starts a new group.
 			for (int i = 0; i < components.Length; i++)
@@ -205,44 +205,44 @@ namespace com.elrevia.sapient.audit.plugin
 				AptVariable enumVariable = EnumData.getEnumVariable(components[i]);
 				if (enumVariable == null)
 				{
-					if (enumData2 != null)
+					if (currentGroup != null)
 					{
-						enumData2.complete();
-						enumData2 = null;
+						currentGroup.complete();
+						currentGroup = null;
 					}
 				}
 				else
 				{
-					if (enumData2 == null)
+					if (currentGroup == null)
 					{
-						enumData2 = new EnumData();
+						currentGroup = new EnumData();
 					}
 					else
 					{
 						// A decrease such as 1, 2, 0 splits the run into (1, 2) and (0).
-						if (enumData2.PrevVal > EnumData.getValue(enumVariable))
+						if (currentGroup.PrevVal > EnumData.getValue(enumVariable))
 						{
-							enumData2.complete();
-							enumData2 = new EnumData();
+							currentGroup.complete();
+							currentGroup = new EnumData();
 						}
 					}
 					if (enumVariable == var)
 					{
-						enumData3 = enumData2;
+						varGroup = currentGroup;
 					}
-					enumData2.add(enumVariable);
+					currentGroup.add(enumVariable);
 				}
 			}
-			if (enumData2 != null)
+			if (currentGroup != null)
 			{
-				enumData2.complete();
+				currentGroup.complete();
 			}
-			if (enumData3 == null && ErrorLog.debug)
+			if (varGroup == null && ErrorLog.debug)
 			{
 				ErrorLog.log(1, "EnumData - impossible situation!");
 			}
 			// Assumes var was found in the scan; if it was not, this dereference throws.
-			return enumData3.RealEnumData;
+			return varGroup.RealEnumData;
 		}
 		private void complete()
 		{
