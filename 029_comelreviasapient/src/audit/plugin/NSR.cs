@@ -321,21 +321,21 @@ namespace com.elrevia.sapient.audit.plugin
 							}
 							else
 							{
-								NSR.VarState varState2 = new NSR.VarState(2);
-								varState2.@checked = new SafeArrayList();
-								varState2.@checked.add(cond);
-								result = varState2;
+								NSR.VarState checkedState = new NSR.VarState(2);
+								checkedState.@checked = new SafeArrayList();
+								checkedState.@checked.add(cond);
+								result = checkedState;
 							}
 						}
 						else
 						{
-							NSR.VarState varState3 = new NSR.VarState(4);
+							NSR.VarState suspectState = new NSR.VarState(4);
 							// The dereference list is shared with the earlier state, not copied.
-							varState3.dereferenced = varState.dereferenced;
-							varState3.@checked = new SafeArrayList();
-							varState3.@checked.add(cond);
-							this.enclosingInstance.suspectVars[v] = varState3;
-							result = varState3;
+							suspectState.dereferenced = varState.dereferenced;
+							suspectState.@checked = new SafeArrayList();
+							suspectState.@checked.add(cond);
+							this.enclosingInstance.suspectVars[v] = suspectState;
+							result = suspectState;
 						}
 					}
 					else
@@ -405,21 +405,21 @@ namespace com.elrevia.sapient.audit.plugin
 									varState.dereferenced.add(obj);
 									return state;
 								}
-								NSR.VarState varState2 = new NSR.VarState(3);
-								varState2.dereferenced = new SafeArrayList();
-								varState2.dereferenced.add(obj);
-								return varState2;
+								NSR.VarState derefState = new NSR.VarState(3);
+								derefState.dereferenced = new SafeArrayList();
+								derefState.dereferenced.add(obj);
+								return derefState;
 							}
 							else
 							{
 								// A dereference after a null check makes the variable suspect and
 								// registers it for the report.
-								NSR.VarState varState3 = new NSR.VarState(4);
-								varState3.@checked = varState.@checked;
-								varState3.dereferenced = new SafeArrayList();
-								varState3.dereferenced.add(obj);
-								this.enclosingInstance.suspectVars[v] = varState3;
-								return varState3;
+								NSR.VarState suspectState = new NSR.VarState(4);
+								suspectState.@checked = varState.@checked;
+								suspectState.dereferenced = new SafeArrayList();
+								suspectState.dereferenced.add(obj);
+								this.enclosingInstance.suspectVars[v] = suspectState;
+								return suspectState;
 							}
 						}
 					}
@@ -433,10 +433,10 @@ namespace com.elrevia.sapient.audit.plugin
 						{
 							if (aptAssignmentExpression.RightOperand.Kind == AptObject_Fields.AS_EXPRESSION)
 							{
-								NSR.VarState varState4 = new NSR.VarState(2);
-								varState4.@checked = new SafeArrayList();
-								varState4.@checked.add(obj);
-								return varState4;
+								NSR.VarState checkedState = new NSR.VarState(2);
+								checkedState.@checked = new SafeArrayList();
+								checkedState.@checked.add(obj);
+								return checkedState;
 							}
 							// Assigning anything other than a kind-124 value makes the variable
 							// VALID, so earlier checks no longer combine with later dereferences.
