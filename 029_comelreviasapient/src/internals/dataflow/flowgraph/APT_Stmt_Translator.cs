@@ -588,15 +588,15 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			// push the entering properties on the loopContext stack
 			pushLoop(bodyStart, exit, loopStart, afterTT, stmt);
 			
-			AptVariable loopVar2 = stmt.IteratorVariable;
+			AptVariable iteratorVar = stmt.IteratorVariable;
 			// The iteration variable is reused if it is already known and registered only if it is
 			// not. Each pass then assigns it a pseudo value at bodyStart.
-			IVar vNav = vt.findUserVariable(loopVar2);
+			IVar vNav = vt.findUserVariable(iteratorVar);
 			if(vNav == null) 
-				vNav = vt.addUserVariable(loopVar2, 2);
+				vNav = vt.addUserVariable(iteratorVar, 2);
 			afterTT = new AssignmentTuple(
 				vNav,
-				vt.pseudo(loopVar2.getType()),
+				vt.pseudo(iteratorVar.getType()),
 				bodyStart, collection);
 			
 			// cast the expression to xjc (hack for csw006)
