@@ -465,7 +465,7 @@ namespace com.elrevia.sapient.converter.sci
 						// rebuilt as a conditional whose test is value != null, whose true branch
 						// is the value itself and whose false branch is the fallback. For example,
 						// a with fallback b becomes (a != null) ? a : b.
-						AptBinaryExpressionImpl condExpr2 =
+						AptBinaryExpressionImpl nullTest =
 								 new AptBinaryExpressionImpl(AptExpression_Fields.NOT_EQUALS,
 								 sciExpr,
 								 AptTypeImpl.Boolean,
@@ -477,8 +477,8 @@ namespace com.elrevia.sapient.converter.sci
 								 converter.Context.peekChecked());
 						// The generated null test is marked as parenthesised once, so it renders
 						// as one bracketed condition.
-						condExpr2.setNumberOfParentheses(1);
-						expr = new AptConditionalExpressionImpl(sciExpr, lazyType(sciExpr), condExpr2, condExpr, falseBranch);
+						nullTest.setNumberOfParentheses(1);
+						expr = new AptConditionalExpressionImpl(sciExpr, lazyType(sciExpr), nullTest, condExpr, falseBranch);
 						break;
 					case SciExpressionKind.SIDL_COND_EXPRESSION:
 						iter = operands.GetEnumerator();
