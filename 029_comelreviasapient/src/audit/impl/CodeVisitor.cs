@@ -1096,13 +1096,13 @@ namespace com.elrevia.sapient.audit.plugin
 		{
 			if (members.Length == 0)
 				return new AptDeclaration[0];
-			SafeArrayList safeArrayList = new SafeArrayList(members.Length);
+			SafeArrayList publicMembers = new SafeArrayList(members.Length);
 			for (int i = 0; i < members.Length; i ++)
 			{
 				if (members[i].Public)
-					safeArrayList.add(members[i]);
+					publicMembers.add(members[i]);
 			}
-			return (AptDeclaration[]) safeArrayList.toArray(new AptDeclaration[safeArrayList.size()]);
+			return (AptDeclaration[]) publicMembers.toArray(new AptDeclaration[publicMembers.size()]);
 		}
 
 		private void  generateMessages(AptClass type, AptDeclaration[] decls, System.String msg, System.String subMsg)
