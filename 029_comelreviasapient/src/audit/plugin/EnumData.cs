@@ -145,12 +145,12 @@ namespace com.elrevia.sapient.audit.plugin
 			// "(A,B,...)".
 			int listed = (constants.Length > DEF_LENGTH) ? DEF_LENGTH : constants.Length;
 			StringBuilder stringBuilder = new StringBuilder();
-			char value = '(';
+			char separator = '(';
 			for (int i = 0; i < listed; i++)
 			{
-				stringBuilder.Append(value);
+				stringBuilder.Append(separator);
 				stringBuilder.Append(constants[i].Name);
-				value = ',';
+				separator = ',';
 			}
 			if (constants.Length > DEF_LENGTH)
 			{
