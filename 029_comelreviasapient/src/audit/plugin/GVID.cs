@@ -62,15 +62,15 @@ namespace com.elrevia.sapient.audit.plugin
 				}
 				else
 				{
-					AptObject aptObject = expr;
-					while ((aptObject = aptObject.getParent()) != null)
+					AptObject ancestor = expr;
+					while ((ancestor = ancestor.getParent()) != null)
 					{
-						if (aptObject is AptVariable)
+						if (ancestor is AptVariable)
 						{
-							AptVariable aptVariable = (AptVariable)aptObject;
-							if (aptVariable != referencedVariable && GVID.isGlobalVariable(aptVariable))
+							AptVariable enclosingVariable = (AptVariable)ancestor;
+							if (enclosingVariable != referencedVariable && GVID.isGlobalVariable(enclosingVariable))
 							{
-								GVID.addDependency(aptVariable, expr);
+								GVID.addDependency(enclosingVariable, expr);
 							}
 							return;
 						}
