@@ -179,12 +179,12 @@ namespace com.elrevia.sapient.audit.plugin
 		/// </summary>
 		private static AptExpression getTopExpression(AptExpression expr)
 		{
-			AptObject aptObject = expr;
-			AptObject result = aptObject;
-			while (aptObject.getParent() is AptExpression)
+			AptObject ancestor = expr;
+			AptObject result = ancestor;
+			while (ancestor.getParent() is AptExpression)
 			{
-				aptObject = aptObject.getParent();
-				result = aptObject;
+				ancestor = ancestor.getParent();
+				result = ancestor;
 			}
 			return (AptExpression)result;
 		}
