@@ -37,9 +37,9 @@ namespace com.elrevia.sapient.metric.plugin
 			private bool hasDot(Node node)
 			{
 				// Results are cached per node, so each statement is analysed once per measurer.
-				Object obj = blackWihte[node];
-				if (obj != null)
-					return (bool) obj;
+				Object cached = blackWihte[node];
+				if (cached != null)
+					return (bool) cached;
                 AptStatement stmt = node.Statement;
                 if (stmt != null)
 				{
