@@ -63,7 +63,7 @@ namespace com.elrevia.sapient.metric.plugin
 			if (body == null)
 				return null;
 			AptStatement[] stms = body.Statements;
-			AptExpression obj = null;
+			AptExpression fieldAccess = null;
 			// Language 16 accessors have three statements: the middle one assigns the field to
 			// something and the third has kind 7; the assigned value is taken.
 			if (16 == method.Language && stms.Length == 3)
@@ -76,7 +76,7 @@ namespace com.elrevia.sapient.metric.plugin
 					AptExpression expr = ((AptExpressionStatement) stms[1]).Expression;
 					if (expr is AptAssignmentExpression)
 					{
-						obj = ((AptAssignmentExpression) expr).RightOperand;
+						fieldAccess = ((AptAssignmentExpression) expr).RightOperand;
 					}
 				}
 			}
@@ -87,7 +87,7 @@ namespace com.elrevia.sapient.metric.plugin
 				{
 					// A single kind 7 statement is read as a return, so its expression is the
 					// getter's field.
-					obj = ((AptReturnStatement) stm).ReturnExpression;
+					fieldAccess = ((AptReturnStatement) stm).ReturnExpression;
 				}
 				else if (stm is AptExpressionStatement)
 				{
@@ -95,19 +95,19 @@ namespace com.elrevia.sapient.metric.plugin
 					if (expr is AptAssignmentExpression)
 					{
 						// A single assignment is read as a setter, so the written side is taken.
-						obj = ((AptAssignmentExpression) expr).LeftOperand;
+						fieldAccess = ((AptAssignmentExpression) expr).LeftOperand;
 					}
 				}
 			}
 			else
 				return null;
-            if ((obj == null)||(obj.Kind != AptObject_Fields.FIELD_ACCESS_EXPRESSION))
+            if ((fieldAccess == null)||(fieldAccess.Kind != AptObject_Fields.FIELD_ACCESS_EXPRESSION))
 				return null;
 			// Only unqualified access counts; an access through another object's reference is not
 			// this class's field.
-			if (((AptAccessExpression) obj).Reference != null)
+			if (((AptAccessExpression) fieldAccess).Reference != null)
 				return null;
-            AptVariable var = ((AptAccessExpression)obj).ReferencedVariable;
+            AptVariable var = ((AptAccessExpression)fieldAccess).ReferencedVariable;
 			// The field must belong to the method's own class and be non-static.
 			if (var != null && (var.DeclaringClass == method.DeclaringClass))
 			{
