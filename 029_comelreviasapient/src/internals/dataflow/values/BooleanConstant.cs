@@ -103,8 +103,8 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			if (domain.Constant)
 			{
-				bool tempVal = domain.asConstant().Value;
-				return forValue(this.val == tempVal);
+				bool otherValue = domain.asConstant().Value;
+				return forValue(this.val == otherValue);
 			}
 			else if (this.val)
 			{
@@ -122,8 +122,8 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		{
 			if (domain.Constant)
 			{
-				bool tempVal = domain.asConstant().Value;
-				return forValue(this.val != tempVal);
+				bool otherValue = domain.asConstant().Value;
+				return forValue(this.val != otherValue);
 			}
 			else if (this.val)
 			{
