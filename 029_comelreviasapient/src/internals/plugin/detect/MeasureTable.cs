@@ -300,20 +300,20 @@ namespace com.elrevia.sapient.internals.plugin.detect
 			// the condition that fired.
 			for (int i = 0; i < table.Length; i++)
 			{
-				RowValue vd = table[i].pop();
-				RowValue ve = table[i].pop();
+				RowValue right = table[i].pop();
+				RowValue left = table[i].pop();
 				
-				bool vad = vd.selected;
-				bool vae = ve.selected;
+				bool rightSelected = right.selected;
+				bool leftSelected = left.selected;
 
-				RowValue vr = ve;
+				RowValue result = left;
 
-				if (vad)
-					vr = vd;
+				if (rightSelected)
+					result = right;
 
-				vr.selected = (vae)?true:vad;
+				result.selected = (leftSelected)?true:rightSelected;
 
-				table[i].push(vr);
+				table[i].push(result);
 			}
 		}
 
@@ -323,17 +323,17 @@ namespace com.elrevia.sapient.internals.plugin.detect
 			// The result keeps the left operand's filter and is true only when both are true.
 			for (int i = 0; i < table.Length; i++)
 			{
-				RowValue vd = table[i].pop();
-				RowValue ve = table[i].pop();
+				RowValue right = table[i].pop();
+				RowValue left = table[i].pop();
 				
-				bool vad = vd.selected;
-				bool vae = ve.selected;
+				bool rightSelected = right.selected;
+				bool leftSelected = left.selected;
 								
-				RowValue vr = ve;
+				RowValue result = left;
 
-				vr.selected = (!vae)?false:vad;
+				result.selected = (!leftSelected)?false:rightSelected;
 
-				table[i].push(vr);
+				table[i].push(result);
 
 			}
 		}
@@ -344,16 +344,16 @@ namespace com.elrevia.sapient.internals.plugin.detect
 			// Left except right: true only when the left is true and the right is false.
 			for (int i = 0; i < table.Length; i++)
 			{
-				RowValue vd = table[i].pop();
-				RowValue ve = table[i].pop();
+				RowValue right = table[i].pop();
+				RowValue left = table[i].pop();
 				
-				bool vad = vd.selected;
-				bool vae = ve.selected;
+				bool rightSelected = right.selected;
+				bool leftSelected = left.selected;
 				
-				RowValue vr = ve;
-				vr.selected = vae && (!vad);
+				RowValue result = left;
+				result.selected = leftSelected && (!rightSelected);
 				
-				table[i].push(vr);
+				table[i].push(result);
 			}
 		}
 
