@@ -59,15 +59,15 @@ namespace com.elrevia.sapient.audit.plugin
 				AptVariable varInDiv = rightOperand.ReferencedVariable;
 				AptMethod decMeth = expr.DeclaringMethod;
 				AptVariable[] pars = decMeth.getParameters();
-				for (int b = 0; b < pars.Length; b++)
+				for (int i = 0; i < pars.Length; i++)
 				{
-					AptVariable par = pars[b];
+					AptVariable par = pars[i];
 					if (par.Equals(varInDiv))
 					{
 						MethodGlobalData met = myGlobalData.createMethodData(decMeth);
 						// The bounds check skips parameters beyond the recorded parameter data.
-						if (b < met.parameters.Length)
-							getZeroAsDivisor(met.parameters[b]).Add(expr.Position);
+						if (i < met.parameters.Length)
+							getZeroAsDivisor(met.parameters[i]).Add(expr.Position);
 					}
 				}
 			}
@@ -98,9 +98,9 @@ namespace com.elrevia.sapient.audit.plugin
 					int c = 0;
 					while (true)
 					{
-						MethodGlobalData ret = myGlobalData.createMethodData(met);
-						if (a < ret.parameters.Length)
-							getZeroPassedFrom(ret.parameters[a]).Add(args[a].Position);
+						MethodGlobalData methodData = myGlobalData.createMethodData(met);
+						if (a < methodData.parameters.Length)
+							getZeroPassedFrom(methodData.parameters[a]).Add(args[a].Position);
 						
 						// Breaks after the last overrider. With no overriders, only the called
 						// method itself is recorded.

@@ -443,15 +443,15 @@ namespace com.elrevia.sapient.converter.sci
 			return false;
 		}
 
-		static private String getClassName(object o)
+		static private String getClassName(object underlying)
 		{
-			if (o is SciType)
+			if (underlying is SciType)
 			{
-				return ((SciType) o).GetCanonicalText();
+				return ((SciType) underlying).GetCanonicalText();
 			}
-			else if (o is SciElement)
+			else if (underlying is SciElement)
 			{
-				return ((SciElement) o).QualifiedName;
+				return ((SciElement) underlying).QualifiedName;
 			}
 			return null;
 		}
@@ -527,10 +527,10 @@ namespace com.elrevia.sapient.converter.sci
 
 		public virtual String getName(AptDeclarationImpl aptObj)
 		{
-			object obj = aptObj.getUnderlyingObject();
-			if (obj is SciAccessor)
+			object underlying = aptObj.getUnderlyingObject();
+			if (underlying is SciAccessor)
 			{
-				var accessor = (SciAccessor) obj;
+				var accessor = (SciAccessor) underlying;
 				SciMember m = accessor.ContainingMember;
 				SciMember p = this.converter.getPropertyMember(accessor);
 				// Accessors are named after their member with a lowercase prefix, such as
@@ -554,18 +554,18 @@ namespace com.elrevia.sapient.converter.sci
 				}
 				return accessor.Name;
 			}
-			else if (obj is SciNamespace)
+			else if (underlying is SciNamespace)
 			{
-				var scoped = (SciNamespace) obj;
+				var scoped = (SciNamespace) underlying;
 				return scoped.QualifiedName;
 			}
-			else if (obj is SciElement)
+			else if (underlying is SciElement)
 			{
-				return ((SciElement) obj).Name;
+				return ((SciElement) underlying).Name;
 			}
-			else if (obj is SciFile)
+			else if (underlying is SciFile)
 			{
-				return ((SciFile) obj).Name;
+				return ((SciFile) underlying).Name;
 			}
 			return null;
 		}
@@ -615,8 +615,8 @@ namespace com.elrevia.sapient.converter.sci
 
 		public virtual String getQualifiedName(AptDeclarationImpl aptObj)
 		{
-			object obj = aptObj.getUnderlyingObject();
-			if (obj is SciElement)
+			object underlying = aptObj.getUnderlyingObject();
+			if (underlying is SciElement)
 			{
 				return getQualifiedName((SciElement) aptObj.getUnderlyingObject());
 			}
@@ -879,14 +879,14 @@ namespace com.elrevia.sapient.converter.sci
 
 		public virtual String getMethodSignature(AptMethodImpl method)
 		{
-			object obj = method.getUnderlyingObject();
-			if (obj is SciMethod)
+			object underlying = method.getUnderlyingObject();
+			if (underlying is SciMethod)
 			{
-				return ((SciMethod) obj).Signature;
+				return ((SciMethod) underlying).Signature;
 			}
-			else if (obj is SciAccessor)
+			else if (underlying is SciAccessor)
 			{
-				var a = (SciAccessor) obj;
+				var a = (SciAccessor) underlying;
 				String result = getName(method) + "(";
 				SciCompoundMember property = a.ContainingMember;
 				bool first = true;
@@ -924,9 +924,9 @@ namespace com.elrevia.sapient.converter.sci
 				result += ")";
 				return result;
 			}
-			else if (obj is SciFunction)
+			else if (underlying is SciFunction)
 			{
-				var fn = (SciFunction) obj;
+				var fn = (SciFunction) underlying;
 				var result = fn.Name;
 				SciParameterList pl = fn.ParameterList;
 				result += "(";
@@ -955,10 +955,10 @@ namespace com.elrevia.sapient.converter.sci
 
 		public virtual String getText(AptObjectImpl obj)
 		{
-			object o = obj.getUnderlyingObject();
-			if (o is SciObject)
+			object underlying = obj.getUnderlyingObject();
+			if (underlying is SciObject)
 			{
-				return ((SciObject) o).GetText();
+				return ((SciObject) underlying).GetText();
 			}
 			return null;
 		}
@@ -977,11 +977,11 @@ namespace com.elrevia.sapient.converter.sci
 
 		public virtual apt.AptComment getComment(apt.AptPosition pos, bool before)
 		{
-			apt.AptObject obj = pos.Scope;
-			if (obj is AptObjectImpl)
+			apt.AptObject scope = pos.Scope;
+			if (scope is AptObjectImpl)
 			{
-				AptObjectImpl aptObj = (AptObjectImpl) obj;
-				if (obj.Language == apt.AptConstants_Fields.CPP)
+				AptObjectImpl aptObj = (AptObjectImpl) scope;
+				if (scope.Language == apt.AptConstants_Fields.CPP)
 				{
 					apt.AptCompilationUnit f = getCompilationUnit(aptObj);
 					return extractCppComment(f, pos, before);
@@ -1225,8 +1225,8 @@ namespace com.elrevia.sapient.converter.sci
 				// Parameters without their own positions fall back to their owner's position.
 				if (sciObj is SciParameter)
 				{
-					SciObject o = ((SciParameter) sciObj).Owner;
-					pos = o.Positions;
+					SciObject owner = ((SciParameter) sciObj).Owner;
+					pos = owner.Positions;
 				}
 				if (pos.Equals(SciTextPositions.NULL))
 				{
@@ -1311,16 +1311,16 @@ namespace com.elrevia.sapient.converter.sci
 			// Walks up the parents. The outermost run of the listed kinds, directly below a kind
 			// 1, 300 or 315 ancestor, becomes the scope. Any other kind clears it, so the search
 			// starts over higher up.
-			for (apt.AptObject obj = aptObj; obj != null; obj = obj.getParent())
+			for (apt.AptObject ancestor = aptObj; ancestor != null; ancestor = ancestor.getParent())
 			{
-				switch (obj.Kind)
+				switch (ancestor.Kind)
 				{
 					case apt.AptObject_Fields.COMPILATION_UNIT:
 					case apt.AptObject_Fields.PACKAGE_DECLARATION:
 					case apt.AptObject_Fields.MODULE_DECLARATION:
 						if (scope == null)
 						{
-							return (apt.AptDeclaration) obj;
+							return (apt.AptDeclaration) ancestor;
 						}
 						return scope;
 					case apt.AptObject_Fields.CLASS_DECLARATION:
@@ -1338,7 +1338,7 @@ namespace com.elrevia.sapient.converter.sci
 					case apt.AptObject_Fields.CLASS_PART_DECLARATION:
 						if (scope == null)
 						{
-							scope = (apt.AptDeclaration) obj;
+							scope = (apt.AptDeclaration) ancestor;
 						}
 						break;
 					default:
@@ -1562,15 +1562,15 @@ namespace com.elrevia.sapient.converter.sci
 		/// Soft mode holds the object through a weak reference, so it can still be collected. Hard
 		/// mode holds a strong reference. DontHoldDeep holds nothing.
 		/// </summary>
-		private void lockSciDeepObject(SciObject o)
+		private void lockSciDeepObject(SciObject deepObject)
 		{
 			if (myHoldDeep == IConverterConstants.HoldSoftDeep)
 			{
-				mySciDeepObject.Add(new MyReference(o));
+				mySciDeepObject.Add(new MyReference(deepObject));
 			}
 			else if (myHoldDeep == IConverterConstants.HoldHardDeep)
 			{
-				mySciDeepObject.Add(o);
+				mySciDeepObject.Add(deepObject);
 			}
 		}
 
