@@ -38,16 +38,16 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure
 
 		public override void paintBorder(IDrawingGraphics g, Pen pen)
 		{
-			Rectangle b = Bounds;
-			Rectangle head = calcHead(b);
-			int midX = b.Left + b.Width / 2;
-			int hip = b.Top + b.Height * 2 / 3;
+			Rectangle bounds = Bounds;
+			Rectangle head = calcHead(bounds);
+			int midX = bounds.Left + bounds.Width / 2;
+			int hip = bounds.Top + bounds.Height * 2 / 3;
 			int arms = head.Bottom + (hip - head.Bottom) / 3;
 			g.DrawEllipse(pen, head);
 			g.DrawLine(pen, midX, head.Bottom, midX, hip);
-			g.DrawLine(pen, b.Left, arms, b.Right, arms);
-			g.DrawLine(pen, midX, hip, b.Left, b.Bottom);
-			g.DrawLine(pen, midX, hip, b.Right, b.Bottom);
+			g.DrawLine(pen, bounds.Left, arms, bounds.Right, arms);
+			g.DrawLine(pen, midX, hip, bounds.Left, bounds.Bottom);
+			g.DrawLine(pen, midX, hip, bounds.Right, bounds.Bottom);
 		}
 
 		protected override AbstractFigure cloneFigure()
