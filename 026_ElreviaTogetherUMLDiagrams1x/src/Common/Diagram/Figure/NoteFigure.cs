@@ -26,9 +26,9 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure
 		public override void paintBorder(IDrawingGraphics g)
 		{
 			base.paintBorder(g);
-			Rectangle b = Bounds;
-			g.DrawLine(BorderPen, b.Right - FoldSize, b.Top, b.Right - FoldSize, b.Top + FoldSize);
-			g.DrawLine(BorderPen, b.Right - FoldSize, b.Top + FoldSize, b.Right, b.Top + FoldSize);
+			Rectangle bounds = Bounds;
+			g.DrawLine(BorderPen, bounds.Right - FoldSize, bounds.Top, bounds.Right - FoldSize, bounds.Top + FoldSize);
+			g.DrawLine(BorderPen, bounds.Right - FoldSize, bounds.Top + FoldSize, bounds.Right, bounds.Top + FoldSize);
 		}
 
 		protected override AbstractFigure cloneFigure()
