@@ -16,14 +16,14 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Create
             bool res = false;
             if (base.CanCreate(parent, childMetaclass, template, source, destination))
             {
-                bool tmp = true;
+                bool onlyOne = true;
                 if (template != null)
                 {
-                    object o = template.getObjectPropertyValue("setParticipant");
-                    if (o is bool)
-                        tmp = !(bool)o;
+                    object setParticipant = template.getObjectPropertyValue("setParticipant");
+                    if (setParticipant is bool)
+                        onlyOne = !(bool)setParticipant;
                 }
-                res = !tmp || ModelSearchHelper.FindFirstChildEntityByMetaclass(parent, childMetaclass) == null;
+                res = !onlyOne || ModelSearchHelper.FindFirstChildEntityByMetaclass(parent, childMetaclass) == null;
             }
             return res;
         }
