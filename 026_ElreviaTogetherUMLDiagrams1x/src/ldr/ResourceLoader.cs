@@ -262,10 +262,10 @@ namespace ldr
           // if autoscaledimensions have been stored, get it now
           if (loadedResources.ContainsKey("$this.AutoScaleDimensions"))
           {
-            object o = resourceManager.GetObject("$this.AutoScaleDimensions");
-            if (o is Size)
+            object autoScaleDimensions = resourceManager.GetObject("$this.AutoScaleDimensions");
+            if (autoScaleDimensions is Size)
             {
-              ((ContainerControl)myObject).AutoScaleDimensions = new SizeF(((Size)o).Width, ((Size)o).Height);
+              ((ContainerControl)myObject).AutoScaleDimensions = new SizeF(((Size)autoScaleDimensions).Width, ((Size)autoScaleDimensions).Height);
             }
           }
 
