@@ -157,7 +157,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions
                             }
                         }
                     }
-                    catch(VetoException e2) { }
+                    catch(VetoException vetoException) { }
                 }
                 foreach (ConstraintPropertyHolder.ConstraintData cd in dlg.ChangedConstraints)
                 {
@@ -179,7 +179,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions
                             constr.setPropertyValue("$body", cd.Text.Value);
                         }
                     }
-                    catch (VetoException e2) { }
+                    catch (VetoException vetoException) { }
                 }
             }
             // The method returns true even when the dialog is cancelled or a step is vetoed.
