@@ -65,11 +65,11 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions {
                 parent = source.getEntity();
                 parentRef = source;
                 //swap sorce and destination - new link's source allways is ImagePoint
-                Reference temp = destination;
+                Reference oldDestination = destination;
                 // The image node moves to the destination slot, so the link always ends at the
                 // image node.
                 destination = source;
-                source = temp;
+                source = oldDestination;
                 // Tells createLink that the image-node end is now the first point of the drawn
                 // path, not the last.
                 myLinkDestPointIsImagePoint = false;
