@@ -74,9 +74,9 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions {
                 }
                 // The image node, or a null, becomes the destination unless both ends are image
                 // nodes.
-                Reference temp = source;
+                Reference oldSource = source;
                 source = destination;
-                destination = temp;
+                destination = oldSource;
             }
         }//ResolveSourceAndDest
 
