@@ -76,9 +76,9 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions {
                 }
                 // After the swap an image point, or a null, ends up as destination, so an image
                 // point is always the link's destination unless both ends are image points.
-                Reference temp = source;
+                Reference oldSource = source;
                 source = destination;
-                destination = temp;
+                destination = oldSource;
             }
         }//ResolveSourceAndDest
 
