@@ -42,9 +42,9 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions
 			// so the Note always ends up as the destination, which is also the link parent.
 			if (source == null || source.getMetaInfo().TheMetaclass == "Note") 
 			{
-				Reference tmp = source;
+				Reference oldSource = source;
 				source = destination;
-				destination = tmp;
+				destination = oldSource;
 			}
 		}
 
