@@ -52,10 +52,10 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions {
                 parent = source.getEntity();
                 parentRef = source;
                 //swap sorce and destination - new link's source allways is Note
-                Reference temp = destination;
+                Reference oldDestination = destination;
                 // The Note moves to the destination, so a note link always ends at the Note.
                 destination = source;
-                source = temp;
+                source = oldDestination;
             } else if( destination != null && "Note"
                 .Equals( destination.getUniqueName().getMetaclass() ) ) {
 
