@@ -61,7 +61,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions
                     {
                         prop.setValue(null);
                     }
-                    catch (VetoException ee)
+                    catch (VetoException vetoException)
                     {
                     }
                 }
