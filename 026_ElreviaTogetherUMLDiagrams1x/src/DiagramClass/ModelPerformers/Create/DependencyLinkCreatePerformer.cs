@@ -24,12 +24,12 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Create
 
 			UniqueNameDescriptor res = null;
 			IDSDiagramElement linkElement = null;
-			object obj = template == null ? null : template.getObjectPropertyValue ("DSElement");
+			object dsElement = template == null ? null : template.getObjectPropertyValue ("DSElement");
 			// A template holding an existing design element reuses it, as when loading from the
 			// model, instead of creating a new one.
-			if (obj is IDSDiagramElement) // load from model
+			if (dsElement is IDSDiagramElement) // load from model
 			{
-				linkElement = (IDSDiagramElement) obj;
+				linkElement = (IDSDiagramElement) dsElement;
 				res = new DesignUniqueNameDescriptorAdapter (linkElement);
 			}
 			else
