@@ -200,11 +200,11 @@ namespace ldr
 					}
 
 					if (names.ContainsKey("$this.AutoScaleDimensions")) {
-						Object center = rm.GetObject("$this.AutoScaleDimensions");
+						Object autoScaleDimensions = rm.GetObject("$this.AutoScaleDimensions");
 						// Applied only when the stored value is a Size; it is converted to SizeF,
 						// and the cast assumes the object is a ContainerControl.
-						if ((center is System.Drawing.Size)) {
-							((System.Windows.Forms.ContainerControl)obj).AutoScaleDimensions = new System.Drawing.SizeF(((System.Drawing.Size)center).Width, ((System.Drawing.Size)center).Height);
+						if ((autoScaleDimensions is System.Drawing.Size)) {
+							((System.Windows.Forms.ContainerControl)obj).AutoScaleDimensions = new System.Drawing.SizeF(((System.Drawing.Size)autoScaleDimensions).Width, ((System.Drawing.Size)autoScaleDimensions).Height);
 						}
 					}
 
