@@ -31,25 +31,25 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure
 
 		protected override void fillPath(PathContainer pathContainer, Rectangle bounds)
 		{
-			Rectangle[] r = calcRects(bounds);
-			pathContainer.addPoint(r[0].Left, r[0].Top);
-			pathContainer.addPoint(r[0].Right, r[0].Top);
-			pathContainer.addPoint(r[0].Right, r[0].Bottom);
-			pathContainer.addPoint(r[0].Left, r[0].Bottom);
-			addTabs(pathContainer, r);
+			Rectangle[] rects = calcRects(bounds);
+			pathContainer.addPoint(rects[0].Left, rects[0].Top);
+			pathContainer.addPoint(rects[0].Right, rects[0].Top);
+			pathContainer.addPoint(rects[0].Right, rects[0].Bottom);
+			pathContainer.addPoint(rects[0].Left, rects[0].Bottom);
+			addTabs(pathContainer, rects);
 		}
 
 		/// <summary>
 		/// Goes up the body's left side around the lower tab, then the upper one.
 		/// </summary>
-		protected static void addTabs(PathContainer pathContainer, Rectangle[] r)
+		protected static void addTabs(PathContainer pathContainer, Rectangle[] rects)
 		{
 			for (int i = 2; i >= 1; i--)
 			{
-				pathContainer.addPoint(r[0].Left, r[i].Bottom);
-				pathContainer.addPoint(r[i].Left, r[i].Bottom);
-				pathContainer.addPoint(r[i].Left, r[i].Top);
-				pathContainer.addPoint(r[0].Left, r[i].Top);
+				pathContainer.addPoint(rects[0].Left, rects[i].Bottom);
+				pathContainer.addPoint(rects[i].Left, rects[i].Bottom);
+				pathContainer.addPoint(rects[i].Left, rects[i].Top);
+				pathContainer.addPoint(rects[0].Left, rects[i].Top);
 			}
 		}
 
@@ -59,12 +59,12 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure
 		public override void paintBorder(IDrawingGraphics g)
 		{
 			base.paintBorder(g);
-			Rectangle[] r = calcRects(Bounds);
+			Rectangle[] rects = calcRects(Bounds);
 			for (int i = 1; i <= 2; i++)
 			{
-				g.DrawLine(BorderPen, r[0].Left, r[i].Top, r[i].Right, r[i].Top);
-				g.DrawLine(BorderPen, r[i].Right, r[i].Top, r[i].Right, r[i].Bottom);
-				g.DrawLine(BorderPen, r[i].Right, r[i].Bottom, r[0].Left, r[i].Bottom);
+				g.DrawLine(BorderPen, rects[0].Left, rects[i].Top, rects[i].Right, rects[i].Top);
+				g.DrawLine(BorderPen, rects[i].Right, rects[i].Top, rects[i].Right, rects[i].Bottom);
+				g.DrawLine(BorderPen, rects[i].Right, rects[i].Bottom, rects[0].Left, rects[i].Bottom);
 			}
 		}
 
@@ -90,12 +90,12 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure
 
 		protected override void fillPath(PathContainer pathContainer, Rectangle bounds)
 		{
-			Rectangle[] r = calcRects(bounds);
-			pathContainer.addArc(r[0].Left, r[0].Top, 2 * xRound, 2 * yRound, 180, 90);
-			pathContainer.addArc(r[0].Right - 2 * xRound, r[0].Top, 2 * xRound, 2 * yRound, -90, 90);
-			pathContainer.addArc(r[0].Right - 2 * xRound, r[0].Bottom - 2 * yRound, 2 * xRound, 2 * yRound, 0, 90);
-			pathContainer.addArc(r[0].Left, r[0].Bottom - 2 * yRound, 2 * xRound, 2 * yRound, 90, 90);
-			addTabs(pathContainer, r);
+			Rectangle[] rects = calcRects(bounds);
+			pathContainer.addArc(rects[0].Left, rects[0].Top, 2 * xRound, 2 * yRound, 180, 90);
+			pathContainer.addArc(rects[0].Right - 2 * xRound, rects[0].Top, 2 * xRound, 2 * yRound, -90, 90);
+			pathContainer.addArc(rects[0].Right - 2 * xRound, rects[0].Bottom - 2 * yRound, 2 * xRound, 2 * yRound, 0, 90);
+			pathContainer.addArc(rects[0].Left, rects[0].Bottom - 2 * yRound, 2 * xRound, 2 * yRound, 90, 90);
+			addTabs(pathContainer, rects);
 		}
 
 		protected override AbstractFigure cloneFigure()
