@@ -46,12 +46,12 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure
 	{
 		public override void paintBorder(IDrawingGraphics g, Pen pen)
 		{
-			Rectangle c = calcCircle(Bounds);
-			int midY = c.Top + c.Height / 2;
-			int bar = Bounds.Left + (c.Left - Bounds.Left) / 2;
+			Rectangle circle = calcCircle(Bounds);
+			int midY = circle.Top + circle.Height / 2;
+			int bar = Bounds.Left + (circle.Left - Bounds.Left) / 2;
 			base.paintBorder(g, pen);
-			g.DrawLine(pen, bar, c.Top, bar, c.Bottom);
-			g.DrawLine(pen, bar, midY, c.Left, midY);
+			g.DrawLine(pen, bar, circle.Top, bar, circle.Bottom);
+			g.DrawLine(pen, bar, midY, circle.Left, midY);
 		}
 
 		protected override AbstractFigure cloneFigure()
@@ -67,12 +67,12 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure
 	{
 		public override void paintBorder(IDrawingGraphics g, Pen pen)
 		{
-			Rectangle c = calcCircle(Bounds);
-			int midX = c.Left + c.Width / 2;
-			int a = System.Math.Max(2, c.Width / 6);
+			Rectangle circle = calcCircle(Bounds);
+			int midX = circle.Left + circle.Width / 2;
+			int a = System.Math.Max(2, circle.Width / 6);
 			base.paintBorder(g, pen);
-			g.DrawLine(pen, midX, c.Top, midX + a, c.Top - a);
-			g.DrawLine(pen, midX, c.Top, midX + a, c.Top + a);
+			g.DrawLine(pen, midX, circle.Top, midX + a, circle.Top - a);
+			g.DrawLine(pen, midX, circle.Top, midX + a, circle.Top + a);
 		}
 
 		protected override AbstractFigure cloneFigure()
@@ -88,9 +88,9 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure
 	{
 		public override void paintBorder(IDrawingGraphics g, Pen pen)
 		{
-			Rectangle c = calcCircle(Bounds);
+			Rectangle circle = calcCircle(Bounds);
 			base.paintBorder(g, pen);
-			g.DrawLine(pen, c.Left, c.Bottom, c.Right, c.Bottom);
+			g.DrawLine(pen, circle.Left, circle.Bottom, circle.Right, circle.Bottom);
 		}
 
 		protected override AbstractFigure cloneFigure()
@@ -118,10 +118,10 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure
 
 		public override void paintBorder(IDrawingGraphics g, Pen pen)
 		{
-			Rectangle c = calcCircle(Bounds);
+			Rectangle circle = calcCircle(Bounds);
 			base.paintBorder(g, pen);
-			g.DrawEllipse(pen, calcHead(c));
-			g.DrawLine(pen, c.Left + c.Width / 4, c.Bottom - c.Height / 4, c.Right - c.Width / 4, c.Top + c.Height / 2);
+			g.DrawEllipse(pen, calcHead(circle));
+			g.DrawLine(pen, circle.Left + circle.Width / 4, circle.Bottom - circle.Height / 4, circle.Right - circle.Width / 4, circle.Top + circle.Height / 2);
 		}
 
 		protected override AbstractFigure cloneFigure()
@@ -137,9 +137,9 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure
 	{
 		public override void paintBorder(IDrawingGraphics g, Pen pen)
 		{
-			Rectangle c = calcCircle(Bounds);
+			Rectangle circle = calcCircle(Bounds);
 			base.paintBorder(g, pen);
-			g.DrawLine(pen, c.Left, c.Bottom, c.Right, c.Bottom);
+			g.DrawLine(pen, circle.Left, circle.Bottom, circle.Right, circle.Bottom);
 		}
 
 		protected override AbstractFigure cloneFigure()
