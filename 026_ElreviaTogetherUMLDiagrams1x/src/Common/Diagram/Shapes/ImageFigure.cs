@@ -13,11 +13,11 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes
 
     public override void paintBackground(IDrawingGraphics g)
     {
-      Rectangle r = base.Bounds;
+      Rectangle bounds = base.Bounds;
       try
       {
         // Any drawing failure, including a null image, is swallowed so painting goes on.
-        g.DrawImage(myImage, r.X, r.Y, r.Width, r.Height);
+        g.DrawImage(myImage, bounds.X, bounds.Y, bounds.Width, bounds.Height);
       }
       catch {}
     }
