@@ -27,9 +27,9 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent.ModelPerformers
                     if( LinkHelper.IsLink( supportLink )
                      && ((Link)supportLink).Source == element  )
                     {
-                        String s = supportLink.getUniqueName().getMetaclass();
-                        if( "Dependency Link" == s ||
-                            "Association Link" == s )
+                        String metaclass = supportLink.getUniqueName().getMetaclass();
+                        if( "Dependency Link" == metaclass ||
+                            "Association Link" == metaclass )
                             return false;
                     }
                     else
