@@ -17,22 +17,22 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramUseCase.ModelPerformers
          if (!(objElement is Entity)) {
             return "";
          }
-         String v = "";
+         String result = "";
          if (sPropertyName=="@directed") {
-            v = base.GetValue(objElement, sPropertyName);
+            result = base.GetValue(objElement, sPropertyName);
             // Null, "False", "Undirected" and "Automatic" all read as not directed; any other
             // stored value reads as directed.
-            v = (v==null || v.Equals(Boolean.FalseString) || v.Equals("Undirected") || v.Equals("Automatic"))? Boolean.FalseString : Boolean.TrueString;
+            result = (result==null || result.Equals(Boolean.FalseString) || result.Equals("Undirected") || result.Equals("Automatic"))? Boolean.FalseString : Boolean.TrueString;
          } else if (sPropertyName=="@link") {
-            v = base.GetValue(objElement, sPropertyName);
+            result = base.GetValue(objElement, sPropertyName);
             // Any link kind other than the two aggregation kinds is shown as a plain association.
-            if (v!="aggregation" && v!="aggregationByValue") {
-               v = "association";
+            if (result!="aggregation" && result!="aggregationByValue") {
+               result = "association";
             }
          } else {
-           v = base.GetValue(objElement, sPropertyName);
+           result = base.GetValue(objElement, sPropertyName);
          }
-         return v;
+         return result;
       }
 
       protected override bool CanSetValue(Element objElement, string sPropertyName, string sPropValue, Element template) {
