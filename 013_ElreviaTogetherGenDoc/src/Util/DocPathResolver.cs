@@ -237,13 +237,13 @@ namespace Elrevia.Together.GenDoc.Util
                 {
                     Property gParam = properties.next();
                     PropertyMap props = gParam.getSubproperties();
-                    String c = props.getPropertyValue("$g$name");
+                    String paramName = props.getPropertyValue("$g$name");
 
-                    if (!coll.Contains(c))
+                    if (!coll.Contains(paramName))
                     {
-                        coll.Add(c);
+                        coll.Add(paramName);
 
-                        result += c;
+                        result += paramName;
                         result += ",";
                     }
                 }
@@ -261,13 +261,13 @@ namespace Elrevia.Together.GenDoc.Util
             {
                 Property gParam = properties2.next();
                 PropertyMap props = gParam.getSubproperties();
-                String c = props.getPropertyValue("$g$name");
+                String paramName = props.getPropertyValue("$g$name");
 
-                if (!coll2.Contains(c))
+                if (!coll2.Contains(paramName))
                 {
-                    coll2.Add(c);
+                    coll2.Add(paramName);
 
-                    result += c;
+                    result += paramName;
                     result += "@";
                 }
             }
