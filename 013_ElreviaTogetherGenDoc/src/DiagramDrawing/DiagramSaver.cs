@@ -48,8 +48,8 @@ namespace Elrevia.Together.GenDoc.DiagramDrawing
 		{
 			if (diagramEntity != null)
 			{
-				ReferenceCollection d = (ReferenceCollection)diagramEntity;
-				processDiagramDrawing(d);
+				ReferenceCollection diagram = (ReferenceCollection)diagramEntity;
+				processDiagramDrawing(diagram);
 			}
 			else
 			{
