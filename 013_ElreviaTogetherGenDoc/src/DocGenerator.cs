@@ -795,14 +795,14 @@ namespace Elrevia.Together.GenDoc
 		/// </summary> 
 		private void updateProgress()
 		{
-			String s = "";
+			String label = "";
 			if (progress != null)
 			{
 				// The current label is reused, so this overload advances the bar without changing
 				// its text.
-				s = progress.Label;
+				label = progress.Label;
 			}
-			updateProgress(s);
+			updateProgress(label);
 		}
 
 		/// <summary>
