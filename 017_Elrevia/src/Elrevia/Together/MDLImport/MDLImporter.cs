@@ -36,8 +36,8 @@ namespace Elrevia.Together.MDLImport
             string realModelSupportFolder = getRealModelSupportFolder(projectFileName, destinationFolder);
             myProjectFolder = destinationFolder;
 
-            MDXImportWizard w = new MDXImportWizard(projectFileName,this);
-            if(w.ShowDialog(IdeService.Instance.MainIDEWindow)==DialogResult.OK)
+            MDXImportWizard wizard = new MDXImportWizard(projectFileName,this);
+            if(wizard.ShowDialog(IdeService.Instance.MainIDEWindow)==DialogResult.OK)
             {
                 return updateModelSupportFolderEx(projectFileName, realModelSupportFolder);
             }
@@ -50,8 +50,8 @@ namespace Elrevia.Together.MDLImport
             string realModelSupportFolder = getRealModelSupportFolder(projectFileName, destinationFolder);
             myProjectFolder = destinationFolder;
 
-            MDLImportWizard w = new MDLImportWizard(projectFileName,this);
-            if(w.ShowDialog(IdeService.Instance.MainIDEWindow)==System.Windows.Forms.DialogResult.OK)
+            MDLImportWizard wizard = new MDLImportWizard(projectFileName,this);
+            if(wizard.ShowDialog(IdeService.Instance.MainIDEWindow)==System.Windows.Forms.DialogResult.OK)
             {
                 return updateModelSupportFolderEx(projectFileName, realModelSupportFolder);
             }
