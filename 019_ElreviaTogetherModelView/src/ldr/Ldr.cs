@@ -53,11 +53,11 @@ namespace ldr
                     IDictionaryEnumerator dict = set.GetEnumerator();
                     // Keys are copied only to test later which resource names exist; values are
                     // read through mgr.
-                    Hashtable h = new Hashtable();
+                    Hashtable resourceEntries = new Hashtable();
                     while (dict.MoveNext()) {
-                        h.Add(dict.Key, dict.Value);
+                        resourceEntries.Add(dict.Key, dict.Value);
                     }
-                    if (h.Count == 0) {
+                    if (resourceEntries.Count == 0) {
                         return;
                     }
                     FieldInfo[] all_f;
@@ -194,7 +194,7 @@ namespace ldr
                                         }
                                         // Items with no resource keep their value, and failed
                                         // assignments are ignored.
-                                        if (h.ContainsKey(cprop)) {
+                                        if (resourceEntries.ContainsKey(cprop)) {
                                             object val = mgr.GetObject(cprop);
                                             try {
                                                 ((IList)comp)[j] = val;
@@ -216,7 +216,7 @@ namespace ldr
                     }
                     // When this key exists, instance must be a ContainerControl; otherwise the cast
                     // throws and the outer catch ends the load.
-                    if (h.ContainsKey("$this.AutoScaleDimensions")) {
+                    if (resourceEntries.ContainsKey("$this.AutoScaleDimensions")) {
                         object dim = mgr.GetObject("$this.AutoScaleDimensions");
                         if (dim is Size) {
                             Size size = (Size)dim;
