@@ -258,12 +258,12 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramStateChart.ModelPerformers
       {
         // A parent with no child enumeration is treated as having no History, so creation is
         // allowed.
-        EntityEnumeration e = parent.childEntities();
-        if (e != null)
+        EntityEnumeration children = parent.childEntities();
+        if (children != null)
         {
-          while (e.hasMoreElements())
+          while (children.hasMoreElements())
           {
-            Entity ent = e.next();
+            Entity ent = children.next();
             if ("History" == ent.getUniqueName().getMetaclass())
             {
               retValue = false;
