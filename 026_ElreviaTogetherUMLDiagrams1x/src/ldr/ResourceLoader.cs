@@ -136,9 +136,9 @@ namespace ldr
               object objValue = fi.GetValue(myObject);
               if (objValue != null && objValue is Control)
               {
-                Control c = (Control)objValue;
-                if (c.Controls.Count > 0)
-                  c.SuspendLayout();
+                Control control = (Control)objValue;
+                if (control.Controls.Count > 0)
+                  control.SuspendLayout();
               }
             }
           }
@@ -280,11 +280,11 @@ namespace ldr
               object objValue = fi.GetValue(myObject);
               if (objValue != null && objValue is Control)
               {
-                Control c = (Control)objValue;
-                if (c.Controls.Count > 0)
+                Control control = (Control)objValue;
+                if (control.Controls.Count > 0)
                 {
-                  c.ResumeLayout(false);
-                  c.PerformLayout();
+                  control.ResumeLayout(false);
+                  control.PerformLayout();
                 }
               }
             }
