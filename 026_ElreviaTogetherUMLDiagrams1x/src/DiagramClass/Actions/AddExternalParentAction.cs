@@ -39,8 +39,8 @@ public class AddExternalParentAction : BaseDiagramAction
       ReferenceEnumeration refs = dz.FindReferencesForOrigin(target, dz.AcceptEntityReferences);
       while (refs.hasMoreElements())
       {
-        Reference r = refs.next();
-        if (r.getParentReference() == dz)
+        Reference reference = refs.next();
+        if (reference.getParentReference() == dz)
           return false;
       }
     }
