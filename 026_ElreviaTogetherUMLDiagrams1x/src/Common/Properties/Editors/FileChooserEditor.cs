@@ -26,17 +26,17 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Properties.Editors
             // Starts as the incoming value so a cancelled dialog returns it unchanged.
             string new_value = sValue;
             
-            OpenFileDialog id = new OpenFileDialog();
-            id.FileName = sValue;
-            id.Title = this.Title;
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.FileName = sValue;
+            dialog.Title = this.Title;
             // A null Filter leaves the dialog's default filter in place; subclasses override
             // Filter to restrict file types.
-            if (Filter != null) id.Filter = Filter;
+            if (Filter != null) dialog.Filter = Filter;
             this.IsModalEditorActive = true;
             try
             {
-                if (id.ShowDialog() == DialogResult.OK)
-                    new_value = id.FileName;
+                if (dialog.ShowDialog() == DialogResult.OK)
+                    new_value = dialog.FileName;
             }
             finally
             {
