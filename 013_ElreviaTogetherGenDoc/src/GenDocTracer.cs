@@ -46,40 +46,40 @@ namespace Elrevia.Together.GenDoc {
 
 		public void traceKey(string key) {
 			// Is being generated for right key in resources file.
-			string str = myResourceManager.GetString(key);
-			myPane.OutputText(str, true);
+			string message = myResourceManager.GetString(key);
+			myPane.OutputText(message, true);
 		}
 		
 		//p - parametr which need to add in that string
 		public void traceKey(string key, string p) {
 			// Is being generated for right key in resources file.
-			string str = myResourceManager.GetString(key);
+			string message = myResourceManager.GetString(key);
 			// The resource string must hold {0}; more placeholders than arguments make
 			// String.Format throw.
-			str = String.Format(str, p);
-			myPane.OutputText(str, true);
+			message = String.Format(message, p);
+			myPane.OutputText(message, true);
 		}
 
 		public void traceKey(string key, string p, string p1) {
 			// Is being generated for right key in resources file.
-			string str = myResourceManager.GetString(key);
-			str = String.Format(str, p, p1);
-			myPane.OutputText(str, true);
+			string message = myResourceManager.GetString(key);
+			message = String.Format(message, p, p1);
+			myPane.OutputText(message, true);
 		}
 
 		public void traceKey(string key, string p, string p1, string p2) {
 			// Is being generated for right key in resources file.
-			string str = myResourceManager.GetString(key);
-			str = String.Format(str, p, p1, p2);
-			myPane.OutputText(str, true);
+			string message = myResourceManager.GetString(key);
+			message = String.Format(message, p, p1, p2);
+			myPane.OutputText(message, true);
 		}
 		
 		public string traceKeyAndReturn(string key) {
 			// Is being generated for right key in resources file.
-			string str = myResourceManager.GetString(key);
-			myPane.OutputText(str, true);
+			string message = myResourceManager.GetString(key);
+			myPane.OutputText(message, true);
 
-			return str;
+			return message;
 		}			
 
 		public string getByKey(string key) {
@@ -87,20 +87,20 @@ namespace Elrevia.Together.GenDoc {
 		}
 
 		public void traceError(string text) {
-			string str = myResourceManager.GetString("error");
+			string label = myResourceManager.GetString("error");
 			// Prefixes the localized error label to the text with no separator added here.
-			myPane.OutputText(str + text, true);
+			myPane.OutputText(label + text, true);
 		}
 
 		public void traceWarning(string text) {
-			String str = myResourceManager.GetString("warning");
-			myPane.OutputText(str + text, true);
+			String label = myResourceManager.GetString("warning");
+			myPane.OutputText(label + text, true);
 		}
 
 		public void traceTabbedKey(string key) {
 			myPane.OutputText("\t", true);
-			String str = myResourceManager.GetString(key);
-			myPane.OutputText(str, true);
+			String message = myResourceManager.GetString(key);
+			myPane.OutputText(message, true);
 		}
 
 		public void traceString(string text) {
