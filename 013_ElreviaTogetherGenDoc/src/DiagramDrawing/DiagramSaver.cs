@@ -151,10 +151,10 @@ namespace Elrevia.Together.GenDoc.DiagramDrawing
 
 			try
 			{
-				Size s = diagram.getSize();
+				Size size = diagram.getSize();
 				// Adds a 10-pixel margin, for example 400x300 becomes 410x310, filled white. Map
 				// coordinates start at the image origin and do not include this margin.
-				Image img = new Bitmap(s.Width + 10, s.Height + 10);
+				Image img = new Bitmap(size.Width + 10, size.Height + 10);
 				Graphics g = Graphics.FromImage(img);
 				g.FillRectangle(new SolidBrush(Color.White), 0, 0, img.Width, img.Height);
 
