@@ -22,8 +22,8 @@ namespace ldr
                                         // Tries the current culture first, e.g.
                                         // "Ns.Form1.de-DE.resources", then the culture-neutral
                                         // "Ns.Form1.resources".
-                                        String s = control_type.FullName + "." + culture.Name + ".resources";
-                                        System.IO.Stream stream = control_type.Assembly.GetManifestResourceStream(s);
+                                        String resourceName = control_type.FullName + "." + culture.Name + ".resources";
+                                        System.IO.Stream stream = control_type.Assembly.GetManifestResourceStream(resourceName);
 
                                         if (stream == null) {
 
