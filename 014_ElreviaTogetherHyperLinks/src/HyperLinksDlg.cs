@@ -25,7 +25,7 @@ namespace Elrevia.Together.HyperLinks {
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
-			string str = this.myElement.getUniqueName().getName();
+			string elementName = this.myElement.getUniqueName().getName();
 			MetaInfo metaInfo = MetaInfoUtils.GetMetaInfo(myElement);
 			if (metaInfo.TheMetaCategory == "Category_Diagram")
 			{
@@ -35,7 +35,7 @@ namespace Elrevia.Together.HyperLinks {
 			{
 				this.Text = ResourcesAccess.ResManager.CallerResourceProvider().GetString("HyperlinkDlg.Title.Element");
 			}
-			this.Text += str;
+			this.Text += elementName;
 			base.HelpKeyword = 15033;
 			FillHyperLinksList();
 			FillRecentlyUsedHyperLinksList();
