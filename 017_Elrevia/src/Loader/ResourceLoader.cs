@@ -228,11 +228,11 @@ namespace Loader {
 
 				if (resource_table.ContainsKey("$this.AutoScaleDimensions") == true)
 				{
-					object val = component_resources.GetObject("$this.AutoScaleDimensions");
+					object autoScaleDimensions = component_resources.GetObject("$this.AutoScaleDimensions");
 					// A stored Size is converted to SizeF before assignment.
-					if (val is Size)
+					if (autoScaleDimensions is Size)
 					{
-						((System.Windows.Forms.ContainerControl)component_instance).AutoScaleDimensions = new System.Drawing.SizeF(((Size)val).Width, (float)((Size)val).Height);
+						((System.Windows.Forms.ContainerControl)component_instance).AutoScaleDimensions = new System.Drawing.SizeF(((Size)autoScaleDimensions).Width, (float)((Size)autoScaleDimensions).Height);
 					}
 				}
 				
