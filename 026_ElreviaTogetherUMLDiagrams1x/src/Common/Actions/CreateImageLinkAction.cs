@@ -135,20 +135,20 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Actions {
 					DesignPropUtil.SaveReferencePoints( retValue, points );
 
 					//Add location property to intermediateReference
-					Point p = Point.Empty;
+					Point location = Point.Empty;
 					if( myLinkDestPointIsImagePoint ) {
 						// The point touching the image is used: the last point when the image end
 						// is the destination. For example, points (10,10),(40,25) give location
 						// (40,25).
-						p = (Point)points[points.Count - 1];
+						location = (Point)points[points.Count - 1];
 					} else {
 						// After a swap in ResolveLinkParticipants, the image end is the first
 						// point instead.
-						p = (Point)points[0];
+						location = (Point)points[0];
 					}
 					// An empty size stores only a location for the intermediate reference.
 					DesignPropUtil.SaveReferenceBounds( intermediateReference, 
-						new Rectangle( p, Size.Empty ) );
+						new Rectangle( location, Size.Empty ) );
 				}
 			}
 
