@@ -24,16 +24,16 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Delete
                 PropertyEnumeration props = ((PropertyMap)link.Destination).properties("@mod__constraintReferencedElement");
                 while (props.hasMoreElements())
                 {
-                    Property p = props.next();
+                    Property property = props.next();
                     // Only the first property whose value equals the source UIN is cleared; the
                     // break leaves any duplicates in place.
-                    if (p.getValue() == sourceUIN)
+                    if (property.getValue() == sourceUIN)
                     {
                         try
                         {
                             // A vetoed clear is swallowed, so deletion still completes with the
                             // reference left set.
-                            p.setValue(null);
+                            property.setValue(null);
                         }
                         catch (VetoException ve)
                         {
