@@ -141,7 +141,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Properties
         /// <returns>models property that was set</returns>
         protected override Property SetValue(Element element, String propName,
                                              String propValue, Element template) {
-            Property p = null;
+            Property property = null;
             if (propValue != null) {
                 // Model names are mapped to stored tokens, e.g. "package" becomes "$packageLocal";
                 // an unknown name maps to null and is passed on as null.
@@ -149,8 +149,8 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Properties
             }
             // PropertyName is passed rather than propName, so the stored property is always the
             // one given to the base constructor.
-            p = base.SetValue(element, PropertyName, propValue, template);
-            return p;
+            property = base.SetValue(element, PropertyName, propValue, template);
+            return property;
         }
 
         /// <summary>
