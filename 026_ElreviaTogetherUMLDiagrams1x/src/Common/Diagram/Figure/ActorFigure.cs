@@ -12,8 +12,8 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure
 	{
 		private static Rectangle calcHead(Rectangle bounds)
 		{
-			int d = System.Math.Min(bounds.Width, bounds.Height / 3);
-			return new Rectangle(bounds.Left + (bounds.Width - d) / 2, bounds.Top, d, d);
+			int diameter = System.Math.Min(bounds.Width, bounds.Height / 3);
+			return new Rectangle(bounds.Left + (bounds.Width - diameter) / 2, bounds.Top, diameter, diameter);
 		}
 
 		protected override void fillPath(PathContainer pathContainer, Rectangle bounds)
