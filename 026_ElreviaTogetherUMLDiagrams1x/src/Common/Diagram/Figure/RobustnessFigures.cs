@@ -12,8 +12,8 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure
 	{
 		protected static Rectangle calcCircle(Rectangle bounds)
 		{
-			int d = System.Math.Max(1, System.Math.Min(bounds.Width, bounds.Height) * 3 / 4);
-			return new Rectangle(bounds.Left + (bounds.Width - d) / 2, bounds.Top + (bounds.Height - d) / 2, d, d);
+			int diameter = System.Math.Max(1, System.Math.Min(bounds.Width, bounds.Height) * 3 / 4);
+			return new Rectangle(bounds.Left + (bounds.Width - diameter) / 2, bounds.Top + (bounds.Height - diameter) / 2, diameter, diameter);
 		}
 
 		protected override void fillPath(PathContainer pathContainer, Rectangle bounds)
@@ -106,8 +106,8 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure
 	{
 		protected static Rectangle calcHead(Rectangle circle)
 		{
-			int d = circle.Width / 3;
-			return new Rectangle(circle.Left + (circle.Width - d) / 2, circle.Top - d / 2, d, d);
+			int diameter = circle.Width / 3;
+			return new Rectangle(circle.Left + (circle.Width - diameter) / 2, circle.Top - diameter / 2, diameter, diameter);
 		}
 
 		public override void paintBackground(IDrawingGraphics g, Brush brush)
