@@ -136,9 +136,9 @@ namespace ldr
               object objValue = fi.GetValue(myObject);
               if (objValue != null && objValue is Control)
               {
-                Control c = (Control)objValue;
-                if (c.Controls.Count > 0)
-                  c.SuspendLayout();
+                Control control = (Control)objValue;
+                if (control.Controls.Count > 0)
+                  control.SuspendLayout();
               }
             }
           }
@@ -262,10 +262,10 @@ namespace ldr
           // if autoscaledimensions have been stored, get it now
           if (loadedResources.ContainsKey("$this.AutoScaleDimensions"))
           {
-            object o = resourceManager.GetObject("$this.AutoScaleDimensions");
-            if (o is Size)
+            object autoScaleDimensions = resourceManager.GetObject("$this.AutoScaleDimensions");
+            if (autoScaleDimensions is Size)
             {
-              ((ContainerControl)myObject).AutoScaleDimensions = new SizeF(((Size)o).Width, ((Size)o).Height);
+              ((ContainerControl)myObject).AutoScaleDimensions = new SizeF(((Size)autoScaleDimensions).Width, ((Size)autoScaleDimensions).Height);
             }
           }
 
@@ -280,11 +280,11 @@ namespace ldr
               object objValue = fi.GetValue(myObject);
               if (objValue != null && objValue is Control)
               {
-                Control c = (Control)objValue;
-                if (c.Controls.Count > 0)
+                Control control = (Control)objValue;
+                if (control.Controls.Count > 0)
                 {
-                  c.ResumeLayout(false);
-                  c.PerformLayout();
+                  control.ResumeLayout(false);
+                  control.PerformLayout();
                 }
               }
             }
