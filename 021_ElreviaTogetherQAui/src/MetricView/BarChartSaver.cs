@@ -72,21 +72,21 @@ namespace Elrevia.Together.QAui.MetricView
 
                         // Only declarations of the same kind as the first valid result are
                         // charted, so a mixed array gives bars of one kind only.
-                        bool flag = false;
+                        bool isSameKind = false;
                         if (decl is AptClass)
                         {
-                            flag = "class".Equals(type);
+                            isSameKind = "class".Equals(type);
                         }
                         else if (decl is AptMethod)
                         {
-                            flag = "method".Equals(type); ;
+                            isSameKind = "method".Equals(type); ;
                         }
                         else
                         {
-                            flag = "namespace".Equals(type); ;
+                            isSameKind = "namespace".Equals(type); ;
                         }
 
-                        if (flag)
+                        if (isSameKind)
                         {
                             node = doc.Root.AddNode("node");
                             node.SetAttribute("value", result.getValue() + "");
