@@ -48,14 +48,14 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 				// A member that is alone in its visibility slice takes the slice and its
 				// visibility keyword with it, but only if no linked slice still holds members.
 				if (csn != null && csn.Count == 1) {
-					bool flag = false;
+					bool linkedSliceHasMembers = false;
 					if (csn.parent_visibility == null)
 						for (ClassSectionNode slice = csn.linked_visibility; slice != null; slice = slice.linked_visibility)
 							if (slice.Count > 0) {
-								flag = true;
+								linkedSliceHasMembers = true;
 								break;
 							}
-					if (!flag) {
+					if (!linkedSliceHasMembers) {
 						start = csn.startLoc;
 						end = csn.endLoc;
 						ClassSectionNode slice = csn.linked_visibility;
@@ -792,10 +792,10 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 			}
 
 			for (Modifier m = nn.directives; m != null; m = m.next) {
-				SciPropertiesAsFlags flag = NodeModifierToProperty(m);
+				SciPropertiesAsFlags modifierFlags = NodeModifierToProperty(m);
 				// A class has at most one of final and abstract, and a method one of virtual and
 				// dynamic, so the new one replaces the old in place.
-				if ((flag & value) != 0) {
+				if ((modifierFlags & value) != 0) {
 					if (m.next != null && m.next.startLoc < m.endLoc
 						&& m.next.startLoc > m.startLoc)
 						m.endLoc = m.next.startLoc - 1;
@@ -809,8 +809,8 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 		{
 			// Nothing is done when the property is already set.
 			for (Modifier m = nn.directives; m != null; m = m.next) {
-				SciPropertiesAsFlags flag = NodeModifierToProperty(m);
-				if (((ulong)flag & (0x1UL << (int)p)) != 0)
+				SciPropertiesAsFlags modifierFlags = NodeModifierToProperty(m);
+				if (((ulong)modifierFlags & (0x1UL << (int)p)) != 0)
 					return;
 			}
 			string text = DelphiStrings.GetPropertyText(p, h.Identification.isMember(nn.Convert()), nn.kind == Node.Kind.Field);
