@@ -663,12 +663,12 @@ namespace Elrevia.SCI.Impl.Delphi
 			// list items are MetaDecl.
 			if (((BinaryOp) n).left == null)
 			{
-				Node tmp = ((BinaryOp) n).right;
-				while (tmp.kind == Node.Kind.List && ((BinaryOp) tmp).right.kind == Node.Kind.MetaDecl)
+				Node item = ((BinaryOp) n).right;
+				while (item.kind == Node.Kind.List && ((BinaryOp) item).right.kind == Node.Kind.MetaDecl)
 				{
-					tmp = ((BinaryOp) tmp).left;
+					item = ((BinaryOp) item).left;
 				}
-				return tmp.kind == Node.Kind.MetaDecl;
+				return item.kind == Node.Kind.MetaDecl;
 			}
 			return false;
 		}
@@ -1463,13 +1463,13 @@ namespace Elrevia.SCI.Impl.Delphi
 				if (DEBUG1)
 				{
 					string debugFileName = debugDir + "\\src_" + DateTime.Now.Ticks + "_";
-					StringBuilder tmp = new StringBuilder ();
+					StringBuilder changedAreasText = new StringBuilder ();
 					foreach (Dirty a in this.changed_areas)
 					{
-						tmp.Append ("changed_areas=" + a.start + " - " + a.end + "\r\n");
+						changedAreasText.Append ("changed_areas=" + a.start + " - " + a.end + "\r\n");
 					}
-					if (tmp.Length > 0)
-						writeFile (debugFileName + "txt.pos_" + numFile, tmp.ToString ());
+					if (changedAreasText.Length > 0)
+						writeFile (debugFileName + "txt.pos_" + numFile, changedAreasText.ToString ());
 				}
 
 				settings = (DelphiCodeDecoratorSettings) defaults.Clone ();
