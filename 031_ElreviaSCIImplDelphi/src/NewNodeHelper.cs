@@ -1337,11 +1337,11 @@ namespace Elrevia.SCI.Impl.Delphi
                     AggregateNode containing_class = fu.Get(innerClass.ContainingScope).Convert() as ClassNode;
                     if( containing_class != null )
                     {
-                        AlgUtil.FindSibling(containing_class.members, sect.sectionNode, out containing_sect, out Node tmp);
+                        AlgUtil.FindSibling(containing_class.members, sect.sectionNode, out containing_sect, out Node next_sect);
                         if( containing_sect != null )
                             old_joined = JoinSectionBefore(fu, sect, csn, text, containing_sect);
-                        if( tmp is ClassSectionNode )
-                            JoinSectionAfter(fu, text, (ClassSectionNode)tmp, after);
+                        if( next_sect is ClassSectionNode )
+                            JoinSectionAfter(fu, text, (ClassSectionNode)next_sect, after);
                     }
                     // When no neighbouring section can absorb the change, the new visibility
                     // either replaces the section's own visibility word (only if this type section
