@@ -2052,7 +2052,7 @@ namespace Elrevia.SCI.Impl.Delphi
                             bool all_used = true;
                             // 1. We test whether all variables in var-section are from nodes.
                             foreach(FakeFieldNode elem in part_names)
-                                if( AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(tmp => ((FakeFieldNode)( ((INode)tmp).Convert() )).name == elem.name )) == null )
+                                if( AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(listed_node => ((FakeFieldNode)( ((INode)listed_node).Convert() )).name == elem.name )) == null )
                                 {
                                     all_used = false; break;
                                 }
@@ -2079,7 +2079,7 @@ namespace Elrevia.SCI.Impl.Delphi
                                     {
                                         if( elem.field == n )
                                         {
-                                            if( AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(tmp => ( (FakeFieldNode)((INode)tmp).Convert()).name == elem.name )) == null )
+                                            if( AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(listed_node => ( (FakeFieldNode)((INode)listed_node).Convert()).name == elem.name )) == null )
                                             {
                                                 multiple_classes = false;
                                                 break;
@@ -2105,7 +2105,7 @@ namespace Elrevia.SCI.Impl.Delphi
                                         {
                                             if( elem.field == n )
                                             {
-                                                bool used = AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(tmp => ((FakeFieldNode)( ((INode)tmp).Convert() )).name == elem.name )) != null;
+                                                bool used = AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(listed_node => ((FakeFieldNode)( ((INode)listed_node).Convert() )).name == elem.name )) != null;
                                                 switch( state )
                                                 {
                                                     case 0:
