@@ -111,8 +111,8 @@ namespace Elrevia.SCI.Impl.Common.Source
       long lresult;
       lresult = Int_Read( readStream );
       lresult <<= 32;
-      long tmp = Int_Read( readStream );
-      lresult |= tmp & 0xFFFFFFFF;
+      long lowPart = Int_Read( readStream );
+      lresult |= lowPart & 0xFFFFFFFF;
       return lresult;
     }
 
