@@ -222,13 +222,13 @@ namespace Elrevia.SCI.Impl.Common.Source
 					}
 				}
 				s.Append (text.Substring (op));
-				string text1=s.ToString ();
+				string editedText=s.ToString ();
 				string newText;
 				// Decorates only when an edit to decorate changed the text.
-				if (decorate && !text.Equals (text1))
-					newText=cd.Decorate (text1, true);
+				if (decorate && !text.Equals (editedText))
+					newText=cd.Decorate (editedText, true);
 				else
-					newText=text1;
+					newText=editedText;
 				SetText (newText);
 				Stamp ();
 			
