@@ -164,20 +164,20 @@ namespace Elrevia.SCI.Impl.Common.Source {
 		}
 		
 		/// <summary>
-		/// Dotted declaration names get the segment at position num replaced; a plain name is
-		/// changed only for the top-level call (par true), never for nested namespaces.
+		/// Dotted declaration names get the segment at position pos replaced; a plain name is
+		/// changed only for the top-level call (isTopLevel true), never for nested namespaces.
 		/// </summary>
-		private void Rename(string newName, int num, bool par) {			
+		private void Rename(string newName, int pos, bool isTopLevel) {			
 			foreach (SourceNamespaceDeclaration nd in namespaceDeclarations) {
 				if (nd.name.IndexOf('.') >= 0)
-					nd.SetName(newName, num);
+					nd.SetName(newName, pos);
 				else
-					if(par)
+					if(isTopLevel)
 						nd.SetName(newName, 1);
 			}
 
 			foreach (SourceNamespace ns in GetNamespaces()) {
-				ns.Rename(newName, num, false);				
+				ns.Rename(newName, pos, false);				
 			}
 		}
 
