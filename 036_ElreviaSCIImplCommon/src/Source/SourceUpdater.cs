@@ -122,8 +122,8 @@ public class SourceUpdater :
       // report.
       if (lazyChilds == null || lazyChilds.IsFiled())
       {
-        foreach (SourceObject obj1 in ((ChildsHolder) obj).GetChilds())
-          this.MarkDeleteRec(obj1, pch);
+        foreach (SourceObject child in ((ChildsHolder) obj).GetChilds())
+          this.MarkDeleteRec(child, pch);
       }
     }
     if (obj is SourceClassPart)
@@ -187,16 +187,16 @@ public class SourceUpdater :
   {
     Helper helper = (Helper) param;
     INode node = (INode) o;
-    string str1 = helper.Characteristics.GetName((INode) o);
+    string nodeName = helper.Characteristics.GetName((INode) o);
     if (helper.Identification.isClass(node))
     {
-      int num = AlgUtil.Count(helper.ChildPerformer.GenericParameters(node));
-      if (num != 0)
+      int genericCount = AlgUtil.Count(helper.ChildPerformer.GenericParameters(node));
+      if (genericCount != 0)
       {
-        str1 = str1 + "<" + num + ">";
+        nodeName = nodeName + "<" + genericCount + ">";
       }
     }
-    return new Elrevia.SCI.Impl.Common.Tuples.T<INode, string>(node, str1);
+    return new Elrevia.SCI.Impl.Common.Tuples.T<INode, string>(node, nodeName);
   }
 
   private static object GetNodeSignature(object o, object param)
