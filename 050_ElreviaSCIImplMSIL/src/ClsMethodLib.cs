@@ -123,8 +123,8 @@ namespace Elrevia.SCI.Impl.MSIL
 			{
 				foreach(System.Type t in myMethodInfo.GetGenericArguments())
 					
-				{	TemplataParameter temp = new TemplataParameter(Site,t,this);
-					results.Add(temp);
+				{	TemplataParameter templateParameter = new TemplataParameter(Site,t,this);
+					results.Add(templateParameter);
 				}
 			}
 			return results;
