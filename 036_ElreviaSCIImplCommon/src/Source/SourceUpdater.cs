@@ -66,12 +66,12 @@ public class SourceUpdater :
       int index = 0;
       foreach (Elrevia.SCI.Impl.Common.Tuples.T<INode, string> nodetuple in newChilds)
       {
-        string str = nodetuple.t2;
+        string signature = nodetuple.t2;
         // Children with a null signature are not members and are skipped, but index still advances
         // so that inserts keep the new node's child order.
-        if (str != null)
+        if (signature != null)
         {
-          Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> tt = this.Find(list, str);
+          Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> tt = this.Find(list, signature);
           if (tt != null)
           {
             // Removing the match stops a duplicate signature from binding two new nodes to the
@@ -149,29 +149,29 @@ public class SourceUpdater :
   /// </summary>
   private static object GetSourceObjectName(object o)
   {
-    string str;
+    string objectName;
     if (o is SourceElement)
     {
-      str = ((SourceElement) o).GetName();
+      objectName = ((SourceElement) o).GetName();
       if (o is GenericParametersHolder)
       {
         int count = ((GenericParametersHolder) o).GetGenericParameters().Count;
         if (count > 0)
-          str = str + "<" + count + ">";
+          objectName = objectName + "<" + count + ">";
       }
     }
     else if (o is SourceNamespaceDeclaration)
     {
-      str = ((SourceNamespaceDeclaration) o).name;
+      objectName = ((SourceNamespaceDeclaration) o).name;
     }
     else
     {
       SourceClassPart sourceClassPart = (SourceClassPart) o;
-      str = sourceClassPart.GetName();
+      objectName = sourceClassPart.GetName();
       if (sourceClassPart.genericParameters.Count != 0)
-        str = str + "<" + sourceClassPart.genericParameters.Count + ">";
+        objectName = objectName + "<" + sourceClassPart.genericParameters.Count + ">";
     }
-    return new Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string>((SourceObject) o, str);
+    return new Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string>((SourceObject) o, objectName);
   }
 
   private static object GetObjectSignature(object o)
@@ -230,8 +230,8 @@ public class SourceUpdater :
     oldNode_.GetChilds().DropChilds();
     foreach (Elrevia.SCI.Impl.Common.Tuples.T<INode, string> t in newChilds)
     {
-      string str = t.t2;
-      Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> tt = this.Find(oldChilds, str);
+      string childName = t.t2;
+      Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> tt = this.Find(oldChilds, childName);
       // A name match of a different kind, such as a class renamed to a same-named namespace, is
       // treated as a remove plus an add.
       if (tt != null && this.TestKind(tt.t1, t.t1, file.Helper.Identification))
@@ -294,8 +294,8 @@ public class SourceUpdater :
   {
     foreach (Elrevia.SCI.Impl.Common.Tuples.T<SourceObject, string> t in (IEnumerable) list)
     {
-      string obj = t.t2;
-      if (obj != null && obj.Equals(name))
+      string candidateName = t.t2;
+      if (candidateName != null && candidateName.Equals(name))
         return t;
     }
     return null;
