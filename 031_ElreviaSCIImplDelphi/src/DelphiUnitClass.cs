@@ -194,7 +194,7 @@ namespace Elrevia.SCI.Impl.Delphi
             // Name collisions are resolved on the copy before its text is taken, so the pasted
             // text uses the final name.
             srcObj.resolveColision(this);
-            string str = srcObj.GetTextToPaste(SciElementKind.CLASS);
+            string pasteText = srcObj.GetTextToPaste(SciElementKind.CLASS);
             SourceElement res;
             using (IFileUpdater updater = this.file.GetUpdater())
             {
@@ -203,7 +203,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     SciCodeBlock block = ((SciMethod)srcObj).Body;
                     // A routine without a body gets an empty begin/end block so the inserted
                     // implementation still parses.
-                    str += "\n" + (block != null ? block.GetText() : "begin\nend;\n"); //$NON-NLS-1$ //$NON-NLS-2$
+                    pasteText += "\n" + (block != null ? block.GetText() : "begin\nend;\n"); //$NON-NLS-1$ //$NON-NLS-2$
                 }
 
 
@@ -212,13 +212,13 @@ namespace Elrevia.SCI.Impl.Delphi
                 if (srcObj.Kind == SciElementKind.ROUTINE)
                     pos = NewNodeHelper.GetPositionForNewImpl((Elrevia.Delphi.CompiledNode)NewParserHelper.Convert(updater.CompilationUnitNode));
                 else if (srcObj.Kind == SciElementKind.VARIABLE)
-                    pos = NewNodeHelper.GetPositionForNewGlobalVar((Elrevia.Delphi.CompiledNode)NewParserHelper.Convert(updater.CompilationUnitNode), ref str);
+                    pos = NewNodeHelper.GetPositionForNewGlobalVar((Elrevia.Delphi.CompiledNode)NewParserHelper.Convert(updater.CompilationUnitNode), ref pasteText);
 
                 // Position zero means no insertion point was found; nothing is written and null is
                 // returned.
                 if (pos != 0)
                 {
-                    updater.Replace(pos, pos, str + "\n");
+                    updater.Replace(pos, pos, pasteText + "\n");
                     // The model child is inserted at the same offset as the text so child order
                     // follows source order.
                     this.childs.InsertAtPos(pos, res);
