@@ -140,12 +140,12 @@ namespace Elrevia.SCI.Impl.Delphi
                         MethodNode mn = (MethodNode)n;
                         if( genid != null )
                         {
-                            string str = Node.NameOf(mn.name);
+                            string methodName = Node.NameOf(mn.name);
                             // Operator methods match only when the id carries the "operator "
                             // prefix.
                             if( mn.ContainsDirective(Modifiers.Operator) )
-                                str = "operator " + str;
-                            if( string.Compare(str, genid, true/* ignoring case */) == 0 )
+                                methodName = "operator " + methodName;
+                            if( string.Compare(methodName, genid, true/* ignoring case */) == 0 )
                                 lst.Add(mn);
                         }
                         else
