@@ -122,14 +122,14 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
             // Wraps each inheritance once and reuses it, keyed by the original inheritance, in the
             // same way as the child cache.
             return AlgUtil.Map(list, new AlgUtil.To(o => {
-                SciInheritance a = (SciInheritance)o;
-                SciInheritance b = null;
-                inheritances.TryGetValue(a, out b);
-                if (b == null) {
-                    b = new InstantiationChildInheritance(this, a);
-                    inheritances[a] = b;
+                SciInheritance original = (SciInheritance)o;
+                SciInheritance wrapper = null;
+                inheritances.TryGetValue(original, out wrapper);
+                if (wrapper == null) {
+                    wrapper = new InstantiationChildInheritance(this, original);
+                    inheritances[original] = wrapper;
                 }
-                return b;
+                return wrapper;
             }));
         }
 
@@ -280,16 +280,16 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
         /// </summary>
         public string Text {
             get {
-                StringBuilder b = new StringBuilder();
+                StringBuilder builder = new StringBuilder();
                 bool isFirst = true;
                 foreach (SciTemplateNonSpecializedParameter param in Parameters) {
                     if (!isFirst) {
-                        b.Append(",");
+                        builder.Append(",");
                     }
                     else { isFirst = false; }
-                    b.Append(param.Name);
+                    builder.Append(param.Name);
                 }
-                return b.ToString();
+                return builder.ToString();
             }
             set => throw new System.Exception("The method or operation is not implemented.");
         }
