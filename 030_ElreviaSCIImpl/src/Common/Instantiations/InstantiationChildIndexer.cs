@@ -37,15 +37,15 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
             // afterwards, so repeated calls return the same objects for the same parameters.
             return AlgUtil.Map(Element.ParameterList.Parameters, new AlgUtil.To(o => {
                 SciParameter p = (SciParameter)o;
-                SciParameter v = null;
-                // TryGetValue leaves v null when the parameter is not cached yet, which triggers
+                SciParameter wrapper = null;
+                // TryGetValue leaves wrapper null when the parameter is not cached yet, which triggers
                 // creation below.
-                parameters.TryGetValue(p, out v);
-                if (v == null) {
-                    v = new InstantiationChildParameter(this, p);
-                    parameters[p] = v;
+                parameters.TryGetValue(p, out wrapper);
+                if (wrapper == null) {
+                    wrapper = new InstantiationChildParameter(this, p);
+                    parameters[p] = wrapper;
                 }
-                return v;
+                return wrapper;
             }));
         }
 
