@@ -36,13 +36,13 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
             // stable objects.
             return AlgUtil.Map(Element.ParameterList.Parameters, new AlgUtil.To(o => {
                 SciParameter p = (SciParameter)o;
-                SciParameter v = null;
-                parameters.TryGetValue(p, out v);
-                if (v == null) {
-                    v = new InstantiationChildParameter(this, p);
-                    parameters[p] = v;
+                SciParameter wrapper = null;
+                parameters.TryGetValue(p, out wrapper);
+                if (wrapper == null) {
+                    wrapper = new InstantiationChildParameter(this, p);
+                    parameters[p] = wrapper;
                 }
-                return v;
+                return wrapper;
             }));
         }
 
