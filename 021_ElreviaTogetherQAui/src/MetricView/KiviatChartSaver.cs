@@ -53,38 +53,38 @@ namespace Elrevia.Together.QAui.MetricView
 					IMetricResult result = contextItem.getMetricResult(i);
 					if(result != null)
 					{
-						int l = result.LowerLimit;
-						int u = result.UpperLimit;
-						int v = result.getValue();
+						int lowerLimit = result.LowerLimit;
+						int upperLimit = result.UpperLimit;
+						int metricValue = result.getValue();
 						// Metrics without a value (negative) or with an upper limit of 1 or less
 						// get no axis.
-						if( v >= 0 && u > 1 )
+						if( metricValue >= 0 && upperLimit > 1 )
 						{
                             String id = result.Metric.getDescriptor().Id;
 							node = doc.Root.AddNode("node");
 	                        node.SetAttribute("name", id);
 							node.SetAttribute("fullName", result.Metric.getDescriptor().Name);
-							node.SetAttribute("value", v.ToString());
-							node.SetAttribute("lower", l.ToString());
-							node.SetAttribute("upper", u.ToString());
+							node.SetAttribute("value", metricValue.ToString());
+							node.SetAttribute("lower", lowerLimit.ToString());
+							node.SetAttribute("upper", upperLimit.ToString());
 							// chup lists, separated by spaces, the qualified names of child
 							// subjects whose value for this metric exceeds their upper limit; for
 							// example a child at 12 with limit 10 is listed.
-							StringBuilder b = new StringBuilder();
+							StringBuilder overLimitNames = new StringBuilder();
 							foreach( IMetricSurvey survey in result.Survey.Children)
 							{
-								IMetricResult r = survey.getResult(id);
-								if(r != null)
+								IMetricResult childResult = survey.getResult(id);
+								if(childResult != null)
 								{
-									int childValue = r.getValue();
-									int childUpper = r.UpperLimit;
+									int childValue = childResult.getValue();
+									int childUpper = childResult.UpperLimit;
 									if(childValue > childUpper)
 									{
-										b.Append(survey.Subject.QualifiedName).Append(" ");
+										overLimitNames.Append(survey.Subject.QualifiedName).Append(" ");
 									}
 								}
 							}
-							node.SetAttribute("chup", b.ToString());
+							node.SetAttribute("chup", overLimitNames.ToString());
 						}
                     }
 				}
