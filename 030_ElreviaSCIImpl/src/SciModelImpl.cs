@@ -278,18 +278,18 @@ namespace Elrevia.SCI.Impl
       this.projects.Remove(project);
 
       // test if dependencies are still valid
-      ArrayList tmpList = new ArrayList(this.projectsFromDependency.Keys);
+      ArrayList unusedDependencies = new ArrayList(this.projectsFromDependency.Keys);
       foreach (VFS.PlatformProject pp in this.projects.Keys)
       {
         foreach (VFS.PlatformReference r in pp.References)
-          tmpList.Remove(r.Destination);
+          unusedDependencies.Remove(r.Destination);
       }
 
       if (removedProjectDelta == null)
         removedProjectDelta = new System.Collections.ArrayList();
 
       // remove unused dependencies
-      foreach (VFS.PlatformProject pp in tmpList)
+      foreach (VFS.PlatformProject pp in unusedDependencies)
       {
         SciProjectExt c = (SciProjectExt)projectsFromDependency[pp];
         this.projectsFromDependency.Remove(pp);
