@@ -60,10 +60,10 @@ namespace Elrevia.SCI.Impl.Delphi {
             bool deps_changed = false;
             // Unit names used before the adjust; any remaining afterwards were removed, and any
             // new one was added, either way triggering a dependency update.
-            Hashtable tempHt = new Hashtable();
+            Hashtable oldUnitNames = new Hashtable();
             foreach (SciObject obj in objects) {
                 if (obj is DelphiUsesDirective)
-                    tempHt[((DelphiUsesDirective)obj).UnitName] = null;
+                    oldUnitNames[((DelphiUsesDirective)obj).UnitName] = null;
             }
             base.AdjustNode(node);
 
@@ -71,8 +71,8 @@ namespace Elrevia.SCI.Impl.Delphi {
             foreach (SciObject obj in objects) {
                 if (obj is DelphiUsesDirective) {
                     string unitName = ((DelphiUsesDirective)obj).UnitName;
-                    if (tempHt.ContainsKey(unitName))
-                        tempHt.Remove(unitName);
+                    if (oldUnitNames.ContainsKey(unitName))
+                        oldUnitNames.Remove(unitName);
                     else {
                         deps_changed = true;
                         break;
@@ -80,7 +80,7 @@ namespace Elrevia.SCI.Impl.Delphi {
                 }
             }
 
-            if (deps_changed || tempHt.Count > 0)
+            if (deps_changed || oldUnitNames.Count > 0)
                 ((DelphiProject)project).UpdateDependencies();
         }
 
