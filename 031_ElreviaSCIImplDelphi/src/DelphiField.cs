@@ -462,11 +462,11 @@ namespace Elrevia.SCI.Impl.Delphi
 					return base.GuessNameAfterPaste(container);
 				}
 			}
-			Hashtable tmpHash = getDeclaredEnumerationConstInContainer(container);
+			Hashtable enumerationConsts = getDeclaredEnumerationConstInContainer(container);
 			string ret = GetName();
 			// NextAutomaticName is applied until the name is free both in the container and among
 			// the collected enumeration values.
-			while (!SourceUtil.IsSafeName(ret,container, DelphiProject.GetNameComparer()) || (tmpHash!=null && tmpHash.ContainsKey(ret)))
+			while (!SourceUtil.IsSafeName(ret,container, DelphiProject.GetNameComparer()) || (enumerationConsts!=null && enumerationConsts.ContainsKey(ret)))
 			{
 				ret = SourceUtil.NextAutomaticName(ret);
 			}
