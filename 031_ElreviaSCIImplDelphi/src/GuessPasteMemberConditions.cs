@@ -78,8 +78,8 @@ namespace Elrevia.SCI.Impl.Delphi
                   return;
               // A pasted variable needs a leading var unless the node just above the paste point
               // is already a field-section element.
-              Node b = gpc.before ? gpc.pred : gpc.anchorNode;
-              if (b != null && b.kind != Node.Kind.FieldSectionElement)
+              Node nodeAbove = gpc.before ? gpc.pred : gpc.anchorNode;
+              if (nodeAbove != null && nodeAbove.kind != Node.Kind.FieldSectionElement)
                   text = "\nvar " + text;
           }
 
