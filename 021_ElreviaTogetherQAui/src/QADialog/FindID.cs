@@ -156,9 +156,9 @@ namespace Elrevia.Together.QAui.QADialog
         {
             // go through nodes and find "id"
             for (int i = 0; i < tree.Nodes.Count; i++) {
-                MyTreeNode n1 = tree.Nodes[i] as MyTreeNode;
-                for (int j = 0; j < n1.Nodes.Count; j++) {
-                    MyTreeNode n = n1.Nodes[j] as MyTreeNode;
+                MyTreeNode groupNode = tree.Nodes[i] as MyTreeNode;
+                for (int j = 0; j < groupNode.Nodes.Count; j++) {
+                    MyTreeNode n = groupNode.Nodes[j] as MyTreeNode;
                     Elrevia.Together.QAui.Core.Registry.AuditItem item = n.Tag
                         as Elrevia.Together.QAui.Core.Registry.AuditItem;
                     if (item != null && item.Id.ToLower().Equals(id)) {
@@ -187,9 +187,9 @@ namespace Elrevia.Together.QAui.QADialog
             
                 // iterate over model tree, find elements
                 for (int i = 0; i < tree.Nodes.Count; i++) {
-                    MyTreeNode n1 = tree.Nodes[i] as MyTreeNode;
-                    for (int j = 0; j < n1.Nodes.Count; j++) {
-                        MyTreeNode n = n1.Nodes[j] as MyTreeNode;
+                    MyTreeNode groupNode = tree.Nodes[i] as MyTreeNode;
+                    for (int j = 0; j < groupNode.Nodes.Count; j++) {
+                        MyTreeNode n = groupNode.Nodes[j] as MyTreeNode;
                         Elrevia.Together.QAui.Core.Registry.AuditItem item = n.Tag
                             as Elrevia.Together.QAui.Core.Registry.AuditItem;
                         if (item != null) {
