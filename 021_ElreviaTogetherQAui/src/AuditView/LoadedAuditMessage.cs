@@ -328,12 +328,12 @@ namespace Elrevia.Together.QAui.AuditView
 		/// </summary>
 		public int CompareTo(object o) {
 			AptPosition second = (AptPosition)o;
-			string f1 = FilePath;
-			string f2 = second.FilePath;
-			if (f1 != null && f2 != null) {
-				int f = f1.CompareTo(f2);
-				if (f != 0)
-					return f;
+			string thisPath = FilePath;
+			string otherPath = second.FilePath;
+			if (thisPath != null && otherPath != null) {
+				int pathOrder = thisPath.CompareTo(otherPath);
+				if (pathOrder != 0)
+					return pathOrder;
 				else
 					return line - second.StartLine;
 			}
