@@ -35,14 +35,14 @@ namespace Elrevia.SCI.Impl.Common.Instantiations
 		{
 			return AlgUtil.Map(TemplateAsFunction.ParameterList.Parameters, delegate(object o)
 			{
-				SciParameter p1 = (SciParameter)o;
-				SciParameter p = (SciParameter)parameters[p1];
-				if (p == null)
+				SciParameter templateParameter = (SciParameter)o;
+				SciParameter wrapper = (SciParameter)parameters[templateParameter];
+				if (wrapper == null)
 				{
-					p = new InstantiationChildParameter(this, p1);
-					parameters[p1] = p;
+					wrapper = new InstantiationChildParameter(this, templateParameter);
+					parameters[templateParameter] = wrapper;
 				}
-				return p;
+				return wrapper;
 			});
 		}
 		
