@@ -333,30 +333,30 @@ namespace Elrevia.SCI.Impl.Common
             return oldType;
         }
 
-        private static ArrayList collect_elements(ArrayList o1, object o2)
+        private static ArrayList collect_elements(ArrayList collected, object item)
         {
-            ArrayList list = o1;
-            if (o2 is SciElement)
+            ArrayList list = collected;
+            if (item is SciElement)
             {
-                list.Add(o2);
+                list.Add(item);
             }
             // Inheritances and parameters are not container children but still hold references, so
             // they are added explicitly to stay aligned across both folds.
-            if (o2 is SciClass)
+            if (item is SciClass)
             {
-                foreach (SciElement inh in ((SciClass)o2).Inheritances)
+                foreach (SciElement inh in ((SciClass)item).Inheritances)
                     list.Add(inh);
             }
-            if (o2 is SciFunction)
+            if (item is SciFunction)
             {
-                foreach (SciParameter par in ((SciFunction)o2).ParameterList.Parameters)
+                foreach (SciParameter par in ((SciFunction)item).ParameterList.Parameters)
                     list.Add(par);
             }
-            if (o2 is SciContainer)
+            if (item is SciContainer)
             {
                 // Depth-first: children follow their container, which is what keeps the old and
                 // new lists in matching order.
-                list = AlgUtil.Fold(((SciContainer)o2).Objects, list, COLLECT_ELEMENTS);
+                list = AlgUtil.Fold(((SciContainer)item).Objects, list, COLLECT_ELEMENTS);
             }
             return list;
         }
