@@ -80,16 +80,16 @@ namespace Elrevia.SCI.Impl.Common
     }
 
 
-    private static object collect_elements( object o1, object o2 )
+    private static object collect_elements( object collected, object item )
     {
-      Dictionary<SciElement, int> result = ( Dictionary<SciElement, int> ) o1;
-      if ( ( o2 is SciElement ) && !( o2 is SciParameter ) )
+      Dictionary<SciElement, int> result = ( Dictionary<SciElement, int> ) collected;
+      if ( ( item is SciElement ) && !( item is SciParameter ) )
       {
-        result[ ( SciElement ) o2 ] = 1;
+        result[ ( SciElement ) item ] = 1;
       }
-      if ( o2 is SciContainer )
+      if ( item is SciContainer )
       {
-        result = ( Dictionary<SciElement, int> ) AlgUtil.Fold( ( ( SciContainer ) o2 ).Objects, result, COLLECT_ELEMENTS );
+        result = ( Dictionary<SciElement, int> ) AlgUtil.Fold( ( ( SciContainer ) item ).Objects, result, COLLECT_ELEMENTS );
       }
       return result;
     }
