@@ -522,39 +522,39 @@ namespace Elrevia.SCI.Impl.Common.Source
 		/// Fold step: collects elements and the classes behind class parts, and descends into
 		/// containers unless their lazy children are not filled yet.
 		/// </summary>
-		private static object collect_childs (object o1, object o2)
+		private static object collect_childs (object collected, object item)
 		{
-			IList l = (IList)o1;
+			IList l = (IList)collected;
 
-			if (o2 is SciElement)
-				l.Add (o2);
-			else if (o2 is SciClassPart)
-				l.Add (((SciClassPart)o2).CorrespondingClass);
+			if (item is SciElement)
+				l.Add (item);
+			else if (item is SciClassPart)
+				l.Add (((SciClassPart)item).CorrespondingClass);
 
 
-			if (o2 is SciContainer) {
-				if (o2 is LazyChilds && !((LazyChilds)o2).IsFiled ())
+			if (item is SciContainer) {
+				if (item is LazyChilds && !((LazyChilds)item).IsFiled ())
 					return l;
 
-				l = (IList)AlgUtil.Fold (((SciContainer)o2).Objects, l, COLLECT_CHILDS);
+				l = (IList)AlgUtil.Fold (((SciContainer)item).Objects, l, COLLECT_CHILDS);
 			}
 
 			return l;
 		}
 
-		private static object collect_members (object o1, object o2)
+		private static object collect_members (object collected, object item)
 		{
-			IList l = (IList)o1;
+			IList l = (IList)collected;
 
-			if (o2 is SciMember) {
-				l.Add (o2);
+			if (item is SciMember) {
+				l.Add (item);
 
-			} else if (o2 is ChildsHolder) {
-				Childs childs = ((ChildsHolder)o2).GetChilds ();
+			} else if (item is ChildsHolder) {
+				Childs childs = ((ChildsHolder)item).GetChilds ();
 				if (childs is LazyChilds && !((LazyChilds)(Object)childs).IsFiled ())
 					return l;
 
-				l = (IList)AlgUtil.Fold (((SciContainer)o2).Objects, l, COLLECT_MEMBERS);
+				l = (IList)AlgUtil.Fold (((SciContainer)item).Objects, l, COLLECT_MEMBERS);
 			}
 
 			return l;
