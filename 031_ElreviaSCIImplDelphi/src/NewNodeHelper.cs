@@ -1449,10 +1449,10 @@ namespace Elrevia.SCI.Impl.Delphi
                 // After the field becomes const, the next field in the same class section would
                 // otherwise fall under the new const keyword, so "var " is put back in front of it
                 // when it has no keyword of its own.
-                AlgUtil.FindSibling(member.ContainingScope.DeclaredElements, member, out SciElement c2, out SciElement c);
-                if( c != null && c.Kind == SciElementKind.Field )
+                AlgUtil.FindSibling(member.ContainingScope.DeclaredElements, member, out SciElement prevSibling, out SciElement nextSibling);
+                if( nextSibling != null && nextSibling.Kind == SciElementKind.Field )
                 {
-                    Node pappa = fu.Get(c).Convert();
+                    Node pappa = fu.Get(nextSibling).Convert();
                     ClassSectionNode SectionNode2 = pappa.GetClassSection(container);
                     if( SectionNode == SectionNode2 )
                     {
@@ -1486,10 +1486,10 @@ namespace Elrevia.SCI.Impl.Delphi
                 }
                 // Same rule as for const: the next field in the section must not inherit the
                 // inserted class keyword, so "var " is put back in front of it.
-                AlgUtil.FindSibling(member.ContainingScope.DeclaredElements, member, out SciElement c, out SciElement c2);
-                if( c2 != null && c2.Kind == SciElementKind.Field )
+                AlgUtil.FindSibling(member.ContainingScope.DeclaredElements, member, out SciElement prevSibling, out SciElement nextSibling);
+                if( nextSibling != null && nextSibling.Kind == SciElementKind.Field )
                 {
-                    Node papa = fu.Get(c2).Convert();
+                    Node papa = fu.Get(nextSibling).Convert();
                     ClassSectionNode SectionNode2 = papa.GetClassSection(container);
                     if( csn == SectionNode2 )
                     {
@@ -1549,10 +1549,10 @@ namespace Elrevia.SCI.Impl.Delphi
                 // The next field is kept as a class var. Its own keyword is removed because it is
                 // now covered by the old class keyword, or "class var" is inserted when it has
                 // none.
-                AlgUtil.FindSibling(member.ContainingScope.DeclaredElements, member, out SciElement c2, out SciElement c);
-                if( c != null && c.Kind == SciElementKind.Field )
+                AlgUtil.FindSibling(member.ContainingScope.DeclaredElements, member, out SciElement prevSibling, out SciElement nextSibling);
+                if( nextSibling != null && nextSibling.Kind == SciElementKind.Field )
                 {
-                    Node papa = fu.Get(c).Convert();
+                    Node papa = fu.Get(nextSibling).Convert();
                     ClassSectionNode SectionNode2 = papa.GetClassSection(container);
                     if( csn == SectionNode2 )
                     {
