@@ -830,8 +830,8 @@ namespace Elrevia.SCI.Impl.Delphi
                                         var chkSig = p.Substring(lb_index + 1, p.Length - lb_index - 2);
                                         var args = chkSig.Split(PARAM_DEVIDERS, StringSplitOptions.RemoveEmptyEntries);
                                         int i = 0;
-                                        var p1 = (sm as SciMethod).ParameterList;
-                                        foreach (SciParameter param in p1.Parameters)
+                                        var parameterList = (sm as SciMethod).ParameterList;
+                                        foreach (SciParameter param in parameterList.Parameters)
                                         {
                                             if (args.Length <= i)
                                                 break;
