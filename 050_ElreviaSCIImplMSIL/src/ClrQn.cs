@@ -32,9 +32,9 @@ namespace Elrevia.SCI.Impl.MSIL
 			this.sciQn = sciQn != null ? string.Intern(sciQn) : null;
 			if (t != null) // If one does not know native name, pass null to not waste space
 			{
-				string u = t.FullName;
-				if (u != null)
-					this.nativeQn = string.Intern(u);
+				string fullName = t.FullName;
+				if (fullName != null)
+					this.nativeQn = string.Intern(fullName);
 			}
 		}
 
