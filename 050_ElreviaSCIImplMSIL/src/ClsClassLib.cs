@@ -763,8 +763,8 @@ class ClsClassLib : ClsElementLib, SciClass, SciContainer, SciTemplateEx
           Type[] genTypes = myType.GetGenericArguments();
           foreach(Type t in genTypes)
           {
-            var tt = new TemplataParameter( Site, t, this );
-            templataParams.Add(tt);
+            var templateParameter = new TemplataParameter( Site, t, this );
+            templataParams.Add(templateParameter);
           }
         }
       }
