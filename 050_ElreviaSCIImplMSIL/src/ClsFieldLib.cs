@@ -188,22 +188,22 @@ namespace Elrevia.SCI.Impl.MSIL
 				{
 					try
 					{
-						Type op = fieldValue.GetType();
+						Type valueType = fieldValue.GetType();
 						// Types outside this list print as the literal text "<init>"; a failing
 						// ToString prints empty text.
-						if (op == typeof(int) ||
-							op == typeof(uint) ||
-							op == typeof(byte) ||
-							op == typeof(sbyte) ||
-							op == typeof(long) ||
-							op == typeof(ulong) ||
-							op == typeof(short) ||
-							op == typeof(ushort) ||
-							op == typeof(char) ||
-							op == typeof(string) ||
-							op == typeof(decimal) ||
-							op == typeof(double) ||
-							op == typeof(float))
+						if (valueType == typeof(int) ||
+							valueType == typeof(uint) ||
+							valueType == typeof(byte) ||
+							valueType == typeof(sbyte) ||
+							valueType == typeof(long) ||
+							valueType == typeof(ulong) ||
+							valueType == typeof(short) ||
+							valueType == typeof(ushort) ||
+							valueType == typeof(char) ||
+							valueType == typeof(string) ||
+							valueType == typeof(decimal) ||
+							valueType == typeof(double) ||
+							valueType == typeof(float))
 
 							return fieldValue.ToString();
 						else
