@@ -344,11 +344,11 @@ namespace Elrevia.SCI.Impl.Delphi
 					if (fakeField.name.kind == Node.Kind.Initialization || fakeField.name.kind == Node.Kind.Unresolved && fakeField.field.kind == Node.Kind.Enum)
 						return base.GetTextToPaste(destContainerkind);
 					string text = string.Empty;
-					Node n1 = fakeField.name;
-					text += updater.FileText.Substring(n1.startLoc, n1.endLoc - n1.startLoc);
-					Node n2 = fakeField.field;
-					int start = ((NamedNode)n2).name.endLoc;
-					int end = n2.endLoc;
+					Node nameNode = fakeField.name;
+					text += updater.FileText.Substring(nameNode.startLoc, nameNode.endLoc - nameNode.startLoc);
+					Node fieldNode = fakeField.field;
+					int start = ((NamedNode)fieldNode).name.endLoc;
+					int end = fieldNode.endLoc;
 					// The text is the name plus the declaration's text after its own first name.
 					// For b in "a, b: Integer;" that gives "b: Integer;".
 					text += updater.FileText.Substring(start, end - start);
