@@ -1493,9 +1493,9 @@ namespace Elrevia.SCI.Impl.Delphi
                     n = ffn.field;
                 else
                 {
-                    FakeNode n1 = n as FakeNode;
-                    if (n1 != null)
-                        n = n1.innerNode;
+                    FakeNode fakeNode = n as FakeNode;
+                    if (fakeNode != null)
+                        n = fakeNode.innerNode;
                     else if (n is TypeParameterItemNode)
                         n = ((TypeParameterItemNode)n).name;
                 }
