@@ -85,23 +85,23 @@ namespace Elrevia.SCI.Impl.Delphi
       {
         using (IFileUpdater fu = file.GetUpdater())
         {
-          MethodNode mn1 = (MethodNode)NewParserHelper.Convert(fu.Get(this));
+          MethodNode declNode = (MethodNode)NewParserHelper.Convert(fu.Get(this));
           // Generic parameters are written to both the declaration and the implementation heading,
           // so the two stay matched.
-          SetTemplateParameters(value, fu, mn1);
-          MethodNode mn2 = GetDefinitionNode();
-          if (mn2 != null)
+          SetTemplateParameters(value, fu, declNode);
+          MethodNode defNode = GetDefinitionNode();
+          if (defNode != null)
           {
-            SetTemplateParameters(value, fu, mn2);
+            SetTemplateParameters(value, fu, defNode);
           }
           fu.AddToAdjustList(this);
         }
       }
     }
 
-    private static void SetTemplateParameters(string value, IFileUpdater fu, MethodNode mn1)
+    private static void SetTemplateParameters(string value, IFileUpdater fu, MethodNode methodNode)
     {
-      Node name = mn1.name;
+      Node name = methodNode.name;
       // For a qualified implementation name such as C.M<T>, the generic list belongs to the
       // right-hand part.
       if (name.kind == Node.Kind.nkQualified)
@@ -776,14 +776,14 @@ namespace Elrevia.SCI.Impl.Delphi
     {
       using (IFileUpdater iu = file.GetUpdater())
       {
-        MethodNode mn1 = (MethodNode)NewParserHelper.Convert(iu.Get(this));
+        MethodNode declNode = (MethodNode)NewParserHelper.Convert(iu.Get(this));
 
-        MethodNode mn2 = GetDefinitionNode();
-        NewNodeHelper.TransformHeading(mn1, "function", new_type, iu);
+        MethodNode defNode = GetDefinitionNode();
+        NewNodeHelper.TransformHeading(declNode, "function", new_type, iu);
         // When declaration and definition are the same node, the heading is transformed only once.
-        if (mn2 != null && mn1 != mn2)
+        if (defNode != null && declNode != defNode)
         {
-          NewNodeHelper.TransformHeading(mn2, "function", new_type, iu);
+          NewNodeHelper.TransformHeading(defNode, "function", new_type, iu);
         }
         iu.AddToAdjustList(this);
         FixChanged();
@@ -794,13 +794,13 @@ namespace Elrevia.SCI.Impl.Delphi
     {
       using (IFileUpdater iu = file.GetUpdater())
       {
-        MethodNode mn1 = (MethodNode)iu.Get(this);
+        MethodNode declNode = (MethodNode)iu.Get(this);
 
-        MethodNode mn2 = GetDefinitionNode();
-        NewNodeHelper.TransformHeading(mn1, "procedure", null, iu);
-        if (mn2 != null && mn1 != mn2)
+        MethodNode defNode = GetDefinitionNode();
+        NewNodeHelper.TransformHeading(declNode, "procedure", null, iu);
+        if (defNode != null && declNode != defNode)
         {
-          NewNodeHelper.TransformHeading(mn2, "procedure", null, iu);
+          NewNodeHelper.TransformHeading(defNode, "procedure", null, iu);
         }
         iu.AddToAdjustList(this);
         FixChanged();
@@ -819,13 +819,13 @@ namespace Elrevia.SCI.Impl.Delphi
     {
       using (IFileUpdater fu = file.GetUpdater())
       {
-        MethodNode mn1 = (MethodNode)NewParserHelper.Convert(fu.Get(this));
+        MethodNode declNode = (MethodNode)NewParserHelper.Convert(fu.Get(this));
 
-        MethodNode mn2 = GetDefinitionNode();
-        // Only the implementation heading is changed here. When mn1 equals mn2, there is no second
+        MethodNode defNode = GetDefinitionNode();
+        // Only the implementation heading is changed here. When declNode equals defNode, there is no second
         // heading to update.
-        if (mn2 != null && mn2.returnType != null && mn2.returnType.returnType != null && mn1 != mn2)
-          fu.Replace(mn2.returnType.returnType.startLoc, mn2.returnType.returnType.endLoc, newText);
+        if (defNode != null && defNode.returnType != null && defNode.returnType.returnType != null && declNode != defNode)
+          fu.Replace(defNode.returnType.returnType.startLoc, defNode.returnType.returnType.endLoc, newText);
       }
     }
 
@@ -840,19 +840,19 @@ namespace Elrevia.SCI.Impl.Delphi
           Node n = NewParserHelper.Convert(obj);
           fu.Replace(n.startLoc, n.endLoc, newName);
           string fileText = fu.FileText;
-          MethodNode mn1 = (MethodNode)NewParserHelper.Convert(fu.Get(this));
-          int start = mn1.returnType.returnType.startLoc;
-          int end = mn1.returnType.returnType.endLoc;
+          MethodNode declNode = (MethodNode)NewParserHelper.Convert(fu.Get(this));
+          int start = declNode.returnType.returnType.startLoc;
+          int end = declNode.returnType.returnType.endLoc;
           // The definition's return type is rebuilt from the declaration's return-type text with
           // the reference spliced in. For example, TList<TFoo>, with TFoo renamed to TBar, becomes
           // TList<TBar> in the implementation heading.
           string mn2Text = fileText.Substring(start, n.startLoc - start) + newName +
                      fileText.Substring(n.endLoc, end - n.endLoc);
 
-          MethodNode mn2 = GetDefinitionNode();
-          if (mn2 != null)
+          MethodNode defNode = GetDefinitionNode();
+          if (defNode != null)
           {
-            fu.Replace(mn2.returnType.returnType.startLoc, mn2.returnType.returnType.endLoc, mn2Text);
+            fu.Replace(defNode.returnType.returnType.startLoc, defNode.returnType.returnType.endLoc, mn2Text);
           }
         }
       }
@@ -869,24 +869,24 @@ namespace Elrevia.SCI.Impl.Delphi
     private void SetParameterList(string text, IFileUpdater fu)
     {
       Node n = NewParserHelper.Convert(fu.Get(this));
-      MethodNode mn1 = (MethodNode)n;
+      MethodNode declNode = (MethodNode)n;
 
-      MethodNode mn2 = GetDefinitionNode();
+      MethodNode defNode = GetDefinitionNode();
       // A declaration with parentheses has its list replaced; one without takes the list after
       // its name, and so does its implementation.
-      if (mn1.parms != null && mn1.parms.kind != Node.Kind.nkNoParmList)
+      if (declNode.parms != null && declNode.parms.kind != Node.Kind.nkNoParmList)
       {
-        fu.Replace(mn1.parms.startLoc, mn1.parms.endLoc, text);
-        if (mn2 != null && mn2 != mn1 && mn2.parms != null)
+        fu.Replace(declNode.parms.startLoc, declNode.parms.endLoc, text);
+        if (defNode != null && defNode != declNode && defNode.parms != null)
         {
-          fu.Replace(mn2.parms.startLoc, mn2.parms.endLoc, text);
+          fu.Replace(defNode.parms.startLoc, defNode.parms.endLoc, text);
         }
       }
       else
       {
-        fu.Replace(mn1.name.endLoc, mn1.name.endLoc, text);
-        if (mn2 != null && mn2 != mn1 && mn2.parms == null)
-          fu.Replace(mn2.name.endLoc, mn2.name.endLoc, text);
+        fu.Replace(declNode.name.endLoc, declNode.name.endLoc, text);
+        if (defNode != null && defNode != declNode && defNode.parms == null)
+          fu.Replace(defNode.name.endLoc, defNode.name.endLoc, text);
       }
     }
 
@@ -895,15 +895,15 @@ namespace Elrevia.SCI.Impl.Delphi
       using (IFileUpdater fu = file.GetUpdater())
       {
 
-        MethodNode mn1 = (MethodNode)NewParserHelper.Convert(fu.Get(this));
-        MethodNode mn2 = GetDefinitionNode();
+        MethodNode declNode = (MethodNode)NewParserHelper.Convert(fu.Get(this));
+        MethodNode defNode = GetDefinitionNode();
         // DeleteNode is given only the declaration, so a separate implementation is removed here
         // first.
-        if (mn2 != null && mn1 != mn2)
+        if (defNode != null && declNode != defNode)
         {
-          fu.Replace(mn2.startLoc, mn2.endLoc, "");
+          fu.Replace(defNode.startLoc, defNode.endLoc, "");
         }
-        NewNodeHelper.DeleteNode(mn1, fu);
+        NewNodeHelper.DeleteNode(declNode, fu);
         // The remaining namesakes lose overload if only one of them is left.
         FixOverloadModifier(GetName(), false, this.ContainingScope);
         SourceNamespaceDeclaration nsd = (SourceNamespaceDeclaration)AlgUtil.Nth(file.childs, 0);
@@ -1152,14 +1152,14 @@ namespace Elrevia.SCI.Impl.Delphi
         using (IFileUpdater fu = Owner.file.GetUpdater())
         {
           base.doPaste(obj, pos, before);
-          MethodNode mn1 = (MethodNode)NewParserHelper.Convert(fu.Get(Owner));
+          MethodNode declNode = (MethodNode)NewParserHelper.Convert(fu.Get(Owner));
 
-          MethodNode mn2 = meth.GetDefinitionNode();
-          if (mn2 != null)
+          MethodNode defNode = meth.GetDefinitionNode();
+          if (defNode != null)
           {
             // When the definition has no parentheses, or is the declaration itself, the base paste
             // was enough.
-            if (mn2.parms == null || mn2 == mn1 || mn2.parms.kind == Node.Kind.nkNoParmList)
+            if (defNode.parms == null || defNode == declNode || defNode.parms.kind == Node.Kind.nkNoParmList)
               return;
 
             string text = obj.GetTextToPaste(SciElementKind.ekPACKAGE);
@@ -1171,7 +1171,7 @@ namespace Elrevia.SCI.Impl.Delphi
               IEnumerable childs = File.Helper.ChildPerformer.Parameters(prev);
               inext = (INode)AlgUtil.Nth(childs, pos);
             }
-            File.Helper.Write.PasteParameter(NewParserHelper.Convert(mn2), text, inext, before, fu);
+            File.Helper.Write.PasteParameter(NewParserHelper.Convert(defNode), text, inext, before, fu);
           }
         }
       }
