@@ -505,14 +505,14 @@ namespace Elrevia.Together.QAui.Print
 						float width = (float)m_objBreaker.Columns[j];
 						g.DrawString(s, m_objBreaker.Font,Brushes.Black, p);
 						f +=(int) width;
-						Point d = new Point(p.X, p.Y + (int)m_objBreaker.Font.GetHeight(g) + 1);
-						Point d2 = new Point(p.X + (int)width, p.Y + (int)m_objBreaker.Font.GetHeight(g) + 1);
-						Point d1 = new Point(p.X, p.Y);
-						Point d5 = new Point(p.X + (int)width, p.Y);
-						g.DrawLine(Pens.Black, d, d2);
-						g.DrawLine(Pens.Black, d, d1);
-						g.DrawLine(Pens.Black, d1, d5);
-						g.DrawLine(Pens.Black, d2, d5);					
+						Point bottomLeft = new Point(p.X, p.Y + (int)m_objBreaker.Font.GetHeight(g) + 1);
+						Point bottomRight = new Point(p.X + (int)width, p.Y + (int)m_objBreaker.Font.GetHeight(g) + 1);
+						Point topLeft = new Point(p.X, p.Y);
+						Point topRight = new Point(p.X + (int)width, p.Y);
+						g.DrawLine(Pens.Black, bottomLeft, bottomRight);
+						g.DrawLine(Pens.Black, bottomLeft, topLeft);
+						g.DrawLine(Pens.Black, topLeft, topRight);
+						g.DrawLine(Pens.Black, bottomRight, topRight);					
 					}
 				}
 
@@ -570,13 +570,13 @@ namespace Elrevia.Together.QAui.Print
 								g.DrawString(s, m_objBreaker.Font,Brushes.Black, p);
 							}
 							f +=(int) width;
-							Point d = new Point(p.X, p.Y + (int)m_objBreaker.Font.GetHeight(g) + 1);
-							Point d2 = new Point(p.X + (int)width, p.Y + (int)m_objBreaker.Font.GetHeight(g) + 1);
-							Point d1 = new Point(p.X, p.Y);
-							Point d5 = new Point(p.X + (int)width, p.Y);
-							g.DrawLine(Pens.Black, d1, d);
-							g.DrawLine(Pens.Black, d, d2);
-							g.DrawLine(Pens.Black, d2, d5);
+							Point bottomLeft = new Point(p.X, p.Y + (int)m_objBreaker.Font.GetHeight(g) + 1);
+							Point bottomRight = new Point(p.X + (int)width, p.Y + (int)m_objBreaker.Font.GetHeight(g) + 1);
+							Point topLeft = new Point(p.X, p.Y);
+							Point topRight = new Point(p.X + (int)width, p.Y);
+							g.DrawLine(Pens.Black, topLeft, bottomLeft);
+							g.DrawLine(Pens.Black, bottomLeft, bottomRight);
+							g.DrawLine(Pens.Black, bottomRight, topRight);
 						}
 					}
 				}
