@@ -87,18 +87,18 @@ namespace Elrevia.Together.QAui.Core.TreeModel
 			}
 			for ( int i = 0 ; i < children.Length ; i ++)
 			{
-				AptDeclaration d = children[i].Subject;
+				AptDeclaration subject = children[i].Subject;
 				// Subjects without a name share the key "null", so only the first such survey is
 				// kept in receive.
 				String subKey = "null";
-				if ( d != null )
+				if ( subject != null )
 				{
-					if ( d.QualifiedName != null )
+					if ( subject.QualifiedName != null )
 					{
-						subKey = d.QualifiedName;
+						subKey = subject.QualifiedName;
 					}
 				}
-				String subfqn = d != null ? d.QualifiedName : null;
+				String subfqn = subject != null ? subject.QualifiedName : null;
 				// Unnamed leaves are skipped; unnamed nodes with children are kept so their
 				// descendants stay reachable.
 				if ( (subfqn != null && !subfqn.Equals(String.Empty)) // not null or not empty
