@@ -85,14 +85,14 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 			if (bodyBlock == null)
 				return null;
 
-			SciObject o = bodyBlock.Owner;
-			if (o == null)
+			SciObject owner = bodyBlock.Owner;
+			if (owner == null)
 				return null;
 
-			if (! (o is SciMember))
+			if (! (owner is SciMember))
 				return null;
 
-			return ((SciMember) o).ContainingClass;
+			return ((SciMember) owner).ContainingClass;
 		}
 
 //pega a base class da containing class da expression ou retorna null para nulo
@@ -859,8 +859,8 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 			SciElement rel = t.ReferencedElement;
 			if (rel == null)
 				return false;
-			String q = Elrevia.SCI.Impl.Delphi.resolver.DelphiLanguage.TransformQN2Canonical(rel.QualifiedName, rel);
-			if (q.Equals("System.Boolean"))
+			String canonicalName = Elrevia.SCI.Impl.Delphi.resolver.DelphiLanguage.TransformQN2Canonical(rel.QualifiedName, rel);
+			if (canonicalName.Equals("System.Boolean"))
 				return true;
 			return false;
 		}
@@ -874,8 +874,8 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 			SciElement rel = t.ReferencedElement;
 			if (rel == null)
 				return false;
-			String q = Elrevia.SCI.Impl.Delphi.resolver.DelphiLanguage.TransformQN2Canonical(rel.QualifiedName, rel);
-			if (q.Equals("System.Decimal") || q.Equals("System.Double") || q.Equals("System.Single"))
+			String canonicalName = Elrevia.SCI.Impl.Delphi.resolver.DelphiLanguage.TransformQN2Canonical(rel.QualifiedName, rel);
+			if (canonicalName.Equals("System.Decimal") || canonicalName.Equals("System.Double") || canonicalName.Equals("System.Single"))
 				return true;
 			return false;
 		}
@@ -889,8 +889,8 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 			SciElement rel = t.ReferencedElement;
 			if (rel == null)
 				return false;
-			String q = Elrevia.SCI.Impl.Delphi.resolver.DelphiLanguage.TransformQN2Canonical(rel.QualifiedName, rel);
-			if (q.Equals("System.Int64"))
+			String canonicalName = Elrevia.SCI.Impl.Delphi.resolver.DelphiLanguage.TransformQN2Canonical(rel.QualifiedName, rel);
+			if (canonicalName.Equals("System.Int64"))
 				return true;
 			return false;
 		}
