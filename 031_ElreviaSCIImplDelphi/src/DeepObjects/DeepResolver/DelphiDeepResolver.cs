@@ -1024,9 +1024,9 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 				return null;
 
 			//derference stirng if it a string
-			String q = stringType.GetCanonicalText().ToLower();
-			foreach (string str in stdStringTypes)
-				if (str == q)
+			String canonicalText = stringType.GetCanonicalText().ToLower();
+			foreach (string stringTypeName in stdStringTypes)
+				if (stringTypeName == canonicalText)
 					return DelphiDeepTypeFactory.Instance.CreateCharType(context);
 
 			return null;
