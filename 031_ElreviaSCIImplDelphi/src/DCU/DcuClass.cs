@@ -326,13 +326,13 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 		{
 			get
 			{
-				DcuObject o = owner;
-				while ( o != null )
+				DcuObject ancestor = owner;
+				while ( ancestor != null )
 				{
-					if ( o is SciNamespaceDeclaration )
-						return ( (SciNamespaceDeclaration)o ).Name;
+					if ( ancestor is SciNamespaceDeclaration )
+						return ( (SciNamespaceDeclaration)ancestor ).Name;
 					else
-						o = o.owner;
+						ancestor = ancestor.owner;
 				}
 
 				return String.Empty;
