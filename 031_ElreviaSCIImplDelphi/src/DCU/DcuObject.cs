@@ -107,12 +107,12 @@ namespace Elrevia.SCI.Impl.Delphi.DCU
 		public SciScope ContainingScope {
 			get
 			{
-				var obj = owner;
-				while (obj != null)
+				var ancestor = owner;
+				while (ancestor != null)
 				{
-					if (obj is SciScope)
-						return (SciScope)obj;
-					obj = obj.owner;
+					if (ancestor is SciScope)
+						return (SciScope)ancestor;
+					ancestor = ancestor.owner;
 				}
 				return file;
 			}
