@@ -171,28 +171,28 @@ public class SourceAbstractType : SourceLightObject, SciType, SciReference, Sour
 				case SourceTypeKind.Array:
 					this.arrayRank = file.Helper.Characteristics.GetTypeArrayRank(node);
 					parameters = new List<SciType>();
-					SourceAbstractType a = new SourceAbstractType(file, this);
-					INode n;
-					n = file.Helper.Characteristics.GetTypeBase(node);
-					a.AdjustNode(n);
-					parameters.Add(a);
+					SourceAbstractType elementType = new SourceAbstractType(file, this);
+					INode elementNode;
+					elementNode = file.Helper.Characteristics.GetTypeBase(node);
+					elementType.AdjustNode(elementNode);
+					parameters.Add(elementType);
 					break;
 				case SourceTypeKind.Pointer:
 					parameters = new List<SciType>();
-					SourceAbstractType t2 = new SourceAbstractType(file, this);
-					INode n2;
-					n2 = file.Helper.Characteristics.GetTypeBase(node);
-					t2.AdjustNode(n2);
-					parameters.Add(t2);
+					SourceAbstractType pointeeType = new SourceAbstractType(file, this);
+					INode pointeeNode;
+					pointeeNode = file.Helper.Characteristics.GetTypeBase(node);
+					pointeeType.AdjustNode(pointeeNode);
+					parameters.Add(pointeeType);
 					break;
 				case SourceTypeKind.Set:
 				case SourceTypeKind.File:
 					parameters = new List<SciType>();
-					SourceAbstractType t3 = new SourceAbstractType(file, this);
-					INode n3;
-					n3 = file.Helper.Characteristics.GetTypeBase(node);
-					t3.AdjustNode(n3);
-					parameters.Add(t3);
+					SourceAbstractType baseType = new SourceAbstractType(file, this);
+					INode baseNode;
+					baseNode = file.Helper.Characteristics.GetTypeBase(node);
+					baseType.AdjustNode(baseNode);
+					parameters.Add(baseType);
 					break;
 				case SourceTypeKind.Ordinary:
 				case SourceTypeKind.GenericParameter:
