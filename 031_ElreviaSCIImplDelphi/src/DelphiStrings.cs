@@ -305,7 +305,7 @@ namespace Elrevia.SCI.Impl.Delphi
         /// </summary>
         internal static String RemoveComentToken(String s)
         {
-            StringBuilder s1 = new StringBuilder(s.Length);
+            StringBuilder commentText = new StringBuilder(s.Length);
             int state = 0;
             for (int i = 0; i < s.Length; i++)
             {
@@ -341,7 +341,7 @@ namespace Elrevia.SCI.Impl.Delphi
                     case 3:
                         // Comment text is copied including its newline, which then returns to
                         // code; the "///" itself is never copied.
-                        s1.Append(c);
+                        commentText.Append(c);
                         if (c == '\n')
                         {
                             state = 0;
@@ -389,7 +389,7 @@ namespace Elrevia.SCI.Impl.Delphi
                         break;
                 }
             }
-            return s1.ToString();
+            return commentText.ToString();
         }
 
     }
