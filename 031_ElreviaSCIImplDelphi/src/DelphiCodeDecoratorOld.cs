@@ -1486,10 +1486,10 @@ namespace Elrevia.SCI.Impl.Delphi
 				{
 					StringBuilder dt = new StringBuilder ();
 					int i = 0;
-					foreach (Node tmp_n in nodes_to_format.Keys)
+					foreach (Node format_node in nodes_to_format.Keys)
 					{
-						dt.Append ("nodes_to_format[" + (i++) + "]: node=" + tmp_n + " text=<\r\n" + text.Substring (tmp_n.startLoc, tmp_n.endLoc - tmp_n.startLoc) + ">\r\n"
-							+ " FormatStyle=" + (FormatStyle) nodes_to_format [tmp_n] + "\r\n_____________\r\n");
+						dt.Append ("nodes_to_format[" + (i++) + "]: node=" + format_node + " text=<\r\n" + text.Substring (format_node.startLoc, format_node.endLoc - format_node.startLoc) + ">\r\n"
+							+ " FormatStyle=" + (FormatStyle) nodes_to_format [format_node] + "\r\n_____________\r\n");
 					}
 					if (dt.Length > 0)
 						writeFile (debugDir + "\\src_" + DateTime.Now.Ticks + "_txtnodes_" + numFile, dt.ToString ());
