@@ -663,12 +663,12 @@ namespace Elrevia.SCI.Impl.Delphi
 			// list items are MetaDecl.
 			if (((BinaryOp) n).left == null)
 			{
-				Node tmp = ((BinaryOp) n).right;
-				while (tmp.kind == Node.Kind.List && ((BinaryOp) tmp).right.kind == Node.Kind.MetaDecl)
+				Node item = ((BinaryOp) n).right;
+				while (item.kind == Node.Kind.List && ((BinaryOp) item).right.kind == Node.Kind.MetaDecl)
 				{
-					tmp = ((BinaryOp) tmp).left;
+					item = ((BinaryOp) item).left;
 				}
-				return tmp.kind == Node.Kind.MetaDecl;
+				return item.kind == Node.Kind.MetaDecl;
 			}
 			return false;
 		}
@@ -1463,13 +1463,13 @@ namespace Elrevia.SCI.Impl.Delphi
 				if (DEBUG1)
 				{
 					string debugFileName = debugDir + "\\src_" + DateTime.Now.Ticks + "_";
-					StringBuilder tmp = new StringBuilder ();
+					StringBuilder changedAreasText = new StringBuilder ();
 					foreach (Dirty a in this.changed_areas)
 					{
-						tmp.Append ("changed_areas=" + a.start + " - " + a.end + "\r\n");
+						changedAreasText.Append ("changed_areas=" + a.start + " - " + a.end + "\r\n");
 					}
-					if (tmp.Length > 0)
-						writeFile (debugFileName + "txt.pos_" + numFile, tmp.ToString ());
+					if (changedAreasText.Length > 0)
+						writeFile (debugFileName + "txt.pos_" + numFile, changedAreasText.ToString ());
 				}
 
 				settings = (DelphiCodeDecoratorSettings) defaults.Clone ();
@@ -1486,10 +1486,10 @@ namespace Elrevia.SCI.Impl.Delphi
 				{
 					StringBuilder dt = new StringBuilder ();
 					int i = 0;
-					foreach (Node tmp_n in nodes_to_format.Keys)
+					foreach (Node format_node in nodes_to_format.Keys)
 					{
-						dt.Append ("nodes_to_format[" + (i++) + "]: node=" + tmp_n + " text=<\r\n" + text.Substring (tmp_n.startLoc, tmp_n.endLoc - tmp_n.startLoc) + ">\r\n"
-							+ " FormatStyle=" + (FormatStyle) nodes_to_format [tmp_n] + "\r\n_____________\r\n");
+						dt.Append ("nodes_to_format[" + (i++) + "]: node=" + format_node + " text=<\r\n" + text.Substring (format_node.startLoc, format_node.endLoc - format_node.startLoc) + ">\r\n"
+							+ " FormatStyle=" + (FormatStyle) nodes_to_format [format_node] + "\r\n_____________\r\n");
 					}
 					if (dt.Length > 0)
 						writeFile (debugDir + "\\src_" + DateTime.Now.Ticks + "_txtnodes_" + numFile, dt.ToString ());
