@@ -22,11 +22,11 @@ namespace Elrevia.Together.XMIExchange.util
 			// Stops at the first differing part; "2.1" vs "1.9" returns 1 after the first part.
 			while (tok1.HasMoreTokens() && tok2.HasMoreTokens() && ret == 0)
 			{
-				System.String str1 = tok1.NextToken();
-				System.String str2 = tok2.NextToken();
+				System.String part1 = tok1.NextToken();
+				System.String part2 = tok2.NextToken();
 				
-				int i1 = System.Int32.Parse(str1);
-				int i2 = System.Int32.Parse(str2);
+				int i1 = System.Int32.Parse(part1);
+				int i2 = System.Int32.Parse(part2);
 				
 				if (i1 != i2)
 				{
