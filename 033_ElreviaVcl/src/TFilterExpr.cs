@@ -73,9 +73,9 @@ namespace Elrevia.Vcl
 			default:
 			{
 				string text = Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Vcl.Units.DBConsts), "Elrevia.Vcl.DBConsts:SExprBadField");
-				object[] array = new object[1];
-				array[0] = fieldByName.FieldName;
-				Db.DatabaseErrorFmt(text, array, null);
+				object[] args = new object[1];
+				args[0] = fieldByName.FieldName;
+				Db.DatabaseErrorFmt(text, args, null);
 				break;
 			}
 			}
