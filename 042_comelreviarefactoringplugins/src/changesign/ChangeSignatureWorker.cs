@@ -852,15 +852,15 @@ namespace com.elrevia.refactoring.plugins.changesign {
 		}
 
 		internal virtual string getDefaultConstantOfType(string type) {
-			bool array = LanguageHelper.isArrayType(type);
+			bool isArray = LanguageHelper.isArrayType(type);
 			type = LanguageHelper.stripTypeModifiers(LanguageHelper.stripArrayChars(type));
 			SciClass cls = typeNameResolver.resolveName(type);
 			if (cls == null) {
-				return LanguageHelper.getDefaultConstantOfType(type, Project, type, array);
+				return LanguageHelper.getDefaultConstantOfType(type, Project, type, isArray);
 			}
 			else {
 				return LanguageHelper.getDefaultConstantOfType(
-						cls.QualifiedName, Project, type, array);
+						cls.QualifiedName, Project, type, isArray);
 			}
 		}
 
