@@ -44,11 +44,11 @@ namespace Elrevia.Together.Refactoring.Plugins.UI
 			lvSubjects.SmallImageList = RefactoringImages.Instance.ImageList; 
 			for (int i = 0; i < Parameters.MembersCount; i++)
 			{
-				MSInfo b = Parameters.getMemberInfo(i);
-				int imageIndex = RefactoringImages.Instance.getElementImageIndex(b.getMember(Parameters.Source));
-				ListViewItem item = new ListViewItem(Parameters.getPresentableSignature(b),imageIndex);
-                item.Tag = b;
-				item.Checked = b.Selected;
+				MSInfo memberInfo = Parameters.getMemberInfo(i);
+				int imageIndex = RefactoringImages.Instance.getElementImageIndex(memberInfo.getMember(Parameters.Source));
+				ListViewItem item = new ListViewItem(Parameters.getPresentableSignature(memberInfo),imageIndex);
+                item.Tag = memberInfo;
+				item.Checked = memberInfo.Selected;
 				lvSubjects.Items.Add(item);
 			}
 			// Height grows 22 px per listed member, less 145. With 10 members it grows by 75; with
