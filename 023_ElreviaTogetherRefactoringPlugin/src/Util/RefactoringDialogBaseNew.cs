@@ -154,8 +154,8 @@ namespace Elrevia.Together.Refactoring.Plugins.UI.Util
 					DialogResult = DialogResult.OK;
 					Close();
 				}
-			} catch(Exception e2) {
-				Logger.getLogger().severe(new Exception("ok_Click", e2));
+			} catch(Exception ex) {
+				Logger.getLogger().severe(new Exception("ok_Click", ex));
 			}
 		}
 
