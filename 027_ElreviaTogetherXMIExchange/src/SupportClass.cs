@@ -32,15 +32,15 @@ public class SupportClass
 			// c is copied first, so passing the set itself does not change the collection being
 			// enumerated.
 			System.Collections.IEnumerator iter = new System.Collections.ArrayList(c).GetEnumerator();
-			bool temp = false;
+			bool changed = false;
 			while (iter.MoveNext())
 			{
 				if (Add(iter.Current))
 				{
-					temp = true;
+					changed = true;
 				}
 			}
-			return temp;
+			return changed;
 		}
 
 		public override object Clone()
