@@ -167,10 +167,10 @@ public class RegistryCash
 			{
 				// Needs a public parameterless constructor and an AbstractXMLParserHandler
 				// subclass; otherwise the catch gives null.
-				System.Object o = handlerTYPE.InvokeMember(null, System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.CreateInstance, null, null, null);
-				((Elrevia.Together.XMIExchange.handlers.AbstractXMLParserHandler) o).setHandledNamespace(handlerNMSPC);
-				((Elrevia.Together.XMIExchange.handlers.AbstractXMLParserHandler) o).setHandledTag(handlerTAG);
-				return (XMLParserHandler) o;
+				System.Object handler = handlerTYPE.InvokeMember(null, System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.CreateInstance, null, null, null);
+				((Elrevia.Together.XMIExchange.handlers.AbstractXMLParserHandler) handler).setHandledNamespace(handlerNMSPC);
+				((Elrevia.Together.XMIExchange.handlers.AbstractXMLParserHandler) handler).setHandledTag(handlerTAG);
+				return (XMLParserHandler) handler;
 			}
 			catch (System.Exception)
 			{
