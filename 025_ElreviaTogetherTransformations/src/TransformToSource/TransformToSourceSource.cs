@@ -675,12 +675,12 @@ namespace Elrevia.Together.Transformations.TransformToSource
       EntityEnumeration associationConnectors = association.childEntities();
       while (associationConnectors.hasMoreElements())
       {
-        Entity tmp = associationConnectors.next();
+        Entity child = associationConnectors.next();
         // The association end is attached to the destination of the first association class
         // connector found under the association's copy; without one nothing is created.
-        if (tmp.getUniqueName().getMetaclass().Equals("AssociationClassConnectorAspect"))
+        if (child.getUniqueName().getMetaclass().Equals("AssociationClassConnectorAspect"))
         {
-          connector = tmp.Destination as Entity;
+          connector = child.Destination as Entity;
           break;
         }
       }
