@@ -35,7 +35,7 @@ namespace Elrevia.Together.Refactoring.Manager.Preview {
                 }
             }
 
-            void IButtonControl.NotifyDefault( bool flag ) {
+            void IButtonControl.NotifyDefault( bool value ) {
             }
 
             /// <summary>
