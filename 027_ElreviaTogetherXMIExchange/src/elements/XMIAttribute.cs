@@ -59,31 +59,31 @@ namespace Elrevia.Together.XMIExchange.elements
 			}
 			this.myWriter.writeStartTag("UML", this.myName);
 			this.myWriter.writeAttribute("xmi.id", this.myID);
-			string text = this.myElement.getPropertyValue(XMIPropertySet.NAME);
+			string name = this.myElement.getPropertyValue(XMIPropertySet.NAME);
 			// A real-name property, when present, overrides the plain NAME value.
 			string realNameProperty = this.getRealNameProperty();
 			if (realNameProperty != null)
 			{
-				text = realNameProperty;
+				name = realNameProperty;
 			}
-			string propertyValue = this.myElement.getPropertyValue("$registrationClass");
+			string registrationClass = this.myElement.getPropertyValue("$registrationClass");
 			// Elements registered as "rc:Property" are flagged with AttributeIsProperty. Their
 			// getter and setter references are written only when they are present.
-			if ("rc:Property".Equals(propertyValue))
+			if ("rc:Property".Equals(registrationClass))
 			{
 				this.myWriter.writeAttribute("AttributeIsProperty", "true");
-				string propertyValue2 = this.myElement.getPropertyValue("getterReference");
-				string propertyValue3 = this.myElement.getPropertyValue("setterReference");
-				if (propertyValue2 != null)
+				string getterReference = this.myElement.getPropertyValue("getterReference");
+				string setterReference = this.myElement.getPropertyValue("setterReference");
+				if (getterReference != null)
 				{
-					this.myWriter.writeAttribute("getterReference", propertyValue2);
+					this.myWriter.writeAttribute("getterReference", getterReference);
 				}
-				if (propertyValue3 != null)
+				if (setterReference != null)
 				{
-					this.myWriter.writeAttribute("setterReference", propertyValue3);
+					this.myWriter.writeAttribute("setterReference", setterReference);
 				}
 			}
-			this.myWriter.writeAttribute("name", text, true);
+			this.myWriter.writeAttribute("name", name, true);
 			this.myWriter.writeAttribute("visibility", this.visibilityValue());
 			this.myWriter.writeAttribute("isSpecification", this.isSpecificationValue());
 			this.myWriter.writeAttribute("changeability", this.changeabilityValue(), true);
@@ -95,24 +95,24 @@ namespace Elrevia.Together.XMIExchange.elements
 			XMIElement xMIElement = new XMIMultiplicity(this.myWriter, "1");
 			xMIElement.writeXMI11Element();
 			this.myWriter.writeEndTag("UML", "StructuralFeature.multiplicity");
-			string propertyValue4 = this.myElement.getPropertyValue(XMIPropertySet.INITIAL_VALUE);
-			string propertyValue5 = this.myElement.getPropertyValue(XMIPropertySet.LANGUAGE);
-			string propertyValue6 = this.myElement.getPropertyValue(XMIPropertySet.TYPE);
-			string propertyValue7 = this.myElement.getPropertyValue(XMIPropertySet.TYPE_REFERENCED_ELEMENT);
+			string initialValue = this.myElement.getPropertyValue(XMIPropertySet.INITIAL_VALUE);
+			string language = this.myElement.getPropertyValue(XMIPropertySet.LANGUAGE);
+			string typeName = this.myElement.getPropertyValue(XMIPropertySet.TYPE);
+			string typeReference = this.myElement.getPropertyValue(XMIPropertySet.TYPE_REFERENCED_ELEMENT);
 			// The initialValue element is written only for a non-empty initial value.
-			if (propertyValue4 != null && propertyValue4.Length != 0)
+			if (initialValue != null && initialValue.Length != 0)
 			{
 				this.myWriter.writeStartTag("UML", "Attribute.initialValue", true);
-				xMIElement = new XMIExpression(this.myWriter, propertyValue4, propertyValue5);
+				xMIElement = new XMIExpression(this.myWriter, initialValue, language);
 				// VB.NET System.DateTime initial values take the four-argument XMIExpression
 				// constructor. All other values take the three-argument one.
-				if ("vbnet".Equals(propertyValue5) && "System.DateTime".Equals(propertyValue6))
+				if ("vbnet".Equals(language) && "System.DateTime".Equals(typeName))
 				{
-					xMIElement = new XMIExpression(this.myWriter, propertyValue4, propertyValue5, true);
+					xMIElement = new XMIExpression(this.myWriter, initialValue, language, true);
 				}
 				else
 				{
-					xMIElement = new XMIExpression(this.myWriter, propertyValue4, propertyValue5);
+					xMIElement = new XMIExpression(this.myWriter, initialValue, language);
 				}
 				xMIElement.writeXMI11Element();
 				this.myWriter.writeEndTag("UML", "Attribute.initialValue");
@@ -121,25 +121,25 @@ namespace Elrevia.Together.XMIExchange.elements
 			Entity innerTypeElement = null;
 			// The type's referenced element is resolved first. When it cannot be found, the plain
 			// type name is registered as the data type instead.
-			if (propertyValue7 != null)
+			if (typeReference != null)
 			{
-				innerTypeElement = (Entity)this.myElement.getModel().findElement(propertyValue7);
+				innerTypeElement = (Entity)this.myElement.getModel().findElement(typeReference);
 			}
-			string iD;
+			string dataTypeId;
 			if (innerTypeElement != null)
 			{
-				iD = XMI11Export.addDataType(innerTypeElement);
+				dataTypeId = XMI11Export.addDataType(innerTypeElement);
 			}
 			else
 			{
-				iD = XMI11Export.addDataType(propertyValue6);
+				dataTypeId = XMI11Export.addDataType(typeName);
 			}
 			// The Unisys dialect references the type as a bare Foundation.Core.Classifier. The
 			// other dialects wrap a DataType reference in Classifier and Namespace.ownedElement.
 			if (XMI11Export.isUnisysExport())
 			{
 				this.myWriter.writeStartTag("Foundation.Core.Classifier");
-				this.myWriter.writeAttribute("xmi.idref", iD);
+				this.myWriter.writeAttribute("xmi.idref", dataTypeId);
 				this.myWriter.writeCloseBrasket(true);
 			}
 			else
@@ -147,7 +147,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				this.myWriter.writeStartTag("UML", "Classifier", true);
 				this.myWriter.writeStartTag("UML", "Namespace.ownedElement", true);
 				this.myWriter.writeStartTag("UML", "DataType");
-				this.myWriter.writeAttribute("xmi.idref", iD);
+				this.myWriter.writeAttribute("xmi.idref", dataTypeId);
 				this.myWriter.writeCloseBrasket(true);
 				this.myWriter.writeEndTag("UML", "Namespace.ownedElement");
 				this.myWriter.writeEndTag("UML", "Classifier");
@@ -166,16 +166,16 @@ namespace Elrevia.Together.XMIExchange.elements
 				throw new XMIException("xmi.import.error.cannot.create", "Attribute");
 			}
 			Entity parent2 = parent;
-			string text = "Attribute";
+			string metaclass = "Attribute";
 			Entity anObject = null;
 			// In UML 2.0 mode the metaclass is "Property20" instead of "Attribute".
 			if (InterchangeUtils.isUML20())
 			{
-				text = "Property20";
+				metaclass = "Property20";
 			}
 			if (this.myElement == null)
 			{
-				this.myElement = XMIImportUtils.createChildThrow(text, anObject, parent2);
+				this.myElement = XMIImportUtils.createChildThrow(metaclass, anObject, parent2);
 			}
 			if (this.myElement != null)
 			{
