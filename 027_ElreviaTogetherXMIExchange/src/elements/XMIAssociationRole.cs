@@ -45,10 +45,10 @@ namespace Elrevia.Together.XMIExchange.elements
 			// The element must be a Link. Its two ends are cast to Entity, so any other kind of
 			// end fails the cast here.
 			Link link = this.myElement;
-			Entity entity = (Entity)link.Source;
-			Entity entity2 = (Entity)link.Destination;
+			Entity source = (Entity)link.Source;
+			Entity destination = (Entity)link.Destination;
 			// A link with a missing end writes nothing at all, not even the start tag.
-			if (entity == null || entity2 == null)
+			if (source == null || destination == null)
 			{
 				return;
 			}
@@ -64,9 +64,9 @@ namespace Elrevia.Together.XMIExchange.elements
 				name = string.Concat(new object[]
 				{
 					"{",
-					entity2.getPropertyValue(XMIPropertySet.NAME),
+					destination.getPropertyValue(XMIPropertySet.NAME),
 					'-',
-					entity.getPropertyValue(XMIPropertySet.NAME),
+					source.getPropertyValue(XMIPropertySet.NAME),
 					"}"
 				});
 			}
