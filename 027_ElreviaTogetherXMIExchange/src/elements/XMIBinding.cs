@@ -120,22 +120,22 @@ namespace Elrevia.Together.XMIExchange.elements
 			// that is set. If no flag is set it is ignored.
 			if (attributes.ContainsKey("xmi.idref"))
 			{
-				string text = (string)attributes["xmi.idref"];
+				string idRef = (string)attributes["xmi.idref"];
 				if (this.mySupplierAlllowed)
 				{
-					this.myTemplate = text;
+					this.myTemplate = idRef;
 				}
 				else
 				{
 					if (this.myClientAllowed)
 					{
-						this.myInstantiated = text;
+						this.myInstantiated = idRef;
 					}
 					else
 					{
 						if (this.myArgumentAllowed)
 						{
-							this.myArgument = text;
+							this.myArgument = idRef;
 						}
 					}
 				}
