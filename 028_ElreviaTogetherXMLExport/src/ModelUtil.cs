@@ -129,24 +129,24 @@ namespace Elrevia.Together.XMLExport
     /// </summary>
     public static string getTemplateparamsText(Element element)
     {
-      string str = "";
+      string names = "";
       ArrayList arrayList = new ArrayList();
       PropertyEnumeration enumeration = element.properties("$generic_parameters");
       if (enumeration == null)
-        return str;
+        return names;
       while (enumeration.hasMoreElements())
       {
         PropertyMap subproperties = enumeration.next().getSubproperties();
-        string propertyValue = subproperties.getPropertyValue("$g$name");
-        if (!arrayList.Contains(propertyValue))
+        string paramName = subproperties.getPropertyValue("$g$name");
+        if (!arrayList.Contains(paramName))
         {
-          arrayList.Add(propertyValue);
-          if (str.Length != 0)
-            str += ",";
-          str += propertyValue;
+          arrayList.Add(paramName);
+          if (names.Length != 0)
+            names += ",";
+          names += paramName;
         }
       }
-      return str;
+      return names;
     }
 
     public static string name(Element element)
@@ -243,16 +243,16 @@ namespace Elrevia.Together.XMLExport
     /// </summary>
     public static string getType(PropertyMap element)
     {
-      string str = null;
+      string typeName = null;
       if (element.hasProperty(XMLPropertySet.SHORT_TYPENAME))
-        str = element.getPropertyValue(XMLPropertySet.SHORT_TYPENAME);
-      if ((str == null || str.Length <= 0) && element.hasProperty(XMLPropertySet.RETURN_TYPE))
-        str = element.getPropertyValue(XMLPropertySet.RETURN_TYPE);
-      if ((str == null || str.Length <= 0) && element.hasProperty(XMLPropertySet.TYPE))
-        str = element.getPropertyValue(XMLPropertySet.TYPE);
-      if ((str == null || str.Length <= 0) && element.hasProperty(XMLPropertySet.TYPE2))
-        str = element.getPropertyValue(XMLPropertySet.TYPE2);
-      return str;
+        typeName = element.getPropertyValue(XMLPropertySet.SHORT_TYPENAME);
+      if ((typeName == null || typeName.Length <= 0) && element.hasProperty(XMLPropertySet.RETURN_TYPE))
+        typeName = element.getPropertyValue(XMLPropertySet.RETURN_TYPE);
+      if ((typeName == null || typeName.Length <= 0) && element.hasProperty(XMLPropertySet.TYPE))
+        typeName = element.getPropertyValue(XMLPropertySet.TYPE);
+      if ((typeName == null || typeName.Length <= 0) && element.hasProperty(XMLPropertySet.TYPE2))
+        typeName = element.getPropertyValue(XMLPropertySet.TYPE2);
+      return typeName;
     }
 
     /// <summary>
@@ -261,18 +261,18 @@ namespace Elrevia.Together.XMLExport
     /// </summary>
     private static string getSCModifiers(PropertyMap propertyMap)
     {
-      string str = "";
+      string modifiers = "";
       if (propertyMap.getPropertyValue("param_in") != null)
-        str += "in/";
+        modifiers += "in/";
       if (propertyMap.getPropertyValue("param_out") != null)
-        str += "out/";
+        modifiers += "out/";
       if (propertyMap.getPropertyValue("param_ref") != null)
-        str += "ref/";
+        modifiers += "ref/";
       else if (propertyMap.getPropertyValue("param_byval") != null)
-        str += "byval/";
-      if (str.Length == 0 && "vbnet".Equals(ModelExporter.getLanguage()))
-        str = "byval/";
-      return str;
+        modifiers += "byval/";
+      if (modifiers.Length == 0 && "vbnet".Equals(ModelExporter.getLanguage()))
+        modifiers = "byval/";
+      return modifiers;
     }
 
     /// <summary>
@@ -412,20 +412,20 @@ namespace Elrevia.Together.XMLExport
     {
       if (element != null && parent != null)
       {
-        string str = "";
+        string specs = "";
         List<string> list = new List<string>();
         while (element.hasMoreElements())
         {
-          string propertyValue = element.next().getSubproperties().getPropertyValue("$g$spec");
-          if (!list.Contains(propertyValue))
+          string spec = element.next().getSubproperties().getPropertyValue("$g$spec");
+          if (!list.Contains(spec))
           {
-            list.Add(propertyValue);
-            if (str.Length != 0)
-              str += ",";
-            str += propertyValue;
+            list.Add(spec);
+            if (specs.Length != 0)
+              specs += ",";
+            specs += spec;
           }
         }
-        return "ID4=" + parent.GetHashCode().ToString() + "_" + str.GetHashCode().ToString();
+        return "ID4=" + parent.GetHashCode().ToString() + "_" + specs.GetHashCode().ToString();
       }
       return null;
     }
@@ -543,8 +543,8 @@ namespace Elrevia.Together.XMLExport
     /// </summary>
     public static string getFilename(ReferenceCollection refcol)
     {
-      string propertyValue = refcol.getPropertyValue("$file");
-      return propertyValue.Substring(propertyValue.LastIndexOfAny(new char[] {'\\', '/'}) + 1).Replace(' ', '_') + ".html";
+      string filePath = refcol.getPropertyValue("$file");
+      return filePath.Substring(filePath.LastIndexOfAny(new char[] {'\\', '/'}) + 1).Replace(' ', '_') + ".html";
     }
 
     /// <summary>
@@ -559,8 +559,8 @@ namespace Elrevia.Together.XMLExport
         return false;
       while (enumeration.hasMoreElements())
       {
-        string propertyValue = enumeration.next().getSubproperties().getPropertyValue("$g$spec");
-        if (propertyValue != null && propertyValue.Trim().Length > 0)
+        string spec = enumeration.next().getSubproperties().getPropertyValue("$g$spec");
+        if (spec != null && spec.Trim().Length > 0)
           return true;
       }
       return false;
