@@ -940,14 +940,14 @@ namespace Elrevia.Vcl {
             if ((BookmarkAvailable())) {
                 // The buffer is zero-filled first, so a bookmark shorter than BookmarkSize still
                 // reads back as a fixed-length string.
-                System.IntPtr b = System.Runtime.InteropServices.Marshal.AllocHGlobal(BookmarkSize);
+                System.IntPtr bookmarkBuffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(BookmarkSize);
                 try {
-                    DBCommon.InitializeBuffer(b, BookmarkSize, 0);
-                    GetBookmarkData(ActiveBuffer(), ref(b));
-                    return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(b, BookmarkSize);
+                    DBCommon.InitializeBuffer(bookmarkBuffer, BookmarkSize, 0);
+                    GetBookmarkData(ActiveBuffer(), ref(bookmarkBuffer));
+                    return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(bookmarkBuffer, BookmarkSize);
                 }
                 finally {
-                    System.Runtime.InteropServices.Marshal.FreeHGlobal(b);
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal(bookmarkBuffer);
                 }
             }
             else
