@@ -464,11 +464,11 @@ namespace com.elrevia.refactoring.plugins.bases
                                 }
                             }
                         }
-                        System.String tmp = dest == null
+                        System.String resolvedName = dest == null
                                            ? null
                                            : destinationIsInNS ? dest.QualifiedName : manager.getShortName(dest);
 
-                        if (tmp == null)
+                        if (resolvedName == null)
                         {
                             // The simple name is used only when the namespace is already imported
                             // and no same-named class exists locally.
@@ -483,7 +483,7 @@ namespace com.elrevia.refactoring.plugins.bases
                         }
                         else
                         {
-                            shortName = tmp;
+                            shortName = resolvedName;
                         }
                     }
                 }
