@@ -782,9 +782,9 @@ namespace com.elrevia.refactoring.plugins.changesign {
 				MutablePreviewNode delegateNode = new MutablePreviewNode(I18n.getInstance()
 						.loadString("ChangeSignature.Delegates.BranchPreviewNode"),
 						NodeKind.WARNING);
-				PreviewTreeBuilder b = new PreviewTreeBuilder(delegateNode);
-				foreach (SciObject o in delegates) {
-					b.addNode(o);
+				PreviewTreeBuilder delegateBuilder = new PreviewTreeBuilder(delegateNode);
+				foreach (SciObject usedDelegate in delegates) {
+					delegateBuilder.addNode(usedDelegate);
 				}
 				// The delegate warnings go first in the preview, at index 0.
 				root.addChild(delegateNode, 0);
