@@ -102,9 +102,9 @@ internal class DspCatchBlock : DspBlock {
 
     private DspTryBlock getTryBlock() {
         for (int i = ParentEvent.ChildEvents.Count - 1; i >= 0; i--) {
-            DspEvent e = ParentEvent.ChildEvents[i];
-            if (e.SdaEventType == SdaEventType.TRY) {
-                return (DspTryBlock)e;
+            DspEvent childEvent = ParentEvent.ChildEvents[i];
+            if (childEvent.SdaEventType == SdaEventType.TRY) {
+                return (DspTryBlock)childEvent;
             }
         }
         return null;
