@@ -31,10 +31,10 @@ namespace Elrevia.Together.Sdr.Gsd.Ui {
             if(!cellIsVisible || !((GSDataGrid)this.DataGridTableStyle.DataGrid).WhileMouseDown) {
                 return;
             }
-            Object o = GetColumnValueAtRow(source, rowNum);
+            Object cellValue = GetColumnValueAtRow(source, rowNum);
             // A DBNull value reads as false, so clicking a mixed namespace row turns all its
             // members on.
-            bool val = (o is bool) ? (bool)o : false;
+            bool val = (cellValue is bool) ? (bool)cellValue : false;
 
             DataRowView myRowView = dv[rowNum];
             FirstColumnData fData = (FirstColumnData)myRowView["Name"];
