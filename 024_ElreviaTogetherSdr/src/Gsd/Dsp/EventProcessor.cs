@@ -491,11 +491,11 @@ namespace Elrevia.Together.Sdr.Gsd.Dsp
 
 		private void processParametrizedStatement(SciParametrizedStatement st)
 		{
-			SciObject o = st.ParameterObject;
-			if (o is SciStatement)
-				this.processStatement(o as SciStatement);
-			else if (o is SciExpression)
-				this.processExpression(o as SciExpression);
+			SciObject parameterObject = st.ParameterObject;
+			if (parameterObject is SciStatement)
+				this.processStatement(parameterObject as SciStatement);
+			else if (parameterObject is SciExpression)
+				this.processExpression(parameterObject as SciExpression);
 
 			this.processStatement(st.BodyStatement);
 		}
