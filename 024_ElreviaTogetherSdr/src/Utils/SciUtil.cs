@@ -120,12 +120,12 @@ namespace Elrevia.Together.Sdr.Utils {
 		/// </summary>
 		private static bool processEnum(System.Collections.IEnumerable en, SciClass baseClass, ArrayList ar) {
 			foreach (SciReference rf in en) {
-				SciClass e = getClass(rf.ReferencedElement);
-				if (e != null) {
-					if (baseClass.Equals(e))
+				SciClass referencedClass = getClass(rf.ReferencedElement);
+				if (referencedClass != null) {
+					if (baseClass.Equals(referencedClass))
 						return true;
 					else
-						ar.Add(e);
+						ar.Add(referencedClass);
 				}				
 			}
 			return false;
