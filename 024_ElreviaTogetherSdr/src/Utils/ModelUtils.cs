@@ -60,9 +60,9 @@ namespace Elrevia.Together.Sdr.Utils {
 
             SciHelper sciHelper = SciHelperAccess.SciHelper;
             if (sciHelper != null) {
-                Element e = sciHelper.FindModelNode(sobConverted);
-                if (e != null)
-                    return e;
+                Element modelNode = sciHelper.FindModelNode(sobConverted);
+                if (modelNode != null)
+                    return modelNode;
             }
             return null;
         }
