@@ -108,18 +108,18 @@ namespace ComponentResources
 						FieldInfo fi=fields[i];
 						if (fi.FieldType.IsClass)
 						{
-							Object o = fi.GetValue(e); 
-							if (o!=null)
+							Object fieldValue = fi.GetValue(e); 
+							if (fieldValue!=null)
 							{
-								if (o is System.Windows.Forms.Control)
+								if (fieldValue is System.Windows.Forms.Control)
 								{
-									Control c=(Control)o;
+									Control c=(Control)fieldValue;
 									if (c.Controls.Count>0)
 									{
 										c.SuspendLayout();
 									}
 								}
-							} // if(o!=null)
+							} // if(fieldValue!=null)
 						}// if(fi.FieldType.IsClass)
 					}// for i in fields
 
@@ -134,18 +134,18 @@ namespace ComponentResources
 						if (fi.FieldType.IsClass)
 						{
 							
-							Object o = fi.GetValue(e); 
-							if (o!=null)
+							Object fieldValue = fi.GetValue(e); 
+							if (fieldValue!=null)
 							{
 								// Control and Component classes have Name property - first, we try to find this name.
-								PropertyInfo pi=o.GetType().GetProperty("Name",typeof(string));
+								PropertyInfo pi=fieldValue.GetType().GetProperty("Name",typeof(string));
 								String name=null;
 		                
 								if (pi!=null)
 								{
 									try
 									{
-										name=(String)pi.GetValue(o, null);
+										name=(String)pi.GetValue(fieldValue, null);
 									}
 									catch{}
 								}
@@ -164,10 +164,10 @@ namespace ComponentResources
 		                        
 										// The return type must match exactly, so a property typed
 										// as a base class is not matched.
-										if (mi.ReturnType!=o.GetType())continue;
+										if (mi.ReturnType!=fieldValue.GetType())continue;
 										if (mi.GetParameters().Length!=0)continue;
 										Object prop = mi.Invoke(e,null);
-										if (prop==o)
+										if (prop==fieldValue)
 										{
 											name=pis[j].Name;
 											break;										
@@ -186,9 +186,9 @@ namespace ComponentResources
 		                        
 									// The resource keys for this object are expected to begin with
 									// its name followed by a dot.
-									componentResourceManager.ApplyResources(o, name);
+									componentResourceManager.ApplyResources(fieldValue, name);
 
-									PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(o);
+									PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(fieldValue);
 
 									for (int pdc_idx=0;pdc_idx<pdc.Count;pdc_idx++)
 									{
@@ -202,7 +202,7 @@ namespace ComponentResources
 										
 											Object target_object; 
 										
-											target_object = pd.GetValue(o);
+											target_object = pd.GetValue(fieldValue);
 										
 											if(target_object is IList)
 											{
@@ -228,7 +228,7 @@ namespace ComponentResources
 										
 								} // if (name!=null && !name.Equals(""))
                                				
-							} // if (o!=null)
+							} // if (fieldValue!=null)
 
 						} // if (fi.FieldType.IsClass)
 		                
@@ -245,13 +245,13 @@ namespace ComponentResources
 					if(resources.ContainsKey("$this.AutoScaleDimensions"))
 					{
 					
-						Object o = componentResourceManager.GetObject("$this.AutoScaleDimensions");
+						Object scaleDimensions = componentResourceManager.GetObject("$this.AutoScaleDimensions");
 						// A Size found in the resources is widened to SizeF; the cast to
 						// ContainerControl throws for other types, and that exception is caught by
 						// the outer catch.
-						if(o is System.Drawing.Size)
+						if(scaleDimensions is System.Drawing.Size)
 						{
-							((System.Windows.Forms.ContainerControl)e).AutoScaleDimensions=new SizeF(((System.Drawing.Size)o).Width,((System.Drawing.Size)o).Height);
+							((System.Windows.Forms.ContainerControl)e).AutoScaleDimensions=new SizeF(((System.Drawing.Size)scaleDimensions).Width,((System.Drawing.Size)scaleDimensions).Height);
 						}
 					}
 					
@@ -264,19 +264,19 @@ namespace ComponentResources
 					FieldInfo fi=fields[i];
 					if (fi.FieldType.IsClass)
 					{
-						Object o = fi.GetValue(e); 
-						if (o!=null)
+						Object fieldValue = fi.GetValue(e); 
+						if (fieldValue!=null)
 						{
-							if (o is System.Windows.Forms.Control)
+							if (fieldValue is System.Windows.Forms.Control)
 							{
-								Control c=(Control)o;
+								Control c=(Control)fieldValue;
 								if (c.Controls.Count>0)
 								{
 									c.ResumeLayout(false);
 									c.PerformLayout();
 								}
 							}
-						} // if(o!=null)
+						} // if(fieldValue!=null)
 					}// if(fi.FieldType.IsClass)
 				}// for i in fields
 				}
