@@ -201,10 +201,10 @@ namespace ldr
                                         // and so on. Item 0 has no numeric suffix.
                                         if(pd.SerializationVisibility == DesignerSerializationVisibility.Content)
                                         {
-                                            object val1 = pd.GetValue (val);
-                                            if(val1 is IList && val1 != null)
+                                            object propertyValue = pd.GetValue (val);
+                                            if(propertyValue is IList && propertyValue != null)
                                             {
-                                                IList list = (IList)val1;
+                                                IList list = (IList)propertyValue;
                                                 for(int l=0;l< list.Count ; l++)
                                                 {
                                                     string sn=resource_name +"."+ pd.Name;
