@@ -191,9 +191,9 @@ namespace ldr
 					// object is a ContainerControl.
 					if (hash.ContainsKey("$this.AutoScaleDimensions"))
 					{
-						Object obj = ComponentResourceManager1.GetObject("$this.AutoScaleDimensions");
-						if (obj is System.Drawing.Size)
-							((System.Windows.Forms.ContainerControl)c).AutoScaleDimensions = new System.Drawing.SizeF(((System.Drawing.Size)obj).Width, ((System.Drawing.Size)obj).Height);
+						Object scaleDimensions = ComponentResourceManager1.GetObject("$this.AutoScaleDimensions");
+						if (scaleDimensions is System.Drawing.Size)
+							((System.Windows.Forms.ContainerControl)c).AutoScaleDimensions = new System.Drawing.SizeF(((System.Drawing.Size)scaleDimensions).Width, ((System.Drawing.Size)scaleDimensions).Height);
 					}
 					//resume
 					for (int i = field_infos.Length - 1; i >= 0; i--)
