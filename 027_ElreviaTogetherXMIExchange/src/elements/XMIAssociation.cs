@@ -43,13 +43,13 @@ namespace Elrevia.Together.XMIExchange.elements
             myID =  XMI11Export.getModelID(myElement);
 			myName = ASSOCIATION;
             
-            Entity s = (link.Source as Entity);
-            Entity d = (link.Destination as Entity);
+            Entity source = (link.Source as Entity);
+            Entity destination = (link.Destination as Entity);
             
 			// A link is exported only when both ends are in the project and pass isRoseCompatible.
 			// Otherwise it is marked external, and writeXMI11Element then writes nothing for it.
-			if (InterchangeUtils.isInProject(s) && InterchangeUtils.isInProject(d)
-				&& isRoseCompatible(s) && isRoseCompatible(d))
+			if (InterchangeUtils.isInProject(source) && InterchangeUtils.isInProject(destination)
+				&& isRoseCompatible(source) && isRoseCompatible(destination))
             {
 				writeTaggedValues();
 			}
