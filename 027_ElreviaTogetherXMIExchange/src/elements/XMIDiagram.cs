@@ -105,7 +105,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
 		public virtual void addElementView(Entity element, string id, Reference reference)
 		{
-            XMIDiagramElement e = new XMIDiagramElement(myWriter, element, myRwiDiagram, id, reference);   // added for page set up
+            XMIDiagramElement diagramElement = new XMIDiagramElement(myWriter, element, myRwiDiagram, id, reference);   // added for page set up
             // Message links are held apart and keyed by sequence number, so they can be written
             // after the other views in sequence order. A duplicate sequence number replaces the
             // earlier link, so only one link per number is exported.
@@ -116,10 +116,10 @@ namespace Elrevia.Together.XMIExchange.elements
                     myMessageLinksViewCollector = new SortedList(new ComparatorSeq());
                 }
                 string seqNo = reference.getPropertyValue(XMIPropertySet.MSG_SEQNUMBER);
-                myMessageLinksViewCollector[seqNo] = e;
+                myMessageLinksViewCollector[seqNo] = diagramElement;
             }
             else
-                myElementViewCollector.addXMIElement(e);
+                myElementViewCollector.addXMIElement(diagramElement);
 		}
 
 		virtual public string getDiagramName()
