@@ -280,28 +280,28 @@ namespace Elrevia.Together.XMIExchange.elements{
 			EntityEnumeration elements = myElement.childEntities();
 			while (elements.hasMoreElements())
 			{
-				Entity e = elements.next();
+				Entity child = elements.next();
 				
 				// Only children whose metaclass is "Parameter" are exported; any other child
 				// entity is skipped.
-				if ("Parameter".Equals(e.getUniqueName().getMetaclass()) && e != null)
+				if ("Parameter".Equals(child.getUniqueName().getMetaclass()) && child != null)
 				{
 					System.String multiplicity = null;
 					System.String direction = null;
 					System.String defaultValue = null;
 					
-					name = e.getPropertyValue(XMIPropertySet.NAME);
-					type = e.getPropertyValue(XMIPropertySet.TYPE);
-					shrt_type_name = e.getPropertyValue(XMIPropertySet.TYPE_REFERENCED_ELEMENT);
+					name = child.getPropertyValue(XMIPropertySet.NAME);
+					type = child.getPropertyValue(XMIPropertySet.TYPE);
+					shrt_type_name = child.getPropertyValue(XMIPropertySet.TYPE_REFERENCED_ELEMENT);
 					
-					if (e.hasProperty(XMIPropertySet.PARAM_DIRECTION))
-						direction = e.getPropertyValue(XMIPropertySet.PARAM_DIRECTION);
+					if (child.hasProperty(XMIPropertySet.PARAM_DIRECTION))
+						direction = child.getPropertyValue(XMIPropertySet.PARAM_DIRECTION);
 					
-					if (e.hasProperty(XMIPropertySet.PARAM_MULTIPLICITY))
-						multiplicity = e.getPropertyValue(XMIPropertySet.PARAM_MULTIPLICITY);
+					if (child.hasProperty(XMIPropertySet.PARAM_MULTIPLICITY))
+						multiplicity = child.getPropertyValue(XMIPropertySet.PARAM_MULTIPLICITY);
 					
-					if (e.hasProperty(XMIPropertySet.PARAM_DEFAULTVALUE))
-						defaultValue = e.getPropertyValue(XMIPropertySet.PARAM_DEFAULTVALUE);
+					if (child.hasProperty(XMIPropertySet.PARAM_DEFAULTVALUE))
+						defaultValue = child.getPropertyValue(XMIPropertySet.PARAM_DEFAULTVALUE);
 					
 					// The TYPE_REFERENCED_ELEMENT value is looked up in the model; if it does not
 					// resolve, the plain TYPE text is used instead.
