@@ -421,19 +421,19 @@ namespace Elrevia.Together.XMIExchange.elements
             Elrevia.Together.OpenAPI3.Model.Enums.EntityEnumeration entities = myElement.childEntities();
             while (entities.hasMoreElements())
             {
-                System.Object obj = entities.nextElement();
+                System.Object child = entities.nextElement();
                 Elrevia.Together.OpenAPI3.Model.Elements.Entity entity;
                 System.String entityType;
 
                 // Children may be references, so they are resolved to the target entity before the
                 // metaclass is read.
-                if (obj is Elrevia.Together.OpenAPI3.Model.Elements.Reference)
+                if (child is Elrevia.Together.OpenAPI3.Model.Elements.Reference)
                 {
-                    entity = ((Elrevia.Together.OpenAPI3.Model.Elements.Reference) obj).getEntity();
+                    entity = ((Elrevia.Together.OpenAPI3.Model.Elements.Reference) child).getEntity();
                 }
                 else
                 {
-                    entity = (Elrevia.Together.OpenAPI3.Model.Elements.Entity) obj;
+                    entity = (Elrevia.Together.OpenAPI3.Model.Elements.Entity) child;
                 }
 
                 entityType = entity.getUniqueName().getMetaclass();
