@@ -105,10 +105,10 @@ public class ResourceLoader
                     // Value-type fields can hold neither a control nor a named component, so they
                     // are skipped in every pass.
                     if (!fi.FieldType.IsClass) continue;
-                    object v=fi.GetValue(f);
-                    if (v !=null && v is Control)
+                    object fieldValue=fi.GetValue(f);
+                    if (fieldValue !=null && fieldValue is Control)
                     {
-                        Control c=(Control)v;
+                        Control c=(Control)fieldValue;
                         // Only containers with children are suspended, and the final loop resumes
                         // that same set.
                         if (c.Controls.Count > 0) c.SuspendLayout();
@@ -123,16 +123,16 @@ public class ResourceLoader
                     // Fields marked NonSerialized get no resources.
                     if (fi.IsNotSerialized) continue ;
                     if (!fi.FieldType.IsClass) continue;
-                    object v=fi.GetValue(f);
-                    if (v == null) continue ;
-                    PropertyInfo pi=v.GetType().GetProperty("Name",typeof(string));
+                    object fieldValue=fi.GetValue(f);
+                    if (fieldValue == null) continue ;
+                    PropertyInfo pi=fieldValue.GetType().GetProperty("Name",typeof(string));
                     // пытаемся определить имя в ресурсах 
                     string n=null;
                     if (pi != null)
                     // т.к у некоторых полей Name при первом обращении пустое
                     { 
                       // A Name getter can throw; a failure counts the same as an empty name.
-                      try { n = (string)pi.GetValue (v,null); }
+                      try { n = (string)pi.GetValue (fieldValue,null); }
                          catch
                          {}
                     }
@@ -151,11 +151,11 @@ public class ResourceLoader
                         for (int j=0; j< props.Length; j++)
                         {
                             mi=props[j].GetGetMethod(true);
-                            if (mi==null || mi.ReturnType != v.GetType() || 
+                            if (mi==null || mi.ReturnType != fieldValue.GetType() || 
                                  mi.GetParameters().Length!=0) continue;
                             object pv=mi.Invoke(f,null);
                             // Reference equality, so only the same object matches.
-                            if (pv==v) { n = props[j].Name; break; }
+                            if (pv==fieldValue) { n = props[j].Name; break; }
 
                         }
                     }
@@ -167,10 +167,10 @@ public class ResourceLoader
                     if (n != null && n != "")
                     {
                         // установка свойств компонента
-                      resources.ApplyResources(v, n) ;
+                      resources.ApplyResources(fieldValue, n) ;
                       // установка элементов свойства-коллекции
                       PropertyDescriptorCollection props = 
-                                TypeDescriptor.GetProperties(v);
+                                TypeDescriptor.GetProperties(fieldValue);
                       
                       for (int j=0; j < props.Count; j++)
                       {
@@ -179,7 +179,7 @@ public class ResourceLoader
                        if (prop.SerializationVisibility == 
                            DesignerSerializationVisibility.Content)
                        {
-                          object coll = prop.GetValue(v);
+                          object coll = prop.GetValue(fieldValue);
 
                           if (coll is IList)
                           {
@@ -225,12 +225,12 @@ public class ResourceLoader
 
              if (hs.ContainsKey("$this.AutoScaleDimensions"))
              {
-                 object s = resources.GetObject("$this.AutoScaleDimensions");
+                 object scaleDimensions = resources.GetObject("$this.AutoScaleDimensions");
                  // A stored Size is converted to SizeF; the cast to ContainerControl throws for
                  // other types, and the outer catch swallows that.
-                 if (s is System.Drawing.Size)
+                 if (scaleDimensions is System.Drawing.Size)
                      ((ContainerControl)f).AutoScaleDimensions = 
-                      new SizeF(((System.Drawing.Size)s).Width, ((System.Drawing.Size)s).Height);
+                      new SizeF(((System.Drawing.Size)scaleDimensions).Width, ((System.Drawing.Size)scaleDimensions).Height);
              }
 
              // Resumes in reverse order from the suspension, so inner containers finish layout
@@ -239,10 +239,10 @@ public class ResourceLoader
              {
                  FieldInfo fi=fields[i];
                  if (!fi.FieldType.IsClass) continue;
-                 object v=fi.GetValue(f);
-                 if (v !=null && v is Control)
+                 object fieldValue=fi.GetValue(f);
+                 if (fieldValue !=null && fieldValue is Control)
                  {
-                     Control c=(Control)v;
+                     Control c=(Control)fieldValue;
                      if (c.Controls.Count > 0) 
                      {
                          c.ResumeLayout(false);
