@@ -318,12 +318,12 @@ namespace Elrevia.Together.XMIExchange.handlers {
 			if (myHandler != ourStubHandler)
 			{
 				int attrLen = attributes.getLength();
-				System.Text.StringBuilder b = new System.Text.StringBuilder("\tAttributes : ");
+				System.Text.StringBuilder attributesText = new System.Text.StringBuilder("\tAttributes : ");
 				for (int i = 0; i < attrLen; i++)
 				{
-					b.Append(attributes.getLocalName(i) + " = '" + attributes.getValue(i) + "' ");
+					attributesText.Append(attributes.getLocalName(i) + " = '" + attributes.getValue(i) + "' ");
 				}
-				Diagnostic.print(b.ToString());
+				Diagnostic.print(attributesText.ToString());
 				System.Collections.Hashtable table = null;
 				if (attrLen > 0)
 				{
