@@ -29,10 +29,10 @@ namespace Elrevia.Together.Refactoring.Plugins.UI
 		/// </summary>
 		protected override void fillControls()
 		{
-			string s = Parameters.ConfirmationText;
+			string confirmationText = Parameters.ConfirmationText;
 			// Measures with the label's own font so the size matches the drawn text. The float
 			// result is truncated below, e.g. 120.7 becomes 120.
-			System.Drawing.SizeF sf = CreateGraphics().MeasureString (s, lblQuestion.Font);
+			System.Drawing.SizeF sf = CreateGraphics().MeasureString (confirmationText, lblQuestion.Font);
 			//We can not change returned Size, so convert Size to int values
 			int currentWidth = (int)sf.Width;
 			int currentHeight = (int)sf.Height;
@@ -54,7 +54,7 @@ namespace Elrevia.Together.Refactoring.Plugins.UI
 			if (top + currentHeight > Height - top)
 				Height = 3 * top + currentHeight;
 			//Set confirmation text
-			lblQuestion.Text = s;
+			lblQuestion.Text = confirmationText;
 		}
 		
 		/// <summary>
