@@ -261,18 +261,18 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 		// diagnostic
 		private string sciObjectToString(SciObject o)
 		{
-			string str = "<unknown type>";
+			string description = "<unknown type>";
 			try
 			{
 				// If the diagnostic formatter throws, the plain ToString result stays; if that
 				// also throws, the placeholder stays.
-				str = o.ToString();
-				str = SciDiagnostic.toString(o);
+				description = o.ToString();
+				description = SciDiagnostic.toString(o);
 			}
 			catch (Exception)
 			{
 			}
-			return str;
+			return description;
 		}
 
 		protected internal virtual void findAliases(IEnumerable objects)
