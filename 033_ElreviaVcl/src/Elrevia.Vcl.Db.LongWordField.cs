@@ -306,12 +306,12 @@ namespace Elrevia.Vcl
 			{
 				if (Value < 0L || Value > uint.MaxValue)
 				{
-					double value2 = Value;
-					if (double.IsInfinity(value2) || double.IsNaN(value2))
+					double value = Value;
+					if (double.IsInfinity(value) || double.IsNaN(value))
 					{
 						throw new OverflowException();
 					}
-					this.RangeError(value2, this.FMinRange, this.FMaxRange);
+					this.RangeError(value, this.FMinRange, this.FMaxRange);
 				}
 				this.CheckRange((uint)Value, this.FMinRange, this.FMaxRange);
 			}
