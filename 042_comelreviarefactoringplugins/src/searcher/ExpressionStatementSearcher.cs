@@ -16,10 +16,10 @@ namespace com.elrevia.refactoring.plugins.searcher
 		{
 			if (expr == null)
 				return null;
-			SciObject obj = SciTools.getTopLevelExpression(expr).Owner;
-			while (obj != null && !(obj is SciStatement))
-				obj = SciTools.getOwner(obj);
-			return (SciStatement)obj;
+			SciObject owner = SciTools.getTopLevelExpression(expr).Owner;
+			while (owner != null && !(owner is SciStatement))
+				owner = SciTools.getOwner(owner);
+			return (SciStatement)owner;
 		}
 
 		/// <summary>
