@@ -484,23 +484,23 @@ namespace Elrevia.Together.Refactoring.Manager.Sfu
       TreeNode node = e.Node;
       if (null == node)
         return;
-      Object obj = node.Tag;
+      Object tag = node.Tag;
       SciFile file = null;
       // A timestamp of -1 means the current file is opened with no changed-file check. Only
       // SfuResult keeps the timestamp from search time.
       int start = 0, end = 0;
       long timeStamp = 0;
-      if (obj is SfuResult)
+      if (tag is SfuResult)
       {
-        SfuResult result = (SfuResult)obj;
+        SfuResult result = (SfuResult)tag;
         file = result.File;
         start = result.Positions.StartOffset;
         end = result.Positions.EndOffset;
         timeStamp = result.TimeStamp;
       }
-      else if (obj is SciNamespace)
+      else if (tag is SciNamespace)
       {
-        SciNamespace ns = obj as SciNamespace;
+        SciNamespace ns = tag as SciNamespace;
         try
         {
           // Only the first namespace declaration is used.
@@ -515,19 +515,19 @@ namespace Elrevia.Together.Refactoring.Manager.Sfu
         catch
         {/* do not care */}
       }
-      else if (obj is SciUsesDirective)
+      else if (tag is SciUsesDirective)
       {
-        SciUsesDirective ud = obj as SciUsesDirective;
+        SciUsesDirective ud = tag as SciUsesDirective;
         file = ud.ContainingFile;
         end = start = ud.Positions.StartOffset;
         timeStamp = -1;
       }
-      else if (obj is SciClassPart)
+      else if (tag is SciClassPart)
       {				
         // The model is synchronized so IsDeleted reflects the current source. If the part is
         // deleted, file stays null and nothing opens.
         SciModelAccess.Model.SynchronizeSource();
-        SciClassPart part = (SciClassPart)obj;
+        SciClassPart part = (SciClassPart)tag;
         if (!part.IsDeleted)
         {
           file = part.ContainingFile;
@@ -535,10 +535,10 @@ namespace Elrevia.Together.Refactoring.Manager.Sfu
         } 
 				timeStamp = -1;
       }
-      else if (obj is SciElement)
+      else if (tag is SciElement)
       {
         SciModelAccess.Model.SynchronizeSource();
-        SciElement element = (SciElement)obj;
+        SciElement element = (SciElement)tag;
         if (!element.Deleted)
         {
           file = element.ContainingFile;
