@@ -350,11 +350,11 @@ namespace com.elrevia.refactoring.plugins.util.sci
 
 					while ( list.Count != 0 )
 					{
-						Object	o = list[ 0 ];
+						Object	queued = list[ 0 ];
 						list.RemoveAt( 0 );
 
 						com.elrevia.refactoring.service.inheritance.InheritanceNode	node =
-							(com.elrevia.refactoring.service.inheritance.InheritanceNode)o;
+							(com.elrevia.refactoring.service.inheritance.InheritanceNode)queued;
 						if ( needsIndirectImplementation( node, searcher, newSignature ) )
 						{
 							return	true;
@@ -429,11 +429,11 @@ namespace com.elrevia.refactoring.plugins.util.sci
 
 					while ( list.Count != 0 )
 					{
-						Object	o = list[ 0 ];
+						Object	queued = list[ 0 ];
 						list.RemoveAt( 0 );
 
 						com.elrevia.refactoring.service.inheritance.InheritanceNode	node =
-							(com.elrevia.refactoring.service.inheritance.InheritanceNode)o;
+							(com.elrevia.refactoring.service.inheritance.InheritanceNode)queued;
 						SciClass	childClass = node.SciClass;
 						if ( SciUtil.findMemberBySignature( childClass, newSignature ) == null )
 						{
@@ -528,9 +528,9 @@ namespace com.elrevia.refactoring.plugins.util.sci
 			// any of them declares the signature.
 			while ( list.Count != 0 )
 			{
-				Object	o = list[ 0 ];
+				Object	queued = list[ 0 ];
 				list.RemoveAt( 0 );
-				SciClass	refClass = (SciClass)o;
+				SciClass	refClass = (SciClass)queued;
 				if ( SciUtil.findMemberBySignature( refClass, signature ) != null )
 				{
 					return	true;
