@@ -81,13 +81,13 @@ namespace com.elrevia.refactoring.plugins.searcher.selection
 			throw new XBadSelectionException();
 		}
 
-		private int getStart(SciExpression obj, string fileText)
+		private int getStart(SciExpression expr, string fileText)
 		{
-			SciTextPositions pos = getPositions(obj);
+			SciTextPositions pos = getPositions(expr);
 			int start = pos.StartOffset;
 			if (start < 0)
 			{
-				Logger.getLogger().severe("SciTextPositions.StartOffset is negative for expression " + obj.GetText());
+				Logger.getLogger().severe("SciTextPositions.StartOffset is negative for expression " + expr.GetText());
 				throw new XBadSelectionException();
 			}
 			return start;
@@ -97,14 +97,14 @@ namespace com.elrevia.refactoring.plugins.searcher.selection
 		/// The end has trailing whitespace trimmed, but never past the start, so it compares with
 		/// the trimmed selEnd.
 		/// </summary>
-		private int getEnd(SciExpression obj, string fileText)
+		private int getEnd(SciExpression expr, string fileText)
 		{
-			SciTextPositions pos = getPositions(obj);
+			SciTextPositions pos = getPositions(expr);
 			int start = pos.StartOffset;
 			int end = pos.EndOffset;
 			if (end < 0)
 			{
-				Logger.getLogger().severe("SciTextPositions.EndOffset is negative for expression " + obj.GetText());
+				Logger.getLogger().severe("SciTextPositions.EndOffset is negative for expression " + expr.GetText());
 				throw new XBadSelectionException();
 			}
 			while (end > start && char.IsWhiteSpace(fileText[end - 1])) //skip whitespaces
@@ -114,12 +114,12 @@ namespace com.elrevia.refactoring.plugins.searcher.selection
 			return end;
 		}
 		
-		private SciTextPositions getPositions(SciExpression obj)
+		private SciTextPositions getPositions(SciExpression expr)
 		{
-			SciTextPositions pos = obj.Positions;
+			SciTextPositions pos = expr.Positions;
 			if (pos.StartOffset < 0 || pos.EndOffset < 0)
 			{
-				Logger.getLogger().severe("SciTextPositions are null for expression " + obj.GetText());
+				Logger.getLogger().severe("SciTextPositions are null for expression " + expr.GetText());
 				throw new XBadSelectionException();
 			}
 			return pos;
