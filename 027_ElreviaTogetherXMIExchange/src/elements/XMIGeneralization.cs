@@ -234,13 +234,13 @@ namespace Elrevia.Together.XMIExchange.elements
 				if(parentNotInProject == null)
 					return null;
 				name = parentNotInProject.getElementName();
-				string n = parentNotInProject.getName();
+				string parentMetaclass = parentNotInProject.getName();
 
 				// Class to Interface gives implements text, Class to Class gives extends text, and
 				// Interface to Interface gives extends text; any other pair is only logged.
 				if ("Class".Equals(mname0))
 				{
-					if ("Interface".Equals( n ))
+					if ("Interface".Equals( parentMetaclass ))
 					{
 						Diagnostic.print("Setting IMPLEMENTS ** " + name);
 						if ( target.canAddProperty(XMIPropertySet.IMPLEMENTS_TEXT, name ) )
@@ -253,7 +253,7 @@ namespace Elrevia.Together.XMIExchange.elements
 						}
 
 					}
-					else if ("Class".Equals(n))
+					else if ("Class".Equals(parentMetaclass))
 					{
 						Diagnostic.print("Setting EXTENDS ** " + name);
 						bool isDesign = InterchangeUtils.isDESIGN();
@@ -280,7 +280,7 @@ namespace Elrevia.Together.XMIExchange.elements
 				}
 				else if ("Interface".Equals(mname0))
 				{
-					if ("Interface".Equals( n ))
+					if ("Interface".Equals( parentMetaclass ))
 					{
 						Diagnostic.print("Setting EXTENDS **** " + name);
 						if ( target.canAddProperty(XMIPropertySet.EXTENDS_TEXT, name ) )
