@@ -227,17 +227,17 @@ namespace Elrevia.Together.Sdr.Utils {
         /// other owner stops the search with null.
         /// </summary>
         internal static SciMethod findMethodForStatement(SciStatement st) {
-            SciObject obj = st.Owner;
-            while ( obj != null ) {
-                if ((obj is SciElement) && ((SciElement)obj).Kind == SciElementKind.METHOD) {
-                    return (SciMethod)obj;
-                } else if (obj is SciCodeBlock) {
-                    obj = ((SciCodeBlock)obj).Owner;
+            SciObject owner = st.Owner;
+            while ( owner != null ) {
+                if ((owner is SciElement) && ((SciElement)owner).Kind == SciElementKind.METHOD) {
+                    return (SciMethod)owner;
+                } else if (owner is SciCodeBlock) {
+                    owner = ((SciCodeBlock)owner).Owner;
                 }
-                else if (obj is SciStatement) {
-                    obj=((SciStatement)obj).Owner;
+                else if (owner is SciStatement) {
+                    owner=((SciStatement)owner).Owner;
                 } else {
-                    obj = null;
+                    owner = null;
                 }
             }
             return null;
