@@ -27,11 +27,11 @@ public class PropertyUtil
 			{
 				// Properties are displayed in a HTML panel
 				// Return the same HTML code
-				String v = ((String) value).Replace("<", "&lt;").Replace(">", "&gt;");
+				String html = ((String) value).Replace("<", "&lt;").Replace(">", "&gt;");
 				// Trim runs after escaping, so leading and trailing newlines are dropped before
 				// the rest become <br /> breaks.
-				v = v.Trim().Replace("\n","<br />");
-				return new Property[] {createProperty(displayName, v, null)};
+				html = html.Trim().Replace("\n","<br />");
+				return new Property[] {createProperty(displayName, html, null)};
 			} 
 		}
 		else if (value is String[])
@@ -92,10 +92,10 @@ public class PropertyUtil
 		} 
 		else 
 		{
-			String v = value.ToString();
-			if (v.Length > 0)
+			String text = value.ToString();
+			if (text.Length > 0)
 			{
-				return new Property[] {createProperty(displayName, v, null)};
+				return new Property[] {createProperty(displayName, text, null)};
 			} 
 		}
 		return null;
