@@ -14,15 +14,15 @@ namespace Elrevia.Together.Transformations.TransformToSource
         public override Hashtable createEntity(Entity designEntity, ISCICreator creator)
         {
             Hashtable processedEntity = new Hashtable();
-            Entity obj = this.createSingleEntity(designEntity, creator);
+            Entity createdEntity = this.createSingleEntity(designEntity, creator);
 
             // If creation fails, the returned table is empty.
-            if (obj != null)
+            if (createdEntity != null)
             {
-                processedEntity[designEntity] = obj;
+                processedEntity[designEntity] = createdEntity;
 
                 Entity designAssoc = this.getAssocAspect(designEntity);
-                Entity designAssocAspect = this.getAssocAspect(obj);
+                Entity designAssocAspect = this.getAssocAspect(createdEntity);
                 // The connector pair is added only when both the design element and its copy have
                 // one.
                 if (designAssoc != null && designAssocAspect != null)
