@@ -2411,7 +2411,7 @@ namespace Elrevia.Vcl {
                 // Snapshot the buffered record count. If fetching changes it, controls get a full
                 // deDataSetChange instead of a scroll delta.
                 int CalcBookmarks = FRecordCount;
-                int s = 0;
+                int scrollShift = 0;
                 // Shrinking starts at the lowest first record of any active link, so rows still
                 // shown by a link are kept rather than dropped.
                 try {
@@ -2430,10 +2430,10 @@ namespace Elrevia.Vcl {
                                 }
                                 else GetInc = 1;
                                 if ((GetNextRecord())) {
-                                    // s collects the net window shift reported to links with
+                                    // scrollShift collects the net window shift reported to links with
                                     // deDataSetScroll. For example, with 3 buffers full and 2
-                                    // fetches forward, s ends at -2.
-                                    s -= (GetInc);
+                                    // fetches forward, scrollShift ends at -2.
+                                    scrollShift -= (GetInc);
                                     // After a fetch into a full ring the new row lands at the last
                                     // slot and the active index already points there, so it only
                                     // advances when the ring grew.
@@ -2468,7 +2468,7 @@ namespace Elrevia.Vcl {
                                 }
                                 else GetInc = 1;
                                 if ((GetPriorRecord())) {
-                                    s += (GetInc);
+                                    scrollShift += (GetInc);
                                     if ((FActiveRecord) > 0) {
                                         FActiveRecord --;
                                     }
@@ -2491,7 +2491,7 @@ namespace Elrevia.Vcl {
                         DataEvent(TDataEvent.deDataSetChange, 0);
                     }
                     else
-                        DataEvent(TDataEvent.deDataSetScroll, s);
+                        DataEvent(TDataEvent.deDataSetScroll, scrollShift);
                     DoAfterScroll();
                 }
             }
