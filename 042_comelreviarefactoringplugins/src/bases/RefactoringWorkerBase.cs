@@ -400,10 +400,10 @@ namespace com.elrevia.refactoring.plugins.bases
                 System.Collections.IEnumerable operands = access.Operands;
                 if (operands != null)
                 {
-                    System.Collections.IEnumerator enumerator2 = operands.GetEnumerator();
-                    if (enumerator2.MoveNext())
+                    System.Collections.IEnumerator operandEnumerator = operands.GetEnumerator();
+                    if (operandEnumerator.MoveNext())
                     {
-                        SciExpression first = (SciExpression) enumerator2.Current;
+                        SciExpression first = (SciExpression) operandEnumerator.Current;
                         if (first is SciReferenceExpression)
                         {
                             return createReferenceExpressionChange((SciReferenceExpression) first);
