@@ -644,29 +644,29 @@ namespace com.elrevia.refactoring.plugins.searcher.references
 				{
 					foreach (SciReference segment in ReferenceAnalyzer.analyzeAndSplitReference(refer))
 					{
-						SciElement el2 = segment.ReferencedElement;
+						SciElement segmentElement = segment.ReferencedElement;
 						// For a template instance, each type argument is searched as its own
 						// reference, and the match is then made against the generic template.
-						if (el2 is SciTemplateInstantiation) // term is instance of template
+						if (segmentElement is SciTemplateInstantiation) // term is instance of template
 						{
-							SciTemplateInstantiation tmplInst = (SciTemplateInstantiation) el2;
+							SciTemplateInstantiation tmplInst = (SciTemplateInstantiation) segmentElement;
 							IEnumerable specParams = tmplInst.SpecializedParameters;
 							foreach (SciTemplateSpecializedParameter tsp in specParams)
 							{
 								visitReference((SciType) tsp.Value);
 							}
-							el2 = tmplInst.InstantiatedTemplate;
+							segmentElement = tmplInst.InstantiatedTemplate;
 						}
 						// Members of a template instance are unwrapped through every nesting level
 						// until the declared member is reached.
-						while (el2 is SciTemplateChildInstantiation) // nested, i.e. member of template instance
+						while (segmentElement is SciTemplateChildInstantiation) // nested, i.e. member of template instance
 						{
-							el2 = (SciElement) ((SciTemplateChildInstantiation) el2).InstantiatedObject;
+							segmentElement = (SciElement) ((SciTemplateChildInstantiation) segmentElement).InstantiatedObject;
 						}
-						if (el2 != null)
+						if (segmentElement != null)
 						{
 							// reference is splitted to "segments" !!! do not check kind or namespace qualifier !!!
-							compareReference(segment, el2);
+							compareReference(segment, segmentElement);
 						}
 					}
 				}
