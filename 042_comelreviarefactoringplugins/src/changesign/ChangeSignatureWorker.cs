@@ -586,10 +586,10 @@ namespace com.elrevia.refactoring.plugins.changesign {
 					ExprInfo info = exprInfos[i];
 					if (info.Expression != null) {
 						SciTextPositions pos = info.Expression.Positions;
-						SciTextPositions pos2 = fcc.OldPositions;
+						SciTextPositions callPositions = fcc.OldPositions;
 						// The nested call is given to the one argument whose text fully contains
 						// it. If no argument contains it, it is dropped here.
-						if (pos.StartOffset <= pos2.StartOffset && pos.EndOffset >= pos2.EndOffset) {
+						if (pos.StartOffset <= callPositions.StartOffset && pos.EndOffset >= callPositions.EndOffset) {
 							info.adjust(fcc);
 							return;
 						}
