@@ -955,10 +955,10 @@ namespace com.elrevia.refactoring.plugins.util.sci
 					System.Collections.IEnumerable children = body.Statements;
 					if (children != null)
 					{
-						System.Collections.IEnumerator it2 = children.GetEnumerator();
-						if (it2.MoveNext())
+						System.Collections.IEnumerator statementEnumerator = children.GetEnumerator();
+						if (statementEnumerator.MoveNext())
 						{
-							SciStatement first = (SciStatement) it2.Current;
+							SciStatement first = (SciStatement) statementEnumerator.Current;
 							pos = first.Positions.StartOffset;
 
 							changer.insertTextInBody(body, pos, "var" + TextUtils.NL, true);
