@@ -320,12 +320,12 @@ namespace Elrevia.Together.Transformations.TransformToSource
       ReferenceEnumeration sciReferenceEnum = parentSciReference.references();
       while (sciReferenceEnum.hasMoreElements())
       {
-        Reference ref2 = sciReferenceEnum.next();
+        Reference sciReference = sciReferenceEnum.next();
         // Matches by the copied entity, so a reference already added under this parent (for
         // example by a provider) is reused instead of being added a second time.
-        if (ref2.getEntity().Equals(sciEntity))
+        if (sciReference.getEntity().Equals(sciEntity))
         {
-          return ref2;
+          return sciReference;
         }
       }
       return null;
