@@ -220,10 +220,10 @@ namespace Elrevia.Together.XMIExchange.elements
 
             // Interactions keyed by diagram come first, in Hashtable order, which is not stable;
             // interactions with no diagram follow in the order they were added.
-            System.Collections.IEnumerator iterator2 = this.myInteractions.Keys.GetEnumerator();
-            while (iterator2.MoveNext())
+            System.Collections.IEnumerator keyIterator = this.myInteractions.Keys.GetEnumerator();
+            while (keyIterator.MoveNext())
             {
-                object key = iterator2.Current;
+                object key = keyIterator.Current;
                 XMIInteraction interaction = (XMIInteraction)this.myInteractions[key];
                 if (interaction != null)
                 {
