@@ -48,10 +48,10 @@ namespace Elrevia.Together.XMIExchange.util
             bool answer = false;
             FileInfo devFlgFile = new FileInfo(timeFlagFile);
 
-            bool exists2 = File.Exists(devFlgFile.FullName) || Directory.Exists(devFlgFile.FullName);
+            bool exists = File.Exists(devFlgFile.FullName) || Directory.Exists(devFlgFile.FullName);
             if (devFlgFile != null)
             {
-                if (exists2)
+                if (exists)
                 {
                     answer = true;
                 }
