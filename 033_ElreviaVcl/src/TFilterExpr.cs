@@ -672,10 +672,10 @@ namespace Elrevia.Vcl
 					high++;
 					do
 					{
-						TField tField2 = FDataSet.Fields[index];
-						if (Elrevia.Vcl.Units.DBCommon.GetFieldInfo(tField2.Origin, ref AFieldInfo) && SysUtils.AnsiCompareStr(Name, AFieldInfo.OriginalFieldName) == 0)
+						TField candidate = FDataSet.Fields[index];
+						if (Elrevia.Vcl.Units.DBCommon.GetFieldInfo(candidate.Origin, ref AFieldInfo) && SysUtils.AnsiCompareStr(Name, AFieldInfo.OriginalFieldName) == 0)
 						{
-							tField = tField2;
+							tField = candidate;
 							return tField;
 						}
 						index++;
