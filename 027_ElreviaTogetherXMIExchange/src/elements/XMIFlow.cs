@@ -192,26 +192,26 @@ namespace Elrevia.Together.XMIExchange.elements
 			if (target == null)
 				throw new XMIException("xmi.import.error.cannot.find.flow.source", mySourceID, myID);
 			string name = target.getPropertyValue(XMIPropertySet.NAME);
-			string mname0 = target.getUniqueName().getMetaclass();
-			Diagnostic.print("Object Flow source "+mySourceID+" " + mname0 + " " + name);
-			OpenAPIEntity target2 = XMIImportUtils.getRwiElement(myTargetID);
-			if (target2 == null)
+			string metaclass = target.getUniqueName().getMetaclass();
+			Diagnostic.print("Object Flow source "+mySourceID+" " + metaclass + " " + name);
+			OpenAPIEntity flowTarget = XMIImportUtils.getRwiElement(myTargetID);
+			if (flowTarget == null)
 				throw new XMIException("xmi.import.error.cannot.find.flow.target", myTargetID, myID);
-			string name2 = target2.getPropertyValue(XMIPropertySet.NAME);
-			string mname2 = target2.getUniqueName().getMetaclass();
-			Diagnostic.print("Object Flow target "+myTargetID+" " + mname2 + " " + name2);
+			string flowTargetName = flowTarget.getPropertyValue(XMIPropertySet.NAME);
+			string flowTargetMetaclass = flowTarget.getUniqueName().getMetaclass();
+			Diagnostic.print("Object Flow target "+myTargetID+" " + flowTargetMetaclass + " " + flowTargetName);
 			// Bind the two endpoints of the object flow to the template
-			OpenAPIEntity t = target2.getModel().createEntityTemplate();
+			OpenAPIEntity template = flowTarget.getModel().createEntityTemplate();
 			string client = target.getUniqueName().getID().ToString();
-			string supplier = target2.getUniqueName().getID().ToString();
+			string supplier = flowTarget.getUniqueName().getID().ToString();
 			try
 			{
-				XMIImportUtils.setPropertySilent(t, XMIPropertySet.CLIENT, client);
-				XMIImportUtils.setPropertySilent(t, XMIPropertySet.SUPPLIER, supplier);
+				XMIImportUtils.setPropertySilent(template, XMIPropertySet.CLIENT, client);
+				XMIImportUtils.setPropertySilent(template, XMIPropertySet.SUPPLIER, supplier);
 				// The flow is created as a child of the source element.
-				myElement = XMIImportUtils.createChildThrow("Object Flow", t, target);
+				myElement = XMIImportUtils.createChildThrow("Object Flow", template, target);
 				if(myElement == null)
-					throw new XMIException("xmi.import.error.cannot.create.link2", "Object Flow", myID, mname0, name, mname2, name2);
+					throw new XMIException("xmi.import.error.cannot.create.link2", "Object Flow", myID, metaclass, name, flowTargetMetaclass, flowTargetName);
 			}
 			catch(XMIException e)
 			{
