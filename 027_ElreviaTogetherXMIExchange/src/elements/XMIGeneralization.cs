@@ -202,8 +202,8 @@ namespace Elrevia.Together.XMIExchange.elements
 			// throwing.
 			if (target == null)
 				return null;
-			string mname0 = null;
-			try { mname0 = target.getUniqueName().getMetaclass(); } catch (Exception e) {
+			string childMetaclass = null;
+			try { childMetaclass = target.getUniqueName().getMetaclass(); } catch (Exception e) {
 				throw new XMIException("xmi.import.error.cannot.create.exc", "Generalization Link", e.Message);
 			}
 			OpenAPIEntity parentReference = XMIImportUtils.getRwiElement(myParentID);
@@ -211,17 +211,17 @@ namespace Elrevia.Together.XMIExchange.elements
 			// client and the parent as supplier.
 			if (parentReference != null)
 			{
-				string cid1 = parentReference.getUniqueName().getID().ToString();
-				string cid2 = target.getUniqueName().getID().ToString();
+				string parentId = parentReference.getUniqueName().getID().ToString();
+				string childId = target.getUniqueName().getID().ToString();
 				name = parentReference.getPropertyValue(XMIPropertySet.NAME);
-				Diagnostic.print(">>> " + mname0);
-				OpenAPIEntity t = target.getModel().createEntityTemplate();
-				XMIImportUtils.setPropertySilent(t, XMIPropertySet.CLIENT, cid2);
-				XMIImportUtils.setPropertySilent(t, XMIPropertySet.SUPPLIER, cid1);
+				Diagnostic.print(">>> " + childMetaclass);
+				OpenAPIEntity template = target.getModel().createEntityTemplate();
+				XMIImportUtils.setPropertySilent(template, XMIPropertySet.CLIENT, childId);
+				XMIImportUtils.setPropertySilent(template, XMIPropertySet.SUPPLIER, parentId);
 
 				// Unlike createChildThrow, this call can return null; a null is only logged and
 				// the method then returns null.
-				myElement = XMIImportUtils.createChildLog("Generalization Link", t, target);
+				myElement = XMIImportUtils.createChildLog("Generalization Link", template, target);
 				if (myElement != null)
 					Diagnostic.print(myElement.getUniqueName().getMetaclass() + " '" + myElement.getPropertyValue(XMIPropertySet.NAME) + "' created successfully: " + myElement);
 				else Diagnostic.print("Fails...");
@@ -238,7 +238,7 @@ namespace Elrevia.Together.XMIExchange.elements
 
 				// Class to Interface gives implements text, Class to Class gives extends text, and
 				// Interface to Interface gives extends text; any other pair is only logged.
-				if ("Class".Equals(mname0))
+				if ("Class".Equals(childMetaclass))
 				{
 					if ("Interface".Equals( parentMetaclass ))
 					{
@@ -278,7 +278,7 @@ namespace Elrevia.Together.XMIExchange.elements
 						Diagnostic.print(">>> IMPOSSIBLE <<<");
 					}
 				}
-				else if ("Interface".Equals(mname0))
+				else if ("Interface".Equals(childMetaclass))
 				{
 					if ("Interface".Equals( parentMetaclass ))
 					{
