@@ -102,15 +102,15 @@ namespace com.elrevia.refactoring.plugins.changesign {
 					if (r is SciReferenceExpression && opsToChange.contains(e)) {
 						SciReferenceExpression re = (SciReferenceExpression) r;
 						// is
-						SciExpression p = re.Parent;
-						if (p is SciFunctionCallExpression) {
+						SciExpression parent = re.Parent;
+						if (parent is SciFunctionCallExpression) {
 							// new
-							SciExpression p2 = p.Parent;
-							if (p2 is SciNewExpression) {
-								SciElement e2 = ((SciNewExpression) p2).Type.ReferencedElement;
+							SciExpression newExpression = parent.Parent;
+							if (newExpression is SciNewExpression) {
+								SciElement createdType = ((SciNewExpression) newExpression).Type.ReferencedElement;
 								// is delegate
-								if (e2.Kind == SciElementKind.DELEGATE) {
-									list.Add(p2);
+								if (createdType.Kind == SciElementKind.DELEGATE) {
+									list.Add(newExpression);
 								}
 							}
 						}
