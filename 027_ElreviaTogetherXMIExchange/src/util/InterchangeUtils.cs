@@ -186,10 +186,10 @@ namespace Elrevia.Together.XMIExchange.util {
 		public static Element findParentElement( Element element, String metaclass) {
 			if( element == null || metaclass == null )
 				return null;
-			String m=element.getUniqueName().getMetaclass();
+			String elementMetaclass=element.getUniqueName().getMetaclass();
 			  // The element itself is checked first, so an element of the requested metaclass
 			  // returns itself.
-			  if( metaclass.Equals(m ))
+			  if( metaclass.Equals(elementMetaclass ))
 					return element;
 				return findParentElement( element.getParent() , metaclass );
 		}
