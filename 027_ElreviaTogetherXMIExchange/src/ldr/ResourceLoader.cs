@@ -196,10 +196,10 @@ public class ResourceLoader
                                                        // indexed resources
                                 if ( hs.ContainsKey(rn) )
                                 {
-                                   object p = resources.GetObject(rn);
+                                   object resourceValue = resources.GetObject(rn);
                                    try
                                    {
-                                      ((IList)coll)[k] = p; // set the element from resources
+                                      ((IList)coll)[k] = resourceValue; // set the element from resources
                                    }
                                    catch
                                    {
