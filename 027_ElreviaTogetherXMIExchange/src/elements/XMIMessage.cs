@@ -260,9 +260,9 @@ namespace Elrevia.Together.XMIExchange.elements {
 				}
 				if(myElement.hasPropertyValue(XMIPropertySet.MSG_NONATOMIC, 
 					BooleanUtil.toPropertyValue(true))) {
-					XMITaggedValue tmp = new XMITaggedValue(
+					XMITaggedValue nonAtomic = new XMITaggedValue(
 						myWriter, myID, XMIPropertySet.MSG_NONATOMIC, "15");
-					XMI11Export.addTaggedValue(tmp);
+					XMI11Export.addTaggedValue(nonAtomic);
 				}
 			}
 		}
