@@ -73,9 +73,9 @@ namespace Elrevia.Vcl
 			default:
 			{
 				string text = Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Vcl.Units.DBConsts), "Elrevia.Vcl.DBConsts:SExprBadField");
-				object[] array = new object[1];
-				array[0] = fieldByName.FieldName;
-				Db.DatabaseErrorFmt(text, array, null);
+				object[] args = new object[1];
+				args[0] = fieldByName.FieldName;
+				Db.DatabaseErrorFmt(text, args, null);
 				break;
 			}
 			}
@@ -672,10 +672,10 @@ namespace Elrevia.Vcl
 					high++;
 					do
 					{
-						TField tField2 = FDataSet.Fields[index];
-						if (Elrevia.Vcl.Units.DBCommon.GetFieldInfo(tField2.Origin, ref AFieldInfo) && SysUtils.AnsiCompareStr(Name, AFieldInfo.OriginalFieldName) == 0)
+						TField candidate = FDataSet.Fields[index];
+						if (Elrevia.Vcl.Units.DBCommon.GetFieldInfo(candidate.Origin, ref AFieldInfo) && SysUtils.AnsiCompareStr(Name, AFieldInfo.OriginalFieldName) == 0)
 						{
-							tField = tField2;
+							tField = candidate;
 							return tField;
 						}
 						index++;

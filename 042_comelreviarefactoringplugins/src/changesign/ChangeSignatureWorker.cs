@@ -102,15 +102,15 @@ namespace com.elrevia.refactoring.plugins.changesign {
 					if (r is SciReferenceExpression && opsToChange.contains(e)) {
 						SciReferenceExpression re = (SciReferenceExpression) r;
 						// is
-						SciExpression p = re.Parent;
-						if (p is SciFunctionCallExpression) {
+						SciExpression parent = re.Parent;
+						if (parent is SciFunctionCallExpression) {
 							// new
-							SciExpression p2 = p.Parent;
-							if (p2 is SciNewExpression) {
-								SciElement e2 = ((SciNewExpression) p2).Type.ReferencedElement;
+							SciExpression newExpression = parent.Parent;
+							if (newExpression is SciNewExpression) {
+								SciElement createdType = ((SciNewExpression) newExpression).Type.ReferencedElement;
 								// is delegate
-								if (e2.Kind == SciElementKind.DELEGATE) {
-									list.Add(p2);
+								if (createdType.Kind == SciElementKind.DELEGATE) {
+									list.Add(newExpression);
 								}
 							}
 						}
@@ -586,10 +586,10 @@ namespace com.elrevia.refactoring.plugins.changesign {
 					ExprInfo info = exprInfos[i];
 					if (info.Expression != null) {
 						SciTextPositions pos = info.Expression.Positions;
-						SciTextPositions pos2 = fcc.OldPositions;
+						SciTextPositions callPositions = fcc.OldPositions;
 						// The nested call is given to the one argument whose text fully contains
 						// it. If no argument contains it, it is dropped here.
-						if (pos.StartOffset <= pos2.StartOffset && pos.EndOffset >= pos2.EndOffset) {
+						if (pos.StartOffset <= callPositions.StartOffset && pos.EndOffset >= callPositions.EndOffset) {
 							info.adjust(fcc);
 							return;
 						}
@@ -782,9 +782,9 @@ namespace com.elrevia.refactoring.plugins.changesign {
 				MutablePreviewNode delegateNode = new MutablePreviewNode(I18n.getInstance()
 						.loadString("ChangeSignature.Delegates.BranchPreviewNode"),
 						NodeKind.WARNING);
-				PreviewTreeBuilder b = new PreviewTreeBuilder(delegateNode);
-				foreach (SciObject o in delegates) {
-					b.addNode(o);
+				PreviewTreeBuilder delegateBuilder = new PreviewTreeBuilder(delegateNode);
+				foreach (SciObject usedDelegate in delegates) {
+					delegateBuilder.addNode(usedDelegate);
 				}
 				// The delegate warnings go first in the preview, at index 0.
 				root.addChild(delegateNode, 0);
@@ -852,15 +852,15 @@ namespace com.elrevia.refactoring.plugins.changesign {
 		}
 
 		internal virtual string getDefaultConstantOfType(string type) {
-			bool array = LanguageHelper.isArrayType(type);
+			bool isArray = LanguageHelper.isArrayType(type);
 			type = LanguageHelper.stripTypeModifiers(LanguageHelper.stripArrayChars(type));
 			SciClass cls = typeNameResolver.resolveName(type);
 			if (cls == null) {
-				return LanguageHelper.getDefaultConstantOfType(type, Project, type, array);
+				return LanguageHelper.getDefaultConstantOfType(type, Project, type, isArray);
 			}
 			else {
 				return LanguageHelper.getDefaultConstantOfType(
-						cls.QualifiedName, Project, type, array);
+						cls.QualifiedName, Project, type, isArray);
 			}
 		}
 
