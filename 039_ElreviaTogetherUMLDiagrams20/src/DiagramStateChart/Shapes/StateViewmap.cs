@@ -189,27 +189,27 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes {
 	public override bool addDiagramElement(IDiagramElement diagel) {
 			// Only regions, entry/exit pseudostates, connection point references and links are
 			// handled here. Other pseudostate kinds return false and do not reach the base class.
-			bool b = false;
+			bool added = false;
 			string metaclass = diagel.getMetaclass();
 			if ("Region20".Equals(metaclass)) {
 				((ShapeContainer)myRegionBox).DefaultContainer.add(diagel, new StackLayout.Constraints(StackLayout.Constraints.USEEXTRASPACE));
-				b = true;
+				added = true;
 			} else if ("PseudoState20".Equals(metaclass)) {
 				string kind = ((PropertyMap)diagel.ElementEntity).getPropertyValue("@$kind");
 				if ("entryPoint".Equals(kind) || "exitPoint".Equals(kind)) {
 					myEntryExitPointContainer.add(diagel);
-					b = true;
+					added = true;
 				}
 			} else if ("ConnectionPointReference".Equals(metaclass)) {
 				myEntryExitPointContainer.add(diagel);
-				b = true;
+				added = true;
 			} else if ("TransitionLink20".Equals(metaclass)) {
 				myLinkContainer.add(diagel);
-				b = true;
+				added = true;
 			} else {
-				b = base.addDiagramElement(diagel);
+				added = base.addDiagramElement(diagel);
 			}
-			return b;
+			return added;
 		}
 		
 		/// <summary>
@@ -222,21 +222,21 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes {
 		public override bool removeDiagramElement(IDiagramElement diagel) {
 			// A region or pseudostate that this shape's containers do not hold returns false from
 			// remove, so the base class gets a second try.
-			bool b = false;
+			bool removed = false;
 			string metaclass = diagel.getMetaclass();
 			if ("Region20".Equals(metaclass)) {
-				b = ((ShapeContainer)myRegionBox).DefaultContainer.remove(diagel);
+				removed = ((ShapeContainer)myRegionBox).DefaultContainer.remove(diagel);
 			} else if ("PseudoState20".Equals(metaclass)) {
-				b = myEntryExitPointContainer.remove(diagel);
+				removed = myEntryExitPointContainer.remove(diagel);
 			} else if ("ConnectionPointReference".Equals(metaclass)) {
-				b = myEntryExitPointContainer.remove(diagel);
+				removed = myEntryExitPointContainer.remove(diagel);
 			} else if ("TransitionLink20".Equals(metaclass)) {
-				b = myLinkContainer.remove(diagel);
+				removed = myLinkContainer.remove(diagel);
 			}
-			if (!b) {
-				b = base.removeDiagramElement(diagel);
+			if (!removed) {
+				removed = base.removeDiagramElement(diagel);
 			}
-			return b;
+			return removed;
 		}
 
 
