@@ -79,16 +79,16 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
         {
             // An empty result from validateColorString means the text is not a colour, and the
             // setter then refuses it without consulting the base check.
-            bool temp = ColorUtils.validateColorString(propValue).Length != 0;
+            bool canSet = ColorUtils.validateColorString(propValue).Length != 0;
 
-            if (temp)
+            if (canSet)
             {
                 // The base check is passed PropertyName, the name given in the constructor, and
                 // not the propName argument.
-                temp = base.CanSetValue(element, PropertyName, propValue, templates);
+                canSet = base.CanSetValue(element, PropertyName, propValue, templates);
             }
 
-            return temp;
+            return canSet;
         }
 
         /// <summary>
