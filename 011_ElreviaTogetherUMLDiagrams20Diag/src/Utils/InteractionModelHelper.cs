@@ -1174,7 +1174,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
                 Entity frame = GetFrameForMountingRegion(parentInvocationMountReg);
                 if (!IsFrameTiedTo(frame, lifelineDest))
                 {
-                    Entity temp = null;
+                    Entity anchor = null;
                     bool calculateBefore = true;
 
                     // Uses the "anchorBefore" object when present, otherwise "anchorAfter" with
@@ -1182,14 +1182,14 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
                     // anchor.
                     if (destTemplate != null)
                     {
-                        temp = destTemplate.getObjectPropertyValue("anchorBefore") as Entity;
-                        if (temp == null)
+                        anchor = destTemplate.getObjectPropertyValue("anchorBefore") as Entity;
+                        if (anchor == null)
                         {
-                            temp = destTemplate.getObjectPropertyValue("anchorAfter") as Entity;
+                            anchor = destTemplate.getObjectPropertyValue("anchorAfter") as Entity;
                             calculateBefore = false;
                         }
                     }
-                    lifelineSource = TieFrame(frame, lifelineSource, temp as Entity, calculateBefore, true);
+                    lifelineSource = TieFrame(frame, lifelineSource, anchor as Entity, calculateBefore, true);
                 }
                 else
                 {
@@ -2429,8 +2429,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
         public static bool IsUIN(string someString)
         {
             if (someString == null) { return false; }
-            string tmp = UinHelper.getUid(someString);
-            return (!tmp.Equals(someString));
+            string uid = UinHelper.getUid(someString);
+            return (!uid.Equals(someString));
         }
 
         //-------------------------------
