@@ -82,9 +82,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
 		}
 
 		internal static IList ParseStatesRegions(Entity stateInvariant, String statesRegionsQNames,
-																	ref String abracadabra)
+																	ref String unresolvedNames)
 		{
-			System.Text.StringBuilder tmp = new System.Text.StringBuilder();
+			System.Text.StringBuilder unresolvedText = new System.Text.StringBuilder();
 			IList statesRegions = new ArrayList();
 
 			if(statesRegionsQNames != null)
@@ -119,20 +119,20 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
 						// Unresolved names are kept in their raw form, joined by ", ", and handed
 						// back through the ref parameter.
 						name = regions[i].Trim(new char[]{' ', '\''});
-						if(tmp.Length != 0)
+						if(unresolvedText.Length != 0)
 						{
-							tmp.Append(", ");
+							unresolvedText.Append(", ");
 						}
 
-						tmp.Append(name);
+						unresolvedText.Append(name);
 					}
 				}
 			}
-			abracadabra = tmp.ToString();
+			unresolvedNames = unresolvedText.ToString();
 			// The ref value is null rather than empty when every name resolved.
-			if(abracadabra.Length == 0)
+			if(unresolvedNames.Length == 0)
 			{
-				abracadabra = null;
+				unresolvedNames = null;
 			}
             
 			return statesRegions;
@@ -142,7 +142,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
 		/// This method is used when state invariant diagram has new states/regions associated and has to save them.
 		/// </summary>
 		internal static String GetStatesRegionsPropertyString(IList statesRegions,
-																	String abracadabra)
+																	String unresolvedNames)
 		{
 			String result = null;
 
@@ -168,7 +168,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
 
 			// Unresolved text is appended in single quotes, e.g. "S1::A, 'X, Y'", which the ref
 			// overload strips when parsing again.
-			if(abracadabra != null && abracadabra.Trim().Length > 0)
+			if(unresolvedNames != null && unresolvedNames.Trim().Length > 0)
 			{
 				System.Text.StringBuilder builder = new System.Text.StringBuilder(result);
 				if(result != null)
@@ -176,7 +176,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
 					builder.Append(", ");
 				}
 
-				builder.Append('\'').Append(abracadabra ).Append('\'');
+				builder.Append('\'').Append(unresolvedNames ).Append('\'');
 				result = builder.ToString();
 			}
 		
