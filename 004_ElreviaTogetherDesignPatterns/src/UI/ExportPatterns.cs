@@ -87,10 +87,10 @@ namespace Elrevia.Together.DesignPatterns.UI {
                 doc.Root.Clear();
                 doc.Root.SetAttribute("version", Gate.FolderGate.GetInstance().GetVersion());
                 ArrayList nodes = new ArrayList();
-                IPatternShortcutItem temp = From.Parent;
-                while (temp != null) {
-                    nodes.Add(temp);
-                    temp = temp.Parent;
+                IPatternShortcutItem ancestor = From.Parent;
+                while (ancestor != null) {
+                    nodes.Add(ancestor);
+                    ancestor = ancestor.Parent;
                 }
 
                 EUTil.XDocNode root = doc.Root;
