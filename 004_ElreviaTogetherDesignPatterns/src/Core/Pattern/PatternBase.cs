@@ -107,8 +107,8 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
                 strContainerLanguage = "," + ((PropertyMap)Container).getPropertyValue("$language").ToLower() + ",";
                 // Semicolons become commas, so either may separate languages. For example,
                 // "Java;C#" gives ",java,c#," and contains ",c#," but not ",c,".
-                String temp = ("," + Header.GetProperty("language").ToLower().Replace(';', ',')) + ",";
-                if (!temp.Contains(strContainerLanguage))
+                String headerLanguages = ("," + Header.GetProperty("language").ToLower().Replace(';', ',')) + ",";
+                if (!headerLanguages.Contains(strContainerLanguage))
                 {
                     AddError(TempletErrorType.Compiler, DPResources.GetString("LanguageNotSupported", ((PropertyMap)Container).getPropertyValue("$language")), "");                    
                     return false;
