@@ -133,9 +133,9 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.UI
             SciClass containingClass = sciClass.ContainingClass;
             while (containingClass != null)
             {
-                SciTemplate temp = containingClass as SciTemplate;
-                if (temp != null &&
-                    EnumerableToArray<SCI.SciTemplateNonSpecializedParameter>(temp.TemplateParameterList.Parameters).Count > 0)
+                SciTemplate containingTemplate = containingClass as SciTemplate;
+                if (containingTemplate != null &&
+                    EnumerableToArray<SCI.SciTemplateNonSpecializedParameter>(containingTemplate.TemplateParameterList.Parameters).Count > 0)
                 {
                     throw new System.ArgumentException("Choosing an inner class of a generic class is not supported.");
                 }
