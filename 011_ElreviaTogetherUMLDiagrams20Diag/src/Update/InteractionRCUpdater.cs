@@ -17,14 +17,14 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Update
     public override EntityEnumeration getChildReferenceEntities(ReferenceCollection refColl)
     {
       // this method MUST return a NEW list
-      ArrayList tmpResult = new ArrayList();
+      ArrayList result = new ArrayList();
 
-      Entity tmpInteraction = InteractionModelHelper.GetInteraction(refColl);
-      if (tmpInteraction != null)
-        tmpResult.Add(tmpInteraction);
+      Entity interaction = InteractionModelHelper.GetInteraction(refColl);
+      if (interaction != null)
+        result.Add(interaction);
 
       // The list is built fresh on every call, as the comment above requires.
-      return EnumerationConverter.CreateEntityEnumeration(tmpResult);
+      return EnumerationConverter.CreateEntityEnumeration(result);
     }
   }
 }
