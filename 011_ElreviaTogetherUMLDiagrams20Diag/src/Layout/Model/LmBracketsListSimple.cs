@@ -26,13 +26,13 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model
       {
         throw new System.Exception("Wrong number of elements to replace");
       }
-      IList tmpList = new ArrayList(myList.Count);
+      IList reordered = new ArrayList(myList.Count);
       foreach (int i in oldIndexList)
       {
-        tmpList.Add(myList[i]);
+        reordered.Add(myList[i]);
       }
       myList.Clear();
-      myList.AddRange(tmpList);
+      myList.AddRange(reordered);
     }
 
     public void Add(LMLifeLineBracket lifeLineBracket)
