@@ -954,16 +954,16 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Model
             {
                 if (!lifeLineBracket.getChildBracketsList().isEmpty())
                 {
-                    ArrayList a = new ArrayList();
+                    ArrayList childBrackets = new ArrayList();
 
                     IEnumerator ie = lifeLineBracket.getChildBracketsList().GetEnumerator();
                     while (ie.MoveNext())
                     {
-                        Object o = (Object)ie.Current;
-                        a.Add(o);
+                        Object child = (Object)ie.Current;
+                        childBrackets.Add(child);
                     }
 
-                    IEnumerator iter = a.GetEnumerator();
+                    IEnumerator iter = childBrackets.GetEnumerator();
                     while (iter.MoveNext())
                     {
                         LMLifeLineBracket childBracket = (LMLifeLineBracket)iter.Current;
