@@ -74,9 +74,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils.Anchor
         /// </summary>
         public int getLifelineIndex(Entity lifelineEntity)
         {
-            Object obj = myLifelineEntity2Index[lifelineEntity];
-            if (obj == null) return -1;
-            return (int)obj;
+            Object index = myLifelineEntity2Index[lifelineEntity];
+            if (index == null) return -1;
+            return (int)index;
         }
 
         /// <summary>
