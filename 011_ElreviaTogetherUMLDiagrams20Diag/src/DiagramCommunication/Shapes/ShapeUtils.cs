@@ -24,11 +24,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication
             directionPoints(link, ref sp0, ref sp1);
             double angle = getDirection(sp0, sp1);
             foreach ( KeyValuePair<IDiagramElement, bool> kv in messages) {
-                object o = kv.Key;
+                object messageElement = kv.Key;
                 bool forward = kv.Value;
                 // Each key is cast without a check, so every key in the list must be a
                 // CMessageShape or the call below fails.
-                CMessageShape msg = o as CMessageShape;
+                CMessageShape msg = messageElement as CMessageShape;
                 if (forward) {
                 	msg.setDirection(angle, fireChanged);
                 } else {
