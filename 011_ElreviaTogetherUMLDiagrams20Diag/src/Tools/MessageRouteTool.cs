@@ -23,20 +23,20 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
 
     protected override void routeLink()
     {
-      Reference tmpLinkRef = ((IDiagramElement)(myDiagramLink)).ElementReference;
-      ICopyHelper copyHelp = tmpLinkRef.getModel().getCopyHelper();
+      Reference linkRef = ((IDiagramElement)(myDiagramLink)).ElementReference;
+      ICopyHelper copyHelp = linkRef.getModel().getCopyHelper();
 
       // myChangeDest picks which end is moved: the destination end or the source end.
-      Reference tmpMoved = (myChangeDest) ? (Reference)tmpLinkRef.Destination : (Reference)tmpLinkRef.Source;
-      Reference tmpDestination = this.NewNode.ElementReference;
+      Reference movedEnd = (myChangeDest) ? (Reference)linkRef.Destination : (Reference)linkRef.Source;
+      Reference destination = this.NewNode.ElementReference;
 
-      Entity template = tmpLinkRef.getModel().createEntityTemplate();
+      Entity template = linkRef.getModel().createEntityTemplate();
       // The new node's reference becomes the parent reference of the moved end on the diagram.
-      template.setObjectPropertyValue("ParentReference", tmpDestination);
+      template.setObjectPropertyValue("ParentReference", destination);
 
       // Runs through the command processor so the reroute can be undone.
       CommandProcessorAccess.CommandProcessor.ExecuteUndoableCommand(
-          new MessageRouteCommand(tmpMoved, this.NewNode.ElementEntity, template));
+          new MessageRouteCommand(movedEnd, this.NewNode.ElementEntity, template));
     }
 
     /// <summary>
@@ -45,26 +45,26 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
     /// </summary>
     protected override bool canRouteLink(IDiagramElement node)
     {
-      Reference tmpLinkRef = ((IDiagramElement)(this.myDiagramLink)).ElementReference;
-      Entity tmpDestination = node.ElementEntity;
-      ICopyHelper copyHelp = tmpLinkRef.getModel().getCopyHelper();
+      Reference linkRef = ((IDiagramElement)(this.myDiagramLink)).ElementReference;
+      Entity destination = node.ElementEntity;
+      ICopyHelper copyHelp = linkRef.getModel().getCopyHelper();
 
-      Reference tmpMoved = (myChangeDest) ? (Reference)tmpLinkRef.Destination : (Reference)tmpLinkRef.Source;
-      Reference tmpDestRef = node.ElementReference;
-
-
-      Entity template = tmpLinkRef.getModel().createEntityTemplate();
-      template.setObjectPropertyValue("ParentReference", tmpDestRef);
+      Reference movedEnd = (myChangeDest) ? (Reference)linkRef.Destination : (Reference)linkRef.Source;
+      Reference destRef = node.ElementReference;
 
 
-      bool tmpCanMove = false;
+      Entity template = linkRef.getModel().createEntityTemplate();
+      template.setObjectPropertyValue("ParentReference", destRef);
+
+
+      bool canMove = false;
       try
       {
-        tmpCanMove = copyHelp.CanMoveTo(new Element[] { tmpMoved }, tmpDestination, template);
+        canMove = copyHelp.CanMoveTo(new Element[] { movedEnd }, destination, template);
       }
       catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) { }
 
-      return tmpCanMove;
+      return canMove;
     }
   }
 
