@@ -11,22 +11,22 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
 		/// start or end of the string is used.
 		/// </summary>
 		static string cutHtml(string html) {
-			int index1 = html.ToUpper().IndexOf("<HTML>");
-			int index2 = html.ToUpper().IndexOf("</HTML>");
+			int start = html.ToUpper().IndexOf("<HTML>");
+			int end = html.ToUpper().IndexOf("</HTML>");
 
-			if (index1 < 0) {
-				index1 = 0;
+			if (start < 0) {
+				start = 0;
 			} else {
 				// Skips past the 6 characters of the opening tag, for example "<html>abc" gives
 				// index 6.
-				index1 = index1 + 6; // length of "<html>"
+				start = start + 6; // length of "<html>"
 			}
 
-			if (index2 < 0) {
-				index2 = html.Length;
+			if (end < 0) {
+				end = html.Length;
 			}
 
-			html = html.Substring(index1, index2 - index1);
+			html = html.Substring(start, end - start);
 			// Replaces the literal two characters backslash and n, not a real newline, with a
 			// paragraph tag.
 			html = html.Replace("\\n", "<p> "); // for new lines  
