@@ -96,13 +96,13 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
       bool isBefore = true;
       Entity tmpSrcAnch = InteractionToolsHelper.GetAnchor(this.SourceNode.ElementEntity, tmpDiagram, base.Diagram, this.SourcePoint.Y, ref isBefore);
 
-      bool isBefore2 = true;
-      Entity tmpDestAnch = InteractionToolsHelper.GetAnchor(destination.ElementEntity, tmpDiagram, base.Diagram, atPoint.Y, ref isBefore2);
+      bool isDestBefore = true;
+      Entity tmpDestAnch = InteractionToolsHelper.GetAnchor(destination.ElementEntity, tmpDiagram, base.Diagram, atPoint.Y, ref isDestBefore);
 
       // The third argument is !isBefore, meaning the target goes after its anchor.
       CreateTarget tmpSource = new CreateTarget(this.SourceNode.ElementEntity, tmpSrcAnch, !isBefore);
 
-      CreateTarget tmpCreateDest = new CreateTarget(destination.ElementEntity, tmpDestAnch, !isBefore2);
+      CreateTarget tmpCreateDest = new CreateTarget(destination.ElementEntity, tmpDestAnch, !isDestBefore);
       AnchorProcessorInput tmpInput = new AnchorProcessorInput(tmpInteraction, null);
 
       // Returns one range for each lifeline, in the same order as getLifeLinesEntities, so the
