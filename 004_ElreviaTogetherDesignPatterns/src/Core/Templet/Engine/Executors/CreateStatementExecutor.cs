@@ -664,7 +664,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
         methodParams = "#" + Elrevia.Together.DesignPatterns.Model.Utils.ParametersUtil.ParametersTypeList(parent, param, true);
       }
 
-      ArrayList v = new ArrayList();
+      ArrayList siblingNames = new ArrayList();
       foreach (OpenAPI3.Model.Elements.Entity child in new Together.DesignPatterns.InternalAPI.Utils.EntityEnumerationAdapter(parent.childEntities())) {
         if (m_sShapeType.Equals(child.getPropertyValue("$registrationClass"))) {
           string childName = child.getPropertyValue("$name");
@@ -673,16 +673,16 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
               string childParam = child.getPropertyValue("$Params");
               childName = childName + "#" + Elrevia.Together.DesignPatterns.Model.Utils.ParametersUtil.ParametersTypeList(child, childParam, true);
             }
-            v.Add(childName);
+            siblingNames.Add(childName);
           }
         }
       }
 
       if (methodParams == null) {
-        if (!v.Contains(name)) {
+        if (!siblingNames.Contains(name)) {
           return name;
         }
-      } else if (!v.Contains(name + methodParams)) {
+      } else if (!siblingNames.Contains(name + methodParams)) {
         return name;
       }
 
@@ -696,10 +696,10 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
         name = nameStart + loopCount;
 
         if (methodParams == null) {
-          if (!v.Contains(name)) {
+          if (!siblingNames.Contains(name)) {
             return name;
           }
-        } else if (!v.Contains(name + methodParams)) {
+        } else if (!siblingNames.Contains(name + methodParams)) {
           return name;
         }
 
