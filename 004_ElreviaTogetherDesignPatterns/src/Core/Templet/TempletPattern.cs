@@ -422,13 +422,13 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet {
 		/// ID does not resolve; a non-int value throws.
 		/// </summary>
 		private OpenAPI3.Model.Elements.Entity GetEntity(string id) {
-			object e = m_htProperties[id];
+			object idValue = m_htProperties[id];
 
-			if (e == null) {
+			if (idValue == null) {
 				return null;
 			}
 
-			int entityId = (int)e;
+			int entityId = (int)idValue;
 			OpenAPI3.Model.Elements.Entity entity = OpenAPI3.Model.Elements.ModelAccess.getInstance().findElement(entityId) as OpenAPI3.Model.Elements.Entity;
 			return entity;
 		}
