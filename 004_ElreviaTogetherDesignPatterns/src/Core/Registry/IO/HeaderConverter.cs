@@ -57,40 +57,40 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry.IO
         
         private void convet1to2()
         {
-            XDocNode n = null;
-            n = headerNodes["language"] as XDocNode;
+            XDocNode node = null;
+            node = headerNodes["language"] as XDocNode;
             {
-                if(n != null)
+                if(node != null)
                 {
-                    string v = n.GetAttribute("value");
-                    if("C#".Equals(v))
+                    string language = node.GetAttribute("value");
+                    if("C#".Equals(language))
                     {
-                        n.SetAttribute("value", "csharp");
+                        node.SetAttribute("value", "csharp");
                     }
                 }
             }
-            n = headerNodes["diagrams"] as XDocNode;
-            if(n != null)
+            node = headerNodes["diagrams"] as XDocNode;
+            if(node != null)
             {
-                string value = n.GetAttribute("value");
+                string value = node.GetAttribute("value");
                 if((value != null) && (value.IndexOf("Class Diagram") >= 0))
                 {
-                    n = headerNodes["containerMetaclasses"] as XDocNode;
-                    if(n != null)
+                    node = headerNodes["containerMetaclasses"] as XDocNode;
+                    if(node != null)
                     {
-                        value = n.GetAttribute("value");
+                        value = node.GetAttribute("value");
                         if((value == null) || (value.Length == 0))
                         {
                             // Class-diagram patterns without containers get "Project,Package",
                             // which the next step maps to template names.
-                            n.SetAttribute("value", "Project,Package");
+                            node.SetAttribute("value", "Project,Package");
                         }
                     }
                     else
                     {
-                        n = headerNode.AddNode("containerMetaclasses");
-                        n.SetAttribute("value", "Project,Package");
-                        headerNodes["containerMetaclasses"] = n;
+                        node = headerNode.AddNode("containerMetaclasses");
+                        node.SetAttribute("value", "Project,Package");
+                        headerNodes["containerMetaclasses"] = node;
                     }
                 }
             }
@@ -98,66 +98,66 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry.IO
         
         private void convetTrinityTo3()
         {
-            XDocNode n = null;
-            n = headerNodes["upid"] as XDocNode;
-            if (n == null)
+            XDocNode node = null;
+            node = headerNodes["upid"] as XDocNode;
+            if (node == null)
             {
                 return;
             }
-            string value = n.GetAttribute("value");
+            string value = node.GetAttribute("value");
             // A upid already starting with "{" marks an upgraded header, so nothing is changed.
             if( value == null || value.StartsWith("{") ) {
                 return;
             }
-            string m;
-            n = headerNodes["diagrams"] as XDocNode;
-            if(n != null)
+            string attrValue;
+            node = headerNodes["diagrams"] as XDocNode;
+            if(node != null)
             {
-                m = n.GetAttribute("value");
-                if(m != null)
+                attrValue = node.GetAttribute("value");
+                if(attrValue != null)
                 {
-                    n.SetAttribute("value", transformMetaclass(m));
+                    node.SetAttribute("value", transformMetaclass(attrValue));
                 }
             }
-            n = headerNodes["containerMetaclasses"] as XDocNode;
-            if(n != null)
+            node = headerNodes["containerMetaclasses"] as XDocNode;
+            if(node != null)
             {
-                m = n.GetAttribute("value");
-                if(m != null)
+                attrValue = node.GetAttribute("value");
+                if(attrValue != null)
                 {
-                    n.SetAttribute("value", transformMetaclass(m));
+                    node.SetAttribute("value", transformMetaclass(attrValue));
                 }
             }
-            n = headerNodes["createdMetaclasses"] as XDocNode;
-            if(n != null)
+            node = headerNodes["createdMetaclasses"] as XDocNode;
+            if(node != null)
             {
-                m = n.GetAttribute("value");
-                if(m != null)
+                attrValue = node.GetAttribute("value");
+                if(attrValue != null)
                 {
-                    n.SetAttribute("value", transformMetaclass(m));
+                    node.SetAttribute("value", transformMetaclass(attrValue));
                 }
             }
-            n = headerNodes["parent-upid"] as XDocNode;
+            node = headerNodes["parent-upid"] as XDocNode;
             // A pattern with a parent is disabled by default unless it states "enabled" itself.
-            if((n != null) && (headerNodes["enabled"] == null))
+            if((node != null) && (headerNodes["enabled"] == null))
             {
                 headerNode.AddNode("enabled").SetAttribute("value", "n");
             }
-            if((n != null) && (headerNodes["containerMetaclasses"] != null))
+            if((node != null) && (headerNodes["containerMetaclasses"] != null))
             {
-                n = headerNodes["containerMetaclasses"] as XDocNode;
+                node = headerNodes["containerMetaclasses"] as XDocNode;
                 // Child patterns may only be placed inside a Pattern, whatever containers were
                 // listed.
-                n.SetAttribute("value", transformMetaclass("Pattern"));
+                node.SetAttribute("value", transformMetaclass("Pattern"));
             }
-            n = headerNodes["language"] as XDocNode;
-            if(n != null)
+            node = headerNodes["language"] as XDocNode;
+            if(node != null)
             {
-                m = n.GetAttribute("value");
-                if("design".Equals(m))
+                attrValue = node.GetAttribute("value");
+                if("design".Equals(attrValue))
                 {
                     // The "design" language turns into an empty value.
-                    n.SetAttribute("value", "");
+                    node.SetAttribute("value", "");
                 }
             }
         }
@@ -172,20 +172,20 @@ namespace Elrevia.Together.DesignPatterns.Core.Registry.IO
             string[] names = metaclasses.Split(new char[]{',', ';'});
             for(int i = 0; i < names.Length; ++i)
             {
-                string n = names[i].Trim();
-                if(n.Length > 0)
+                string name = names[i].Trim();
+                if(name.Length > 0)
                 {
                     if(sb.Length > 0)
                     {
                         sb.Append(',');
                     }
-                    if(ourMetaclasses.ContainsKey(n))
+                    if(ourMetaclasses.ContainsKey(name))
                     {
-                        sb.Append(ourMetaclasses[n].ToString());
+                        sb.Append(ourMetaclasses[name].ToString());
                     }
                     else
                     {
-                        sb.Append(n);
+                        sb.Append(name);
                     }
                 }
             }
