@@ -40,41 +40,41 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.Shapes
 			IResProvider provider = ResourcesAccess.ResManager.CallerResourceProvider();
 
 			// attributes
-			CompartmentShape s1 = new CompartmentShape(this, "Attribute");
-			((TextShape)s1.Header).Text = provider.GetString("ClassShape20.Attributes");
-			s1.setActionHandle("$create_attribute_20", CompartmentContainerTopShape.GetAddToCompImage());
-			DefaultContainer.add(s1);
+			CompartmentShape attributesCompartment = new CompartmentShape(this, "Attribute");
+			((TextShape)attributesCompartment.Header).Text = provider.GetString("ClassShape20.Attributes");
+			attributesCompartment.setActionHandle("$create_attribute_20", CompartmentContainerTopShape.GetAddToCompImage());
+			DefaultContainer.add(attributesCompartment);
 
 			// operations and constructors
-			CompartmentShape s2 = new CompartmentShape(this, "Operation");
-			((TextShape)s2.Header).Text = provider.GetString("ClassShape20.Operations");
-			s2.setActionHandle("$create_operation_20", CompartmentContainerTopShape.GetAddToCompImage());
-			DefaultContainer.add(s2);
+			CompartmentShape operationsCompartment = new CompartmentShape(this, "Operation");
+			((TextShape)operationsCompartment.Header).Text = provider.GetString("ClassShape20.Operations");
+			operationsCompartment.setActionHandle("$create_operation_20", CompartmentContainerTopShape.GetAddToCompImage());
+			DefaultContainer.add(operationsCompartment);
 
 			// inner classes, enumeration and data type
-			CompartmentShape s3 = new CompartmentShape(this, "Class");
-			((TextShape)s3.Header).Text = provider.GetString("ClassShape20.Classifiers");
-			s3.setActionHandle("$create_class_20", CompartmentContainerTopShape.GetAddToCompImage());
-			DefaultContainer.add(s3);
+			CompartmentShape classifiersCompartment = new CompartmentShape(this, "Class");
+			((TextShape)classifiersCompartment.Header).Text = provider.GetString("ClassShape20.Classifiers");
+			classifiersCompartment.setActionHandle("$create_class_20", CompartmentContainerTopShape.GetAddToCompImage());
+			DefaultContainer.add(classifiersCompartment);
 
 			// inner interfaces
-			CompartmentShape s4 = new CompartmentShape(this, "Interface");
-			((TextShape)s4.Header).Text = provider.GetString("ClassShape20.Interfaces");
-			s4.setActionHandle("$create_interface_20", CompartmentContainerTopShape.GetAddToCompImage());
-			DefaultContainer.add(s4);
+			CompartmentShape interfacesCompartment = new CompartmentShape(this, "Interface");
+			((TextShape)interfacesCompartment.Header).Text = provider.GetString("ClassShape20.Interfaces");
+			interfacesCompartment.setActionHandle("$create_interface_20", CompartmentContainerTopShape.GetAddToCompImage());
+			DefaultContainer.add(interfacesCompartment);
 
 			// One compartment can hold several metaclasses: constructors share the operations
 			// list, and association classes, enumerations, data types and interactions share the
 			// classifiers list.
-			registerCompartment(s1, "rc:design:Attribute20");
-			registerCompartment(s2, "rc:design:Operation20");
-			registerCompartment(s2, "rc:design:Constructor20");
-			registerCompartment(s3, "rc:design:Class20");
-			registerCompartment(s3, "rc:design:AssociationClass20");
-			registerCompartment(s3, "Enumeration");
-			registerCompartment(s3, "DataType");
-			registerCompartment(s3, "SD20_Interaction");
-			registerCompartment(s4, "rc:design:Interface20");
+			registerCompartment(attributesCompartment, "rc:design:Attribute20");
+			registerCompartment(operationsCompartment, "rc:design:Operation20");
+			registerCompartment(operationsCompartment, "rc:design:Constructor20");
+			registerCompartment(classifiersCompartment, "rc:design:Class20");
+			registerCompartment(classifiersCompartment, "rc:design:AssociationClass20");
+			registerCompartment(classifiersCompartment, "Enumeration");
+			registerCompartment(classifiersCompartment, "DataType");
+			registerCompartment(classifiersCompartment, "SD20_Interaction");
+			registerCompartment(interfacesCompartment, "rc:design:Interface20");
 		}
 
 		/// <summary>
