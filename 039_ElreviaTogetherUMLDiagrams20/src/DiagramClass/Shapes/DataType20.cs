@@ -41,21 +41,21 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.Shapes
 			IResProvider provider = ResourcesAccess.ResManager.CallerResourceProvider();
 
 			// attributes
-			CompartmentShape s1 = new CompartmentShape(this, "Attribute");
-			((TextShape)s1.Header).Text = provider.GetString("ClassShape20.Attributes");
-			s1.setActionHandle("$create_attribute_20", CompartmentContainerTopShape.GetAddToCompImage());
-			DefaultContainer.add(s1);
+			CompartmentShape attributesCompartment = new CompartmentShape(this, "Attribute");
+			((TextShape)attributesCompartment.Header).Text = provider.GetString("ClassShape20.Attributes");
+			attributesCompartment.setActionHandle("$create_attribute_20", CompartmentContainerTopShape.GetAddToCompImage());
+			DefaultContainer.add(attributesCompartment);
 
 			// operations and constructors
-			CompartmentShape s2 = new CompartmentShape(this, "Operation");
-			((TextShape)s2.Header).Text = provider.GetString("ClassShape20.Operations");
-			s2.setActionHandle("$create_operation_20", CompartmentContainerTopShape.GetAddToCompImage());
-			DefaultContainer.add(s2);
+			CompartmentShape operationsCompartment = new CompartmentShape(this, "Operation");
+			((TextShape)operationsCompartment.Header).Text = provider.GetString("ClassShape20.Operations");
+			operationsCompartment.setActionHandle("$create_operation_20", CompartmentContainerTopShape.GetAddToCompImage());
+			DefaultContainer.add(operationsCompartment);
 
 			// Constructors are listed in the operations compartment together with operations.
-			registerCompartment(s1, "rc:design:Attribute20");
-			registerCompartment(s2, "rc:design:Operation20");
-			registerCompartment(s2, "rc:design:Constructor20");
+			registerCompartment(attributesCompartment, "rc:design:Attribute20");
+			registerCompartment(operationsCompartment, "rc:design:Operation20");
+			registerCompartment(operationsCompartment, "rc:design:Constructor20");
 		}
 	}
 }
