@@ -45,24 +45,24 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.Shapes
 
 			interfaceMark.Text = "<<" + provider.GetString("ClassShape20.InterfaceMark") + ">>";
 			// operations and constructors
-			CompartmentShape s = new CompartmentShape(this, "Operation");
-			((TextShape)s.Header).Text = provider.GetString("ClassShape20.Operations");
+			CompartmentShape operationsCompartment = new CompartmentShape(this, "Operation");
+			((TextShape)operationsCompartment.Header).Text = provider.GetString("ClassShape20.Operations");
 			// The classifiers compartment below gets no add button, unlike the attributes and
 			// operations compartments.
-			s.setActionHandle("$create_operation_20", CompartmentContainerTopShape.GetAddToCompImage());
+			operationsCompartment.setActionHandle("$create_operation_20", CompartmentContainerTopShape.GetAddToCompImage());
 			// attributes
-			CompartmentShape s2 = new CompartmentShape(this, "Attribute");
-			((TextShape)s2.Header).Text = provider.GetString("ClassShape20.Attributes");
-			s2.setActionHandle("$create_attribute_20", CompartmentContainerTopShape.GetAddToCompImage());
+			CompartmentShape attributesCompartment = new CompartmentShape(this, "Attribute");
+			((TextShape)attributesCompartment.Header).Text = provider.GetString("ClassShape20.Attributes");
+			attributesCompartment.setActionHandle("$create_attribute_20", CompartmentContainerTopShape.GetAddToCompImage());
 			// enumeration and data type
-			CompartmentShape s3 = new CompartmentShape(this, "Class");
-			((TextShape)s3.Header).Text = provider.GetString("ClassShape20.Classifiers");
+			CompartmentShape classifiersCompartment = new CompartmentShape(this, "Class");
+			((TextShape)classifiersCompartment.Header).Text = provider.GetString("ClassShape20.Classifiers");
 
 			// Attributes are added before operations, so they are shown first even though the
 			// operations compartment was built first.
-			CompartmentsShape.DefaultContainer.add(s2);
-			CompartmentsShape.DefaultContainer.add(s);
-			CompartmentsShape.DefaultContainer.add(s3);
+			CompartmentsShape.DefaultContainer.add(attributesCompartment);
+			CompartmentsShape.DefaultContainer.add(operationsCompartment);
+			CompartmentsShape.DefaultContainer.add(classifiersCompartment);
 
 			// The extends box is set up before the mark, stereotype and name are added.
 			initExtendsBox();
@@ -75,12 +75,12 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.Shapes
 
 			// Interfaces accept enumerations, data types and interactions as nested classifiers,
 			// but not classes.
-			registerCompartment(s, "rc:design:Operation20");
-			registerCompartment(s, "rc:design:Constructor20");
-			registerCompartment(s2, "rc:design:Attribute20");
-			registerCompartment(s3, "Enumeration");
-			registerCompartment(s3, "SD20_Interaction");
-			registerCompartment(s3, "DataType");
+			registerCompartment(operationsCompartment, "rc:design:Operation20");
+			registerCompartment(operationsCompartment, "rc:design:Constructor20");
+			registerCompartment(attributesCompartment, "rc:design:Attribute20");
+			registerCompartment(classifiersCompartment, "Enumeration");
+			registerCompartment(classifiersCompartment, "SD20_Interaction");
+			registerCompartment(classifiersCompartment, "DataType");
 
 		}
 	}
