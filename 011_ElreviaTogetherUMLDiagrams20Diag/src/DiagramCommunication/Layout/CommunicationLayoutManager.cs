@@ -40,9 +40,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication
             }
 
             // The casts assume a message reference is a link.
-            Reference o1 = message.Source as Reference;
-            Reference o2 = message.Destination as Reference;
-            Reference diag = InteractionModelHelper.GetCommunication(o1, o2, ref forward);
+            Reference source = message.Source as Reference;
+            Reference destination = message.Destination as Reference;
+            Reference diag = InteractionModelHelper.GetCommunication(source, destination, ref forward);
 
             CommunicationShape diagramShape
                 = myDiagram.getDiagramElement(diag.getUniqueName().getID()) as CommunicationShape;
