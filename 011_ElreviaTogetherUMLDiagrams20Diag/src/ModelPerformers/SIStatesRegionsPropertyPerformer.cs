@@ -92,13 +92,13 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 
         private IList GetLinkedStatesRegions(Entity stateInvariant)
         {
-            IList l = new System.Collections.ArrayList();
+            IList linkedStatesRegions = new System.Collections.ArrayList();
             IList linkToStateOrRegionList = ModelSearchHelper.FindChildEntitiesByMetaclass(stateInvariant, "SD20_StateInvariant_LinkToStateOrRegion", false);
             foreach (Entity linkModel in linkToStateOrRegionList)
             {
-                l.Add(linkModel.Destination);
+                linkedStatesRegions.Add(linkModel.Destination);
             }
-            return l;
+            return linkedStatesRegions;
         }
     }
 }
