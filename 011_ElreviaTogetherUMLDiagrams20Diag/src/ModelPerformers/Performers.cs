@@ -56,8 +56,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 					{
 						// Compares by uid taken from the interaction's unique name, so a second
 						// interaction cannot replace the linked one.
-						string u = intRC.getUniqueName().getUin();
-						if (UinHelper.getUid(u) != referenceOrigin.Uid)
+						string uin = intRC.getUniqueName().getUin();
+						if (UinHelper.getUid(uin) != referenceOrigin.Uid)
 						{
 							result = false;
 							return result;
@@ -353,10 +353,10 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 					int count = InteractionModelHelper.MessageCountBetween(fromLifeline, toLifeline);
 					if (count == countCriteria)
 					{
-						Entity c = InteractionModelHelper.GetCommunication(fromLifeline, toLifeline);
-						if (c != null && !c.isDeleted())
+						Entity communication = InteractionModelHelper.GetCommunication(fromLifeline, toLifeline);
+						if (communication != null && !communication.isDeleted())
 						{
-							c.delete();
+							communication.delete();
 						}
 					}
 				}
@@ -515,8 +515,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 						}
 					}
 				}
-				Element el2 = base.Copy(oldInvocationElement, newInvocationParentEntity, buffer, template);
-				Entity toInvocation = ModelSearchHelper.GetEntity(el2);
+				Element copiedElement = base.Copy(oldInvocationElement, newInvocationParentEntity, buffer, template);
+				Entity toInvocation = ModelSearchHelper.GetEntity(copiedElement);
 				Entity template3 = toInvocation.getModel().createEntityTemplate();
 				template3.setObjectPropertyValue("do_not_copy_on_sort_setting", "");
 				// A one-off sort override from the template is used and then cleared so later
@@ -542,7 +542,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 				catch (VetoException)
 				{
 				}
-				base.PasteChildren(oldInvocation, toInvocation, oldInvocationElement as Reference, el2 as Reference, buffer, template);
+				base.PasteChildren(oldInvocation, toInvocation, oldInvocationElement as Reference, copiedElement as Reference, buffer, template);
 				// The receiving execution is copied onto its original lifeline, through its
 				// reference when one exists, with a template that marks it as a nested paste and
 				// points it at the new call.
@@ -554,7 +554,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 					Reference oldExecRef = (oldRC != null) ? oldRC.FindReferenceForOrigin(oldExec) : null;
 					Entity execTemplate = oldInvocationElement.getModel().createEntityTemplate(template);
 					execTemplate.setObjectPropertyValue("paste_started", "yes");
-					execTemplate.setObjectPropertyValue("new_send_invocation", el2);
+					execTemplate.setObjectPropertyValue("new_send_invocation", copiedElement);
 					ICopyHelper ch = oldInvocationElement.getModel().getCopyHelper();
 					if (oldExecRef != null)
 					{
@@ -566,7 +566,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.ModelPerformers
 					}
 				}
 				this.CopyMainProperties(toInvocation, oldInvocation);
-				result = el2;
+				result = copiedElement;
 			}
 			return result;
 		}
