@@ -47,10 +47,10 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
             {
                 base.paintBorder(g, pen);
                 Rectangle bounds = Bounds;
-                int d = (int)(bounds.Width * 0.146);
-                int e = (int)(bounds.Height * 0.146);
-                g.DrawLine(pen, bounds.Left + d, bounds.Top + e, bounds.Right - d, bounds.Bottom - e);
-                g.DrawLine(pen, bounds.Left + d, bounds.Bottom - e, bounds.Right - d, bounds.Top + e);
+                int insetX = (int)(bounds.Width * 0.146);
+                int insetY = (int)(bounds.Height * 0.146);
+                g.DrawLine(pen, bounds.Left + insetX, bounds.Top + insetY, bounds.Right - insetX, bounds.Bottom - insetY);
+                g.DrawLine(pen, bounds.Left + insetX, bounds.Bottom - insetY, bounds.Right - insetX, bounds.Top + insetY);
             }
         }
     }
