@@ -67,11 +67,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramStateChart.Shapes
             {
                 // The first colon splits name from transition text, so "t1: evt/go" sets name "t1"
                 // and parses " evt/go"; text without a colon clears trigger, guard and effect.
-                int p = newValue.IndexOf(":");
-                if (p >= 0)
+                int colonIndex = newValue.IndexOf(":");
+                if (colonIndex >= 0)
                 {
-                    InplaceUtils.setPropertyValue(this.Reference, "$name", newValue.Substring(0, p));
-                    TransitionInplaceUtil.setTransitionValue(newValue.Substring(p + 1), this.Reference);
+                    InplaceUtils.setPropertyValue(this.Reference, "$name", newValue.Substring(0, colonIndex));
+                    TransitionInplaceUtil.setTransitionValue(newValue.Substring(colonIndex + 1), this.Reference);
                 }
                 else
                 {
