@@ -107,12 +107,12 @@ public class ExtendedProperties : Hashtable
 			string strLine = null;
 			while((strLine = inFile.ReadLine()) != null)
 			{
-				int n = strLine.IndexOf("=");
+				int separatorIndex = strLine.IndexOf("=");
 				// Lines without "=" or starting with it are ignored.
-				if(n > 0) 
+				if(separatorIndex > 0) 
 				{
-					string key = strLine.Substring(0, n).Trim();
-					string value = strLine.Substring(n + 1).Trim();
+					string key = strLine.Substring(0, separatorIndex).Trim();
+					string value = strLine.Substring(separatorIndex + 1).Trim();
 
 					if(key.Equals("$description"))
 					{
