@@ -67,11 +67,11 @@ using Elrevia.Together.DesignPatterns.Gate;
             long vers = 0;
             string iStr;
             string pStr;
-            int d = v.IndexOf('.');
-            if(d >= 0)
+            int dotIndex = v.IndexOf('.');
+            if(dotIndex >= 0)
             {
-                iStr = v.Substring(0, d);
-                pStr = v.Substring(d + 1);
+                iStr = v.Substring(0, dotIndex);
+                pStr = v.Substring(dotIndex + 1);
             }
             else
             {
