@@ -62,26 +62,26 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
 					String cur = tags[i];
 
 					int ind = cur.IndexOf(">");
-					string g = null;
+					string tagName = null;
 					string text = cur.Trim();
 					// A piece that starts with '>' (ind == 0) gets no tag, so it is appended as
 					// plain text.
 					if (ind > 0) {
-						g = cur.Substring(0, ind).Trim().ToLower();
+						tagName = cur.Substring(0, ind).Trim().ToLower();
 						// to trim all additional html attributes;
 						//      i.e. <h2 class="heading2Docs">  =>  h2
-						g = g.Split(new char[] {' '})[0]; // split by space
+						tagName = tagName.Split(new char[] {' '})[0]; // split by space
 						text = cur.Substring(ind + 1).Trim();
 					}
 
-					if (g != null) {
+					if (tagName != null) {
 						bool closingTag = false;
-						if (g.StartsWith("/")) {
+						if (tagName.StartsWith("/")) {
 							closingTag = true;
-							g = g.Substring(1);
+							tagName = tagName.Substring(1);
 						}
 
-						if ("h2".Equals(g) || "h3".Equals(g) || "h4".Equals(g)) {
+						if ("h2".Equals(tagName) || "h3".Equals(tagName) || "h4".Equals(tagName)) {
 							// i > 1 prevents a blank line before a heading that comes right at the
 							// start.
 							if (i > 1) {
@@ -94,10 +94,10 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
 								fstyle = FontStyle.Bold;
 								// Heading size grows by 2/level points: h2 adds 1, h3 adds about
 								// 0.67, h4 adds 0.5.
-								fsize = (float)2 / (int.Parse(g.Substring(1)));
+								fsize = (float)2 / (int.Parse(tagName.Substring(1)));
 							}
 							box.SelectionFont = new Font(defFont.FontFamily, defFont.Size + fsize, fstyle);
-						} else if (g.Equals("p")) {
+						} else if (tagName.Equals("p")) {
 							if (closingTag) {
 								// Prevents a third newline when a closing paragraph follows text
 								// that already ends with a blank line.
@@ -110,7 +110,7 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
 								// each paragraph should start with new line
 							}
 							box.SelectionFont = new Font(defFont.FontFamily, defFont.Size, FontStyle.Regular);
-						} else if (g.Equals("ul")) {
+						} else if (tagName.Equals("ul")) {
 							box.AppendText("\n");
 							// to indent the bulleted text (<ul> <li> item </li></ul>)
 							if (closingTag) {
@@ -120,7 +120,7 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
 								// </ul>.
 								box.SelectionIndent = 20;
 							}
-						} else if (g.Equals("li")) {
+						} else if (tagName.Equals("li")) {
 							// bullets
 							if (closingTag) {
 								box.AppendText("\n");
@@ -129,7 +129,7 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
 							}
 							// Bullets stay on for text after <li> and go off after </li>.
 							box.SelectionBullet = !closingTag;
-						} else if (g.Equals("i")) {
+						} else if (tagName.Equals("i")) {
 							bool italic = !closingTag;
 							//  same as ("<i>") and ("</i>")
 							if (italic) {
@@ -148,7 +148,7 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
 									box.AppendText("  ");
 								}
 							}
-						} else if (g.Equals("b")) {
+						} else if (tagName.Equals("b")) {
 							bool bold = !closingTag;
 							//  same as ("<b>") and ("</b>")
 							if (bold) {
