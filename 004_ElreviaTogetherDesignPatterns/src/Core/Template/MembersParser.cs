@@ -34,7 +34,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Template
 		private string[] split()
 		{
 			ArrayList list = new ArrayList();
-			StringBuilder b = new StringBuilder();
+			StringBuilder currentMember = new StringBuilder();
 
 			int state = BEG;
 			int in_block = 0;
@@ -53,9 +53,9 @@ namespace Elrevia.Together.DesignPatterns.Core.Template
 					else
 						if (c == ';')
 						{
-							b.Append (c);
-							list.Add (b.ToString ());
-							b.Length = 0;
+							currentMember.Append (c);
+							list.Add (currentMember.ToString ());
+							currentMember.Length = 0;
 							continue;
 						}
 				}
@@ -72,9 +72,9 @@ namespace Elrevia.Together.DesignPatterns.Core.Template
 
 								if (in_block == 0)
 								{
-									b.Append (c);
-									list.Add (b.ToString ());
-									b.Length = 0;
+									currentMember.Append (c);
+									list.Add (currentMember.ToString ());
+									currentMember.Length = 0;
 									state = BEG;
 									continue;
 								}
@@ -83,7 +83,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Template
 				}
 
 				// skip some characters like before the start of new block
-				if (b.Length == 0)
+				if (currentMember.Length == 0)
 				{
 					// Leading whitespace of each member is dropped. Whitespace inside a member is
 					// kept.
@@ -91,15 +91,15 @@ namespace Elrevia.Together.DesignPatterns.Core.Template
 						c != '\t' &&
 						c != '\n' &&
 						c != '\r')
-						b.Append (c);
+						currentMember.Append (c);
 				}
 				else
-					b.Append (c);
+					currentMember.Append (c);
 			}
 
 			// Trailing text with no ';' or closing brace is still returned as a final member.
-			if (b.Length > 0)
-				list.Add (b.ToString ());
+			if (currentMember.Length > 0)
+				list.Add (currentMember.ToString ());
 
 			string[] res = new string[list.Count];
 
