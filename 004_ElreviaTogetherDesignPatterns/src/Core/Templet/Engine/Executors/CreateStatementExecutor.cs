@@ -167,8 +167,8 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
             // already ends with is skipped, so equal values, or a qualified value matching a short
             // one, are not rewritten.
             if (pp != null) {
-              string s = pp.getValue();
-              if (s == null || sVal == null || !s.EndsWith(sVal)) {
+              string currentValue = pp.getValue();
+              if (currentValue == null || sVal == null || !currentValue.EndsWith(sVal)) {
                 setElementProperty(sKey, sVal);
               }
             }
@@ -1567,13 +1567,13 @@ namespace Elrevia.Together.DesignPatterns.Core.Templet.Engine.Executors {
             sbResult.Append("\n");
             continue;
           }
-          string p = dm.getPropertyValue("$file");
-          int idx = p.LastIndexOf("\\");
+          string definingFile = dm.getPropertyValue("$file");
+          int idx = definingFile.LastIndexOf("\\");
           if (idx >= 0) {
-            p = p.Substring(idx + 1);
+            definingFile = definingFile.Substring(idx + 1);
           }
           if (gl) { sbResult.Append("["); }
-          sbResult.Append(p);
+          sbResult.Append(definingFile);
           if (gl) { sbResult.Append("]"); }
           sbResult.Append("\n");
         } catch (Exception) {
