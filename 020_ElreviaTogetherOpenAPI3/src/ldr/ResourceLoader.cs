@@ -29,18 +29,18 @@ namespace ldr
 				}
 
 				try	{
-					Type t = window.GetType();
+					Type windowType = window.GetType();
 					MethodInfo setter = null;
 
-					CultureInfo c = Thread.CurrentThread.CurrentCulture;
+					CultureInfo culture = Thread.CurrentThread.CurrentCulture;
 
 					// The culture-specific stream, e.g. "My.Form.de-DE.resources", is tried first,
 					// then the neutral one; only the full culture name is tried.
-					String s = t.FullName + "." + c.Name + ".resources";
-					Stream rs = t.Assembly.GetManifestResourceStream(s);
+					String resourceName = windowType.FullName + "." + culture.Name + ".resources";
+					Stream rs = windowType.Assembly.GetManifestResourceStream(resourceName);
 
 					if (rs == null) {
-						rs = t.Assembly.GetManifestResourceStream(t.FullName + ".resources");
+						rs = windowType.Assembly.GetManifestResourceStream(windowType.FullName + ".resources");
 					}
 
 					// With no resource stream at all the method returns early; the finally still
@@ -68,13 +68,13 @@ namespace ldr
 					// also get fields of base types up to Component.
 					if (window is System.ComponentModel.Component == false) {
 						//Non-components don't have the base fields
-						fields = t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+						fields = windowType.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					} else {	
 						//Form is a component
 						//We need to make sure child components are loaded before the parent so 
 						//super classes resources are loaded after children
 						int fieldCount = 0;
-						Type ft = t;
+						Type ft = windowType;
 						// The first pass only counts fields so the array can be sized; the second
 						// pass must walk the same types in the same order to fill it.
 						while (ft != null) {
@@ -89,7 +89,7 @@ namespace ldr
 						}
 						fields = new FieldInfo[fieldCount];
 
-						ft = t;
+						ft = windowType;
 						fieldCount = 0;
 						while (ft != null) {
 							FieldInfo[] fis = ft.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
@@ -118,7 +118,7 @@ namespace ldr
 						}
 					}
 					// apply outer resources
-					ComponentResourceManager resRes = new ComponentResourceManager(t);
+					ComponentResourceManager resRes = new ComponentResourceManager(windowType);
 					for (int i = 0; i < fields.Length; i++) {
 						FieldInfo fi = fields[i];
 		
@@ -144,7 +144,7 @@ namespace ldr
 									//Backup solution: iterate through the setter methods
 									//of the form until we find the one that returns the
 									//object we are looking for.
-									PropertyInfo[] props = t.GetProperties(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+									PropertyInfo[] props = windowType.GetProperties(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 									for (int j = 0; j < props.Length; j++) {
 										setter = props[j].GetGetMethod(true);
 										// Only parameterless getters whose return type equals the
