@@ -153,8 +153,8 @@ namespace ldr
 										if (setter == null || setter.ReturnType != fieldObj.GetType() || setter.GetParameters().Length != 0) {
 											continue;
 										}
-										Object o = setter.Invoke(window, null);
-										if (o == fieldObj) {
+										Object propertyValue = setter.Invoke(window, null);
+										if (propertyValue == fieldObj) {
 											name = props[j].Name;
 											break;
 										}
@@ -199,9 +199,9 @@ namespace ldr
 											// value; a failed assignment is ignored and the loop
 											// continues.
 											if (resHash.ContainsKey(rn)) {
-												Object o = resRes.GetObject(rn);
+												Object resourceValue = resRes.GetObject(rn);
 												try	{
-													((IList) fo)[k] = o;
+													((IList) fo)[k] = resourceValue;
 												} catch {
 												}
 											}
@@ -221,10 +221,10 @@ namespace ldr
 					// The cast assumes the window is a ContainerControl; if not, the exception
 					// ends the reload through the outer catch.
 					if (resHash.ContainsKey("$this.AutoScaleDimensions")) {
-						Object o = resRes.GetObject("$this.AutoScaleDimensions");
-						if (o is Size) {
-							Size s2 = (Size) o;
-							((System.Windows.Forms.ContainerControl) window).AutoScaleDimensions = new System.Drawing.SizeF(s2.Width, s2.Height);
+						Object storedDimensions = resRes.GetObject("$this.AutoScaleDimensions");
+						if (storedDimensions is Size) {
+							Size dimensions = (Size) storedDimensions;
+							((System.Windows.Forms.ContainerControl) window).AutoScaleDimensions = new System.Drawing.SizeF(dimensions.Width, dimensions.Height);
 						}
 					}
 					// load resources of children controls
