@@ -242,13 +242,13 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
     /// <summary>
     /// Splits up parameters like (a, b, c:word) into (a:word, b:word, c:word)
     /// </summary>
-    private static string delphiCorrect(string p) {
+    private static string delphiCorrect(string paramList) {
       // Tabs and newlines become spaces so a multi-line declaration splits like a single-line one.
-      p = p.Replace("\t", " ");
-      p = p.Replace("\n", " ");
+      paramList = paramList.Replace("\t", " ");
+      paramList = paramList.Replace("\n", " ");
       // Example: "a, b: Word; c: Integer" becomes "a:Word;b:Word;c:Integer". A fragment with no
       // ':' gets an empty type, as in "a:".
-      string[] frags = p.Trim().Split(new char[] { ';' });
+      string[] frags = paramList.Trim().Split(new char[] { ';' });
       string ret = "";
       for (int i = 0; i < frags.Length; i++) {
         string frag = frags[i];
@@ -273,17 +273,17 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
     /// <summary>
     /// Removes any language-specific modifiers from the parameter definition.
     /// </summary>
-    private static string removeModifier(string p, string modifier) {
+    private static string removeModifier(string parameter, string modifier) {
       // The match is case-insensitive and needs a trailing space, so "ref" does not match
       // "reference". A match preceded by a non-space character, as in "xref ", returns null, the
       // same as no match.
-      int pos = p.ToLower().IndexOf(modifier + " ");
+      int pos = parameter.ToLower().IndexOf(modifier + " ");
       if (pos >= 0) {
-        if (pos > 0 && p[pos - 1] != ' ')
+        if (pos > 0 && parameter[pos - 1] != ' ')
           return null;
         // Cuts out the modifier and its trailing space. For example "ByRef x As Integer" becomes
         // "x As Integer".
-        return p.Substring(0, pos) + p.Substring(pos + modifier.Length + 1);
+        return parameter.Substring(0, pos) + parameter.Substring(pos + modifier.Length + 1);
       }
       return null;
     }
@@ -291,23 +291,23 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
     /// <summary>
     /// Parsed an individual parameter and returns an array that represents {type, name, prefix, post}
     /// </summary>
-    private static string[] parseParameter(int i, string p, string lang, string fromLang) {
+    private static string[] parseParameter(int i, string parameter, string lang, string fromLang) {
       string prefix = "";
       string post = "";
-      p = p.Trim();
-      p = p.Replace("\t", " ");
-      p = p.Replace("\n", " ");
+      parameter = parameter.Trim();
+      parameter = parameter.Replace("\t", " ");
+      parameter = parameter.Replace("\n", " ");
       int pos;
       string result;
 
       if ("vbnet".Equals(fromLang)) {
-        result = removeModifier(p, "byval");
+        result = removeModifier(parameter, "byval");
         // ByVal is the VB default, so it is removed without adding any prefix.
         if (result != null) // does nothing
-          p = result;
-        result = removeModifier(p, "byref");
+          parameter = result;
+        result = removeModifier(parameter, "byref");
         if (result != null) {
-          p = result;
+          parameter = result;
           if ("vbnet".Equals(lang))
             prefix += "ByRef ";
           else if ("csharp".Equals(lang))
@@ -315,31 +315,31 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
           else if ("delphi".Equals(lang))
             prefix += "var ";
         }
-        result = removeModifier(p, "optional");
+        result = removeModifier(parameter, "optional");
         if (result != null) {
-          p = result;
+          parameter = result;
           if ("vbnet".Equals(lang))
             prefix += "Optional ";
           // Optional parameters keep "= value" as post, including the '='. For example "x As
           // Integer = 5" gives post " = 5".
-          pos = p.IndexOf("=");
+          pos = parameter.IndexOf("=");
           if (pos > 0) {
-            post = " " + p.Substring(pos);
-            p = p.Substring(0, pos).Trim();
+            post = " " + parameter.Substring(pos);
+            parameter = parameter.Substring(0, pos).Trim();
           }
         }
-        result = removeModifier(p, "paramarray");
+        result = removeModifier(parameter, "paramarray");
         if (result != null) {
-          p = result;
+          parameter = result;
           if ("vbnet".Equals(lang))
             prefix += "ParamArray ";
           else if ("csharp".Equals(lang))
             prefix += "params ";
         }
       } else if ("csharp".Equals(fromLang) || "msil".Equals(fromLang)) {
-        result = removeModifier(p, "ref");
+        result = removeModifier(parameter, "ref");
         if (result != null) {
-          p = result;
+          parameter = result;
           if ("vbnet".Equals(lang))
             prefix += "ByRef ";
           else if ("csharp".Equals(lang))
@@ -347,9 +347,9 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
           else if ("delphi".Equals(lang))
             prefix += "var ";
         }
-        result = removeModifier(p, "out");
+        result = removeModifier(parameter, "out");
         if (result != null) {
-          p = result;
+          parameter = result;
           if ("vbnet".Equals(lang))
             prefix += "ByRef ";
           else if ("csharp".Equals(lang))
@@ -357,18 +357,18 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
           else if ("delphi".Equals(lang))
             prefix += "out ";
         }
-        result = removeModifier(p, "params");
+        result = removeModifier(parameter, "params");
         if (result != null) {
-          p = result;
+          parameter = result;
           if ("vbnet".Equals(lang))
             prefix += "ParamArray ";
           else if ("csharp".Equals(lang))
             prefix += "params ";
         }
       } else if ("delphi".Equals(fromLang)) {
-        result = removeModifier(p, "var");
+        result = removeModifier(parameter, "var");
         if (result != null) {
-          p = result;
+          parameter = result;
           if ("vbnet".Equals(lang))
             prefix += "ByRef ";
           else if ("csharp".Equals(lang))
@@ -376,9 +376,9 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
           else if ("delphi".Equals(lang))
             prefix += "var ";
         }
-        result = removeModifier(p, "out");
+        result = removeModifier(parameter, "out");
         if (result != null) {
-          p = result;
+          parameter = result;
           if ("vbnet".Equals(lang))
             prefix += "ByRef ";
           else if ("csharp".Equals(lang))
@@ -386,41 +386,41 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
           else if ("delphi".Equals(lang))
             prefix += "out ";
         }
-        result = removeModifier(p, "const");
+        result = removeModifier(parameter, "const");
         if (result != null) {
-          p = result;
+          parameter = result;
           if ("delphi".Equals(lang))
             prefix += "const ";
         }
         // A Delphi default value marks the parameter as Optional when converting to VB.
-        pos = p.IndexOf("=");
+        pos = parameter.IndexOf("=");
         if (pos > 0) {
-          post = " " + p.Substring(pos);
-          p = p.Substring(0, pos).Trim();
+          post = " " + parameter.Substring(pos);
+          parameter = parameter.Substring(0, pos).Trim();
           if ("vbnet".Equals(lang))
             prefix += "Optional ";
         }
       } 
 
       //reorders names: value:type => type value  and name as type => type name
-      pos = p.ToLower().IndexOf(":");
+      pos = parameter.ToLower().IndexOf(":");
       if (pos > 0) {
-        p = p.Substring(pos + 1).Trim() + " " + p.Substring(0, pos).Trim();
+        parameter = parameter.Substring(pos + 1).Trim() + " " + parameter.Substring(0, pos).Trim();
       }
-      pos = p.ToLower().IndexOf(" as ");
+      pos = parameter.ToLower().IndexOf(" as ");
       if (pos > 0) {
-        p = p.Substring(pos + 4) + " " + p.Substring(0, pos);
+        parameter = parameter.Substring(pos + 4) + " " + parameter.Substring(0, pos);
       }
 
       string type;
       string name;
       // The last space separates type from name, so a type that contains spaces stays whole as
       // long as the name is a single word.
-      pos = p.LastIndexOf(" ");
-      type = p.Trim();
+      pos = parameter.LastIndexOf(" ");
+      type = parameter.Trim();
       if (pos > 0) { // try to find the name at the end of the string
-        type = p.Substring(0, pos).Trim();
-        name = p.Substring(pos + 1).Trim();
+        type = parameter.Substring(0, pos).Trim();
+        name = parameter.Substring(pos + 1).Trim();
         // "x()" becomes name "x" with type suffix "[]". This is the reverse of the VB array
         // handling in CorrectParametersList.
         if (name.IndexOf('(') > 0) { // convert "value()" to "value[]"
@@ -429,7 +429,7 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
         }
       } else if (("delphi".Equals(lang) && "const ".Equals(prefix)) ||
         "var ".Equals(prefix) || "out ".Equals(prefix)) {
-        name = p.Trim();
+        name = parameter.Trim();
         type = "";
       } else {
         // Otherwise a single word is taken as the type and gets a 1-based generated name. For
