@@ -168,11 +168,11 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
       // signature overload of ParametersTypeList uses bracket-aware regexes instead.
       string[] list = param.Trim().Split(new char[] {',', ';'});
       for (int i = 0; i < list.Length; i++) {
-        string[] p = parseParameter(i, list[i], lang, fromLang);
-        string type = p[0];
-        string name = p[1];
-        string prefix = p[2];
-        string extpost = p[3];
+        string[] parts = parseParameter(i, list[i], lang, fromLang);
+        string type = parts[0];
+        string name = parts[1];
+        string prefix = parts[2];
+        string extpost = parts[3];
         if (ret.Length > 0) {
           if ("delphi".Equals(lang))
             ret += "; ";
@@ -232,8 +232,8 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
       string[] list = param.Trim().Split(new char[] { ',', ';' });
       string[][] ret = new string[list.Length][];
       for (int i = 0; i < list.Length; i++) {
-        string[] p = parseParameter(i, list[i], lang, lang);
-        ret[i] = p;
+        string[] parts = parseParameter(i, list[i], lang, lang);
+        ret[i] = parts;
       }
 
       return ret;
@@ -569,10 +569,10 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
           throw new ArgumentException(DPResources.GetString("LanguageUnsupported", lang), "lang");
       }
       for (int i = 0; i < list.Length; i++) {
-        string[] p = parseParameter(i, list[i], lang, lang);
-        string type = p[0];
+        string[] parts = parseParameter(i, list[i], lang, lang);
+        string type = parts[0];
         if (includePrefix) {
-          string prefix = p[2];
+          string prefix = parts[2];
           // The Optional marker describes a default value, not the type, so it is left out of the
           // signature.
           if ("vbnet".Equals(lang)) { // remove the optional for types
@@ -614,8 +614,8 @@ namespace Elrevia.Together.DesignPatterns.Model.Utils {
       }
       string[] list = param.Trim().Split(new char[] { ',', ';' });
       for (int i = 0; i < list.Length; i++) {
-        string[] p = parseParameter(i, list[i], lang, lang);
-        string name = p[1];
+        string[] parts = parseParameter(i, list[i], lang, lang);
+        string name = parts[1];
         if (ret.Length > 0)
           ret += ", ";
         ret += name;
