@@ -138,8 +138,8 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
             if (rc != null)
             {
                 //find reference for existing element on diagram
-                Reference r = findReferenceOnDiagram(rc, result);
-                if (r != null)
+                Reference reference = findReferenceOnDiagram(rc, result);
+                if (reference != null)
                 {
                     // Without "$invocation_rectangle" this is Rectangle.Empty, which writes
                     // "0,0,0,0". A rectangle at (10,20) sized 100x50 writes "10,20,100,50": width
@@ -149,7 +149,7 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
                     try
                     {
                         // A vetoed change leaves the reference with its previous bounds.
-                        r.setPropertyValue("bounds", value);
+                        reference.setPropertyValue("bounds", value);
                     }
                     catch (VetoException)
                     {
@@ -166,14 +166,14 @@ namespace Elrevia.Together.DesignPatterns.Core.Pattern
             ReferenceEnumeration references = rc.references();
             while (references.hasMoreElements())
             {
-                Reference r = references.next();
-                if (r != null)
+                Reference reference = references.next();
+                if (reference != null)
                 {
-                    Entity e = r.getEntity();
+                    Entity entity = reference.getEntity();
                     // Elements are matched by the ID of their unique name, not by object identity.
-                    if (e != null && e.getUniqueName().getID() == result.getUniqueName().getID())
+                    if (entity != null && entity.getUniqueName().getID() == result.getUniqueName().getID())
                     {
-                        return r;
+                        return reference;
                     }
                 }
             }
