@@ -44,36 +44,36 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
       if (base.DestNode == null) // the user wanted a lost or found message
         return;
 
-      Entity tmpMessage = context.Template;    // the message provided by the framework
-      Entity tmpSource = base.SourceNode.ElementEntity;
-      Entity tmpDestination = base.DestNode.ElementEntity;
-      ReferenceCollection tmpDiagram = context.Diagram;
+      Entity message = context.Template;    // the message provided by the framework
+      Entity source = base.SourceNode.ElementEntity;
+      Entity destination = base.DestNode.ElementEntity;
+      ReferenceCollection diagram = context.Diagram;
 
-      Entity tmpInteraction = InteractionModelHelper.GetInteraction(tmpDiagram);
+      Entity interaction = InteractionModelHelper.GetInteraction(diagram);
 
 
       bool isBefore = true;
       // The source end is anchored by the Y of the press point on the source node.
-      Entity tmpAnch = InteractionToolsHelper.GetAnchor(tmpSource, tmpDiagram, base.Diagram, this.SourcePoint.Y, ref isBefore);
-      if (tmpAnch != null)
+      Entity anchor = InteractionToolsHelper.GetAnchor(source, diagram, base.Diagram, this.SourcePoint.Y, ref isBefore);
+      if (anchor != null)
       {
         if (isBefore)
-          tmpMessage.setObjectPropertyValue("message_source_before_anchor", tmpAnch);
+          message.setObjectPropertyValue("message_source_before_anchor", anchor);
         else
-          tmpMessage.setObjectPropertyValue("message_source_after_anchor", tmpAnch);
+          message.setObjectPropertyValue("message_source_after_anchor", anchor);
       }
 
       // isBefore must be reset to true, because the source lookup may have left it false.
       isBefore = true;
       // The destination end is anchored separately by its own Y, so the two ends can sit at
       // different heights.
-      tmpAnch = InteractionToolsHelper.GetAnchor(tmpDestination, tmpDiagram, base.Diagram, this.DestPoint.Y, ref isBefore);
-      if (tmpAnch != null)
+      anchor = InteractionToolsHelper.GetAnchor(destination, diagram, base.Diagram, this.DestPoint.Y, ref isBefore);
+      if (anchor != null)
       {
         if (isBefore)
-          tmpMessage.setObjectPropertyValue("message_destination_before_anchor", tmpAnch);
+          message.setObjectPropertyValue("message_destination_before_anchor", anchor);
         else
-          tmpMessage.setObjectPropertyValue("message_destination_after_anchor", tmpAnch);
+          message.setObjectPropertyValue("message_destination_after_anchor", anchor);
       }
     }
 
@@ -85,33 +85,33 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
     /// </summary>
     protected override bool CanAcceptDestination(IActionContext context, IDiagramElement destination, Point atPoint)
     {
-      ReferenceCollection tmpDiagram = context.Diagram;
-      Entity tmpInteraction = InteractionModelHelper.GetInteraction(tmpDiagram);
+      ReferenceCollection diagram = context.Diagram;
+      Entity interaction = InteractionModelHelper.GetInteraction(diagram);
 
       // Walks up from the hovered element to its lifeline. Anything outside a lifeline is refused.
-      Entity tmpDestination = ModelSearchHelper.FindParentByMetaclass(destination.ElementEntity, "SD20_Lifeline", true);
-      if (tmpDestination == null)
+      Entity destinationLifeline = ModelSearchHelper.FindParentByMetaclass(destination.ElementEntity, "SD20_Lifeline", true);
+      if (destinationLifeline == null)
         return false;
 
       bool isBefore = true;
-      Entity tmpSrcAnch = InteractionToolsHelper.GetAnchor(this.SourceNode.ElementEntity, tmpDiagram, base.Diagram, this.SourcePoint.Y, ref isBefore);
+      Entity sourceAnchor = InteractionToolsHelper.GetAnchor(this.SourceNode.ElementEntity, diagram, base.Diagram, this.SourcePoint.Y, ref isBefore);
 
       bool isDestBefore = true;
-      Entity tmpDestAnch = InteractionToolsHelper.GetAnchor(destination.ElementEntity, tmpDiagram, base.Diagram, atPoint.Y, ref isDestBefore);
+      Entity destAnchor = InteractionToolsHelper.GetAnchor(destination.ElementEntity, diagram, base.Diagram, atPoint.Y, ref isDestBefore);
 
       // The third argument is !isBefore, meaning the target goes after its anchor.
-      CreateTarget tmpSource = new CreateTarget(this.SourceNode.ElementEntity, tmpSrcAnch, !isBefore);
+      CreateTarget sourceTarget = new CreateTarget(this.SourceNode.ElementEntity, sourceAnchor, !isBefore);
 
-      CreateTarget tmpCreateDest = new CreateTarget(destination.ElementEntity, tmpDestAnch, !isDestBefore);
-      AnchorProcessorInput tmpInput = new AnchorProcessorInput(tmpInteraction, null);
+      CreateTarget destTarget = new CreateTarget(destination.ElementEntity, destAnchor, !isDestBefore);
+      AnchorProcessorInput input = new AnchorProcessorInput(interaction, null);
 
       // Returns one range for each lifeline, in the same order as getLifeLinesEntities, so the
       // lifeline's index picks its range.
-      IList tmpRanges = myResolver.getPasteRanges(tmpInput, tmpSource);
+      IList ranges = myResolver.getPasteRanges(input, sourceTarget);
 
-      PasteRange tmpAccept = (PasteRange)(tmpRanges[tmpInput.getLifeLinesEntities().IndexOf(tmpDestination)]);
+      PasteRange acceptedRange = (PasteRange)(ranges[input.getLifeLinesEntities().IndexOf(destinationLifeline)]);
 
-      return tmpAccept.includes(tmpCreateDest);
+      return acceptedRange.includes(destTarget);
     }
   }
 
