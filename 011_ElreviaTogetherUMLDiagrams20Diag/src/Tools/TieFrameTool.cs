@@ -37,53 +37,53 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
       if (base.DestNode == null)
         return;
 
-      Entity tmpMessage = context.Template;    // the message provided by the framework
-      Entity tmpDestination = base.DestNode.ElementEntity;
-      ReferenceCollection tmpDiagram = context.Diagram;
+      Entity message = context.Template;    // the message provided by the framework
+      Entity destination = base.DestNode.ElementEntity;
+      ReferenceCollection diagram = context.Diagram;
 
-      Entity tmpInteraction = InteractionModelHelper.GetInteraction(tmpDiagram);
+      Entity interaction = InteractionModelHelper.GetInteraction(diagram);
 
       bool isBefore = true;
       // The anchor follows the destination Y and is stored under the message destination
       // properties.
-      Entity tmpAnch = InteractionToolsHelper.GetAnchor(tmpDestination, tmpDiagram, base.Diagram, this.DestPoint.Y, ref isBefore);
-      if (tmpAnch != null)
+      Entity anchor = InteractionToolsHelper.GetAnchor(destination, diagram, base.Diagram, this.DestPoint.Y, ref isBefore);
+      if (anchor != null)
       {
         if (isBefore)
-          tmpMessage.setObjectPropertyValue("message_destination_before_anchor", tmpAnch);
+          message.setObjectPropertyValue("message_destination_before_anchor", anchor);
         else
-          tmpMessage.setObjectPropertyValue("message_destination_after_anchor", tmpAnch);
+          message.setObjectPropertyValue("message_destination_after_anchor", anchor);
       }
     }
 
     protected override bool CanAcceptDestination(IActionContext context, IDiagramElement destination, Point atPoint)
     {
-      ReferenceCollection tmpDiagram = context.Diagram;
-      Entity tmpInteraction = InteractionModelHelper.GetInteraction(tmpDiagram);
+      ReferenceCollection diagram = context.Diagram;
+      Entity interaction = InteractionModelHelper.GetInteraction(diagram);
 
-      Entity tmpDestination = ModelSearchHelper.FindParentByMetaclass(destination.ElementEntity, "SD20_Lifeline", true);
-      if (tmpDestination == null)
+      Entity destinationLifeline = ModelSearchHelper.FindParentByMetaclass(destination.ElementEntity, "SD20_Lifeline", true);
+      if (destinationLifeline == null)
         return false;
 
       // The frame's first mounting region acts as the source position when the ranges are worked
       // out.
-      Entity tmpFirstRegion = InteractionModelHelper.GetFirstMountingRegionForFrame(this.SourceNode.ElementEntity);
+      Entity firstRegion = InteractionModelHelper.GetFirstMountingRegionForFrame(this.SourceNode.ElementEntity);
 
       bool isBefore = true;
-      Entity tmpDestAnch = InteractionToolsHelper.GetAnchor(destination.ElementEntity, tmpDiagram, base.Diagram, atPoint.Y, ref isBefore);
+      Entity destAnchor = InteractionToolsHelper.GetAnchor(destination.ElementEntity, diagram, base.Diagram, atPoint.Y, ref isBefore);
 
-      CreateTarget tmpSource = new CreateTarget(tmpFirstRegion);
+      CreateTarget sourceTarget = new CreateTarget(firstRegion);
       // !isBefore means the tie point goes after its anchor.
-      CreateTarget tmpCreateDest = new CreateTarget(destination.ElementEntity, tmpDestAnch, !isBefore);
-      AnchorProcessorInput tmpInput = new AnchorProcessorInput(tmpInteraction, null);
+      CreateTarget destTarget = new CreateTarget(destination.ElementEntity, destAnchor, !isBefore);
+      AnchorProcessorInput input = new AnchorProcessorInput(interaction, null);
 
-      IList tmpRanges = myResolver.getPasteRanges(tmpInput, tmpSource);
+      IList ranges = myResolver.getPasteRanges(input, sourceTarget);
 
       // Ranges are listed in lifeline order, so the destination lifeline's index selects its
       // range.
-      PasteRange tmpAccept = (PasteRange)(tmpRanges[tmpInput.getLifeLinesEntities().IndexOf(tmpDestination)]);
+      PasteRange acceptedRange = (PasteRange)(ranges[input.getLifeLinesEntities().IndexOf(destinationLifeline)]);
 
-      return tmpAccept.includes(tmpCreateDest);
+      return acceptedRange.includes(destTarget);
     }
   }
 
