@@ -42,38 +42,38 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
       if (this.orderChanging())
       {
         // The message's source is the element that is reordered.
-        Entity tmpParent = (Entity)(((Link)(myMessage).ElementEntity).Source);
+        Entity movedElement = (Entity)(((Link)(myMessage).ElementEntity).Source);
 
         // For a found invocation the receiving execution is moved, since the found end has no
         // place in the order.
-        if (InteractionModelHelper.IsFoundInvocation(tmpParent)) // User wants to pass a message form a found anchor to an invocation located in his interaction
-          tmpParent = InteractionModelHelper.GetReceiveExecution(tmpParent);
+        if (InteractionModelHelper.IsFoundInvocation(movedElement)) // User wants to pass a message form a found anchor to an invocation located in his interaction
+          movedElement = InteractionModelHelper.GetReceiveExecution(movedElement);
 
-        Reference tmpFoundRef = this.Diagram.DiagramReference.FindReferenceForOrigin(tmpParent);
+        Reference movedRef = this.Diagram.DiagramReference.FindReferenceForOrigin(movedElement);
         // The parent reference of the moved element is passed through the template so that it
         // stays in the same parent on the diagram.
-        Reference tmpRef = this.Diagram.DiagramReference.FindReferenceForOrigin(tmpParent.getParent());
+        Reference parentRef = this.Diagram.DiagramReference.FindReferenceForOrigin(movedElement.getParent());
 
-        Entity tmpTemplate = tmpParent.getModel().createEntityTemplate();
-        tmpTemplate.setObjectPropertyValue("ParentReference", tmpRef);
+        Entity template = movedElement.getModel().createEntityTemplate();
+        template.setObjectPropertyValue("ParentReference", parentRef);
 
-        Entity tmpAnchor;
+        Entity anchor;
         bool isBefore = true;
         // Anchors by the last pointer Y, within the parent of the moved element.
-        tmpAnchor = InteractionToolsHelper.GetAnchor(tmpParent.getParent(), this.Diagram.DiagramReference, this.Diagram, this.LastPoint.Y, ref isBefore);
-        if (tmpAnchor != null)
+        anchor = InteractionToolsHelper.GetAnchor(movedElement.getParent(), this.Diagram.DiagramReference, this.Diagram, this.LastPoint.Y, ref isBefore);
+        if (anchor != null)
         {
           if (isBefore)
-            tmpTemplate.setObjectPropertyValue("anchorBefore", tmpAnchor);
+            template.setObjectPropertyValue("anchorBefore", anchor);
           else
-            tmpTemplate.setObjectPropertyValue("anchorAfter", tmpAnchor);
+            template.setObjectPropertyValue("anchorAfter", anchor);
         }
 
         try
         {
-          ICopyHelper copyHelp = tmpParent.getModel().getCopyHelper();
+          ICopyHelper copyHelp = movedElement.getModel().getCopyHelper();
           // Moves the element within its own parent, so only its position in the order changes.
-          copyHelp.MoveTo(new Element[] { tmpFoundRef }, tmpParent.getParent(), tmpTemplate);
+          copyHelp.MoveTo(new Element[] { movedRef }, movedElement.getParent(), template);
         }
         catch (Elrevia.Together.OpenAPI3.Model.Elements.VetoException) { }
       }
@@ -90,9 +90,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
     /// </summary>
     private bool orderChanging()
     {
-      Entity tmpParent = (Entity)(((Link)(myMessage).ElementEntity).Source);
+      Entity messageSource = (Entity)(((Link)(myMessage).ElementEntity).Source);
 
-      if (InteractionModelHelper.IsFoundInvocation(tmpParent))
+      if (InteractionModelHelper.IsFoundInvocation(messageSource))
         return InteractionToolsHelper.IsOrderChanged((IDiagramNode)this.myMessage.Destination, this.LastPoint.Y, this.Diagram);
       else
         return InteractionToolsHelper.IsOrderChanged((IDiagramNode)this.myMessage.Source, this.LastPoint.Y, this.Diagram);
