@@ -20,16 +20,16 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
       if (this.FutureParent == null)
         this.FutureParent = this.CurrentParent;
 
-      Entity tmpAnchor;
+      Entity anchor;
       bool isBefore = true;
       // The anchor must be set on the template before the base performs the cut and paste.
-      tmpAnchor = InteractionToolsHelper.GetAnchor(this.FutureParent.ElementEntity, this.Diagram.DiagramReference, this.Diagram, this.LastPoint.Y, ref isBefore);
-      if (tmpAnchor != null)
+      anchor = InteractionToolsHelper.GetAnchor(this.FutureParent.ElementEntity, this.Diagram.DiagramReference, this.Diagram, this.LastPoint.Y, ref isBefore);
+      if (anchor != null)
       {
         if (isBefore)
-          this.CutAndPasteTemplate.setObjectPropertyValue("anchorBefore", tmpAnchor);
+          this.CutAndPasteTemplate.setObjectPropertyValue("anchorBefore", anchor);
         else
-          this.CutAndPasteTemplate.setObjectPropertyValue("anchorAfter", tmpAnchor);
+          this.CutAndPasteTemplate.setObjectPropertyValue("anchorAfter", anchor);
       }
 
       base.cutAndPasteElements(data);
