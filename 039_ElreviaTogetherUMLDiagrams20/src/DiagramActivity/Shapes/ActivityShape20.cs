@@ -143,28 +143,28 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
         {
             // Partitions should be placed to one of the Partition Boxes according
             // to their orientation, other children do not need offset calculation
-            Point p = Point.Empty;
+            Point offset = Point.Empty;
             bool isHorizontal = "horizontal" == child.getPropertyValue("$orientation");
             String childMetaclass = child.getUniqueName().getMetaclass();
             switch (childMetaclass)
             {
                 case "ActivityPartition":
                     // This dereferences the partition boxes, which exist only in frame notation.
-                    p = isHorizontal ? myHPartitionBox.Location : myVPartitionBox.Location;
+                    offset = isHorizontal ? myHPartitionBox.Location : myVPartitionBox.Location;
                     break;
 
                 case "ActivityParameterNode20":
                 case "OutputPin20":
                 case "InputPin20":
                 case "ValuePin20":
-                    p = this.Location;
+                    offset = this.Location;
                     break;
 
                 default:
-                    p = myDefaultChildrenBox.Location;
+                    offset = myDefaultChildrenBox.Location;
                     break;
             }
-            return p;
+            return offset;
         }
 
         public override bool addDiagramElement(IDiagramElement diagel)
@@ -421,8 +421,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramActivity.Shapes
                 Rectangle rect = Rectangle.Empty;
                 foreach (String uin in myId)
                 {
-                    Element e = ModelAccess.getInstance().findElement(uin);
-                    PartitionShape20 part = (PartitionShape20)myDiagram.getDiagramElement(e.getUniqueName().getID());
+                    Element partitionElement = ModelAccess.getInstance().findElement(uin);
+                    PartitionShape20 part = (PartitionShape20)myDiagram.getDiagramElement(partitionElement.getUniqueName().getID());
                     if (part != null)
                     {
                         Rectangle partRect = provider(part.getContentShape());
