@@ -587,8 +587,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
 
         public static Entity GetCommunication(Entity lifeline1, Entity lifeline2)
         {
-            bool bool_exit = true;
-            return GetCommunication(lifeline1, lifeline2, ref bool_exit);
+            bool forward = true;
+            return GetCommunication(lifeline1, lifeline2, ref forward);
         }
 
 
