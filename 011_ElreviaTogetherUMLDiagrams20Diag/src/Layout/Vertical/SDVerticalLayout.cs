@@ -20,8 +20,8 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Vertical {
 			ArrayList lifelines = new ArrayList();
 			IEnumerator it = input.lifeLines();
 			while (it.MoveNext()) {
-				Object o = it.Current;
-				lifelines.Add(o);
+				Object lifeline = it.Current;
+				lifelines.Add(lifeline);
 			}
 			LifeLine[] lifeLines = new LifeLine[lifelines.Count];
 			lifelines.CopyTo(lifeLines);
