@@ -34,11 +34,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Horizontal
 			IList lifelinesList = mySDLayoutModel.getLifeLinesList();
 			ArrayList sortedLifelines = new ArrayList(lifelinesList.Count);
 
-			foreach (object obj in lifelinesList)
+			foreach (object lifeline in lifelinesList)
 			{
-				if (obj is LMLifeLine)
+				if (lifeline is LMLifeLine)
 				{
-                    LMLifeLine lmLifeLine = (LMLifeLine)obj;
+                    LMLifeLine lmLifeLine = (LMLifeLine)lifeline;
 					sortedLifelines.Add(new LifeLineHorizontalLayouter(lmLifeLine));
 				}
 			}
