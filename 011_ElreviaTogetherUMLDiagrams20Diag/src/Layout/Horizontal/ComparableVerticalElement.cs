@@ -17,12 +17,12 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Horizontal {
         public class COMPARATOR : IComparer {
 
             public int Compare(Object x, Object y) {
-                int x1 = getLifeLineMiddlePosition((ComparableVerticalElement)x);
-                int x2 = getLifeLineMiddlePosition((ComparableVerticalElement)y);
+                int xMiddle = getLifeLineMiddlePosition((ComparableVerticalElement)x);
+                int yMiddle = getLifeLineMiddlePosition((ComparableVerticalElement)y);
 
-                if (x1 == x2) {
+                if (xMiddle == yMiddle) {
                     return 0;
-                } else if (x1 > x2) {
+                } else if (xMiddle > yMiddle) {
                     return 1;
                 } else {
                     return -1;
