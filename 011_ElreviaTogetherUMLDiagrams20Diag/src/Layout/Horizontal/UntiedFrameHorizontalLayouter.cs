@@ -97,9 +97,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Layout.Horizontal
 
 			internal void layout( int baseX )
 			{
-				var x1 = baseX + myOffset;
-				myLmFrame.setLeftBorderPosByLayout( x1 );
-				myLmFrame.setRightBorderPosByLayout( x1 + myWidth );
+				var leftX = baseX + myOffset;
+				myLmFrame.setLeftBorderPosByLayout( leftX );
+				myLmFrame.setRightBorderPosByLayout( leftX + myWidth );
 			}
 		}
 	}
