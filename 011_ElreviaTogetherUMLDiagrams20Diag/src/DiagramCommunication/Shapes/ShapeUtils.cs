@@ -70,17 +70,17 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication
             }
             double half = len / 2;
             len = 0;
-            double d = 0;
+            double segmentLength = 0;
             for (int i = 1; i < link.PointCount; i++) {
                 p0 = link.getPointAt(i-1);
                 p1 = link.getPointAt(i);
-                d = getDistance(p0, p1);
+                segmentLength = getDistance(p0, p1);
                 // Strictly greater, so a midpoint that falls exactly on a bend picks the segment
                 // after it.
-                if (len+d > half) {
+                if (len+segmentLength > half) {
                     return;
                 }
-                len += d;
+                len += segmentLength;
             }
         }
 
