@@ -110,13 +110,13 @@ namespace Elrevia.Together.Diagram.Basics.Actions
                   // visible.
                   if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                   {
-                     foreach (Reference tmp in dialog.ToHideElements)
+                     foreach (Reference reference in dialog.ToHideElements)
                      {
-                        DesignPropUtil.SaveReferenceHiddenProperty(tmp, true);
+                        DesignPropUtil.SaveReferenceHiddenProperty(reference, true);
                      }
-                     foreach (Reference tmp in dialog.ToUnhideElements)
+                     foreach (Reference reference in dialog.ToUnhideElements)
                      {
-                        DesignPropUtil.SaveReferenceHiddenProperty(tmp, false);
+                        DesignPropUtil.SaveReferenceHiddenProperty(reference, false);
                      }
 
                      // The dialog is disposed only on OK; a cancelled dialog is left for the
