@@ -100,10 +100,10 @@ namespace Elrevia.Together.Diagram.Basics.Actions
          ReferenceEnumeration enumeration = myElement.references();
          while (enumeration.hasMoreElements())
          {
-            Reference tmp = enumeration.next();
-            if (!MetaInfoUtils.GetMetaInfo(tmp).IsInternal)
+            Reference child = enumeration.next();
+            if (!MetaInfoUtils.GetMetaInfo(child).IsInternal)
             {
-               this.ModelTree.TreeModel.AddRoot(tmp.getUniqueName().getID());
+               this.ModelTree.TreeModel.AddRoot(child.getUniqueName().getID());
             }
          }
          this.ModelTree.Rebuild();
@@ -132,9 +132,9 @@ namespace Elrevia.Together.Diagram.Basics.Actions
          bool result = false;
          // Walks up the parent chain; the element itself counts as its own descendant and matches
          // by ID.
-         for (Reference tmp = reff; tmp != null; tmp = tmp.getParentReference())
+         for (Reference ancestor = reff; ancestor != null; ancestor = ancestor.getParentReference())
          {
-            if (tmp.getUniqueName().getID() == myElement.getUniqueName().getID())
+            if (ancestor.getUniqueName().getID() == myElement.getUniqueName().getID())
             {
                result = true;
                break;
@@ -177,11 +177,11 @@ namespace Elrevia.Together.Diagram.Basics.Actions
                Reference r = this.ModelElement as Reference;
                if (r != null)
                {
-                  Reference tmp = r.getParentReference();
-                  while (tmp != null)
+                  Reference parent = r.getParentReference();
+                  while (parent != null)
                   {
-                     builder.Insert(0, ModelSearchHelper.GetEntity(tmp).getPropertyValue("$name") + ".");
-                     tmp = tmp.getParentReference();
+                     builder.Insert(0, ModelSearchHelper.GetEntity(parent).getPropertyValue("$name") + ".");
+                     parent = parent.getParentReference();
                   }
                }
                return builder.ToString();
