@@ -36,17 +36,17 @@ namespace Elrevia.Together.Diagram.Basics.Properties
 			{
 				// Any text not in the true set, including null, maps to null, meaning the flag is
 				// not set.
-				string b = null;
+				string storedValue = null;
 				if (displayValue != null)
 				{
 					if (ourBooleanTrueStrings.Contains(displayValue.ToLower()))
 					{
 						// A set flag is stored as an empty string; only null versus non-null
 						// carries meaning.
-						b = String.Empty;
+						storedValue = String.Empty;
 					}
 				}
-				return b;
+				return storedValue;
 			}
 
 			public string ConvertToDisplayValue(string val)
