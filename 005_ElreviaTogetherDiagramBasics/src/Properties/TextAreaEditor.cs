@@ -27,30 +27,30 @@ namespace Elrevia.Together.Diagram.Basics.Properties
 		public string EditValue(string sValue)
 		{
 			// Cancelling the dialog returns the original value unchanged.
-			string b = sValue;
-			var c = new TextAreaEditorDlg();
+			string result = sValue;
+			var dialog = new TextAreaEditorDlg();
 			if (myTitle != null)
 			{
-				c.Text = myTitle;
+				dialog.Text = myTitle;
 			}
-			c.TextValue = sValue;
+			dialog.TextValue = sValue;
 			// The flag stays raised while the modal dialog is open and is always cleared in
 			// finally, even if ShowDialog throws.
 			IsModalEditorActive = true;
 			try
 			{
-				if (DialogResult.OK == c.ShowDialog())
+				if (DialogResult.OK == dialog.ShowDialog())
 				{
-					b = c.TextValue;
+					result = dialog.TextValue;
 				}
 				// Dispose is skipped if ShowDialog throws.
-				c.Dispose();
+				dialog.Dispose();
 			}
 			finally
 			{
 				IsModalEditorActive = false;
 			}
-			return b;
+			return result;
 		}
 
 		#endregion
