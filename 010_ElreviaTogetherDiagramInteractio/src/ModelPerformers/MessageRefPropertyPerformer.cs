@@ -31,8 +31,8 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			{
 				// The text is split into numeric levels; the value is rejected unless these form a
 				// valid number.
-				int[] temp = InteractionModelUtil.ConvertMessageSequenceNumber( propValue );
-				result = InteractionModelUtil.IsSequenceNumberValid( temp );
+				int[] sequenceNumber = InteractionModelUtil.ConvertMessageSequenceNumber( propValue );
+				result = InteractionModelUtil.IsSequenceNumberValid( sequenceNumber );
 			}
 			else
 				result = base.CanSetValue( element, propName, propValue, template );
@@ -44,11 +44,11 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
 			OpenAPI3.Model.Elements.Property ret = null;
 			if (propName == "@SequenceNumber")
 			{
-				int[] temp = InteractionModelUtil.ConvertMessageSequenceNumber( propValue );
+				int[] sequenceNumber = InteractionModelUtil.ConvertMessageSequenceNumber( propValue );
 
 				// Moves the message and renumbers the affected messages in one batch; the returned
 				// adapter only echoes the requested value.
-				InteractionModelUtil.ChangeSequenceNumberInBatch(element as Reference, temp);
+				InteractionModelUtil.ChangeSequenceNumberInBatch(element as Reference, sequenceNumber);
 
 				ret = new PropertyAdapter(propName, propValue, element);
 			}
