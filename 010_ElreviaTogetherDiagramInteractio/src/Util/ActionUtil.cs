@@ -198,22 +198,22 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			if (idx > 0)
 			{
 				string param = name.Substring(idx);
-				string temp = name.Substring(0, (idx) - (0));
-				int nameIdx = temp.LastIndexOf(".");
+				string qualifiedName = name.Substring(0, (idx) - (0));
+				int nameIdx = qualifiedName.LastIndexOf(".");
 				// A dot that is first or last does not split a name, so the text stays as it is.
-				if (nameIdx > 0 && nameIdx < temp.Length - 1)
+				if (nameIdx > 0 && nameIdx < qualifiedName.Length - 1)
 				{
-					name = temp.Substring(nameIdx + 1, (temp.Length) - (nameIdx + 1));
+					name = qualifiedName.Substring(nameIdx + 1, (qualifiedName.Length) - (nameIdx + 1));
 					name = name + param;
 				}
 			}
 			else
 			{
-				string temp = name;
-				int nameIdx = temp.LastIndexOf(".");
-				if (nameIdx > 0 && nameIdx < temp.Length - 1)
+				string qualifiedName = name;
+				int nameIdx = qualifiedName.LastIndexOf(".");
+				if (nameIdx > 0 && nameIdx < qualifiedName.Length - 1)
 				{
-					name = temp.Substring(nameIdx + 1, (temp.Length) - (nameIdx + 1));
+					name = qualifiedName.Substring(nameIdx + 1, (qualifiedName.Length) - (nameIdx + 1));
 				}
 			}
 			// Appends the return type only when it is non-blank. For example, "op(int)" becomes
