@@ -53,13 +53,13 @@ namespace Elrevia.Together.Diagram.Layout
         return null;
       
       Type c = (Type)_impl_classes[classToImplement];
-      object o = null;
+      object instance = null;
       try {
-        o = Activator.CreateInstance(c);
+        instance = Activator.CreateInstance(c);
       }
       catch (Exception) {
       }
-      return o;
+      return instance;
     }
     
     
@@ -144,10 +144,10 @@ namespace Elrevia.Together.Diagram.Layout
       }
       
       public virtual bool MoveNext() {
-        bool b = this.hasMoreElements();
-        if (b == true)
+        bool hasMore = this.hasMoreElements();
+        if (hasMore == true)
           _current = this.nextElement();
-        return b;
+        return hasMore;
       }
       /// <summary>
       /// Only clears Current and does not rewind the underlying enumerator, so enumeration cannot
