@@ -169,13 +169,13 @@ namespace Elrevia.Together.Diagram.Tools
             // so the cursor and node stay in the same relative position.
             if (this.Diagram.SnapToGrid)
             {
-                Point temp = 
+                Point snapped = 
                     this.Diagram.getNearestGridPoint(x - myDeltaPoint.X,
                     y - myDeltaPoint.Y);
 
                 return new Point(
-                    temp.X + myDeltaPoint.X,
-                    temp.Y + myDeltaPoint.Y);
+                    snapped.X + myDeltaPoint.X,
+                    snapped.Y + myDeltaPoint.Y);
             }
             
             return base.adjustPoint(x, y);
@@ -474,17 +474,17 @@ namespace Elrevia.Together.Diagram.Tools
                     container = null;
 					break;
                 }
-                ILayoutableDiagramElementContainer tmp = element.Parent.ElementContainer.getDiagramElementContainer(element);
-                if (tmp.ShapeContainer[LCFlags.ContainerFree])
+                ILayoutableDiagramElementContainer parentContainer = element.Parent.ElementContainer.getDiagramElementContainer(element);
+                if (parentContainer.ShapeContainer[LCFlags.ContainerFree])
                 {
                     container = null;
                     break;
                 }
                 if (container == null)
                 {
-                    container = tmp;
+                    container = parentContainer;
                 }
-                else if(container != tmp)
+                else if(container != parentContainer)
                 {
                     container = null;
                     break;
