@@ -304,17 +304,17 @@ namespace Elrevia.Together.Diagram.Export
 		/// Create a filter string
 		/// </summary>
 		private string createFilterString() {
-			System.Text.StringBuilder b = new System.Text.StringBuilder();
+			System.Text.StringBuilder filter = new System.Text.StringBuilder();
 			
-			b.Append(Strings.SaveToImageDialog_Filter_BMP);
-			b.Append(Strings.SaveToImageDialog_Filter_EMF);
-			b.Append(Strings.SaveToImageDialog_Filter_GIF);
-			b.Append(Strings.SaveToImageDialog_Filter_JPG);
-			b.Append(Strings.SaveToImageDialog_Filter_PNG);
-			b.Append(Strings.SaveToImageDialog_Filter_TIFF);
-			b.Append(Strings.SaveToImageDialog_Filter_WMF);
+			filter.Append(Strings.SaveToImageDialog_Filter_BMP);
+			filter.Append(Strings.SaveToImageDialog_Filter_EMF);
+			filter.Append(Strings.SaveToImageDialog_Filter_GIF);
+			filter.Append(Strings.SaveToImageDialog_Filter_JPG);
+			filter.Append(Strings.SaveToImageDialog_Filter_PNG);
+			filter.Append(Strings.SaveToImageDialog_Filter_TIFF);
+			filter.Append(Strings.SaveToImageDialog_Filter_WMF);
 			
-			return b.ToString();
+			return filter.ToString();
 		}
 
 		/// <summary>
