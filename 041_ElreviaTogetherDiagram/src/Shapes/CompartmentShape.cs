@@ -294,8 +294,8 @@ namespace Elrevia.Together.Diagram.Shapes
 
             public override void paint (IDrawingGraphics g)
             {
-                System.Drawing.RectangleF b = DisplayBox; 
-                g.DrawImage(m_image, b.X, b.Y, b.Width, b.Height);
+                System.Drawing.RectangleF box = DisplayBox; 
+                g.DrawImage(m_image, box.X, box.Y, box.Width, box.Height);
             }
 
             public override void MouseUp(MouseEventArgs evt)
