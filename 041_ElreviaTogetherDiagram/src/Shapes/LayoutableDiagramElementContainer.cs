@@ -64,10 +64,10 @@ namespace Elrevia.Together.Diagram.Shapes
       /// <override/>
       public override bool Equals(Object obj)
       {
-         LayoutableDiagramElementContainer o = obj as LayoutableDiagramElementContainer;
+         LayoutableDiagramElementContainer other = obj as LayoutableDiagramElementContainer;
          // Two proxies are equal when they wrap the same shape container, whatever their owners
          // are.
-         return o != null && o.container.Equals(container);
+         return other != null && other.container.Equals(container);
       }
       /// <override/>
       public override Int32 GetHashCode()
