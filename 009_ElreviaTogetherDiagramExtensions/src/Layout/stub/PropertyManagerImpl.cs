@@ -65,9 +65,9 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub {
 	    /// Maps layout enums to the engine's option strings; an unmatched value of a known enum
 	    /// type gives null.
 	    /// </summary>
-	    private static string toString(object o){
-		    if ( o is LayoutAlgorithmType ){
-			    LayoutAlgorithmType algType = (LayoutAlgorithmType)o;
+	    private static string toString(object value){
+		    if ( value is LayoutAlgorithmType ){
+			    LayoutAlgorithmType algType = (LayoutAlgorithmType)value;
 			    if ( algType.Equals(LayoutAlgorithmType.LAYERED) ){
 				    return "sugiyama";
 			    }else if ( algType.Equals(LayoutAlgorithmType.TREE) ){
@@ -83,8 +83,8 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub {
 				    return "legacy";
 			    }	
 			    return null;
-		    }else if ( o is LayoutNodePositioningStrategy){
-			    LayoutNodePositioningStrategy nodeStrategy = (LayoutNodePositioningStrategy)o;
+		    }else if ( value is LayoutNodePositioningStrategy){
+			    LayoutNodePositioningStrategy nodeStrategy = (LayoutNodePositioningStrategy)value;
 			    if ( nodeStrategy.Equals(LayoutNodePositioningStrategy.SMART) ){
 				    return "Smart";
 			    }else if ( nodeStrategy.Equals(LayoutNodePositioningStrategy.TREE)){
@@ -93,8 +93,8 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub {
 				    return "Balanced";
 			    }
 			    return null;
-		    }else if ( o is LayoutLayerOrderingHeuristics){
-			    LayoutLayerOrderingHeuristics heur = (LayoutLayerOrderingHeuristics)o;
+		    }else if ( value is LayoutLayerOrderingHeuristics){
+			    LayoutLayerOrderingHeuristics heur = (LayoutLayerOrderingHeuristics)value;
 			    if ( heur.Equals(LayoutLayerOrderingHeuristics.BARYCENTER) ){
 				    return "Barycenter";
 			    }else if ( heur.Equals(LayoutLayerOrderingHeuristics.BARYCENTER) ){
@@ -103,16 +103,16 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub {
 				    return "Hybrid";
 			    }
 			    return null;
-		    }else if ( o is LayoutSpringKind){
-			    LayoutSpringKind springKind = (LayoutSpringKind)o;
+		    }else if ( value is LayoutSpringKind){
+			    LayoutSpringKind springKind = (LayoutSpringKind)value;
 			    if ( springKind.Equals(LayoutSpringKind.SIMPLE) ){
 				    return "Simple";
 			    }else if ( springKind.Equals(LayoutSpringKind.DF)){
 				    return "DF";
 			    }
 			    return null;
-		    }else if ( o is LayoutJustification ){
-			    LayoutJustification just = (LayoutJustification)o;
+		    }else if ( value is LayoutJustification ){
+			    LayoutJustification just = (LayoutJustification)value;
 			    if ( just.Equals(LayoutJustification.TOP)) {
 				    return "Top";
 			    }else if ( just.Equals(LayoutJustification.CENTER) ){
@@ -121,16 +121,16 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub {
 				    return "Bottom";
 			    }
 			    return null;
-		    }else if ( o is LayoutDirection ){
-			    LayoutDirection dir = (LayoutDirection)o;
+		    }else if ( value is LayoutDirection ){
+			    LayoutDirection dir = (LayoutDirection)value;
 			    if ( dir.Equals(LayoutDirection.HORIZONTAL)) {
 				    return "Horizontal";
 			    }else if ( dir.Equals(LayoutDirection.VERTICAL) ){
 				    return "Vertical";
 			    }
 			    return null;
-		    }else if ( o is LayoutTogetherInheritance ){
-			    LayoutTogetherInheritance inh = (LayoutTogetherInheritance)o;
+		    }else if ( value is LayoutTogetherInheritance ){
+			    LayoutTogetherInheritance inh = (LayoutTogetherInheritance)value;
 			    if ((inh).Equals(LayoutTogetherInheritance.VERTICAL_UP)) {
 				    return "VerticalUp";
 			    }else if ( (inh).Equals(LayoutTogetherInheritance.VERTICAL_DOWN)) {
@@ -143,7 +143,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub {
 			    return null;
 		    }
 		    // Any other type falls back to its own ToString; a null argument throws here.
-		    return o.ToString();
+		    return value.ToString();
 	    }
 
 	    /**
