@@ -30,18 +30,18 @@ namespace Elrevia.Together.ModelBasics.BasicUpdaters
 		{
 			EntityEnumeration res = null;
 			// A null from the base class means the reference is too deep and is passed on as null.
-			EntityEnumeration enum_Renamed = base.getChildReferenceEntities(reference, refColl);
+			EntityEnumeration children = base.getChildReferenceEntities(reference, refColl);
 
-			if (enum_Renamed != null)
+			if (children != null)
 			{
 				System.Collections.ArrayList arrList = new System.Collections.ArrayList();
-				while ( enum_Renamed.hasMoreElements() )
+				while ( children.hasMoreElements() )
 				{
-					Entity temp = enum_Renamed.next();
+					Entity child = children.next();
 					// Links always pass; other entities need their metaclass in the set.
-					if (LinkHelper.IsLink(temp) || ApplicableChildrenMetaclasses.Contains(temp.getUniqueName().getMetaclass()))
+					if (LinkHelper.IsLink(child) || ApplicableChildrenMetaclasses.Contains(child.getUniqueName().getMetaclass()))
 					{
-						arrList.Add(temp);
+						arrList.Add(child);
 					}
 				}
 				res = EnumerationConverter.CreateEntityEnumeration(arrList);
