@@ -34,7 +34,7 @@ namespace Elrevia.Together.ModelBasics.BasicUpdaters
 	{
 		public override EntityEnumeration getChildReferenceEntities(Reference reference, ReferenceCollection refColl)
 		{
-			EntityEnumeration enum_Renamed = null;
+			EntityEnumeration result = null;
 
 			// Only the collection and its direct child references yield children; deeper
 			// references get null.
@@ -76,9 +76,9 @@ namespace Elrevia.Together.ModelBasics.BasicUpdaters
 						}
 					}
 				}
-				enum_Renamed = EnumerationConverter.CreateEntityEnumeration(arrList);
+				result = EnumerationConverter.CreateEntityEnumeration(arrList);
 			}
-			return enum_Renamed;
+			return result;
 		}
 	}
 }
