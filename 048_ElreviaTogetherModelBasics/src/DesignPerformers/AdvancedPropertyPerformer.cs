@@ -189,22 +189,22 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 		protected override PropertyEnumeration Properties(Element element, string propName)
 		{
 			IDSElement dsElement = DMPerformerUtil.FindDSElement(element);
-			ArrayList temp = new ArrayList();
+			ArrayList properties = new ArrayList();
 			// Without an inner name the enumeration is empty.
 			if (InnerPropertyName != null)
 			{
 				// The design element may be null here; it is passed on unchecked.
-				PropertyEnumeration enum_Renamed = DSUtils.GenerateDSProperties(InnerPropertyName, element, dsElement);
-				while (enum_Renamed.hasMoreElements())
+				PropertyEnumeration dsProperties = DSUtils.GenerateDSProperties(InnerPropertyName, element, dsElement);
+				while (dsProperties.hasMoreElements())
 				{
-					Property prop = enum_Renamed.next();
+					Property prop = dsProperties.next();
 					// Each design property is wrapped so it reports the generic name instead of
 					// its own.
 					prop = new DSPropertyAdapter(prop, PropertyName);
-					temp.Add(prop);
+					properties.Add(prop);
 				}
 			}
-			return EnumerationConverter.CreatePropertyEnumeration(temp);
+			return EnumerationConverter.CreatePropertyEnumeration(properties);
 		}
 
 		/// <summary>
