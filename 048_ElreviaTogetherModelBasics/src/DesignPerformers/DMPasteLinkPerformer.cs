@@ -41,9 +41,9 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                 Entity target = ModelAccess.getInstance().findElement(targetId) as Entity;
 
                 // Create template & link
-                Entity temp = this.GetTemplate(element, template);
-                TemplateHelper.CreateTemplateForLink(ref temp, source, target);
-                result = container.createChildEntity(kind, temp);
+                Entity linkTemplate = this.GetTemplate(element, template);
+                TemplateHelper.CreateTemplateForLink(ref linkTemplate, source, target);
+                result = container.createChildEntity(kind, linkTemplate);
                 // If the container refuses to create the link, nothing is recorded in the buffer
                 // and no children are copied.
                 if (result != null)
