@@ -31,10 +31,10 @@ namespace Elrevia.Together.ModelPerformers.CopyPaste
 						return false;
 					}
 				}
-				Entity tmp = TemplateHelper.CreateTemplateForLink(container, ((Link)linkEntity).Destination as Entity);
+				Entity linkTemplate = TemplateHelper.CreateTemplateForLink(container, ((Link)linkEntity).Destination as Entity);
 				// Allowed only if the container may create a child of the link's metaclass with
 				// the given destination.
-				if (container.canCreateChildEntity(((Element)linkEntity).getUniqueName().getMetaclass(), tmp))
+				if (container.canCreateChildEntity(((Element)linkEntity).getUniqueName().getMetaclass(), linkTemplate))
 				{
 					result = true;
 				}
