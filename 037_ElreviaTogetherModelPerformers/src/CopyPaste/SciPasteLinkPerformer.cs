@@ -22,11 +22,11 @@ namespace Elrevia.Together.ModelPerformers.CopyPaste
 			if (CheckForLibraryElement(element, container) && CheckForLanguages(element, container))
 			{
 				string regClass = ModelSearchHelper.GetEntity(element).getPropertyValue("$registrationClass");
-				Entity tmp = (Entity)ModelAccess.getInstance().createEntityTemplate();
+				Entity linkTemplate = (Entity)ModelAccess.getInstance().createEntityTemplate();
 				Entity copyContainer = container;
 				Entity copyDestination = ((Link)ModelSearchHelper.GetEntity(element)).Destination as Entity;
-				TemplateHelper.CreateTemplateForLink(ref tmp, copyContainer, copyDestination);
-				result = container.canCreateChildEntity(regClass, tmp);
+				TemplateHelper.CreateTemplateForLink(ref linkTemplate, copyContainer, copyDestination);
+				result = container.canCreateChildEntity(regClass, linkTemplate);
 			}
 			return result;
 		}
