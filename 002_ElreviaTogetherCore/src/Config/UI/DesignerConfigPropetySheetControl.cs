@@ -70,18 +70,18 @@ namespace Elrevia.Together.Core.Config.UI
 				tmpGridItem = tmpGridItem.Parent;
 			if (tmpGridItem.GridItems.Count > 0)
 			{
-				GridItem tmp = tmpGridItem.GridItems[0];
-				if (tmp != null)
+				GridItem firstItem = tmpGridItem.GridItems[0];
+				if (firstItem != null)
 				{
 					// When the first item is a category heading, its first property is selected
 					// instead, so a real option has the focus.
-					if (GridItemType.Category != tmp.GridItemType)
+					if (GridItemType.Category != firstItem.GridItemType)
 					{
-						tmp.Select();
+						firstItem.Select();
 					}
 					else
-						if (tmp.GridItems[0] != null)
-						tmp.GridItems[0].Select();
+						if (firstItem.GridItems[0] != null)
+						firstItem.GridItems[0].Select();
 				}
 			}
 
