@@ -50,16 +50,16 @@ namespace Elrevia.Together.Core.Config.UI
                     tmpGridItem = tmpGridItem.Parent;
                 if (tmpGridItem.GridItems.Count > 0)
                 {
-                    GridItem tmp = tmpGridItem.GridItems[0];
-                    if (tmp != null)
+                    GridItem firstItem = tmpGridItem.GridItems[0];
+                    if (firstItem != null)
                     {
-                        if (GridItemType.Category != tmp.GridItemType)
+                        if (GridItemType.Category != firstItem.GridItemType)
                         {
-                            tmp.Select();
+                            firstItem.Select();
                         }
                         else
-                            if (tmp.GridItems[0] != null)
-                            tmp.GridItems[0].Select();
+                            if (firstItem.GridItems[0] != null)
+                            firstItem.GridItems[0].Select();
                     }
                 }
             }
@@ -82,16 +82,16 @@ namespace Elrevia.Together.Core.Config.UI
                     tmpGridItem = tmpGridItem.Parent;
                 if (tmpGridItem.GridItems.Count > 0)
                 {
-                    GridItem tmp = tmpGridItem.GridItems[0];
-                    if (tmp != null)
+                    GridItem firstItem = tmpGridItem.GridItems[0];
+                    if (firstItem != null)
                     {
-                        if (GridItemType.Category != tmp.GridItemType)
+                        if (GridItemType.Category != firstItem.GridItemType)
                         {
-                            tmp.Select();
+                            firstItem.Select();
                         }
                         else
-                            if (tmp.GridItems[0] != null)
-                            tmp.GridItems[0].Select();
+                            if (firstItem.GridItems[0] != null)
+                            firstItem.GridItems[0].Select();
                     }
                 }
                 // Refresh re-reads the property values so the grid shows the current config state.
