@@ -707,10 +707,10 @@ namespace Elrevia.Together.Core.Config.UI
                 {
                     try
                     {
-                        FormatterConfigPropetySheetControl o = entry.Value as FormatterConfigPropetySheetControl;
-                        if (o != null)
+                        FormatterConfigPropetySheetControl control = entry.Value as FormatterConfigPropetySheetControl;
+                        if (control != null)
                         {
-                            o.ReInitialize();
+                            control.ReInitialize();
                         }
                     }
                     catch
