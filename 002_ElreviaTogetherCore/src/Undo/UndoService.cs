@@ -308,14 +308,14 @@ namespace Elrevia.Together.Core.Undo {
 				UndoUnit unit = myRedoStack[i] as UndoUnit;
 				if (!units.Contains(unit)) 
 				{
-					Hashset temp = new Hashset();
+					Hashset unitHistories = new Hashset();
 					foreach (FileState state in unit.GetFileStates()) 
 					{
-						temp.Add(state.History);
+						unitHistories.Add(state.History);
 					}
-					if (Hashset.Intersect(histories, temp).Count > 0) 
+					if (Hashset.Intersect(histories, unitHistories).Count > 0) 
 					{
-						histories.AddRange(temp);
+						histories.AddRange(unitHistories);
 						units.Add(unit);
 						CollectDiscardedUnitsFromRedoStack(histories, units); // if one is inserted, check again
 					} 
