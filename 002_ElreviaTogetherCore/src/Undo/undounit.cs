@@ -279,8 +279,8 @@ namespace Elrevia.Together.Core.Undo
 			// With no file states this returns true.
 			bool result = true;
 	
-			foreach ( FileState o in GetFileStates() )
-				if( ! o.IsDeleted )
+			foreach ( FileState fileState in GetFileStates() )
+				if( ! fileState.IsDeleted )
 				{
 					result = false;	
 					break;
