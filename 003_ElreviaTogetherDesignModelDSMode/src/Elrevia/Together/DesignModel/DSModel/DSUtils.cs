@@ -1502,12 +1502,12 @@ namespace Elrevia.Together.DesignModel.DSModel {
 				// Any value without the design prefix is taken as a uid already, except that
 				// property-reference PUINs are unwrapped.
 				if (!uid.StartsWith(UIN_PREFIX_DESIGN)) {
-					String tmp = givenUin;
+					String resultUid = givenUin;
 					if (UniqueNameUtil.isPropertyReferencePUIN(uid)) {
 						entityType = ENTITY_TYPE_PROPERTYREF;
-						tmp = UniqueNameUtil.stripPropertyReferencePUIN(givenUin);
+						resultUid = UniqueNameUtil.stripPropertyReferencePUIN(givenUin);
 					}
-					return tmp;
+					return resultUid;
 				}
 				int separatorIndex = uid.LastIndexOf(UIN_SEPARATOR_CHAR);
 				String[] elements = uid.Split(UIN_SEPARATOR_ARRAY);
