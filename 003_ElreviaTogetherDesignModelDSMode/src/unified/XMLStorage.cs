@@ -94,9 +94,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
             System.Xml.XmlNode resultNode = null;
             System.Xml.XmlNodeList xmlNodeList = this.XMLDocument.GetElementsByTagName(sTagName);
             for (int iCounter = 0; (iCounter < xmlNodeList.Count); (iCounter)++) {
-                System.Xml.XmlNode temp = xmlNodeList[iCounter];
-                if (temp.ParentNode.Name.Equals(this.GetRootName())) {
-                    resultNode = temp;
+                System.Xml.XmlNode node = xmlNodeList[iCounter];
+                if (node.ParentNode.Name.Equals(this.GetRootName())) {
+                    resultNode = node;
                     break;
                 }
             }
