@@ -35,22 +35,22 @@ namespace Elrevia.Together.InternalAPI.Registrator
 			for (int i = 0; i < registryKeys.Length - myShift && result != null; i++)
 			{
 				object key = registryKeys[i];
-				Hashtable tmp = null;
+				Hashtable subTable = null;
 				if (key != null)
 				{
-					tmp = result[key] as Hashtable;
+					subTable = result[key] as Hashtable;
 				}
 
-				if (tmp == null)
+				if (subTable == null)
 				{
 					if (ensure)
 					{
-						tmp = new Hashtable();
-						result[key] = tmp;
+						subTable = new Hashtable();
+						result[key] = subTable;
 					}
 				}
 
-				result = tmp;
+				result = subTable;
 			}
 
 			return result;
