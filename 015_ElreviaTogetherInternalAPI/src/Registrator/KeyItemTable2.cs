@@ -26,22 +26,22 @@ namespace Elrevia.Together.InternalAPI.Registrator
 			for (i = 0; i < registryKeys.Length - 1 && result != null; i++)
 			{
 				object key = registryKeys[i];
-				Hashtable tmp = null;
+				Hashtable subTable = null;
 				if (key != null)
 				{
-					tmp = result[key] as Hashtable;
+					subTable = result[key] as Hashtable;
 				}
 
-				if (tmp == null)
+				if (subTable == null)
 				{
 					if (ensure)
 					{
-						tmp = new Hashtable();
-						result[key] = tmp;
+						subTable = new Hashtable();
+						result[key] = subTable;
 					}
 				}
 
-				result = tmp;
+				result = subTable;
 			}
 
 			ArrayList itemResult = null;
