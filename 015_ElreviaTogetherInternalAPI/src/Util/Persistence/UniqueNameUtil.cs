@@ -399,10 +399,10 @@ namespace Elrevia.Together.InternalAPI.Util.Persistence
                     IEnumerator pe = SciModelAccess.Model.Projects().GetEnumerator();
                     while (pe.MoveNext())
                     {
-                        SciProject temp = pe.Current as SciProject;
-                        if (temp.Name == project)
+                        SciProject candidate = pe.Current as SciProject;
+                        if (candidate.Name == project)
                         {
-                            sciProject = temp;
+                            sciProject = candidate;
                             break;
                         }
                     }
@@ -500,10 +500,10 @@ namespace Elrevia.Together.InternalAPI.Util.Persistence
             }
 
             // remove the path root
-            string tmp = path.Substring(root.Length);
+            string relativePath = path.Substring(root.Length);
 
             // remove the first and last path separators
-            string namespaceName = tmp.Trim(Path.DirectorySeparatorChar);
+            string namespaceName = relativePath.Trim(Path.DirectorySeparatorChar);
 
             // split the string, ex: "package/subpackage"
             string[] splits = namespaceName.Split(Path.DirectorySeparatorChar);
