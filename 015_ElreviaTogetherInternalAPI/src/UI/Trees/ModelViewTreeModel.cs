@@ -57,10 +57,10 @@ namespace Elrevia.Together.InternalAPI.UI.Trees
 				EntityEnumeration entityEnumeration = ModelAccess.getInstance().childEntities();
 				while (entityEnumeration.hasMoreElements())
 				{
-					Entity temp = entityEnumeration.next();
-					if (!temp.isDeleted() && CanCreateRootNodeForElement(temp))
+					Entity entity = entityEnumeration.next();
+					if (!entity.isDeleted() && CanCreateRootNodeForElement(entity))
 					{
-						rootElementIds.Add(temp.getUniqueName().getID());
+						rootElementIds.Add(entity.getUniqueName().getID());
 					}
 				}
 			}
@@ -291,8 +291,8 @@ namespace Elrevia.Together.InternalAPI.UI.Trees
 			EntityEnumeration entityEnumeration = ModelAccess.getInstance().childEntities();
 			while (entityEnumeration.hasMoreElements())
 			{
-				Entity temp = entityEnumeration.next();
-				if (!temp.isDeleted() && "Project" == temp.getUniqueName().getMetaclass() && temp.hasProperty("$isSourceCode"))
+				Entity entity = entityEnumeration.next();
+				if (!entity.isDeleted() && "Project" == entity.getUniqueName().getMetaclass() && entity.hasProperty("$isSourceCode"))
 				{
 					containsDLLs = true;
 					break;
