@@ -170,8 +170,8 @@ namespace Elrevia.Together.InternalAPI.Diagnostics.UI {
                labels[i].ImageIndex = 0;
             }
             labels[i].Text = name;
-            foreach (object o in p.ValueSet) {
-               cboxen[i].Items.Add(o);
+            foreach (object value in p.ValueSet) {
+               cboxen[i].Items.Add(value);
             }
             // With no selection, a term is null until the user picks a value.
             cboxen[i].SelectedIndex = -1;
