@@ -72,8 +72,8 @@ namespace Elrevia.Together.InternalAPI.UI.Properties
 			PropertyDescriptorCollection properties = converter.GetProperties(this);
 			
 			if (properties!=null) {
-				foreach (object o in properties) {
-					if ((defaultProperty=o as PropertyDescriptor)!=null) {
+				foreach (object item in properties) {
+					if ((defaultProperty=item as PropertyDescriptor)!=null) {
 						break;					
 					}
 				}
