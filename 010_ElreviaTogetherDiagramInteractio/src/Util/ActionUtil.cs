@@ -156,10 +156,10 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				string mt= (child.getUniqueName()).getMetaclass();
 				if (( mt== "Generalization Link") || (mt == "Implementation Link"))
 				{
-					Entity temp2 = child.Destination as Entity;
-					if (temp2 != null)
+					Entity supertype = child.Destination as Entity;
+					if (supertype != null)
 					{
-						result = class2.Equals(temp2);
+						result = class2.Equals(supertype);
 
 						if (((result)))
 						{
@@ -167,7 +167,7 @@ namespace Elrevia.Together.DiagramInteraction.Util
 						}
 						else
 						{
-							result = ActionUtil.IsInherit(temp2, class2, classes);
+							result = ActionUtil.IsInherit(supertype, class2, classes);
 						}
 						if (result)
 						{
