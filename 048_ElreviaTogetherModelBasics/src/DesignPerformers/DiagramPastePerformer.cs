@@ -78,17 +78,17 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
 				// Project instead. If no ancestor qualifies, the container becomes null.
 				if("Category_Diagram" == metaInfo.TheMetaCategory)
 				{
-					Entity tempPackage;
-					for(tempPackage=container.getParent();tempPackage!=null;tempPackage=tempPackage.getParent())
+					Entity ancestor;
+					for(ancestor=container.getParent();ancestor!=null;ancestor=ancestor.getParent())
 					{
-						string metaclass = tempPackage.getUniqueName().getMetaclass();
+						string metaclass = ancestor.getUniqueName().getMetaclass();
 						if("Package" == metaclass 
 							|| "Project" == metaclass)
 						{
 							break;
 						}
 					}
-					container = tempPackage;
+					container = ancestor;
 				}
 
 				string name = rcDiagram.getPropertyValue("$name");
