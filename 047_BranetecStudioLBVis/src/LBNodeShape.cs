@@ -337,14 +337,14 @@ namespace Branetec.Studio.LBVis
                     x -= DIAM_OUT; g.FillEllipse(hlb, x, y, DIAM_OUT, DIAM_OUT);
                     hlb.Dispose();
                 }
-                Brush b = new SolidBrush(Owner.Style.ForegroundColor);
+                Brush brush = new SolidBrush(Owner.Style.ForegroundColor);
                 int cx, cy;
                 // draw circles
                 cx = r.Right - RADIUS_IN - MID_GAP; cy = r.Top + r.Height - RADIUS_IN - BOTTOM_GAP;
-                g.FillEllipse(b, cx, cy, DIAM_IN, DIAM_IN);
-                cx -= DIAM_OUT; g.FillEllipse(b, cx, cy, DIAM_IN, DIAM_IN);
-                cx -= DIAM_OUT; g.FillEllipse(b, cx, cy, DIAM_IN, DIAM_IN);
-                b.Dispose();
+                g.FillEllipse(brush, cx, cy, DIAM_IN, DIAM_IN);
+                cx -= DIAM_OUT; g.FillEllipse(brush, cx, cy, DIAM_IN, DIAM_IN);
+                cx -= DIAM_OUT; g.FillEllipse(brush, cx, cy, DIAM_IN, DIAM_IN);
+                brush.Dispose();
             }
 
             public override void MouseClick(MouseEventArgs e)
