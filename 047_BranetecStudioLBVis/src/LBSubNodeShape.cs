@@ -257,8 +257,8 @@ namespace Branetec.Studio.LBVis
             /// </summary>
             public override Rectangle getBounds()
             {
-                Rectangle b = DisplayBox;
-                return new Rectangle(b.X, b.Y + 5, b.Width, b.Height - 10);
+                Rectangle box = DisplayBox;
+                return new Rectangle(box.X, box.Y + 5, box.Width, box.Height - 10);
             }
             public override bool LatteralSideConnected
             {
