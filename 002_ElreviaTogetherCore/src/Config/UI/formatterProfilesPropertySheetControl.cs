@@ -760,14 +760,14 @@ namespace Elrevia.Together.Core.Config.UI
             foreach (DesignerConfigItem item in list)
             {
                 string name = item.Name;
-                object val1 = item.Value;
-                DesignerConfigItem item2 = (DesignerConfigItem)tmpConfig[name];
-                if (item2 != null)
+                object currentValue = item.Value;
+                DesignerConfigItem newItem = (DesignerConfigItem)tmpConfig[name];
+                if (newItem != null)
                 {
-                    object val2 = item2.Value;
-                    if (val1 != val2)
+                    object newValue = newItem.Value;
+                    if (currentValue != newValue)
                     {
-                        item.Value = val2;
+                        item.Value = newValue;
                     }
                 }
             }
