@@ -342,7 +342,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             {
                 return false;
             }
-            bool b = (
+            bool significant = (
                 (tok.commentType == CommentType.NONE) &&
                 (tok.type != TokenType.SPACE) &&
                 (tok.type != TokenType.EOL) &&
@@ -353,7 +353,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 (tok.bracketLevel == level) &&
                 (tok.sqbracketLevel == sq_level)
                 );
-            return b;
+            return significant;
 
         }
 
@@ -367,7 +367,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             {
                 return false;
             }
-            bool b = (
+            bool significant = (
                 (tok.commentType == CommentType.NONE) &&
                 (tok.type != TokenType.SPACE) &&
                 (tok.type != TokenType.EOL) &&
@@ -376,7 +376,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 (tok.bracketLevel == level) &&
                 (tok.sqbracketLevel == sq_level)
                 );
-            return b;
+            return significant;
 
         }
 
@@ -390,7 +390,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             {
                 return false;
             }
-            bool b = (
+            bool significant = (
                 (tok.commentType == CommentType.NONE) &&
                 (tok.type != TokenType.EOF) &&
                 (tok.type != TokenType.SPACE) &&
@@ -401,7 +401,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 (tok.bracketLevel == level) &&
                 (tok.sqbracketLevel == sq_level)
                 );
-            return b;
+            return significant;
 
         }
 
@@ -411,12 +411,12 @@ namespace Branetec.Modeling.Formatter.Delphi
             {
                 return false;
             }
-            bool b = (
+            bool significant = (
                 (tok.commentType == CommentType.NONE) &&
                 (tok.type != TokenType.SPACE) &&
                 (tok.type != TokenType.EOL)
                 );
-            return b;
+            return significant;
 
         }
 
