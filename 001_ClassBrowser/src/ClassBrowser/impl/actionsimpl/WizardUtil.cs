@@ -96,9 +96,9 @@ namespace ClassBrowser.impl.actionsimpl
         public static string[] collectClasses(SciContainer scope, ref object memento)
         {
             List<string> buf = new List<string>();
-            foreach (SciElement o in scope.Objects)
-                if (TVUtil.isClass(o))
-                    buf.Add(beautifyQualifiedName(o.QualifiedName, ref memento));
+            foreach (SciElement element in scope.Objects)
+                if (TVUtil.isClass(element))
+                    buf.Add(beautifyQualifiedName(element.QualifiedName, ref memento));
             return buf.ToArray();
         }
 
@@ -109,18 +109,18 @@ namespace ClassBrowser.impl.actionsimpl
             if (container is SciElementWrapper)
                 container = ((SciElementWrapper)container).AsSciElement as SciContainer;
 
-            foreach (SciElement o in container.Objects)
+            foreach (SciElement element in container.Objects)
             {
-                if (functions && o is SciFunction)
+                if (functions && element is SciFunction)
                 {
-                    String type = ((SciFunction)o).ReturnType.GetText();
+                    String type = ((SciFunction)element).ReturnType.GetText();
                     // Functions with null or blank return type text are skipped; field types are
                     // added without that check.
                     if (type != null && type.Trim().Length > 0)
                         buf.Add(type);
                 }
-                else if (o is SciField)
-                    buf.Add(((SciField)o).Type.GetText());                 
+                else if (element is SciField)
+                    buf.Add(((SciField)element).Type.GetText());                 
             }
             // Appends the language's standard types, so names may repeat in the result.
             buf.AddRange(StandardTypes.get(((SciObject)(SciElement)container).Language));
@@ -133,16 +133,16 @@ namespace ClassBrowser.impl.actionsimpl
             List<string> fields = new List<string>();
             // The "none" entry always comes first, then fields, then the collected functions.
             list.Add(beautifyQualifiedName(NONE, ref beautifyData));
-            foreach (SciElement o in container.Objects)
+            foreach (SciElement element in container.Objects)
             {
-                switch (o.Kind)
+                switch (element.Kind)
                 {
                     case SciElementKind.SciElementKind_Function:
-                        if (!o.SciProperties[(SciProperty.SciProperty_ReadOnly)])
-                            fields.Add(beautifyQualifiedName(o.Name, SciElementKind.SciElementKind_Function, ref beautifyData));
+                        if (!element.SciProperties[(SciProperty.SciProperty_ReadOnly)])
+                            fields.Add(beautifyQualifiedName(element.Name, SciElementKind.SciElementKind_Function, ref beautifyData));
                         break;
                     case SciElementKind.SciElementKind_Field:
-                        list.Add(beautifyQualifiedName(o.Name, SciElementKind.SciElementKind_Field, ref beautifyData));
+                        list.Add(beautifyQualifiedName(element.Name, SciElementKind.SciElementKind_Field, ref beautifyData));
                         break;
                 }
             }
@@ -155,18 +155,18 @@ namespace ClassBrowser.impl.actionsimpl
             List<string> list = new List<string>();
             List<string> fields = new List<string>();
             list.Add(beautifyQualifiedName(NONE, ref beautifyData));
-            foreach (SciElement o in container.Objects)
+            foreach (SciElement element in container.Objects)
             {
-                switch (o.Kind)
+                switch (element.Kind)
                 {
                     case SciElementKind.SciElementKind_Function:
                         // Getters take functions without the ReadOnly property; setters take only
                         // those with it, labelled as procedures.
-                        if(o.SciProperties[SciProperty.SciProperty_ReadOnly])
-                            fields.Add(beautifyQualifiedName(o.Name, SciElementKind.SciElementKind_Procedure, ref beautifyData));
+                        if(element.SciProperties[SciProperty.SciProperty_ReadOnly])
+                            fields.Add(beautifyQualifiedName(element.Name, SciElementKind.SciElementKind_Procedure, ref beautifyData));
                         break;
                     case SciElementKind.SciElementKind_Field:
-                        list.Add(beautifyQualifiedName(o.Name, SciElementKind.SciElementKind_Field, ref beautifyData));
+                        list.Add(beautifyQualifiedName(element.Name, SciElementKind.SciElementKind_Field, ref beautifyData));
                         break;
                 }
             }
