@@ -336,8 +336,8 @@ namespace ClassBrowser.impl.actionsimpl.dialogs{
 				return true;
 			}
 			if (raw.Split(new Char[0]).Length==1) { // check for simple methodnames
-				foreach(object o in items) {
-					string[] tokens = o.ToString().Split(new Char[0]);
+				foreach(object item in items) {
+					string[] tokens = item.ToString().Split(new Char[0]);
 					if (tokens.Length == 2 && tokens[1] == raw) {
 						return true;
 					}
