@@ -468,9 +468,9 @@ namespace ClassBrowser.impl.view {
                 // A bold placeholder node is added, and doRefreshClassView runs inside the same
                 // BeginUpdate.
                 string loading = ResourcesAccess.ResManager.CallerResourceProvider().GetString("loading_cb")+" *";
-                TreeNode temp=new TreeNode(loading,100,100);
-                temp.NodeFont=new Font(Font,FontStyle.Bold);
-                treeView1.Nodes.Add(temp);
+                TreeNode loadingNode=new TreeNode(loading,100,100);
+                loadingNode.NodeFont=new Font(Font,FontStyle.Bold);
+                treeView1.Nodes.Add(loadingNode);
                 lookupBar.Visible=true;
             }
             else {
@@ -499,11 +499,11 @@ namespace ClassBrowser.impl.view {
 
         private void contextMenuStrip1_Opening(object sender, System.ComponentModel.CancelEventArgs e) {
             // Each member item and its separator are shown only when its action is visible.
-            foreach (Object o in membersPopupMenu.Items) {
-                if(o is MemberPopupMenuItem) {
-                    bool isVisible = ((MemberPopupMenuItem)o).IsActionVisible;
-                    ((MemberPopupMenuItem)o).Visible = isVisible;
-                    ((MemberPopupMenuItem)o).SeparatorBeforeVisible = isVisible;
+            foreach (Object item in membersPopupMenu.Items) {
+                if(item is MemberPopupMenuItem) {
+                    bool isVisible = ((MemberPopupMenuItem)item).IsActionVisible;
+                    ((MemberPopupMenuItem)item).Visible = isVisible;
+                    ((MemberPopupMenuItem)item).SeparatorBeforeVisible = isVisible;
                 }
             }
         }
