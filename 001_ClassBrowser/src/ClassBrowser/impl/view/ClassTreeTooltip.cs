@@ -191,9 +191,9 @@ namespace ClassBrowser.impl.view {
         /// cursor on the very edge already counts as outside.
         /// </summary>
         private bool cursorInControlArea() {
-            Rectangle b = hostTree.RectangleToScreen(hostTree.ClientRectangle);
-            b.Inflate(-2, -2);
-            return b.Contains(Control.MousePosition);
+            Rectangle bounds = hostTree.RectangleToScreen(hostTree.ClientRectangle);
+            bounds.Inflate(-2, -2);
+            return bounds.Contains(Control.MousePosition);
         }
         /// <summary>
         /// Schedules a show 40 ms later. A pending show or hide is not replaced, so rapid mouse
