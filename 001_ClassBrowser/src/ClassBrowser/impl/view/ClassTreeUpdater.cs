@@ -214,8 +214,8 @@ internal class ClassTreeUpdater {
         if(e is SciContainer) {
             SciContainer c = (SciContainer) e;
             pool.Add(e);
-            foreach(SciObject o in c.Objects) {
-                onlyLeaves(o as SciElement,pool);
+            foreach(SciObject child in c.Objects) {
+                onlyLeaves(child as SciElement,pool);
             }
         }
     }
