@@ -299,11 +299,11 @@ namespace ClassBrowser.impl.view {
 
 		// There is additional logic here then the orignal cb(this logic do not exist in original cb).
 		// This logic prevents the appearance of void item at members list for non-empty C# projects under BCB.
-		public static bool isDisplayableInMemberList(SciElement o) {
+		public static bool isDisplayableInMemberList(SciElement element) {
             // Members of unknown kind are left out so they do not show up as blank items in the
             // member list.
-            bool res = o != null && o is SciMember &&
-  					!(((SciMember)o).Kind == SciElementKind.SKT_UNKNOWN);
+            bool res = element != null && element is SciMember &&
+  					!(((SciMember)element).Kind == SciElementKind.SKT_UNKNOWN);
 			return  res;
 		}
 		#endregion Member list
