@@ -525,15 +525,15 @@ namespace Elrevia.Together.Diagram.Basics.Util
             int orderNr = 0;
             foreach (IDiagramElement delem in diagramElements)
             {
-                string strOrderNr1 = ((PropertyMap)((IDiagramElement)delem).ElementReference).getPropertyValue("$member_order_number");
-                if (strOrderNr1 != null)
-                    strOrderNr1.Trim();
-                string strOrderNr2 = orderNr.ToString();
+                string savedOrderNr = ((PropertyMap)((IDiagramElement)delem).ElementReference).getPropertyValue("$member_order_number");
+                if (savedOrderNr != null)
+                    savedOrderNr.Trim();
+                string newOrderNr = orderNr.ToString();
                 // The property is written only when the value differs, which avoids writes to
                 // references whose number is unchanged.
-                if (strOrderNr2 != strOrderNr1)
+                if (newOrderNr != savedOrderNr)
                 {
-                    ((PropertyMap)((IDiagramElement)delem).ElementReference).setPropertyValue("$member_order_number", strOrderNr2);
+                    ((PropertyMap)((IDiagramElement)delem).ElementReference).setPropertyValue("$member_order_number", newOrderNr);
                 }
                 orderNr++;
             }
