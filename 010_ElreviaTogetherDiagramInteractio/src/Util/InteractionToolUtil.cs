@@ -70,17 +70,17 @@ namespace Elrevia.Together.DiagramInteraction.Util
 					}
 					foreach (Entity entity in InteractionModelUtil.CollectMessagesFromActivation(parent))
 					{
-						IDiagramLink diagramLink2 = InteractionDiagramUtil.FindShapeForEntity(diagram, entity) as IDiagramLink;
-						if (diagramLink2 != null)
+						IDiagramLink messageLink = InteractionDiagramUtil.FindShapeForEntity(diagram, entity) as IDiagramLink;
+						if (messageLink != null)
 						{
-							if (sourcePointY > diagramLink2.LinkShape.SourcePoint.Y)
+							if (sourcePointY > messageLink.LinkShape.SourcePoint.Y)
 							{
 								int orderNumber = InteractionModelUtil.GetOrderNumber(entity);
-								ArrayList arrayList2 = InteractionModelUtil.GetBranchedMessages(entity) as ArrayList;
-								if (arrayList2 != null)
+								ArrayList branchedMessages = InteractionModelUtil.GetBranchedMessages(entity) as ArrayList;
+								if (branchedMessages != null)
 								{
-									arrayList2.Sort(new OrderSorter());
-									orderNumber = InteractionModelUtil.GetOrderNumber(arrayList2[arrayList2.Count - 1] as Entity);
+									branchedMessages.Sort(new OrderSorter());
+									orderNumber = InteractionModelUtil.GetOrderNumber(branchedMessages[branchedMessages.Count - 1] as Entity);
 								}
 								if (result <= orderNumber)
 								{
@@ -114,10 +114,10 @@ namespace Elrevia.Together.DiagramInteraction.Util
 							for (int i = arrayList.Count - 1; i >= 0; i--)
 							{
 								Entity entity = arrayList[i] as Entity;
-								Reference reference2 = diagram.DiagramReference.FindReferenceForOrigin(entity);
-								if (reference2 != null)
+								Reference branchReference = diagram.DiagramReference.FindReferenceForOrigin(entity);
+								if (branchReference != null)
 								{
-									chainNumber = InteractionModelUtil.GetChainNumber(reference2);
+									chainNumber = InteractionModelUtil.GetChainNumber(branchReference);
 									break;
 								}
 							}
