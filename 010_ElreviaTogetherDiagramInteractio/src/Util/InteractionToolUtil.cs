@@ -206,9 +206,9 @@ namespace Elrevia.Together.DiagramInteraction.Util
 			foreach (Entity entity in activationStatementBlocks)
 			{
 				string propertyValue = entity.getPropertyValue("@OrderNumber");
-				string propertyValue2 = entity.getPropertyValue("@StmtOrderNumber");
+				string stmtOrderValue = entity.getPropertyValue("@StmtOrderNumber");
 				int orderNumber = Convert.ToInt32(propertyValue);
-				int stmtOrderNumber = Convert.ToInt32(propertyValue2);
+				int stmtOrderNumber = Convert.ToInt32(stmtOrderValue);
 				if (orderNumber == msgOrderNum)
 				{
 					IDiagramElement diagramElement = InteractionDiagramUtil.FindShapeForEntity(diagram, entity);
@@ -561,8 +561,8 @@ namespace Elrevia.Together.DiagramInteraction.Util
 				return true;
 			}
 			Entity interactionContainer = InteractionModelUtil.GetInteractionContainer(InteractionModelUtil.GetEntity(source));
-			Entity interactionContainer2 = InteractionModelUtil.GetInteractionContainer(InteractionModelUtil.GetEntity(newParticipant));
-			if (interactionContainer != interactionContainer2)
+			Entity newParticipantContainer = InteractionModelUtil.GetInteractionContainer(InteractionModelUtil.GetEntity(newParticipant));
+			if (interactionContainer != newParticipantContainer)
 			{
 				return false;
 			}
