@@ -813,12 +813,12 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers
                     && el != null
                     )
                 {
-                    string uin2 = null;
+                    string entityUin = null;
                     if (element is Reference)
                     {
-                        uin2 = ((Reference)element).getEntity().getUniqueName().getUin();
+                        entityUin = ((Reference)element).getEntity().getUniqueName().getUin();
                     }
-                    if (DSUtils.Move.MoveElement(el, parent, uin2, anchor, anchorBefore))
+                    if (DSUtils.Move.MoveElement(el, parent, entityUin, anchor, anchorBefore))
                     {
                         uin = new DesignUniqueNameDescriptorAdapter(el);
                     }
