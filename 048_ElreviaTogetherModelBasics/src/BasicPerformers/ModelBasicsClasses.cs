@@ -314,7 +314,7 @@ namespace Elrevia.Together.ModelBasics.BasicPerformers
 				else
 					uin = UinHelper.getUin(destination);
 
-				Element element2 = ModelAccess.getInstance().findElement(uin);
+				Element destinationElement = ModelAccess.getInstance().findElement(uin);
 			}
 		}
 	}
