@@ -355,7 +355,7 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties.Inp
 		/// </summary>
 		protected String GetIndexerParameters(String str)
 		{
-			String params2 = null;
+			String indexerParams = null;
 			// A "[" at index 0, with no name before it, yields null. The span runs from the first
 			// "[" to the last "]", so "Items[i, j: Integer]" gives "i, j: Integer".
 			int start = str.IndexOf("[");
@@ -364,10 +364,10 @@ namespace Elrevia.Together.LanguageSupport.Delphi.ModelPerformers.Properties.Inp
 				int end = str.LastIndexOf("]");
 				if(end > start)
 				{
-					params2 = str.Substring(start + 1, end - start - 1);
+					indexerParams = str.Substring(start + 1, end - start - 1);
 				}
 			}
-			return params2;
+			return indexerParams;
 		}
 
 		/// <summary>
