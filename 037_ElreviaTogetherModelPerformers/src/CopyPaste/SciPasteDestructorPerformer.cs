@@ -24,10 +24,10 @@ namespace Elrevia.Together.ModelPerformers.CopyPaste
 		{
 			// Stops at the first matching child; an empty container yields false.
 			bool result = false;
-			EntityEnumeration enum1 = container.childEntities();
-			while (enum1.hasMoreElements())
+			EntityEnumeration children = container.childEntities();
+			while (children.hasMoreElements())
 			{
-				if (enum1.next().getMetaInfo().TheRegistrationClass == regClass)
+				if (children.next().getMetaInfo().TheRegistrationClass == regClass)
 				{
 					result = true;
 					break;
