@@ -43,10 +43,10 @@ namespace Elrevia.Together.ModelPerformers.CopyPaste
 			{
 				ModelSearchHelper.FindDefaultClassDiagram((Entity)container);
 
-				EntityEnumeration enum1 = entity.childEntities();
-				while (enum1.hasMoreElements())
+				EntityEnumeration children = entity.childEntities();
+				while (children.hasMoreElements())
 				{
-					Entity child = enum1.next();
+					Entity child = children.next();
 					// Only children whose metaclass is "Dependency Link" are moved; other child
 					// entities stay where they are.
 					if (child.getUniqueName().getMetaclass() == "Dependency Link")
