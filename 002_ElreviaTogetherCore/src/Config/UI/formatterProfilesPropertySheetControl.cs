@@ -790,7 +790,7 @@ namespace Elrevia.Together.Core.Config.UI
             string userDataDir = ConfigHelper.GetUserDataDir();
             DirectoryInfo dirUserData = new DirectoryInfo(userDataDir);
 
-            FileInfo[] f2 = dirUserData.GetFiles(ConfigHelper.getString("Formatter.ConfigTemplate"), SearchOption.TopDirectoryOnly);
+            FileInfo[] templateFiles = dirUserData.GetFiles(ConfigHelper.getString("Formatter.ConfigTemplate"), SearchOption.TopDirectoryOnly);
 
             ComboBox.ObjectCollection items = m_SelectComboBox.Items;
             ArrayList removeList = new ArrayList();
@@ -808,7 +808,7 @@ namespace Elrevia.Together.Core.Config.UI
                 m_SelectComboBox.Items.Remove(item);
             }
 
-            foreach (FileInfo file in f2)
+            foreach (FileInfo file in templateFiles)
             {
                 string item = file.Name;
                 if (!items.Contains(item))
@@ -829,8 +829,8 @@ namespace Elrevia.Together.Core.Config.UI
 
             DirectoryInfo dirInstDir = new DirectoryInfo(instConfigDir);
 
-            FileInfo[] f2 = dirInstDir.GetFiles(ConfigHelper.getString("Formatter.ConfigTemplate"), SearchOption.TopDirectoryOnly);
-            foreach (FileInfo fiSource in f2)
+            FileInfo[] templateFiles = dirInstDir.GetFiles(ConfigHelper.getString("Formatter.ConfigTemplate"), SearchOption.TopDirectoryOnly);
+            foreach (FileInfo fiSource in templateFiles)
             {
                 string fiTargetName = Path.Combine(userDataDir, fiSource.Name);
                 FileInfo fiTarget = new FileInfo(fiTargetName);
