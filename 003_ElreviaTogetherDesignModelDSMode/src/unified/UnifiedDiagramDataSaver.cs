@@ -39,9 +39,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl.unified {
             if (this.createLinkNode(parent, element) == 0) {
                 System.Xml.XmlNode subnode = this.XMLDocument.CreateElement("node");
                 parent.AppendChild(subnode);
-                System.Xml.XmlAttribute attribute2 = this.XMLDocument.CreateAttribute("uin");
-                attribute2.Value = element.Uid;
-                subnode.Attributes.Append(attribute2);
+                System.Xml.XmlAttribute uinAttribute = this.XMLDocument.CreateAttribute("uin");
+                uinAttribute.Value = element.Uid;
+                subnode.Attributes.Append(uinAttribute);
                 this.createDSElementProperties(subnode, element, false);
                 foreach (Elrevia.Together.DesignModel.DSModel.IDSDiagramElement child in element.GetChildElements()) {
                     this.traceDetail("createDiagramNode: node has child " + child.Uid);
