@@ -915,15 +915,15 @@ namespace Elrevia.Together.Model3.Elements
 
 		private string makeChildEntitiesListForTrace(UinDescriptorTable entities)
 		{
-			System.Text.StringBuilder b = new System.Text.StringBuilder();
-			b = b.Append("fetch_3(): Child nodes for " + getUniqueName().getUin());
+			System.Text.StringBuilder builder = new System.Text.StringBuilder();
+			builder = builder.Append("fetch_3(): Child nodes for " + getUniqueName().getUin());
 			foreach (string uin in entities.getUinCollection())
 			{
-				b = b.Append("\n");
-				b = b.Append(uin);
+				builder = builder.Append("\n");
+				builder = builder.Append(uin);
 			}
 
-			return b.ToString();
+			return builder.ToString();
 		}
 		
 		/// <summary>
