@@ -361,11 +361,11 @@ namespace Elrevia.Together.Model3.Elements.Transaction
 
 				// Existing references get their participants updated; a collection with none for
 				// this link but potential link references gets them created.
-				ReferenceEnumeration e2 = refCol.FindReferencesForOrigin( entity, refCol.AcceptEntityReferences );
-				while ( e2.hasMoreElements() )
+				ReferenceEnumeration originReferences = refCol.FindReferencesForOrigin( entity, refCol.AcceptEntityReferences );
+				while ( originReferences.hasMoreElements() )
 				{
 					isReferenceForOriginFound = true;
-					( e2.next() as ReferenceImpl ).updateParticipants();
+					( originReferences.next() as ReferenceImpl ).updateParticipants();
 				}
 
 				// Creation runs only when no reference was found, so existing references are never
