@@ -150,14 +150,14 @@ namespace Elrevia.Together.Model3.Elements
 		
 						while(currentAllEnum != null && currentAllEnum.hasMoreElements())
 						{
-							Property p_1 = currentAllEnum.next();
+							Property property = currentAllEnum.next();
 					
-							string p_Name_2 = p_1.getName();
+							string propertyName = property.getName();
 					
-							if(p_Name_2 != null && !allLoaded.Contains(p_Name_2))
+							if(propertyName != null && !allLoaded.Contains(propertyName))
 							{
-								allProps.Add(p_1);
-								currentAllLoadedSess.Add(p_Name_2);
+								allProps.Add(property);
+								currentAllLoadedSess.Add(propertyName);
 							}
 						}
 
