@@ -275,10 +275,10 @@ namespace Elrevia.Together.Model3.Elements
 						ModelRef.Registry.Find(descriptor.getUin()).getID());
 					createReferenceCollection = createdRefColItem.getModelElement() as ReferenceCollectionImpl;
 				}
-				DescriptorPerformerPair[] descPerfs_1 = new DescriptorPerformerPair[1];
-				descPerfs_1[0] = new DescriptorPerformerPair(descriptor, performer);
+				DescriptorPerformerPair[] descPerfs = new DescriptorPerformerPair[1];
+				descPerfs[0] = new DescriptorPerformerPair(descriptor, performer);
 				if (createReferenceCollection == null)
-					createReferenceCollection = createRefcolFromDescriptors(descPerfs_1, template, false);
+					createReferenceCollection = createRefcolFromDescriptors(descPerfs, template, false);
 
 				// no veto in register, end transaction
 				if (createReferenceCollection == null)
