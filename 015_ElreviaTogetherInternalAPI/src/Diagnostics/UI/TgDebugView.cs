@@ -652,10 +652,10 @@ namespace Elrevia.Together.InternalAPI.Diagnostics.UI
         }
         else
         {
-          ExceptionItemInfo info2 = item.Tag as ExceptionItemInfo;
-          if (info2 != null)
+          ExceptionItemInfo exceptionInfo = item.Tag as ExceptionItemInfo;
+          if (exceptionInfo != null)
           {
-            tbxDetail.Text = info2.AsText;
+            tbxDetail.Text = exceptionInfo.AsText;
           }
         }
       }
