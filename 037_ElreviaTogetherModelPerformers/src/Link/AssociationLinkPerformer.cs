@@ -88,11 +88,11 @@ namespace Elrevia.Together.ModelPerformers.Link
 			}
 			SciElement oldSourceElement = SciHelperAccess.SciHelper.FindSciElement(((ModelLink)link).Source);
 			SciElement newSourceElement = SciUtils.AssociationLink.getLinkSource(SciHelperAccess.SciHelper.FindSciElement((Element)link));
-			SciElement newSourceElement2 = SciHelperAccess.SciHelper.FindSciElement((Element)newSource);
+			SciElement requestedSourceElement = SciHelperAccess.SciHelper.FindSciElement((Element)newSource);
 			SciElement oldDestElement = SciHelperAccess.SciHelper.FindSciElement(((ModelLink)link).Destination);
 			// Only the destination may change: the source must stay the same, either as the link's
 			// own source element or as the one the association resolves to.
-			if((oldSourceElement == newSourceElement2) || (newSourceElement == oldSourceElement))
+			if((oldSourceElement == requestedSourceElement) || (newSourceElement == oldSourceElement))
 			{
 				SciElement newDestElement = SciHelperAccess.SciHelper.FindSciElement((Element)newDest);
 				// Re-targeting to the same destination is rejected, so a no-op change reports
