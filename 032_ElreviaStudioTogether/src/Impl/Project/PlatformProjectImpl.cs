@@ -1829,30 +1829,30 @@ namespace Elrevia.Studio.Together.Impl.Project
 
         public string GetIDEOption(string name)
         {
-            object o;
+            object optionValue;
             // IsDelphiDotNet and BDSDIR are answered directly; a leading '!' selects an
             // environment option instead of a project option.
             if (OPTION_PROJECT_ISDELPHIDOTNET == name)
             {
-                o = this.IOTAProject.Personality == OTAIDEPersonalities.sDelphiDotNetPersonality;
+                optionValue = this.IOTAProject.Personality == OTAIDEPersonalities.sDelphiDotNetPersonality;
             }
             else
                 if(name.Equals(OPTION_ENVIRONMENT_BDSDIR))
             {
-                o = ElreviaIDE.OTAService.RootDirectory;
+                optionValue = ElreviaIDE.OTAService.RootDirectory;
             }
             else if(name.StartsWith("!"))
 			{
-				o = ((IOTAOptions)ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue(name.Substring(1));
+				optionValue = ((IOTAOptions)ElreviaIDE.OTAService.EnvironmentOptions).GetOptionValue(name.Substring(1));
 			}
             else
             {
-                o = ((IOTAOptions)this.IOTAProject.ProjectOptions).GetOptionValue(name);
+                optionValue = ((IOTAOptions)this.IOTAProject.ProjectOptions).GetOptionValue(name);
             }
-            if (o == null)
+            if (optionValue == null)
                 return null;
             else
-                return o.ToString();
+                return optionValue.ToString();
         }
 
         public object GetService(Type serviceType)
