@@ -96,12 +96,12 @@ namespace Elrevia.Studio.Together.Impl.Project
             this.iotaProject = p;
             this.language = Util.GetLanguage(p);
 
-            object uml2 = iotaProject.ProjectOptions.GetOptionValue("UMLVersion");
-            if (uml2 != null && (uml2 as String)!=null)
+            object umlVersion = iotaProject.ProjectOptions.GetOptionValue("UMLVersion");
+            if (umlVersion != null && (umlVersion as String)!=null)
             {
-                if((uml2 as String).Equals("1.5"))
+                if((umlVersion as String).Equals("1.5"))
                     myUMLVersion = UMLVersion.UML15;
-                else            if((uml2 as String).Equals("2.0"))
+                else            if((umlVersion as String).Equals("2.0"))
                     myUMLVersion = UMLVersion.UML20;
             }
 
