@@ -140,12 +140,12 @@ namespace Elrevia.SCI.Impl.Delphi
                         MethodNode mn = (MethodNode)n;
                         if( genid != null )
                         {
-                            string str = Node.NameOf(mn.name);
+                            string methodName = Node.NameOf(mn.name);
                             // Operator methods match only when the id carries the "operator "
                             // prefix.
                             if( mn.ContainsDirective(Modifiers.Operator) )
-                                str = "operator " + str;
-                            if( string.Compare(str, genid, true/* ignoring case */) == 0 )
+                                methodName = "operator " + methodName;
+                            if( string.Compare(methodName, genid, true/* ignoring case */) == 0 )
                                 lst.Add(mn);
                         }
                         else
@@ -1337,11 +1337,11 @@ namespace Elrevia.SCI.Impl.Delphi
                     AggregateNode containing_class = fu.Get(innerClass.ContainingScope).Convert() as ClassNode;
                     if( containing_class != null )
                     {
-                        AlgUtil.FindSibling(containing_class.members, sect.sectionNode, out containing_sect, out Node tmp);
+                        AlgUtil.FindSibling(containing_class.members, sect.sectionNode, out containing_sect, out Node next_sect);
                         if( containing_sect != null )
                             old_joined = JoinSectionBefore(fu, sect, csn, text, containing_sect);
-                        if( tmp is ClassSectionNode )
-                            JoinSectionAfter(fu, text, (ClassSectionNode)tmp, after);
+                        if( next_sect is ClassSectionNode )
+                            JoinSectionAfter(fu, text, (ClassSectionNode)next_sect, after);
                     }
                     // When no neighbouring section can absorb the change, the new visibility
                     // either replaces the section's own visibility word (only if this type section
@@ -1449,10 +1449,10 @@ namespace Elrevia.SCI.Impl.Delphi
                 // After the field becomes const, the next field in the same class section would
                 // otherwise fall under the new const keyword, so "var " is put back in front of it
                 // when it has no keyword of its own.
-                AlgUtil.FindSibling(member.ContainingScope.DeclaredElements, member, out SciElement c2, out SciElement c);
-                if( c != null && c.Kind == SciElementKind.Field )
+                AlgUtil.FindSibling(member.ContainingScope.DeclaredElements, member, out SciElement prevSibling, out SciElement nextSibling);
+                if( nextSibling != null && nextSibling.Kind == SciElementKind.Field )
                 {
-                    Node pappa = fu.Get(c).Convert();
+                    Node pappa = fu.Get(nextSibling).Convert();
                     ClassSectionNode SectionNode2 = pappa.GetClassSection(container);
                     if( SectionNode == SectionNode2 )
                     {
@@ -1486,10 +1486,10 @@ namespace Elrevia.SCI.Impl.Delphi
                 }
                 // Same rule as for const: the next field in the section must not inherit the
                 // inserted class keyword, so "var " is put back in front of it.
-                AlgUtil.FindSibling(member.ContainingScope.DeclaredElements, member, out SciElement c, out SciElement c2);
-                if( c2 != null && c2.Kind == SciElementKind.Field )
+                AlgUtil.FindSibling(member.ContainingScope.DeclaredElements, member, out SciElement prevSibling, out SciElement nextSibling);
+                if( nextSibling != null && nextSibling.Kind == SciElementKind.Field )
                 {
-                    Node papa = fu.Get(c2).Convert();
+                    Node papa = fu.Get(nextSibling).Convert();
                     ClassSectionNode SectionNode2 = papa.GetClassSection(container);
                     if( csn == SectionNode2 )
                     {
@@ -1549,10 +1549,10 @@ namespace Elrevia.SCI.Impl.Delphi
                 // The next field is kept as a class var. Its own keyword is removed because it is
                 // now covered by the old class keyword, or "class var" is inserted when it has
                 // none.
-                AlgUtil.FindSibling(member.ContainingScope.DeclaredElements, member, out SciElement c2, out SciElement c);
-                if( c != null && c.Kind == SciElementKind.Field )
+                AlgUtil.FindSibling(member.ContainingScope.DeclaredElements, member, out SciElement prevSibling, out SciElement nextSibling);
+                if( nextSibling != null && nextSibling.Kind == SciElementKind.Field )
                 {
-                    Node papa = fu.Get(c).Convert();
+                    Node papa = fu.Get(nextSibling).Convert();
                     ClassSectionNode SectionNode2 = papa.GetClassSection(container);
                     if( csn == SectionNode2 )
                     {
@@ -2052,7 +2052,7 @@ namespace Elrevia.SCI.Impl.Delphi
                             bool all_used = true;
                             // 1. We test whether all variables in var-section are from nodes.
                             foreach(FakeFieldNode elem in part_names)
-                                if( AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(tmp => ((FakeFieldNode)( ((INode)tmp).Convert() )).name == elem.name )) == null )
+                                if( AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(listed_node => ((FakeFieldNode)( ((INode)listed_node).Convert() )).name == elem.name )) == null )
                                 {
                                     all_used = false; break;
                                 }
@@ -2079,7 +2079,7 @@ namespace Elrevia.SCI.Impl.Delphi
                                     {
                                         if( elem.field == n )
                                         {
-                                            if( AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(tmp => ( (FakeFieldNode)((INode)tmp).Convert()).name == elem.name )) == null )
+                                            if( AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(listed_node => ( (FakeFieldNode)((INode)listed_node).Convert()).name == elem.name )) == null )
                                             {
                                                 multiple_classes = false;
                                                 break;
@@ -2105,7 +2105,7 @@ namespace Elrevia.SCI.Impl.Delphi
                                         {
                                             if( elem.field == n )
                                             {
-                                                bool used = AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(tmp => ((FakeFieldNode)( ((INode)tmp).Convert() )).name == elem.name )) != null;
+                                                bool used = AlgUtil.Find(nodes, new AlgUtil.ToBool<object>(listed_node => ((FakeFieldNode)( ((INode)listed_node).Convert() )).name == elem.name )) != null;
                                                 switch( state )
                                                 {
                                                     case 0:

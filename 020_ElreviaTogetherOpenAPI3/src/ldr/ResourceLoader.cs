@@ -29,18 +29,18 @@ namespace ldr
 				}
 
 				try	{
-					Type t = window.GetType();
+					Type windowType = window.GetType();
 					MethodInfo setter = null;
 
-					CultureInfo c = Thread.CurrentThread.CurrentCulture;
+					CultureInfo culture = Thread.CurrentThread.CurrentCulture;
 
 					// The culture-specific stream, e.g. "My.Form.de-DE.resources", is tried first,
 					// then the neutral one; only the full culture name is tried.
-					String s = t.FullName + "." + c.Name + ".resources";
-					Stream rs = t.Assembly.GetManifestResourceStream(s);
+					String resourceName = windowType.FullName + "." + culture.Name + ".resources";
+					Stream rs = windowType.Assembly.GetManifestResourceStream(resourceName);
 
 					if (rs == null) {
-						rs = t.Assembly.GetManifestResourceStream(t.FullName + ".resources");
+						rs = windowType.Assembly.GetManifestResourceStream(windowType.FullName + ".resources");
 					}
 
 					// With no resource stream at all the method returns early; the finally still
@@ -68,13 +68,13 @@ namespace ldr
 					// also get fields of base types up to Component.
 					if (window is System.ComponentModel.Component == false) {
 						//Non-components don't have the base fields
-						fields = t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+						fields = windowType.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					} else {	
 						//Form is a component
 						//We need to make sure child components are loaded before the parent so 
 						//super classes resources are loaded after children
 						int fieldCount = 0;
-						Type ft = t;
+						Type ft = windowType;
 						// The first pass only counts fields so the array can be sized; the second
 						// pass must walk the same types in the same order to fill it.
 						while (ft != null) {
@@ -89,7 +89,7 @@ namespace ldr
 						}
 						fields = new FieldInfo[fieldCount];
 
-						ft = t;
+						ft = windowType;
 						fieldCount = 0;
 						while (ft != null) {
 							FieldInfo[] fis = ft.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
@@ -118,7 +118,7 @@ namespace ldr
 						}
 					}
 					// apply outer resources
-					ComponentResourceManager resRes = new ComponentResourceManager(t);
+					ComponentResourceManager resRes = new ComponentResourceManager(windowType);
 					for (int i = 0; i < fields.Length; i++) {
 						FieldInfo fi = fields[i];
 		
@@ -144,7 +144,7 @@ namespace ldr
 									//Backup solution: iterate through the setter methods
 									//of the form until we find the one that returns the
 									//object we are looking for.
-									PropertyInfo[] props = t.GetProperties(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+									PropertyInfo[] props = windowType.GetProperties(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 									for (int j = 0; j < props.Length; j++) {
 										setter = props[j].GetGetMethod(true);
 										// Only parameterless getters whose return type equals the
@@ -153,8 +153,8 @@ namespace ldr
 										if (setter == null || setter.ReturnType != fieldObj.GetType() || setter.GetParameters().Length != 0) {
 											continue;
 										}
-										Object o = setter.Invoke(window, null);
-										if (o == fieldObj) {
+										Object propertyValue = setter.Invoke(window, null);
+										if (propertyValue == fieldObj) {
 											name = props[j].Name;
 											break;
 										}
@@ -199,9 +199,9 @@ namespace ldr
 											// value; a failed assignment is ignored and the loop
 											// continues.
 											if (resHash.ContainsKey(rn)) {
-												Object o = resRes.GetObject(rn);
+												Object resourceValue = resRes.GetObject(rn);
 												try	{
-													((IList) fo)[k] = o;
+													((IList) fo)[k] = resourceValue;
 												} catch {
 												}
 											}
@@ -221,10 +221,10 @@ namespace ldr
 					// The cast assumes the window is a ContainerControl; if not, the exception
 					// ends the reload through the outer catch.
 					if (resHash.ContainsKey("$this.AutoScaleDimensions")) {
-						Object o = resRes.GetObject("$this.AutoScaleDimensions");
-						if (o is Size) {
-							Size s2 = (Size) o;
-							((System.Windows.Forms.ContainerControl) window).AutoScaleDimensions = new System.Drawing.SizeF(s2.Width, s2.Height);
+						Object storedDimensions = resRes.GetObject("$this.AutoScaleDimensions");
+						if (storedDimensions is Size) {
+							Size dimensions = (Size) storedDimensions;
+							((System.Windows.Forms.ContainerControl) window).AutoScaleDimensions = new System.Drawing.SizeF(dimensions.Width, dimensions.Height);
 						}
 					}
 					// load resources of children controls

@@ -320,12 +320,12 @@ namespace Elrevia.Together.Transformations.TransformToSource
       ReferenceEnumeration sciReferenceEnum = parentSciReference.references();
       while (sciReferenceEnum.hasMoreElements())
       {
-        Reference ref2 = sciReferenceEnum.next();
+        Reference sciReference = sciReferenceEnum.next();
         // Matches by the copied entity, so a reference already added under this parent (for
         // example by a provider) is reused instead of being added a second time.
-        if (ref2.getEntity().Equals(sciEntity))
+        if (sciReference.getEntity().Equals(sciEntity))
         {
-          return ref2;
+          return sciReference;
         }
       }
       return null;
@@ -675,12 +675,12 @@ namespace Elrevia.Together.Transformations.TransformToSource
       EntityEnumeration associationConnectors = association.childEntities();
       while (associationConnectors.hasMoreElements())
       {
-        Entity tmp = associationConnectors.next();
+        Entity child = associationConnectors.next();
         // The association end is attached to the destination of the first association class
         // connector found under the association's copy; without one nothing is created.
-        if (tmp.getUniqueName().getMetaclass().Equals("AssociationClassConnectorAspect"))
+        if (child.getUniqueName().getMetaclass().Equals("AssociationClassConnectorAspect"))
         {
-          connector = tmp.Destination as Entity;
+          connector = child.Destination as Entity;
           break;
         }
       }

@@ -24,11 +24,11 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication
             directionPoints(link, ref sp0, ref sp1);
             double angle = getDirection(sp0, sp1);
             foreach ( KeyValuePair<IDiagramElement, bool> kv in messages) {
-                object o = kv.Key;
+                object messageElement = kv.Key;
                 bool forward = kv.Value;
                 // Each key is cast without a check, so every key in the list must be a
                 // CMessageShape or the call below fails.
-                CMessageShape msg = o as CMessageShape;
+                CMessageShape msg = messageElement as CMessageShape;
                 if (forward) {
                 	msg.setDirection(angle, fireChanged);
                 } else {
@@ -70,17 +70,17 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.DiagramCommunication
             }
             double half = len / 2;
             len = 0;
-            double d = 0;
+            double segmentLength = 0;
             for (int i = 1; i < link.PointCount; i++) {
                 p0 = link.getPointAt(i-1);
                 p1 = link.getPointAt(i);
-                d = getDistance(p0, p1);
+                segmentLength = getDistance(p0, p1);
                 // Strictly greater, so a midpoint that falls exactly on a bend picks the segment
                 // after it.
-                if (len+d > half) {
+                if (len+segmentLength > half) {
                     return;
                 }
-                len += d;
+                len += segmentLength;
             }
         }
 

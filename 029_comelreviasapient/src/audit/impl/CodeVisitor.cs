@@ -208,9 +208,9 @@ namespace com.elrevia.sapient.audit.impl
 			AptDeclarationImpl aptDecl;
 			AptAnalyzer ar;
 			
-			foreach (Object obj in declarations)
+			foreach (Object declaration in declarations)
 			{
-				aptDecl = (AptDeclarationImpl)obj;
+				aptDecl = (AptDeclarationImpl)declaration;
 				for (int scanIndex = 0; scanIndex < myDeclarationAnalyzers.Length; scanIndex++)
 				{
 					ar = myDeclarationAnalyzers[scanIndex];
@@ -229,9 +229,9 @@ namespace com.elrevia.sapient.audit.impl
 				}
 			}
 
-			foreach (Object o in declarations)
+			foreach (Object declaration in declarations)
 			{
-				aptDecl = (AptDeclarationImpl)o;
+				aptDecl = (AptDeclarationImpl)declaration;
 				aptDecl.reset();
 			}
 		}
@@ -1096,13 +1096,13 @@ namespace com.elrevia.sapient.audit.plugin
 		{
 			if (members.Length == 0)
 				return new AptDeclaration[0];
-			SafeArrayList safeArrayList = new SafeArrayList(members.Length);
+			SafeArrayList publicMembers = new SafeArrayList(members.Length);
 			for (int i = 0; i < members.Length; i ++)
 			{
 				if (members[i].Public)
-					safeArrayList.add(members[i]);
+					publicMembers.add(members[i]);
 			}
-			return (AptDeclaration[]) safeArrayList.toArray(new AptDeclaration[safeArrayList.size()]);
+			return (AptDeclaration[]) publicMembers.toArray(new AptDeclaration[publicMembers.size()]);
 		}
 
 		private void  generateMessages(AptClass type, AptDeclaration[] decls, System.String msg, System.String subMsg)

@@ -465,7 +465,7 @@ namespace com.elrevia.sapient.converter.sci
 						// rebuilt as a conditional whose test is value != null, whose true branch
 						// is the value itself and whose false branch is the fallback. For example,
 						// a with fallback b becomes (a != null) ? a : b.
-						AptBinaryExpressionImpl condExpr2 =
+						AptBinaryExpressionImpl nullTest =
 								 new AptBinaryExpressionImpl(AptExpression_Fields.NOT_EQUALS,
 								 sciExpr,
 								 AptTypeImpl.Boolean,
@@ -477,8 +477,8 @@ namespace com.elrevia.sapient.converter.sci
 								 converter.Context.peekChecked());
 						// The generated null test is marked as parenthesised once, so it renders
 						// as one bracketed condition.
-						condExpr2.setNumberOfParentheses(1);
-						expr = new AptConditionalExpressionImpl(sciExpr, lazyType(sciExpr), condExpr2, condExpr, falseBranch);
+						nullTest.setNumberOfParentheses(1);
+						expr = new AptConditionalExpressionImpl(sciExpr, lazyType(sciExpr), nullTest, condExpr, falseBranch);
 						break;
 					case SciExpressionKind.SIDL_COND_EXPRESSION:
 						iter = operands.GetEnumerator();
@@ -926,28 +926,28 @@ namespace com.elrevia.sapient.converter.sci
 			if (leftIsNullable || rightIsNullable)
 			{
 				AptType aptTypeLeft = op1Type;
-				int aptLeftTypeKind1 = aptLeftTypeKind;
+				int unwrappedLeftKind = aptLeftTypeKind;
 				if (leftIsNullable)
 				{
 					aptTypeLeft = (AptType)op1Type.getTemplateParameters()[0];
-					aptLeftTypeKind1 = aptTypeLeft.Kind;
+					unwrappedLeftKind = aptTypeLeft.Kind;
 				}
 				AptType aptTypeRight = op2Type;
-				int aptRightTypeKind1 = aptRightTypeKind;
+				int unwrappedRightKind = aptRightTypeKind;
 				if (rightIsNullable)
 				{
 					aptTypeRight = (AptType)op2Type.getTemplateParameters()[0];
-					aptRightTypeKind1 = aptTypeRight.Kind;
+					unwrappedRightKind = aptTypeRight.Kind;
 				}
 				// Nullable operands are unwrapped to their template argument only when both sides
 				// are then numeric primitives in the I1..R8 range. In that case convertToNullable
 				// makes doCast wrap every inserted cast in the nullable form.
-				if (aptLeftTypeKind1 >= AptType_Fields.I1 && aptLeftTypeKind1 <= AptType_Fields.R8 && aptRightTypeKind1 >= AptType_Fields.I1 && aptRightTypeKind1 <= AptType_Fields.R8)
+				if (unwrappedLeftKind >= AptType_Fields.I1 && unwrappedLeftKind <= AptType_Fields.R8 && unwrappedRightKind >= AptType_Fields.I1 && unwrappedRightKind <= AptType_Fields.R8)
 				{
 					op1Type = aptTypeLeft;
 					op2Type = aptTypeRight;
-					aptLeftTypeKind = aptLeftTypeKind1;
-					aptRightTypeKind = aptRightTypeKind1;
+					aptLeftTypeKind = unwrappedLeftKind;
+					aptRightTypeKind = unwrappedRightKind;
 					convertToNullable = true;
 				}
 			}

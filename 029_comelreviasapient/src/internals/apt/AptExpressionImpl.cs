@@ -284,23 +284,23 @@ namespace com.elrevia.sapient.internals.apt
 				// type wins. Subclasses do not match.
 				while (--i >= 0)
 				{
-					object o = asdList.getItem(i);
-					if (o.GetType() == cls)
+					object specificDomain = asdList.getItem(i);
+					if (specificDomain.GetType() == cls)
 					{
-						return o;
+						return specificDomain;
 					}
 				}
 			}
 			return null;
 		}
 
-		public void addAuditSpecificDomain(object o)
+		public void addAuditSpecificDomain(object specificDomain)
 		{
 			if (asdList == null)
 			{
 				asdList = new SafeArrayList();
 			}
-			asdList.add(o);
+			asdList.add(specificDomain);
 		}
 
 		public void setNumberOfParentheses(int parentheseLevel)

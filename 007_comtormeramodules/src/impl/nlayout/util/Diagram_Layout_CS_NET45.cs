@@ -253,11 +253,11 @@ namespace com.tormera.modules.impl.nlayout
 			}
 		}
 		
-		private void  fill(double[] array, double valua)
+		private void  fill(double[] array, double value)
 		{
 			for (int i = 0; i < array.Length; i++)
 			{
-				array[i] = valua;
+				array[i] = value;
 			}
 		}
 		
@@ -587,14 +587,14 @@ namespace com.tormera.modules.impl.nlayout.util
 			return null;
 		}
 		
-		public static void  fillArray(double[] array, double valua)
+		public static void  fillArray(double[] array, double value)
 		{
 			if (array == null)
 			{
 				return ;
 			}
 			for (int i = 0; i < array.Length; i++)
-				array[i] = valua;
+				array[i] = value;
 		}
 		
 		public static bool listIsEmpty(System.Collections.IList array)
@@ -867,12 +867,12 @@ namespace com.tormera.modules.impl.nlayout.util
 			{
                 get
                 {
-                    int temp;
+                    int currentIndex;
                     // Current moves the cursor one step back on every read, so reading it twice
                     // skips an element; callers must read it exactly once per MoveNext, which
                     // itself never advances.
-                    myInternalIndex = (temp = myInternalIndex) - 1;
-                    return array[temp];
+                    myInternalIndex = (currentIndex = myInternalIndex) - 1;
+                    return array[currentIndex];
                 }
             }
 

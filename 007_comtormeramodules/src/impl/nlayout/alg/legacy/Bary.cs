@@ -21,10 +21,10 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
  
 		
 		/// <summary>
-		/// A positive d uses only the level below, a negative d only the level above, and zero uses
-		/// both.
+		/// A positive direction uses only the level below, a negative direction only the level above, and
+		/// zero uses both.
 		/// </summary>
-		public void calculateFor(VertexL v,int d)
+		public void calculateFor(VertexL v,int direction)
 		{
 			
 			// -1 means no neighbours on that side; comparisons treat negative values as undefined.
@@ -47,10 +47,10 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 				int adjasentLevel=from.level;
 				
 				
-				if((d >= 0) && (adjasentLevel == level+1)){
+				if((direction >= 0) && (adjasentLevel == level+1)){
 					downsum+=from.absPos;
 					downcounter++;
-				}else if((d <= 0) && (adjasentLevel == level-1)){
+				}else if((direction <= 0) && (adjasentLevel == level-1)){
 					upsum+=from.absPos;
 					upcounter++;
 				}//if
@@ -74,18 +74,18 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 		/// Missing values count as equal; when only one side is defined on both, that side is
 		/// compared, otherwise the combined value is.
 		/// </summary>
-		public bool equalTo(Bary b)
+		public bool equalTo(Bary other)
 		{
-			if(((up < 0)) || ((b.up < 0))){
-				if(((down < 0)) || ((b.down < 0))){
+			if(((up < 0)) || ((other.up < 0))){
+				if(((down < 0)) || ((other.down < 0))){
 					return true;
 				}//if
-				return down == b.down;
+				return down == other.down;
 			}else{
-				if(((down < 0)) || ((b.down < 0))){
-					return up == b.up;
+				if(((down < 0)) || ((other.down < 0))){
+					return up == other.up;
 				}else{
-					return full == b.full;
+					return full == other.full;
 				}//if
 			}//if
 		}//equalTo
@@ -96,27 +96,27 @@ namespace com.tormera.modules.impl.nlayout.alg.legacy
 		/// Returns false when no side is defined on both barycentres, so such vertices never
 		/// reorder.
 		/// </summary>
-		public bool lessThan(Bary b)
+		public bool lessThan(Bary other)
 		{
-			if(((up < 0)) || ((b.up < 0))){
-				if(((down >= 0)) && ((b.down >= 0))){
-					return down < b.down;
+			if(((up < 0)) || ((other.up < 0))){
+				if(((down >= 0)) && ((other.down >= 0))){
+					return down < other.down;
 				}
 				return false;
 			}else{
-				if(((down < 0)) || ((b.down < 0))){
-					return up < b.up;
+				if(((down < 0)) || ((other.down < 0))){
+					return up < other.up;
 				}else{
-					return full < b.full;
+					return full < other.full;
 				}//if
 			}//if
 		}//lessThan
 		
 		
 		
-		public bool greaterThan(Bary b)
+		public bool greaterThan(Bary other)
 		{
-			return b.lessThan(this);
+			return other.lessThan(this);
 		}//greaterThan
 		
 	}//Bary
