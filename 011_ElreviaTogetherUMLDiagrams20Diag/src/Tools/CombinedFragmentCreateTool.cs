@@ -26,26 +26,26 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
     {
       base.PrepareContextForCreate(context);
 
-      Entity anchor;
+      Entity subject;
       // The subject may be the model entity or a diagram reference to it; both resolve to the
       // entity that owns the lifeline events.
       if (context.Subject is Entity)
-        anchor = (Entity)context.Subject;
+        subject = (Entity)context.Subject;
       else
-        anchor = ((Reference)(context.Subject)).getEntity();
+        subject = ((Reference)(context.Subject)).getEntity();
 
       bool isBefore = true;
       // GetAnchor starts with isBefore set to true and may set it to false. A null result leaves
       // the template without an anchor.
-      Entity tmpAnch = InteractionToolsHelper.GetAnchor(anchor, context.Diagram, base.Diagram, this.calculateBounds().Location.Y, ref isBefore);
-      if (tmpAnch != null)
+      Entity anchor = InteractionToolsHelper.GetAnchor(subject, context.Diagram, base.Diagram, this.calculateBounds().Location.Y, ref isBefore);
+      if (anchor != null)
       {
         // Combined fragments use the mounting-region property names, not anchorBefore or
         // anchorAfter.
         if (isBefore)
-          context.Template.setObjectPropertyValue("mounting_region_before_anchor", tmpAnch);
+          context.Template.setObjectPropertyValue("mounting_region_before_anchor", anchor);
         else
-          context.Template.setObjectPropertyValue("mounting_region_after_anchor", tmpAnch);
+          context.Template.setObjectPropertyValue("mounting_region_after_anchor", anchor);
       }
     }
   }

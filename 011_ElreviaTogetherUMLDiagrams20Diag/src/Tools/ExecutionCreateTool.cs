@@ -23,24 +23,24 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
       base.PrepareContextForCreate(context);
 
       // The subject may be an entity or a reference to one; a reference is resolved to its entity.
-      Entity anchor;
+      Entity subject;
       if (context.Subject is Entity)
-        anchor = (Entity)context.Subject;
+        subject = (Entity)context.Subject;
       else
-        anchor = ((Reference)(context.Subject)).getEntity();
+        subject = ((Reference)(context.Subject)).getEntity();
 
       bool isBefore = true;
       // The Y value of the computed bounds decides the position, so the anchor follows where the
       // shape's top edge is drawn.
-      Entity tmpAnch = InteractionToolsHelper.GetAnchor(anchor, context.Diagram, base.Diagram, this.calculateBounds().Location.Y, ref isBefore);
-      if (tmpAnch != null)
+      Entity anchor = InteractionToolsHelper.GetAnchor(subject, context.Diagram, base.Diagram, this.calculateBounds().Location.Y, ref isBefore);
+      if (anchor != null)
       {
         // Executions take the anchorBefore or anchorAfter property, unlike fragments and
         // occurrences.
         if (isBefore)
-          context.Template.setObjectPropertyValue("anchorBefore", tmpAnch);
+          context.Template.setObjectPropertyValue("anchorBefore", anchor);
         else
-          context.Template.setObjectPropertyValue("anchorAfter", tmpAnch);
+          context.Template.setObjectPropertyValue("anchorAfter", anchor);
       }
     }
   }

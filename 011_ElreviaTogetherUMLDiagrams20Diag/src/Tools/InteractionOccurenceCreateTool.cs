@@ -21,23 +21,23 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
     {
       base.PrepareContextForCreate(context);
 
-      Entity anchor;
+      Entity subject;
       // The subject may be an entity or a reference; a reference is resolved to its entity before
       // anchoring.
       if (context.Subject is Entity)
-        anchor = (Entity)context.Subject;
+        subject = (Entity)context.Subject;
       else
-        anchor = ((Reference)(context.Subject)).getEntity();
+        subject = ((Reference)(context.Subject)).getEntity();
 
       bool isBefore = true;
-      Entity tmpAnch = InteractionToolsHelper.GetAnchor(anchor, context.Diagram, base.Diagram, this.calculateBounds().Location.Y, ref isBefore);
-      if (tmpAnch != null)
+      Entity anchor = InteractionToolsHelper.GetAnchor(subject, context.Diagram, base.Diagram, this.calculateBounds().Location.Y, ref isBefore);
+      if (anchor != null)
       {
         // Uses the same mounting-region property names as combined fragments.
         if (isBefore)
-          context.Template.setObjectPropertyValue("mounting_region_before_anchor", tmpAnch);
+          context.Template.setObjectPropertyValue("mounting_region_before_anchor", anchor);
         else
-          context.Template.setObjectPropertyValue("mounting_region_after_anchor", tmpAnch);
+          context.Template.setObjectPropertyValue("mounting_region_after_anchor", anchor);
       }
     }
   }

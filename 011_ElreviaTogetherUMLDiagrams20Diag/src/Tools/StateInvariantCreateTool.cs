@@ -22,22 +22,22 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tools
     {
       base.PrepareContextForCreate(context);
 
-      Entity anchor;
+      Entity subject;
       // The subject may be an entity or a reference; a reference is resolved to its entity.
       if (context.Subject is Entity)
-        anchor = (Entity)context.Subject;
+        subject = (Entity)context.Subject;
       else
-        anchor = ((Reference)(context.Subject)).getEntity();
+        subject = ((Reference)(context.Subject)).getEntity();
 
       bool isBefore = true;
-      Entity tmpAnch = InteractionToolsHelper.GetAnchor(anchor, context.Diagram, base.Diagram, this.calculateBounds().Location.Y, ref isBefore);
-      if (tmpAnch != null)
+      Entity anchor = InteractionToolsHelper.GetAnchor(subject, context.Diagram, base.Diagram, this.calculateBounds().Location.Y, ref isBefore);
+      if (anchor != null)
       {
         // State invariants use anchorBefore and anchorAfter, like executions.
         if (isBefore)
-          context.Template.setObjectPropertyValue("anchorBefore", tmpAnch);
+          context.Template.setObjectPropertyValue("anchorBefore", anchor);
         else
-          context.Template.setObjectPropertyValue("anchorAfter", tmpAnch);
+          context.Template.setObjectPropertyValue("anchorAfter", anchor);
       }
     }
   }
