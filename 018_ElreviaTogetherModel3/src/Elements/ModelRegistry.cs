@@ -275,12 +275,9 @@ namespace Elrevia.Together.Model3.Elements
 
 		internal ICollection getMetaInfos(string regClass)
 		{
-			ICollection res = new ArrayList();
-			if (regClass != null)
-			{
-				res = myMetainfos.getValueCollection(regClass);
-			}
-			return res;
+			if (regClass == null)
+				return new ArrayList();
+			return myMetainfos.getValueCollection(regClass);
 		}
 
 		/// <summary>
