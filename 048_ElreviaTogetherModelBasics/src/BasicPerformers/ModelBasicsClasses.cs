@@ -884,8 +884,7 @@ namespace Elrevia.Together.ModelBasics.DesignPerformers.Adapters
 
 		public string getPropertyValue(string propertyName)
 		{
-			Property val;
-			propertyDictionary.TryGetValue(propertyName, out val);
+			Property val = getProperty(propertyName);
 			if (val != null)
 			{
 				return val.getValue();
