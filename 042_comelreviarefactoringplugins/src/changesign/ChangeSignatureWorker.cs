@@ -250,26 +250,28 @@ namespace com.elrevia.refactoring.plugins.changesign {
 					newSignature.Append(')');
 				}
 
+				string newSig = newSignature.ToString();
+				bool signatureChanged = !Operation.Signature.Equals(newSig);
 				// Overload clashes are possible only when the parameter count or the signature text
 				// changes. Renames keep the same signature text.
 				if (parInfos.NewParameterInserted || parInfos.OldParameterDeleted
-					|| !Operation.Signature.Equals(newSignature.ToString())) {
+					|| signatureChanged) {
 					// Check for overloads
-					if (!Operation.Signature.Equals(newSignature.ToString())) {
-						checkOverloads(Operation.ContainingClass, newSignature.ToString(), problems,
+					if (signatureChanged) {
+						checkOverloads(Operation.ContainingClass, newSig, problems,
 							"ChangeSignature.OverloadInSelf.brief",
 							"ChangeSignature.OverloadInSelf.full", true);
 					}
 					// Ancestors are checked even when the new signature equals the current one.
 					// The severity drops to a warning when ancestors are not refactored.
 					foreach (SciClass cls in ancestors) {
-						checkOverloads(cls, newSignature.ToString(), problems,
+						checkOverloads(cls, newSig, problems,
 							"ChangeSignature.OverloadInAncestor.brief",
 							"ChangeSignature.OverloadInAncestor.full", CSParameters.RefactorAncestors);
 					}
-					if (!Operation.Signature.Equals(newSignature.ToString())) {
+					if (signatureChanged) {
 						foreach (SciClass cls in descendants) {
-							checkOverloads(cls, newSignature.ToString(), problems,
+							checkOverloads(cls, newSig, problems,
 								"ChangeSignature.OverloadInDescendant.brief",
 								"ChangeSignature.OverloadInDescendant.full", true);
 						}
