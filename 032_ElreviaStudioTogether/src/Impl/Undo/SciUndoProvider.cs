@@ -333,11 +333,8 @@ namespace Elrevia.Studio.Together.Impl.Undo
 				if (myAdded.Contains(fileName)) {
 					myAdded.Remove(fileName);
 				}
-				else if (myChanged.Contains(fileName)) {
-					myChanged.Remove(fileName);
-					myDeleted[fileName] = new PlatformFileProxy(myUndoProvider, file.FullName, file.Project);
-				}
 				else {
+					myChanged.Remove(fileName);
 					myDeleted[fileName] = new PlatformFileProxy(myUndoProvider, file.FullName, file.Project);
 				}
 
