@@ -176,10 +176,9 @@ namespace Elrevia.SCI.Impl.MSIL
 
       if (propertyInfo != null)
       {
-        PropertyInfo p = propertyInfo;
         // Visibility of a property comes from the accessor returned here, not from the
         // PropertyInfo itself.
-        MethodInfo m = ClsCompoundMemberPropertyLib.getAccessorToReadProps(p);
+        MethodInfo m = ClsCompoundMemberPropertyLib.getAccessorToReadProps(propertyInfo);
         if (null == m) 
         {
           return SciProperty.AccessPublic;  // should not reach here
