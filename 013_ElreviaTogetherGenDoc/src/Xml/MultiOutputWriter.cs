@@ -367,7 +367,7 @@ namespace Elrevia.Together.GenDoc.Xml
 			}
 			else if(outputState == OutputState.WritingAttributesValue)
 			{
-				myDocumentName = text.StartsWith(FILE_PROTOCOL_PREFIX)?text.Substring(8):text;
+				myDocumentName = text.StartsWith(FILE_PROTOCOL_PREFIX)?text.Substring(FILE_PROTOCOL_PREFIX.Length):text;
 			}
 
 		}

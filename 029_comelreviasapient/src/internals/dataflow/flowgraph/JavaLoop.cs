@@ -74,7 +74,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 		}
 
 		/// <summary>
-		/// Kinds 24 and 28 enter through the body first, so the body block decides reachability;
+		/// Do and until loops enter through the body first, so the body block decides reachability;
 		/// other loops are entered through the condition. A tuple with no basic block counts as
 		/// reachable.
 		/// </summary>
@@ -112,7 +112,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 		}
 
 		/// <summary>
-		/// Nested loops are classified first. Any reachable branch out of the body, or code 43,
+		/// Nested loops are classified first. Any reachable branch out of the body, or a return tuple,
 		/// leaves all three flags as they were and sets no bits.
 		/// </summary>
 		public void check()
@@ -134,7 +134,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 
 				
 
-				// For kinds 24 and 28, a condition that always stays in the loop makes it endless, and one
+				// For do and until loops, a condition that always stays in the loop makes it endless, and one
 				// that always leaves runs the body once.
 				if (loopStmt.Kind == AptObject_Fields.DO_STATEMENT || loopStmt.Kind == AptObject_Fields.UNTIL_STATEMENT)
 				{
@@ -291,7 +291,7 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			{
 				if (ft.basicBlock() != null && ft.basicBlock().Reachable)
 				{
-					if (ft.Code == 43)
+					if (ft.Code == ITuple_Fields.RETURN)
 					{
 						return true;
 					}
