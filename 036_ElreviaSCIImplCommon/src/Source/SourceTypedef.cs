@@ -29,8 +29,7 @@ namespace Elrevia.SCI.Impl.Common.Source
 			base.Visit(visitor, inDelarationsOnly);
 		}
 		/// <summary>
-		/// Abstract types visit their own parts; any other type must itself be a SciReference, or
-		/// the cast throws.
+		/// Abstract types visit their own parts; any other type is handed to the visitor itself.
 		/// </summary>
 		public static void VisitType(SciType type, SciReferenceVisitor visitor, bool inDeclarationsOnly)
 		{

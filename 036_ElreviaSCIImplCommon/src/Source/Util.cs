@@ -401,8 +401,7 @@ namespace Elrevia.SCI.Impl.Common.Source {
 
         /// <summary>
         /// The left side of member access and the namespace alias are dropped; only the name text
-        /// and type shape are kept. t must implement both SourceReferenceEx and SciReference, or a
-        /// cast throws.
+        /// and type shape are kept. t must implement SourceReferenceEx, or a cast throws.
         /// </summary>
         internal static DummyType CreateNoLeftSideType(SciType t) {
             var sr = (SourceReferenceEx)t;

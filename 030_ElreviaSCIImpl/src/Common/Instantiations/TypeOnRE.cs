@@ -37,8 +37,7 @@ namespace Elrevia.SCI.Impl.Common.Instantiations {
         /// by standard language helpers to create special types.
         /// </summary>
         public TypeOnRE(SciType t) {
-            // The source type must also be a SciReference; its base chain is copied recursively
-            // into TypeOnRE objects.
+            // The source type's base chain is copied recursively into TypeOnRE objects.
             re = t.ReferencedElement;
             if (re == null){
                 ct = t.GetCanonicalText();

@@ -547,8 +547,6 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					{
 						return referencedElement;
 					}
-					// The wrapped type must also implement SciReference, or this cast throws
-					// InvalidCastException.
 					return type.ReferencedElement;
 				}
 
@@ -576,7 +574,6 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					// element, so it reaches the owner text.
 					if (type != null)
 					{
-						// The wrapped type must implement SciReference, as in ReferencedElement.
 						return type.ReferenceText;
 					}
 					else
@@ -828,8 +825,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.DeepResolver
 					{
 						return null;
 					}
-					// The element type must implement SciReference, or this cast throws
-					// InvalidCastException. A set with no element type has no referenced element.
+					// A set with no element type has no referenced element.
 					return of_type.ReferencedElement;
 				}
 

@@ -95,8 +95,6 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions {
             SciElement refElement=reference.ReferencedElement;
             if(refElement is SciField) {
               SciField memberField=(SciField)refElement;
-              // Assumes a field's type is itself a reference; a non-reference type would throw an
-              // invalid cast here.
               referredElement = memberField.Type.ReferencedElement;
             } else if(refElement is SciCompoundMember) {
               SciCompoundMember member = (SciCompoundMember)refElement;

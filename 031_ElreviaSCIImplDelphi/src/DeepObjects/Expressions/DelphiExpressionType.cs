@@ -248,8 +248,6 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Expressions
 		{
 			get
 			{
-				// The resolved type is assumed to implement SciReference; if it does not, the cast
-				// throws.
 				if (ReferencedType != null)
 					return ReferencedType.ReferencedElement;
 				else

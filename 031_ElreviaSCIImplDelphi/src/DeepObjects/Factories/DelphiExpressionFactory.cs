@@ -75,8 +75,7 @@ namespace Elrevia.SCI.Impl.Delphi.DeepObjects.Factories
 
       ExpressionCreationContext context = data as ExpressionCreationContext;
 
-      // Array creation has no syntax node of its own. The null is cast to IDelphiNode so the
-      // element-type overload of DelphiExpressionNew is chosen.
+      // Array creation has no syntax node of its own.
       result = new DelphiExpressionNew(null, context, arrayElementType, paramNode);
       return result;
     }
