@@ -1175,9 +1175,9 @@ namespace Elrevia.Together.Diagram.Core
                 {
             		// setup flags - what kind of notification will happen
             		DiagramNotifyMode notifyMode = DiagramNotifyMode.NOTHING;
-            		// Cause flags are combined into the notify mode. Any bit of 196608 (bits 16
-            		// and 17) asks for layout, bits 1 or 2 ask for the default notification, and
-            		// bit 1024 asks for the properties to be saved. A change with none of these
+            		// Cause flags are combined into the notify mode. SHOWN or HIDDEN asks for
+            		// layout, the BOUNDS bits ask for the default notification, and
+            		// PROPERTY_CHANGED asks for the properties to be saved. A change with none of these
             		// bits records nothing and notifies no one.
             		if (isChangeIn(causeFlags, ExtendedEventCategory.SHOWN | ExtendedEventCategory.HIDDEN))
             		{

@@ -947,7 +947,7 @@ namespace Elrevia.Together.Diagram
 			DiagramSelection.removeSelection(diagel.Id);
 			makeAllHiddenFilteredElementsVisible (diagel);
             
-            // Flag 16384 records the removal in the pending event before the element leaves the
+            // REMOVED records the removal in the pending event before the element leaves the
             // index.
             addToDiagramEvent (diagel, ExtendedEventCategory.REMOVED);
 			
@@ -1150,9 +1150,9 @@ namespace Elrevia.Together.Diagram
                 {
             		// setup flags - what kind of notification will happen
             		DiagramNotifyMode notifyMode = DiagramNotifyMode.NOTHING;
-            		// Cause flags are combined into the notify mode. Any bit of 196608 (bits 16
-            		// and 17) asks for layout, bits 1 or 2 ask for the default notification, and
-            		// bit 1024 asks for the properties to be saved. A change with none of these
+            		// Cause flags are combined into the notify mode. SHOWN or HIDDEN asks for
+            		// layout, the BOUNDS bits ask for the default notification, and
+            		// PROPERTY_CHANGED asks for the properties to be saved. A change with none of these
             		// bits records nothing and notifies no one.
             		if (isChangeIn(causeFlags, ExtendedEventCategory.SHOWN | ExtendedEventCategory.HIDDEN))
             		{

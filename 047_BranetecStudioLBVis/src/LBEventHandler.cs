@@ -150,7 +150,6 @@ namespace Branetec.Studio.LBVis
             {
                 elementId = ((IDElement)element).Id;
             }
-            // 65536 and 131072 are the Keys.Shift and Keys.Control bits.
             bool shift = (Control.ModifierKeys & Keys.Shift) == Keys.Shift;
             bool ctrl = (Control.ModifierKeys & Keys.Control) == Keys.Control;
             return ((LBDiagram)Diagram).Model.keyPressed((int)keys, shift, ctrl, elementId);

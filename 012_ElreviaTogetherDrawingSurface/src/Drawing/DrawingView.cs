@@ -654,7 +654,7 @@ namespace Elrevia.Together.DrawingSurface.Drawing
 			// 128: paint compartments as lines
 			if (CurrentDrawing.CompartmentAsLine)
 			{
-				// Bit 128 of PaintMode means compartments are painted as lines; other bits are
+				// COMPARTMENT_AS_LINE means compartments are painted as lines; other bits are
 				// kept.
 				PaintOptions.PaintMode |= PaintMode.COMPARTMENT_AS_LINE;
 			}

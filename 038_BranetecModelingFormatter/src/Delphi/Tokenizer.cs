@@ -374,9 +374,9 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     return convertCapitalization(Options.OtherWordsCapitalization, text, false);
                 }
-                // Codes 101–200 and 201–300 both use keyword capitalization, and 301–500 uses the
-                // other-words setting. Codes of 501 and above, or below 101 but not 0, are
-                // returned as written.
+                // Reserved words and directives both use keyword capitalization, and additional
+                // words use the other-words setting. Preprocessor codes, or codes below
+                // reserved_offset but not 0, are returned as written.
                 if (kw >= Token.reserved_offset)
                 {
                     if (kw < Token.directives_offset)
@@ -785,7 +785,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     {
                         t.keyWord = Token.delphiKeyWordData[i].id;
 
-                        // Keyword 104 switches on asm mode; from here until it ends, every token
+                        // ASM switches on asm mode; from here until it ends, every token
                         // built is marked ASM_COMMENT.
                         if (t.keyWord == Token.ASM)
                         {
@@ -1070,14 +1070,14 @@ namespace Branetec.Modeling.Formatter.Delphi
 
             for (int i = 0; i < Token.PREPROC_DATA_LEN; i++)
             {
-                // Any entry whose code is 510 matches regardless of text, so a directive that
-                // matches nothing earlier in the table takes the first 510 entry's code.
+                // Any entry whose code is D_OTHER matches regardless of text, so a directive that
+                // matches nothing earlier in the table takes the first D_OTHER entry's code.
                 if (Token.preprocData[i].entry.Equals(text_low) || Token.preprocData[i].id == Token.D_OTHER)
                 {
                     t.keyWord = Token.preprocData[i].id;
 
                     int cur_kw = t.keyWord;
-                    // 501 saves the bracket, comment and asm state so that later 502 or 503
+                    // D_IF saves the bracket, comment and asm state so that later D_ELSE or D_ELIF
                     // directives can restore it; each branch then tokenizes from the same starting
                     // state.
                     if (cur_kw == Token.D_IF)
@@ -1092,7 +1092,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     else if (cur_kw == Token.D_ELSE)
                     {
                         // A clone is taken so that tokenizing this branch does not alter the saved
-                        // state still needed by a later 503 or by 504.
+                        // state still needed by a later D_ELIF or by D_ENDIF.
                         current1 = m_cur.Peek().Clone() as Current1;
                         break;
                     }
@@ -1103,7 +1103,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     }
                     else if (cur_kw == Token.D_ENDIF)
                     {
-                        // 504 only discards the saved state; the state reached at the end of the
+                        // D_ENDIF only discards the saved state; the state reached at the end of the
                         // last branch stays current.
                         m_cur.Pop();
                         break;

@@ -845,7 +845,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 if (aidpsOK)
                 {
                     bool isFunctionOrProcedure = Utils.isFunctionOrProcedure(t.keyWord);
-                    // A procedure keyword before the colon, or keyword 105 at any point, means
+                    // A procedure keyword before the colon, or BEGIN at any point, means
                     // this is not a simple element.
                     if (
                         (isFunctionOrProcedure && (!wasColon))
@@ -1601,7 +1601,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 bool aidpsOK = Utils.isSignificantMain(t, llevel, lsq_level) && (t.templateLevel == 0);
                 if (aidpsOK)
                 {
-                    // Note that keyword 105 is tested on tok, the start token, not on t.
+                    // Note that BEGIN is tested on tok, the start token, not on t.
                     if (
                         (isFunctionOrProcedure(t.keyWord)) ||
                         (tok.keyWord == Token.BEGIN)

@@ -427,8 +427,8 @@ namespace Elrevia.Together.Diagram.Shapes
 
         protected override void updateEventCategoryOnParticipantChanged(IShape shape, int category)
         {
-            // Participant changes outside categories 131072 and 65536 become a 512 update, but
-            // only while the link is visible.
+            // Participant changes outside HIDDEN and SHOWN become a LINK_PARTICIPANT_CHANGED
+            // update, but only while the link is visible.
             if (this.checkCategory(category, EventCategory.BOUNDS) && !this.checkCategory(category, ExtendedEventCategory.HIDDEN) && !this.checkCategory(category, ExtendedEventCategory.SHOWN) && this.Visible)
             {
                 this.updateEventCategory(EventCategory.LINK_PARTICIPANT_CHANGED);

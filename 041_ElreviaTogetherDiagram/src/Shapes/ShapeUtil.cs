@@ -21,8 +21,6 @@ namespace Elrevia.Together.Diagram.Shapes
          shape.willChange();
          if (hidden)
          {
-            // 131200 is 131072 + 128, the two categories taken over on hiding; 65600 below is
-            // 65536 + 64 for showing.
             shape.updateEventCategory(EventCategory.INVISIBLE | ExtendedEventCategory.HIDDEN);
          }
          else

@@ -940,7 +940,7 @@ namespace Elrevia.Together.Diagram.Shapes
       /// <override/>
       protected override bool checkForLayoutDemand(int category)
       {
-         // 196608 is 131072 + 65536, so either of those categories also requires a layout.
+         // Either SHOWN or HIDDEN also requires a layout.
          return base.checkForLayoutDemand(category) || checkCategory(category, ExtendedEventCategory.SHOWN | ExtendedEventCategory.HIDDEN);
       }
       #endregion

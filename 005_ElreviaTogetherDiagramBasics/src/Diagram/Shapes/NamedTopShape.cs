@@ -143,7 +143,7 @@ public abstract class NamedTopShape : TopShape {
     }
 
     protected override void putChildren( ILayerSet ls, IDrawingGraphics g, int parentLayer ) {
-      // Children are drawn only when bit 8 of the graphics mode is clear.
+      // Children are drawn only when NO_CHILDS is clear in the graphics mode.
       if( ( g.Mode & PaintMode.NO_CHILDS ) == 0 ) {
         base.putChildren( ls, g, parentLayer );
       }

@@ -591,7 +591,7 @@ namespace Elrevia.Together.Diagram.Basics.Diagram.Shapes {
 
         public override void putPaint(ILayerSet ls, IDrawingGraphics g, int parentLayer) {
             base.putPaint(ls, g, parentLayer);
-            // Handles are painted only when bit 1 of the graphics mode is clear.
+            // Handles are painted only when NO_SELECTION is clear in the graphics mode.
             if ((g.Mode & PaintMode.NO_SELECTION) == 0) {
                 ArrayList selfHandles = new ArrayList();
                 addSelfHandles(selfHandles);

@@ -456,7 +456,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                 if (actInfo is VertexInfo)
                 {
                     VertexInfo actVertexInfo = (VertexInfo) actInfo;
-                    // Only vertices with constraint 1 set get constraint 3 reset.
+                    // Only vertices with EXTERNAL_CHILD set get POSITION_PRESCRIPTION reset.
                     if (actVertexInfo.Constraints.getBoolConstraint(VertexConstraints.EXTERNAL_CHILD))
                     {
                         actVertexInfo.Constraints.setConstraint(VertexConstraints.POSITION_PRESCRIPTION, VertexConstraints.PARENT_RELATIVE_POSITION_PRESCRIPTION);
@@ -946,7 +946,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             {
                 cs.setConstraint(VertexConstraints.IS_CIRCULAR, true);
             }
-            // Referenced children with coordinates that are not valid get the same constraint 3
+            // Referenced children with coordinates that are not valid get the same POSITION_PRESCRIPTION
             // value that resetDefaultPositions restores.
             if (parent != null && parent.isReferencedChild)
             {
@@ -1002,8 +1002,8 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                 	}
                 }
             }
-            // Constraint 4 always ends up equal to constraint 2. The earlier false only matters
-            // for nodes that never set constraint 2.
+            // CHILDREN_ARE_FREE always ends up equal to SIDE_AFFIXED_CHILD. The earlier false only
+            // matters for nodes that never set SIDE_AFFIXED_CHILD.
             cs.setConstraint(VertexConstraints.CHILDREN_ARE_FREE, cs.getBoolConstraint(VertexConstraints.SIDE_AFFIXED_CHILD));
             retVal.Add(newInfo);
             return retVal;
@@ -1261,7 +1261,7 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                 labelDesc.setPosition(labelInfo.getLabel().DisplayBox.Location);
                 labelDesc.setSize(labelInfo.getLabel().DisplayBox.Size);
                 ConstraintSet labelCs = labelDesc.Constraints;
-                // A label the user placed gets a different value for constraint 1 than one placed
+                // A label the user placed gets a different POSITION_PRESCRIPTION than one placed
                 // automatically.
                 if (labelInfo.getLabel().UserLocation)
                 {
@@ -1272,8 +1272,8 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
                     labelCs.setConstraint(LabelConstraints.POSITION_PRESCRIPTION, LabelConstraints.NO_POSITION_PRESCRIPTION);
                 }
 
-                // Each label position pairs a value for constraint 0 with an on/off value for
-                // constraint 4. A position outside 0..5 leaves both as they were.
+                // Each label position pairs an AFFIXMENT_GROUP value with an on/off value for
+                // OVER_EDGE_POSITIONING. A position outside 0..5 leaves both as they were.
                 switch (labelInfo.getPosition())
                 {
                     case 0: 
@@ -1449,8 +1449,8 @@ namespace Elrevia.Together.DiagramExtensions.Layout.stub
             try
             {
                 // Exceptions are swallowed so that a failure on one link's labels does not stop
-                // routing or layout. Resetting sets constraint 1 of every label descriptor back to
-                // the automatic value.
+                // routing or layout. Resetting sets POSITION_PRESCRIPTION of every label
+                // descriptor back to the automatic value.
                 var info = d2g[link];
                 if (info != null && info is EdgeInfo)
                 {

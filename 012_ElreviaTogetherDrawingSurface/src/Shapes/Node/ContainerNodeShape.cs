@@ -61,7 +61,7 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 
 		/// <summary>
 		/// This shape subscribes to a child's changes when the child is added and unsubscribes when
-		/// it is removed. Change category 8 marks an added shape and 16 a removed one.
+		/// it is removed. Change category ADD marks an added shape and REMOVE a removed one.
 		/// </summary>
 		private void containerChanged(ContainerEventType type, IShapeContainer container, IShape shape)
 		{
@@ -437,8 +437,8 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 
 		/// <summary>
 		/// Nothing happens while events are locked. A layout root re-lays itself out when a child
-		/// has asked for layout (category 32) or its own change needs it. A non-root shape instead
-		/// marks category 32 so the request passes on to its parent.
+		/// has asked for layout (LAYOUT_REQUEST) or its own change needs it. A non-root shape instead
+		/// marks LAYOUT_REQUEST so the request passes on to its parent.
 		/// </summary>
 		public override void changed()
 		{
@@ -499,8 +499,8 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Node
 		protected virtual void onChildShapeChanged(IShape shape, int category)
 		{
 			int subCategory = category;
-			// A child's move (category 1), or a change that needs layout, is promoted to the
-			// layout request category 32 for this container.
+			// A child's move (LOCATION), or a change that needs layout, is promoted to
+			// LAYOUT_REQUEST for this container.
 			if (this.checkForLayoutDemand(category) || this.checkCategory(category, EventCategory.LOCATION))
 			{
 				subCategory = EventCategory.LAYOUT_REQUEST;

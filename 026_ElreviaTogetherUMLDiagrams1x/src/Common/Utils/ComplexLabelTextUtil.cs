@@ -205,8 +205,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Utils
 
             string strRedefines = elem.getPropertyValue(client?"@clientRedefines":"@supplierRedefines");
             string strSubsets = elem.getPropertyValue(client?"@clientSubsets":"@supplierSubsets");
-            // The flag holds the derived-union setting, and it controls the
-            // union keyword.
+            // The derived-union setting controls the union keyword.
             bool isDerivedUnion = bool.TrueString.Equals(elem.getPropertyValue(client?"@clientIsDerivedUnion":"@supplierIsDerivedUnion"));
 
             string[] parts = new string[] {

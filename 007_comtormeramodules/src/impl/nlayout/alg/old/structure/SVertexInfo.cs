@@ -284,7 +284,7 @@ namespace com.tormera.modules.impl.nlayout.alg.old.structure
         }
         
         /// <summary>
-        /// Side codes: 12 is top, 14 is right, 16 is bottom, and any other value means left. A
+        /// Side codes: TOP_SIDE, RIGHT_SIDE and BOTTOM_SIDE, and any other value means left. A
         /// negative amount shrinks the side, but never below 0.
         /// </summary>
         public virtual void  increaseDistance(sbyte side, int additional)
