@@ -1731,6 +1731,12 @@ namespace Elrevia.SCI.Impl.Delphi
                 if (owner is MethodNode)
                 {
                     parms = ((MethodNode)owner).parms;
+                    // A method written without parentheses has no list: one is written after its name.
+                    if (parms == null)
+                    {
+                        fu.Replace(((MethodNode)owner).name.endLoc, ((MethodNode)owner).name.endLoc, "(" + text + ")");
+                        return;
+                    }
                 }
                 else if (owner is PropertyNode)
                 {
