@@ -119,6 +119,16 @@ namespace Elrevia.SCI.Impl.Delphi
 		}
 
 		/// <summary>
+		/// Interfaces and classes also carry over their implementations from the part they copy,
+		/// once they have their class (the copy handed to the paste, renamed, has none).
+		/// </summary>
+		protected override void PastedFrom(SourceClassPart original)
+		{
+			if (kind == SciElementKind.otClassInterface || kind == SciElementKind.otClassClass)
+				PasteImplementations((DelphiClassPart)original);
+		}
+
+		/// <summary>
 		/// A member goes into the section of its visibility (near the anchor when one is given), a
 		/// method also gets its implementation; a class goes into the class's type section as a
 		/// nested type; other objects take the common path.

@@ -198,11 +198,6 @@ namespace Elrevia.SCI.Impl.Delphi {
         updater.Replace(insPos, insPos, "\n" + text + "\n");
         childs.InsertAtPos(insPos, res);
       }
-      // Interfaces and classes also carry over their implementations from the source object.
-      if (res is DelphiClassPart &&
-          (((DelphiClassPart)res).kind == SciElementKind.otClassInterface ||
-           ((DelphiClassPart)res).kind == SciElementKind.otClassClass))
-        ((DelphiClassPart)res).PasteImplementations((DelphiClassPart)obj);
       return res;
     }
 

@@ -292,6 +292,13 @@ namespace Elrevia.SCI.Impl.Common.Source
 			return clone;
 		}
 
+		/// <summary>
+		/// Called on a part pasted as a copy of original once it has its class; a language whose
+		/// parts keep code apart from the declaration takes it over here.
+		/// </summary>
+		protected internal virtual void PastedFrom(SourceClassPart original) {
+		}
+
 		public void UpdateTagList(SourceClassPart copy) {
 			using (copy.file.GetUpdater()) {	
 				copy.tagList.SetTextExternal(tagList.GetText());

@@ -399,6 +399,10 @@ namespace Elrevia.SCI.Impl.Common.Source {
 
 				this.AddChild(newClass);
 
+				// Each placed part has its class now; it is given the part of obj it copies.
+				for (int i = 0; i < newClass.classParts.Count; i++)
+					newClass.classParts[i].PastedFrom(((SourceClass) obj).classParts[i]);
+
 				// References are synchronized from the copy to the placed class once it is
 				// registered.
 				new ReferenceUpdater().SynchronizeReferences(classFC, newClass);
