@@ -32,9 +32,9 @@ namespace Elrevia.Together.Refactoring.Manager {
             public Wrapper( IThreadRunnable executor, string description ) {
                 this.executor = executor;
                 this.description = description;
-                // An empty array rather than null, so callers of GetUndoContexts can iterate
-                // without a null check.
-                contexts = new Elrevia.Together.OpenAPI3.Undo.IUndoContext[0];
+                // The command's own context, named by its description: the refactoring's preview
+                // pane undoes and redoes it there (PreviewPaneImpl).
+                contexts = new Elrevia.Together.OpenAPI3.Undo.IUndoContext[] { new Elrevia.Together.InternalAPI.Util.Undo.UndoContext(description) };
             }
 
             string IUndoableCommand.Description {

@@ -1,6 +1,9 @@
 using System.Windows.Forms;
 
 using com.elrevia.refactoring.service;
+using Elrevia.Together.InternalAPI.Undo;
+using Elrevia.Together.InternalAPI.Util.Undo;
+using Elrevia.Together.OpenAPI3.ServiceProvider;
 using Elrevia.Together.Refactoring.Manager.Util;
 
 namespace Elrevia.Together.Refactoring.Manager.Preview {
@@ -9,6 +12,13 @@ namespace Elrevia.Together.Refactoring.Manager.Preview {
     /// checkState.
     /// </summary>
     internal partial class PreviewPaneImpl {
+
+        private IUndoService undoService;
+        private IUndoManager undoManager;
+
+        private void undoFinished(object sender) {
+            checkState();
+        }
 
         private ToolBar CreateToolbar() {
             MyToolBar toolBar = new MyToolBar();
@@ -21,13 +31,18 @@ namespace Elrevia.Together.Refactoring.Manager.Preview {
                 new ButtonAction(new ButtonAction.DoDelegate(refactor),
                     new ButtonAction.CanDoDelegate(worker.canRefactor),
                     new ButtonAction.UpdateDelegate(checkState)));
+            // Undo and Redo run the refactoring's command as Edit > Undo and Redo do, in the context
+            // the platform gate files it under (its description), and follow them.
+            undoService = ServiceProvider.Instance.GetService(typeof(IUndoService)) as IUndoService;
+            undoManager = undoService.GetUndoManager(new UndoContext(worker.Description));
+            undoService.OnUndoFinished += new UndoEventHandler(undoFinished);
             btnUndo = createButton(toolBar, "preview.undo",
-                new ButtonAction(new ButtonAction.DoDelegate(worker.undo),
-                    new ButtonAction.CanDoDelegate(worker.canUndo),
+                new ButtonAction(new ButtonAction.DoDelegate(undoManager.Undo),
+                    new ButtonAction.CanDoDelegate(undoManager.CanUndo),
                     new ButtonAction.UpdateDelegate(checkState)));
             btnRedo = createButton(toolBar, "preview.redo",
-                new ButtonAction(new ButtonAction.DoDelegate(worker.redo),
-                    new ButtonAction.CanDoDelegate(worker.canRedo),
+                new ButtonAction(new ButtonAction.DoDelegate(undoManager.Redo),
+                    new ButtonAction.CanDoDelegate(undoManager.CanRedo),
                     new ButtonAction.UpdateDelegate(checkState)));
 
             ButtonAction.addClickHandler(toolBar);

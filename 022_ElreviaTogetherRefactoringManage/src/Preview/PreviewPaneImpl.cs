@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 
 using Elrevia.SCI;
+using Elrevia.Together.InternalAPI.Undo;
 using Elrevia.Together.OpenAPI3.IDECore.MessagePane;
 using Elrevia.Together.Refactoring.Manager.Util;
 
@@ -60,8 +61,8 @@ namespace Elrevia.Together.Refactoring.Manager.Preview {
         /// </summary>
         private void checkState() {
             btnRefactor.Enabled = worker.canRefactor();
-            btnUndo.Enabled = worker.canUndo();
-            btnRedo.Enabled = worker.canRedo();
+            btnUndo.Enabled = undoManager.CanUndo();
+            btnRedo.Enabled = undoManager.CanRedo();
         }
         
         public override Control Content {
@@ -83,6 +84,9 @@ namespace Elrevia.Together.Refactoring.Manager.Preview {
         /// Releases the worker's resources before the base class tears the pane down.
         /// </summary>
         public override void OnClose() {
+            if(undoService != null) {
+                undoService.OnUndoFinished -= new UndoEventHandler(undoFinished);
+            }
             worker.cleanup();
             base.OnClose();
         }
