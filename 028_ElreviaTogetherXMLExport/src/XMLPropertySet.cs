@@ -67,7 +67,7 @@ namespace Elrevia.Together.XMLExport
         public static readonly String CLIENT_ROLE = "@clientRole";
         public static readonly String SUPPLIER_ROLE = "@supplierRole";
         public static readonly String CONDITION = "$condition";
-        public static readonly String HYPERLINK = "Hyperlink";
+        public static readonly String HYPERLINK = "@url";
         public static readonly String ALTERNATE_FLOW = "$alternate_flow";
         public static readonly String EXPLANATION = "$explanation";
         public static readonly String NORMAL_FLOW = "$normal_flow";
