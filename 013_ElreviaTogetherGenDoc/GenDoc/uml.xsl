@@ -131,6 +131,7 @@
               </xsl:for-each>
             </ul>
           </xsl:if>
+          <xsl:call-template name="hyperlinks"/>
           <xsl:call-template name="footer"/>
         </body>
       </html>
@@ -179,6 +180,7 @@
               </xsl:for-each>
             </ul>
           </xsl:if>
+          <xsl:call-template name="hyperlinks"/>
           <xsl:call-template name="footer"/>
         </body>
       </html>
@@ -206,10 +208,23 @@
             <!-- Content (a no-break space) keeps the frame's end tag: the writer closes an empty element as <iframe/>. -->
             <iframe src="doc-files/{@file}" name="imageFrame" width="100%" height="80%"><xsl:text>&#160;</xsl:text></iframe>
           </xsl:if>
+          <xsl:call-template name="hyperlinks"/>
           <xsl:call-template name="footer"/>
         </body>
       </html>
     </exsl:document>
+  </xsl:template>
+
+  <!-- The element's hyperlinks (028 exports its web and file links as Property hyperlinks, each opening its idref). -->
+  <xsl:template name="hyperlinks">
+    <xsl:if test="Property[@name = 'hyperlinks']">
+      <h2><xsl:value-of select="$messages/hyperlinks"/></h2>
+      <ul>
+        <xsl:for-each select="Property[@name = 'hyperlinks']">
+          <li><a href="{@idref}"><xsl:value-of select="."/></a></li>
+        </xsl:for-each>
+      </ul>
+    </xsl:if>
   </xsl:template>
 
   <xsl:template name="head">

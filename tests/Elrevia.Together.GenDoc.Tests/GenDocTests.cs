@@ -29,7 +29,7 @@ namespace Elrevia.Together.GenDoc.Tests
     /// the options set, then the documentation command run.
     /// </summary>
     [Collection("ServiceProvider")]
-    public class GenDocTests : IDisposable
+    public partial class GenDocTests : IDisposable
     {
         static readonly string Templates = Path.Combine(Path.GetDirectoryName(typeof(GenDocTests).Assembly.Location), "GenDoc");
 
