@@ -20,7 +20,7 @@ namespace Elrevia.Together.QAui.Tests
 	// The engine, the source model and the service provider are static singletons, so these tests
 	// run one at a time.
 	[Collection("QA")]
-	public class QATests
+	public partial class QATests
 	{
 		private static readonly TestServices Services = new TestServices();
 		private static readonly QAManager Manager = Start();
