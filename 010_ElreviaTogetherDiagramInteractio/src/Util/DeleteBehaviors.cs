@@ -15,8 +15,9 @@ namespace Elrevia.Together.DiagramInteraction.Util
 		/// <summary>Set on a destination activation a message deletes, and by an activation on its own
 		/// messages: the message it came from is not deleted again, nor the activation by them.</summary>
 		public const int ACTIVATION = InteractionDeleteCategory.NO_PREDECESSOR;
-		/// <summary>A self message deleted with the last message to its object: it deletes no further self message.</summary>
-		public const int DEST_OBJ = 32;
+		/// <summary>Set on the collaboration link of two objects a message deletes with the last message between
+		/// them: the link deletes no message, that one included.</summary>
+		public const int DEST_OBJ = InteractionDeleteCategory.NO_MESSAGES;
 		public const int DEST_ACT = DEST_OBJ;
 	}
 
