@@ -158,7 +158,7 @@ namespace Elrevia.Together.UMLDiagrams1x.Tests
 			ActionRegistry registry = RegisterActions();
 
 			List<string> dialog = Offered(registry, ActionUseArea.InNewDiagramDialog, null);
-			foreach (string id in new string[] {"$create_class_diagram", "$create_activity_diagram", "$create_statechart_diagram", "$create_component_diagram", "$create_deployment_diagram"})
+			foreach (string id in new string[] {"$create_design_class_diagram", "$create_activity_diagram", "$create_statechart_diagram", "$create_component_diagram", "$create_deployment_diagram"})
 				Assert.Contains(id, dialog);
 			// the context menu of a component diagram, as 006's DiagramContextMenu asks for it
 			List<string> menu = Offered(registry, ActionUseArea.None | ActionUseArea.PopupMenu, "Component Diagram");

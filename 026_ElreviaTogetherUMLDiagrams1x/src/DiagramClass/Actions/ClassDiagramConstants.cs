@@ -52,7 +52,7 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Actions
         public const string ActionCreateAttribute = DiagramCreateAction.CREATE_DESIGN_ATTRIBUTE;
         public const string ActionCreateOperation = DiagramCreateAction.CREATE_DESIGN_OPERATION;
         public const string ActionCreateConstructor = DiagramCreateAction.CREATE_DESIGN_CONSTRUCTOR;
-        public const string ActionCreateClassDiagram = DiagramCreateAction.CREATE_CLASS_DIAGRAM;
+        public const string ActionCreateClassDiagram = DiagramCreateAction.CREATE_DESIGN_CLASS_DIAGRAM;
         public const string ActionCreateConstraint = DiagramCreateAction.CREATE_CONSTRAINT;
         public const string ActionCreateConstraintLink = DiagramCreateAction.CREATE_CONSTRAINT_LINK;
         public const string ActionCreateConstraintFromToolbox = DiagramCreateAction.CREATE_CONSTRAINT_FROM_TOOLBOX;
