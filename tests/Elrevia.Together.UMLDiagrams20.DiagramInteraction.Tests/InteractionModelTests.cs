@@ -71,7 +71,7 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Tests
 		}
 	}
 
-	public class InteractionModelTests : IClassFixture<Interaction20Host>
+	public partial class InteractionModelTests : IClassFixture<Interaction20Host>
 	{
 		readonly Model myModel = ModelAccess.getInstance();
 		readonly Interaction20Host myHost;

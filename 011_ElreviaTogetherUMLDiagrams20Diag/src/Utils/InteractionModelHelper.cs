@@ -1650,9 +1650,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
             // lifelines correspond with columns, go through them
             for (int i = 0; i < allCols.Length; i++)
             {
-                // here we get all execution specifications inside this column, not sorted
-                IList unsortedChildren =
-                    ModelSearchHelper.FindChildEntitiesByMetaclass(lifelines[i] as Entity, "SD20_ExecutionSpecification", true, true);
+                // here we get all execution specifications inside this column and the invocations
+                // sent straight from it, top to bottom
+                IList unsortedChildren = FindColumnEntities(lifelines[i] as Entity, new ArrayList());
                 allCols[i] = new ArrayList(unsortedChildren.Count);
 
                 if (unsortedChildren.Count == 0)
@@ -1666,7 +1666,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
                     // Nested executions collapse to their chain execution, so one chain may appear
                     // many times in a column; its column index is taken from the first lifeline
                     // that meets it.
-                    Entity topExec = FindChainExecution(unsorted);
+                    // A send from the column stands for the chain its receive execution starts.
+                    Entity topExec = "SD20_Int_InvocationSpecification".Equals(unsorted.getUniqueName().getMetaclass())
+                        ? GetReceiveExecution(unsorted) : FindChainExecution(unsorted);
 
                     allCols[i].Add(topExec);
 
@@ -1738,6 +1740,27 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Utils
                     ++count;
                 }
             }
+        }
+
+
+        // Executions and invocations under parent in their order, not looking inside them.
+        private static IList FindColumnEntities(Entity parent, IList result)
+        {
+            EntityEnumeration en = parent.childEntities();
+            while (en.hasMoreElements())
+            {
+                Entity child = en.next();
+                string meta = child.getUniqueName().getMetaclass();
+                if ("SD20_ExecutionSpecification".Equals(meta) || "SD20_Int_InvocationSpecification".Equals(meta))
+                {
+                    result.Add(child);
+                }
+                else
+                {
+                    FindColumnEntities(child, result);
+                }
+            }
+            return result;
         }
 
 
