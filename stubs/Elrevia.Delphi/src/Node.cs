@@ -271,7 +271,7 @@ namespace Elrevia.Delphi
 			CommaList = Comma, commaList = Comma,
 			LIST = List, DeclarationList = List, nodeList = List, declSections = List, AttributeList = List,
 			NAMEDINDEX = UsesItem,
-			fake = Fake, fkField = Fake,
+			fkField = Fake,
 			formalParam = FormalParam, nkFormalParam = FormalParam, PARAMETER = FormalParam, nuParam = FormalParam,
 			variableFormalParam = VariableFormalParam,
 			variableArray = VariableArray,
@@ -284,7 +284,7 @@ namespace Elrevia.Delphi
 			File = FileType,
 			pointerType = PointerType, psymbol = PointerType,
 			range = SubRange,
-			MethodPointer = ProcedureType, kprocedureType = ProcedureType,
+			MethodPointer = ProcedureType, kprocedureType = ProcedureType, fake = ProcedureType, // 031's wrapper of a procedural type (FakeNode)
 			constExpr = ConstExpr, constexpr = ConstExpr, cexpr = ConstExpr, nuConstant = ConstExpr,
 			constraint = Constraint, genericConstraint = Constraint,
 			decl = Decl,

@@ -974,8 +974,9 @@ namespace Elrevia.Delphi.Parser.Internals
 			if (m.isOfObject)
 				flags |= ProcedureType.Flag.OfObject;
 			ProcedureType type = new ProcedureType(name, flags);
-			// the type's symbol is typed by it, so its signature lists the parameters
-			type.Symbol.SymType = type;
+			// the type's symbol is typed by it, so its signature lists the parameters (an unnamed type has none)
+			if (type.Symbol != null)
+				type.Symbol.SymType = type;
 			if (m.parms != null)
 				foreach (FormalParamNode p in m.parms)
 					foreach (Symbol s in p.paramSymbols)
@@ -2333,10 +2334,11 @@ namespace Elrevia.Delphi.Parser.Internals
 			Symbol ts = new Symbol(SymKind.Type, name, SymFlags.None);
 			ts.Container = unitSymbol;
 			ts.Visibility = inImplementation ? SymbolVisibility.Private : SymbolVisibility.Default;
-			SymType tt = new SymType(SymKind.Type, name);
+			// a procedural type keeps its ProcedureType (its kind and parameters)
+			SymType tt = type.type as ProcedureType ?? new SymType(SymKind.Type, name);
 			tt.Symbol = ts;
 			type.type = tt;
-			tt.Form = type is RecordNode ? TypeForm.RecordType : type is EnumNode ? TypeForm.EnumType : type is AggregateNode ? TypeForm.ObjectType : TypeForm.Unknown;
+			tt.Form = type is RecordNode ? TypeForm.RecordType : type is EnumNode ? TypeForm.EnumType : type is AggregateNode ? TypeForm.ObjectType : tt.Form;
 			ts.SymType = tt;
 			Node last = type.name.kind == Node.Kind.Dot ? ((BinaryOp)type.name).right : type.name;
 			if (last.symbol == null)
