@@ -2358,7 +2358,8 @@ namespace Elrevia.Delphi.Parser.Internals
 			}
 			Hashtable members = new Hashtable(StringComparer.OrdinalIgnoreCase);
 			classes[name] = members;
-			foreach (Node section in agg.members)
+			// an interface's members stand in its list itself, as one section
+			foreach (Node section in agg is InterfaceNode ? new Node[] { agg.members } : (IEnumerable)agg.members)
 			{
 				NodeList list = section as NodeList;
 				if (list == null)
