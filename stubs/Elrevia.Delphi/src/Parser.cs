@@ -2160,6 +2160,10 @@ namespace Elrevia.Delphi.Parser.Internals
 					{
 						decl.implNode = impl;
 						impl.forwardnode = decl;
+						// as the compiler reads it, the implementation of a method declared static is static (Delphi
+						// writes the directive on the declaration only); it stands at the heading's name, of no width
+						if (decl.ContainsDirective(Modifiers.Static) && !impl.ContainsDirective(Modifiers.Static))
+							impl.AddDirective(Modifiers.Static, impl.name.endLoc, impl.name.endLoc);
 						if (decl.sectionNode == null)
 						{
 							// a unit routine's heading in the interface has its implementation's body
