@@ -974,8 +974,9 @@ namespace Elrevia.Delphi.Parser.Internals
 			if (m.isOfObject)
 				flags |= ProcedureType.Flag.OfObject;
 			ProcedureType type = new ProcedureType(name, flags);
-			// the type's symbol is typed by it, so its signature lists the parameters
-			type.Symbol.SymType = type;
+			// the type's symbol is typed by it, so its signature lists the parameters (an unnamed type has none)
+			if (type.Symbol != null)
+				type.Symbol.SymType = type;
 			if (m.parms != null)
 				foreach (FormalParamNode p in m.parms)
 					foreach (Symbol s in p.paramSymbols)
@@ -2159,6 +2160,10 @@ namespace Elrevia.Delphi.Parser.Internals
 					{
 						decl.implNode = impl;
 						impl.forwardnode = decl;
+						// as the compiler reads it, the implementation of a method declared static is static (Delphi
+						// writes the directive on the declaration only); it stands at the heading's name, of no width
+						if (decl.ContainsDirective(Modifiers.Static) && !impl.ContainsDirective(Modifiers.Static))
+							impl.AddDirective(Modifiers.Static, impl.name.endLoc, impl.name.endLoc);
 						if (decl.sectionNode == null)
 						{
 							// a unit routine's heading in the interface has its implementation's body
@@ -2333,10 +2338,11 @@ namespace Elrevia.Delphi.Parser.Internals
 			Symbol ts = new Symbol(SymKind.Type, name, SymFlags.None);
 			ts.Container = unitSymbol;
 			ts.Visibility = inImplementation ? SymbolVisibility.Private : SymbolVisibility.Default;
-			SymType tt = new SymType(SymKind.Type, name);
+			// a procedural type keeps its ProcedureType (its kind and parameters)
+			SymType tt = type.type as ProcedureType ?? new SymType(SymKind.Type, name);
 			tt.Symbol = ts;
 			type.type = tt;
-			tt.Form = type is RecordNode ? TypeForm.RecordType : type is EnumNode ? TypeForm.EnumType : type is AggregateNode ? TypeForm.ObjectType : TypeForm.Unknown;
+			tt.Form = type is RecordNode ? TypeForm.RecordType : type is EnumNode ? TypeForm.EnumType : type is AggregateNode ? TypeForm.ObjectType : tt.Form;
 			ts.SymType = tt;
 			Node last = type.name.kind == Node.Kind.Dot ? ((BinaryOp)type.name).right : type.name;
 			if (last.symbol == null)
@@ -2356,7 +2362,8 @@ namespace Elrevia.Delphi.Parser.Internals
 			}
 			Hashtable members = new Hashtable(StringComparer.OrdinalIgnoreCase);
 			classes[name] = members;
-			foreach (Node section in agg.members)
+			// an interface's members stand in its list itself, as one section
+			foreach (Node section in agg is InterfaceNode ? new Node[] { agg.members } : (IEnumerable)agg.members)
 			{
 				NodeList list = section as NodeList;
 				if (list == null)
