@@ -436,7 +436,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     }
 
     /// <summary>
-    /// Notes the folders a package whose rename the source model follows was renamed from and to.
+    /// Notes the folders a package was renamed from and to.
     /// </summary>
     internal void registerRenamed(string oldFolder, string newFolder) {
       addRenamed(oldFolder, newFolder);
@@ -471,8 +471,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     /// After an undo has put back a file's text, the storage read from that file is read again; a
     /// package or diagram whose file an undo deletes leaves the model with its loader (a package
     /// with its diagrams' loaders), and comes back with its file's text. The files of an undo or
-    /// redo of a rename the source model follows (in the folders it was renamed from and to) take
-    /// no package off and read none: the model follows the rename itself. The text of a file on
+    /// redo of a package's rename (in the folders it was renamed from and to) take no package off
+    /// and read none: a source model follows the rename itself, and a design package follows its
+    /// file back (DSPackage.followUndoneRename). The text of a file on
     /// disk that no storage was read from is written as put back (a rename's, a view settings
     /// file's, a diagram's put back before its package's file, which the package then reads as
     /// saved); one the step knew only in the registry stays off the disk.
@@ -483,6 +484,14 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       }
       string folder = Path.GetDirectoryName(proxy.FilePath);
       bool renamed = isRenameUndone(folder);
+      if (kind == FileChangeKind.Changed && renamed && DSUtils.PathConversion.getPackageByPath(folder) == null) {
+        foreach (string other in (Hashset)myRenamedFolders[folder]) {
+          DSPackage package = DSUtils.PathConversion.getPackageByPath(other) as DSPackage;
+          if (package != null) {
+            package.followUndoneRename(folder);
+          }
+        }
+      }
       if (kind == FileChangeKind.Changed && !renamed && DSUtils.PathConversion.getPackageByPath(folder) == null) {
         // A package's folder whose files an undo brought back is read again by its parent's folder
         // scan, and is registered created as a folder added is (FilesAndDiagrams.HandleFolderAdded).

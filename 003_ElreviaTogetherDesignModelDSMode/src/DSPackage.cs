@@ -491,10 +491,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
           Uid = buildNewUid(Project, getQualifiedName(), getLocation());
           CacheManager.DoubleCache.rehash(Id);
           if (setName(propertyValue)) {
-            // A design project's package has no source model to follow its rename.
-            if (IdeProject.Language != "design") {
-              DSModelImpl.Instance.registerRenamed(myPreservedCurrentPath, Path);
-            }
+            DSModelImpl.Instance.registerRenamed(myPreservedCurrentPath, Path);
             base.setProperty(propertyName, propertyValue);
             srcName = propertyValue;
             DSDiagramElement affectedElement;
@@ -722,6 +719,28 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
           }
         }
       }
+    }
+
+    /// <summary>
+    /// The undo or redo of a design package's rename has put its files back in the folder it was
+    /// renamed from or to: the package follows them there as the rename moved it (its diagrams
+    /// read again from the folder, as MoveFolder_Exclude and MoveFolder_AfterMove do), so the model
+    /// sees it renamed and its elements kept. A source model follows the rename of its own packages.
+    /// </summary>
+    internal void followUndoneRename(String folder) {
+      if (IdeProject.Language != "design") {
+        return;
+      }
+      DSModelImpl.Instance.RemoveDiagramsFromFolder(Path + System.IO.Path.DirectorySeparatorChar);
+      CacheManager.LoaderCache.unregisterLoader(this);
+      DSModelImpl.Instance.registerDeleted(this, true);
+      myName = new DirectoryInfo(folder).Name;
+      Uid = buildNewUid(Project, getQualifiedName(), getLocation());
+      CacheManager.DoubleCache.rehash(Id);
+      revive();
+      updateChildrenAfterRename();
+      CacheManager.LoaderCache.registerLoader(Uid, PersistenceFactory.createDiagramLoader(this, GetDataFile(), false));
+      DSUtils.FilesAndDiagrams.HandleFolderAdded(folder, true);
     }
 
     private void updateChildrenAfterRename() {

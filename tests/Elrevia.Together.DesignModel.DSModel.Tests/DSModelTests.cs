@@ -115,7 +115,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 	}
 
-	public class DSModelTests : IDisposable
+	public partial class DSModelTests : IDisposable
 	{
 		private readonly string myFolder;
 		private readonly TestServices myServices;
@@ -547,6 +547,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			string text = old.GetContent();
 			FileRegistry.Instance.StartSavingChanges();
 			package.setProperty("$name", "pkgA");
+			string renamedUid = package.Uid;
 
 			FileProxy renamed = FileRegistry.Instance.getFileProxy(package.GetDataFile());
 			undoStarting(renamed, old);
@@ -555,7 +556,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			old.SetContent(text);
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
 
-			Assert.Null(DesignModelAccess.Model.FindByUid(package.Uid));
+			Assert.Null(DesignModelAccess.Model.FindByUid(renamedUid));
 			Assert.NotNull(DesignModelAccess.Model.FindByUid(uid));
 		}
 
