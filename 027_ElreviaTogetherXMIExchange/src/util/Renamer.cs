@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
+using Elrevia.SCI;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Model.Enums;
+using Elrevia.Together.OpenAPI3.SCI;
 
 namespace Elrevia.Together.XMIExchange.util
 {
@@ -37,6 +39,11 @@ namespace Elrevia.Together.XMIExchange.util
 			if (answer == DialogResult.Yes)
 			{
 				Diagnostic.print("Replaced by the project's " + existing.getUniqueName().getMetaclass() + " " + name);
+				// A Delphi property read names the project's own accessors: the copy goes without them.
+				SciCompoundMember property = SciHelperAccess.SciHelper.FindSciElement(element) as SciCompoundMember;
+				SciDelphiHelper delphi = property == null ? null : property.Project.GetLanguageHelper() as SciDelphiHelper;
+				if (delphi != null)
+					delphi.SetAccessorsPastePolicy(property, SciPasteParameter.policyCopyAccessors, false);
 				element.delete();
 				return existing;
 			}
