@@ -129,7 +129,7 @@ namespace Elrevia.Together.MDLImport
         parameters.Add("-bounds");
       }
       parameters.Add("-logfile");
-      myImporter.SetLogFileName(myProjectFolder + LOG_FILE_NAME);
+      myImporter.SetLogFileName(System.IO.Path.Combine(myProjectFolder, LOG_FILE_NAME));
       parameters.Add("\"" + myImporter.GetLogFileName() + "\"");
       parameters.Add("-log:errors");
       parameters.Add("-modelfile");

@@ -307,7 +307,7 @@ namespace Elrevia.Together.MDLImport{
         parameters.Add("-logfile");
         // The log path is stored on the importer and then read back, so the argument and the
         // importer use the same value.
-        myImporter.SetLogFileName(myProjectFolder + LOG_FILE_NAME);
+        myImporter.SetLogFileName(System.IO.Path.Combine(myProjectFolder, LOG_FILE_NAME));
         parameters.Add("\"" + myImporter.GetLogFileName() + "\"");
         parameters.Add("-log:errors");
         String fileName = mdxfilepath.Text.Trim();
