@@ -39,11 +39,14 @@ namespace Elrevia.Together.XMIExchange.util
 			if (answer == DialogResult.Yes)
 			{
 				Diagnostic.print("Replaced by the project's " + existing.getUniqueName().getMetaclass() + " " + name);
-				// A Delphi property read names the project's own accessors: the copy goes without them.
-				SciCompoundMember property = SciHelperAccess.SciHelper.FindSciElement(element) as SciCompoundMember;
-				SciDelphiHelper delphi = property == null ? null : property.Project.GetLanguageHelper() as SciDelphiHelper;
-				if (delphi != null)
-					delphi.SetAccessorsPastePolicy(property, SciPasteParameter.policyCopyAccessors, false);
+				// A Delphi property pasted by the import names the project's own accessors: the copy goes without them.
+				if ("delphi".Equals(element.getParent().getPropertyValue(XMIPropertySet.LANGUAGE)))
+				{
+					SciCompoundMember property = SciHelperAccess.SciHelper.FindSciElement(element) as SciCompoundMember;
+					SciDelphiHelper delphi = property == null ? null : property.Project.GetLanguageHelper() as SciDelphiHelper;
+					if (delphi != null)
+						delphi.SetAccessorsPastePolicy(property, SciPasteParameter.policyCopyAccessors, false);
+				}
 				element.delete();
 				return existing;
 			}
