@@ -27,6 +27,10 @@ namespace Elrevia.Together.XMIExchange.Tests
 		public void ANotesTextComesBackExactlyFromItsExport()
 		{
 			Entity project = myModel.childEntities().next();
+			// the project holds the note alone, whatever other tests left in it
+			EntityEnumeration left = project.childEntities();
+			while (left.hasMoreElements())
+				left.next().delete();
 			Entity note = project.createChildEntity("Note", myModel.createEntityTemplate());
 			note.setPropertyValue(XMIPropertySet.NOTE_TEXT, "Base note <b>&");
 			project.childReferenceCollections().next().addReference(note, myModel.createReferenceTemplate());
