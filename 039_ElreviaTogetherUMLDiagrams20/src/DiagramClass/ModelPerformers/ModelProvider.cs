@@ -28,10 +28,10 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramClass.ModelPerformers
             addPerformer("GetRegistrationClass", "Operation20", new Operation20RegPropertyPerformer());
             // A constructor is an Operation20 with the "constructor" stereotype, as a design constructor of UML 1.x.
             addPerformer("Create", "rc:design:Constructor20", new Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Create.CreateDesignConstructorPerformer());
-            // a link from a classifier joins the diagram's own shapes, as 026's ModelProvider has it for rc:design:Class: not also
+            // a dependency from a classifier joins the diagram's own shapes, as 026's ModelProvider has it for rc:design:Class: not also
             // the class listed in a package shortcut's compartment (its reference would be written beside the drawn one, without anchors)
             foreach (string rc in new string[] { "rc:design:Namespace20", "rc:design:Class20", "rc:design:Interface20", "rc:design:AssociationClass20" })
-                addLinkReferenceUpdater(null, rc, new Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Update.ClassLinkReferenceUpdater());
+                addLinkReferenceUpdater("Dependency20", rc, new Elrevia.Together.UMLDiagrams1x.DiagramClass.ModelPerformers.Update.ClassLinkReferenceUpdater());
             addPerformer("GetRegistrationClass", "DataType", new DataTypeRegPropertyPerformer());
             addPerformer("GetRegistrationClass", "Enumeration", new EnumerationRegPropertyPerformer());
             addPerformer("GetRegistrationClass", "EnumerationLiteral", new EnumerationLiteralRegPropertyPerformer());
