@@ -20,6 +20,16 @@ namespace Elrevia.Together.Refactoring.Manager.Preview {
             checkState();
         }
 
+        // Only once this pane's refactoring has run: the context is shared by every refactoring
+        // with the same description.
+        private bool canUndo() {
+            return worker.getState() != State.INITIAL && undoManager.CanUndo();
+        }
+
+        private bool canRedo() {
+            return worker.getState() != State.INITIAL && undoManager.CanRedo();
+        }
+
         private ToolBar CreateToolbar() {
             MyToolBar toolBar = new MyToolBar();
             toolBar.Dock = DockStyle.Left;
@@ -32,17 +42,18 @@ namespace Elrevia.Together.Refactoring.Manager.Preview {
                     new ButtonAction.CanDoDelegate(worker.canRefactor),
                     new ButtonAction.UpdateDelegate(checkState)));
             // Undo and Redo run the refactoring's command as Edit > Undo and Redo do, in the context
-            // the platform gate files it under (its description), and follow them.
+            // the platform gate files it under (its description), and follow them once this pane's
+            // refactoring has run.
             undoService = ServiceProvider.Instance.GetService(typeof(IUndoService)) as IUndoService;
             undoManager = undoService.GetUndoManager(new UndoContext(worker.Description));
             undoService.OnUndoFinished += new UndoEventHandler(undoFinished);
             btnUndo = createButton(toolBar, "preview.undo",
                 new ButtonAction(new ButtonAction.DoDelegate(undoManager.Undo),
-                    new ButtonAction.CanDoDelegate(undoManager.CanUndo),
+                    new ButtonAction.CanDoDelegate(canUndo),
                     new ButtonAction.UpdateDelegate(checkState)));
             btnRedo = createButton(toolBar, "preview.redo",
                 new ButtonAction(new ButtonAction.DoDelegate(undoManager.Redo),
-                    new ButtonAction.CanDoDelegate(undoManager.CanRedo),
+                    new ButtonAction.CanDoDelegate(canRedo),
                     new ButtonAction.UpdateDelegate(checkState)));
 
             ButtonAction.addClickHandler(toolBar);

@@ -61,8 +61,8 @@ namespace Elrevia.Together.Refactoring.Manager.Preview {
         /// </summary>
         private void checkState() {
             btnRefactor.Enabled = worker.canRefactor();
-            btnUndo.Enabled = undoManager.CanUndo();
-            btnRedo.Enabled = undoManager.CanRedo();
+            btnUndo.Enabled = canUndo();
+            btnRedo.Enabled = canRedo();
         }
         
         public override Control Content {
