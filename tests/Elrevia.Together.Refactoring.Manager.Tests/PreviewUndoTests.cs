@@ -19,7 +19,8 @@ namespace Elrevia.Together.Refactoring.Manager.Tests
 	{
 		/// <summary>
 		/// The pane's Undo runs the undo of the command the platform gate filed for its
-		/// refactoring, as Edit > Undo does, not the worker's own undo.
+		/// refactoring, as Edit > Undo does, not the worker's own undo, and only once the pane's
+		/// refactoring has run (another with the same description shares the context).
 		/// </summary>
 		[Fact]
 		public void PaneUndoUndoesTheRefactoringsCommand()
@@ -46,6 +47,9 @@ namespace Elrevia.Together.Refactoring.Manager.Tests
 			pane.init(worker.Object);
 
 			ToolBar toolBar = ((Elrevia.Together.OpenAPI3.IDECore.MessagePane.IMessagePane)pane).ToolBar;
+			((IButtonControl)toolBar.Buttons[1]).PerformClick();
+			refactoringSteps.Verify(m => m.Undo(), Times.Never());
+			worker.Setup(w => w.getState()).Returns(State.DONE);
 			((IButtonControl)toolBar.Buttons[1]).PerformClick();
 
 			refactoringSteps.Verify(m => m.Undo(), Times.Once());
