@@ -101,8 +101,8 @@ namespace Elrevia.Together.XMIExchange.handlers {
 		private System.IO.IOException myIOException;
 		private org.xml.sax.InputSource myInput;
 		/// <summary>
-		/// When true, element text is stripped of leading and trailing spaces, tabs, CR and LF
-		/// before being handed on.
+		/// When true, element text is stripped of leading and trailing spaces, CR and LF before
+		/// being handed on; tabs are kept.
 		/// </summary>
 		private bool myTrim;
 		
@@ -409,7 +409,6 @@ namespace Elrevia.Together.XMIExchange.handlers {
 						switch (myBuffer[from])
 						{
 							
-							case '\t': 
 							case '\n': 
 								++from;
 								continue;
@@ -433,7 +432,6 @@ namespace Elrevia.Together.XMIExchange.handlers {
 						switch (myBuffer[to])
 						{
 							
-							case '\t': 
 							case '\n': 
 							case '\r': 
 							case ' ': 

@@ -160,7 +160,6 @@ namespace Elrevia.Together.XMIExchange.util
 			Write(myOffset);
 			// CDATA text is escaped like an attribute value rather than put in a CDATA section, so
 			// it goes out as ordinary escaped text.
-			Write("\t");
 			cdata = replaceProhibitedCharacters(cdata);
 			Write(cdata);
 		}
