@@ -452,11 +452,15 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     }
 
     /// <summary>
-    /// Whether the undo or redo running has files in the folder and in one it was renamed from or to.
+    /// Whether the undo or redo running has files in the folder (or one it is under) and in one it was renamed from or to.
     /// </summary>
     internal bool isRenameUndone(string folder) {
       Hashset others = myRenamedFolders[folder] as Hashset;
-      if (others == null || !FileRegistry.Instance.isUndoFolder(folder)) {
+      if (others == null) {
+        string parent = Path.GetDirectoryName(folder);
+        return parent != null && isRenameUndone(parent);
+      }
+      if (!FileRegistry.Instance.isUndoFolder(folder)) {
         return false;
       }
       foreach (string other in others) {
@@ -471,10 +475,11 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     /// After an undo has put back a file's text, the storage read from that file is read again; a
     /// package or diagram whose file an undo deletes leaves the model with its loader (a package
     /// with its diagrams' loaders), and comes back with its file's text. The files of an undo or
-    /// redo of a package's rename (in the folders it was renamed from and to) take no package off
+    /// redo of a package's rename (in the folders it was renamed from and to, and under them) take no package off
     /// and read none: a source model follows the rename itself, and a design package follows its
-    /// file back (DSPackage.followUndoneRename). The text of a file on
-    /// disk that no storage was read from is written as put back (a rename's, a view settings
+    /// file back (DSPackage.followUndoneRename), unless no package stands in the other folder to
+    /// follow. The text of a file on disk in a rename's folders, or that no storage was read from, is
+    /// written as put back (a rename's, a view settings
     /// file's, a diagram's put back before its package's file, which the package then reads as
     /// saved); one the step knew only in the registry stays off the disk.
     /// </summary>
@@ -484,11 +489,13 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       }
       string folder = Path.GetDirectoryName(proxy.FilePath);
       bool renamed = isRenameUndone(folder);
-      if (kind == FileChangeKind.Changed && renamed && DSUtils.PathConversion.getPackageByPath(folder) == null) {
+      if (kind == FileChangeKind.Changed && renamed && myRenamedFolders[folder] != null && DSUtils.PathConversion.getPackageByPath(folder) == null) {
+        renamed = false;   // with no package in the other folder to follow, the folder is read as not renamed
         foreach (string other in (Hashset)myRenamedFolders[folder]) {
           DSPackage package = DSUtils.PathConversion.getPackageByPath(other) as DSPackage;
           if (package != null) {
             package.followUndoneRename(folder);
+            renamed = true;
           }
         }
       }
@@ -528,7 +535,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
           registerCreated(diagram);
         }
       }
-      if (kind == FileChangeKind.Changed && storage == null && File.Exists(proxy.FilePath)) {
+      if (kind == FileChangeKind.Changed && (storage == null || renamed) && File.Exists(proxy.FilePath)) {
         proxy.flush();
       }
     }

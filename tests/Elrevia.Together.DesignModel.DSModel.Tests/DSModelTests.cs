@@ -115,7 +115,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 	}
 
-	public partial class DSModelTests : IDisposable
+	public class DSModelTests : IDisposable
 	{
 		private readonly string myFolder;
 		private readonly TestServices myServices;
@@ -535,29 +535,113 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 		}
 
 		[Fact]
-		public void UndoOfADesignPackagesRenameTakesTheRenamedPackageOutAndReadsTheOldBack()
+		public void UndoOfADesignPackagesRenameKeepsItsClassAndWritesItsDiagramsTextBack()
 		{
 			IDSPackage project = openServedProject();
-			// No source model follows a design project's rename.
 			Mock.Get(myServices.Project).Setup(p => p.Language).Returns("design");
 			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
 			package.Id = 1;
+			IDSDiagramElement rect = package.CreateNode("Class", package);
+			IDSDiagram diagram = DesignModelAccess.Model.CreateDiagram(package, null, "default", "Class Diagram");
+			DesignModelAccess.Model.SaveStorage(package);
+			DesignModelAccess.Model.SaveStorage(diagram);
 			string uid = package.Uid;
 			FileProxy old = FileRegistry.Instance.getFileProxy(package.GetDataFile());
-			string text = old.GetContent();
+			FileProxy view = FileRegistry.Instance.getFileProxy(diagram.GetDataFile());
+			string text = old.GetContent(), viewText = view.GetContent();
 			FileRegistry.Instance.StartSavingChanges();
 			package.setProperty("$name", "pkgA");
-			string renamedUid = package.Uid;
+			ourModel.GetDelta().reset();   // the rename's model step
 
+			// The undo deletes the renamed folder's files and makes the old ones again (the diagram's first, empty on disk) with their text.
 			FileProxy renamed = FileRegistry.Instance.getFileProxy(package.GetDataFile());
-			undoStarting(renamed, old);
+			FileProxy renamedView = FileRegistry.Instance.getFileProxy(Path.Combine(myFolder, "pkgA", Path.GetFileName(view.FilePath)));
+			undoStarting(renamed, renamedView, old, view);
+			renamedView.Delete();
 			renamed.Delete();
+			view.Create();
+			view.SetContent(viewText);
 			old.Create();
 			old.SetContent(text);
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
 
-			Assert.Null(DesignModelAccess.Model.FindByUid(renamedUid));
-			Assert.NotNull(DesignModelAccess.Model.FindByUid(uid));
+			// The package is renamed back with its class: the model's step deletes no class, nor the links and shortcuts other packages hold to it.
+			Assert.Same(package, DesignModelAccess.Model.FindByUid(uid));
+			Assert.Same(rect, DesignModelAccess.Model.FindByUid(rect.Uid));
+			Assert.DoesNotContain(ourModel.GetDelta().getDeletedElements().Cast<string>(), u => u.Contains(rect.Uid));
+			Assert.Equal(viewText, File.ReadAllText(view.FilePath));
+		}
+
+		[Fact]
+		public void UndoOfALaterDeleteInADesignPackagesRenamedFoldersBringsBothPackagesBack()
+		{
+			IDSPackage project = openServedProject();
+			Mock.Get(myServices.Project).Setup(p => p.Language).Returns("design");
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
+			package.Id = 1;
+			package.setProperty("$name", "pkgA");
+			IDSPackage other = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
+			other.Id = 2;
+			DesignModelAccess.Model.SaveStorage(package);
+			DesignModelAccess.Model.SaveStorage(other);
+			FileProxy a = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			FileProxy b = FileRegistry.Instance.getFileProxy(other.GetDataFile());
+			string aText = a.GetContent(), bText = b.GetContent();
+			FileRegistry.Instance.StartSavingChanges();
+			package.Delete();
+			other.Delete();
+
+			undoStarting(a, b);
+			a.Create();
+			a.SetContent(aText);
+			b.Create();
+			b.SetContent(bText);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.NotNull(DesignModelAccess.Model.FindByUid(package.Uid));
+			Assert.NotNull(DesignModelAccess.Model.FindByUid(other.Uid));
+		}
+
+		[Fact]
+		public void UndoAndRedoOfADesignPackagesRenameKeepItsSubpackagesClass()
+		{
+			IDSPackage project = openServedProject();
+			Mock.Get(myServices.Project).Setup(p => p.Language).Returns("design");
+			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
+			package.Id = 1;
+			IDSPackage sub = DesignModelAccess.Model.CreatePackage(package, "sub", null, null, false);
+			sub.Id = 2;
+			IDSDiagramElement shape = sub.CreateNode("Class", sub);
+			DesignModelAccess.Model.SaveStorage(package);
+			DesignModelAccess.Model.SaveStorage(sub);
+			FileProxy old = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			FileProxy oldSub = FileRegistry.Instance.getFileProxy(sub.GetDataFile());
+			string text = old.GetContent(), subText = oldSub.GetContent();
+			FileRegistry.Instance.StartSavingChanges();
+			package.setProperty("$name", "pkgA");
+			FileProxy renamed = FileRegistry.Instance.getFileProxy(package.GetDataFile());
+			FileProxy renamedSub = FileRegistry.Instance.getFileProxy(sub.GetDataFile());
+			string renamedText = renamed.GetContent(), renamedSubText = renamedSub.GetContent();
+
+			undoStarting(renamed, renamedSub, old, oldSub);
+			renamedSub.Delete();
+			renamed.Delete();
+			old.Create();
+			old.SetContent(text);
+			oldSub.Create();
+			oldSub.SetContent(subText);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+			// The redo deletes the old folder's files and makes the renamed ones again.
+			undoStarting(old, oldSub, renamed, renamedSub);
+			oldSub.Delete();
+			old.Delete();
+			renamed.Create();
+			renamed.SetContent(renamedText);
+			renamedSub.Create();
+			renamedSub.SetContent(renamedSubText);
+			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
+
+			Assert.Same(shape, DesignModelAccess.Model.FindByUid(shape.Uid));
 		}
 
 		[Fact]
