@@ -35,6 +35,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     private string myNoDirtyRoot;
     private bool myLibraryPersistenceEnabled;
     private Hashtable myRenamedFolders = new Hashtable();
+    private Hashset myRenamedPackagesTakenOff = new Hashset();
 
     public event DSChangeHandler Changed;
     public event FolderEvent OnFolderChanged;
@@ -477,8 +478,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     /// with its diagrams' loaders), and comes back with its file's text. The files of an undo or
     /// redo of a package's rename (in the folders it was renamed from and to, and under them) take no package off
     /// and read none: a source model follows the rename itself, and a design package follows its
-    /// file back (DSPackage.followUndoneRename), unless no package stands in the other folder to
-    /// follow. The text of a file on disk in a rename's folders, or that no storage was read from, is
+    /// file back (DSPackage.followUndoneRename), unless no package whose file the undo took off
+    /// stands in the other folder to follow. The text of a file on disk in a rename's folders, or that no storage was read from, is
     /// written as put back (a rename's, a view settings
     /// file's, a diagram's put back before its package's file, which the package then reads as
     /// saved); one the step knew only in the registry stays off the disk.
@@ -493,7 +494,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
         renamed = false;   // with no package in the other folder to follow, the folder is read as not renamed
         foreach (string other in (Hashset)myRenamedFolders[folder]) {
           DSPackage package = DSUtils.PathConversion.getPackageByPath(other) as DSPackage;
-          if (package != null) {
+          if (package != null && (myRenamedPackagesTakenOff.Contains(package) || package.IdeProject.Language != "design")) {
+            myRenamedPackagesTakenOff.Remove(package);
             package.followUndoneRename(folder);
             renamed = true;
           }
@@ -524,6 +526,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
         }
         storage.Unlink();
         CacheManager.LoaderCache.unregisterLoader(storage);
+      } else if (kind == FileChangeKind.Deleted && storage is DSPackage) {
+        myRenamedPackagesTakenOff.Add(storage);   // the package whose file the undo took off follows it back
       } else if (kind == FileChangeKind.Changed && storage != null) {
         reloadStorage(storage, true);
       } else if (kind == FileChangeKind.Changed && loader == null && !renamed) {

@@ -188,7 +188,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
       return myRootPath;
     }
 
-    private IIdeProject IdeProject
+    internal IIdeProject IdeProject
     {
       get {
         return ProjectManagerAccess.Instance.IdeGroup.GetProject(Project);

@@ -598,8 +598,8 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			b.SetContent(bText);
 			TestServices.Undo.Raise(u => u.OnUndoFinished += null, (object)null);
 
-			Assert.NotNull(DesignModelAccess.Model.FindByUid(package.Uid));
-			Assert.NotNull(DesignModelAccess.Model.FindByUid(other.Uid));
+			Assert.Equal("pkgA", DesignModelAccess.Model.FindByUid(package.Uid)?.getProperty("$name"));
+			Assert.Equal("package1", DesignModelAccess.Model.FindByUid(other.Uid)?.getProperty("$name"));
 		}
 
 		[Fact]
