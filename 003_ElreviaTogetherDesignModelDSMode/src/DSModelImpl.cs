@@ -457,19 +457,15 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
     /// </summary>
     internal bool isRenameUndone(string folder) {
       Hashset others = myRenamedFolders[folder] as Hashset;
-      if (others == null) {
-        string parent = Path.GetDirectoryName(folder);
-        return parent != null && isRenameUndone(parent);
-      }
-      if (!FileRegistry.Instance.isUndoFolder(folder)) {
-        return false;
-      }
-      foreach (string other in others) {
-        if (FileRegistry.Instance.isUndoFolder(other)) {
-          return true;
+      if (others != null && FileRegistry.Instance.isUndoFolder(folder)) {
+        foreach (string other in others) {
+          if (FileRegistry.Instance.isUndoFolder(other)) {
+            return true;
+          }
         }
       }
-      return false;
+      string parent = Path.GetDirectoryName(folder);
+      return parent != null && isRenameUndone(parent);
     }
 
     /// <summary>
@@ -490,7 +486,7 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
       }
       string folder = Path.GetDirectoryName(proxy.FilePath);
       bool renamed = isRenameUndone(folder);
-      if (kind == FileChangeKind.Changed && renamed && myRenamedFolders[folder] != null && DSUtils.PathConversion.getPackageByPath(folder) == null) {
+      if (kind == FileChangeKind.Changed && renamed && !isRenameUndone(Path.GetDirectoryName(folder)) && DSUtils.PathConversion.getPackageByPath(folder) == null) {
         renamed = false;   // with no package in the other folder to follow, the folder is read as not renamed
         foreach (string other in (Hashset)myRenamedFolders[folder]) {
           DSPackage package = DSUtils.PathConversion.getPackageByPath(other) as DSPackage;

@@ -609,8 +609,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Tests
 			Mock.Get(myServices.Project).Setup(p => p.Language).Returns("design");
 			IDSPackage package = DesignModelAccess.Model.CreatePackage(project, "package1", null, null, false);
 			package.Id = 1;
-			IDSPackage sub = DesignModelAccess.Model.CreatePackage(package, "sub", null, null, false);
+			IDSPackage sub = DesignModelAccess.Model.CreatePackage(package, "package2", null, null, false);
 			sub.Id = 2;
+			sub.setProperty("$name", "sub");   // as a new package is named
 			IDSDiagramElement shape = sub.CreateNode("Class", sub);
 			DesignModelAccess.Model.SaveStorage(package);
 			DesignModelAccess.Model.SaveStorage(sub);
