@@ -490,7 +490,12 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl
         renamed = false;   // with no package in the other folder to follow, the folder is read as not renamed
         foreach (string other in (Hashset)myRenamedFolders[folder]) {
           DSPackage package = DSUtils.PathConversion.getPackageByPath(other) as DSPackage;
-          if (package != null && (myRenamedPackagesTakenOff.Contains(package) || package.IdeProject.Language != "design")) {
+          if (package == null) {
+            continue;
+          }
+          if (package.IdeProject.Language != "design") {
+            renamed = true;   // a source model follows the rename itself
+          } else if (myRenamedPackagesTakenOff.Contains(package)) {
             myRenamedPackagesTakenOff.Remove(package);
             package.followUndoneRename(folder);
             renamed = true;

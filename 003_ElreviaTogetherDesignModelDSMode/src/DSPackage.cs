@@ -725,12 +725,9 @@ namespace Elrevia.Together.DesignModel.DSModel.Impl {
     /// The undo or redo of a design package's rename has put its files back in the folder it was
     /// renamed from or to: the package follows them there as the rename moved it (its diagrams
     /// read again from the folder, as MoveFolder_Exclude and MoveFolder_AfterMove do), so the model
-    /// sees it renamed and its elements kept. A source model follows the rename of its own packages.
+    /// sees it renamed and its elements kept.
     /// </summary>
     internal void followUndoneRename(String folder) {
-      if (IdeProject.Language != "design") {
-        return;
-      }
       DSModelImpl.Instance.RemoveDiagramsFromFolder(Path + System.IO.Path.DirectorySeparatorChar);
       CacheManager.LoaderCache.unregisterLoader(this);
       DSModelImpl.Instance.registerDeleted(this, true);
