@@ -70,5 +70,17 @@ namespace Elrevia.Together.DiagramClass.Tests
 				Assert.Equal("ImplementationLinkViewmap", viewmap("rc:design:ImplementationLink"));
 			}
 		}
+
+		// The read/write access values code compares a property with are the values the access editor stores.
+		[Fact]
+		public void TheReadWriteAccessValuesAreTheOnesTheAccessEditorStores()
+		{
+			Type editor = typeof(DiagramModule).Assembly.GetType("Elrevia.Together.DiagramClass.Properties.RWAccessEditor");
+			string[,] data = (string[,])editor.GetMethod("GetData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(Activator.CreateInstance(editor, true), null);
+			Type values = typeof(DiagramModule).Assembly.GetType("Elrevia.Together.DiagramClass.Properties.ReadWriteAccessValues");
+			Assert.Equal(new[] { data[0, 0], data[1, 0], data[2, 0] },
+				new[] { "READ_ONLY", "WRITE_ONLY", "READ_AND_WRITE" }.Select(f => (string)values.GetField(f).GetValue(null)).ToArray());
+		}
 	}
 }

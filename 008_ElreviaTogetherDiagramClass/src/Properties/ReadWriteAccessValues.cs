@@ -5,8 +5,8 @@ namespace Elrevia.Together.DiagramClass.Properties
     /// </summary>
     internal struct ReadWriteAccessValues
     {
-        public const string READ_ONLY = "rwaccess.read_only";
-        public const string WRITE_ONLY = "rwaccess.write_only";
-        public const string READ_AND_WRITE = "rwaccess.read_and_write";
+        public const string READ_ONLY = "readonly";
+        public const string WRITE_ONLY = "writeonly";
+        public const string READ_AND_WRITE = "read and write";
     }
 }
