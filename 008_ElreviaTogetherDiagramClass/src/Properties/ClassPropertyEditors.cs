@@ -1,8 +1,7 @@
 namespace Elrevia.Together.DiagramClass.Properties
 {
     /// <summary>
-    /// Editor identifiers for class properties. Two names may map to the same string, and then they
-    /// resolve to the same editor.
+    /// Editor identifiers for class properties. A property names its editor by this exact string.
     /// </summary>
     internal struct ClassPropertyEditors
     {
@@ -10,7 +9,7 @@ namespace Elrevia.Together.DiagramClass.Properties
         public const string IMPLEMENTS_EDITOR = "$editor.class.implements";
         public const string TYPE_EDITOR = "$editor.class.type";
         public const string CS_TYPE_EDITOR = "$editor.class.cs.type";
-        public const string VB_TYPE_EDITOR = "$editor.class.cs.type";
+        public const string VB_TYPE_EDITOR = "$editor.class.vb.type";
         public const string EVENT_TYPE_EDITOR = "$editor.event_type";
     }
 }
