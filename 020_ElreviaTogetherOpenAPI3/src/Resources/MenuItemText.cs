@@ -21,10 +21,7 @@ namespace Elrevia.Together.OpenAPI3.Resources
 		/// callers.
 		/// </summary>
 		public const string IMPORT_PROJECT_FFOM_XMI = "menu_text_import_project_from_xmi";
-        /// <summary>
-        /// This key equals the import key, so both items show the same text.
-        /// </summary>
-        public const string GENERATE_DOCUMENTATION = "menu_text_import_project_from_xmi";
+        public const string GENERATE_DOCUMENTATION = "menu_text_generate_documentation";
 	
 
 	}
