@@ -5,6 +5,7 @@ using com.tormera.modules.impl.nlayout.graph;
 using com.tormera.modules.nlayout;
 using com.tormera.modules.nlayout.adjustment;
 using com.tormera.modules.nlayout.events;
+using com.tormera.modules.nlayout.geometry;
 using com.tormera.modules.nlayout.graph;
 using com.tormera.modules.nlayout.graph.edge;
 using com.tormera.modules.nlayout.identification;
@@ -393,6 +394,35 @@ namespace com.tormera.modules.Tests
             {
                 Assert.Null(graph.getVertex(child.Id));
             }
+        }
+
+        /// <summary>
+        /// Two linked boxes far from the origin, laid out to start at (100, 50): the laid-out
+        /// boxes and links together begin exactly there.
+        /// </summary>
+        [Fact]
+        public void LayoutGraphPutsTheResultAtTheGivenCorner()
+        {
+            GraphElementFactory factory = LayoutAccess.LayoutFactoryManager.GraphElementFactory;
+            IdGenerator ids = LayoutAccess.LayoutFactoryManager.IdentificationFactory.createIdGenerator();
+            Graph graph = factory.createGraph(ids.WhiteId);
+            Vertex first = factory.createVertex(ids.WhiteId, new Point(500, 300), new Size(80, 40));
+            Vertex second = factory.createVertex(ids.WhiteId, new Point(700, 300), new Size(80, 40));
+            graph.addVertex(first);
+            graph.addVertex(second);
+            graph.addEdge(factory.createEdge(ids.WhiteId, first, second));
+            InfoStore result = LayoutAccess.UtilManager.LayoutUtil.layoutGraph(graph, 100, 50);
+            ArrayList infos = new ArrayList(result.vertexInfos());
+            infos.AddRange(result.edgeInfos());
+            Rectangle bounds = LayoutAccess.UtilManager.GraphUtil.calculateCumulativeBoundsFromInfos(infos.GetEnumerator(), Rectangle.Empty);
+            Assert.Equal(new Point(100, 50), bounds.Location);
+        }
+
+        [Fact]
+        public void DistanceFromTheOriginIsMeasured()
+        {
+            Assert.Equal(3.0, GraphicalUtil.distance(new Point(0, 0), new Point(3, 0)));
+            Assert.Equal(5.0, GraphicalUtil.distance(new Point(3, 4), new Point(0, 0)));
         }
     }
 }

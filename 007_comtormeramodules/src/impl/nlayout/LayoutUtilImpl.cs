@@ -107,7 +107,7 @@ namespace com.tormera.modules.impl.nlayout
                 arr.AddRange(result.edgeInfos()); 
                 // Bounds are gathered over vertices and edges together, so edge bends outside the
                 // shapes count toward the top-left corner.
-                graphUtil.calculateCumulativeBoundsFromInfos(arr.GetEnumerator(), rect);
+                rect = graphUtil.calculateCumulativeBoundsFromInfos(arr.GetEnumerator(), rect);
                 // apply shift
                 graphUtil.applyParallelTranslationForInfos(arr.GetEnumerator(), startX - rect.X, stratY - rect.Y);
                 //END: translate'em all in order to be enclosed in rect with (0, 0) shift

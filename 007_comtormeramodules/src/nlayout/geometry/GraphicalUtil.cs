@@ -26,10 +26,6 @@ namespace com.tormera.modules.nlayout.geometry
 		/// <returns></returns>
 		public static double distance(System.Drawing.Point point1, System.Drawing.Point point2)
 		{
-			// -1 means a point was (0,0), never a real distance.
-			if (point1.IsEmpty || point2.IsEmpty)
-				return - 1;				
-			
 			return distance(point1.X, point1.Y, point2.X, point2.Y);
 		}
 		
