@@ -412,12 +412,14 @@ namespace Elrevia.Together.DrawingSurface.Drawing {
 		}
 
 		/// <summary>
-		/// The start and end points sx, sy, ex, ey are passed unscaled and without the offset,
-		/// unlike the bounding rectangle.
+		/// The start and end points sx, sy, ex, ey are scaled and shifted like the bounding
+		/// rectangle.
 		/// </summary>
 		public void DrawXORArc(Pen pen, Rectangle rect, 
                         int sx, int sy, int ex, int ey) {
 			Rectangle r= ZoomHelper.roundScale(rect, Zoom);
+			Point ps = ZoomHelper.roundScale(new Point(sx, sy), Zoom);
+			Point pe = ZoomHelper.roundScale(new Point(ex, ey), Zoom);
 			int offsetX = (int)  myGraphics.Transform.OffsetX;
 			int offsetY = (int)  myGraphics.Transform.OffsetY;
 			r.Offset(offsetX, offsetY);
@@ -428,10 +430,10 @@ namespace Elrevia.Together.DrawingSurface.Drawing {
 				r.Top, 
 				r.Right, 
 				r.Bottom, 
-				sx, 
-				sy, 
-				ex, 
-				ey);
+				ps.X + offsetX, 
+				ps.Y + offsetY, 
+				pe.X + offsetX, 
+				pe.Y + offsetY);
 		}
 
 		public void FillXORRectangle (Color color, Rectangle rect) {
