@@ -795,8 +795,8 @@ namespace Elrevia.Together.InternalAPI.Util.Persistence
         }
 
         /// <summary>
-        /// Only identifiers whose parsed location is "lib" match. Source-code identifiers always
-        /// parse to "src".
+        /// Only identifiers whose parsed location is "lib" match, such as a read-only project's
+        /// element.
         /// </summary>
         public static Boolean isLibraryPUIN(string puin)
         {
@@ -1004,9 +1004,9 @@ namespace Elrevia.Together.InternalAPI.Util.Persistence
                 {
                     result = match.Result(REGEX_MATCH_QNAME);
                     project = match.Result(REGEX_MATCH_PROJECT);
-                    // Source-code identifiers always report location "src", whatever location text
-                    // the identifier carries.
-                    location = UniqueNameUtil.PUIN_LOCATION_SRC;
+                    // Source-code identifiers report the location text they carry, "lib" for a
+                    // read-only project's element; one written without a location reports "src".
+                    location = match.Groups["location"].Success ? match.Result(REGEX_MATCH_LOCATION) : UniqueNameUtil.PUIN_LOCATION_SRC;
                     // The domain is the text before the first ':', so it is the literal language
                     // name that matched.
                     domain = uin.Substring(0, uin.IndexOf(UniqueNameUtil.PUIN_SEPARATOR_CHAR));
