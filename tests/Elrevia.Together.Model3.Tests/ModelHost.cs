@@ -130,6 +130,19 @@ namespace Elrevia.Together.Model3.Tests
 		public LinkData(string metaclass) : base(metaclass) { }
 	}
 
+	// metadata registered under "Shape", for every language or for one, linked by "Link" to the given metaclass
+	class ShapeData : NodeMetaData
+	{
+		readonly string myLanguage;
+		public ShapeData(string metaclass, string language, string linkedTo) : base(metaclass, "Shape")
+		{
+			myLanguage = language;
+			if (linkedTo != null)
+				addOutgoing("Link", linkedTo);
+		}
+		public override string Language { get { return myLanguage; } }
+	}
+
 	// The element store a language module would keep (its source code): classes under their parent
 	// with a name, the name making the uin. Its performers are registered the way the modules
 	// register theirs.
@@ -143,6 +156,9 @@ namespace Elrevia.Together.Model3.Tests
 			addMetaData(new ClassMetaData("Class"));
 			addMetaData(new DiagramData("Diagram"));
 			addMetaData(new LinkData("Link"));
+			addMetaData(new ShapeData("Shape", null, "Class"));
+			addMetaData(new ShapeData("CsShape", "csharp", null));
+			addMetaData(new ShapeData("CsShape2", "csharp", "Diagram"));
 			addPerformer(PerformerCategory.CHILD_ENTITIES, "Model", new ChildrenPerformer(Store));
 			addPerformer(PerformerCategory.CHILD_REFCOLLECTIONS, "Model", new ChildrenPerformer(Store));
 			addPerformer(PerformerCategory.CHILD_REFCOLLECTIONS, "Class", new ChildrenPerformer(Store));

@@ -234,5 +234,14 @@ namespace Elrevia.Together.Model3.Tests
 
 			Assert.False(link.isDeleted());
 		}
+
+		// A language's metadata that declares no destinations of a link takes the language-neutral ones; a further
+		// destination that language declares stays its own, the language-neutral metainfo does not gain it.
+		[Fact]
+		public void ALanguagesLinkDestinationIsNotGainedByTheLanguageNeutralMetaInfo()
+		{
+			Assert.Equal(new[] { "Class", "Diagram" }, myModel.getMetaInfo("Shape", "csharp").getLinkDestinations("Link"));
+			Assert.Equal(new[] { "Class" }, myModel.getMetaInfo("Shape", null).getLinkDestinations("Link"));
+		}
 	}
 }

@@ -229,8 +229,8 @@ namespace Elrevia.Together.Model3.Elements{
 		} 
 
 		/// <summary>
-		/// On the first registration the caller's list itself is stored, not a copy. Later merges
-		/// add to that same list, so the source list is changed as well. A null list is ignored, so
+		/// On the first registration a copy of the caller's list is stored, so later merges leave
+		/// the source metadata's or another info's list unchanged. A null list is ignored, so
 		/// no key is ever mapped to null.
 		/// </summary>
 		private void addOutgoing(string linkMetaclass, IList destMetas) {
@@ -240,7 +240,7 @@ namespace Elrevia.Together.Model3.Elements{
 
 			IList dests = myOutgoings[linkMetaclass] as IList;
 			if (dests == null) {
-				myOutgoings[linkMetaclass] = destMetas;
+				myOutgoings[linkMetaclass] = new ArrayList(destMetas);
 			} else {
 				// Adds only destinations not already present, which keeps each destination list
 				// free of duplicates.
