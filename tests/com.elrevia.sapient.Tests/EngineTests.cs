@@ -285,6 +285,13 @@ namespace com.elrevia.sapient.Tests
         }
 
         [Fact]
+        public void UnknownLanguageNameIsNotInARestrictedLanguageMask()
+        {
+            Assert.False(com.elrevia.sapient.core.misc.LanguageConverter.containsLanguage(AptObject_Fields.CSHARP_LANGUAGE, "cobol"));
+            Assert.True(com.elrevia.sapient.core.misc.LanguageConverter.containsLanguage(AptObject_Fields.CSHARP_LANGUAGE, "csharp"));
+        }
+
+        [Fact]
         public void SaveThatCannotWriteTheFileThrows()
         {
             var memento = com.elrevia.sapient.util.XMLMemento.createWriteRoot("settings");

@@ -74,8 +74,8 @@ namespace com.elrevia.sapient.core.misc
 		}
 		
 		/// <summary>
-		/// Treats aptLangs as a bit mask. An unknown name gives -1, which matches any non-zero
-		/// mask.
+		/// Treats aptLangs as a bit mask. An unknown name is contained only in the unrestricted
+		/// mask -1.
 		/// </summary>
 		public static bool containsLanguage(int aptLangs, int aptLang)
 		{
@@ -86,7 +86,7 @@ namespace com.elrevia.sapient.core.misc
 		{
 			int aptLang = getAptLanguage(lang);
 			
-			return containsLanguage(aptLangs, aptLang);
+			return aptLang != - 1 ? containsLanguage(aptLangs, aptLang) : aptLangs == - 1;
 		}
 	}
 }
