@@ -292,6 +292,22 @@ namespace com.elrevia.sapient.Tests
         }
 
         [Fact]
+        public void InterfaceMemberAndDottedNameMethodWithoutDeclaredAccessAreOnlyPublic()
+        {
+            var tree = new Tree();
+            var iface = new AptClassImpl(AptObject_Fields.INTERFACE_DECLARATION, "IRun", new AptAttribute[0], AptModifier_Fields.PUBLIC, (AptClassReference)null, new AptClassReference[0]);
+            var member = new AptMethodImpl(AptObject_Fields.METHOD_DECLARATION, "Run", new AptAttribute[0], 0, new AptAttribute[0], AptTypeImpl.Void, new AptVariable[0], new AptClassReference[0]);
+            var dotted = new AptMethodImpl(AptObject_Fields.METHOD_DECLARATION, "IRun.Run", new AptAttribute[0], 0, new AptAttribute[0], AptTypeImpl.Void, new AptVariable[0], new AptClassReference[0]);
+            iface.setMembers(new AptDeclaration[] { member });
+            iface.setParent(tree.Package);
+            member.setParent(iface);
+            tree.Class("Runner", dotted);
+
+            Assert.True(member.Public && !member.Private);
+            Assert.True(dotted.Public && !dotted.Private);
+        }
+
+        [Fact]
         public void SaveThatCannotWriteTheFileThrows()
         {
             var memento = com.elrevia.sapient.util.XMLMemento.createWriteRoot("settings");

@@ -261,10 +261,9 @@ namespace com.elrevia.sapient.internals.apt
 								}
 							}
 
-							// This checks the declared mask, not the effective one. With no
-							// declared access bits (15) the member becomes private (2), even if
-							// the rules above set bit 1.
-							if ((declaredModifiersMask & 15) == 0)
+							// With no access bits (15), declared or set by the rules above, the
+							// member becomes private (2).
+							if ((modifiersMask & 15) == 0)
 							{
 								modifiersMask |= 2;
 							}
