@@ -307,6 +307,30 @@ namespace com.elrevia.sapient.Tests
             Assert.True(dotted.Public && !dotted.Private);
         }
 
+        private static System.Collections.Generic.List<string> Tuples(AptMethod method)
+        {
+            new com.elrevia.sapient.internals.dataflow.DataflowAnalyzerImpl(method.Model);
+            var graph = new com.elrevia.sapient.internals.dataflow.flowgraph.DataFlowGraph(method);
+            var names = new System.Collections.Generic.List<string>();
+            for (var t = graph.TupleList; t != null; t = t.Next)
+                names.Add(((com.elrevia.sapient.internals.dataflow.tuples.Tuple)t).mnemo());
+            return names;
+        }
+
+        [Fact]
+        public void ArrayElementStoresFollowTheAllocation()
+        {
+            var tree = new Tree();
+            var init = new AptArrayInitializerExpressionImpl(null, AptTypeImpl.Int, new[] { Int(1), Int(2) });
+            var create = new AptArrayCreationExpressionImpl(null, new AptTypeImpl(AptObject_Fields.ARRAY_TYPE, null, null, AptTypeImpl.Int, 1), new AptExpression[0], init);
+            var method = tree.Method("Fill", new AptExpressionStatementImpl(null, create));
+            tree.Class("Sample", method);
+
+            var names = Tuples(method);
+
+            Assert.True(names.IndexOf("NEWARR") < names.IndexOf("IDX"), string.Join(" ", names));
+        }
+
         [Fact]
         public void SaveThatCannotWriteTheFileThrows()
         {

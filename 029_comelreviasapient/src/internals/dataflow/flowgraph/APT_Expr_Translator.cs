@@ -1378,6 +1378,8 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			
 			AptArrayInitializerExpression initExpr = expr.Initializer;
 			newArray = translateNewArray(expr, operands, initExpr);
+			// The element stores chain from the allocation, and later code from the last store.
+			linkAfter = newArray;
 			
 			// Carefully put this value in the temp before any initialization
 			// occurs as it might need the result.
@@ -1386,9 +1388,6 @@ namespace com.elrevia.sapient.internals.dataflow.flowgraph
 			{
 				translateArrayInitializer(initExpr, holder);
 			}
-			// linkAfter is reset to the NewArrayTuple after the initializers run. Any later code
-			// chains from the allocation, not from the last element store.
-			linkAfter = newArray;
 
 			return applyCasts(holder, expr, valueUsed, yesBranch, noBranch);
 		}
