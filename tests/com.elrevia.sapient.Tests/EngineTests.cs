@@ -331,6 +331,43 @@ namespace com.elrevia.sapient.Tests
             Assert.True(names.IndexOf("NEWARR") < names.IndexOf("IDX"), string.Join(" ", names));
         }
 
+        private class Marking : com.elrevia.sapient.dataflow.fsa.FSA
+        {
+            internal readonly com.elrevia.sapient.dataflow.fsa.FSAState Start = new com.elrevia.sapient.dataflow.fsa.FSAState(1);
+            internal readonly com.elrevia.sapient.dataflow.fsa.FSAState Assigned = new com.elrevia.sapient.dataflow.fsa.FSAState(2);
+            internal readonly com.elrevia.sapient.dataflow.fsa.FSAState Stepped = new com.elrevia.sapient.dataflow.fsa.FSAState(3);
+            internal readonly System.Collections.Generic.List<com.elrevia.sapient.dataflow.fsa.FSAState> SeenAtAssignment = new System.Collections.Generic.List<com.elrevia.sapient.dataflow.fsa.FSAState>();
+            public override bool applicable(AptVariable v) => true;
+            public override com.elrevia.sapient.dataflow.fsa.FSAState start(AptVariable v) => Start;
+            public override com.elrevia.sapient.dataflow.fsa.FSAState start(AptVariable v, AptExpression init) => Assigned;
+            public override com.elrevia.sapient.dataflow.fsa.FSAState step(AptVariable v, com.elrevia.sapient.dataflow.fsa.FSAState state, AptObject t) =>
+                t is AptAssignmentExpression && state == Assigned ? Stepped : state;
+            public override bool copyPropagateStates() => true;
+            public override bool havePostStep() => true;
+            public override void postStep(AptVariable v, com.elrevia.sapient.dataflow.fsa.StateSet states, AptObject t)
+            {
+                if (t is AptAssignmentExpression)
+                    for (int i = 0; i < states.nItems(); i++)
+                        SeenAtAssignment.Add(states.item(i));
+            }
+        }
+
+        [Fact]
+        public void PostStepAtAnAssignmentSeesTheAssignedStateStepped()
+        {
+            var tree = new Tree();
+            var x = new AptVariableImpl(AptObject_Fields.LOCAL_VARIABLE_DECLARATION, "x", new AptAttribute[0], 0, AptTypeImpl.Int);
+            var target = new AptVariableAccessExpressionImpl(AptObject_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION, null, AptTypeImpl.Int, null, Ref(x));
+            var assign = new AptAssignmentExpressionImpl(AptObject_Fields.ASSIGNMENT_EXPRESSION, null, AptTypeImpl.Int, target, Int(1), false);
+            var method = tree.Method("Set", new AptDeclarationStatementImpl(null, new AptDeclaration[] { x }), new AptExpressionStatementImpl(null, assign));
+            tree.Class("Sample", method);
+            var fsa = new Marking();
+
+            new com.elrevia.sapient.internals.dataflow.DataflowAnalyzerImpl(tree.Model).analyze(method, new com.elrevia.sapient.dataflow.fsa.FSA[] { fsa });
+
+            Assert.Equal(new[] { fsa.Stepped }, fsa.SeenAtAssignment);
+        }
+
         [Fact]
         public void SaveThatCannotWriteTheFileThrows()
         {

@@ -218,11 +218,11 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
                 do
                 {
                     last = tuple;
-                    current = changes.apply(v, last, current);
 
                     StateSet sset;
                     // When states are copy-propagated, an assignment to this variable replaces its
-                    // states with those gathered for the right-hand side.
+                    // states with those gathered for the right-hand side, before the transitions
+                    // recorded at the assignment are replayed on them.
                     if (last is AssignmentTuple && a.copyPropagateStates())
                     {
                         if (last.result() == v)
@@ -233,6 +233,7 @@ namespace com.elrevia.sapient.internals.dataflow.fsa
                                 current = new StateSet(sset);
                         }
                     }
+                    current = changes.apply(v, last, current);
                     AptObject o = last.AptObject;
                     if (o != null)
                         a.postStep(aptVar, current, o);
