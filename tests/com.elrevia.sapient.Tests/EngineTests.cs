@@ -285,6 +285,90 @@ namespace com.elrevia.sapient.Tests
         }
 
         [Fact]
+        public void UnknownLanguageNameIsNotInARestrictedLanguageMask()
+        {
+            Assert.False(com.elrevia.sapient.core.misc.LanguageConverter.containsLanguage(AptObject_Fields.CSHARP_LANGUAGE, "cobol"));
+            Assert.True(com.elrevia.sapient.core.misc.LanguageConverter.containsLanguage(AptObject_Fields.CSHARP_LANGUAGE, "csharp"));
+        }
+
+        [Fact]
+        public void InterfaceMemberAndDottedNameMethodWithoutDeclaredAccessAreOnlyPublic()
+        {
+            var tree = new Tree();
+            var iface = new AptClassImpl(AptObject_Fields.INTERFACE_DECLARATION, "IRun", new AptAttribute[0], AptModifier_Fields.PUBLIC, (AptClassReference)null, new AptClassReference[0]);
+            var member = new AptMethodImpl(AptObject_Fields.METHOD_DECLARATION, "Run", new AptAttribute[0], 0, new AptAttribute[0], AptTypeImpl.Void, new AptVariable[0], new AptClassReference[0]);
+            var dotted = new AptMethodImpl(AptObject_Fields.METHOD_DECLARATION, "IRun.Run", new AptAttribute[0], 0, new AptAttribute[0], AptTypeImpl.Void, new AptVariable[0], new AptClassReference[0]);
+            iface.setMembers(new AptDeclaration[] { member });
+            iface.setParent(tree.Package);
+            member.setParent(iface);
+            tree.Class("Runner", dotted);
+
+            Assert.True(member.Public && !member.Private);
+            Assert.True(dotted.Public && !dotted.Private);
+        }
+
+        private static System.Collections.Generic.List<string> Tuples(AptMethod method)
+        {
+            new com.elrevia.sapient.internals.dataflow.DataflowAnalyzerImpl(method.Model);
+            var graph = new com.elrevia.sapient.internals.dataflow.flowgraph.DataFlowGraph(method);
+            var names = new System.Collections.Generic.List<string>();
+            for (var t = graph.TupleList; t != null; t = t.Next)
+                names.Add(((com.elrevia.sapient.internals.dataflow.tuples.Tuple)t).mnemo());
+            return names;
+        }
+
+        [Fact]
+        public void ArrayElementStoresFollowTheAllocation()
+        {
+            var tree = new Tree();
+            var init = new AptArrayInitializerExpressionImpl(null, AptTypeImpl.Int, new[] { Int(1), Int(2) });
+            var create = new AptArrayCreationExpressionImpl(null, new AptTypeImpl(AptObject_Fields.ARRAY_TYPE, null, null, AptTypeImpl.Int, 1), new AptExpression[0], init);
+            var method = tree.Method("Fill", new AptExpressionStatementImpl(null, create));
+            tree.Class("Sample", method);
+
+            var names = Tuples(method);
+
+            Assert.True(names.IndexOf("NEWARR") < names.IndexOf("IDX"), string.Join(" ", names));
+        }
+
+        private class Marking : com.elrevia.sapient.dataflow.fsa.FSA
+        {
+            internal readonly com.elrevia.sapient.dataflow.fsa.FSAState Start = new com.elrevia.sapient.dataflow.fsa.FSAState(1);
+            internal readonly com.elrevia.sapient.dataflow.fsa.FSAState Assigned = new com.elrevia.sapient.dataflow.fsa.FSAState(2);
+            internal readonly com.elrevia.sapient.dataflow.fsa.FSAState Stepped = new com.elrevia.sapient.dataflow.fsa.FSAState(3);
+            internal readonly System.Collections.Generic.List<com.elrevia.sapient.dataflow.fsa.FSAState> SeenAtAssignment = new System.Collections.Generic.List<com.elrevia.sapient.dataflow.fsa.FSAState>();
+            public override bool applicable(AptVariable v) => true;
+            public override com.elrevia.sapient.dataflow.fsa.FSAState start(AptVariable v) => Start;
+            public override com.elrevia.sapient.dataflow.fsa.FSAState start(AptVariable v, AptExpression init) => Assigned;
+            public override com.elrevia.sapient.dataflow.fsa.FSAState step(AptVariable v, com.elrevia.sapient.dataflow.fsa.FSAState state, AptObject t) =>
+                t is AptAssignmentExpression && state == Assigned ? Stepped : state;
+            public override bool copyPropagateStates() => true;
+            public override bool havePostStep() => true;
+            public override void postStep(AptVariable v, com.elrevia.sapient.dataflow.fsa.StateSet states, AptObject t)
+            {
+                if (t is AptAssignmentExpression)
+                    for (int i = 0; i < states.nItems(); i++)
+                        SeenAtAssignment.Add(states.item(i));
+            }
+        }
+
+        [Fact]
+        public void PostStepAtAnAssignmentSeesTheAssignedStateStepped()
+        {
+            var tree = new Tree();
+            var x = new AptVariableImpl(AptObject_Fields.LOCAL_VARIABLE_DECLARATION, "x", new AptAttribute[0], 0, AptTypeImpl.Int);
+            var target = new AptVariableAccessExpressionImpl(AptObject_Fields.LOCAL_VARIABLE_ACCESS_EXPRESSION, null, AptTypeImpl.Int, null, Ref(x));
+            var assign = new AptAssignmentExpressionImpl(AptObject_Fields.ASSIGNMENT_EXPRESSION, null, AptTypeImpl.Int, target, Int(1), false);
+            var method = tree.Method("Set", new AptDeclarationStatementImpl(null, new AptDeclaration[] { x }), new AptExpressionStatementImpl(null, assign));
+            tree.Class("Sample", method);
+            var fsa = new Marking();
+
+            new com.elrevia.sapient.internals.dataflow.DataflowAnalyzerImpl(tree.Model).analyze(method, new com.elrevia.sapient.dataflow.fsa.FSA[] { fsa });
+
+            Assert.Equal(new[] { fsa.Stepped }, fsa.SeenAtAssignment);
+        }
+
+        [Fact]
         public void SaveThatCannotWriteTheFileThrows()
         {
             var memento = com.elrevia.sapient.util.XMLMemento.createWriteRoot("settings");
