@@ -407,14 +407,14 @@ namespace Elrevia.Together.DiagramInteraction.ModelPerformers
             // we have to delete the source activation when this message is the only one from activation
             if (isActMaster)
             {
-                int sourceOrderNumber = Convert.ToInt32(source.getPropertyValue("@OrderNumber"));
-                InteractionModelUtil.ValidateActivationOrderNumbers(source, sourceOrderNumber, false);
-
                 IList messages = InteractionModelUtil.CollectMessagesFromActivation(source);
                 // The source activation goes when this message started its chain, or when it is an
-                // anchored activation whose last outgoing message is this one.
+                // anchored activation whose last outgoing message is this one; only then are the
+                // later activations of its object renumbered.
                 if (predMessage == null || source.getObjectPropertyValue("Anchor_Activation") != null && messages.Count == 1)
                 {
+                    int sourceOrderNumber = Convert.ToInt32(source.getPropertyValue("@OrderNumber"));
+                    InteractionModelUtil.ValidateActivationOrderNumbers(source, sourceOrderNumber, false);
                     source.setObjectPropertyValue("DeleteCategory", DeleteBehaviors.SRC_ACT);
                     source.delete();
                 }
