@@ -10,8 +10,9 @@ namespace Elrevia.Together.UMLDiagrams20.DiagramInteraction.Properties
     internal class StateInvariantStatesRegionsPropertyFactory : PropertyFactory
     {
         /// <summary>
-        /// The property is stored in constraintText, the same underlying value used for the OCL
-        /// text, and is shown only for the statesRegions kind.
+        /// The property is constraintText, not the OCL text (_constraint_text): its performer keeps
+        /// the chosen states and regions as links of the invariant and the rest as plain text. It
+        /// is shown only for the statesRegions kind.
         /// </summary>
         public StateInvariantStatesRegionsPropertyFactory(string displayName, string description, IResProvider resProvider) : base("$property.interaction20.stateInvariant.statesRegions", "constraintText", null, "$property.category.general", displayName, description, resProvider)
         {
