@@ -116,6 +116,30 @@ namespace Elrevia.Together.UMLDiagrams1x.Tests
 			}
 		}
 
+		// An object shape whose stereotype is set as its update sets it, and its ring figure (the
+		// private field of ObjectShape).
+		private class StereotypedObjectShape : Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes.ObjectShape
+		{
+			public StereotypedObjectShape(Reference reference, Elrevia.Together.Diagram.Basics.Diagram.IDiagramElement parent) : base(reference, parent) { }
+			public void SetStereotype(string stereotype) { setStereotypeLabelText(stereotype); }
+			public Elrevia.Together.DrawingSurface.IShape Ring { get { return (Elrevia.Together.DrawingSurface.IShape)typeof(Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes.ObjectShape).GetField("myObjectFigure", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(this); } }
+		}
+
+		[Fact]
+		public void AnObjectWithTheActorStereotypeShowsItsRingAndAnotherStereotypeHidesIt()
+		{
+			myServices[typeof(Elrevia.Together.OpenAPI3.Inspector.IPropertyManager)] = Mock.Of<Elrevia.Together.OpenAPI3.Inspector.IPropertyManager>(m => m.GetEditor(It.IsAny<string>()) == Mock.Of<Elrevia.Together.OpenAPI3.Inspector.IPropertyEditor>());
+			Mock<Elrevia.Together.Diagram.Basics.Diagram.IDiagramElement> parent = new Mock<Elrevia.Together.Diagram.Basics.Diagram.IDiagramElement> { DefaultValue = DefaultValue.Mock };
+			parent.Setup(p => p.Diagram.Style).Returns(Elrevia.Together.DrawingSurface.Shapes.StyleFactory.Instance.createInnerNodeStyle());
+			parent.Setup(p => p.Diagram.getOption(It.IsAny<string>())).Returns("False");
+			StereotypedObjectShape shape = new StereotypedObjectShape(new Mock<Reference> { DefaultValue = DefaultValue.Mock }.Object, parent.Object);
+
+			shape.SetStereotype("actor");
+			Assert.True(shape.Ring.Visible);
+			shape.SetStereotype("database");
+			Assert.False(shape.Ring.Visible);
+		}
+
 		// The modules of 005, 009 and this part, loaded; their actions in the action registry (034).
 		private ActionRegistry RegisterActions()
 		{

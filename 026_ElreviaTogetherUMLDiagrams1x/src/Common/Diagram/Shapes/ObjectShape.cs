@@ -15,6 +15,7 @@ using Elrevia.Together.Diagram.Basics.Diagram.Shapes;
 using Elrevia.Together.Diagram.Basics.Diagram.ShapeInplace;
 using Elrevia.Together.OpenAPI3.Model.Elements;
 using Elrevia.Together.OpenAPI3.Inspector;
+using Elrevia.Together.UMLDiagrams1x.Common.Diagram.Figure;
 
 namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes
 {
@@ -340,11 +341,35 @@ namespace Elrevia.Together.UMLDiagrams1x.Common.Diagram.Shapes
 		/// <param name="propertyValue">property value of property stereotype</param>
 		protected override void setStereotypeLabelText(string propertyValue)
 		{
-			// A null stereotype leaves the ring's visibility unchanged; any non-null value hides
-			// it.
+			// A null stereotype leaves the ring's visibility unchanged. A stereotype with an icon
+			// figure shows the ring with that figure; any other value hides it.
 			if (propertyValue != null)
 			{
-				bool visible = false;
+				bool visible = true;
+				switch (propertyValue)
+				{
+					case ("actor"):
+						myObjectFigure.GeomFigure = new ActorFigure();
+						break;
+					case ("boundary"):
+						myObjectFigure.GeomFigure = new BoundaryFigure();
+						break;
+					case ("control"):
+						myObjectFigure.GeomFigure = new ControlFigure();
+						break;
+					case ("entity"):
+						myObjectFigure.GeomFigure = new EntityFigure();
+						break;
+					case ("work"):
+						myObjectFigure.GeomFigure = new WorkerFigure();
+						break;
+					case ("case_worker"):
+						myObjectFigure.GeomFigure = new CaseWorkerFigure();
+						break;
+					default:
+						visible = false;
+						break;
+				}
 
 				((Shape)myObjectFigure).Visible = visible;
 			}
