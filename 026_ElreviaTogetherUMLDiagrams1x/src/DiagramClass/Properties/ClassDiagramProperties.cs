@@ -33,8 +33,8 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramClass.Properties
         /// Keys are matched as exact strings, so this text is kept character for character.
         /// </summary>
         public const string GETTER = "$property..getter";
-        public const string METHOD_HANDLES = "$property.method_implements";
-        public const string METHOD_IMPLEMENTS = "$property.method_handles";
+        public const string METHOD_HANDLES = "$property.method_handles";
+        public const string METHOD_IMPLEMENTS = "$property.method_implements";
         public const string MUST_INHERIT = "$property.mustinherit";
         public const string MUST_OVERRIDE = "$property.mustoverride";
         public const string INITIAL = "$property.initial";
