@@ -61,7 +61,8 @@ namespace Elrevia.Together.UMLDiagrams1x.DiagramComponent
                                                   "Component" ,
                                                   new ComponentCreatePerformer() );
 
-            // Components may also be created inside an Object, as well as at the default place.
+            // Objects created inside a Component (deployment diagrams) use the same performer, so
+            // none is created inside an interface Component.
             modelExtensionProvider.addPerformer(  "Create" ,
                                                 "Object" ,
                                                 "Component" ,
