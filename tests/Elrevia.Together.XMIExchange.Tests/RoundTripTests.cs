@@ -123,11 +123,15 @@ namespace Elrevia.Together.XMIExchange.Tests
 		}
 
 		// Writes the project to file through the export command.
-		static void Export(Entity project, string file)
+		static void Export(Entity project, string file, bool tcc = false)
 		{
 			XMIExportData export = new XMIExportData();
 			export.setProject(project);
 			export.setFileName(file);
+			// the TogetherControlCenter flavour without the extensions, where an element names its
+			// stereotype in a stereotype attribute
+			if (tcc)
+				export.setSpecific(false, false, true);
 			InterchangeUtils.setExportData(export);
 			new XMIExportCommand().Execute();
 		}
@@ -176,6 +180,29 @@ namespace Elrevia.Together.XMIExchange.Tests
 			Assert.All(new[] { newOrder, newCustomer, newSpecial }, c => Assert.Equal("Class", c.getUniqueName().getMetaclass()));
 			Assert.NotNull(LinkTo(newOrder, "Association Link", newCustomer));
 			Assert.NotNull(LinkTo(newSpecial, "Generalization Link", newOrder));
+		}
+
+		[Fact]
+		public void AnObjectFlowsStereotypeIsWrittenInsideItsFlowTag()
+		{
+			Entity project = Project();
+			ReferenceCollection diagram = project.createChildReferenceCollection("Activity Diagram", null);
+			Entity pay = Create(project, "Activity", "Pay");
+			Entity invoice = Create(project, "Object", "Invoice");
+			Entity flow = Link(pay, "Object Flow", invoice);
+			flow.setPropertyValue(XMIPropertySet.STEREOTYPE, "data");
+			foreach (Entity e in new[] { pay, invoice, flow })
+				diagram.addReference(e, myModel.createReferenceTemplate());
+			string file = Path.Combine(myHost.Folder, "flow.xml");
+
+			Export(project, file, true);
+			diagram.delete();
+
+			System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+			document.Load(file);
+			System.Xml.XmlElement written = (System.Xml.XmlElement)document.SelectSingleNode("//*[local-name() = 'Flow']");
+			System.Xml.XmlElement stereotype = (System.Xml.XmlElement)document.SelectSingleNode("//*[local-name() = 'Stereotype'][@name = 'data']");
+			Assert.Equal(stereotype.GetAttribute("xmi.id"), written.GetAttribute("stereotype"));
 		}
 
 		[Fact]

@@ -82,13 +82,12 @@ namespace Elrevia.Together.XMIExchange.elements
 			myWriter.writeAttribute("source",mySourceID);
 			myWriter.writeAttribute("target",myTargetID);
 			
+			// The stereotype is an attribute of the flow, so it is written while the tag is open.
+			writeStereotype();
+
 			// The tag is self-closing; source and target are plain ID attributes, not child
 			// references.
 			myWriter.writeCloseBrasket(true);
-			
-			// The stereotype is written after the self-closing tag, so it follows the flow rather
-			// than nesting inside it.
-			writeStereotype();
 		}
 		/// <summary>
 		/// Set the reference to another element (i.e. when XMIUmlParser finds an element reference)
