@@ -294,6 +294,26 @@ namespace Elrevia.Together.XMIExchange.Tests
 		}
 
 		[Fact]
+		public void AnElementThatCannotBePlacedInItsPartitionStaysWhereItWas()
+		{
+			var diagram = new Node("Activity Diagram", "Billing", null);
+			Node lane = diagram.Add("Swimlane", "Accounts");
+			Node pay = diagram.Add("Activity", "Pay");
+			pay.Mock.Setup(e => e.properties()).Returns(new Mock<PropertyEnumeration>().Object);
+			lane.Mock.Setup(e => e.canCreateChildEntity("Activity", It.IsAny<Entity>())).Returns(false);
+			ElementsStorage.instance().addRwi("S.5", pay.Object);
+			var partition = new XMIPartition();
+			partition.setRwiElement(lane.Object);
+			partition.setReference("S.5");
+
+			partition.assignChildren();
+
+			// not copied into the partition, and so not taken from the diagram
+			Assert.Empty(lane.Children);
+			Assert.False(pay.Deleted);
+		}
+
+		[Fact]
 		public void AnAssociationFromAnImportedFieldIsTheLinkItsClassListsOnceRefreshed()
 		{
 			var project = new Node("Project", "Shop", null);

@@ -139,8 +139,8 @@ namespace Elrevia.Together.XMIExchange.util {
 
 				Entity child;
 
-				// When the child cannot be created under root, the subtree is not pasted, but the
-				// original entity is still deleted below.
+				// When the child cannot be created under root, the subtree is not pasted and the
+				// original entity stays where it is.
 				if(XMIImportUtils.canCreateChildEntity( type, entity , root ))
 				{
 					String name=entity.getPropertyValue( XMIPropertySet.NAME ); 
@@ -167,10 +167,10 @@ namespace Elrevia.Together.XMIExchange.util {
 					EntityNode subNode = ( EntityNode )enu.Current;
 					TreePaste( child, subNode);	
 				}
-				} //end if
 
 				 // A vetoed delete is ignored, leaving the original in place next to its copy.
 				 try{entity.delete();}catch(VetoException) {} 
+				} //end if
 
 			}
 		}
