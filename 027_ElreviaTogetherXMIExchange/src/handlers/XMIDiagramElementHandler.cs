@@ -11,14 +11,13 @@ namespace Elrevia.Together.XMIExchange.handlers {
 
 		protected internal override XMIElement createXMIElement() {
 			added=false;
-			// Runs inside base init before myRwiDiagram is set, so the element gets the field's
-			// earlier value, null on first use.
+			// Runs inside base init, so init sets myRwiDiagram before it.
 			return new XMIDiagramElement(myRwiDiagram);
 		}
 
 		protected internal override void init(Entity parent, XMIElement xmiElement) {
-			base.init(parent,xmiElement);
 			myRwiDiagram = parent;
+			base.init(parent,xmiElement);
 		}
 	}
 }
