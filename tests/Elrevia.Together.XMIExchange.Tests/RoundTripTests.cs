@@ -206,6 +206,25 @@ namespace Elrevia.Together.XMIExchange.Tests
 		}
 
 		[Fact]
+		public void AnObjectsStereotypeIsWrittenInsideItsClassifierRoleTag()
+		{
+			Entity project = Project();
+			Entity invoice = Create(project, "Object", "Invoice");
+			invoice.setPropertyValue(XMIPropertySet.STEREOTYPE, "entity");
+			Draw(project, invoice);
+			string file = Path.Combine(myHost.Folder, "role.xml");
+
+			Export(project, file, true);
+			invoice.delete();
+
+			System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+			document.Load(file);
+			System.Xml.XmlElement written = (System.Xml.XmlElement)document.SelectSingleNode("//*[local-name() = 'ClassifierRole']");
+			System.Xml.XmlElement stereotype = (System.Xml.XmlElement)document.SelectSingleNode("//*[local-name() = 'Stereotype'][@name = 'entity']");
+			Assert.Equal(stereotype.GetAttribute("xmi.id"), written.GetAttribute("stereotype"));
+		}
+
+		[Fact]
 		public void ANoteWhoseTextIsACdataSectionIsImportedWithThatText()
 		{
 			Entity project = Project();

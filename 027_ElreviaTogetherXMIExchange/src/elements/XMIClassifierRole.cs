@@ -187,24 +187,6 @@ namespace Elrevia.Together.XMIExchange.elements
                 XMI11Export.addTaggedValue(new XMITaggedValue(this.myWriter, this.myID, XMIPropertySet.ACTIVE, active));
             }
 
-            this.myWriter.writeCloseBrasket();
-
-            this.myWriter.writeStartTag("UML", XMIClassifierRole.CLASSIFIERROLE_MULTIPLICITY, true);
-            XMIMultiplicity multiplicity = null;
-            // Multiplicity is "1..*" only for a Rose-specific export with the multiple-instance
-            // property set; every other case writes "1", so multiplicity is always emitted.
-            if (XMI11Export.isRoseSpecificExport() && BooleanUtil.toPropertyValue(true).Equals(this.myElement.getPropertyValue(XMIPropertySet.MULTIPLE_INSTANCE)))
-            {
-                multiplicity = new XMIMultiplicity(this.myWriter, "1..*");
-            }
-            else
-            {
-                multiplicity = new XMIMultiplicity(this.myWriter, "1");
-            }
-
-            multiplicity.writeXMI11Element();
-            this.myWriter.writeEndTag("UML", XMIClassifierRole.CLASSIFIERROLE_MULTIPLICITY);
-
             // findInstantiatedClass also fills myDependencyToBaseClass, which writeXMI11Content
             // reads later, so it has to run before the content is written.
             this.baseClass = null;
@@ -230,9 +212,27 @@ namespace Elrevia.Together.XMIExchange.elements
                 this.baseClassID = XMI11Export.addDummyClass();
             }
 
-            // The stereotype attribute is written here, before ClassifierRole.base, and it depends
-            // on baseClass and baseClassID having been set just above.
+            // The stereotype attribute is written here, while the ClassifierRole tag is still open, and it
+            // depends on baseClass and baseClassID having been set just above.
             this.writeStereotype();
+
+            this.myWriter.writeCloseBrasket();
+
+            this.myWriter.writeStartTag("UML", XMIClassifierRole.CLASSIFIERROLE_MULTIPLICITY, true);
+            XMIMultiplicity multiplicity = null;
+            // Multiplicity is "1..*" only for a Rose-specific export with the multiple-instance
+            // property set; every other case writes "1", so multiplicity is always emitted.
+            if (XMI11Export.isRoseSpecificExport() && BooleanUtil.toPropertyValue(true).Equals(this.myElement.getPropertyValue(XMIPropertySet.MULTIPLE_INSTANCE)))
+            {
+                multiplicity = new XMIMultiplicity(this.myWriter, "1..*");
+            }
+            else
+            {
+                multiplicity = new XMIMultiplicity(this.myWriter, "1");
+            }
+
+            multiplicity.writeXMI11Element();
+            this.myWriter.writeEndTag("UML", XMIClassifierRole.CLASSIFIERROLE_MULTIPLICITY);
             this.myWriter.writeStartTag("UML", XMIClassifierRole.CLASSIFIERROLE_BASE, true);
 
             if (XMI11Export.isUnisysExport())
