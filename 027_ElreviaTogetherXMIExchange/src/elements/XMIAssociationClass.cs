@@ -300,7 +300,9 @@ namespace Elrevia.Together.XMIExchange.elements
             {
                 return;
             }
-            writeStereotype();
+            // The association class's tag closed long before, so the link's stereotype is only
+            // queued here; with the extensions it names this association class as extended.
+            addStereotype();
             // The client end carries the attribute reference and the supplier end never does.
             XMIAssociationEnd start = new XMIAssociationEnd(myWriter, myElement, myDiagram, "client", myID, attributeClientRef);
             start.writeXMI11Element();
