@@ -74,14 +74,16 @@ namespace com.elrevia.sapient.core.misc
 		}
 		
 		/// <summary>
-		/// Treats aptLangs as a bit mask. An unknown name is contained only in the unrestricted
-		/// mask -1.
+		/// Treats aptLangs as a bit mask.
 		/// </summary>
 		public static bool containsLanguage(int aptLangs, int aptLang)
 		{
 			return ((aptLangs & aptLang) != 0);
 		}
 		
+		/// <summary>
+		/// An unknown name is contained only in the unrestricted mask -1.
+		/// </summary>
 		public static bool containsLanguage(int aptLangs, System.String lang)
 		{
 			int aptLang = getAptLanguage(lang);

@@ -44,7 +44,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                 AptType type = odm.CompileTimeType;
                 // After delete the operand is recorded as no longer holding its previous value;
                 // only the mask is kept and the value is reset to its compile-time type.
-                int mask = 0x5; // allocated | allocated_dynamic
+                int mask = 0x5; // null: NULL_ONLY | NULL_HERE
 
                 AptValueDomain result = ObjectDomain.build(mask, type, type);
                 // The updated domain is written back to the operand, not to a result, because
