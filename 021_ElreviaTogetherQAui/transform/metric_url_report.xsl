@@ -1,37 +1,10 @@
 <?xml version="1.0" encoding="UTF-8"?>
-<!-- The metric report as an HTML table, each metric's id linked to its description page in the QA home
-     (<docs path>/metric/docs/<language>/<id>.html, as the QA views look it up): a column per metric (its id, as the
-     metrics view heads it, its name as the heading's title) and a row per element of the saved list with its values
-     (SaveMetric writes the XML; each element's metrics come in the columns' order). -->
+<!-- The metric report of metric_simple_report.xsl, each metric's id linked to its description page in the QA home
+     (<docs path>/metric/docs/<language>/<id>.html, as the QA views look it up). -->
 <xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform">
-  <xsl:output method="html" encoding="UTF-8"/>
-
-  <xsl:template match="/root">
-    <html>
-      <head><title><xsl:value-of select="header/@title"/></title></head>
-      <body>
-        <h1><xsl:value-of select="header/@title"/></h1>
-        <table border="1" cellspacing="0" cellpadding="3">
-          <tr>
-            <th><xsl:value-of select="header/@name"/></th>
-            <xsl:apply-templates select="header/column"/>
-          </tr>
-          <xsl:apply-templates select="subject"/>
-        </table>
-      </body>
-    </html>
-  </xsl:template>
+  <xsl:import href="metric_simple_report.xsl"/>
 
   <xsl:template match="column">
     <th title="{@name}"><a href="{/root/docs/@path}/metric/docs/{/root/project/@language}/{@metric-id}.html"><xsl:value-of select="@metric-id"/></a></th>
-  </xsl:template>
-
-  <xsl:template match="subject">
-    <tr>
-      <td><xsl:value-of select="@fullName"/></td>
-      <xsl:for-each select="metric">
-        <td><xsl:value-of select="@value"/></td>
-      </xsl:for-each>
-    </tr>
   </xsl:template>
 </xsl:stylesheet>
