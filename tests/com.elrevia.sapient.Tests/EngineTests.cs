@@ -190,7 +190,11 @@ namespace com.elrevia.sapient.Tests
             var tree = new Tree();
             var byZero = new AptBinaryExpressionImpl(AptObject_Fields.DIV_EXPRESSION, null, AptTypeImpl.Int, Int(10), Int(0), false);
             var byTwo = new AptBinaryExpressionImpl(AptObject_Fields.DIV_EXPRESSION, null, AptTypeImpl.Int, Int(10), Int(2), false);
-            tree.Class("Sample", tree.Method("Divide", new AptExpressionStatementImpl(null, byZero), new AptExpressionStatementImpl(null, byTwo)));
+            // 2 ^ 3 - 2 is 6, not zero.
+            var power = new AptBinaryExpressionImpl(AptObject_Fields.POWER_EXPRESSION, null, AptTypeImpl.Int, Int(2), Int(3), false);
+            var bySix = new AptBinaryExpressionImpl(AptObject_Fields.DIV_EXPRESSION, null, AptTypeImpl.Int, Int(10),
+                new AptBinaryExpressionImpl(AptObject_Fields.SUB_EXPRESSION, null, AptTypeImpl.Int, power, Int(2), false), false);
+            tree.Class("Sample", tree.Method("Divide", new AptExpressionStatementImpl(null, byZero), new AptExpressionStatementImpl(null, byTwo), new AptExpressionStatementImpl(null, bySix)));
             var project = tree.Project();
 
             Engine.run(project, new[] { Audit("DBZ") }, null, "");

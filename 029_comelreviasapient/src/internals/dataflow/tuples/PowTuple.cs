@@ -25,15 +25,15 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                 return;
             }
             com.elrevia.sapient.dataflow.values.AptValueDomain resv;
-            // Only floating-point operand pairs are computed; for any other pair the base
-            // operand's domain is passed through as the result.
+            // Only floating-point operand pairs are computed; any other pair gives the default
+            // domain of the result type, as the base alone tells nothing of the power.
             if (op0v is com.elrevia.sapient.dataflow.values.AptFloatingPointDomain && op1v is com.elrevia.sapient.dataflow.values.AptFloatingPointDomain)
             {
                 resv = ((com.elrevia.sapient.dataflow.values.AptFloatingPointDomain)op0v).doPOW((com.elrevia.sapient.dataflow.values.AptFloatingPointDomain)op1v);
             }
             else
             {
-                resv = op0v;
+                resv = com.elrevia.sapient.internals.dataflow.values.ValueDomain.getDefault(backEndType(), TypeReference);
             }
 
             setResultValue(resv);
