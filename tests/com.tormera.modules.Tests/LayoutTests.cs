@@ -424,5 +424,15 @@ namespace com.tormera.modules.Tests
             Assert.Equal(3.0, GraphicalUtil.distance(new Point(0, 0), new Point(3, 0)));
             Assert.Equal(5.0, GraphicalUtil.distance(new Point(3, 4), new Point(0, 0)));
         }
+
+        /// <summary>
+        /// A link segment coming from the right that ends on a box's right side meets the box,
+        /// although its line crosses the left side first, outside the segment.
+        /// </summary>
+        [Fact]
+        public void ASegmentEndingOnABoxsRightSideMeetsTheBox()
+        {
+            Assert.True(PlaneSegment.intersecrsWithRect(new Rectangle(10, 10, 100, 100), new Point(200, 50), new Point(110, 50)));
+        }
     }
 }

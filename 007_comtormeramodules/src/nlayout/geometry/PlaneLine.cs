@@ -214,8 +214,8 @@ namespace com.tormera.modules.nlayout.geometry
 		}
 		
 		/// <summary>
-		/// True only if the first crossing found lies between startBound and endBound; later sides
-		/// are not checked once one side hits.
+		/// True if a crossing with a rectangle side lies between startBound and endBound; each side
+		/// is checked in turn until one such crossing is found.
 		/// </summary>
 		public virtual bool intersectsWithRect(System.Drawing.Rectangle rect, Point startBound, Point endBound)
 		{
@@ -225,27 +225,27 @@ namespace com.tormera.modules.nlayout.geometry
 			}
 			
 			Point intersectionPoint = getIntersectionWithRectSide(rect.X, true);
-			if (!intersectionPoint.IsEmpty && intersectionPoint.Y >= rect.Y && intersectionPoint.Y <= rect.Y + rect.Height)
+			if (!intersectionPoint.IsEmpty && intersectionPoint.Y >= rect.Y && intersectionPoint.Y <= rect.Y + rect.Height && PlaneSegment.generatedLinePointBelongsSegment(intersectionPoint, startBound, endBound))
 			{
-				return PlaneSegment.generatedLinePointBelongsSegment(intersectionPoint, startBound, endBound);
+				return true;
 			}
 			
 			intersectionPoint = getIntersectionWithRectSide(rect.X + rect.Width, true);
-			if (!intersectionPoint.IsEmpty && intersectionPoint.Y >= rect.Y && intersectionPoint.Y <= rect.Y + rect.Height)
+			if (!intersectionPoint.IsEmpty && intersectionPoint.Y >= rect.Y && intersectionPoint.Y <= rect.Y + rect.Height && PlaneSegment.generatedLinePointBelongsSegment(intersectionPoint, startBound, endBound))
 			{
-				return PlaneSegment.generatedLinePointBelongsSegment(intersectionPoint, startBound, endBound);
+				return true;
 			}
 			
 			intersectionPoint = getIntersectionWithRectSide(rect.Y, false);
-			if (!intersectionPoint.IsEmpty && intersectionPoint.X >= rect.X && intersectionPoint.X <= rect.X + rect.Width)
+			if (!intersectionPoint.IsEmpty && intersectionPoint.X >= rect.X && intersectionPoint.X <= rect.X + rect.Width && PlaneSegment.generatedLinePointBelongsSegment(intersectionPoint, startBound, endBound))
 			{
-				return PlaneSegment.generatedLinePointBelongsSegment(intersectionPoint, startBound, endBound);
+				return true;
 			}
 			
 			intersectionPoint = getIntersectionWithRectSide(rect.Y + rect.Height, false);
-			if (!intersectionPoint.IsEmpty && intersectionPoint.X >= rect.X && intersectionPoint.X <= rect.X + rect.Width)
+			if (!intersectionPoint.IsEmpty && intersectionPoint.X >= rect.X && intersectionPoint.X <= rect.X + rect.Width && PlaneSegment.generatedLinePointBelongsSegment(intersectionPoint, startBound, endBound))
 			{
-				return PlaneSegment.generatedLinePointBelongsSegment(intersectionPoint, startBound, endBound);
+				return true;
 			}
 			
 			return false;
