@@ -222,6 +222,10 @@ namespace Elrevia.Together.DiagramInteraction.Tests
 				Assert.Same(supplier.getEntity(), receiver.getParent());
 			}
 			Assert.NotSame(messages[0].getParent(), messages[1].getParent());
+
+			// A message called by the first one (1.1) comes before the second (2), and after 1.
+			Assert.Equal(-1, Util.InteractionModelUtil.CompareSequenceNumbers(new int[] { 1, 1 }, new int[] { 2 }));
+			Assert.Equal(1, Util.InteractionModelUtil.CompareSequenceNumbers(new int[] { 1, 1 }, new int[] { 1 }));
 		}
 
 		// A message from an object to itself calls a nested activation of that object; a return
