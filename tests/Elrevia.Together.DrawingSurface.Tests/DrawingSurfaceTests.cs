@@ -134,6 +134,17 @@ namespace DrawingSurfaceTests
 			same(Color.Blue, bmp.GetPixel(10, 30));
 			same(Color.Red, bmp.GetPixel(110, 30));
 			same(Color.White, bmp.GetPixel(110, 80));
+
+			// A triangle painted red, then filled, is filled red.
+			AutomaticArrowDecor triangle = new AutomaticArrowDecor("triangle", true, 30, 12, 9);
+			triangle.setCenter(110, 80);
+			using (Graphics g = Graphics.FromImage(bmp))
+			{
+				triangle.paint(new Elrevia.Together.DrawingSurface.Drawing.SimpleGraphics(g, new Control()), Color.Red);
+				triangle.setFilled(true);
+				triangle.paint(new Elrevia.Together.DrawingSurface.Drawing.SimpleGraphics(g, new Control()), Color.Red);
+			}
+			same(Color.Red, bmp.GetPixel(110, 80));
 		}
 
 		[Fact]

@@ -82,9 +82,16 @@ namespace Elrevia.Together.DrawingSurface.Shapes.Link
             myBrush = new SolidBrush(myPen.Color);
         }
 
+        /// <summary>
+        /// Filling takes the current pen color, as setColor gives it while filled.
+        /// </summary>
         public void setFilled(bool filled)
         {
             myFilled = filled;
+            if (myFilled)
+            {
+                myBrush = new SolidBrush(myPen.Color);
+            }
         }
 
         public abstract PointF getLinkAttachPoint();
