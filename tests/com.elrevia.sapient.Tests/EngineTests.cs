@@ -275,6 +275,55 @@ namespace com.elrevia.sapient.Tests
             Assert.NotEqual(0, q.getOutOfBounds());
         }
 
+        private class Eq : com.elrevia.sapient.internals.dataflow.tuples.EQ_Tuple
+        {
+            internal Eq(com.elrevia.sapient.dataflow.flowgraph.IVal left, com.elrevia.sapient.dataflow.values.AptValueDomain leftValue, com.elrevia.sapient.internals.dataflow.values.ValueDomain right)
+                : base(left, right, null, null)
+            {
+                updateOperandValue(0, leftValue);
+                updateOperandValue(1, right);
+            }
+
+            public override com.elrevia.sapient.dataflow.values.AptValueDomain resultValue() => com.elrevia.sapient.internals.dataflow.values.BooleanDomain.getDefault();
+        }
+
+        [Fact]
+        public void NullableBooleanRequiredEqualToTrueIsNarrowedToTheBooleanTrue()
+        {
+            var b = new com.elrevia.sapient.internals.dataflow.flowgraph.UserVariable(21, "b", com.elrevia.sapient.dataflow.flowgraph.IVar_Fields.LOCAL, null, 0);
+            var any = com.elrevia.sapient.internals.dataflow.values.ObjectDomain.build(12, null, com.elrevia.sapient.internals.dataflow.values.BooleanDomain.getDefault());
+            var coll = new com.elrevia.sapient.internals.dataflow.flowgraph.ConstraintCollection();
+
+            new Eq(b, any, new com.elrevia.sapient.internals.dataflow.values.NullableConstant(null, com.elrevia.sapient.internals.dataflow.values.BooleanConstant.forTrue()))
+                .constrain(com.elrevia.sapient.internals.dataflow.values.BooleanConstant.forTrue(), coll);
+
+            var value = ((com.elrevia.sapient.dataflow.values.AptNullableDomain)coll.getConstraint(0)).ValDomain;
+            Assert.True(value is com.elrevia.sapient.dataflow.values.AptBooleanConstant t && t.Value);
+        }
+
+        [Fact]
+        public void IntersectedPointersKeepTheCommonShift()
+        {
+            var any = com.elrevia.sapient.internals.dataflow.values.BooleanDomain.getDefault();
+            var p = new com.elrevia.sapient.internals.dataflow.values.PointerDomain(any, new com.elrevia.sapient.internals.dataflow.values.I4Constant(4))
+                .intersect(new com.elrevia.sapient.internals.dataflow.values.PointerDomain(any, com.elrevia.sapient.internals.dataflow.values.IntegralDomain.defaultDomainForArrayIndex()));
+
+            Assert.Equal(4, ((com.elrevia.sapient.dataflow.values.AptPointerDomain)p).Shift.LowValue);
+        }
+
+        [Fact]
+        public void PositionKeepsItsFileAfterItsLinesAreRead()
+        {
+            var file = new Moq.Mock<Elrevia.SCI.SciFile>();
+            file.Setup(f => f.QualifiedName).Returns("Unit1.pas");
+            file.Setup(f => f.GetText()).Returns("unit Unit1;\r\ninterface\r\n");
+            var pos = new com.elrevia.sapient.converter.sci.AptPositionImpl(null, file.Object, 13, 22, new System.Collections.Hashtable());
+
+            Assert.Equal(2, pos.StartLine);
+            Assert.True(pos.SourcePosition);
+            Assert.Equal("Unit1.pas", pos.getSubposition(1, 2).FilePath);
+        }
+
         [Fact]
         public void ElementAddedOnOneBranchIsNotKnownPresentAfterTheJoin()
         {

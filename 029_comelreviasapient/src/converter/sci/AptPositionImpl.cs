@@ -141,18 +141,7 @@ namespace com.elrevia.sapient.converter.sci
 			SciFile file = File;
 			if (file != null)
 			{
-				try
-				{
-					System.String text = FilePath;
-					return file.GetText();
-				}
-				finally
-				{
-					// The file reference is dropped once the text has been read. FilePath was read
-					// above, so the path stays cached, and File then falls back to the scope's
-					// compilation unit.
-					this.file = null;
-				}
+				return file.GetText();
 			}
 			return null;
 		}

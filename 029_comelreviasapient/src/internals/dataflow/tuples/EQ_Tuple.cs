@@ -269,7 +269,7 @@ namespace com.elrevia.sapient.internals.dataflow.tuples
                             if (requestedResult)
                             {
                                 ExprTuple.constrainOperand(op0,
-                                    ObjectDomain.build(nullable1.getMask(), nullable0.CompileTimeType, nullable1),
+                                    ObjectDomain.build(nullable1.getMask(), nullable0.CompileTimeType, nullable1.ValDomain),
                                     coll);
                             }
                             else

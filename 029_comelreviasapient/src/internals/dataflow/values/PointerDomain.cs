@@ -69,11 +69,11 @@ namespace com.elrevia.sapient.internals.dataflow.values
 		}
 
 		/// <summary>
-		/// Only the bases are combined. The result takes the one-argument constructor's shift of 0.
+		/// The bases and the shifts are each intersected.
 		/// </summary>
 		internal AptPointerDomain intersect0(AptPointerDomain domain)
 		{
-			return new PointerDomain(myBase.intersect(domain.Base));
+			return new PointerDomain(myBase.intersect(domain.Base), (AptIntegralDomain)shift.intersect(domain.Shift));
 		}
 
 		internal AptValueDomain join0(AptPointerDomain domain)
