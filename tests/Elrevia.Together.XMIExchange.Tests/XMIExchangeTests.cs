@@ -344,6 +344,26 @@ namespace Elrevia.Together.XMIExchange.Tests
 		}
 
 		[Fact]
+		public void AnAssociationNavigableOnlyAtItsFirstEndGivesThatEndsRoleToItsSupplier()
+		{
+			var project = new Node("Project", "Shop", null);
+			Node order = project.Add("Class", "TOrder");
+			Node customer = project.Add("Class", "TCustomer");
+			ElementsStorage.instance().addRwi("S.10", order.Object);
+			ElementsStorage.instance().addRwi("S.13", customer.Object);
+			var association = new XMIAssociation();
+			new XMIAssociationEnd(association).setProperties(new Hashtable { { "participant", "S.10" }, { "name", "orders" }, { "isNavigable", "true" } });
+			new XMIAssociationEnd(association).setProperties(new Hashtable { { "participant", "S.13" }, { "name", "buyer" }, { "isNavigable", "false" } });
+
+			association.createRwiElement();
+
+			// the link goes from the customer to the navigable end's order, each role at its own class
+			Node link = customer.Children.Single();
+			Assert.Equal("buyer", link.Properties[XMIPropertySet.CLIENT_ROLE]);
+			Assert.Equal("orders", link.Properties[XMIPropertySet.SUPPLIER_ROLE]);
+		}
+
+		[Fact]
 		public void AnImportedDelphiPropertyIsTheOnePastedIntoItsClassAndTakesItsVisibility()
 		{
 			var project = new Node("Project", "Shop", null);

@@ -300,13 +300,16 @@ namespace Elrevia.Together.XMIExchange.elements
 			OpenAPI3.Model.Elements.Entity teml = parent1.getModel().createEntityTemplate();
             
 			// When only the first end is navigable, the two parent entities are swapped so that
-			// the navigable end becomes the supplier. The ends themselves stay unswapped, so
-			// roles, multiplicities and qualifiers of myEnd1 still go to the client side below.
+			// the navigable end becomes the supplier. The ends are swapped with them, so roles,
+			// multiplicities and qualifiers of each end go to the side of its own entity below.
 			if (myEnd1.isNavigable() && !myEnd2.isNavigable())
 			{
 				OpenAPI3.Model.Elements.Entity tmp = parent2;
 				parent2 = parent1;
 				parent1 = tmp;
+				XMIAssociationEnd tmpEnd = myEnd2;
+				myEnd2 = myEnd1;
+				myEnd1 = tmpEnd;
 			}
 			
 			try
