@@ -69,11 +69,12 @@ public class PropertyUtil
 					}
 					else   
 					{
-						// Hyperlinks with any other scheme only go through the Uri check and never
-						// reach the result.
+						// Hyperlinks with any other scheme are kept as given when they pass the Uri
+						// check; one that fails it is left out.
 						try 
 						{
 							new Uri(cur);
+							props.Add(createProperty(displayName, cur, cur));
 						}
 						catch (Exception ) 
 						{ /*ignore*/ }

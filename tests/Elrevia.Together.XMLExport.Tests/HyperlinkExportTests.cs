@@ -22,7 +22,8 @@ namespace Elrevia.Together.XMLExport.Tests
             Node project = model.Add(null, "Project", null, "Shapes").Set("$language", "design");
             // Where the Hyperlinks dialog (014 HyperlinkManager) keeps an element's links.
             model.Add(project, "Class", "mt:Class", "TCircle").Set("@visibility", "0")
-                .Add(PropertySet.HYPERLINK, TestModel.NewProperty(PropertySet.HYPERLINK, "http://example.com/circle"));
+                .Add(PropertySet.HYPERLINK, TestModel.NewProperty(PropertySet.HYPERLINK, "http://example.com/circle"))
+                .Add(PropertySet.HYPERLINK, TestModel.NewProperty(PropertySet.HYPERLINK, "https://example.com/square"));
 
             Assert.Null(new XmlPlugin().exportModel(project.Object, myFile));
 
@@ -31,6 +32,7 @@ namespace Elrevia.Together.XMLExport.Tests
             XmlNode link = xml.SelectSingleNode("//Classifier[@name='TCircle']/Property[@name='hyperlinks']");
             Assert.NotNull(link);
             Assert.Equal("http://example.com/circle", link.Attributes["idref"].Value);
+            Assert.NotNull(xml.SelectSingleNode("//Classifier[@name='TCircle']/Property[@idref='https://example.com/square']"));
         }
     }
 }
