@@ -96,9 +96,7 @@ namespace Elrevia.Together.XMLExport.Schema
         }
         public TypedElement getParameterAt(int index)
         {
-            // The cast assumes every "Parameter" child was created as a TypedElement. Any other
-            // node type under that name throws InvalidCastException.
-            return (Elrevia.Together.XMLExport.Schema.TypedElement)getElementAt(null, "Parameter", index);
+            return (Elrevia.Together.XMLExport.Schema.TypedElement)getElementAt(typeof(Elrevia.Together.XMLExport.Schema.TypedElement), null, "Parameter", index);
         }
         /**
      * Returns the count of <code>Parameter</code> element

@@ -50,9 +50,7 @@ namespace Elrevia.Together.XMLExport.Schema
         }
         public Package getPackageAt(System.Int32 index)
         {
-            // The cast assumes "Package" children are Package instances. A Model under that name
-            // still fits, as Model derives from Package.
-            return (Elrevia.Together.XMLExport.Schema.Package)getElementAt(null, "Package", index);
+            return (Elrevia.Together.XMLExport.Schema.Package)getElementAt(typeof(Elrevia.Together.XMLExport.Schema.Package), null, "Package", index);
         }
         /**
      * Returns the count of <code>Package</code> element
@@ -88,7 +86,7 @@ namespace Elrevia.Together.XMLExport.Schema
         }
         public Classifier getClassifierAt(System.Int32 index)
         {
-            return (Elrevia.Together.XMLExport.Schema.Classifier)getElementAt(null, "Classifier", index);
+            return (Elrevia.Together.XMLExport.Schema.Classifier)getElementAt(typeof(Elrevia.Together.XMLExport.Schema.Classifier), null, "Classifier", index);
         }
         /**
      * Returns the count of <code>Classifier</code> element
@@ -125,7 +123,7 @@ namespace Elrevia.Together.XMLExport.Schema
         }
         public DesignElement getDesignElementAt(System.Int32 index)
         {
-            return (Elrevia.Together.XMLExport.Schema.DesignElement)getElementAt(null, "DesignElement", index);
+            return (Elrevia.Together.XMLExport.Schema.DesignElement)getElementAt(typeof(Elrevia.Together.XMLExport.Schema.DesignElement), null, "DesignElement", index);
         }
         /**
      * Returns the count of <code>DesignElement</code> element
@@ -161,7 +159,7 @@ namespace Elrevia.Together.XMLExport.Schema
         }
         public Diagram getDiagramAt(System.Int32 index)
         {
-            return (Elrevia.Together.XMLExport.Schema.Diagram)getElementAt(null, "Diagram", index);
+            return (Elrevia.Together.XMLExport.Schema.Diagram)getElementAt(typeof(Elrevia.Together.XMLExport.Schema.Diagram), null, "Diagram", index);
         }
         /**
      * Returns the count of <code>Diagram</code> element

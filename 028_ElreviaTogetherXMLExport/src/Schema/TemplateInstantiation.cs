@@ -15,12 +15,9 @@ namespace Elrevia.Together.XMLExport.Schema
         {
             addElement(param);
         }
-        /// <summary>
-        /// Looks up the parameter but returns nothing, so the result is discarded.
-        /// </summary>
-        public void getParameterAt(System.Int32 idx)
+        public Elrevia.Together.XMLExport.Schema.TemplateInstantiationParameter getParameterAt(System.Int32 idx)
         {
-            getElementAt(null, "TemplateInstantiationParameter", idx);
+            return (Elrevia.Together.XMLExport.Schema.TemplateInstantiationParameter)getElementAt(typeof(Elrevia.Together.XMLExport.Schema.TemplateInstantiationParameter), null, "TemplateInstantiationParameter", idx);
         }
         public System.Int32 getParametersCount()
         {
