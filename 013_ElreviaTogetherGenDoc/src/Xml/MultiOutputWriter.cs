@@ -308,8 +308,8 @@ namespace Elrevia.Together.GenDoc.Xml
         
 			if(outputState == OutputState.WriteDocument)
 			{			
-				// Attribute values are wrapped in single quotes; the text inside is written as
-				// given.
+				// Attribute values are wrapped in single quotes; WriteString escapes an apostrophe
+				// inside.
 				myCurrentWriter.Write(" " + localName + "='");
 				writerState = WriterState.StartAttribute;
 			}
@@ -349,11 +349,13 @@ namespace Elrevia.Together.GenDoc.Xml
 			}
 			if(outputState == OutputState.WriteDocument)
 			{			
+				// The model export hands names, types and comments over with their angle brackets
+				// already escaped (and comments as HTML), so text is written as given; only an
+				// apostrophe, which would end a single-quoted attribute value, is escaped here.
+				text = text.Replace("'", "&#39;");
 				switch(writerState)
 				{
 					case WriterState.StartElement:
-						// Text is written as given, without escaping, so the caller must supply
-						// text that is already escaped.
 						myCurrentWriter.Write(">" + text);
 						break;
 					case WriterState.EndAttribute:
