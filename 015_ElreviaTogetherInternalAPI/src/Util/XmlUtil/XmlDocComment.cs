@@ -18,6 +18,8 @@ namespace Elrevia.Together.InternalAPI.Util.XmlUtil
 
 		// List property data string element
 		private const char PROPERTIES_SEPARATOR = '-';
+		// A list item's element, where an item holds the separator
+		private const string TG_PROPERTY_LIST_ITEM = "Item";
 
 
         /// <summary>
@@ -386,7 +388,12 @@ namespace Elrevia.Together.InternalAPI.Util.XmlUtil
                  //put collected props strings with filed key to xml
 				if(sAllProps.Length >0){
 				XmlNode xmlTmp = m_XmlDocument.CreateNode(XmlNodeType.Element,enumm.Current as String,"");
-				xmlTmp.InnerText=sAllProps;
+				if (sAllProps.Split(PROPERTIES_SEPARATOR).Length == ala.Count)
+					xmlTmp.InnerText=sAllProps;
+				else
+					// An item holds the separator, so each item is written as an element of its own.
+					for (int nI=0;nI<ala.Count;nI++)
+						xmlTmp.AppendChild(m_XmlDocument.CreateElement(TG_PROPERTY_LIST_ITEM)).InnerText=ala[nI] as string;
 				xmlDesignNode.AppendChild(xmlTmp);
 				}
 
@@ -519,6 +526,13 @@ namespace Elrevia.Together.InternalAPI.Util.XmlUtil
                  // Split always returns at least one entry, so an empty element becomes a list
                  // holding one empty string.
                  string[] sProps = sAll.Split(PROPERTIES_SEPARATOR); //take separator
+                 // Items written as elements of their own (one holds the separator) are taken whole.
+                 if (tgDesignChildrenList[i].FirstChild is XmlElement)
+                 {
+                     sProps = new string[tgDesignChildrenList[i].ChildNodes.Count];
+                     for (int j=0;j<sProps.Length;j++)
+                         sProps[j] = tgDesignChildrenList[i].ChildNodes[j].InnerText;
+                 }
 
                  if (sProps.Length > 0)
                  {
