@@ -528,6 +528,9 @@ namespace Elrevia.SCI.Impl.Delphi {
 
         internal void AdjustAccessorsParameters(Hashtable binding, string newText) {
             foreach (SourceMember m in binding.Keys) {
+                // A field named by an accessor has no parameters to follow the index.
+                if (!(m is SciMethod))
+                    continue;
                 DelphiAccessor a = (DelphiAccessor) binding[m];
                 bool isSetter = (a.Kind == SciElementKind.WriteAccessor);
 

@@ -79,16 +79,12 @@ namespace Elrevia.SCI.Impl.Delphi
         }
 
         /// <summary>
-        /// Clears the type parameter node before dropping both references; the base dispose runs
-        /// last.
+        /// Drops both references; the nodes belong to the file's parse tree and stay as they are.
+        /// The base dispose runs last.
         /// </summary>
         public override void Dispose()
         {
-            if (typeParamNode != null)
-            {
-                typeParamNode.Clear();
-                typeParamNode = null;
-            }
+            typeParamNode = null;
             typeParameterItemNode = null;
             base.Dispose();
         }

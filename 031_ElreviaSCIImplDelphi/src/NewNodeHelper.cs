@@ -454,7 +454,8 @@ namespace Elrevia.SCI.Impl.Delphi
                         }
                         else
                         {
-                            ret = unit.initSection.startLoc;
+                            // Without an initialization block, at the end of the implementation section.
+                            ret = unit.initSection != null ? unit.initSection.startLoc : unit.implementationSection.section.endLoc;
                             list = unit.implementationSection.section;
                         }
 
@@ -1442,7 +1443,7 @@ namespace Elrevia.SCI.Impl.Delphi
                 Node t = fn.field;
                 ClassSectionNode SectionNode = fn.GetClassSection(container);
                 Node type_section_keyword = GetFieldKeyword(t, SectionNode);
-                if( type_section_keyword != null && SectionNode.visibilityEnd != 0 )
+                if( type_section_keyword != null )
                     fu.Replace(type_section_keyword.startLoc, type_section_keyword.endLoc, "const");
                 else
                     fu.Replace(t.startLoc, t.startLoc, "const\n");

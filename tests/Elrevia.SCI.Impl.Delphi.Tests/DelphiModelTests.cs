@@ -212,6 +212,12 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.InRange(text.IndexOf("FWidth: Integer;"), text.IndexOf("private"), text.IndexOf("public"));
             Assert.InRange(text.IndexOf("procedure SetWidth(Val: Integer);"), text.IndexOf("private"), text.IndexOf("public"));
             Assert.Contains("procedure TShape.SetWidth(Val: Integer);\nbegin\n  FWidth := Val;\nend;", text);
+
+            // then given an index: the setter takes it before its value, the field it reads stays as it is
+            ((SciFunction)shape.Members.Cast<SciElement>().Single(m => m.Name == "Width")).ParameterList.Text = "I: Integer";
+
+            Assert.Contains("property Width[I: Integer]: Integer read FWidth write SetWidth;", file.Object.Text);
+            Assert.Contains("procedure SetWidth(I: Integer; Val: Integer);", file.Object.Text);
         }
 
         /// <summary>
@@ -748,6 +754,21 @@ namespace Elrevia.SCI.Impl.Delphi.Tests
             Assert.Contains("A: Integer;", file.Object.Text);
             Assert.Contains("B: Integer;", file.Object.Text);
             Assert.DoesNotContain("C: Integer", file.Object.Text);
+        }
+
+        [Fact]
+        public void PrivateVariablePastedIntoAUnitWithoutInitializationGoesToItsImplementation()
+        {
+            new Services();
+            var file = new Mock<PlatformFile>();
+            SciProject project = Open(file, Unit1);
+            SciField field = (SciField)project.GetFactory().NewMember(SciElementKind.Field);
+            field.Name = "GCount";
+            field.SciProperties[SciProperty.Private] = true;
+
+            Class(project, "Unit1.@unitclass").Paste(field, null, false);
+
+            Assert.Matches(@"var\s+GCount: Integer;\s+end\.", file.Object.Text.Substring(file.Object.Text.IndexOf("implementation")));
         }
 
         [Fact]

@@ -655,6 +655,7 @@ namespace Elrevia.SCI.Impl.Delphi.ParserImpl {
 			string text = member.GetTextToPaste(member.ContainingClass.Kind);
 			SciProperty p = DelphiStrings.ExtractVisibilityPrefix(ref text);
 			DelphiStrings.ExtractSectionPrefix(ref text);
+			text = DelphiStrings.SectionToString(new_section) + text;
 			member.TextualDelete();
 			INode into = fu.Get(member.ContainingClass);
 			int pos = InsertMember(text, into as AggregateNode, p, fu, src, before, anchor_pos);
