@@ -9,6 +9,7 @@ using com.elrevia.refactoring.plugins.inline;
 using com.elrevia.refactoring.plugins.rename;
 using com.elrevia.refactoring.plugins.searcher.references;
 using com.elrevia.refactoring.plugins.sfu;
+using com.elrevia.refactoring.plugins.util;
 using com.elrevia.refactoring.plugins.util.sci;
 using com.elrevia.refactoring.service;
 using com.elrevia.refactoring.service.sfu;
@@ -319,6 +320,24 @@ namespace com.elrevia.refactoring.plugins.Tests
 
 			Assert.Equal( 3, found.Count );
 			Assert.Contains( roots[userOfUser.Object], found );
+		}
+
+		/// <summary>
+		/// The set support's clone keeps its own elements; two dictionaries, or their
+		/// enumerators, are equal only when every key and value is.
+		/// </summary>
+		[Fact]
+		public void SupportClassClonesASetApartAndComparesEveryEntry()
+		{
+			var set = new SupportClass.HashSetSupport( new[] { "a", "b" } );
+			var clone = (SupportClass.HashSetSupport)set.Clone();
+			clone.Remove( "a" );
+			Assert.Equal( new object[] { "a", "b" }, set.ToArray() );
+
+			var source = new SortedList { { 1, "a" }, { 2, "b" } };
+			Assert.False( SupportClass.EqualsSupport.Equals( source.GetEnumerator(), new SortedList { { 1, "a" }, { 2, "c" } }.GetEnumerator() ) );
+			Assert.False( SupportClass.EqualsSupport.Equals( source, (IDictionary)new Hashtable { { 1, "a" }, { 2, "c" } } ) );
+			Assert.True( SupportClass.EqualsSupport.Equals( source, (IDictionary)new Hashtable { { 1, "a" }, { 2, "b" } } ) );
 		}
 
 		private class ModelAccess : SciModelAccess

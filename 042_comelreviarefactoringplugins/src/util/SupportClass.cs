@@ -558,9 +558,8 @@ namespace com.elrevia.refactoring.plugins.util
 			/// </returns>
 			public override System.Object Clone()
 			{
-				// MemberwiseClone is shallow and here copies the ArrayList fields, so the clone
-				// may share its storage with this set.
-				return MemberwiseClone();
+				// A new set with the same elements, so the clone has storage of its own.
+				return new HashSetSupport(this);
 
 			}
 		}
@@ -1564,16 +1563,16 @@ namespace com.elrevia.refactoring.plugins.util
 			/// </returns>
 			public static System.Boolean Equals(System.Collections.IDictionaryEnumerator source, System.Collections.IDictionaryEnumerator target)
 			{
-				while (source.MoveNext() && target.MoveNext())
+				while (source.MoveNext())
 				{
-					// Returns true at the first matching key/value pair, and false when either
+					// Returns false at the first differing key/value pair, and when either
 					// enumerator runs out first.
-					if (source.Key.Equals(target.Key) && source.Value.Equals(target.Value))
+					if (!target.MoveNext() || !(source.Key.Equals(target.Key) && source.Value.Equals(target.Value)))
 					{
-						return true;
+						return false;
 					}
 				}
-				return false;
+				return !target.MoveNext();
 			}
 
 			/// <summary> Method used to compare stacks with ArrayLists, in other words
@@ -1615,7 +1614,7 @@ namespace com.elrevia.refactoring.plugins.util
 			public static bool Equals(System.Collections.IDictionary source, System.Collections.IDictionary target)
 			{
 				// Target entries are copied so matched keys can be removed without changing the
-				// caller's dictionary; only keys are compared, never values.
+				// caller's dictionary; a key matches when its values are equal too.
 				System.Collections.Hashtable tempHashtable = new System.Collections.Hashtable(target);
 
 				if (source.Count == tempHashtable.Count)
@@ -1623,7 +1622,7 @@ namespace com.elrevia.refactoring.plugins.util
 					System.Collections.IEnumerator tempEnumerator = source.Keys.GetEnumerator();
 					while (tempEnumerator.MoveNext())
 					{
-						if (tempHashtable.Contains(tempEnumerator.Current))
+						if (tempHashtable.Contains(tempEnumerator.Current) && System.Object.Equals(source[tempEnumerator.Current], tempHashtable[tempEnumerator.Current]))
 						{
 							tempHashtable.Remove(tempEnumerator.Current);
 						}
