@@ -181,6 +181,42 @@ namespace Elrevia.Together.ModelPerformers.Tests
             Assert.Equal("IFoo", shape.ImplementsList.Inheritences.Cast<SciReference>().Single().ReferenceText);
         }
 
+        private class NodePaste : Elrevia.Together.ModelPerformers.CopyPaste.SciPasteNodePerformer
+        {
+            public SciElement Move(SciContainer to, SciElement subject) { return MoveSciElement(to, subject); }
+        }
+
+        [Fact]
+        public void AnElementTheTargetRefusesIsNotCutByAMove()
+        {
+            SciProject project = Open(new Mock<PlatformFile>(), Unit1.Replace("    procedure Draw;\r\n",
+                "    procedure Draw;\r\n    destructor Destroy; override;\r\n  end;\r\n  TBox = class(TObject)\r\n    destructor Destroy; override;\r\n"));
+            SciClass box = project.FindClass("Unit1.TBox");
+            SciElement destructor = project.FindClass("Unit1.TShape").Members.Cast<SciElement>().Single(m => m.Name == "Destroy");
+
+            Assert.Null(new NodePaste().Move((SciContainer)box, destructor));
+
+            Assert.Single(project.FindClass("Unit1.TShape").Members.Cast<SciElement>(), m => m.Name == "Destroy");
+        }
+
+        [Fact]
+        public void ANestedNamespaceGetsItsCopyFromItsParentsCopy()
+        {
+            var nested = new Mock<SciNamespace>();
+            var parent = new Mock<SciNamespace>();
+            var nestedCopy = new Mock<SciNamespace>();
+            var parentCopy = new Mock<SciNamespace>();
+            nested.Setup(n => n.ParentNamespace()).Returns(parent.Object);
+            parent.Setup(n => n.Copy()).Returns(parentCopy.Object);
+            parent.Setup(n => n.Namespaces).Returns(new[] { nested.Object });
+            parentCopy.Setup(n => n.Namespaces).Returns(new[] { nestedCopy.Object });
+            SciElement copy = null;
+
+            Retarget((link, source, dest) => (copy = Elrevia.Together.ModelPerformers.Properties.Inplace.SciInplaceUtils.CreateMemberCopy(link)) != null, nested.Object, null);
+
+            Assert.Same(nestedCopy.Object, copy);
+        }
+
         private class ClassCreate : Elrevia.Together.ModelPerformers.Create.CreateClassPerformer
         {
             public UniqueNameDescriptor Create(SciElement parent) { return CreateUNDescriptor(parent, null); }

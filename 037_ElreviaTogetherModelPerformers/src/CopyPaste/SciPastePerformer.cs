@@ -327,9 +327,10 @@ namespace Elrevia.Together.ModelPerformers.CopyPaste
 					// element refuses a direct move.
 					return subject.MoveTo(sciContainer, null, false);
 				}
-				else if (subject.CanCut())
+				else if (subject.CanCut() && sciContainer.CanPaste(subject, null, false))
 				{
-					//move is not posible as is, try cut and paste
+					//move is not posible as is, try cut and paste; the target is asked first, so
+					//an element it refuses is not cut
 					SCI.SciObject cutData = subject.Cut();
 					if (cutData == null)
 					{

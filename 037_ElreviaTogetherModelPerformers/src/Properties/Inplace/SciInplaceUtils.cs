@@ -93,8 +93,8 @@ namespace Elrevia.Together.ModelPerformers.Properties.Inplace
                 SciNamespace nsCopy = nsScope.Copy() as SciNamespace;
                 if (nsCopy != null)
                 {
-                    IEnumerator classes = nsScope.Classes.GetEnumerator(),
-                            classesCopy = nsCopy.Classes.GetEnumerator();
+                    IEnumerator classes = (member is SciNamespace ? nsScope.Namespaces : nsScope.Classes).GetEnumerator(),
+                            classesCopy = (member is SciNamespace ? nsCopy.Namespaces : nsCopy.Classes).GetEnumerator();
                     while (classes.MoveNext() && classesCopy.MoveNext())
                     {
                         if (member.Equals(classes.Current))
