@@ -340,6 +340,26 @@ namespace com.elrevia.refactoring.plugins.Tests
 			Assert.True( SupportClass.EqualsSupport.Equals( source, (IDictionary)new Hashtable { { 1, "a" }, { 2, "b" } } ) );
 		}
 
+		/// <summary>
+		/// Max, Min and Sort take any list, not only an ArrayList, and a read-only one is still
+		/// refused; a formatter's clone is changed apart from the original.
+		/// </summary>
+		[Fact]
+		public void SupportClassSortsAnyListAndClonesAFormatterApart()
+		{
+			var set = new SupportClass.HashSetSupport<string> { "b", "c", "a" };
+			Assert.Equal( "c", SupportClass.CollectionsSupport.Max( set, null ) );
+			Assert.Equal( "a", SupportClass.CollectionsSupport.Min( set, null ) );
+			SupportClass.CollectionsSupport.Sort( set, null );
+			Assert.Equal( new[] { "a", "b", "c" }, set.ToArray() );
+			Assert.Throws<System.NotSupportedException>( () => SupportClass.CollectionsSupport.Sort( ArrayList.ReadOnly( new ArrayList() ), null ) );
+
+			var format = SupportClass.TextNumberFormat.getTextNumberInstance();
+			var clone = (SupportClass.TextNumberFormat)format.Clone();
+			clone.setMaximumFractionDigits( 0 );
+			Assert.Equal( 3, format.MaxFractionDigits );
+		}
+
 		private class ModelAccess : SciModelAccess
 		{
 			internal static void Set( SciModel model ) { SetModel( model ); }

@@ -266,7 +266,7 @@ namespace com.elrevia.refactoring.plugins.util
 			public static System.Object  Max(System.Collections.ICollection Collection, System.Collections.IComparer Comparator)
 			{
 				//Check if collection is readonly -reason to throw an exception-
-				if (((System.Collections.ArrayList) Collection).IsReadOnly)
+				if (Collection is System.Collections.IList && ((System.Collections.IList) Collection).IsReadOnly)
 				{
 					throw new System.NotSupportedException();
 				}
@@ -327,7 +327,7 @@ namespace com.elrevia.refactoring.plugins.util
 			public static System.Object  Min(System.Collections.ICollection Collection, System.Collections.IComparer Comparator)
 			{
 				//Check if collection is readonly -reason to throw an exception-
-				if (((System.Collections.ArrayList) Collection).IsReadOnly)
+				if (Collection is System.Collections.IList && ((System.Collections.IList) Collection).IsReadOnly)
 				{
 					throw new System.NotSupportedException();
 				}
@@ -387,7 +387,7 @@ namespace com.elrevia.refactoring.plugins.util
 			public static void  Sort(System.Collections.IList list, System.Collections.IComparer Comparator)
 			{
 				//Check if collection is readonly -reason to throw an exception-
-				if (((System.Collections.ArrayList) list).IsReadOnly)
+				if (list.IsReadOnly)
 				{
 					throw new System.NotSupportedException();
 				}
@@ -396,7 +396,7 @@ namespace com.elrevia.refactoring.plugins.util
 				{
 					try
 					{
-						((System.Collections.ArrayList) list).Sort();
+						System.Collections.ArrayList.Adapter(list).Sort();
 					}
 						//This catch is mainly for sintactic reasons
 					catch (System.InvalidOperationException ex)
@@ -408,7 +408,7 @@ namespace com.elrevia.refactoring.plugins.util
 				{
 					try
 					{
-						((System.Collections.ArrayList) list).Sort(Comparator);
+						System.Collections.ArrayList.Adapter(list).Sort(Comparator);
 					}
 						//This catch is mainly for sintactic reasons
 					catch (System.InvalidOperationException ex)
@@ -1097,12 +1097,12 @@ namespace com.elrevia.refactoring.plugins.util
 			#endregion
 			#region Access and Utility Methods
 			/*******************************/
-			/// <summary> Returns the current instance of  TextNumberFormat Class </summary>
+			/// <summary> Returns a copy of the current instance of  TextNumberFormat Class </summary>
 			/// <returns> a instance of TextNumberFormat class </returns>
 			public System.Object Clone()
 			{
-				// Returns this same instance, so changes to the "clone" also change the original.
-				return this;
+				// The NumberFormatInfo is shared: no member of this class writes into it.
+				return this.MemberwiseClone();
 			}
 
 			/*******************************/
